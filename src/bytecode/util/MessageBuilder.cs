@@ -1,0 +1,11 @@
+using com.weldelia.bytecode.util;
+using IKVM.Attributes;
+namespace com.weldelia.bytecode.util
+{
+	/// <summary>
+	/// Marker interface for objects that emit message-building code.
+	/// </summary>
+	public interface MessageBuilder
+	{
+	}
+}

@@ -1,0 +1,598 @@
+using com.weldelia.ee.bytecode.util;
+
+using ikvm.@internal;
+
+using java.lang;
+
+using net.sf.saxon;
+using net.sf.saxon.@event;
+using net.sf.saxon.expr;
+using net.sf.saxon.expr.instruct;
+using net.sf.saxon.expr.parser;
+using net.sf.saxon.lib;
+using net.sf.saxon.om;
+using net.sf.saxon.tree.util;
+using net.sf.saxon.type;
+using net.sf.saxon.value;
+
+using org.objectweb.asm;
+using org.objectweb.asm.commons;
+
+namespace com.weldelia.ee.bytecode
+{
+	/// <summary>
+	///     Generates bytecode for an expression that constructs an attribute node
+	/// </summary>
+	public class ComputedAttributeCompiler : ToPushCompiler
+	{
+		[IKVM.Attributes.LineNumberTable(26)]
+		public ComputedAttributeCompiler()
+		{
+		}
+
+		[IKVM.Attributes.Throws(new string[]
+		            {
+			            "com.weldelia.ee.bytecode.util.CannotCompileException"
+		            })]
+		[IKVM.Attributes.LineNumberTable(
+			new byte[]
+				{
+					159, 173, 103, 103, 108, 107, 136, 108, 104, 109, 130, 102, 104, 109, 104, 136, 109, 100,
+					138, 245, 69, 145, 143, 104, 118, 107, 114, 126, 168, 104, 103, 127, 31, 99, 137
+				})]
+		public override void compileToPush(CompilerService compiler, Expression expression)
+		{
+			// Emits code that pushes a computed attribute to the current receiver. The stack must
+			// end up holding the receiver, name, type, value, location and options in the order
+			// that the attribute call expects.
+			var generator = compiler.getCurrentGenerator();
+			var method = compiler.getCurrentMethod();
+			var select = ((ComputedAttribute) expression).getSelect();
+			ExpressionCompiler.visitAnnotation(compiler, "ComputedAttributeCompiler - push");
+			ExpressionCompiler.visitLineNumber(compiler, generator, expression);
+			var options = ((ComputedAttribute) expression).getOptions();
+			var location = expression.getLocation();
+			var label = method.newLabel("notEqual");
+			// The receiver is loaded first because it is the target of the final attribute call,
+			// and the arguments are stacked above it.
+			compiler.generateGetReceiver();
+			pushNodeName(compiler, expression);
+			// The name is kept in a local because it is needed three times: as an attribute
+			// argument, for validation, and for the fingerprint test.
+			var local = generator.newLocal(ClassLiteral<NodeName>.Value);
+			generator.storeLocal(local);
+			generator.loadLocal(local);
+			var schemaType = ((ComputedAttribute) expression).getSchemaType();
+			// Without a declared schema type, the attribute is annotated as untypedAtomic.
+			if (schemaType != null)
+			{
+				ExpressionCompiler.allocateStatic(compiler, schemaType);
+			}
+			else
+			{
+				generator.getStaticField(ClassLiteral<BuiltInAtomicType>.Value, "UNTYPED_ATOMIC",
+					ClassLiteral<BuiltInAtomicType>.Value);
+			}
+
+			// An empty select result is handled according to OnEmpty.bmu, giving the CharSequence
+			// value.
+			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.bmu);
+			FixedAttributeCompiler.generateAttributeValidationPushCode(compiler, (ComputedAttribute) expression, null,
+				local);
+			generator.loadLocal(local);
+			// When the name's fingerprint equals 388, the value is whitespace-collapsed before
+			// being pushed. The 154 mode jumps past the collapse when the fingerprint differs.
+			generator.invokeInstanceMethod(ClassLiteral<NodeName>.Value, "getFingerprint", new Class[0]);
+			generator.push(388);
+			generator.ifICmp(154, label.label());
+			generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "collapseWhitespace", new Class[]
+			                                                                                    {
+				                                                                                    ClassLiteral<CharSequence>.Value
+			                                                                                    });
+			method.placeLabel(label);
+			ExpressionCompiler.allocateStatic(compiler, location);
+			generator.push(options);
+			generator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "attribute", new Class[]
+			                                                                          {
+				                                                                          ClassLiteral<NodeName>.Value,
+				                                                                          ClassLiteral<SimpleType>.Value,
+				                                                                          ClassLiteral<CharSequence>.Value,
+				                                                                          ClassLiteral<Location>.Value, Integer.TYPE
+			                                                                          });
+		}
+
+		[IKVM.Attributes.Throws(new string[]
+		            {
+			            "com.weldelia.ee.bytecode.util.CannotCompileException"
+		            })]
+		[IKVM.Attributes.LineNumberTable(
+			new byte[]
+				{
+					31, 103, 103, 107, 135, 103, 145, 109, 136, 130, 112, 102, 102, 118, 121, 109, 104, 104, 103,
+					126, 104, 104, 126, 104, 104, 126, 136, 135, 99, 135, 104, 106
+				})]
+		public override void compileToItem(CompilerService compiler, Expression expression)
+		{
+			// Emits code that builds a parentless Orphan attribute node instead of writing to a
+			// receiver.
+			var generator = compiler.getCurrentGenerator();
+			var method = compiler.getCurrentMethod();
+			ExpressionCompiler.visitAnnotation(compiler, "ComputedAttributeCompiler - item");
+			var computedAttribute = (ComputedAttribute) expression;
+			var select = computedAttribute.getSelect();
+			// The value is computed and stored in a local before the Orphan is created, so the
+			// constructor sequence works on a clean stack.
+			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.bmu);
+			var local = method.allocateLocal(ClassLiteral<CharSequence>.Value);
+			generator.storeLocal(local);
+			((GeneratorAdapter) generator).newInstance(Type.getType(ClassLiteral<Orphan>.Value));
+			generator.dup();
+			compiler.generateGetContext();
+			generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getConfiguration", new Class[0]);
+			generator.invokeConstructor(ClassLiteral<Orphan>.Value, new Class[]
+			                                                        {
+				                                                        ClassLiteral<Configuration>.Value
+			                                                        });
+			// The new Orphan is kept in a local and reloaded for each setter, because the setters
+			// consume their target.
+			var local2 = method.allocateLocal(ClassLiteral<Orphan>.Value);
+			generator.storeLocal(local2);
+			generator.loadLocal(local2);
+			// The node kind code 2 is pushed as the short argument to setNodeKind.
+			generator.push(2);
+			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setNodeKind", new Class[]
+			                                                                         {
+				                                                                         Short.TYPE
+			                                                                         });
+			generator.loadLocal(local2);
+			generator.loadLocal(local);
+			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setStringValue", new Class[]
+			                                                                             {
+				                                                                             ClassLiteral<CharSequence>.Value
+			                                                                             });
+			generator.loadLocal(local2);
+			pushNodeName(compiler, expression);
+			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setNodeName", new Class[]
+			                                                                          {
+				                                                                          ClassLiteral<NodeName>.Value
+			                                                                          });
+			// The Orphan is left on the stack for validateOrphanAttribute, which produces the item
+			// result.
+			generator.loadLocal(local2);
+			FixedAttributeCompiler.validateOrphanAttribute(compiler, computedAttribute);
+			// Both locals are released only after all uses, so that their slots are not reused
+			// while the values are still needed.
+			method.releaseLocal(local);
+			method.releaseLocal(local2);
+		}
+
+		[IKVM.Attributes.Throws(new string[]
+		            {
+			            "com.weldelia.ee.bytecode.util.CannotCompileException"
+		            })]
+		[IKVM.Attributes.LineNumberTable(
+			new byte[]
+				{
+					81, 103, 103, 103, 103, 104, 110, 110, 110, 110, 110, 110, 110, 110, 110, 110, 110, 110, 110, 110,
+					110, 110, 110, 142, 110, 110, 102, 104, 110, 102, 136, 103, 102, 109, 118, 126, 110, 104, 104, 102,
+					102, 118, 107, 126, 104, 102, 143, 26, 165, 104, 169, 110, 110, 110, 145, 105, 126, 105, 134, 103,
+					112, 136, 103, 112, 104, 104, 107, 126, 104, 99, 143, 26, 165, 138, 107, 136, 137, 168, 105, 143, 26,
+					229, 69, 137, 107, 102, 109, 112, 134, 118, 104, 102, 118, 104, 104, 109, 107, 104, 105, 104, 107,
+					126, 104, 104, 118, 103, 114, 119, 104, 105, 104, 118, 103, 114, 102, 107, 104, 136, 105, 112, 118,
+					104, 104, 118, 103, 114, 102, 118, 104, 126, 104, 104, 109, 107, 104, 169, 104, 107, 126, 107, 104,
+					126, 156, 104, 104, 108, 113, 113, 159, 31, 166, 105, 107, 104, 126, 104, 119, 136, 105, 119, 138,
+					119, 168, 169, 102, 104, 109, 104, 118, 103, 114, 107, 104, 169, 108, 104, 103, 127, 7, 102, 109,
+					102, 143, 26, 165, 104, 105, 104, 142, 104, 109, 104, 113, 173, 113, 136, 118, 104, 126, 104, 119,
+					136, 105, 104, 112, 104, 104, 118, 103, 124, 107, 104, 136, 105, 104, 118, 146, 113, 104, 126, 104,
+					104, 141, 107, 168, 105, 104, 107, 126, 104, 143, 26, 165, 136, 105, 107, 134, 104, 104, 104, 127,
+					10, 137, 105, 105, 105, 107
+				})]
+		private void pushNodeName(CompilerService compiler, Expression expression)
+		{
+			// Computes the attribute's NodeName from the name expression and the optional
+			// namespace expression, leaving a FingerprintedQName on the stack on success. Each
+			// failing check raises its dynamic error and jumps to endCompAttr. Local roles: local
+			// holds the local name, local2 the namespace URI, local3 the prefix, and local4 the
+			// trimmed lexical name used in error messages.
+			var computedAttribute = (ComputedAttribute) expression;
+			var nameExp = computedAttribute.getNameExp();
+			var namespaceExp = computedAttribute.getNamespaceExp();
+			var generator = compiler.getCurrentGenerator();
+			var method = compiler.getCurrentMethod();
+			var label = method.newLabel("notNull2");
+			var label2 = method.newLabel("notNull3");
+			var label3 = method.newLabel("uriNotNull");
+			var label4 = method.newLabel("notStrInstance");
+			var label5 = method.newLabel("notQNameInstance");
+			var label6 = method.newLabel("endCompAttr");
+			var label7 = method.newLabel("doneAtt");
+			var label8 = method.newLabel("done1");
+			var label9 = method.newLabel("qnameOK");
+			var label10 = method.newLabel("uriGTZero");
+			var label11 = method.newLabel("prefixOK");
+			var label12 = method.newLabel("test1");
+			var label13 = method.newLabel("test2");
+			var label14 = method.newLabel("notEqual");
+			var label15 = method.newLabel("notEqual2");
+			var label16 = method.newLabel("notEqual_rawName");
+			var label17 = method.newLabel("notEqual_prefix");
+			var local = method.allocateLocal(ClassLiteral<String>.Value);
+			var local2 = method.allocateLocal(ClassLiteral<String>.Value);
+			generator.pushNull();
+			generator.storeLocal(local2);
+			var local3 = method.allocateLocal(ClassLiteral<String>.Value);
+			generator.pushNull();
+			generator.storeLocal(local3);
+			compiler.compileToItem(nameExp);
+			// The name item is duplicated so that a copy stays on the stack for the notStrInstance
+			// branch. The instance test consumes the other copy, and in the string branch
+			// getStringValueCS consumes the original.
+			generator.dup();
+			generator.ifNotInstance(ClassLiteral<StringValue>.Value, label4);
+			generator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValueCS", new Class[0]);
+			generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "trimWhitespace", new Class[]
+			                                                                               {
+				                                                                               ClassLiteral<CharSequence>.
+					                                                                               Value
+			                                                                               });
+			var local4 = method.allocateLocal(ClassLiteral<String>.Value);
+			generator.storeLocal(local4);
+			// The trimmed name is reloaded so that it stays on the stack as the argument to
+			// getQNameParts after the xmlns test below.
+			generator.loadLocal(local4);
+			if (namespaceExp == null)
+			{
+				// The name is duplicated because toString and equals consume their copy. The other
+				// copy is either passed to getQNameParts or popped before the error.
+				generator.dup();
+				generator.invokeInstanceMethod(ClassLiteral<CharSequence>.Value, "toString", new Class[0]);
+				generator.push("xmlns");
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
+				                                                                      {
+					                                                                      ClassLiteral<Object>.Value
+				                                                                      });
+				generator.ifFalse(label16);
+				// This pops the leftover copy of the name so that the error branch starts with the
+				// stack as it was before the name was pushed.
+				generator.pop();
+				compiler.generateParameterizedDynamicError(
+					new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+					!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0855", computedAttribute.getLocation(), false);
+				generator.goTo(label6);
+				method.placeLabel(label16);
+			}
+
+			var label18 = method.newLabel("tryBegin");
+			var label19 = method.newLabel("tryEnd");
+			var label20 = method.newLabel("catchBegin");
+			// Only the getQNameParts call lies inside the try range. A QNameException, which
+			// covers lexically invalid names, goes to catchBegin and raises XQDY0074 in XQuery or
+			// XTDE0850 in XSLT.
+			generator.visitTryCatchBlock(label18, label19, label20, "net/sf/saxon/om/QNameException");
+			method.placeLabel(label18);
+			generator.invokeStaticMethod(ClassLiteral<NameChecker>.Value, "getQNameParts", new Class[]
+			                                                                                {
+				                                                                                ClassLiteral<CharSequence>.
+					                                                                                Value
+			                                                                                });
+			method.placeLabel(label19);
+			// The parts array is duplicated so it can be indexed twice. Element 0 goes to the
+			// prefix and element 1 to the local name, so "a:b" gives prefix "a" and local name
+			// "b".
+			generator.dup();
+			generator.push(0);
+			generator.arrayLoad(Type.getType(ClassLiteral<String>.Value));
+			generator.storeLocal(local3);
+			generator.push(1);
+			generator.arrayLoad(Type.getType(ClassLiteral<String>.Value));
+			generator.storeLocal(local);
+			generator.loadLocal(local3);
+			generator.push("xmlns");
+			generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
+			                                                                      {
+				                                                                      ClassLiteral<Object>.Value
+			                                                                      });
+			generator.ifFalse(label17);
+			// An xmlns prefix is an error only when no namespace is supplied. When a namespace is
+			// supplied, the prefix is cleared instead, and a prefix may later be suggested for the
+			// URI.
+			if (namespaceExp == null)
+			{
+				compiler.generateParameterizedDynamicError(
+					new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+					!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0860", computedAttribute.getLocation(), false);
+				generator.goTo(label6);
+			}
+			else
+			{
+				generator.push("");
+				generator.storeLocal(local3);
+			}
+
+			method.placeLabel(label17);
+			generator.goTo(label12);
+			method.placeLabel(label20);
+			compiler.generateParameterizedDynamicError(new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+				!computedAttribute.isXSLT() ? "XQDY0074" : "XTDE0850", computedAttribute.getLocation(), false);
+			method.placeLabel(label4);
+			if (computedAttribute.isAllowNameAsQName())
+			{
+				generator.dup();
+				generator.ifNotInstance(ClassLiteral<QNameValue>.Value, label5);
+				generator.checkCast(Type.getType(ClassLiteral<QNameValue>.Value));
+				generator.dup();
+				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getLocalName", new Class[0]);
+				generator.storeLocal(local);
+				generator.dup();
+				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getNamespaceURI", new Class[0]);
+				// The QName's namespace URI goes into local2. This non-null value later makes the
+				// notNull3 test skip both the prefix resolution and the namespace expression.
+				generator.storeLocal(local2);
+				generator.loadLocal(local2);
+				generator.ifNonNull(label.label());
+				// A null namespace URI from the QName is normalised to the empty string, so later
+				// length and equals calls never see null.
+				generator.push("");
+				generator.storeLocal(local2);
+				method.placeLabel(label);
+				generator.loadLocal(local);
+				generator.push("xmlns");
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
+				                                                                      {
+					                                                                      ClassLiteral<Object>.Value
+				                                                                      });
+				generator.ifFalse(label9);
+				// A QName whose local name is xmlns is rejected only when it has no namespace. The
+				// value 154 is the ASM not-equal comparison mode, so a non-zero URI length skips
+				// the error.
+				generator.loadLocal(local2);
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
+				generator.push(0);
+				generator.ifICmp(154, label9.label());
+				compiler.generateDynamicError("Invalid attribute name: xmlns", "XQDY0044",
+					computedAttribute.getLocation(), false);
+				generator.goTo(label6);
+				method.placeLabel(label9);
+				generator.loadLocal(local2);
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
+				generator.push(0);
+				generator.ifICmp(154, label10.label());
+				// With an empty URI, the QNameValue still on the stack is popped and the prefix is
+				// forced to "", because an attribute in no namespace carries no prefix.
+				generator.pop();
+				generator.push("");
+				generator.storeLocal(local3);
+				generator.goTo(label13);
+				method.placeLabel(label10);
+				generator.checkCast(Type.getType(ClassLiteral<QNameValue>.Value));
+				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getPrefix", new Class[0]);
+				generator.storeLocal(local3);
+				generator.loadLocal(local3);
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
+				generator.push(0);
+				generator.ifICmp(154, label11.label());
+				// A QName with a URI but no prefix gets a prefix suggested by the name pool, with
+				// "ns0" as the fallback when the pool has none.
+				compiler.generateGetContext();
+				generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getNamePool", new Class[0]);
+				generator.loadLocal(local2);
+				generator.invokeInstanceMethod(ClassLiteral<NamePool>.Value, "suggestPrefixForURI", new Class[]
+				                                                                                    {
+					                                                                                    ClassLiteral<String>.
+						                                                                                    Value
+				                                                                                    });
+				generator.storeLocal(local3);
+				generator.loadLocal(local3);
+				generator.ifNonNull(label11.label());
+				generator.push("ns0");
+				generator.storeLocal(local3);
+				method.placeLabel(label11);
+				generator.loadLocal(local2);
+				generator.push("http://www.w3.org/XML/1998/namespace");
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
+				                                                                      {
+					                                                                      ClassLiteral<Object>.Value
+				                                                                      });
+				// The two equals results are compared with mode 153, the ASM equal mode. The check
+				// passes when "is the XML namespace" and "prefix is xml" agree, and any mismatch
+				// throws the exception built by makeXmlNamespaceException.
+				generator.push("xml");
+				generator.loadLocal(local3);
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
+				                                                                      {
+					                                                                      ClassLiteral<Object>.Value
+				                                                                      });
+				generator.ifCmp(Type.getType(Boolean.TYPE), 153, label13.label());
+				generator.loadLocal(local3);
+				generator.loadLocal(local2);
+				generator.push(computedAttribute.isXSLT());
+				generator.push(computedAttribute.getLocation().getSystemId());
+				generator.push(computedAttribute.getLocation().getLineNumber());
+				generator.invokeStaticMethod(ClassLiteral<Callback>.Value, "makeXmlNamespaceException", new Class[]
+				                                                                                        {
+					                                                                                        ClassLiteral
+						                                                                                        <
+						                                                                                        String>.
+						                                                                                        Value,
+					                                                                                        ClassLiteral
+						                                                                                        <
+						                                                                                        String>.
+						                                                                                        Value,
+					                                                                                        Boolean.TYPE,
+					                                                                                        ClassLiteral
+						                                                                                        <
+						                                                                                        String>.
+						                                                                                        Value,
+					                                                                                        Integer.TYPE
+				                                                                                        });
+				generator.throwException();
+				method.placeLabel(label13);
+				// The prefix xmlns is never allowed on a QName-valued name. This branch reports
+				// XQDY0044 through the namespace message.
+				generator.push("xmlns");
+				generator.loadLocal(local3);
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
+				                                                                      {
+					                                                                      ClassLiteral<Object>.Value
+				                                                                      });
+				generator.ifFalse(label12);
+				compiler.generateDynamicError(
+					"Invalid attribute namespace: http://www.w3.org/2000/xmlns/", "XQDY0044",
+					computedAttribute.getLocation(), false);
+				generator.goTo(label7);
+				method.placeLabel(label5);
+				compiler.generateDynamicError("Attribute name must be either a string or a QName", "XQDY0004",
+					computedAttribute.getLocation(), false);
+				generator.goTo(label6);
+			}
+			else
+			{
+				// When names may not be given as QNames, any non-string name item raises XQDY0004
+				// here.
+				compiler.generateDynamicError("Attribute name must be either a string or a QName", "XQDY0004",
+					computedAttribute.getLocation(), false);
+				generator.goTo(label6);
+			}
+
+			method.placeLabel(label12);
+			if (namespaceExp == null)
+			{
+				// A URI already taken from a QName skips resolution. Otherwise the prefix is
+				// resolved against the static namespace resolver.
+				generator.loadLocal(local2);
+				generator.ifNonNull(label3.label());
+				generator.loadLocal(local3);
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
+				generator.push(0);
+				generator.ifICmp(154, label14.label());
+				generator.push("");
+				generator.storeLocal(local2);
+				method.placeLabel(label14);
+				ExpressionCompiler.allocateStatic(compiler, computedAttribute.getNamespaceResolver());
+				generator.loadLocal(local3);
+				// The false argument is passed to getURIForPrefix together with the prefix. A null
+				// result means the prefix is undeclared, and raises XQDY0074 in XQuery or XTDE0860
+				// in XSLT.
+				generator.push(false);
+				generator.invokeInstanceMethod(ClassLiteral<NamespaceResolver>.Value, "getURIForPrefix", new Class[]
+				                                                                                            {
+					                                                                                            ClassLiteral
+						                                                                                            <
+						                                                                                            String>.
+						                                                                                            Value,
+					                                                                                            Boolean.TYPE
+				                                                                                            });
+				generator.dup();
+				generator.ifNonNull(label2.label());
+				// The null result is popped before the error, so that nothing is left on the stack
+				// on the error path.
+				generator.pop();
+				compiler.generateParameterizedDynamicError(
+					new MessageTemplate(generator, "Undeclared prefix in attribute name: {$1}", local3),
+					!computedAttribute.isXSLT() ? "XQDY0074" : "XTDE0860", computedAttribute.getLocation(), false);
+				generator.goTo(label6);
+				method.placeLabel(label2);
+				generator.storeLocal(local2);
+				method.placeLabel(label3);
+			}
+			else
+			{
+				generator.loadLocal(local2);
+				generator.ifNonNull(label3.label());
+				// A string literal namespace is pushed as a constant without a URI check. A
+				// computed namespace is evaluated at run time and checked with StandardURIChecker,
+				// and an invalid URI raises XTDE0865.
+				if ((object) namespaceExp is StringLiteral)
+				{
+					generator.push(((StringLiteral) namespaceExp).getStringValue());
+					generator.storeLocal(local2);
+				}
+				else
+				{
+					compiler.compileToPrimitive(namespaceExp, ClassLiteral<String>.Value, OnEmpty.bmv);
+					generator.storeLocal(local2);
+					generator.invokeStaticMethod(ClassLiteral<StandardURIChecker>.Value, "getInstance", new Class[0]);
+					generator.loadLocal(local2);
+					generator.invokeInstanceMethod(ClassLiteral<StandardURIChecker>.Value, "isValidURI",
+						new Class[]
+						{
+							ClassLiteral<CharSequence>.Value
+						});
+					generator.ifTrue(label3);
+					compiler.generateDynamicError(
+						"The value of the namespace attribute must be a valid URI", "XTDE0865",
+						computedAttribute.getLocation(), false);
+					generator.goTo(label6);
+				}
+
+				method.placeLabel(label3);
+				generator.loadLocal(local2);
+				generator.checkCast(Type.getType(ClassLiteral<String>.Value));
+				generator.storeLocal(local2);
+				generator.loadLocal(local2);
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
+				generator.push(0);
+				// An empty namespace URI forces an empty prefix, so that a prefix from the lexical
+				// name is dropped for a no-namespace attribute.
+				generator.ifCmp(Type.getType(Integer.TYPE), 154, label15.label());
+				generator.push("");
+				generator.storeLocal(local3);
+				generator.goTo(label7);
+				method.placeLabel(label15);
+				generator.loadLocal(local3);
+				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
+				// A non-zero prefix length, tested with the not-equal mode, keeps the existing
+				// prefix. Only an empty prefix with a non-empty URI takes a name-pool suggestion,
+				// falling back to "ns0".
+				generator.ifZCmp(154, label7.label());
+				ExpressionCompiler.allocateStatic(compiler, compiler.getConfiguration().getNamePool());
+				generator.loadLocal(local2);
+				generator.invokeInstanceMethod(ClassLiteral<NamePool>.Value, "suggestPrefixForURI", new Class[]
+				                                                                                   {
+					                                                                                   ClassLiteral<String>.
+						                                                                                   Value
+				                                                                                   });
+				generator.storeLocal(local3);
+				generator.loadLocal(local3);
+				generator.ifNonNull(label7.label());
+				generator.push("ns0");
+				generator.storeLocal(local3);
+			}
+
+			method.placeLabel(label7);
+			generator.loadLocal(local2);
+			// The xmlns namespace is reserved and rejected for every attribute, whichever path
+			// produced the URI.
+			generator.push("http://www.w3.org/2000/xmlns/");
+			generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
+			                                                                      {
+				                                                                      ClassLiteral<Object>.Value
+			                                                                      });
+			generator.ifFalse(label8);
+			compiler.generateParameterizedDynamicError(
+				new MessageTemplate(generator, "Cannot create attribute in namespace {$1}", local2),
+				!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0865", computedAttribute.getLocation(), false);
+			generator.goTo(label6);
+			method.placeLabel(label8);
+			// The FingerprintedQName constructor takes its arguments in the order prefix, URI,
+			// local name, and that order must be kept when loading the locals.
+			generator.newInstance(ClassLiteral<FingerprintedQName>.Value);
+			generator.dup();
+			generator.loadLocal(local3);
+			generator.loadLocal(local2);
+			generator.loadLocal(local);
+			generator.invokeConstructor(ClassLiteral<FingerprintedQName>.Value, new Class[]
+			                                                                    {
+				                                                                    ClassLiteral<String>.Value,
+				                                                                    ClassLiteral<String>.Value,
+				                                                                    ClassLiteral<String>.Value
+			                                                                    });
+			// All error branches jump here. The four String locals are released on every path.
+			method.placeLabel(label6);
+			method.releaseLocal(local);
+			method.releaseLocal(local2);
+			method.releaseLocal(local3);
+			method.releaseLocal(local4);
+		}
+	}
+}

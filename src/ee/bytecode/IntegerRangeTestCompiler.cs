@@ -1,0 +1,229 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net.sf.saxon.@event;using net.sf.saxon.expr;using net.sf.saxon.expr.instruct;using net.sf.saxon.expr.parser;using net.sf.saxon.expr.sort;using net.sf.saxon.expr.var;using net.sf.saxon.functions;using net.sf.saxon.functions.hof;using net.sf.saxon.lib;using net.sf.saxon.om;using net.sf.saxon.pattern;using net.sf.saxon.pull;using net.sf.saxon.query;using net.sf.saxon.regex;using net.sf.saxon.style;using net.sf.saxon.tree.iter;using net.sf.saxon.tree.tiny;using net.sf.saxon.type;using net.sf.saxon.value;using net.sf.saxon.z;using System;using System.Collections.Generic;using IKVM.Attributes;using ikvm.@internal;using ikvm.runtime;using net.sf.saxon;using org.objectweb.asm;using org.objectweb.asm.commons;using Type = net.sf.saxon.type.Type;using Class = java.lang.Class;
+
+// compiles a test that an integer value lies within a range
+	public class IntegerRangeTestCompiler : ToBooleanCompiler
+	{
+		[LineNumberTable(new byte[]
+		{
+			126, 104, 104, 118, 126, 102, 108, 108, 102, 107, 104, 118, 
+			107, 139, 135, 139, 113, 145, 103, 127, 31, 134, 103, 107, 
+			118, 107, 104, 106
+		})]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void untypedAtomicChecker(IntegerRangeTest expression, Generator gen, GeneratedMethodInfo currentMethod, int intVariableInt, int stringConverterInt, int untypedAtomicInt, LabelInfo labelDone)
+		{
+			// Emits code that parses the untyped value's string as xs:double, leaving either a
+			// value or a ValidationFailure on the stack.
+			gen.loadLocal(stringConverterInt);
+			gen.loadLocal(untypedAtomicInt);
+			gen.invokeInstanceMethod(ClassLiteral<AtomicValue>.Value, "getStringValueCS", new Class[0]);
+			
+			gen.invokeInstanceMethod(ClassLiteral<StringConverter>.Value, "convertString", new Class[]
+			{
+				ClassLiteral<java.lang.CharSequence>.Value
+			});
+			// The result is duplicated so the instanceof test can consume one copy while the other
+			// remains for the success path.
+			gen.dup();
+			LabelInfo labelInfo = currentMethod.newLabel("notValidationFailure_label");
+			gen.ifNotInstance(ClassLiteral<ValidationFailure>.Value, labelInfo);
+			// The failure object is discarded and replaced by a FORG0001 error whose message
+			// embeds the original string.
+			gen.pop();
+			gen.push("Failed to convert untypedAtomic value {");
+			gen.loadLocal(untypedAtomicInt);
+			gen.invokeInstanceMethod(ClassLiteral<AtomicValue>.Value, "getStringValueCS", new Class[0]);
+			gen.checkClass(ClassLiteral<string>.Value);
+			gen.push("}  to xs:integer");
+			gen.concatenateStrings(3);
+			gen.push("FORG0001");
+			gen.push(expression.getLocation().getSystemId());
+			gen.push(expression.getLocation().getLineNumber());
+			gen.push(true);
+			gen.invokeStaticMethod(ClassLiteral<Callback>.Value, "makeXPathException", new Class[]
+			{
+				ClassLiteral<string>.Value,
+				ClassLiteral<string>.Value,
+				ClassLiteral<string>.Value,
+				java.lang.Integer.TYPE,
+				java.lang.Boolean.TYPE
+			});
+			gen.throwException();
+			currentMethod.placeLabel(labelInfo);
+			// On success the converted double is stored as the numeric value to test, then control
+			// jumps to the whole-number check, bypassing the NumericValue type check.
+			gen.checkClass(ClassLiteral<DoubleValue>.Value);
+			gen.invokeInstanceMethod(ClassLiteral<AtomicValue>.Value, "asAtomic", new Class[0]);
+			gen.checkClass(ClassLiteral<DoubleValue>.Value);
+			gen.storeLocal(intVariableInt);
+			gen.goTo(labelDone);
+		}
+
+		[LineNumberTable(15)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IntegerRangeTestCompiler()
+		{
+		}
+
+
+		/// <exception cref="CannotCompileException"></exception>
+		[LineNumberTable(new byte[] { 159, 170, 103, 103, 103, 103, 109, 186, 104, 136, 107, 105, 142, 98, 142, 167, 142, 137, 110, 142, 103, 110, 108, 109, 103, 142, 137, 103, 110, 108, 109, 103, 142, 137, 136, 147, 110, 104, 169, 105, 105, 119, 103, 110, 108, 110, 169, 110, 110, 142, 100, 105, 110, 115, 137, 105, 174, 108, 105, 119, 119, 108, 104, 108, 114, 114, 104, 127, 32, 167, 105, 105, 108, 169, 105, 119, 105, 119, 169, 105, 105, 127, 0, 110, 115, 105, 137, 105, 103, 127, 0, 110, 115, 105, 137, 104, 233, 69, 137, 105, 103, 168, 137, 105, 105, 105, 105, 105, 171 })]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void compileToBoolean(CompilerService compiler, Expression expression)
+		{
+			// Range test emitted as a loop over the value sequence: true as soon as any item is a
+			// whole number within [min, max], false when the sequence is exhausted.
+			var expression2 = (IntegerRangeTest) expression;
+			Expression value = expression2.getValue();
+			Expression min = expression2.getMin();
+			Expression max = expression2.getMax();
+			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
+			// Relationship code 4 is treated as "unrelated to xs:untypedAtomic"; only otherwise is
+			// the run-time untypedAtomic conversion path generated.
+			bool flag = typeHierarchy.relationship(value.getItemType(), BuiltInAtomicType.UNTYPED_ATOMIC) != 4;
+			Generator currentGenerator = compiler.getCurrentGenerator();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+			ExpressionCompiler.visitAnnotation(compiler, "IntegerRangeTestCompiler");
+			ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
+			LabelInfo labelDone = currentMethod.newLabel("IRTdone");
+			int localVariableIndex = currentMethod.allocateLocal(ClassLiteral<NumericValue>.Value);
+			compiler.compileToIterator(value);
+			int localVariableIndex2 = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+			currentGenerator.storeLocal(localVariableIndex2);
+			LabelInfo labelInfo = currentMethod.newLabel("intRange_loop");
+			LabelInfo labelInfo2 = currentMethod.newLabel("intRange_FalseLabel");
+			compiler.compileToItem(min);
+			int localVariableIndex3 = currentMethod.allocateLocal(ClassLiteral<IntegerValue>.Value);
+			currentGenerator.checkClass(ClassLiteral<IntegerValue>.Value);
+			// An empty min makes the whole test false; the value is duplicated so the false label
+			// can pop one copy, keeping its stack shape equal to the end-of-iteration case.
+			if (Cardinality.allowsZero(min.getCardinality()))
+			{
+				currentGenerator.dup();
+				currentGenerator.ifNull(labelInfo2.label());
+			}
+			currentGenerator.storeLocal(localVariableIndex3);
+			compiler.compileToItem(max);
+			int localVariableIndex4 = currentMethod.allocateLocal(ClassLiteral<IntegerValue>.Value);
+			currentGenerator.checkClass(ClassLiteral<IntegerValue>.Value);
+			// Same treatment for an empty max: jump to the false label with one value left on the
+			// stack for it to pop.
+			if (Cardinality.allowsZero(max.getCardinality()))
+			{
+				currentGenerator.dup();
+				currentGenerator.ifNull(labelInfo2.label());
+			}
+			currentGenerator.storeLocal(localVariableIndex4);
+			Configuration configuration = compiler.getConfiguration();
+			StringConverter stringConverter = BuiltInAtomicType.DOUBLE.getStringConverter(configuration.getConversionRules());
+			int localVariableIndex5 = currentMethod.allocateLocal(ClassLiteral<StringConverter>.Value);
+			// The double converter is built at compile time and loaded as a static, so each
+			// evaluation does not look it up again.
+			ExpressionCompiler.allocateStatic(compiler, stringConverter);
+			currentGenerator.storeLocal(localVariableIndex5);
+			currentMethod.placeLabel(labelInfo);
+			currentGenerator.loadLocal(localVariableIndex2);
+			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
+			// A null from next() means the sequence is exhausted; the duplicate becomes the value
+			// popped at the false label.
+			currentGenerator.dup();
+			currentGenerator.ifNull(labelInfo2.label());
+			currentGenerator.checkClass(ClassLiteral<AtomicValue>.Value);
+			int localVariableIndex6 = currentMethod.allocateLocal(ClassLiteral<AtomicValue>.Value);
+			currentGenerator.storeLocal(localVariableIndex6);
+			LabelInfo labelInfo3 = currentMethod.newLabel("untypedAtomicType_label");
+			LabelInfo labelInfo4 = currentMethod.newLabel("numericInstance_label");
+			LabelInfo labelInfo5 = currentMethod.newLabel("checkWholeNumber_lb");
+			// The untypedAtomic branch is emitted only when the static type could include
+			// untypedAtomic; otherwise such items fall through to the numeric check and raise
+			// XPTY0004.
+			if (flag)
+			{
+				currentGenerator.loadLocal(localVariableIndex6);
+				currentGenerator.ifNotInstance(ClassLiteral<UntypedAtomicValue>.Value, labelInfo3);
+				untypedAtomicChecker(expression2, currentGenerator, currentMethod, localVariableIndex, localVariableIndex5, localVariableIndex6, labelInfo5);
+				currentMethod.placeLabel(labelInfo3);
+			}
+			// Any item that is neither untypedAtomic (when allowed) nor numeric raises XPTY0004
+			// naming its type.
+			currentGenerator.loadLocal(localVariableIndex6);
+			currentGenerator.ifInstance(ClassLiteral<NumericValue>.Value, labelInfo4);
+			currentGenerator.push("Cannot compare value of type ");
+			currentGenerator.loadLocal(localVariableIndex6);
+			currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicValue>.Value, "getUType", new Class[0]);
+			
+			currentGenerator.invokeInstanceMethod(ClassLiteral<UType>.Value, "toString", new Class[0]);
+			currentGenerator.push(" to xs:integer");
+			currentGenerator.concatenateStrings(3);
+			currentGenerator.push("XPTY0004");
+			currentGenerator.push(expression2.getLocation().getSystemId());
+			currentGenerator.push(expression2.getLocation().getLineNumber());
+			currentGenerator.push(true);
+			currentGenerator.invokeStaticMethod(ClassLiteral<Callback>.Value, "makeXPathException", new Class[]
+			{
+				ClassLiteral<string>.Value,
+				ClassLiteral<string>.Value,
+				ClassLiteral<string>.Value,
+				java.lang.Integer.TYPE,
+				java.lang.Boolean.TYPE
+			});
+			currentGenerator.throwException();
+			currentMethod.placeLabel(labelInfo4);
+			currentGenerator.loadLocal(localVariableIndex6);
+			currentGenerator.checkClass(ClassLiteral<NumericValue>.Value);
+			currentGenerator.storeLocal(localVariableIndex);
+			currentMethod.placeLabel(labelInfo5);
+			// Values statically known to be xs:integer skip this check; otherwise a non-whole
+			// number such as 2.5 cannot match and the loop moves to the next item.
+			if (!Type.isSubType((AtomicType) value.getItemType(), BuiltInAtomicType.INTEGER))
+			{
+				currentGenerator.loadLocal(localVariableIndex);
+				currentGenerator.invokeInstanceMethod(ClassLiteral<NumericValue>.Value, "isWholeNumber", new Class[0]);
+				currentGenerator.ifFalse(labelInfo);
+			}
+			currentGenerator.loadLocal(localVariableIndex);
+			currentGenerator.loadLocal(localVariableIndex3);
+			currentGenerator.invokeInstanceMethod(ClassLiteral<NumericValue>.Value, "compareTo", new Class[]
+			{
+				ClassLiteral<object>.Value
+			});
+			LabelInfo labelInfo6 = currentMethod.newLabel("IRTgeMin");
+			// Opcode 156 is IFGE: continue when value >= min, otherwise try the next item.
+			currentGenerator.ifZCmp(156, labelInfo6.label());
+			currentGenerator.goTo(labelInfo);
+			currentMethod.placeLabel(labelInfo6);
+			currentGenerator.loadLocal(localVariableIndex);
+			// max is evaluated again here rather than read from its stored local, so the
+			// expression runs once per item examined.
+			compiler.compileToItem(max);
+			currentGenerator.invokeInstanceMethod(ClassLiteral<NumericValue>.Value, "compareTo", new Class[]
+			{
+				ClassLiteral<object>.Value
+			});
+			LabelInfo labelInfo7 = currentMethod.newLabel("IRTleMax");
+			// Opcode 158 is IFLE: value <= max makes the result true.
+			currentGenerator.ifZCmp(158, labelInfo7.label());
+			currentGenerator.goTo(labelInfo);
+			currentMethod.placeLabel(labelInfo7);
+			currentGenerator.push(true);
+			currentGenerator.goTo(labelDone);
+			// This jump follows an unconditional goTo and is never reached.
+			currentGenerator.goTo(labelInfo);
+			currentMethod.placeLabel(labelInfo2);
+			// Every path to this label leaves one reference on the stack, which is replaced by
+			// false.
+			currentGenerator.pop();
+			currentGenerator.push(false);
+			currentMethod.placeLabel(labelDone);
+			currentMethod.releaseLocal(localVariableIndex);
+			currentMethod.releaseLocal(localVariableIndex5);
+			currentMethod.releaseLocal(localVariableIndex3);
+			currentMethod.releaseLocal(localVariableIndex4);
+			currentMethod.releaseLocal(localVariableIndex5);
+			currentMethod.releaseLocal(localVariableIndex6);
+		}
+	}
+}

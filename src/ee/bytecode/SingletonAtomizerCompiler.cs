@@ -1,0 +1,297 @@
+using System;
+using System.Runtime.CompilerServices;
+using IKVM.Attributes;
+using IKVM.Runtime;
+using net.sf.saxon;
+using net.sf.saxon.expr;
+using net.sf.saxon.expr.parser;
+using net.sf.saxon.om;
+using net.sf.saxon.pattern;
+using net.sf.saxon.trace;
+using net.sf.saxon.type;
+using net.sf.saxon.value;
+using com.weldelia.ee.bytecode.util;
+using org.objectweb.asm.commons;
+using ikvm.@internal;
+
+
+namespace com.weldelia.ee.bytecode
+{
+	/// <summary>
+	/// Emits bytecode for a SingletonAtomizer, which leaves one atomic item or null on the operand
+	/// stack, or raises a dynamic error using the role's message and error code.
+	/// </summary>
+	public class SingletonAtomizerCompiler : com.weldelia.ee.bytecode.ToItemCompiler
+	{
+		[LineNumberTable(new byte[]
+		{
+			160, 100, 140, 103, 103, 107, 108, 109, 136, 141,
+			118, 119, 150, 109, 141, 135, 134, 141, 150, 139,
+			134, 150, 100, 109, 134, 178, 102, 102, 102, 136,
+			232, 69, 135, 109, 146, 159, 19, 168, 118, 232,
+			160, 99, 136, 100, 191, 19, 202
+		})]
+		[ThrowsAttribute(new string[]
+		{
+			"com.weldelia.ee.bytecode.util.CannotCompileException"
+		})]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void compileSingletonInputToItem(CompilerService compiler, Expression expression)
+		{
+			// Path for a base expression that yields at most one item: it is compiled to a single
+			// Item (null when empty), so only that item's atomized value needs checking.
+			SingletonAtomizer singletonAtomizer = (SingletonAtomizer)expression;
+			Expression expression2 = singletonAtomizer.getBaseExpression();
+			Generator currentGenerator = compiler.getCurrentGenerator();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+			visitAnnotation(compiler, "SingletonAtomizerCompilerS-fromSingleton");
+			RoleDiagnostic role = singletonAtomizer.getRole();
+			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
+			ItemType itemType = expression2.getItemType();
+			bool flag = singletonAtomizer.isAllowEmpty();
+			// A node or a function item may atomize to something other than exactly one value, so
+			// the length check is emitted only when the static type overlaps those types.
+			bool flag2 = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
+			// A node is counted only when the package is schema-aware, since this path takes an
+			// atomized node to have exactly one value otherwise.
+			bool flag3 = flag2 && expression.getPackageData().isSchemaAware();
+			bool flag4 = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
+			LabelInfo labelInfo = currentMethod.newLabel("doneAtomizer");
+			LabelInfo labelInfo2 = currentMethod.newLabel("isEmpty");
+			compiler.compileToItem(expression2);
+			// The duplicate is consumed by the null test, so the item stays on the stack for
+			// atomize.
+			currentGenerator.dup();
+			currentGenerator.ifNull(labelInfo2.label());
+			currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "atomize", new java.lang.Class[0]);
+			if (flag3 || flag4)
+			{
+				currentGenerator.dup();
+				currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "getLength", new java.lang.Class[0]);
+				if (!flag)
+				{
+					LabelInfo labelInfo3 = currentMethod.newLabel("notEmpty");
+					currentGenerator.dup();
+					// Opcode 154 is IFNE, so a non-zero length goes on to the singleton check. A
+					// zero length drops the length and the sequence and jumps to the empty
+					// handling with null on the stack.
+					currentGenerator.ifZCmp(154, labelInfo3.label());
+					currentGenerator.pop();
+					currentGenerator.pop();
+					currentGenerator.pushNull();
+					currentGenerator.goTo(labelInfo2);
+					currentMethod.placeLabel(labelInfo3);
+				}
+				currentGenerator.push(1);
+				LabelInfo labelInfo4 = currentMethod.newLabel("isSingleton");
+				// Opcode 158 is IFLE, so a length of 1 (or 0 when empty is allowed) passes. With
+				// empty allowed, head is then taken of an empty sequence.
+				currentGenerator.ifICmp(158, labelInfo4.label());
+				compiler.generateDynamicError("A sequence of more than one item is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
+				currentMethod.placeLabel(labelInfo4);
+			}
+			currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "head", new java.lang.Class[0]);
+			currentGenerator.goTo(labelInfo);
+			// Control reaches here with null on the stack. When empty is allowed, null is the
+			// result.
+			currentMethod.placeLabel(labelInfo2);
+			if (!flag)
+			{
+				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
+			}
+			currentMethod.placeLabel(labelInfo);
+		}
+
+		[LineNumberTable(27)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SingletonAtomizerCompiler()
+		{
+		}
+
+		[LineNumberTable(new byte[]
+		{
+			159, 184, 108, 109, 141, 103, 103, 107, 108, 104,
+			105, 136, 141, 118, 118, 118, 157, 112, 112, 112,
+			183, 103, 104, 109, 136, 109, 103, 136, 109, 102,
+			136, 109, 109, 109, 109, 104, 150, 109, 104, 104,
+			141, 103, 107, 109, 100, 104, 141, 105, 104, 103,
+			146, 104, 104, 104, 168, 103, 107, 109, 100, 104,
+			141, 105, 104, 103, 146, 104, 118, 126, 104, 104,
+			200, 103, 107, 109, 100, 104, 205, 159, 19, 200,
+			135, 107, 100, 104, 141, 104, 107, 118, 109, 104,
+			104, 118, 104, 146, 104, 104, 103, 146, 104, 118,
+			104, 136, 168, 136, 159, 19, 136, 136, 100, 109,
+			104, 146, 127, 19, 168, 136, 104, 104, 170
+		})]
+		[ThrowsAttribute(new string[]
+		{
+			"com.weldelia.ee.bytecode.util.CannotCompileException"
+		})]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void compileToItem(CompilerService compiler, Expression expression)
+		{
+			// Compiles the atomizer. A base that cannot yield more than one item goes to the
+			// simpler path; otherwise an iterator loop counts atomic values as they are produced.
+			SingletonAtomizer singletonAtomizer = (SingletonAtomizer)expression;
+			Expression expression2 = singletonAtomizer.getBaseExpression();
+			int cardinality = expression2.getCardinality();
+			if (!Cardinality.allowsMany(cardinality))
+			{
+				this.compileSingletonInputToItem(compiler, expression);
+				return;
+			}
+			Generator currentGenerator = compiler.getCurrentGenerator();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+			visitAnnotation(compiler, "SingletonAtomizerCompiler");
+			RoleDiagnostic role = singletonAtomizer.getRole();
+			Configuration configuration = compiler.getConfiguration();
+			TypeHierarchy typeHierarchy = configuration.getTypeHierarchy();
+			ItemType itemType = expression2.getItemType();
+			bool allowEmpty = singletonAtomizer.isAllowEmpty();
+			bool flag = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
+			bool flag2 = typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != TypeHierarchy.DISJOINT;
+			bool flag3 = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
+			bool flag4 = typeHierarchy.relationship(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value)) != TypeHierarchy.DISJOINT;
+			bool flag5 = typeHierarchy.isSubType(itemType, AnyNodeTest.getInstance());
+			bool flag6 = typeHierarchy.isSubType(itemType, BuiltInAtomicType.ANY_ATOMIC);
+			bool flag7 = typeHierarchy.isSubType(itemType, AnyFunctionType.getInstance());
+			bool flag8 = typeHierarchy.isSubType(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value));
+			compiler.compileToIterator(expression2);
+			visitLineNumber(compiler, currentGenerator, expression);
+			int newLocal = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+			currentGenerator.storeLocal(newLocal);
+			// The count of atomic values seen so far is a plain int local. Each branch below adds
+			// to it and jumps to moreThanOne once it exceeds 1.
+			int num = ((LocalVariablesSorter)currentGenerator).newLocal(org.objectweb.asm.Type.INT_TYPE);
+			currentGenerator.push(0);
+			currentGenerator.storeLocal(num);
+			int newLocal2 = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
+			currentGenerator.pushNull();
+			currentGenerator.storeLocal(newLocal2);
+			LabelInfo labelInfo = currentMethod.newLabel("doneAtomizer");
+			LabelInfo labelInfo2 = currentMethod.newLabel("isEmpty");
+			LabelInfo labelInfo3 = currentMethod.newLabel("moreThanOne");
+			// Loop head: reading null from next() means the input is finished, and control leaves
+			// through isEmpty.
+			LabelInfo labelInfo4 = currentMethod.placeNewLabel("loop");
+			currentGenerator.loadLocal(newLocal);
+			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
+			int newLocal3 = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
+			currentGenerator.storeLocal(newLocal3);
+			currentGenerator.loadLocal(newLocal3);
+			currentGenerator.ifNull(labelInfo2.label());
+			if (flag2)
+			{
+				visitAnnotation(compiler, " SingletonAtomizerCompiler-atomic");
+				LabelInfo labelInfo5 = currentMethod.newLabel("notAtomicLab");
+				// The instanceof test is left out when the static type proves every item is
+				// atomic. The branch then always handles the item and never falls through.
+				if (!flag6)
+				{
+					currentGenerator.loadLocal(newLocal3);
+					currentGenerator.ifNotInstance(ClassLiteral<AtomicValue>.Value, labelInfo5);
+				}
+				currentGenerator.iinc(num, 1);
+				currentGenerator.loadLocal(num);
+				currentGenerator.push(1);
+				// Opcode 157 is IF_ICMPGT, so a second atomic value raises the more-than-one
+				// error.
+				currentGenerator.ifICmp(157, labelInfo3.label());
+				currentGenerator.loadLocal(newLocal3);
+				currentGenerator.storeLocal(newLocal2);
+				currentGenerator.goTo(labelInfo4);
+				currentMethod.placeLabel(labelInfo5);
+			}
+			if (flag4)
+			{
+				visitAnnotation(compiler, " SingletonAtomizerCompiler-external");
+				LabelInfo labelInfo6 = currentMethod.newLabel("notExternalLab");
+				if (!flag8)
+				{
+					currentGenerator.loadLocal(newLocal3);
+					currentGenerator.ifNotInstance(ClassLiteral<ObjectValue>.Value, labelInfo6);
+				}
+				currentGenerator.iinc(num, 1);
+				currentGenerator.loadLocal(num);
+				currentGenerator.push(1);
+				currentGenerator.ifICmp(157, labelInfo3.label());
+				currentGenerator.loadLocal(newLocal3);
+				// An external object atomizes to the string value of its item, wrapped as a
+				// StringValue.
+				currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValue", new java.lang.Class[0]);
+				currentGenerator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", ClassLiteral<java.lang.CharSequence>.Value);
+				currentGenerator.storeLocal(newLocal2);
+				currentGenerator.goTo(labelInfo4);
+				currentMethod.placeLabel(labelInfo6);
+			}
+			if (flag3)
+			{
+				visitAnnotation(compiler, " SingletonAtomizerCompiler-Function");
+				LabelInfo labelInfo7 = currentMethod.newLabel("notFnItemLab");
+				if (!flag7)
+				{
+					currentGenerator.loadLocal(newLocal3);
+					currentGenerator.ifNotInstance(ClassLiteral<Function>.Value, labelInfo7);
+				}
+				// Any function item reaching here raises an error. No value is counted for it.
+				compiler.generateDynamicError("A function item cannot appear as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
+				currentMethod.placeLabel(labelInfo7);
+			}
+			if (flag)
+			{
+				visitAnnotation(compiler, " SingletonAtomizerCompiler-Node");
+				if (!flag5)
+				{
+					currentGenerator.loadLocal(newLocal3);
+					// An item that fails every test goes back to the loop without being counted.
+					currentGenerator.ifNotInstance(ClassLiteral<NodeInfo>.Value, labelInfo4);
+				}
+				currentGenerator.loadLocal(newLocal3);
+				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
+				currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "atomize", new java.lang.Class[0]);
+				int num2 = currentMethod.allocateLocal(ClassLiteral<AtomicSequence>.Value);
+				currentGenerator.storeLocal(num2);
+				currentGenerator.loadLocal(num2);
+				currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "getLength", new java.lang.Class[0]);
+				currentGenerator.loadLocal(num);
+				// Opcode 96 is IADD. A node can atomize to several values or none, so its whole
+				// length is added to the count. A node with an empty typed value adds 0 and leaves
+				// the result unchanged.
+				currentGenerator.math(96, org.objectweb.asm.Type.getType(java.lang.Integer.TYPE));
+				currentGenerator.storeLocal(num);
+				currentGenerator.loadLocal(num);
+				currentGenerator.push(1);
+				currentGenerator.ifICmp(157, labelInfo3.label());
+				currentGenerator.loadLocal(num2);
+				// Read after the count check, so this sequence holds exactly one value when this
+				// runs. Note that a zero-length sequence also passes the check and its head is
+				// still taken.
+				currentGenerator.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "head", new java.lang.Class[0]);
+				currentGenerator.storeLocal(newLocal2);
+				currentGenerator.goTo(labelInfo4);
+				currentMethod.releaseLocal(num2);
+			}
+			// Reached only by the jumps from the count checks. The raised error does not fall
+			// through into the labels below.
+			currentMethod.placeLabel(labelInfo3);
+			compiler.generateDynamicError("A sequence of more than one item is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
+			currentMethod.placeLabel(labelInfo2);
+			currentMethod.placeLabel(labelInfo);
+			// The count, not a null result, decides emptiness. An input made only of nodes with
+			// empty typed values therefore counts as empty too.
+			if (!allowEmpty)
+			{
+				LabelInfo labelInfo8 = currentMethod.newLabel("notEmpty");
+				currentGenerator.loadLocal(num);
+				currentGenerator.ifZCmp(154, labelInfo8.label());
+				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
+				currentMethod.placeLabel(labelInfo8);
+			}
+			// Holds null when no value was counted, which is the result when empty is allowed.
+			currentGenerator.loadLocal(newLocal2);
+			currentMethod.releaseLocal(newLocal);
+			currentMethod.releaseLocal(newLocal2);
+			currentMethod.releaseLocal(newLocal3);
+		}
+	}
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Runtime.CompilerServices;
+using IKVM.Attributes;
+
+namespace com.weldelia.ee.bytecode.converter
+{
+	public class BooleanToUntypedAtomicCompiler : ConverterCompiler
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BooleanToUntypedAtomicCompiler()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Throws(new string[] { "com.weldelia.ee.bytecode.util.CannotCompileException" })]
+		public override void compileToPrimitive(com.weldelia.ee.bytecode.util.CompilerService compiler, net.sf.saxon.expr.Expression expression, global::java.lang.Class requiredClass, com.weldelia.ee.bytecode.util.OnEmpty onEmpty)
+		{
+			net.sf.saxon.expr.CastExpression castExpression = (net.sf.saxon.expr.CastExpression)expression;
+			net.sf.saxon.expr.Expression baseExpression = castExpression.getBaseExpression();
+			net.sf.saxon.type.AtomicType atomicType = castExpression.getTargetType();
+			net.sf.saxon.type.Converter converter = castExpression.getConverter();
+			com.weldelia.ee.bytecode.util.Generator generator = compiler.getCurrentGenerator();
+			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
+			net.sf.saxon.type.TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
+			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
+			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			ExpressionCompiler.visitAnnotation(compiler, "BooleanToUntypedAtomicConverter-Primitive");
+			if (flag && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
+			{
+				throw new global::java.lang.IllegalArgumentException();
+			}
+			compiler.compileToBoolean(baseExpression);
+			com.weldelia.ee.bytecode.util.LabelInfo lblIsTrue = generatedMethodInfo.newLabel("isTrue");
+			com.weldelia.ee.bytecode.util.LabelInfo lblMakeItem = generatedMethodInfo.newLabel("makeitem");
+			com.weldelia.ee.bytecode.util.LabelInfo lblCastEnd = generatedMethodInfo.newLabel("castEnd");
+			generator.ifTrue(lblIsTrue);
+			generator.push("false");
+			generator.goTo(lblCastEnd);
+			generatedMethodInfo.placeLabel(lblIsTrue);
+			generator.push("true");
+			generator.goTo(lblCastEnd);
+			generatedMethodInfo.placeLabel(lblCastEnd);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Throws(new string[] { "com.weldelia.ee.bytecode.util.CannotCompileException" })]
+		public override void compileToItem(com.weldelia.ee.bytecode.util.CompilerService compiler, net.sf.saxon.expr.Expression expression)
+		{
+			net.sf.saxon.expr.CastExpression castExpression = (net.sf.saxon.expr.CastExpression)expression;
+			net.sf.saxon.expr.Expression baseExpression = castExpression.getBaseExpression();
+			castExpression.getTargetType();
+			castExpression.getConverter();
+			com.weldelia.ee.bytecode.util.Generator generator = compiler.getCurrentGenerator();
+			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
+			compiler.getConfiguration().getTypeHierarchy();
+			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
+			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			ExpressionCompiler.visitAnnotation(compiler, "BooleanToUntypedAtomicConverter-Item");
+			generator.newInstance(global::org.objectweb.asm.Type.getType(typeof(net.sf.saxon.value.UntypedAtomicValue)));
+			generator.dup();
+			if (flag)
+			{
+				com.weldelia.ee.bytecode.util.LabelInfo returnEmpty = generatedMethodInfo.newLabel("returnEmpty");
+				global::java.util.Stack stack = new global::java.util.Stack();
+				stack.push((global::java.lang.Class)typeof(net.sf.saxon.value.UntypedAtomicValue));
+				stack.push((global::java.lang.Class)typeof(net.sf.saxon.value.UntypedAtomicValue));
+				com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump onEmpty = new com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump(stack, returnEmpty);
+				com.weldelia.ee.bytecode.util.LabelInfo end = generatedMethodInfo.newLabel("end");
+				this.compileToPrimitive(compiler, expression, typeof(global::java.lang.CharSequence), onEmpty);
+				generator.invokeConstructor(typeof(net.sf.saxon.value.UntypedAtomicValue), new global::java.lang.Class[] { typeof(global::java.lang.CharSequence) });
+				onEmpty.getUnwindStack().pop();
+				onEmpty.getUnwindStack().pop();
+				generator.goTo(end);
+				generatedMethodInfo.placeLabel(returnEmpty);
+				generator.pushNull();
+				generatedMethodInfo.placeLabel(end);
+				return;
+			}
+			this.compileToPrimitive(compiler, expression, typeof(global::java.lang.CharSequence), com.weldelia.ee.bytecode.util.OnEmpty.bmv);
+			generator.invokeConstructor(typeof(net.sf.saxon.value.UntypedAtomicValue), new global::java.lang.Class[] { typeof(global::java.lang.CharSequence) });
+		}
+	}
+}

@@ -1,0 +1,121 @@
+using System.Runtime.CompilerServices;
+using IKVM.Attributes;
+using com.weldelia.ee.bytecode.util;
+using ikvm.@internal;
+using java.lang;
+using net.sf.saxon.expr;
+using net.sf.saxon.type;
+using net.sf.saxon.value;
+
+namespace com.weldelia.ee.bytecode.converter
+{
+	/// <summary>
+	/// Generates bytecode that casts a double to a string value, either as a CharSequence or String
+	/// on the stack or as a StringValue item.
+	/// </summary>
+	public class DoubleToStringCompiler : ConverterCompiler
+	{
+		[LineNumberTable(17)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DoubleToStringCompiler()
+		{
+		}
+
+		[LineNumberTable(new byte[]
+		{
+			159, 189, 103, 103, 103, 103, 135, 109,
+			107, 109, 109, 103, 102, 109, 107, 104,
+			130, 110, 126, 104, 184
+		})]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[method: Throws(new string[]
+		{
+			"com.weldelia.ee.bytecode.util.CannotCompileException"
+		})]
+		public override void compileToPrimitive(CompilerService compiler, Expression expression, Class requiredClass, OnEmpty onEmpty)
+		{
+			CastExpression castExpression = (CastExpression)expression;
+			Expression baseExpression = castExpression.getBaseExpression();
+			Converter converter = castExpression.getConverter();
+			Generator currentGenerator = compiler.getCurrentGenerator();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			ExpressionCompiler.visitAnnotation(compiler, "DoubleToStringConverter-Primitive");
+			// When the cast allows an empty input and the caller gave no jump target, the base is
+			// compiled as an item so that a null result can be tested here rather than unwound
+			// elsewhere.
+			if (num != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
+			{
+				LabelInfo labelInfo = currentMethod.newLabel("exit_DoubleToStringPrim");
+				compiler.compileToItem(baseExpression);
+				// The duplicate is what the null test consumes, so one copy of the item stays on
+				// the stack for the non-empty path.
+				currentGenerator.dup();
+				currentGenerator.ifNonNull(labelInfo.label());
+				// Reached only for a null item; the empty case is settled by the caller's OnEmpty
+				// policy, and both paths then meet at the exit label.
+				ExpressionCompiler.handleEmptyStringResult(onEmpty, currentGenerator, currentMethod, labelInfo);
+				currentMethod.placeLabel(labelInfo);
+			}
+			else
+			{
+				// Here either the input cannot be empty or the caller supplied an UnwindAndJump,
+				// so an empty base leaves this code by that jump and never reaches the conversion.
+				compiler.compileToPrimitive(baseExpression, java.lang.Double.TYPE, onEmpty);
+				currentGenerator.invokeStaticMethod(ClassLiteral<DoubleValue>.Value, "doubleToString", new Class[] { java.lang.Double.TYPE });
+				// doubleToString leaves a CharSequence; only a caller asking for String gets the
+				// extra toString call.
+				if (requiredClass == ClassLiteral<java.lang.String>.Value)
+				{
+					currentGenerator.invokeInstanceMethod(ClassLiteral<java.lang.CharSequence>.Value, "toString", new Class[0]);
+				}
+			}
+		}
+
+		[LineNumberTable(new byte[]
+		{
+			159, 162, 103, 103, 103, 103, 103, 103,
+			108, 108, 109, 107, 103, 109, 109, 116,
+			126, 104, 104, 102, 104, 98, 114, 159,
+			1
+		})]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[method: Throws(new string[]
+		{
+			"com.weldelia.ee.bytecode.util.CannotCompileException"
+		})]
+		public override void compileToItem(CompilerService compiler, Expression expression)
+		{
+			CastExpression castExpression = (CastExpression)expression;
+			Expression baseExpression = castExpression.getBaseExpression();
+			AtomicType targetType = castExpression.getTargetType();
+			Converter converter = castExpression.getConverter();
+			Generator currentGenerator = compiler.getCurrentGenerator();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
+			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
+			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			ExpressionCompiler.visitAnnotation(compiler, "DoubleToStringConverter-Item");
+			if (num != 0)
+			{
+				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
+				LabelInfo labelInfo2 = currentMethod.newLabel("end");
+				// The primitive code jumps to returnEmpty on an empty input, so no CharSequence is
+				// built and null becomes the item result.
+				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, new OnEmpty.UnwindAndJump(labelInfo));
+				currentGenerator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", new Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+				currentGenerator.goTo(labelInfo2);
+				currentMethod.placeLabel(labelInfo);
+				currentGenerator.pushNull();
+				currentMethod.placeLabel(labelInfo2);
+			}
+			else
+			{
+				// The cast never sees an empty input on this path, so no empty-handling label is
+				// needed.
+				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.bmv);
+				currentGenerator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", new Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+			}
+		}
+	}
+}

@@ -1,0 +1,419 @@
+using System;
+using ikvm.extensions;
+using ikvm.@internal;
+using com.weldelia.ee.bytecode;
+using com.weldelia.ee.bytecode.util;
+using com.weldelia.ee.schema;
+using IKVM.Attributes;
+using net.sf.saxon.functions;
+using net.sf.saxon.lib;
+using net.sf.saxon.om;
+using net.sf.saxon.pattern;
+using net.sf.saxon.regex;
+using net.sf.saxon.type;
+using net.sf.saxon.value;
+using System.Runtime.CompilerServices;
+namespace com.weldelia.ee.bytecode.simtype
+{
+	public partial class AtomicTypeValidatorCompiler : java.lang.Object
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[SpecialName]
+		public static void initializeClass()
+		{
+		}
+
+		/// <summary>
+		/// Rewrites argument 0 in place, so every later check sees the processed text. Actions 1, 2
+		/// and 3 map to normalizeWhitespace, collapseWhitespace and trim. Any other value emits no
+		/// code and leaves the text unchanged.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[LineNumberTable(new byte[] { 160, 149, 100, 103, 126, 105, 100, 103, 126, 105,
+			100, 103, 126, 137 })]
+		private void compileWhitespaceProcessing(Generator generator, int whitespaceAction
+			)
+		{
+			if (whitespaceAction == 2)
+			{
+				generator.loadArg(0);
+				generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "collapseWhitespace"
+					, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+				generator.storeArg(0);
+			}
+			else
+			{
+				if (whitespaceAction == 3)
+				{
+					generator.loadArg(0);
+					generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "trim", new java.lang.Class
+						[] { ClassLiteral<java.lang.CharSequence>.Value });
+					generator.storeArg(0);
+				}
+				else
+				{
+					if (whitespaceAction == 1)
+					{
+						generator.loadArg(0);
+						generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "normalizeWhitespace"
+							, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+						generator.storeArg(0);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// The compilability check only runs when assertions are enabled for this class.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[LineNumberTable(new byte[] { 159, 175, 104, 103, 122 })]
+		public AtomicTypeValidatorCompiler(UserAtomicType type)
+		{
+			this.type = type;
+			if (AtomicTypeValidatorCompiler.assertionsDisabled || type.isCompilable())
+			{
+				return;
+			}
+			throw new java.lang.AssertionError();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Throws(new string[] { "com.weldelia.ee.bytecode.util.CannotCompileException" })]
+		[LineNumberTable(new byte[] { 159, 191, 113, 103, 135, 208, 108, 136, 99, 99,
+			127, 10, 105, 101, 105, 131, 98, 99, 99, 100, 109, 103, 126, 136, 103, 109, 100
+			, 104, 118, 138, 103, 126, 168, 109, 127, 13, 108, 111, 104, 104, 109, 114, 104
+			, 104, 104, 113, 111, 104, 104, 109, 114, 104, 104, 104, 113, 111, 104, 104, 109
+			, 114, 104, 104, 104, 113, 110, 104, 104, 126, 109, 104, 104, 104, 104, 113, 110
+			, 116, 103, 104, 103, 118, 127, 7, 109, 114, 104, 104, 104, 145, 104, 103, 126
+			, 103, 127, 7, 109, 104, 104, 104, 104, 173, 152, 101, 109, 102, 104, 168, 103
+			, 158, 134, 140, 134, 191, 15, 136, 197, 109, 109, 137, 109, 114, 116, 104, 103
+			, 126, 102, 109, 109, 107, 136, 127, 13, 142, 108, 110, 104, 103, 126, 109, 104
+			, 104, 104, 136, 113, 104, 104, 103, 127, 7, 109, 104, 104, 104, 136, 130, 104
+			, 104, 126, 109, 104, 104, 104, 136, 101, 109, 102, 136, 104, 107, 136, 168, 136
+			, 134, 140, 134, 159, 15, 170 })]
+		public virtual void compileAtomicValidator(CompilerService compiler, ConversionRules
+			 rules)
+		{
+			BuiltInAtomicType builtInAtomicType = (BuiltInAtomicType)type.getBuiltInBaseType
+				();
+			Generator generator = compiler.getCurrentGenerator();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+			// Two code shapes follow. The first works on the text alone with no conversion; every
+			// other base type first converts the text to an atomic value and checks facets against
+			// that value.
+			if (builtInAtomicType.getFingerprint() == 513)
+			{
+				int whitespaceAction = type.getWhitespaceAction();
+				compileWhitespaceProcessing(generator, whitespaceAction);
+				bool flag = false;
+				bool flag2 = false;
+				// The first pass only records which locals the checks will need, so each is
+				// created once before any check runs. When a flag stays false its local stays -1,
+				// and the second pass never reads it.
+				java.util.Iterator iterator = type.getExtendedFacetList().iterator();
+				while (iterator.hasNext())
+				{
+					Facet facet = (Facet)iterator.next();
+					if (facet is LengthRangeFacet)
+					{
+						flag2 = true;
+					}
+					else
+					{
+						if (facet is PatternFacet)
+						{
+							flag = true;
+						}
+					}
+				}
+				int num = -1;
+				int num2 = -1;
+				if (flag)
+				{
+					// The pattern check and the length count share this one UnicodeString, so the
+					// text is converted only once.
+					num = generator.newLocal(ClassLiteral<UnicodeString>.Value);
+					generator.loadArg(0);
+					generator.invokeStaticMethod(ClassLiteral<UnicodeString>.Value, "makeUnicodeString"
+						, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+					generator.storeLocal(num);
+				}
+				if (flag2)
+				{
+					num2 = generator.newLocal(java.lang.Integer.TYPE);
+					if (flag)
+					{
+						generator.loadLocal(num);
+						generator.invokeInstanceMethod(ClassLiteral<UnicodeString>.Value, "uLength", new java.lang.Class
+							[0]);
+						generator.storeLocal(num2);
+					}
+					else
+					{
+						// Without a pattern facet no UnicodeString exists, so the length comes
+						// straight from the text.
+						generator.loadArg(0);
+						generator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "getStringLength", 
+							new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+						generator.storeLocal(num2);
+					}
+				}
+				// Every failing facet jumps to this one label with that facet on the stack, so
+				// there is a single place that builds the failure.
+				LabelInfo labelInfo = currentMethod.newLabel("fail");
+				java.util.Iterator iterator2 = type.getExtendedFacetList().iterator();
+				while (iterator2.hasNext())
+				{
+					Facet facet2 = (Facet)iterator2.next();
+					if (facet2 is LengthFacet)
+					{
+						// The narrowing cast keeps only the low 32 bits of the facet value, to
+						// match the int length held in the local.
+						int value = (int)((LengthRangeFacet)(LengthFacet)facet2).toLong();
+						generator.loadLocal(num2);
+						generator.push(value);
+						LabelInfo labelInfo2 = currentMethod.newLabel("lengthOK");
+						generator.ifICmp(153, labelInfo2.label());
+						ExpressionCompiler.allocateStatic(compiler, facet2);
+						generator.goTo(labelInfo);
+						currentMethod.placeLabel(labelInfo2);
+						continue;
+					}
+					else
+					{
+						if (facet2 is MinLengthFacet)
+						{
+							int value2 = (int)((LengthRangeFacet)(MinLengthFacet)facet2).toLong();
+							generator.loadLocal(num2);
+							generator.push(value2);
+							LabelInfo labelInfo3 = currentMethod.newLabel("minLengthOK");
+							generator.ifICmp(156, labelInfo3.label());
+							ExpressionCompiler.allocateStatic(compiler, facet2);
+							generator.goTo(labelInfo);
+							currentMethod.placeLabel(labelInfo3);
+							continue;
+						}
+						else
+						{
+							if (facet2 is MaxLengthFacet)
+							{
+								int value3 = (int)((LengthRangeFacet)(MaxLengthFacet)facet2).toLong();
+								generator.loadLocal(num2);
+								generator.push(value3);
+								LabelInfo labelInfo4 = currentMethod.newLabel("maxLengthOK");
+								generator.ifICmp(158, labelInfo4.label());
+								ExpressionCompiler.allocateStatic(compiler, facet2);
+								generator.goTo(labelInfo);
+								currentMethod.placeLabel(labelInfo4);
+								continue;
+							}
+							else
+							{
+								if (facet2 is PatternFacet)
+								{
+									RegularExpression value4 = ((PatternFacet)facet2).getRegularExpression();
+									ExpressionCompiler.allocateStatic(compiler, value4);
+									generator.loadLocal(num);
+									generator.invokeInstanceMethod(ClassLiteral<RegularExpression>.Value, "matches"
+										, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+									LabelInfo labelInfo5 = currentMethod.newLabel("patternOK");
+									generator.ifTrue(labelInfo5);
+									ExpressionCompiler.allocateStatic(compiler, facet2);
+									generator.goTo(labelInfo);
+									currentMethod.placeLabel(labelInfo5);
+									continue;
+								}
+								else
+								{
+									if (facet2 is EnumerationFacetSet)
+									{
+										java.util.List value5 = ((EnumerationFacetSet)facet2).getStringValues();
+										string[] array = (string[])value5.toArray(new string[0]);
+										// Arrays.binarySearch assumes a sorted array; without this
+										// sort the search could miss values that are present.
+										java.util.Arrays.sort(array);
+										ExpressionCompiler.allocateStatic(compiler, array);
+										generator.loadArg(0);
+										generator.invokeInstanceMethod(ClassLiteral<java.lang.CharSequence>.Value, "toString"
+											, new java.lang.Class[0]);
+										generator.invokeStaticMethod(ClassLiteral<java.util.Arrays>.Value, "binarySearch"
+											, new java.lang.Class[] { ClassLiteral<object[]>.Value, ClassLiteral<java.lang.Object>.Value });
+										LabelInfo labelInfo6 = currentMethod.newLabel("enumOK");
+										// binarySearch returns a non-negative index only when the
+										// text is exactly one of the enumeration strings.
+										generator.ifZCmp(156, labelInfo6.label());
+										ExpressionCompiler.allocateStatic(compiler, facet2);
+										generator.goTo(labelInfo);
+										currentMethod.placeLabel(labelInfo6);
+										continue;
+									}
+									else
+									{
+										if (facet2 is AssertionFacet)
+										{
+											ExpressionCompiler.allocateStatic(compiler, facet2);
+											generator.loadArg(0);
+											generator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", 
+												new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+											ExpressionCompiler.allocateStatic(compiler, rules);
+											generator.invokeInstanceMethod(ClassLiteral<AssertionFacet>.Value, "testAtomicValue"
+												, new java.lang.Class[] { ClassLiteral<AtomicValue>.Value, ClassLiteral<ConversionRules>.Value
+												 });
+											LabelInfo labelInfo7 = currentMethod.newLabel("assertOK");
+											generator.ifTrue(labelInfo7);
+											ExpressionCompiler.allocateStatic(compiler, facet2);
+											generator.goTo(labelInfo);
+											currentMethod.placeLabel(labelInfo7);
+											continue;
+										}
+										else
+										{
+											if (facet2 is WhitespaceFacet)
+											{
+												// Whitespace was already applied to argument 0
+												// before any facet check, so there is nothing left
+												// to test here.
+												continue;
+											}
+											// In this shape any facet kind not handled above
+											// cannot be compiled.
+											throw new CannotCompileException(facet2.getName(), false);
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+				LabelInfo labelInfo8 = currentMethod.newLabel("exit");
+				// Success leaves null on the stack, so both paths reach exit with exactly one
+				// value: null or a validation failure.
+				generator.pushNull();
+				generator.goTo(labelInfo8);
+				currentMethod.placeLabel(labelInfo);
+				generator.loadArg(0);
+				generator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", 
+					new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+				// Each failing branch jumped here with its facet already on the operand stack.
+				// Stack: facet, string → swap → string, facet → push type → string, facet, type →
+				// swap → string, type, facet, which is the argument order makeValidationFailure
+				// expects.
+				generator.swap();
+				ExpressionCompiler.allocateStatic(compiler, type);
+				generator.swap();
+				generator.invokeStaticMethod(ClassLiteral<UserSimpleType>.Value, "makeValidationFailure"
+					, new java.lang.Class[] { ClassLiteral<AtomicSequence>.Value, ClassLiteral<SimpleType>.Value
+					, ClassLiteral<Facet>.Value });
+				currentMethod.placeLabel(labelInfo8);
+			}
+			else
+			{
+				LabelInfo labelInfo9 = currentMethod.newLabel("fail");
+				int whitespaceAction2 = type.getWhitespaceAction();
+				compileWhitespaceProcessing(generator, whitespaceAction2);
+				int num3 = generator.newLocal(ClassLiteral<AtomicValue>.Value);
+				BuiltInAtomicType primitiveType = (BuiltInAtomicType)type.getBuiltInBaseType();
+				// The converter goes from gkq to the built-in base type. It is placed in a static,
+				// so the generated code reuses this one instance.
+				StringConverter value6 = (StringConverter)rules.getConverter(BuiltInAtomicType.gkq, primitiveType);
+				ExpressionCompiler.allocateStatic(compiler, value6);
+				generator.loadArg(0);
+				generator.invokeInstanceMethod(ClassLiteral<StringConverter>.Value, "convertString"
+					, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+				// One copy is used up by the instance test; the other stays on the stack for
+				// either the cast below or the failBasic branch.
+				generator.dup();
+				LabelInfo labelInfo10 = currentMethod.newLabel("failBasic");
+				generator.ifInstance(ClassLiteral<ValidationFailure>.Value, labelInfo10);
+				generator.checkClass(ClassLiteral<AtomicValue>.Value);
+				generator.storeLocal(num3);
+				java.util.Iterator iterator3 = type.getExtendedFacetList().iterator();
+				while (iterator3.hasNext())
+				{
+					Facet facet3 = (Facet)iterator3.next();
+					if (facet3 is WhitespaceFacet)
+					{
+						continue;
+					}
+					if (facet3 is PatternFacet)
+					{
+						RegularExpression value7 = ((PatternFacet)facet3).getRegularExpression();
+						ExpressionCompiler.allocateStatic(compiler, value7);
+						// Patterns are matched against the whitespace-processed text, not against
+						// the converted value.
+						generator.loadArg(0);
+						generator.invokeInstanceMethod(ClassLiteral<RegularExpression>.Value, "matches"
+							, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
+						LabelInfo labelInfo11 = currentMethod.newLabel("patternOK");
+						generator.ifTrue(labelInfo11);
+						ExpressionCompiler.allocateStatic(compiler, facet3);
+						generator.goTo(labelInfo9);
+						currentMethod.placeLabel(labelInfo11);
+					}
+					else
+					{
+						if (facet3 is AssertionFacet)
+						{
+							ExpressionCompiler.allocateStatic(compiler, facet3);
+							generator.loadLocal(num3);
+							ExpressionCompiler.allocateStatic(compiler, rules);
+							generator.invokeInstanceMethod(ClassLiteral<AssertionFacet>.Value, "testAtomicValue"
+								, new java.lang.Class[] { ClassLiteral<AtomicValue>.Value, ClassLiteral<ConversionRules>.Value
+								 });
+							LabelInfo labelInfo12 = currentMethod.newLabel("valueOK");
+							generator.ifTrue(labelInfo12);
+							ExpressionCompiler.allocateStatic(compiler, facet3);
+							generator.goTo(labelInfo9);
+							currentMethod.placeLabel(labelInfo12);
+						}
+						else
+						{
+							// All remaining facets test the converted value through the generic
+							// Facet.testAtomicValue.
+							ExpressionCompiler.allocateStatic(compiler, facet3);
+							generator.loadLocal(num3);
+							generator.invokeInstanceMethod(ClassLiteral<Facet>.Value, "testAtomicValue", new 
+								java.lang.Class[] { ClassLiteral<AtomicValue>.Value });
+							LabelInfo labelInfo13 = currentMethod.newLabel("valueOK");
+							generator.ifTrue(labelInfo13);
+							ExpressionCompiler.allocateStatic(compiler, facet3);
+							generator.goTo(labelInfo9);
+							currentMethod.placeLabel(labelInfo13);
+						}
+					}
+				}
+				LabelInfo labelInfo14 = currentMethod.newLabel("exit");
+				generator.pushNull();
+				generator.goTo(labelInfo14);
+				currentMethod.placeLabel(labelInfo10);
+				// A conversion failure is returned as is, without going through
+				// makeValidationFailure, because no facet is on the stack at this point.
+				generator.checkClass(ClassLiteral<ValidationFailure>.Value);
+				generator.goTo(labelInfo14);
+				currentMethod.placeLabel(labelInfo9);
+				// The failure here wraps the converted value rather than the text, since the
+				// conversion has already succeeded.
+				generator.loadLocal(num3);
+				generator.swap();
+				ExpressionCompiler.allocateStatic(compiler, type);
+				generator.swap();
+				generator.invokeStaticMethod(ClassLiteral<UserSimpleType>.Value, "makeValidationFailure"
+					, new java.lang.Class[] { ClassLiteral<AtomicSequence>.Value, ClassLiteral<SimpleType>.Value
+					, ClassLiteral<Facet>.Value });
+				currentMethod.placeLabel(labelInfo14);
+			}
+		}
+
+		[LineNumberTable(23)]
+		static AtomicTypeValidatorCompiler()
+		{
+			// Set once when the class loads; it makes the constructor check follow the JVM
+			// assertion setting for this class.
+			AtomicTypeValidatorCompiler.assertionsDisabled = !ClassLiteral<AtomicTypeValidatorCompiler>.Value.desiredAssertionStatus();
+		}
+
+		[Modifiers(Modifiers.Final | Modifiers.Static | Modifiers.Synthetic)]
+		internal static bool assertionsDisabled;
+	}
+}

@@ -1,0 +1,152 @@
+using System.Runtime.CompilerServices;
+using com.weldelia.config;
+using com.weldelia.ee.validate;
+using com.weldelia.functions.hof;
+using ikvm.@internal;
+using IKVM.Attributes;
+using net.sf.saxon;
+using net.sf.saxon.om;
+using net.sf.saxon.pattern;
+using net.sf.saxon.type;
+using net.sf.saxon.z;
+using java.util;
+namespace com.weldelia.ee.config
+{
+	public class TypeHierarchyEE : TypeHierarchyPE
+	{
+		// Methods
+		[LineNumberTable(new byte[] { 159, 163, 105 }), MethodImpl(MethodImplOptions.NoInlining)]
+		public TypeHierarchyEE(Configuration config) : base(config) {
+		}
+		
+		/// <summary>
+		/// Returns the relationship code for the content of two node tests; from the switch below,
+		/// 0 means same, 1 and 2 mean one subsumes the other, 3 means overlap.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining), LineNumberTable(new byte[] { 159, 181, 98, 98, 130, 104, 104, 114, 37, 171, 135, 104, 231, 71, 108, 141, 127, 9, 115, 117, 
+			111, 100, 243, 69, 2, 97, 162, 127, 7, 114, 117, 111, 100, 244, 69, 2, 97, 162, 138, 108, 127, 13, 
+			124, 115, 99, 194, 108, 127, 11, 123, 115, 99, 226, 72, 100, 148, 99, 98, 194, 99, 98, 194, 99, 132, 
+			130, 226, 69 }), IKVM.Attributes.Signature("(Lnet/sf/saxon/type/ItemType;Lnet/sf/saxon/type/ItemType;Ljava/util/Optional<Lnet/sf/sa" +
+			"xon/z/IntSet;>;Ljava/util/Optional<Lnet/sf/saxon/z/IntSet;>;)I")]
+		protected internal override int computeContentRelationship(ItemType t1, ItemType t2, Optional on1, Optional on2) {
+			bool flag = true;
+			bool flag2 = true;
+			int num;
+			if (t1 is DocumentNodeTest)
+			{
+				if (t2 is DocumentNodeTest)
+				{
+					return relationship(((DocumentNodeTest) t1).getElementTest(), ((DocumentNodeTest) t2).getElementTest());
+				}
+				// A document test against a non-document test gives 2, and the reverse case gives
+				// 1.
+				return 2;
+			}
+			if (t2 is DocumentNodeTest)
+			{
+				return 1;
+			}
+			SchemaType contentType = ((NodeTest) t1).getContentType();
+			SchemaType type2 = ((NodeTest) t2).getContentType();
+			try
+			{
+				// If the other test allows exactly one element name, that element's declared type
+				// replaces the generic content type.
+				if (t1 is SchemaElementTest && on2.isPresent() && ((IntSet) on2.get()).size() == 1)
+				{
+					IntIterator iter = ((IntSet) on2.get()).iterator();
+					int fingerprint = iter.hasNext() ? iter.next() : -1;
+					SchemaDeclaration elementDeclaration = this.config.getElementDeclaration(fingerprint);
+					if (elementDeclaration != null)
+					{
+						contentType = elementDeclaration.getType();
+					}
+				}
+			}
+			catch (MissingComponentException)
+			{
+				// A declaration whose components cannot be found yields 3.
+				return 3;
+			}
+			try
+			{
+				if (t2 is SchemaElementTest && on1.isPresent() && ((IntSet) on1.get()).size() == 1)
+				{
+					IntIterator iterator2 = ((IntSet) on1.get()).iterator();
+					int num2 = iterator2.hasNext() ? iterator2.next() : -1;
+					SchemaDeclaration declaration2 = this.config.getElementDeclaration(num2);
+					if (declaration2 != null)
+					{
+						type2 = declaration2.getType();
+					}
+				}
+			}
+			catch (MissingComponentException)
+			{
+				return 3;
+			}
+			num = schemaTypeRelationship(contentType, type2);
+			flag = ((NodeTest) t1).isNillable();
+			// Per-name nillability is checked only for fewer than 1000 names, to bound the cost;
+			// any non-nillable name makes the test non-nillable.
+			if (flag && t1 is SchemaElementTest && (on2.isPresent() && (((IntSet) on2.get()).size() < 0x3e8)))
+			{
+				IntIterator iterator = ((IntSet) on2.get()).iterator();
+				while (iterator.hasNext())
+				{
+					int num3 = iterator.next();
+					flag = ((SchemaElementTest) t1).isNillable(num3);
+					if (!flag)
+					{
+						break;
+					}
+				}
+			}
+			flag2 = ((NodeTest) t2).isNillable();
+			if (flag2 && t2 is SchemaElementTest && (on1.isPresent() && (((IntSet) on1.get()).size() < 0x3e8)))
+			{
+				IntIterator iterator3 = ((IntSet) on1.get()).iterator();
+				while (iterator3.hasNext())
+				{
+					int num4 = iterator3.next();
+					flag2 = ((SchemaElementTest) t2).isNillable(num4);
+					if (!flag2)
+					{
+						break;
+					}
+				}
+			}
+			// When nillability differs, the more nillable side is wider: equal types become a
+			// subsumption, and a subsumption against nillability becomes 3.
+			if (flag != flag2)
+			{
+				switch (num)
+				{
+					case 1:
+						if (flag2)
+						{
+							num = 3;
+						}
+						break;
+
+					case 0:
+						num = flag ? 1 : 2;
+						break;
+
+					case 2:
+						if (flag)
+						{
+							num = 3;
+						}
+						break;
+				}
+			}
+			return num;
+		}
+		
+		[LineNumberTable(25), MethodImpl(MethodImplOptions.NoInlining)]
+		public override ItemType getGenericFunctionItemType() {
+			return AnyFunctionType.getInstance();
+		}
+	}
+}

@@ -1,0 +1,57 @@
+namespace com.weldelia.ee.pattern
+{
+	using global::net.sf.saxon.expr;
+	using global::net.sf.saxon.pattern;
+	using global::System;
+	public class IntersectPatternADJ:global::com.weldelia.ee.pattern.VennPatternADJ
+	{
+		public IntersectPatternADJ(global::net.sf.saxon.pattern.Pattern p) : base(p)
+		{
+		}
+
+		/// <summary>
+		/// A null side is dropped and the other side is returned; the intersection is rebuilt only
+		/// when both sides survive.
+		/// </summary>
+		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
+		{
+			var temp = this.p1ADJ.optimizeForName(i);
+			var temp2 = this.p2ADJ.optimizeForName(i);
+			return temp == null ? temp2 : temp2 == null ? temp : this.copyLocationInfo(new IntersectPattern(temp, temp2));
+		}
+
+		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int i)
+		{
+			var temp = this.p1ADJ.optimizeForType(i);
+			var temp2 = this.p2ADJ.optimizeForType(i);
+			return temp == null ? temp2 : temp2 == null ? temp : this.copyLocationInfo(new IntersectPattern(temp, temp2));
+		}
+
+		/// <summary>
+		/// Both operands are optimized first so that each simplification below sees their reduced
+		/// forms.
+		/// </summary>
+		public override global::net.sf.saxon.pattern.Pattern optimizePattern()
+		{
+			var optimizedArg1 = this.p1ADJ.optimizePattern();
+			var optimizedArg2 = this.p2ADJ.optimizePattern();
+			//optimize away universal pattern that is intersected
+            if (optimizedArg1 is UniversalPattern)
+            {
+                return optimizedArg2;
+            }
+            else if (optimizedArg2 is UniversalPattern)
+            {
+                return optimizedArg1;
+            }
+            else if( (optimizedArg1 is BooleanExpressionPattern) && (optimizedArg2 is BooleanExpressionPattern) ) {
+                BooleanExpressionPattern booleanExpressionPattern0 = (BooleanExpressionPattern)optimizedArg1;
+
+                BooleanExpressionPattern booleanExpressionPattern1 = (BooleanExpressionPattern)optimizedArg2;
+                return new BooleanExpressionPattern(new AndExpression(booleanExpressionPattern0.getExpression(), booleanExpressionPattern1.getExpression()));
+            } else {
+                return new IntersectPattern(optimizedArg1, optimizedArg2);
+            }
+		}
+	}
+}

@@ -1,0 +1,81 @@
+namespace com.weldelia.ee.pattern
+{
+	using global::net.sf.saxon.expr;
+	using global::net.sf.saxon.om;
+	using global::net.sf.saxon.pattern;
+	using global::System;
+	public class NodeTestPatternADJ:global::com.weldelia.ee.pattern.PatternADJ
+	{
+		internal global::net.sf.saxon.pattern.NodeTest nodeTest;
+		internal global::com.weldelia.ee.pattern.NodeTestADJ nodeTestADJ;
+
+		public NodeTestPatternADJ(global::net.sf.saxon.pattern.Pattern p) : base(p)
+		{
+			this.nodeTest = ((NodeTestPattern)p).getNodeTest();
+			this.nodeTestADJ = global::com.weldelia.ee.optim.Adjunct.getNodeTestAdjunct(this.nodeTest);
+		}
+
+		/// <summary>
+		/// The rewritten test is wrapped in a new pattern carrying the original location.
+		/// </summary>
+		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
+		{
+			var temp = this.nodeTestADJ.optimizeForName(i);
+			if (temp == null)
+			{
+				return null;
+			}
+			var this2 = this;
+			return this2.copyLocationInfo(new NodeTestPattern((NodeTest)temp)
+			);
+		}
+
+		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int i)
+		{
+			// Unlike optimizeForName, a match keeps the whole original pattern.
+			return this.nodeTestADJ.optimizeForType(i) != null ? this.pattern : null;
+		}
+
+		/// <summary>
+		/// Local-name, combined and content-type tests still need a self-axis check. Any other test
+		/// is treated as already satisfied, so it reduces to the universal pattern.
+		/// </summary>
+		public override global::net.sf.saxon.pattern.Pattern optimizePattern()
+		{
+            if ( this.nodeTest is LocalNameTest || this.nodeTest is CombinedNodeTest || this.nodeTest is ContentTypeTest) {
+                NodeTestPatternADJ nodeTestPatternADJ2 = this;
+                return nodeTestPatternADJ2.copyLocationInfo(new BooleanExpressionPattern(new AxisExpression(AxisInfo.SELF, this.nodeTest)));
+         
+            }
+            return copyLocationInfo(new UniversalPattern());
+		}
+		
+		/// <summary>
+		/// Unification succeeds only against an equal adjunct, and no bindings are produced.
+		/// </summary>
+		public override global::net.sf.saxon.pattern.Pattern unify(global::com.weldelia.ee.pattern.PatternADJ source, global::com.weldelia.ee.optim.RewriteContext rc)
+		{
+			return java.lang.Object.instancehelper_equals(source, this) ? this.pattern : null;
+		}
+
+		public override global::java.util.Set unifyingBindings(global::com.weldelia.ee.pattern.PatternADJ source, global::com.weldelia.ee.optim.RewriteContext rc)
+		{
+			return java.lang.Object.instancehelper_equals(source, this) ? new global::java.util.HashSet() : null;
+		}
+
+		/// <summary>
+		/// Equality holds only when both adjuncts refer to the same NodeTest instance, not to equal
+		/// ones.
+		/// </summary>
+		public override bool equals(object o)
+		{
+			var result = false;
+			if (!(o is NodeTestPatternADJ))
+			{
+				return result;
+			}
+			var other = (NodeTestPatternADJ)o;
+			return Object.ReferenceEquals(nodeTest, other.nodeTest);
+		}
+	}
+}

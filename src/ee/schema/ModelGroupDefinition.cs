@@ -1,0 +1,248 @@
+namespace com.weldelia.ee.schema
+{
+	using SchemaComponent = net.sf.saxon.type.SchemaComponent;
+	using SchemaException = net.sf.saxon.type.SchemaException;
+	using Err = net.sf.saxon.trans.Err;
+	/// <summary>
+	/// A named model group definition, part of the internal object model of the compiled schema.
+	/// </summary>
+    public class ModelGroupDefinition : ModelGroup, SerializableSchemaComponent
+    {
+        /// <summary>
+        /// Qualified name of the group; getName and getTargetNamespace read it without a null
+        /// check, so it must be set before either is called.
+        /// </summary>
+        private net.sf.saxon.om.StructuredQName modelGroupName;
+
+        /// <summary>
+        /// Group that this definition redefines, or null when it redefines nothing; when set,
+        /// validate checks this group against it.
+        /// </summary>
+        private ModelGroupDefinition redefinedModelGroupDefinition;
+
+        public override net.sf.saxon.om.Function getComponentAsFunction()
+        {
+            // Exposes the component as a function of one argument; ComponentPropertyAccessor maps
+            // the property name passed in to its value.
+            return new net.sf.saxon.functions.CallableFunction(1, new ModelGroupDefinition.ComponentPropertyAccessor(this), net.sf.saxon.type.SchemaComponent.COMPONENT_FUNCTION_TYPE);
+        }
+
+        public virtual string getName()
+        {
+            return this.modelGroupName.getLocalPart();
+        }
+
+        public virtual string getTargetNamespace()
+        {
+            return this.modelGroupName.getURI();
+        }
+
+        public virtual net.sf.saxon.om.StructuredQName getModelGroupName()
+        {
+            return this.modelGroupName;
+        }
+
+        /// <summary>
+        /// The name is not set here; setModelGroupName must be called before the name, namespace or
+        /// serialized form is used.
+        /// </summary>
+        public ModelGroupDefinition(com.weldelia.config.EnterpriseConfiguration enterpriseConfiguration1, javax.xml.transform.SourceLocator sourceLocator1)
+        {
+            this.setLocator(sourceLocator1);
+            this.setConfiguration(enterpriseConfiguration1);
+        }
+
+        public virtual void setRedefinedModelGroupDefinition(ModelGroupDefinition modelGroupDefinition1)
+        {
+            this.redefinedModelGroupDefinition = modelGroupDefinition1;
+        }
+
+        public virtual void setModelGroupName(net.sf.saxon.om.StructuredQName structuredQName1)
+        {
+            this.modelGroupName = structuredQName1;
+        }
+
+        /// <summary>
+        /// True only when every particle can match empty content, so a group with no particles
+        /// counts as emptiable.
+        /// </summary>
+        public override bool isEmptiable()
+        {
+            java.util.Iterator iterator1 = this.getParticles().iterator();
+            while (iterator1.hasNext())
+            {
+                Particle particle1 = (Particle)iterator1.next();
+                if (!particle1.isEmptiable())
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// True when the content model has no particle or exactly one; the argument is not
+        /// consulted.
+        /// </summary>
+        public override bool isPointless(ModelGroup modelGroup1)
+        {
+            return checked(this.contentModel.isEmpty() || this.contentModel.size() == 1);
+        }
+
+        public override void lookForCycles(java.util.Stack stack1, SchemaCompiler schemaCompiler1)
+        {
+            // Reaching a group already on the stack means it contains itself through its own
+            // references.
+            if (stack1.contains(this))
+            {
+                string message = "The definition of group " + Err.wrap(this.getModelGroupName().getDisplayName()) + " is circular";
+                // The content model is replaced by an empty list before throwing, so a later walk
+                // of this group finds no particles to recurse through.
+                contentModel = new java.util.ArrayList(20);
+                throw new SchemaException(message, this);
+            }
+
+            base.lookForCycles(stack1, schemaCompiler1);
+        }
+
+        public override bool validate(SchemaCompiler schemaCompiler1)
+        {
+            checked
+            {
+                bool result = true;
+                if (!this.isValidationNeeded())
+                {
+                    return true;
+                }
+
+                // Status is set to gqs before any check runs and changed to gqu or gqt at each
+                // later exit.
+                this.setValidationStatus(SchemaComponent.ValidationStatus.gqs);
+                if (this.contentModel == null || this.contentModel.isEmpty())
+                {
+                    string string1 = "The group should contain 'all' or 'sequence' or 'choice'";
+                    schemaCompiler1.error(string1, this);
+                    this.setValidationStatus(SchemaComponent.ValidationStatus.gqu);
+                    return false;
+                }
+
+                // To check the redefinition, each group is wrapped in a synthetic complex type
+                // derived from anyType; this group must be subsumed by the one it redefines. Both
+                // types share one base type reference.
+                if (this.redefinedModelGroupDefinition != null)
+                {
+                    TypeReference typeReference1 = new TypeReference(572, this.getConfiguration(), this);
+                    typeReference1.setTarget((net.sf.saxon.type.SchemaType)net.sf.saxon.type.AnyType.getInstance());
+                    UserComplexType userComplexType1 = new UserComplexType(schemaCompiler1.getConfiguration(), this);
+                    ModelGroupParticle modelGroupParticle1 = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
+                    modelGroupParticle1.setTarget(this);
+                    userComplexType1.setParticle(modelGroupParticle1);
+                    userComplexType1.setVariety(2);
+                    userComplexType1.setBaseTypeReference(typeReference1);
+                    userComplexType1.validate(schemaCompiler1);
+                    UserComplexType userComplexType2 = new UserComplexType(schemaCompiler1.getConfiguration(), this.redefinedModelGroupDefinition);
+                    ModelGroupParticle modelGroupParticle2 = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
+                    modelGroupParticle2.setTarget(this.redefinedModelGroupDefinition);
+                    userComplexType2.setParticle(modelGroupParticle2);
+                    userComplexType2.setVariety(2);
+                    userComplexType2.setBaseTypeReference(typeReference1);
+                    userComplexType2.validate(schemaCompiler1);
+                    // A non-null result explains why subsumption fails and is appended to the
+                    // error.
+                    string string2 = userComplexType1.isSubsumedBy(userComplexType2, schemaCompiler1);
+                    if (string2 != null)
+                    {
+                        schemaCompiler1.error("Group " + this.getName() + " is not a valid restriction of the group that it redefines. " + string2, this);
+                        result = false;
+                    }
+                }
+
+                // The non-short-circuit &= still runs the base checks after a failed redefinition
+                // check, so their errors are reported too.
+                result &= base.validate(schemaCompiler1);
+                this.setValidationStatus(result ? SchemaComponent.ValidationStatus.gqt : SchemaComponent.ValidationStatus.gqu);
+                return result;
+            }
+        }
+
+        public virtual bool isSameGroup(ModelGroupDefinition modelGroupDefinition1)
+        {
+            // The argument must not be null unless it is this same object. Groups that are not the
+            // same object match only when both name and location match.
+            return this == modelGroupDefinition1 || (this.getModelGroupName().equals(modelGroupDefinition1.getModelGroupName()) && this.hasSameLocation(modelGroupDefinition1));
+        }
+
+        public override void serialize(SchemaModelSerializer schemaModelSerializer1)
+        {
+            checked
+            {
+                string string1 = schemaModelSerializer1.getId(this, true);
+                schemaModelSerializer1.startElement("modelGroupDefinition");
+                schemaModelSerializer1.emitAttribute("id", string1);
+                schemaModelSerializer1.emitAttribute("name", this.getName());
+                // The targetNamespace attribute is omitted when the namespace is null or empty.
+                if (this.getTargetNamespace() != null && !string.IsNullOrEmpty(this.getTargetNamespace()))
+                {
+                    schemaModelSerializer1.emitAttribute("targetNamespace", this.getTargetNamespace());
+                }
+
+                // Particles are written as children in content-model order.
+                java.util.Iterator iterator1 = this.getParticles().iterator();
+                while (iterator1.hasNext())
+                {
+                    Particle particle1 = (Particle)iterator1.next();
+                    particle1.serializeParticle(schemaModelSerializer1);
+                }
+
+                schemaModelSerializer1.endElement();
+            }
+        }
+
+        public override string getCompositorName()
+        {
+            return "modelGroupDefinition";
+        }
+
+        /// <summary>
+        /// Lets the accessor expose the inherited model-group view of this component, not the
+        /// definition view returned by getComponentAsFunction.
+        /// </summary>
+        internal virtual net.sf.saxon.om.Function getBaseComponentAsFunction()
+        {
+            return base.getComponentAsFunction();
+        }
+
+        internal class ComponentPropertyAccessor : net.sf.saxon.expr.Callable
+        {
+            internal ModelGroupDefinition _this;
+
+            internal ComponentPropertyAccessor(ModelGroupDefinition modelGroupDefinition1)
+            {
+                _this = modelGroupDefinition1;
+            }
+
+            public virtual net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext xPathContext1, net.sf.saxon.om.Sequence[] sequenceArray1)
+            {
+                // The property name is the string value of the first item of the first argument; a
+                // name not listed yields an empty sequence.
+                string string1 = sequenceArray1[0].head().getStringValue();
+                switch (string1)
+                {
+                    case "class":
+                        return new net.sf.saxon.value.StringValue("Model Group Definition");
+                    case "implementation":
+                        return new net.sf.saxon.value.ObjectValue(_this);
+                    case "name":
+                        return new net.sf.saxon.value.StringValue(_this.getName(), net.sf.saxon.type.BuiltInAtomicType.gme);
+                    case "target namespace":
+                        return new net.sf.saxon.value.AnyURIValue(_this.getTargetNamespace());
+                    case "model group":
+                        return _this.getBaseComponentAsFunction();
+                    default:
+                        return net.sf.saxon.value.EmptySequence.getInstance();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,227 @@
+namespace com.weldelia.ee.schema
+{
+	using IntHashSet = net.sf.saxon.z.IntHashSet;
+	using SchemaComponent = net.sf.saxon.type.SchemaComponent;
+	using SchemaException = net.sf.saxon.type.SchemaException;
+	using Err = net.sf.saxon.trans.Err;
+	using Cardinality = net.sf.saxon.value.Cardinality;
+	/// <summary>
+	/// A particle that refers to a model group, part of the internal object model of the compiled schema.
+	/// </summary>
+    public class ModelGroupParticle : Particle
+    {
+        public virtual ModelGroup getGroup()
+        {
+            return (ModelGroup)getTarget();
+        }
+
+        public override void tryToResolve(SchemaCompiler schemaCompiler1)
+        {
+            // Looks in the schema being compiled first and falls back to the configuration's super
+            // schema only when that lookup fails. The target stays null when neither has the
+            // group.
+            if (target == null)
+            {
+                target = schemaCompiler1.getPreparedSchema().getGroup(this.getTargetComponentName());
+            }
+
+            if (this.target == null)
+            {
+                this.target = schemaCompiler1.getConfiguration().getSuperSchema().getGroup(this.getTargetComponentName());
+            }
+        }
+
+        public override bool isResolved()
+        {
+            return checked(this.target != null);
+        }
+
+        /// <summary>
+        /// Throws for an unresolved reference, so getGroup and every method that delegates to it
+        /// fail the same way until resolution succeeds.
+        /// </summary>
+        public override SchemaComponent getTarget()
+        {
+            if (this.target == null)
+            {
+                throw new MissingComponentExceptionImpl(this);
+            }
+
+            return this.target;
+        }
+
+        public ModelGroupParticle(com.weldelia.config.EnterpriseConfiguration enterpriseConfiguration1, javax.xml.transform.SourceLocator sourceLocator1)
+        {
+            this.setLocator(sourceLocator1);
+            this.setConfiguration(enterpriseConfiguration1);
+        }
+
+        public override void lookForCycles(java.util.Stack stack1, SchemaCompiler schemaCompiler1)
+        {
+            checked
+            {
+                if (stack1.contains(this))
+                {
+                    throw new SchemaException("The definition of group " + Err.wrap(this.getTargetComponentName().getDisplayName()) + " is circular");
+                }
+
+                // Resolves before descending; an unresolved reference is skipped here and left for
+                // fixup and validate to handle.
+                this.tryToResolve(schemaCompiler1);
+                if (this.isResolved())
+                {
+                    this.getGroup().lookForCycles(stack1, schemaCompiler1);
+                }
+            }
+        }
+
+        public override int getSymbolSpace()
+        {
+            return 804;
+        }
+
+        public override bool isEmptiable()
+        {
+            // With minOccurs of zero the group is not consulted, so an unresolved target does not
+            // throw here.
+            return checked(this.getMinOccurs() == 0 || this.getGroup().isEmptiable());
+        }
+
+        public override bool fixup(SchemaCompiler schemaCompiler1)
+        {
+            SchemaComponent schemaComponent1 = PreparedSchema.validateReference(this, schemaCompiler1, false);
+            if (schemaComponent1 == null)
+            {
+                this.setFixupStatus(SchemaComponent.ValidationStatus.gqu);
+                return false;
+            }
+
+            // A SchemaException from the cycle check propagates, and the fixup status is then left
+            // unset.
+            this.lookForCycles(new java.util.Stack(), schemaCompiler1);
+            this.setFixupStatus(SchemaComponent.ValidationStatus.gqt);
+            return true;
+        }
+
+        public override bool isPointless(ModelGroup modelGroup1)
+        {
+            // The reference itself is pointless only when it occurs exactly once and the
+            // referenced group is pointless.
+            return checked(this.getMinOccurs() == 1 && this.getMaxOccurs() == 1 && this.getGroup().isPointless(modelGroup1));
+        }
+
+        public override net.sf.saxon.type.SchemaType getElementParticleType(int n)
+        {
+            return this.getGroup().getElementParticleType(n);
+        }
+
+        public override int getElementParticleCardinality(int n)
+        {
+            checked
+            {
+                // The group's cardinality for element n is combined with this particle's
+                // occurrence range. An element that occurs exactly once in a group referenced with
+                // minOccurs 0 ends up optional.
+                int n2 = this.getGroup().getElementParticleCardinality(n);
+                return Cardinality.multiply(n2, Particle.computeParticleCardinality(this.getMinOccurs(), this.getMaxOccurs()));
+            }
+        }
+
+        public override bool containsElementWildcard()
+        {
+            return this.getGroup().containsElementWildcard();
+        }
+
+        public override void gatherAllPermittedElements(IntHashSet intHashSet1, bool bl)
+        {
+            this.getGroup().gatherAllPermittedElements(intHashSet1, bl);
+        }
+
+        public override void markVulnerableSubParticles()
+        {
+            // A maxOccurs of -1 stands for unbounded, as serializeParticle shows.
+            this.getGroup().markVulnerableSubParticles(this.getMaxOccurs() > 1 || this.getMaxOccurs() == -1);
+        }
+
+        public override bool validate(SchemaCompiler schemaCompiler1)
+        {
+            SchemaComponent.ValidationStatus validationStatus1 = this.getValidationStatus();
+            // A finished result is reused; statuses gqu and gqs both return false without checking
+            // again.
+            if (validationStatus1 == SchemaComponent.ValidationStatus.gqt)
+            {
+                return true;
+            }
+
+            if (validationStatus1 == SchemaComponent.ValidationStatus.gqu || validationStatus1 == SchemaComponent.ValidationStatus.gqs)
+            {
+                return false;
+            }
+
+            ModelGroup modelGroup1 = (ModelGroup)PreparedSchema.validateReference(this, schemaCompiler1, false);
+            if (this.isResolved())
+            {
+                bool bl = modelGroup1.validate(schemaCompiler1);
+                if (bl && (this.getMaxOccurs() == -1 || this.getMaxOccurs() > 1))
+                {
+                    java.util.List list;
+                    if (!(list = modelGroup1.getParticles()).isEmpty())
+                    {
+                        Particle particle1 = (Particle)list.get(0);
+                        Particle particle2 = particle1;
+                        // A repeated reference is rejected when the group's first particle refers
+                        // to an xs:all group.
+                        if (particle1 is ModelGroupParticle && particle2.getTerm() is AllModelGroup)
+                        {
+                            schemaCompiler1.error("A group defined using <xs:all> cannot occur more than once", this);
+                            bl = false;
+                        }
+                    }
+                }
+                // Sub-particles are marked for any repeated reference, even when validation
+                // failed.
+                if (this.getMaxOccurs() > 1 || this.getMaxOccurs() == -1)
+                {
+                    modelGroup1.markVulnerableSubParticles(true);
+                }
+                return bl;
+            }
+            this.setValidationStatus(SchemaComponent.ValidationStatus.gqu);
+            return false;
+        }
+
+        public override void compile(SchemaCompiler schemaCompiler1)
+        {
+            ((ModelGroup)this.getTarget()).compile(schemaCompiler1);
+        }
+
+        public override Term getTerm()
+        {
+            return this.getGroup();
+        }
+
+        public override void elaborate(SchemaCompiler schemaCompiler1)
+        {
+            this.getGroup().elaborate(schemaCompiler1);
+        }
+
+        public override void serializeParticle(SchemaModelSerializer schemaModelSerializer1)
+        {
+            schemaModelSerializer1.startElement("modelGroupParticle");
+            schemaModelSerializer1.emitAttribute("minOccurs", string.Concat( this.getMinOccurs()));
+            // A negative maxOccurs is written as "unbounded".
+            schemaModelSerializer1.emitAttribute("maxOccurs", this.getMaxOccurs() >= 0 ? string.Concat(this.getMaxOccurs()) : "unbounded");
+            // A named definition is written as a reference to its id; any other group is written
+            // inline inside this element.
+            if (this.getGroup() is ModelGroupDefinition)
+            {
+                schemaModelSerializer1.emitAttribute("ref", schemaModelSerializer1.getId(this.getGroup(), false));
+            }
+            else
+            {
+                this.getGroup().serialize(schemaModelSerializer1);
+            }
+            schemaModelSerializer1.endElement();
+        }
+    }
+}

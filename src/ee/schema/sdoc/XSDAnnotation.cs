@@ -1,0 +1,50 @@
+using net.sf.saxon.om;
+using net.sf.saxon.tree.iter;
+using net.sf.saxon.tree.linked;
+using net.sf.saxon.type;
+
+namespace com.weldelia.ee.schema.sdoc
+{
+	/// <summary>
+	/// Handles an annotation element: only the id attribute is allowed.
+	/// </summary>
+	public class XSDAnnotation : SchemaElement
+	{
+		public XSDAnnotation()
+		{
+		}
+
+		public override void prepareAttributes()
+		{
+			AttributeCollection atts = getAttributeList();
+			string[] legal = new string[]
+			{
+				"id"
+			};
+			allowAttributes(atts, legal);
+			processId();
+		}
+
+		public override void validate(SchemaCompiler compiler)
+		{
+			AxisIterator kids = iterateAxis((byte)3);
+			while (true)
+			{
+				NodeImpl kid;
+				var next = kids.next();
+				if (next == null)
+					break;
+				kid = (NodeImpl)(object)next;
+
+				int num = kid.getFingerprint();
+				// Any child whose fingerprint is not 581 or 590 is reported; text children are not
+				// inspected here.
+				if (num != 581 && num != 590)
+				{
+					illegalElement(kid);
+				}
+
+			}
+		}
+	}
+}

@@ -1,0 +1,209 @@
+using IKVM.Attributes;
+using com.weldelia.ee.schema;
+using javax.xml.transform;
+using net.sf.saxon.om;
+using net.sf.saxon.tree.iter;
+using net.sf.saxon.tree.linked;
+using com.weldelia.config;
+using j = java;
+using net.sf.saxon.type;
+
+namespace com.weldelia.ee.schema.sdoc{
+	/// <summary>
+	/// Handles unique, key and keyref elements, either declaring a new constraint or, through ref,
+	/// referring to one declared elsewhere.
+	/// </summary>
+	public class XSDIdentityConstraint : SchemaElement{
+
+		private bool isRef;
+		private StructuredQName constraintName;
+		private IdentityConstraint identityConstraint;
+
+		public XSDIdentityConstraint()
+		{
+			isRef = false;
+			identityConstraint = null;
+		}
+
+		/// <summary>
+		/// Returns null when no name was read, or when a declaration failed to build its
+		/// constraint; a ref result stays unresolved, so no target is set.
+		/// </summary>
+		public virtual IdentityConstraintReference getIdentityConstraint()
+		{
+			if (constraintName == null) {
+				return null;
+			}
+			IdentityConstraintReference identityConstraintReference = 
+				new IdentityConstraintReference(constraintName, getFingerprint(), 
+				                                (EnterpriseConfiguration) getConfiguration(), (SourceLocator) this);
+			if (isRef) {
+				return identityConstraintReference;
+			}
+			if (identityConstraint == null) {
+				return null;
+			}
+			identityConstraintReference.setTarget(identityConstraint);
+			return identityConstraintReference;
+		}
+
+		[Throws(new[]{"net.sf.saxon.type.SchemaException"})]
+		public override void prepareAttributes()
+		{
+			AttributeCollection attList = getAttributeList();
+			// Fingerprint 600 is the element that allows refer; its name cannot be used as a
+			// constraint without it.
+			if (getFingerprint() == 600) {
+				string[] array = new string[4] {"id", "name", "ref", "refer"};
+				allowAttributes(attList, array);
+			} else {
+				string[] array = new string[3] {"id", "name", "ref"};
+				allowAttributes(attList, array);
+			}
+			processId();
+			checkMutuallyExclusiveAttributes("ref", "name");
+			checkMutuallyExclusiveAttributes("ref", "refer");
+			string value = attList.getValue("", "ref");
+			StructuredQName name;
+			if (value != null) {
+				if (getXSDSchema().getSchemaCompiler().
+					    getLanguageVersion() == 10)
+				{
+					// The error is reported but the ref is still recorded, so checking continues
+					// as if it were allowed.
+					error("The @ref attribute cannot be used on an integrity constraint unless XSD 1.1 is enabled");
+				}
+				name = getComponentName(value, 0);
+				isRef = true;
+				constraintName = name;
+				// A reference declares nothing, so neither name nor refer is processed.
+				return;
+			}
+			string value2 = attList.getValue("", "name");
+			if (value2 == null) {
+				missingAttribute("name");
+				// A made-up name keeps processing going after the missing name has been reported.
+				value2 = new j.lang.StringBuilder().append("saxon-error-").append(getLocalPart()).append("-name").toString();
+			}
+			name = getComponentName(value2, 1);
+			if (getFingerprint() == 600) {
+				value = attList.getValue("", "refer");
+				if (value == null) {
+					missingAttribute("refer");
+					// Without refer no constraint is built, so getIdentityConstraint returns null
+					// and postValidate does nothing.
+					return;
+				}
+				StructuredQName reference;
+				try {
+					reference = getComponentName(value, 0);
+				} catch (SchemaException ex) {
+					reference = StandardNames.exq;
+					error(ex.getMessage());
+				}
+				identityConstraint = new KeyRef((EnterpriseConfiguration) getConfiguration(), reference);
+			} else {
+				// Fingerprint 625 gives a Unique; any other non-600 fingerprint gives a Key.
+				identityConstraint = ((getFingerprint() != 625) ? ((IdentityConstraint) new Key()) : ((IdentityConstraint) new Unique()));
+			}
+			SingleNamespaceSchema schema = getSchema();
+			identityConstraint.setConfiguration((EnterpriseConfiguration) getConfiguration());
+			identityConstraint.setLocator(this);
+			identityConstraint.setConstraintName(name);
+			// A duplicate is reported but the new constraint is still added.
+			if (schema.getIdentityConstraint(name) != null) {
+				duplicate("identity constraint", value2);
+			}
+			schema.addIdentityConstraint(identityConstraint);
+			constraintName = name;
+		}
+
+		public virtual bool isReference()
+		{
+			return isRef;
+		}
+
+		[Throws(new[]{"net.sf.saxon.type.SchemaException"})]
+		public override void validate(SchemaCompiler schemaCompiler)
+		{
+			int result = 0;
+			int result2 = 0;
+			int result3 = 0;
+			AxisIterator axisIterator = iterateAxis(AxisInfo.CHILD);
+			NodeImpl nodeImpl;
+			while ((nodeImpl = (NodeImpl) axisIterator.next()) != null) {
+				switch (nodeImpl.getFingerprint()) {
+				default:
+					illegalElement(nodeImpl);
+					break;
+				case 594:
+					result3 = 1;
+					break;
+				case 618:
+					if (result3 != 0) {
+						mustPrecede("selector", "field");
+					}
+					if (result2 != 0) {
+						duplicateElement("selector");
+					}
+					result2 = 1;
+					break;
+				case 578:
+					if (result != 0) {
+						duplicateElement("annotation");
+					}
+					if (result2 != 0 || result3 != 0) {
+						mustBeFirstElement("annotation");
+					}
+					result = 1;
+					break;
+				}
+			}
+			if (isRef) {
+				if (result2 != 0) {
+					mutuallyExclusiveElementAndAttribute("selector", "ref");
+				}
+				if (result3 != 0) {
+					mutuallyExclusiveElementAndAttribute("field", "ref");
+				}
+			} else {
+				if (result2 == 0) {
+					missingChildElement("selector");
+				}
+				if (result3 == 0) {
+					missingChildElement("field");
+				}
+			}
+		}
+
+		[Throws(new[]{"net.sf.saxon.type.SchemaException"})]
+		public override void postValidate(SchemaCompiler schemaCompiler)
+		{
+			if (identityConstraint == null) {
+				return;
+			}
+			AxisIterator axisIterator = iterateAxis(AxisInfo.CHILD);
+			NodeImpl nodeImpl;
+			while ((nodeImpl = (NodeImpl) axisIterator.next()) != null) {
+				switch (nodeImpl.getFingerprint()) {
+				default:
+					continue;
+				case 618:
+				{
+					// Only one selector is allowed, so setting it replaces rather than adds;
+					// fields are added in document order.
+					IdentitySelector identitySelector = ((XSDFieldOrSelector) nodeImpl).getIdentitySelector();
+					identityConstraint.setSelector(identitySelector);
+					break;
+				}
+				case 594:
+				{
+					IdentityField identityField = ((XSDFieldOrSelector) nodeImpl).getIdentityField();
+					identityConstraint.addField(identityField);
+					break;
+				}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace com.weldelia.functions.extfn
+{
+	public partial class CompileQuery : net.sf.saxon.lib.ExtensionFunctionDefinition
+	{
+	}
+}

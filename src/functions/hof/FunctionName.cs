@@ -1,0 +1,72 @@
+namespace com.weldelia.functions.hof
+{
+	
+	public partial class FunctionName : net.sf.saxon.functions.SystemFunction
+	{
+		
+		[global::IKVM.Attributes.LineNumberTable(18)]
+		static FunctionName()
+		{
+			// crq is true when assertions are off for this class, which turns the null check in
+			// call into a no-op.
+			crq = !global::ikvm.@internal.ClassLiteral<FunctionName>.Value.desiredAssertionStatus();
+		}
+		
+		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::System.Runtime.CompilerServices.SpecialName]
+		public static void crr()
+		{
+		}
+		
+		[global::IKVM.Attributes.LineNumberTable(new byte[] {
+        159, 172, 110, 117, 103, 99, 104, 141, 136, 108})]
+		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::IKVM.Attributes.Throws("net.sf.saxon.trans.XPathException")]
+		[global::IKVM.Attributes.Signature("(Lnet/sf/saxon/expr/XPathContext;[Lnet/sf/saxon/om/Sequence;)Lnet/sf/saxon/om/ZeroOrOn" +
+			"e<Lnet/sf/saxon/value/QNameValue;>;")]
+		public virtual net.sf.saxon.om.ZeroOrOne call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
+		{
+			// The first item of the argument is taken as the function whose name is wanted.
+			net.sf.saxon.om.Function f = (net.sf.saxon.om.Function) arguments[0].head();
+			// The null check throws only when assertions are enabled; otherwise a null item fails
+			// on the next line.
+			if (!crq && f == null)
+			{
+				throw new global::java.lang.AssertionError();
+			}
+			net.sf.saxon.om.StructuredQName qName = f.getFunctionName();
+			// Functions with no name, such as inline ones, give an empty result.
+			if (qName == null)
+			{
+				return net.sf.saxon.om.ZeroOrOne.empty();
+			}
+			// Names in this namespace are generated for anonymous types, so they are hidden and an
+			// empty result is returned instead.
+			if (qName.hasURI("http://ns.weldelia.com/anonymous-type"))
+			{
+				return net.sf.saxon.om.ZeroOrOne.empty();
+			}
+			// The name is wrapped as a QName value of the built-in type given by gle.
+			net.sf.saxon.value.QNameValue value = new net.sf.saxon.value.QNameValue(qName, net.sf.saxon.type.BuiltInAtomicType.gle);
+			return new net.sf.saxon.om.ZeroOrOne(value);
+		}
+		
+		[global::IKVM.Attributes.LineNumberTable(18)]
+		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public FunctionName() : 
+				base()
+		{
+		}
+		
+		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::IKVM.Attributes.Throws("net.sf.saxon.trans.XPathException")]
+		[global::IKVM.Attributes.LineNumberTable(18)]
+		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
+		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
+		public virtual global::net.sf.saxon.om.Sequence __n2a6db8c5ae110059156facf4(net.sf.saxon.expr.XPathContext xpc, global::net.sf.saxon.om.Sequence[] sarr)
+		{
+			return this.call(xpc, sarr);
+		}
+	}
+	
+}

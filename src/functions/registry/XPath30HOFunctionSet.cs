@@ -1,0 +1,90 @@
+using com.weldelia.functions.hof;
+
+using net.sf.saxon.functions.registry;
+using net.sf.saxon.ma.arrays;
+using net.sf.saxon.type;
+
+using SequenceType = net.sf.saxon.value.SequenceType;
+
+
+namespace com.weldelia.functions.registry
+{
+	public class XPath30HOFunctionSet : BuiltInFunctionSet
+	{
+		private static XPath30HOFunctionSet THE_INSTANCE;
+
+		[System.Runtime.CompilerServices.SpecialName]
+		public static void csc()
+		{
+		}
+
+		public static XPath30HOFunctionSet getInstance()
+		{
+			return THE_INSTANCE;
+		}
+
+		private void init()
+		{
+			importFunctionSet(XPath30FunctionSet.getInstance());
+			importFunctionSet(XPath20FunctionSet.getInstance());
+
+			register("apply", 2, ikvm.@internal.ClassLiteral<net.sf.saxon.functions.ApplyFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
+				.arg(0, AnyFunctionType.getInstance(), 16384, null)
+				.arg(1, ArrayItemType.eqc, 16384, null);
+
+			SpecificFunctionType.gqz();
+			SpecificFunctionType functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.gyb }, SequenceType.gyj);
+			register("filter", 2, ikvm.@internal.ClassLiteral<FilterFn>.Value, AnyItemType.getInstance(), STAR, 256, 513)
+				.arg(0, AnyItemType.getInstance(), STAR, BuiltInFunctionSet.EMPTY)
+				.arg(1, functionType, 16384, null);
+
+			SpecificFunctionType.gqz();
+			functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.gya, SequenceType.gyb }, SequenceType.gya);
+			register("fold-left", 3, ikvm.@internal.ClassLiteral<FoldLeftFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
+				.arg(0, AnyItemType.getInstance(), STAR, null)
+				.arg(1, AnyItemType.getInstance(), STAR, null)
+				.arg(2, functionType, 16384, null);
+
+			SpecificFunctionType.gqz();
+			functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.gyb, SequenceType.gya }, SequenceType.gya);
+			register("fold-right", 3, ikvm.@internal.ClassLiteral<FoldRightFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
+				.arg(0, AnyItemType.getInstance(), STAR, null)
+				.arg(1, AnyItemType.getInstance(), STAR, null)
+				.arg(2, functionType, 16384, null);
+
+			SpecificFunctionType.gqz();
+			functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.gyb }, SequenceType.gya);
+			register("for-each", 2, ikvm.@internal.ClassLiteral<ForEachFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
+				.arg(0, AnyItemType.getInstance(), STAR, BuiltInFunctionSet.EMPTY)
+				.arg(1, functionType, 16384, null);
+
+			SpecificFunctionType.gqz();
+			functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.gyb, SequenceType.gyb }, SequenceType.gya);
+			register("for-each-pair", 3, ikvm.@internal.ClassLiteral<ForEachPairFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
+				.arg(0, AnyItemType.getInstance(), STAR, BuiltInFunctionSet.EMPTY)
+				.arg(1, AnyItemType.getInstance(), STAR, BuiltInFunctionSet.EMPTY)
+				.arg(2, functionType, 16384, null);
+
+			register("function-arity", 1, ikvm.@internal.ClassLiteral<FunctionArity>.Value, BuiltInAtomicType.glk, 16384, 256, 0)
+				.arg(0, AnyFunctionType.getInstance(), 16384, null);
+
+			register("function-lookup", 2, ikvm.@internal.ClassLiteral<FunctionLookup>.Value, AnyFunctionType.getInstance(), OPT, 256, 23100)
+				.arg(0, BuiltInAtomicType.gle, 16384, null)
+				.arg(1, BuiltInAtomicType.glk, 16384, null);
+
+			register("function-name", 1, ikvm.@internal.ClassLiteral<FunctionName>.Value, BuiltInAtomicType.gle, OPT, 256, 0)
+				.arg(0, AnyFunctionType.getInstance(), 16384, null);
+		}
+
+		private XPath30HOFunctionSet()
+		{
+			init();
+		}
+
+		static XPath30HOFunctionSet()
+		{
+			BuiltInFunctionSet.eiq();
+			THE_INSTANCE = new XPath30HOFunctionSet();
+		}
+	}
+}

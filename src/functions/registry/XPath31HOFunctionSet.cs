@@ -1,0 +1,63 @@
+using com.weldelia.functions.hof;
+
+using net.sf.saxon.functions.registry;
+using net.sf.saxon.ma.map;
+using net.sf.saxon.type;
+
+using SequenceType = net.sf.saxon.value.SequenceType;
+
+
+namespace com.weldelia.functions.registry
+{
+	public class XPath31HOFunctionSet : BuiltInFunctionSet
+	{
+		private static XPath31HOFunctionSet THE_INSTANCE;
+
+		[System.Runtime.CompilerServices.SpecialName]
+		public static void csd()
+		{
+		}
+
+		public static XPath31HOFunctionSet getInstance()
+		{
+			return THE_INSTANCE;
+		}
+
+		private void init()
+		{
+			importFunctionSet(XPath31FunctionSet.getInstance());
+			importFunctionSet(XPath30HOFunctionSet.getInstance());
+
+			register("load-xquery-module", 1, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.esl, 16384, 256, LATE)
+				.arg(0, BuiltInAtomicType.gkq, 16384, null);
+
+			register("load-xquery-module", 2, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.esl, 16384, 256, LATE)
+				.arg(0, BuiltInAtomicType.gkq, 16384, null)
+				.arg(1, MapType.esl, 16384, BuiltInFunctionSet.EMPTY)
+				.optionDetails(LoadXqueryModule.makeOptionsParameter());
+
+			register("random-number-generator", 0, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.crx, 16384, 256, LATE);
+
+			register("random-number-generator", 1, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.crx, 16384, 256, LATE)
+				.arg(0, BuiltInAtomicType.gkp, OPT, null);
+
+			SpecificFunctionType.gqz();
+			SpecificFunctionType keyFunctionType = new SpecificFunctionType(new SequenceType[] { SequenceType.gyb }, SequenceType.gyf);
+			register("sort", 3, ikvm.@internal.ClassLiteral<Sort_3>.Value, AnyItemType.getInstance(), STAR, 256, 0)
+				.arg(0, AnyItemType.getInstance(), STAR, null)
+				.arg(1, BuiltInAtomicType.gkq, OPT, null)
+				.arg(2, keyFunctionType, 16384, null);
+		}
+
+		private XPath31HOFunctionSet()
+		{
+			init();
+		}
+
+		static XPath31HOFunctionSet()
+		{
+			BuiltInFunctionSet.eiq();
+			THE_INSTANCE = new XPath31HOFunctionSet();
+		}
+	}
+}

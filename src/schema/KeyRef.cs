@@ -1,0 +1,168 @@
+using System;
+
+namespace com.weldelia.schema
+{
+	/// <summary>
+	/// The target is named by fingerprint and held once found; the reference counts as unresolved
+	/// while the held constraint is null.
+	/// </summary>
+	[Serializable]
+	public class KeyRef : com.weldelia.schema.IdentityConstraint, javax.xml.transform.SourceLocator, com.weldelia.schema.ComponentReference
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::IKVM.Attributes.LineNumberTable(new byte[]
+		{
+			48, 104, 140
+		})]
+		public virtual net.sf.saxon.type.SchemaComponent getTarget()
+		{
+			// Calling this before resolution throws rather than returning null.
+			if (Implementation == null)
+			{
+				KeyRef keyRef = this;
+				throw new net.sf.saxon.type.UnresolvedReferenceException(keyRef);
+			}
+
+			return Implementation;
+		}
+
+		public virtual void setReferFingerprint(int referFingerprint)
+		{
+			this.referFingerprint = referFingerprint;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::IKVM.Attributes.LineNumberTable(new byte[]
+		{
+			26, 119, 104, 156
+		})]
+		public virtual void tryToResolve(com.weldelia.schema.SchemaCompiler schemaCompiler)
+		{
+			// The prepared schema is searched first; the configuration's super schema is used only
+			// when no constraint with this fingerprint is found there.
+			Implementation = schemaCompiler.getPreparedSchema().getIdentityConstraint(referFingerprint);
+			if (Implementation == null)
+			{
+				Implementation = schemaCompiler.getConfiguration().getSuperSchema().getIdentityConstraint(referFingerprint);
+			}
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::IKVM.Attributes.LineNumberTable(30)]
+		public KeyRef() : base()
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::IKVM.Attributes.LineNumberTable(new byte[]
+		{
+			159, 178, 104, 103
+		})]
+		public KeyRef(int refer) : base()
+		{
+			setReferFingerprint(refer);
+		}
+
+		public virtual int getReferFingerprint()
+		{
+			return referFingerprint;
+		}
+
+		public virtual void setTargetKey(IdentityConstraint key)
+		{
+			Implementation = key;
+		}
+
+		public virtual bool isResolved()
+		{
+			return Implementation != null;
+		}
+
+		public virtual int getSymbolSpace()
+		{
+			return 807;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::IKVM.Attributes.LineNumberTable(new byte[]
+		{
+			70, 107, 103, 109,
+			99, 103, 98, 104,
+			191, 54, 103, 103,
+			130, 168, 103
+		})]
+		public override bool fixup(com.weldelia.schema.SchemaCompiler schemaCompiler)
+		{
+			// Only a status of 0 triggers the lookup; any other status goes straight to status 3
+			// and true.
+			if (getFixupStatus() == 0)
+			{
+				// The status leaves 0 before the reference is looked up, so a re-entrant fixup of
+				// this key reference skips the lookup and returns true instead of recursing.
+				setFixupStatus(2);
+				com.weldelia.schema.IdentityConstraint identityConstraint = ((com.weldelia.schema.IdentityConstraint)(object)com.weldelia.schema.PreparedSchema.validateReference(this, schemaCompiler));
+				if (identityConstraint == null)
+				{
+					setFixupStatus(4);
+					return false;
+				}
+				if (identityConstraint is com.weldelia.schema.KeyRef)
+				{
+					schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(getConfiguration().getNamePool().getDisplayName(referFingerprint))) + " refers to a key reference, not to a key or unique constraint", this);
+					// Clearing the target makes isResolved return false and getTarget throw, so a
+					// key reference is never left pointing at another key reference.
+					Implementation = null;
+					setFixupStatus(4);
+					return false;
+				}
+				// The referenced constraint is fixed up too, but its result is not checked, and
+				// this method still ends with status 3 and true.
+				identityConstraint.fixup(schemaCompiler);
+			}
+			setFixupStatus(3);
+			return true;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		[global::IKVM.Attributes.LineNumberTable(new byte[]
+		{
+			98, 104, 103, 104,
+			191, 54, 135, 109,
+			191, 54, 103, 125,
+			191, 54, 162
+		})]
+		public override bool validate(com.weldelia.schema.SchemaCompiler schemaCompiler)
+		{
+			// The base checks run first and their result is kept. Each failing check below sets it
+			// to false, but only the first matching problem is reported.
+			bool flag = base.validate(schemaCompiler);
+			tryToResolve(schemaCompiler);
+			if (Implementation == null)
+			{
+				schemaCompiler.error("Identity constraint " + net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(getConfiguration().getNamePool().getDisplayName(referFingerprint))) + " is referenced, but has not been declared", this);
+				flag = false;
+			}
+			else if (Implementation is com.weldelia.schema.KeyRef)
+			{
+				schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(getConfiguration().getNamePool().getDisplayName(referFingerprint))) + " refers to a key reference, not to a key or unique constraint", this);
+				flag = false;
+			}
+			else if (getFields().size() != Implementation.getFields().size())
+			{
+				// Two fields here against one in the referenced key is rejected.
+				schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(getConfiguration().getNamePool().getDisplayName(referFingerprint))) + " has a different number of fields from the identity constraint that it references", this);
+				flag = false;
+			}
+			return flag;
+		}
+
+		[global::IKVM.Attributes.HideFromJava]
+		protected KeyRef(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+		{
+		}
+
+		private int referFingerprint;
+
+		private com.weldelia.schema.IdentityConstraint Implementation;
+	}
+}

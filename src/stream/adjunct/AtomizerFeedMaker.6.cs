@@ -1,0 +1,37 @@
+namespace com.weldelia.stream.adjunct
+{
+	using Feed				= com.weldelia.stream.feed.Feed;
+	using AtomizerFeed		= com.weldelia.stream.feed.AtomizerFeed;
+	using ItemFeed			= com.weldelia.stream.feed.ItemFeed;
+	using ItemFeedMaker		= com.weldelia.stream.feed.ItemFeedMaker;
+	using WatchManager		= com.weldelia.stream.watch.WatchManager;
+	using Expression		= net.sf.saxon.expr.Expression;
+	using XPathException	= net.sf.saxon.trans.XPathException;
+
+
+    /// <summary>
+    /// Builds one AtomizerFeed per call over the given upstream feed and context stack.
+    /// </summary>
+    internal sealed class AtomizerFeedMaker : ItemFeedMaker
+    {
+        private AtomizerAdjunct	adjunct;
+        private Expression				expression;
+
+        internal AtomizerFeedMaker(AtomizerAdjunct parent, Expression expr)
+            : base()
+        {
+            adjunct					= parent;
+            expression				= expr;
+        }
+
+        /// <exception cref="XPathException">If a dynamic error occurs</exception>
+        public override Feed makeItemFeed(WatchManager wm, Feed feed, java.util.Stack contextStack)
+        {
+            // The watch manager argument is not used; atomization depends only on the expression
+            // and the incoming items.
+            ItemFeed	itemFeed	= new AtomizerFeed(expression, feed, contextStack);
+            return itemFeed;
+        }
+    }
+
+}

@@ -1,0 +1,390 @@
+using System.ComponentModel;
+
+using System.Runtime.CompilerServices;
+
+using IKVM.Attributes;
+
+using java.lang;
+
+using java.util.function;
+
+using net.sf.saxon.expr;
+
+using net.sf.saxon.expr.sort;
+
+using net.sf.saxon.ma.map;
+
+using net.sf.saxon.om;
+
+using net.sf.saxon.query;
+
+using net.sf.saxon.trace;
+
+using net.sf.saxon.trans;
+
+using net.sf.saxon.tree.iter;
+
+using net.sf.saxon.type;
+
+using net.sf.saxon.value;
+
+
+
+namespace com.weldelia.xsltextn.pedigree
+{
+	/// <summary>
+	/// Base for map wrappers. Every MapItem operation is forwarded to the wrapped map, so a
+	/// subclass overrides only the calls whose results it wants to change.
+	/// </summary>
+	[Implements(new string[] { "net.sf.saxon.ma.map.MapItem" })]
+	public abstract class DelegatingMapItem : java.lang.Object, MapItem, net.sf.saxon.om.Function, Item, GroundedValue, Sequence, java.lang.Iterable, System.Collections.IEnumerable, Callable
+	{
+		// The cast relies on the wrapped map reporting a MapType, which lets this override narrow
+		// the return type that MapItem declares.
+		[MethodImpl(MethodImplOptions.NoInlining), LineNumberTable(81)]
+		public virtual MapType getItemType(TypeHierarchy th)
+		{
+			return (MapType)this.@base.getItemType(th);
+		}
+
+		// The wrapped map is stored as given, with no copy and no null check. Every forwarded call
+		// fails if it is null.
+		[LineNumberTable(new byte[]
+		{
+			159, 177, 104, 103
+		}), MethodImpl(MethodImplOptions.NoInlining)]
+		public DelegatingMapItem(MapItem @base)
+		{
+			this.@base = @base;
+		}
+
+		// Returns the base value as is. Any pedigree wrapping of looked-up values has to come from
+		// a subclass override.
+		[LineNumberTable(41), MethodImpl(MethodImplOptions.NoInlining), Signature("(Lnet/sf/saxon/value/AtomicValue;)Lnet/sf/saxon/om/GroundedValue<*>;")]
+		public virtual GroundedValue @get(AtomicValue key)
+		{
+			return this.@base.@get(key);
+		}
+
+		[LineNumberTable(46), MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual int size()
+		{
+			return this.@base.size();
+		}
+
+		[LineNumberTable(51), MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual bool isEmpty()
+		{
+			return this.@base.isEmpty();
+		}
+
+		[LineNumberTable(56), MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual AtomicIterator keys()
+		{
+			return this.@base.keys();
+		}
+
+		[Signature("()Ljava/lang/Iterable<Lnet/sf/saxon/ma/map/KeyValuePair;>;"), LineNumberTable(61), MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual java.lang.Iterable keyValuePairs()
+		{
+			return this.@base.keyValuePairs();
+		}
+
+		// Returns whatever the base map returns, so the result is not a DelegatingMapItem and any
+		// wrapping added by a subclass is lost.
+		[LineNumberTable(66), Signature("(Lnet/sf/saxon/value/AtomicValue;Lnet/sf/saxon/om/GroundedValue<*>;)Lnet/sf/saxon/ma/map/MapItem;"), MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual MapItem addEntry(AtomicValue key, GroundedValue value)
+		{
+			return this.@base.addEntry(key, value);
+		}
+
+		// Like addEntry, the resulting map comes straight from the base map and carries no
+		// wrapper.
+		[LineNumberTable(71), MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual MapItem remove(AtomicValue key)
+		{
+			return this.@base.remove(key);
+		}
+
+		[LineNumberTable(76), MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual bool conforms(AtomicType keyType, SequenceType valueType, TypeHierarchy th)
+		{
+			return this.@base.conforms(keyType, valueType, th);
+		}
+
+		[LineNumberTable(86), MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual UType getKeyUType()
+		{
+			return this.@base.getKeyUType();
+		}
+
+		// Gives access to the unwrapped map. Pedigree uses this to rewrap a value without stacking
+		// one wrapper on another.
+		public virtual MapItem getBaseItem()
+		{
+			return this.@base;
+		}
+
+		// Prints the wrapped map, so a wrapped map and its base show the same text.
+		[LineNumberTable(94), MethodImpl(MethodImplOptions.NoInlining)]
+		public override string toString()
+		{
+			return java.lang.Object.instancehelper_toString((object)this.@base);
+		}
+
+		// Bridge that exposes the MapType-returning getItemType through the wider ItemType
+		// signature.
+		[Modifiers(Modifiers.Public | Modifiers.Synthetic | Modifiers.Bridge), EditorBrowsable(EditorBrowsableState.Never), MethodImpl(MethodImplOptions.NoInlining), LineNumberTable(25)]
+		public virtual ItemType __n96b18371b058f534f03197e2(TypeHierarchy th)
+		{
+			return getItemType(th);
+		}
+
+		// The members from here to GetEnumerator carry the default interface behaviour, applied to
+		// this wrapper rather than to the base map. Those defaults then reach the forwarded
+		// members through this object.
+		[HideFromJava]
+		public virtual Item head()
+		{
+			return Item.evs(this);
+		}
+
+		[HideFromJava]
+		SequenceIterator Sequence.iterate()
+		{
+			return Item.ewb(this);
+		}
+
+		[HideFromJava]
+		public virtual java.lang.Iterable asIterable()
+		{
+			return GroundedValue.evh(this);
+		}
+
+		[HideFromJava]
+		public virtual GroundedValue materialize()
+		{
+			return GroundedValue.evj(this);
+		}
+
+		[HideFromJava]
+		public virtual Sequence makeRepeatable()
+		{
+			return Sequence.exh(this);
+		}
+
+		[HideFromJava]
+		public virtual java.util.Iterator iterator()
+		{
+			return Item.evw(this);
+		}
+
+		[HideFromJava]
+		public virtual void forEach(Consumer consumer)
+		{
+			java.lang.Iterable.__ne59e9dd628fffef8b27c7139((java.lang.Iterable)this, consumer);
+		}
+
+		[HideFromJava]
+		public virtual java.util.Spliterator spliterator()
+		{
+			return java.lang.Iterable.__n1bd5dbd4bf6f78114827dc33((java.lang.Iterable)this);
+		}
+
+		[HideFromJava]
+		public virtual UnfailingIterator iterate()
+		{
+			return Item.evu(this);
+		}
+
+		// Explicit GroundedValue implementation. It routes positional access through the MapItem
+		// default, so the map behaves as a one-item sequence.
+		[HideFromJava]
+		Item GroundedValue.itemAt(int param_0)
+		{
+			return MapItem.esk(this, param_0);
+		}
+
+		[HideFromJava]
+		public virtual GroundedValue subsequence(int param_0, int param_1)
+		{
+			return Item.evy(this, param_0, param_1);
+		}
+
+		[HideFromJava]
+		public virtual int getLength()
+		{
+			return Item.evz(this);
+		}
+
+		[HideFromJava]
+		public virtual bool effectiveBooleanValue()
+		{
+			return MapItem.esh(this);
+		}
+
+		[HideFromJava]
+		public virtual string getStringValue()
+		{
+			return MapItem.esd(this);
+		}
+
+		[HideFromJava]
+		public virtual CharSequence getStringValueCS()
+		{
+			return MapItem.ese(this);
+		}
+
+		[HideFromJava]
+		public virtual GroundedValue reduce()
+		{
+			return Item.evt(this);
+		}
+
+		[HideFromJava]
+		public virtual string toShortString()
+		{
+			return MapItem.ero(this);
+		}
+
+		[HideFromJava]
+		public virtual Genre getGenre()
+		{
+			return MapItem.erq(this);
+		}
+
+		[HideFromJava]
+		public virtual AtomicSequence atomize()
+		{
+			return MapItem.erv(this);
+		}
+
+		[HideFromJava]
+		public virtual bool isStreamed()
+		{
+			return Item.ewa(this);
+		}
+
+		[HideFromJava]
+		public virtual Sequence call(XPathContext param_0, Sequence[] param_1)
+		{
+			return MapItem.esc(this, param_0, param_1);
+		}
+
+		[HideFromJava]
+		public virtual bool isMap()
+		{
+			return MapItem.ert(this);
+		}
+
+		[HideFromJava]
+		public virtual bool isArray()
+		{
+			return MapItem.ers(this);
+		}
+
+		[HideFromJava]
+		public virtual FunctionItemType getFunctionItemType()
+		{
+			return MapItem.erx(this);
+		}
+
+		[HideFromJava]
+		public virtual StructuredQName getFunctionName()
+		{
+			return MapItem.ery(this);
+		}
+
+		[HideFromJava]
+		public virtual int getArity()
+		{
+			return MapItem.esa(this);
+		}
+
+		[HideFromJava]
+		public virtual OperandRole[] getOperandRoles()
+		{
+			return MapItem.erw(this);
+		}
+
+		[HideFromJava]
+		public virtual AnnotationList getAnnotations()
+		{
+			return MapItem.eru(this);
+		}
+
+		[HideFromJava]
+		public virtual XPathContext makeNewContext(XPathContext param_0, ContextOriginator param_1)
+		{
+			return MapItem.esb(this, param_0, param_1);
+		}
+
+		[HideFromJava]
+		public virtual bool deepEquals(net.sf.saxon.om.Function param_0, XPathContext param_1, AtomicComparer param_2, int param_3)
+		{
+			return MapItem.esg(this, param_0, param_1, param_2, param_3);
+		}
+
+		[HideFromJava]
+		public virtual string getDescription()
+		{
+			return MapItem.erz(this);
+		}
+
+		[HideFromJava]
+		public virtual void export(ExpressionPresenter param_0)
+		{
+			MapItem.esi(this, param_0);
+		}
+
+		[HideFromJava]
+		public virtual bool isTrustedResultType()
+		{
+			return MapItem.esj(this);
+		}
+
+		[HideFromJava]
+		public virtual SequenceIterator getTypedValue()
+		{
+			return MapItem.esf(this);
+		}
+
+		[HideFromJava]
+		public virtual MapItem itemAt(int param_0)
+		{
+			return MapItem.erp(this, param_0);
+		}
+
+		// Lets .NET foreach iterate this item through its Java Iterable implementation.
+		[HideFromJava, System.Runtime.CompilerServices.SpecialName]
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+		{
+			return new ikvm.lang.IterableEnumerator((java.lang.Iterable)this);
+		}
+
+		// The MapItem interface call routes through the bridge, so every caller ends up in the
+		// forwarding getItemType.
+		ItemType MapItem.getItemType(TypeHierarchy param_0)
+		{
+			return __n96b18371b058f534f03197e2(param_0);
+		}
+
+		Item MapItem.__nd7c1d45063b5f1ac4f5f98d2(int param_0)
+		{
+			return itemAt(param_0);
+		}
+
+		SequenceIterator Item.__n6d066ac871f5463aea87d065()
+		{
+			return iterate();
+		}
+
+		SequenceIterator GroundedValue.__n6d066ac871f5463aea87d065()
+		{
+			return iterate();
+		}
+
+		// Set once in the constructor and never reassigned.
+		private MapItem @base;
+	}
+}

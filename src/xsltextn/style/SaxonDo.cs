@@ -1,0 +1,80 @@
+using IKVM.Attributes;
+using java.lang;
+using net.sf.saxon.expr;
+using net.sf.saxon.om;
+using net.sf.saxon.style;
+using com.weldelia.xsltextn.instruct;
+
+namespace com.weldelia.xsltextn.style
+{
+	/// <summary>
+	/// Compile-time form of saxon:do, which evaluates its action expression. No child content is
+	/// accepted.
+	/// </summary>
+	public class SaxonDo : StyleElement
+	{
+		private Expression action;
+
+		public SaxonDo()
+		{
+		}
+
+		public override bool isInstruction()
+		{
+			return true;
+		}
+
+		protected internal override bool mayContainSequenceConstructor()
+		{
+			return false;
+		}
+
+		[Throws(new string[]
+		{
+			"net.sf.saxon.trans.XPathException"
+		})]
+		protected internal override void prepareAttributes()
+		{
+			AttributeCollection attributeList = getAttributeList();
+			int num = 0;
+			checked
+			{
+				// Only action is recognised, and anything else goes to checkUnknownAttribute.
+				// Unlike deep-update, no absence check follows this loop.
+				while (num < attributeList.getLength())
+				{
+					string qName = attributeList.getQName(num);
+					if (String.instancehelper_equals(qName, "action"))
+					{
+						string value = attributeList.getValue(num);
+						action = makeExpression(value, num);
+					}
+					else
+					{
+						checkUnknownAttribute(attributeList.getNodeName(num));
+					}
+					num++;
+				}
+			}
+		}
+
+		[Throws(new string[]
+		{
+			"net.sf.saxon.trans.XPathException"
+		})]
+		public override void validate(ComponentDeclaration decl)
+		{
+			getConfiguration().checkLicensedFeature(8, "saxon:while", getPackageData().getLocalLicenseId());
+			action = typeCheck("action", action);
+		}
+
+		[Throws(new string[]
+		{
+			"net.sf.saxon.trans.XPathException"
+		})]
+		public override Expression compile(Compilation exec, ComponentDeclaration decl)
+		{
+			return new DoInstr(action);
+		}
+	}
+}
