@@ -1,0 +1,1 @@
+for $b in //book return concat($b/title, '=', $b/@price * 2)
