@@ -418,6 +418,16 @@ namespace com.weldelia.ee.schema
 			return true;
 		}
 
+		public virtual bool isAtomizable()
+		{
+			return true;
+		}
+
+		public virtual void visitNamedSchemaComponents(net.sf.saxon.type.SchemaComponentVisitor visitor)
+		{
+			visitor.visitSchemaComponent(this);
+		}
+
 		public virtual string getSharedInstance(string value)
 		{
 			EnumerationFacetSet enumerationFacetSet = (EnumerationFacetSet)this.getFacet(ikvm.@internal.ClassLiteral<EnumerationFacet>.Value);

@@ -14,7 +14,7 @@ using net.sf.saxon.trans;
 using net.sf.saxon.type;
 using net.sf.saxon.value;
 using Exception = System.Exception;
-namespace com.weldelia.schema
+namespace com.weldelia.ee.schema
 {
 	/// <summary>
 	/// Base for facets that constrain a length. Subclasses decide in testLength how the measured

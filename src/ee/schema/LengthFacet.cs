@@ -9,7 +9,7 @@ using net.sf.saxon.om;
 using net.sf.saxon.trans;
 using net.sf.saxon.type;
 using Exception = System.Exception;
-namespace com.weldelia.schema
+namespace com.weldelia.ee.schema
 {
 	/// <summary>
 	/// Facet that requires an exact length.

@@ -1,5 +1,5 @@
 using System;
-namespace com.weldelia.schema
+namespace com.weldelia.ee.schema
 {
 	[Serializable]
 	[IKVM.Attributes.Implements(new string[] { "net.sf.saxon.type.PlainType", "net.sf.saxon.type.UnionType" })]
@@ -7,7 +7,7 @@ namespace com.weldelia.schema
 	{
 		// Creates the list on first use if setMemberTypeReferences left it null. Duplicates are
 		// not filtered.
-		public virtual void addMemberTypeReference(com.weldelia.schema.TypeReference member)
+		public virtual void addMemberTypeReference(com.weldelia.ee.schema.TypeReference member)
 		{
 			if (this.memberTypeReferences == null)
 			{
@@ -30,7 +30,7 @@ namespace com.weldelia.schema
 	
 		}
 	
-		[IKVM.Attributes.Signature("()Ljava/util/List<Lcom/weldelia/schema/TypeReference;>;")]
+		[IKVM.Attributes.Signature("()Ljava/util/List<Lcom/weldelia/ee/schema/TypeReference;>;")]
 		public virtual java.util.List getMemberTypeReferences()
 		{
 			if (this.memberTypeReferences == null)
@@ -59,7 +59,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
 				if (simpleType.isListType())
@@ -98,7 +98,7 @@ namespace com.weldelia.schema
 					{
 						break;
 					}
-					com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+					com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 					net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
 					if (!(simpleType is net.sf.saxon.type.ItemType) || !((net.sf.saxon.type.ItemType)simpleType).isPlainType())
@@ -133,7 +133,7 @@ namespace com.weldelia.schema
 		// its definition is circular. It is pushed before the members are walked and popped after,
 		// so sibling members that share a type are not reported.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.SchemaException", "net.sf.saxon.type.UnresolvedReferenceException" })]
-		public override void lookForCycles(java.util.Stack references, com.weldelia.schema.SchemaCompiler compiler)
+		public override void lookForCycles(java.util.Stack references, com.weldelia.ee.schema.SchemaCompiler compiler)
 		{
 			java.util.Iterator iterator = references.iterator();
 
@@ -151,7 +151,7 @@ namespace com.weldelia.schema
 
 			while (iterator.hasNext())
 			{
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 				// References that still cannot be resolved are skipped here rather than reported.
 				typeReference.tryToResolve(compiler);
 				if (typeReference.isResolved())
@@ -159,10 +159,10 @@ namespace com.weldelia.schema
 					net.sf.saxon.type.SchemaType target = (net.sf.saxon.type.SchemaType)typeReference.getTarget();
 					// Schema-document definitions are fixed up first, so the compiled simple type
 					// is what gets inspected.
-					if (target is com.weldelia.schema.sdoc.SimpleTypeDefinition)
+					if (target is com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)
 					{
-						((com.weldelia.schema.sdoc.SimpleTypeDefinition)target).fixup(compiler);
-						target = ((com.weldelia.schema.sdoc.SimpleTypeDefinition)target).getSimpleType();
+						((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)target).fixup(compiler);
+						target = ((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)target).getSimpleType();
 					}
 					if (target is UserUnionType)
 					{
@@ -183,10 +183,10 @@ namespace com.weldelia.schema
 					else if (target is UserListType)
 					{
 						net.sf.saxon.type.SimpleType itemType = ((UserListType)target).getItemType();
-						if (itemType is com.weldelia.schema.sdoc.SimpleTypeDefinition)
+						if (itemType is com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)
 						{
-							((com.weldelia.schema.sdoc.SimpleTypeDefinition)itemType).fixup(compiler);
-							itemType = ((com.weldelia.schema.sdoc.SimpleTypeDefinition)itemType).getSimpleType();
+							((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)itemType).fixup(compiler);
+							itemType = ((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)itemType).getSimpleType();
 						}
 						// A list whose item type is this union is circular even though the item
 						// type never reaches the stack.
@@ -226,7 +226,7 @@ namespace com.weldelia.schema
 	
 			while (iterator.hasNext())
 			{
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				try
@@ -278,7 +278,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
 				if (simpleType is net.sf.saxon.type.PlainType)
@@ -313,7 +313,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.PlainType plainType = (net.sf.saxon.type.PlainType)typeReference.getTarget();
 				if (((net.sf.saxon.type.ItemType)plainType).matchesItem(item, false, config))
@@ -325,7 +325,7 @@ namespace com.weldelia.schema
 	
 		}
 	
-		[IKVM.Attributes.Signature("(Ljava/util/List<Lcom/weldelia/schema/TypeReference;>;)V")]
+		[IKVM.Attributes.Signature("(Ljava/util/List<Lcom/weldelia/ee/schema/TypeReference;>;)V")]
 		public virtual void setMemberTypeReferences(java.util.List members)
 		{
 			this.memberTypeReferences = members;
@@ -346,7 +346,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if (simpleType.isIdType())
@@ -368,7 +368,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if (simpleType.isIdRefType())
@@ -405,7 +405,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
 				if (simpleType.isNamespaceSensitive())
@@ -421,7 +421,7 @@ namespace com.weldelia.schema
 		// circular definition. If lookForCycles throws, the status stays at 2. Status 3 or 4
 		// returns at once.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.SchemaException" })]
-		public override bool validate(com.weldelia.schema.SchemaCompiler compiler)
+		public override bool validate(com.weldelia.ee.schema.SchemaCompiler compiler)
 		{
 			switch (this.getValidationStatus())
 			{
@@ -452,7 +452,7 @@ namespace com.weldelia.schema
 	
 		// Member types are elaborated before this type's own elaboration.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.SchemaException" })]
-		public override void elaborate(com.weldelia.schema.SchemaCompiler compiler)
+		public override void elaborate(com.weldelia.ee.schema.SchemaCompiler compiler)
 		{
 			java.util.Iterator iterator = this.getMemberTypeReferences().iterator();
 	
@@ -462,7 +462,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if (simpleType is UserSimpleType)
@@ -487,7 +487,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if ((object)simpleType.validateContent(value, nsResolver, rules) == null)
@@ -530,7 +530,7 @@ namespace com.weldelia.schema
 		// memberTypes is a space-separated list of type links, for example "a b c". A separator is
 		// added only before the second and later links.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public override void serializeVariety(com.weldelia.schema.SchemaModelSerializer serializer)
+		public override void serializeVariety(com.weldelia.ee.schema.SchemaModelSerializer serializer)
 		{
 			serializer.emitAttribute("variety", "union");
 			net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer = new net.sf.saxon.tree.util.FastStringBuffer(64);
@@ -542,7 +542,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if (!(fastStringBuffer.length() == 0))
@@ -601,7 +601,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				visitor.visitSchemaComponent((net.sf.saxon.type.SchemaComponent)simpleType);
@@ -639,7 +639,7 @@ namespace com.weldelia.schema
 					{
 						break;
 					}
-					com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+					com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 					System.String str = typeReference.getTarget().ToString();
 					fastStringBuffer.append(str);
@@ -654,7 +654,7 @@ namespace com.weldelia.schema
 	
 		}
 	
-		[IKVM.Attributes.Signature("Ljava/util/List<Lcom/weldelia/schema/TypeReference;>;")]
+		[IKVM.Attributes.Signature("Ljava/util/List<Lcom/weldelia/ee/schema/TypeReference;>;")]
 		private java.util.List memberTypeReferences;
 
 		private int isPlainUnion;

@@ -1,4 +1,4 @@
-namespace com.weldelia.schema.sdoc
+namespace com.weldelia.ee.schema.sdoc
 {
     using System;
 

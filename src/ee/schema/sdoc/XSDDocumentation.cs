@@ -1,4 +1,4 @@
-namespace com.weldelia.schema.sdoc {
+namespace com.weldelia.ee.schema.sdoc {
     
     /// <summary>
     /// Documentation content is not validated as schema elements. Only the source and xml:lang
@@ -51,8 +51,8 @@ namespace com.weldelia.schema.sdoc {
                     if ((p == null)) {
                         return;
                     }
-                    if ((p is global::com.weldelia.schema.sdoc.SaxonParam)) {
-                        ((global::com.weldelia.schema.sdoc.SchemaElement)p).processAllAttributes();
+                    if ((p is global::com.weldelia.ee.schema.sdoc.SaxonParam)) {
+                        ((global::com.weldelia.ee.schema.sdoc.SchemaElement)p).processAllAttributes();
                     }
                 }
             }
@@ -61,10 +61,10 @@ namespace com.weldelia.schema.sdoc {
         /// <summary>
         /// Left empty so that documentation content is never validated.
         /// </summary>
-        public override void validateSubtree(global::com.weldelia.schema.sdoc.SchemaCompiler compiler) {
+        public override void validateSubtree(global::com.weldelia.ee.schema.SchemaCompiler compiler) {
         }
         
-        public override void validate(global::com.weldelia.schema.sdoc.SchemaCompiler compiler) {
+        public override void validate(global::com.weldelia.ee.schema.SchemaCompiler compiler) {
         }
     }
 }

@@ -1,13 +1,13 @@
 using System;
 
-namespace com.weldelia.schema
+namespace com.weldelia.ee.schema
 {
 	/// <summary>
 	/// The target is named by fingerprint and held once found; the reference counts as unresolved
 	/// while the held constraint is null.
 	/// </summary>
 	[Serializable]
-	public class KeyRef : com.weldelia.schema.IdentityConstraint, javax.xml.transform.SourceLocator, com.weldelia.schema.ComponentReference
+	public class KeyRef : com.weldelia.ee.schema.IdentityConstraint, javax.xml.transform.SourceLocator, com.weldelia.ee.schema.ComponentReference
 	{
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::IKVM.Attributes.LineNumberTable(new byte[]
@@ -19,16 +19,15 @@ namespace com.weldelia.schema
 			// Calling this before resolution throws rather than returning null.
 			if (Implementation == null)
 			{
-				KeyRef keyRef = this;
-				throw new net.sf.saxon.type.UnresolvedReferenceException(keyRef);
+				throw new UnresolvedReferenceExceptionImpl(this);
 			}
 
 			return Implementation;
 		}
 
-		public virtual void setReferFingerprint(int referFingerprint)
+		public virtual void setTargetComponentName(net.sf.saxon.om.StructuredQName targetName)
 		{
-			this.referFingerprint = referFingerprint;
+			this.targetName = targetName;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -36,14 +35,14 @@ namespace com.weldelia.schema
 		{
 			26, 119, 104, 156
 		})]
-		public virtual void tryToResolve(com.weldelia.schema.SchemaCompiler schemaCompiler)
+		public virtual void tryToResolve(com.weldelia.ee.schema.SchemaCompiler schemaCompiler)
 		{
 			// The prepared schema is searched first; the configuration's super schema is used only
 			// when no constraint with this fingerprint is found there.
-			Implementation = schemaCompiler.getPreparedSchema().getIdentityConstraint(referFingerprint);
+			Implementation = schemaCompiler.getPreparedSchema().getIdentityConstraint(targetName);
 			if (Implementation == null)
 			{
-				Implementation = schemaCompiler.getConfiguration().getSuperSchema().getIdentityConstraint(referFingerprint);
+				Implementation = schemaCompiler.getConfiguration().getSuperSchema().getIdentityConstraint(targetName);
 			}
 		}
 
@@ -58,14 +57,15 @@ namespace com.weldelia.schema
 		{
 			159, 178, 104, 103
 		})]
-		public KeyRef(int refer) : base()
+		public KeyRef(com.weldelia.config.EnterpriseConfiguration config, net.sf.saxon.om.StructuredQName refer) : base()
 		{
-			setReferFingerprint(refer);
+			setConfiguration(config);
+			setTargetComponentName(refer);
 		}
 
-		public virtual int getReferFingerprint()
+		public virtual net.sf.saxon.om.StructuredQName getTargetComponentName()
 		{
-			return referFingerprint;
+			return targetName;
 		}
 
 		public virtual void setTargetKey(IdentityConstraint key)
@@ -76,6 +76,11 @@ namespace com.weldelia.schema
 		public virtual bool isResolved()
 		{
 			return Implementation != null;
+		}
+
+		public virtual bool isDangling()
+		{
+			return false;
 		}
 
 		public virtual int getSymbolSpace()
@@ -91,35 +96,35 @@ namespace com.weldelia.schema
 			191, 54, 103, 103,
 			130, 168, 103
 		})]
-		public override bool fixup(com.weldelia.schema.SchemaCompiler schemaCompiler)
+		public override bool fixup(com.weldelia.ee.schema.SchemaCompiler schemaCompiler)
 		{
 			// Only a status of 0 triggers the lookup; any other status goes straight to status 3
 			// and true.
-			if (getFixupStatus() == 0)
+			if (getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.UNVALIDATED)
 			{
 				// The status leaves 0 before the reference is looked up, so a re-entrant fixup of
 				// this key reference skips the lookup and returns true instead of recursing.
-				setFixupStatus(2);
-				com.weldelia.schema.IdentityConstraint identityConstraint = ((com.weldelia.schema.IdentityConstraint)(object)com.weldelia.schema.PreparedSchema.validateReference(this, schemaCompiler));
+				setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
+				com.weldelia.ee.schema.IdentityConstraint identityConstraint = ((com.weldelia.ee.schema.IdentityConstraint)(object)com.weldelia.ee.schema.PreparedSchema.validateReference(this, schemaCompiler, true));
 				if (identityConstraint == null)
 				{
-					setFixupStatus(4);
+					setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 					return false;
 				}
-				if (identityConstraint is com.weldelia.schema.KeyRef)
+				if (identityConstraint is com.weldelia.ee.schema.KeyRef)
 				{
-					schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(getConfiguration().getNamePool().getDisplayName(referFingerprint))) + " refers to a key reference, not to a key or unique constraint", this);
+					schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(targetName.getDisplayName()) + " refers to a key reference, not to a key or unique constraint", this);
 					// Clearing the target makes isResolved return false and getTarget throw, so a
 					// key reference is never left pointing at another key reference.
 					Implementation = null;
-					setFixupStatus(4);
+					setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 					return false;
 				}
 				// The referenced constraint is fixed up too, but its result is not checked, and
 				// this method still ends with status 3 and true.
 				identityConstraint.fixup(schemaCompiler);
 			}
-			setFixupStatus(3);
+			setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
 			return true;
 		}
 
@@ -131,7 +136,7 @@ namespace com.weldelia.schema
 			191, 54, 103, 125,
 			191, 54, 162
 		})]
-		public override bool validate(com.weldelia.schema.SchemaCompiler schemaCompiler)
+		public override bool validate(com.weldelia.ee.schema.SchemaCompiler schemaCompiler)
 		{
 			// The base checks run first and their result is kept. Each failing check below sets it
 			// to false, but only the first matching problem is reported.
@@ -139,30 +144,25 @@ namespace com.weldelia.schema
 			tryToResolve(schemaCompiler);
 			if (Implementation == null)
 			{
-				schemaCompiler.error("Identity constraint " + net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(getConfiguration().getNamePool().getDisplayName(referFingerprint))) + " is referenced, but has not been declared", this);
+				schemaCompiler.error("Identity constraint " + net.sf.saxon.trans.Err.wrap(targetName.getDisplayName()) + " is referenced, but has not been declared", this);
 				flag = false;
 			}
-			else if (Implementation is com.weldelia.schema.KeyRef)
+			else if (Implementation is com.weldelia.ee.schema.KeyRef)
 			{
-				schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(getConfiguration().getNamePool().getDisplayName(referFingerprint))) + " refers to a key reference, not to a key or unique constraint", this);
+				schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(targetName.getDisplayName()) + " refers to a key reference, not to a key or unique constraint", this);
 				flag = false;
 			}
 			else if (getFields().size() != Implementation.getFields().size())
 			{
 				// Two fields here against one in the referenced key is rejected.
-				schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(getConfiguration().getNamePool().getDisplayName(referFingerprint))) + " has a different number of fields from the identity constraint that it references", this);
+				schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(targetName.getDisplayName()) + " has a different number of fields from the identity constraint that it references", this);
 				flag = false;
 			}
 			return flag;
 		}
 
-		[global::IKVM.Attributes.HideFromJava]
-		protected KeyRef(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
-		{
-		}
+		private net.sf.saxon.om.StructuredQName targetName;
 
-		private int referFingerprint;
-
-		private com.weldelia.schema.IdentityConstraint Implementation;
+		private com.weldelia.ee.schema.IdentityConstraint Implementation;
 	}
 }

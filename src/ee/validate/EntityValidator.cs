@@ -1,4 +1,4 @@
-using com.weldelia.schema;
+using com.weldelia.ee.schema;
 using IKVM.Attributes;
 using IKVM.Runtime;
 using java.io;
@@ -20,7 +20,7 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-namespace com.weldelia.validate
+namespace com.weldelia.ee.validate
 {
     /// <summary>
     /// Pipeline stage that checks values of ENTITY-derived types, including lists and unions of
@@ -54,7 +54,7 @@ namespace com.weldelia.validate
         /// One checker per type, built on first sight. Types that need no check map to the shared
         /// no-op checker, so allocateChecker runs once per distinct type.
         /// </summary>
-        [Signature("Ljava/util/Map<Lnet/sf/saxon/type/SchemaType;Lcom/weldelia/validate/EntityValidator$EntityChecker;>;")]
+        [Signature("Ljava/util/Map<Lnet/sf/saxon/type/SchemaType;Lcom/weldelia/ee/validate/EntityValidator$EntityChecker;>;")]
         private Map checkerMap;
 
         /// <summary>
@@ -485,7 +485,7 @@ namespace com.weldelia.validate
 
         [SourceFile("EntityValidator.java")]
         [InnerClass(null, Modifiers.Synthetic | Modifiers.Static)]
-        [EnclosingMethod("com.weldelia.validate.EntityValidator", null, null)]
+        [EnclosingMethod("com.weldelia.ee.validate.EntityValidator", null, null)]
         [Modifiers(Modifiers.Synthetic | Modifiers.Super)]
         internal sealed class PrivateAccessMarker : java.lang.Object
         {
@@ -500,7 +500,7 @@ namespace com.weldelia.validate
 		/// </summary>
 		[ImplementsAttribute(new string[]
 		{
-			"com.weldelia.validate.EntityValidator$EntityChecker"
+			"com.weldelia.ee.validate.EntityValidator$EntityChecker"
 		})]
 		[SourceFile("EntityValidator.java")]
 		[InnerClass(null, Modifiers.Private | Modifiers.Static)]
@@ -530,7 +530,7 @@ namespace com.weldelia.validate
 
 		[Implements(new string[]
 		{
-			"com.weldelia.validate.EntityValidator$EntityChecker"
+			"com.weldelia.ee.validate.EntityValidator$EntityChecker"
 		})]
 		[SourceFile("EntityValidator.java")]
 		[InnerClass(null, Modifiers.Private)]
@@ -578,7 +578,7 @@ namespace com.weldelia.validate
 
 		[Implements(new string[]
 		{
-			"com.weldelia.validate.EntityValidator$EntityChecker"
+			"com.weldelia.ee.validate.EntityValidator$EntityChecker"
 		})]
 		[SourceFile("EntityValidator.java")]
 		[InnerClass(null, Modifiers.Private)]
@@ -643,7 +643,7 @@ namespace com.weldelia.validate
 		/// </summary>
 		[Implements(new string[]
 		{
-			"com.weldelia.validate.EntityValidator$EntityChecker"
+			"com.weldelia.ee.validate.EntityValidator$EntityChecker"
 		})]
 		[SourceFile("EntityValidator.java")]
 		[InnerClass(null, Modifiers.Private)]
