@@ -42,32 +42,32 @@ namespace com.weldelia.ee.schema
 
 		public ValueConstraint getFixedValueConstraint()
 		{
-			return ComponentWithValueConstraint.defaultGetFixedValueConstraint(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getFixedValueConstraint(this);
 		}
 
 		public ValueConstraint getDefaultValueConstraint()
 		{
-			return ComponentWithValueConstraint.defaultGetDefaultValueConstraint(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getDefaultValueConstraint(this);
 		}
 
 		public string getDefaultValueLexicalForm()
 		{
-			return ComponentWithValueConstraint.defaultGetDefaultValueLexicalForm(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getDefaultValueLexicalForm(this);
 		}
 
 		public string getFixedValueLexicalForm()
 		{
-			return ComponentWithValueConstraint.defaultGetFixedValueLexicalForm(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getFixedValueLexicalForm(this);
 		}
 
 		public net.sf.saxon.om.AtomicSequence getFixedValue()
 		{
-			return ComponentWithValueConstraint.defaultGetFixedValue(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getFixedValue(this);
 		}
 
 		public net.sf.saxon.om.AtomicSequence getDefaultValue()
 		{
-			return ComponentWithValueConstraint.defaultGetDefaultValue(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getDefaultValue(this);
 		}
 
 		public string getDisplayName()
@@ -82,7 +82,7 @@ namespace com.weldelia.ee.schema
 
 		public net.sf.saxon.om.Sequence getValueConstraintAsFunction(ComponentWithValueConstraint dcl)
 		{
-			return ComponentWithValueConstraint.defaultGetValueConstraintAsFunction(this, dcl);
+			return ComponentWithValueConstraint.__DefaultMethods.getValueConstraintAsFunction(this, dcl);
 		}
 
 		public ValueConstraint getValueConstraint()

@@ -168,7 +168,7 @@ namespace com.weldelia.ee.schema
 		/// </returns>
 		public virtual ValueConstraint getFixedValueConstraint()
 		{
-			return ComponentWithValueConstraint_Fields.getFixedValueConstraint(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getFixedValueConstraint(this);
 		}
 		public virtual ValueConstraint getValueConstraint()
 		{
@@ -559,7 +559,7 @@ namespace com.weldelia.ee.schema
 		/// </returns>
 		public virtual string getDefaultValueLexicalForm()
 		{
-			return ComponentWithValueConstraint_Fields.getDefaultValueLexicalForm(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getDefaultValueLexicalForm(this);
 		}
 		public virtual int getBlock()
 		{
@@ -646,7 +646,7 @@ namespace com.weldelia.ee.schema
 		/// there is no value constraint</returns>
 		public virtual net.sf.saxon.om.Sequence getValueConstraintAsFunction(ComponentWithValueConstraint component)
 		{
-			return ComponentWithValueConstraint_Fields.getValueConstraintAsFunction(this, component);
+			return ComponentWithValueConstraint.__DefaultMethods.getValueConstraintAsFunction(this, component);
 		}
 		public virtual bool isAbstract()
 		{
@@ -814,11 +814,11 @@ namespace com.weldelia.ee.schema
 		}
 		public virtual net.sf.saxon.om.AtomicSequence getDefaultValue()
 		{
-			return ComponentWithValueConstraint_Fields.getDefaultValue(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getDefaultValue(this);
 		}
 		public virtual ValueConstraint getDefaultValueConstraint()
 		{
-			return ComponentWithValueConstraint_Fields.getDefaultValueConstraint(this);
+			return ComponentWithValueConstraint.__DefaultMethods.getDefaultValueConstraint(this);
 		}
 		public ElementDecl(com.weldelia.config.EnterpriseConfiguration config, bool @global, javax.xml.transform.SourceLocator locator)
 		{

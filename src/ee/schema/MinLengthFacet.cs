@@ -14,10 +14,7 @@ using ikvm.@internal;
 using ikvm.runtime;
 using Array = ikvm.runtime.Array;
 using com.weldelia.xsltextn;
-using com.weldelia.xsltextn.schema;
 using com.weldelia.ee.schema;
-using com.weldelia.ee.jaxp;
-using com.weldelia.ee.om;
 
 #pragma warning disable 1591
 

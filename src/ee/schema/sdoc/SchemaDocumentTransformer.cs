@@ -17,7 +17,7 @@ namespace com.weldelia.ee.schema.sdoc {
         [global::IKVM.Attributes.LineNumberTable(new byte[] { 5, 108, 104, 103, 110, 109, 104, 110, 127, 2, 98, 113 })]
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [global::IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.SchemaException" })]
-        public virtual global::net.sf.saxon.om.TreeInfo transform(global::com.weldelia.ee.schema.sdoc.SchemaCompiler compiler, global::net.sf.saxon.@event.PipelineConfiguration pipe, global::com.weldelia.ee.schema.sdoc.SchemaElement referrer, global::net.sf.saxon.om.NodeInfo input, global::net.sf.saxon.expr.instruct.GlobalParameterSet @params) {
+        public virtual global::net.sf.saxon.om.TreeInfo transform(global::com.weldelia.ee.schema.SchemaCompiler compiler, global::net.sf.saxon.@event.PipelineConfiguration pipe, global::com.weldelia.ee.schema.sdoc.SchemaElement referrer, global::net.sf.saxon.om.NodeInfo input, global::net.sf.saxon.expr.instruct.GlobalParameterSet @params) {
             net.sf.saxon.trans.XsltController controller;
             net.sf.saxon.tree.linked.LinkedTreeBuilder builder;
             net.sf.saxon.om.TreeInfo result;

@@ -1,4 +1,3 @@
-using com.weldelia.xsltextn.schema;
 using net.sf.saxon.trans;
 namespace com.weldelia.ee.schema.sdoc
 {

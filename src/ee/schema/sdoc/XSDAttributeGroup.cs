@@ -2,7 +2,6 @@ using System;
 using IKVM.Runtime;
 using javax.xml.transform;
 using com.weldelia.config;
-using com.weldelia.ee.om;
 using net.sf.saxon.expr;
 using net.sf.saxon.expr.instruct;
 using net.sf.saxon.lib;
