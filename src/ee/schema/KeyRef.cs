@@ -78,6 +78,11 @@ namespace com.weldelia.ee.schema
 			return Implementation != null;
 		}
 
+		public override string getConstraintCategory()
+		{
+			return "keyref";
+		}
+
 		public virtual bool isDangling()
 		{
 			return false;

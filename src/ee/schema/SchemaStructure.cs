@@ -26,7 +26,7 @@ namespace com.weldelia.ee.schema
     * It holds the location, status and configuration information common to all schema components.
     */
 
-    public abstract class SchemaStructure : Location
+    public abstract class SchemaStructure : java.lang.Object, Location
     {
 
         private String systemId;

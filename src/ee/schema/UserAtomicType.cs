@@ -193,7 +193,7 @@ namespace com.weldelia.ee.schema
 			return this.getStructuredQName().getEQName();
 		}
 
-		public virtual AtomicValue getTypedValue(java.lang.CharSequence value, NamespaceResolver resolver, ConversionRules rules)
+		public override AtomicValue getTypedValue(java.lang.CharSequence value, NamespaceResolver resolver, ConversionRules rules)
 		{
 			net.sf.saxon.type.StringConverter stringConverter = this.getStringConverter(rules);
 			// This assertion runs only in debug builds.

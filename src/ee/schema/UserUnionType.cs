@@ -297,9 +297,8 @@ namespace com.weldelia.ee.schema
 	
 		}
 	
-		// Only atomic values can match. Each member is tested with URI promotion off, whatever
-		// allowURIPromotion says. Every member target must be a PlainType.
-		public virtual bool matchesItem(net.sf.saxon.om.Item item, bool allowURIPromotion, net.sf.saxon.Configuration config)
+		// Only atomic values can match. Every member target must be a PlainType.
+		public virtual bool matches(net.sf.saxon.om.Item item, net.sf.saxon.type.TypeHierarchy th)
 		{
 			if (!(item is net.sf.saxon.value.AtomicValue))
 			{
@@ -316,7 +315,7 @@ namespace com.weldelia.ee.schema
 				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.PlainType plainType = (net.sf.saxon.type.PlainType)typeReference.getTarget();
-				if (((net.sf.saxon.type.ItemType)plainType).matchesItem(item, false, config))
+				if (((net.sf.saxon.type.ItemType)plainType).matches(item, th))
 				{
 					return true;
 				}
@@ -610,6 +609,23 @@ namespace com.weldelia.ee.schema
 		}
 	
 		[IKVM.Attributes.Signature("()Ljava/util/Set<Lnet/sf/saxon/type/PlainType;>;")]
+		public virtual net.sf.saxon.type.UType getUType()
+		{
+			net.sf.saxon.type.UType u = null;
+			java.util.Iterator iterator = this.getPlainMemberTypes().iterator();
+			while (iterator.hasNext())
+			{
+				net.sf.saxon.type.UType m = ((net.sf.saxon.type.ItemType)iterator.next()).getUType();
+				u = u == null ? m : u.union(m);
+			}
+			return u;
+		}
+
+		java.lang.Iterable net.sf.saxon.type.PlainType.getPlainMemberTypes()
+		{
+			return this.getPlainMemberTypes();
+		}
+
 		public virtual java.util.Set getPlainMemberTypes()
 		{
 			java.util.Set ps = new java.util.HashSet(10);

@@ -59,7 +59,7 @@ namespace com.weldelia.ee.schema.sdoc
 	
 	using SchemaException = net.sf.saxon.type.SchemaException;
 	
-	using UserComplexType = net.sf.saxon.type.UserComplexType;
+	using UserComplexType = com.weldelia.ee.schema.UserComplexType;
 	
 	using ValidationFailure = net.sf.saxon.type.ValidationFailure;
 	
