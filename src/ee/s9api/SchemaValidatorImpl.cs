@@ -513,7 +513,7 @@ namespace com.weldelia.ee.s9api
 			}
 		}
 
-		internal class ValidationTask : Callable
+		internal class ValidationTask : java.util.concurrent.Callable
 		{
 			private Source source;
 
@@ -584,7 +584,7 @@ namespace com.weldelia.ee.s9api
 				return new Outcome((object) java.lang.Boolean.valueOf(true));
 			}
 
-			object Callable.call()
+			object java.util.concurrent.Callable.call()
 			{
 				return call();
 			}

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using IKVM.Attributes;
-using com.weldelia.schema;
 using net.sf.saxon;
 using net.sf.saxon.expr;
 using net.sf.saxon.functions;

@@ -325,7 +325,7 @@ namespace com.weldelia.ee.schema
 		/// Returns a string containing the element name
 		/// </summary>
 		/// <returns> a string representation of this element particle </returns>
-		public override string ToString()
+		public override string toString()
 		{
 			return "ElementParticle " + getName();
 		}

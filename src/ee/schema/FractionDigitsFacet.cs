@@ -59,7 +59,7 @@ namespace com.weldelia.ee.schema
 			{
 				throw new SchemaException("The fractionDigits facet on an integer type must be zero");
 			}
-			TotalDigitsFacet totalDigits = (TotalDigitsFacet) type.getFacet(typeof(TotalDigitsFacet));
+			TotalDigitsFacet totalDigits = (TotalDigitsFacet) type.getFacet(ikvm.@internal.ClassLiteral<TotalDigitsFacet>.Value);
 			// Equal values pass. For example, totalDigits 3 with fractionDigits 5 fails, but 3
 			// with 3 is accepted.
 			if (totalDigits != null && totalDigits.getNumericValue() < getNumericValue())
@@ -72,7 +72,7 @@ namespace com.weldelia.ee.schema
 			if (@base is UserSimpleType)
 			{
 				UserSimpleType ust = (UserSimpleType)@base;
-				DigitsFacet baseFacet = (DigitsFacet) ust.getFacet(typeof(FractionDigitsFacet));
+				DigitsFacet baseFacet = (DigitsFacet) ust.getFacet(ikvm.@internal.ClassLiteral<FractionDigitsFacet>.Value);
 				if (baseFacet != null)
 				{
 					if (getNumericValue() > baseFacet.getNumericValue())

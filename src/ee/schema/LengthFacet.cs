@@ -159,15 +159,10 @@ namespace com.weldelia.ee.schema
 
 		[LineNumberTable(new byte[] { 86, 231, 80 })]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override net.sf.saxon.om.FunctionItem getFacetAsFunctionItem()
+		public override net.sf.saxon.om.Function getFacetAsFunctionItem()
 		{
-			LengthFacetCallable anonymousFunction = new LengthFacetCallable(this);
-			return new CallableFunctionItem((StructuredQName)null, 1, anonymousFunction, net.sf.saxon.type.SchemaComponent.COMPONENT_FUNCTION_TYPE);
+			LengthRangeFacetCallable anonymousFunction = new LengthRangeFacetCallable(this);
+			return new net.sf.saxon.functions.CallableFunction(1, anonymousFunction, net.sf.saxon.type.SchemaComponent.COMPONENT_FUNCTION_TYPE);
 		}
-
-		[HideFromJava]
-	    protected LengthFacet(SerializationInfo info, StreamingContext context) : base(info, context)
-	    {
-	    }
 	}
 }

@@ -117,15 +117,36 @@ namespace com.weldelia.ee.schema
 
 		[LineNumberTable(new byte[] { 45, 231, 80 })]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override net.sf.saxon.om.FunctionItem getFacetAsFunctionItem()
+		public override net.sf.saxon.om.Function getFacetAsFunctionItem()
 		{
 			LengthRangeFacetCallable anonymousFunction = new LengthRangeFacetCallable(this);
-			return new CallableFunctionItem((StructuredQName)null, 1, anonymousFunction, net.sf.saxon.type.SchemaComponent.COMPONENT_FUNCTION_TYPE);
+			return new net.sf.saxon.functions.CallableFunction(1, anonymousFunction, net.sf.saxon.type.SchemaComponent.COMPONENT_FUNCTION_TYPE);
 		}
 
-		[HideFromJava]
-	    protected LengthRangeFacet(SerializationInfo info, StreamingContext context) : base(info, context)
-	    {
-	    }
+		internal sealed class LengthRangeFacetCallable : Callable
+		{
+			private readonly LengthRangeFacet facet;
+
+			internal LengthRangeFacetCallable(LengthRangeFacet facet)
+			{
+				this.facet = facet;
+			}
+
+			public Sequence call(XPathContext context, Sequence[] args)
+			{
+				// The one argument names the property wanted.
+				switch (args[0].head().getStringValue())
+				{
+				case "class":
+					return new StringValue(facet.getName());
+				case "implementation":
+					return new ObjectValue(facet);
+				case "value":
+					return new Int64Value(facet.requiredLength, BuiltInAtomicType.NON_NEGATIVE_INTEGER, false);
+				default:
+					return EmptySequence.getInstance();
+				}
+			}
+		}
 	}
 }

@@ -588,5 +588,30 @@ namespace com.weldelia.ee.schema
 		{
 			return this.getAtomizedItemType();
 		}
+	
+
+		private static java.util.Set STRING_FACETS;
+
+		private static java.util.Set BOOLEAN_FACETS;
+
+		private static java.util.Set ORDERED_FACETS;
+
+		private static java.util.Set CALENDAR_FACETS;
+
+		private static java.util.Set DECIMAL_FACETS;
+
+		private java.lang.Boolean namespaceSensitive;
+
+		private net.sf.saxon.type.StringConverter stringConverter;
+
+		private com.weldelia.ee.bytecode.simtype.AtomicTypeValidator compiledValidator;
+
+		private net.sf.saxon.lib.ConversionRules compiledConversionRules;
+
+		private int counter;
+
+		private int thresholdForCompilation;
+
+		private bool uncompilable;
 	}
 }

@@ -553,11 +553,11 @@ namespace com.weldelia.ee.schema
 			serializer.emitAttribute("memberTypes", fastStringBuffer.toString());
 		}
 	
-		// Delegates to matchesItem with URI promotion off.
+		// Delegates to matches with the configuration's type hierarchy.
 		public virtual bool matches(net.sf.saxon.om.Item item, net.sf.saxon.expr.XPathContext context)
 		{
 			
-			return this.matchesItem(item, false, context.getConfiguration());
+			return this.matches(item, context.getConfiguration().getTypeHierarchy());
 		}
 	
 		public virtual net.sf.saxon.type.ItemType getSuperType(net.sf.saxon.type.TypeHierarchy th)

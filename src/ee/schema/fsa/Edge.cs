@@ -131,7 +131,7 @@ namespace com.weldelia.ee.schema.fsa
 		{
 			serializer.startElement("edge");
 			// The term is written as a reference id, and the target as its state number.
-			serializer.emitAttribute("term", serializer.getId(term, false));
+			serializer.emitAttribute("term", serializer.getId((net.sf.saxon.type.SchemaComponent) term, false));
 			serializer.emitAttribute("to", "" + targetState.getStateNumber());
 			serializer.endElement();
 		}

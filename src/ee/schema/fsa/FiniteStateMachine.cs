@@ -72,7 +72,7 @@ namespace com.weldelia.ee.schema.fsa
                     // The max-occurs pseudo-term goes into the alphabet so that determinize() also
                     // follows these exit edges.
                     machine.alphabet.add(
-                        new FiniteStateMachine.TermParticlePair(Edge.MaxOccursTerm.getInstance(), Edge.NEVER_PARTICLE));
+                        new FiniteStateMachine.TermParticlePair(Edge.MaxOccursTerm.getInstance(), Edge.MAX_OCCURS_PARTICLE));
                 } else {
                     countingState.addLambdaTransition(nextState);
                 }

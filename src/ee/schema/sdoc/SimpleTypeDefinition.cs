@@ -86,7 +86,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         {
             // The base is resolved with the flag true, while item and member types pass false. A
             // null result means the reference could not be resolved and fixup stops as failed.
-            SchemaType type = (SchemaType)PreparedSchema.validateReference((UserSchemaComponent)val2, compiler, true);
+            SchemaType type = (SchemaType)PreparedSchema.validateReference((ComponentReference)val2, compiler, true);
             if (type == null)
             {
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
@@ -127,7 +127,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                                 TypeReference val3 = ((UserComplexType)type).getSimpleContentTypeReference();
                                 if (val3 != null)
                                 {
-                                    PreparedSchema.validateReference((UserSchemaComponent)val3, compiler, false);
+                                    PreparedSchema.validateReference((ComponentReference)val3, compiler, false);
                                     if (!val3.isResolved())
                                     {
                                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
@@ -158,7 +158,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         }
         if (this.itemTypeReference != null)
         {
-            SchemaType type2 = (SchemaType)PreparedSchema.validateReference((UserSchemaComponent)this.itemTypeReference, compiler, false);
+            SchemaType type2 = (SchemaType)PreparedSchema.validateReference((ComponentReference)this.itemTypeReference, compiler, false);
             if (type2 == null)
             {
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
@@ -197,7 +197,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 // Each member must resolve and, when it is a SimpleTypeDefinition, be fixed up.
                 // The first failing member stops the loop, so later members are never fixed up in
                 // this pass.
-                SchemaType type3 = (SchemaType)PreparedSchema.validateReference((UserSchemaComponent)val4, compiler, false);
+                SchemaType type3 = (SchemaType)PreparedSchema.validateReference((ComponentReference)val4, compiler, false);
                 if (type3 == null)
                 {
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
