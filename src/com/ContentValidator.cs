@@ -32,6 +32,11 @@ namespace com { namespace weldelia { namespace ee { namespace validate {
     internal static bool assertionsDisabled =
         !ikvm.runtime.Util.getClassFromTypeHandle(typeof(ContentValidator).TypeHandle).desiredAssertionStatus();
 
+    // Static set-up hook that subclasses call from their static constructors; this class has none.
+    public static void ClassInit()
+    {
+    }
+
     /// <summary>
     /// Indicates whether xsi:nil is allowed, disallowed, or ignored for the element being validated
     /// </summary>

@@ -46,7 +46,7 @@ namespace com.weldelia.ee.schema
             if (@base is UserSimpleType)
             {
                 UserSimpleType st = (UserSimpleType)@base;
-                DigitsFacet tdom = (DigitsFacet)st.getFacet(typeof(TotalDigitsFacet));
+                DigitsFacet tdom = (DigitsFacet)st.getFacet(ikvm.@internal.ClassLiteral<TotalDigitsFacet>.Value);
                 if (tdom != null)
                 {
                     // A restriction may only narrow the digit count: base 5 allows 3 but not 7.

@@ -47,7 +47,7 @@ namespace com.weldelia.ee.schema
 				// Any failure while building the detailed text, such as a missing configuration,
 				// falls back to the fixed message given to the base constructor.
 				string kind = SymbolSpace.getSymbolSpaceName(reference.getSymbolSpace());
-				string name = reference.getConfiguration().getNamePool().getClarkName(reference.getFingerprint());
+				string name = reference.getTargetComponentName().getClarkName();
 				// For example: "The schema contains an unresolved reference to type {ns}local at
 				// line 12 in file.xsd".
 				return "The schema contains an unresolved reference to " + kind + ' ' + name + " at line " + reference.getLineNumber() + " in " + reference.getSystemId();

@@ -67,7 +67,7 @@ namespace com.weldelia.ee.validate
 			ValidationFailure exception = new ValidationFailure(new StringBuilder().append("Element ").append(Err.wrap((CharSequence)elementName.getDisplayName(), 1)).append(" cannot appear in the content of the xs:all group after an element that matches open content with mode=suffix").toString());
 			exception.setConstraintReference(1, "cvc-complex-content", "2");
 			exception.setSchemaType(this.type);
-            reportValidationError(exception, throwException: true, elementLocationId);
+            reportValidationError(exception, true, elementLocationId);
 		}
 
 		[LineNumberTable(new byte[] { 160, 75, 112, 159, 30, 113, 108, 107 })]
@@ -78,7 +78,7 @@ namespace com.weldelia.ee.validate
 			ValidationFailure exception = new ValidationFailure(new StringBuilder().append("Element ").append(Err.wrap((CharSequence)elementName.getDisplayName(), 1)).append(" exceeds limits defined in xs:all group: maxOccurs is ").append(max).toString());
 			exception.setConstraintReference(1, "cvc-model-group", "1");
 			exception.setSchemaType(this.type);
-            reportValidationError(exception, throwException: true, elementLocationId);
+            reportValidationError(exception, true, elementLocationId);
 		}
 
 		[LineNumberTable(new byte[] { 160, 84, 112, 159, 30, 113, 108, 107 })]
@@ -89,7 +89,7 @@ namespace com.weldelia.ee.validate
 			ValidationFailure exception = new ValidationFailure(new StringBuilder().append("Element ").append(Err.wrap((CharSequence)elementName.getDisplayName(), 1)).append(" is not allowed in the content of the xs:all group").append(reason).toString());
 			exception.setConstraintReference(1, "cvc-complex-content", "1");
 			exception.setSchemaType(this.type);
-            reportValidationError(exception, throwException: true, elementLocationId);
+            reportValidationError(exception, true, elementLocationId);
 		}
 
 		[LineNumberTable(new byte[] { 53, 103, 103, 98, 136, 135, 109, 106, 176, 106, 100, 127, 9, 112, 145, 135, 109, 99, 127, 4, 122, 104, 136, 127, 9, 105, 107, 106, 142, 112, 130, 102, 101, 136, 109, 100, 114, 107, 212, 107, 100, 118, 144, 103, 106, 105, 110, 159, 17, 138, 118, 134, 130, 104, 136, 120, 240, 74, 140, 127, 9 })]
@@ -126,7 +126,7 @@ namespace com.weldelia.ee.validate
 				while (iterator.hasNext())
 				{
 					ElementWildcard elementWildcard = (ElementWildcard)iterator.next();
-					if (elementWildcard.getWildcard().matches(elemName, namespaceSensitive: true, config, this.type))
+					if (elementWildcard.getWildcard().matches(elemName, true, config, this.type))
 					{
 						// Once an element has matched suffix-mode open content, nothing may match
 						// the group again.
@@ -152,7 +152,7 @@ namespace com.weldelia.ee.validate
 				if (actualType == null)
 				{
 					Wildcard openContentWildcard = ((UserComplexType)this.type).getOpenContentWildcard();
-					if (openContentWildcard != null && openContentWildcard.matches(elemName, namespaceSensitive: true, config, this.type))
+					if (openContentWildcard != null && openContentWildcard.matches(elemName, true, config, this.type))
 					{
 						actualType = this.processWildcardTerm(openContentWildcard, elemName, location);
 						// Open content mode 3 is treated as suffix mode, which forbids any later
@@ -178,7 +178,7 @@ namespace com.weldelia.ee.validate
 						{
 							Iterator iterator2 = list.iterator();
 							ElementWildcard elementWildcard2 = (ElementWildcard)iterator2.next();
-							text = new StringBuilder().append(". ").append(elementWildcard2.getWildcard().reasonForNonMatch(elemName, namespaceSensitive: true, config, this.type)).toString();
+							text = new StringBuilder().append(". ").append(elementWildcard2.getWildcard().reasonForNonMatch(elemName, true, config, this.type)).toString();
 						}
 						this.reportNotAllowed(elemName, location, text);
 					}
@@ -224,7 +224,7 @@ namespace com.weldelia.ee.validate
 				ValidationFailure exception = new ValidationFailure(new StringBuilder().append("The content model for the type ").append(this.type.getDescription()).append(" does not allow character content").toString());
 				exception.setConstraintReference(1, "cvc-complex-type", "2.3");
 				exception.setSchemaType(this.type);
-                reportValidationError(exception, throwException: true, locationId);
+                reportValidationError(exception, true, locationId);
 			}
 			else if (!this.ignoreIgnorable)
 			{
@@ -261,7 +261,7 @@ namespace com.weldelia.ee.validate
 								.toString());
 							exception.setConstraintReference(1, "cvc-model-group", "3");
 							exception.setSchemaType(this.type);
-                            reportValidationError(exception, throwException: true, getContainingElementLocationId());
+                            reportValidationError(exception, true, getContainingElementLocationId());
 						}
 						num++;
 					}
@@ -286,7 +286,7 @@ namespace com.weldelia.ee.validate
 							ValidationFailure exception2 = new ValidationFailure(text2);
 							exception2.setConstraintReference(1, "cvc-model-group", "3");
 							exception2.setSchemaType(this.type);
-                            reportValidationError(exception2, throwException: true, getContainingElementLocationId());
+                            reportValidationError(exception2, true, getContainingElementLocationId());
 						}
 					}
 				}

@@ -86,7 +86,7 @@ namespace com.weldelia.ee.validate
 				ValidationFailure exception = new ValidationFailure(message);
 				exception.setConstraintReference(1, "cvc-elt", "5.2.2.1");
 				exception.setSchemaType(this.getSchemaType());
-				this.reportValidationError(exception, throwException: true, location);
+				this.reportValidationError(exception, true, location);
 			}
 			// A child element means the default value must not be inserted at the end.
 			this.foundChildren = true;
@@ -114,7 +114,7 @@ namespace com.weldelia.ee.validate
 								.append(Err.wrap((CharSequence)this.buffer, 4)).toString());
 					exception.setConstraintReference(1, "cvc-elt", "5.2.2.2");
 					exception.setSchemaType(this.getSchemaType());
-                    this.reportValidationError(exception, throwException: true, this.getContainingElementLocationId());
+                    this.reportValidationError(exception, true, this.getContainingElementLocationId());
 				}
 			}
 			// The default is supplied only when there are no child elements and no text. With a

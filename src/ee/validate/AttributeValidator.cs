@@ -67,7 +67,7 @@ namespace com.weldelia.ee.validate
 			// still passed on below like any other attribute.
 			if (num == 642)
 			{
-				if (getNillability() == ContentValidator.Nillability.NOT_NILLABLE)
+				if (getNillability() == ContentValidator.Nillability.DISALLOWED)
 				{
 					text = "The element is not nillable, so xsi:nil must not be present";
 					ValidationFailure validationFailure = new ValidationFailure(text);
@@ -78,7 +78,7 @@ namespace com.weldelia.ee.validate
 				text = Whitespace.trim(java.lang.CharSequence.Cast(value.toString()));
 				// Only "true" or "1" set nil, after trimming whitespace. Any other value,
 				// including "false" or "0", leaves nil unchanged.
-				if (getNillability() != ContentValidator.Nillability.NOT_APPLICABLE && (text == "true" || text == "1"))
+				if (getNillability() != ContentValidator.Nillability.IGNORED && (text == "true" || text == "1"))
 				{
 					nil = true;
 				}

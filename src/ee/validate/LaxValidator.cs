@@ -72,7 +72,7 @@ namespace com.weldelia.ee.validate
       {
         // The error is reported but processing goes on, so the attribute still reaches the next
         // receiver.
-        if (getNillability() == global::com.weldelia.ee.validate.ContentValidator.Nillability.NOT_NILLABLE)
+        if (getNillability() == global::com.weldelia.ee.validate.ContentValidator.Nillability.DISALLOWED)
         {
           string message = "The element is not nillable, so xsi:nil must not be present";
           global::net.sf.saxon.type.ValidationFailure validationFailure = new global::net.sf.saxon.type.ValidationFailure(message);
@@ -83,7 +83,7 @@ namespace com.weldelia.ee.validate
         string text = global::net.sf.saxon.value.Whitespace.trim(value);
         // Only "true" and "1" after trimming set nil; "false", "0" or any other text leave it
         // unset, and an element of unknown nillability is never marked nil.
-        if (getNillability() != global::com.weldelia.ee.validate.ContentValidator.Nillability.UNKNOWN && ((global::java.lang.@String.instancehelper_equals(text, "true")) || (global::java.lang.@String.instancehelper_equals(text, "1"))))
+        if (getNillability() != global::com.weldelia.ee.validate.ContentValidator.Nillability.IGNORED && ((global::java.lang.@String.instancehelper_equals(text, "true")) || (global::java.lang.@String.instancehelper_equals(text, "1"))))
         {
           nil = true;
         }

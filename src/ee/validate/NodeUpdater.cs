@@ -26,6 +26,13 @@ namespace com.weldelia.ee.validate
             [ModifiersAttribute(Modifiers.Final | Modifiers.Synthetic)]
             internal InSituValidator outer;
 
+            // The last stage of the pipeline: the annotations go onto the tree, so the events
+            // themselves go nowhere.
+            public NodeUpdater(InSituValidator outer, PipelineConfiguration pipe) : base(new Sink(pipe))
+            {
+              this.outer = outer;
+            }
+
             [LineNumberTable(new byte[] {71, 127, 0, 103, 103})]
             [MethodImpl(MethodImplOptions.NoInlining)]
             [ThrowsAttribute(new string[] {"net.sf.saxon.trans.XPathException"})]

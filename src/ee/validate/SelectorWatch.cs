@@ -38,6 +38,11 @@ namespace com.weldelia.ee.validate
         private static java.lang.Integer REFERENCED_VALUE = java.lang.Integer.valueOf(65536);
         private static java.lang.Integer PRESENT_VALUE = java.lang.Integer.valueOf(1);
 
+        // Static set-up hook that subclasses call from their static constructors; this class has none.
+        public static void ClassInit()
+        {
+        }
+
         /// <summary>
         /// Create a SelectorWatch
         /// @param checker the constraint checker that owns this watch

@@ -200,7 +200,7 @@ namespace com.weldelia.ee.schema.sdoc
 					// declaration.
 					this.attributeUse = new AttributeUse((EnterpriseConfiguration)(object)this.getConfiguration());
 					this.attributeUse.setTargetComponentName(this.attributeDecl.getComponentName());
-					this.attributeUse.setTarget((Declaration)this.attributeDecl);
+					this.attributeUse.setTarget(this.attributeDecl);
 					this.attributeUse.setLocator(this);
 				}
 			}
@@ -513,7 +513,7 @@ namespace com.weldelia.ee.schema.sdoc
 					TypeReference typeRef = new TypeReference(simpleTypeDefinition.getFingerprint(), ((PreparedSchema)this.getSchema()).getConfiguration(), this);
 					this.attributeDecl.setTypeReference(typeRef);
 					simpleTypeDefinition.setContainingDeclaration(this.attributeDecl.getComponentName(), false);
-					simpleTypeDefinition.setContextComponent((Component)this.attributeDecl);
+					simpleTypeDefinition.setContextComponent(this.attributeDecl);
 				}
 			}
 		}

@@ -194,7 +194,7 @@ namespace com.weldelia.ee.schema.sdoc
 
 					case 582:
 					{
-						Expression assertion = ((XSDAssert)node).getAssertion();
+						Assertion assertion = ((XSDAssert)node).getAssertion();
 						complexType.addAssertion(assertion);
 						break;
 					}

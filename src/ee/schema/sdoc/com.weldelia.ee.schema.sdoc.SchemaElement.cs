@@ -86,6 +86,11 @@ namespace com.weldelia.ee.schema.sdoc
 		protected internal const System.String NAMESPACE_OTHER = "##other";
 		protected internal const System.String NAMESPACE_TARGET = "##targetNamespace";
 		
+		// Static set-up hook that subclasses call from their static constructors; this class has none.
+		public static void __clinit()
+		{
+		}
+		
 		public SchemaElement()
 		{
 		}
@@ -551,7 +556,7 @@ namespace com.weldelia.ee.schema.sdoc
 		/// <param name="atts">the attributes of the element</param>
 		/// <param name="allowed">the sorted names of the permitted no-namespace attributes</param>
 		/// <throws>SchemaException if the error listener does not recover</throws>
-		public virtual void allowAttributes(AttributeCollection atts, System.String[] allowed)
+		public virtual void allowAttributes(AttributeCollection atts, params System.String[] allowed)
 		{
 			for (int i = 0; i < atts.getLength(); i++)
 			{
