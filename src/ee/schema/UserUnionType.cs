@@ -25,7 +25,7 @@ namespace com.weldelia.ee.schema
 			// isPlainUnion caches isPlainType: -1 means not yet computed, 0 false, 1 true. The
 			// cache is never reset, so member changes after the first call are not reflected.
 			this.isPlainUnion = -1;
-			this.setConfiguration((net.sf.saxon.Configuration)config);
+			this.setConfiguration(config);
 			this.memberTypeReferences = new java.util.ArrayList(3);
 	
 		}
@@ -416,20 +416,20 @@ namespace com.weldelia.ee.schema
 	
 		}
 	
-		// Status 2 is set before the cycle search, so re-entering validate during it reports a
-		// circular definition. If lookForCycles throws, the status stays at 2. Status 3 or 4
-		// returns at once.
+		// VALIDATING is set before the cycle search, so re-entering validate during it reports a
+		// circular definition. If lookForCycles throws, the status stays VALIDATING. VALIDATED or
+		// INVALID returns at once.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.SchemaException" })]
 		public override bool validate(com.weldelia.ee.schema.SchemaCompiler compiler)
 		{
 			switch (this.getValidationStatus())
 			{
-			case 3:
-			case 4:
+			case net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED:
+			case net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID:
 			{
 				return true;
 			}
-			case 2:
+			case net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING:
 			{
 				string message = "The definition of the union type " + this.getDescription() + " is circular";
 				compiler.error(message, this);
@@ -438,11 +438,11 @@ namespace com.weldelia.ee.schema
 			default:
 			{
 				base.validate(compiler);
-				this.setValidationStatus(2);
+				this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
 				// Forces the member list to be computed before the search starts.
 				this.getMemberTypeReferences();
 				this.lookForCycles(new java.util.Stack(), compiler);
-				this.setValidationStatus(3);
+				this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
 				return true;
 			}
 			}
@@ -529,7 +529,7 @@ namespace com.weldelia.ee.schema
 		// memberTypes is a space-separated list of type links, for example "a b c". A separator is
 		// added only before the second and later links.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public override void serializeVariety(com.weldelia.ee.schema.SchemaModelSerializer serializer)
+		protected internal override void serializeVariety(com.weldelia.ee.schema.SchemaModelSerializer serializer)
 		{
 			serializer.emitAttribute("variety", "union");
 			net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer = new net.sf.saxon.tree.util.FastStringBuffer(64);
