@@ -48,7 +48,7 @@ namespace com.weldelia.ee.validate
         /// </summary>
         private FastStringBuffer buffer;
 
-        private long textLocationId;
+        private Location textLocationId;
 
         /// <summary>
         /// One checker per type, built on first sight. Types that need no check map to the shared
@@ -86,7 +86,7 @@ namespace com.weldelia.ee.validate
             declaredEntities = new java.util.HashSet(10);
             currentElementChecker = null;
             buffer = new FastStringBuffer(64);
-            textLocationId = 0L;
+            textLocationId = null;
             checkerMap = new HashMap(10);
         }
 
@@ -157,7 +157,7 @@ namespace com.weldelia.ee.validate
             104,
             135
         })]
-        private void processEntityRef(string value, long locationId)
+        private void processEntityRef(string value, Location locationId)
         {
             // The value must match a declared name exactly. Callers trim or tokenize it first.
             if (!declaredEntities.contains((object)value))
@@ -282,11 +282,10 @@ namespace com.weldelia.ee.validate
             146,
             173
         })]
-        protected internal virtual void reportValidationError(ValidationException err, long locationId)
+        protected internal virtual void reportValidationError(ValidationException err, Location locationId)
         {
             net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration = this.getPipelineConfiguration();
-            SaxonLocator expressionLocation = ExpressionLocation.getSourceLocator(locationId, pipelineConfiguration.getLocationProvider());
-            err.setSourceLocator(expressionLocation);
+            err.setLocator(locationId);
             javax.xml.transform.ErrorListener errorListener = pipelineConfiguration.getErrorListener();
             try
             {
@@ -344,7 +343,7 @@ namespace com.weldelia.ee.validate
         {
             "net.sf.saxon.trans.XPathException"
         })]
-        public override void startElement(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SchemaType typeCode, int locationId, int properties)
+        public override void startElement(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SchemaType typeCode, Location locationId, int properties)
         {
             this.currentElementChecker = (EntityChecker)this.checkerMap.get(typeCode);
             if (this.currentElementChecker == null)
@@ -377,7 +376,7 @@ namespace com.weldelia.ee.validate
             7,
             104
         })]
-        public override void characters(CharSequence chars, int locationId, int properties)
+        public override void characters(CharSequence chars, Location locationId, int properties)
         {
             if (this.currentElementChecker != null)
             {
@@ -387,7 +386,7 @@ namespace com.weldelia.ee.validate
             }
             this.nextReceiver.characters(chars, locationId, properties);
             // Errors found at the end tag are reported at the location of the last text chunk.
-            this.textLocationId = (long)locationId;
+            this.textLocationId = locationId;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -438,7 +437,7 @@ namespace com.weldelia.ee.validate
         {
             "net.sf.saxon.trans.XPathException"
         })]
-        public override void attribute(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SimpleType typeCode, CharSequence value, int locationId, int properties)
+        public override void attribute(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SimpleType typeCode, CharSequence value, Location locationId, int properties)
         {
             EntityChecker entityChecker = (EntityChecker)this.checkerMap.get(typeCode);
             if (entityChecker == null)
@@ -448,7 +447,7 @@ namespace com.weldelia.ee.validate
             }
             // Checked before forwarding, so an attribute with an undeclared entity name throws
             // before it reaches the next receiver.
-            entityChecker.checkValue(value, (long)locationId);
+            entityChecker.checkValue(value, locationId);
             this.nextReceiver.attribute(nameCode, typeCode, value, locationId, properties);
         }
 
@@ -464,7 +463,7 @@ namespace com.weldelia.ee.validate
 		{
 			"net.sf.saxon.trans.XPathException"
 		})]
-		internal static void CheckEntityReference(EntityValidator validator, string value, long locationId)
+		internal static void CheckEntityReference(EntityValidator validator, string value, Location locationId)
 		{
 			validator.processEntityRef(value, locationId);
 		}
@@ -523,7 +522,7 @@ namespace com.weldelia.ee.validate
 			{
 						"net.sf.saxon.trans.XPathException"
 			})]
-			public void checkValue(CharSequence value, long locationId)
+			public void checkValue(CharSequence value, Location locationId)
 			{
 			}
 		}
@@ -567,7 +566,7 @@ namespace com.weldelia.ee.validate
 			{
 				"net.sf.saxon.trans.XPathException"
 			})]
-			public void checkValue(CharSequence value, long locationId)
+			public void checkValue(CharSequence value, Location locationId)
 			{
 				// Surrounding whitespace is ignored. Example: " pic1 " is looked up as "pic1".
 				CharSequence trimmed = Whitespace.trimWhitespace(value);
@@ -618,7 +617,7 @@ namespace com.weldelia.ee.validate
 			{
 				"net.sf.saxon.trans.XPathException"
 			})]
-			public void checkValue(CharSequence value, long locationId)
+			public void checkValue(CharSequence value, Location locationId)
 			{
 				string content = value.toString();
 				// Splits on space, tab, LF and CR, collapsing runs. Example: "a  b\n" checks "a"
@@ -690,7 +689,7 @@ namespace com.weldelia.ee.validate
 			{
 				"net.sf.saxon.trans.XPathException"
 			})]
-			public void checkValue(CharSequence value, long locationId)
+			public void checkValue(CharSequence value, Location locationId)
 			{
 				net.sf.saxon.Configuration configuration = this.Owner.getConfiguration();
 				TypeHierarchy typeHierarchy = configuration.getTypeHierarchy();
@@ -723,7 +722,7 @@ namespace com.weldelia.ee.validate
 			{
 				"net.sf.saxon.trans.XPathException"
 			})]
-			void checkValue(CharSequence p0, long p1);
+			void checkValue(CharSequence p0, Location p1);
 		}
 	}
 }
