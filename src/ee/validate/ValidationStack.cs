@@ -574,7 +574,7 @@ namespace com.weldelia.ee.validate
                 return sumCounts((Integer)left, (Integer)right);
             }
 
-            public BiFunction andThen(Function after)
+            public BiFunction andThen(java.util.function.Function after)
             {
                 return BiFunction.__DefaultMethods.andThen(this, after);
             }
