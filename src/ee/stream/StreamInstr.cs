@@ -58,12 +58,12 @@ namespace com.weldelia.ee.stream
 			}
 			else
 			{
-				ContextItemStaticInfoEE d = new ContextItemStaticInfoEE((ItemType)(net.sf.saxon.type.AnyItemType.getInstance()), true, Posture.bzd);
+				ContextItemStaticInfoEE d = new ContextItemStaticInfoEE((ItemType)(net.sf.saxon.type.AnyItemType.getInstance()), true, Posture.STRIDING);
 				d.setStrictStreamabilityRules(a != 0);
 				PostureAndSweep e = Streamability.getStreamability(getBody(), d, reasons);
-				// Only the posture Posture.bzb counts as streamable; every other posture leads to
+				// Only the posture Posture.GROUNDED counts as streamable; every other posture leads to
 				// a warning with fallback, or to an error.
-				c = ((e.getPosture() != Posture.bzb) ? 0 : 1);
+				c = ((e.getPosture() != Posture.GROUNDED) ? 0 : 1);
 				// This ensures the message carries at least one reason when the analysis gave
 				// none.
 				if (c == 0 && reasons.isEmpty() && e.getPosture().isIncremental())

@@ -34,6 +34,13 @@ namespace com.weldelia.ee.stream
         // has since changed.
         if (inversion == null)
         {
+            // A traced body is wrapped in a TraceExpression, which the inversion cannot handle.
+            if (this.getBody() is net.sf.saxon.expr.instruct.TraceExpression)
+            {
+                XPathException err = new XPathException("Saxon restriction: code that uses streaming cannot be compiled with tracing enabled", "SXST0065");
+                err.setLocator(this);
+                throw err;
+            }
             com.weldelia.ee.stream.ComponentInversion ci = new com.weldelia.ee.stream.ComponentInversion(this.getBody());
             ci.setStackFrame(this.getStackFrameMap());
             ci.invert(true);
@@ -42,6 +49,8 @@ namespace com.weldelia.ee.stream
             inversion = ci;
         }
     }
+
+    private ComponentInversion inversion;
 
     public virtual ComponentInversion getInversion()
     {
@@ -61,7 +70,7 @@ namespace com.weldelia.ee.stream
         {
             // The streamability result is discarded here; the call is kept for its analysis of the
             // body before inversion.
-            Streamability.getStreamability(getBody(), ContextItemStaticInfoEE.clk, new java.util.ArrayList());
+            Streamability.getStreamability(getBody(), ContextItemStaticInfoEE.ABSENT, new java.util.ArrayList());
             makeInversion();
         }
         return;

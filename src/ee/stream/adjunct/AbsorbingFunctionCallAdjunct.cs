@@ -63,10 +63,10 @@ namespace com.weldelia.ee.stream.adjunct
                     );
             // A first argument with this posture is rejected, and the reason is recorded before
             // returning.
-            if (operandPAS.getPosture() == Posture.bze)
+            if (operandPAS.getPosture() == Posture.CRAWLING)
             {
                 reasons.add("The first argument to a function with streamability=absorbing must not have crawling posture");
-                return PostureAndSweep.bzi;
+                return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
 
             operanda[0].setUsage(OperandUsage.dkp);

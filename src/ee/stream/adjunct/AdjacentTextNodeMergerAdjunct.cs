@@ -167,9 +167,9 @@ namespace com.weldelia.ee.stream.adjunct
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
 			AdjacentTextNodeMerger merger = (AdjacentTextNodeMerger)this.getExpression();
-			// A watch maker exists only when the merger's sweep is Sweep.cab and its base
+			// A watch maker exists only when the merger's sweep is Sweep.CONSUMING and its base
 			// expression converts to a streaming pattern. In every other case the result is null.
-			if (Streamability.getSweep(merger) == Sweep.cab)
+			if (Streamability.getSweep(merger) == Sweep.CONSUMING)
 			{
 				Expression baseExpression = merger.getBaseExpression();
 				Pattern pattern = StreamingPatternMaker.makeStreamingPattern(baseExpression, this.getConfiguration(), null);

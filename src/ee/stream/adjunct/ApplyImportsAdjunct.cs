@@ -73,9 +73,9 @@ namespace com.weldelia.ee.stream.adjunct
 			// Copies the location so that reasons reported against this operand point at the
 			// instruction.
 			ExpressionTool.copyLocationInfo(this.getExpression(), contextItem);
-			// The context item is typed as any node with Posture.bzd, and the operand role uses
+			// The context item is typed as any node with Posture.STRIDING, and the operand role uses
 			// OperandUsage.dkp.
-			contextItem.setStaticInfo(new ContextItemStaticInfoEE(AnyNodeTest.getInstance(), false, Posture.bzd));
+			contextItem.setStaticInfo(new ContextItemStaticInfoEE(AnyNodeTest.getInstance(), false, Posture.STRIDING));
 			operandList.add(new Operand(this.getExpression(), contextItem, new OperandRole(0, OperandUsage.dkp, SequenceType.gzr)));
 			java.util.Iterator iterator = this.getExpression().operands().iterator();
 			while (iterator.hasNext())

@@ -101,18 +101,18 @@ namespace com.weldelia.ee.stream.adjunct
 			ApplyTemplates applyTemplates = (ApplyTemplates)this.getExpression();
 			Expression select = applyTemplates.getSelectExpression();
 			PostureAndSweep selectStreamability = Streamability.getStreamability(select, contextInfo, reasonList);
-			// Posture.bzb on the select skips every template-specific check below and goes
+			// Posture.GROUNDED on the select skips every template-specific check below and goes
 			// straight to the general rules.
-			if (selectStreamability.getPosture() == Posture.bzb)
+			if (selectStreamability.getPosture() == Posture.GROUNDED)
 			{
 				return Streamability.generalStreamabilityRules(applyTemplates, applyTemplates.operands(), contextInfo, reasonList);
 			}
 			// Checks run in order: sorting, then mode, then posture. The first failure records one
-			// reason and returns PostureAndSweep.bzi.
+			// reason and returns PostureAndSweep.ROAMING_AND_FREE_RANGING.
 			if (applyTemplates.getSelectExpression() is SortExpression)
 			{
 				reasonList.add("Cannot use sorting in a streamable template");
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 			Mode mode = applyTemplates.getMode();
 			// The mode is checked only when the instruction names a mode rather than using the
@@ -131,17 +131,17 @@ namespace com.weldelia.ee.stream.adjunct
 					displayName = "(unnamed)";
 				}
 				reasonList.add(new StringBuilder().append("Cannot use non-streamable mode ").append(displayName).append(" in a streamable template").toString());
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
-			if (selectStreamability.getPosture() == Posture.bzc)
+			if (selectStreamability.getPosture() == Posture.CLIMBING)
 			{
 				reasonList.add("In a streaming apply-templates instruction, the select expression must not have climbing posture (for example, it cannot select ancestors)");
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
-			if (selectStreamability.getPosture() == Posture.bze)
+			if (selectStreamability.getPosture() == Posture.CRAWLING)
 			{
 				reasonList.add("In a streaming apply-templates instruction, the select expression must not have crawling posture (for example, it cannot select descendants)");
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 			return Streamability.generalStreamabilityRules(applyTemplates, applyTemplates.operands(), contextInfo, reasonList);
 		}
@@ -157,8 +157,8 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			ApplyTemplates applyTemplates = (ApplyTemplates)this.getExpression();
 			Expression select = applyTemplates.getSelectExpression();
-			// Same Posture.bzb case as in computeStreamability: no watch is built.
-			if (Streamability.getPosture(select) == Posture.bzb)
+			// Same Posture.GROUNDED case as in computeStreamability: no watch is built.
+			if (Streamability.getPosture(select) == Posture.GROUNDED)
 			{
 				return null;
 			}
@@ -178,17 +178,17 @@ namespace com.weldelia.ee.stream.adjunct
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 		{
-			// When the select's sweep is not Sweep.cab, the first operand whose sweep is Sweep.cab
+			// When the select's sweep is not Sweep.CONSUMING, the first operand whose sweep is Sweep.CONSUMING
 			// supplies the feed. For example, with operands [a, b, c] and only b matching, index 1
 			// is used. If none matches, ApplyTemplatesFeed is used.
-			if (Streamability.getSweep(((ApplyTemplates)this.getExpression()).getSelectExpression()) != Sweep.cab)
+			if (Streamability.getSweep(((ApplyTemplates)this.getExpression()).getSelectExpression()) != Sweep.CONSUMING)
 			{
 				int operandIndex = 0;
 				java.util.Iterator iterator = this.getExpression().operands().iterator();
 				while (iterator.hasNext())
 				{
 					Operand operand = (Operand)iterator.next();
-					if (Streamability.getSweep(operand.getChildExpression()) == Sweep.cab)
+					if (Streamability.getSweep(operand.getChildExpression()) == Sweep.CONSUMING)
 					{
 						return this.getDefaultFeedMaker(operandIndex).makeItemFeed(watchManager, @out, context);
 					}

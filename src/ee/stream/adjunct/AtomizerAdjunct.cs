@@ -65,7 +65,7 @@ namespace com.weldelia.ee.stream.adjunct
         static AtomizerAdjunct()
         {
             // The base class static hook runs before this class is used.
-            ComposingAdjunct.cbs();
+            StreamingAdjunct.cig();
         }
 
     }

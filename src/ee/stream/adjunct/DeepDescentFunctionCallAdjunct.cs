@@ -61,43 +61,42 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		Expression arg = expression.getArg(0);
 		PostureAndSweep streamability = Streamability.getStreamability(arg, contextInfo, reasons);
 		Posture firstArgPosture = streamability.getPosture();
-		// Only Posture.bzd and Posture.bzb pass. Because this test comes first, later arguments
+		// Only Posture.STRIDING and Posture.GROUNDED pass. Because this test comes first, later arguments
 		// are not analysed when the first argument fails.
-		if (firstArgPosture != Posture.bzd && firstArgPosture != Posture.bzb)
+		if (firstArgPosture != Posture.STRIDING && firstArgPosture != Posture.GROUNDED)
 		{
 			reasons.add(("Posture of first argument to a deep-descent function must be striding or grounded"));
-			return PostureAndSweep.bzi;
+			return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 		}
 		for (int i = 1; i < expression.getArity(); i++)
 		{
 			Expression arg2 = expression.getArg(i);
-			// Each later argument must come out exactly as PostureAndSweep.bzj. The first one that
-			// does not makes the whole call PostureAndSweep.bzi.
-			if (Streamability.getStreamability(arg2, contextInfo, reasons) != PostureAndSweep.bzj)
+			// Each later argument must come out exactly as PostureAndSweep.GROUNDED_AND_MOTIONLESS. The first one that
+			// does not makes the whole call PostureAndSweep.ROAMING_AND_FREE_RANGING.
+			if (Streamability.getStreamability(arg2, contextInfo, reasons) != PostureAndSweep.GROUNDED_AND_MOTIONLESS)
 			{
 				reasons.add(("Posture of the second and subsequent arguments to a deep-descent function must (for now) be grounded and motionless"));
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 		}
-		// With a Posture.bzb first argument the function body is never analysed. The result keeps
+		// With a Posture.GROUNDED first argument the function body is never analysed. The result keeps
 		// that posture and the first argument's sweep.
-		if (firstArgPosture == Posture.bzb)
+		if (firstArgPosture == Posture.GROUNDED)
 		{
-			PostureAndSweep.bzl();
-			return new PostureAndSweep(Posture.bzb, streamability.getSweep());
+			return new PostureAndSweep(Posture.GROUNDED, streamability.getSweep());
 		}
 		Expression body = targetFunction.getBody();
 		PostureAndSweep streamability2 = Streamability.getStreamability(body, contextInfo, reasons);
-		// Analysing the body is reached only when the first argument has posture Posture.bzd.
-		if (streamability2.getPosture() != Posture.bze)
+		// Analysing the body is reached only when the first argument has posture Posture.STRIDING.
+		if (streamability2.getPosture() != Posture.CRAWLING)
 		{
 			reasons.add(("The body of the deep-descent function must have crawling posture"));
-			return PostureAndSweep.bzi;
+			return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 		}
-		if (streamability2.getSweep() == Sweep.cac)
+		if (streamability2.getSweep() == Sweep.FREE_RANGING)
 		{
 			reasons.add(("The body of the deep-descent function must have motionless or consuming sweep"));
-			return PostureAndSweep.bzi;
+			return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 		}
 		TypeHierarchy typeHierarchy = getConfiguration().getTypeHierarchy();
 		ItemType primaryType = targetFunction.getArgumentType(0).getPrimaryType();
@@ -109,8 +108,7 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		bool actualTypeQualifies = typeHierarchy.relationship(itemType, NodeKindTest.ezk) != 4 || typeHierarchy.relationship(itemType, NodeKindTest.ezl) != 4;
 		if (declaredTypeQualifies && actualTypeQualifies)
 		{
-			PostureAndSweep.bzl();
-			return new PostureAndSweep(firstArgPosture, Sweep.cab);
+			return new PostureAndSweep(firstArgPosture, Sweep.CONSUMING);
 		}
 		// When either type fails that test, the first argument's posture and sweep are returned
 		// unchanged.
@@ -157,7 +155,7 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 	[HideFromJava]
 	static DeepDescentFunctionCallAdjunct()
 	{
-		TransmissionAdjunct.cix();
+		StreamingAdjunct.cig();
 	}
 
 	[EnclosingMethod(null, "getWatchMaker", "(Z)Lcom.weldelia.ee.stream.watch.WatchMaker;")]

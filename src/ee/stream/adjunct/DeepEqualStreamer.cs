@@ -77,9 +77,9 @@ public class DeepEqualStreamer : StreamingAdjunct, FeedMaker
 		}
 		SystemFunctionCall systemFunctionCall = (SystemFunctionCall)getExpression();
 		Posture posture = Streamability.getPosture(systemFunctionCall.getArg(this.consumingArg));
-		// Postures Posture.bzb and Posture.bzc feed items directly. Any other posture is wrapped
+		// Postures Posture.GROUNDED and Posture.CLIMBING feed items directly. Any other posture is wrapped
 		// in a CopyOfFeed.
-		if (posture == Posture.bzb || posture == Posture.bzc)
+		if (posture == Posture.GROUNDED || posture == Posture.CLIMBING)
 		{
 			return new DeepEqualStreamer.GroundedDeepEqualFeed(systemFunctionCall, @out, context, this.consumingArg);
 		}

@@ -25,7 +25,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[HideFromJava]
 		static DocumentInstrAdjunct()
 		{
-			ParentConstructorAdjunct.chj();
+			StreamingAdjunct.cig();
 		}
 
 		// Builds a document node from streamed content. processLeft opens a tree builder before

@@ -79,8 +79,8 @@ public class FilterExpressionAdjunct : FilteringAdjunct
 		ContextItemStaticInfoEE predicateContextInfo = new ContextItemStaticInfoEE(selectExpression.getItemType(), false, selectStreamability.getPosture());
 		PostureAndSweep predicateStreamability = Streamability.getStreamability(actionExpression, predicateContextInfo, reasons);
 		// The filter keeps the select expression's streamability only when the predicate's sweep
-		// is Sweep.caa. Otherwise it records a reason and returns PostureAndSweep.bzi.
-		if (predicateStreamability.getSweep() == Sweep.caa)
+		// is Sweep.MOTIONLESS. Otherwise it records a reason and returns PostureAndSweep.ROAMING_AND_FREE_RANGING.
+		if (predicateStreamability.getSweep() == Sweep.MOTIONLESS)
 		{
 			return selectStreamability;
 		}
@@ -89,7 +89,7 @@ public class FilterExpressionAdjunct : FilteringAdjunct
 		{
 			reasons.add("Predicate [" + actionExpression.toShortString() + "] at line " + actionExpression.getLocation().getLineNumber() + " is not motionless");
 		}
-		return PostureAndSweep.bzi;
+		return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 	}
 
 	public override Pattern toStreamingPattern(net.sf.saxon.Configuration config)
@@ -101,10 +101,10 @@ public class FilterExpressionAdjunct : FilteringAdjunct
 		selectExpression = filterExpression.getSelectExpression();
 		Expression filter;
 		filter = filterExpression.getFilter();
-		// The filter is checked against ContextItemStaticInfoEE.clj, and no reasons are collected.
+		// The filter is checked against ContextItemStaticInfoEE.DEFAULT, and no reasons are collected.
 		// Any failed check below returns null, which means no streaming pattern is offered.
-		PostureAndSweep filterStreamability = Streamability.getStreamability(filter, ContextItemStaticInfoEE.clj, (List)null);
-		if (filterStreamability.getSweep() != Sweep.caa)
+		PostureAndSweep filterStreamability = Streamability.getStreamability(filter, ContextItemStaticInfoEE.DEFAULT, (List)null);
+		if (filterStreamability.getSweep() != Sweep.MOTIONLESS)
 		{
 			return null;
 		}

@@ -14,6 +14,12 @@ namespace com.weldelia.ee.stream.adjunct
 
  internal partial class FilterFeed : ItemFeed
  {
+ private FilterFunctionCallAdjunct adjunct;
+ private Sequence[] arguments;
+ private net.sf.saxon.expr.XPathContext callerContext;
+ private net.sf.saxon.expr.Component component;
+ private com.weldelia.ee.stream.feed.Feed resultFeed;
+ private UserFunction function;
 
  /// <summary>
  /// Parent nodes are routed to startSelectedParentNode so the downstream feed can handle their
@@ -97,6 +103,9 @@ public override  void processItem(net.sf.saxon.om.Item item)
 
  internal sealed partial class ResultItemConsumer : ItemConsumer
  {
+     private com.weldelia.ee.stream.feed.Feed feed;
+     private Location locationInfo;
+
      internal ResultItemConsumer(com.weldelia.ee.stream.feed.Feed feed, Location locationInfo)
      {
          this.feed = feed;

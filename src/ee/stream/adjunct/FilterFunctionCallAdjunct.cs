@@ -58,7 +58,7 @@ public partial class FilterFunctionCallAdjunct : TransmissionAdjunct
 		{
 			array[i] = userFunctionCall.getArg(i).iterate(context).materialize();
 		}
-		return new FilterFunctionCallAdjunct.dy(this, @out, context, array, context, targetComponent, @out, targetFunction);
+		return new FilterFunctionCallAdjunct.FilterFeed(this, @out, context, array, context, targetComponent, @out, targetFunction);
 	}
 }
 }

@@ -40,7 +40,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[HideFromJava]
 		static FilteringAdjunct()
 		{
-			TransmissionAdjunct.cix();
+			StreamingAdjunct.cig();
 		}
 	}
 }

@@ -70,7 +70,7 @@ namespace com.weldelia.ee.stream.adjunct {
 
         [HideFromJava]
         static InsertBeforeStreamer(){
-            TransmissionAdjunct.cix();
+            StreamingAdjunct.cig();
         }
 
         [InnerClass(null, Modifiers.Private | Modifiers.Static)]

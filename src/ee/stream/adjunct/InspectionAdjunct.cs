@@ -75,12 +75,12 @@ namespace com.weldelia.ee.stream.adjunct
             Operand operand1 = null;
             java.util.Iterator iterator = this.getExpression().operands().iterator();
             Operand operand2;
-            // Picks the first operand that has the same focus and whose sweep is Sweep.cab.
+            // Picks the first operand that has the same focus and whose sweep is Sweep.CONSUMING.
             // Exactly one such operand is required.
             while (iterator.hasNext())
             {
                 operand2 = (Operand) iterator.next();
-                if (operand2.hasSameFocus() && Streamability.getSweep(operand2.getChildExpression()) == Sweep.cab)
+                if (operand2.hasSameFocus() && Streamability.getSweep(operand2.getChildExpression()) == Sweep.CONSUMING)
                 {
                     operand1 = operand2;
                     break;

@@ -23,15 +23,15 @@ namespace com.weldelia.ee.stream.adjunct {
             Posture contextItemPosture = contextInfo.getContextItemPosture();
             // last() needs the size of the sequence, which is not known while these context
             // postures are streamed, so the call is marked not streamable.
-            if (contextItemPosture == Posture.bzd || contextItemPosture == Posture.bze || contextItemPosture == Posture.bzf)
+            if (contextItemPosture == Posture.STRIDING || contextItemPosture == Posture.CRAWLING || contextItemPosture == Posture.ROAMING)
             {
                 // reasons may be null when the caller only wants the verdict and not the
                 // explanation.
                 if (reasons != null)
                     reasons.add((object)"Call to last() is not streamable when processing streamed nodes");
-                return PostureAndSweep.bzi;
+                return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
-            return PostureAndSweep.bzj;
+            return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
         }
 
         public override Pattern toStreamingPattern(Configuration config)

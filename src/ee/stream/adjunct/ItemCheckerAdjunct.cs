@@ -26,13 +26,12 @@ namespace com.weldelia.ee.stream.adjunct {
             ItemChecker itemChecker = (ItemChecker) this.getExpression();
             PostureAndSweep streamability = Streamability.getStreamability(itemChecker.getBaseExpression(), contextInfo, reasons);
             // A document-node test needs look-ahead into the document's content, so unless the
-            // base is already Posture.bzf with Sweep.cac, the result is downgraded to that pair.
-            if (streamability.getPosture() != Posture.bzf && streamability.getSweep() != Sweep.cac && itemChecker.getRequiredType() is DocumentNodeTest)
+            // base is already Posture.ROAMING with Sweep.FREE_RANGING, the result is downgraded to that pair.
+            if (streamability.getPosture() != Posture.ROAMING && streamability.getSweep() != Sweep.FREE_RANGING && itemChecker.getRequiredType() is DocumentNodeTest)
             {
                 // Unlike IsLastExprAdjunct, reasons is used here without a null check.
                 reasons.add((object)("The node-test " + (object) itemChecker.getRequiredType() + " requires look-ahead"));
-                PostureAndSweep.bzl();
-                return new PostureAndSweep(Posture.bzf, Sweep.cac);
+                return new PostureAndSweep(Posture.ROAMING, Sweep.FREE_RANGING);
             }
             return streamability;
         }
@@ -53,7 +52,7 @@ namespace com.weldelia.ee.stream.adjunct {
 
         [HideFromJava]
         static ItemCheckerAdjunct(){
-            TransmissionAdjunct.cix();
+            StreamingAdjunct.cig();
         }
     }
 }

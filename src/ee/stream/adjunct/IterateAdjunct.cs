@@ -45,9 +45,9 @@ namespace com.weldelia.ee.stream.adjunct
             // once, so later parts add no reasons.
             IterateInstr expression = (IterateInstr)(object)getExpression();
             PostureAndSweep select = Streamability.getStreamability(expression.getInitiallyExp(), contextInfo, reasons);
-            // An initializer that is anything other than motionless (Sweep.caa) makes the whole
+            // An initializer that is anything other than motionless (Sweep.MOTIONLESS) makes the whole
             // instruction unstreamable, whatever the select and action are.
-            if (select.getSweep() != Sweep.caa)
+            if (select.getSweep() != Sweep.MOTIONLESS)
             {
                 // The reasons list may be null when the caller only wants the verdict, so every
                 // add is guarded.
@@ -55,18 +55,18 @@ namespace com.weldelia.ee.stream.adjunct
                 {
                     reasons.add("The xsl:param initializer is not motionless");
                 }
-                return PostureAndSweep.bzi;
+                return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
             PostureAndSweep end = Streamability.getStreamability(expression.getOnCompletion(), contextInfo, reasons);
             // xsl:on-completion runs after the last item has passed, so it must not consume the
             // stream either.
-            if (end.getSweep() != Sweep.caa)
+            if (end.getSweep() != Sweep.MOTIONLESS)
             {
                 if (reasons != null)
                 {
                     reasons.add("The xsl:on-completion expression is not motionless");
                 }
-                return PostureAndSweep.bzi;
+                return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
             // With both extra clauses motionless, the remaining select and action rules are those
             // of xsl:for-each.
@@ -83,14 +83,14 @@ namespace com.weldelia.ee.stream.adjunct
             Configuration config = getConfiguration();
             // For this select posture no watch is built, and null is returned for the caller to
             // handle.
-            if (Streamability.getPosture(selectExp) == Posture.bzb)
+            if (Streamability.getPosture(selectExp) == Posture.GROUNDED)
             {
                 return null;
             }
             Inversion inversion = null;
-            // An inversion is built only when the action has Sweep.cab; otherwise inv stays null
+            // An inversion is built only when the action has Sweep.CONSUMING; otherwise inv stays null
             // and the action is given null.
-            if (Streamability.getSweep(action) == Sweep.cab)
+            if (Streamability.getSweep(action) == Sweep.CONSUMING)
             {
                 inversion = Inversion.invertExpression(action, flag);
             }

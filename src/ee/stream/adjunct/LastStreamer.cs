@@ -36,17 +36,17 @@ namespace com.weldelia.ee.stream.adjunct
             Posture contextItemPosture = contextInfo.getContextItemPosture();
             // When the context item has any of these three postures, finding the last position
             // would need the rest of the stream to be read ahead, so the call is rejected.
-            if (contextItemPosture == Posture.bzd || contextItemPosture == Posture.bze || contextItemPosture == Posture.bzf)
+            if (contextItemPosture == Posture.STRIDING || contextItemPosture == Posture.CRAWLING || contextItemPosture == Posture.ROAMING)
             {
                 // The reasons list is optional; a null list means only the result is wanted.
                 if (reasons != null)
                 {
                     reasons.add("Call to last() is not streamable when processing streamed nodes");
                 }
-                return PostureAndSweep.bzi;
+                return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
             // With any other context posture the call is treated as streamable.
-            return PostureAndSweep.bzj;
+            return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override global::com.weldelia.ee.stream.PostureAndSweep computeStreamability(global::com.weldelia.ee.trans.ContextItemStaticInfoEE contextInfo, global::java.util.List reasons)
 		{
-			return global::com.weldelia.ee.stream.PostureAndSweep.bzj;
+			return global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

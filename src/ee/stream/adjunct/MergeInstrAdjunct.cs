@@ -72,8 +72,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 			else
 			{
-				global::com.weldelia.ee.trans.ContextItemStaticInfoEE.cll();
-				global::com.weldelia.ee.trans.ContextItemStaticInfoEE contextItemStaticInfoEE = new global::com.weldelia.ee.trans.ContextItemStaticInfoEE(global::net.sf.saxon.pattern.NodeKindTest.ezk, false, global::com.weldelia.ee.stream.Posture.bzd);
+				global::com.weldelia.ee.trans.ContextItemStaticInfoEE contextItemStaticInfoEE = new global::com.weldelia.ee.trans.ContextItemStaticInfoEE(global::net.sf.saxon.pattern.NodeKindTest.ezk, false, global::com.weldelia.ee.stream.Posture.STRIDING);
 				global::net.sf.saxon.expr.Expression rowSelect = mergeSource.getRowSelect();
 				global::net.sf.saxon.expr.Expression expression;
 				// A select that is already snapshot(x) is not wrapped again, so repeated checks
@@ -96,7 +95,7 @@ namespace com.weldelia.ee.stream.adjunct
 				global::com.weldelia.ee.stream.PostureAndSweep streamability = global::com.weldelia.ee.stream.Streamability.getStreamability(rowSelect, contextItemStaticInfoEE, arrayList);
 				// The inner select must have posture bzd, the same posture given in the context
 				// info.
-				if (streamability.getPosture() != global::com.weldelia.ee.stream.Posture.bzd)
+				if (streamability.getPosture() != global::com.weldelia.ee.stream.Posture.STRIDING)
 				{
 					num = 0;
 					arrayList.@add("The select expression for the merge source is not striding");
@@ -202,26 +201,26 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource = array[i];
 				// getStreamability may add its own reasons before the summary reason below.
-				if (mergeSource.getForEachItem() != null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getForEachItem(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.bzj))
+				if (mergeSource.getForEachItem() != null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getForEachItem(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS))
 				{
 					reasons.@add("The for-each-item expression, if present, must be grounded and motionless");
 					// The first failing source ends the check with bzi. Later sources are not
 					// examined.
-					return global::com.weldelia.ee.stream.PostureAndSweep.bzi;
+					return global::com.weldelia.ee.stream.PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
-				if (mergeSource.getForEachSource() != null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getForEachSource(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.bzj))
+				if (mergeSource.getForEachSource() != null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getForEachSource(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS))
 				{
 					reasons.@add("The for-each-source expression, if present, must be grounded and motionless");
-					return global::com.weldelia.ee.stream.PostureAndSweep.bzi;
+					return global::com.weldelia.ee.stream.PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
-				if (mergeSource.getForEachItem() == null && mergeSource.getForEachSource() == null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getRowSelect(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.bzj))
+				if (mergeSource.getForEachItem() == null && mergeSource.getForEachSource() == null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getRowSelect(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS))
 				{
 					reasons.@add("If neither of the attributes for-each-item or for-each-source is present, the select expression must be grounded and motionless");
-					return global::com.weldelia.ee.stream.PostureAndSweep.bzi;
+					return global::com.weldelia.ee.stream.PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
 				i++;
 			}
-			return global::com.weldelia.ee.stream.PostureAndSweep.bzj;
+			return global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -52,18 +52,17 @@ namespace com.weldelia.ee.stream.adjunct
 		public override PostureAndSweep computeStreamability(ContextItemStaticInfoEE contextInfo, List reasons)
 		{
 			Posture contextItemPosture = contextInfo.getContextItemPosture();
-			// When the context item posture is bzb, the root is reported as bzj without checking
+			// When the context item posture is GROUNDED, the root is reported as GROUNDED_AND_MOTIONLESS without checking
 			// the item type.
-			if (contextItemPosture == Posture.bzb)
+			if (contextItemPosture == Posture.GROUNDED)
 			{
-				return PostureAndSweep.bzj;
+				return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 			}
-			// A context item of type gte lets the root be reached with sweep caa under the same
+			// A context item of type gte lets the root be reached with sweep MOTIONLESS under the same
 			// posture as the context item.
 			if (contextInfo.getItemType().getUType().equals(UType.gte))
 			{
-				PostureAndSweep.bzl();
-				return new PostureAndSweep(contextItemPosture, Sweep.caa);
+				return new PostureAndSweep(contextItemPosture, Sweep.MOTIONLESS);
 			}
 			// Any other context makes the root free-ranging; a reason is recorded only when the
 			// caller passes a list.
@@ -71,7 +70,7 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				reasons.add(new StringBuilder().append("Expression ").append(getExpression().toShortString()).append(" is free-ranging").toString());
 			}
-			return PostureAndSweep.bzk;
+			return PostureAndSweep.CLIMBING_AND_MOTIONLESS;
 		}
 
 		[LineNumberTable(new byte[]

@@ -39,14 +39,13 @@ namespace com.weldelia.ee.stream.adjunct
 			SystemFunctionCall systemFunctionCall = (SystemFunctionCall)getExpression();
 			PostureAndSweep streamability = Streamability.getStreamability(systemFunctionCall.getArg(0), contextInfo, reasons);
 			Posture posture = Streamability.getPosture(systemFunctionCall.getArg(0));
-			// Posture bzb or bzf passes the argument's posture and sweep through unchanged. Any
-			// other posture becomes bzc, and the argument's sweep is kept.
-			if (posture == Posture.bzb || posture == Posture.bzf)
+			// Posture GROUNDED or ROAMING passes the argument's posture and sweep through unchanged. Any
+			// other posture becomes CLIMBING, and the argument's sweep is kept.
+			if (posture == Posture.GROUNDED || posture == Posture.ROAMING)
 			{
 				return streamability;
 			}
-			PostureAndSweep.bzl();
-			return new PostureAndSweep(Posture.bzc, streamability.getSweep());
+			return new PostureAndSweep(Posture.CLIMBING, streamability.getSweep());
 		}
 
 		[IKVM.Attributes.HideFromJava]

@@ -55,16 +55,16 @@ namespace com.weldelia.ee.stream.adjunct
 			net.sf.saxon.expr.instruct.UserFunction function = userFunctionCall.getFunction();
 			PostureAndSweep streamability = Streamability.getStreamability(userFunctionCall.getArg(0), contextInfo, reasonList);
 			Posture posture = streamability.getPosture();
-			// The first argument must have posture bzd or bzb. Any other posture makes the whole
-			// call bzi.
-			if (posture != Posture.bzd && posture != Posture.bzb)
+			// The first argument must have posture STRIDING or GROUNDED. Any other posture makes the whole
+			// call ROAMING_AND_FREE_RANGING.
+			if (posture != Posture.STRIDING && posture != Posture.GROUNDED)
 			{
 				reasonList.add("Posture of first argument to a shallow-descent function must be striding or grounded");
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
-			// With only one argument this stays bzj, so the checks below compare the first
+			// With only one argument this stays GROUNDED_AND_MOTIONLESS, so the checks below compare the first
 			// argument against that default.
-			PostureAndSweep two = PostureAndSweep.bzj;
+			PostureAndSweep two = PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 			if (userFunctionCall.getOperanda().getNumberOfOperands() > 1)
 			{
 				RebindingMap rebindingMap = new RebindingMap();
@@ -73,9 +73,9 @@ namespace com.weldelia.ee.stream.adjunct
 				for (int i = 0; i < array.Length; i++)
 				{
 					Expression arg = userFunctionCall.getArg(i + 1);
-					// If any extra argument is not exactly bzj on its own, the general rules are
+					// If any extra argument is not exactly GROUNDED_AND_MOTIONLESS on its own, the general rules are
 					// run over all the extra arguments together.
-					if (!Streamability.getStreamability(arg, contextInfo, reasonList).equals(PostureAndSweep.bzj))
+					if (!Streamability.getStreamability(arg, contextInfo, reasonList).equals(PostureAndSweep.GROUNDED_AND_MOTIONLESS))
 					{
 						needsGeneralRules = true;
 					}
@@ -102,42 +102,38 @@ namespace com.weldelia.ee.stream.adjunct
 					two = Streamability.generalStreamabilityRules(parent, operands, contextInfo, reasonList);
 				}
 			}
-			// The extra arguments must end with posture bzb, whether this value is the default or
+			// The extra arguments must end with posture GROUNDED, whether this value is the default or
 			// comes from the general rules.
-			if (two.getPosture() != Posture.bzb)
+			if (two.getPosture() != Posture.GROUNDED)
 			{
 				reasonList.add("Arguments after the first must be grounded");
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
-			// Sweep cab is allowed on the first argument or on the extra arguments, not on both.
-			if (streamability.getSweep() == Sweep.cab && two.getSweep() == Sweep.cab)
+			// Sweep CONSUMING is allowed on the first argument or on the extra arguments, not on both.
+			if (streamability.getSweep() == Sweep.CONSUMING && two.getSweep() == Sweep.CONSUMING)
 			{
 				reasonList.add("More than one argument is consuming");
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
-			if (streamability.getSweep() == Sweep.cac || two.getSweep() == Sweep.cac)
+			if (streamability.getSweep() == Sweep.FREE_RANGING || two.getSweep() == Sweep.FREE_RANGING)
 			{
 				reasonList.add("All arguments must be streamable");
-				return PostureAndSweep.bzi;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
-			// For a bzb first argument, the result takes the wider of the two sweeps.
-			if (posture == Posture.bzb)
+			// For a GROUNDED first argument, the result takes the wider of the two sweeps.
+			if (posture == Posture.GROUNDED)
 			{
-				PostureAndSweep.bzl();
-				return new PostureAndSweep(Posture.bzb, Sweep.wider(streamability.getSweep(), two.getSweep()));
+				return new PostureAndSweep(Posture.GROUNDED, Sweep.wider(streamability.getSweep(), two.getSweep()));
 			}
 			if (function.getArgumentType(0).getPrimaryType().getUType().intersection(UType.gte.union(UType.gtf)).equals(UType.gtd))
 			{
-				PostureAndSweep.bzl();
 				return new PostureAndSweep(posture, streamability.getSweep());
 			}
 			if (userFunctionCall.getArg(0).getItemType().getUType().intersection(UType.gte.union(UType.gtf)).equals(UType.gtd))
 			{
-				PostureAndSweep.bzl();
 				return new PostureAndSweep(posture, streamability.getSweep());
 			}
-			PostureAndSweep.bzl();
-			return new PostureAndSweep(posture, Sweep.cab);
+			return new PostureAndSweep(posture, Sweep.CONSUMING);
 		}
 
 		[IKVM.Attributes.LineNumberTable(new byte[]
@@ -179,7 +175,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[IKVM.Attributes.HideFromJava]
 		static ShallowDescentFunctionCallAdjunct()
 		{
-			TransmissionAdjunct.cix();
+			StreamingAdjunct.cig();
 		}
 
 		[IKVM.Attributes.EnclosingMethod(null, "getWatchMaker", "(Z)Lcom.weldelia.ee.stream.watch.WatchMaker;")]

@@ -39,7 +39,7 @@ namespace com.weldelia.ee.stream.adjunct
         }
 
         [HideFromJava]
-        static SingletonAtomizerAdjunct() => StreamingAdjunct.ClinitCheckOnly();
+        static SingletonAtomizerAdjunct() => StreamingAdjunct.cig();
 
         [SpecialName]
         [EnclosingMethod(null, "getWatchMaker", "(Z)Lcom.weldelia.ee.stream.watch.WatchMaker;")]

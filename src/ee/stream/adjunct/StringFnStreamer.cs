@@ -39,7 +39,7 @@ namespace com.weldelia.ee.stream.adjunct
 		/// </summary>
 		static StringFnStreamer()
 		{
-			ComposingAdjunct.cbs();
+			StreamingAdjunct.cig();
 		}
 	}
 }

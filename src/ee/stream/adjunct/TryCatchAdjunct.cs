@@ -34,7 +34,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[HideFromJava]
 		static TryCatchAdjunct()
 		{
-			TransmissionAdjunct.cix();
+			StreamingAdjunct.cig();
 		}
 		
 		public class TryCatchFeed : ItemFeed

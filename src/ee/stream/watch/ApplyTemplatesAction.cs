@@ -254,7 +254,7 @@ namespace com.weldelia.ee.stream.watch
             // A template body with consuming sweep cannot be evaluated now; it is inverted into a
             // watch that runs as descendants stream past, so it needs the inversion's stack frame
             // instead of the template's own.
-            if (Streamability.getSweep(templateBody) == Sweep.cab)
+            if (Streamability.getSweep(templateBody) == Sweep.CONSUMING)
             {
                 inversion = tr.getInversion();
                 localContext.openStackFrame(inversion.getStackFrame());
@@ -273,7 +273,7 @@ namespace com.weldelia.ee.stream.watch
 
             // A non-consuming body can be evaluated immediately, because it needs nothing beyond
             // the node's start event.
-            if (Streamability.getSweep(templateBody) != Sweep.cab)
+            if (Streamability.getSweep(templateBody) != Sweep.CONSUMING)
             {
                 localContext.setReceiver(new StreamingSequenceWriter(getPipelineConfiguration(), getResult()));
                 templateBody.process(localContext);

@@ -65,7 +65,7 @@ namespace com.weldelia.ee.stream.watch
         {
             this.watchManager = watchManager;
             action = ((ContextSwitchingExpression)expression).getActionExpression();
-            actionIsConsuming = Streamability.getSweep(action) == Sweep.cab;
+            actionIsConsuming = Streamability.getSweep(action) == Sweep.CONSUMING;
         }
 
         public virtual void setInversion(Inversion inversion)

@@ -27,14 +27,14 @@ namespace com.weldelia.ee.stream.watch
 	/// </summary>
 	public class StreamWatch : com.weldelia.ee.stream.watch.AbstractWatch
 	{
-		private com.weldelia.ee.stream.watch.Inversion action;
+		private com.weldelia.ee.stream.Inversion action;
 		private com.weldelia.ee.stream.watch.WatchManager watchManager;
 		private net.sf.saxon.expr.XPathContext context;
         [LineNumberTable(new byte[] {
         159, 166, 104, 103, 103, 103
         })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public StreamWatch(com.weldelia.ee.stream.watch.Inversion action, com.weldelia.ee.stream.watch.WatchManager watchManager, net.sf.saxon.expr.XPathContext context)
+        public StreamWatch(com.weldelia.ee.stream.Inversion action, com.weldelia.ee.stream.watch.WatchManager watchManager, net.sf.saxon.expr.XPathContext context)
 		{
 			this.action = action;
 			this.watchManager = watchManager;
@@ -77,7 +77,7 @@ namespace com.weldelia.ee.stream.watch
 			// Each selected document node gets its own trigger from the inversion, registered with
 			// the watch manager, so several documents can be processed independently within one
 			// stream.
-			com.weldelia.ee.stream.watch.Inversion inversion = action;
+			com.weldelia.ee.stream.Inversion inversion = action;
 			// The node becomes the context item, exposed through a single-item iterator, so that
 			// the trigger built below evaluates against this document.
 			ManualIterator iterator = new ManualIterator((Item)node);
