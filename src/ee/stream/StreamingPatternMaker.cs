@@ -4,7 +4,6 @@ using java.util;
 using net.sf.saxon.expr;
 using net.sf.saxon.trans;
 using net.sf.saxon.value;
-using Saxon.Impl.Javahelp;
 using Configuration=net.sf.saxon.Configuration;
 
 namespace com.weldelia.ee.stream {

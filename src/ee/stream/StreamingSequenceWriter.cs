@@ -2,7 +2,6 @@ using com.weldelia.ee.stream.feed;
 using IKVM.Runtime;
 using net.sf.saxon.om;
 using net.sf.saxon.trans;
-using Saxon.Impl.Javahelp;
 using PipelineConfiguration=net.sf.saxon.@event.PipelineConfiguration;
 using SequenceWriter=net.sf.saxon.@event.SequenceWriter;
 

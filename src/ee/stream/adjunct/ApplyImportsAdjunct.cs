@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using IKVM.Attributes;
 using IKVM.Runtime;
 using com.weldelia.ee.stream;
+using com.weldelia.ee.stream.feed;
 using com.weldelia.ee.stream.watch;
 using com.weldelia.ee.trans;
 using java.io;

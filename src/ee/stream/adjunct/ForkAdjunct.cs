@@ -54,7 +54,7 @@ namespace com.weldelia.ee.stream.adjunct
 		/// <param name="reasons">If the expression is not streamable, one or more reasons explaining why.
 		///                 May be null</param>
 		/// <returns>the computed posture and sweep of the instruction</returns>
-		public override PostureAndSweep computeStreamability(ContextItemStaticInfoEE contextInfo, IList reasons)
+		public override PostureAndSweep computeStreamability(ContextItemStaticInfoEE contextInfo, java.util.List reasons)
 		{
 			Fork f = (Fork)Expression;
 			if (f.Size == 0)

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using java = global::java;
 using IKVM.Attributes;
 using IKVM.Runtime;
 using ikvm.@internal;

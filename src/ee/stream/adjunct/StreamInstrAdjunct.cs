@@ -13,7 +13,7 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Signature("(ZLnet/sf/saxon/expr/parser/ContextItemStaticInfo;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]
+		[Signature("(Lcom/weldelia/ee/trans/ContextItemStaticInfoEE;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]
 		[LineNumberTable(new byte[]
 		{
 			159,
@@ -21,13 +21,12 @@ namespace com.weldelia.ee.stream.adjunct
 			98,
 			108
 		})]
-		public override PostureAndSweep computeStreamability(bool allowExtensions, net.sf.saxon.expr.parser.ContextItemStaticInfo contextInfo, java.util.List reasons)
+		public override PostureAndSweep computeStreamability(com.weldelia.ee.trans.ContextItemStaticInfoEE contextInfo, java.util.List reasons)
 		{
-			int allowExtensions2 = allowExtensions ? 1 : 0;
 			StreamInstr streamInstr = (StreamInstr)this.getExpression();
 			// The instruction is only as streamable as its href expression; the other operands are
 			// not considered here.
-			return streamInstr.getHref().getStreamability(allowExtensions2 != 0, contextInfo, reasons);
+			return Streamability.getStreamability(streamInstr.getHref(), contextInfo, reasons);
 		}
 	}
 }

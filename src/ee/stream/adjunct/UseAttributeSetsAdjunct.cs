@@ -27,11 +27,9 @@ namespace com.weldelia.ee.stream.adjunct{
         ///@return information describing the streamability analysis of this expression
         // @Override
         public override PostureAndSweep computeStreamability(
-            bool allowExtensions,
-            ContextItemStaticInfo contextInfo,
+            com.weldelia.ee.trans.ContextItemStaticInfoEE contextInfo,
             java.util.List reasons)
         {
-            bool allowExt = allowExtensions;
             UseAttributeSets expr = (UseAttributeSets)getExpression();
             AttributeSet[] attsets = expr.getTargetAttributeSets();
             int len = attsets.Length;
@@ -46,13 +44,13 @@ namespace com.weldelia.ee.stream.adjunct{
                         reasons.add("Attribute set " + aset.getObjectName().getDisplayName()
                             + " is not declared streamable");
                     }
-                    return PostureAndSweep.NO_STREAMABILITY_INFO;
+                    return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                 }
             }
 
             // Only when every target attribute set is streamable, including when there are none,
             // does the general analysis apply.
-            return base.computeStreamability(allowExt, contextInfo, reasons);
+            return base.computeStreamability(contextInfo, reasons);
         }
 
     }
