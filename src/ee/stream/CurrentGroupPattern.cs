@@ -67,8 +67,6 @@ public class CurrentGroupPattern : AnchorPattern {
     
     [LineNumberTable(23)]
     static CurrentGroupPattern() {
-        // Called before the instance is built, so the base class setup runs first.
-        AnchorPattern.eyo();
         CurrentGroupPattern.THE_INSTANCE = new CurrentGroupPattern();
     }
 }

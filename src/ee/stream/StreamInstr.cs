@@ -73,9 +73,9 @@ namespace com.weldelia.ee.stream
 			}
 			if (c == 0)
 			{
-				// When Feature.elx is set, the failure becomes a warning and an unstreamed
+				// When Feature.STREAMING_FALLBACK is set, the failure becomes a warning and an unstreamed
 				// instruction is returned; otherwise XTSE3430 is thrown.
-				int a2 = (b.getBooleanProperty(Feature.elx) ? 1 : 0);
+				int a2 = (b.getBooleanProperty(Feature.STREAMING_FALLBACK) ? 1 : 0);
 				if (a2 != 0)
 				{
 					reasons.add((object)"Falling back to non-streaming implementation");
@@ -138,7 +138,7 @@ namespace com.weldelia.ee.stream
 		{
 			// The body sees the streamed document through a striding context item, while href is
 			// optimized against the caller's context item.
-			ContextItemStaticInfo a = getConfiguration().makeContextItemStaticInfo((ItemType)(net.sf.saxon.pattern.NodeKindTest.ezk), false);
+			ContextItemStaticInfo a = getConfiguration().makeContextItemStaticInfo((ItemType)(net.sf.saxon.pattern.NodeKindTest.DOCUMENT), false);
 			a.setContextPostureStriding();
 			hrefOp.optimize(visitor, contextItemType);
 			// The streaming flag is saved and restored so that it applies to the body only,

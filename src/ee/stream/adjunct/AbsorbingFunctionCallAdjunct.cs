@@ -44,7 +44,7 @@ namespace com.weldelia.ee.stream.adjunct
             Operand[] operanda = call.getOperanda().copy(); // Use a copy so as not to modify the original
             // Argument 0 is the streamed one, so it gets its own usage. The loop therefore starts
             // at 1 and derives each usage from the declared parameter type.
-            operanda[0].setUsage(OperandUsage.dkr);
+            operanda[0].setUsage(OperandUsage.TRANSMISSION);
             for (int i = 1; i < operanda.Length; i++)
             {
                 operanda[i].setUsage(
@@ -69,7 +69,7 @@ namespace com.weldelia.ee.stream.adjunct
                 return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
 
-            operanda[0].setUsage(OperandUsage.dkp);
+            operanda[0].setUsage(OperandUsage.ABSORPTION);
 
             return
                 Streamability.generalStreamabilityRules(

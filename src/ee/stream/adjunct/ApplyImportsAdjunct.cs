@@ -75,9 +75,9 @@ namespace com.weldelia.ee.stream.adjunct
 			// instruction.
 			ExpressionTool.copyLocationInfo(this.getExpression(), contextItem);
 			// The context item is typed as any node with Posture.STRIDING, and the operand role uses
-			// OperandUsage.dkp.
+			// OperandUsage.ABSORPTION.
 			contextItem.setStaticInfo(new ContextItemStaticInfoEE(AnyNodeTest.getInstance(), false, Posture.STRIDING));
-			operandList.add(new Operand(this.getExpression(), contextItem, new OperandRole(0, OperandUsage.dkp, SequenceType.gzr)));
+			operandList.add(new Operand(this.getExpression(), contextItem, new OperandRole(0, OperandUsage.ABSORPTION, SequenceType.SINGLE_NODE)));
 			java.util.Iterator iterator = this.getExpression().operands().iterator();
 			while (iterator.hasNext())
 			{

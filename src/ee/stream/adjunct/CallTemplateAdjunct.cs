@@ -31,9 +31,9 @@ namespace com.weldelia.ee.stream.adjunct {
             {
                 ContextItemExpression var = new ContextItemExpression();
                 ExpressionTool.copyLocationInfo(instr, var);
-                // The synthetic context item operand takes the dkf role, so the call is judged as
+                // The synthetic context item operand takes the ABSORB role, so the call is judged as
                 // if it consumed its focus.
-                argList.@add(new Operand(instr, var, OperandRole.dkf));
+                argList.@add(new Operand(instr, var, OperandRole.ABSORB));
             }
             // Streamability comes from the gathered parameters and the implicit context item, not
             // from the template body.

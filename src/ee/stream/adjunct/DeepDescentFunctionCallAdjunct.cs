@@ -51,9 +51,9 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		UserFunctionCall expression = (UserFunctionCall)getExpression();
 		UserFunction targetFunction = expression.getFunction();
 		Operand[] array = expression.getOperanda().copy();
-		// The first operand gets usage OperandUsage.dkr; every later operand gets a usage derived
+		// The first operand gets usage OperandUsage.TRANSMISSION; every later operand gets a usage derived
 		// from the declared type of the parameter at the same position.
-		array[0].setUsage(OperandUsage.dkr);
+		array[0].setUsage(OperandUsage.TRANSMISSION);
 		for (int i = 1; i < array.Length; i++)
 		{
 			array[i].setUsage(Operand.typeDeterminedUsage(targetFunction.getArgumentType(i).getPrimaryType()));
@@ -100,12 +100,12 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		}
 		TypeHierarchy typeHierarchy = getConfiguration().getTypeHierarchy();
 		ItemType primaryType = targetFunction.getArgumentType(0).getPrimaryType();
-		// A type qualifies when its relationship to NodeKindTest.ezk or to NodeKindTest.ezl is
+		// A type qualifies when its relationship to NodeKindTest.DOCUMENT or to NodeKindTest.ELEMENT is
 		// anything other than 4. Both the declared parameter type and the static type of the
 		// actual argument must qualify.
-		bool declaredTypeQualifies = typeHierarchy.relationship(primaryType, NodeKindTest.ezk) != 4 || typeHierarchy.relationship(primaryType, NodeKindTest.ezl) != 4;
+		bool declaredTypeQualifies = typeHierarchy.relationship(primaryType, NodeKindTest.DOCUMENT) != 4 || typeHierarchy.relationship(primaryType, NodeKindTest.ELEMENT) != 4;
 		ItemType itemType = expression.getArg(0).getItemType();
-		bool actualTypeQualifies = typeHierarchy.relationship(itemType, NodeKindTest.ezk) != 4 || typeHierarchy.relationship(itemType, NodeKindTest.ezl) != 4;
+		bool actualTypeQualifies = typeHierarchy.relationship(itemType, NodeKindTest.DOCUMENT) != 4 || typeHierarchy.relationship(itemType, NodeKindTest.ELEMENT) != 4;
 		if (declaredTypeQualifies && actualTypeQualifies)
 		{
 			return new PostureAndSweep(firstArgPosture, Sweep.CONSUMING);

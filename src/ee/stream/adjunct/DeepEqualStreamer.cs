@@ -170,7 +170,7 @@ public class DeepEqualStreamer : StreamingAdjunct, FeedMaker
 			// mismatch, or running out of other items, ends the comparison early.
 			if (otherItem == null || !DeepEqual.deepEqual(SingletonIterator.makeIterator(item), SingletonIterator.makeIterator(otherItem), this.comparer, getContext(), 0))
 			{
-				getResult().processItem(BooleanValue.gvr);
+				getResult().processItem(BooleanValue.FALSE);
 				getResult().close();
 				this.done = true;
 				// Terminating stops the upstream stream, so no further items are read after the

@@ -73,7 +73,7 @@ namespace com.weldelia.ee.stream.adjunct
 				{
 					// The answer for a non-empty sequence is sent and the result closed before
 					// terminating, so it arrives before the stream stops.
-					this.getResult().processItem(BooleanValue.gvr);
+					this.getResult().processItem(BooleanValue.FALSE);
 					this.found = true;
 					this.getResult().close();
 					this.getTerminator().terminate();
@@ -90,7 +90,7 @@ namespace com.weldelia.ee.stream.adjunct
 				// closed a second time here.
 				if (!this.found)
 				{
-					this.getResult().processItem(BooleanValue.gvq);
+					this.getResult().processItem(BooleanValue.TRUE);
 					this.getResult().close();
 				}
 				this.found = false;

@@ -26,9 +26,9 @@ public partial class FilterFunctionCallAdjunct : TransmissionAdjunct
 		UserFunctionCall userFunctionCall = (UserFunctionCall)this.getExpression();
 		UserFunction function = userFunctionCall.getFunction();
 		Operand[] array = userFunctionCall.getOperanda().copy();
-		// Argument 0 always gets usage OperandUsage.dkr. Each later argument's usage follows the
+		// Argument 0 always gets usage OperandUsage.TRANSMISSION. Each later argument's usage follows the
 		// primary type of the function's declared type for that argument.
-		array[0].setUsage(OperandUsage.dkr);
+		array[0].setUsage(OperandUsage.TRANSMISSION);
 		int num = 1;
 		while (num < array.Length)
 		{

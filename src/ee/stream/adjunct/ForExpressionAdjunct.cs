@@ -10,7 +10,6 @@ namespace com.weldelia.ee.stream.adjunct
 	using Posture = com.weldelia.ee.stream.Posture;
 	using PostureAndSweep = com.weldelia.ee.stream.PostureAndSweep;
 	using Streamability = com.weldelia.ee.stream.Streamability;
-	using StreamingAdjunct = com.weldelia.ee.stream.adjunct.StreamingAdjunct;
 	using ItemFeed = com.weldelia.ee.stream.feed.ItemFeed;
 	using Feed = com.weldelia.ee.stream.feed.Feed;
 	using FeedMaker = com.weldelia.ee.stream.feed.FeedMaker;

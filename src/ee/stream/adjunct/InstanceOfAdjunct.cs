@@ -80,7 +80,7 @@ namespace com.weldelia.ee.stream.adjunct {
                     return;
                 // A false result is written right away, then the stream is ended so no more input
                 // is read. matchesSoFar is now false, so close writes nothing more.
-                this.getResult().processItem((Item) BooleanValue.gvr);
+                this.getResult().processItem((Item) BooleanValue.FALSE);
                 this.getResult().close();
                 this.getTerminator().terminate();
             }

@@ -61,7 +61,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static void checkStreamability(global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource, global::net.sf.saxon.Configuration config)
 		{
-			string @string = (string)config.getConfigurationProperty(global::net.sf.saxon.lib.Feature.elv);
+			string @string = (string)config.getConfigurationProperty(global::net.sf.saxon.lib.Feature.STREAMABILITY);
 			// The value 1 means streamable so far. Each failing check sets it to 0.
 			int num = 1;
 			global::java.util.ArrayList arrayList = new global::java.util.ArrayList();
@@ -72,7 +72,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 			else
 			{
-				global::com.weldelia.ee.trans.ContextItemStaticInfoEE contextItemStaticInfoEE = new global::com.weldelia.ee.trans.ContextItemStaticInfoEE(global::net.sf.saxon.pattern.NodeKindTest.ezk, false, global::com.weldelia.ee.stream.Posture.STRIDING);
+				global::com.weldelia.ee.trans.ContextItemStaticInfoEE contextItemStaticInfoEE = new global::com.weldelia.ee.trans.ContextItemStaticInfoEE(global::net.sf.saxon.pattern.NodeKindTest.DOCUMENT, false, global::com.weldelia.ee.stream.Posture.STRIDING);
 				global::net.sf.saxon.expr.Expression rowSelect = mergeSource.getRowSelect();
 				global::net.sf.saxon.expr.Expression expression;
 				// A select that is already snapshot(x) is not wrapped again, so repeated checks
@@ -112,7 +112,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// expression for the merge source is not striding. "
 			if (num == 0)
 			{
-				bool booleanProperty = config.getBooleanProperty(global::net.sf.saxon.lib.Feature.elx);
+				bool booleanProperty = config.getBooleanProperty(global::net.sf.saxon.lib.Feature.STREAMING_FALLBACK);
 				if (booleanProperty)
 				{
 					global::net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer = new global::net.sf.saxon.tree.util.FastStringBuffer(120);

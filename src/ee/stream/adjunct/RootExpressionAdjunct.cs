@@ -30,8 +30,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[LineNumberTable(34)]
 		public override Pattern toStreamingPattern(Configuration config)
 		{
-			NodeTestPattern.ezy();
-			return new NodeTestPattern(NodeKindTest.ezk);
+			return new NodeTestPattern(NodeKindTest.DOCUMENT);
 		}
 
 		[LineNumberTable(new byte[]
@@ -58,9 +57,9 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 			}
-			// A context item of type gte lets the root be reached with sweep MOTIONLESS under the same
+			// A context item of type DOCUMENT lets the root be reached with sweep MOTIONLESS under the same
 			// posture as the context item.
-			if (contextInfo.getItemType().getUType().equals(UType.gte))
+			if (contextInfo.getItemType().getUType().equals(UType.DOCUMENT))
 			{
 				return new PostureAndSweep(contextItemPosture, Sweep.MOTIONLESS);
 			}

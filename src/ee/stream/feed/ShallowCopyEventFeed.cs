@@ -49,7 +49,7 @@ namespace com.weldelia.ee.stream.feed{
                 AxisIterator atts = contextNode.iterateAxis(AxisInfo.ATTRIBUTE);
                 // Compared by reference with the shared empty iterator, so templates are applied
                 // only when the attribute axis returned something other than that instance.
-                if (atts != EmptyIterator.OfNodes.ggx)
+                if (atts != EmptyIterator.OfNodes.THE_INSTANCE)
                 {
                     XPathContextMajor newContext = context.newContext();
                     newContext.setReceiver(this.getResult().getReceiver());

@@ -1,6 +1,5 @@
 namespace com.weldelia.ee.stream.feed{
     using System;
-    using com.weldelia.ee.om;
     using com.weldelia.ee.stream.om;
     using net.sf.saxon.expr;
     using net.sf.saxon.om;

@@ -52,7 +52,7 @@ namespace com.weldelia.ee.stream.watch
         /// </summary>
         [LineNumberTable(50)]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool matchesNodesOfKind(UType kind) => kind.subsumes(UType.gte);
+        public override bool matchesNodesOfKind(UType kind) => kind.subsumes(UType.DOCUMENT);
 
 		/// <summary>
 		/// Document watches are never anchored, so a supplied anchor is ignored and the getter
