@@ -365,7 +365,7 @@ namespace com.weldelia.ee.stream.feed
 {
 	using System.Runtime.CompilerServices;
 	
-	using Block = net.sf.saxon.expr.Block;
+	using Block = net.sf.saxon.expr.instruct.Block;
 	using Expression = net.sf.saxon.expr.Expression;
 	using FilterExpression = net.sf.saxon.expr.FilterExpression;
 	using ForExpression = net.sf.saxon.expr.ForExpression;

@@ -557,7 +557,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     }
 
     [HideFromJava]
-    IEnumerator System.Collections.IEnumerable.GetEnumerator() => (IEnumerator) new ikvm.lang.IterableEnumerator((Iterable) this);
+    IEnumerator global::System.Collections.IEnumerable.GetEnumerator() => (IEnumerator) new ikvm.lang.IterableEnumerator((Iterable) this);
 
     // The hash code uses object identity, while equals also matches distinct attribute or
     // namespace objects. Such equal pairs may therefore hash differently.

@@ -17,7 +17,7 @@ using net.sf.saxon.@value;
 using Item = net.sf.saxon.om.Item;
 using Navigator = net.sf.saxon.tree.util.Navigator;
 using StringValue = net.sf.saxon.value.StringValue;
-using Whitespace = net.sf.saxon.tree.util.Whitespace;
+using Whitespace = net.sf.saxon.value.Whitespace;
 using Type = net.sf.saxon.type.Type;
 using XPathException = net.sf.saxon.trans.XPathException;
 

@@ -239,6 +239,19 @@ namespace com.weldelia.ee.stream.watch
             }
         }
 
+        /// <summary>
+        /// An item that is not a parent node brings everything it has with it, so the action is
+        /// evaluated with it at once.
+        /// </summary>
+        /// <exception cref="XPathException"/>
+        public override void processItem(Item item)
+        {
+            ManualIterator currentIter = (ManualIterator)bodyContext.getCurrentIterator();
+            currentIter.setContextItem(item);
+            currentIter.incrementPosition();
+            processItems(action.iterate(bodyContext), getResult());
+        }
+
         /// <exception cref="XPathException"/>
         public override void close()
         {

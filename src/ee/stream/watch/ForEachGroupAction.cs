@@ -106,7 +106,7 @@ namespace com.weldelia.ee.stream.watch
 				69, 176, 99, 113, 103, 
 				166, 115, 141
 			})]
-		public override net.sf.saxon.@event.Receiver startSelectedParentNode(com.weldelia.ee.stream.om.FleetingParentNode node, int locationId)
+		public override net.sf.saxon.@event.Receiver startSelectedParentNode(com.weldelia.ee.stream.om.FleetingParentNode node, net.sf.saxon.expr.parser.Location locationId)
 		{
 			// Every selected node advances the population position, even when it falls inside an
 			// existing group, so the tester sees positions 1, 2, 3 and so on across the whole
@@ -239,7 +239,7 @@ namespace com.weldelia.ee.stream.watch
 				160, 121, 127, 0, 238, 
 				92
 			})]
-		public override void endSelectedParentNode(int locationId)
+		public override void endSelectedParentNode(net.sf.saxon.expr.parser.Location locationId)
 		{
 			// The end event is forwarded only when the current group's activation matched,
 			// mirroring the close rule used when a group starts.
