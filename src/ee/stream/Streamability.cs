@@ -46,7 +46,7 @@ namespace com.weldelia.ee.stream
                 {
                     if (contextInfo.getContextItemPosture() == Posture.GROUNDED || ((Pattern) exp).isMotionless())
                     {
-                        sweep = PostureAndSweep.MOTIONLESS_POSTURE_AND_SWEEP;
+                        sweep = PostureAndSweep.GROUNDED_AND_MOTIONLESS;
                     }
                     else
                     {
@@ -55,7 +55,7 @@ namespace com.weldelia.ee.stream
                             reasons.add(new StringBuilder().append("The pattern ").append(exp.toShortString())
                                                .append(" is not motionless").toString());
                         }
-                        sweep = PostureAndSweep.FREELY_POSTURE_AND_SWEEP;
+                        sweep = PostureAndSweep.ROAMING_AND_FREE_RANGING;
                     }
                 }
                 else if (exp.isCallOn(ClassLiteral<AccumulatorFn.AccumulatorAfter>.Value))
@@ -192,9 +192,9 @@ namespace com.weldelia.ee.stream
                 {
                     return o;
                 }
-                // Smoke usage of a non-grounded child, and transmission of an incremental posture,
+                // Absorption of a non-grounded child, and transmission of an incremental posture,
                 // both count as consuming here, in the same way as in generalStreamabilityRules.
-                if (o.getUsage() == OperandUsage.SMOKE && ps.getPosture() != Posture.GROUNDED)
+                if (o.getUsage() == OperandUsage.ABSORPTION && ps.getPosture() != Posture.GROUNDED)
                 {
                     return o;
                 }
@@ -319,33 +319,33 @@ namespace com.weldelia.ee.stream
         {
             bool strict = contextInfo.isStrictStreamabilityRules();
             Sweep arg1Sweep = getStreamability(call.getArg(0), contextInfo, reasons).getSweep();
-            // The first argument must be input-consuming, such as a fixed accumulator name.
-            // Anything else makes the call sticky. In this method, reasons is added to without a
+            // The first argument must be motionless, such as a fixed accumulator name.
+            // Anything else makes the call free-ranging. In this method, reasons is added to without a
             // null check.
-            if (arg1Sweep != Sweep.INPUT_CONSUMPTION)
+            if (arg1Sweep != Sweep.MOTIONLESS)
             {
                 reasons.add(new StringBuilder().append("First argument of accumulator-after() is ").append(arg1Sweep).toString());
-                return Sweep.STICKY;
+                return Sweep.FREE_RANGING;
             }
             if (contextInfo.getContextItemPosture() == Posture.GROUNDED)
             {
-                return Sweep.INPUT_CONSUMPTION;
+                return Sweep.MOTIONLESS;
             }
             // A context whose parent-node kinds are exactly document nodes is treated as
-            // input-consuming.
+            // motionless.
             if (contextInfo.getItemType().getUType().intersection(UType.PARENT_NODES).equals(UType.DOCUMENT))
             {
-                return Sweep.INPUT_CONSUMPTION;
+                return Sweep.MOTIONLESS;
             }
             AccumulatorFn.Phase phase = contextInfo.getAccumulatorPhase();
-            // An undetermined phase is sticky; the finish phase is input-consuming.
+            // An undetermined phase is free-ranging; the finish phase is motionless.
             if (phase == AccumulatorFn.Phase.UNSURE)
             {
-                return Sweep.STICKY;
+                return Sweep.FREE_RANGING;
             }
             if (phase == AccumulatorFn.Phase.FINISH)
             {
-                return Sweep.INPUT_CONSUMPTION;
+                return Sweep.MOTIONLESS;
             }
             // When the call sits inside a focus-setting container, the nearest enclosing
             // Instruction must share that container. Otherwise the node whose after-value is
@@ -362,7 +362,7 @@ namespace com.weldelia.ee.stream
                 if (parent != null && focusSetter != ExpressionTool.getFocusSettingContainer(parent))
                 {
                     reasons.add("Call on accumulator-after() has different focus from containing instruction");
-                    return Sweep.STICKY;
+                    return Sweep.FREE_RANGING;
                 }
             }
             // Walk upwards from the call. In strict mode only instruction levels are examined;
@@ -414,7 +414,7 @@ namespace com.weldelia.ee.stream
                 reasons.add("A call to accumulator-after() is consuming when there are no preceding consuming instructions");
                 return Sweep.CONSUMING;
             }
-            return Sweep.INPUT_CONSUMPTION;
+            return Sweep.MOTIONLESS;
         }
 
         [LineNumberTable(new byte[]
@@ -464,16 +464,14 @@ namespace com.weldelia.ee.stream
                                                                 List reasons)
         {
             // Code compiled in backwards-compatible mode is never streamed, whatever its operands.
-            // It returns free-ranging rather than sticky, so it is reported as not streamable at
-            // all instead of just forcing the operands to be grounded.
             if (target.getRetainedStaticContext().isBackwardsCompatibility())
             {
                 reasons.add("Instructions with effective version='1.0' are not streamable");
-                return PostureAndSweep.FREELY_POSTURE_AND_SWEEP;
+                return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
             Operand consumingOperand = null;
             PostureAndSweep consumingOperandSweep = null;
-            Sweep overallSweep = Sweep.INPUT_CONSUMPTION;
+            Sweep overallSweep = Sweep.MOTIONLESS;
             HashSet climbingAndSmoking = new HashSet();
             ContextItemStaticInfoEE info1 = null;
             Iterator operands2 = operands.iterator();
@@ -498,7 +496,7 @@ namespace com.weldelia.ee.stream
                 Operand operand = (Operand) operands3.next();
                 Expression child = operand.getChildExpression();
                 // This is only a flag that at least one operand exists. With no operands the
-                // result is grounded and input-consuming.
+                // result is grounded and motionless.
                 operandsCounted = 1;
                 OperandUsage usage = operand.getUsage();
                 ContextItemStaticInfoEE childInfo;
@@ -523,11 +521,11 @@ namespace com.weldelia.ee.stream
                 PostureAndSweep childPosture = getStreamability(child, childInfo, reasons);
                 Posture childP = childPosture.getPosture();
                 Sweep childS = childPosture.getSweep();
-                // A sticky posture or sweep in any child makes the whole result sticky at 520. The
-                // checks for later operands are skipped.
-                if (childS == Sweep.STICKY || childP == Posture.STICKY)
+                // A roaming posture or free-ranging sweep in any child makes the whole result
+                // roaming and free-ranging. The checks for later operands are skipped.
+                if (childS == Sweep.FREE_RANGING || childP == Posture.ROAMING)
                 {
-                    childS = Sweep.STICKY;
+                    childS = Sweep.FREE_RANGING;
                 }
                 else if (childP == Posture.GROUNDED)
                 {
@@ -542,7 +540,7 @@ namespace com.weldelia.ee.stream
                     {
                         usage = OperandUsage.ABSORPTION;
                     }
-                    if (usage == OperandUsage.INSPECTION)
+                    if (usage == OperandUsage.NAVIGATION)
                     {
                         if (reasons != null)
                         {
@@ -551,12 +549,12 @@ namespace com.weldelia.ee.stream
                                                .append(")")
                                                .toString());
                         }
-                        childS = Sweep.STICKY;
+                        childS = Sweep.FREE_RANGING;
                     }
                     else if (usage == OperandUsage.TRANSMISSION)
                     {
-                        // Climbing posture transmitted onward is rejected outright. Motion and
-                        // climbing-motion become consuming. Any other posture keeps the child's
+                        // Climbing posture transmitted onward is rejected outright. Striding and
+                        // crawling become consuming. Any other posture keeps the child's
                         // sweep.
                         if (childP == Posture.CLIMBING)
                         {
@@ -566,31 +564,31 @@ namespace com.weldelia.ee.stream
                                                    .append(")")
                                                    .toString());
                             }
-                            childS = Sweep.STICKY;
+                            childS = Sweep.FREE_RANGING;
                         }
-                        else if (childP == Posture.MOTION)
+                        else if (childP == Posture.STRIDING)
                         {
                             childS = Sweep.CONSUMING;
                         }
-                        else if (childP == Posture.CLIMBING_MOTION)
+                        else if (childP == Posture.CRAWLING)
                         {
                             childS = Sweep.CONSUMING;
                         }
                     }
                 }
 
-                if (childS == Sweep.STICKY)
+                if (childS == Sweep.FREE_RANGING)
                 {
-                    return new PostureAndSweep(Posture.STICKY, Sweep.STICKY);
+                    return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                 }
-                // A child counts as consuming if its sweep is consuming, or if it is used as smoke
+                // A child counts as consuming if its sweep is consuming, or if it is absorbed
                 // and its posture is not grounded. The message at 561 covers that second case.
-                if ((childS == Sweep.CONSUMING || (usage == OperandUsage.SMOKE && childP != Posture.GROUNDED)))
+                if ((childS == Sweep.CONSUMING || (usage == OperandUsage.ABSORPTION && childP != Posture.GROUNDED)))
                 {
                     // Only one consuming operand is allowed, because a single forward pass can
                     // feed only one reader. This check comes before the choice-group test. So a
                     // choice-group consumer that follows an ordinary consumer also makes the
-                    // result sticky.
+                    // result roaming and free-ranging.
                     if (consumingOperand != null)
                     {
                         if (reasons != null)
@@ -631,7 +629,7 @@ namespace com.weldelia.ee.stream
                                                    .toString());
                             }
                         }
-                        return new PostureAndSweep(Posture.STICKY, Sweep.STICKY);
+                        return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                     }
                     // Operands in a choice group are alternative branches, and only one of them
                     // runs. Each may consume, so the sweeps are widened together and their
@@ -654,7 +652,7 @@ namespace com.weldelia.ee.stream
                                                    .append("), and another in a previous conditional branch")
                                                    .toString());
                             }
-                            return new PostureAndSweep(Posture.STICKY, Sweep.STICKY);
+                            return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                         }
                         consumingOperand = operand;
                         consumingOperandSweep = childPosture;
@@ -663,10 +661,10 @@ namespace com.weldelia.ee.stream
             }
             if (operandsCounted == 0)
             {
-                return new PostureAndSweep(Posture.GROUNDED, Sweep.INPUT_CONSUMPTION);
+                return new PostureAndSweep(Posture.GROUNDED, Sweep.MOTIONLESS);
             }
             // By this point, consuming branches and a single consumingOperand never both exist,
-            // because either order returns sticky above. Branches give the combined posture of all
+            // because either order returns roaming and free-ranging above. Branches give the combined posture of all
             // branches, with the widest sweep among them.
             if (!climbingAndSmoking.isEmpty())
             {
@@ -682,7 +680,7 @@ namespace com.weldelia.ee.stream
                     {
                         reasons.add("A consuming operand is evaluated repeatedly");
                     }
-                    return PostureAndSweep.FREELY_POSTURE_AND_SWEEP;
+                    return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                 }
                 // This uses the operand's declared usage, not the local usage adjusted at 484.
                 // Transmission and absorption both yield a grounded, consuming result. Any other
@@ -695,7 +693,7 @@ namespace com.weldelia.ee.stream
 
                 return consumingOperandSweep;
             }
-            return new PostureAndSweep(Posture.GROUNDED, Sweep.INPUT_CONSUMPTION);
+            return new PostureAndSweep(Posture.GROUNDED, Sweep.MOTIONLESS);
         }
 
         [LineNumberTable(new byte[]

@@ -33,12 +33,12 @@ namespace com.weldelia.ee.stream.adjunct
 					reasons.add("The current-group() function has no containing xsl:for-each-group instruction");
 				}
 				
-				return PostureAndSweep.ROAMING_POSTURE;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 			PostureAndSweep inherent = Streamability.getStreamability(controllingInstruction.getSelectExpression(), contextInfo, reasons);
-			if (inherent.getPosture() == Posture.GRAZING)
+			if (inherent.getPosture() == Posture.GROUNDED)
 			{
-				return PostureAndSweep.GROUNDED_POSTURE;
+				return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 			}
 			if (currentGroup.isInLoop())
 			{
@@ -47,7 +47,7 @@ namespace com.weldelia.ee.stream.adjunct
 					reasons.add("The current-group() function is evaluated repeatedly");
 				}
 				
-				return PostureAndSweep.ROAMING_POSTURE;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 			return inherent;
 		}

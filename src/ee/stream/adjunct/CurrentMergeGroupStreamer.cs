@@ -21,7 +21,7 @@ namespace com.weldelia.ee.stream.adjunct
 		})]
 		public override Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 		{
-			if (Streamability.getPosture(getExpression()) == Posture.GRAZING)
+			if (Streamability.getPosture(getExpression()) == Posture.GROUNDED)
 			{
 				return new CurrentMergeGroupStreamer.GroupingFeed(this, @out, context);
 			}
@@ -86,7 +86,7 @@ namespace com.weldelia.ee.stream.adjunct
         [Signature("(Lcom/weldelia/ee/trans/ContextItemStaticInfoEE;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]
 		public override PostureAndSweep computeStreamability(ContextItemStaticInfoEE contextInfo, java.util.List reasons)
 		{
-			return PostureAndSweep.GROUNDED_POSTURE;
+			return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 		}
 		
 		/// <summary>

@@ -68,14 +68,14 @@ namespace com.weldelia.ee.stream.adjunct {
 			DocumentSorter sorter = (DocumentSorter) getExpression();
 			Expression @base = sorter.getBaseExpression();
 			PostureAndSweep ps = Streamability.getStreamability(@base, contextInfo, reasons);
-			if (ps.getSweep() == Sweep.INHABITED_SWEEP && ps.getPosture() == Posture.FREE_RANGING) {
+			if (ps.getSweep() == Sweep.FREE_RANGING && ps.getPosture() == Posture.ROAMING) {
 				Pattern p = toStreamingPattern(getConfiguration());
 				if (p == null) {
 					if (reasons != null) {
 						reasons.add(needsSorting());
 						reasons.add("The expression " + @base + " cannot be used as a scanning expression, because it is not valid as a pattern");
 					}
-					return PostureAndSweep.INHABITED_CONSUMER;
+					return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
 				if (p.isMotionless()) {
 					@base.setExtraProperty("scanningPattern", p);
@@ -85,15 +85,15 @@ namespace com.weldelia.ee.stream.adjunct {
 					reasons.add(needsSorting());
 					reasons.add("The expression " + sorter.getBaseExpression() + " cannot be used as a scanning expression, because as a pattern, it is not motionless");
 				}
-				return PostureAndSweep.INHABITED_CONSUMER;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
-			if (ps.getSweep() == Sweep.MOTIONLESS || ps.getPosture() == Posture.GROUNDED || ps.getPosture() == Posture.MOTIONLESS || ps.getPosture() == Posture.SHALLOW_DESCENT || ps.getPosture() == Posture.FREE_RANGING) {
+			if (ps.getSweep() == Sweep.MOTIONLESS || ps.getPosture() == Posture.GROUNDED || ps.getPosture() == Posture.STRIDING || ps.getPosture() == Posture.CRAWLING || ps.getPosture() == Posture.ROAMING) {
 				return ps; // streamable already
 			} else {
 				if (reasons != null) {
 					reasons.add("Expression " + sorter.getBaseExpression().toShortString() + " requires sorting nodes into document order");
 				}
-				return PostureAndSweep.INHABITED_CONSUMER;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace com.weldelia.ee.stream.adjunct {
 		[LineNumberTable(new byte[]{73, 124, 138})]
 		public override Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context) {
 			Posture posture = Streamability.getPosture(((DocumentSorter)getExpression()).getBaseExpression());
-			if (posture == Posture.SHALLOW_DESCENT) {
+			if (posture == Posture.CRAWLING) {
 				return new MixedPostureSorter(@out, context);
 			} else {
 				return new AncestorArrangingFeed(@out, context);

@@ -369,7 +369,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 			public virtual Trigger makeWatch(WatchManager watchManager, Feed @out, XPathContext context)
 			{
-				ForEachAction foreachAction = new ForEachAction(watchManager, outerInstance.Expression, @out, context);
+				ForEachAction foreachAction = new ForEachAction(watchManager, outerInstance.getExpression(), @out, context);
 				// An inversion is attached only when the action was invertible; otherwise
 				// ForEachAction runs without one.
 				if (outerInstance.getActionInversion(false) != null)
@@ -403,7 +403,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 			public virtual Trigger makeWatch(WatchManager watchManager, Feed @out, XPathContext context)
 			{
-				ForEachAction foreachAction = new ForEachAction(watchManager, outerInstance.Expression, @out, context);
+				ForEachAction foreachAction = new ForEachAction(watchManager, outerInstance.getExpression(), @out, context);
 				if (outerInstance.getActionInversion(false) != null)
 				{
 					foreachAction.setInversion(action);
@@ -431,7 +431,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 			// This feed is given the target nodes directly, so no select pattern or trigger is
 			// built here.
-			ForEachAction foreachAction = new ForEachAction(watchManager, Expression, @out, context);
+			ForEachAction foreachAction = new ForEachAction(watchManager, getExpression(), @out, context);
 			if (getActionInversion(false) != null)
 			{
 				foreachAction.setInversion(action);

@@ -50,7 +50,7 @@ namespace com.weldelia.ee.stream.adjunct
 						}
 						// Every rejection returns this result, and a reason is added only when the
 						// caller supplied a list.
-						return PostureAndSweep.SINGLE_ABSORBING_MOTIONLESS;
+						return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 					}
 				} else {
 					// Outside xsl:fork, for-each-group with an @group-by expression is not
@@ -59,7 +59,7 @@ namespace com.weldelia.ee.stream.adjunct
 					if (reasons != null) {
 						reasons.add("The xsl:for-each-group instruction has an @group-by attribute and is not within xsl:fork");
 					}
-					return PostureAndSweep.SINGLE_ABSORBING_MOTIONLESS;
+					return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
 			}
 			if (algorithm == ForEachGroup.GROUP_ADJACENT) {
@@ -69,7 +69,7 @@ namespace com.weldelia.ee.stream.adjunct
 					if (reasons != null) {
 						reasons.add("The xsl:for-each-group/@group-adjacent expression is not motionless");
 					}
-					return PostureAndSweep.SINGLE_ABSORBING_MOTIONLESS;
+					return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
 			}
 			if (algorithm == ForEachGroup.GROUP_STARTING || algorithm == ForEachGroup.GROUP_ENDING) {
@@ -82,7 +82,7 @@ namespace com.weldelia.ee.stream.adjunct
 						string message = algorithm == ForEachGroup.GROUP_STARTING ? "starting-with" : "ending-with";
 						reasons.add("The xsl:for-each-group/@group-" + message + " pattern is not motionless");
 					}
-					return PostureAndSweep.SINGLE_ABSORBING_MOTIONLESS;
+					return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
 			}
 			if (instruction.getSortKeyDefinitions() != null || select is SortExpression) {
@@ -92,18 +92,18 @@ namespace com.weldelia.ee.stream.adjunct
 				if (reasons != null) {
 					reasons.add("Groups cannot be sorted when streaming");
 				}
-				return PostureAndSweep.SINGLE_ABSORBING_MOTIONLESS;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 			// The returned value is discarded. The call records the action's own reasons, and the
 			// posture and sweep of the action are read back separately below.
 			Streamability.getStreamability(actionExpression, actionContextInfo, reasons);
-			// A crawling select can deliver nested nodes, so an action that inspects each one
+			// A crawling select can deliver nested nodes, so an action that consumes each one
 			// cannot be streamed.
-			if (Streamability.getPosture(select) == Posture.CRAWLING && Streamability.getSweep(actionExpression) == Sweep.INSPECTION) {
+			if (Streamability.getPosture(select) == Posture.CRAWLING && Streamability.getSweep(actionExpression) == Sweep.CONSUMING) {
 				if (reasons != null) {
 					reasons.add("The xsl:for-each-group/@select expression has crawling posture (that is, it can select overlapping nodes)");
 				}
-				return PostureAndSweep.SINGLE_ABSORBING_MOTIONLESS;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 			// The posture comes from the action. The sweep is the wider of the select's and the
 			// action's, so consuming either makes the whole instruction consuming.

@@ -24,7 +24,7 @@ namespace com.weldelia.ee.stream.adjunct
 
         /// <summary>
         /// The streamability of {@code for} is complex, especially where the result of the first operand
-        /// is not motionless. In such a case the result is treated as conditionally streamed.
+        /// is not grounded. In such a case the expression is not streamable.
         /// </summary>
         /// <param name="contextInfo"> static information about the context item </param>
         /// <param name="reasons"> list to which reasons for non-streamability are added, or null </param>
@@ -32,9 +32,9 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			ForExpression expr = (ForExpression) getExpression();
 			Posture sweep = Streamability.getStreamability(expr.getSequence(), contextInfo, reasons).getPosture();
-			// Only a motionless select is left to the general rules; any other posture makes the
-			// whole expression conditionally streamed, whatever the action does.
-			if (sweep == Posture.MOTIONLESS)
+			// Only a grounded select is left to the general rules; any other posture makes the
+			// whole expression not streamable, whatever the action does.
+			if (sweep == Posture.GROUNDED)
 			{
 				return base.computeStreamability(contextInfo, reasons);
 			}
@@ -48,7 +48,7 @@ namespace com.weldelia.ee.stream.adjunct
                     string action = expr.getVariableQName().getURI() != "http://saxon.sf.net/generated-variable" ? new StringBuilder().append("bound to the variable $").append(expr.getVariableName()).toString() : expr.getSequence().toShortString();
 					reasons.add((new StringBuilder()).append("The expression ").append(action).append(" is capable of delivering streamed nodes (line ").append(getExpression().getLocation().getLineNumber()).append(")").toString());
 				}
-				return PostureAndSweep.CONDITIONAL_STREAMED;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 		}
 

@@ -56,36 +56,36 @@ namespace com.weldelia.ee.stream.adjunct
 		/// <returns>the computed posture and sweep of the instruction</returns>
 		public override PostureAndSweep computeStreamability(ContextItemStaticInfoEE contextInfo, java.util.List reasons)
 		{
-			Fork f = (Fork)Expression;
-			if (f.Size == 0)
+			Fork f = (Fork)getExpression();
+			if (f.getSize() == 0)
 			{
 				// A fork with no branches reads nothing and returns nothing.
 				return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 			}
 			PostureAndSweep found = null;
-			IEnumerator children = f.Operands.iterator();
-			while (children.MoveNext())
+			java.util.Iterator children = f.operands().iterator();
+			while (children.hasNext())
 			{
-				Operand o = (Operand)children.Current;
-				PostureAndSweep childPosture = Streamability.getStreamability(o.ChildExpression, contextInfo, reasons);
+				Operand o = (Operand)children.next();
+				PostureAndSweep childPosture = Streamability.getStreamability(o.getChildExpression(), contextInfo, reasons);
 				// One roaming or free-ranging branch makes the whole fork non-streamable, whatever
 				// the other branches do.
-				if (childPosture.Posture == Posture.ROAMING || childPosture.Sweep == Sweep.FREE_RANGING)
+				if (childPosture.getPosture() == Posture.ROAMING || childPosture.getSweep() == Sweep.FREE_RANGING)
 				{
 					return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
-				else if (childPosture.Posture != Posture.GROUNDED && childPosture.Sweep != Sweep.MOTIONLESS)
+				else if (childPosture.getPosture() != Posture.GROUNDED && childPosture.getSweep() != Sweep.MOTIONLESS)
 				{
 					// A second branch returning streamed nodes would need two simultaneous
 					// positions in the stream, so the fork is rejected.
 					if (found != null)
 					{
-						reasons.Add("At most one branch of the xsl:fork may return streamed nodes");
+						reasons.add("At most one branch of the xsl:fork may return streamed nodes");
 						return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 					}
 					found = childPosture;
 				}
-				else if (childPosture.Posture != Posture.GROUNDED)
+				else if (childPosture.getPosture() != Posture.GROUNDED)
 				{
 					// Reached only when the sweep is motionless but the posture is not grounded;
 					// such a branch is rejected as well.
@@ -114,22 +114,22 @@ namespace com.weldelia.ee.stream.adjunct
 		/// <exception cref="XPathException"> </exception>
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
-			Fork f = (Fork)Expression;
+			Fork f = (Fork)getExpression();
 			// Inversions are built once and reused by every watch this adjunct makes, so the
 			// forGrouping value of the first call is the one kept.
 			if (actionInversions == null)
 			{
-				actionInversions = new Inversion[f.Size];
+				actionInversions = new Inversion[f.getSize()];
 				int i = 0;
-				IEnumerator children = f.Operands.iterator();
-				while (children.MoveNext())
+				java.util.Iterator children = f.operands().iterator();
+				while (children.hasNext())
 				{
-					Operand child = (Operand)children.Current;
+					Operand child = (Operand)children.next();
 					// Only consuming branches are inverted; ForkFeed.open checks the same sweep
 					// test, so each non-null slot matches a branch that is run as a watch.
-					if (Streamability.getSweep(child.ChildExpression) == Sweep.CONSUMING)
+					if (Streamability.getSweep(child.getChildExpression()) == Sweep.CONSUMING)
 					{
-						Expression e = child.ChildExpression;
+						Expression e = child.getChildExpression();
 						actionInversions[i] = Inversion.invertExpression(e, forGrouping);
 					}
 					else
@@ -148,7 +148,7 @@ namespace com.weldelia.ee.stream.adjunct
 		/// fork's feed is opened.
 		/// </summary>
 		private Trigger MakeWatch(WatchManager manager, Feed @out, XPathContext context) =>
-			new Trigger(AnchorPattern.Instance, new ForkFeed(this, Expression, @out, context, manager),context);
+			new Trigger(AnchorPattern.getInstance(), new ForkFeed(this, getExpression(), @out, context, manager),context);
 
 
 		private sealed class ForkWatchMaker : WatchMaker
@@ -185,7 +185,7 @@ namespace com.weldelia.ee.stream.adjunct
 				this.notifyOnFailure = notifyOnFailure;
 			}
 
-			public override Receiver Receiver => buffer;
+			public override Receiver getReceiver() => buffer;
 
 			public override void open(Terminator terminator)
 			{
@@ -195,7 +195,7 @@ namespace com.weldelia.ee.stream.adjunct
 			public override void processItem(Item item)
 			{
 				// Once the feed has failed, items are dropped rather than buffered.
-				if (!HasFailed)
+				if (!hasFailed())
 				{
 					buffer.append(item);
 				}
@@ -203,7 +203,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 			public override void close()
 			{
-				if (!HasFailed)
+				if (!hasFailed())
 				{
 					buffer.close();
 				}
@@ -214,7 +214,7 @@ namespace com.weldelia.ee.stream.adjunct
 			/// </summary>
 			/// <returns>the buffer in use by this feed</returns>
 
-			public EventBuffer EventBuffer => buffer;
+			public EventBuffer getEventBuffer() => buffer;
 
 			public override void setHasFailed()
 			{
@@ -259,43 +259,43 @@ namespace com.weldelia.ee.stream.adjunct
 			public override void open(Terminator terminator)
 			{
 				base.open(terminator);
-				Fork fork = (Fork)Expression;
+				Fork fork = (Fork)getExpression();
 				// One buffer per branch, in operand order, so that close replays output in the
 				// order the branches are written, not the order in which they finish.
-				writers = new EventBuffer[fork.Size];
+				writers = new EventBuffer[fork.getSize()];
 				int i = 0;
-				IEnumerator iter = fork.Operands.iterator();
-				while (iter.MoveNext())
+				java.util.Iterator iter = fork.operands().iterator();
+				while (iter.hasNext())
 				{
-					Operand o = (Operand)iter.Current;
-					EventBuffer buff = new EventBuffer(PipelineConfiguration);
+					Operand o = (Operand)iter.next();
+					EventBuffer buff = new EventBuffer(getPipelineConfiguration());
 					writers[i] = buff;
-					if (Streamability.getSweep(o.ChildExpression) == Sweep.CONSUMING)
+					if (Streamability.getSweep(o.getChildExpression()) == Sweep.CONSUMING)
 					{
-						ItemFeed eFeed = new FeedToEventBuffer(buff, this, Context);
-						if (Streamability.getPosture(o.ChildExpression) != Posture.GROUNDED)
+						ItemFeed eFeed = new FeedToEventBuffer(buff, this, getContext());
+						if (Streamability.getPosture(o.getChildExpression()) != Posture.GROUNDED)
 						{
 							// A branch whose result is not grounded yields streamed nodes; they
 							// are copied into the buffer, because the nodes themselves do not
 							// persist once the stream moves on.
-							eFeed = new CopyOfFeed(watchManager, eFeed, Context);
+							eFeed = new CopyOfFeed(watchManager, eFeed, getContext());
 						}
 						Inversion inverted = outer.actionInversions[i];
 						// Index i here must match the index used when the inversions were built,
 						// which is why both loops walk the operands in the same order.
-						watchManager.addWatch(inverted.getWatch(watchManager, eFeed, Context), true);
+						watchManager.addWatch(inverted.getWatch(watchManager, eFeed, getContext()), true);
 
 					}
 					else
 					{
 						// evaluate the branch directly, sending its output to the buffer
-						Receiver savedReceiver = Context.Receiver;
+						Receiver savedReceiver = getContext().getReceiver();
 						// The context receiver is swapped only for the time the branch runs, so
 						// that its output goes to its own buffer; it is restored afterwards for
 						// the caller.
-						Context.Receiver = buff;
-						o.ChildExpression.process(Context);
-						Context.Receiver = savedReceiver;
+						getContext().setReceiver(buff);
+						o.getChildExpression().process(getContext());
+						getContext().setReceiver(savedReceiver);
 					}
 					i++;
 				}
@@ -312,7 +312,7 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				// Items never arrive here directly; they go to the per-branch FeedToEventBuffer
 				// feeds.
-				throw new NotSupportedException();
+				throw new java.lang.UnsupportedOperationException();
 			}
 
 
@@ -330,13 +330,13 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				// After a failure nothing is replayed and the result is not closed, so no partial
 				// output reaches it.
-				if (!HasFailed)
+				if (!hasFailed())
 				{
-					Feed output = Result;
+					Feed output = getResult();
 					EventBuffer[] buffers = writers;
 					foreach (EventBuffer e in buffers)
 					{
-						e.replay(output.Receiver);
+						e.replay(output.getReceiver());
 					}
 					output.close();
 				}

@@ -41,7 +41,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 			public virtual Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 			{
-				return new GeneralComparisonFeed(adjunct.Expression, arg, @out, context);
+				return new GeneralComparisonFeed(adjunct.getExpression(), arg, @out, context);
 			}
 		}
 	}

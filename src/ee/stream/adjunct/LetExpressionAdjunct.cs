@@ -78,10 +78,10 @@ namespace com.weldelia.ee.stream.adjunct
 				g = 0;
 			net.sf.saxon.expr.Expression seq = ((LetExpression) getExpression()).getSequence();
 			net.sf.saxon.expr.Expression action = ((LetExpression) getExpression()).getAction();
-			// An inspection binding can be read without consuming the input. The binding is
-			// inverted and its value captured, and the action runs when the capture closes. Any
-			// other binding is handled by the adjunct the factory makes for this expression.
-			if (Streamability.getSweep(seq) == Sweep.INSPECTION)
+			// A consuming binding is inverted and its value captured, and the action runs when the
+			// capture closes. Any other binding is handled by the adjunct the factory makes for
+			// this expression.
+			if (Streamability.getSweep(seq) == Sweep.CONSUMING)
 			{
 				Inversion i = Inversion.invertExpression(seq, g != 0);
 				// Prepend works on the copy, so i is left unchanged.

@@ -37,25 +37,25 @@ namespace com.weldelia.ee.stream.adjunct
 			net.sf.saxon.expr.Operand[] children = block.getOperanda();
 			// An empty block yields an empty map without reading any input.
 			if (children.Length == 0) {
-				return PostureAndSweep.EMPTY_MAP;
+				return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 			}
 
 			// Verify that each child expression is a map construction; if not, it might be a spread expression
-			Sweep max = Sweep.INSPECTION;
+			Sweep max = Sweep.MOTIONLESS;
 			foreach (net.sf.saxon.expr.Operand op in children) {
 				net.sf.saxon.expr.Expression child = op.getChildExpression();
 				if (!child.isCallOn(ClassLiteral<MapEntry>.Value)) {
 					return base.computeStreamability(contextInfo, reasons);
 				}
 				PostureAndSweep ps = Streamability.getStreamability(child, contextInfo, reasons);
-				// A single free-ranging or disruptive entry makes the whole constructor
-				// free-ranging, and that verdict is also recorded on the block.
-				if (ps.getPosture() == Posture.FREE_RANGING || ps.getSweep() == Sweep.DISRUPTIVE) {
-					Streamability.setPostureAndSweep(arg, PostureAndSweep.FREE_RANGING_MAP);
-					return PostureAndSweep.FREE_RANGING_MAP;
+				// A single roaming or free-ranging entry makes the whole constructor
+				// roaming and free-ranging, and that verdict is also recorded on the block.
+				if (ps.getPosture() == Posture.ROAMING || ps.getSweep() == Sweep.FREE_RANGING) {
+					Streamability.setPostureAndSweep(arg, PostureAndSweep.ROAMING_AND_FREE_RANGING);
+					return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
 				// Otherwise the map takes the widest sweep of its entries, starting from
-				// inspection.
+				// motionless.
 				max = Sweep.wider(max, ps.getSweep());
 			}
 
@@ -85,11 +85,11 @@ namespace com.weldelia.ee.stream.adjunct
 			// Create the inverted expressions, one for each child expression
 			if (actionInversions == null) {
 				// The inversions are built once and cached. Each slot matches the child at the
-				// same index and stays null for entries that are not ingestive.
+				// same index and stays null for entries that are not consuming.
 				actionInversions = new Inversion[children.Length];
 				for (int i = 0; i < children.Length; i++) {
 					net.sf.saxon.expr.Expression child = children[i].getChildExpression();
-					if (Streamability.getSweep(child) == Sweep.INGESTIVE) {
+					if (Streamability.getSweep(child) == Sweep.CONSUMING) {
 						actionInversions[i] = Inversion.invertExpression(child, mode != 0);
 					} else {
 						actionInversions[i] = null;
@@ -153,7 +153,7 @@ namespace com.weldelia.ee.stream.adjunct
 				net.sf.saxon.expr.Operand[] children = streamer.getChildren();
 				for (int i = 0; i < children.Length; i++) {
 					net.sf.saxon.expr.Expression child = children[i].getChildExpression();
-					if (Streamability.getSweep(child) == Sweep.INGESTIVE)
+					if (Streamability.getSweep(child) == Sweep.CONSUMING)
 					{
 						// Set up a watch to detect the nodes selected by this entry expression
 
@@ -165,7 +165,7 @@ namespace com.weldelia.ee.stream.adjunct
 							destination = new CopyOfFeed(watchManager, destination, getContext());
 						}
 						// actionInversions[i] is non-null here because getWatchMaker built it with
-						// the same ingestive test on the same child index, so getWatchMaker must
+						// the same consuming test on the same child index, so getWatchMaker must
 						// have run before this feed opens.
 						watchManager.addWatch(streamer.actionInversions[i].getWatch(watchManager, destination, getContext()), true);
 					} else {
@@ -189,7 +189,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 			/// <exception cref="net.sf.saxon.trans.XPathException"></exception>
 			public override net.sf.saxon.@event.Receiver startSelectedParentNode(FleetingParentNode node, net.sf.saxon.expr.parser.Location location) {
-				// This feed reads no nodes itself; ingestive entries reach it only through the
+				// This feed reads no nodes itself; consuming entries reach it only through the
 				// watches added in open.
 				return null;
 			}

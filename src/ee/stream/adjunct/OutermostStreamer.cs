@@ -31,12 +31,10 @@ namespace com.weldelia.ee.stream.adjunct
 		public override PostureAndSweep computeStreamability(ContextItemStaticInfoEE contextInfo, java.util.List reasons)
 		{
 			PostureAndSweep postureAndSweep = base.computeStreamability(contextInfo, reasons);
-			// An unknown posture from the base is not passed on. The call is made and then the
-			// posture becomes filter, with the base sweep kept.
-			if (Posture.unknown.Equals(postureAndSweep.getPosture()))
+			// The outermost of crawling nodes are striding, with the base sweep kept.
+			if (Posture.CRAWLING.Equals(postureAndSweep.getPosture()))
 			{
-				PostureAndSweep.invalidArg();
-				return new PostureAndSweep(Posture.filter, postureAndSweep.getSweep());
+				return new PostureAndSweep(Posture.STRIDING, postureAndSweep.getSweep());
 			}
 			return postureAndSweep;
 		}

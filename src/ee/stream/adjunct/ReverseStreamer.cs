@@ -33,9 +33,8 @@ namespace com.weldelia.ee.stream.adjunct
 			SystemFunctionCall systemFunctionCall = (SystemFunctionCall) this.getExpression();
 			Expression argument = systemFunctionCall.getArg(0);
 			PostureAndSweep streamability = Streamability.getStreamability(argument, contextInfo, reasons);
-			// An unclassified posture from the argument is returned as is. Every other posture
-			// defers to the base rule.
-			return Posture.unclassified.Equals(streamability.getPosture())
+			// A grounded argument is returned as is. Every other posture defers to the base rule.
+			return Posture.GROUNDED.Equals(streamability.getPosture())
 				? streamability
 				: base.computeStreamability(contextInfo, reasons);
 		}

@@ -23,11 +23,11 @@ namespace com.weldelia.ee.stream.adjunct
 			// reported; only the grounded message below is.
 			PostureAndSweep sweep = Streamability.getStreamability(baseExpression, contextInfo, new java.util.ArrayList());
 			// Sorting needs the whole input at once, so any posture other than grounded is
-			// rejected as absorbing.
+			// rejected as not streamable.
 			if (sweep.getPosture() != Posture.GROUNDED)
 			{
 				reasons.add("A sort expression is not streamable unless the input sequence is grounded");
-				return PostureAndSweep.ABSORBING;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 			// The base operand and every sort key operand are checked together under the general
 			// rules.
@@ -46,16 +46,16 @@ namespace com.weldelia.ee.stream.adjunct
 				}
 			}
 			PostureAndSweep streamability = Streamability.generalStreamabilityRules(getExpression(), allSubs, contextInfo, reasons);
-			// For a descending sweep, the key list and each sort key are marked grounded and
+			// For a consuming or motionless sweep, the key list and each sort key are marked grounded and
 			// motionless, because keys are evaluated against items that are already grounded.
-			if (streamability.getSweep() == Sweep.DESCENT || streamability.getSweep() == Sweep.DESCENT_MOTIONLESS)
+			if (streamability.getSweep() == Sweep.CONSUMING || streamability.getSweep() == Sweep.MOTIONLESS)
 			{
-				Streamability.setPostureAndSweep(skdef, PostureAndSweep.GROUNDED_MOTIONLESS);
+				Streamability.setPostureAndSweep(skdef, PostureAndSweep.GROUNDED_AND_MOTIONLESS);
 				java.util.Iterator keys = skdef.iterator();
 				while (keys.hasNext())
 				{
 					net.sf.saxon.expr.sort.SortKeyDefinition sortKeyDefinition = (net.sf.saxon.expr.sort.SortKeyDefinition)keys.next();
-					Streamability.setPostureAndSweep(sortKeyDefinition, PostureAndSweep.GROUNDED_MOTIONLESS);
+					Streamability.setPostureAndSweep(sortKeyDefinition, PostureAndSweep.GROUNDED_AND_MOTIONLESS);
 				}
 			}
 			return streamability;

@@ -37,6 +37,11 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				adjunct = exp.getStreamingAdjunct();
 			}
+			// A let expression whose binding does not consume streams through its action.
+			if (adjunct == null && exp is LetExpression && Streamability.getPostureAndSweepIfKnown(((LetExpression) exp).getSequence()) != null && Streamability.getSweep(((LetExpression) exp).getSequence()) != Sweep.CONSUMING)
+			{
+				adjunct = new LetExpressionAdjunctB();
+			}
 			for (global::System.Type t = exp.GetType(); adjunct == null && t != null; t = t.BaseType)
 			{
 				global::System.Type a = global::System.Type.GetType("com.weldelia.ee.stream.adjunct." + t.Name + "Adjunct");

@@ -24,7 +24,7 @@ public class VariableReferenceAdjunct : StreamingAdjunct
 
     /// <summary>
     /// Classifies a variable or parameter reference by the kind of binding behind it; any binding
-    /// not handled below ends up BLOCKED.
+    /// not handled below is grounded and motionless.
     /// </summary>
     public override PostureAndSweep computeStreamability(com.weldelia.ee.trans.ContextItemStaticInfoEE contextInfo, java.util.List reasons)
     {
@@ -39,11 +39,11 @@ public class VariableReferenceAdjunct : StreamingAdjunct
                 // that if the context node is not available (e.g. in a predicate), then it's not available
                 // here either
                 ContextItemExpression cie = (ContextItemExpression)((LetExpression) binding).getSequence();
-                // If the context item has no known posture, or it is unclassified, the variable is
-                // unclassified too.
+                // If the context item has no known posture, or it is roaming, the variable is
+                // roaming too.
                 if (Streamability.getPostureAndSweepIfKnown(cie) == null ||
-                        Streamability.getPosture(cie) == Posture.UNCLASSIFIED) {
-                    return new PostureAndSweep(Posture.UNCLASSIFIED, Sweep.SINGLE_CONSCIOUS);
+                        Streamability.getPosture(cie) == Posture.ROAMING) {
+                    return new PostureAndSweep(Posture.ROAMING, Sweep.MOTIONLESS);
                 }
                 // check whether the variable ref is in the scope of a repeatedly-executed
                 // construct
@@ -57,7 +57,7 @@ public class VariableReferenceAdjunct : StreamingAdjunct
                     while (operands.hasNext()) {
                         Operand o = (Operand) operands.next();
                         if (o.getChildExpression() == ancestor && o.isEvaluatedRepeatedly()) {
-                            return new PostureAndSweep(Posture.GROUNDED, Sweep.SINGLE_CONSCIOUS);
+                            return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
                         }
                     }
                     ancestor = parent;
@@ -85,7 +85,7 @@ public class VariableReferenceAdjunct : StreamingAdjunct
                         }
                     }
                     if (repeated && parent is PatternThatSetsCurrent && ((PatternThatSetsCurrent)parent).getCurrentBinding() == binding) {
-                        return new PostureAndSweep(Posture.GROUNDED, Sweep.SINGLE_CONSCIOUS);
+                        return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
                     }
                     child = parent;
                     parent = child.getParentExpression();
@@ -96,53 +96,50 @@ public class VariableReferenceAdjunct : StreamingAdjunct
             if (binding is UserFunctionParameter) {
                 FunctionStreamability fs = ((UserFunctionParameter)binding).getFunctionStreamability();
                 if (fs == FunctionStreamability.UNCLASSIFIED) {
-                    // An unclassified function leaves its parameters motionless. The sweep is
-                    // multi-conscious only when the cardinality allows many items.
+                    // An unclassified function leaves its parameters grounded, whatever the
+                    // cardinality.
+                    return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
+                } else if (fs == FunctionStreamability.SHALLOW_DESCENT) {
+                    // For a streamable category, a parameter that allows many items is not
+                    // streamable. A single item is grounded under shallow descent and striding
+                    // otherwise.
                     if (Cardinality.allowsMany(binding.getRequiredType().getCardinality())) {
-                        return new PostureAndSweep(Posture.MOTIONLESS, Sweep.MULTI_CONSCIOUS);
+                        return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                     } else {
-                        return new PostureAndSweep(Posture.MOTIONLESS, Sweep.SINGLE_CONSCIOUS);
+                        return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
                     }
-                } else if (fs == FunctionStreamability.SHALLOW_CONSUMPTION) {
-                    // For a consuming or inspecting category, a parameter that allows many items
-                    // is pointless. A single item is grounded under shallow consumption and
-                    // motionless otherwise.
+                } else if (fs == FunctionStreamability.DEEP_DESCENT) {
                     if (Cardinality.allowsMany(binding.getRequiredType().getCardinality())) {
-                        return PostureAndSweep.POINTLESS;
+                        return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                     } else {
-                        return new PostureAndSweep(Posture.GROUNDED, Sweep.SINGLE_CONSCIOUS);
+                        return new PostureAndSweep(Posture.STRIDING, Sweep.MOTIONLESS);
                     }
-                } else if (fs == FunctionStreamability.DEEP_CONSUMPTION) {
+                } else if (fs == FunctionStreamability.ASCENT) {
                     if (Cardinality.allowsMany(binding.getRequiredType().getCardinality())) {
-                        return PostureAndSweep.POINTLESS;
+                        return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                     } else {
-                        return new PostureAndSweep(Posture.MOTIONLESS, Sweep.SINGLE_CONSCIOUS);
-                    }
-                } else if (fs == FunctionStreamability.FREE_RANGING_CONSUMPTION) {
-                    if (Cardinality.allowsMany(binding.getRequiredType().getCardinality())) {
-                        return PostureAndSweep.POINTLESS;
-                    } else {
-                        return new PostureAndSweep(Posture.MOTIONLESS, Sweep.SINGLE_CONSCIOUS);
+                        return new PostureAndSweep(Posture.STRIDING, Sweep.MOTIONLESS);
                     }
                 } else if (fs == FunctionStreamability.ABSORBING) {
                     if (Cardinality.allowsMany(binding.getRequiredType().getCardinality())) {
-                        return PostureAndSweep.POINTLESS;
+                        return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                     } else {
-                        return new PostureAndSweep(Posture.MOTIONLESS, Sweep.SINGLE_CONSCIOUS);
+                        return new PostureAndSweep(Posture.STRIDING, Sweep.MOTIONLESS);
                     }
                 } else if (fs == FunctionStreamability.INSPECTION) {
                     if (Cardinality.allowsMany(binding.getRequiredType().getCardinality())) {
-                        return PostureAndSweep.POINTLESS;
+                        return PostureAndSweep.ROAMING_AND_FREE_RANGING;
                     } else {
-                        return new PostureAndSweep(Posture.MOTIONLESS, Sweep.SINGLE_CONSCIOUS);
+                        return new PostureAndSweep(Posture.STRIDING, Sweep.MOTIONLESS);
                     }
                 } else {
-                    // A function streamability category not listed above blocks streaming.
-                    return PostureAndSweep.BLOCKED;
+                    // A function streamability category not listed above leaves the parameter
+                    // grounded.
+                    return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
                 }
             }
         }
-                return PostureAndSweep.BLOCKED;
+                return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
     }
 }
 

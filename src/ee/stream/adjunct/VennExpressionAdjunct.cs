@@ -20,12 +20,12 @@ public class VennExpressionAdjunct : TransmissionAdjunct
 {
 
     /// <summary>
-    /// Returns null when the operand is known to be unclassified, so the caller gives up on
+    /// Returns null when the operand is known to be roaming, so the caller gives up on
     /// building a pattern.
     /// </summary>
     private static Pattern makeStreamingPattern(Expression lhs, Configuration config)
     {
-        if (Streamability.getPostureAndSweepIfKnown(lhs) != null && Streamability.getPosture(lhs) == Posture.UNCLASSIFIED) {
+        if (Streamability.getPostureAndSweepIfKnown(lhs) != null && Streamability.getPosture(lhs) == Posture.ROAMING) {
             return null;
         }
         return Streamability.toStreamingPattern(lhs, config);
@@ -65,36 +65,36 @@ public class VennExpressionAdjunct : TransmissionAdjunct
 
 
     /// <summary>
-    /// Combines the operand classifications. A multi-unconscious operand makes the whole pointless,
-    /// and a blocked operand defers to the other one.
+    /// Combines the operand classifications. A free-ranging operand makes the whole not
+    /// streamable, and a grounded, motionless operand defers to the other one.
     /// </summary>
     public override PostureAndSweep computeStreamability(com.weldelia.ee.trans.ContextItemStaticInfoEE contextInfo, java.util.List reasons)
     {
         VennExpression expr = (VennExpression) getExpression();
         PostureAndSweep lhs = Streamability.getStreamability(expr.getLhsExpression(), contextInfo, reasons);
         PostureAndSweep rhs = Streamability.getStreamability(expr.getRhsExpression(), contextInfo, reasons);
-        if (lhs.getSweep() == Sweep.MULTI_UNCONSCIOUS || rhs.getSweep() == Sweep.MULTI_UNCONSCIOUS) {
-            return PostureAndSweep.POINTLESS;
-        } else if (lhs.equals(PostureAndSweep.BLOCKED)) {
+        if (lhs.getSweep() == Sweep.FREE_RANGING || rhs.getSweep() == Sweep.FREE_RANGING) {
+            return PostureAndSweep.ROAMING_AND_FREE_RANGING;
+        } else if (lhs.equals(PostureAndSweep.GROUNDED_AND_MOTIONLESS)) {
             return rhs;
-        } else if (rhs.equals(PostureAndSweep.BLOCKED)) {
+        } else if (rhs.equals(PostureAndSweep.GROUNDED_AND_MOTIONLESS)) {
             return lhs;
-        } else if (lhs.equals(PostureAndSweep.ROAMING) && rhs.equals(PostureAndSweep.ROAMING)) {
+        } else if (lhs.equals(PostureAndSweep.ROAMING_AND_FREE_RANGING) && rhs.equals(PostureAndSweep.ROAMING_AND_FREE_RANGING)) {
             return lhs;
         } else {
             Posture lhp = lhs.getPosture();
             Posture rhp = rhs.getPosture();
-            // Motionless or free-ranging operands can be mixed; the result is free-ranging with
-            // the wider of the two sweeps. Any other mix is pointless.
-            if ((lhp == Posture.MOTIONLESS || lhp == Posture.FREE_RANGING) &&
-                    (rhp == Posture.MOTIONLESS || rhp == Posture.FREE_RANGING)) {
-                return new PostureAndSweep(Posture.FREE_RANGING, Sweep.wider(lhs.getSweep(), rhs.getSweep()));
+            // Striding or crawling operands can be mixed; the result is crawling with the wider
+            // of the two sweeps. Any other mix is not streamable.
+            if ((lhp == Posture.STRIDING || lhp == Posture.CRAWLING) &&
+                    (rhp == Posture.STRIDING || rhp == Posture.CRAWLING)) {
+                return new PostureAndSweep(Posture.CRAWLING, Sweep.wider(lhs.getSweep(), rhs.getSweep()));
             } else if (reasons != null) {
                 reasons.add("Operands of " + Token.tokens[expr.getOperator()] + " expression on line " +
                         expr.getLocation().getLineNumber() + " have mixed posture");
             }
         }
-        return PostureAndSweep.POINTLESS;
+        return PostureAndSweep.ROAMING_AND_FREE_RANGING;
     }
 
   
@@ -106,9 +106,9 @@ public class VennExpressionAdjunct : TransmissionAdjunct
         VennExpression expr = (VennExpression)getExpression();
         Sweep lhsSweep = Streamability.getSweep(expr.getLhsExpression());
         Sweep rhsSweep = Streamability.getSweep(expr.getRhsExpression());
-        // A multi-conscious left operand is taken to mean the right operand is the streamed one.
+        // A motionless left operand is taken to mean the right operand is the streamed one.
         // The other operand is then read by an iterator and never consumed from the stream.
-        bool rhsStreamable = lhsSweep == Sweep.MULTI_CONSCIOUS;
+        bool rhsStreamable = lhsSweep == Sweep.MOTIONLESS;
         int op = expr.getOperator();
         if (op == Token.UNION) {
             if (rhsStreamable) {

@@ -24,10 +24,9 @@ namespace com.weldelia.ee.stream.adjunct {
 
         [Signature("(Lcom/weldelia/ee/trans/ContextItemStaticInfoEE;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]
         public override PostureAndSweep computeStreamability(ContextItemStaticInfoEE contextInfo, List reasons) {
-            // A context item that can never be a node cannot be streamed at all, which is reported
-            // as a posture error.
+            // A context item that can never be a node is grounded.
             if (!contextInfo.getItemType().getUType().overlaps(UType.ANY_NODE)) {
-                return PostureAndSweep.POSTURE_ERROR;
+                return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
             }
 
             // Reading the context item does not move through the stream, so the sweep is
