@@ -117,6 +117,7 @@ namespace com.weldelia.ee.stream.adjunct
             private WatchManager watchManager;
             private Watch innerWatch;
             private bool started;
+            private StreamableUserFunction targetFunction;
             
             /// <summary>
             /// Idempotent: the inner watch is created and opened only once per open(). It is

@@ -111,6 +111,33 @@ namespace com.weldelia.ee.stream.adjunct
             return this.getFeedMaker(-1).makeItemFeed(watchManager, @out, context);
         }
 
+        /// <summary>
+        /// No condition consumes, so the branch is chosen when the watch is made. A consuming
+        /// branch is watched through its inversion; any other branch is evaluated at once, and the
+        /// streamed input is then ignored.
+        /// </summary>
+        internal Trigger makeChooseWatch(Choose choose, bool forGrouping, WatchManager watchManager, Feed @out, XPathContext context)
+        {
+            for (int i = 0; i < choose.size(); i++)
+            {
+                if (choose.getCondition(i).effectiveBooleanValue(context))
+                {
+                    Expression action = choose.getAction(i);
+                    if (Streamability.getSweep(action) == Sweep.CONSUMING)
+                    {
+                        if (this.actionInversions[i] == null)
+                        {
+                            this.actionInversions[i] = Inversion.invertExpression(action, forGrouping);
+                        }
+                        return this.actionInversions[i].getWatch(watchManager, @out, context);
+                    }
+                    ItemFeed.processItems(action.iterate(context), @out);
+                    break;
+                }
+            }
+            return new Trigger(net.sf.saxon.pattern.AnchorPattern.getInstance(), new IgnoringFeed(this, @out, context), context);
+        }
+
         internal int consumingCondition;
 
         internal Inversion invertedCondition;
@@ -258,7 +285,7 @@ namespace com.weldelia.ee.stream.adjunct
 
             public Trigger makeWatch(WatchManager watchManager, Feed @out, XPathContext context)
             {
-                return this.owner.cbm(this.choose, this.forGrouping, watchManager, @out, context);
+                return this.owner.makeChooseWatch(this.choose, this.forGrouping, watchManager, @out, context);
             }
         }
     }

@@ -201,6 +201,8 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 
 		private bool started;
 
+		private StreamableUserFunction targetFunction;
+
 		[LineNumberTable(new byte[]
 		{
 			74, 107

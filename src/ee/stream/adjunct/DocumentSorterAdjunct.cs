@@ -7,7 +7,6 @@ namespace com.weldelia.ee.stream.adjunct {
 	using ItemFeed = com.weldelia.ee.stream.feed.ItemFeed;
 	using PostureAndSweep = com.weldelia.ee.stream.PostureAndSweep;
 	using Sweep = com.weldelia.ee.stream.Sweep;
-	using StreamingAdjunct = com.weldelia.ee.stream.adjunct.StreamingAdjunct;
 	using WatchManager = com.weldelia.ee.stream.watch.WatchManager;
 	using WatchMaker = com.weldelia.ee.stream.watch.WatchMaker;
 	using Streamability = com.weldelia.ee.stream.Streamability;

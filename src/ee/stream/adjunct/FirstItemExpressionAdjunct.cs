@@ -29,9 +29,9 @@ namespace com.weldelia.ee.stream.adjunct
 			// Keeping only the first item of a crawling sequence gives at most one node, so the
 			// result can be treated as striding. Any other posture is passed through unchanged,
 			// and the sweep is always kept.
-			if (ps.Posture == Posture.CRAWLING)
+			if (ps.getPosture() == Posture.CRAWLING)
 			{
-				return new PostureAndSweep(Posture.STRIDING, ps.Sweep);
+				return new PostureAndSweep(Posture.STRIDING, ps.getSweep());
 			}
 			return ps;
 		}

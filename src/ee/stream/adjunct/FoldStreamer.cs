@@ -33,7 +33,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 		public virtual Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 		{
-			SystemFunctionCall call = (SystemFunctionCall) Expression;
+			SystemFunctionCall call = (SystemFunctionCall) getExpression();
 			return new FoldFeed(call, @out, context);
 		}
 
@@ -54,15 +54,15 @@ namespace com.weldelia.ee.stream.adjunct
 				// Argument 0 is the streamed sequence, so only arguments 1 to Arity-1 are
 				// evaluated here. For example, with arity 3, args holds arguments 1 and 2 at
 				// indexes 0 and 1.
-				Sequence[] args = SequenceTool.makeSequenceArray(call.Arity - 1);
-				for (int i = 1; i < call.Arity; i++)
+				Sequence[] args = SequenceTool.makeSequenceArray(call.getArity() - 1);
+				for (int i = 1; i < call.getArity(); i++)
 				{
 					// These arguments are evaluated against the outer context when the feed is
 					// built, before any streamed item arrives.
 					args[i - 1] = SequenceTool.toLazySequence(call.getArg(i).iterate(context));
 				}
 
-				FoldingFunction f = (FoldingFunction)call.TargetFunction;
+				FoldingFunction f = (FoldingFunction)call.getTargetFunction();
 				fold = f.getFold(context, args);
 
 			}
@@ -88,10 +88,10 @@ namespace com.weldelia.ee.stream.adjunct
 					}
 					// Once the fold reports that it is complete, its result is emitted through
 					// close and the rest of the input is terminated rather than read to the end.
-					if (fold.Finished)
+					if (fold.isFinished())
 					{
 						close();
-						Terminator.terminate();
+						getTerminator().terminate();
 					}
 				}
 			}
@@ -107,7 +107,7 @@ namespace com.weldelia.ee.stream.adjunct
 				if (!hasFailed())
 				{
 					Sequence result = fold.result();
-					Feed @out = Result;
+					Feed @out = getResult();
 					// The entire fold result is written to the output feed before that feed is
 					// closed.
 					processItems(result.iterate(), @out);

@@ -41,7 +41,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// flag of later calls has no effect.
 			if (actionInversion == null)
 			{
-				Expression action = ((net.sf.saxon.expr.ContextSwitchingExpression)Expression).ActionExpression;
+				Expression action = ((net.sf.saxon.expr.ContextSwitchingExpression)getExpression()).getActionExpression();
 				if (Streamability.getSweep(action) == Sweep.CONSUMING)
 				{
 					actionInversion = Inversion.invertExpression(action, forGrouping);
@@ -63,13 +63,13 @@ namespace com.weldelia.ee.stream.adjunct
 		[Signature("(Lnet/sf/saxon/expr/ContextSwitchingExpression;Lcom/weldelia/ee/trans/ContextItemStaticInfoEE;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]
 		public static PostureAndSweep getStreamability(net.sf.saxon.expr.ContextSwitchingExpression expression, ContextItemStaticInfoEE contextInfo, java.util.List reasons)
 		{
-			Expression select = expression.SelectExpression;
-			Expression action = expression.ActionExpression;
+			Expression select = expression.getSelectExpression();
+			Expression action = expression.getActionExpression();
 
 			PostureAndSweep ps1 = Streamability.getStreamability(select, contextInfo, reasons);
 			// A roaming select cannot be handled by the select/action rule, so the general rules
 			// are applied to all operands instead.
-			if (ps1.Posture == Posture.ROAMING)
+			if (ps1.getPosture() == Posture.ROAMING)
 			{
 				return Streamability.generalStreamabilityRules((Expression) expression, ((Expression) expression).operands(), contextInfo, reasons);
 			}
@@ -87,16 +87,16 @@ namespace com.weldelia.ee.stream.adjunct
 
 			// The action is assessed with the select's item type and posture as its context.
 			// Strict streamability rules are inherited from the outer context.
-			ContextItemStaticInfoEE varInfo = new ContextItemStaticInfoEE(select.ItemType, false, ps1.Posture);
-			varInfo.ContextSettingExpression = select;
-			varInfo.StrictStreamabilityRules = contextInfo.StrictStreamabilityRules;
+			ContextItemStaticInfoEE varInfo = new ContextItemStaticInfoEE(select.ItemType, false, ps1.getPosture());
+			varInfo.setContextSettingExpression(select);
+			varInfo.setStrictStreamabilityRules(contextInfo.isStrictStreamabilityRules());
 
 			PostureAndSweep ps2 = Streamability.getStreamability(action, varInfo, reasons);
 
 			// Streamability fails if the select expression is CRAWLING and the action is consuming; but
 			// allow the parent slash expression to proceed as usual if possible.
 
-			if (!(expression is net.sf.saxon.expr.SlashExpression) && ps1.Posture == Posture.CRAWLING && ps2.Sweep == Sweep.CONSUMING)
+			if (!(expression is net.sf.saxon.expr.SlashExpression) && ps1.getPosture() == Posture.CRAWLING && ps2.getSweep() == Sweep.CONSUMING)
 			{
 				if (reasons != null)
 				{
@@ -108,12 +108,12 @@ namespace com.weldelia.ee.stream.adjunct
 			// The sweep is the wider of the two. For example, a motionless select with a consuming
 			// action gives a consuming sweep. A motionless result is grounded; otherwise it takes
 			// the action's posture.
-			Sweep sweep = Sweep.wider(ps1.Sweep, ps2.Sweep);
-			PostureAndSweep result = new PostureAndSweep(sweep == Sweep.MOTIONLESS ? Posture.GROUNDED : ps2.Posture, sweep);
+			Sweep sweep = Sweep.wider(ps1.getSweep(), ps2.getSweep());
+			PostureAndSweep result = new PostureAndSweep(sweep == Sweep.MOTIONLESS ? Posture.GROUNDED : ps2.getPosture(), sweep);
 
 			// Test whether this is a streamable path expression
 
-			if (result.Posture == Posture.GROUNDED && expression is net.sf.saxon.expr.SlashExpression)
+			if (result.getPosture() == Posture.GROUNDED && expression is net.sf.saxon.expr.SlashExpression)
 			{
 				net.sf.saxon.expr.SlashExpression slashExpr = (net.sf.saxon.expr.SlashExpression) expression;
 				// A grounded slash expression that converts to a streaming pattern is reported as
@@ -148,9 +148,9 @@ namespace com.weldelia.ee.stream.adjunct
 		public override Pattern toStreamingPattern(Configuration config)
 		{
 			// Only a slash expression can yield a pattern; every other expression returns null.
-			if (Expression is net.sf.saxon.expr.SlashExpression)
+			if (getExpression() is net.sf.saxon.expr.SlashExpression)
 			{
-				net.sf.saxon.expr.SlashExpression slash = (net.sf.saxon.expr.SlashExpression) Expression;
+				net.sf.saxon.expr.SlashExpression slash = (net.sf.saxon.expr.SlashExpression) getExpression();
 				Expression leadingExpr = slash.LeadingSteps;
 
 				// Paths that start at the root or at current-group() get no pattern.
@@ -273,7 +273,7 @@ namespace com.weldelia.ee.stream.adjunct
 		/// <exception cref="XPathException"> if a dynamic error occurs </exception>
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
-			Configuration config = Configuration;
+			Configuration config = getConfiguration();
 			java.util.List reasons = new java.util.ArrayList();
 
 			// Try to find if the whole expression can be streamed using a streaming pattern
@@ -283,7 +283,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// action watches.
 			if (!forGrouping)
 			{
-				anchorPattern = StreamingPatternMaker.makeStreamingPattern(Expression, config, reasons);
+				anchorPattern = StreamingPatternMaker.makeStreamingPattern(getExpression(), config, reasons);
 
 				// If the pattern is complete we can just use it alone
 				if (anchorPattern != null)
@@ -293,7 +293,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 
 			// If not we must obtain the select and action expression separately to create the watches
-			Expression select = ((net.sf.saxon.expr.ContextSwitchingExpression) Expression).SelectExpression;
+			Expression select = ((net.sf.saxon.expr.ContextSwitchingExpression) getExpression()).getSelectExpression();
 			// A roaming select gets no watch maker at all, and the caller receives null.
 			if (Streamability.getPosture(select) == Posture.ROAMING)
 			{
@@ -450,7 +450,7 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			// The same static rules serve any context-switching expression, including the
 			// slash-expression special cases.
-			return getStreamability((net.sf.saxon.expr.ContextSwitchingExpression) Expression, contextInfo, reasons);
+			return getStreamability((net.sf.saxon.expr.ContextSwitchingExpression) getExpression(), contextInfo, reasons);
 		}
 	}
 

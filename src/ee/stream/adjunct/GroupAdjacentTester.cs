@@ -37,15 +37,15 @@ namespace com.weldelia.ee.stream.adjunct
 		/// <param name="expression">the xsl:for-each-group instruction</param>
 		public GroupAdjacentTester(ForEachGroup expression, XPathContext context) : base(expression, context)
 		{
-			collator = expression.Collation;
-			implicitTimezone = context.ImplicitTimezone;
+			collator = expression.getCollation();
+			implicitTimezone = context.getImplicitTimezone();
 		}
 
 		/// <summary>
 		/// Get the grouping key that was computed by {@link #notifyItem}
 		/// </summary>
 		/// <returns> the grouping key as derived from the latest grouping-key expression</returns>
-		public virtual AtomicSequence CurrentGroupingKey => this.currentGroupingKey;
+		public virtual AtomicSequence getCurrentGroupingKey() => this.currentGroupingKey;
 
 		/// <summary>
 		/// Method called to test whether there is a group boundary between one item
@@ -55,7 +55,7 @@ namespace com.weldelia.ee.stream.adjunct
 		/// key remains unchanged has failed)</returns>
 		public override bool notifyItem()
 		{
-			Expression groupKeyExp = ControllingExpression.GroupingKey;
+			Expression groupKeyExp = ControllingExpression.getGroupingKey();
 			// Built afresh for each item, because it becomes the stored key that the next item is
 			// compared against.
 			IList<AtomicMatchKey> newKey = new List<AtomicMatchKey>(10);

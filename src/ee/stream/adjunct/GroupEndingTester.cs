@@ -42,7 +42,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// The boundary falls after an item that matches, so the result is about the previous
 			// item and the current match is kept for the next call.
 			bool previous = foundEndingItem;
-			foundEndingItem = pattern.matches(LocalContext.ContextItem, LocalContext);
+			foundEndingItem = pattern.matches(LocalContext.getContextItem(), LocalContext);
 			return previous;
 		}
 	}

@@ -37,7 +37,7 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			// pos counts items seen; the first item always starts a group even when it does not
 			// match the pattern, and the pattern is not evaluated for it.
-			return pos++ == 0 || pattern.matches(LocalContext.ContextItem, LocalContext);
+			return pos++ == 0 || pattern.matches(LocalContext.getContextItem(), LocalContext);
 		}
 	}
 }

@@ -56,42 +56,42 @@ namespace com.weldelia.ee.stream.adjunct
 			public override void open(com.weldelia.ee.stream.watch.Terminator terminator)
 			{
 				base.open(terminator);
-				SystemFunctionCall expression = (SystemFunctionCall)Expression;
-				SystemFunction fn = expression.TargetFunction;
+				SystemFunctionCall expression = (SystemFunctionCall)getExpression();
+				SystemFunction fn = expression.getTargetFunction();
 				// A plain index-of call supplies its own comparer; otherwise the final argument is
 				// taken as a collation URI and evaluated once, when the feed opens.
 				if (fn is IndexOf indexOf)
 				{
-					comparer = indexOf.getAtomicComparer(Context);
+					comparer = indexOf.getAtomicComparer(getContext());
 				}
 				else
 				{
-					Expression collationExp = expression.getArg(expression.Arity - 1);
-					string uri = collationExp.evaluateAsString(Context).ToString();
-					StringCollator collator = Context.Configuration.getCollation(uri);
+					Expression collationExp = expression.getArg(expression.getArity() - 1);
+					string uri = collationExp.evaluateAsString(getContext()).ToString();
+					StringCollator collator = getContext().getConfiguration().getCollation(uri);
 					if (collator == null)
 					{
 						// An unknown collation is reported as a dynamic error with code FOCH0002.
 						dynamicError(new XPathException("Unknown collation " + uri, "FOCH0002"));
 					}
-					comparer = new GenericAtomicComparer(collator, Context);
+					comparer = new GenericAtomicComparer(collator, getContext());
 				}
 				Expression searchExp = expression.getArg(1);
 				// The search value is computed once per open and used for every item.
-				search = (AtomicValue)searchExp.evaluateItem(Context);
+				search = (AtomicValue)searchExp.evaluateItem(getContext());
 				count = 0;
 			}
 
 			public override void processItem(Item item) 
 			{
-				if (!HasFailed)
+				if (!hasFailed())
 				{
 					// Positions are 1-based and count every item, matched or not; for input
 					// ("a","b","a") with search "a", the output is 1 then 3.
 					count++;
 					if (comparer.comparesEqual((AtomicValue)item, search))
 					{
-						Result.processItem(new Int64Value(count));
+						getResult().processItem(new Int64Value(count));
 					}
 				}
 			}

@@ -4,7 +4,6 @@ using com.weldelia.ee.stream.om;
 using com.weldelia.ee.stream.watch;
 using ikvm.@internal;
 using Streamability = com.weldelia.ee.stream.Streamability;
-using StreamingAdjunct = com.weldelia.ee.stream.adjunct.StreamingAdjunct;
 using Err = net.sf.saxon.trans.Err;
 using XPathException = net.sf.saxon.trans.XPathException;
 using UnsupportedOperationException = java.lang.UnsupportedOperationException;

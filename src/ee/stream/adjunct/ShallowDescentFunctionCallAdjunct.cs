@@ -217,6 +217,7 @@ namespace com.weldelia.ee.stream.adjunct
 			private WatchManager watchManager;
 			private Watch innerWatch;
 			private bool started;
+			private StreamableUserFunction targetFunction;
 
 			[IKVM.Attributes.LineNumberTable(new byte[]
 			{
@@ -246,7 +247,7 @@ namespace com.weldelia.ee.stream.adjunct
 				if (!this.started)
 				{
 					this.started = true;
-					ComponentInversion inversion = base.targetFunction.getInversion();
+					ComponentInversion inversion = this.targetFunction.getInversion();
 					this.innerWatch = inversion.getWatch(this.watchManager, this.getResult(), this.localContext);
 					// The inner watch is opened with a new Terminator, not the one given to this
 					// feed's open.
@@ -266,15 +267,15 @@ namespace com.weldelia.ee.stream.adjunct
 				base.open(terminator);
 				UserFunctionCall userFunctionCall = (UserFunctionCall)this.getExpression();
 				Component targetComponent = userFunctionCall.getTargetComponent(this.getContext());
-				base.targetFunction = (StreamableUserFunction)targetComponent.getActor();
+				this.targetFunction = (StreamableUserFunction)targetComponent.getActor();
 				// The inversion must exist before start reads it with getInversion.
-				base.targetFunction.makeInversion();
+				this.targetFunction.makeInversion();
 				this.localContext = this.getContext().newContext();
 				this.localContext.setCurrentComponent(targetComponent);
 				// The arguments are evaluated once per open. Slot 0 of this frame is overwritten
 				// later for each node or item.
 				Sequence[] array = userFunctionCall.evaluateArguments(this.getContext(), true);
-				this.localContext.setStackFrame(base.targetFunction.getStackFrameMap(), array);
+				this.localContext.setStackFrame(this.targetFunction.getStackFrameMap(), array);
 				this.started = false;
 			}
 

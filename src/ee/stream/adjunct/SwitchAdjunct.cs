@@ -78,6 +78,38 @@ namespace com.weldelia.ee.stream.adjunct
 			return getFeedMaker(-1).makeItemFeed(watchManager, @out, context);
 		}
 
+		/// <summary>
+		/// The subject is motionless, so the case is chosen when the watch is made, as
+		/// SwitchExpression.iterate chooses it. A consuming case is watched through its inversion;
+		/// any other case is evaluated at once, and the streamed input is then discarded.
+		/// </summary>
+		internal Trigger makeSwitchWatch(SwitchExpression se, bool forGrouping, WatchManager watchManager, Feed @out, XPathContext context)
+		{
+			Operand action = se.getOtherwiseOperand();
+			net.sf.saxon.value.AtomicValue subject = (net.sf.saxon.value.AtomicValue)se.getSubjectExpression().evaluateItem(context);
+			if (subject != null)
+			{
+				java.lang.Integer num = (java.lang.Integer)se.getCaseMap().get(subject.getXPathComparable(false, se.getCollation(), context.getImplicitTimezone()));
+				if (num != null)
+				{
+					action = se.getAction(num.intValue());
+				}
+			}
+			Expression body = action.getChildExpression();
+			if (Streamability.getSweep(body) == Sweep.CONSUMING)
+			{
+				Inversion inversion = (Inversion)actionInversions.get(action);
+				if (inversion == null)
+				{
+					inversion = Inversion.invertExpression(body, forGrouping);
+					actionInversions.put(action, inversion);
+				}
+				return inversion.getWatch(watchManager, @out, context);
+			}
+			body.iterate(context).forEachOrFail(new FeedItemConsumer(@out));
+			return new Trigger(net.sf.saxon.pattern.AnchorPattern.getInstance(), new DiscardingFeed(this, @out, context), context);
+		}
+
 		[EnclosingMethod(null, "lambda$getWatchMaker$0", "(Lcom.weldelia.ee.optim.SwitchExpression;ZLcom.weldelia.ee.stream.watch.WatchManager;Lcom.weldelia.ee.stream.feed.Feed;Lnet.sf.saxon.expr.XPathContext;)Lcom.weldelia.ee.stream.watch.Trigger;")]
 		internal class DiscardingFeed : ItemFeed
 		{

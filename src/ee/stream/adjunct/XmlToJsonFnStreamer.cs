@@ -37,7 +37,7 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				rawArgument = ((global::net.sf.saxon.expr.CardinalityChecker)rawArgument).getBaseExpression();
 			}
-			global::net.sf.saxon.pattern.Pattern pattern = global::com.weldelia.ee.stream.adjunct.StreamingPatternMaker.makeStreamingPattern(rawArgument, this.getConfiguration(), null);
+			global::net.sf.saxon.pattern.Pattern pattern = global::com.weldelia.ee.stream.StreamingPatternMaker.makeStreamingPattern(rawArgument, this.getConfiguration(), null);
 			if (pattern != null)
 			{
 				return new com.weldelia.ee.stream.adjunct.XmlToJsonFnStreamer.ToJsonWatchMaker(this, pattern);

@@ -247,6 +247,15 @@ namespace com.weldelia.ee.stream.feed
 		/// <exception cref="XPathException">if there is a dynamic error</exception>
         public abstract void  processItem(Item item);
 
+        /// <summary>Pass every item delivered by an iterator to a feed's item processing</summary>
+        /// <param name="iter">the items</param>
+        /// <param name="feed">the feed that receives them</param>
+        /// <exception cref="XPathException">if reading an item, or processing it, fails</exception>
+        public static void processItems(SequenceIterator iter, Feed feed)
+        {
+            iter.forEachOrFail(new ItemFeedProcessor(feed));
+        }
+
 
         /// <summary>
         /// Adapts a Feed to ItemConsumer so each consumed item is handed to that feed's
