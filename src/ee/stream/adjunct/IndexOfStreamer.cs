@@ -33,7 +33,7 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 
 		public virtual Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context) => 
-			new IndexOfFeed(Expression, @out, context);
+			new IndexOfFeed(getExpression(), @out, context);
 
 
 		private class IndexOfFeed : ItemFeed

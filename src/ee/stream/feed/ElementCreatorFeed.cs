@@ -41,7 +41,7 @@ namespace com.weldelia.ee.stream.feed {
                 // A validator is inserted only when types are not being preserved.
                 if ((elementCreator.isPreservingTypes() == false)) {
                     Controller controller = context.getController();
-                    System.Diagnostics.Debug.Assert(controller != null);
+                    global::System.Diagnostics.Debug.Assert(controller != null);
                     ParseOptions validationOptions = new ParseOptions(elementCreator.getValidationOptions());
                     validationOptions.setTopLevelElement(elementName.getStructuredQName());
                     Receiver outputter = context.getConfiguration().getElementValidator(receiver, validationOptions, elementCreator.getLocation());
