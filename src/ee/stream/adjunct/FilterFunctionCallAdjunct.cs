@@ -33,7 +33,7 @@ public partial class FilterFunctionCallAdjunct : TransmissionAdjunct
 		while (num < array.Length)
 		{
 			Operand operand = array[num];
-			int primaryType = function.getArgumentType(num).getPrimaryType();
+			net.sf.saxon.type.ItemType primaryType = function.getArgumentType(num).getPrimaryType();
 			operand.setUsage(Operand.typeDeterminedUsage(primaryType));
 			num++;
 		}

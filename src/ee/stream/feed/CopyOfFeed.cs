@@ -20,6 +20,7 @@ using net.sf.saxon.z;
 using TinyBuilder = net.sf.saxon.tree.tiny.TinyBuilder;
 using TinyNodeImpl = net.sf.saxon.tree.tiny.TinyNodeImpl;
 using TinyTree = net.sf.saxon.tree.tiny.TinyTree;
+using IAccumulatorData = com.weldelia.xslt3.instruct.IAccumulatorData;
 
 namespace com.weldelia.ee.stream.feed
 {
@@ -256,7 +257,7 @@ namespace com.weldelia.ee.stream.feed
                 // otherwise the collected values are not attached.
                 Controller controller = watchManager.getPipelineConfiguration().getController();
                 if (controller is XsltController) {
-                    AccumulatorManager manager = ((XsltController)controller).getAccumulatorManager();
+                    IAccumulatorManager manager = ((XsltController)controller).getAccumulatorManager();
                     TinyTree tree = builder.getTree();
 
                     MultiAccumulatorWatch accMultiWatch = watchManager.getMultiAccumulatorWatch();

@@ -4,6 +4,7 @@ using net.sf.saxon.om;
 using net.sf.saxon.trans;
 using net.sf.saxon.value;
 using com.weldelia.ee.stream.watch;
+using com.weldelia.xslt3.instruct;
 using IKVM.Runtime;
 /// <summary>
 /// This class implements a Feed for the xsl:next-iteration instruction.

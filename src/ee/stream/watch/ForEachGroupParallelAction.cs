@@ -243,7 +243,7 @@ namespace com.weldelia.ee.stream.watch
 							com.weldelia.ee.stream.watch.Watch watch = (Watch)iterator3.next();
 							// Watches captured when the group was created are re-anchored to the
 							// new member node before it is fed.
-							watch.setAnchorNode((NodeInfo)node);
+							watch.setAnchorNode((com.weldelia.ee.stream.om.FleetingParentNode)node);
 						}
 					}
 					feeds.add(groupInfo.feed);

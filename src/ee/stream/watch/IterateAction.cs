@@ -8,6 +8,7 @@ using net.sf.saxon.@event;
 using net.sf.saxon.type;
 using net.sf.saxon.trans;
 using net.sf.saxon.trans.rules;
+using com.weldelia.xslt3.instruct;
 using net.sf.saxon.expr.sort;
 using net.sf.saxon.value;
 using net.sf.saxon.om;
