@@ -35,7 +35,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 			if (adjunct == null)
 			{
-				adjunct = exp.getStreamingAdjunct();
+				adjunct = (StreamingAdjunct) exp.getStreamingAdjunct();
 			}
 			// A let expression whose binding does not consume streams through its action.
 			if (adjunct == null && exp is LetExpression && Streamability.getPostureAndSweepIfKnown(((LetExpression) exp).getSequence()) != null && Streamability.getSweep(((LetExpression) exp).getSequence()) != Sweep.CONSUMING)
