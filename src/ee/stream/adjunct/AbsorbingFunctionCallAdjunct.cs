@@ -44,7 +44,7 @@ namespace com.weldelia.ee.stream.adjunct
             Operand[] operanda = call.getOperanda().copy(); // Use a copy so as not to modify the original
             // Argument 0 is the streamed one, so it gets its own usage. The loop therefore starts
             // at 1 and derives each usage from the declared parameter type.
-            operanda[0].setUsage(OperandUsage.dkr);
+            operanda[0].setUsage(OperandUsage.TRANSMISSION);
             for (int i = 1; i < operanda.Length; i++)
             {
                 operanda[i].setUsage(
@@ -63,13 +63,13 @@ namespace com.weldelia.ee.stream.adjunct
                     );
             // A first argument with this posture is rejected, and the reason is recorded before
             // returning.
-            if (operandPAS.getPosture() == Posture.bze)
+            if (operandPAS.getPosture() == Posture.CRAWLING)
             {
                 reasons.add("The first argument to a function with streamability=absorbing must not have crawling posture");
-                return PostureAndSweep.bzi;
+                return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
 
-            operanda[0].setUsage(OperandUsage.dkp);
+            operanda[0].setUsage(OperandUsage.ABSORPTION);
 
             return
                 Streamability.generalStreamabilityRules(
@@ -117,6 +117,7 @@ namespace com.weldelia.ee.stream.adjunct
             private WatchManager watchManager;
             private Watch innerWatch;
             private bool started;
+            private StreamableUserFunction targetFunction;
             
             /// <summary>
             /// Idempotent: the inner watch is created and opened only once per open(). It is

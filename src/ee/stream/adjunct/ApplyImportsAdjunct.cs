@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using IKVM.Attributes;
 using IKVM.Runtime;
 using com.weldelia.ee.stream;
+using com.weldelia.ee.stream.feed;
 using com.weldelia.ee.stream.watch;
 using com.weldelia.ee.trans;
 using java.io;
@@ -73,10 +74,10 @@ namespace com.weldelia.ee.stream.adjunct
 			// Copies the location so that reasons reported against this operand point at the
 			// instruction.
 			ExpressionTool.copyLocationInfo(this.getExpression(), contextItem);
-			// The context item is typed as any node with Posture.bzd, and the operand role uses
-			// OperandUsage.dkp.
-			contextItem.setStaticInfo(new ContextItemStaticInfoEE(AnyNodeTest.getInstance(), false, Posture.bzd));
-			operandList.add(new Operand(this.getExpression(), contextItem, new OperandRole(0, OperandUsage.dkp, SequenceType.gzr)));
+			// The context item is typed as any node with Posture.STRIDING, and the operand role uses
+			// OperandUsage.ABSORPTION.
+			contextItem.setStaticInfo(new ContextItemStaticInfoEE(AnyNodeTest.getInstance(), false, Posture.STRIDING));
+			operandList.add(new Operand(this.getExpression(), contextItem, new OperandRole(0, OperandUsage.ABSORPTION, SequenceType.SINGLE_NODE)));
 			java.util.Iterator iterator = this.getExpression().operands().iterator();
 			while (iterator.hasNext())
 			{

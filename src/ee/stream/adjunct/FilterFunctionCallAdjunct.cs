@@ -26,14 +26,14 @@ public partial class FilterFunctionCallAdjunct : TransmissionAdjunct
 		UserFunctionCall userFunctionCall = (UserFunctionCall)this.getExpression();
 		UserFunction function = userFunctionCall.getFunction();
 		Operand[] array = userFunctionCall.getOperanda().copy();
-		// Argument 0 always gets usage OperandUsage.dkr. Each later argument's usage follows the
+		// Argument 0 always gets usage OperandUsage.TRANSMISSION. Each later argument's usage follows the
 		// primary type of the function's declared type for that argument.
-		array[0].setUsage(OperandUsage.dkr);
+		array[0].setUsage(OperandUsage.TRANSMISSION);
 		int num = 1;
 		while (num < array.Length)
 		{
 			Operand operand = array[num];
-			int primaryType = function.getArgumentType(num).getPrimaryType();
+			net.sf.saxon.type.ItemType primaryType = function.getArgumentType(num).getPrimaryType();
 			operand.setUsage(Operand.typeDeterminedUsage(primaryType));
 			num++;
 		}
@@ -58,7 +58,7 @@ public partial class FilterFunctionCallAdjunct : TransmissionAdjunct
 		{
 			array[i] = userFunctionCall.getArg(i).iterate(context).materialize();
 		}
-		return new FilterFunctionCallAdjunct.dy(this, @out, context, array, context, targetComponent, @out, targetFunction);
+		return new FilterFunctionCallAdjunct.FilterFeed(this, @out, context, array, context, targetComponent, @out, targetFunction);
 	}
 }
 }

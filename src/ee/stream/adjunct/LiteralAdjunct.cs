@@ -15,7 +15,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override global::com.weldelia.ee.stream.PostureAndSweep computeStreamability(global::com.weldelia.ee.trans.ContextItemStaticInfoEE contextInfo, global::java.util.List reasons)
 		{
-			return global::com.weldelia.ee.stream.PostureAndSweep.bzj;
+			return global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -27,7 +27,6 @@ namespace com.weldelia.ee.stream.adjunct
 			// pattern. Non-empty literals defer to the base class.
 			if (net.sf.saxon.expr.Literal.isEmptySequence(literal))
 			{
-				net.sf.saxon.pattern.NodeTestPattern.ezy();
 				return new global::net.sf.saxon.pattern.NodeTestPattern(global::net.sf.saxon.type.ErrorType.getInstance());
 			}
 			return base.toStreamingPattern(config);

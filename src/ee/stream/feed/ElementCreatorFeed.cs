@@ -41,7 +41,7 @@ namespace com.weldelia.ee.stream.feed {
                 // A validator is inserted only when types are not being preserved.
                 if ((elementCreator.isPreservingTypes() == false)) {
                     Controller controller = context.getController();
-                    System.Diagnostics.Debug.Assert(controller != null);
+                    global::System.Diagnostics.Debug.Assert(controller != null);
                     ParseOptions validationOptions = new ParseOptions(elementCreator.getValidationOptions());
                     validationOptions.setTopLevelElement(elementName.getStructuredQName());
                     Receiver outputter = context.getConfiguration().getElementValidator(receiver, validationOptions, elementCreator.getLocation());
@@ -94,12 +94,12 @@ namespace com.weldelia.ee.stream.feed {
             }
         }
         
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected internal override void processLeft(XPathContext context) {
             generateElementStart(this, context);
         }
         
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected internal override void processRight(XPathContext context) {
             generateElementEnd(this, context);
         }

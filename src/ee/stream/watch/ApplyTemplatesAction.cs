@@ -10,6 +10,7 @@ using net.sf.saxon.lib;
 using net.sf.saxon.om;
 using net.sf.saxon.pattern;
 using net.sf.saxon.trace;
+using net.sf.saxon.trans;
 using net.sf.saxon.trans.rules;
 using net.sf.saxon.tree.iter;
 using net.sf.saxon.tree.tiny;
@@ -17,7 +18,7 @@ using net.sf.saxon.@value;
 using Item = net.sf.saxon.om.Item;
 using Navigator = net.sf.saxon.tree.util.Navigator;
 using StringValue = net.sf.saxon.value.StringValue;
-using Whitespace = net.sf.saxon.tree.util.Whitespace;
+using Whitespace = net.sf.saxon.value.Whitespace;
 using Type = net.sf.saxon.type.Type;
 using XPathException = net.sf.saxon.trans.XPathException;
 
@@ -254,7 +255,7 @@ namespace com.weldelia.ee.stream.watch
             // A template body with consuming sweep cannot be evaluated now; it is inverted into a
             // watch that runs as descendants stream past, so it needs the inversion's stack frame
             // instead of the template's own.
-            if (Streamability.getSweep(templateBody) == Sweep.cab)
+            if (Streamability.getSweep(templateBody) == Sweep.CONSUMING)
             {
                 inversion = tr.getInversion();
                 localContext.openStackFrame(inversion.getStackFrame());
@@ -273,7 +274,7 @@ namespace com.weldelia.ee.stream.watch
 
             // A non-consuming body can be evaluated immediately, because it needs nothing beyond
             // the node's start event.
-            if (Streamability.getSweep(templateBody) != Sweep.cab)
+            if (Streamability.getSweep(templateBody) != Sweep.CONSUMING)
             {
                 localContext.setReceiver(new StreamingSequenceWriter(getPipelineConfiguration(), getResult()));
                 templateBody.process(localContext);

@@ -65,7 +65,7 @@ namespace com.weldelia.ee.stream.watch
         {
             this.watchManager = watchManager;
             action = ((ContextSwitchingExpression)expression).getActionExpression();
-            actionIsConsuming = Streamability.getSweep(action) == Sweep.cab;
+            actionIsConsuming = Streamability.getSweep(action) == Sweep.CONSUMING;
         }
 
         public virtual void setInversion(Inversion inversion)
@@ -237,6 +237,19 @@ namespace com.weldelia.ee.stream.watch
                 processItems(values, getResult());
                 return null;
             }
+        }
+
+        /// <summary>
+        /// An item that is not a parent node brings everything it has with it, so the action is
+        /// evaluated with it at once.
+        /// </summary>
+        /// <exception cref="XPathException"/>
+        public override void processItem(Item item)
+        {
+            ManualIterator currentIter = (ManualIterator)bodyContext.getCurrentIterator();
+            currentIter.setContextItem(item);
+            currentIter.incrementPosition();
+            processItems(action.iterate(bodyContext), getResult());
         }
 
         /// <exception cref="XPathException"/>

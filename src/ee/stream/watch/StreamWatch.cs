@@ -2,7 +2,6 @@ using IKVM.Attributes;
 using IKVM.Runtime;
 using java.io;
 using java.lang;
-using java.lang.invoke;
 using System.Runtime.CompilerServices;
 using net.sf.saxon.expr;
 using net.sf.saxon.expr.parser;
@@ -12,7 +11,6 @@ using net.sf.saxon.tree.iter;
 using net.sf.saxon.trans;
 using net.sf.saxon.type;
 using net.sf.saxon.value;
-using net.sf.saxon.ma.trie;
 using net.sf.saxon.query;
 using net.sf.saxon.z;
 using com.weldelia.ee.stream;
@@ -27,14 +25,14 @@ namespace com.weldelia.ee.stream.watch
 	/// </summary>
 	public class StreamWatch : com.weldelia.ee.stream.watch.AbstractWatch
 	{
-		private com.weldelia.ee.stream.watch.Inversion action;
+		private com.weldelia.ee.stream.Inversion action;
 		private com.weldelia.ee.stream.watch.WatchManager watchManager;
 		private net.sf.saxon.expr.XPathContext context;
         [LineNumberTable(new byte[] {
         159, 166, 104, 103, 103, 103
         })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public StreamWatch(com.weldelia.ee.stream.watch.Inversion action, com.weldelia.ee.stream.watch.WatchManager watchManager, net.sf.saxon.expr.XPathContext context)
+        public StreamWatch(com.weldelia.ee.stream.Inversion action, com.weldelia.ee.stream.watch.WatchManager watchManager, net.sf.saxon.expr.XPathContext context)
 		{
 			this.action = action;
 			this.watchManager = watchManager;
@@ -52,7 +50,7 @@ namespace com.weldelia.ee.stream.watch
         /// </summary>
         [LineNumberTable(50)]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool matchesNodesOfKind(UType kind) => kind.subsumes(UType.gte);
+        public override bool matchesNodesOfKind(UType kind) => kind.subsumes(UType.DOCUMENT);
 
 		/// <summary>
 		/// Document watches are never anchored, so a supplied anchor is ignored and the getter
@@ -77,7 +75,7 @@ namespace com.weldelia.ee.stream.watch
 			// Each selected document node gets its own trigger from the inversion, registered with
 			// the watch manager, so several documents can be processed independently within one
 			// stream.
-			com.weldelia.ee.stream.watch.Inversion inversion = action;
+			com.weldelia.ee.stream.Inversion inversion = action;
 			// The node becomes the context item, exposed through a single-item iterator, so that
 			// the trigger built below evaluates against this document.
 			ManualIterator iterator = new ManualIterator((Item)node);
