@@ -89,7 +89,7 @@ namespace com.weldelia.ee.bytecode
 			case 516:
 				compiler.compileToPrimitive(arg, java.lang.Float.TYPE, onEmptyDble);
 				// The float is widened so the double-based floor and isInfinite calls can be used.
-				generator.cast(Type.fpx, Type.fpz);
+				generator.cast(Type.FLOAT_TYPE, Type.DOUBLE_TYPE);
 				// One copy feeds the floor comparison and the other feeds isInfinite. For example,
 				// 2.5 differs from floor 2.0 and gives false. 3.0 equals its floor and gives true.
 				// Infinity also equals its floor, which is why the isInfinite result is negated.
@@ -99,7 +99,7 @@ namespace com.weldelia.ee.bytecode
 				{
 					java.lang.Double.TYPE
 				});
-				generator.ifCmp(Type.fpz, 154, returnFalse.label());
+				generator.ifCmp(Type.DOUBLE_TYPE, 154, returnFalse.label());
 				generator.invokeStaticMethod(ClassLiteral<Double>.Value, "isInfinite", new Class[]
 				{
 					java.lang.Double.TYPE
@@ -115,7 +115,7 @@ namespace com.weldelia.ee.bytecode
 				{
 					java.lang.Double.TYPE
 				});
-				generator.ifCmp(Type.fpz, 154, returnFalse.label());
+				generator.ifCmp(Type.DOUBLE_TYPE, 154, returnFalse.label());
 				generator.invokeStaticMethod(ClassLiteral<Double>.Value, "isInfinite", new Class[]
 				{
 					java.lang.Double.TYPE

@@ -88,7 +88,7 @@ namespace com.weldelia.ee.bytecode
 			generator.push(-1);
 			currentMethod.placeLabel(endLab);
 			// The int index is converted to the primitive type that callers expect.
-			generator.cast(org.objectweb.asm.Type.idm, org.objectweb.asm.Type.idk);
+			generator.cast(org.objectweb.asm.Type.INT_TYPE, org.objectweb.asm.Type.LONG_TYPE);
 		}
 		[Throws(new string[]
 		{

@@ -181,7 +181,7 @@ namespace com.weldelia.ee.bytecode.util
 			map.put("tailCallLoop", new TailCallLoopCompiler());
 			map.put("tail", new TailExpressionCompiler());
 			map.put("trace", new TraceExpressionCompiler());
-			map.put("useAS", new UseAttributeSetCompiler());
+			map.put("useAS", new UseAttributeSetsCompiler());
 			map.put("userFunctionCall", new UserFunctionCallCompiler());
 			map.put("ValueComparison", new ValueComparisonCompiler());
 			map.put("xsl:text", new ValueOfCompiler());

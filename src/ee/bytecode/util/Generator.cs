@@ -12,8 +12,15 @@ namespace com.weldelia.ee.bytecode.util {
         
         private static global::java.lang.Class[] EMPTY_CLASS_ARRAY;
         
+        /// <summary>
+        /// Starts a method on the class visitor; when throwsXPathException is set, the method
+        /// declares that it throws XPathException.
+        /// </summary>
+        public Generator(int access, global::org.objectweb.asm.commons.Method method, bool throwsXPathException, global::org.objectweb.asm.ClassVisitor cv) : base(access, method, cv.visitMethod(access, method.getName(), method.getDescriptor(), null, throwsXPathException ? exceptionList : null)) {
+        }
+        
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual void addComment(global::com.weldelia.ee.bytecode.CompilerService compiler, string message) {
+        public virtual void addComment(global::com.weldelia.ee.bytecode.util.CompilerService compiler, string message) {
             if (compiler.isDebugByteCode()) {
                 global::com.weldelia.ee.bytecode.util.NamedLabel label = new global::com.weldelia.ee.bytecode.util.NamedLabel();
                 label.setName(new global::java.lang.StringBuilder().append("%").append(message).toString());
@@ -235,16 +242,16 @@ namespace com.weldelia.ee.bytecode.util {
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void checkLocal(int local) {
-            if (local < this.hfv) {
-                throw new global::java.lang.IllegalArgumentException(new global::java.lang.StringBuilder().append("local (").append(local).append(") is < firstLocal (").append(this.hfv).append(")").toString());
+            if (local < this.firstLocal) {
+                throw new global::java.lang.IllegalArgumentException(new global::java.lang.StringBuilder().append("local (").append(local).append(") is < firstLocal (").append(this.firstLocal).append(")").toString());
             }
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void loadArgOrLocal(int slot) {
-            // Values below hfv are handed to loadArg, and the rest go to loadLocal, which applies
-            // the hfv check.
-            if (slot < this.hfv) {
+            // Values below firstLocal are handed to loadArg, and the rest go to loadLocal, which
+            // applies the firstLocal check.
+            if (slot < this.firstLocal) {
                 this.loadArg(slot);
             } else {
                 this.loadLocal(slot);
@@ -279,7 +286,7 @@ namespace com.weldelia.ee.bytecode.util {
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual void showIntVariable(global::com.weldelia.ee.bytecode.CompilerService compiler, string name, int slot) {
+        public virtual void showIntVariable(global::com.weldelia.ee.bytecode.util.CompilerService compiler, string name, int slot) {
             if (compiler.isDebugByteCode()) {
                 global::com.weldelia.ee.bytecode.util.Generator thisMethodGenerator = compiler.getCurrentGenerator();
                 thisMethodGenerator.push(name);
@@ -289,7 +296,7 @@ namespace com.weldelia.ee.bytecode.util {
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual void showLongVariable(global::com.weldelia.ee.bytecode.CompilerService compiler, string name, int slot) {
+        public virtual void showLongVariable(global::com.weldelia.ee.bytecode.util.CompilerService compiler, string name, int slot) {
             if (compiler.isDebugByteCode()) {
                 global::com.weldelia.ee.bytecode.util.Generator thisMethodGenerator = compiler.getCurrentGenerator();
                 thisMethodGenerator.push(name);
@@ -299,7 +306,7 @@ namespace com.weldelia.ee.bytecode.util {
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual void showMessage(global::com.weldelia.ee.bytecode.CompilerService compiler, string message) {
+        public virtual void showMessage(global::com.weldelia.ee.bytecode.util.CompilerService compiler, string message) {
             if (compiler.isDebugByteCode()) {
                 global::com.weldelia.ee.bytecode.util.Generator thisMethodGenerator = compiler.getCurrentGenerator();
                 thisMethodGenerator.push(message);
@@ -308,7 +315,7 @@ namespace com.weldelia.ee.bytecode.util {
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual void showObject(global::com.weldelia.ee.bytecode.CompilerService compiler, string label) {
+        public virtual void showObject(global::com.weldelia.ee.bytecode.util.CompilerService compiler, string label) {
             if (compiler.isDebugByteCode()) {
                 global::com.weldelia.ee.bytecode.util.Generator generator = compiler.getCurrentGenerator();
                 generator.dup();
@@ -335,7 +342,7 @@ namespace com.weldelia.ee.bytecode.util {
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual void showObjectVariable(global::com.weldelia.ee.bytecode.CompilerService compiler, string name, int slot) {
+        public virtual void showObjectVariable(global::com.weldelia.ee.bytecode.util.CompilerService compiler, string name, int slot) {
             if (compiler.isDebugByteCode()) {
                 global::com.weldelia.ee.bytecode.util.Generator thisMethodGenerator = compiler.getCurrentGenerator();
                 thisMethodGenerator.push(name);
@@ -347,9 +354,9 @@ namespace com.weldelia.ee.bytecode.util {
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void storeArgOrLocal(int slot) {
-            // Slots below hfv are written with storeArg, and the rest with storeLocal, which
+            // Slots below firstLocal are written with storeArg, and the rest with storeLocal, which
             // checks the slot.
-            if (slot < this.hfv) {
+            if (slot < this.firstLocal) {
                 this.storeArg(slot);
             } else {
                 this.storeLocal(slot);
@@ -357,7 +364,6 @@ namespace com.weldelia.ee.bytecode.util {
         }
         
         static Generator() {
-            hfg();
             exceptionList = new string[] { "net/sf/saxon/trans/XPathException" };
             EMPTY_CLASS_ARRAY = new java.lang.Class[0];
         }

@@ -3,7 +3,7 @@ using IKVM.Attributes;
 using ikvm.@internal;
 
 
-namespace com.weldelia.bytecode
+namespace com.weldelia.ee.bytecode
 {
     /// <summary>
     /// Wraps a traced expression so the trace listener hears enter before the child is evaluated
@@ -20,11 +20,11 @@ namespace com.weldelia.bytecode
         [LineNumberTable(new byte[] {
             45, 103, 108, 103, 118, 113, 103, 118, 104, 102, 159, 7, 103
         })]
-        [Throws(new string[] { "com.weldelia.bytecode.util.CannotCompileException" })]
-        public virtual void enterTrace(com.weldelia.bytecode.util.CompilerService compiler, com.weldelia.bytecode.util.Generator ga, int controllerVar, net.sf.saxon.trace.InstructionInfo instrInfo)
+        [Throws(new string[] { "com.weldelia.ee.bytecode.util.CannotCompileException" })]
+        public virtual void enterTrace(com.weldelia.ee.bytecode.util.CompilerService compiler, com.weldelia.ee.bytecode.util.Generator ga, int controllerVar, net.sf.saxon.trace.InstructionInfo instrInfo)
         {
-            com.weldelia.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-            com.weldelia.bytecode.util.LabelInfo label = currentMethod.newLabel("notTracing1");
+            com.weldelia.ee.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+            com.weldelia.ee.bytecode.util.LabelInfo label = currentMethod.newLabel("notTracing1");
             ga.loadLocal(controllerVar);
             ga.invokeInstanceMethod(ClassLiteral<net.sf.saxon.Controller>.Value, "isTracing");
             ga.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, label.label());
@@ -49,11 +49,11 @@ namespace com.weldelia.bytecode
             61, 103, 108, 103, 118, 113, 103, 118, 104, 158, 
             103
         })]
-        [Throws(new string[] { "com.weldelia.bytecode.util.CannotCompileException" })]
-        public virtual void leaveTrace(com.weldelia.bytecode.util.CompilerService compiler, com.weldelia.bytecode.util.Generator ga, int controllerVar, net.sf.saxon.trace.InstructionInfo instrInfo)
+        [Throws(new string[] { "com.weldelia.ee.bytecode.util.CannotCompileException" })]
+        public virtual void leaveTrace(com.weldelia.ee.bytecode.util.CompilerService compiler, com.weldelia.ee.bytecode.util.Generator ga, int controllerVar, net.sf.saxon.trace.InstructionInfo instrInfo)
         {
-            com.weldelia.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-            com.weldelia.bytecode.util.LabelInfo label = currentMethod.newLabel("notTracing2");
+            com.weldelia.ee.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+            com.weldelia.ee.bytecode.util.LabelInfo label = currentMethod.newLabel("notTracing2");
             ga.loadLocal(controllerVar);
             ga.invokeInstanceMethod(ClassLiteral<net.sf.saxon.Controller>.Value, "isTracing");
             ga.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, label.label());
@@ -75,11 +75,11 @@ namespace com.weldelia.bytecode
             159, 162, 103, 103, 104, 102, 118, 108, 103, 145, 
             106, 109, 104, 109, 104, 104, 138, 136, 103, 136
         })]
-        [Throws(new string[] { "com.weldelia.bytecode.util.CannotCompileException" })]
-        public override void compileToIterator(com.weldelia.bytecode.util.CompilerService compiler, net.sf.saxon.expr.Expression expression)
+        [Throws(new string[] { "com.weldelia.ee.bytecode.util.CannotCompileException" })]
+        public override void compileToIterator(com.weldelia.ee.bytecode.util.CompilerService compiler, net.sf.saxon.expr.Expression expression)
         {
-            com.weldelia.bytecode.util.Generator currentGenerator = compiler.getCurrentGenerator();
-            com.weldelia.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+            com.weldelia.ee.bytecode.util.Generator currentGenerator = compiler.getCurrentGenerator();
+            com.weldelia.ee.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
             ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
             compiler.generateGetContext();
             currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.expr.XPathContext>.Value, "getController");
@@ -114,11 +114,11 @@ namespace com.weldelia.bytecode
             159, 190, 103, 103, 104, 102, 118, 108, 103, 145, 
             106, 109, 104, 109, 104, 104, 138, 136, 104, 103
         })]
-        [Throws(new string[] { "com.weldelia.bytecode.util.CannotCompileException" })]
-        public override void compileToItem(com.weldelia.bytecode.util.CompilerService compiler, net.sf.saxon.expr.Expression expression)
+        [Throws(new string[] { "com.weldelia.ee.bytecode.util.CannotCompileException" })]
+        public override void compileToItem(com.weldelia.ee.bytecode.util.CompilerService compiler, net.sf.saxon.expr.Expression expression)
         {
-            com.weldelia.bytecode.util.Generator currentGenerator = compiler.getCurrentGenerator();
-            com.weldelia.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+            com.weldelia.ee.bytecode.util.Generator currentGenerator = compiler.getCurrentGenerator();
+            com.weldelia.ee.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
             ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
             compiler.generateGetContext();
             currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.expr.XPathContext>.Value, "getController");
@@ -144,11 +144,11 @@ namespace com.weldelia.bytecode
             25, 103, 103, 104, 102, 118, 108, 103, 145, 106, 
             109, 104, 104, 138, 103
         })]
-        [Throws(new string[] { "com.weldelia.bytecode.util.CannotCompileException" })]
-        public override void compileToPush(com.weldelia.bytecode.util.CompilerService compiler, net.sf.saxon.expr.Expression expression)
+        [Throws(new string[] { "com.weldelia.ee.bytecode.util.CannotCompileException" })]
+        public override void compileToPush(com.weldelia.ee.bytecode.util.CompilerService compiler, net.sf.saxon.expr.Expression expression)
         {
-            com.weldelia.bytecode.util.Generator currentGenerator = compiler.getCurrentGenerator();
-            com.weldelia.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
+            com.weldelia.ee.bytecode.util.Generator currentGenerator = compiler.getCurrentGenerator();
+            com.weldelia.ee.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
             ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
             compiler.generateGetContext();
             currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.expr.XPathContext>.Value, "getController");

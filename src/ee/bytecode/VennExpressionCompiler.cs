@@ -1,12 +1,12 @@
 #pragma warning disable 1591
 
-namespace com.weldelia.bytecode
+namespace com.weldelia.ee.bytecode
 {
 	/// <summary>
 	/// Compiles union, intersect and except over two node sequences into a merging iterator that
 	/// expects both inputs in document order.
 	/// </summary>
-	public class VennExpressionCompiler : global::com.weldelia.bytecode.ToIteratorCompiler
+	public class VennExpressionCompiler : global::com.weldelia.ee.bytecode.ToIteratorCompiler
 	{
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::IKVM.Attributes.LineNumberTable(15)]
@@ -23,12 +23,12 @@ namespace com.weldelia.bytecode
 			112, 102, 104, 104, 118, 127, 10, 131, 112, 102, 
 			104, 104, 118, 127, 10, 131, 112, 134, 104, 104
 		})]
-		[global::IKVM.Attributes.Throws(typeof(global::com.weldelia.bytecode.util.CannotCompileException))]
-		public override void compileToIterator(global::com.weldelia.bytecode.util.CompilerService compiler, global::net.sf.saxon.expr.Expression expression)
+		[global::IKVM.Attributes.Throws(typeof(global::com.weldelia.ee.bytecode.util.CannotCompileException))]
+		public override void compileToIterator(global::com.weldelia.ee.bytecode.util.CompilerService compiler, global::net.sf.saxon.expr.Expression expression)
 		{
 			global::net.sf.saxon.expr.VennExpression vennInstr = (global::net.sf.saxon.expr.VennExpression) expression;
-			global::com.weldelia.bytecode.util.Generator g = compiler.getCurrentGenerator();
-			global::com.weldelia.bytecode.util.GeneratedMethodInfo gmi = compiler.getCurrentMethod();
+			global::com.weldelia.ee.bytecode.util.Generator g = compiler.getCurrentGenerator();
+			global::com.weldelia.ee.bytecode.util.GeneratedMethodInfo gmi = compiler.getCurrentMethod();
 			global::net.sf.saxon.expr.Expression po1 = vennInstr.getOperands()[0];
 			global::net.sf.saxon.expr.Expression po2 = vennInstr.getOperands()[1];
 			int op = vennInstr.getOperator();
@@ -124,7 +124,7 @@ namespace com.weldelia.bytecode
 				{
 					// An unknown operator still compiles, but the generated code throws at run
 					// time.
-					global::com.weldelia.bytecode.ExpressionCompiler.allocateStatic(compiler, new global::java.lang.UnsupportedOperationException("Unknown operator in Venn Expression"));
+					global::com.weldelia.ee.bytecode.ExpressionCompiler.allocateStatic(compiler, new global::java.lang.UnsupportedOperationException("Unknown operator in Venn Expression"));
 					g.throwException();
 					break;
 				}

@@ -11,7 +11,7 @@ using org.objectweb.asm;
 using org.objectweb.asm.commons;
 using Type = org.objectweb.asm.Type;
 
-namespace com.weldelia.bytecode.util
+namespace com.weldelia.ee.bytecode.util
 {
 	/// <summary>This class provides services used in compiling a stylesheet function to Java byte code</summary>
 	public class CompilerService : Object
@@ -157,7 +157,7 @@ namespace com.weldelia.bytecode.util
 			return (CompilerService.GeneratedClassInfo)currentClasses.peek();
 		}
 
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">com.weldelia.bytecode.util.CannotCompileException
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
 		public virtual void compileToIterator(Expression expr)
 		{
@@ -191,7 +191,7 @@ namespace com.weldelia.bytecode.util
 			return config;
 		}
 
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">com.weldelia.bytecode.util.CannotCompileException
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
 		public virtual void compileToPrimitive(Expression expr, Class requiredClass, OnEmpty onEmpty)
 		{
@@ -236,7 +236,7 @@ namespace com.weldelia.bytecode.util
 				// The expression's system id becomes the class source name shown in stack traces.
 				cw.visitSource(expr.getSystemId(), null);
 				writer.visit(V1_5, ACC_PUBLIC, compiledClassName
-					, null, "com/weldelia/bytecode/GeneratedCode", new string[0]);
+					, null, "com/weldelia/ee/bytecode/GeneratedCode", new string[0]);
 				pushNewClassInfo(compiledClassName, typeof(GeneratedCode), cw);
 				// Generate the constructor
 				Method constructor = Method.getMethod("void <init> ()");
@@ -481,7 +481,7 @@ namespace com.weldelia.bytecode.util
 				while (methods.hasNext())
 				{
 					CompilerService.GeneratedExpression e = (CompilerService.GeneratedExpression)methods.next();
-					com.weldelia.bytecode.ExpressionCompiler ec = e.getExpressionCompiler();
+					com.weldelia.ee.bytecode.ExpressionCompiler ec = e.getExpressionCompiler();
 					ec.generateMethod(this, e.getExpression(), writer);
 				}
 				debugWriter.flush();
@@ -608,7 +608,7 @@ namespace com.weldelia.bytecode.util
 			}
 		}
 
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">com.weldelia.bytecode.util.CannotCompileException
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
 		public virtual void compileToBoolean(Expression expr)
 		{
@@ -663,7 +663,7 @@ namespace com.weldelia.bytecode.util
 			}
 		}
 
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">com.weldelia.bytecode.util.CannotCompileException
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
 		public virtual void compileToItem(Expression expr)
 		{
@@ -709,7 +709,7 @@ namespace com.weldelia.bytecode.util
 				(long.MaxValue) <= 0);
 		}
 
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">com.weldelia.bytecode.util.CannotCompileException
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
 		public virtual void compileToPush(Expression expr)
 		{
@@ -717,7 +717,7 @@ namespace com.weldelia.bytecode.util
 			compiler.compileToPush(this, expr);
 		}
 
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">com.weldelia.bytecode.util.CannotCompileException
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
 		public virtual void compileToLoop(Expression expr, LoopBodyGenerator bodyGen)
 		{
@@ -983,7 +983,7 @@ namespace com.weldelia.bytecode.util
 			addMethods.put(ec, new CompilerService.GeneratedExpression(this, ec, e));
 		}
 
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">com.weldelia.bytecode.util.CannotCompileException
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
 		public virtual void compileToSequence(Expression expression)
 		{

@@ -1,12 +1,12 @@
 #pragma warning disable 1591
 
-namespace com.weldelia.bytecode
+namespace com.weldelia.ee.bytecode
 {
 	/// <summary>
 	/// Compiles a value-of instruction into bytecode that yields a parentless text node holding the
 	/// string value of the content expression.
 	/// </summary>
-	public class ValueOfCompiler : global::com.weldelia.bytecode.SimpleNodeConstructorCompiler
+	public class ValueOfCompiler : global::com.weldelia.ee.bytecode.SimpleNodeConstructorCompiler
 	{
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::IKVM.Attributes.LineNumberTable(19)]
@@ -23,25 +23,25 @@ namespace com.weldelia.bytecode
 			105, 104, 127, 0, 105, 105, 127, 0, 137, 137, 
 			105, 105
 		})]
-		[global::IKVM.Attributes.Throws(typeof(global::com.weldelia.bytecode.util.CannotCompileException))]
-		public override void compileToItem(global::com.weldelia.bytecode.util.CompilerService compiler, global::net.sf.saxon.expr.Expression expression)
+		[global::IKVM.Attributes.Throws(typeof(global::com.weldelia.ee.bytecode.util.CannotCompileException))]
+		public override void compileToItem(global::com.weldelia.ee.bytecode.util.CompilerService compiler, global::net.sf.saxon.expr.Expression expression)
 		{
 			global::net.sf.saxon.Configuration config = compiler.getConfiguration();
 			global::net.sf.saxon.type.TypeHierarchy th = config.getTypeHierarchy();
 			global::net.sf.saxon.expr.instruct.ValueOf vo = (global::net.sf.saxon.expr.instruct.ValueOf) expression;
 			global::net.sf.saxon.expr.Expression content = vo.getContentExpression();
-			global::com.weldelia.bytecode.util.Generator g = compiler.getCurrentGenerator();
-			global::com.weldelia.bytecode.util.GeneratedMethodInfo gmi = compiler.getCurrentMethod();
-			global::com.weldelia.bytecode.ExpressionCompiler.visitAnnotation(compiler, "ValueOfCompiler");
-			global::com.weldelia.bytecode.util.LabelInfo notNullValOf = gmi.newLabel("notNullValOf");
-			global::com.weldelia.bytecode.util.LabelInfo doneValOf = gmi.newLabel("doneValOf");
-			global::com.weldelia.bytecode.util.LabelInfo endValOf = gmi.newLabel("endValOf");
+			global::com.weldelia.ee.bytecode.util.Generator g = compiler.getCurrentGenerator();
+			global::com.weldelia.ee.bytecode.util.GeneratedMethodInfo gmi = compiler.getCurrentMethod();
+			global::com.weldelia.ee.bytecode.ExpressionCompiler.visitAnnotation(compiler, "ValueOfCompiler");
+			global::com.weldelia.ee.bytecode.util.LabelInfo notNullValOf = gmi.newLabel("notNullValOf");
+			global::com.weldelia.ee.bytecode.util.LabelInfo doneValOf = gmi.newLabel("doneValOf");
+			global::com.weldelia.ee.bytecode.util.LabelInfo endValOf = gmi.newLabel("endValOf");
 			int stringRoot = gmi.allocateLocal(global::ikvm.@internal.ClassLiteral<global::java.lang.CharSequence>.Value);
 			// Fast path: a string that can never be empty is compiled straight to a CharSequence,
 			// so no item is built and no null check is needed.
 			if (th.isSubType(content.getItemType(th), global::net.sf.saxon.type.BuiltInAtomicType.STRING) && !global::net.sf.saxon.value.Cardinality.allowsZero(content.getCardinality()))
 			{
-				compiler.compileToPrimitive(content, global::ikvm.@internal.ClassLiteral<global::java.lang.CharSequence>.Value, global::com.weldelia.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
+				compiler.compileToPrimitive(content, global::ikvm.@internal.ClassLiteral<global::java.lang.CharSequence>.Value, global::com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				g.storeLocal(stringRoot);
 			}
 			else
@@ -77,7 +77,7 @@ namespace com.weldelia.bytecode
 				}
 				// Records the source line just before the call that can fail on the item, so
 				// errors point at this expression.
-				global::com.weldelia.bytecode.ExpressionCompiler.visitLineNumber(compiler, g, expression);
+				global::com.weldelia.ee.bytecode.ExpressionCompiler.visitLineNumber(compiler, g, expression);
 				g.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.om.Item>.Value, "getStringValueCS", new global::java.lang.Class[]{
 			});
 				g.storeLocal(stringRoot);
@@ -133,10 +133,10 @@ namespace com.weldelia.bytecode
 		[global::IKVM.Attributes.LineNumberTable(new byte[] {
 			59, 103, 103, 108, 108, 127, 15
 		})]
-		protected internal override void pushNode(global::com.weldelia.bytecode.util.CompilerService compiler, global::net.sf.saxon.expr.Expression expression)
+		protected internal override void pushNode(global::com.weldelia.ee.bytecode.util.CompilerService compiler, global::net.sf.saxon.expr.Expression expression)
 		{
 			global::net.sf.saxon.expr.instruct.ValueOf instruction = (global::net.sf.saxon.expr.instruct.ValueOf) expression;
-			global::com.weldelia.bytecode.util.Generator g = compiler.getCurrentGenerator();
+			global::com.weldelia.ee.bytecode.util.Generator g = compiler.getCurrentGenerator();
 			g.push(instruction.getLocationId());
 			g.push(instruction.getOptions());
 			g.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.@event.Receiver>.Value, "characters", new global::java.lang.Class[]{

@@ -6,7 +6,7 @@ using net.sf.saxon.expr.parser;
 using net.sf.saxon.om;
 using net.sf.saxon.trans;
 using net.sf.saxon.value;
-namespace com.weldelia.bytecode{
+namespace com.weldelia.ee.bytecode{
 /// <summary>
 /// process and iterate are written in terms of each other. A subclass must override at least one of
 /// them, or the two calls recurse without end.

@@ -1,4 +1,4 @@
-using com.weldelia.bytecode.util;
+using com.weldelia.ee.bytecode.util;
 using java.lang;
 using javax.xml.transform;
 using net.sf.saxon.expr;
@@ -9,7 +9,7 @@ using net.sf.saxon.om;
 using net.sf.saxon.type;
 using net.sf.saxon.value;
 using org.objectweb.asm.commons;
-namespace com.weldelia.bytecode
+namespace com.weldelia.ee.bytecode
 {
 
 	/// <summary>
@@ -27,13 +27,13 @@ namespace com.weldelia.bytecode
 		/// </summary>
 		/// <param name="compiler">the Java compiler</param>
 		/// <param name="comparison">the general comparison whose code is to be generated</param>
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">
 		/// if no code can be generated for some sub-expression
 		/// </exception>
 		private void compileToBooleanOneToOne(CompilerService compiler, GeneralComparison comparison)
 		{
 			TypeHierarchy th = compiler.getConfiguration().getTypeHierarchy();
-			com.weldelia.bytecode.util.Generator gen = compiler.getCurrentGenerator();
+			com.weldelia.ee.bytecode.util.Generator gen = compiler.getCurrentGenerator();
 			GeneratedMethodInfo method = compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, "GeneralComparison-OneToOne-boolean");
 
@@ -182,13 +182,13 @@ namespace com.weldelia.bytecode
 		/// </summary>
 		/// <param name="compiler">the Java compiler</param>
 		/// <param name="comparison">the general comparison whose code is to be generated</param>
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">
 		/// if no code can be generated for some sub-expression
 		/// </exception>
 		private void compileToBooleanManyToOne(CompilerService compiler, GeneralComparison comparison)
 		{
 			TypeHierarchy th = compiler.getConfiguration().getTypeHierarchy();
-			com.weldelia.bytecode.util.Generator gen = compiler.getCurrentGenerator();
+			com.weldelia.ee.bytecode.util.Generator gen = compiler.getCurrentGenerator();
 			GeneratedMethodInfo method = compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, "GeneralComparison-ManyToOne-boolean");
 
@@ -263,11 +263,11 @@ namespace com.weldelia.bytecode
 		/// <summary>Compile to boolean many to many.</summary>
 		/// <param name="compiler">a parameter.</param>
 		/// <param name="comparison">a parameter.</param>
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">if something goes wrong.</exception>
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">if something goes wrong.</exception>
 		public virtual void compileToBooleanManyToMany(CompilerService compiler, GeneralComparison comparison)
 		{
 			TypeHierarchy th = compiler.getConfiguration().getTypeHierarchy();
-			com.weldelia.bytecode.util.Generator gen = compiler.getCurrentGenerator();
+			com.weldelia.ee.bytecode.util.Generator gen = compiler.getCurrentGenerator();
 
 			Expression op0 = comparison.getOperands()[0];
 			Expression op1 = comparison.getOperands()[1];
@@ -307,7 +307,7 @@ namespace com.weldelia.bytecode
 		/// <param name="type0">a parameter.</param>
 		/// <param name="type1">a parameter.</param>
 		/// <param name="checkTypes"/>
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">if something goes wrong.</exception>
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">if something goes wrong.</exception>
 		public static void generateComparisonCode(CompilerService compiler, ComparisonExpression comparison, LabelInfo returnTrue, LabelInfo returnFalse, LabelInfo end, int item0Var, int item1Var, AtomicType
 			 type0, AtomicType type1, bool checkTypes)
 		{
@@ -315,7 +315,7 @@ namespace com.weldelia.bytecode
 			// with most comparers, jumps to end with a boolean already on the stack; callers must
 			// place end where that boolean is consumed.
 			TypeHierarchy th = compiler.getConfiguration().getTypeHierarchy();
-			com.weldelia.bytecode.util.Generator gen = compiler.getCurrentGenerator();
+			com.weldelia.ee.bytecode.util.Generator gen = compiler.getCurrentGenerator();
 			GeneratedMethodInfo method = compiler.getCurrentMethod();
 			ConversionRules ruleSet = compiler.getConfiguration().getConversionRules();
 			ExpressionCompiler.visitAnnotation(compiler, "generateComparisonCode-GeneralComp");
@@ -772,7 +772,7 @@ namespace com.weldelia.bytecode
 		/// <summary>Compile a general comparison to code that produces a boolean result.</summary>
 		/// <param name="compiler">the Java compiler</param>
 		/// <param name="expression">the general comparison whose code is to be generated</param>
-		/// <exception cref="com.weldelia.bytecode.util.CannotCompileException">if something goes wrong.</exception>
+		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">if something goes wrong.</exception>
 		public override void compileToBoolean(CompilerService compiler, Expression expression)
 		{
 			// The cardinality class fixed on the comparison decides which code shape is generated.

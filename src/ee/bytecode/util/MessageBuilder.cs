@@ -1,6 +1,6 @@
-using com.weldelia.bytecode.util;
+using com.weldelia.ee.bytecode.util;
 using IKVM.Attributes;
-namespace com.weldelia.bytecode.util
+namespace com.weldelia.ee.bytecode.util
 {
 	/// <summary>
 	/// Marker interface for objects that emit message-building code.
