@@ -103,7 +103,7 @@ namespace com.weldelia.ee.bytecode
             104, 109, 103, 104, 190, 104, 103, 107, 103, 103,
             108, 255, 15, 78, 103, 106
         })]
-        private void compileCopyDocument(CompilerService compiler, CopyOf copyOf, int origin)
+        internal void compileCopyDocument(CompilerService compiler, CopyOf copyOf, int origin)
         {
             Generator currentGenerator = compiler.getCurrentGenerator();
             GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
@@ -205,7 +205,7 @@ namespace com.weldelia.ee.bytecode
             126, 140, 159, 15, 137, 102, 231, 74, 103, 107,
             103, 103, 108, 223, 17
         })]
-        private void compileCopyElement(CompilerService compiler, CopyOf expr, int origin)
+        internal void compileCopyElement(CompilerService compiler, CopyOf expr, int origin)
         {
             Generator currentGenerator = compiler.getCurrentGenerator();
             GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();

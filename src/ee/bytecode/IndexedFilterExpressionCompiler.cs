@@ -7,7 +7,6 @@ using net.sf.saxon.expr.instruct;
 using net.sf.saxon.expr.sort;
 using net.sf.saxon.om;
 using net.sf.saxon.style;
-using net.sf.saxon.utils;
 using net.sf.saxon.value;
 using org.objectweb.asm;
 

@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 
 
-namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net.sf.saxon.@event;using net.sf.saxon.expr;using net.sf.saxon.expr.instruct;using net.sf.saxon.expr.parser;using net.sf.saxon.expr.sort;using net.sf.saxon.expr.var;using net.sf.saxon.functions;using net.sf.saxon.functions.hof;using net.sf.saxon.lib;using net.sf.saxon.om;using net.sf.saxon.pattern;using net.sf.saxon.pull;using net.sf.saxon.query;using net.sf.saxon.regex;using net.sf.saxon.style;using net.sf.saxon.tree.iter;using net.sf.saxon.tree.tiny;using net.sf.saxon.type;using net.sf.saxon.value;using net.sf.saxon.z;using System;using System.Collections.Generic;
+namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net.sf.saxon.@event;using net.sf.saxon.expr;using net.sf.saxon.expr.instruct;using net.sf.saxon.expr.parser;using net.sf.saxon.expr.sort;using net.sf.saxon.functions;using net.sf.saxon.lib;using net.sf.saxon.om;using net.sf.saxon.pattern;using net.sf.saxon.pull;using net.sf.saxon.query;using net.sf.saxon.regex;using net.sf.saxon.style;using net.sf.saxon.tree.iter;using net.sf.saxon.tree.tiny;using net.sf.saxon.type;using net.sf.saxon.value;using net.sf.saxon.z;using System;using System.Collections.Generic;
 
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using IKVM.Attributes;
 using IKVM.Runtime;
-using net.sf.saxon.ee;
 using net.sf.saxon.trans;
 using ikvm.@internal;
 using org.objectweb.asm;

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using IKVM.Attributes;
 using net.sf.saxon.type;
-using net.sf.saxon.ee;
 using net.sf.saxon.om;
 using ikvm.@internal;
 using org.objectweb.asm;

@@ -6,6 +6,7 @@ using IKVM.Attributes;
 using Attribute = System.Attribute;
 
 namespace com.weldelia.ee.bytecode{
+using com.weldelia.ee.bytecode.util;
 using SortExpression = net.sf.saxon.expr.sort.SortExpression;
 
 

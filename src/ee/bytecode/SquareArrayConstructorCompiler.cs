@@ -7,6 +7,7 @@ using IKVM.Attributes;
 using Attribute = System.Attribute;
 
 namespace com.weldelia.ee.bytecode{
+using com.weldelia.ee.bytecode.util;
 
 
 using SquareArrayConstructor = net.sf.saxon.ma.arrays.SquareArrayConstructor;

@@ -7,5 +7,5 @@ namespace com.weldelia.ee.bytecode{
 /// <summary>
 /// Declares a compiler for tuple expressions, with no members of its own.
 /// </summary>
-public class TupleExpressionCompiler : ToItemCompiler{}
+public abstract class TupleExpressionCompiler : ToItemCompiler{}
 }

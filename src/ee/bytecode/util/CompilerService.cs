@@ -10,11 +10,13 @@ using net.sf.saxon.value;
 using org.objectweb.asm;
 using org.objectweb.asm.commons;
 using Type = org.objectweb.asm.Type;
+using Method = org.objectweb.asm.commons.Method;
+using com.weldelia.ee.bytecode.simtype;
 
 namespace com.weldelia.ee.bytecode.util
 {
 	/// <summary>This class provides services used in compiling a stylesheet function to Java byte code</summary>
-	public class CompilerService : Object
+	public class CompilerService : net.sf.saxon.expr.parser.ICompilerService
 	{
 		private const int ACC_PUBLIC = 1;
 
@@ -23,6 +25,12 @@ namespace com.weldelia.ee.bytecode.util
 		private const int V1_5 = 49;
 
 		private Configuration config;
+
+		private int hostLanguage;
+
+		private int classCount;
+
+		private const int MAX_CLASSES = 10000;
 
 		private int flags;
 
@@ -46,8 +54,9 @@ namespace com.weldelia.ee.bytecode.util
 
 		private static CallerID callerID;
 
-		public CompilerService(Configuration config)
+		public CompilerService(Configuration config, int hostLanguage)
 		{
+			this.hostLanguage = hostLanguage;
 			// ASM computes max stack, max locals and stack map frames.
 			flags = ClassWriter.COMPUTE_MAXS | ClassWriter.COMPUTE_FRAMES;
 			currentMethods = new Stack();
@@ -161,7 +170,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToIterator(Expression expr)
 		{
-			ExpressionCompiler compiler = expr.getExpressionCompiler();
+			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
 			compiler.compileToIterator(this, expr);
 		}
 
@@ -191,11 +200,98 @@ namespace com.weldelia.ee.bytecode.util
 			return config;
 		}
 
+		public virtual int getHostLanguage()
+		{
+			return hostLanguage;
+		}
+
+		/// <summary>Get the compiler whose class, in this package, has the given name</summary>
+		/// <returns>the compiler, or null if there is no such class</returns>
+		public virtual ExpressionCompiler getNamedExpressionCompiler(string name)
+		{
+			try
+			{
+				return (ExpressionCompiler)Class.forName("com.weldelia.ee.bytecode." + name).newInstance();
+			}
+			catch (ClassNotFoundException)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>Refuse to start another generated class once this service has made MAX_CLASSES, so
+		/// that the expression is interpreted instead</summary>
+		public virtual void checkMaxClassesLimit()
+		{
+			if (classCount >= MAX_CLASSES)
+			{
+				throw new CannotCompileException("Too many generated classes");
+			}
+		}
+
+		public virtual ClassVisitor makeAnnotatedTraceClassVisitor(ClassVisitor cv, string className)
+		{
+			if (isDisplayByteCode())
+			{
+				return new org.objectweb.asm.util.TraceClassVisitor(cv, createPrintWriter(className));
+			}
+			return cv;
+		}
+
+		/// <summary>Generate code to throw a dynamic error with a fixed message</summary>
+		public virtual void generateDynamicError(string message, string errorCode, net.sf.saxon.expr.parser.Location location, bool isTypeError)
+		{
+			getCurrentGenerator().push(message);
+			generateParameterizedDynamicError(MessageFromStack.getInstance(), errorCode, location, isTypeError);
+		}
+
+		/// <summary>Generate code to throw a dynamic error whose message is built at run time by the
+		/// message builder</summary>
+		public virtual void generateParameterizedDynamicError(MessageBuilder message, string errorCode, net.sf.saxon.expr.parser.Location location, bool isTypeError)
+		{
+			Generator gen = getCurrentGenerator();
+			message.generateErrorMessage();
+			gen.push(errorCode);
+			gen.push(location == null ? null : location.getSystemId());
+			gen.push(location == null ? -1 : location.getLineNumber());
+			gen.push(isTypeError);
+			gen.invokeStaticMethod(ClassLiteral<Callback>.Value, "makeXPathException", ClassLiteral<string>.Value, ClassLiteral<string>.Value, ClassLiteral<string>.Value, Integer.TYPE, java.lang.Boolean.TYPE);
+			gen.throwException();
+		}
+
+		/// <summary>Compile the facets of a user-defined atomic type to a validator class</summary>
+		public virtual AtomicTypeValidator compileAtomicValidator(com.weldelia.ee.schema.UserAtomicType type, net.sf.saxon.lib.ConversionRules rules)
+		{
+			ClassWriter cw = new ClassWriter(flags);
+			string className = "gen_AtomicTypeValidator_" + getUniqueNumber();
+			ClassVisitor cv = makeAnnotatedTraceClassVisitor(cw, className);
+			cv.visit(V1_5, ACC_PUBLIC, className, null, "com/weldelia/ee/bytecode/simtype/AtomicTypeValidator", new string[0]);
+			pushNewClassInfo(className, ClassLiteral<AtomicTypeValidator>.Value, cw);
+			Method constructor = Method.getMethod("void <init> ()");
+			Generator gen = new Generator(ACC_PUBLIC, constructor, false, cv);
+			gen.loadThis();
+			gen.invokeConstructor(Type.getType(ClassLiteral<AtomicTypeValidator>.Value), constructor);
+			gen.returnValue();
+			gen.endMethod();
+			// The generated validate method reads the lexical form as argument 0 and returns the
+			// ValidationFailure, or null if the value is valid.
+			Method validate = Method.getMethod("net.sf.saxon.type.ValidationFailure validate(java.lang.CharSequence)");
+			gen = new Generator(ACC_PUBLIC, validate, false, cv);
+			pushNewMethodInfo(gen, false, 0);
+			new AtomicTypeValidatorCompiler(type).compileAtomicValidator(this, rules);
+			gen.returnValue();
+			gen.endMethod();
+			popCurrentMethodInfo();
+			cv.visitEnd();
+			ExpressionCompiler.verify(cw, className, isDebugByteCode());
+			return (AtomicTypeValidator)makeClass(cw, className).newInstance(getCallerID());
+		}
+
 		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
 		public virtual void compileToPrimitive(Expression expr, Class requiredClass, OnEmpty onEmpty)
 		{
-			ExpressionCompiler compiler = expr.getExpressionCompiler();
+			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
 			compiler.compileToPrimitive(this, expr, requiredClass, onEmpty);
 		}
 
@@ -226,13 +322,7 @@ namespace com.weldelia.ee.bytecode.util
 				// hash -5 gives "CE_my_Slash_fn_72147483643".
 				string compiledClassName = "CE_" + makeValidJavaName(objectName) + "_" + getUniqueNumber() + (expr.GetHashCode
 					() & int.MaxValue);
-				PrintWriter debugWriter = createPrintWriter(compiledClassName);
-				// Every generated evaluation method declares XPathException.
-				Type[] exceptions = new Type[] { Type.getType(typeof(net.sf.saxon.trans.XPathException)) };
-				if (isDisplayByteCode())
-				{
-					writer = new AnnotatedTraceClassVisitor(cw, debugWriter);
-				}
+				writer = makeAnnotatedTraceClassVisitor(cw, compiledClassName);
 				// The expression's system id becomes the class source name shown in stack traces.
 				cw.visitSource(expr.getSystemId(), null);
 				writer.visit(V1_5, ACC_PUBLIC, compiledClassName
@@ -242,7 +332,7 @@ namespace com.weldelia.ee.bytecode.util
 				Method constructor = Method.getMethod("void <init> ()");
 				// The generated no-argument constructor only calls GeneratedCode's constructor.
 				// newInstance below depends on it existing.
-				Generator gen = new Generator(ACC_PUBLIC, constructor, null, writer);
+				Generator gen = new Generator(ACC_PUBLIC, constructor, false, writer);
 				ExpressionCompiler.visitLineNumber(this, gen, expr);
 				gen.loadThis();
 				gen.invokeConstructor(Type.getType(typeof(GeneratedCode)), constructor);
@@ -253,7 +343,7 @@ namespace com.weldelia.ee.bytecode.util
 				{
 					Method md = Method.getMethod("net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext)"
 						);
-					gen = new Generator(ACC_PUBLIC, md, exceptions, writer);
+					gen = new Generator(ACC_PUBLIC, md, true, writer);
 					pushNewMethodInfo(gen, true, 0);
 					// generate code to create a SequenceIterator
 					try
@@ -297,7 +387,7 @@ namespace com.weldelia.ee.bytecode.util
 				{
 					Method mi = Method.getMethod("net.sf.saxon.om.Item evaluateItem(net.sf.saxon.expr.XPathContext)"
 						);
-					gen = new Generator(ACC_PUBLIC, mi, exceptions, writer);
+					gen = new Generator(ACC_PUBLIC, mi, true, writer);
 					pushNewMethodInfo(gen, true, 0);
 					// generate code to create an item
 					try
@@ -338,7 +428,7 @@ namespace com.weldelia.ee.bytecode.util
 					{
 						Method md = Method.getMethod("net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext)"
 							);
-						gen = new Generator(ACC_PUBLIC, md, exceptions, writer);
+						gen = new Generator(ACC_PUBLIC, md, true, writer);
 						pushNewMethodInfo(gen, true, 0);
 						gen.loadThis();
 						gen.loadArg(0);
@@ -362,7 +452,7 @@ namespace com.weldelia.ee.bytecode.util
 				{
 					Method mb = Method.getMethod("boolean effectiveBooleanValue(net.sf.saxon.expr.XPathContext)"
 						);
-					gen = new Generator(ACC_PUBLIC, mb, exceptions, writer);
+					gen = new Generator(ACC_PUBLIC, mb, true, writer);
 					pushNewMethodInfo(gen, true, 0);
 					// generate code to evaluate the condition and return the effective boolean value
 					try
@@ -401,7 +491,7 @@ namespace com.weldelia.ee.bytecode.util
 					// wrap the boolean result as an item
 					Method mi = Method.getMethod("net.sf.saxon.om.Item evaluateItem(net.sf.saxon.expr.XPathContext)"
 						);
-					gen = new Generator(ACC_PUBLIC, mi, exceptions, writer);
+					gen = new Generator(ACC_PUBLIC, mi, true, writer);
 					pushNewMethodInfo(gen, true, 0);
 					gen.loadThis();
 					gen.loadArg(0);
@@ -421,7 +511,7 @@ namespace com.weldelia.ee.bytecode.util
 					// wrap the item inside a SingletonIterator
 					Method md = Method.getMethod("net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext)"
 						);
-					gen = new Generator(ACC_PUBLIC, md, exceptions, writer);
+					gen = new Generator(ACC_PUBLIC, md, true, writer);
 					pushNewMethodInfo(gen, true, 0);
 					gen.loadThis();
 					gen.loadArg(0);
@@ -443,7 +533,7 @@ namespace com.weldelia.ee.bytecode.util
 				if ((evaluationModes & 4) != 0)
 				{
 					Method mp = Method.getMethod("void process(net.sf.saxon.expr.XPathContext)");
-					gen = new Generator(ACC_PUBLIC, mp, exceptions, writer);
+					gen = new Generator(ACC_PUBLIC, mp, true, writer);
 					pushNewMethodInfo(gen, true, 0);
 					net.sf.saxon.expr.Expression fexpr = expr;
 					// generate code to do a push pipeline
@@ -484,7 +574,6 @@ namespace com.weldelia.ee.bytecode.util
 					com.weldelia.ee.bytecode.ExpressionCompiler ec = e.getExpressionCompiler();
 					ec.generateMethod(this, e.getExpression(), writer);
 				}
-				debugWriter.flush();
 				writer.visitEnd();
 				try
 				{
@@ -612,7 +701,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToBoolean(Expression expr)
 		{
-			ExpressionCompiler compiler = expr.getExpressionCompiler();
+			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
 			compiler.compileToBoolean(this, expr);
 		}
 
@@ -667,7 +756,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToItem(Expression expr)
 		{
-			ExpressionCompiler compiler = expr.getExpressionCompiler();
+			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
 			compiler.compileToItem(this, expr);
 		}
 
@@ -713,17 +802,12 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToPush(Expression expr)
 		{
-			ExpressionCompiler compiler = expr.getExpressionCompiler();
+			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
 			compiler.compileToPush(this, expr);
 		}
 
 		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException">com.weldelia.ee.bytecode.util.CannotCompileException
 		/// 	</exception>
-		public virtual void compileToLoop(Expression expr, LoopBodyGenerator bodyGen)
-		{
-			ExpressionCompiler compiler = expr.getExpressionCompiler();
-			compiler.compileToLoop(this, expr, bodyGen);
-		}
 
 		/// <summary>Get the compiled class associated with a given expression object.</summary>
 		/// <remarks>
@@ -769,7 +853,7 @@ namespace com.weldelia.ee.bytecode.util
 
 		public static int tracePoint = 0;
 
-		public virtual int getUniqueNumber()
+		public static int getUniqueNumber()
 		{
 			// The counter is static, so it is shared by every CompilerService instance.
 			return sequenceNumber++;
@@ -830,12 +914,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// <returns>the java class generated for the expression</returns>
 		public virtual Class makeClass(ClassWriter writer, string className)
 		{
-			ClassVisitor v = writer;
-			PrintWriter debugWriter = createPrintWriter("className");
-			if (isDisplayByteCode())
-			{
-				v = new AnnotatedTraceClassVisitor(writer, debugWriter);
-			}
+			ClassVisitor v = makeAnnotatedTraceClassVisitor(writer, "className");
 			// A name mismatch is only reported. Statics are still taken from whatever class is on
 			// top of the stack.
 			if (!getCurrentClass().className.Equals(className))
@@ -851,7 +930,6 @@ namespace com.weldelia.ee.bytecode.util
 				v.visitField(ACC_PUBLIC + ACC_STATIC, i.name, Type.getType(i.classVar).getDescriptor
 					(), null, null).visitEnd();
 			}
-			debugWriter.flush();
 			v.visitEnd();
 			// get the class
 			byte[] bytes = writer.toByteArray();
@@ -863,8 +941,7 @@ namespace com.weldelia.ee.bytecode.util
 				// class path class loader, so we can reuse it. This is because it might have some
 				// name mangling stuff to deal with certain platforms, so getting it just right is
 				// important.
-				myClassLoader = net.sf.saxon.Configuration.getPlatform().makeClassLoader(this.config
-					, this.GetType());
+				myClassLoader = new GeneratedClassLoader(ClassLiteral<CompilerService>.Value.getClassLoader());
 			}
 			try
 			{
@@ -886,6 +963,7 @@ namespace com.weldelia.ee.bytecode.util
 				// The class context is popped only on success. Each pushNewClassInfo is expected
 				// to end in one makeClass call.
 				currentClasses.pop();
+				classCount++;
 				return clazz;
 			}
 			catch (Exception e)

@@ -3,9 +3,10 @@ using IKVM.Attributes;
 namespace com.weldelia.ee.bytecode.util
 {
 	/// <summary>
-	/// Marker interface for objects that emit message-building code.
+	/// Interface for objects that emit message-building code.
 	/// </summary>
 	public interface MessageBuilder
 	{
+		void generateErrorMessage();
 	}
 }
