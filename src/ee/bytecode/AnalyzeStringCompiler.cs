@@ -47,8 +47,8 @@ namespace com.weldelia.ee.bytecode
 			// An empty regex or flags value raises an error rather than being treated as a
 			// zero-length string.
 			compiler.compileToPrimitive(expr.getRegex(), typeof(CharSequence),
-                    OnEmpty.SIGNAL_ERROR);
-			compiler.compileToPrimitive(expr.getFlags(), typeof(System.String), OnEmpty.SIGNAL_ERROR);
+                    OnEmpty.UNREACHABLE);
+			compiler.compileToPrimitive(expr.getFlags(), typeof(System.String), OnEmpty.UNREACHABLE);
 			generator.push("XP30");
 			// Null fills the final List argument of compileRegularExpression.
 			generator.pushNull();
@@ -77,7 +77,7 @@ namespace com.weldelia.ee.bytecode
 
 		// Compile the string
 
-		compiler.compileToPrimitive(expr.getSelect(), typeof(CharSequence), OnEmpty.SIGNAL_ERROR);
+		compiler.compileToPrimitive(expr.getSelect(), typeof(CharSequence), OnEmpty.UNREACHABLE);
 
 		// Call regexp.analyze(), storing the result in RR
 
@@ -202,7 +202,7 @@ namespace com.weldelia.ee.bytecode
 
 		// Compile the string
 
-		compiler.compileToPrimitive(expr.getSelect(), typeof(CharSequence), OnEmpty.SIGNAL_ERROR);
+		compiler.compileToPrimitive(expr.getSelect(), typeof(CharSequence), OnEmpty.UNREACHABLE);
 
 		// Call regexp.analyze(), storing the result in RR
 

@@ -3,6 +3,7 @@ using ikvm.@internal;
 using java.lang;
 using net.sf.saxon.expr;
 using net.sf.saxon.lib;
+using net.sf.saxon.om;
 using net.sf.saxon.type;
 using net.sf.saxon.value;
 using com.weldelia.ee.bytecode.converter;

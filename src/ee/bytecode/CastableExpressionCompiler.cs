@@ -10,6 +10,7 @@ using net.sf.saxon.value;
 using org.objectweb.asm;
 using org.objectweb.asm.commons;
 using com.weldelia.ee.bytecode.util;
+using Type = org.objectweb.asm.Type;
 namespace com.weldelia.ee.bytecode
 {
 	

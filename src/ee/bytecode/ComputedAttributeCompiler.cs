@@ -17,6 +17,7 @@ using net.sf.saxon.value;
 
 using org.objectweb.asm;
 using org.objectweb.asm.commons;
+using Type = org.objectweb.asm.Type;
 
 namespace com.weldelia.ee.bytecode
 {
@@ -74,9 +75,9 @@ namespace com.weldelia.ee.bytecode
 					ClassLiteral<BuiltInAtomicType>.Value);
 			}
 
-			// An empty select result is handled according to OnEmpty.bmu, giving the CharSequence
+			// An empty select result is handled according to OnEmpty.RETURN_EMPTY_STRING, giving the CharSequence
 			// value.
-			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.bmu);
+			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
 			FixedAttributeCompiler.generateAttributeValidationPushCode(compiler, (ComputedAttribute) expression, null,
 				local);
 			generator.loadLocal(local);
@@ -122,7 +123,7 @@ namespace com.weldelia.ee.bytecode
 			var select = computedAttribute.getSelect();
 			// The value is computed and stored in a local before the Orphan is created, so the
 			// constructor sequence works on a clean stack.
-			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.bmu);
+			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
 			var local = method.allocateLocal(ClassLiteral<CharSequence>.Value);
 			generator.storeLocal(local);
 			((GeneratorAdapter) generator).newInstance(Type.getType(ClassLiteral<Orphan>.Value));
@@ -509,7 +510,7 @@ namespace com.weldelia.ee.bytecode
 				}
 				else
 				{
-					compiler.compileToPrimitive(namespaceExp, ClassLiteral<String>.Value, OnEmpty.bmv);
+					compiler.compileToPrimitive(namespaceExp, ClassLiteral<String>.Value, OnEmpty.UNREACHABLE);
 					generator.storeLocal(local2);
 					generator.invokeStaticMethod(ClassLiteral<StandardURIChecker>.Value, "getInstance", new Class[0]);
 					generator.loadLocal(local2);

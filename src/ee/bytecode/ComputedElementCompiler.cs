@@ -185,7 +185,7 @@ namespace com.weldelia.ee.bytecode
 				}
 				else
 				{
-					compiler.compileToPrimitive(nsExp, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.bmv);
+					compiler.compileToPrimitive(nsExp, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.UNREACHABLE);
 					generator.storeLocal(nsUri);
 					generator.invokeStaticMethod(ClassLiteral<StandardURIChecker>.Value, "getInstance", new java.lang.Class[0]);
 					generator.loadLocal(nsUri);

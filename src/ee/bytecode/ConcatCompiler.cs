@@ -54,7 +54,7 @@ namespace com.weldelia.ee.bytecode
 				{
 					// just evaluate it as a string, which can be efficiently copied into the destination string-buffer
 					gen.loadLocal(bufferVar);
-					compiler.compileToPrimitive(fc.getArg(i), ClassLiteral<java.lang.CharSequence>.Value, com.weldelia.ee.bytecode.util.OnEmpty.bmu);
+					compiler.compileToPrimitive(fc.getArg(i), ClassLiteral<java.lang.CharSequence>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 					gen.invokeInstanceMethod(ClassLiteral<FastStringBuffer>.Value, "append", new java.lang.Class[]{ClassLiteral<java.lang.CharSequence>.Value});
 				}
 				else

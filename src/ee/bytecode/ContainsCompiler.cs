@@ -37,8 +37,8 @@ namespace com.weldelia.ee.bytecode
 			{
 				com.weldelia.ee.bytecode.util.LabelInfo endContains = methodInfo.newLabel("endContains");
 				com.weldelia.ee.bytecode.util.LabelInfo returnTrue = methodInfo.newLabel("returnTrue");
-				compiler.compileToPrimitive(arg0, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.bmu);
-				compiler.compileToPrimitive(arg1, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.bmu);
+				compiler.compileToPrimitive(arg0, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
+				compiler.compileToPrimitive(arg1, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				generator.push(0);
 				generator.invokeInstanceMethod(ClassLiteral<System.String>.Value, "indexOf", new java.lang.Class[]{ClassLiteral<System.String>.Value, java.lang.Integer.TYPE});
 				generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.GE, returnTrue.label());
@@ -53,8 +53,8 @@ namespace com.weldelia.ee.bytecode
 				// The collator instance is pushed before the two strings so the stack matches the
 				// receiver and argument order of SubstringMatcher.contains.
 				ExpressionCompiler.allocateStatic(compiler, collator);
-				compiler.compileToPrimitive(arg0, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.bmu);
-				compiler.compileToPrimitive(arg1, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.bmu);
+				compiler.compileToPrimitive(arg0, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
+				compiler.compileToPrimitive(arg1, ClassLiteral<System.String>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				generator.invokeInstanceMethod(ClassLiteral<SubstringMatcher>.Value, "contains", new java.lang.Class[]{ClassLiteral<System.String>.Value, ClassLiteral<System.String>.Value});
 			}
 		}

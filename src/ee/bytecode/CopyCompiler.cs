@@ -16,6 +16,7 @@ using net.sf.saxon.type;
 using org.objectweb.asm;
 using org.objectweb.asm.commons;
 using Object = java.lang.Object;
+using Type = org.objectweb.asm.Type;
 
 namespace com.weldelia.ee.bytecode
 {

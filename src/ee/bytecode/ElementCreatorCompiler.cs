@@ -33,8 +33,8 @@ namespace com.weldelia.ee.bytecode
 
 		public override void compileToPush(CompilerService compiler, Expression expression)
 		{
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo meth = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo meth = compiler.getCurrentMethod();
 			identifyExpression(compiler, expression, "push");
 			visitAnnotation(compiler, "ElementCreator-push");
 			visitLineNumber(compiler, g, expression);
@@ -82,7 +82,7 @@ namespace com.weldelia.ee.bytecode
 					g.storeLocal(nodeNameLocal);
 					g.invokeInstanceMethod(typeof(NodeName), "getStructuredQName");
 					g.invokeInstanceMethod(typeof(ParseOptions), "setTopLevelElement", typeof(StructuredQName));
-					allocateStatic(compiler, e.Location);
+					allocateStatic(compiler, e.getLocation());
 					g.invokeInstanceMethod(typeof(Configuration), "getElementValidator", typeof(Receiver), typeof(ParseOptions), typeof(Location));
 					int receiver = meth.allocateLocal(typeof(Receiver));
 					g.storeLocal(receiver);
@@ -133,7 +133,7 @@ namespace com.weldelia.ee.bytecode
 
 			Expression contentExpression = e.ContentExpression;
 
-			Location eLoc = expression.Location;
+			Location eLoc = expression.getLocation();
 
 			// Bits used: 1<<7 indicates not to inherit namespaces to the children,
 			// and 1<<16 indicates not to take namespaces from the parent.
@@ -192,8 +192,8 @@ namespace com.weldelia.ee.bytecode
 		/// </summary>
 		protected internal static void addTypeStripper(CompilerService compiler)
 		{
-			        Generator g = compiler.CurrentGenerator;
-			        GeneratedMethodInfo meth = compiler.CurrentMethod;
+			        Generator g = compiler.getCurrentGenerator();
+			        GeneratedMethodInfo meth = compiler.getCurrentMethod();
 			        LabelInfo noStripNeeded = meth.newLabel("noStripNeeded");
 			        LabelInfo returnReceiver = meth.newLabel("returnReceiver");
 

@@ -18,8 +18,8 @@ namespace com.weldelia.ee.bytecode
 		{
 				SystemFunctionCall call = (SystemFunctionCall)expression;
 				Expression sequenceExpression = call.getArg(0);
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo meth = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo meth = compiler.getCurrentMethod();
 			visitLineNumber(compiler, g, expression);
 			visitAnnotation(compiler, "EmptyCompiler");
 
@@ -28,7 +28,7 @@ namespace com.weldelia.ee.bytecode
 
 			// can be multiple values, so we must obtain an iterator and call next()
 
-			if (Cardinality.allowsMany(sequenceExpression.Cardinality))
+			if (Cardinality.allowsMany(sequenceExpression.getCardinality()))
 			{
 				compiler.compileToIterator(sequenceExpression);
 				// The iterator is kept below the result so it can be closed after the boolean is

@@ -16,7 +16,7 @@ namespace com.weldelia.ee.bytecode
 		public override void compileToIterator(CompilerService compiler, Expression expression)
 		{
 						Expression baseExpr = ((EmptyTextNodeRemover)expression).BaseExpression;
-			Generator g = compiler.CurrentGenerator;
+			Generator g = compiler.getCurrentGenerator();
 			visitAnnotation(compiler, "EmptyTextNodeRemoverCompiler-Itr");
 			// The iterator object is created and duplicated before its arguments are generated,
 			// because the constructor call consumes both the reference and the arguments.

@@ -26,8 +26,8 @@ namespace com.weldelia.ee.bytecode
 		public override void compileToBoolean(CompilerService compiler, Expression expression)
 		{
 				EquivalenceComparison ec = (EquivalenceComparison)expression;
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo meth = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo meth = compiler.getCurrentMethod();
 			visitAnnotation(compiler, "EquivalenceComparisonCompiler");
 			visitLineNumber(compiler, g, expression);
 

@@ -16,8 +16,8 @@ namespace com.weldelia.ee.bytecode
 	{
 		public override void compileToBoolean(CompilerService compiler, Expression expression)
 		{
-			Generator g = compiler.CurrentGenerator;
-				GeneratedMethodInfo meth = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+				GeneratedMethodInfo meth = compiler.getCurrentMethod();
 				SystemFunctionCall call = (SystemFunctionCall)expression;
 				Expression sequenceExpresssion = call.getArg(0);
 
@@ -29,7 +29,7 @@ namespace com.weldelia.ee.bytecode
 
 						// Several items are possible, so only the first is fetched through an
 						// iterator; the rest are never evaluated.
-						if (Cardinality.allowsMany(sequenceExpresssion.Cardinality))
+						if (Cardinality.allowsMany(sequenceExpresssion.getCardinality()))
 						{
 								compiler.compileToIterator(sequenceExpresssion);
 								g.dup();

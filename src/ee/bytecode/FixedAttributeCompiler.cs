@@ -297,7 +297,7 @@ namespace com.weldelia.ee.bytecode
 				generator.getStaticField(ClassLiteral<BuiltInAtomicType>.Value, "UNTYPED_ATOMIC", ClassLiteral<BuiltInAtomicType>.Value);
 			}
 			// stack: [..],receiver,nameCode,type
-			compiler.compileToPrimitive(valueExpr, ClassLiteral<CharSequence>.Value, OnEmpty.NOTHING);
+			compiler.compileToPrimitive(valueExpr, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
 		/* stack: [SequenceReceiver, NodeName, schemaType, Value ] */
 			generateAttributeValidationPushCode(compiler, attInstr, nameCode, -1);
 			// Values of xml:id have whitespace collapsed after validation, for example " a  b "
@@ -354,7 +354,7 @@ namespace com.weldelia.ee.bytecode
 			generator.dup();
 			// The value is set before validation because validateOrphanAttribute reads it back
 			// from the orphan.
-			compiler.compileToPrimitive(valueExpr, ClassLiteral<CharSequence>.Value, OnEmpty.NOTHING);
+			compiler.compileToPrimitive(valueExpr, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
 			// stack: ..., orphan, orphan, value
 			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setStringValue", new JavaClass[] { ClassLiteral<CharSequence>.Value });
 			// stack: ..., orphan(valued)

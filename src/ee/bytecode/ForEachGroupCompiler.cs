@@ -161,7 +161,7 @@ namespace com.weldelia.ee.bytecode
         private void getStringCollator(CompilerService compiler, ForEachGroup e) {
             Generator gen = compiler.getCurrentGenerator();
             allocateStatic(compiler, compiler.getConfiguration());
-            compiler.compileToPrimitive(e.getCollationNameExpression(), typeof(String), OnEmpty.throwDynamicError);
+            compiler.compileToPrimitive(e.getCollationNameExpression(), typeof(String), OnEmpty.UNREACHABLE);
             allocateStatic(compiler, e.getBaseURI().toString());
             gen.push("FOCH0002");
             gen.invokeInstanceMethod(typeof(Configuration), "getCollation",

@@ -30,9 +30,9 @@ namespace com.weldelia.ee.bytecode
             Generator g = compiler.getCurrentGenerator();
             visitAnnotation(compiler, "ForceCase-str");
             SystemFunctionCall call = (SystemFunctionCall)expression;
-            // The argument is compiled straight to a Java string, and OnEmpty.bmu decides what an
+            // The argument is compiled straight to a Java string, and OnEmpty.RETURN_EMPTY_STRING decides what an
             // empty argument becomes.
-            compiler.compileToPrimitive(call.getArg(0), typeof(string), OnEmpty.bmu);
+            compiler.compileToPrimitive(call.getArg(0), typeof(string), OnEmpty.RETURN_EMPTY_STRING);
             // Any target function other than UpperCase is treated as lower-case, so only these two
             // functions may reach this compiler.
             if (call.getTargetFunction() is UpperCase) {

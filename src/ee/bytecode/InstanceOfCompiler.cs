@@ -5,6 +5,7 @@ using IKVM.Attributes;
 using net.sf.saxon.type;
 using org.objectweb.asm;
 using org.objectweb.asm.commons;
+using Type = org.objectweb.asm.Type;
 
 namespace com.weldelia.ee.bytecode
 {

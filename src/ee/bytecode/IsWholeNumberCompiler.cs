@@ -83,7 +83,7 @@ namespace com.weldelia.ee.bytecode
 			LabelInfo exit = methodInfo.newLabel("exit");
 			// When the argument may be empty, empty input unwinds the stack and jumps to
 			// returnFalse. Otherwise it throws.
-			OnEmpty onEmptyDble = net.sf.saxon.value.Cardinality.allowsZero(arg.getCardinality()) ? new OnEmpty.UnwindAndJump(returnFalse) : OnEmpty.@throw;
+			OnEmpty onEmptyDble = net.sf.saxon.value.Cardinality.allowsZero(arg.getCardinality()) ? new OnEmpty.UnwindAndJump(returnFalse) : OnEmpty.UNREACHABLE;
 			switch (universal)
 			{
 			case 516:

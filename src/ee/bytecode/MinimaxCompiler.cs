@@ -61,7 +61,7 @@ public class MinimaxCompiler : ToItemCompiler{
     } else {
       compiler.compileToPrimitive (
         f.getArg(1), Class.forName("java.lang.String"),
-        OnEmpty.EMPTY_STRING);
+        OnEmpty.RETURN_EMPTY_STRING);
       ExpressionCompiler.allocateStatic (
         compiler, fn.getRetainedStaticContext().getStaticBaseUriString());
       gen.invokeStaticMethod (

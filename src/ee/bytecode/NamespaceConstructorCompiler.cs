@@ -29,7 +29,7 @@ namespace com.weldelia.ee.bytecode
 			{
 				// In XSLT an empty name sequence raises an error instead of producing an empty
 				// prefix.
-				compiler.compileToPrimitive(nsCons.getNameExp(), typeof(java.lang.CharSequence), com.weldelia.ee.bytecode.util.OnEmpty.THROW_ERROR);
+				compiler.compileToPrimitive(nsCons.getNameExp(), typeof(java.lang.CharSequence), com.weldelia.ee.bytecode.util.OnEmpty.UNREACHABLE);
 			}
 			else
 			{

@@ -371,9 +371,9 @@ namespace com.weldelia.ee.bytecode {
 				}
 			}
 			else {
-				// An empty argument is compiled with OnEmpty.Empty, letting collapseWhitespace
+				// An empty argument is compiled with OnEmpty.RETURN_EMPTY_STRING, letting collapseWhitespace
 				// operate on the resulting value.
-				compiler.compileToPrimitive(systemFunctionCall.getArg(0), ClassLiteral<CharSequence>.Value, OnEmpty.Empty);
+				compiler.compileToPrimitive(systemFunctionCall.getArg(0), ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
 				if (requiredClass == ClassLiteral<string>.Value) {
 					currentGenerator.invokeInstanceMethod(ClassLiteral<CharSequence>.Value, "toString", new Class[0]);
 				}

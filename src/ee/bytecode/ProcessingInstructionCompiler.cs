@@ -38,7 +38,7 @@ namespace com.weldelia.ee.bytecode
 			// name's type.
 			if (((instruct.ProcessingInstruction) expression).isXSLT())
 			{
-				compiler.compileToPrimitive(pi.getNameExp(), typeof(string), com.weldelia.ee.bytecode.util.OnEmpty.ERROR);
+				compiler.compileToPrimitive(pi.getNameExp(), typeof(string), com.weldelia.ee.bytecode.util.OnEmpty.UNREACHABLE);
 			}
 			else
 			{

@@ -59,7 +59,7 @@ namespace com.weldelia.ee.bytecode
 			// the constructor call at its end consumes them.
 			gen.newInstance(typeof(net.sf.saxon.value.QNameValue));
 			gen.dup();
-			compiler.compileToPrimitive(sfc.getArg(1), typeof(java.lang.CharSequence), com.weldelia.ee.bytecode.util.OnEmpty.ERROR);
+			compiler.compileToPrimitive(sfc.getArg(1), typeof(java.lang.CharSequence), com.weldelia.ee.bytecode.util.OnEmpty.UNREACHABLE);
 			// getQNameParts splits "p:local" into {"p", "local"}; a name with no colon gives an
 			// empty prefix.
 			gen.invokeStaticMethod(typeof(net.sf.saxon.om.NameChecker), "getQNameParts", typeof(java.lang.CharSequence));

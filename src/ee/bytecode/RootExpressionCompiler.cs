@@ -29,8 +29,8 @@ namespace com.weldelia.ee.bytecode
 		/// <param name="expression"> the expression in question </param>
 		public override void compileToItem(CompilerService compiler, Expression expression)
 		{
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo m = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo m = compiler.getCurrentMethod();
 			ExpressionCompiler.visitLineNumber(compiler, g, expression);
 			ExpressionCompiler.visitAnnotation(compiler, "RootExpressionCompiler");
 
@@ -47,7 +47,7 @@ namespace com.weldelia.ee.bytecode
 				LabelInfo contextNotNull = m.newLabel("contextNotNull");
 				g.dup();
 				g.ifNonNull(contextNotNull.label());
-				compiler.generateDynamicError("Finding root of tree: the context item is absent", "XPDY0002", expression.Location, false);
+				compiler.generateDynamicError("Finding root of tree: the context item is absent", "XPDY0002", expression.getLocation(), false);
 				m.placeLabel(contextNotNull);
 			}
 			// The item is duplicated so the type test consumes the copy and the original stays on
@@ -62,12 +62,12 @@ namespace com.weldelia.ee.bytecode
 			g.push((int)net.sf.saxon.type.Type.DOCUMENT);
 			// A document root jumps to the end with the root still on the stack; any other root
 			// kind falls through to the XPDY0050 error.
-			g.ifICmp(org.objectweb.asm.Opcodes_Fields.IFEQ, end.label());
-			compiler.generateDynamicError("The root of the tree containing the context item is not a document node", "XPDY0050", expression.Location, false);
+			g.ifICmp(org.objectweb.asm.Opcodes.__Fields.IFEQ, end.label());
+			compiler.generateDynamicError("The root of the tree containing the context item is not a document node", "XPDY0050", expression.getLocation(), false);
 			// The non-node branch lands after the XPDY0050 error, so each error path is reached
 			// only by its own jump or fall-through.
 			m.placeLabel(notInstanceLab);
-			compiler.generateDynamicError("Finding root of tree: the context item is not a node", "XPTY0020", expression.Location, true);
+			compiler.generateDynamicError("Finding root of tree: the context item is not a node", "XPTY0020", expression.getLocation(), true);
 			m.placeLabel(end);
 		}
 	}

@@ -26,8 +26,8 @@ namespace com.weldelia.ee.bytecode
 		/// <param name="expression"> the expression in question </param>
 		public override void compileToItem(CompilerService compiler, Expression expression)
 		{
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo m = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo m = compiler.getCurrentMethod();
 
 			// Code to evaluate the argument
 

@@ -36,8 +36,8 @@ namespace com.weldelia.ee.bytecode
 		{
 			SystemFunctionCall sf = (SystemFunctionCall)expression;
 			net.sf.saxon.functions.SystemFunction targetFunction = sf.TargetFunction;
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo m = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo m = compiler.getCurrentMethod();
 			LabelInfo end;
 
 			// Evaluate the argument as a NumericValue
@@ -115,7 +115,7 @@ namespace com.weldelia.ee.bytecode
 						// compareTo returns at most zero when the precision fits, so the rounding
 						// continues; otherwise the precision is popped and the unrounded value
 						// left on the stack is the result.
-						g.ifZCmp(org.objectweb.asm.Opcodes_Fields.IFLE, notTooBig.label());
+						g.ifZCmp(org.objectweb.asm.Opcodes.__Fields.IFLE, notTooBig.label());
 						g.pop();
 						g.goTo(end);
 						m.placeLabel(notTooBig);
@@ -131,7 +131,7 @@ namespace com.weldelia.ee.bytecode
 						g.dup();
 						g.push((long)int.MinValue);
 						g.invokeInstanceMethod(typeof(net.sf.saxon.value.NumericValue), "compareTo", typeof(long));
-						g.ifZCmp(org.objectweb.asm.Opcodes_Fields.IFGE, notTooBig.label());
+						g.ifZCmp(org.objectweb.asm.Opcodes.__Fields.IFGE, notTooBig.label());
 						g.pop();
 						g.push(int.MinValue);
 						// The clamped precision is already an int, so it skips the longValue

@@ -53,8 +53,8 @@ namespace com.weldelia.ee.bytecode
 		/// <exception cref="CannotCompileException"> if the expression cannot be compiled </exception>
 		public override void compileToPush(CompilerService compiler, Expression expression)
 		{
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo m = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo m = compiler.getCurrentMethod();
 
 			ExpressionCompiler.visitAnnotation(compiler, "SimpleNodeConstructorCompiler-Push");
 
@@ -65,16 +65,16 @@ namespace com.weldelia.ee.bytecode
 
 			compileNodeName(compiler, expression);
 
-			Expression select = snc.Select;
+			Expression select = snc.getSelect();
 
 			// Stack the Contents
-			compiler.compileToPrimitive(select, typeof(CharSequence), OnEmpty.bmv);
+			compiler.compileToPrimitive(select, typeof(CharSequence), OnEmpty.UNREACHABLE);
 
 			// Handle the case where the expression evaluates to an empty sequence
 			LabelInfo afterNameSetter = null;
 			// The empty-sequence handling is emitted only when the select expression may be empty;
 			// otherwise the content is taken to be non-null.
-			if (Cardinality.allowsZero(select.Cardinality))
+			if (Cardinality.allowsZero(select.getCardinality()))
 			{
 				LabelInfo notNull = m.newLabel("simpleNodeNotNull");
 				g.dup();
@@ -113,8 +113,8 @@ namespace com.weldelia.ee.bytecode
 		/// <exception cref="com.weldelia.ee.bytecode.util.CannotCompileException"> Thrown when the compiler finds a construct it is unable to compile. </exception>
 		public override void compileToItem(CompilerService compiler, Expression expression)
 		{
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo m = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo m = compiler.getCurrentMethod();
 
 			ExpressionCompiler.visitAnnotation(compiler, "SimpleNodeConstructorCompiler-Push");
 
@@ -129,7 +129,7 @@ namespace com.weldelia.ee.bytecode
 			ExpressionCompiler.allocateStatic(compiler, config);
 			g.invokeConstructor(typeof(Orphan), typeof(Configuration));
 			g.dup();
-			g.push((short)snc.ItemType.PrimitiveType);
+			g.push((short)snc.getItemType().getPrimitiveType());
 			g.invokeInstanceMethod(typeof(Orphan), "setNodeKind", typeof(short));
 
 			if (isNamedNodeKind())
@@ -152,8 +152,8 @@ namespace com.weldelia.ee.bytecode
 			// returned item.
 			g.dup();
 
-			Expression select = snc.Select;
-			compiler.compileToPrimitive(select, typeof(CharSequence), OnEmpty.bmu);
+			Expression select = snc.getSelect();
+			compiler.compileToPrimitive(select, typeof(CharSequence), OnEmpty.RETURN_EMPTY_STRING);
 			checkContent(compiler, expression);
 
 			g.invokeInstanceMethod(typeof(Orphan), "setStringValue", typeof(CharSequence));

@@ -40,8 +40,8 @@ namespace com.weldelia.ee.bytecode
 			byte myAxis = (byte)((AxisExpression)secondary).Axis;
 			NodeTest test = ((AxisExpression)secondary).NodeTest;
 
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo m = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo m = compiler.getCurrentMethod();
 
 			ExpressionCompiler.visitAnnotation(compiler, "SimpleStepExpression-Itr");
 			ExpressionCompiler.visitLineNumber(compiler, g, expression);
@@ -49,7 +49,7 @@ namespace com.weldelia.ee.bytecode
 			compiler.compileToItem(primary);
 			// The empty-primary branch is emitted only when the cardinality of the primary allows
 			// zero items.
-			if (Cardinality.allowsZero(primary.Cardinality))
+			if (Cardinality.allowsZero(primary.getCardinality()))
 			{
 				LabelInfo end = m.newLabel("endStep");
 				LabelInfo notnull = m.newLabel("notnull");

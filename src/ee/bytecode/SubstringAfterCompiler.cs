@@ -30,9 +30,9 @@ namespace com.weldelia.ee.bytecode
 			// String.indexOf replaces the collator call.
 			if (coll is net.sf.saxon.expr.sort.CodepointCollator)
 			{
-				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_ZERO_LENGTH_STRING);
+				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				gen.dup();
-				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_ZERO_LENGTH_STRING);
+				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				int local = mi.allocateLocal(ikvm.@internal.ClassLiteral<string>.Value);
 				// The search string goes into a local because it is needed twice: by indexOf and,
 				// on a match, for its length.
@@ -61,8 +61,8 @@ namespace com.weldelia.ee.bytecode
 				// Any other collation is loaded as a static field and its substringAfter is called
 				// with the two strings.
 				ExpressionCompiler.allocateStatic(compiler, coll);
-				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_ZERO_LENGTH_STRING);
-				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_ZERO_LENGTH_STRING);
+				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
+				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.lib.SubstringMatcher>.Value, "substringAfter", new java.lang.Class[]{ikvm.@internal.ClassLiteral<string>.Value, ikvm.@internal.ClassLiteral<string>.Value});
 			}
 			mi.placeLabel(end);

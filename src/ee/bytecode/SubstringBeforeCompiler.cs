@@ -27,9 +27,9 @@ namespace com.weldelia.ee.bytecode
 			net.sf.saxon.lib.SubstringMatcher coll = (net.sf.saxon.lib.SubstringMatcher)func.getStringCollator();
 			if (coll is net.sf.saxon.expr.sort.CodepointCollator)
 			{
-				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_ZERO_LENGTH_STRING);
+				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				gen.dup();
-				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_ZERO_LENGTH_STRING);
+				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<string>.Value, "indexOf", new java.lang.Class[] {ikvm.@internal.ClassLiteral<string>.Value});
 				gen.dup();
 				// Only an index above zero branches; a match at index 0 or no match both produce
@@ -51,8 +51,8 @@ namespace com.weldelia.ee.bytecode
 				// Non-codepoint collations are called at run time through a static holding the
 				// collator.
 				ExpressionCompiler.allocateStatic(compiler, coll);
-				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_ZERO_LENGTH_STRING);
-				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_ZERO_LENGTH_STRING);
+				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
+				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.lib.SubstringMatcher>.Value, "substringBefore", new java.lang.Class[]{ikvm.@internal.ClassLiteral<string>.Value, ikvm.@internal.ClassLiteral<string>.Value});
 			}
 			mi.placeLabel(end);

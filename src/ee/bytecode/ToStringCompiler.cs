@@ -41,7 +41,7 @@ namespace com.weldelia.ee.bytecode
 			}
 			else
 			{
-				compileToPrimitive(compiler, expression, ikvm.@internal.ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.THROW_NO_VALUE);
+				compileToPrimitive(compiler, expression, ikvm.@internal.ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.UNREACHABLE);
 				ga.invokeStaticMethod(ikvm.@internal.ClassLiteral<StringValue>.Value, "makeStringValue", new java.lang.Class[] {
 						ikvm.@internal.ClassLiteral<java.lang.CharSequence>.Value
 					}

@@ -95,7 +95,7 @@ namespace com.weldelia.ee.bytecode.converter
 
 			// Compile the subexpression to actual Java instructions, which leaves its value
 			// on the stack (as an Item)
-			compileToPrimitive(compiler, expression, ikvm.@internal.ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.bmv);
+			compileToPrimitive(compiler, expression, ikvm.@internal.ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.UNREACHABLE);
 
 			// Our return type is StringValue or null.
 
@@ -106,7 +106,7 @@ namespace com.weldelia.ee.bytecode.converter
 	            GeneratedMethodInfo generatedMethod = compiler.getCurrentMethod();
                 LabelInfo exitLabel = generatedMethod.newLabel("endAnyTypeToItem");
 
-                // With OnEmpty.bmv the primitive result may be null. The copy is consumed by the
+                // With OnEmpty.UNREACHABLE the primitive result may be null. The copy is consumed by the
                 // test, so on the jump path the remaining null itself is the empty result.
                 generator.dup();
                 generator.ifNull(exitLabel.label());

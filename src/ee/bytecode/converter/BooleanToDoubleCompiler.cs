@@ -80,7 +80,7 @@ namespace com.weldelia.ee.bytecode.converter
 
 
 				// The operand cannot be empty here, so the primitive is wrapped unconditionally.
-				compileToPrimitive(compiler, expression, java.lang.Double.TYPE, OnEmpty.bmv);
+				compileToPrimitive(compiler, expression, java.lang.Double.TYPE, OnEmpty.UNREACHABLE);
 
                 generator.invokeStaticMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.DoubleValue>.Value, "makeDoubleValue", new java.lang.Class[]{
                     java.lang.Double.TYPE});

@@ -93,7 +93,7 @@ namespace com.weldelia.ee.bytecode.converter
 
 
 				// The cardinality excludes empty, so the float is wrapped directly.
-				compileToPrimitive(compiler, expression, java.lang.Boolean.TYPE, OnEmpty.bmv);
+				compileToPrimitive(compiler, expression, java.lang.Boolean.TYPE, OnEmpty.UNREACHABLE);
 
 				generator.invokeStaticMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.FloatValue>.Value, "makeFloatValue", new java.lang.Class[]{
 					java.lang.Float.TYPE});

@@ -67,7 +67,7 @@ namespace com.weldelia.ee.bytecode.converter
 				generatedMethod.placeLabel(exitLabel);
 			} else {
 				// The cardinality excludes empty, so no empty path is emitted.
-				compileToPrimitive(compiler, expression, java.lang.Boolean.TYPE, OnEmpty.bmv);
+				compileToPrimitive(compiler, expression, java.lang.Boolean.TYPE, OnEmpty.UNREACHABLE);
 
             generator.cast(org.objectweb.asm.Type.BOOLEAN_TYPE, org.objectweb.asm.Type.LONG_TYPE);
 

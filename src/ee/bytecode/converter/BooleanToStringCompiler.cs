@@ -96,7 +96,7 @@ namespace com.weldelia.ee.bytecode.converter
 			} else {
 
 
-				compileToPrimitive(compiler, expression, java.lang.Boolean.TYPE, OnEmpty.bmv);
+				compileToPrimitive(compiler, expression, java.lang.Boolean.TYPE, OnEmpty.UNREACHABLE);
 				// The cardinality excludes empty, so the string literal is wrapped directly as a
 				// StringValue.
 				generator.invokeStaticMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.StringValue>.Value, "makeStringValue", new java.lang.Class[]{

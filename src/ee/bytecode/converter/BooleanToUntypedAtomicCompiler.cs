@@ -76,7 +76,7 @@ namespace com.weldelia.ee.bytecode.converter
 				generatedMethodInfo.placeLabel(end);
 				return;
 			}
-			this.compileToPrimitive(compiler, expression, typeof(global::java.lang.CharSequence), com.weldelia.ee.bytecode.util.OnEmpty.bmv);
+			this.compileToPrimitive(compiler, expression, typeof(global::java.lang.CharSequence), com.weldelia.ee.bytecode.util.OnEmpty.UNREACHABLE);
 			generator.invokeConstructor(typeof(net.sf.saxon.value.UntypedAtomicValue), new global::java.lang.Class[] { typeof(global::java.lang.CharSequence) });
 		}
 	}

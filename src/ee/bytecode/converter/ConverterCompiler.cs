@@ -4,7 +4,7 @@ using IKVM.Attributes;
 
 namespace com.weldelia.ee.bytecode.converter
 {
-	public abstract class ConverterCompiler : object
+	public abstract class ConverterCompiler : java.lang.Object
 	{
 		public class GenericConverterCompiler : ConverterCompiler
 		{

@@ -75,7 +75,7 @@ namespace com.weldelia.ee.bytecode.converter
 				generatedMethodInfo.placeLabel(end);
 				return;
 			}
-			this.compileToPrimitive(compiler, expression, global::java.lang.Float.TYPE, com.weldelia.ee.bytecode.util.OnEmpty.bmv);
+			this.compileToPrimitive(compiler, expression, global::java.lang.Float.TYPE, com.weldelia.ee.bytecode.util.OnEmpty.UNREACHABLE);
 			generator.invokeStaticMethod(typeof(net.sf.saxon.value.BooleanValue), "get", new global::java.lang.Class[] { global::java.lang.Boolean.TYPE });
 		}
 	}

@@ -68,7 +68,7 @@ namespace com.weldelia.ee.bytecode.converter
 				generatedMethodInfo.placeLabel(end);
 				return;
 			}
-			this.compileToPrimitive(compiler, expression, global::java.lang.Float.TYPE, com.weldelia.ee.bytecode.util.OnEmpty.bmv);
+			this.compileToPrimitive(compiler, expression, global::java.lang.Float.TYPE, com.weldelia.ee.bytecode.util.OnEmpty.UNREACHABLE);
 			generator.invokeConstructor(typeof(net.sf.saxon.value.FloatValue), new global::java.lang.Class[] { global::java.lang.Float.TYPE });
 		}
 	}

@@ -38,7 +38,7 @@ namespace com.weldelia.ee.bytecode.converter
 				generatedMethodInfo.placeLabel(end);
 				return;
 			}
-			compiler.compileToPrimitive(baseExpression, global::java.lang.Double.TYPE, com.weldelia.ee.bytecode.util.OnEmpty.bmv);
+			compiler.compileToPrimitive(baseExpression, global::java.lang.Double.TYPE, com.weldelia.ee.bytecode.util.OnEmpty.UNREACHABLE);
 			generator.invokeStaticMethod(typeof(net.sf.saxon.value.IntegerValue), "makeIntegerValue", new global::java.lang.Class[] { global::java.lang.Double.TYPE });
 			generator.invokeInstanceMethod(typeof(net.sf.saxon.type.ConversionResult), "asAtomic", new global::java.lang.Class[0]);
 		}

@@ -113,7 +113,7 @@ namespace com.weldelia.ee.bytecode.converter
 			{
 				// The cast never sees an empty input on this path, so no empty-handling label is
 				// needed.
-				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.bmv);
+				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.UNREACHABLE);
 				currentGenerator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", new Class[] { ClassLiteral<java.lang.CharSequence>.Value });
 			}
 		}

@@ -111,7 +111,7 @@ namespace com.weldelia.ee.bytecode.converter
 			}
 			else
 			{
-				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.bmv);
+				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.UNREACHABLE);
 				currentGenerator.invokeConstructor(ClassLiteral<UntypedAtomicValue>.Value, new Class[] { ClassLiteral<java.lang.CharSequence>.Value });
 			}
 		}

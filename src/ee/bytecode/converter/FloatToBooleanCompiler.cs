@@ -120,7 +120,7 @@ namespace com.weldelia.ee.bytecode.converter
 			}
 			else
 			{
-				compileToPrimitive(compiler, expression, java.lang.Float.TYPE, OnEmpty.bmv);
+				compileToPrimitive(compiler, expression, java.lang.Float.TYPE, OnEmpty.UNREACHABLE);
 				currentGenerator.invokeStaticMethod(ClassLiteral<BooleanValue>.Value, "get", new Class[] { java.lang.Boolean.TYPE });
 			}
 		}

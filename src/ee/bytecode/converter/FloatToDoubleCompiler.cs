@@ -109,7 +109,7 @@ namespace com.weldelia.ee.bytecode.converter
 			}
 			else
 			{
-				compileToPrimitive(compiler, expression, java.lang.Float.TYPE, OnEmpty.bmv);
+				compileToPrimitive(compiler, expression, java.lang.Float.TYPE, OnEmpty.UNREACHABLE);
 				currentGenerator.invokeConstructor(ClassLiteral<DoubleValue>.Value, new Class[] { java.lang.Double.TYPE });
 			}
 		}

@@ -66,7 +66,7 @@ namespace com.weldelia.ee.bytecode.converter
 			}
 			else
 			{
-				compiler.compileToPrimitive(baseExpression, java.lang.Float.TYPE, OnEmpty.bmv);
+				compiler.compileToPrimitive(baseExpression, java.lang.Float.TYPE, OnEmpty.UNREACHABLE);
 				currentGenerator.cast(org.objectweb.asm.Type.FLOAT_TYPE, org.objectweb.asm.Type.DOUBLE_TYPE);
 				currentGenerator.invokeStaticMethod(ClassLiteral<IntegerValue>.Value, "makeIntegerValue", new Class[] { java.lang.Double.TYPE });
 				currentGenerator.invokeInstanceMethod(ClassLiteral<ConversionResult>.Value, "asAtomic", new Class[0]);

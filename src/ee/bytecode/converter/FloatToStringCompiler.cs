@@ -37,7 +37,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "FloatToStringConverter-Primitive");
+			ExpressionCompiler.visitAnnotation(compiler, "FloatToStringConverter-Primitive");
 
 			// An empty base result can only be handled by jumping away, so an UnwindAndJump target
 			// is required whenever the cast's cardinality allows zero items.
@@ -69,7 +69,7 @@ namespace com.weldelia.ee.bytecode.converter
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
 
-			visitAnnotation(compiler, "FloatToStringConverter-Item");
+			ExpressionCompiler.visitAnnotation(compiler, "FloatToStringConverter-Item");
 
 			if (allowsEmpty)
 			{

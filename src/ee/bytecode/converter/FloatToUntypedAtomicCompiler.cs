@@ -37,7 +37,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "FloatToUntypedAtomicConverter-Primitive");
+			ExpressionCompiler.visitAnnotation(compiler, "FloatToUntypedAtomicConverter-Primitive");
 
 			// An empty base result can only be handled by jumping away, so an UnwindAndJump target
 			// is required whenever the cast's cardinality allows zero items.
@@ -63,7 +63,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "FloatToUntypedAtomicConverter-Item");
+			ExpressionCompiler.visitAnnotation(compiler, "FloatToUntypedAtomicConverter-Item");
 
 			// The new instance and its duplicate are pushed before the argument is computed,
 			// because the constructor call consumes both the argument and one reference beneath

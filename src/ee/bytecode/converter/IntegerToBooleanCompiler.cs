@@ -38,7 +38,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "IntegerToBooleanConverter-Primitive");
+			ExpressionCompiler.visitAnnotation(compiler, "IntegerToBooleanConverter-Primitive");
 
 			// An empty base result can only be handled by jumping away, so an UnwindAndJump target
 			// is required whenever the cast's cardinality allows zero items.
@@ -86,7 +86,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "IntegerToBooleanConverter-Item");
+			ExpressionCompiler.visitAnnotation(compiler, "IntegerToBooleanConverter-Item");
 
 			if (allowsEmpty)
 			{

@@ -37,7 +37,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "IntegerToDoubleConverter-Primitive");
+			ExpressionCompiler.visitAnnotation(compiler, "IntegerToDoubleConverter-Primitive");
 
 			// An empty base result can only be handled by jumping away, so an UnwindAndJump target
 			// is required whenever the cast's cardinality allows zero items.
@@ -71,7 +71,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "IntegerToDoubleConverter-Item");
+			ExpressionCompiler.visitAnnotation(compiler, "IntegerToDoubleConverter-Item");
 
 			// The new instance and its duplicate are pushed before the double argument, because
 			// the constructor call consumes both the argument and one reference beneath it.

@@ -37,7 +37,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "IntegerToFloatConverter-Primitive");
+			ExpressionCompiler.visitAnnotation(compiler, "IntegerToFloatConverter-Primitive");
 
 			// An empty base result can only be handled by jumping away, so an UnwindAndJump target
 			// is required whenever the cast's cardinality allows zero items.
@@ -76,7 +76,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType sourceType = (AtomicType) baseExpr.getItemType();
 			bool allowsEmpty = Cardinality.allowsZero(castExpr.getCardinality());
 
-			visitAnnotation(compiler, "IntegerToFloatConverter-Item");
+			ExpressionCompiler.visitAnnotation(compiler, "IntegerToFloatConverter-Item");
 
 			// The new instance and its duplicate are pushed before the float argument, because the
 			// constructor call consumes both the argument and one reference beneath it.

@@ -111,8 +111,8 @@ public class StringToBooleanCompiler : ConverterCompiler
         else
         {
             // The cast cannot be empty here, so the guard in compileToPrimitive accepts
-            // OnEmpty.NULL.
-            compileToPrimitive(compiler, expression, java.lang.Integer.TYPE, OnEmpty.NULL);
+            // OnEmpty.RETURN_NULL.
+            compileToPrimitive(compiler, expression, java.lang.Integer.TYPE, OnEmpty.RETURN_NULL);
             generator.invokeStaticMethod(ikvm.@internal.ClassLiteral<BooleanValue>.Value, "get", java.lang.Boolean.TYPE);
         }
     }

@@ -109,7 +109,7 @@ public class StringToDoubleCompiler : ConverterCompiler
         }
         else
         {
-            compileToPrimitive(compiler, expression, java.lang.Double.TYPE, OnEmpty.NULL);
+            compileToPrimitive(compiler, expression, java.lang.Double.TYPE, OnEmpty.RETURN_NULL);
             generator.invokeStaticMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.DoubleValue>.Value, "makeDoubleValue", java.lang.Double.TYPE);
         }
     }

@@ -92,8 +92,8 @@ namespace com.weldelia.ee.bytecode.converter
                 generator.pushNull();
                 methodInfo.placeLabel(end);
             } else {
-                // The cardinality excludes empty input, so OnEmpty.Throw is used here.
-                compileToPrimitive(compiler, expression, typeof(java.lang.CharSequence), OnEmpty.Throw);
+                // The cardinality excludes empty input, so OnEmpty.UNREACHABLE is used here.
+                compileToPrimitive(compiler, expression, typeof(java.lang.CharSequence), OnEmpty.UNREACHABLE);
                 // convert from float to FloatValue as the ValueRepresentation.
                 generator.invokeStaticMethod(typeof(net.sf.saxon.value.FloatValue), "makeFloatValue", new java.lang.Class[] { java.lang.Float.TYPE });
             }

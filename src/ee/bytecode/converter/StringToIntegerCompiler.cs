@@ -47,7 +47,7 @@ namespace com.weldelia.ee.bytecode.converter
 			}
 			else
 			{
-				compiler.compileToPrimitive(baseExp, ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.JustReturnEmptySequence);
+				compiler.compileToPrimitive(baseExp, ClassLiteral<java.lang.CharSequence>.Value, OnEmpty.UNREACHABLE);
 				gen.invokeStaticMethod(ClassLiteral<IntegerValue>.Value, "stringToInteger", new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
 				gen.invokeInstanceMethod(ClassLiteral<ConversionResult>.Value, "asAtomic", new java.lang.Class[0]);
 				gen.checkClass(ClassLiteral<IntegerValue>.Value);

@@ -64,7 +64,7 @@ namespace com.weldelia.ee.bytecode.converter
                 // create an UntypedAtomicValue from the String argument
                 generator.newInstance(org.objectweb.asm.Type.getType(typeof(UntypedAtomicValue)));
                 generator.dup();
-                compileToPrimitive(compiler, expression, typeof(java.lang.String), OnEmpty.Throw);
+                compileToPrimitive(compiler, expression, typeof(java.lang.String), OnEmpty.UNREACHABLE);
                 generator.invokeConstructor(typeof(UntypedAtomicValue), new java.lang.Class[] { typeof(java.lang.CharSequence) });
             }
         }

@@ -413,6 +413,8 @@ namespace com.weldelia.ee.bytecode.simtype
 			AtomicTypeValidatorCompiler.assertionsDisabled = !ClassLiteral<AtomicTypeValidatorCompiler>.Value.desiredAssertionStatus();
 		}
 
+		private UserAtomicType type;
+
 		[Modifiers(Modifiers.Final | Modifiers.Static | Modifiers.Synthetic)]
 		internal static bool assertionsDisabled;
 	}

@@ -9,6 +9,7 @@ public abstract class OnEmpty:Object{[LineNumberTable(new byte[]{159,155,106})]s
 		// The two stateless strategies are shared single instances.
 		emptyStringInstance=new ReturnEmptyString();
 		nullInstance=new ReturnNull();
+		unreachableInstance=new Unreachable();
 	}
 	
 	
@@ -16,6 +17,9 @@ public abstract class OnEmpty:Object{[LineNumberTable(new byte[]{159,155,106})]s
 	
 	
 	internal static OnEmpty nullInstance;
+	
+	
+	internal static OnEmpty unreachableInstance;
 	[LineNumberTable(11)]
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public OnEmpty()
@@ -43,6 +47,26 @@ public abstract class OnEmpty:Object{[LineNumberTable(new byte[]{159,155,106})]s
 			return nullInstance;
 		}
 	}
+	
+	/// <summary>
+	/// For an expression whose static cardinality excludes the empty sequence: no code for the
+	/// empty case is ever asked for.
+	/// </summary>
+	[Modifiers(Modifiers.Public | Modifiers.Static | Modifiers.Final)]
+	public static OnEmpty UNREACHABLE
+	{
+		[HideFromJava]
+		get
+		{
+			return unreachableInstance;
+		}
+	}
+	
+	public class Unreachable:OnEmpty{
+		public override void generate(Generator ga)
+		{
+			throw new AssertionError("Code requested for an empty sequence that cannot occur");
+		}}
 	
 	public class ReturnNull:OnEmpty{[LineNumberTable(110)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
