@@ -67,7 +67,7 @@ namespace com.weldelia.ee.bytecode
             // A null from makeDoc is turned into dynamic error FODC0002, so a successful doc()
             // call never returns an empty result for a non-empty URI.
             currentGenerator.ifNonNull(labelInfo2.label());
-            compiler.generateDynamicError("Failed to load document", "FODC0002", expression, false);
+            compiler.generateDynamicError("Failed to load document", "FODC0002", expression.getLocation(), false);
             currentGenerator.throwException();
             currentGenerator.goTo(labelInfo3);
             currentMethod.placeLabel(labelInfo2);

@@ -44,7 +44,7 @@ namespace com.weldelia.ee.bytecode
 			ElementCreator e = (ElementCreator) expression;
 			// Annotation used for the start tag: PRESERVE keeps whatever annotations arrive, so
 			// the element is announced as anyType; every other mode announces it as untyped.
-			SchemaType type = e.ValidationAction == Validation.PRESERVE ? (SchemaType) AnyType.Instance : Untyped.Instance;
+			SchemaType type = e.getValidationAction() == Validation.PRESERVE ? (SchemaType) AnyType.Instance : Untyped.Instance;
 
 			// For each receiver class (e.g. validator and/or type stripper) we push an instance
 			// on the stack to act as receiver for the following events
@@ -56,7 +56,7 @@ namespace com.weldelia.ee.bytecode
 				// Counts receivers pushed onto the receiver stack, so the same number can be
 				// popped after endElement; only one is ever pushed here, by either branch.
 				++consumed;
-				if (e.ValidationAction == Validation.STRIP)
+				if (e.getValidationAction() == Validation.STRIP)
 				{
 					addTypeStripper(compiler);
 				}

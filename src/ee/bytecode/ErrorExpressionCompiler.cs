@@ -15,7 +15,7 @@ namespace com.weldelia.ee.bytecode
 				ErrorExpression error = (ErrorExpression)expression;
 				// Every compile mode produces the same code, which raises the dynamic error at run
 				// time, so no value of the requested kind is ever produced.
-				compiler.generateDynamicError(error.Message, error.ErrorCodeLocalPart, error.Location, error.TypeError);
+				compiler.generateDynamicError(error.getMessage(), error.getErrorCodeLocalPart(), error.getLocation(), error.isTypeError());
 		}
 
 		public override void compileToIterator(CompilerService compiler, Expression expression)

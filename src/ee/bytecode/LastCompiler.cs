@@ -70,7 +70,7 @@ namespace com.weldelia.ee.bytecode
 		public override void compileToItem(CompilerService compiler, Expression expression)
 		{
 			// The item form is derived from the integer form produced by compileToPrimitive.
-			ToItemCompiler.compileItemFromInt(compiler, expression);
+			compileItemFromInt(compiler, expression);
 		}
 	}
 }

@@ -420,7 +420,7 @@ namespace com.weldelia.ee.bytecode
 					break;
 
 				case 15:
-					PostureAndSweep schema = Streamability.getPostureAndSweepIfKnown(exp);
+					PostureAndSweep schema = com.weldelia.ee.stream.Streamability.getPostureAndSweepIfKnown(exp);
 					// When posture is unknown or grounded, the value is materialized. For any
 					// other posture the binding is the empty sequence.
 					if (schema == null || schema.getPosture() == Posture.GROUNDED)

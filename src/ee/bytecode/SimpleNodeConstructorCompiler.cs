@@ -119,7 +119,7 @@ namespace com.weldelia.ee.bytecode
 			ExpressionCompiler.visitAnnotation(compiler, "SimpleNodeConstructorCompiler-Push");
 
 			SimpleNodeConstructor snc = (SimpleNodeConstructor)expression;
-			Configuration config = compiler.Configuration;
+			Configuration config = compiler.getConfiguration();
 			net.sf.saxon.type.TypeHierarchy th = config.TypeHierarchy;
 
 			// The node is built as an Orphan in memory rather than sent to a receiver, and the

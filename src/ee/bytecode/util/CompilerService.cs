@@ -66,14 +66,14 @@ namespace com.weldelia.ee.bytecode.util
 			mostRecentLineNumber = -1;
 			cClassMap = new HashMap();
 			this.config = config;
-			if (config.getBooleanProperty("http://saxon.sf.net/feature/debugByteCode"))
+			if (config.getBooleanProperty(net.sf.saxon.lib.Feature.DEBUG_BYTE_CODE))
 			{
 				// Debug mode drops COMPUTE_FRAMES. Version 49 class files do not require stack map
 				// frames, so the class still loads.
 				flags = ClassWriter.COMPUTE_MAXS;
 				displayByteCode = true;
 				debugByteCode = true;
-				debugByteCodeDirectory = (string)config.getConfigurationProperty("http://saxon.sf.net/feature/debugByteCodeDir");
+				debugByteCodeDirectory = (string)config.getConfigurationProperty(net.sf.saxon.lib.Feature.DEBUG_BYTE_CODE_DIR);
 				if (debugByteCodeDirectory == null)
 				{
 					debugByteCodeDirectory = "saxonByteCode";
@@ -81,7 +81,7 @@ namespace com.weldelia.ee.bytecode.util
 			}
 			// Display can be enabled without debug; the bytecode listing then goes to standard
 			// output.
-			if (config.getBooleanProperty("http://saxon.sf.net/feature/displayByteCode"))
+			if (config.getBooleanProperty(net.sf.saxon.lib.Feature.DISPLAY_BYTE_CODE))
 			{
 				displayByteCode = true;
 			}
@@ -225,7 +225,7 @@ namespace com.weldelia.ee.bytecode.util
 		{
 			if (classCount >= MAX_CLASSES)
 			{
-				throw new CannotCompileException("Too many generated classes");
+				throw new CannotCompileException("Too many generated classes", true);
 			}
 		}
 
@@ -239,7 +239,7 @@ namespace com.weldelia.ee.bytecode.util
 		}
 
 		/// <summary>Generate code to throw a dynamic error with a fixed message</summary>
-		public virtual void generateDynamicError(string message, string errorCode, net.sf.saxon.expr.parser.Location location, bool isTypeError)
+		public virtual void generateDynamicError(string message, string errorCode, javax.xml.transform.SourceLocator location, bool isTypeError)
 		{
 			getCurrentGenerator().push(message);
 			generateParameterizedDynamicError(MessageFromStack.getInstance(), errorCode, location, isTypeError);
@@ -247,7 +247,7 @@ namespace com.weldelia.ee.bytecode.util
 
 		/// <summary>Generate code to throw a dynamic error whose message is built at run time by the
 		/// message builder</summary>
-		public virtual void generateParameterizedDynamicError(MessageBuilder message, string errorCode, net.sf.saxon.expr.parser.Location location, bool isTypeError)
+		public virtual void generateParameterizedDynamicError(MessageBuilder message, string errorCode, javax.xml.transform.SourceLocator location, bool isTypeError)
 		{
 			Generator gen = getCurrentGenerator();
 			message.generateErrorMessage();

@@ -30,7 +30,7 @@ namespace com.weldelia.ee.bytecode.util
 			}
 		}
 
-		protected internal override java.lang.Class findClass(string name)
+		protected override java.lang.Class findClass(string name)
 		{
 			if (this.classMap.containsKey(name))
 			{
