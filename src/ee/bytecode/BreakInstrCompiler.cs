@@ -1,5 +1,6 @@
 using net.sf.saxon;
 using net.sf.saxon.expr.instruct;
+using com.weldelia.xslt3.instruct;
 using net.sf.saxon.type;
 using Configuration = net.sf.saxon.Configuration;
 using Expression = net.sf.saxon.expr.Expression;

@@ -28,7 +28,7 @@ namespace com.weldelia.ee.bytecode {
             allocateStatic(compiler, compiler.getConfiguration().getValidCharacterChecker());
             // unicodeToString returns a CharSequence, which is left as is unless a
             // java.lang.String is required.
-            generator.invokeStaticMethod(ClassLiteral<CodepointsToString>.Value, "unicodeToString", new Class[] {ClassLiteral<SequenceIterator>.Value, ClassLiteral<IntPredicate>.Value});
+            generator.invokeStaticMethod(ClassLiteral<CodepointsToString>.Value, "unicodeToString", new Class[] {ClassLiteral<SequenceIterator>.Value, ClassLiteral<java.util.function.IntPredicate>.Value});
             if (requiredClass == ClassLiteral<JavaString>.Value) {
                 // toString is called only when the caller needs a String, so other callers avoid a
                 // copy.

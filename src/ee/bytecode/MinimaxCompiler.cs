@@ -35,7 +35,7 @@ public class MinimaxCompiler : ToItemCompiler{
 
     PlainType pt = (PlainType)((object)argType);
 
-    AtomicType at = pt.getPrimitiveItemType();
+    AtomicType at = (AtomicType)pt.getPrimitiveItemType();
 
     // Only built-in primitive types can be handed to makeAtomicComparer, so other types stop
     // compilation.

@@ -4,6 +4,7 @@ using java.lang;
 using net.sf.saxon;
 using net.sf.saxon.expr;
 using net.sf.saxon.expr.instruct;
+using com.weldelia.xslt3.instruct;
 using net.sf.saxon.om;
 using net.sf.saxon.pattern;
 using net.sf.saxon.trans;

@@ -6,6 +6,7 @@ using ikvm.@internal;
 using org.objectweb.asm;
 using com.weldelia.ee.bytecode;
 using com.weldelia.ee.bytecode.map;
+using com.weldelia.expr;
 using com.weldelia.ee.bytecode.util;
 using org.objectweb.asm.commons;
 using net.sf.saxon.expr;

@@ -5,6 +5,7 @@ using net.sf.saxon;
 using net.sf.saxon.expr;
 using net.sf.saxon.expr.parser;
 using net.sf.saxon.om;
+using net.sf.saxon.value;
 using net.sf.saxon.tree.iter;
 using com.weldelia.ee.bytecode.util;
 using org.objectweb.asm;

@@ -170,7 +170,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToIterator(Expression expr)
 		{
-			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
+			ExpressionCompiler compiler = getExpressionCompiler(expr);
 			compiler.compileToIterator(this, expr);
 		}
 
@@ -203,6 +203,14 @@ namespace com.weldelia.ee.bytecode.util
 		public virtual int getHostLanguage()
 		{
 			return hostLanguage;
+		}
+
+		/// <summary>Get the compiler for an expression: the one it names itself, else the one its
+		/// expression name is mapped to</summary>
+		private ExpressionCompiler getExpressionCompiler(Expression expr)
+		{
+			object named = expr.getExpressionCompiler();
+			return named != null ? (ExpressionCompiler)named : ExpressionCompilerMap.getExpressionCompiler(expr, this);
 		}
 
 		/// <summary>Get the compiler whose class, in this package, has the given name</summary>
@@ -291,7 +299,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToPrimitive(Expression expr, Class requiredClass, OnEmpty onEmpty)
 		{
-			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
+			ExpressionCompiler compiler = getExpressionCompiler(expr);
 			compiler.compileToPrimitive(this, expr, requiredClass, onEmpty);
 		}
 
@@ -701,7 +709,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToBoolean(Expression expr)
 		{
-			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
+			ExpressionCompiler compiler = getExpressionCompiler(expr);
 			compiler.compileToBoolean(this, expr);
 		}
 
@@ -756,7 +764,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToItem(Expression expr)
 		{
-			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
+			ExpressionCompiler compiler = getExpressionCompiler(expr);
 			compiler.compileToItem(this, expr);
 		}
 
@@ -802,7 +810,7 @@ namespace com.weldelia.ee.bytecode.util
 		/// 	</exception>
 		public virtual void compileToPush(Expression expr)
 		{
-			ExpressionCompiler compiler = ExpressionCompilerMap.getExpressionCompiler(expr, this);
+			ExpressionCompiler compiler = getExpressionCompiler(expr);
 			compiler.compileToPush(this, expr);
 		}
 
