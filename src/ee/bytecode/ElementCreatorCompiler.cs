@@ -33,8 +33,8 @@ namespace com.weldelia.ee.bytecode
 
 		public override void compileToPush(CompilerService compiler, Expression expression)
 		{
-			Generator g = compiler.CurrentGenerator;
-			GeneratedMethodInfo meth = compiler.CurrentMethod;
+			Generator g = compiler.getCurrentGenerator();
+			GeneratedMethodInfo meth = compiler.getCurrentMethod();
 			identifyExpression(compiler, expression, "push");
 			visitAnnotation(compiler, "ElementCreator-push");
 			visitLineNumber(compiler, g, expression);
@@ -44,7 +44,7 @@ namespace com.weldelia.ee.bytecode
 			ElementCreator e = (ElementCreator) expression;
 			// Annotation used for the start tag: PRESERVE keeps whatever annotations arrive, so
 			// the element is announced as anyType; every other mode announces it as untyped.
-			SchemaType type = e.ValidationAction == Validation.PRESERVE ? (SchemaType) AnyType.Instance : Untyped.Instance;
+			SchemaType type = e.getValidationAction() == Validation.PRESERVE ? (SchemaType) AnyType.Instance : Untyped.Instance;
 
 			// For each receiver class (e.g. validator and/or type stripper) we push an instance
 			// on the stack to act as receiver for the following events
@@ -56,7 +56,7 @@ namespace com.weldelia.ee.bytecode
 				// Counts receivers pushed onto the receiver stack, so the same number can be
 				// popped after endElement; only one is ever pushed here, by either branch.
 				++consumed;
-				if (e.ValidationAction == Validation.STRIP)
+				if (e.getValidationAction() == Validation.STRIP)
 				{
 					addTypeStripper(compiler);
 				}
@@ -82,7 +82,7 @@ namespace com.weldelia.ee.bytecode
 					g.storeLocal(nodeNameLocal);
 					g.invokeInstanceMethod(typeof(NodeName), "getStructuredQName");
 					g.invokeInstanceMethod(typeof(ParseOptions), "setTopLevelElement", typeof(StructuredQName));
-					allocateStatic(compiler, e.Location);
+					allocateStatic(compiler, e.getLocation());
 					g.invokeInstanceMethod(typeof(Configuration), "getElementValidator", typeof(Receiver), typeof(ParseOptions), typeof(Location));
 					int receiver = meth.allocateLocal(typeof(Receiver));
 					g.storeLocal(receiver);
@@ -133,7 +133,7 @@ namespace com.weldelia.ee.bytecode
 
 			Expression contentExpression = e.ContentExpression;
 
-			Location eLoc = expression.Location;
+			Location eLoc = expression.getLocation();
 
 			// Bits used: 1<<7 indicates not to inherit namespaces to the children,
 			// and 1<<16 indicates not to take namespaces from the parent.
@@ -192,8 +192,8 @@ namespace com.weldelia.ee.bytecode
 		/// </summary>
 		protected internal static void addTypeStripper(CompilerService compiler)
 		{
-			        Generator g = compiler.CurrentGenerator;
-			        GeneratedMethodInfo meth = compiler.CurrentMethod;
+			        Generator g = compiler.getCurrentGenerator();
+			        GeneratedMethodInfo meth = compiler.getCurrentMethod();
 			        LabelInfo noStripNeeded = meth.newLabel("noStripNeeded");
 			        LabelInfo returnReceiver = meth.newLabel("returnReceiver");
 

@@ -35,7 +35,7 @@ public class MinimaxCompiler : ToItemCompiler{
 
     PlainType pt = (PlainType)((object)argType);
 
-    AtomicType at = pt.getPrimitiveItemType();
+    AtomicType at = (AtomicType)pt.getPrimitiveItemType();
 
     // Only built-in primitive types can be handed to makeAtomicComparer, so other types stop
     // compilation.
@@ -61,7 +61,7 @@ public class MinimaxCompiler : ToItemCompiler{
     } else {
       compiler.compileToPrimitive (
         f.getArg(1), Class.forName("java.lang.String"),
-        OnEmpty.EMPTY_STRING);
+        OnEmpty.RETURN_EMPTY_STRING);
       ExpressionCompiler.allocateStatic (
         compiler, fn.getRetainedStaticContext().getStaticBaseUriString());
       gen.invokeStaticMethod (

@@ -1,12 +1,12 @@
 using System.Runtime.CompilerServices;
 using IKVM.Attributes;
 using net.sf.saxon.type;
-using net.sf.saxon.ee;
 using net.sf.saxon.om;
 using ikvm.@internal;
 using org.objectweb.asm;
 using com.weldelia.ee.bytecode;
 using com.weldelia.ee.bytecode.map;
+using com.weldelia.expr;
 using com.weldelia.ee.bytecode.util;
 using org.objectweb.asm.commons;
 using net.sf.saxon.expr;
