@@ -255,7 +255,7 @@ namespace com.weldelia.ee.stream
 			StartTagBuffer g = new StartTagBuffer(e);
 			e.setStartTagBuffer(g);
 			g.setUnderlyingReceiver((Receiver)e);
-			Receiver h = (Receiver)(object)new ContentDetector((Receiver)g);
+			Receiver h = (Receiver)(object)new ContentDetector(g);
 			if (getPackageData() is StylesheetPackage && ((StylesheetPackage)(object)getPackageData()).isStripsTypeAnnotations())
 			{
 				h = getConfiguration().getAnnotationStripper((Receiver)h);

@@ -20,7 +20,6 @@ using net.sf.saxon.z;
 using TinyBuilder = net.sf.saxon.tree.tiny.TinyBuilder;
 using TinyNodeImpl = net.sf.saxon.tree.tiny.TinyNodeImpl;
 using TinyTree = net.sf.saxon.tree.tiny.TinyTree;
-using IAccumulatorData = com.weldelia.xslt3.instruct.IAccumulatorData;
 
 namespace com.weldelia.ee.stream.feed
 {

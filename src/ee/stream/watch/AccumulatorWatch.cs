@@ -17,7 +17,6 @@ using net.sf.saxon.tree.iter;
 using net.sf.saxon.tree.util;
 using net.sf.saxon.value;
 using System.Runtime.CompilerServices;
-using AccumulatorRule = com.weldelia.xslt3.instruct.AccumulatorRule;
 
 namespace com.weldelia.ee.stream.watch
 {
