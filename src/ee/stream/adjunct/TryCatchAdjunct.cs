@@ -115,7 +115,7 @@ namespace com.weldelia.ee.stream.adjunct
 				collector = new net.sf.saxon.@event.SequenceOutputter(getPipelineConfiguration());
 				opened = true;
 			}
-			public virtual SequenceReceiver getReceiver()
+			public override SequenceReceiver getReceiver()
 			{
 				return collector;
 			}

@@ -91,7 +91,7 @@ namespace com.weldelia.ee.stream.feed
 
 		[LineNumberTable(new byte[]{74, 108})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual net.sf.saxon.@event.SequenceReceiver getReceiver()
+		public override net.sf.saxon.@event.SequenceReceiver getReceiver()
 		{
 			// Events written through this receiver are counted only at depth zero. An element with
 			// its whole subtree therefore counts as a single item.

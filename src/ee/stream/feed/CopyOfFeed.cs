@@ -92,7 +92,7 @@ namespace com.weldelia.ee.stream.feed
 			proxy = new Sink(getPipelineConfiguration());
 		}
 
-		public virtual /*@Nullable*/ SequenceReceiver getReceiver()
+		public override /*@Nullable*/ SequenceReceiver getReceiver()
 		{
 			return proxy;
 		}

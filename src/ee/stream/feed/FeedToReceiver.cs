@@ -40,7 +40,7 @@ namespace com.weldelia.ee.stream.feed
 		/// <summary>
 		/// Null until open has run.
 		/// </summary>
-		public virtual global::net.sf.saxon.@event.SequenceReceiver getReceiver()
+		public override global::net.sf.saxon.@event.SequenceReceiver getReceiver()
 		{
 			return innerReceiver;
 		}

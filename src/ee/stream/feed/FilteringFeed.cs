@@ -92,7 +92,7 @@ namespace com.weldelia.ee.stream.feed
 			this.filter = filter;
 		}
 		
-		public virtual global::net.sf.saxon.@event.SequenceReceiver getReceiver()
+		public override global::net.sf.saxon.@event.SequenceReceiver getReceiver()
 		{
 			global::net.sf.saxon.@event.Receiver next = getResult().getReceiver();
 			return new global::com.weldelia.ee.stream.feed.FilteringFeed.FilteringReceiver(this, next);

@@ -58,7 +58,7 @@ namespace com.weldelia.ee.stream.feed {
 
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public virtual SequenceReceiver getReceiver() {
+        public override SequenceReceiver getReceiver() {
             Receiver receiver = this.getResult().getReceiver();
             // This document node only serves as the parent of the element nodes built for
             // checking, so that they have a document parent.

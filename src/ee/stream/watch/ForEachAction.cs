@@ -163,7 +163,7 @@ namespace com.weldelia.ee.stream.watch
         /// Get a receiver whose items are passed on to this feed.
         /// </summary>
         /// <returns>a Receiver</returns>
-		public virtual SequenceReceiver getReceiver()
+		public override SequenceReceiver getReceiver()
 		{
 			// The writer is created on first use and then reused, so every caller gets the same
 			// receiver.

@@ -191,7 +191,7 @@ namespace com.weldelia.ee.stream.watch
 			return currentGroupHandler;
 		}
 		
-		public virtual SequenceReceiver getReceiver()
+		public override SequenceReceiver getReceiver()
 		{
 			if (this.sequenceWriter == null)
 			{
