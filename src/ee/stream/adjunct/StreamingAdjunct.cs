@@ -24,14 +24,18 @@ namespace com.weldelia.ee.stream.adjunct
 		
 		/// <summary>
 		/// Function calls take their adjunct from the StreamerMap, by the name of the function's
-		/// class; other expressions name their own, or one is found by the name of their class.
+		/// class or of the nearest superclass it names (Minimax for Max); other expressions name
+		/// their own, or one is found by the name of their class.
 		/// </summary>
 		public static StreamingAdjunct makeStreamingAdjunct(Configuration config, Expression exp)
 		{
 			StreamingAdjunct adjunct = null;
 			if (exp is SystemFunctionCall)
 			{
-				adjunct = StreamerMap.getStreamingAdjunct(((SystemFunctionCall) exp).getTargetFunction().GetType().Name);
+				for (global::System.Type f = ((SystemFunctionCall) exp).getTargetFunction().GetType(); adjunct == null && f != null; f = f.BaseType)
+				{
+					adjunct = StreamerMap.getStreamingAdjunct(f.Name);
+				}
 			}
 			if (adjunct == null)
 			{
