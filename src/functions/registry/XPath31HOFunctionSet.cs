@@ -36,9 +36,9 @@ namespace com.weldelia.functions.registry
 				.arg(1, MapType.esl, 16384, BuiltInFunctionSet.EMPTY)
 				.optionDetails(LoadXqueryModule.makeOptionsParameter());
 
-			register("random-number-generator", 0, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.crx, 16384, 256, LATE);
+			register("random-number-generator", 0, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, 16384, 256, LATE);
 
-			register("random-number-generator", 1, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.crx, 16384, 256, LATE)
+			register("random-number-generator", 1, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, 16384, 256, LATE)
 				.arg(0, BuiltInAtomicType.gkp, OPT, null);
 
 			SpecificFunctionType.gqz();
