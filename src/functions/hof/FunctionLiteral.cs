@@ -1,4 +1,5 @@
 using net.sf.saxon.expr;
+using net.sf.saxon.expr.parser;
 using net.sf.saxon.om;
 
 namespace com.weldelia.functions.hof

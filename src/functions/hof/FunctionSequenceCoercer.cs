@@ -6,7 +6,7 @@ namespace com.weldelia.functions.hof
 	using IKVM.Attributes;
 	
 	using Expression = net.sf.saxon.expr.Expression;
-	using ExpressionTool = net.sf.saxon.expr.ExpressionTool;
+	using ExpressionTool = net.sf.saxon.expr.parser.ExpressionTool;
 	using ExpressionVisitor = net.sf.saxon.expr.parser.ExpressionVisitor;
 	using ContextItemStaticInfo = net.sf.saxon.expr.parser.ContextItemStaticInfo;
 	using RebindingMap = net.sf.saxon.expr.parser.RebindingMap;
