@@ -10,7 +10,6 @@ namespace com.weldelia.functions.extfn.EXPathArchive
 	using AtomicValue = net.sf.saxon.value.AtomicValue;
 	using XPathException = net.sf.saxon.trans.XPathException;
 	using XPathContext = net.sf.saxon.expr.XPathContext;
-	using Archive = com.weldelia.functions.extfn.EXPathArchive.Archive;
 
 	public partial class Entry : java.lang.Object
 	{
