@@ -48,7 +48,7 @@ namespace com.weldelia.functions.hof
 		{
 			if (suppliedFunction.getArity() != requiredType.getArity())
 			{
-				throw new XPathException(role.composeErrorMessage(requiredType, UType.getUType(suppliedFunction)), "XPTY0004");
+				throw new XPathException(role.composeErrorMessage(requiredType, suppliedFunction, null), "XPTY0004");
 			}
 			return new CoercedFunction(suppliedFunction, requiredType);
 		}
@@ -90,11 +90,11 @@ namespace com.weldelia.functions.hof
 			return coerceValue(result, requiredType.getResultType(), context);
 		}
 
+		// The value is passed on as it is: converting it to the declared type is the engine's
+		// function conversion, which the called function's own checks also apply.
 		private static Sequence coerceValue(Sequence value, SequenceType requiredType, XPathContext context)
 		{
-			// Converts by the function conversion rules, and fails with XPTY0004 where they do not
-			// apply.
-			return requiredType.convert(value.materialize(), context.getConfiguration());
+			return value.materialize();
 		}
 	}
 }

@@ -77,7 +77,7 @@ namespace com.weldelia.functions.hof
 			// coercion error is therefore raised during compilation instead of at run time.
 			if (getBaseExpression() is Literal)
 			{
-				net.sf.saxon.om.GroundedValue result = net.sf.saxon.value.SequenceExtent.makeSequenceExtent(iterate(new net.sf.saxon.expr.EarlyEvaluationContext(getConfiguration())));
+				net.sf.saxon.om.GroundedValue result = net.sf.saxon.value.SequenceExtent.makeSequenceExtent(iterate(new net.sf.saxon.expr.parser.EarlyEvaluationContext(getConfiguration())));
 				return Literal.makeLiteral(result);
 			}
 			return this;

@@ -21,7 +21,7 @@ namespace com.weldelia.functions.hof
 		public static OptionsParameter makeOptionsParameter()
 		{
 			OptionsParameter op = new OptionsParameter();
-			op.addAllowedOption("xquery-version", SequenceType.SINGLE_DECIMAL);
+			op.addAllowedOption("xquery-version", SequenceType.makeSequenceType(BuiltInAtomicType.DECIMAL, StaticProperty.EXACTLY_ONE));
 			op.addAllowedOption("location-hints", SequenceType.STRING_SEQUENCE);
 			op.addAllowedOption("context-item", SequenceType.OPTIONAL_ITEM);
 			op.addAllowedOption("variables", SequenceType.makeSequenceType(MapType.ANY_MAP_TYPE, StaticProperty.EXACTLY_ONE));
@@ -37,7 +37,7 @@ namespace com.weldelia.functions.hof
 				throw new XPathException("The target namespace of the module must not be empty", "FOQM0001");
 			}
 			java.util.Map options = arguments.Length > 1
-				? makeOptionsParameter().processSuppliedOptions((MapItem)arguments[1].head(), context)
+				? (java.util.Map)makeOptionsParameter().processSuppliedOptions((MapItem)arguments[1].head(), context)
 				: new java.util.HashMap();
 			Configuration config = context.getConfiguration();
 			StaticQueryContext sqc = config.newStaticQueryContext();

@@ -20,7 +20,7 @@ namespace com.weldelia.functions.hof
 			long seed;
 			if (arguments.Length == 0 || arguments[0].head() == null)
 			{
-				seed = context.getCurrentDateTime().getCalendar().getTimeInMillis();
+				seed = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 			}
 			else
 			{
@@ -37,36 +37,71 @@ namespace com.weldelia.functions.hof
 			long permuteSeed = random.NextInt64();
 			MapItem map = new HashTrieMap();
 			map = map.addEntry(new StringValue("number"), new DoubleValue(number));
-			map = map.addEntry(new StringValue("next"), new CallableFunctionItem(0, new NextCallable(nextSeed), AnyFunctionType.getInstance()));
-			map = map.addEntry(new StringValue("permute"), new CallableFunctionItem(1, new PermuteCallable(permuteSeed), AnyFunctionType.getInstance()));
+			map = map.addEntry(new StringValue("next"), new NextFunction(nextSeed));
+			map = map.addEntry(new StringValue("permute"), new PermuteFunction(permuteSeed));
 			return map;
 		}
 
-		private sealed class NextCallable : java.lang.Object, Callable
+		// The anonymous functions held in the generator map.
+		private abstract class GeneratorFunction : AbstractFunction
 		{
-			private readonly long seed;
+			protected readonly long seed;
 
-			internal NextCallable(long seed)
+			internal GeneratorFunction(long seed)
 			{
 				this.seed = seed;
 			}
 
-			public Sequence call(XPathContext context, Sequence[] arguments)
+			public override StructuredQName getFunctionName()
+			{
+				return null;
+			}
+
+			public override FunctionItemType getFunctionItemType()
+			{
+				return AnyFunctionType.getInstance();
+			}
+		}
+
+		private sealed class NextFunction : GeneratorFunction
+		{
+			internal NextFunction(long seed) : base(seed)
+			{
+			}
+
+			public override int getArity()
+			{
+				return 0;
+			}
+
+			public override string getDescription()
+			{
+				return "random-number-generator next";
+			}
+
+			public override Sequence call(XPathContext context, Sequence[] arguments)
 			{
 				return generator(seed);
 			}
 		}
 
-		private sealed class PermuteCallable : java.lang.Object, Callable
+		private sealed class PermuteFunction : GeneratorFunction
 		{
-			private readonly long seed;
-
-			internal PermuteCallable(long seed)
+			internal PermuteFunction(long seed) : base(seed)
 			{
-				this.seed = seed;
 			}
 
-			public Sequence call(XPathContext context, Sequence[] arguments)
+			public override int getArity()
+			{
+				return 1;
+			}
+
+			public override string getDescription()
+			{
+				return "random-number-generator permute";
+			}
+
+			public override Sequence call(XPathContext context, Sequence[] arguments)
 			{
 				GroundedValue input = arguments[0].materialize();
 				Item[] items = new Item[input.getLength()];

@@ -1,5 +1,6 @@
 using net.sf.saxon.expr;
 using net.sf.saxon.expr.instruct;
+using net.sf.saxon.lib;
 using net.sf.saxon.om;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
@@ -151,10 +152,10 @@ namespace com.weldelia.xslt3.instruct
 			initialValueExpression.export(@out);
 			@out.endElement();
 			@out.startElement("pre");
-			preDescentRules.exportRules(@out);
+			preDescentRules.explainTemplateRules(@out);
 			@out.endElement();
 			@out.startElement("post");
-			postDescentRules.exportRules(@out);
+			postDescentRules.explainTemplateRules(@out);
 			@out.endElement();
 			@out.endElement();
 		}

@@ -68,7 +68,7 @@ namespace com.weldelia.xsltextn.instruct
 		public override TailCall processLeavingTail(XPathContext context)
 		{
 			GroundedValue value = SequenceExtent.makeSequenceExtent(getSelectExpr().iterate(context));
-			context.getController().getBindery(binding.getPackageData()).assignGlobalVariable(binding, value);
+			context.getController().getBindery(binding.getPackageData()).setGlobalVariable(binding, value);
 			return null;
 		}
 

@@ -86,13 +86,13 @@ namespace com.weldelia.xsltextn.instruct
 				{
 					throw new XPathException("The select expression of saxon:deep-update must select maps or arrays within the root", "XPTY0004");
 				}
-				paths.add(new java.lang.Object[] { pathOf((PedigreeValue)item), item });
+				paths.add(new object[] { pathOf((PedigreeValue)item), item });
 			}
 			Item result = root;
 			java.util.Iterator iter = paths.iterator();
 			while (iter.hasNext())
 			{
-				java.lang.Object[] entry = (java.lang.Object[])iter.next();
+				object[] entry = (object[])iter.next();
 				c2.setCurrentIterator(new ManualIterator((Item)entry[1]));
 				GroundedValue replacement = SequenceExtent.makeSequenceExtent(getActionExpression().iterate(c2));
 				result = (Item)replace(result, (java.util.List)entry[0], 0, replacement);
