@@ -34,7 +34,7 @@ namespace com.weldelia.functions.registry
 			register("load-xquery-module", 2, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.esl, 16384, 256, LATE)
 				.arg(0, BuiltInAtomicType.gkq, 16384, null)
 				.arg(1, MapType.esl, 16384, BuiltInFunctionSet.EMPTY)
-				.optionDetails(LoadXqueryModule.makeOptionsParameter());
+				.optionDetails = LoadXqueryModule.makeOptionsParameter();
 
 			register("random-number-generator", 0, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, 16384, 256, LATE);
 

@@ -16,13 +16,14 @@ namespace com.weldelia.functions.extfn.EXPathArchive
 		public string name;
 		public string encoding;
 		public Archive.CompressionType compression;
+		public Base64BinaryValue content;
 
 		[LineNumberTable(new byte[] {159, 191, 232, 32, 235, 97, unchecked((byte)103), 99, 108, 140})]
 		public Entry(Entry e, string name)
 		{
 			// Copying keeps the source's encoding and compression but takes the new name and no
 			// content; with a null source the defaults stay.
-			this.compression = Archive.CompressionType.cqa;
+			this.compression = Archive.CompressionType.DEFLATE;
 			this.name = name;
 			if (!ReferenceEquals(e, null))
 			{
@@ -34,7 +35,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive
 		[LineNumberTable(new byte[] {159, 164, 232, 59, 235, 70, unchecked((byte)103), 103})]
 		public Entry(string name, Base64BinaryValue content)
 		{
-			this.compression = Archive.CompressionType.cqa;
+			this.compression = Archive.CompressionType.DEFLATE;
 			this.name = name;
 			this.content = content;
 		}
@@ -47,14 +48,14 @@ namespace com.weldelia.functions.extfn.EXPathArchive
 		[LineNumberTable(new byte[] {159, 173, 232, 50, 235, 79, unchecked((byte)103)})]
 		public Entry(string name)
 		{
-			this.compression = Archive.CompressionType.cqa;
+			this.compression = Archive.CompressionType.DEFLATE;
 			this.name = name;
 		}
 
 		[LineNumberTable(new byte[] {159, 183, 232, 40, 235, 89, 108, 108, 108, unchecked((byte)103)})]
 		public Entry(Entry e, Base64BinaryValue content)
 		{
-			this.compression = Archive.CompressionType.cqa;
+			this.compression = Archive.CompressionType.DEFLATE;
 			// Unlike the renaming copy, this one reads e without a null check, so e must not be
 			// null.
 			this.name = e.name;
@@ -66,7 +67,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive
 		[LineNumberTable(new byte[] {159, 161, 8, 171})]
 		public Entry()
 		{
-			this.compression = Archive.CompressionType.cqa;
+			this.compression = Archive.CompressionType.DEFLATE;
 		}
 
 		public virtual void setEncoding(string encoding)
@@ -89,7 +90,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive
 		[LineNumberTable(new byte[] {159, 169, 232, 54, 235, 75, unchecked((byte)103)})]
 		public Entry(Base64BinaryValue content)
 		{
-			this.compression = Archive.CompressionType.cqa;
+			this.compression = Archive.CompressionType.DEFLATE;
 			this.content = content;
 		}
 
