@@ -59,7 +59,7 @@ namespace com.weldelia.functions.extfn
 				global::net.sf.saxon.ma.map.DictionaryMap dictionaryMap = new global::net.sf.saxon.ma.map.DictionaryMap();
 				// The annotation name is stored as a QName value, so callers compare it by
 				// namespace and local name rather than by prefix.
-				dictionaryMap.initialPut("name", new global::net.sf.saxon.value.QNameValue(annotation.getAnnotationQName(), net.sf.saxon.type.BuiltInAtomicType.gle));
+				dictionaryMap.initialPut("name", new global::net.sf.saxon.value.QNameValue(annotation.getAnnotationQName(), net.sf.saxon.type.BuiltInAtomicType.QNAME));
 				global::net.sf.saxon.ma.map.DictionaryMap dictionaryMap2 = dictionaryMap;
 				string key = "params";
 				global::net.sf.saxon.om.AtomicArray.euc();
@@ -92,7 +92,7 @@ namespace com.weldelia.functions.extfn
 			global::java.util.List obj3 = returnTypeNames;
 			global::java.util.List obj4 = returnTypeTypes;
 			obj3.add((object)"params");
-			obj4.add((object)net.sf.saxon.value.SequenceType.gyf);
+			obj4.add((object)net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE);
 			global::net.sf.saxon.ma.map.TupleItemType.esz();
 			// Built only after both lists are filled, since the tuple type takes its field names
 			// and types from them.

@@ -30,7 +30,7 @@ namespace com.weldelia.functions.hof
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override net.sf.saxon.value.IntegerValue[] getIntegerBounds()
 		{
-			return new net.sf.saxon.value.IntegerValue[]{net.sf.saxon.value.Int64Value.gxn, net.sf.saxon.value.Int64Value.makeIntegerValue(65535L)};
+			return new net.sf.saxon.value.IntegerValue[]{net.sf.saxon.value.Int64Value.ZERO, net.sf.saxon.value.Int64Value.makeIntegerValue(65535L)};
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

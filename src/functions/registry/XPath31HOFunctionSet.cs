@@ -28,24 +28,24 @@ namespace com.weldelia.functions.registry
 			importFunctionSet(XPath31FunctionSet.getInstance());
 			importFunctionSet(XPath30HOFunctionSet.getInstance());
 
-			register("load-xquery-module", 1, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.esl, 16384, 256, LATE)
-				.arg(0, BuiltInAtomicType.gkq, 16384, null);
+			register("load-xquery-module", 1, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.ANY_MAP_TYPE, 16384, 256, LATE)
+				.arg(0, BuiltInAtomicType.STRING, 16384, null);
 
-			register("load-xquery-module", 2, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.esl, 16384, 256, LATE)
-				.arg(0, BuiltInAtomicType.gkq, 16384, null)
-				.arg(1, MapType.esl, 16384, BuiltInFunctionSet.EMPTY)
+			register("load-xquery-module", 2, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.ANY_MAP_TYPE, 16384, 256, LATE)
+				.arg(0, BuiltInAtomicType.STRING, 16384, null)
+				.arg(1, MapType.ANY_MAP_TYPE, 16384, BuiltInFunctionSet.EMPTY)
 				.optionDetails = LoadXqueryModule.makeOptionsParameter();
 
 			register("random-number-generator", 0, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, 16384, 256, LATE);
 
 			register("random-number-generator", 1, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, 16384, 256, LATE)
-				.arg(0, BuiltInAtomicType.gkp, OPT, null);
+				.arg(0, BuiltInAtomicType.ANY_ATOMIC, OPT, null);
 
 			SpecificFunctionType.gqz();
-			SpecificFunctionType keyFunctionType = new SpecificFunctionType(new SequenceType[] { SequenceType.gyb }, SequenceType.gyf);
+			SpecificFunctionType keyFunctionType = new SpecificFunctionType(new SequenceType[] { SequenceType.SINGLE_ITEM }, SequenceType.ATOMIC_SEQUENCE);
 			register("sort", 3, ikvm.@internal.ClassLiteral<Sort_3>.Value, AnyItemType.getInstance(), STAR, 256, 0)
 				.arg(0, AnyItemType.getInstance(), STAR, null)
-				.arg(1, BuiltInAtomicType.gkq, OPT, null)
+				.arg(1, BuiltInAtomicType.STRING, OPT, null)
 				.arg(2, keyFunctionType, 16384, null);
 		}
 

@@ -86,7 +86,7 @@ namespace com.weldelia.xslt3.instruct
         
         [LineNumberTable(83)]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override com.weldelia.ee.stream.adjunct.StreamingAdjunct getStreamingAdjunct()
+        protected internal override com.weldelia.ee.stream.adjunct.StreamingAdjunct getStreamingAdjunct()
         {
             return new com.weldelia.ee.stream.adjunct.NextIterationAdjunct();
         }

@@ -73,7 +73,7 @@ public class WherePopulated : UnaryExpression, ItemMappingFunction
     }
 
 
-    public override com.weldelia.ee.stream.adjunct.StreamingAdjunct getStreamingAdjunct()
+    protected internal override com.weldelia.ee.stream.adjunct.StreamingAdjunct getStreamingAdjunct()
     {
         return new com.weldelia.ee.stream.adjunct.WherePopulatedAdjunct();
     }
