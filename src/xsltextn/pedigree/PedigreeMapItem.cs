@@ -18,7 +18,7 @@ namespace com.weldelia.xsltextn.pedigree
 		/// <summary>
 		/// A map created without a pedigree is treated as a root with no parent.
 		/// </summary>
-		public PedigreeMapItem(MapItem @base) : this(@base, Pedigree.ROOT)
+		public PedigreeMapItem(MapItem @base) : this(@base, Pedigree.PEDIGREE_ROOT)
 		{
 		}
 
