@@ -2,6 +2,7 @@ using IKVM.Attributes;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
+using com.weldelia.trans;
 using com.weldelia.xslt3.instruct;
 using java.lang;
 using net.sf.saxon;

@@ -148,6 +148,11 @@ namespace com.weldelia.xsltextn.style
         {
             internal SaxonTypeAlias outer;
 
+            internal TypeAliasContext(SaxonTypeAlias outer) : base(outer, null)
+            {
+                this.outer = outer;
+            }
+
             /**
              * Look up a type alias by name and get the item type to which it refers
              * @param name
