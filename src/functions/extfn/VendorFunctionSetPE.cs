@@ -118,7 +118,7 @@ namespace com.weldelia.functions.extfn
                     .arg(1, NodeKindTest.ELEMENT, ONE, null);
 
 
-            register("function-annotations", 1, typeof(FunctionAnnotations), FunctionAnnotations.SEQUENCE_TYPE, STAR, 0, 0)
+            register("function-annotations", 1, typeof(FunctionAnnotations), FunctionAnnotations.RETURN_TYPE, STAR, 0, 0)
                     .arg(0, AnyFunctionType.getInstance(), ONE, null);
 
             // Each group is returned as one array, so the result is a sequence of arrays. An empty

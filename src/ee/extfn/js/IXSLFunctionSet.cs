@@ -161,6 +161,45 @@ namespace com.weldelia.ee.extfn.js {
             return ((java.util.List)arrayList).get(0);
         }
 
+        // The reverse of convertToJavaScript: null gives the empty sequence, a number a double, a
+        // boolean a boolean, a string a string, a list its converted members, and any other
+        // object is wrapped as an external object.
+        private static net.sf.saxon.om.Sequence convertFromJavaScript(object result)
+        {
+            if (result == null)
+            {
+                return net.sf.saxon.value.EmptySequence.getInstance();
+            }
+            if (result is java.lang.Number)
+            {
+                return new net.sf.saxon.value.DoubleValue(((java.lang.Number)result).doubleValue());
+            }
+            if (result is java.lang.Boolean)
+            {
+                return net.sf.saxon.value.BooleanValue.get(((java.lang.Boolean)result).booleanValue());
+            }
+            if (result is string)
+            {
+                return new net.sf.saxon.value.StringValue((string)result);
+            }
+            if (result is java.util.List)
+            {
+                java.util.ArrayList items = new java.util.ArrayList();
+                java.util.Iterator iter = ((java.util.List)result).iterator();
+                while (iter.hasNext())
+                {
+                    net.sf.saxon.om.SequenceIterator member = convertFromJavaScript(iter.next()).iterate();
+                    net.sf.saxon.om.Item item;
+                    while ((item = member.next()) != null)
+                    {
+                        items.add(item);
+                    }
+                }
+                return new net.sf.saxon.value.SequenceExtent(items);
+            }
+            return new net.sf.saxon.value.ObjectValue(result);
+        }
+
         public static IXSLFunctionSet getInstance() => THE_INSTANCE;
 
         /// <summary>
