@@ -148,7 +148,7 @@ namespace com.weldelia.functions.extfn {
                 if (arguments.Length == 2) {
                     // The casts rely on the declared argument types having converted the values to
                     // a string and a QName.
-                    net.sf.saxon.om.FunctionItem functionItem = context.getConfiguration().getSchemaComponentAsFunctionItem(
+                    net.sf.saxon.om.Function functionItem = context.getConfiguration().getSchemaComponentAsFunctionItem(
                       ((net.sf.saxon.value.StringValue)arguments[0]).getStringValue(),
                       (net.sf.saxon.value.QNameValue)arguments[1]);
 

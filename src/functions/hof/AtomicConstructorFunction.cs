@@ -3,6 +3,10 @@ namespace com.weldelia.functions.hof
 	
 	public partial class AtomicConstructorFunction : net.sf.saxon.functions.AbstractFunction
 	{
+		private net.sf.saxon.type.AtomicType targetType;
+
+		private net.sf.saxon.om.NamespaceResolver nsResolver;
+
 		
 		
 		/// <summary>

@@ -1,4 +1,5 @@
 namespace com.weldelia.functions.hof {
+	using SpecificFunctionType = net.sf.saxon.type.SpecificFunctionType;
 	
 	
 	public class DynamicFunctionCallDefinition : net.sf.saxon.lib.ExtensionFunctionDefinition {
