@@ -136,7 +136,7 @@ namespace com.weldelia.functions.xslt3
 			if (!(contextItem is NodeInfo))
 			{
 				XPathException exception = new XPathException("Context item for evaluation of accumulator function must be a node");
-				exception.setLocator(this);
+				exception.setLocator(getLocation());
 				exception.setXPathContext(context);
 				throw exception;
 			}
@@ -145,7 +145,7 @@ namespace com.weldelia.functions.xslt3
 			if (documentRoot == null)
 			{
 				XPathException exception = new XPathException("Context item for evaluation of accumulator function must be a node in a tree whose root is a document node");
-				exception.setLocator(this);
+				exception.setLocator(getLocation());
 				exception.setXPathContext(context);
 				throw exception;
 			}
@@ -154,7 +154,7 @@ namespace com.weldelia.functions.xslt3
 			AccumulatorManagerPE accumulatorManager = (AccumulatorManagerPE)((PreparedStylesheet)context.getController().getExecutable()).getAccumulatorManager();
 			// Values are kept per document root and accumulator, so every node in one tree reads
 			// from the same data.
-			AccumulatorData accumulatorData = accumulatorManager.getAccumulatorData(documentRoot, this.accumulator, context);
+			AccumulatorData accumulatorData = accumulatorManager.getAccumulatorData(((NodeInfo)contextItem).getTreeInfo(), this.accumulator, context);
 			// The before/after flag is worked out from the name: it is true only when
 			// getFunctionName() differs from the accumulator's first name, which happens when
 			// postDescentFunction picked the second name.
