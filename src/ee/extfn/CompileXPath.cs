@@ -77,6 +77,9 @@ public partial class CompileXPath : SystemFunction
     /// </summary>
     private const int UNALLOCATED_SLOT_NUMBER = -999;
 
+    // The namespace of the export format that the compiled expression is written in.
+    private readonly string exportURI = "http://ns.weldelia.com/xslt/export";
+
     /// <summary>
     /// Only map types are told apart. Any type string starting with "map(" becomes exactly one map
     /// of any type, and every other string becomes item()*. For example, "map(xs:string, item())"

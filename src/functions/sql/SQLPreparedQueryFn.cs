@@ -60,7 +60,7 @@ namespace com.weldelia.functions.sql
 				int parameterCount = GetParameterCount(parameters);
 				net.sf.saxon.value.SequenceType[] argumentTypes = new net.sf.saxon.value.SequenceType[parameterCount];
 				SQLFunctionSet.supplyParameters(parameters, argumentTypes);
-				net.sf.saxon.type.SpecificFunctionType type = new net.sf.saxon.type.SpecificFunctionType(argumentTypes, net.sf.saxon.ma.map.MapType.esp);
+				net.sf.saxon.type.SpecificFunctionType type = new net.sf.saxon.type.SpecificFunctionType(argumentTypes, net.sf.saxon.ma.map.MapType.SEQUENCE_OF_MAPS);
 				result = new net.sf.saxon.functions.CallableFunction(parameterCount, function, type);
 			}
 			catch (Exception ex)

@@ -154,7 +154,7 @@ namespace com.weldelia.functions.xslt3
 			AccumulatorManagerPE accumulatorManager = (AccumulatorManagerPE)((PreparedStylesheet)context.getController().getExecutable()).getAccumulatorManager();
 			// Values are kept per document root and accumulator, so every node in one tree reads
 			// from the same data.
-			AccumulatorData accumulatorData = accumulatorManager.getAccumulatorData(((NodeInfo)contextItem).getTreeInfo(), this.accumulator, context);
+			IAccumulatorData accumulatorData = accumulatorManager.getAccumulatorData(((NodeInfo)contextItem).getTreeInfo(), this.accumulator, context);
 			// The before/after flag is worked out from the name: it is true only when
 			// getFunctionName() differs from the accumulator's first name, which happens when
 			// postDescentFunction picked the second name.
