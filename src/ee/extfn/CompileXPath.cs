@@ -89,7 +89,7 @@ public partial class CompileXPath : SystemFunction
         SequenceType seqType = SequenceType.ANY_SEQUENCE;
         if (java.lang.String.instancehelper_startsWith(str, "map(") )
         {
-            seqType = new SequenceType(MapType.ANY_MAP_TYPE, net.sf.saxon.expr.StaticProperty.EXACTLY_ONE);
+            seqType = SequenceType.makeSequenceType(MapType.ANY_MAP_TYPE, net.sf.saxon.expr.StaticProperty.EXACTLY_ONE);
         }
         return seqType;
     }

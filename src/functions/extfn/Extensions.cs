@@ -411,7 +411,7 @@ namespace com.weldelia.functions.extfn
 			else if (item is AtomicValue)
 			{
 				AtomicType atomicType = ((AtomicValue)item).getItemType();
-				return new ZeroOrOne(atomicType.getComponentAsFunction());
+				return new ZeroOrOne(((SchemaComponent)atomicType).getComponentAsFunction());
 			}
 			else
 			{
