@@ -58,7 +58,7 @@ namespace com.weldelia.functions.sql
 				int parameterCount = GetParameterCount(parameters);
 				net.sf.saxon.value.SequenceType[] argumentTypes = new net.sf.saxon.value.SequenceType[parameterCount];
 				SQLFunctionSet.supplyParameters(parameters, argumentTypes);
-				net.sf.saxon.type.SpecificFunctionType type = new net.sf.saxon.type.SpecificFunctionType(argumentTypes, net.sf.saxon.value.SequenceType.gyc);
+				net.sf.saxon.type.SpecificFunctionType type = new net.sf.saxon.type.SpecificFunctionType(argumentTypes, net.sf.saxon.value.SequenceType.EMPTY_SEQUENCE);
 				result = new net.sf.saxon.functions.CallableFunction(parameterCount, function, type);
 			}
 			catch (Exception ex)
