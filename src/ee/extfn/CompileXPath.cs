@@ -77,6 +77,9 @@ public partial class CompileXPath : SystemFunction
     /// </summary>
     private const int UNALLOCATED_SLOT_NUMBER = -999;
 
+    // The namespace of the export format that the compiled expression is written in.
+    private readonly string exportURI = "http://ns.weldelia.com/xslt/export";
+
     /// <summary>
     /// Only map types are told apart. Any type string starting with "map(" becomes exactly one map
     /// of any type, and every other string becomes item()*. For example, "map(xs:string, item())"
@@ -86,7 +89,7 @@ public partial class CompileXPath : SystemFunction
         SequenceType seqType = SequenceType.ANY_SEQUENCE;
         if (java.lang.String.instancehelper_startsWith(str, "map(") )
         {
-            seqType = new SequenceType(MapType.ANY_MAP_TYPE, net.sf.saxon.expr.StaticProperty.EXACTLY_ONE);
+            seqType = SequenceType.makeSequenceType(MapType.ANY_MAP_TYPE, net.sf.saxon.expr.StaticProperty.EXACTLY_ONE);
         }
         return seqType;
     }

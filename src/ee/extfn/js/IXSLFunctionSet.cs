@@ -30,45 +30,45 @@ namespace com.weldelia.ee.extfn.js {
             register("page", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.pattern.NodeKindTest.ezk, OPT, 0, 8704);
             register("source", 0, ikvm.@internal.ClassLiteral<Source>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, LATE);
             register("window", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, LATE);
-            register("query-params", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.ma.map.MapType.esl, 16384, 0, 8704);
+            register("query-params", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.ma.map.MapType.ANY_MAP_TYPE, 16384, 0, 8704);
             register("event", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704);
             register("location", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704);
             register("style", 1, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704)
             .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), OPT, null);
             register("get", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
             .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), OPT, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null);
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null);
             register("call", 3, ikvm.@internal.ClassLiteral<Call>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704)
             .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
             .arg(2, net.sf.saxon.type.AnyFunctionType.getInstance(), 16384, null);
             register("eval", 1, ikvm.@internal.ClassLiteral<Eval>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null);
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null);
             register("apply", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704)
             .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), 16384, null)
             .arg(1, net.sf.saxon.type.AnyFunctionType.getInstance(), 16384, null);
             register("schedule-action", 3, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.glk, 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.gkq, OPT, null)
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.INTEGER, 16384, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, OPT, null)
             .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), STAR, null);
             register("schedule-action", 4, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.glk, 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.gkq, OPT, null)
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.INTEGER, 16384, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, OPT, null)
             .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), STAR, null)
-            .arg(3, net.sf.saxon.ma.map.MapType.esl, OPT, null);
+            .arg(3, net.sf.saxon.ma.map.MapType.ANY_MAP_TYPE, OPT, null);
             register("set-attribute", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 31236)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null);
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null);
             register("remove-attribute", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 31236)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null);
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null);
             register("set-property", 3, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 31236)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null)
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
             .arg(1, net.sf.saxon.type.AnyItemType.getInstance(), OPT, null)
             .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), 16384, null);
             register("set-style", 3, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 31236)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.gkq, 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.gkq, OPT, null)
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, OPT, null)
             .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), 16384, null);
         }
 
@@ -159,6 +159,45 @@ namespace com.weldelia.ee.extfn.js {
                 return arrayList;
             }
             return ((java.util.List)arrayList).get(0);
+        }
+
+        // The reverse of convertToJavaScript: null gives the empty sequence, a number a double, a
+        // boolean a boolean, a string a string, a list its converted members, and any other
+        // object is wrapped as an external object.
+        private static net.sf.saxon.om.Sequence convertFromJavaScript(object result)
+        {
+            if (result == null)
+            {
+                return net.sf.saxon.value.EmptySequence.getInstance();
+            }
+            if (result is java.lang.Number)
+            {
+                return new net.sf.saxon.value.DoubleValue(((java.lang.Number)result).doubleValue());
+            }
+            if (result is java.lang.Boolean)
+            {
+                return net.sf.saxon.value.BooleanValue.get(((java.lang.Boolean)result).booleanValue());
+            }
+            if (result is string)
+            {
+                return new net.sf.saxon.value.StringValue((string)result);
+            }
+            if (result is java.util.List)
+            {
+                java.util.ArrayList items = new java.util.ArrayList();
+                java.util.Iterator iter = ((java.util.List)result).iterator();
+                while (iter.hasNext())
+                {
+                    net.sf.saxon.om.SequenceIterator member = convertFromJavaScript(iter.next()).iterate();
+                    net.sf.saxon.om.Item item;
+                    while ((item = member.next()) != null)
+                    {
+                        items.add(item);
+                    }
+                }
+                return new net.sf.saxon.value.SequenceExtent(items);
+            }
+            return new net.sf.saxon.value.ObjectValue(result);
         }
 
         public static IXSLFunctionSet getInstance() => THE_INSTANCE;
