@@ -6,7 +6,7 @@ namespace com.weldelia.ee.pattern
 	/// The base class reports null for every query, so a node test without a subclass never counts
 	/// as matching a known name or kind.
 	/// </summary>
-	public class NodeTestADJ:global::com.weldelia.ee.optim.Adjunct
+	public class NodeTestADJ:global::com.weldelia.ee.pattern.Adjunct
 	{
 		internal global::net.sf.saxon.pattern.NodeTest nodeTest;
 

@@ -12,7 +12,7 @@ namespace com.weldelia.ee.pattern
 		public NodeTestPatternADJ(global::net.sf.saxon.pattern.Pattern p) : base(p)
 		{
 			this.nodeTest = ((NodeTestPattern)p).getNodeTest();
-			this.nodeTestADJ = global::com.weldelia.ee.optim.Adjunct.getNodeTestAdjunct(this.nodeTest);
+			this.nodeTestADJ = global::com.weldelia.ee.pattern.Adjunct.getNodeTestAdjunct(this.nodeTest);
 		}
 
 		/// <summary>

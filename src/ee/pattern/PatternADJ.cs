@@ -12,7 +12,7 @@ namespace com.weldelia.ee.pattern
 	/// This base adjunct leaves the pattern unchanged for every optimization, so subclasses
 	/// override only the cases they can simplify.
 	/// </summary>
-	public class PatternADJ:global::com.weldelia.ee.optim.Adjunct
+	public class PatternADJ:global::com.weldelia.ee.pattern.Adjunct
 	{
 		public global::net.sf.saxon.pattern.Pattern pattern;
 

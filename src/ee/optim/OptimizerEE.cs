@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace com.weldelia.expr.ee
+namespace com.weldelia.ee.optim
 {
 	using CompilerService = com.weldelia.bytecode.util.CompilerService;
 	using CompiledExpression = com.weldelia.bytecode.CompiledExpression;
