@@ -35,6 +35,8 @@ namespace com
 					/// </summary>
 					internal int slotNumber;
 
+					protected internal Expression exp;
+
 					/// <summary>
 					/// Evaluate the characteristic in a given dynamic evaluation context </summary>
 					/// <param name="context"> the dynamic evaluation context </param>

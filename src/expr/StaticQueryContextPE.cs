@@ -6,7 +6,7 @@ namespace com.weldelia.expr
 {
 	public class StaticQueryContextPE:StaticQueryContext
 	{
-		public StaticQueryContextPE(Configuration config):base(config)
+		public StaticQueryContextPE(Configuration config, bool copyFromDefault):base(config, copyFromDefault)
 		{
 		}
 

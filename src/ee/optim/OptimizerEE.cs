@@ -3,20 +3,23 @@ using System.Runtime.Serialization;
 
 namespace com.weldelia.ee.optim
 {
-	using CompilerService = com.weldelia.bytecode.util.CompilerService;
-	using CompiledExpression = com.weldelia.bytecode.CompiledExpression;
+	using CompilerService = com.weldelia.ee.bytecode.util.CompilerService;
+	using CompiledExpression = com.weldelia.ee.bytecode.CompiledExpression;
 	using UserUnionType = com.weldelia.schema.UserUnionType;
 	using SpecificFunctionType = com.weldelia.functions.hof.SpecificFunctionType;
 	using CallableFunctionItem = com.weldelia.functions.hof.CallableFunctionItem;
 	using ExpressionInverter = com.weldelia.stream.ExpressionInverter;
-	using StreamingApplyTemplates = com.weldelia.stream.StreamingApplyTemplates;
-	using StreamingCopy = com.weldelia.stream.StreamingCopy;
-	using StreamingPatternMaker = com.weldelia.stream.StreamingPatternMaker;
-	using Streamability = com.weldelia.stream.Streamability;
-	using TemplateInversion = com.weldelia.stream.TemplateInversion;
+	using StreamingApplyTemplates = com.weldelia.ee.stream.adjunct.StreamingApplyTemplates;
+	using StreamingCopy = com.weldelia.ee.stream.StreamingCopy;
+	using StreamingPatternMaker = com.weldelia.ee.stream.StreamingPatternMaker;
+	using Streamability = com.weldelia.ee.stream.Streamability;
+	using TemplateInversion = com.weldelia.ee.stream.TemplateInversion;
+	using PathFinder = com.weldelia.expr.PathFinder;
+	using MultithreadedForEach = com.weldelia.expr.ee.MultithreadedForEach;
 
 	using Configuration = net.sf.saxon.Configuration;
 	using Optimizer = net.sf.saxon.expr.parser.Optimizer;
+	using ICompilerService = net.sf.saxon.expr.parser.ICompilerService;
 	using ExpressionTool = net.sf.saxon.expr.parser.ExpressionTool;
 	using ExpressionVisitor = net.sf.saxon.expr.parser.ExpressionVisitor;
 	using PromotionOffer = net.sf.saxon.expr.parser.PromotionOffer;
@@ -113,26 +116,16 @@ namespace com.weldelia.ee.optim
 		internal static bool AssertionsDisabled;
 
 		/// <summary>
-		/// Collects the cases of one choose while trySwitch checks its branches; values maps each
-		/// comparable literal to the action of the branch that tests it.
+		/// Collects the cases of one choose while trySwitch checks its branches; values and actions
+		/// hold each comparable literal and the action of the branch that tests it.
 		/// </summary>
-		public sealed class SwitchCaseInfo
+		public sealed class SwitchCaseInfo : SwitchExpression.SwitchCaseInfo
 		{
-			public java.util.HashMap values;
-			public Expression commonlhs;
-			public BuiltInAtomicType commontype;
 			public TypeHierarchy th;
-			public XPathContext context;
-			public StringCollator collation;
 
 			internal SwitchCaseInfo()
 			{
-				values = new java.util.HashMap();
-				commonlhs = null;
-				commontype = null;
 				th = null;
-				context = null;
-				collation = null;
 			}
 		}
 
@@ -205,25 +198,10 @@ namespace com.weldelia.ee.optim
 			{
 				return false;
 			}
-			try
-			{
-				// Keys are the XPath-comparable forms of the literals under the default collation,
-				// computed in the early evaluation context. If that needs a dynamic context, the
-				// switch is abandoned.
-				System.Object key = ((AtomicValue) ((Literal) rhs).getValue()).getXPathComparable(false, switchCaseInfo.collation, switchCaseInfo.context);
-				// A literal with no comparable form cannot be a map key, so its branch is refused.
-				if (key == null)
-					return false;
-				// A key already present keeps its earlier action, so when two branches test the
-				// same value the first branch wins, as in the choose being replaced.
-				if (switchCaseInfo.values.get(key) == null)
-					switchCaseInfo.values.put(key, action);
-				return true;
-			}
-			catch (NoDynamicContextException)
-			{
-				return false;
-			} 
+			// The keys are made by makeIndex once all cases are known.
+			switchCaseInfo.values.add((AtomicValue) ((Literal) rhs).getValue());
+			switchCaseInfo.actions.add(action);
+			return true;
 		}
 				
 		/*@Override*/
@@ -234,6 +212,32 @@ namespace com.weldelia.ee.optim
 			// The function item has no name and arity 1, accepts an optional atomic argument, and
 			// returns the type the union cast yields.
 			return new CallableFunctionItem(null, 1, converter, new SpecificFunctionType(new SequenceType[] { SequenceType.OPTIONAL_ATOMIC }, resultType));
+		}
+
+		/// <summary>
+		/// The body of the function item made by makeCastToUnion: casts its optional atomic argument
+		/// to the union type.
+		/// </summary>
+		private sealed class UnionCastCallable : java.lang.Object, net.sf.saxon.expr.Callable
+		{
+			private readonly UnionType type;
+			private readonly NamespaceResolver resolver;
+
+			internal UnionCastCallable(OptimizerEE outer, UnionType type, NamespaceResolver resolver)
+			{
+				this.type = type;
+				this.resolver = resolver;
+			}
+
+			public Sequence call(XPathContext context, Sequence[] arguments)
+			{
+				AtomicValue value = (AtomicValue) arguments[0].head();
+				if (value == null)
+				{
+					return net.sf.saxon.value.EmptySequence.getInstance();
+				}
+				return CastToUnion.cast(value, type, resolver, context.getConfiguration().getConversionRules());
+			}
 		}
 
 		/*@Override*/
@@ -1174,8 +1178,6 @@ namespace com.weldelia.ee.optim
 			switchCaseInfo.th = getConfiguration().getTypeHierarchy();
 			switchCaseInfo.commonlhs = null;
 			switchCaseInfo.commontype = null;
-			switchCaseInfo.context = env.makeEarlyEvaluationContext();
-			switchCaseInfo.values = new java.util.HashMap(conditions.Length);
 			switchCaseInfo.collation = env.getCollation(env.getDefaultCollationName());
 			Expression defaultAction = Literal.makeEmptySequence();
 			for (int i = 0; i < conditions.Length; i++)
@@ -1194,7 +1196,12 @@ namespace com.weldelia.ee.optim
 					return choose;
 				}
 			}
-			return new SwitchExpression(switchCaseInfo.commonlhs, switchCaseInfo.values, defaultAction, switchCaseInfo.collation);
+			switchCaseInfo.defaultAction = defaultAction;
+			if (!switchCaseInfo.makeIndex())
+			{
+				return choose;
+			}
+			return new SwitchExpression(switchCaseInfo);
 		}
 		
 		/*@Override*/
@@ -1350,7 +1357,7 @@ namespace com.weldelia.ee.optim
 		}
 
 		/*@Override*/
-		public override Expression compileToByteCode(Expression expr, string objectName, int evaluationMethods)
+		public override Expression compileToByteCode(ICompilerService compilerService, Expression expr, string objectName, int evaluationMethods)
 		{
 			// Already-compiled expressions, literals and variable references are returned without
 			// generating bytecode.
@@ -1358,8 +1365,7 @@ namespace com.weldelia.ee.optim
 			{
 				return expr;
 			}
-			CompilerService cs = new CompilerService(config);
-			return cs.compileToByteCode(expr, objectName, evaluationMethods);
+			return ((CompilerService) compilerService).compileToByteCode(expr, objectName, evaluationMethods);
 		}
 
 		/*@Override*/

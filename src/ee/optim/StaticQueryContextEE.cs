@@ -72,8 +72,8 @@ namespace com.weldelia.ee.optim
 			159, 188, 233, 49, 102, 234, 79
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public StaticQueryContextEE(net.sf.saxon.Configuration config)
-			: base(config)
+		public StaticQueryContextEE(net.sf.saxon.Configuration config, bool copyFromDefault)
+			: base(config, copyFromDefault)
 		{
 			// Synchronized because compiled libraries may be added and looked up from more than
 			// one thread.

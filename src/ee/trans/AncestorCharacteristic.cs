@@ -52,7 +52,7 @@ public AncestorCharacteristic(Pattern pattern, bool isParent)
 */
 [Throws(new string[] {"net.sf.saxon.trans.XPathException"} )]
 [LineNumberTable(new byte[] {159, 182, 103, 104, 137, 104, 159, 0, 103, 99, 111, 137, 137})]
-public virtual java.lang.Boolean evaluate(XPathContext context) 
+public override java.lang.Boolean evaluate(XPathContext context) 
   {
     Item item = context.getContextItem();
     // Atomic values and function items have no ancestors, so the test is simply false.

@@ -32,7 +32,7 @@ namespace com.weldelia.ee.trans
 		}
 
 		/// <exception cref="XPathException"/>
-		public virtual IntSet evaluate(XPathContext context)
+		public override IntSet evaluate(XPathContext context)
 		{
 			if (multiValued)
 			{

@@ -18,7 +18,7 @@ namespace com.weldelia.ee.trans
 		}
 
 		/// <exception cref="XPathException"/>
-		public virtual net.sf.saxon.value.NumericValue evaluate(XPathContext context)
+		public override net.sf.saxon.value.NumericValue evaluate(XPathContext context)
 		{
 			// The cast relies on the expression yielding a NumericValue; an empty operand gives
 			// null.

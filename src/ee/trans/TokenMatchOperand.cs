@@ -57,7 +57,7 @@ namespace com.weldelia.ee.trans
     [Throws(new string[] {"net.sf.saxon.trans.XPathException"} )]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     [LineNumberTable(new byte[] {159, 184, 109, 102, 102, 242, 70})]
-    public virtual IntSet evaluate(XPathContext context) 
+    public override IntSet evaluate(XPathContext context) 
       {
         SequenceIterator tokens = this.exp.iterate(context);
         // The set drops duplicates, so a token repeated across items or within one string adds
