@@ -256,7 +256,7 @@ namespace com.weldelia.expr
 		/// Exactly one object and exactly one name give 24576 (zero or one, since a lookup may find
 		/// nothing); otherwise 57344 (zero or more).
 		/// </summary>
-		public override int computeCardinality()
+		protected internal override int computeCardinality()
 		{
 			if (this.isSingleContainer && this.isSingleEntry)
 			{

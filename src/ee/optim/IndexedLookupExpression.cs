@@ -203,7 +203,7 @@ namespace com.weldelia.ee.optim
         }
 
         [LineNumberTable(206)]
-		public override int computeHashCode()
+		protected internal override int computeHashCode()
 		{
 			return java.lang.String.instancehelper_hashCode("IndexedLookupExpression") + getBase().computeHashCode() + getLookup().hashCode();
 		}

@@ -19,7 +19,7 @@ namespace com.weldelia.ee.optim
 	using Sequence = net.sf.saxon.om.Sequence;
 	using SequenceIterator = net.sf.saxon.om.SequenceIterator;
 	using Mode = net.sf.saxon.trans.Mode;
-	using Rule = net.sf.saxon.trans.Rule;
+	using Rule = net.sf.saxon.trans.rules.Rule;
 	using XPathException = net.sf.saxon.trans.XPathException;
 	using EmptyIterator = net.sf.saxon.tree.iter.EmptyIterator;
 	using FocusTrackingIterator = net.sf.saxon.om.FocusTrackingIterator;
@@ -92,7 +92,7 @@ namespace com.weldelia.ee.optim
 		}
 
 		/// <exception cref="net.sf.saxon.trans.XPathException"/>
-		protected internal override TailCall apply(XPathContext context, bool returnTailCall)
+		public override TailCall apply(XPathContext context, bool returnTailCall)
 		{
 			Mode thisMode = mode;
 			if (useCurrentMode)

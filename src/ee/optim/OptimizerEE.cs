@@ -23,6 +23,7 @@ namespace com.weldelia.ee.optim
 	using ExpressionTool = net.sf.saxon.expr.parser.ExpressionTool;
 	using ExpressionVisitor = net.sf.saxon.expr.parser.ExpressionVisitor;
 	using PromotionOffer = net.sf.saxon.expr.parser.PromotionOffer;
+	using ContextItemStaticInfo = net.sf.saxon.expr.parser.ContextItemStaticInfo;
 	using AndExpression = net.sf.saxon.expr.AndExpression;
 	using AtomicSequenceConverter = net.sf.saxon.expr.AtomicSequenceConverter;
 	using Atomizer = net.sf.saxon.expr.Atomizer;
@@ -1092,7 +1093,7 @@ namespace com.weldelia.ee.optim
 		}
 
 		/*@Override*/
-		public override Expression tryInlineFunctionCall(UserFunctionCall functionCall, ExpressionVisitor visitor, ExpressionVisitor.ContextItemType contextItemType)
+		public override Expression tryInlineFunctionCall(UserFunctionCall functionCall, ExpressionVisitor visitor, ContextItemStaticInfo contextItemType)
 		{
 			UserFunction function = functionCall.getFunction();
 			java.lang.Boolean inlineable = function.isInlineable();

@@ -3,8 +3,8 @@ using IKVM.Attributes;
 using IKVM.Runtime;
 
 namespace com.weldelia.ee.optim{
-using Rule = net.sf.saxon.trans.Rule;
-using RuleTarget = net.sf.saxon.trans.RuleTarget;
+using Rule = net.sf.saxon.trans.rules.Rule;
+using RuleTarget = net.sf.saxon.trans.rules.RuleTarget;
 using Expression = net.sf.saxon.expr.Expression;
 using ContextItemStaticInfo = net.sf.saxon.expr.parser.ContextItemStaticInfo;
 using ExpressionTool = net.sf.saxon.expr.parser.ExpressionTool;

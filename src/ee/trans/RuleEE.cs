@@ -3,6 +3,7 @@ using net.sf.saxon.pattern;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
 using net.sf.saxon.trans.rules;
+using RuleTarget = net.sf.saxon.trans.rules.RuleTarget;
 using System.Runtime.CompilerServices;
 namespace com.weldelia.ee.trans
 {

@@ -34,7 +34,7 @@ namespace com.weldelia.ee.xtupdate
 		}
 
 		/// <exception cref="net.sf.saxon.trans.XPathException"/>
-		protected internal override void prepareAttributes()
+		public override void prepareAttributes()
 		{
 			string selectAtt = null;
 			string toAtt = null;

@@ -31,7 +31,7 @@ namespace com.weldelia.ee.xtupdate
 		}
 
 		/// <exception cref="net.sf.saxon.trans.XPathException"/>
-		protected internal override void prepareAttributes()
+		public override void prepareAttributes()
 		{
 			string selectAtt = null;
 			AttributeCollection attributes = getAttributeList();

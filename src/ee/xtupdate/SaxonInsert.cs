@@ -55,7 +55,7 @@ namespace com.weldelia.ee.xtupdate
 			return true;
 		}
 
-		protected internal override void prepareAttributes()
+		public override void prepareAttributes()
 		{
 			string text = null;
 			AttributeCollection attributeList = getAttributeList();

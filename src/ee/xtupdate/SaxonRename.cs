@@ -32,7 +32,7 @@ namespace com.weldelia.ee.xtupdate
 			return false;
 		}
 
-		protected internal override void prepareAttributes()
+		public override void prepareAttributes()
 		{
 			string text = null;
 			string text2 = null;

@@ -4,6 +4,7 @@ using net.sf.saxon.om;
 using net.sf.saxon.pattern;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
+using net.sf.saxon.trans.rules;
 using Object = java.lang.Object;
 namespace com.weldelia.ee.pattern.preconditions
 {

@@ -3,6 +3,7 @@ using net.sf.saxon.expr;
 using net.sf.saxon.om;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
+using net.sf.saxon.trans.rules;
 using net.sf.saxon.value;
 using Object = java.lang.Object;
 namespace com.weldelia.ee.pattern.preconditions

@@ -3,6 +3,7 @@ using java.util;
 using net.sf.saxon.expr.sort;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
+using net.sf.saxon.trans.rules;
 using Object = java.lang.Object;
 namespace com.weldelia.ee.pattern.preconditions
 {

@@ -16,7 +16,7 @@ namespace com.weldelia.ee.pattern.preconditions
     /// matches an item. Each condition index is evaluated at most once between calls to reset, and
     /// later lookups of that index reuse the stored answer.
     /// </summary>
-    public class Matcher : net.sf.saxon.trans.RuleSearchState
+    public class Matcher : net.sf.saxon.trans.rules.RuleSearchState
     {
         [LineNumberTable(new byte[] { 159, 183, 233, 53, 231, 70, 108, 236, 69 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
