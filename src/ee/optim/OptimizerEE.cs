@@ -9,7 +9,7 @@ namespace com.weldelia.ee.optim
 	using SpecificFunctionType = com.weldelia.functions.hof.SpecificFunctionType;
 	using CallableFunctionItem = com.weldelia.functions.hof.CallableFunctionItem;
 	using ExpressionInverter = com.weldelia.stream.ExpressionInverter;
-	using StreamingApplyTemplates = com.weldelia.ee.stream.adjunct.StreamingApplyTemplates;
+	using StreamingApplyTemplates = com.weldelia.ee.stream.StreamingApplyTemplates;
 	using StreamingCopy = com.weldelia.ee.stream.StreamingCopy;
 	using StreamingPatternMaker = com.weldelia.ee.stream.StreamingPatternMaker;
 	using Streamability = com.weldelia.ee.stream.Streamability;
@@ -79,7 +79,7 @@ namespace com.weldelia.ee.optim
 	using DocumentFn = net.sf.saxon.functions.DocumentFn;
 	using KeyFn = net.sf.saxon.functions.KeyFn;
 	using RegexGroup = net.sf.saxon.functions.RegexGroup;
-	using SystemFunctionCall = net.sf.saxon.functions.SystemFunctionCall;
+	using SystemFunctionCall = net.sf.saxon.expr.SystemFunctionCall;
 	using NamespaceConstant = net.sf.saxon.@lib.NamespaceConstant;
 	using StringCollator = net.sf.saxon.@lib.StringCollator;
 	using FunctionItem = net.sf.saxon.om.FunctionItem;

@@ -11,6 +11,43 @@ namespace com.weldelia.ee.optim
 			end = count;
 		}
 
+		/// <summary>
+		/// Too few items to be worth an index: each item's keys are compared with each search key.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public override net.sf.saxon.om.SequenceIterator findItems(net.sf.saxon.expr.Expression use, net.sf.saxon.om.SequenceIterator values, bool convertUntypedToOther, bool firstOnly, net.sf.saxon.expr.sort.AtomicComparer comparer, net.sf.saxon.expr.XPathContext context)
+		{
+			java.util.List keys = new java.util.ArrayList();
+			values.forEachOrFail(new AtomicValueCollector(keys));
+			SmallSearchableValue.EqualityComparer equality = convertUntypedToOther ? (SmallSearchableValue.EqualityComparer)new GeneralEqualityComparer(comparer, context, use) : new ValueEqualityComparer(comparer);
+			java.util.List found = new java.util.ArrayList();
+			net.sf.saxon.expr.XPathContextMajor context2 = context.newContext();
+			net.sf.saxon.om.FocusIterator iterator = context2.trackFocus(iterate());
+			net.sf.saxon.om.Item item;
+			while ((item = iterator.next()) != null)
+			{
+				java.util.List itemKeys = new java.util.ArrayList();
+				use.iterate(context2).forEachOrFail(new AtomicValueCollector(itemKeys));
+				bool matched = false;
+				for (int i = 0; i < itemKeys.size() && !matched; i++)
+				{
+					for (int j = 0; j < keys.size() && !matched; j++)
+					{
+						matched = equality.compare((net.sf.saxon.value.AtomicValue)itemKeys.get(i), (net.sf.saxon.value.AtomicValue)keys.get(j));
+					}
+				}
+				if (matched)
+				{
+					found.add(item);
+					if (firstOnly)
+					{
+						break;
+					}
+				}
+			}
+			return new net.sf.saxon.tree.iter.ListIterator(found);
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static bool CompareGeneral(net.sf.saxon.expr.sort.AtomicComparer comparer, net.sf.saxon.expr.XPathContext context, net.sf.saxon.expr.Expression expression, net.sf.saxon.value.AtomicValue first, net.sf.saxon.value.AtomicValue second)
 		{

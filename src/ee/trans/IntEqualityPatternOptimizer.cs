@@ -8,7 +8,6 @@ using jut = java.util.concurrent;
 
 using net.sf.saxon.expr;
 using net.sf.saxon.pattern;
-using net.sf.saxon.tinytree;
 namespace com.weldelia.ee.trans
 {
 	/// <summary>

@@ -23,7 +23,6 @@ using com.weldelia.ee.bytecode;
     using net.sf.saxon.expr.@parser;
     using net.sf.saxon.expr.sort;
     using net.sf.saxon.lib;
-    using net.sf.saxon.log;
     using net.sf.saxon.om;
     using net.sf.saxon.query;
     using net.sf.saxon.serialize;

@@ -34,7 +34,7 @@ namespace com.weldelia.ee.xtupdate
 		}
 
 		/// <exception cref="net.sf.saxon.trans.XPathException"/>
-		public override void prepareAttributes()
+		protected internal override void prepareAttributes()
 		{
 			string selectAtt = null;
 			string toAtt = null;

@@ -31,7 +31,7 @@ namespace com.weldelia.ee.xtupdate
 		}
 
 		/// <exception cref="net.sf.saxon.trans.XPathException"/>
-		public override void prepareAttributes()
+		protected internal override void prepareAttributes()
 		{
 			string selectAtt = null;
 			AttributeCollection attributes = getAttributeList();

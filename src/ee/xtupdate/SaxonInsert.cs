@@ -55,7 +55,7 @@ namespace com.weldelia.ee.xtupdate
 			return true;
 		}
 
-		public override void prepareAttributes()
+		protected internal override void prepareAttributes()
 		{
 			string text = null;
 			AttributeCollection attributeList = getAttributeList();

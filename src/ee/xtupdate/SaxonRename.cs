@@ -32,7 +32,7 @@ namespace com.weldelia.ee.xtupdate
 			return false;
 		}
 
-		public override void prepareAttributes()
+		protected internal override void prepareAttributes()
 		{
 			string text = null;
 			string text2 = null;

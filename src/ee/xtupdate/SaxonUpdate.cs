@@ -50,7 +50,7 @@ namespace com.weldelia.ee.xtupdate
 			return true;
 		}
 
-		public override void prepareAttributes()
+		protected internal override void prepareAttributes()
 		{
 			string text = null;
 			AttributeCollection attributeList = getAttributeList();
