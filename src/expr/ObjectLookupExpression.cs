@@ -17,6 +17,8 @@ namespace com.weldelia.expr
 {
 	public partial class ObjectLookupExpression : LookupExpression
 	{
+		private Function reflexiveFunction;
+
 		[LineNumberTable(new byte[]
 		{
 			159,

@@ -28,6 +28,8 @@ namespace com.weldelia.ee.trans
  [Signature("Lcom/weldelia/ee/trans/Characteristic<Ljava/lang/Boolean;>;")]
  public partial class AncestorCharacteristic : Characteristic
  {
+    private Pattern pattern;
+    private bool isParent;
 
 /**
 * Construct an AncestorCharacteristic from a pattern

@@ -126,6 +126,8 @@ namespace com.weldelia.ee.trans
     [Modifiers(Modifiers.Private | Modifiers.Static | Modifiers.Synthetic)]
     private sealed partial class TokenCollector : ItemConsumer
  {
+      private readonly IntHashSet result;
+      private readonly StringCollator collator;
       internal TokenCollector(IntHashSet result, StringCollator collator)
       {
           this.result = result;
@@ -143,6 +145,8 @@ namespace com.weldelia.ee.trans
   [Modifiers(Modifiers.Private | Modifiers.Static | Modifiers.Synthetic)]
         private sealed partial class TokenHasher : java.util.function.Consumer
   {
+      private readonly IntHashSet result;
+      private readonly StringCollator collator;
       internal TokenHasher(IntHashSet result, StringCollator collator)
       {
           this.result = result;
