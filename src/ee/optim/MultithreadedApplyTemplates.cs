@@ -48,6 +48,10 @@ namespace com.weldelia.ee.optim
 
 		private int itemPos;
 
+		public MultithreadedApplyTemplates(net.sf.saxon.expr.Expression select, bool useCurrentMode, bool useTailRecursion, bool implicitSelect, Mode mode, net.sf.saxon.expr.Expression threads) : base(select, useCurrentMode, useTailRecursion, implicitSelect, mode, threads)
+		{
+		}
+
 		/// <summary>
 		/// Waits up to ten seconds for running evaluations, then interrupts them and waits up to
 		/// ten seconds more.
@@ -92,7 +96,7 @@ namespace com.weldelia.ee.optim
 		}
 
 		/// <exception cref="net.sf.saxon.trans.XPathException"/>
-		public override TailCall apply(XPathContext context, bool returnTailCall)
+		protected internal override TailCall apply(XPathContext context, bool returnTailCall)
 		{
 			Mode thisMode = mode;
 			if (useCurrentMode)
@@ -133,7 +137,7 @@ namespace com.weldelia.ee.optim
 			{
 				XPathException err = new XPathException("Too many nested apply-templates calls. The stylesheet may be looping.");
 				err.setErrorCode("SXLM0001");
-				err.setLocator(this);
+				err.setLocation(getLocation());
 				err.setXPathContext(context);
 				throw err;
 			}
@@ -329,7 +333,7 @@ namespace com.weldelia.ee.optim
 					{
 						// Only the built-in rule set is invoked here, and only when no rule
 						// matches the item.
-						mat.mode.getBuiltInRuleSet().process(item, @params, tunnelParams, context, mat.locationId);
+						mat.mode.getBuiltInRuleSet().process(item, @params, tunnelParams, context, mat.getLocation());
 					}
 					pusher.close();
 				}

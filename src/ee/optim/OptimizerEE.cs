@@ -8,12 +8,10 @@ namespace com.weldelia.ee.optim
 	using UserUnionType = com.weldelia.schema.UserUnionType;
 	using SpecificFunctionType = com.weldelia.functions.hof.SpecificFunctionType;
 	using CallableFunctionItem = com.weldelia.functions.hof.CallableFunctionItem;
-	using ExpressionInverter = com.weldelia.stream.ExpressionInverter;
 	using StreamingApplyTemplates = com.weldelia.ee.stream.StreamingApplyTemplates;
 	using StreamingCopy = com.weldelia.ee.stream.StreamingCopy;
 	using StreamingPatternMaker = com.weldelia.ee.stream.StreamingPatternMaker;
 	using Streamability = com.weldelia.ee.stream.Streamability;
-	using TemplateInversion = com.weldelia.ee.stream.TemplateInversion;
 	using PathFinder = com.weldelia.expr.PathFinder;
 	using MultithreadedForEach = com.weldelia.expr.ee.MultithreadedForEach;
 
@@ -68,7 +66,6 @@ namespace com.weldelia.ee.optim
 	using NextMatch = net.sf.saxon.expr.instruct.NextMatch;
 	using ResultDocument = net.sf.saxon.expr.instruct.ResultDocument;
 	using SlotManager = net.sf.saxon.expr.instruct.SlotManager;
-	using Template = net.sf.saxon.expr.instruct.Template;
 	using TraceExpression = net.sf.saxon.expr.instruct.TraceExpression;
 	using UserFunction = net.sf.saxon.expr.instruct.UserFunction;
 	using UserFunctionParameter = net.sf.saxon.expr.instruct.UserFunctionParameter;
@@ -91,12 +88,10 @@ namespace com.weldelia.ee.optim
 	using NodeKindTest = net.sf.saxon.pattern.NodeKindTest;
 	using NodeTest = net.sf.saxon.pattern.NodeTest;
 	using Pattern = net.sf.saxon.pattern.Pattern;
-	using XSLTemplate = net.sf.saxon.style.XSLTemplate;
 	using KeyDefinition = net.sf.saxon.trans.KeyDefinition;
 	using KeyDefinitionSet = net.sf.saxon.trans.KeyDefinitionSet;
 	using KeyManager = net.sf.saxon.trans.KeyManager;
 	using NoDynamicContextException = net.sf.saxon.trans.NoDynamicContextException;
-	using RuleTarget = net.sf.saxon.trans.RuleTarget;
 	using XPathException = net.sf.saxon.trans.XPathException;
 	using AtomicType = net.sf.saxon.type.AtomicType;
 	using BuiltInAtomicType = net.sf.saxon.type.BuiltInAtomicType;
@@ -284,7 +279,7 @@ namespace com.weldelia.ee.optim
 			}
 			// A streaming copy is attempted only when the allow-multithreading feature is on, and
 			// only after the base class declines.
-			if (!config.getBooleanProperty("http://saxon.sf.net/feature/allow-multithreading"))
+			if (!config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
 			{
 				return null;
 			}
@@ -668,7 +663,7 @@ namespace com.weldelia.ee.optim
 		/*@Override*/
 		public override Sequence makeIndexedValue(SequenceIterator iter)
 		{
-			return new IndexedValue(iter);
+			return SearchableValue.makeSearchableValue(iter);
 		}
 		
 		private FilterExpression expandComplexFilter(Expression controller, Expression predicate)
@@ -1267,7 +1262,7 @@ namespace com.weldelia.ee.optim
 			Expression select = inst.getSelectExpression();
 			// An expression that consumes the stream gets no streaming apply-templates and no
 			// reason is added.
-			if (ExpressionInverter.consumesStream(select))
+			if (Streamability.getStreamability(select, com.weldelia.ee.trans.ContextItemStaticInfoEE.DEFAULT, new java.util.ArrayList()).getSweep() == com.weldelia.ee.stream.Sweep.consuming)
 			{
 				return null;
 			}
@@ -1310,46 +1305,16 @@ namespace com.weldelia.ee.optim
 		}
 		
 		/*@Override*/
-		public override RuleTarget makeInversion(Pattern pattern, Template template, ItemType nodeTest)
-		{
-			bool allowExtensions = getConfiguration().isAllowStreamabilityExtensions();
-			if (!pattern.isMotionless(allowExtensions))
-			{
-				string s = "The pattern cannot be used for a streamable template because it cannot be evaluated without repositioning the input stream";
-				// The message mentions extensions only when the pattern would pass with them
-				// enabled.
-				if (!allowExtensions && pattern.isMotionless(true))
-				{
-					s += ". (The pattern would be acceptable if Saxon streamability extensions were enabled)";
-				}
-				XPathException err = new XPathException(s, template);
-				err.setErrorCode("SXST0064");
-				throw err;
-			}
-			// A traced template body is rejected outright.
-			if (template.getBody() is TraceExpression)
-			{
-				XPathException err = new XPathException("Saxon restriction: code that uses streaming cannot be compiled with tracing enabled", template);
-				err.setErrorCode("SXST0065");
-				throw err;
-			}
-			TemplateInversion inv = new TemplateInversion(template, template.getExecutable().getConfiguration());
-			inv.setStackFrame(template.getStackFrameMap());
-			inv.invert();
-			return inv;
-		}
-
-		/*@Override*/
 		public override Expression generateMultithreadedInstruction(Expression instruction)
 		{
 			// Only for-each and apply-templates become multithreaded, and only when the
 			// allow-multithreading feature is on. Other instructions are returned unchanged.
-			if (instruction is ForEach && config.getBooleanProperty("http://saxon.sf.net/feature/allow-multithreading"))
+			if (instruction is ForEach && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
 			{
 				ForEach fe = (ForEach) instruction;
 				return new MultithreadedForEach(fe.getSelectExpression(), fe.getActionExpression(), false, fe.getNumberOfThreadsExpression());
 			}
-			else if (instruction is ApplyTemplates && config.getBooleanProperty("http://saxon.sf.net/feature/allow-multithreading"))
+			else if (instruction is ApplyTemplates && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
 			{
 				ApplyTemplates at = (ApplyTemplates) instruction;
 				return new MultithreadedApplyTemplates(at.getSelectExpression(), at.usesCurrentMode(), at.useTailRecursion(), at.isImplicitSelect(), at.getMode(), at.getNumberOfThreadsExpression());
@@ -1367,42 +1332,6 @@ namespace com.weldelia.ee.optim
 				return expr;
 			}
 			return ((CompilerService) compilerService).compileToByteCode(expr, objectName, evaluationMethods);
-		}
-
-		/*@Override*/
-		public override void checkStreamability(XSLTemplate sourceTemplate, Template compiledTemplate)
-		{
-			if (compiledTemplate.isDeclaredStreamable())
-			{
-				java.util.List reasons = new java.util.ArrayList();
-				// Failing the check run with true is an error, while failing only the check run
-				// with false is a warning. The same reasons list is passed to both calls.
-				if (!compiledTemplate.isActuallyStreamable(true, reasons))
-				{
-					string message = "Template rule is declared streamable but it does not satisfy the streamability rules. ";
-					java.util.Iterator iter = reasons.iterator();
-					while (iter.hasNext())
-					{
-						string s = (string) iter.next();
-						message += "\n  * " + s;
-					}
-					XPathException err = new XPathException(message);
-					err.setErrorCode("SXST0060");
-					err.setLocator(sourceTemplate);
-					throw err;
-				}
-				if (!compiledTemplate.isActuallyStreamable(false, reasons))
-				{
-					string message = "Template rule is streamable in Saxon but it does not satisfy the W3C streamability rules. ";
-					java.util.Iterator iter = reasons.iterator();
-					while (iter.hasNext())
-					{
-						string s = (string) iter.next();
-						message += "\n  * " + s;
-					}
-					sourceTemplate.getStaticContext().issueWarning(message, sourceTemplate);
-				}
-			}
 		}
 	}
 }
