@@ -3,6 +3,7 @@ using System;
 using com.weldelia.ee.stream;
 
 using com.weldelia.ee.stream.watch;
+using QuitParsingException = net.sf.saxon.trans.QuitParsingException;
 
 using java.lang;
 

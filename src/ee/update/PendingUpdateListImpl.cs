@@ -18,7 +18,6 @@ namespace com.weldelia.ee.update
 	using NamespaceBinding = net.sf.saxon.om.NamespaceBinding;
 	using NodeInfo = net.sf.saxon.om.NodeInfo;
 	using NodeName = net.sf.saxon.om.NodeName;
-	using InsertAttributeAction = com.weldelia.ee.update.InsertAttributeAction;
 	using AxisIterator = net.sf.saxon.tree.iter.AxisIterator;
 	using NamespaceIterator = net.sf.saxon.tree.util.NamespaceIterator;
 	using Navigator = net.sf.saxon.tree.util.Navigator;

@@ -16,7 +16,7 @@ public class UCACollationKey : java.text.CollationKey
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal UCACollationKey(string source, string keyText): base(source) {
         com.ibm.icu.text.CollationKey.caw();
-        ucaKey = new com.ibm.icu.text.CollationKey(source, keyText.getBytes());
+        ucaKey = new com.ibm.icu.text.CollationKey(source, java.lang.String.instancehelper_getBytes(keyText));
     }
     
     public virtual com.ibm.icu.text.CollationKey getKey() {
