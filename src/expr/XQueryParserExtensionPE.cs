@@ -7,6 +7,11 @@ namespace com.weldelia.expr
 {
     public class XQueryParserExtensionPE : HofParserExtension
     {
+        // Class initialisation hook that compiled callers invoke before the first use of the class.
+        internal static void cpl()
+        {
+        }
+
         public XQueryParserExtensionPE()
         {
         }

@@ -13,7 +13,6 @@ namespace com.weldelia.ee.optim
 	using StreamingPatternMaker = com.weldelia.ee.stream.StreamingPatternMaker;
 	using Streamability = com.weldelia.ee.stream.Streamability;
 	using PathFinder = com.weldelia.expr.PathFinder;
-	using MultithreadedForEach = com.weldelia.expr.ee.MultithreadedForEach;
 
 	using Configuration = net.sf.saxon.Configuration;
 	using Optimizer = net.sf.saxon.expr.parser.Optimizer;
@@ -1307,14 +1306,10 @@ namespace com.weldelia.ee.optim
 		/*@Override*/
 		public override Expression generateMultithreadedInstruction(Expression instruction)
 		{
-			// Only for-each and apply-templates become multithreaded, and only when the
-			// allow-multithreading feature is on. Other instructions are returned unchanged.
-			if (instruction is ForEach && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
-			{
-				ForEach fe = (ForEach) instruction;
-				return new MultithreadedForEach(fe.getSelectExpression(), fe.getActionExpression(), false, fe.getNumberOfThreadsExpression());
-			}
-			else if (instruction is ApplyTemplates && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
+			// Only apply-templates becomes multithreaded here, and only when the allow-multithreading
+			// feature is on; a for-each runs its threads through the configuration's multithreaded
+			// iterators. Other instructions are returned unchanged.
+			if (instruction is ApplyTemplates && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
 			{
 				ApplyTemplates at = (ApplyTemplates) instruction;
 				return new MultithreadedApplyTemplates(at.getSelectExpression(), at.usesCurrentMode(), at.useTailRecursion(), at.isImplicitSelect(), at.getMode(), at.getNumberOfThreadsExpression());

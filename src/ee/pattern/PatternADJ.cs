@@ -14,6 +14,11 @@ namespace com.weldelia.ee.pattern
 	/// </summary>
 	public class PatternADJ:global::com.weldelia.ee.pattern.Adjunct
 	{
+		// Class initialisation hook that compiled callers invoke before the first use of the class.
+		internal static void dts()
+		{
+		}
+
 		public global::net.sf.saxon.pattern.Pattern pattern;
 
 		public PatternADJ(global::net.sf.saxon.pattern.Pattern p)

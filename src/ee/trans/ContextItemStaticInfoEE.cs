@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using com.weldelia.ee.stream;
+using Streamability = com.weldelia.ee.stream.Streamability;
 using com.weldelia.ee.trans;
 using IKVM.Attributes;
 using net.sf.saxon.expr;
@@ -76,11 +77,11 @@ namespace com.weldelia.ee.trans
 			{
 				// Only an attribute set declared streamable gives a striding context; a
 				// non-streamable one is treated as free-ranging.
-				return !((AttributeSet)container).isDeclaredStreamable() ? Posture.FREE_RANGING : Posture.STRIDING;
+				return !((AttributeSet)container).isDeclaredStreamable() ? Posture.ROAMING : Posture.STRIDING;
 			}
 			// Used when no posture is set, there is no context-setting expression and the
 			// container is not an attribute set.
-			return Posture.FREE_RANGING;
+			return Posture.ROAMING;
 		}
 
 		public override bool isStrictStreamabilityRules()

@@ -134,7 +134,7 @@ namespace com.weldelia.ee.trans {
             // A reloaded template is rejected if its body, analysed with the default context item
             // info, consumes input or is free-ranging. The message ends with every reason found,
             // each followed by ". ".
-            if (pas.getSweep() == Sweep.CONSUMING || pas.getPosture() == Posture.FREE_RANGING) {
+            if (pas.getSweep() == Sweep.CONSUMING || pas.getPosture() == Posture.ROAMING) {
                 java.lang.StringBuilder message = new java.lang.StringBuilder(new java.lang.StringBuilder().append("Stylesheet packaging problem: reloaded template with match = ").append(action.getMatchPattern().toShortString()).append(" is not streamable. ").toString());
                 Iterator i1 = reasons.iterator();
 				while (i1.hasNext()) {
@@ -163,8 +163,8 @@ namespace com.weldelia.ee.trans {
         
         private static void invertReloadedTemplate(net.sf.saxon.trans.rules.Rule r) {
             com.weldelia.ee.trans.TemplateRuleEE action = (TemplateRuleEE) r.getAction();
-            // Only bodies whose sweep is DESCENDING are inverted. Other bodies are left unchanged.
-            if (action.getBody() != null && Streamability.getSweep(action.getBody()) == Sweep.DESCENDING) {
+            // Only bodies whose sweep is CONSUMING are inverted. Other bodies are left unchanged.
+            if (action.getBody() != null && Streamability.getSweep(action.getBody()) == Sweep.CONSUMING) {
                 action.makeInversion();
             }
         }

@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using com.weldelia.ee.stream;
+using Streamability = com.weldelia.ee.stream.Streamability;
 using com.weldelia.xsltextn.style;
 using java.io;
 using java.util;

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using IKVM.Attributes;
 using IKVM.Runtime;
 using com.weldelia.ee.stream;
+using Streamability = com.weldelia.ee.stream.Streamability;
 using net.sf.saxon;
 using net.sf.saxon.expr;
 using net.sf.saxon.expr.instruct;

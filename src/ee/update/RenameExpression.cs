@@ -38,6 +38,11 @@ using com.weldelia.ee.bytecode;
     /// </summary>
     public class RenameExpression : com.weldelia.ee.update.BasicUpdatingExpression
     {
+        // Class initialisation hook that compiled callers invoke before the first use of the class.
+        internal static void cmt()
+        {
+        }
+
         private net.sf.saxon.om.NamespaceResolver nsContext;
         private string defaultNamespace;
         private net.sf.saxon.expr.Operand nameOp;

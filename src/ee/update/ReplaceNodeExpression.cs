@@ -15,6 +15,11 @@ namespace com.weldelia.ee.update
 /// </summary>
 public class ReplaceNodeExpression : BasicUpdatingExpression
 {
+	// Class initialisation hook that compiled callers invoke before the first use of the class.
+	internal static void cmu()
+	{
+	}
+
   private Operand targetOp;
 
   private Operand replacementOp;
