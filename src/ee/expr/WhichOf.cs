@@ -7,6 +7,7 @@ using net.sf.saxon.expr.parser;
 using net.sf.saxon.om;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
+using net.sf.saxon.trans.rules;
 using net.sf.saxon.tree.util;
 using net.sf.saxon.type;
 using net.sf.saxon.value;

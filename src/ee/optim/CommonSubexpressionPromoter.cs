@@ -4,6 +4,7 @@ using java.util;
 using net.sf.saxon.expr;
 using net.sf.saxon.expr.instruct;
 using net.sf.saxon.expr.parser;
+using NamespaceConstant = net.sf.saxon.lib.NamespaceConstant;
 using net.sf.saxon.om;
 using net.sf.saxon.type;
 using net.sf.saxon.value;

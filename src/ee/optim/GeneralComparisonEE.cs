@@ -51,7 +51,7 @@ namespace com.weldelia.ee.optim
 		{
 			// Operands whose types were not proven comparable at compile time are checked here.
 			// Incomparable types raise XPTY0004 instead of returning false.
-			if (needsRuntimeCheck && !net.sf.saxon.type.UType.isGenerallyComparable(a.getUType(), b.getUType()))
+			if (needsRuntimeCheck() && !net.sf.saxon.type.UType.isGenerallyComparable(a.getUType(), b.getUType()))
 			{
 				net.sf.saxon.trans.XPathException x = new net.sf.saxon.trans.XPathException("Cannot compare " + net.sf.saxon.type.Type.displayTypeName(a) + " to " + net.sf.saxon.type.Type.displayTypeName(b));
 				x.setErrorCode("XPTY0004");
@@ -490,7 +490,7 @@ namespace com.weldelia.ee.optim
 			// way without checking again.
 			gc2.comparer = comparer;
 			gc2.singletonOperator = singletonOperator;
-			gc2.needsRuntimeCheck = needsRuntimeCheck;
+			gc2.setNeedsRuntimeCheck(needsRuntimeCheck());
 			gc2.comparisonCardinality = comparisonCardinality;
 			return gc2;
 		}

@@ -33,6 +33,28 @@ namespace com.weldelia.ee.optim
 			this.end = end;
 		}
 
+		/// <summary>
+		/// Reads the whole sequence into the value at once; the indexes are still built on demand.
+		/// </summary>
+		internal IndexedValue(SequenceIterator iter) : this(readAll(iter))
+		{
+		}
+
+		private IndexedValue(Item[] items) : this(items, items.Length)
+		{
+		}
+
+		private static Item[] readAll(SequenceIterator iter)
+		{
+			java.util.List items = new java.util.ArrayList();
+			Item item;
+			while ((item = iter.next()) != null)
+			{
+				items.add(item);
+			}
+			return (Item[])items.toArray(new Item[items.size()]);
+		}
+
 		[LineNumberTable(new byte[] 
 		{ 
 			159, 129, 101, 98, 136, 114, 116, 101, 115, 226, 

@@ -13,6 +13,15 @@ namespace com.weldelia.ee.trans
 {
 	public partial class ContextItemStaticInfoEE : ContextItemStaticInfo
 	{
+		public ContextItemStaticInfoEE(ItemType itemType, bool maybeUndefined) : base(itemType, maybeUndefined)
+		{
+		}
+
+		public ContextItemStaticInfoEE(ItemType itemType, bool maybeUndefined, Posture contextItemPosture) : base(itemType, maybeUndefined)
+		{
+			this.explicitPosture = contextItemPosture;
+		}
+
 		[Modifiers(Modifiers.Public | Modifiers.Static | Modifiers.Final)]
 		public static ContextItemStaticInfoEE DEFAULT
 		{
