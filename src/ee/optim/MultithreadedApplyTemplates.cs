@@ -101,7 +101,7 @@ namespace com.weldelia.ee.optim
 			Mode thisMode = mode;
 			if (useCurrentMode)
 			{
-				thisMode = context.getCurrentMode();
+				thisMode = context.getCurrentMode().getActor();
 			}
 			ParameterSet parameters = Instruction.assembleParams(context, actualParams);
 			ParameterSet tunnelParameters = Instruction.assembleTunnelParams(context, tunnelParams);
