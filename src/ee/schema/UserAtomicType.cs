@@ -193,7 +193,7 @@ namespace com.weldelia.ee.schema
 			return this.getStructuredQName().getEQName();
 		}
 
-		public virtual AtomicValue getTypedValue(java.lang.CharSequence value, NamespaceResolver resolver, ConversionRules rules)
+		public override AtomicValue getTypedValue(java.lang.CharSequence value, NamespaceResolver resolver, ConversionRules rules)
 		{
 			net.sf.saxon.type.StringConverter stringConverter = this.getStringConverter(rules);
 			// This assertion runs only in debug builds.
@@ -418,6 +418,16 @@ namespace com.weldelia.ee.schema
 			return true;
 		}
 
+		public virtual bool isAtomizable()
+		{
+			return true;
+		}
+
+		public virtual void visitNamedSchemaComponents(net.sf.saxon.type.SchemaComponentVisitor visitor)
+		{
+			visitor.visitSchemaComponent(this);
+		}
+
 		public virtual string getSharedInstance(string value)
 		{
 			EnumerationFacetSet enumerationFacetSet = (EnumerationFacetSet)this.getFacet(ikvm.@internal.ClassLiteral<EnumerationFacet>.Value);
@@ -578,5 +588,30 @@ namespace com.weldelia.ee.schema
 		{
 			return this.getAtomizedItemType();
 		}
+	
+
+		private static java.util.Set STRING_FACETS;
+
+		private static java.util.Set BOOLEAN_FACETS;
+
+		private static java.util.Set ORDERED_FACETS;
+
+		private static java.util.Set CALENDAR_FACETS;
+
+		private static java.util.Set DECIMAL_FACETS;
+
+		private java.lang.Boolean namespaceSensitive;
+
+		private net.sf.saxon.type.StringConverter stringConverter;
+
+		private com.weldelia.ee.bytecode.simtype.AtomicTypeValidator compiledValidator;
+
+		private net.sf.saxon.lib.ConversionRules compiledConversionRules;
+
+		private int counter;
+
+		private int thresholdForCompilation;
+
+		private bool uncompilable;
 	}
 }

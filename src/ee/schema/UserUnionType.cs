@@ -1,5 +1,5 @@
 using System;
-namespace com.weldelia.schema
+namespace com.weldelia.ee.schema
 {
 	[Serializable]
 	[IKVM.Attributes.Implements(new string[] { "net.sf.saxon.type.PlainType", "net.sf.saxon.type.UnionType" })]
@@ -7,7 +7,7 @@ namespace com.weldelia.schema
 	{
 		// Creates the list on first use if setMemberTypeReferences left it null. Duplicates are
 		// not filtered.
-		public virtual void addMemberTypeReference(com.weldelia.schema.TypeReference member)
+		public virtual void addMemberTypeReference(com.weldelia.ee.schema.TypeReference member)
 		{
 			if (this.memberTypeReferences == null)
 			{
@@ -25,12 +25,12 @@ namespace com.weldelia.schema
 			// isPlainUnion caches isPlainType: -1 means not yet computed, 0 false, 1 true. The
 			// cache is never reset, so member changes after the first call are not reflected.
 			this.isPlainUnion = -1;
-			this.setConfiguration((net.sf.saxon.Configuration)config);
+			this.setConfiguration(config);
 			this.memberTypeReferences = new java.util.ArrayList(3);
 	
 		}
 	
-		[IKVM.Attributes.Signature("()Ljava/util/List<Lcom/weldelia/schema/TypeReference;>;")]
+		[IKVM.Attributes.Signature("()Ljava/util/List<Lcom/weldelia/ee/schema/TypeReference;>;")]
 		public virtual java.util.List getMemberTypeReferences()
 		{
 			if (this.memberTypeReferences == null)
@@ -59,7 +59,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
 				if (simpleType.isListType())
@@ -98,7 +98,7 @@ namespace com.weldelia.schema
 					{
 						break;
 					}
-					com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+					com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 					net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
 					if (!(simpleType is net.sf.saxon.type.ItemType) || !((net.sf.saxon.type.ItemType)simpleType).isPlainType())
@@ -133,7 +133,7 @@ namespace com.weldelia.schema
 		// its definition is circular. It is pushed before the members are walked and popped after,
 		// so sibling members that share a type are not reported.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.SchemaException", "net.sf.saxon.type.UnresolvedReferenceException" })]
-		public override void lookForCycles(java.util.Stack references, com.weldelia.schema.SchemaCompiler compiler)
+		public override void lookForCycles(java.util.Stack references, com.weldelia.ee.schema.SchemaCompiler compiler)
 		{
 			java.util.Iterator iterator = references.iterator();
 
@@ -151,7 +151,7 @@ namespace com.weldelia.schema
 
 			while (iterator.hasNext())
 			{
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 				// References that still cannot be resolved are skipped here rather than reported.
 				typeReference.tryToResolve(compiler);
 				if (typeReference.isResolved())
@@ -159,10 +159,10 @@ namespace com.weldelia.schema
 					net.sf.saxon.type.SchemaType target = (net.sf.saxon.type.SchemaType)typeReference.getTarget();
 					// Schema-document definitions are fixed up first, so the compiled simple type
 					// is what gets inspected.
-					if (target is com.weldelia.schema.sdoc.SimpleTypeDefinition)
+					if (target is com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)
 					{
-						((com.weldelia.schema.sdoc.SimpleTypeDefinition)target).fixup(compiler);
-						target = ((com.weldelia.schema.sdoc.SimpleTypeDefinition)target).getSimpleType();
+						((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)target).fixup(compiler);
+						target = ((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)target).getSimpleType();
 					}
 					if (target is UserUnionType)
 					{
@@ -183,10 +183,10 @@ namespace com.weldelia.schema
 					else if (target is UserListType)
 					{
 						net.sf.saxon.type.SimpleType itemType = ((UserListType)target).getItemType();
-						if (itemType is com.weldelia.schema.sdoc.SimpleTypeDefinition)
+						if (itemType is com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)
 						{
-							((com.weldelia.schema.sdoc.SimpleTypeDefinition)itemType).fixup(compiler);
-							itemType = ((com.weldelia.schema.sdoc.SimpleTypeDefinition)itemType).getSimpleType();
+							((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)itemType).fixup(compiler);
+							itemType = ((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)itemType).getSimpleType();
 						}
 						// A list whose item type is this union is circular even though the item
 						// type never reaches the stack.
@@ -226,7 +226,7 @@ namespace com.weldelia.schema
 	
 			while (iterator.hasNext())
 			{
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				try
@@ -278,7 +278,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
 				if (simpleType is net.sf.saxon.type.PlainType)
@@ -297,9 +297,8 @@ namespace com.weldelia.schema
 	
 		}
 	
-		// Only atomic values can match. Each member is tested with URI promotion off, whatever
-		// allowURIPromotion says. Every member target must be a PlainType.
-		public virtual bool matchesItem(net.sf.saxon.om.Item item, bool allowURIPromotion, net.sf.saxon.Configuration config)
+		// Only atomic values can match. Every member target must be a PlainType.
+		public virtual bool matches(net.sf.saxon.om.Item item, net.sf.saxon.type.TypeHierarchy th)
 		{
 			if (!(item is net.sf.saxon.value.AtomicValue))
 			{
@@ -313,10 +312,10 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.PlainType plainType = (net.sf.saxon.type.PlainType)typeReference.getTarget();
-				if (((net.sf.saxon.type.ItemType)plainType).matchesItem(item, false, config))
+				if (((net.sf.saxon.type.ItemType)plainType).matches(item, th))
 				{
 					return true;
 				}
@@ -325,7 +324,7 @@ namespace com.weldelia.schema
 	
 		}
 	
-		[IKVM.Attributes.Signature("(Ljava/util/List<Lcom/weldelia/schema/TypeReference;>;)V")]
+		[IKVM.Attributes.Signature("(Ljava/util/List<Lcom/weldelia/ee/schema/TypeReference;>;)V")]
 		public virtual void setMemberTypeReferences(java.util.List members)
 		{
 			this.memberTypeReferences = members;
@@ -346,7 +345,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if (simpleType.isIdType())
@@ -368,7 +367,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if (simpleType.isIdRefType())
@@ -405,7 +404,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
 				if (simpleType.isNamespaceSensitive())
@@ -417,20 +416,20 @@ namespace com.weldelia.schema
 	
 		}
 	
-		// Status 2 is set before the cycle search, so re-entering validate during it reports a
-		// circular definition. If lookForCycles throws, the status stays at 2. Status 3 or 4
-		// returns at once.
+		// VALIDATING is set before the cycle search, so re-entering validate during it reports a
+		// circular definition. If lookForCycles throws, the status stays VALIDATING. VALIDATED or
+		// INVALID returns at once.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.SchemaException" })]
-		public override bool validate(com.weldelia.schema.SchemaCompiler compiler)
+		public override bool validate(com.weldelia.ee.schema.SchemaCompiler compiler)
 		{
 			switch (this.getValidationStatus())
 			{
-			case 3:
-			case 4:
+			case net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED:
+			case net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID:
 			{
 				return true;
 			}
-			case 2:
+			case net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING:
 			{
 				string message = "The definition of the union type " + this.getDescription() + " is circular";
 				compiler.error(message, this);
@@ -439,11 +438,11 @@ namespace com.weldelia.schema
 			default:
 			{
 				base.validate(compiler);
-				this.setValidationStatus(2);
+				this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
 				// Forces the member list to be computed before the search starts.
 				this.getMemberTypeReferences();
 				this.lookForCycles(new java.util.Stack(), compiler);
-				this.setValidationStatus(3);
+				this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
 				return true;
 			}
 			}
@@ -452,7 +451,7 @@ namespace com.weldelia.schema
 	
 		// Member types are elaborated before this type's own elaboration.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.SchemaException" })]
-		public override void elaborate(com.weldelia.schema.SchemaCompiler compiler)
+		public override void elaborate(com.weldelia.ee.schema.SchemaCompiler compiler)
 		{
 			java.util.Iterator iterator = this.getMemberTypeReferences().iterator();
 	
@@ -462,7 +461,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if (simpleType is UserSimpleType)
@@ -487,7 +486,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if ((object)simpleType.validateContent(value, nsResolver, rules) == null)
@@ -530,7 +529,7 @@ namespace com.weldelia.schema
 		// memberTypes is a space-separated list of type links, for example "a b c". A separator is
 		// added only before the second and later links.
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public override void serializeVariety(com.weldelia.schema.SchemaModelSerializer serializer)
+		protected internal override void serializeVariety(com.weldelia.ee.schema.SchemaModelSerializer serializer)
 		{
 			serializer.emitAttribute("variety", "union");
 			net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer = new net.sf.saxon.tree.util.FastStringBuffer(64);
@@ -542,7 +541,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if (!(fastStringBuffer.length() == 0))
@@ -554,11 +553,11 @@ namespace com.weldelia.schema
 			serializer.emitAttribute("memberTypes", fastStringBuffer.toString());
 		}
 	
-		// Delegates to matchesItem with URI promotion off.
+		// Delegates to matches with the configuration's type hierarchy.
 		public virtual bool matches(net.sf.saxon.om.Item item, net.sf.saxon.expr.XPathContext context)
 		{
 			
-			return this.matchesItem(item, false, context.getConfiguration());
+			return this.matches(item, context.getConfiguration().getTypeHierarchy());
 		}
 	
 		public virtual net.sf.saxon.type.ItemType getSuperType(net.sf.saxon.type.TypeHierarchy th)
@@ -601,7 +600,7 @@ namespace com.weldelia.schema
 				{
 					break;
 				}
-				com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				visitor.visitSchemaComponent((net.sf.saxon.type.SchemaComponent)simpleType);
@@ -610,6 +609,23 @@ namespace com.weldelia.schema
 		}
 	
 		[IKVM.Attributes.Signature("()Ljava/util/Set<Lnet/sf/saxon/type/PlainType;>;")]
+		public virtual net.sf.saxon.type.UType getUType()
+		{
+			net.sf.saxon.type.UType u = null;
+			java.util.Iterator iterator = this.getPlainMemberTypes().iterator();
+			while (iterator.hasNext())
+			{
+				net.sf.saxon.type.UType m = ((net.sf.saxon.type.ItemType)iterator.next()).getUType();
+				u = u == null ? m : u.union(m);
+			}
+			return u;
+		}
+
+		java.lang.Iterable net.sf.saxon.type.PlainType.getPlainMemberTypes()
+		{
+			return this.getPlainMemberTypes();
+		}
+
 		public virtual java.util.Set getPlainMemberTypes()
 		{
 			java.util.Set ps = new java.util.HashSet(10);
@@ -639,7 +655,7 @@ namespace com.weldelia.schema
 					{
 						break;
 					}
-					com.weldelia.schema.TypeReference typeReference = (com.weldelia.schema.TypeReference)iterator.next();
+					com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 					System.String str = typeReference.getTarget().ToString();
 					fastStringBuffer.append(str);
@@ -654,7 +670,7 @@ namespace com.weldelia.schema
 	
 		}
 	
-		[IKVM.Attributes.Signature("Ljava/util/List<Lcom/weldelia/schema/TypeReference;>;")]
+		[IKVM.Attributes.Signature("Ljava/util/List<Lcom/weldelia/ee/schema/TypeReference;>;")]
 		private java.util.List memberTypeReferences;
 
 		private int isPlainUnion;

@@ -9,7 +9,7 @@ using net.sf.saxon.om;
 using net.sf.saxon.trans;
 using net.sf.saxon.type;
 using Exception = System.Exception;
-namespace com.weldelia.schema
+namespace com.weldelia.ee.schema
 {
 	/// <summary>
 	/// Facet that requires an exact length.
@@ -159,15 +159,10 @@ namespace com.weldelia.schema
 
 		[LineNumberTable(new byte[] { 86, 231, 80 })]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override net.sf.saxon.om.FunctionItem getFacetAsFunctionItem()
+		public override net.sf.saxon.om.Function getFacetAsFunctionItem()
 		{
-			LengthFacetCallable anonymousFunction = new LengthFacetCallable(this);
-			return new CallableFunctionItem((StructuredQName)null, 1, anonymousFunction, net.sf.saxon.type.SchemaComponent.COMPONENT_FUNCTION_TYPE);
+			LengthRangeFacetCallable anonymousFunction = new LengthRangeFacetCallable(this);
+			return new net.sf.saxon.functions.CallableFunction(1, anonymousFunction, net.sf.saxon.type.SchemaComponent.COMPONENT_FUNCTION_TYPE);
 		}
-
-		[HideFromJava]
-	    protected LengthFacet(SerializationInfo info, StreamingContext context) : base(info, context)
-	    {
-	    }
 	}
 }
