@@ -159,7 +159,7 @@ namespace com.weldelia.ee.update
 		public override void checkStreamability(Expression exp, ContextItemStaticInfo contextInfo)
 		{
 			ArrayList arrayList = new ArrayList();
-			com.weldelia.ee.stream.PostureAndSweep streamability = exp.getStreamability(true, contextInfo, arrayList);
+			com.weldelia.ee.stream.PostureAndSweep streamability = (com.weldelia.ee.stream.PostureAndSweep) exp.getStreamability(true, contextInfo, arrayList);
 			// Either a free-ranging sweep or a roaming posture is enough to reject; only the first
 			// collected reason goes into the message.
 			if (streamability.getSweep() == com.weldelia.ee.stream.Sweep.FREE_RANGING || streamability.getPosture() == com.weldelia.ee.stream.Posture.ROAMING)
