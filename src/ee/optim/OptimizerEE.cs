@@ -6,7 +6,7 @@ namespace com.weldelia.ee.optim
 	using CompilerService = com.weldelia.ee.bytecode.util.CompilerService;
 	using CompiledExpression = com.weldelia.ee.bytecode.CompiledExpression;
 	using UserUnionType = com.weldelia.ee.schema.UserUnionType;
-	using SpecificFunctionType = com.weldelia.functions.hof.SpecificFunctionType;
+	using SpecificFunctionType = net.sf.saxon.type.SpecificFunctionType;
 	using CallableFunctionItem = com.weldelia.functions.hof.CallableFunctionItem;
 	using Streamability = com.weldelia.ee.stream.Streamability;
 	using PathFinder = com.weldelia.expr.PathFinder;
@@ -203,7 +203,7 @@ namespace com.weldelia.ee.optim
 			SequenceType resultType = type.getResultTypeOfCast();
 			// The function item has no name and arity 1, accepts an optional atomic argument, and
 			// returns the type the union cast yields.
-			return new CallableFunctionItem(null, 1, converter, new SpecificFunctionType(new SequenceType[] { SequenceType.OPTIONAL_ATOMIC }, resultType));
+			return new CallableFunctionItem(1, converter, new SpecificFunctionType(new SequenceType[] { SequenceType.OPTIONAL_ATOMIC }, resultType));
 		}
 
 		/// <summary>
