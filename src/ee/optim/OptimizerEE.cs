@@ -7,7 +7,7 @@ namespace com.weldelia.ee.optim
 	using CompiledExpression = com.weldelia.ee.bytecode.CompiledExpression;
 	using UserUnionType = com.weldelia.ee.schema.UserUnionType;
 	using SpecificFunctionType = net.sf.saxon.type.SpecificFunctionType;
-	using CallableFunctionItem = com.weldelia.functions.hof.CallableFunctionItem;
+	using CallableFunctionItem = net.sf.saxon.functions.CallableFunction;
 	using Streamability = com.weldelia.ee.stream.Streamability;
 	using PathFinder = com.weldelia.expr.PathFinder;
 
@@ -75,7 +75,7 @@ namespace com.weldelia.ee.optim
 	using SystemFunctionCall = net.sf.saxon.expr.SystemFunctionCall;
 	using NamespaceConstant = net.sf.saxon.@lib.NamespaceConstant;
 	using StringCollator = net.sf.saxon.@lib.StringCollator;
-	using FunctionItem = net.sf.saxon.om.FunctionItem;
+	using FunctionItem = net.sf.saxon.om.Function;
 	using NamespaceResolver = net.sf.saxon.om.NamespaceResolver;
 	using Sequence = net.sf.saxon.om.Sequence;
 	using SequenceIterator = net.sf.saxon.om.SequenceIterator;
