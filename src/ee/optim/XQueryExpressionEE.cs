@@ -49,6 +49,17 @@ namespace com.weldelia.ee.optim
 
 		private Inversion inversion;
 
+		public XQueryExpressionEE(Expression exp, QueryModule mainModule, bool streaming) : base(exp, mainModule, streaming)
+		{
+			isUpdating = exp.isUpdatingExpression();
+			ExpressionTool.processExpressionTree(expression, null, new StreamInstrPreparer(this, mainModule.getPackageData()));
+			// Only a query compiled for streaming is inverted; runStreamed refuses the others.
+			if (streaming)
+			{
+				inversion = Inversion.invertExpression(expression, false);
+			}
+		}
+
 		/// <summary>
 		/// The path map is built once from the main expression and cached, but the select
 		/// expressions of every global variable in use are added to it again on each call.

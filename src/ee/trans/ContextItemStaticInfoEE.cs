@@ -42,6 +42,17 @@ namespace com.weldelia.ee.trans
 			}
 		}
 
+		/// <summary>
+		/// The absent context item, analysed under the strict (W3C) streamability rules.
+		/// </summary>
+		public static ContextItemStaticInfoEE DEFAULT_ABSENT_STRICT
+		{
+			get
+			{
+				return ContextItemStaticInfoEE.absentStrictInfo;
+			}
+		}
+
 		[LineNumberTable(new byte[] { 1, 107 })]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void setContextPostureStriding()
@@ -128,7 +139,11 @@ namespace com.weldelia.ee.trans
 			// uses ErrorType as its item type.
 			ContextItemStaticInfoEE.defaultInfo = new ContextItemStaticInfoEE(AnyItemType.getInstance(), true, Posture.STRIDING);
 			ContextItemStaticInfoEE.absentInfo = new ContextItemStaticInfoEE(ErrorType.getInstance(), true, Posture.STRIDING);
+			ContextItemStaticInfoEE.absentStrictInfo = new ContextItemStaticInfoEE(ErrorType.getInstance(), true, Posture.STRIDING);
+			ContextItemStaticInfoEE.absentStrictInfo.setStrictStreamabilityRules(true);
 		}
+
+		internal static ContextItemStaticInfoEE absentStrictInfo;
 
 		internal static ContextItemStaticInfoEE defaultInfo;
 
