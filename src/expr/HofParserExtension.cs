@@ -840,7 +840,7 @@ namespace com.weldelia.expr
 		})]
 		[ThrowsAttribute(typeof(net.sf.saxon.trans.XPathException))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal override net.sf.saxon.expr.Expression parseNamedFunctionReference(net.sf.saxon.expr.parser.XPathParser p)
+		public override net.sf.saxon.expr.Expression parseNamedFunctionReference(net.sf.saxon.expr.parser.XPathParser p)
 		{
 			net.sf.saxon.expr.parser.Tokenizer t = p.getTokenizer();
 			// The name and its offset are saved first because the tokenizer moves on to the arity.
@@ -957,7 +957,7 @@ namespace com.weldelia.expr
 		})]
 		[ThrowsAttribute(typeof(net.sf.saxon.trans.XPathException))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal override net.sf.saxon.type.ItemType parseFunctionItemType(net.sf.saxon.expr.parser.XPathParser p, net.sf.saxon.query.AnnotationList annotations)
+		public override net.sf.saxon.type.ItemType parseFunctionItemType(net.sf.saxon.expr.parser.XPathParser p, net.sf.saxon.query.AnnotationList annotations)
 		{
 			// Either of two tokens here marks the wildcard form, which matches any function. With
 			// annotations it carries them as assertions.
@@ -1335,7 +1335,7 @@ namespace com.weldelia.expr
 		})]
 		[ThrowsAttribute(typeof(net.sf.saxon.trans.XPathException))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal override net.sf.saxon.expr.Expression makeCurriedFunction(net.sf.saxon.expr.parser.XPathParser parser, int offset, net.sf.saxon.om.StructuredQName name, net.sf.saxon.expr.Expression[] args, net.sf.saxon.z.IntSet placeMarkers)
+		public override net.sf.saxon.expr.Expression makeCurriedFunction(net.sf.saxon.expr.parser.XPathParser parser, int offset, net.sf.saxon.om.StructuredQName name, net.sf.saxon.expr.Expression[] args, net.sf.saxon.z.IntSet placeMarkers)
 		{
 			net.sf.saxon.expr.StaticContext env = parser.getStaticContext();
 			net.sf.saxon.functions.FunctionLibrary lib = env.getFunctionLibrary();
@@ -1368,7 +1368,7 @@ namespace com.weldelia.expr
 			114
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal override net.sf.saxon.expr.Expression createDynamicCurriedFunction(net.sf.saxon.expr.parser.XPathParser p, net.sf.saxon.expr.Expression functionItem, ArrayList args, net.sf.saxon.z.IntSet placeMarkers)
+		public override net.sf.saxon.expr.Expression createDynamicCurriedFunction(net.sf.saxon.expr.parser.XPathParser p, net.sf.saxon.expr.Expression functionItem, ArrayList args, net.sf.saxon.z.IntSet placeMarkers)
 		{
 			net.sf.saxon.expr.Expression[] rargs = new net.sf.saxon.expr.Expression[args.size()];
 			net.sf.saxon.expr.Expression[] array = (net.sf.saxon.expr.Expression[])args.toArray(rargs);

@@ -7,7 +7,6 @@ using net.sf.saxon.om;
 using net.sf.saxon.pattern;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
-using net.sf.saxon.trans.rules;
 using net.sf.saxon.tree.iter;
 using net.sf.saxon.tree.util;
 using com.weldelia.ee.expr;

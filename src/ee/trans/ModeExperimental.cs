@@ -6,7 +6,6 @@ using net.sf.saxon.expr.instruct;
 using net.sf.saxon.om;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
-using net.sf.saxon.trans.rules;
 using net.sf.saxon.tree.iter;
 using net.sf.saxon.value;
 using net.sf.saxon.z;

@@ -9,7 +9,6 @@ using net.sf.saxon.om;
 using net.sf.saxon.pattern;
 using net.sf.saxon.trace;
 using net.sf.saxon.trans;
-using net.sf.saxon.trans.rules;
 using net.sf.saxon.value;
 using net.sf.saxon.z;
 using Type = net.sf.saxon.type.Type;
