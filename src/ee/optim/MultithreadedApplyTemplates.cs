@@ -19,7 +19,7 @@ namespace com.weldelia.ee.optim
 	using Sequence = net.sf.saxon.om.Sequence;
 	using SequenceIterator = net.sf.saxon.om.SequenceIterator;
 	using Mode = net.sf.saxon.trans.Mode;
-	using Rule = net.sf.saxon.trans.Rule;
+	using Rule = net.sf.saxon.trans.rules.Rule;
 	using XPathException = net.sf.saxon.trans.XPathException;
 	using EmptyIterator = net.sf.saxon.tree.iter.EmptyIterator;
 	using FocusTrackingIterator = net.sf.saxon.om.FocusTrackingIterator;
@@ -47,6 +47,10 @@ namespace com.weldelia.ee.optim
 		private ThreadPoolExecutor threadPool;
 
 		private int itemPos;
+
+		public MultithreadedApplyTemplates(net.sf.saxon.expr.Expression select, bool useCurrentMode, bool useTailRecursion, bool implicitSelect, Mode mode, net.sf.saxon.expr.Expression threads) : base(select, useCurrentMode, useTailRecursion, implicitSelect, mode, threads)
+		{
+		}
 
 		/// <summary>
 		/// Waits up to ten seconds for running evaluations, then interrupts them and waits up to
@@ -97,7 +101,7 @@ namespace com.weldelia.ee.optim
 			Mode thisMode = mode;
 			if (useCurrentMode)
 			{
-				thisMode = context.getCurrentMode();
+				thisMode = context.getCurrentMode().getActor();
 			}
 			ParameterSet parameters = Instruction.assembleParams(context, actualParams);
 			ParameterSet tunnelParameters = Instruction.assembleTunnelParams(context, tunnelParams);
@@ -133,7 +137,7 @@ namespace com.weldelia.ee.optim
 			{
 				XPathException err = new XPathException("Too many nested apply-templates calls. The stylesheet may be looping.");
 				err.setErrorCode("SXLM0001");
-				err.setLocator(this);
+				err.setLocation(getLocation());
 				err.setXPathContext(context);
 				throw err;
 			}
@@ -329,7 +333,7 @@ namespace com.weldelia.ee.optim
 					{
 						// Only the built-in rule set is invoked here, and only when no rule
 						// matches the item.
-						mat.mode.getBuiltInRuleSet().process(item, @params, tunnelParams, context, mat.locationId);
+						mat.mode.getBuiltInRuleSet().process(item, @params, tunnelParams, context, mat.getLocation());
 					}
 					pusher.close();
 				}

@@ -3,6 +3,7 @@ using System;
 using com.weldelia.ee.stream;
 
 using com.weldelia.ee.stream.watch;
+using QuitParsingException = net.sf.saxon.trans.QuitParsingException;
 
 using java.lang;
 
@@ -47,6 +48,17 @@ namespace com.weldelia.ee.optim
 		private PathMap pathMap;
 
 		private Inversion inversion;
+
+		public XQueryExpressionEE(Expression exp, QueryModule mainModule, bool streaming) : base(exp, mainModule, streaming)
+		{
+			isUpdating = exp.isUpdatingExpression();
+			ExpressionTool.processExpressionTree(expression, null, new StreamInstrPreparer(this, mainModule.getPackageData()));
+			// Only a query compiled for streaming is inverted; runStreamed refuses the others.
+			if (streaming)
+			{
+				inversion = Inversion.invertExpression(expression, false);
+			}
+		}
 
 		/// <summary>
 		/// The path map is built once from the main expression and cached, but the select

@@ -12,8 +12,13 @@ namespace com.weldelia.ee.pattern
 	/// This base adjunct leaves the pattern unchanged for every optimization, so subclasses
 	/// override only the cases they can simplify.
 	/// </summary>
-	public class PatternADJ:global::com.weldelia.ee.optim.Adjunct
+	public class PatternADJ:global::com.weldelia.ee.pattern.Adjunct
 	{
+		// Class initialisation hook that compiled callers invoke before the first use of the class.
+		internal static void dts()
+		{
+		}
+
 		public global::net.sf.saxon.pattern.Pattern pattern;
 
 		public PatternADJ(global::net.sf.saxon.pattern.Pattern p)

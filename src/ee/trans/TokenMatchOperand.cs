@@ -57,7 +57,7 @@ namespace com.weldelia.ee.trans
     [Throws(new string[] {"net.sf.saxon.trans.XPathException"} )]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     [LineNumberTable(new byte[] {159, 184, 109, 102, 102, 242, 70})]
-    public virtual IntSet evaluate(XPathContext context) 
+    public override IntSet evaluate(XPathContext context) 
       {
         SequenceIterator tokens = this.exp.iterate(context);
         // The set drops duplicates, so a token repeated across items or within one string adds
@@ -126,6 +126,8 @@ namespace com.weldelia.ee.trans
     [Modifiers(Modifiers.Private | Modifiers.Static | Modifiers.Synthetic)]
     private sealed partial class TokenCollector : ItemConsumer
  {
+      private readonly IntHashSet result;
+      private readonly StringCollator collator;
       internal TokenCollector(IntHashSet result, StringCollator collator)
       {
           this.result = result;
@@ -143,6 +145,8 @@ namespace com.weldelia.ee.trans
   [Modifiers(Modifiers.Private | Modifiers.Static | Modifiers.Synthetic)]
         private sealed partial class TokenHasher : java.util.function.Consumer
   {
+      private readonly IntHashSet result;
+      private readonly StringCollator collator;
       internal TokenHasher(IntHashSet result, StringCollator collator)
       {
           this.result = result;

@@ -23,7 +23,6 @@ using com.weldelia.ee.bytecode;
     using net.sf.saxon.expr.@parser;
     using net.sf.saxon.expr.sort;
     using net.sf.saxon.lib;
-    using net.sf.saxon.log;
     using net.sf.saxon.om;
     using net.sf.saxon.query;
     using net.sf.saxon.serialize;
@@ -39,6 +38,11 @@ using com.weldelia.ee.bytecode;
     /// </summary>
     public class RenameExpression : com.weldelia.ee.update.BasicUpdatingExpression
     {
+        // Class initialisation hook that compiled callers invoke before the first use of the class.
+        internal static void cmt()
+        {
+        }
+
         private net.sf.saxon.om.NamespaceResolver nsContext;
         private string defaultNamespace;
         private net.sf.saxon.expr.Operand nameOp;

@@ -1,25 +1,23 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace com.weldelia.expr.ee
+namespace com.weldelia.ee.optim
 {
-	using CompilerService = com.weldelia.bytecode.util.CompilerService;
-	using CompiledExpression = com.weldelia.bytecode.CompiledExpression;
-	using UserUnionType = com.weldelia.schema.UserUnionType;
-	using SpecificFunctionType = com.weldelia.functions.hof.SpecificFunctionType;
-	using CallableFunctionItem = com.weldelia.functions.hof.CallableFunctionItem;
-	using ExpressionInverter = com.weldelia.stream.ExpressionInverter;
-	using StreamingApplyTemplates = com.weldelia.stream.StreamingApplyTemplates;
-	using StreamingCopy = com.weldelia.stream.StreamingCopy;
-	using StreamingPatternMaker = com.weldelia.stream.StreamingPatternMaker;
-	using Streamability = com.weldelia.stream.Streamability;
-	using TemplateInversion = com.weldelia.stream.TemplateInversion;
+	using CompilerService = com.weldelia.ee.bytecode.util.CompilerService;
+	using CompiledExpression = com.weldelia.ee.bytecode.CompiledExpression;
+	using UserUnionType = com.weldelia.ee.schema.UserUnionType;
+	using SpecificFunctionType = net.sf.saxon.type.SpecificFunctionType;
+	using CallableFunctionItem = net.sf.saxon.functions.CallableFunction;
+	using Streamability = com.weldelia.ee.stream.Streamability;
+	using PathFinder = com.weldelia.expr.PathFinder;
 
 	using Configuration = net.sf.saxon.Configuration;
 	using Optimizer = net.sf.saxon.expr.parser.Optimizer;
+	using ICompilerService = net.sf.saxon.expr.parser.ICompilerService;
 	using ExpressionTool = net.sf.saxon.expr.parser.ExpressionTool;
 	using ExpressionVisitor = net.sf.saxon.expr.parser.ExpressionVisitor;
 	using PromotionOffer = net.sf.saxon.expr.parser.PromotionOffer;
+	using ContextItemStaticInfo = net.sf.saxon.expr.parser.ContextItemStaticInfo;
 	using AndExpression = net.sf.saxon.expr.AndExpression;
 	using AtomicSequenceConverter = net.sf.saxon.expr.AtomicSequenceConverter;
 	using Atomizer = net.sf.saxon.expr.Atomizer;
@@ -64,7 +62,6 @@ namespace com.weldelia.expr.ee
 	using NextMatch = net.sf.saxon.expr.instruct.NextMatch;
 	using ResultDocument = net.sf.saxon.expr.instruct.ResultDocument;
 	using SlotManager = net.sf.saxon.expr.instruct.SlotManager;
-	using Template = net.sf.saxon.expr.instruct.Template;
 	using TraceExpression = net.sf.saxon.expr.instruct.TraceExpression;
 	using UserFunction = net.sf.saxon.expr.instruct.UserFunction;
 	using UserFunctionParameter = net.sf.saxon.expr.instruct.UserFunctionParameter;
@@ -75,10 +72,10 @@ namespace com.weldelia.expr.ee
 	using DocumentFn = net.sf.saxon.functions.DocumentFn;
 	using KeyFn = net.sf.saxon.functions.KeyFn;
 	using RegexGroup = net.sf.saxon.functions.RegexGroup;
-	using SystemFunctionCall = net.sf.saxon.functions.SystemFunctionCall;
+	using SystemFunctionCall = net.sf.saxon.expr.SystemFunctionCall;
 	using NamespaceConstant = net.sf.saxon.@lib.NamespaceConstant;
 	using StringCollator = net.sf.saxon.@lib.StringCollator;
-	using FunctionItem = net.sf.saxon.om.FunctionItem;
+	using FunctionItem = net.sf.saxon.om.Function;
 	using NamespaceResolver = net.sf.saxon.om.NamespaceResolver;
 	using Sequence = net.sf.saxon.om.Sequence;
 	using SequenceIterator = net.sf.saxon.om.SequenceIterator;
@@ -87,12 +84,10 @@ namespace com.weldelia.expr.ee
 	using NodeKindTest = net.sf.saxon.pattern.NodeKindTest;
 	using NodeTest = net.sf.saxon.pattern.NodeTest;
 	using Pattern = net.sf.saxon.pattern.Pattern;
-	using XSLTemplate = net.sf.saxon.style.XSLTemplate;
 	using KeyDefinition = net.sf.saxon.trans.KeyDefinition;
 	using KeyDefinitionSet = net.sf.saxon.trans.KeyDefinitionSet;
 	using KeyManager = net.sf.saxon.trans.KeyManager;
 	using NoDynamicContextException = net.sf.saxon.trans.NoDynamicContextException;
-	using RuleTarget = net.sf.saxon.trans.RuleTarget;
 	using XPathException = net.sf.saxon.trans.XPathException;
 	using AtomicType = net.sf.saxon.type.AtomicType;
 	using BuiltInAtomicType = net.sf.saxon.type.BuiltInAtomicType;
@@ -113,26 +108,16 @@ namespace com.weldelia.expr.ee
 		internal static bool AssertionsDisabled;
 
 		/// <summary>
-		/// Collects the cases of one choose while trySwitch checks its branches; values maps each
-		/// comparable literal to the action of the branch that tests it.
+		/// Collects the cases of one choose while trySwitch checks its branches; values and actions
+		/// hold each comparable literal and the action of the branch that tests it.
 		/// </summary>
-		public sealed class SwitchCaseInfo
+		public sealed class SwitchCaseInfo : SwitchExpression.SwitchCaseInfo
 		{
-			public java.util.HashMap values;
-			public Expression commonlhs;
-			public BuiltInAtomicType commontype;
 			public TypeHierarchy th;
-			public XPathContext context;
-			public StringCollator collation;
 
 			internal SwitchCaseInfo()
 			{
-				values = new java.util.HashMap();
-				commonlhs = null;
-				commontype = null;
 				th = null;
-				context = null;
-				collation = null;
 			}
 		}
 
@@ -205,25 +190,10 @@ namespace com.weldelia.expr.ee
 			{
 				return false;
 			}
-			try
-			{
-				// Keys are the XPath-comparable forms of the literals under the default collation,
-				// computed in the early evaluation context. If that needs a dynamic context, the
-				// switch is abandoned.
-				System.Object key = ((AtomicValue) ((Literal) rhs).getValue()).getXPathComparable(false, switchCaseInfo.collation, switchCaseInfo.context);
-				// A literal with no comparable form cannot be a map key, so its branch is refused.
-				if (key == null)
-					return false;
-				// A key already present keeps its earlier action, so when two branches test the
-				// same value the first branch wins, as in the choose being replaced.
-				if (switchCaseInfo.values.get(key) == null)
-					switchCaseInfo.values.put(key, action);
-				return true;
-			}
-			catch (NoDynamicContextException)
-			{
-				return false;
-			} 
+			// The keys are made by makeIndex once all cases are known.
+			switchCaseInfo.values.add((AtomicValue) ((Literal) rhs).getValue());
+			switchCaseInfo.actions.add(action);
+			return true;
 		}
 				
 		/*@Override*/
@@ -233,7 +203,33 @@ namespace com.weldelia.expr.ee
 			SequenceType resultType = type.getResultTypeOfCast();
 			// The function item has no name and arity 1, accepts an optional atomic argument, and
 			// returns the type the union cast yields.
-			return new CallableFunctionItem(null, 1, converter, new SpecificFunctionType(new SequenceType[] { SequenceType.OPTIONAL_ATOMIC }, resultType));
+			return new CallableFunctionItem(1, converter, new SpecificFunctionType(new SequenceType[] { SequenceType.OPTIONAL_ATOMIC }, resultType));
+		}
+
+		/// <summary>
+		/// The body of the function item made by makeCastToUnion: casts its optional atomic argument
+		/// to the union type.
+		/// </summary>
+		private sealed class UnionCastCallable : java.lang.Object, net.sf.saxon.expr.Callable
+		{
+			private readonly UnionType type;
+			private readonly NamespaceResolver resolver;
+
+			internal UnionCastCallable(OptimizerEE outer, UnionType type, NamespaceResolver resolver)
+			{
+				this.type = type;
+				this.resolver = resolver;
+			}
+
+			public Sequence call(XPathContext context, Sequence[] arguments)
+			{
+				AtomicValue value = (AtomicValue) arguments[0].head();
+				if (value == null)
+				{
+					return net.sf.saxon.value.EmptySequence.getInstance();
+				}
+				return CastToUnion.cast(value, type, resolver, context.getConfiguration().getConversionRules());
+			}
 		}
 
 		/*@Override*/
@@ -269,178 +265,6 @@ namespace com.weldelia.expr.ee
 			return gc;
 		}
 
-		/*@Override*/
-		public override Expression optimizeCopy(Expression select)
-		{
-			Expression result = base.optimizeCopy(select);
-			if (result != null)
-			{
-				return result;
-			}
-			// A streaming copy is attempted only when the allow-multithreading feature is on, and
-			// only after the base class declines.
-			if (!config.getBooleanProperty("http://saxon.sf.net/feature/allow-multithreading"))
-			{
-				return null;
-			}
-			Expression r2 = optimizeStreamingCopy(select);
-			if (r2 != null)
-			{
-				ExpressionTool.copyLocationInfo(select, r2);
-				trace("Using streaming copy");
-			}
-			return r2;
-		}
-		
-		public virtual Expression optimizeStreamingCopy(Expression select)
-		{
-			if (!(select is SlashExpression))
-			{
-				if (select is DocumentSorter)
-				{
-					trace("Cannot use streaming copy: expression is not provably in document order");
-				}
-				else
-				{
-					trace("Cannot use streaming copy: not a path expression");
-				}
-				return null;
-			}
-			TypeHierarchy th = getConfiguration().getTypeHierarchy();
-			SlashExpression path = (SlashExpression) select;
-			Expression step1 = path.getFirstStep();
-			if (!(step1 is Doc) && !(step1 is DocumentFn))
-			{
-				trace("Cannot use streaming copy: path must start with call on doc() or document()");
-				return null;
-			}
-			Expression doc = step1;
-			Expression onward = path.getRemainingSteps();
-			// Predicates peeled off the path are and-ed onto this literal true, so a path without
-			// predicates streams with a condition that is always true.
-			Expression conditions = Literal.makeLiteral(BooleanValue.TRUE);
-			if (onward is SlashExpression)
-			{
-				onward = promoteUnion((SlashExpression) onward);
-			}
-			
-			// check that every step in the onward path is an element or attribute node
-			if (onward is VennExpression)
-			{
-				java.util.HashSet components = new java.util.HashSet();
-				((VennExpression) onward).gatherComponents(1, components);
-				java.util.Iterator iter = components.iterator();
-				while (iter.hasNext())
-				{
-					Expression component = (Expression) iter.next();
-					ItemType type = component.getItemType(th);
-					if (!th.isSubType(type, NodeKindTest.ELEMENT) && !th.isSubType(type, NodeKindTest.ATTRIBUTE))
-					{
-						trace("Cannot use streaming copy: each component of union must return elements or attributes");
-						return null;
-					}
-				}
-			}
-			else
-			{
-				// Without a union the type of the whole select expression is checked instead of
-				// each branch.
-				ItemType type = select.getItemType(th);
-				if (!th.isSubType(type, NodeKindTest.ELEMENT) && !th.isSubType(type, NodeKindTest.ATTRIBUTE))
-				{
-					trace("Cannot use streaming copy: must be either all-elements or all-attributes");
-					return null;
-				}
-			}
-			FilterExpression filter;
-			// The loop strips filters from the outside in until no filter remains, leaving only
-			// steps for the pattern maker.
-			while (true)
-			{
-				filter = null;
-				if (onward is FilterExpression)
-				{
-					filter = (FilterExpression) onward;
-				}
-				else if (onward is SlashExpression)
-				{
-					filter = convertToFilterExpression((SlashExpression) onward, getConfiguration().getTypeHierarchy());
-				}
-				if (filter == null)
-					break;
-				Expression f = filter.getFilter();
-				// check the filter predicate looks at this subtree only
-				if (!f.isSubtreeExpression())
-				{
-					trace("Cannot use streaming copy: filter looks outside subtree");
-					return null;
-				}
-				conditions = new AndExpression(conditions, f);
-				onward = filter.getControllingExpression();
-			}
-			java.util.List reasonsForFailure = new java.util.ArrayList();
-			
-			// we've eliminated all the predicates, now see if we can use pattern matching for the rest
-			Pattern matchingPattern = StreamingPatternMaker.makeStreamingPattern(onward, config, reasonsForFailure);
-			if (matchingPattern == null)
-			{
-				string s = "(unspecified reason)";
-				// Only the first reason is reported.
-				if (!reasonsForFailure.isEmpty())
-				{
-					s = (string) reasonsForFailure.get(0);
-				}
-				trace("Cannot use streaming copy: " + s);
-				return null;
-			}
-			
-			StreamingCopy select2 = new StreamingCopy(doc, matchingPattern, conditions);
-			return select2;
-		}
-
-		private static Expression promoteUnion(SlashExpression path)
-		{
-			Expression step1 = path.getFirstStep();
-			Expression onward = path.getRemainingSteps();
-			if (onward is SlashExpression)
-			{
-				// Deeper steps are rewritten first, so Venn expressions nested further down are
-				// lifted before this level is examined.
-				onward = promoteUnion((SlashExpression) onward);
-			}
-			java.util.List ops = new java.util.ArrayList(3);
-			gatherUnionOperands(onward, ops);
-			// With fewer than two operands the path is returned unchanged.
-			if (ops.size() < 2)
-			{
-				return path;
-			}
-			// The first branch reuses step1 and each further branch gets a copy, so no subtree is
-			// shared. For a/(b V c V d) with Venn operator 1 the result is ((a/b) V (a/c)) V
-			// (a/d).
-			Expression e = ExpressionTool.makePathExpression(step1, (Expression) ops.get(0), false);
-			for (int i = 1; i < ops.size(); i++)
-			{
-				e = new VennExpression(e, 1, ExpressionTool.makePathExpression(step1.copy(), (Expression) ops.get(i), false));
-			}
-			return e;
-		}
-		
-		// flatten unions
-		private static void gatherUnionOperands(Expression exp, java.util.List list)
-		{
-			if (exp is VennExpression && ((VennExpression) exp).getOperator() == 1)
-			{
-				Expression[] ops = ((VennExpression) exp).getOperands();
-				gatherUnionOperands(ops[0], list);
-				gatherUnionOperands(ops[1], list);
-			}
-			else
-			{
-				list.add(exp);
-			}
-		}
-		
 		/*@Override*/
 		public override FilterExpression convertToFilterExpression(SlashExpression pathExp, TypeHierarchy th)
 		{
@@ -663,7 +487,7 @@ namespace com.weldelia.expr.ee
 		/*@Override*/
 		public override Sequence makeIndexedValue(SequenceIterator iter)
 		{
-			return new IndexedValue(iter);
+			return SearchableValue.makeSearchableValue(iter);
 		}
 		
 		private FilterExpression expandComplexFilter(Expression controller, Expression predicate)
@@ -1088,7 +912,7 @@ namespace com.weldelia.expr.ee
 		}
 
 		/*@Override*/
-		public override Expression tryInlineFunctionCall(UserFunctionCall functionCall, ExpressionVisitor visitor, ExpressionVisitor.ContextItemType contextItemType)
+		public override Expression tryInlineFunctionCall(UserFunctionCall functionCall, ExpressionVisitor visitor, ContextItemStaticInfo contextItemType)
 		{
 			UserFunction function = functionCall.getFunction();
 			java.lang.Boolean inlineable = function.isInlineable();
@@ -1174,8 +998,6 @@ namespace com.weldelia.expr.ee
 			switchCaseInfo.th = getConfiguration().getTypeHierarchy();
 			switchCaseInfo.commonlhs = null;
 			switchCaseInfo.commontype = null;
-			switchCaseInfo.context = env.makeEarlyEvaluationContext();
-			switchCaseInfo.values = new java.util.HashMap(conditions.Length);
 			switchCaseInfo.collation = env.getCollation(env.getDefaultCollationName());
 			Expression defaultAction = Literal.makeEmptySequence();
 			for (int i = 0; i < conditions.Length; i++)
@@ -1194,7 +1016,12 @@ namespace com.weldelia.expr.ee
 					return choose;
 				}
 			}
-			return new SwitchExpression(switchCaseInfo.commonlhs, switchCaseInfo.values, defaultAction, switchCaseInfo.collation);
+			switchCaseInfo.defaultAction = defaultAction;
+			if (!switchCaseInfo.makeIndex())
+			{
+				return choose;
+			}
+			return new SwitchExpression(switchCaseInfo);
 		}
 		
 		/*@Override*/
@@ -1254,94 +1081,12 @@ namespace com.weldelia.expr.ee
 		}
 		
 		/*@Override*/
-		public override Expression makeStreamingApplyTemplates(ApplyTemplates inst, java.util.List reasonsForFailure)
-		{
-			Expression select = inst.getSelectExpression();
-			// An expression that consumes the stream gets no streaming apply-templates and no
-			// reason is added.
-			if (ExpressionInverter.consumesStream(select))
-			{
-				return null;
-			}
-			else
-			{
-				if (select is Doc || select is DocumentFn)
-				{
-					Expression doc = select;
-					// A bare doc() or document() call streams by matching only the document node.
-					return new StreamingApplyTemplates(inst, doc, new ItemTypePattern(NodeKindTest.DOCUMENT));
-				}
-				else if (select is SlashExpression)
-				{
-					SlashExpression slash = (SlashExpression) select;
-					Expression doc = slash.getFirstStep();
-					if (!(doc is Doc) && !(doc is DocumentFn))
-					{
-						reasonsForFailure.add("Cannot initiate streaming apply-templates: path must start with call on doc() or document()");
-						return null;
-					}
-					Expression onward = slash.getRemainingSteps();
-					Pattern matchingPattern = StreamingPatternMaker.makeStreamingPattern(onward, config, reasonsForFailure);
-					if (matchingPattern == null)
-					{
-						return null;
-					}
-					StreamingApplyTemplates pathAT = new StreamingApplyTemplates(inst, doc, matchingPattern);
-					return pathAT;
-				}
-				else if (select is DocumentSorter)
-				{
-					reasonsForFailure.add("Cannot initiate streaming apply-templates: expression is not provably in document order");
-				}
-				else
-				{
-					reasonsForFailure.add("Cannot initiate streaming apply-templates: {" + select.ToString() + "} is not a path expression starting with doc()");
-				}
-			}
-			return null;
-		}
-		
-		/*@Override*/
-		public override RuleTarget makeInversion(Pattern pattern, Template template, ItemType nodeTest)
-		{
-			bool allowExtensions = getConfiguration().isAllowStreamabilityExtensions();
-			if (!pattern.isMotionless(allowExtensions))
-			{
-				string s = "The pattern cannot be used for a streamable template because it cannot be evaluated without repositioning the input stream";
-				// The message mentions extensions only when the pattern would pass with them
-				// enabled.
-				if (!allowExtensions && pattern.isMotionless(true))
-				{
-					s += ". (The pattern would be acceptable if Saxon streamability extensions were enabled)";
-				}
-				XPathException err = new XPathException(s, template);
-				err.setErrorCode("SXST0064");
-				throw err;
-			}
-			// A traced template body is rejected outright.
-			if (template.getBody() is TraceExpression)
-			{
-				XPathException err = new XPathException("Saxon restriction: code that uses streaming cannot be compiled with tracing enabled", template);
-				err.setErrorCode("SXST0065");
-				throw err;
-			}
-			TemplateInversion inv = new TemplateInversion(template, template.getExecutable().getConfiguration());
-			inv.setStackFrame(template.getStackFrameMap());
-			inv.invert();
-			return inv;
-		}
-
-		/*@Override*/
 		public override Expression generateMultithreadedInstruction(Expression instruction)
 		{
-			// Only for-each and apply-templates become multithreaded, and only when the
-			// allow-multithreading feature is on. Other instructions are returned unchanged.
-			if (instruction is ForEach && config.getBooleanProperty("http://saxon.sf.net/feature/allow-multithreading"))
-			{
-				ForEach fe = (ForEach) instruction;
-				return new MultithreadedForEach(fe.getSelectExpression(), fe.getActionExpression(), false, fe.getNumberOfThreadsExpression());
-			}
-			else if (instruction is ApplyTemplates && config.getBooleanProperty("http://saxon.sf.net/feature/allow-multithreading"))
+			// Only apply-templates becomes multithreaded here, and only when the allow-multithreading
+			// feature is on; a for-each runs its threads through the configuration's multithreaded
+			// iterators. Other instructions are returned unchanged.
+			if (instruction is ApplyTemplates && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
 			{
 				ApplyTemplates at = (ApplyTemplates) instruction;
 				return new MultithreadedApplyTemplates(at.getSelectExpression(), at.usesCurrentMode(), at.useTailRecursion(), at.isImplicitSelect(), at.getMode(), at.getNumberOfThreadsExpression());
@@ -1350,7 +1095,7 @@ namespace com.weldelia.expr.ee
 		}
 
 		/*@Override*/
-		public override Expression compileToByteCode(Expression expr, string objectName, int evaluationMethods)
+		public override Expression compileToByteCode(ICompilerService compilerService, Expression expr, string objectName, int evaluationMethods)
 		{
 			// Already-compiled expressions, literals and variable references are returned without
 			// generating bytecode.
@@ -1358,44 +1103,7 @@ namespace com.weldelia.expr.ee
 			{
 				return expr;
 			}
-			CompilerService cs = new CompilerService(config);
-			return cs.compileToByteCode(expr, objectName, evaluationMethods);
-		}
-
-		/*@Override*/
-		public override void checkStreamability(XSLTemplate sourceTemplate, Template compiledTemplate)
-		{
-			if (compiledTemplate.isDeclaredStreamable())
-			{
-				java.util.List reasons = new java.util.ArrayList();
-				// Failing the check run with true is an error, while failing only the check run
-				// with false is a warning. The same reasons list is passed to both calls.
-				if (!compiledTemplate.isActuallyStreamable(true, reasons))
-				{
-					string message = "Template rule is declared streamable but it does not satisfy the streamability rules. ";
-					java.util.Iterator iter = reasons.iterator();
-					while (iter.hasNext())
-					{
-						string s = (string) iter.next();
-						message += "\n  * " + s;
-					}
-					XPathException err = new XPathException(message);
-					err.setErrorCode("SXST0060");
-					err.setLocator(sourceTemplate);
-					throw err;
-				}
-				if (!compiledTemplate.isActuallyStreamable(false, reasons))
-				{
-					string message = "Template rule is streamable in Saxon but it does not satisfy the W3C streamability rules. ";
-					java.util.Iterator iter = reasons.iterator();
-					while (iter.hasNext())
-					{
-						string s = (string) iter.next();
-						message += "\n  * " + s;
-					}
-					sourceTemplate.getStaticContext().issueWarning(message, sourceTemplate);
-				}
-			}
+			return ((CompilerService) compilerService).compileToByteCode(expr, objectName, evaluationMethods);
 		}
 	}
 }
