@@ -11,7 +11,7 @@ namespace com.weldelia.config
 	/// licenses apart.
 	/// </summary>
 	[Serializable]
-	public class LicenseException : java.lang.RuntimeException
+	public class LicenseException : net.sf.saxon.trans.LicenseException
 	{
 		/// <summary>
 		/// The reason for the failure (a constant)
@@ -32,7 +32,7 @@ namespace com.weldelia.config
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LicenseException(string message, int reason)
-			: base(message)
+			: base(message, reason)
 		{
 			this.reason = reason;
 		}
@@ -41,7 +41,7 @@ namespace com.weldelia.config
 		/// Get the reason for the failure
 		/// </summary>
 		/// <returns>one of constants NOT_FOUND, EXPIRED, INVALID, WRONG_FEATURES</returns>
-		public virtual int getReason()
+		public override int getReason()
 		{
 			return reason;
 		}
@@ -50,7 +50,7 @@ namespace com.weldelia.config
 		/// Set the reason for the failure
 		/// </summary>
 		/// <param name="reason">Set the reason for the failure</param>
-		public virtual void setReason(int reason)
+		public override void setReason(int reason)
 		{
 			this.reason = reason;
 		}

@@ -25,10 +25,17 @@ namespace com.weldelia.ptree
 
 		private IntHashMap prefixMap;
 
+		private TextMangler mangler;
+
 		public PTreeReader()
 		{
 			names = new IntToIntHashMap(500);
 			prefixMap = new IntHashMap(500);
+		}
+
+		public virtual void setTextMangler(TextMangler mangler)
+		{
+			this.mangler = mangler;
 		}
 
 		/// <summary>
@@ -227,8 +234,8 @@ namespace com.weldelia.ptree
 					}
 				}
 			}
-			// end all open elements
-			for (int i = 0; i < depth; i++)
+			// end all open elements: a last node that is not an element has one ancestor fewer
+			for (int i = openStartTag ? 0 : 1; i < depth; i++)
 			{
 				@out.endElement();
 			}
@@ -426,7 +433,7 @@ namespace com.weldelia.ptree
 			{
 				s = ReadLongString(@in, terminateString);
 			}
-			return java.lang.CharSequence.Cast(s);
+			return mangler == null ? java.lang.CharSequence.Cast(s) : mangler.unmangle(java.lang.CharSequence.Cast(s));
 		}
 
 		private FastStringBuffer ReadLongString(DataInputStream @in, string terminateString

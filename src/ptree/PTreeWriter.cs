@@ -357,9 +357,9 @@ namespace com.weldelia.ptree
 
 		public virtual void setPTreeVersion(int version)
 		{
-			if (version != 1)
+			if (version != 0 && version != 1)
 			{
-				string message = "version must be 1";
+				string message = "version must be 0 or 1";
 				throw new IllegalArgumentException(message);
 			}
 			this.version = version;

@@ -127,7 +127,7 @@ return new java.lang.StringBuilder().append(nextIndex).append(".pxsl").toString(
 }
 }
 
-public override void startElement(net.sf.saxon.om.NodeName elemName, net.sf.saxon.type.SchemaType typeCode, int locationId, int properties)
+public override void startElement(net.sf.saxon.om.NodeName elemName, net.sf.saxon.type.SchemaType typeCode, net.sf.saxon.expr.parser.Location locationId, int properties)
 {
 base.startElement(elemName, typeCode, locationId, properties);
 // Attributes arrive after their start tag, so this records which element the following attributes
@@ -136,7 +136,7 @@ this.currentElement = elemName;
 }
 
 
-public override void attribute(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SimpleType typeCode, java.lang.CharSequence value, int locationId, int properties)
+public override void attribute(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SimpleType typeCode, java.lang.CharSequence value, net.sf.saxon.expr.parser.Location locationId, int properties)
 {
 if ((this.currentElement.Equals((object)com.weldelia.ptree.StylesheetPackager.XSL_INCLUDE) || this.currentElement.Equals((object)com.weldelia.ptree.StylesheetPackager.XSL_IMPORT)) &&
  nameCode.Equals((object)com.weldelia.ptree.StylesheetPackager.HREF)) {

@@ -6,7 +6,7 @@ using java.util;
 
 namespace com.weldelia.config.pe
 {
-	public class ICUNumberer_en : ICUNumbererPE
+	public class ICUNumbererEnUnhyphenated : ICUNumbererPE
 	{
 		private bool englishSpacing;
 
@@ -17,7 +17,7 @@ namespace com.weldelia.config.pe
 			154,
 			104
 		})]
-		public ICUNumberer_en()
+		public ICUNumbererEnUnhyphenated()
 		{
 			this.englishSpacing = false;
 		}

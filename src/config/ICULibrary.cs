@@ -11,11 +11,11 @@ namespace com.weldelia.config {
     /// Records once per process whether the optional ICU collator and rule-based number formatter
     /// can be loaded, so callers can test cheaply before touching ICU types.
     /// </summary>
-    public class ICULoaded : java.lang.Object {
+    public class ICULibrary : java.lang.Object {
         private static bool ICUCollatorAvailable;
         private static bool ICUNumbererAvailable;
 
-        static ICULoaded() {
+        static ICULibrary() {
             ICUCollatorAvailable = false;
             ICUNumbererAvailable = false;
             try {
@@ -42,19 +42,27 @@ namespace com.weldelia.config {
             return ICUNumbererAvailable;
         }
 
+        public static bool isICUCollatorAvailable() {
+            return ICUCollatorAvailable;
+        }
+
+        public static string getLanguageTag(java.util.Locale loc) {
+            return loc.toLanguageTag();
+        }
+
         /// <summary>
         /// Returns null when feature 8 is not licensed or the ICU collator is absent; callers must
         /// handle a null result.
         /// </summary>
         public static net.sf.saxon.lib.StringCollator makeICUCollator(string uri, net.sf.saxon.Configuration config) {
             global::net.sf.saxon.lib.StringCollator collator = null;
-            if (config.isLicensedFeature(8) && com.weldelia.config.ICULoaded.hasCollator()) {
+            if (config.isLicensedFeature(8) && com.weldelia.config.ICULibrary.hasCollator()) {
                 collator = new net.sf.saxon.expr.sort.SimpleCollation(new com.weldelia.expr.sort.UCACollator(uri));
             }
             return collator;
         }
 
-        public ICULoaded() {
+        public ICULibrary() {
         }
     }
 }
