@@ -6,7 +6,6 @@ namespace com.weldelia.ptree
 	using net.sf.saxon.om;
 	using net.sf.saxon.trans;
 	using IKVM.Attributes;
-	using LineNumberTable = IKVM.Attributes.LineNumberTableAttribute;
 
 	using Configuration = net.sf.saxon.Configuration;
     
