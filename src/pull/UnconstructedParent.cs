@@ -17,8 +17,6 @@ using net.sf.saxon.tree.tiny;
 using net.sf.saxon.tree.util;
 using net.sf.saxon.type;
 using System.Diagnostics;
-using java = global::java;
-using javax = global::javax;
 
 namespace com.weldelia.pull
 {

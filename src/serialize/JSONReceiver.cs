@@ -73,7 +73,7 @@ public virtual void setUnparsedEntity(string name, string systemID, string publi
 {
 }
 
-public virtual void startElement(net.sf.saxon.om.NodeName elemName, net.sf.saxon.type.SchemaType typeCode, int locationId, int properties)
+public virtual void startElement(net.sf.saxon.om.NodeName elemName, net.sf.saxon.type.SchemaType typeCode, net.sf.saxon.expr.parser.Location locationId, int properties)
 {
 // Only children of a map write a key, read from their "key" attribute; checked before the push so
 // it sees the parent.
@@ -129,11 +129,11 @@ this.atStart = false;
 }
 }
 
-public virtual void @namespace(net.sf.saxon.om.NamespaceBinding namespaceBinding, int properties)
+public virtual void @namespace(net.sf.saxon.om.NamespaceBindingSet namespaceBinding, int properties)
 {
 }
 
-public virtual void attribute(net.sf.saxon.om.NodeName attName, net.sf.saxon.type.SimpleType typeCode, java.lang.CharSequence value, int locationId, int properties)
+public virtual void attribute(net.sf.saxon.om.NodeName attName, net.sf.saxon.type.SimpleType typeCode, java.lang.CharSequence value, net.sf.saxon.expr.parser.Location locationId, int properties)
 {
 }
 
@@ -159,7 +159,7 @@ this.buffer.append("\"\"");
 this.atStart = false;
 }
 
-public virtual void characters(java.lang.CharSequence chars, int locationId, int properties)
+public virtual void characters(java.lang.CharSequence chars, net.sf.saxon.expr.parser.Location locationId, int properties)
 {
 // Text is written only inside boolean, number and string; whitespace between map or array members
 // is dropped.
@@ -201,11 +201,11 @@ break;
 }
 }
 
-public virtual void processingInstruction(string name, java.lang.CharSequence data, int locationId, int properties)
+public virtual void processingInstruction(string name, java.lang.CharSequence data, net.sf.saxon.expr.parser.Location locationId, int properties)
 {
 }
 
-public virtual void comment(java.lang.CharSequence content, int locationId, int properties)
+public virtual void comment(java.lang.CharSequence content, net.sf.saxon.expr.parser.Location locationId, int properties)
 {
 }
 

@@ -70,12 +70,15 @@ namespace com.weldelia.serialize {
         [Throws(new string[] {
             "net.sf.saxon.trans.XPathException"
         })]
-        public override void @namespace(NamespaceBinding namespaceBinding, int properties) {
+        public override void @namespace(NamespaceBindingSet namespaceBindings, int properties) {
             // Any binding to a special URI is dropped, prefixed or not; the default binding needed
             // is re-added in startElement.
-            if (this.isSpecial(namespaceBinding.getURI()))
-                return;
-            base.@namespace(namespaceBinding, properties);
+            java.util.Iterator iter = namespaceBindings.iterator();
+            while (iter.hasNext()) {
+                NamespaceBinding namespaceBinding = (NamespaceBinding)iter.next();
+                if (!this.isSpecial(namespaceBinding.getURI()))
+                    base.@namespace(namespaceBinding, properties);
+            }
         }
         
         [LineNumberTable(new byte[] {
