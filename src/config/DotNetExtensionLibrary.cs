@@ -30,6 +30,10 @@ namespace com.weldelia.config
 
         private static ParameterInfo[] NO_PARAMS;
 
+        public static void bjo()
+        {
+        }
+
         public virtual void declareDotNetType(string uri, System.Type theClass)
         {
             // A later declaration for the same URI replaces the earlier one, and it is consulted
