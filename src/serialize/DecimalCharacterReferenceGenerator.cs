@@ -15,10 +15,10 @@ namespace com.weldelia.serialize
         /// A single shared instance suffices because the generator keeps no state; the private
         /// constructor prevents any others being created.
         /// </summary>
-        internal static DecimalCharacterReferenceGenerator theInstance = new DecimalCharacterReferenceGenerator();
+        internal static DecimalCharacterReferenceGenerator instance = new DecimalCharacterReferenceGenerator();
 
         [HideFromJava]
-        public static DecimalCharacterReferenceGenerator THE_INSTANCE => theInstance;
+        public static DecimalCharacterReferenceGenerator THE_INSTANCE => instance;
 
         [LineNumberTable(new byte[] { 159, 157, 104 })]
         private DecimalCharacterReferenceGenerator()
