@@ -133,7 +133,7 @@ namespace com.weldelia.config
                     {
                         significant--;
                     }
-                    if (!Modifier.isStatic(method.getModifiers()))
+                    if (!java.lang.reflect.Modifier.isStatic(method.getModifiers()))
                     {
                         significant++;
                     }
