@@ -24,7 +24,7 @@ namespace com.weldelia.pull
         [LineNumberTable(new byte[] {159, 173, 106})]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UnconstructedDocument(DocumentInstr instruction, XPathContext context)
-            : base((Expression) instruction, context)
+            : base(instruction, context)
         {
         }
 

@@ -18,7 +18,7 @@ namespace com.weldelia.pull
         [MethodImpl(MethodImplOptions.NoInlining)]
         [LineNumberTable(new byte[] {159, 166, 106})]
         public UnconstructedElement(ElementCreator instruction, XPathContext context)
-            : base((Expression) instruction, context)
+            : base(instruction, context)
         {
         }
 

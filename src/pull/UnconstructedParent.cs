@@ -16,7 +16,6 @@ using net.sf.saxon.tree.iter;
 using net.sf.saxon.tree.tiny;
 using net.sf.saxon.tree.util;
 using net.sf.saxon.type;
-using System.Diagnostics;
 
 namespace com.weldelia.pull
 {
