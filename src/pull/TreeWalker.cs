@@ -66,7 +66,7 @@ namespace com.weldelia.pull
 		}
 		
 		[LineNumberTable(new byte[] { 18, 232, 33, 235, 161, 19, 237, 159, 13, 103 }), MethodImpl(MethodImplOptions.NoInlining)]
-		private TreeWalker(net.sf.saxon.om.NodeInfo startNode)
+		protected internal TreeWalker(net.sf.saxon.om.NodeInfo startNode)
 		{
 			this.startNode = startNode;
 		}
