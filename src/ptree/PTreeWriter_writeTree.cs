@@ -50,7 +50,7 @@ namespace com.weldelia.ptree
 						attributeCodes.add(java.lang.Integer.valueOf(this.codeOf(prefixPool, att)));
 						attributeCount++;
 					}
-					namespaceCount += node.getDeclaredNamespaces(null).Length;
+					namespaceCount += declaredNamespaces(node).Length;
 				}
 				else if (node.getNodeKind() == 3)
 				{
@@ -130,6 +130,20 @@ namespace com.weldelia.ptree
 			return prefixPool.obtainPrefixCode(node.getPrefix()) << 20 | fingerprint;
 		}
 
+		// The array of declared namespaces may end early with a null entry.
+		private static NamespaceBinding[] declaredNamespaces(NodeInfo element)
+		{
+			NamespaceBinding[] declared = element.getDeclaredNamespaces(null);
+			int count = 0;
+			while (count < declared.Length && declared[count] != null)
+			{
+				count++;
+			}
+			NamespaceBinding[] result = new NamespaceBinding[count];
+			System.Array.Copy(declared, result, count);
+			return result;
+		}
+
 		private static int[] toIntArray(ArrayList list)
 		{
 			int[] result = new int[list.size()];
@@ -159,7 +173,7 @@ namespace com.weldelia.ptree
 			{
 				atts.add(att);
 			}
-			NamespaceBinding[] namespaces = node.getDeclaredNamespaces(null);
+			NamespaceBinding[] namespaces = declaredNamespaces(node);
 			// Bits 6-7 hold the name-code length minus one, bit 5 marks attributes, bit 4
 			// namespaces; no type code is written, so the element reads back untyped.
 			int ncLength = this.integerLength(nameCode);
