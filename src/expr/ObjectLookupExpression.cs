@@ -17,6 +17,8 @@ namespace com.weldelia.expr
 {
 	public partial class ObjectLookupExpression : LookupExpression
 	{
+		private Function reflexiveFunction;
+
 		[LineNumberTable(new byte[]
 		{
 			159,
@@ -256,7 +258,7 @@ namespace com.weldelia.expr
 		/// Exactly one object and exactly one name give 24576 (zero or one, since a lookup may find
 		/// nothing); otherwise 57344 (zero or more).
 		/// </summary>
-		public override int computeCardinality()
+		protected internal override int computeCardinality()
 		{
 			if (this.isSingleContainer && this.isSingleEntry)
 			{

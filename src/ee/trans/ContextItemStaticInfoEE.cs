@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using com.weldelia.ee.stream;
+using Streamability = com.weldelia.ee.stream.Streamability;
 using com.weldelia.ee.trans;
 using IKVM.Attributes;
 using net.sf.saxon.expr;
@@ -12,6 +13,15 @@ namespace com.weldelia.ee.trans
 {
 	public partial class ContextItemStaticInfoEE : ContextItemStaticInfo
 	{
+		public ContextItemStaticInfoEE(ItemType itemType, bool maybeUndefined) : base(itemType, maybeUndefined)
+		{
+		}
+
+		public ContextItemStaticInfoEE(ItemType itemType, bool maybeUndefined, Posture contextItemPosture) : base(itemType, maybeUndefined)
+		{
+			this.explicitPosture = contextItemPosture;
+		}
+
 		[Modifiers(Modifiers.Public | Modifiers.Static | Modifiers.Final)]
 		public static ContextItemStaticInfoEE DEFAULT
 		{
@@ -29,6 +39,17 @@ namespace com.weldelia.ee.trans
 			get
 			{
 				return ContextItemStaticInfoEE.absentInfo;
+			}
+		}
+
+		/// <summary>
+		/// The absent context item, analysed under the strict (W3C) streamability rules.
+		/// </summary>
+		public static ContextItemStaticInfoEE DEFAULT_ABSENT_STRICT
+		{
+			get
+			{
+				return ContextItemStaticInfoEE.absentStrictInfo;
 			}
 		}
 
@@ -76,11 +97,11 @@ namespace com.weldelia.ee.trans
 			{
 				// Only an attribute set declared streamable gives a striding context; a
 				// non-streamable one is treated as free-ranging.
-				return !((AttributeSet)container).isDeclaredStreamable() ? Posture.FREE_RANGING : Posture.STRIDING;
+				return !((AttributeSet)container).isDeclaredStreamable() ? Posture.ROAMING : Posture.STRIDING;
 			}
 			// Used when no posture is set, there is no context-setting expression and the
 			// container is not an attribute set.
-			return Posture.FREE_RANGING;
+			return Posture.ROAMING;
 		}
 
 		public override bool isStrictStreamabilityRules()
@@ -118,7 +139,11 @@ namespace com.weldelia.ee.trans
 			// uses ErrorType as its item type.
 			ContextItemStaticInfoEE.defaultInfo = new ContextItemStaticInfoEE(AnyItemType.getInstance(), true, Posture.STRIDING);
 			ContextItemStaticInfoEE.absentInfo = new ContextItemStaticInfoEE(ErrorType.getInstance(), true, Posture.STRIDING);
+			ContextItemStaticInfoEE.absentStrictInfo = new ContextItemStaticInfoEE(ErrorType.getInstance(), true, Posture.STRIDING);
+			ContextItemStaticInfoEE.absentStrictInfo.setStrictStreamabilityRules(true);
 		}
+
+		internal static ContextItemStaticInfoEE absentStrictInfo;
 
 		internal static ContextItemStaticInfoEE defaultInfo;
 
