@@ -60,6 +60,31 @@ namespace java.lang
 			return obj.GetHashCode();
 		}
 
+		public static void instancehelper_notify(object obj)
+		{
+			global::System.Threading.Monitor.Pulse(obj);
+		}
+
+		public static void instancehelper_notifyAll(object obj)
+		{
+			global::System.Threading.Monitor.PulseAll(obj);
+		}
+
+		public static void instancehelper_wait(object obj)
+		{
+			global::System.Threading.Monitor.Wait(obj);
+		}
+
+		public static void instancehelper_wait(object obj, long timeout)
+		{
+			global::System.Threading.Monitor.Wait(obj, timeout == 0 ? global::System.Threading.Timeout.Infinite : (int)global::System.Math.Min(timeout, int.MaxValue));
+		}
+
+		public static object instancehelper_clone(object obj)
+		{
+			return obj is global::System.Array a ? a.Clone() : ((Object)obj).clone();
+		}
+
 		public static string instancehelper_toString(object obj)
 		{
 			return obj.ToString();

@@ -78,5 +78,9 @@ namespace net.sf.saxon
 				writer.WriteLine(text.ToString());
 			}
 		}
+
+		public static void createFileIfNecessary(global::java.io.File file0)
+		{
+		}
 	}
 }

@@ -70,5 +70,51 @@ namespace net.sf.saxon
 		{
 			CommandLineHelper.quit(message, code);
 		}
+
+		public bool allowExit;
+
+		public net.sf.saxon.s9api.XsltCompiler compiler;
+
+		public net.sf.saxon.s9api.Processor processor;
+
+		public int repeat;
+
+		public bool schemaAware;
+
+		public bool showTime;
+
+		public object sourceParserName;
+
+		public bool useURLs;
+
+		public virtual void applyLocalOptions(net.sf.saxon.trans.CommandLineOptions commandLineOptions0, net.sf.saxon.Configuration configuration1)
+		{
+		}
+
+		public virtual void badUsage(string arg0)
+		{
+		}
+
+		public virtual void initializeConfiguration(net.sf.saxon.Configuration configuration0)
+		{
+		}
+
+		public virtual long now()
+		{
+			throw new net.sf.saxon.trans.XPathException("Transform.now is not available in the engine stand-in");
+		}
+
+		public virtual global::java.util.List preprocess(global::java.util.ArrayList arrayList0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Transform.preprocess is not available in the engine stand-in");
+		}
+
+		public virtual void processFile(global::javax.xml.transform.Source source0, net.sf.saxon.s9api.XsltExecutable xsltExecutable1, global::java.io.File file2, net.sf.saxon.trans.CommandLineOptions commandLineOptions3, net.sf.saxon.lib.StandardLogger standardLogger4)
+		{
+		}
+
+		public virtual void setFactoryConfiguration(object arg0, object arg1)
+		{
+		}
 	}
 }

@@ -18,6 +18,10 @@ namespace net.sf.saxon.trans
 		{
 		}
 
+		protected XPathException(global::System.Runtime.Serialization.SerializationInfo info, global::System.Runtime.Serialization.StreamingContext context) : base(info, context)
+		{
+		}
+
 		public XPathException(System.Exception cause) : base(cause)
 		{
 		}
@@ -25,6 +29,139 @@ namespace net.sf.saxon.trans
 		public virtual string getErrorCodeLocalPart()
 		{
 			return errorCode;
+		}
+
+		public XPathException()
+		{
+		}
+
+		public XPathException(string arg0, object arg1, object arg2)
+		{
+		}
+
+		public virtual net.sf.saxon.om.StructuredQName getErrorCodeQName()
+		{
+			return errorCodeQName;
+		}
+
+		public virtual net.sf.saxon.om.Sequence getErrorObject()
+		{
+			throw new net.sf.saxon.trans.XPathException("XPathException.getErrorObject is not available in the engine stand-in");
+		}
+
+		public virtual global::System.Exception getException()
+		{
+			throw new net.sf.saxon.trans.XPathException("XPathException.getException is not available in the engine stand-in");
+		}
+
+		public virtual global::javax.xml.transform.SourceLocator getLocator()
+		{
+			throw new net.sf.saxon.trans.XPathException("XPathException.getLocator is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.XPathContext getXPathContext()
+		{
+			return xPathContext;
+		}
+
+		public virtual bool hasBeenReported()
+		{
+			throw new net.sf.saxon.trans.XPathException("XPathException.hasBeenReported is not available in the engine stand-in");
+		}
+
+		public virtual bool isGlobalError()
+		{
+			return globalError;
+		}
+
+		public static net.sf.saxon.trans.XPathException makeXPathException(global::java.lang.Exception exception0)
+		{
+			throw new net.sf.saxon.trans.XPathException("XPathException.makeXPathException is not available in the engine stand-in");
+		}
+
+		public virtual void maybeSetContext(net.sf.saxon.expr.XPathContext xPathContext0)
+		{
+		}
+
+		public virtual void maybeSetErrorCode(string arg0)
+		{
+		}
+
+		public virtual void maybeSetFailingExpression(net.sf.saxon.expr.UnaryExpression unaryExpression0)
+		{
+		}
+
+		public virtual void maybeSetLocation(object arg0)
+		{
+		}
+
+		public virtual void setErrorCode(string arg0)
+		{
+		}
+
+		private net.sf.saxon.om.StructuredQName errorCodeQName;
+
+		public virtual void setErrorCodeQName(net.sf.saxon.om.StructuredQName structuredQName0)
+		{
+			this.errorCodeQName = structuredQName0;
+		}
+
+		private net.sf.saxon.value.ObjectValue errorObject;
+
+		public virtual void setErrorObject(net.sf.saxon.value.ObjectValue objectValue0)
+		{
+			this.errorObject = objectValue0;
+		}
+
+		public virtual void setHasBeenReported(bool arg0)
+		{
+		}
+
+		private bool globalError;
+
+		public virtual void setIsGlobalError(bool arg0)
+		{
+			this.globalError = arg0;
+		}
+
+		private bool isStaticError;
+
+		public virtual void setIsStaticError(bool arg0)
+		{
+			this.isStaticError = arg0;
+		}
+
+		private bool typeError;
+
+		public virtual bool isTypeError()
+		{
+			return typeError;
+		}
+
+		public virtual void setIsTypeError(bool arg0)
+		{
+			this.typeError = arg0;
+		}
+
+		private net.sf.saxon.expr.parser.Location location;
+
+		public virtual void setLocation(net.sf.saxon.expr.parser.Location location0)
+		{
+			this.location = location0;
+		}
+
+		private object locator;
+
+		public virtual void setLocator(object arg0)
+		{
+			this.locator = arg0;
+		}
+
+		private net.sf.saxon.expr.XPathContext xPathContext;
+
+		public virtual void setXPathContext(net.sf.saxon.expr.XPathContext xPathContext0)
+		{
+			this.xPathContext = xPathContext0;
 		}
 	}
 }

@@ -1,0 +1,9 @@
+// Stand-in for the Java-to-.NET compiler's runtime attribute RemappedInterfaceMethodAttribute, which some of these files import
+// under an alias without applying it.
+namespace IKVM.Attributes
+{
+	[System.AttributeUsage(System.AttributeTargets.All, AllowMultiple = true)]
+	public sealed class RemappedInterfaceMethodAttribute : System.Attribute
+	{
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Java class library's java.lang.Appendable.
+namespace java.lang
+{
+	public interface Appendable
+	{
+		Appendable append(CharSequence cs);
+
+		Appendable append(char c);
+	}
+}

@@ -1,0 +1,49 @@
+// Stand-in for the base engine's Atomizer: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class Atomizer : net.sf.saxon.expr.Expression
+	{
+		public Atomizer()
+		{
+		}
+
+		public Atomizer(object arg0)
+		{
+		}
+
+		public static net.sf.saxon.om.AtomicSequence atomize(net.sf.saxon.om.Sequence sequence0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Atomizer.atomize is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.om.SequenceIterator getAtomizingIterator(object arg0, bool arg1)
+		{
+			throw new net.sf.saxon.trans.XPathException("Atomizer.getAtomizingIterator is not available in the engine stand-in");
+		}
+
+		public override int getCardinality()
+		{
+			throw new net.sf.saxon.trans.XPathException("Atomizer.getCardinality is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.ItemType getOperandItemType(net.sf.saxon.type.TypeHierarchy typeHierarchy0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Atomizer.getOperandItemType is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.expr.Expression makeAtomizer(net.sf.saxon.expr.Expression expression0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Atomizer.makeAtomizer is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getBaseExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("Atomizer.getBaseExpression is not available in the engine stand-in");
+		}
+
+		public virtual bool isUntyped()
+		{
+			throw new net.sf.saxon.trans.XPathException("Atomizer.isUntyped is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,62 @@
+// Stand-in for the base engine's AxisExpression: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class AxisExpression : net.sf.saxon.expr.Expression
+	{
+		public AxisExpression()
+		{
+		}
+
+		public AxisExpression(int arg0, object arg1)
+		{
+		}
+
+		public virtual object copy(net.sf.saxon.expr.parser.RebindingMap rebindingMap0)
+		{
+			throw new net.sf.saxon.trans.XPathException("AxisExpression.copy is not available in the engine stand-in");
+		}
+
+		public virtual byte getAxis()
+		{
+			throw new net.sf.saxon.trans.XPathException("AxisExpression.getAxis is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.parser.Location getLocation()
+		{
+			throw new net.sf.saxon.trans.XPathException("AxisExpression.getLocation is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.pattern.NodeTest getNodeTest()
+		{
+			throw new net.sf.saxon.trans.XPathException("AxisExpression.getNodeTest is not available in the engine stand-in");
+		}
+
+		private object location;
+
+		public virtual void setLocation(object arg0)
+		{
+			this.location = arg0;
+		}
+
+		private net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext;
+
+		public virtual void setRetainedStaticContext(net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext0)
+		{
+			this.retainedStaticContext = retainedStaticContext0;
+		}
+
+		public byte Axis;
+
+		public net.sf.saxon.pattern.NodeTest NodeTest;
+
+		public virtual net.sf.saxon.type.ItemType getContextItemType()
+		{
+			throw new net.sf.saxon.trans.XPathException("AxisExpression.getContextItemType is not available in the engine stand-in");
+		}
+
+		public virtual bool isContextPossiblyUndefined()
+		{
+			throw new net.sf.saxon.trans.XPathException("AxisExpression.isContextPossiblyUndefined is not available in the engine stand-in");
+		}
+	}
+}

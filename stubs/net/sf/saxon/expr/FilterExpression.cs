@@ -1,0 +1,87 @@
+// Stand-in for the base engine's FilterExpression: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class FilterExpression : net.sf.saxon.expr.Expression
+	{
+		public FilterExpression()
+		{
+		}
+
+		public FilterExpression(object arg0, object arg1)
+		{
+		}
+
+		public static net.sf.saxon.expr.OperandRole FOCUS_CHILD_CAN_BE_REPEATED;
+
+		public static void dga()
+		{
+		}
+
+		public virtual net.sf.saxon.expr.Expression getActionExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.getActionExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.AxisExpression getBase()
+		{
+			return @base;
+		}
+
+		public virtual net.sf.saxon.expr.Expression getControlledExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.getControlledExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getControllingExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.getControllingExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.getExecutable is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getFilter()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.getFilter is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getSelectExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.getSelectExpression is not available in the engine stand-in");
+		}
+
+		public virtual bool isFilterIsPositional()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.isFilterIsPositional is not available in the engine stand-in");
+		}
+
+		public virtual bool isIndependentFilter()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.isIndependentFilter is not available in the engine stand-in");
+		}
+
+		public virtual bool isPositional(net.sf.saxon.type.TypeHierarchy typeHierarchy0)
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.isPositional is not available in the engine stand-in");
+		}
+
+		public virtual bool isSimpleBooleanFilter()
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.isSimpleBooleanFilter is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor expressionVisitor0, net.sf.saxon.expr.parser.ContextItemStaticInfo contextItemStaticInfo1)
+		{
+			throw new net.sf.saxon.trans.XPathException("FilterExpression.optimize is not available in the engine stand-in");
+		}
+
+		private net.sf.saxon.expr.AxisExpression @base;
+
+		public virtual void setBase(net.sf.saxon.expr.AxisExpression axisExpression0)
+		{
+			this.@base = axisExpression0;
+		}
+	}
+}

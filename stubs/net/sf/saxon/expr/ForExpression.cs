@@ -1,0 +1,182 @@
+// Stand-in for the base engine's ForExpression: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class ForExpression : net.sf.saxon.expr.Expression, net.sf.saxon.expr.Binding
+	{
+		public ForExpression()
+		{
+		}
+
+		public ForExpression(global::System.Runtime.Serialization.SerializationInfo serializationInfo0, global::System.Runtime.Serialization.StreamingContext streamingContext1)
+		{
+		}
+
+		public net.sf.saxon.expr.Expression action;
+
+		public net.sf.saxon.expr.LocalBinding positionVariable;
+
+		public object requiredType;
+
+		public net.sf.saxon.expr.Expression sequence;
+
+		public string variableName;
+
+		public virtual void adoptChildExpression(object arg0)
+		{
+		}
+
+		public static void aoc()
+		{
+		}
+
+		public virtual net.sf.saxon.expr.Expression copy()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.copy is not available in the engine stand-in");
+		}
+
+		public virtual void evaluatePendingUpdates(net.sf.saxon.expr.XPathContext context, net.sf.saxon.expr.PendingUpdateList pul)
+		{
+		}
+
+		protected internal virtual void explainSpecializedAttributes(net.sf.saxon.trace.ExpressionPresenter @out)
+		{
+		}
+
+		public virtual net.sf.saxon.expr.Expression getAction()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getAction is not available in the engine stand-in");
+		}
+
+		public override object getExpressionCompiler()
+		{
+			return null;
+		}
+
+		public virtual int getLineNumber()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getLineNumber is not available in the engine stand-in");
+		}
+
+		public virtual int getLocalSlotNumber()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getLocalSlotNumber is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.parser.Location getLocation()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getLocation is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.PositionVariable getPositionVariable()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getPositionVariable is not available in the engine stand-in");
+		}
+
+		protected internal virtual int getRangeVariableCardinality()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getRangeVariableCardinality is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getSequence()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getSequence is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.value.SequenceType getStaticType()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getStaticType is not available in the engine stand-in");
+		}
+
+		public virtual string getSystemId()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getSystemId is not available in the engine stand-in");
+		}
+
+		public virtual string getVariableName()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getVariableName is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.StructuredQName getVariableQName()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getVariableQName is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext context)
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.iterate is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.evpull.EventIterator iterateEvents(net.sf.saxon.expr.XPathContext context)
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.iterateEvents is not available in the engine stand-in");
+		}
+
+		public virtual void process(net.sf.saxon.expr.XPathContext context)
+		{
+		}
+
+		public virtual void setAction(net.sf.saxon.expr.Expression expression0)
+		{
+		}
+
+		public virtual void setRequiredType(object arg0)
+		{
+		}
+
+		public virtual void setSequence(net.sf.saxon.expr.Expression expression0)
+		{
+		}
+
+		private int slotNumber;
+
+		public virtual void setSlotNumber(int arg0)
+		{
+			this.slotNumber = arg0;
+		}
+
+		private object variableQName;
+
+		public virtual void setVariableQName(object structuredQName0)
+		{
+			this.variableQName = structuredQName0;
+		}
+
+		public class EventMappingAction : java.lang.Object
+		{
+			public EventMappingAction()
+			{
+			}
+
+			public EventMappingAction(net.sf.saxon.expr.XPathContext xPathContext0, int arg1, object arg2, net.sf.saxon.expr.Expression expression3)
+			{
+			}
+		}
+
+		public class MappingAction : java.lang.Object
+		{
+			public MappingAction()
+			{
+			}
+
+			public MappingAction(net.sf.saxon.expr.XPathContext xPathContext0, int arg1, int arg2, net.sf.saxon.expr.Expression expression3)
+			{
+			}
+		}
+
+		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.optimize is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.Sequence evaluateVariable(net.sf.saxon.expr.XPathContext context)
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.evaluateVariable is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.value.SequenceType getRequiredType()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForExpression.getRequiredType is not available in the engine stand-in");
+		}
+	}
+}

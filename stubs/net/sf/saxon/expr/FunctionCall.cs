@@ -1,0 +1,120 @@
+// Stand-in for the base engine's FunctionCall: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class FunctionCall : net.sf.saxon.expr.Expression
+	{
+		public virtual string getDisplayName()
+		{
+			return getFunctionName().getDisplayName();
+		}
+
+		public virtual global::net.sf.saxon.om.StructuredQName getFunctionName()
+		{
+			return null;
+		}
+
+		public virtual global::net.sf.saxon.om.Function getTargetFunction(global::net.sf.saxon.expr.XPathContext context)
+		{
+			return null;
+		}
+
+		public virtual global::net.sf.saxon.expr.Expression preEvaluate(global::net.sf.saxon.expr.parser.ExpressionVisitor visitor)
+		{
+			return null;
+		}
+
+		public virtual int getIntrinsicDependencies()
+		{
+			return 0;
+		}
+
+		public virtual bool adjustRequiredType(global::net.sf.saxon.type.JavaExternalObjectType requiredType)
+		{
+			return false;
+		}
+
+		public virtual bool isSubtreeExpression()
+		{
+			return false;
+		}
+
+		public FunctionCall()
+		{
+		}
+
+		public FunctionCall(global::System.Runtime.Serialization.SerializationInfo serializationInfo0, global::System.Runtime.Serialization.StreamingContext streamingContext1)
+		{
+		}
+
+		public net.sf.saxon.expr.Expression[] argument;
+
+		public virtual net.sf.saxon.expr.parser.PathMap.PathMapNodeSet addExternalFunctionCallToPathMap(net.sf.saxon.expr.parser.PathMap pathMap0, object arg1)
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.addExternalFunctionCallToPathMap is not available in the engine stand-in");
+		}
+
+		protected internal virtual void checkArguments(net.sf.saxon.expr.parser.ExpressionVisitor visitor)
+		{
+		}
+
+		public virtual net.sf.saxon.om.Sequence convertFromDotNet(object arg0, global::System.Type type1, net.sf.saxon.expr.XPathContext xPathContext2)
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.convertFromDotNet is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression copy()
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.copy is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.getArg is not available in the engine stand-in");
+		}
+
+		public virtual int getArity()
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.getArity is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.ItemType getItemType(net.sf.saxon.type.TypeHierarchy th)
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.getItemType is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.parser.Location getLocation()
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.getLocation is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.getRetainedStaticContext is not available in the engine stand-in");
+		}
+
+		public virtual void resetLocalStaticProperties()
+		{
+		}
+
+		public virtual void setArg(int arg0, object arg1)
+		{
+		}
+
+		private net.sf.saxon.expr.Expression[] arguments;
+
+		public virtual void setArguments(net.sf.saxon.expr.Expression[] expressions0)
+		{
+			this.arguments = expressions0;
+		}
+
+		public virtual net.sf.saxon.expr.parser.PathMap.PathMapNodeSet addToPathMap(net.sf.saxon.expr.parser.PathMap pathMap, net.sf.saxon.expr.parser.PathMap.PathMapNodeSet pathMapNodeSet)
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.addToPathMap is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression typeCheck(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
+		{
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.typeCheck is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,164 @@
+// Stand-in for the base engine's GeneralComparison: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class GeneralComparison : net.sf.saxon.expr.BinaryExpression, net.sf.saxon.expr.ComparisonExpression
+	{
+		private object parentExpression;
+
+		protected internal virtual global::net.sf.saxon.expr.GeneralComparison getInverseComparison()
+		{
+			return null;
+		}
+
+		protected internal virtual string tag()
+		{
+			return null;
+		}
+
+		public GeneralComparison()
+		{
+		}
+
+		public GeneralComparison(net.sf.saxon.expr.Expression expression0, int arg1, object arg2)
+		{
+			this.parentExpression = arg2;
+		}
+
+		public GeneralComparison(global::System.Runtime.Serialization.SerializationInfo serializationInfo0, global::System.Runtime.Serialization.StreamingContext streamingContext1)
+		{
+		}
+
+		public net.sf.saxon.expr.sort.AtomicComparer comparer;
+
+		public int comparisonCardinality;
+
+		public const int MANY_TO_MANY = 1;
+
+		public const int MANY_TO_ONE = 2;
+
+
+		public const int ONE_TO_ONE = 3;
+
+		public net.sf.saxon.expr.Expression operand0;
+
+		public net.sf.saxon.expr.Expression operand1;
+
+		public int @operator;
+
+		public int singletonOperator;
+
+		public static bool compare(net.sf.saxon.value.AtomicValue atomicValue0, int arg1, net.sf.saxon.value.AtomicValue atomicValue2, net.sf.saxon.expr.sort.AtomicComparer atomicComparer3, bool arg4, net.sf.saxon.expr.XPathContext xPathContext5)
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.compare is not available in the engine stand-in");
+		}
+
+		public static bool compare(net.sf.saxon.value.AtomicValue atomicValue0, int arg1, net.sf.saxon.value.AtomicValue atomicValue2, net.sf.saxon.expr.sort.AtomicComparer atomicComparer3, bool arg4, net.sf.saxon.expr.XPathContext xPathContext5, object arg6)
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.compare is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression copy()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.copy is not available in the engine stand-in");
+		}
+
+		protected internal virtual void explainExtraAttributes(net.sf.saxon.trace.ExpressionPresenter @out)
+		{
+		}
+
+		public virtual net.sf.saxon.expr.sort.AtomicComparer getAtomicComparer()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getAtomicComparer is not available in the engine stand-in");
+		}
+
+		public virtual int getComparisonCardinality()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getComparisonCardinality is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getLhsExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getLhsExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.parser.Location getLocation()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getLocation is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression[] getOperands()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getOperands is not available in the engine stand-in");
+		}
+
+		public virtual int getOperator()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getOperator is not available in the engine stand-in");
+		}
+
+		public virtual object getParentExpression()
+		{
+			return parentExpression;
+		}
+
+		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getRetainedStaticContext is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getRhsExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getRhsExpression is not available in the engine stand-in");
+		}
+
+		public virtual int getSingletonOperator()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getSingletonOperator is not available in the engine stand-in");
+		}
+
+		public static void Initialize()
+		{
+		}
+
+		private bool runtimeCheck;
+
+		public virtual bool needsRuntimeCheck()
+		{
+			return runtimeCheck;
+		}
+
+		private object atomicComparer;
+
+		public virtual void setAtomicComparer(object arg0)
+		{
+			this.atomicComparer = arg0;
+		}
+
+		private object retainedStaticContext;
+
+		public virtual void setRetainedStaticContext(object arg0)
+		{
+			this.retainedStaticContext = arg0;
+		}
+
+		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.optimize is not available in the engine stand-in");
+		}
+
+		public virtual void setComparisonCardinality(int card)
+		{
+			comparisonCardinality = card;
+		}
+
+		public virtual void setNeedsRuntimeCheck(bool needsCheck)
+		{
+			runtimeCheck = needsCheck;
+		}
+
+		public virtual bool convertsUntypedToOther()
+		{
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.convertsUntypedToOther is not available in the engine stand-in");
+		}
+	}
+}

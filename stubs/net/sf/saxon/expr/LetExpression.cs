@@ -1,0 +1,133 @@
+// Stand-in for the base engine's LetExpression: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class LetExpression : net.sf.saxon.expr.Expression
+	{
+		public virtual net.sf.saxon.om.Sequence eval(net.sf.saxon.expr.XPathContext xPathContext0)
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.eval is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getAction()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.getAction is not available in the engine stand-in");
+		}
+
+		public virtual int getEvaluationMode()
+		{
+			return evaluationMode;
+		}
+
+		public virtual net.sf.saxon.expr.parser.Evaluator getEvaluator()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.getEvaluator is not available in the engine stand-in");
+		}
+
+		public virtual int getLocalSlotNumber()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.getLocalSlotNumber is not available in the engine stand-in");
+		}
+
+		public virtual int getNominalReferenceCount()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.getNominalReferenceCount is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getSequence()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.getSequence is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Operand getSequenceOp()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.getSequenceOp is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.value.SequenceType getStaticType()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.getStaticType is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.StructuredQName getVariableQName()
+		{
+			return variableQName;
+		}
+
+		public virtual bool isIndexedVariable()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.isIndexedVariable is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor expressionVisitor0, net.sf.saxon.expr.parser.ContextItemStaticInfo contextItemStaticInfo1)
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.optimize is not available in the engine stand-in");
+		}
+
+		public virtual void rebuildReferenceList(bool arg0)
+		{
+		}
+
+		private object action;
+
+		public virtual void setAction(object arg0)
+		{
+			this.action = arg0;
+		}
+
+		private int evaluationMode;
+
+		public virtual void setEvaluationMode(int arg0)
+		{
+			this.evaluationMode = arg0;
+		}
+
+		public virtual void setIndexedVariable()
+		{
+		}
+
+		private bool needsLazyEvaluation;
+
+		public virtual void setNeedsLazyEvaluation(bool arg0)
+		{
+			this.needsLazyEvaluation = arg0;
+		}
+
+		private net.sf.saxon.value.SequenceType requiredType;
+
+		public virtual void setRequiredType(net.sf.saxon.value.SequenceType sequenceType0)
+		{
+			this.requiredType = sequenceType0;
+		}
+
+		private object sequence;
+
+		public virtual void setSequence(object arg0)
+		{
+			this.sequence = arg0;
+		}
+
+		private int slotNumber;
+
+		public virtual void setSlotNumber(int arg0)
+		{
+			this.slotNumber = arg0;
+		}
+
+		private net.sf.saxon.om.StructuredQName variableQName;
+
+		public virtual void setVariableQName(net.sf.saxon.om.StructuredQName structuredQName0)
+		{
+			this.variableQName = structuredQName0;
+		}
+
+		public virtual net.sf.saxon.expr.Operand getActionOp()
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.getActionOp is not available in the engine stand-in");
+		}
+
+		public virtual bool isNeedsLazyEvaluation()
+		{
+			return needsLazyEvaluation;
+		}
+	}
+}

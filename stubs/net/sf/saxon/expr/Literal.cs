@@ -1,0 +1,72 @@
+// Stand-in for the base engine's Literal: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class Literal : net.sf.saxon.expr.Expression
+	{
+		private net.sf.saxon.om.GroundedValue value;
+
+		public Literal()
+		{
+		}
+
+		public Literal(net.sf.saxon.om.GroundedValue value)
+		{
+			this.value = value;
+		}
+
+		public Literal(net.sf.saxon.value.Value value0)
+		{
+		}
+
+		public static void exportAtomicValue(net.sf.saxon.value.AtomicValue atomicValue0, net.sf.saxon.trace.ExpressionPresenter expressionPresenter1)
+		{
+		}
+
+		public virtual net.sf.saxon.om.GroundedValue getValue()
+		{
+			return value;
+		}
+
+		public static bool hasEffectiveBooleanValue(net.sf.saxon.expr.Expression expression0, bool arg1)
+		{
+			throw new net.sf.saxon.trans.XPathException("Literal.hasEffectiveBooleanValue is not available in the engine stand-in");
+		}
+
+		public static bool isAtomic(net.sf.saxon.expr.Expression expression0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Literal.isAtomic is not available in the engine stand-in");
+		}
+
+		public static bool isConstantBoolean(net.sf.saxon.expr.Expression expression0, bool arg1)
+		{
+			throw new net.sf.saxon.trans.XPathException("Literal.isConstantBoolean is not available in the engine stand-in");
+		}
+
+		public static bool isEmptySequence(object arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Literal.isEmptySequence is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.expr.Expression makeEmptySequence()
+		{
+			throw new net.sf.saxon.trans.XPathException("Literal.makeEmptySequence is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.expr.Literal makeLiteral(object value)
+		{
+			return new Literal((net.sf.saxon.om.GroundedValue)value);
+		}
+
+		public static net.sf.saxon.expr.Literal makeLiteral(object value, net.sf.saxon.expr.instruct.ForEachGroup forEachGroup1)
+		{
+			return new Literal((net.sf.saxon.om.GroundedValue)value);
+		}
+
+		private object location;
+
+		public virtual void setLocation(object arg0)
+		{
+			this.location = arg0;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in for the base engine's PositionVariable: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class PositionVariable : java.lang.Object
+	{
+		public virtual int getLocalSlotNumber()
+		{
+			throw new net.sf.saxon.trans.XPathException("PositionVariable.getLocalSlotNumber is not available in the engine stand-in");
+		}
+
+		private net.sf.saxon.om.StructuredQName variableQName;
+
+		public virtual void setVariableQName(net.sf.saxon.om.StructuredQName structuredQName0)
+		{
+			this.variableQName = structuredQName0;
+		}
+	}
+}

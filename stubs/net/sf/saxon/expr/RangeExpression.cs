@@ -1,0 +1,16 @@
+// Stand-in for the base engine's RangeExpression: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class RangeExpression : net.sf.saxon.expr.Expression
+	{
+		public virtual net.sf.saxon.expr.Expression getLhsExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("RangeExpression.getLhsExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getRhsExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("RangeExpression.getRhsExpression is not available in the engine stand-in");
+		}
+	}
+}

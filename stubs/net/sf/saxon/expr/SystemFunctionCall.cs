@@ -1,0 +1,129 @@
+// Stand-in for the base engine's SystemFunctionCall: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class SystemFunctionCall : net.sf.saxon.expr.Expression
+	{
+		public SystemFunctionCall()
+		{
+		}
+
+		public SystemFunctionCall(object arg0, object arg1)
+		{
+		}
+
+		public object argument;
+
+		public int Arity;
+
+		public net.sf.saxon.functions.SystemFunction TargetFunction;
+
+		public virtual net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.call is not available in the engine stand-in");
+		}
+
+		protected internal virtual int computeSpecialProperties()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.computeSpecialProperties is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression copy()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.copy is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.Item evaluateItem(net.sf.saxon.expr.XPathContext context)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.evaluateItem is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getArg is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression[] getArguments()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getArguments is not available in the engine stand-in");
+		}
+
+		public virtual int getArity()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getArity is not available in the engine stand-in");
+		}
+
+		public virtual string getDisplayName()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getDisplayName is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.StructuredQName getFunctionName()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getFunctionName is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.value.IntegerValue[] getIntegerBounds()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getIntegerBounds is not available in the engine stand-in");
+		}
+
+		public override net.sf.saxon.expr.parser.Location getLocation()
+		{
+			return base.getLocation();
+		}
+
+		public virtual net.sf.saxon.expr.Expression getParentExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getParentExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getRetainedStaticContext is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.functions.SystemFunction getTargetFunction()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getTargetFunction is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.ma.json.XMLToJsonFn getTargetFunction(net.sf.saxon.expr.XPathContext xPathContext0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getTargetFunction is not available in the engine stand-in");
+		}
+
+		public static void InitStaticState()
+		{
+		}
+
+		public virtual bool isCallOn(global::java.lang.Class class0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.isCallOn is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext context)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.iterate is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.expr.FunctionCall makeSystemFunction(string arg0, net.sf.saxon.expr.Expression[] expressions1)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.makeSystemFunction is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ContextItemStaticInfo contextInfo)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.optimize is not available in the engine stand-in");
+		}
+
+		public virtual object getOperanda()
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getOperanda is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
+		{
+			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.optimize is not available in the engine stand-in");
+		}
+	}
+}

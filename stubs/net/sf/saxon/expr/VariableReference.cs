@@ -1,0 +1,76 @@
+// Stand-in for the base engine's VariableReference: the members that the files call or override.
+namespace net.sf.saxon.expr
+{
+	public class VariableReference : net.sf.saxon.expr.Expression
+	{
+		public VariableReference()
+		{
+		}
+
+		public VariableReference(object arg0)
+		{
+		}
+
+		public virtual int computeHashCode()
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.computeHashCode is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.VariableReference copy(net.sf.saxon.expr.parser.RebindingMap rebindingMap0)
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.copy is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.Sequence evaluateVariable(net.sf.saxon.expr.XPathContext xPathContext0)
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.evaluateVariable is not available in the engine stand-in");
+		}
+
+		public virtual void export(net.sf.saxon.trace.ExpressionPresenter expressionPresenter0)
+		{
+		}
+
+		public virtual net.sf.saxon.expr.Binding getBinding()
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.getBinding is not available in the engine stand-in");
+		}
+
+		public virtual int getDependencies()
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.getDependencies is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.parser.Location getLocation()
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.getLocation is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getParentExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.getParentExpression is not available in the engine stand-in");
+		}
+
+		public virtual int getSpecialProperties()
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.getSpecialProperties is not available in the engine stand-in");
+		}
+
+		public virtual void setStaticType(net.sf.saxon.value.SequenceType sequenceType0, object arg1, int arg2)
+		{
+		}
+
+		public virtual void fixup(net.sf.saxon.expr.Binding binding0)
+		{
+		}
+
+		public virtual string getEQName()
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.getEQName is not available in the engine stand-in");
+		}
+
+		public virtual string getVariableName()
+		{
+			throw new net.sf.saxon.trans.XPathException("VariableReference.getVariableName is not available in the engine stand-in");
+		}
+	}
+}

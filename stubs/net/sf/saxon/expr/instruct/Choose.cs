@@ -1,0 +1,46 @@
+// Stand-in for the base engine's Choose: the members that the files call or override.
+namespace net.sf.saxon.expr.instruct
+{
+	public class Choose : net.sf.saxon.expr.Expression
+	{
+		public Choose()
+		{
+		}
+
+		public Choose(net.sf.saxon.expr.Expression[] expressions0, net.sf.saxon.expr.Expression[] expressions1)
+		{
+		}
+
+		public static net.sf.saxon.expr.OperandRole drk;
+
+		public virtual net.sf.saxon.expr.Expression getAction(int arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Choose.getAction is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression[] getActions()
+		{
+			throw new net.sf.saxon.trans.XPathException("Choose.getActions is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getCondition(int arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Choose.getCondition is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression[] getConditions()
+		{
+			throw new net.sf.saxon.trans.XPathException("Choose.getConditions is not available in the engine stand-in");
+		}
+
+		public virtual int size()
+		{
+			throw new net.sf.saxon.trans.XPathException("Choose.size is not available in the engine stand-in");
+		}
+
+		public virtual global::java.lang.Iterable conditions()
+		{
+			throw new net.sf.saxon.trans.XPathException("Choose.conditions is not available in the engine stand-in");
+		}
+	}
+}

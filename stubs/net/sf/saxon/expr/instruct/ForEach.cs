@@ -1,0 +1,68 @@
+// Stand-in for the base engine's ForEach: the members that the files call or override.
+namespace net.sf.saxon.expr.instruct
+{
+	public class ForEach : net.sf.saxon.expr.instruct.Instruction, net.sf.saxon.expr.ContextSwitchingExpression
+	{
+		public ForEach()
+		{
+		}
+
+		public ForEach(net.sf.saxon.expr.Expression expression0, net.sf.saxon.expr.Expression expression1, bool arg2, net.sf.saxon.expr.Expression expression3)
+		{
+		}
+
+		public ForEach(object arg0, object arg1)
+		{
+		}
+
+		public net.sf.saxon.expr.Expression action;
+
+		public net.sf.saxon.expr.Expression select;
+
+		public net.sf.saxon.expr.Expression threads;
+
+		public virtual net.sf.saxon.expr.Expression copy()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForEach.copy is not available in the engine stand-in");
+		}
+
+		protected internal virtual void explainThreads(net.sf.saxon.trace.ExpressionPresenter output)
+		{
+		}
+
+		public virtual net.sf.saxon.expr.Expression getActionExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForEach.getActionExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getControlledExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForEach.getControlledExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getControllingExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForEach.getControllingExpression is not available in the engine stand-in");
+		}
+
+		public override object getExpressionCompiler()
+		{
+			return null;
+		}
+
+		public virtual net.sf.saxon.expr.Expression getNumberOfThreadsExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForEach.getNumberOfThreadsExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression getSelectExpression()
+		{
+			throw new net.sf.saxon.trans.XPathException("ForEach.getSelectExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.instruct.TailCall processLeavingTail(net.sf.saxon.expr.XPathContext context)
+		{
+			throw new net.sf.saxon.trans.XPathException("ForEach.processLeavingTail is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,128 @@
+// Stand-in for the base engine's Instruction: the members that the files call or override.
+namespace net.sf.saxon.expr.instruct
+{
+	public class Instruction : net.sf.saxon.expr.Expression
+	{
+		public Instruction()
+		{
+		}
+
+		public Instruction(global::System.Runtime.Serialization.SerializationInfo serializationInfo0, global::System.Runtime.Serialization.StreamingContext streamingContext1)
+		{
+		}
+
+		public virtual void adoptChildExpression(net.sf.saxon.expr.Expression expression0)
+		{
+		}
+
+		public static net.sf.saxon.expr.instruct.ParameterSet assembleParams(net.sf.saxon.expr.XPathContext xPathContext0, net.sf.saxon.expr.instruct.WithParam[] withParams1)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.assembleParams is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.expr.instruct.ParameterSet assembleTunnelParams(net.sf.saxon.expr.XPathContext xPathContext0, net.sf.saxon.expr.instruct.WithParam[] withParams1)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.assembleTunnelParams is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression copy()
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.copy is not available in the engine stand-in");
+		}
+
+		public virtual bool createsNewNodes()
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.createsNewNodes is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression doPromotion(object arg0, net.sf.saxon.expr.parser.PromotionOffer promotionOffer1)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.doPromotion is not available in the engine stand-in");
+		}
+
+		public virtual void explain(net.sf.saxon.trace.ExpressionPresenter @out)
+		{
+		}
+
+		public static void fns()
+		{
+		}
+
+		public override object getExpressionCompiler()
+		{
+			return null;
+		}
+
+		public virtual int getInstructionNameCode()
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.getInstructionNameCode is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.ItemType getItemType(net.sf.saxon.type.TypeHierarchy th)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.getItemType is not available in the engine stand-in");
+		}
+
+		public virtual bool hasLoopingSubexpression(net.sf.saxon.expr.Expression child)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.hasLoopingSubexpression is not available in the engine stand-in");
+		}
+
+		public virtual bool isXSLT()
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.isXSLT is not available in the engine stand-in");
+		}
+
+		public virtual global::java.util.Iterator iterateSubExpressions()
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.iterateSubExpressions is not available in the engine stand-in");
+		}
+
+		public virtual bool mayCreateNewNodes()
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.mayCreateNewNodes is not available in the engine stand-in");
+		}
+
+		public virtual global::java.lang.Iterable operandList(net.sf.saxon.expr.Operand[] operands0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.operandList is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.instruct.TailCall processLeavingTail(net.sf.saxon.expr.XPathContext context)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.processLeavingTail is not available in the engine stand-in");
+		}
+
+		protected internal virtual void promoteChildren(net.sf.saxon.expr.parser.PromotionOffer offer)
+		{
+		}
+
+		protected internal virtual void promoteInst(net.sf.saxon.expr.parser.PromotionOffer offer)
+		{
+		}
+
+		public virtual bool replaceSubExpression(net.sf.saxon.expr.Expression original, net.sf.saxon.expr.Expression replacement)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.replaceSubExpression is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression simplify(net.sf.saxon.expr.parser.ExpressionVisitor visitor)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.simplify is not available in the engine stand-in");
+		}
+
+		public static void xz()
+		{
+		}
+
+		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.optimize is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.Expression typeCheck(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
+		{
+			throw new net.sf.saxon.trans.XPathException("Instruction.typeCheck is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,85 @@
+// Stand-in for the base engine's TemplateRule: the members that the files call or override.
+namespace net.sf.saxon.expr.instruct
+{
+	public class TemplateRule : java.lang.Object
+	{
+		public virtual void initialize()
+		{
+		}
+
+		public virtual bool isDeclaredStreamable()
+		{
+			return false;
+		}
+
+		public virtual void setDeclaredStreamable(bool streamable)
+		{
+		}
+
+		public virtual void prepareInitializer(global::net.sf.saxon.style.Compilation compilation, global::net.sf.saxon.style.ComponentDeclaration decl, global::net.sf.saxon.om.StructuredQName modeName)
+		{
+		}
+
+		public virtual global::net.sf.saxon.expr.instruct.TemplateRule copy()
+		{
+			return null;
+		}
+
+		public net.sf.saxon.expr.Expression body;
+
+		public net.sf.saxon.pattern.Pattern matchPattern;
+
+		public java.util.List slaveCopies;
+
+		public virtual void apply(net.sf.saxon.expr.XPathContextMajor xPathContextMajor0)
+		{
+		}
+
+		public virtual void copyTo(net.sf.saxon.expr.instruct.TemplateRule templateRuleEE0)
+		{
+		}
+
+		public virtual void explainProperties(net.sf.saxon.trace.ExpressionPresenter expressionPresenter0)
+		{
+		}
+
+		public virtual net.sf.saxon.expr.Expression getBody()
+		{
+			throw new net.sf.saxon.trans.XPathException("TemplateRule.getBody is not available in the engine stand-in");
+		}
+
+		public virtual int getLineNumber()
+		{
+			throw new net.sf.saxon.trans.XPathException("TemplateRule.getLineNumber is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.expr.instruct.SlotManager getStackFrameMap()
+		{
+			throw new net.sf.saxon.trans.XPathException("TemplateRule.getStackFrameMap is not available in the engine stand-in");
+		}
+
+		public virtual string getSystemId()
+		{
+			throw new net.sf.saxon.trans.XPathException("TemplateRule.getSystemId is not available in the engine stand-in");
+		}
+
+		public virtual bool isActuallyStreamable(bool arg0, object arg1)
+		{
+			throw new net.sf.saxon.trans.XPathException("TemplateRule.isActuallyStreamable is not available in the engine stand-in");
+		}
+
+		public virtual void setBody(net.sf.saxon.expr.ErrorExpression errorExpression0)
+		{
+		}
+
+		public virtual net.sf.saxon.pattern.Pattern getMatchPattern()
+		{
+			return matchPattern;
+		}
+
+		public virtual void setMatchPattern(net.sf.saxon.pattern.Pattern pattern)
+		{
+			matchPattern = pattern;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for the base engine's CollatingFunctionFixed: the members that the files call or override.
+namespace net.sf.saxon.functions
+{
+	public class CollatingFunctionFixed : net.sf.saxon.functions.SystemFunction
+	{
+		public virtual net.sf.saxon.lib.SubstringMatcher getStringCollator()
+		{
+			throw new net.sf.saxon.trans.XPathException("CollatingFunctionFixed.getStringCollator is not available in the engine stand-in");
+		}
+	}
+}

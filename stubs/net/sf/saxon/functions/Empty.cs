@@ -1,0 +1,11 @@
+// Stand-in for the base engine's Empty: the members that the files call or override.
+namespace net.sf.saxon.functions
+{
+	public class Empty : net.sf.saxon.expr.Expression
+	{
+		public virtual net.sf.saxon.expr.Expression[] getArguments()
+		{
+			throw new net.sf.saxon.trans.XPathException("Empty.getArguments is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for the base engine's Matches: the members that the files call or override.
+namespace net.sf.saxon.functions
+{
+	public class Matches : net.sf.saxon.functions.SystemFunction
+	{
+		public virtual int getArity()
+		{
+			throw new net.sf.saxon.trans.XPathException("Matches.getArity is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.regex.RegularExpression getStaticRegex()
+		{
+			throw new net.sf.saxon.trans.XPathException("Matches.getStaticRegex is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for the base engine's CollectionURIResolver: the members that the files call or override.
+namespace net.sf.saxon.lib
+{
+	public interface CollectionURIResolver
+	{
+	}
+}

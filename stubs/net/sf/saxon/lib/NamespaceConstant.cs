@@ -1,0 +1,54 @@
+// Stand-in for the base engine's NamespaceConstant: the members that the files call or override.
+namespace net.sf.saxon.lib
+{
+	public class NamespaceConstant : java.lang.Object
+	{
+		public static string ANONYMOUS;
+
+		public const string ARRAY_FUNCTIONS = "http://www.w3.org/2005/xpath-functions/array";
+
+		public const string CODEPOINT_COLLATION_URI = "http://www.w3.org/2005/xpath-functions/collation/codepoint";
+
+		public const string JAVA_TYPE = "http://saxon.sf.net/java-type";
+
+		public const string FN = "http://www.w3.org/2005/xpath-functions";
+
+		public const string MAP_FUNCTIONS = "http://www.w3.org/2005/xpath-functions/map";
+
+		public const string NULL = "";
+
+		public const string SAXON = "http://saxon.sf.net/";
+
+		public const string SAXON_GENERATED_VARIABLE = SAXON + "generated-variable";
+
+		public const string SCHEMA = "http://www.w3.org/2001/XMLSchema";
+
+		public const string SCHEMA_INSTANCE = "http://www.w3.org/2001/XMLSchema-instance";
+
+		public const string SCHEMA_VERSIONING = "http://www.w3.org/2007/XMLSchema-versioning";
+
+		public const string XML = "http://www.w3.org/XML/1998/namespace";
+
+		public const string XSLT = "http://www.w3.org/1999/XSL/Transform";
+
+		public static string getUriForConventionalPrefix(string arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("NamespaceConstant.getUriForConventionalPrefix is not available in the engine stand-in");
+		}
+
+		public static bool isReserved(string arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("NamespaceConstant.isReserved is not available in the engine stand-in");
+		}
+
+		public static bool isReservedInQuery30(string arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("NamespaceConstant.isReservedInQuery30 is not available in the engine stand-in");
+		}
+
+		public static bool isReservedInQuery31(string arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("NamespaceConstant.isReservedInQuery31 is not available in the engine stand-in");
+		}
+	}
+}

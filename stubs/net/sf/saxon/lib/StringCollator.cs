@@ -1,0 +1,10 @@
+// Stand-in for the base engine's StringCollator: the members that the files call or override.
+namespace net.sf.saxon.lib
+{
+	public interface StringCollator
+	{
+		net.sf.saxon.expr.sort.AtomicMatchKey getCollationKey(global::java.lang.CharSequence charSequence0);
+
+		string getCollationURI();
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for the base engine's ValidationStatisticsRecipient: the members that the files call or override.
+namespace net.sf.saxon.lib
+{
+	public interface ValidationStatisticsRecipient
+	{
+	}
+}

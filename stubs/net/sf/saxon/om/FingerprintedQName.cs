@@ -1,0 +1,52 @@
+// Stand-in for the base engine's FingerprintedQName: the members that the files call or override.
+namespace net.sf.saxon.om
+{
+	public class FingerprintedQName : net.sf.saxon.om.NodeName
+	{
+		public FingerprintedQName()
+		{
+		}
+
+		public FingerprintedQName(string arg0, string arg1, string arg2, int arg3)
+		{
+			StructuredQName = new StructuredQName(arg0, arg1, arg2);
+			fingerprint = arg3;
+		}
+
+		public FingerprintedQName(string arg0, string arg1, string arg2)
+		{
+			StructuredQName = new StructuredQName(arg0, arg1, arg2);
+		}
+
+		public FingerprintedQName(net.sf.saxon.om.StructuredQName structuredQName0, net.sf.saxon.om.NamePool namePool1)
+		{
+			StructuredQName = structuredQName0;
+			fingerprint = namePool1.allocateFingerprint(structuredQName0.getURI(), structuredQName0.getLocalPart());
+		}
+
+		public static object fromClarkName(string arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("FingerprintedQName.fromClarkName is not available in the engine stand-in");
+		}
+
+		public virtual string getDisplayName()
+		{
+			return base.getDisplayName();
+		}
+
+		public virtual int getFingerprint()
+		{
+			return base.getFingerprint();
+		}
+
+		public virtual string getLocalPart()
+		{
+			return base.getLocalPart();
+		}
+
+		public override string getURI()
+		{
+			return base.getURI();
+		}
+	}
+}

@@ -1,0 +1,146 @@
+// Stand-in for the base engine's Item: the members that the files call or override.
+namespace net.sf.saxon.om
+{
+	public interface Item : net.sf.saxon.om.GroundedValue
+	{
+		// An item is a sequence of length one: these are the sequence members of a single item.
+		net.sf.saxon.om.Item net.sf.saxon.om.Sequence.head()
+		{
+			return (net.sf.saxon.om.Item)(object)head();
+		}
+
+		net.sf.saxon.om.Item net.sf.saxon.om.GroundedValue.head()
+		{
+			return (net.sf.saxon.om.Item)(object)head();
+		}
+
+		int net.sf.saxon.om.Sequence.getLength()
+		{
+			return 1;
+		}
+
+		int net.sf.saxon.om.GroundedValue.getLength()
+		{
+			return 1;
+		}
+
+		net.sf.saxon.om.Item net.sf.saxon.om.GroundedValue.itemAt(int n)
+		{
+			return n == 0 ? this : null;
+		}
+
+		net.sf.saxon.om.SequenceIterator net.sf.saxon.om.Sequence.iterate()
+		{
+			return new net.sf.saxon.tree.iter.SingletonIterator(this);
+		}
+
+		net.sf.saxon.tree.iter.UnfailingIterator net.sf.saxon.om.GroundedValue.iterate()
+		{
+			return new net.sf.saxon.tree.iter.SingletonIterator(this);
+		}
+
+		global::java.util.Iterator net.sf.saxon.om.GroundedValue.iterator()
+		{
+			global::java.util.List list = new global::java.util.ArrayList();
+			list.add(this);
+			return list.iterator();
+		}
+
+		net.sf.saxon.om.GroundedValue net.sf.saxon.om.Sequence.materialize()
+		{
+			return this;
+		}
+
+		net.sf.saxon.om.GroundedValue net.sf.saxon.om.GroundedValue.materialize()
+		{
+			return this;
+		}
+
+		string net.sf.saxon.om.GroundedValue.getStringValue()
+		{
+			return (string)(object)getStringValue();
+		}
+
+		bool net.sf.saxon.om.GroundedValue.effectiveBooleanValue()
+		{
+			if (this is net.sf.saxon.om.NodeInfo)
+			{
+				return true;
+			}
+			throw new net.sf.saxon.trans.XPathException("Effective boolean value is not defined for this item", "FORG0006");
+		}
+
+		net.sf.saxon.om.SequenceIterator __n6d066ac871f5463aea87d065()
+		{
+			throw new net.sf.saxon.trans.XPathException("Item.__n6d066ac871f5463aea87d065 is not available in the engine stand-in");
+		}
+
+		net.sf.saxon.om.AtomicSequence atomize();
+
+		public static net.sf.saxon.om.Item evs(net.sf.saxon.om.Item delegatingMapItem0)
+		{
+			return delegatingMapItem0;
+		}
+
+		public static net.sf.saxon.om.GroundedValue evt(net.sf.saxon.om.Item item0)
+		{
+			return item0;
+		}
+
+		public static net.sf.saxon.tree.iter.UnfailingIterator evu(net.sf.saxon.om.Item delegatingMapItem0)
+		{
+			return new net.sf.saxon.tree.iter.SingletonIterator(delegatingMapItem0);
+		}
+
+		public static global::java.util.Iterator evw(net.sf.saxon.om.Item item0)
+		{
+			global::java.util.List list = new global::java.util.ArrayList();
+			list.add(item0);
+			return list.iterator();
+		}
+
+		public static net.sf.saxon.om.Item evx(net.sf.saxon.om.Item item0, int arg1)
+		{
+			return arg1 == 0 ? item0 : null;
+		}
+
+		public static net.sf.saxon.om.GroundedValue evy(net.sf.saxon.om.Item item0, int arg1, int arg2)
+		{
+			return arg1 <= 0 && arg1 + arg2 > 0 ? item0 : (net.sf.saxon.om.GroundedValue)net.sf.saxon.value.EmptySequence.getInstance();
+		}
+
+		public static int evz(net.sf.saxon.om.Item item0)
+		{
+			return 1;
+		}
+
+		public static bool ewa(net.sf.saxon.om.Item delegatingMapItem0)
+		{
+			return false;
+		}
+
+		public static net.sf.saxon.om.SequenceIterator ewb(net.sf.saxon.om.Item delegatingMapItem0)
+		{
+			return new net.sf.saxon.tree.iter.SingletonIterator(delegatingMapItem0);
+		}
+
+		string getStringValue();
+
+		global::java.lang.CharSequence getStringValueCS();
+
+		net.sf.saxon.om.Item head()
+		{
+			return this;
+		}
+
+		net.sf.saxon.expr.sort.AtomicMatchKey asMapKey()
+		{
+			throw new net.sf.saxon.trans.XPathException("Item.asMapKey is not available in the engine stand-in");
+		}
+
+		void copy(net.sf.saxon.@event.Receiver receiver0, int arg1, net.sf.saxon.expr.parser.ExplicitLocation explicitLocation2)
+		{
+			throw new net.sf.saxon.trans.XPathException("Item.copy is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,51 @@
+// Stand-in for the base engine's SequenceTool: the members that the files call or override.
+namespace net.sf.saxon.om
+{
+	public class SequenceTool : java.lang.Object
+	{
+		public static net.sf.saxon.om.Item asItem(object arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.asItem is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.om.Sequence[] fromItems(net.sf.saxon.om.Item[] items0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.fromItems is not available in the engine stand-in");
+		}
+
+		public static int getCardinality(net.sf.saxon.om.Sequence sequence0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.getCardinality is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.type.ItemType getItemType(object arg0, net.sf.saxon.type.TypeHierarchy typeHierarchy1)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.getItemType is not available in the engine stand-in");
+		}
+
+		public static string getStringValue(object arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.getStringValue is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.om.Item itemAt(object arg0, int arg1)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.itemAt is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.om.Sequence[] makeSequenceArray(int arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.makeSequenceArray is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.om.GroundedValue toGroundedValue(object arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.toGroundedValue is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.om.Sequence toLazySequence(object arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("SequenceTool.toLazySequence is not available in the engine stand-in");
+		}
+	}
+}

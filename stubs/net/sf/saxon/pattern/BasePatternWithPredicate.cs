@@ -1,0 +1,27 @@
+// Stand-in for the base engine's BasePatternWithPredicate: the members that the files call or override.
+namespace net.sf.saxon.pattern
+{
+	public class BasePatternWithPredicate : net.sf.saxon.pattern.Pattern
+	{
+		private net.sf.saxon.pattern.Pattern basePattern;
+
+		public BasePatternWithPredicate()
+		{
+		}
+
+		public BasePatternWithPredicate(net.sf.saxon.pattern.Pattern pattern0, object arg1)
+		{
+			this.basePattern = pattern0;
+		}
+
+		public virtual net.sf.saxon.pattern.Pattern getBasePattern()
+		{
+			return basePattern;
+		}
+
+		public virtual net.sf.saxon.expr.Expression getPredicate()
+		{
+			throw new net.sf.saxon.trans.XPathException("BasePatternWithPredicate.getPredicate is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for the base engine's IntersectPattern: the members that the files call or override.
+namespace net.sf.saxon.pattern
+{
+	public class IntersectPattern : net.sf.saxon.pattern.Pattern
+	{
+		public IntersectPattern()
+		{
+		}
+
+		public IntersectPattern(net.sf.saxon.pattern.Pattern pattern0, net.sf.saxon.pattern.Pattern pattern1)
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the base engine's HTML50Emitter: an emitter for that output method; the serializing is the
+// engine's own work and is not rebuilt.
+namespace net.sf.saxon.serialize
+{
+	public class HTML50Emitter : XMLEmitter
+	{
+	}
+}

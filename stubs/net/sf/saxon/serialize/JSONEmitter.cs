@@ -1,0 +1,42 @@
+// Stand-in for the base engine's JSONEmitter: the members that the files call or override.
+namespace net.sf.saxon.serialize
+{
+	public class JSONEmitter : java.lang.Object
+	{
+		public JSONEmitter()
+		{
+		}
+
+		public JSONEmitter(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0, object arg1, global::java.util.Properties properties2)
+		{
+		}
+
+		public virtual void close()
+		{
+		}
+
+		public virtual void endArray()
+		{
+		}
+
+		public virtual void endMap()
+		{
+		}
+
+		public virtual void startArray(bool arg0)
+		{
+		}
+
+		public virtual void startMap(bool arg0)
+		{
+		}
+
+		public virtual void writeAtomicValue(net.sf.saxon.value.StringValue stringValue0)
+		{
+		}
+
+		public virtual void writeKey(string arg0)
+		{
+		}
+	}
+}

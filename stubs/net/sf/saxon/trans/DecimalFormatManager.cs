@@ -1,0 +1,42 @@
+// Stand-in for the base engine's DecimalFormatManager: the members that the files call or override.
+namespace net.sf.saxon.trans
+{
+	public class DecimalFormatManager : java.lang.Object
+	{
+		public DecimalFormatManager()
+		{
+		}
+
+		public DecimalFormatManager(int arg0, int arg1)
+		{
+		}
+
+		public virtual java.lang.Iterable getDecimalFormatNames()
+		{
+			throw new net.sf.saxon.trans.XPathException("DecimalFormatManager.getDecimalFormatNames is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.trans.DecimalSymbols getDefaultDecimalFormat()
+		{
+			throw new net.sf.saxon.trans.XPathException("DecimalFormatManager.getDefaultDecimalFormat is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.trans.DecimalSymbols getNamedDecimalFormat(net.sf.saxon.om.StructuredQName structuredQName0)
+		{
+			throw new net.sf.saxon.trans.XPathException("DecimalFormatManager.getNamedDecimalFormat is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.trans.DecimalSymbols obtainNamedDecimalFormat(net.sf.saxon.om.StructuredQName structuredQName0)
+		{
+			throw new net.sf.saxon.trans.XPathException("DecimalFormatManager.obtainNamedDecimalFormat is not available in the engine stand-in");
+		}
+
+		public virtual void setDefaultDecimalFormat(net.sf.saxon.trans.DecimalSymbols decimalSymbols0, int arg1)
+		{
+		}
+
+		public virtual void setNamedDecimalFormat(net.sf.saxon.om.StructuredQName structuredQName0, net.sf.saxon.trans.DecimalSymbols decimalSymbols1, int arg2)
+		{
+		}
+	}
+}

@@ -1,0 +1,40 @@
+// Stand-in for the base engine's Err: the members that the files call or override.
+namespace net.sf.saxon.trans
+{
+	public class Err : java.lang.Object
+	{
+		public const int ATTRIBUTE = 1;
+
+		public const int ELEMENT = 2;
+
+		public const int GENERAL = 3;
+
+		public const int VALUE = 4;
+
+		public const int VARIABLE = 5;
+
+		public static global::java.lang.CharSequence depict(net.sf.saxon.om.Item mapItem0)
+		{
+			return global::java.lang.CharSequence.Cast(mapItem0 == null ? "()" : mapItem0.getStringValue());
+		}
+
+		public static global::java.lang.CharSequence depictSequence(object sequence0)
+		{
+			if (sequence0 is net.sf.saxon.om.Item item)
+			{
+				return depict(item);
+			}
+			return global::java.lang.CharSequence.Cast(sequence0 == null ? "()" : "(" + sequence0.GetType().Name + ")");
+		}
+
+		public static string wrap(object arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Err.wrap is not available in the engine stand-in");
+		}
+
+		public static string wrap(object arg0, int arg1)
+		{
+			throw new net.sf.saxon.trans.XPathException("Err.wrap is not available in the engine stand-in");
+		}
+	}
+}

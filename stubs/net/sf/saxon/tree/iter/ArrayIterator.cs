@@ -1,0 +1,32 @@
+// Stand-in for the base engine's ArrayIterator: the members that the files call or override.
+namespace net.sf.saxon.tree.iter
+{
+	public class ArrayIterator : java.lang.Object, UnfailingIterator
+	{
+		public ArrayIterator()
+		{
+		}
+
+		public ArrayIterator(net.sf.saxon.om.Item[] items0)
+		{
+		}
+
+		public ArrayIterator(net.sf.saxon.om.Item[] items0, int arg1, int arg2)
+		{
+		}
+
+		public virtual void close()
+		{
+		}
+
+		public virtual int getProperties()
+		{
+			throw new net.sf.saxon.trans.XPathException("ArrayIterator.getProperties is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.Item next()
+		{
+			throw new net.sf.saxon.trans.XPathException("ArrayIterator.next is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for the base engine's TextImpl: the members that the files call or override.
+namespace net.sf.saxon.tree.linked
+{
+	public class TextImpl : net.sf.saxon.tree.linked.NodeImpl
+	{
+		public TextImpl()
+		{
+		}
+
+		public TextImpl(string arg0)
+		{
+		}
+
+		public virtual net.sf.saxon.style.StyleElement getParent()
+		{
+			throw new net.sf.saxon.trans.XPathException("TextImpl.getParent is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.value.StringValue getStringValue()
+		{
+			throw new net.sf.saxon.trans.XPathException("TextImpl.getStringValue is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,441 @@
+// Stand-in for the base engine's BuiltInAtomicType: the members that the files call or override.
+namespace net.sf.saxon.type
+{
+	public class BuiltInAtomicType : java.lang.Object, net.sf.saxon.type.ItemType, net.sf.saxon.type.SimpleType, net.sf.saxon.type.SchemaType, net.sf.saxon.type.AtomicType
+	{
+		public static net.sf.saxon.type.BuiltInAtomicType ANY_ATOMIC;
+
+		public static net.sf.saxon.type.BuiltInAtomicType ANY_ATOMIC_TYPE;
+
+		public static net.sf.saxon.type.BuiltInAtomicType ANY_URI;
+
+		public static net.sf.saxon.type.BuiltInAtomicType BOOLEAN;
+
+		public static net.sf.saxon.type.BuiltInAtomicType DATE_TIME;
+
+		public static net.sf.saxon.type.BuiltInAtomicType DATE_TIME_STAMP;
+
+		public static readonly net.sf.saxon.type.BuiltInAtomicType DECIMAL;
+
+		public static net.sf.saxon.type.BuiltInAtomicType DOUBLE;
+
+		public static net.sf.saxon.type.BuiltInAtomicType ENTITY;
+
+		public static net.sf.saxon.type.BuiltInAtomicType FLOAT;
+
+		public static net.sf.saxon.type.BuiltInAtomicType gkp;
+
+		public static net.sf.saxon.type.BuiltInAtomicType gkq;
+
+		public static net.sf.saxon.type.BuiltInAtomicType gkr;
+
+		public static net.sf.saxon.type.BuiltInAtomicType gld;
+
+		public static net.sf.saxon.type.BuiltInAtomicType gle;
+
+		public static net.sf.saxon.type.BuiltInAtomicType glg;
+
+		public static net.sf.saxon.type.BuiltInAtomicType glk;
+
+		public static net.sf.saxon.type.BuiltInAtomicType glz;
+
+		public static net.sf.saxon.type.BuiltInAtomicType gma;
+
+		public static net.sf.saxon.type.BuiltInAtomicType gme;
+
+		public static net.sf.saxon.type.BuiltInAtomicType ID;
+
+		public static net.sf.saxon.type.BuiltInAtomicType IDREF;
+
+		public static net.sf.saxon.type.BuiltInAtomicType INTEGER;
+
+		public static net.sf.saxon.type.BuiltInAtomicType LANGUAGE;
+
+		public static net.sf.saxon.type.BuiltInAtomicType NCNAME;
+
+		public static net.sf.saxon.type.BuiltInAtomicType NON_NEGATIVE_INTEGER;
+
+		public static net.sf.saxon.type.BuiltInAtomicType NORMALIZED_STRING;
+
+		public static net.sf.saxon.type.BuiltInAtomicType NOTATION;
+
+		public static net.sf.saxon.type.BuiltInAtomicType NUMERIC;
+
+		public static net.sf.saxon.type.BuiltInAtomicType POSITIVE_INTEGER;
+
+		public static net.sf.saxon.type.BuiltInAtomicType QNAME;
+
+		public static net.sf.saxon.type.BuiltInAtomicType STRING;
+
+		public static net.sf.saxon.type.BuiltInAtomicType TOKEN;
+
+		public static net.sf.saxon.type.BuiltInAtomicType UNTYPED_ATOMIC;
+
+		private static net.sf.saxon.type.BuiltInAtomicType NAME;
+
+		// The built-in atomic types: each knows its name, fingerprint and base type. Types without a
+		// fingerprint among StandardNames take one of their own from 640 up (standard names stay below 1024).
+		static BuiltInAtomicType()
+		{
+			BuiltInAtomicType anyAtomic = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_ANY_ATOMIC_TYPE, "anyAtomicType", null, false);
+			ANY_ATOMIC = anyAtomic;
+			ANY_ATOMIC_TYPE = anyAtomic;
+			UNTYPED_ATOMIC = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_UNTYPED_ATOMIC, "untypedAtomic", anyAtomic, true);
+			STRING = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_STRING, "string", anyAtomic, true);
+			NORMALIZED_STRING = new BuiltInAtomicType(640, "normalizedString", STRING, false);
+			TOKEN = new BuiltInAtomicType(641, "token", NORMALIZED_STRING, false);
+			LANGUAGE = new BuiltInAtomicType(642, "language", TOKEN, false);
+			NAME = new BuiltInAtomicType(643, "Name", TOKEN, false);
+			NCNAME = new BuiltInAtomicType(644, "NCName", NAME, false);
+			ID = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_ID, "ID", NCNAME, false);
+			IDREF = new BuiltInAtomicType(645, "IDREF", NCNAME, false);
+			ENTITY = new BuiltInAtomicType(646, "ENTITY", NCNAME, false);
+			BOOLEAN = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_BOOLEAN, "boolean", anyAtomic, true);
+			NUMERIC = new BuiltInAtomicType(647, "numeric", anyAtomic, false);
+			DECIMAL = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_DECIMAL, "decimal", anyAtomic, true);
+			INTEGER = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_INTEGER, "integer", DECIMAL, false);
+			NON_NEGATIVE_INTEGER = new BuiltInAtomicType(648, "nonNegativeInteger", INTEGER, false);
+			POSITIVE_INTEGER = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_POSITIVE_INTEGER, "positiveInteger", NON_NEGATIVE_INTEGER, false);
+			DOUBLE = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_DOUBLE, "double", anyAtomic, true);
+			FLOAT = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_FLOAT, "float", anyAtomic, true);
+			QNAME = new BuiltInAtomicType(649, "QName", anyAtomic, true);
+			NOTATION = new BuiltInAtomicType(650, "NOTATION", anyAtomic, true);
+			ANY_URI = new BuiltInAtomicType(651, "anyURI", anyAtomic, true);
+			DATE_TIME = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_DATE_TIME, "dateTime", anyAtomic, true);
+			DATE_TIME_STAMP = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_DATE_TIME_STAMP, "dateTimeStamp", DATE_TIME, false);
+		}
+
+		private readonly int fingerprint = -1;
+
+		private readonly string localName;
+
+		private readonly BuiltInAtomicType baseType;
+
+		private readonly bool primitive;
+
+		public BuiltInAtomicType()
+		{
+		}
+
+		private BuiltInAtomicType(int fingerprint, string localName, BuiltInAtomicType baseType, bool primitive)
+		{
+			this.fingerprint = fingerprint;
+			this.localName = localName;
+			this.baseType = baseType;
+			this.primitive = primitive;
+		}
+
+		private bool isDerivedFrom(BuiltInAtomicType type)
+		{
+			for (BuiltInAtomicType t = this; t != null; t = t.baseType)
+			{
+				if (t == type)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public override string toString()
+		{
+			return getDisplayName();
+		}
+
+		public static void analyzeContentExpression(global::javax.xml.transform.SourceLocator userSimpleType0, net.sf.saxon.expr.Expression expression1, net.sf.saxon.expr.StaticContext staticContext2, int arg3)
+		{
+		}
+
+		public static void analyzeContentExpression(net.sf.saxon.type.SimpleType simpleType0, net.sf.saxon.expr.Expression expression1, int arg2)
+		{
+		}
+
+		public virtual string getDisplayName()
+		{
+			return "xs:" + localName;
+		}
+
+		public virtual int getFingerprint()
+		{
+			return fingerprint;
+		}
+
+		public virtual string getName()
+		{
+			return localName;
+		}
+
+		public virtual int getPrimitiveType()
+		{
+			return getPrimitiveItemType() is BuiltInAtomicType p ? p.fingerprint : fingerprint;
+		}
+
+		public virtual net.sf.saxon.type.StringConverter getStringConverter(net.sf.saxon.lib.ConversionRules conversionRules0)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getStringConverter is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.type.BuiltInAtomicType getTypeWithAlphaCode(string arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getTypeWithAlphaCode is not available in the engine stand-in");
+		}
+
+		public virtual bool isNamespaceSensitive()
+		{
+			return isDerivedFrom(QNAME) || isDerivedFrom(NOTATION);
+		}
+
+		public virtual bool isOrdered(bool arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.isOrdered is not available in the engine stand-in");
+		}
+
+		public virtual bool isOrdered()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.isOrdered is not available in the engine stand-in");
+		}
+
+		public virtual bool isPrimitiveNumeric()
+		{
+			return this == DOUBLE || this == FLOAT || this == DECIMAL || this == NUMERIC;
+		}
+
+		public virtual bool isPrimitiveType()
+		{
+			return primitive;
+		}
+
+		public virtual net.sf.saxon.type.ValidationFailure validate(net.sf.saxon.value.AtomicValue atomicValue0, global::java.lang.CharSequence charSequence1, net.sf.saxon.lib.ConversionRules conversionRules2)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.validate is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.ValidationFailure validateContent(global::java.lang.CharSequence charSequence0, object arg1, net.sf.saxon.lib.ConversionRules conversionRules2)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.validateContent is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.value.SequenceType oneOrMore()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.oneOrMore is not available in the engine stand-in");
+		}
+
+		public virtual bool allowsDerivation(int derivation)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.allowsDerivation is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.AtomicSequence atomize(net.sf.saxon.om.NodeInfo node)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.atomize is not available in the engine stand-in");
+		}
+
+		public virtual void checkTypeDerivationIsOK(net.sf.saxon.type.SchemaType @base, int block)
+		{
+		}
+
+		public virtual bool equals(net.sf.saxon.type.SchemaType schemaType0)
+		{
+			return schemaType0 == this;
+		}
+
+		public virtual string getAlphaCode()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getAlphaCode is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.PlainType getAtomizedItemType()
+		{
+			return this;
+		}
+
+		public virtual net.sf.saxon.type.SchemaType getBaseType()
+		{
+			return baseType != null ? baseType : net.sf.saxon.type.AnySimpleType.getInstance();
+		}
+
+		public virtual int getBlock()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getBlock is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.SchemaType getBuiltInBaseType()
+		{
+			return getBaseType();
+		}
+
+		public virtual net.sf.saxon.om.Function getComponentAsFunction()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getComponentAsFunction is not available in the engine stand-in");
+		}
+
+		public virtual int getDerivationMethod()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getDerivationMethod is not available in the engine stand-in");
+		}
+
+		public virtual string getDescription()
+		{
+			return getDisplayName();
+		}
+
+		public virtual int getFinalProhibitions()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getFinalProhibitions is not available in the engine stand-in");
+		}
+
+		public virtual int getNameCode()
+		{
+			return fingerprint;
+		}
+
+		public virtual net.sf.saxon.type.SchemaType getNearestNamedType()
+		{
+			return this;
+		}
+
+		public virtual net.sf.saxon.type.ItemType getPrimitiveItemType()
+		{
+			BuiltInAtomicType t = this;
+			while (!t.primitive && t.baseType != null && t.baseType != ANY_ATOMIC)
+			{
+				t = t.baseType;
+			}
+			return t;
+		}
+
+		public virtual int getRedefinitionLevel()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getRedefinitionLevel is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.StructuredQName getStructuredQName()
+		{
+			return new net.sf.saxon.om.StructuredQName("xs", net.sf.saxon.lib.NamespaceConstant.SCHEMA, localName);
+		}
+
+		public virtual string getTargetNamespace()
+		{
+			return net.sf.saxon.lib.NamespaceConstant.SCHEMA;
+		}
+
+		public virtual net.sf.saxon.om.AtomicSequence getTypedValue(global::java.lang.CharSequence value, net.sf.saxon.om.NamespaceResolver resolver, net.sf.saxon.lib.ConversionRules rules)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getTypedValue is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.UType getUType()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getUType is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.SchemaComponent.ValidationStatus getValidationStatus()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getValidationStatus is not available in the engine stand-in");
+		}
+
+		public virtual int getWhitespaceAction()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.getWhitespaceAction is not available in the engine stand-in");
+		}
+
+		public virtual bool isAnonymousType()
+		{
+			return false;
+		}
+
+		public virtual bool isAtomicType()
+		{
+			return true;
+		}
+
+		public virtual bool isBuiltInType()
+		{
+			return true;
+		}
+
+		public virtual bool isComplexType()
+		{
+			return false;
+		}
+
+		public virtual bool isExternalType()
+		{
+			return false;
+		}
+
+		public virtual bool isIdRefType()
+		{
+			return isDerivedFrom(IDREF);
+		}
+
+		public virtual bool isIdType()
+		{
+			return isDerivedFrom((BuiltInAtomicType)ID);
+		}
+
+		public virtual bool isListType()
+		{
+			return false;
+		}
+
+		public virtual bool isPlainType()
+		{
+			return true;
+		}
+
+		public virtual bool isSameType(net.sf.saxon.type.SchemaType other)
+		{
+			return other == this;
+		}
+
+		public virtual bool isSimpleType()
+		{
+			return true;
+		}
+
+		public virtual bool isUnionType()
+		{
+			return false;
+		}
+
+		public virtual bool matches(net.sf.saxon.om.Item item, net.sf.saxon.type.TypeHierarchy th)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.matches is not available in the engine stand-in");
+		}
+
+		public virtual bool matchesItem(net.sf.saxon.om.Item item0, bool arg1, net.sf.saxon.Configuration configuration2)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.matchesItem is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.type.ValidationFailure validateContent(global::java.lang.CharSequence value, net.sf.saxon.om.NamespaceResolver nsResolver, net.sf.saxon.lib.ConversionRules rules)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.validateContent is not available in the engine stand-in");
+		}
+
+		public virtual void visitNamedSchemaComponents(net.sf.saxon.type.SchemaComponentVisitor schemaComponentVisitor0)
+		{
+		}
+
+		net.sf.saxon.om.Function net.sf.saxon.type.SchemaComponent.getComponentAsFunction()
+		{
+			return (net.sf.saxon.om.Function)(object)getComponentAsFunction();
+		}
+
+		public virtual bool matchesItem(net.sf.saxon.value.AtomicValue item, bool allowURIPromotion, net.sf.saxon.Configuration config)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.matchesItem is not available in the engine stand-in");
+		}
+
+		public virtual string toExportString()
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.toExportString is not available in the engine stand-in");
+		}
+
+		public virtual java.lang.Iterable getPlainMemberTypes()
+		{
+			return java.util.Collections.singleton(this);
+		}
+	}
+}

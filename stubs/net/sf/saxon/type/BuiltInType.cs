@@ -1,0 +1,16 @@
+// Stand-in for the base engine's BuiltInType: the members that the files call or override.
+namespace net.sf.saxon.type
+{
+	public class BuiltInType : java.lang.Object
+	{
+		public static net.sf.saxon.type.SchemaType getSchemaType(int arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInType.getSchemaType is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.type.SchemaType getSchemaTypeByLocalName(string arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("BuiltInType.getSchemaTypeByLocalName is not available in the engine stand-in");
+		}
+	}
+}

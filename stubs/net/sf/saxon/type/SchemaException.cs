@@ -1,0 +1,44 @@
+// Stand-in for the base engine's SchemaException: the members that the files call or override.
+namespace net.sf.saxon.type
+{
+	public class SchemaException : net.sf.saxon.trans.XPathException
+	{
+		public SchemaException()
+		{
+		}
+
+		public SchemaException(object arg0)
+		{
+		}
+
+		public SchemaException(string arg0, object arg1)
+		{
+		}
+
+		private string errorCode;
+
+		public virtual void setErrorCode(string arg0)
+		{
+			this.errorCode = arg0;
+		}
+
+		private net.sf.saxon.tree.linked.ElementImpl location;
+
+		public virtual void setLocation(net.sf.saxon.tree.linked.ElementImpl schemaElement0)
+		{
+			this.location = schemaElement0;
+		}
+
+		public virtual global::System.Exception getException()
+		{
+			throw new net.sf.saxon.trans.XPathException("SchemaException.getException is not available in the engine stand-in");
+		}
+
+		private global::javax.xml.transform.SourceLocator locator;
+
+		public virtual void setLocator(global::javax.xml.transform.SourceLocator sourceLocator0)
+		{
+			this.locator = sourceLocator0;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for the base engine's UnresolvedReferenceException: the members that the files call or override.
+namespace net.sf.saxon.type
+{
+	public class UnresolvedReferenceException : net.sf.saxon.trans.XPathException
+	{
+		public UnresolvedReferenceException()
+		{
+		}
+
+		public UnresolvedReferenceException(object arg0)
+		{
+		}
+	}
+}

@@ -1,0 +1,104 @@
+// Stand-in for the base engine's ValidationException: the members that the files call or override.
+namespace net.sf.saxon.type
+{
+	public class ValidationException : net.sf.saxon.trans.XPathException
+	{
+		private object errorCodeQName;
+
+		private string constraintName;
+
+		public ValidationException()
+		{
+		}
+
+		public ValidationException(object arg0)
+		{
+			this.errorCodeQName = arg0;
+		}
+
+		public ValidationException(string arg0, net.sf.saxon.om.NodeInfo nodeInfo1)
+		{
+			this.constraintName = arg0;
+		}
+
+		public virtual int getConstraintClauseNumber()
+		{
+			throw new net.sf.saxon.trans.XPathException("ValidationException.getConstraintClauseNumber is not available in the engine stand-in");
+		}
+
+		public virtual string getConstraintName()
+		{
+			return constraintName;
+		}
+
+		public virtual int getConstraintSchemaPart()
+		{
+			throw new net.sf.saxon.trans.XPathException("ValidationException.getConstraintSchemaPart is not available in the engine stand-in");
+		}
+
+		public virtual object getErrorCodeQName()
+		{
+			return errorCodeQName;
+		}
+
+		public virtual net.sf.saxon.type.ValidationFailure getValidationFailure()
+		{
+			throw new net.sf.saxon.trans.XPathException("ValidationException.getValidationFailure is not available in the engine stand-in");
+		}
+
+		public virtual bool hasBeenReported()
+		{
+			throw new net.sf.saxon.trans.XPathException("ValidationException.hasBeenReported is not available in the engine stand-in");
+		}
+
+		public virtual void setConstraintReference(int arg0, string arg1, global::System.IComparable arg2)
+		{
+		}
+
+		private object contextPath;
+
+		public virtual void setContextPath(object arg0)
+		{
+			this.contextPath = arg0;
+		}
+
+		private string errorCode;
+
+		public virtual void setErrorCode(string arg0)
+		{
+			this.errorCode = arg0;
+		}
+
+		private net.sf.saxon.om.Sequence errorObject;
+
+		public virtual void setErrorObject(net.sf.saxon.om.Sequence sequence0)
+		{
+			this.errorObject = sequence0;
+		}
+
+		public virtual void setHasBeenReported(bool arg0)
+		{
+		}
+
+		private object path;
+
+		public virtual void setPath(object arg0)
+		{
+			this.path = arg0;
+		}
+
+		private net.sf.saxon.type.SchemaType schemaType;
+
+		public virtual void setSchemaType(net.sf.saxon.type.SchemaType schemaType0)
+		{
+			this.schemaType = schemaType0;
+		}
+
+		private global::javax.xml.transform.SourceLocator sourceLocator;
+
+		public virtual void setSourceLocator(global::javax.xml.transform.SourceLocator sourceLocator0)
+		{
+			this.sourceLocator = sourceLocator0;
+		}
+	}
+}

@@ -1,0 +1,50 @@
+// Stand-in for the base engine's IntegerValue: the members that the files call or override.
+namespace net.sf.saxon.value
+{
+	public class IntegerValue : net.sf.saxon.value.NumericValue
+	{
+		public static net.sf.saxon.value.AtomicValue PLUS_ONE = new net.sf.saxon.value.Int64Value(1);
+
+		public static net.sf.saxon.value.IntegerValue ZERO = new net.sf.saxon.value.Int64Value(0);
+
+		public virtual net.sf.saxon.value.IntegerValue abs()
+		{
+			throw new net.sf.saxon.trans.XPathException("IntegerValue.abs is not available in the engine stand-in");
+		}
+
+		public static bool checkBigRange(object arg0, net.sf.saxon.type.BuiltInAtomicType builtInAtomicType1)
+		{
+			throw new net.sf.saxon.trans.XPathException("IntegerValue.checkBigRange is not available in the engine stand-in");
+		}
+
+		public static bool checkRange(long arg0, net.sf.saxon.type.BuiltInAtomicType builtInAtomicType1)
+		{
+			throw new net.sf.saxon.trans.XPathException("IntegerValue.checkRange is not available in the engine stand-in");
+		}
+
+		public virtual int compareTo(long arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("IntegerValue.compareTo is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.value.IntegerValue getMaxInclusive(net.sf.saxon.type.BuiltInAtomicType builtInAtomicType0)
+		{
+			throw new net.sf.saxon.trans.XPathException("IntegerValue.getMaxInclusive is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.value.IntegerValue getMinInclusive(net.sf.saxon.type.BuiltInAtomicType builtInAtomicType0)
+		{
+			throw new net.sf.saxon.trans.XPathException("IntegerValue.getMinInclusive is not available in the engine stand-in");
+		}
+
+		public new virtual long longValue()
+		{
+			throw new net.sf.saxon.trans.XPathException("IntegerValue.longValue is not available in the engine stand-in");
+		}
+
+		public static net.sf.saxon.type.ConversionResult stringToInteger(string arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("IntegerValue.stringToInteger is not available in the engine stand-in");
+		}
+	}
+}

@@ -1,0 +1,18 @@
+// Stand-in for the base engine's SingletonItem: the members that the files call or override.
+namespace net.sf.saxon.value
+{
+	public class SingletonItem : java.lang.Object
+	{
+		public SingletonItem()
+		{
+		}
+
+		public SingletonItem(net.sf.saxon.om.Item item0)
+		{
+		}
+
+		public static void wi()
+		{
+		}
+	}
+}

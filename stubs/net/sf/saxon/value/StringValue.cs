@@ -1,0 +1,97 @@
+// Stand-in for the base engine's StringValue: the members that the files call or override.
+namespace net.sf.saxon.value
+{
+	public class StringValue : net.sf.saxon.value.AtomicValue, net.sf.saxon.om.AtomicSequence
+	{
+		public StringValue()
+		{
+		}
+
+		public StringValue(object arg0)
+		{
+			setStringValueCS(arg0);
+		}
+
+		public StringValue(global::java.lang.CharSequence charSequence0, object arg1)
+		{
+			setStringValueCS(charSequence0);
+		}
+
+		public static readonly net.sf.saxon.value.StringValue EMPTY_STRING;
+
+		public static object hdg;
+
+		public static void abo()
+		{
+		}
+
+		public static net.sf.saxon.type.ConversionResult convertStringToBuiltInType(global::java.lang.CharSequence charSequence0, net.sf.saxon.type.BuiltInAtomicType builtInAtomicType1, net.sf.saxon.om.NameChecker nameChecker2)
+		{
+			throw new net.sf.saxon.trans.XPathException("StringValue.convertStringToBuiltInType is not available in the engine stand-in");
+		}
+
+		public static int[] expand(global::java.lang.CharSequence charSequence0)
+		{
+			throw new net.sf.saxon.trans.XPathException("StringValue.expand is not available in the engine stand-in");
+		}
+
+		public static void fzp()
+		{
+		}
+
+		public virtual string getStringValue()
+		{
+			return stringValueCS == null ? "" : stringValueCS.ToString();
+		}
+
+		public virtual global::java.lang.CharSequence getStringValueCS()
+		{
+			return global::java.lang.CharSequence.Cast(getStringValue());
+		}
+
+		public static void hai()
+		{
+		}
+
+		public static void hdk()
+		{
+		}
+
+		public static net.sf.saxon.value.StringValue makeStringValue(object charSequence0)
+		{
+			throw new net.sf.saxon.trans.XPathException("StringValue.makeStringValue is not available in the engine stand-in");
+		}
+
+		private object stringValueCS;
+
+		public virtual void setStringValueCS(object arg0)
+		{
+			this.stringValueCS = arg0 is global::java.lang.CharSequence ? ((global::java.lang.CharSequence)arg0).ToObject() : arg0;
+		}
+
+		public virtual int getStringLength()
+		{
+			throw new net.sf.saxon.trans.XPathException("StringValue.getStringLength is not available in the engine stand-in");
+		}
+
+		global::java.lang.CharSequence net.sf.saxon.om.AtomicSequence.getCanonicalLexicalRepresentation()
+		{
+			return (global::java.lang.CharSequence)(object)getCanonicalLexicalRepresentation();
+		}
+
+		object net.sf.saxon.om.AtomicSequence.getStringValueCS()
+		{
+			return (object)(object)getStringValueCS();
+		}
+
+		net.sf.saxon.value.AtomicValue net.sf.saxon.om.AtomicSequence.head()
+		{
+			return (net.sf.saxon.value.AtomicValue)(object)head();
+		}
+
+		net.sf.saxon.om.Item net.sf.saxon.om.Sequence.head()
+		{
+			return (net.sf.saxon.om.Item)(object)head();
+		}
+	}
+}

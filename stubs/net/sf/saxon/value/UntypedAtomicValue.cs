@@ -1,0 +1,14 @@
+// Stand-in for the base engine's UntypedAtomicValue: the members that the files call or override.
+namespace net.sf.saxon.value
+{
+	public class UntypedAtomicValue : net.sf.saxon.value.StringValue
+	{
+		public UntypedAtomicValue()
+		{
+		}
+
+		public UntypedAtomicValue(global::java.lang.CharSequence charSequence0) : base(charSequence0, null)
+		{
+		}
+	}
+}

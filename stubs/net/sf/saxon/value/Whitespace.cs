@@ -1,0 +1,118 @@
+// Stand-in for the base engine's Whitespace: the members that the files call or override.
+namespace net.sf.saxon.value
+{
+	public class Whitespace : java.lang.Object
+	{
+		public const int COLLAPSE = 1;
+
+		public const int PRESERVE = 2;
+
+		public const int REPLACE = 3;
+
+		public static global::java.lang.CharSequence applyWhitespaceNormalization(int arg0, global::java.lang.CharSequence charSequence1)
+		{
+			throw new net.sf.saxon.trans.XPathException("Whitespace.applyWhitespaceNormalization is not available in the engine stand-in");
+		}
+
+		public static global::java.lang.CharSequence collapseWhitespace(global::java.lang.CharSequence charSequence0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Whitespace.collapseWhitespace is not available in the engine stand-in");
+		}
+
+		public static bool isWhite(global::java.lang.CharSequence charSequence0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Whitespace.isWhite is not available in the engine stand-in");
+		}
+
+		public static bool isWhitespace(char arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Whitespace.isWhitespace is not available in the engine stand-in");
+		}
+
+		public static global::java.lang.CharSequence normalizeWhitespace(global::java.lang.CharSequence charSequence0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Whitespace.normalizeWhitespace is not available in the engine stand-in");
+		}
+
+		public static string trim(object arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Whitespace.trim is not available in the engine stand-in");
+		}
+
+		public static global::java.lang.CharSequence trimWhitespace(global::java.lang.CharSequence charSequence0)
+		{
+			throw new net.sf.saxon.trans.XPathException("Whitespace.trimWhitespace is not available in the engine stand-in");
+		}
+
+		// Iterates over the whitespace-separated tokens of a string.
+		public class Tokenizer : java.lang.Object, net.sf.saxon.tree.iter.AtomicIterator
+		{
+			private readonly string[] tokens;
+
+			private int position;
+
+			public Tokenizer()
+			{
+				tokens = new string[0];
+			}
+
+			public Tokenizer(global::java.lang.CharSequence input)
+			{
+				tokens = input.ToString().Split(new char[] { ' ', '\t', '\n', '\r' }, global::System.StringSplitOptions.RemoveEmptyEntries);
+			}
+
+			public virtual void forEach(object action)
+			{
+				net.sf.saxon.value.StringValue token;
+				while ((token = next()) != null)
+				{
+					((global::java.util.function.Consumer)action).accept(token);
+				}
+			}
+
+			public virtual net.sf.saxon.value.StringValue next()
+			{
+				return position < tokens.Length ? new net.sf.saxon.value.StringValue(tokens[position++]) : null;
+			}
+
+			net.sf.saxon.value.AtomicValue net.sf.saxon.tree.iter.AtomicIterator.next()
+			{
+				return next();
+			}
+
+			net.sf.saxon.om.Item net.sf.saxon.tree.iter.UnfailingIterator.next()
+			{
+				return next();
+			}
+
+			net.sf.saxon.om.Item net.sf.saxon.om.SequenceIterator.next()
+			{
+				return next();
+			}
+
+			public virtual net.sf.saxon.tree.iter.UnfailingIterator getAnother()
+			{
+				throw new net.sf.saxon.trans.XPathException("Whitespace.Tokenizer.getAnother is not available in the engine stand-in");
+			}
+
+			net.sf.saxon.om.SequenceIterator net.sf.saxon.om.SequenceIterator.getAnother()
+			{
+				return getAnother();
+			}
+
+			public virtual void close()
+			{
+			}
+
+			public virtual int getProperties()
+			{
+				return 0;
+			}
+
+			public virtual net.sf.saxon.om.GroundedValue materialize()
+			{
+				return new net.sf.saxon.value.SequenceExtent(this);
+			}
+		}
+	}
+}

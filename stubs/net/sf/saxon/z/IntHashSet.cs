@@ -1,0 +1,29 @@
+// Stand-in for the base engine's IntHashSet: the members that the files call or override.
+namespace net.sf.saxon.z
+{
+	public class IntHashSet : net.sf.saxon.z.IntSet
+	{
+		public IntHashSet()
+		{
+		}
+
+		public IntHashSet(int arg0)
+		{
+		}
+
+		public virtual bool add(int arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("IntHashSet.add is not available in the engine stand-in");
+		}
+
+		public virtual bool contains(int arg0)
+		{
+			throw new net.sf.saxon.trans.XPathException("IntHashSet.contains is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.z.IntIterator iterator()
+		{
+			throw new net.sf.saxon.trans.XPathException("IntHashSet.iterator is not available in the engine stand-in");
+		}
+	}
+}
