@@ -114,7 +114,7 @@ namespace com.weldelia.ee.bytecode
 
         // Find the next matching template rule in the imported precedences
         compiler.generateGetContext();
-        generator.invokeInstanceMethod(typeof(net.sf.saxon.trans.rules.RuleManager), "getTemplateRule", typeof(Item), typeof(net.sf.saxon.trans.Mode), java.lang.Integer.TYPE, java.lang.Integer.TYPE, typeof(XPathContext));
+        generator.invokeInstanceMethod(typeof(net.sf.saxon.trans.RuleManager), "getTemplateRule", typeof(Item), typeof(net.sf.saxon.trans.Mode), java.lang.Integer.TYPE, java.lang.Integer.TYPE, typeof(XPathContext));
 
         LabelInfo ruleNotNull = info.newLabel("ruleNotNull");
         LabelInfo applyEnd = info.newLabel("applyEnd");
@@ -144,7 +144,7 @@ namespace com.weldelia.ee.bytecode
 
         compiler.generateGetContext();
         ExpressionCompiler.allocateStatic(compiler, applyImports.getLocation());
-        generator.invokeInstanceMethod(typeof(net.sf.saxon.trans.rules.BuiltInRuleSet), "process", typeof(Item), typeof(ParameterSet), typeof(ParameterSet), typeof(XPathContext), typeof(net.sf.saxon.expr.parser.Location));
+        generator.invokeInstanceMethod(typeof(net.sf.saxon.trans.BuiltInRuleSet), "process", typeof(Item), typeof(ParameterSet), typeof(ParameterSet), typeof(XPathContext), typeof(net.sf.saxon.expr.parser.Location));
 
         generator.goTo(applyEnd);
         info.placeLabel(ruleNotNull);
