@@ -44,14 +44,14 @@ namespace com.weldelia.ee.bytecode
 			ElementCreator e = (ElementCreator) expression;
 			// Annotation used for the start tag: PRESERVE keeps whatever annotations arrive, so
 			// the element is announced as anyType; every other mode announces it as untyped.
-			SchemaType type = e.getValidationAction() == Validation.PRESERVE ? (SchemaType) AnyType.Instance : Untyped.Instance;
+			SchemaType type = e.getValidationAction() == Validation.PRESERVE ? (SchemaType) AnyType.getInstance() : Untyped.getInstance();
 
 			// For each receiver class (e.g. validator and/or type stripper) we push an instance
 			// on the stack to act as receiver for the following events
 
 			int nodeNameLocal = -1;
 
-			if (!e.PreservingTypes)
+			if (!e.isPreservingTypes())
 			{
 				// Counts receivers pushed onto the receiver stack, so the same number can be
 				// popped after endElement; only one is ever pushed here, by either branch.
@@ -71,7 +71,7 @@ namespace com.weldelia.ee.bytecode
 					g.dup();
 					// The ParseOptions is copied from the static validation options so that
 					// setting the top-level element name does not alter the shared instance.
-					allocateStatic(compiler, e.ValidationOptions);
+					allocateStatic(compiler, e.getValidationOptions());
 					g.invokeConstructor(typeof(ParseOptions), typeof(ParseOptions));
 					g.dup();
 					pushNodeName(compiler, e);
@@ -114,7 +114,7 @@ namespace com.weldelia.ee.bytecode
 			}
 
 			LabelInfo nonNullSystemId = meth.newLabel("nonNullSystemId");
-			if (e.StaticBaseURIString != null)
+			if (e.getStaticBaseURIString() != null)
 			{
 				compiler.generateGetReceiver();
 				g.showObject(compiler, "Receiver: ");
@@ -123,22 +123,22 @@ namespace com.weldelia.ee.bytecode
 				// is only a fallback.
 				g.ifNonNull(nonNullSystemId.label());
 				// if (receiver.getSystemId() == null)
-				visitAnnotation(compiler, "ElementCreator-setting system ID to " + e.StaticBaseURIString);
+				visitAnnotation(compiler, "ElementCreator-setting system ID to " + e.getStaticBaseURIString());
 				compiler.generateGetReceiver();
-				g.push(e.StaticBaseURIString);
+				g.push(e.getStaticBaseURIString());
 				g.invokeInstanceMethod(typeof(Receiver), "setSystemId", typeof(string));
 
 				meth.placeLabel(nonNullSystemId);
 			}
 
-			Expression contentExpression = e.ContentExpression;
+			Expression contentExpression = e.getContentExpression();
 
 			Location eLoc = expression.getLocation();
 
 			// Bits used: 1<<7 indicates not to inherit namespaces to the children,
 			// and 1<<16 indicates not to take namespaces from the parent.
-			int properties = e.InheritNamespacesToChildren ? 0 : unchecked(1<<7);
-			if (!e.InheritNamespacesFromParent)
+			int properties = e.isInheritNamespacesToChildren() ? 0 : unchecked(1<<7);
+			if (!e.isInheritNamespacesFromParent())
 			{
 				properties |= 65536;
 			}

@@ -15,7 +15,7 @@ namespace com.weldelia.ee.bytecode
 	{
 		public override void compileToIterator(CompilerService compiler, Expression expression)
 		{
-						Expression baseExpr = ((EmptyTextNodeRemover)expression).BaseExpression;
+						Expression baseExpr = ((EmptyTextNodeRemover)expression).getBaseExpression();
 			Generator g = compiler.getCurrentGenerator();
 			visitAnnotation(compiler, "EmptyTextNodeRemoverCompiler-Itr");
 			// The iterator object is created and duplicated before its arguments are generated,

@@ -37,18 +37,18 @@ namespace com.weldelia.ee.bytecode
 
 			int op0 = meth.allocateLocal(typeof(AtomicValue));
 			int op1 = meth.allocateLocal(typeof(AtomicValue));
-			compiler.compileToItem(ec.LhsExpression);
+			compiler.compileToItem(ec.getLhsExpression());
 			// Both operands are cast now, so the null checks and comparison below work on typed
 			// locals.
 			g.checkClass(typeof(AtomicValue));
 			g.storeLocal(op0);
-			compiler.compileToItem(ec.RhsExpression);
+			compiler.compileToItem(ec.getRhsExpression());
 			g.checkClass(typeof(AtomicValue));
 			g.storeLocal(op1);
 
 
 			// handle the empty sequence
-			if (Cardinality.allowsZero(ec.LhsExpression.Cardinality) || Cardinality.allowsZero(ec.RhsExpression.Cardinality))
+			if (Cardinality.allowsZero(ec.getLhsExpression().getCardinality()) || Cardinality.allowsZero(ec.getRhsExpression().getCardinality()))
 			{
 				LabelInfo op0Null = meth.newLabel("op0Null");
 				LabelInfo doneNullCheck = meth.newLabel("doneNullCheck");
@@ -71,7 +71,7 @@ namespace com.weldelia.ee.bytecode
 			}
 
 			// check that the values are comparable
-			if (!ec.KnownToBeComparable)
+			if (!ec.isKnownToBeComparable())
 			{
 				g.loadLocal(op0);
 				g.invokeInstanceMethod(typeof(AtomicValue), "getPrimitiveType");
@@ -84,7 +84,7 @@ namespace com.weldelia.ee.bytecode
 			}
 
 			// compare the values using the comparer
-			allocateStatic(compiler, ec.Comparer);
+			allocateStatic(compiler, ec.getComparer());
 			compiler.generateGetContext();
 			// The comparer is given the dynamic context before it is used, since the comparison
 			// may depend on it.

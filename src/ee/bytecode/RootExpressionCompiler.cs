@@ -42,7 +42,7 @@ namespace com.weldelia.ee.bytecode
 			LabelInfo notInstanceLab = m.newLabel("notInstanceLab");
 			// The null check is emitted only when static analysis says the context item might be
 			// absent; otherwise the value is assumed present.
-			if (((RootExpression)expression).ContextPossiblyUndefined)
+			if (((RootExpression)expression).isContextPossiblyUndefined())
 			{
 				LabelInfo contextNotNull = m.newLabel("contextNotNull");
 				g.dup();

@@ -35,7 +35,7 @@ namespace com.weldelia.ee.bytecode
 		public override void compileToItem(CompilerService compiler, Expression expression)
 		{
 			SystemFunctionCall sf = (SystemFunctionCall)expression;
-			net.sf.saxon.functions.SystemFunction targetFunction = sf.TargetFunction;
+			net.sf.saxon.functions.SystemFunction targetFunction = sf.getTargetFunction();
 			Generator g = compiler.getCurrentGenerator();
 			GeneratedMethodInfo m = compiler.getCurrentMethod();
 			LabelInfo end;
@@ -75,7 +75,7 @@ namespace com.weldelia.ee.bytecode
 			else if (targetFunction is Round)
 			{
 				g.loadLocal(numStore);
-				if (targetFunction.Arity == 2)
+				if (targetFunction.getArity() == 2)
 				{
 					compiler.compileToItem(sf.getArg(1));
 					// we rely on the static type inference to supply the correct types
@@ -97,12 +97,12 @@ namespace com.weldelia.ee.bytecode
 			{
 				g.loadLocal(numStore);
 				LabelInfo doRounding = null;
-				if (targetFunction.Arity == 2)
+				if (targetFunction.getArity() == 2)
 				{
 					compiler.compileToItem(sf.getArg(1));
 					// we rely on the static type inference to supply the correct types
 					g.checkClass(typeof(net.sf.saxon.value.NumericValue));
-					IntegerValue[] bounds = sf.getArg(1).IntegerBounds;
+					IntegerValue[] bounds = sf.getArg(1).getIntegerBounds();
 					// The dynamic check is emitted unless the static lower bound of the precision
 					// is at or below int.MaxValue; with no bounds it is always emitted.
 					if (bounds == null || bounds[0].compareTo((long)int.MaxValue) > 0)

@@ -120,7 +120,7 @@ namespace com.weldelia.ee.bytecode
 
 			SimpleNodeConstructor snc = (SimpleNodeConstructor)expression;
 			Configuration config = compiler.getConfiguration();
-			net.sf.saxon.type.TypeHierarchy th = config.TypeHierarchy;
+			net.sf.saxon.type.TypeHierarchy th = config.getTypeHierarchy();
 
 			// The node is built as an Orphan in memory rather than sent to a receiver, and the
 			// Orphan reference stays on the stack as the result.

@@ -35,10 +35,10 @@ namespace com.weldelia.ee.bytecode
 		/// <param name="expression"> the expression in question </param>
 		public override void compileToIterator(CompilerService compiler, Expression expression)
 		{
-			Expression primary = ((SlashExpression)expression).SelectExpression;
-			Expression secondary = ((SlashExpression)expression).ActionExpression;
-			byte myAxis = (byte)((AxisExpression)secondary).Axis;
-			NodeTest test = ((AxisExpression)secondary).NodeTest;
+			Expression primary = ((SlashExpression)expression).getSelectExpression();
+			Expression secondary = ((SlashExpression)expression).getActionExpression();
+			byte myAxis = (byte)((AxisExpression)secondary).getAxis();
+			NodeTest test = ((AxisExpression)secondary).getNodeTest();
 
 			Generator g = compiler.getCurrentGenerator();
 			GeneratedMethodInfo m = compiler.getCurrentMethod();
