@@ -6,6 +6,6 @@ namespace IKVM.Attributes
 	{
 		public readonly string[] Interfaces;
 
-		public ImplementsAttribute(string[] interfaces) { Interfaces = interfaces; }
+		public ImplementsAttribute(params string[] interfaces) { Interfaces = interfaces; }
 	}
 }

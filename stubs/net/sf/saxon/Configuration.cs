@@ -143,6 +143,18 @@ namespace net.sf.saxon
 			return null;
 		}
 
+		private bool allowStreamabilityExtensions;
+
+		public virtual bool isAllowStreamabilityExtensions()
+		{
+			return allowStreamabilityExtensions;
+		}
+
+		public virtual void setAllowStreamabilityExtensions(bool allow)
+		{
+			allowStreamabilityExtensions = allow;
+		}
+
 		public virtual bool getBooleanProperty(object feature0)
 		{
 			object value = properties.containsKey(feature0) ? properties.get(feature0) : (feature0 as net.sf.saxon.lib.Feature)?.defaultValue;

@@ -13,13 +13,25 @@ namespace net.sf.saxon.@event
 
 		public net.sf.saxon.tree.util.AttributeCollectionImpl bufferedAttributes;
 
-		public int elementNameCode;
+		public net.sf.saxon.om.NodeName elementNameCode;
 
-		public object namespaces;
+		public net.sf.saxon.om.NamespaceBinding[] namespaces;
 
 		public int namespacesSize;
 
-		public int systemId;
+		public string systemId;
+
+		public virtual bool hasAttributeInNamespace(string uri)
+		{
+			for (int i = 0; bufferedAttributes != null && i < bufferedAttributes.getLength(); i++)
+			{
+				if (bufferedAttributes.getURI(i) == uri)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
 
 		public virtual void close()
 		{

@@ -23,7 +23,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("AxisExpression.getLocation is not available in the engine stand-in");
+			return (net.sf.saxon.expr.parser.Location)location;
 		}
 
 		public virtual net.sf.saxon.pattern.NodeTest getNodeTest()

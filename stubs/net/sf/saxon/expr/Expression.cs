@@ -272,9 +272,16 @@ namespace net.sf.saxon.expr
 			return location;
 		}
 
+		private int locationId;
+
 		public virtual int getLocationId()
 		{
-			throw new net.sf.saxon.trans.XPathException("Expression.getLocationId is not available in the engine stand-in");
+			return locationId;
+		}
+
+		public virtual void setLocationId(int id)
+		{
+			locationId = id;
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getObjectName()

@@ -44,7 +44,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getAction()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.getAction is not available in the engine stand-in");
+			return action;
 		}
 
 		public override object getExpressionCompiler()
@@ -79,7 +79,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getSequence()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.getSequence is not available in the engine stand-in");
+			return sequence;
 		}
 
 		public virtual net.sf.saxon.value.SequenceType getStaticType()
@@ -118,6 +118,7 @@ namespace net.sf.saxon.expr
 
 		public virtual void setAction(net.sf.saxon.expr.Expression expression0)
 		{
+			this.action = expression0;
 		}
 
 		public virtual void setRequiredType(object arg0)
@@ -126,6 +127,7 @@ namespace net.sf.saxon.expr
 
 		public virtual void setSequence(net.sf.saxon.expr.Expression expression0)
 		{
+			this.sequence = expression0;
 		}
 
 		private int slotNumber;

@@ -69,7 +69,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.getArg is not available in the engine stand-in");
+			return arguments[arg0];
 		}
 
 		public virtual int getArity()
@@ -98,6 +98,7 @@ namespace net.sf.saxon.expr
 
 		public virtual void setArg(int arg0, object arg1)
 		{
+			arguments[arg0] = (net.sf.saxon.expr.Expression)arg1;
 		}
 
 		private net.sf.saxon.expr.Expression[] arguments;

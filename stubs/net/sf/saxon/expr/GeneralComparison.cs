@@ -68,12 +68,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.sort.AtomicComparer getAtomicComparer()
 		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getAtomicComparer is not available in the engine stand-in");
+			return (net.sf.saxon.expr.sort.AtomicComparer)atomicComparer;
 		}
 
 		public virtual int getComparisonCardinality()
 		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getComparisonCardinality is not available in the engine stand-in");
+			return comparisonCardinality;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()

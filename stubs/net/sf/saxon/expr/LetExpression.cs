@@ -10,7 +10,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getAction()
 		{
-			throw new net.sf.saxon.trans.XPathException("LetExpression.getAction is not available in the engine stand-in");
+			return (net.sf.saxon.expr.Expression)action;
 		}
 
 		public virtual int getEvaluationMode()
@@ -35,7 +35,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getSequence()
 		{
-			throw new net.sf.saxon.trans.XPathException("LetExpression.getSequence is not available in the engine stand-in");
+			return (net.sf.saxon.expr.Expression)sequence;
 		}
 
 		public virtual net.sf.saxon.expr.Operand getSequenceOp()

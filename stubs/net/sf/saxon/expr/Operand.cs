@@ -11,6 +11,7 @@ namespace net.sf.saxon.expr
 
 		public Operand(object arg0, object arg1, net.sf.saxon.expr.OperandRole operandRole2)
 		{
+			this.childExpression = arg1;
 			this.operandRole = operandRole2;
 		}
 
@@ -22,7 +23,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getChildExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("Operand.getChildExpression is not available in the engine stand-in");
+			return (net.sf.saxon.expr.Expression)childExpression;
 		}
 
 		public virtual net.sf.saxon.expr.OperandRole getOperandRole()

@@ -18,7 +18,7 @@ namespace net.sf.saxon.lib
 			throw new net.sf.saxon.trans.XPathException("Invalidity.getConstraintReference is not available in the engine stand-in");
 		}
 
-		public virtual object getContextPath()
+		public virtual net.sf.saxon.om.AbsolutePath getContextPath()
 		{
 			throw new net.sf.saxon.trans.XPathException("Invalidity.getContextPath is not available in the engine stand-in");
 		}
@@ -33,7 +33,7 @@ namespace net.sf.saxon.lib
 			throw new net.sf.saxon.trans.XPathException("Invalidity.getMessage is not available in the engine stand-in");
 		}
 
-		public virtual object getPath()
+		public virtual net.sf.saxon.om.AbsolutePath getPath()
 		{
 			throw new net.sf.saxon.trans.XPathException("Invalidity.getPath is not available in the engine stand-in");
 		}

@@ -7,11 +7,20 @@ namespace net.sf.saxon.lib
 		{
 		}
 
+		private readonly net.sf.saxon.Configuration configuration;
+
 		public InvalidityReportGenerator(net.sf.saxon.Configuration configuration0)
 		{
+			configuration = configuration0;
 		}
 
-		public int REPORT_NS;
+		public virtual net.sf.saxon.Configuration getConfiguration()
+		{
+			return configuration;
+		}
+
+		// The namespace of the report elements; the stand-in names its own.
+		public const string REPORT_NS = "urn:x-engine-stand-in:validation-report";
 
 		public virtual void createMetaData()
 		{

@@ -201,9 +201,9 @@ namespace net.sf.saxon.lib
 			this.xMLReader = arg0;
 		}
 
-		public virtual object getValidationStatisticsRecipient()
+		public virtual net.sf.saxon.lib.ValidationStatisticsRecipient getValidationStatisticsRecipient()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.getValidationStatisticsRecipient is not available in the engine stand-in");
+			return validationStatisticsRecipient;
 		}
 
 		public virtual bool isAddCommentsAfterValidationErrors()

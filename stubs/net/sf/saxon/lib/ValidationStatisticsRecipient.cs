@@ -3,5 +3,6 @@ namespace net.sf.saxon.lib
 {
 	public interface ValidationStatisticsRecipient
 	{
+		void notifyValidationStatistics(java.util.Map statistics);
 	}
 }

@@ -3,19 +3,19 @@ namespace net.sf.saxon.om
 {
 	public class AxisInfo : java.lang.Object
 	{
-		public const int ANCESTOR = 1;
+		public const int ANCESTOR = 0;
 
-		public const int ANCESTOR_OR_SELF = 2;
+		public const int ANCESTOR_OR_SELF = 1;
 
-		public const byte ATTRIBUTE = 3;
+		public const byte ATTRIBUTE = 2;
 
 		public static string axisName;
 
-		public const int CHILD = 4;
+		public const int CHILD = 3;
 
-		public const int DESCENDANT = 5;
+		public const int DESCENDANT = 4;
 
-		public const int DESCENDANT_OR_SELF = 6;
+		public const int DESCENDANT_OR_SELF = 5;
 
 		public const int FOLLOWING_SIBLING = 7;
 
@@ -25,11 +25,25 @@ namespace net.sf.saxon.om
 
 		public const int PARENT = 9;
 
-		public const int PRECEDING_OR_ANCESTOR = 10;
+		public const int PRECEDING_OR_ANCESTOR = 13;
 
 		public const int PRECEDING_SIBLING = 11;
 
-		public static object principalNodeType;
+		// The node kind each axis selects by default: attributes on the attribute axis, namespaces
+		// on the namespace axis, elements elsewhere.
+		public static short[] principalNodeType = makePrincipalNodeTypes();
+
+		private static short[] makePrincipalNodeTypes()
+		{
+			short[] kinds = new short[16];
+			for (int i = 0; i < kinds.Length; i++)
+			{
+				kinds[i] = (short)net.sf.saxon.type.Type.ELEMENT;
+			}
+			kinds[ATTRIBUTE] = (short)net.sf.saxon.type.Type.ATTRIBUTE;
+			kinds[NAMESPACE] = (short)net.sf.saxon.type.Type.NAMESPACE;
+			return kinds;
+		}
 
 		public const int SELF = 12;
 

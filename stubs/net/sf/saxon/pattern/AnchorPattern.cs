@@ -13,9 +13,13 @@ namespace net.sf.saxon.pattern
 		{
 		}
 
-		public static net.sf.saxon.pattern.Pattern getInstance()
+		public static net.sf.saxon.pattern.AnchorPattern getInstance()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnchorPattern.getInstance is not available in the engine stand-in");
+			if (Instance == null)
+			{
+				Instance = new AnchorPattern();
+			}
+			return (AnchorPattern) Instance;
 		}
 
 		public virtual bool matchesBeneathAnchor(net.sf.saxon.om.NodeInfo node, net.sf.saxon.om.NodeInfo anchor, net.sf.saxon.expr.XPathContext context)

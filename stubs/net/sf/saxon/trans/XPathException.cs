@@ -14,6 +14,11 @@ namespace net.sf.saxon.trans
 			this.errorCode = errorCode;
 		}
 
+		public XPathException(string message, javax.xml.transform.SourceLocator locator) : base(message)
+		{
+			this.locator = locator;
+		}
+
 		public XPathException(string message, System.Exception cause) : base(message, cause)
 		{
 		}

@@ -9,14 +9,17 @@ namespace net.sf.saxon.tree
 		{
 		}
 
-		public AttributeLocation(net.sf.saxon.om.StructuredQName structuredQName0, object arg1, net.sf.saxon.expr.parser.Location location2)
+		private net.sf.saxon.om.StructuredQName attributeName;
+
+		public AttributeLocation(net.sf.saxon.om.StructuredQName structuredQName0, net.sf.saxon.om.StructuredQName arg1, net.sf.saxon.expr.parser.Location location2)
 		{
 			this.elementName = structuredQName0;
+			this.attributeName = arg1;
 		}
 
-		public virtual string getAttributeName()
+		public virtual net.sf.saxon.om.StructuredQName getAttributeName()
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeLocation.getAttributeName is not available in the engine stand-in");
+			return attributeName;
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getElementName()

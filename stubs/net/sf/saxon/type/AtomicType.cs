@@ -14,6 +14,12 @@ namespace net.sf.saxon.type
 			return ((SchemaComponent)this).getComponentAsFunction();
 		}
 
+		// An atomic type's primitive type is atomic.
+		new AtomicType getPrimitiveItemType()
+		{
+			return (AtomicType)((ItemType)this).getPrimitiveItemType();
+		}
+
 		net.sf.saxon.om.StructuredQName getTypeName()
 		{
 			return getStructuredQName();

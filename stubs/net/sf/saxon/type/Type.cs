@@ -3,13 +3,13 @@ namespace net.sf.saxon.type
 {
 	public class Type : java.lang.Object
 	{
-		public const int ATTRIBUTE = 1;
+		public const int ATTRIBUTE = 2;
 
-		public const int COMMENT = 2;
+		public const int COMMENT = 8;
 
-		public const int DOCUMENT = 3;
+		public const int DOCUMENT = 9;
 
-		public const int ELEMENT = 4;
+		public const int ELEMENT = 1;
 
 		public static net.sf.saxon.type.ItemType gsu;
 
@@ -17,13 +17,13 @@ namespace net.sf.saxon.type
 
 		public static net.sf.saxon.type.ItemType ITEM_TYPE;
 
-		public const int NAMESPACE = 5;
+		public const int NAMESPACE = 13;
 
-		public const int NODE = 6;
+		public const int NODE = 0;
 
 		public const int PROCESSING_INSTRUCTION = 7;
 
-		public const int TEXT = 8;
+		public const int TEXT = 3;
 
 		public static string displayTypeName(object arg0)
 		{

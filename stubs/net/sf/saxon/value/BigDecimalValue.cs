@@ -1,7 +1,7 @@
 // Stand-in for the base engine's BigDecimalValue: the members that the files call or override.
 namespace net.sf.saxon.value
 {
-	public class BigDecimalValue : java.lang.Object
+	public class BigDecimalValue : net.sf.saxon.value.DecimalValue
 	{
 		public BigDecimalValue()
 		{

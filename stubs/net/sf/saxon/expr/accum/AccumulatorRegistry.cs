@@ -3,14 +3,22 @@ namespace net.sf.saxon.expr.accum
 {
 	public class AccumulatorRegistry : java.lang.Object
 	{
+		private readonly java.util.ArrayList accumulators = new java.util.ArrayList();
+
 		public virtual java.lang.Iterable getAllAccumulators()
 		{
-			throw new net.sf.saxon.trans.XPathException("AccumulatorRegistry.getAllAccumulators is not available in the engine stand-in");
+			return accumulators;
 		}
 
 		public virtual net.sf.saxon.om.Sequence getStreamingAccumulatorValue(net.sf.saxon.om.NodeInfo node, net.sf.saxon.expr.accum.Accumulator accumulator, net.sf.saxon.functions.AccumulatorFn.Phase phase)
 		{
 			throw new net.sf.saxon.trans.XPathException("AccumulatorRegistry.getStreamingAccumulatorValue is not available in the engine stand-in");
+		}
+
+		// The accumulators are the layer's own type, held here as objects.
+		public virtual net.sf.saxon.om.Sequence getStreamingAccumulatorValue(net.sf.saxon.om.NodeInfo node, object accumulator, net.sf.saxon.functions.AccumulatorFn.Phase phase)
+		{
+			return null;
 		}
 	}
 }

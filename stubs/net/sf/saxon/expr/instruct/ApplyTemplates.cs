@@ -80,9 +80,23 @@ namespace net.sf.saxon.expr.instruct
 			return base.getLocation();
 		}
 
-		public virtual int getLocationId()
+		public override int getLocationId()
 		{
-			throw new net.sf.saxon.trans.XPathException("ApplyTemplates.getLocationId is not available in the engine stand-in");
+			return base.getLocationId();
+		}
+
+		public virtual void init(net.sf.saxon.expr.Expression select, bool useCurrentMode, bool useTailRecursion, net.sf.saxon.trans.Mode mode)
+		{
+			this.select = select;
+			this.useCurrentMode = useCurrentMode;
+			this.useTailRecursion_ = useTailRecursion;
+			this.mode = mode;
+		}
+
+		public virtual void setActualParameters(net.sf.saxon.expr.instruct.WithParam[] actualParams, net.sf.saxon.expr.instruct.WithParam[] tunnelParams)
+		{
+			this.actualParams = actualParams;
+			this.tunnelParams = tunnelParams;
 		}
 
 		public virtual net.sf.saxon.trans.Mode getMode()

@@ -1,7 +1,7 @@
 // Stand-in for the base engine's Choose: the members that the files call or override.
 namespace net.sf.saxon.expr.instruct
 {
-	public class Choose : net.sf.saxon.expr.Expression
+	public class Choose : net.sf.saxon.expr.instruct.Instruction
 	{
 		public Choose()
 		{

@@ -12,7 +12,16 @@ namespace net.sf.saxon.expr.instruct
 		public CopyOf(net.sf.saxon.expr.Expression expression0, bool arg1, int arg2, object arg3, bool arg4)
 		{
 			this.selectExpression = expression0;
+			this.copyNamespaces = arg1;
+			this.validation = arg2;
+			this.schemaType = (net.sf.saxon.type.SchemaType)arg3;
 		}
+
+		private bool copyNamespaces;
+
+		private int validation;
+
+		private net.sf.saxon.type.SchemaType schemaType;
 
 		public virtual int getLocationId()
 		{
@@ -21,7 +30,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.type.SchemaType getSchemaType()
 		{
-			throw new net.sf.saxon.trans.XPathException("CopyOf.getSchemaType is not available in the engine stand-in");
+			return schemaType;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getSelectExpression()
@@ -31,7 +40,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual int getValidationAction()
 		{
-			throw new net.sf.saxon.trans.XPathException("CopyOf.getValidationAction is not available in the engine stand-in");
+			return validation;
 		}
 
 		public virtual bool isCopyAccumulators()
@@ -46,7 +55,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual bool isCopyNamespaces()
 		{
-			throw new net.sf.saxon.trans.XPathException("CopyOf.isCopyNamespaces is not available in the engine stand-in");
+			return copyNamespaces;
 		}
 
 		public virtual bool isValidating()

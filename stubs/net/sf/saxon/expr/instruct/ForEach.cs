@@ -9,7 +9,13 @@ namespace net.sf.saxon.expr.instruct
 
 		public ForEach(net.sf.saxon.expr.Expression expression0, net.sf.saxon.expr.Expression expression1, bool arg2, net.sf.saxon.expr.Expression expression3)
 		{
+			this.select = expression0;
+			this.action = expression1;
+			this.containsTailCall = arg2;
+			this.threads = expression3;
 		}
+
+		public bool containsTailCall;
 
 		public ForEach(object arg0, object arg1)
 		{
@@ -32,7 +38,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Expression getActionExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForEach.getActionExpression is not available in the engine stand-in");
+			return action;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getControlledExpression()
@@ -52,12 +58,12 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Expression getNumberOfThreadsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForEach.getNumberOfThreadsExpression is not available in the engine stand-in");
+			return threads;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getSelectExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForEach.getSelectExpression is not available in the engine stand-in");
+			return select;
 		}
 
 		public virtual net.sf.saxon.expr.instruct.TailCall processLeavingTail(net.sf.saxon.expr.XPathContext context)

@@ -1,13 +1,13 @@
-// Stand-in for the base engine's Template: the members that the files call or override.
+// Stand-in for the base engine's Template, the older name of its TemplateRule: the members that the files call or override.
 namespace net.sf.saxon.expr.instruct
 {
-	public class Template : java.lang.Object
+	public class Template : net.sf.saxon.expr.instruct.TemplateRule, javax.xml.transform.SourceLocator
 	{
-		public virtual void apply(net.sf.saxon.expr.XPathContextMajor xPathContextMajor0)
+		public override void apply(net.sf.saxon.expr.XPathContextMajor xPathContextMajor0)
 		{
 		}
 
-		public virtual net.sf.saxon.expr.Expression getBody()
+		public override net.sf.saxon.expr.Expression getBody()
 		{
 			throw new net.sf.saxon.trans.XPathException("Template.getBody is not available in the engine stand-in");
 		}
@@ -17,9 +17,19 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Template.getExecutable is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.instruct.SlotManager getStackFrameMap()
+		public override net.sf.saxon.expr.instruct.SlotManager getStackFrameMap()
 		{
 			throw new net.sf.saxon.trans.XPathException("Template.getStackFrameMap is not available in the engine stand-in");
+		}
+
+		public virtual string getPublicId()
+		{
+			return null;
+		}
+
+		public virtual int getColumnNumber()
+		{
+			return -1;
 		}
 
 		public virtual bool isActuallyStreamable(bool arg0, global::java.util.List list1)
@@ -27,7 +37,7 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Template.isActuallyStreamable is not available in the engine stand-in");
 		}
 
-		public virtual bool isDeclaredStreamable()
+		public override bool isDeclaredStreamable()
 		{
 			throw new net.sf.saxon.trans.XPathException("Template.isDeclaredStreamable is not available in the engine stand-in");
 		}

@@ -118,7 +118,7 @@ namespace net.sf.saxon.tree.linked
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(object arg0, net.sf.saxon.pattern.NameTest nameTest1)
+		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(int arg0, net.sf.saxon.pattern.NameTest nameTest1)
 		{
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
 		}
@@ -184,7 +184,7 @@ namespace net.sf.saxon.tree.linked
 
 		public virtual string getPublicId()
 		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getPublicId is not available in the engine stand-in");
+			return null;
 		}
 
 		public virtual net.sf.saxon.om.NodeInfo getRoot()
@@ -274,7 +274,7 @@ namespace net.sf.saxon.tree.linked
 
 		public virtual net.sf.saxon.expr.parser.Location saveLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.saveLocation is not available in the engine stand-in");
+			return new net.sf.saxon.expr.parser.ExplicitLocation(systemId, lineNumber, columnNumber);
 		}
 
 		net.sf.saxon.om.AtomicSequence net.sf.saxon.om.NodeInfo.atomize()

@@ -1,7 +1,7 @@
 // Stand-in for the base engine's LinkedTreeBuilder: the members that the files call or override.
 namespace net.sf.saxon.tree.linked
 {
-	public class LinkedTreeBuilder : java.lang.Object
+	public class LinkedTreeBuilder : net.sf.saxon.@event.Builder
 	{
 		public LinkedTreeBuilder()
 		{

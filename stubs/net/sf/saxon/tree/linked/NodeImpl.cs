@@ -1,8 +1,19 @@
 // Stand-in for the base engine's NodeImpl: the members that the files call or override.
 namespace net.sf.saxon.tree.linked
 {
-	public class NodeImpl : java.lang.Object, net.sf.saxon.om.NodeInfo
+	public class NodeImpl : java.lang.Object, net.sf.saxon.om.NodeInfo, net.sf.saxon.expr.parser.Location
 	{
+		// A node of the linked tree is its own location (the schema reader hands nodes on as locators).
+		public virtual string getPublicId()
+		{
+			return null;
+		}
+
+		public virtual net.sf.saxon.expr.parser.Location saveLocation()
+		{
+			return new net.sf.saxon.expr.parser.ExplicitLocation(getSystemId(), getLineNumber(), getColumnNumber());
+		}
+
 		public virtual string getAttributeValue(string arg0, string arg1)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeImpl.getAttributeValue is not available in the engine stand-in");

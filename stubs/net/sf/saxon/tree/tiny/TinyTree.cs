@@ -1,8 +1,28 @@
 // Stand-in for the base engine's TinyTree: the members that the files call or override.
 namespace net.sf.saxon.tree.tiny
 {
-	public class TinyTree : net.sf.saxon.tree.tiny.NodeVectorTree
+	public class TinyTree : net.sf.saxon.tree.tiny.NodeVectorTree, net.sf.saxon.om.TreeInfo
 	{
+		public virtual net.sf.saxon.Configuration getConfiguration()
+		{
+			throw new net.sf.saxon.trans.XPathException("TinyTree.getConfiguration is not available in the engine stand-in");
+		}
+
+		public virtual long getDocumentNumber()
+		{
+			throw new net.sf.saxon.trans.XPathException("TinyTree.getDocumentNumber is not available in the engine stand-in");
+		}
+
+		public virtual net.sf.saxon.om.NodeInfo selectID(string arg0, bool arg1)
+		{
+			throw new net.sf.saxon.trans.XPathException("TinyTree.selectID is not available in the engine stand-in");
+		}
+
+		public virtual global::java.util.Iterator getUnparsedEntityNames()
+		{
+			throw new net.sf.saxon.trans.XPathException("TinyTree.getUnparsedEntityNames is not available in the engine stand-in");
+		}
+
 		public virtual net.sf.saxon.om.NodeInfo getRootNode()
 		{
 			throw new net.sf.saxon.trans.XPathException("TinyTree.getRootNode is not available in the engine stand-in");
