@@ -8,8 +8,13 @@ namespace com.weldelia.ee.optim
 	using UserUnionType = com.weldelia.ee.schema.UserUnionType;
 	using SpecificFunctionType = net.sf.saxon.type.SpecificFunctionType;
 	using CallableFunctionItem = net.sf.saxon.functions.CallableFunction;
+	using StreamingApplyTemplates = com.weldelia.ee.stream.StreamingApplyTemplates;
+	using StreamingCopy = com.weldelia.ee.stream.StreamingCopy;
+	using StreamingPatternMaker = com.weldelia.ee.stream.StreamingPatternMaker;
 	using Streamability = com.weldelia.ee.stream.Streamability;
+	using TemplateInversion = com.weldelia.ee.stream.TemplateInversion;
 	using PathFinder = com.weldelia.expr.PathFinder;
+	using MultithreadedForEach = com.weldelia.expr.ee.MultithreadedForEach;
 
 	using Configuration = net.sf.saxon.Configuration;
 	using Optimizer = net.sf.saxon.expr.parser.Optimizer;
@@ -62,6 +67,7 @@ namespace com.weldelia.ee.optim
 	using NextMatch = net.sf.saxon.expr.instruct.NextMatch;
 	using ResultDocument = net.sf.saxon.expr.instruct.ResultDocument;
 	using SlotManager = net.sf.saxon.expr.instruct.SlotManager;
+	using Template = net.sf.saxon.expr.instruct.Template;
 	using TraceExpression = net.sf.saxon.expr.instruct.TraceExpression;
 	using UserFunction = net.sf.saxon.expr.instruct.UserFunction;
 	using UserFunctionParameter = net.sf.saxon.expr.instruct.UserFunctionParameter;
@@ -84,10 +90,12 @@ namespace com.weldelia.ee.optim
 	using NodeKindTest = net.sf.saxon.pattern.NodeKindTest;
 	using NodeTest = net.sf.saxon.pattern.NodeTest;
 	using Pattern = net.sf.saxon.pattern.Pattern;
+	using XSLTemplate = net.sf.saxon.style.XSLTemplate;
 	using KeyDefinition = net.sf.saxon.trans.KeyDefinition;
 	using KeyDefinitionSet = net.sf.saxon.trans.KeyDefinitionSet;
 	using KeyManager = net.sf.saxon.trans.KeyManager;
 	using NoDynamicContextException = net.sf.saxon.trans.NoDynamicContextException;
+	using RuleTarget = net.sf.saxon.trans.RuleTarget;
 	using XPathException = net.sf.saxon.trans.XPathException;
 	using AtomicType = net.sf.saxon.type.AtomicType;
 	using BuiltInAtomicType = net.sf.saxon.type.BuiltInAtomicType;
@@ -265,6 +273,178 @@ namespace com.weldelia.ee.optim
 			return gc;
 		}
 
+		/*@Override*/
+		public override Expression optimizeCopy(Expression select)
+		{
+			Expression result = base.optimizeCopy(select);
+			if (result != null)
+			{
+				return result;
+			}
+			// A streaming copy is attempted only when the allow-multithreading feature is on, and
+			// only after the base class declines.
+			if (!config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
+			{
+				return null;
+			}
+			Expression r2 = optimizeStreamingCopy(select);
+			if (r2 != null)
+			{
+				ExpressionTool.copyLocationInfo(select, r2);
+				trace("Using streaming copy");
+			}
+			return r2;
+		}
+		
+		public virtual Expression optimizeStreamingCopy(Expression select)
+		{
+			if (!(select is SlashExpression))
+			{
+				if (select is DocumentSorter)
+				{
+					trace("Cannot use streaming copy: expression is not provably in document order");
+				}
+				else
+				{
+					trace("Cannot use streaming copy: not a path expression");
+				}
+				return null;
+			}
+			TypeHierarchy th = getConfiguration().getTypeHierarchy();
+			SlashExpression path = (SlashExpression) select;
+			Expression step1 = path.getFirstStep();
+			if (!(step1 is Doc) && !(step1 is DocumentFn))
+			{
+				trace("Cannot use streaming copy: path must start with call on doc() or document()");
+				return null;
+			}
+			Expression doc = step1;
+			Expression onward = path.getRemainingSteps();
+			// Predicates peeled off the path are and-ed onto this literal true, so a path without
+			// predicates streams with a condition that is always true.
+			Expression conditions = Literal.makeLiteral(BooleanValue.TRUE);
+			if (onward is SlashExpression)
+			{
+				onward = promoteUnion((SlashExpression) onward);
+			}
+			
+			// check that every step in the onward path is an element or attribute node
+			if (onward is VennExpression)
+			{
+				java.util.HashSet components = new java.util.HashSet();
+				((VennExpression) onward).gatherComponents(1, components);
+				java.util.Iterator iter = components.iterator();
+				while (iter.hasNext())
+				{
+					Expression component = (Expression) iter.next();
+					ItemType type = component.getItemType(th);
+					if (!th.isSubType(type, NodeKindTest.ELEMENT) && !th.isSubType(type, NodeKindTest.ATTRIBUTE))
+					{
+						trace("Cannot use streaming copy: each component of union must return elements or attributes");
+						return null;
+					}
+				}
+			}
+			else
+			{
+				// Without a union the type of the whole select expression is checked instead of
+				// each branch.
+				ItemType type = select.getItemType(th);
+				if (!th.isSubType(type, NodeKindTest.ELEMENT) && !th.isSubType(type, NodeKindTest.ATTRIBUTE))
+				{
+					trace("Cannot use streaming copy: must be either all-elements or all-attributes");
+					return null;
+				}
+			}
+			FilterExpression filter;
+			// The loop strips filters from the outside in until no filter remains, leaving only
+			// steps for the pattern maker.
+			while (true)
+			{
+				filter = null;
+				if (onward is FilterExpression)
+				{
+					filter = (FilterExpression) onward;
+				}
+				else if (onward is SlashExpression)
+				{
+					filter = convertToFilterExpression((SlashExpression) onward, getConfiguration().getTypeHierarchy());
+				}
+				if (filter == null)
+					break;
+				Expression f = filter.getFilter();
+				// check the filter predicate looks at this subtree only
+				if (!f.isSubtreeExpression())
+				{
+					trace("Cannot use streaming copy: filter looks outside subtree");
+					return null;
+				}
+				conditions = new AndExpression(conditions, f);
+				onward = filter.getControllingExpression();
+			}
+			java.util.List reasonsForFailure = new java.util.ArrayList();
+			
+			// we've eliminated all the predicates, now see if we can use pattern matching for the rest
+			Pattern matchingPattern = StreamingPatternMaker.makeStreamingPattern(onward, config, reasonsForFailure);
+			if (matchingPattern == null)
+			{
+				string s = "(unspecified reason)";
+				// Only the first reason is reported.
+				if (!reasonsForFailure.isEmpty())
+				{
+					s = (string) reasonsForFailure.get(0);
+				}
+				trace("Cannot use streaming copy: " + s);
+				return null;
+			}
+			
+			StreamingCopy select2 = new StreamingCopy(doc, matchingPattern, conditions);
+			return select2;
+		}
+
+		private static Expression promoteUnion(SlashExpression path)
+		{
+			Expression step1 = path.getFirstStep();
+			Expression onward = path.getRemainingSteps();
+			if (onward is SlashExpression)
+			{
+				// Deeper steps are rewritten first, so Venn expressions nested further down are
+				// lifted before this level is examined.
+				onward = promoteUnion((SlashExpression) onward);
+			}
+			java.util.List ops = new java.util.ArrayList(3);
+			gatherUnionOperands(onward, ops);
+			// With fewer than two operands the path is returned unchanged.
+			if (ops.size() < 2)
+			{
+				return path;
+			}
+			// The first branch reuses step1 and each further branch gets a copy, so no subtree is
+			// shared. For a/(b V c V d) with Venn operator 1 the result is ((a/b) V (a/c)) V
+			// (a/d).
+			Expression e = ExpressionTool.makePathExpression(step1, (Expression) ops.get(0), false);
+			for (int i = 1; i < ops.size(); i++)
+			{
+				e = new VennExpression(e, 1, ExpressionTool.makePathExpression(step1.copy(), (Expression) ops.get(i), false));
+			}
+			return e;
+		}
+		
+		// flatten unions
+		private static void gatherUnionOperands(Expression exp, java.util.List list)
+		{
+			if (exp is VennExpression && ((VennExpression) exp).getOperator() == 1)
+			{
+				Expression[] ops = ((VennExpression) exp).getOperands();
+				gatherUnionOperands(ops[0], list);
+				gatherUnionOperands(ops[1], list);
+			}
+			else
+			{
+				list.add(exp);
+			}
+		}
+		
 		/*@Override*/
 		public override FilterExpression convertToFilterExpression(SlashExpression pathExp, TypeHierarchy th)
 		{
@@ -1081,12 +1261,94 @@ namespace com.weldelia.ee.optim
 		}
 		
 		/*@Override*/
+		public override Expression makeStreamingApplyTemplates(ApplyTemplates inst, java.util.List reasonsForFailure)
+		{
+			Expression select = inst.getSelectExpression();
+			// An expression that consumes the stream gets no streaming apply-templates and no
+			// reason is added.
+			if (Streamability.getStreamability(select, com.weldelia.ee.trans.ContextItemStaticInfoEE.DEFAULT, new java.util.ArrayList()).getSweep() == com.weldelia.ee.stream.Sweep.consuming)
+			{
+				return null;
+			}
+			else
+			{
+				if (select is Doc || select is DocumentFn)
+				{
+					Expression doc = select;
+					// A bare doc() or document() call streams by matching only the document node.
+					return new StreamingApplyTemplates(inst, doc, new ItemTypePattern(NodeKindTest.DOCUMENT));
+				}
+				else if (select is SlashExpression)
+				{
+					SlashExpression slash = (SlashExpression) select;
+					Expression doc = slash.getFirstStep();
+					if (!(doc is Doc) && !(doc is DocumentFn))
+					{
+						reasonsForFailure.add("Cannot initiate streaming apply-templates: path must start with call on doc() or document()");
+						return null;
+					}
+					Expression onward = slash.getRemainingSteps();
+					Pattern matchingPattern = StreamingPatternMaker.makeStreamingPattern(onward, config, reasonsForFailure);
+					if (matchingPattern == null)
+					{
+						return null;
+					}
+					StreamingApplyTemplates pathAT = new StreamingApplyTemplates(inst, doc, matchingPattern);
+					return pathAT;
+				}
+				else if (select is DocumentSorter)
+				{
+					reasonsForFailure.add("Cannot initiate streaming apply-templates: expression is not provably in document order");
+				}
+				else
+				{
+					reasonsForFailure.add("Cannot initiate streaming apply-templates: {" + select.ToString() + "} is not a path expression starting with doc()");
+				}
+			}
+			return null;
+		}
+		
+		/*@Override*/
+		public override RuleTarget makeInversion(Pattern pattern, Template template, ItemType nodeTest)
+		{
+			bool allowExtensions = getConfiguration().isAllowStreamabilityExtensions();
+			if (!pattern.isMotionless(allowExtensions))
+			{
+				string s = "The pattern cannot be used for a streamable template because it cannot be evaluated without repositioning the input stream";
+				// The message mentions extensions only when the pattern would pass with them
+				// enabled.
+				if (!allowExtensions && pattern.isMotionless(true))
+				{
+					s += ". (The pattern would be acceptable if Saxon streamability extensions were enabled)";
+				}
+				XPathException err = new XPathException(s, template);
+				err.setErrorCode("SXST0064");
+				throw err;
+			}
+			// A traced template body is rejected outright.
+			if (template.getBody() is TraceExpression)
+			{
+				XPathException err = new XPathException("Saxon restriction: code that uses streaming cannot be compiled with tracing enabled", template);
+				err.setErrorCode("SXST0065");
+				throw err;
+			}
+			TemplateInversion inv = new TemplateInversion(template);
+			inv.setStackFrame(template.getStackFrameMap());
+			inv.invert();
+			return inv;
+		}
+
+		/*@Override*/
 		public override Expression generateMultithreadedInstruction(Expression instruction)
 		{
-			// Only apply-templates becomes multithreaded here, and only when the allow-multithreading
-			// feature is on; a for-each runs its threads through the configuration's multithreaded
-			// iterators. Other instructions are returned unchanged.
-			if (instruction is ApplyTemplates && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
+			// Only for-each and apply-templates become multithreaded, and only when the
+			// allow-multithreading feature is on. Other instructions are returned unchanged.
+			if (instruction is ForEach && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
+			{
+				ForEach fe = (ForEach) instruction;
+				return new MultithreadedForEach(fe.getSelectExpression(), fe.getActionExpression(), false, fe.getNumberOfThreadsExpression());
+			}
+			else if (instruction is ApplyTemplates && config.getBooleanProperty(net.sf.saxon.lib.Feature.ALLOW_MULTITHREADING))
 			{
 				ApplyTemplates at = (ApplyTemplates) instruction;
 				return new MultithreadedApplyTemplates(at.getSelectExpression(), at.usesCurrentMode(), at.useTailRecursion(), at.isImplicitSelect(), at.getMode(), at.getNumberOfThreadsExpression());
@@ -1104,6 +1366,42 @@ namespace com.weldelia.ee.optim
 				return expr;
 			}
 			return ((CompilerService) compilerService).compileToByteCode(expr, objectName, evaluationMethods);
+		}
+
+		/*@Override*/
+		public override void checkStreamability(XSLTemplate sourceTemplate, Template compiledTemplate)
+		{
+			if (compiledTemplate.isDeclaredStreamable())
+			{
+				java.util.List reasons = new java.util.ArrayList();
+				// Failing the check run with true is an error, while failing only the check run
+				// with false is a warning. The same reasons list is passed to both calls.
+				if (!compiledTemplate.isActuallyStreamable(true, reasons))
+				{
+					string message = "Template rule is declared streamable but it does not satisfy the streamability rules. ";
+					java.util.Iterator iter = reasons.iterator();
+					while (iter.hasNext())
+					{
+						string s = (string) iter.next();
+						message += "\n  * " + s;
+					}
+					XPathException err = new XPathException(message);
+					err.setErrorCode("SXST0060");
+					err.setLocator(sourceTemplate);
+					throw err;
+				}
+				if (!compiledTemplate.isActuallyStreamable(false, reasons))
+				{
+					string message = "Template rule is streamable in Saxon but it does not satisfy the W3C streamability rules. ";
+					java.util.Iterator iter = reasons.iterator();
+					while (iter.hasNext())
+					{
+						string s = (string) iter.next();
+						message += "\n  * " + s;
+					}
+					sourceTemplate.getStaticContext().issueWarning(message, sourceTemplate);
+				}
+			}
 		}
 	}
 }

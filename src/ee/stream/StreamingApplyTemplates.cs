@@ -87,14 +87,14 @@ namespace com.weldelia.ee.stream
 			watchManager.setStartTagBuffer(startTagBuffer);
 			SequenceReceiver receiver = context.getReceiver();
 			ApplyTemplatesAction action = new ApplyTemplatesAction(this, new DecomposingFeed(receiver), xpathContextMajor);
-			action.setMode(this.mode);
+			action.setMode(this.mode.getDeclaringComponent());
 			action.setWatchManager(watchManager);
 			action.computeActualParams(this.actualParams);
 			action.computeTunnelParams(this.tunnelParams);
-			Trigger trigger = new Trigger(this.selectPattern, action);
+			Trigger trigger = new Trigger(this.selectPattern, action, context);
 			((PatternWatch)trigger).setAnchorNode((FleetingParentNode)watchManager.getDocumentNode());
 			trigger.setPipelineConfiguration(pipelineConfiguration);
-			watchManager.addWatch(trigger);
+			watchManager.addWatch(trigger, true);
 			// This connects buffer to watch manager, closing the chain before any document is
 			// sent.
 			startTagBuffer.setUnderlyingReceiver(watchManager);

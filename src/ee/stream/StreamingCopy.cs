@@ -263,7 +263,7 @@ namespace com.weldelia.ee.stream{
                 Conduit conduit = ((SequenceExchanger.SequencePusher) receiver).getConduit();
                 NodeTestPattern documentPattern = new NodeTestPattern(NodeKindTest.DOCUMENT);
                 DocumentStartAction action = new DocumentStartAction(this, new Sink(pipe), conduit);
-                watchManager.addWatch(new Trigger(documentPattern, action));
+                watchManager.addWatch(new Trigger(documentPattern, action, context), true);
             }
             // Start tags are buffered so that watches can be matched against a complete start tag,
             // including its attributes and namespaces, before events are passed on.
@@ -271,7 +271,7 @@ namespace com.weldelia.ee.stream{
             watchManager.setStartTagBuffer(startTagBuffer);
             DecomposingFeed decomposingFeed = new DecomposingFeed(receiver);
             Trigger trigger = SnapshotFeed.getWatch(decomposingFeed, selectPattern, watchManager, context);
-            watchManager.addWatch(trigger);
+            watchManager.addWatch(trigger, true);
             // Patterns are anchored at the streamed document node, so the select pattern is
             // matched relative to that root.
             trigger.setAnchorNode(watchManager.getDocumentNode());

@@ -16,7 +16,7 @@ using net.sf.saxon.trans;
 using net.sf.saxon.value;
 namespace com.weldelia.ee.stream
 {
-    public class TemplateInversion : Object
+    public class TemplateInversion : Object, RuleTarget
     {
         private TemplateRule originalTemplate;
         private Inversion body;
@@ -297,7 +297,7 @@ namespace com.weldelia.ee.stream.adjunct
 	{
 		"com.weldelia.ee.stream.feed.FeedMaker"
 	})]
-	public class CodepointsToStringAdjunct : StreamingAdjunct, FeedMaker
+	public class CodepointsToStringAdjunct : CodepointsToStringStreamer, FeedMaker
 	{
 		[LineNumberTable((ushort)16)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -313,7 +313,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[LineNumberTable((ushort)19)]
 		public virtual Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 		{
-		    return new CodepointsToStringFeed(this, this.getExpression(), @out, context);
+		    return new CodepointsToStringStreamer.CodepointCollectingFeed(this, this.getExpression(), @out, context);
 		}
 	}
 
@@ -321,7 +321,7 @@ namespace com.weldelia.ee.stream.adjunct
 	{
 		"com.weldelia.ee.stream.feed.FeedMaker"
 	})]
-	public class CountAdjunct : InspectionAdjunct, FeedMaker
+	public class CountAdjunct : CountStreamer, FeedMaker
 	{
 		[LineNumberTable((ushort)16)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -337,7 +337,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 		{
-		    return new CountFeed(this, this.getExpression(), @out, context);
+		    return new CountStreamer.CountFeed(this, this.getExpression(), @out, context);
 		}
 	}
 
@@ -363,9 +363,9 @@ namespace com.weldelia.ee.stream.adjunct
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 		{
-			// Only an inspection posture needs the group buffered here; for any other posture the
+			// Only a grounded posture needs the group buffered here; for any other posture the
 			// items pass straight through to the output feed.
-			if (this.getExpression().getPosture() != Posture.INSPECTION)
+			if (Streamability.getPosture(this.getExpression()) != Posture.GROUNDED)
 			{
 				return @out;
 			}
@@ -400,29 +400,27 @@ namespace com.weldelia.ee.stream.adjunct
 		})]
 		[Signature("(ZLnet/sf/saxon/expr/parser/ContextItemStaticInfo;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override PostureAndSweep computeStreamability(bool allowExtensions, ContextItemStaticInfo contextInfo, List reasons)
+		public override PostureAndSweep computeStreamability(com.weldelia.ee.trans.ContextItemStaticInfoEE contextInfo, List reasons)
 		{
-
-			int flag = allowExtensions ? 1 : 0;
 			CurrentGroupCall currentGroupCall = (CurrentGroupCall)this.getExpression();
 			ForEachGroup controllingInstruction = currentGroupCall.getControllingInstruction();
 			// Without a containing xsl:for-each-group there is no group to stream, so the call is
-			// classed as consuming and the reason is recorded when a list is supplied.
+			// classed as roaming and free-ranging and the reason is recorded when a list is supplied.
 			if (controllingInstruction == null)
 			{
 				if (reasons != null)
 				{
 					reasons.add("The current-group() function has no containing xsl:for-each-group instruction");
 				}
-				return PostureAndSweep.SINGLE_CONSUMING;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 
-			PostureAndSweep streamability = controllingInstruction.getSelectExpression().getStreamability(flag != 0, contextInfo, reasons);
-			// When the grouping population is only inspected, the call is GROUPING whatever the
-			// surrounding context, so the loop check below is skipped.
-			if (streamability.getPosture() == Posture.INSPECTION)
+			PostureAndSweep streamability = Streamability.getStreamability(controllingInstruction.getSelectExpression(), contextInfo, reasons);
+			// When the grouping population is grounded, the call is grounded and motionless
+			// whatever the surrounding context, so the loop check below is skipped.
+			if (streamability.getPosture() == Posture.GROUNDED)
 			{
-				return PostureAndSweep.GROUPING;
+				return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 			}
 			// A consuming call inside a loop would need the group more than once, which a single
 			// pass cannot give.
@@ -432,7 +430,7 @@ namespace com.weldelia.ee.stream.adjunct
 				{
 					reasons.add("The current-group() function is evaluated repeatedly");
 				}
-				return PostureAndSweep.SINGLE_CONSUMING;
+				return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 			}
 
 			// Otherwise the call takes the posture and sweep of the select expression of
@@ -546,9 +544,9 @@ namespace com.weldelia.ee.stream.adjunct
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 		{
-			// As in the grouping case, the items are buffered only for an inspection posture;
+			// As in the grouping case, the items are buffered only for a grounded posture;
 			// otherwise the output feed is returned unchanged.
-			if (this.getExpression().getPosture() != Posture.INSPECTION)
+			if (Streamability.getPosture(this.getExpression()) != Posture.GROUNDED)
 			{
 				return @out;
 			}
@@ -565,11 +563,11 @@ namespace com.weldelia.ee.stream.adjunct
 		[LineNumberTable((ushort)31)]
 		[Signature("(ZLnet/sf/saxon/expr/parser/ContextItemStaticInfo;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override PostureAndSweep computeStreamability(bool allowExtensions, ContextItemStaticInfo contextInfo, List reasons)
+		public override PostureAndSweep computeStreamability(com.weldelia.ee.trans.ContextItemStaticInfoEE contextInfo, List reasons)
 		{
-		    // Every current-merge-group() call is classed as GROUPING, with no check of context
-		    // and no reasons added.
-		    return PostureAndSweep.GROUPING;
+		    // Every current-merge-group() call is classed as grounded and motionless, with no
+		    // check of context and no reasons added.
+		    return PostureAndSweep.GROUNDED_AND_MOTIONLESS;
 		}
 
 		[LineNumberTable((ushort)45)]

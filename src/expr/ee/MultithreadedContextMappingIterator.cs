@@ -4,7 +4,7 @@ namespace com.weldelia.expr.ee
 {
 	using IKVM.Attributes;
 	
-	using com.weldelia.stream;
+	using com.weldelia.ee.stream;
 	
 	using Expression = net.sf.saxon.expr.Expression;
 	using LastPositionFinder = net.sf.saxon.expr.LastPositionFinder;
@@ -54,7 +54,7 @@ namespace com.weldelia.expr.ee
 			this.context = context;
 			this.threads = threads;
 			
-			this.lastPositionFinder = new dx(this, context);
+			this.lastPositionFinder = new LastPositionTracker(context);
 			
 			queue = new java.util.LinkedList();
 			// Starts evaluations for the first threads items up front. A threads value of 0 starts

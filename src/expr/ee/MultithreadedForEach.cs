@@ -45,11 +45,11 @@ namespace com.weldelia.expr.ee
         /// </summary>
         private net.sf.saxon.om.SequenceIterator mapOneItem(net.sf.saxon.expr.XPathContext context, java.util.concurrent.ThreadPoolExecutor threadPool)
         {
-            var conduit = new com.weldelia.stream.Conduit();
+            var conduit = new com.weldelia.ee.stream.Conduit();
             net.sf.saxon.@event.PipelineConfiguration pipe = context.getController().makePipelineConfiguration();
             pipe.setHostLanguage(this.getContainer().getHostLanguage());
-            var thread = new com.weldelia.stream.SequenceExchanger.EvaluationThread(action, pipe, context, conduit);
-            var seq = new com.weldelia.stream.SequenceExchanger.Consumer(conduit, thread);
+            var thread = new com.weldelia.ee.stream.SequenceExchanger.EvaluationThread(action, pipe, context, conduit);
+            var seq = new com.weldelia.ee.stream.SequenceExchanger.Consumer(conduit, thread);
             threadPool.execute(thread);
             return seq;
         }
@@ -110,7 +110,7 @@ namespace com.weldelia.expr.ee
         {
             var receiver = context.getReceiver();
             var originalContext = context.newContext();
-            var originalBodyProtector = new LastPositionTracker(this, originalContext);
+            var originalBodyProtector = new LastPositionTracker(originalContext);
             var threadCount = evaluateThreads(context);
             var handler = new MyRejectedExecutionHandelerImpl(this);
             var threadPool = new java.util.concurrent.ThreadPoolExecutor(threadCount,
@@ -163,9 +163,9 @@ namespace com.weldelia.expr.ee
             return new MultithreadedContextMappingIterator(action, chunkCtx, threadCount);
         }
 
-        public override com.weldelia.bytecode.ExpressionCompiler getExpressionCompiler()
+        public override com.weldelia.ee.bytecode.ExpressionCompiler getExpressionCompiler()
         {
-            return new com.weldelia.bytecode.InterpretedExpressionCompiler();
+            return new com.weldelia.ee.bytecode.InterpretedExpressionCompiler();
         }
 
         protected internal override void explainThreads(net.sf.saxon.trace.ExpressionPresenter output)
