@@ -20,7 +20,6 @@ using net.sf.saxon.z;
 using TinyBuilder = net.sf.saxon.tree.tiny.TinyBuilder;
 using TinyNodeImpl = net.sf.saxon.tree.tiny.TinyNodeImpl;
 using TinyTree = net.sf.saxon.tree.tiny.TinyTree;
-using IAccumulatorData = com.weldelia.xslt3.instruct.IAccumulatorData;
 
 namespace com.weldelia.ee.stream.feed
 {
@@ -93,7 +92,7 @@ namespace com.weldelia.ee.stream.feed
 			proxy = new Sink(getPipelineConfiguration());
 		}
 
-		public virtual /*@Nullable*/ SequenceReceiver getReceiver()
+		public override /*@Nullable*/ SequenceReceiver getReceiver()
 		{
 			return proxy;
 		}
