@@ -12,7 +12,7 @@ using net.sf.saxon.trans;
 using net.sf.saxon.tree.iter;
 using net.sf.saxon.value;
 
-using com.weldelia.bytecode;
+using com.weldelia.ee.bytecode;
 
 
 
