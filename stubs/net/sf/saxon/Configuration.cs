@@ -76,7 +76,7 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.om.TreeInfo buildDocumentTree(global::javax.xml.transform.stream.StreamSource streamSource0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.buildDocumentTree is not available in the engine stand-in");
+			return buildDocumentTree(streamSource0, new net.sf.saxon.lib.ParseOptions());
 		}
 
 		public virtual void checkLicensedFeature(int feature, string name, int localLicenseId)
@@ -364,11 +364,17 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.type.SchemaType getSchemaType(net.sf.saxon.om.StructuredQName name)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getSchemaType is not available in the engine stand-in");
+			// Without a schema, only the built-in types have names.
+			return name.getURI() == "http://www.w3.org/2001/XMLSchema" ? net.sf.saxon.type.BuiltInType.getSchemaTypeByLocalName(name.getLocalPart()) : null;
 		}
 
 		public virtual net.sf.saxon.lib.SerializerFactory getSerializerFactory()
 		{
+			// Every configuration has a serializer factory; the plain one serves until another is set.
+			if (serializerFactory == null)
+			{
+				serializerFactory = new net.sf.saxon.lib.SerializerFactory(this);
+			}
 			return serializerFactory;
 		}
 
@@ -933,9 +939,13 @@ namespace net.sf.saxon
 			getStandardErrorOutput().println("Error: " + err.getMessage());
 		}
 
+		// The stand-in builds every document as a tiny tree.
 		public virtual net.sf.saxon.om.TreeInfo buildDocumentTree(javax.xml.transform.Source source, net.sf.saxon.lib.ParseOptions options)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.buildDocumentTree is not available in the engine stand-in");
+			net.sf.saxon.tree.tiny.TinyBuilder builder = new net.sf.saxon.tree.tiny.TinyBuilder(makePipelineConfiguration());
+			builder.setSystemId(source.getSystemId());
+			net.sf.saxon.@event.Sender.send(source, builder, options);
+			return builder.getTree();
 		}
 
 		public virtual net.sf.saxon.om.DocumentInfo buildDocument(javax.xml.transform.Source source, net.sf.saxon.lib.ParseOptions options)

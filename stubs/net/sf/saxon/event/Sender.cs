@@ -3,8 +3,141 @@ namespace net.sf.saxon.@event
 {
 	public class Sender : java.lang.Object
 	{
+		// A node is copied; a stream source is parsed by System.Xml, its events passed on as they come.
 		public static void send(global::javax.xml.transform.Source source0, object arg1, net.sf.saxon.lib.ParseOptions parseOptions2)
 		{
+			Receiver @out = (Receiver)arg1;
+			net.sf.saxon.om.NamePool pool = @out.getPipelineConfiguration() == null ? null : @out.getPipelineConfiguration().getConfiguration().getNamePool();
+			net.sf.saxon.om.SpaceStrippingRule rule = parseOptions2 == null ? null : parseOptions2.getSpaceStrippingRule();
+			if (rule != null)
+			{
+				@out = rule.makeStripper(@out);
+			}
+			net.sf.saxon.expr.parser.Location loc = net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION;
+			if (source0 is net.sf.saxon.om.NodeInfo || source0 is net.sf.saxon.om.TreeInfo)
+			{
+				net.sf.saxon.om.NodeInfo node = source0 as net.sf.saxon.om.NodeInfo ?? ((net.sf.saxon.om.TreeInfo)source0).getRootNode();
+				@out.open();
+				node.copy(@out, 0, loc);
+				@out.close();
+				return;
+			}
+			global::javax.xml.transform.stream.StreamSource ss = source0 as global::javax.xml.transform.stream.StreamSource;
+			if (ss == null)
+			{
+				throw new net.sf.saxon.trans.XPathException("Sender.send of a " + source0.GetType().Name + " is not available in the engine stand-in");
+			}
+			global::System.Xml.XmlReaderSettings settings = new global::System.Xml.XmlReaderSettings();
+			settings.DtdProcessing = global::System.Xml.DtdProcessing.Parse;
+			settings.XmlResolver = new global::System.Xml.XmlUrlResolver();
+			string systemId = ss.getSystemId();
+			global::System.Xml.XmlReader reader;
+			if (ss.getInputStream() != null)
+			{
+				global::System.IO.MemoryStream bytes = new global::System.IO.MemoryStream();
+				byte[] buffer = new byte[8192];
+				int n;
+				while ((n = ss.getInputStream().read(buffer, 0, buffer.Length)) > 0)
+				{
+					bytes.Write(buffer, 0, n);
+				}
+				bytes.Position = 0;
+				reader = global::System.Xml.XmlReader.Create(bytes, settings, systemId);
+			}
+			else if (ss.getReader() != null)
+			{
+				global::System.Text.StringBuilder chars = new global::System.Text.StringBuilder();
+				char[] buffer = new char[8192];
+				int n;
+				while ((n = ss.getReader().read(buffer, 0, buffer.Length)) > 0)
+				{
+					chars.Append(buffer, 0, n);
+				}
+				reader = global::System.Xml.XmlReader.Create(new global::System.IO.StringReader(chars.ToString()), settings, systemId);
+			}
+			else
+			{
+				// A Java file URI may have one slash after the scheme, which .NET reads as a relative path.
+				reader = global::System.Xml.XmlReader.Create(systemId.StartsWith("file:/") && !systemId.StartsWith("file://") ? "file://" + systemId.Substring(5) : systemId, settings);
+			}
+			try
+			{
+				@out.open();
+				@out.startDocument(0);
+				int depth = 0;
+				while (reader.Read())
+				{
+					switch (reader.NodeType)
+					{
+						case global::System.Xml.XmlNodeType.Element:
+						{
+							bool empty = reader.IsEmptyElement;
+							@out.startElement(name(reader, pool), net.sf.saxon.type.Untyped.getInstance(), loc, 0);
+							while (reader.MoveToNextAttribute())
+							{
+								if (reader.NamespaceURI == "http://www.w3.org/2000/xmlns/")
+								{
+									@out.@namespace(new net.sf.saxon.om.NamespaceBinding(reader.Prefix.Length == 0 ? "" : reader.LocalName, reader.Value), 0);
+								}
+							}
+							reader.MoveToElement();
+							while (reader.MoveToNextAttribute())
+							{
+								if (reader.NamespaceURI != "http://www.w3.org/2000/xmlns/")
+								{
+									@out.attribute(name(reader, pool), net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC, global::java.lang.CharSequence.Cast(reader.Value), loc, 0);
+								}
+							}
+							reader.MoveToElement();
+							@out.startContent();
+							if (empty)
+							{
+								@out.endElement();
+							}
+							else
+							{
+								depth++;
+							}
+							break;
+						}
+						case global::System.Xml.XmlNodeType.EndElement:
+							@out.endElement();
+							depth--;
+							break;
+						case global::System.Xml.XmlNodeType.Text:
+						case global::System.Xml.XmlNodeType.CDATA:
+						case global::System.Xml.XmlNodeType.Whitespace:
+						case global::System.Xml.XmlNodeType.SignificantWhitespace:
+							// Whitespace outside the document element is not content.
+							if (depth > 0)
+							{
+								@out.characters(global::java.lang.CharSequence.Cast(reader.Value), loc, 0);
+							}
+							break;
+						case global::System.Xml.XmlNodeType.Comment:
+							@out.comment(global::java.lang.CharSequence.Cast(reader.Value), loc, 0);
+							break;
+						case global::System.Xml.XmlNodeType.ProcessingInstruction:
+							@out.processingInstruction(reader.Name, global::java.lang.CharSequence.Cast(reader.Value), loc, 0);
+							break;
+					}
+				}
+				@out.endDocument();
+				@out.close();
+			}
+			catch (global::System.Xml.XmlException e)
+			{
+				throw new net.sf.saxon.trans.XPathException(e.Message, e);
+			}
+			finally
+			{
+				reader.Dispose();
+			}
+		}
+
+		private static net.sf.saxon.om.NodeName name(global::System.Xml.XmlReader reader, net.sf.saxon.om.NamePool pool)
+		{
+			return pool == null ? new net.sf.saxon.om.FingerprintedQName(reader.Prefix, reader.NamespaceURI, reader.LocalName) : new net.sf.saxon.om.FingerprintedQName(reader.Prefix, reader.NamespaceURI, reader.LocalName, pool.allocateFingerprint(reader.NamespaceURI, reader.LocalName));
 		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the base engine's EventMappingIterator: the members that the files call or override.
 namespace net.sf.saxon.evpull
 {
-	public class EventMappingIterator : java.lang.Object
+	public class EventMappingIterator : net.sf.saxon.evpull.EventIterator
 	{
 		public EventMappingIterator()
 		{

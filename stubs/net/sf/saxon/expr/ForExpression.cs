@@ -15,6 +15,11 @@ namespace net.sf.saxon.expr
 
 		public net.sf.saxon.expr.LocalBinding positionVariable;
 
+		public virtual void setPositionVariable(net.sf.saxon.expr.PositionVariable variable)
+		{
+			positionVariable = variable;
+		}
+
 		public object requiredType;
 
 		public net.sf.saxon.expr.Expression sequence;
@@ -69,7 +74,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.PositionVariable getPositionVariable()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.getPositionVariable is not available in the engine stand-in");
+			return (net.sf.saxon.expr.PositionVariable)positionVariable;
 		}
 
 		protected internal virtual int getRangeVariableCardinality()
@@ -99,7 +104,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.om.StructuredQName getVariableQName()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.getVariableQName is not available in the engine stand-in");
+			return (net.sf.saxon.om.StructuredQName)variableQName;
 		}
 
 		public virtual net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext context)
@@ -144,7 +149,7 @@ namespace net.sf.saxon.expr
 			this.variableQName = structuredQName0;
 		}
 
-		public class EventMappingAction : java.lang.Object
+		public class EventMappingAction : net.sf.saxon.evpull.EventMappingAction
 		{
 			public EventMappingAction()
 			{

@@ -49,7 +49,7 @@ namespace net.sf.saxon.expr
 
 		public static net.sf.saxon.expr.Expression makeEmptySequence()
 		{
-			throw new net.sf.saxon.trans.XPathException("Literal.makeEmptySequence is not available in the engine stand-in");
+			return new Literal((net.sf.saxon.om.GroundedValue)net.sf.saxon.value.EmptySequence.getInstance());
 		}
 
 		public static net.sf.saxon.expr.Literal makeLiteral(object value)

@@ -3,6 +3,8 @@ namespace net.sf.saxon.expr
 {
 	public class Operand : java.lang.Object
 	{
+		private net.sf.saxon.expr.Expression parentExpression;
+
 		private net.sf.saxon.expr.OperandRole operandRole;
 
 		public Operand()
@@ -17,6 +19,7 @@ namespace net.sf.saxon.expr
 
 		public Operand(net.sf.saxon.expr.Expression expression0, object arg1)
 		{
+			this.parentExpression = expression0;
 		}
 
 		public net.sf.saxon.expr.Expression ChildExpression;
@@ -33,7 +36,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getParentExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("Operand.getParentExpression is not available in the engine stand-in");
+			return parentExpression;
 		}
 
 		public virtual net.sf.saxon.expr.OperandUsage getUsage()

@@ -1,7 +1,7 @@
 // Stand-in for the base engine's PositionVariable: the members that the files call or override.
 namespace net.sf.saxon.expr
 {
-	public class PositionVariable : java.lang.Object
+	public class PositionVariable : java.lang.Object, net.sf.saxon.expr.LocalBinding
 	{
 		public virtual int getLocalSlotNumber()
 		{
@@ -13,6 +13,16 @@ namespace net.sf.saxon.expr
 		public virtual void setVariableQName(net.sf.saxon.om.StructuredQName structuredQName0)
 		{
 			this.variableQName = structuredQName0;
+		}
+
+		public virtual net.sf.saxon.om.StructuredQName getVariableQName()
+		{
+			return variableQName;
+		}
+
+		public virtual net.sf.saxon.value.SequenceType getRequiredType()
+		{
+			return net.sf.saxon.value.SequenceType.SINGLE_INTEGER;
 		}
 	}
 }

@@ -3,12 +3,15 @@ namespace net.sf.saxon.expr
 {
 	public class TryCatch : net.sf.saxon.expr.Expression
 	{
+		private net.sf.saxon.expr.Expression tryExpr;
+
 		public TryCatch()
 		{
 		}
 
 		public TryCatch(net.sf.saxon.expr.Expression expression0)
 		{
+			this.tryExpr = expression0;
 		}
 
 		public virtual void addCatchExpression(object qNameTest0, net.sf.saxon.expr.Expression expression1)
@@ -29,7 +32,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getTryExpr()
 		{
-			throw new net.sf.saxon.trans.XPathException("TryCatch.getTryExpr is not available in the engine stand-in");
+			return tryExpr;
 		}
 	}
 }

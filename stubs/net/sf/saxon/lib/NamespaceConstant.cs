@@ -13,6 +13,8 @@ namespace net.sf.saxon.lib
 
 		public const string FN = "http://www.w3.org/2005/xpath-functions";
 
+		public const string ERR = "http://www.w3.org/2005/xqt-errors";
+
 		public const string MAP_FUNCTIONS = "http://www.w3.org/2005/xpath-functions/map";
 
 		public const string NULL = "";
@@ -36,9 +38,10 @@ namespace net.sf.saxon.lib
 			throw new net.sf.saxon.trans.XPathException("NamespaceConstant.getUriForConventionalPrefix is not available in the engine stand-in");
 		}
 
+		// The namespaces that the XSLT specification reserves.
 		public static bool isReserved(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NamespaceConstant.isReserved is not available in the engine stand-in");
+			return arg0 != null && (arg0 == XSLT || arg0 == FN || arg0 == XML || arg0 == SCHEMA || arg0 == SCHEMA_INSTANCE || arg0 == ERR || arg0 == MAP_FUNCTIONS || arg0 == ARRAY_FUNCTIONS || arg0 == "http://www.w3.org/2005/xpath-functions/math");
 		}
 
 		public static bool isReservedInQuery30(string arg0)

@@ -46,7 +46,7 @@ namespace net.sf.saxon.lib
 
 		public virtual net.sf.saxon.om.StructuredQName getTopLevelElement()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.getTopLevelElement is not available in the engine stand-in");
+			return (net.sf.saxon.om.StructuredQName)topLevelElement;
 		}
 
 		public virtual net.sf.saxon.type.SchemaType getTopLevelType()

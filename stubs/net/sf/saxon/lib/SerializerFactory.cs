@@ -60,19 +60,36 @@ namespace net.sf.saxon.lib
 			throw new net.sf.saxon.trans.XPathException("SerializerFactory.getPropertySorter is not available in the engine stand-in");
 		}
 
+		// A receiver is its own destination; a stream result gets the XML emitter (the one output method
+		// of the stand-in).
 		public virtual net.sf.saxon.@event.Receiver getReceiver(global::javax.xml.transform.Result result, net.sf.saxon.serialize.SerializationProperties props, net.sf.saxon.@event.PipelineConfiguration pipe)
 		{
-			throw new net.sf.saxon.trans.XPathException("SerializerFactory.getReceiver is not available in the engine stand-in");
+			if (result is net.sf.saxon.@event.Receiver receiver)
+			{
+				return receiver;
+			}
+			if (!(result is global::javax.xml.transform.stream.StreamResult))
+			{
+				throw new net.sf.saxon.trans.XPathException("SerializerFactory.getReceiver for a " + result.GetType().Name + " is not available in the engine stand-in");
+			}
+			net.sf.saxon.serialize.XMLEmitter emitter = new net.sf.saxon.serialize.XMLEmitter();
+			emitter.setPipelineConfiguration(pipe);
+			emitter.setStreamResult((global::javax.xml.transform.stream.StreamResult)result);
+			if (props != null)
+			{
+				emitter.setOutputProperties(props.getProperties());
+			}
+			return emitter;
 		}
 
 		public virtual net.sf.saxon.@event.Receiver getReceiver(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("SerializerFactory.getReceiver is not available in the engine stand-in");
+			return getReceiver((global::javax.xml.transform.Result)arg0, null, config == null ? null : config.makePipelineConfiguration());
 		}
 
 		public virtual net.sf.saxon.@event.Receiver getReceiver(global::javax.xml.transform.Result result0, object arg1, object arg2)
 		{
-			throw new net.sf.saxon.trans.XPathException("SerializerFactory.getReceiver is not available in the engine stand-in");
+			return getReceiver(result0, arg1 as net.sf.saxon.serialize.SerializationProperties, arg2 as net.sf.saxon.@event.PipelineConfiguration);
 		}
 
 		protected internal virtual net.sf.saxon.serialize.Emitter newHTMLEmitter(global::java.util.Properties properties)

@@ -13,7 +13,7 @@ namespace net.sf.saxon.om
 
 		public static net.sf.saxon.om.NodeName makeName(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NameOfNode.makeName is not available in the engine stand-in");
+			return new net.sf.saxon.om.FingerprintedQName(nodeInfo0.getPrefix(), nodeInfo0.getURI(), nodeInfo0.getLocalPart());
 		}
 	}
 }

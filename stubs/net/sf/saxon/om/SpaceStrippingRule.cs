@@ -5,7 +5,7 @@ namespace net.sf.saxon.om
 	{
 		public virtual net.sf.saxon.@event.Receiver makeStripper(net.sf.saxon.@event.Receiver receiver0)
 		{
-			throw new net.sf.saxon.trans.XPathException("SpaceStrippingRule.makeStripper is not available in the engine stand-in");
+			return new net.sf.saxon.@event.Stripper(this, receiver0);
 		}
 
 		public virtual void export(net.sf.saxon.trace.ExpressionPresenter expressionPresenter0)

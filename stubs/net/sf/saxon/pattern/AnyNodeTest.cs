@@ -1,11 +1,23 @@
 // Stand-in for the base engine's AnyNodeTest: the members that the files call or override.
 namespace net.sf.saxon.pattern
 {
-	public class AnyNodeTest : java.lang.Object
+	public class AnyNodeTest : net.sf.saxon.pattern.NodeTest
 	{
+		private static readonly AnyNodeTest THE_INSTANCE = new AnyNodeTest();
+
 		public static net.sf.saxon.pattern.NodeTest getInstance()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnyNodeTest.getInstance is not available in the engine stand-in");
+			return THE_INSTANCE;
+		}
+
+		public override bool matches(net.sf.saxon.om.NodeInfo node)
+		{
+			return true;
+		}
+
+		public override bool matches(int nodeKind, net.sf.saxon.om.NodeName name, net.sf.saxon.type.SchemaType annotation)
+		{
+			return true;
 		}
 	}
 }

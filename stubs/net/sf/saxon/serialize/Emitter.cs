@@ -62,7 +62,9 @@ namespace net.sf.saxon.serialize
 				outputStream = streamResult.getOutputStream();
 				if (outputStream == null && streamResult.getSystemId() != null)
 				{
-					outputStream = new global::java.io.FileOutputStream(new global::System.Uri(streamResult.getSystemId()).LocalPath);
+					// A Java file URI may have one slash after the scheme, which .NET does not parse.
+					string id = streamResult.getSystemId();
+					outputStream = new global::java.io.FileOutputStream(id.StartsWith("file:") ? new global::System.Uri(id.StartsWith("file://") ? id : "file://" + id.Substring(5)).LocalPath : id);
 				}
 			}
 			return outputStream;

@@ -51,7 +51,7 @@ namespace net.sf.saxon.trans
 
 		public virtual net.sf.saxon.om.Sequence getErrorObject()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathException.getErrorObject is not available in the engine stand-in");
+			return errorObject;
 		}
 
 		public virtual global::System.Exception getException()
@@ -61,7 +61,7 @@ namespace net.sf.saxon.trans
 
 		public virtual global::javax.xml.transform.SourceLocator getLocator()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathException.getLocator is not available in the engine stand-in");
+			return (locator ?? location) as global::javax.xml.transform.SourceLocator;
 		}
 
 		public virtual net.sf.saxon.expr.XPathContext getXPathContext()

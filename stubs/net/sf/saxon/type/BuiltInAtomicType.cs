@@ -117,8 +117,17 @@ namespace net.sf.saxon.type
 		{
 		}
 
+		private static readonly global::System.Collections.Generic.Dictionary<string, BuiltInAtomicType> byLocalName = new global::System.Collections.Generic.Dictionary<string, BuiltInAtomicType>();
+
+		internal static BuiltInAtomicType forLocalName(string localName)
+		{
+			BuiltInAtomicType type;
+			return byLocalName.TryGetValue(localName, out type) ? type : null;
+		}
+
 		private BuiltInAtomicType(int fingerprint, string localName, BuiltInAtomicType baseType, bool primitive)
 		{
+			byLocalName[localName] = this;
 			this.fingerprint = fingerprint;
 			this.localName = localName;
 			this.baseType = baseType;

@@ -10,7 +10,15 @@ namespace net.sf.saxon.type
 
 		public static net.sf.saxon.type.SchemaType getSchemaTypeByLocalName(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("BuiltInType.getSchemaTypeByLocalName is not available in the engine stand-in");
+			switch (arg0)
+			{
+				case "anyType":
+					return AnyType.getInstance();
+				case "untyped":
+					return Untyped.getInstance();
+				default:
+					return BuiltInAtomicType.forLocalName(arg0);
+			}
 		}
 	}
 }

@@ -9,25 +9,41 @@ namespace net.sf.saxon.type
 
 		public ValidationFailure(string arg0)
 		{
+			this.message = arg0;
 		}
+
+		private int schemaPart = -1;
+
+		private string constraintName;
+
+		private string constraintClause;
+
+		private bool reported;
+
+		private global::java.util.List offendingNodes;
 
 		public virtual void addOffendingNode(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
+			if (offendingNodes == null)
+			{
+				offendingNodes = new global::java.util.ArrayList();
+			}
+			offendingNodes.add(nodeInfo0);
 		}
 
 		public virtual int getColumnNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getColumnNumber is not available in the engine stand-in");
+			return locator == null ? -1 : locator.getColumnNumber();
 		}
 
 		public virtual object getConstraintClauseNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getConstraintClauseNumber is not available in the engine stand-in");
+			return constraintClause;
 		}
 
 		public virtual object getConstraintName()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getConstraintName is not available in the engine stand-in");
+			return constraintName;
 		}
 
 		public virtual string getErrorCode()
@@ -37,17 +53,17 @@ namespace net.sf.saxon.type
 
 		public virtual net.sf.saxon.om.StructuredQName getErrorCodeQName()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getErrorCodeQName is not available in the engine stand-in");
+			return errorCode == null ? null : new net.sf.saxon.om.StructuredQName("err", net.sf.saxon.lib.NamespaceConstant.ERR, errorCode);
 		}
 
 		public virtual object getInvalidNode()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getInvalidNode is not available in the engine stand-in");
+			return invalidNode;
 		}
 
 		public virtual int getLineNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getLineNumber is not available in the engine stand-in");
+			return locator == null ? -1 : locator.getLineNumber();
 		}
 
 		public virtual string getMessage()
@@ -57,27 +73,27 @@ namespace net.sf.saxon.type
 
 		public virtual net.sf.saxon.om.AbsolutePath getPath()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getPath is not available in the engine stand-in");
+			return path;
 		}
 
 		public virtual object getPublicId()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getPublicId is not available in the engine stand-in");
+			return null;
 		}
 
 		public virtual int getSchemaPart()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getSchemaPart is not available in the engine stand-in");
+			return schemaPart;
 		}
 
 		public virtual object getSystemId()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getSystemId is not available in the engine stand-in");
+			return locator == null ? null : locator.getSystemId();
 		}
 
 		public virtual bool hasBeenReported()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.hasBeenReported is not available in the engine stand-in");
+			return reported;
 		}
 
 		public virtual net.sf.saxon.type.ValidationException makeException()
@@ -92,6 +108,9 @@ namespace net.sf.saxon.type
 
 		public virtual void setConstraintReference(int arg0, string arg1, string arg2)
 		{
+			this.schemaPart = arg0;
+			this.constraintName = arg1;
+			this.constraintClause = arg2;
 		}
 
 		private object contextPath;
@@ -110,6 +129,7 @@ namespace net.sf.saxon.type
 
 		public virtual void setHasBeenReported(bool arg0)
 		{
+			this.reported = arg0;
 		}
 
 		private net.sf.saxon.om.NodeInfo invalidNode;
@@ -156,7 +176,7 @@ namespace net.sf.saxon.type
 
 		public virtual global::java.util.List getOffendingNodes()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.getOffendingNodes is not available in the engine stand-in");
+			return offendingNodes;
 		}
 	}
 }

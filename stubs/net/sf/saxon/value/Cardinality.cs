@@ -8,7 +8,7 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("Cardinality.allowsMany is not available in the engine stand-in");
 		}
 
-		public static bool allowsZero(int arg0)
+		public static bool allowsZero(object arg0)
 		{
 			throw new net.sf.saxon.trans.XPathException("Cardinality.allowsZero is not available in the engine stand-in");
 		}

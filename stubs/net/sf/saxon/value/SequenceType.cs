@@ -7,8 +7,49 @@ namespace net.sf.saxon.value
 		{
 		}
 
+		private readonly net.sf.saxon.type.ItemType primaryType;
+
+		private readonly int cardinality;
+
 		public SequenceType(net.sf.saxon.type.AtomicType atomicType0, object arg1)
 		{
+			this.primaryType = atomicType0;
+			this.cardinality = arg1 is int c ? c : ((java.lang.Integer)arg1).intValue();
+		}
+
+		private SequenceType(int cardinality, net.sf.saxon.type.ItemType primaryType)
+		{
+			this.primaryType = primaryType;
+			this.cardinality = cardinality;
+		}
+
+		// The named sequence types; ANY_SEQUENCE comes first, since the map type is made from it.
+		static SequenceType()
+		{
+			net.sf.saxon.type.ItemType item = net.sf.saxon.type.AnyItemType.getInstance();
+			net.sf.saxon.type.ItemType node = net.sf.saxon.pattern.AnyNodeTest.getInstance();
+			net.sf.saxon.type.ItemType atomic = net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC;
+			ANY_SEQUENCE = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_MORE, item);
+			SINGLE_ITEM = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, item);
+			OPTIONAL_ITEM = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE, item);
+			NON_EMPTY_SEQUENCE = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ONE_OR_MORE, item);
+			EMPTY_SEQUENCE = new SequenceType(net.sf.saxon.expr.StaticProperty.EMPTY, item);
+			SINGLE_NODE = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, node);
+			OPTIONAL_NODE = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE, node);
+			NODE_SEQUENCE = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_MORE, node);
+			ATOMIC_SEQUENCE = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_MORE, atomic);
+			ANY_ATOMIC_VALUE = ATOMIC_SEQUENCE;
+			SINGLE_ATOMIC = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, atomic);
+			OPTIONAL_ATOMIC = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE, atomic);
+			SINGLE_STRING = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, net.sf.saxon.type.BuiltInAtomicType.STRING);
+			OPTIONAL_STRING = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE, net.sf.saxon.type.BuiltInAtomicType.STRING);
+			STRING_SEQUENCE = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_MORE, net.sf.saxon.type.BuiltInAtomicType.STRING);
+			SINGLE_BOOLEAN = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, net.sf.saxon.type.BuiltInAtomicType.BOOLEAN);
+			SINGLE_INTEGER = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, net.sf.saxon.type.BuiltInAtomicType.INTEGER);
+			SINGLE_DOUBLE = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, net.sf.saxon.type.BuiltInAtomicType.DOUBLE);
+			OPTIONAL_DOUBLE = new SequenceType(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE, net.sf.saxon.type.BuiltInAtomicType.DOUBLE);
+			SINGLE_QNAME = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, net.sf.saxon.type.BuiltInAtomicType.QNAME);
+			SINGLE_MAP = new SequenceType(net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, net.sf.saxon.ma.map.MapType.ANY_MAP_TYPE);
 		}
 
 		public static net.sf.saxon.value.SequenceType ANY_ATOMIC_VALUE;
@@ -107,21 +148,21 @@ namespace net.sf.saxon.value
 
 		public static net.sf.saxon.value.SequenceType SINGLE_STRING;
 
-		public const int STRING_SEQUENCE = 3;
+		public static net.sf.saxon.value.SequenceType STRING_SEQUENCE;
 
 		public virtual int getCardinality()
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceType.getCardinality is not available in the engine stand-in");
+			return cardinality;
 		}
 
 		public virtual net.sf.saxon.type.ItemType getPrimaryType()
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceType.getPrimaryType is not available in the engine stand-in");
+			return primaryType;
 		}
 
 		public static net.sf.saxon.value.SequenceType makeSequenceType(object arg0, int arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceType.makeSequenceType is not available in the engine stand-in");
+			return new SequenceType(arg1, (net.sf.saxon.type.ItemType)arg0);
 		}
 
 		// Whether the value has an allowed number of items, each of the primary type.
@@ -151,6 +192,26 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("SequenceType.matches is not available in the engine stand-in");
 		}
 
+		public override bool equals(object obj)
+		{
+			return obj is SequenceType other && other.cardinality == cardinality && global::java.util.Objects.equals(other.primaryType, primaryType);
+		}
+
+		public override int hashCode()
+		{
+			return (primaryType == null ? 0 : primaryType.GetHashCode()) ^ cardinality;
+		}
+
+		public override string toString()
+		{
+			if (cardinality == net.sf.saxon.expr.StaticProperty.EMPTY)
+			{
+				return "empty-sequence()";
+			}
+			string occurrence = cardinality == net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE ? "?" : cardinality == net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_MORE ? "*" : cardinality == net.sf.saxon.expr.StaticProperty.ALLOWS_ONE_OR_MORE ? "+" : "";
+			return primaryType + occurrence;
+		}
+
 		public virtual string toExportString()
 		{
 			throw new net.sf.saxon.trans.XPathException("SequenceType.toExportString is not available in the engine stand-in");
@@ -158,7 +219,7 @@ namespace net.sf.saxon.value
 
 		public virtual bool isSameType(object arg0, net.sf.saxon.type.TypeHierarchy typeHierarchy1)
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceType.isSameType is not available in the engine stand-in");
+			return equals(arg0);
 		}
 	}
 }

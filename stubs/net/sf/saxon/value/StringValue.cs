@@ -17,7 +17,7 @@ namespace net.sf.saxon.value
 			setStringValueCS(charSequence0);
 		}
 
-		public static readonly net.sf.saxon.value.StringValue EMPTY_STRING;
+		public static readonly net.sf.saxon.value.StringValue EMPTY_STRING = new StringValue("");
 
 		public static object hdg;
 
@@ -59,7 +59,7 @@ namespace net.sf.saxon.value
 
 		public static net.sf.saxon.value.StringValue makeStringValue(object charSequence0)
 		{
-			throw new net.sf.saxon.trans.XPathException("StringValue.makeStringValue is not available in the engine stand-in");
+			return new StringValue(charSequence0);
 		}
 
 		private object stringValueCS;
@@ -71,7 +71,17 @@ namespace net.sf.saxon.value
 
 		public virtual int getStringLength()
 		{
-			throw new net.sf.saxon.trans.XPathException("StringValue.getStringLength is not available in the engine stand-in");
+			// The length in Unicode characters: a surrogate pair counts once.
+			string s = getStringValue();
+			int n = 0;
+			for (int i = 0; i < s.Length; i++)
+			{
+				if (!char.IsLowSurrogate(s[i]))
+				{
+					n++;
+				}
+			}
+			return n;
 		}
 
 		global::java.lang.CharSequence net.sf.saxon.om.AtomicSequence.getCanonicalLexicalRepresentation()

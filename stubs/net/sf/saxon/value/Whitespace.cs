@@ -36,7 +36,7 @@ namespace net.sf.saxon.value
 
 		public static string trim(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Whitespace.trim is not available in the engine stand-in");
+			return arg0 == null ? null : arg0.ToString().Trim(' ', '\t', '\n', '\r');
 		}
 
 		public static global::java.lang.CharSequence trimWhitespace(global::java.lang.CharSequence charSequence0)

@@ -3,6 +3,8 @@ namespace net.sf.saxon.z
 {
 	public class IntHashMap : java.lang.Object
 	{
+		private readonly global::System.Collections.Generic.Dictionary<int, object> map = new global::System.Collections.Generic.Dictionary<int, object>();
+
 		public IntHashMap()
 		{
 		}
@@ -13,7 +15,8 @@ namespace net.sf.saxon.z
 
 		public virtual object get(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("IntHashMap.get is not available in the engine stand-in");
+			object value;
+			return map.TryGetValue(arg0, out value) ? value : null;
 		}
 
 		public virtual net.sf.saxon.z.IntIterator keyIterator()
@@ -28,26 +31,33 @@ namespace net.sf.saxon.z
 
 		public virtual net.sf.saxon.expr.parser.Location put(int arg0, object arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("IntHashMap.put is not available in the engine stand-in");
+			map[arg0] = arg1;
+			return null;
 		}
 
 		public virtual void remove(int arg0)
 		{
+			map.Remove(arg0);
 		}
 
 		public virtual int size()
 		{
-			throw new net.sf.saxon.trans.XPathException("IntHashMap.size is not available in the engine stand-in");
+			return map.Count;
 		}
 
 		public virtual global::java.util.Iterator valueIterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("IntHashMap.valueIterator is not available in the engine stand-in");
+			return valueSet().iterator();
 		}
 
 		public virtual global::java.util.Collection valueSet()
 		{
-			throw new net.sf.saxon.trans.XPathException("IntHashMap.valueSet is not available in the engine stand-in");
+			global::java.util.ArrayList values = new global::java.util.ArrayList();
+			foreach (object value in map.Values)
+			{
+				values.add(value);
+			}
+			return values;
 		}
 	}
 }

@@ -3,9 +3,12 @@ namespace net.sf.saxon.z
 {
 	public class IntToIntMap : java.lang.Object
 	{
+		private readonly global::System.Collections.Generic.Dictionary<int, int> map = new global::System.Collections.Generic.Dictionary<int, int>();
+
 		public virtual int get(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("IntToIntMap.get is not available in the engine stand-in");
+			int value;
+			return map.TryGetValue(arg0, out value) ? value : defaultValue;
 		}
 
 		public virtual int getDefaultValue()
@@ -15,6 +18,7 @@ namespace net.sf.saxon.z
 
 		public virtual void put(int arg0, int arg1)
 		{
+			map[arg0] = arg1;
 		}
 
 		private int defaultValue;
@@ -26,7 +30,7 @@ namespace net.sf.saxon.z
 
 		public virtual int size()
 		{
-			throw new net.sf.saxon.trans.XPathException("IntToIntMap.size is not available in the engine stand-in");
+			return map.Count;
 		}
 	}
 }

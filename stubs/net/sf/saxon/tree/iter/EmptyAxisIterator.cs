@@ -5,7 +5,7 @@ namespace net.sf.saxon.tree.iter
 	{
 		public static net.sf.saxon.tree.iter.AxisIterator emptyAxisIterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("EmptyAxisIterator.emptyAxisIterator is not available in the engine stand-in");
+			return net.sf.saxon.tree.iter.SingleNodeIterator.makeIterator(null);
 		}
 	}
 }

@@ -5,12 +5,12 @@ namespace net.sf.saxon.tree.iter
 	{
 		public static net.sf.saxon.om.SequenceIterator emptyIterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("EmptyIterator.emptyIterator is not available in the engine stand-in");
+			return net.sf.saxon.tree.iter.SingleNodeIterator.makeIterator(null);
 		}
 
 		public static net.sf.saxon.om.SequenceIterator getInstance()
 		{
-			throw new net.sf.saxon.trans.XPathException("EmptyIterator.getInstance is not available in the engine stand-in");
+			return net.sf.saxon.tree.iter.SingleNodeIterator.makeIterator(null);
 		}
 
 		public class OfNodes : java.lang.Object

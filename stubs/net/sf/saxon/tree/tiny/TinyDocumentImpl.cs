@@ -1,16 +1,20 @@
 // Stand-in for the base engine's TinyDocumentImpl: the members that the files call or override.
 namespace net.sf.saxon.tree.tiny
 {
-	public class TinyDocumentImpl : java.lang.Object
+	public class TinyDocumentImpl : TinyNodeImpl
 	{
-		public virtual net.sf.saxon.tree.tiny.TinyTree getTree()
+		internal TinyDocumentImpl(TinyTree tree) : base(tree, net.sf.saxon.type.Type.DOCUMENT, null, null)
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyDocumentImpl.getTree is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.om.TreeInfo getTreeInfo()
+		public override net.sf.saxon.tree.tiny.TinyTree getTree()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyDocumentImpl.getTreeInfo is not available in the engine stand-in");
+			return tree;
+		}
+
+		public override net.sf.saxon.om.TreeInfo getTreeInfo()
+		{
+			return tree;
 		}
 	}
 }

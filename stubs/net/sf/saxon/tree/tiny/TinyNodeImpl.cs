@@ -3,19 +3,184 @@ namespace net.sf.saxon.tree.tiny
 {
 	public class TinyNodeImpl : java.lang.Object, net.sf.saxon.om.NodeInfo
 	{
+		// A node of the stand-in tree keeps its own name, value, parent, children, attributes and
+		// namespaces; order is its place in document order, attributes coming after their element.
+		internal TinyTree tree;
+
+		internal int nodeNr;
+
+		internal int order;
+
+		internal int kind;
+
+		internal net.sf.saxon.om.NodeName name;
+
+		internal string value;
+
+		internal net.sf.saxon.type.SchemaType type;
+
+		internal int properties;
+
+		internal TinyNodeImpl parent;
+
+		internal global::java.util.ArrayList children = new global::java.util.ArrayList();
+
+		internal global::java.util.ArrayList attributes = new global::java.util.ArrayList();
+
+		internal global::java.util.ArrayList namespaces = new global::java.util.ArrayList();
+
+		public TinyNodeImpl()
+		{
+		}
+
+		internal TinyNodeImpl(TinyTree tree, int kind, net.sf.saxon.om.NodeName name, string value)
+		{
+			this.tree = tree;
+			this.kind = kind;
+			this.name = name;
+			this.value = value;
+		}
+
+		public virtual TinyTree getTree()
+		{
+			return tree;
+		}
+
+		private void appendText(global::System.Text.StringBuilder sb)
+		{
+			for (int i = 0; i < children.size(); i++)
+			{
+				TinyNodeImpl child = (TinyNodeImpl)children.get(i);
+				if (child.kind == net.sf.saxon.type.Type.TEXT)
+				{
+					sb.Append(child.value);
+				}
+				else if (child.kind == net.sf.saxon.type.Type.ELEMENT)
+				{
+					child.appendText(sb);
+				}
+			}
+		}
+
+		private void copyChildren(net.sf.saxon.@event.Receiver @out, int copyOptions, net.sf.saxon.expr.parser.Location locationId)
+		{
+			for (int i = 0; i < children.size(); i++)
+			{
+				((TinyNodeImpl)children.get(i)).copy(@out, copyOptions, locationId);
+			}
+		}
+
+		private void addDescendants(global::java.util.ArrayList list)
+		{
+			for (int i = 0; i < children.size(); i++)
+			{
+				TinyNodeImpl child = (TinyNodeImpl)children.get(i);
+				list.add(child);
+				child.addDescendants(list);
+			}
+		}
+
+		private global::java.util.ArrayList axis(int axisNumber)
+		{
+			global::java.util.ArrayList list = new global::java.util.ArrayList();
+			global::java.util.ArrayList siblings = parent == null || kind == net.sf.saxon.type.Type.ATTRIBUTE ? null : parent.children;
+			switch (axisNumber)
+			{
+				case net.sf.saxon.om.AxisInfo.CHILD:
+					list.addAll(children);
+					break;
+				case net.sf.saxon.om.AxisInfo.ATTRIBUTE:
+					list.addAll(attributes);
+					break;
+				case net.sf.saxon.om.AxisInfo.SELF:
+					list.add(this);
+					break;
+				case net.sf.saxon.om.AxisInfo.PARENT:
+					if (parent != null)
+					{
+						list.add(parent);
+					}
+					break;
+				case net.sf.saxon.om.AxisInfo.ANCESTOR_OR_SELF:
+				case net.sf.saxon.om.AxisInfo.ANCESTOR:
+					for (TinyNodeImpl node = axisNumber == net.sf.saxon.om.AxisInfo.ANCESTOR ? parent : this; node != null; node = node.parent)
+					{
+						list.add(node);
+					}
+					break;
+				case net.sf.saxon.om.AxisInfo.DESCENDANT_OR_SELF:
+				case net.sf.saxon.om.AxisInfo.DESCENDANT:
+					if (axisNumber == net.sf.saxon.om.AxisInfo.DESCENDANT_OR_SELF)
+					{
+						list.add(this);
+					}
+					addDescendants(list);
+					break;
+				case net.sf.saxon.om.AxisInfo.FOLLOWING_SIBLING:
+					if (siblings != null)
+					{
+						for (int i = siblings.indexOf(this) + 1; i < siblings.size(); i++)
+						{
+							list.add(siblings.get(i));
+						}
+					}
+					break;
+				case net.sf.saxon.om.AxisInfo.PRECEDING_SIBLING:
+					if (siblings != null)
+					{
+						for (int i = siblings.indexOf(this) - 1; i >= 0; i--)
+						{
+							list.add(siblings.get(i));
+						}
+					}
+					break;
+				default:
+					throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.iterateAxis(" + axisNumber + ") is not available in the engine stand-in");
+			}
+			return list;
+		}
+
+		private sealed class NodeListIterator : java.lang.Object, net.sf.saxon.tree.iter.AxisIterator
+		{
+			private readonly global::java.util.ArrayList nodes;
+
+			private readonly net.sf.saxon.pattern.NodeTest test;
+
+			private int position;
+
+			internal NodeListIterator(global::java.util.ArrayList nodes, net.sf.saxon.pattern.NodeTest test)
+			{
+				this.nodes = nodes;
+				this.test = test;
+			}
+
+			public net.sf.saxon.om.NodeInfo next()
+			{
+				while (position < nodes.size())
+				{
+					net.sf.saxon.om.NodeInfo node = (net.sf.saxon.om.NodeInfo)nodes.get(position++);
+					if (test == null || test.matches(node))
+					{
+						return node;
+					}
+				}
+				return null;
+			}
+		}
+
 		public virtual int getNodeNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getNodeNumber is not available in the engine stand-in");
+			return nodeNr;
 		}
 
 		public virtual net.sf.saxon.tree.tiny.TinyNodeImpl getParent()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getParent is not available in the engine stand-in");
+			return parent;
 		}
 
 		public virtual net.sf.saxon.om.AtomicSequence atomize()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.atomize is not available in the engine stand-in");
+			return new net.sf.saxon.value.UntypedAtomicValue(getStringValueCS());
 		}
 
 		net.sf.saxon.om.AtomicSequence net.sf.saxon.om.NodeInfo.atomize()
@@ -30,7 +195,8 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual int compareOrder(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.compareOrder is not available in the engine stand-in");
+			TinyNodeImpl other = (TinyNodeImpl)nodeInfo0;
+			return order < other.order ? -1 : order == other.order ? 0 : 1;
 		}
 
 		int net.sf.saxon.om.NodeInfo.compareOrder(net.sf.saxon.om.NodeInfo nodeInfo0)
@@ -40,6 +206,40 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual void copy(net.sf.saxon.@event.Receiver @out, int copyOptions, net.sf.saxon.expr.parser.Location locationId)
 		{
+			switch (kind)
+			{
+				case net.sf.saxon.type.Type.DOCUMENT:
+					@out.startDocument(0);
+					copyChildren(@out, copyOptions, locationId);
+					@out.endDocument();
+					break;
+				case net.sf.saxon.type.Type.ELEMENT:
+					@out.startElement(name, type, locationId, properties & 16);
+					for (int i = 0; i < namespaces.size(); i++)
+					{
+						@out.@namespace((net.sf.saxon.om.NamespaceBinding)namespaces.get(i), 0);
+					}
+					for (int i = 0; i < attributes.size(); i++)
+					{
+						((TinyNodeImpl)attributes.get(i)).copy(@out, copyOptions, locationId);
+					}
+					@out.startContent();
+					copyChildren(@out, copyOptions, locationId);
+					@out.endElement();
+					break;
+				case net.sf.saxon.type.Type.ATTRIBUTE:
+					@out.attribute(name, (net.sf.saxon.type.SimpleType)type, getStringValueCS(), locationId, properties);
+					break;
+				case net.sf.saxon.type.Type.TEXT:
+					@out.characters(getStringValueCS(), locationId, 0);
+					break;
+				case net.sf.saxon.type.Type.COMMENT:
+					@out.comment(getStringValueCS(), locationId, 0);
+					break;
+				case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION:
+					@out.processingInstruction(getLocalPart(), getStringValueCS(), locationId, 0);
+					break;
+			}
 		}
 
 		void net.sf.saxon.om.NodeInfo.copy(net.sf.saxon.@event.Receiver @out, int copyOptions, net.sf.saxon.expr.parser.Location locationId)
@@ -49,6 +249,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual void generateId(net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer0)
 		{
+			fastStringBuffer0.append("d" + tree.getDocumentNumber() + "n" + order);
 		}
 
 		void net.sf.saxon.om.NodeInfo.generateId(net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer0)
@@ -58,7 +259,15 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual string getAttributeValue(string arg0, string arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getAttributeValue is not available in the engine stand-in");
+			for (int i = 0; i < attributes.size(); i++)
+			{
+				TinyNodeImpl att = (TinyNodeImpl)attributes.get(i);
+				if (att.getURI() == (arg0 ?? "") && att.getLocalPart() == arg1)
+				{
+					return att.value;
+				}
+			}
+			return null;
 		}
 
 		string net.sf.saxon.om.NodeInfo.getAttributeValue(string arg0, string arg1)
@@ -68,7 +277,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual string getBaseURI()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getBaseURI is not available in the engine stand-in");
+			return getSystemId();
 		}
 
 		string net.sf.saxon.om.NodeInfo.getBaseURI()
@@ -78,7 +287,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual int getColumnNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getColumnNumber is not available in the engine stand-in");
+			return -1;
 		}
 
 		int net.sf.saxon.om.NodeInfo.getColumnNumber()
@@ -88,7 +297,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual net.sf.saxon.Configuration getConfiguration()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getConfiguration is not available in the engine stand-in");
+			return tree.getConfiguration();
 		}
 
 		net.sf.saxon.Configuration net.sf.saxon.om.NodeInfo.getConfiguration()
@@ -98,7 +307,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual net.sf.saxon.om.NamespaceBinding[] getDeclaredNamespaces(net.sf.saxon.om.NamespaceBinding[] namespaceBindings0)
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getDeclaredNamespaces is not available in the engine stand-in");
+			return (net.sf.saxon.om.NamespaceBinding[])namespaces.toArray(new net.sf.saxon.om.NamespaceBinding[namespaces.size()]);
 		}
 
 		net.sf.saxon.om.NamespaceBinding[] net.sf.saxon.om.NodeInfo.getDeclaredNamespaces(net.sf.saxon.om.NamespaceBinding[] namespaceBindings0)
@@ -108,7 +317,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual string getDisplayName()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getDisplayName is not available in the engine stand-in");
+			return name == null ? "" : name.getDisplayName();
 		}
 
 		string net.sf.saxon.om.NodeInfo.getDisplayName()
@@ -118,7 +327,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual int getLineNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getLineNumber is not available in the engine stand-in");
+			return -1;
 		}
 
 		int net.sf.saxon.om.NodeInfo.getLineNumber()
@@ -128,7 +337,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual string getLocalPart()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getLocalPart is not available in the engine stand-in");
+			return name == null ? "" : name.getLocalPart();
 		}
 
 		string net.sf.saxon.om.NodeInfo.getLocalPart()
@@ -138,7 +347,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual net.sf.saxon.om.NamePool getNamePool()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getNamePool is not available in the engine stand-in");
+			return getConfiguration().getNamePool();
 		}
 
 		net.sf.saxon.om.NamePool net.sf.saxon.om.NodeInfo.getNamePool()
@@ -148,7 +357,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual int getNodeKind()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getNodeKind is not available in the engine stand-in");
+			return kind;
 		}
 
 		int net.sf.saxon.om.NodeInfo.getNodeKind()
@@ -163,7 +372,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual string getPrefix()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getPrefix is not available in the engine stand-in");
+			return name == null ? "" : name.getPrefix() ?? "";
 		}
 
 		string net.sf.saxon.om.NodeInfo.getPrefix()
@@ -173,7 +382,12 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual net.sf.saxon.om.NodeInfo getRoot()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getRoot is not available in the engine stand-in");
+			TinyNodeImpl node = this;
+			while (node.parent != null)
+			{
+				node = node.parent;
+			}
+			return node;
 		}
 
 		net.sf.saxon.om.NodeInfo net.sf.saxon.om.NodeInfo.getRoot()
@@ -183,7 +397,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual net.sf.saxon.type.SchemaType getSchemaType()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getSchemaType is not available in the engine stand-in");
+			return type;
 		}
 
 		net.sf.saxon.type.SchemaType net.sf.saxon.om.NodeInfo.getSchemaType()
@@ -193,7 +407,13 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual string getStringValue()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getStringValue is not available in the engine stand-in");
+			if (kind != net.sf.saxon.type.Type.ELEMENT && kind != net.sf.saxon.type.Type.DOCUMENT)
+			{
+				return value;
+			}
+			global::System.Text.StringBuilder sb = new global::System.Text.StringBuilder();
+			appendText(sb);
+			return sb.ToString();
 		}
 
 		string net.sf.saxon.om.NodeInfo.getStringValue()
@@ -208,7 +428,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual global::java.lang.CharSequence getStringValueCS()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getStringValueCS is not available in the engine stand-in");
+			return global::java.lang.CharSequence.Cast(getStringValue());
 		}
 
 		global::java.lang.CharSequence net.sf.saxon.om.NodeInfo.getStringValueCS()
@@ -223,7 +443,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual string getSystemId()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getSystemId is not available in the engine stand-in");
+			return tree.getSystemId();
 		}
 
 		string net.sf.saxon.om.NodeInfo.getSystemId()
@@ -238,7 +458,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual net.sf.saxon.om.TreeInfo getTreeInfo()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getTreeInfo is not available in the engine stand-in");
+			return tree;
 		}
 
 		net.sf.saxon.om.TreeInfo net.sf.saxon.om.NodeInfo.getTreeInfo()
@@ -248,7 +468,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual string getURI()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.getURI is not available in the engine stand-in");
+			return name == null ? "" : name.getURI() ?? "";
 		}
 
 		string net.sf.saxon.om.NodeInfo.getURI()
@@ -258,7 +478,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual bool hasChildNodes()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.hasChildNodes is not available in the engine stand-in");
+			return !children.isEmpty();
 		}
 
 		bool net.sf.saxon.om.NodeInfo.hasChildNodes()
@@ -268,7 +488,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual bool isId()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.isId is not available in the engine stand-in");
+			return (properties & 2048) != 0 || (kind == net.sf.saxon.type.Type.ATTRIBUTE && getLocalPart() == "id" && getURI() == "http://www.w3.org/XML/1998/namespace");
 		}
 
 		bool net.sf.saxon.om.NodeInfo.isId()
@@ -278,7 +498,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual bool isIdref()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.isIdref is not available in the engine stand-in");
+			return (properties & 4096) != 0;
 		}
 
 		bool net.sf.saxon.om.NodeInfo.isIdref()
@@ -288,7 +508,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual bool isNilled()
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.isNilled is not available in the engine stand-in");
+			return (properties & 16) != 0;
 		}
 
 		bool net.sf.saxon.om.NodeInfo.isNilled()
@@ -298,7 +518,7 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual bool isSameNodeInfo(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.isSameNodeInfo is not available in the engine stand-in");
+			return ReferenceEquals(this, nodeInfo0);
 		}
 
 		bool net.sf.saxon.om.NodeInfo.isSameNodeInfo(net.sf.saxon.om.NodeInfo nodeInfo0)
@@ -308,12 +528,12 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(byte axisNumber)
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.iterateAxis is not available in the engine stand-in");
+			return new NodeListIterator(axis(axisNumber), null);
 		}
 
 		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(byte axisNumber, net.sf.saxon.pattern.NodeTest nodeTest)
 		{
-			throw new net.sf.saxon.trans.XPathException("TinyNodeImpl.iterateAxis is not available in the engine stand-in");
+			return new NodeListIterator(axis(axisNumber), nodeTest);
 		}
 
 		net.sf.saxon.tree.iter.AxisIterator net.sf.saxon.om.NodeInfo.iterateAxis(byte axisNumber)
