@@ -116,7 +116,7 @@ namespace com.weldelia.ee.schema {
                 if ((particle is ModelGroupParticle)) {
                     ModelGroupParticle groupRef = ((ModelGroupParticle)(particle));
                     // Resolution is attempted before checking it. The first unresolved group
-                    // reference reports an error, sets status gqv and stops, so the particles
+                    // reference reports an error, sets status INCOMPLETE and stops, so the particles
                     // after it are not validated.
                     groupRef.tryToResolve(compiler);
                     if (groupRef.isResolved()) {
@@ -127,7 +127,7 @@ namespace com.weldelia.ee.schema {
                     else {
                         string message = new java.lang.StringBuilder().append("Group ").append(groupRef.getTargetComponentName().getDisplayName()).append(" is referenced, but has not been declared").toString();
                         compiler.error(message, this);
-                        setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqv);
+                        setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INCOMPLETE);
                         return false;
                     }
                 }
@@ -137,7 +137,7 @@ namespace com.weldelia.ee.schema {
             }
             // The element consistency check runs only when every particle validated.
             if (!valid) {
-                setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             // One map keyed by name fingerprint is passed down through nested groups. Same-named
@@ -145,7 +145,7 @@ namespace com.weldelia.ee.schema {
             // first declaration seen for a name becomes the reference for later ones.
             net.sf.saxon.z.IntHashMap elements = new net.sf.saxon.z.IntHashMap(20);
             if (!checkElements(elements, compiler)) {
-                setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             // Success leaves the validation status unchanged here.
@@ -236,9 +236,9 @@ namespace com.weldelia.ee.schema {
                                             "titution group of element ").append(net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(head.getDisplayName()), 1)).append(", and the two element declarations have different types. This violates the cons" +
                                             "traint \'Element Declarations Consistent\'.").toString();
                                 compiler.error(message, this);
-                                // Only this failure path sets the status here. validate sets gqu
+                                // Only this failure path sets the status here. validate sets INVALID
                                 // on any false result anyway.
-                                setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                                setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                                 return false;
                             }
                             if (!head.hasSameTypeTable(local)) {
@@ -496,11 +496,11 @@ namespace com.weldelia.ee.schema {
         [IKVM.Attributes.LineNumberTableAttribute(new byte[] {
                 161, 184, 109, 107, 127, 1, 104, 98, 140, 107})]
         public override bool fixup(SchemaCompiler compiler) {
-            // The body runs only from status gqq. Status gqs is set first, so reaching this group
+            // The body runs only from status UNVALIDATED. Status VALIDATING is set first, so reaching this group
             // again during the walk skips the body. Cycles are checked after all particles are
-            // fixed up. The status ends as gqt and true is returned on every path.
-            if ((getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.gqq)) {
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqs);
+            // fixed up. The status ends as VALIDATED and true is returned on every path.
+            if ((getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.UNVALIDATED)) {
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
                 java.util.Iterator iter = contentModel.iterator();
                 while (iter.hasNext()) {
                     Particle particle = ((Particle)(iter.next()));
@@ -508,7 +508,7 @@ namespace com.weldelia.ee.schema {
                 }
                 this.lookForCycles(new java.util.Stack(), compiler);
             }
-            setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqt);
+            setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
             return true;
         }
         

@@ -116,14 +116,14 @@ namespace com.weldelia.ee.schema
                     return true;
                 }
 
-                // Status is set to gqs before any check runs and changed to gqu or gqt at each
+                // Status is set to VALIDATING before any check runs and changed to INVALID or VALIDATED at each
                 // later exit.
-                this.setValidationStatus(SchemaComponent.ValidationStatus.gqs);
+                this.setValidationStatus(SchemaComponent.ValidationStatus.VALIDATING);
                 if (this.contentModel == null || this.contentModel.isEmpty())
                 {
                     string string1 = "The group should contain 'all' or 'sequence' or 'choice'";
                     schemaCompiler1.error(string1, this);
-                    this.setValidationStatus(SchemaComponent.ValidationStatus.gqu);
+                    this.setValidationStatus(SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
 
@@ -161,7 +161,7 @@ namespace com.weldelia.ee.schema
                 // The non-short-circuit &= still runs the base checks after a failed redefinition
                 // check, so their errors are reported too.
                 result &= base.validate(schemaCompiler1);
-                this.setValidationStatus(result ? SchemaComponent.ValidationStatus.gqt : SchemaComponent.ValidationStatus.gqu);
+                this.setValidationStatus(result ? SchemaComponent.ValidationStatus.VALIDATED : SchemaComponent.ValidationStatus.INVALID);
                 return result;
             }
         }

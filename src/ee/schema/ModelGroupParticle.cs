@@ -92,14 +92,14 @@ namespace com.weldelia.ee.schema
             SchemaComponent schemaComponent1 = PreparedSchema.validateReference(this, schemaCompiler1, false);
             if (schemaComponent1 == null)
             {
-                this.setFixupStatus(SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
 
             // A SchemaException from the cycle check propagates, and the fixup status is then left
             // unset.
             this.lookForCycles(new java.util.Stack(), schemaCompiler1);
-            this.setFixupStatus(SchemaComponent.ValidationStatus.gqt);
+            this.setFixupStatus(SchemaComponent.ValidationStatus.VALIDATED);
             return true;
         }
 
@@ -146,14 +146,14 @@ namespace com.weldelia.ee.schema
         public override bool validate(SchemaCompiler schemaCompiler1)
         {
             SchemaComponent.ValidationStatus validationStatus1 = this.getValidationStatus();
-            // A finished result is reused; statuses gqu and gqs both return false without checking
+            // A finished result is reused; statuses INVALID and VALIDATING both return false without checking
             // again.
-            if (validationStatus1 == SchemaComponent.ValidationStatus.gqt)
+            if (validationStatus1 == SchemaComponent.ValidationStatus.VALIDATED)
             {
                 return true;
             }
 
-            if (validationStatus1 == SchemaComponent.ValidationStatus.gqu || validationStatus1 == SchemaComponent.ValidationStatus.gqs)
+            if (validationStatus1 == SchemaComponent.ValidationStatus.INVALID || validationStatus1 == SchemaComponent.ValidationStatus.VALIDATING)
             {
                 return false;
             }
@@ -186,7 +186,7 @@ namespace com.weldelia.ee.schema
                 }
                 return bl;
             }
-            this.setValidationStatus(SchemaComponent.ValidationStatus.gqu);
+            this.setValidationStatus(SchemaComponent.ValidationStatus.INVALID);
             return false;
         }
 

@@ -164,7 +164,7 @@ namespace com.weldelia.ee.schema
 		public override bool fixup(SchemaCompiler compiler)
 		{
 			// Fixup only records the status and always succeeds.
-			setFixupStatus(SchemaComponent.ValidationStatus.gqt);
+			setFixupStatus(SchemaComponent.ValidationStatus.VALIDATED);
 			return true;
 		}
 		

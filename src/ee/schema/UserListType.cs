@@ -374,13 +374,13 @@ namespace com.weldelia.ee.schema
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public override net.sf.saxon.type.SchemaType getNearestNamedType()
 		{
-			return net.sf.saxon.type.SchemaType.gqy(this);
+			return net.sf.saxon.type.SchemaType.__DefaultMethods.getNearestNamedType(this);
 		}
 
 		[HideFromJava]
 		static UserListType()
 		{
-			UserSimpleType.bwd();
+			UserSimpleType.ClassInit();
 		}
 
 		[SpecialName]

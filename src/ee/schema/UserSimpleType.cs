@@ -46,6 +46,11 @@ namespace com.weldelia.ee.schema
     [global::IKVM.Attributes.HideFromJavaAttribute]
     public abstract net.sf.saxon.type.ValidationFailure validateContent(global::java.lang.CharSequence p0, NamespaceResolver p1, ConversionRules p2);
     
+    // Static set-up hook that subclasses call from their static constructors.
+    public static void ClassInit()
+    {
+    }
+    
     static UserSimpleType()
     {
       assertionsDisabled = !global::ikvm.@internal.ClassLiteral<UserSimpleType>.Value.desiredAssertionStatus();
@@ -260,11 +265,11 @@ namespace com.weldelia.ee.schema
         return true;
       }
       // The interim status is set before recursing into the base.
-      this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqs);
+      this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
       // Types with small fingerprints are marked validated without any further checks.
       if (this.getFingerprint() < 1023)
       {
-        this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqt);
+        this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
         return true;
       }
       net.sf.saxon.type.SchemaType baseType = this.getBaseType();
@@ -286,12 +291,12 @@ namespace com.weldelia.ee.schema
           if (!baseType.isSimpleType())
           {
             compiler.error("The base type of the simple type " + this.getDescription() + " is not a simple type", this);
-            this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+            this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
             return false;
           }
         }
       }
-      this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqt);
+      this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
       return true;
     }
     
@@ -474,7 +479,7 @@ namespace com.weldelia.ee.schema
                 // A bad enumeration value stops the merge at once. Entries already visited have
                 // been removed, and the set is not appended.
                 compiler.error("Enumeration value does not match base type. " + ve.getMessage(), this);
-                this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return;
               }
             }
@@ -697,7 +702,7 @@ namespace com.weldelia.ee.schema
     public override void elaborate(SchemaCompiler compiler)
     {
       // This runs only once. The status is changed at the end, so later calls do nothing.
-      if (this.getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.gqq)
+      if (this.getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.UNVALIDATED)
       {
         if (this.getBaseType() is UserSchemaComponent)
         {
@@ -713,7 +718,7 @@ namespace com.weldelia.ee.schema
           }
         }
         this.mergeEnumerationFacets(compiler);
-        this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqt);
+        this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
       }
     }
     
@@ -1144,7 +1149,7 @@ namespace com.weldelia.ee.schema
     [global::IKVM.Attributes.HideFromJavaAttribute]
     public override net.sf.saxon.type.SchemaType getNearestNamedType()
     {
-      return net.sf.saxon.type.SchemaType.gqy(this);
+      return net.sf.saxon.type.SchemaType.__DefaultMethods.getNearestNamedType(this);
     }
     
     private sealed class ComponentPropertyAccessor : Callable

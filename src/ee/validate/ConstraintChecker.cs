@@ -38,7 +38,7 @@ namespace com.weldelia.ee.validate
 				constraint = reference.getTarget();
 				if (constraint is KeyRef)
 				{
-					RefSelectorWatch.coi();
+					RefSelectorWatch.ClassInit();
 					RefSelectorWatch watch = new RefSelectorWatch(this, (KeyRef)constraint);
 					prearrangedWatches.add(watch);
 				}

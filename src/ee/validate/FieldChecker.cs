@@ -40,6 +40,10 @@ namespace com.weldelia.ee.validate
 
 	public class FieldChecker : Checker
 	{
+		// Static set-up hook that callers invoke before the first use of the class; this class has none.
+		public static void ClassInit()
+		{
+		}
 
 		private SelectorWatch parentWatch;
 		private NamespaceResolver namespaceResolver;

@@ -32,7 +32,7 @@ namespace com.weldelia.ee.validate
 		[IKVM.Attributes.LineNumberTable(new byte[]{10, 127, 4, 108, 108})]
 		public override Receiver startSelectedParentNode(FleetingParentNode node, Location locationId)
 		{
-            FieldChecker.cnr();
+            FieldChecker.ClassInit();
 			// Each selected element gets its own checker, returned as the receiver for its
 			// content.
 			FieldChecker c = new FieldChecker(this.parentWatch, this.getSelection(), this.currentRow, this.column);
@@ -54,7 +54,7 @@ namespace com.weldelia.ee.validate
 		{
             // A fresh checker per attribute item keeps no state between matches; the item is cast
             // to FleetingNode, so only streamed nodes may reach here.
-            FieldChecker.cnr();
+            FieldChecker.ClassInit();
             FieldChecker c = new FieldChecker(this.parentWatch, this.getSelection(), this.currentRow, this.column);
 			c.setPipelineConfiguration(this.getPipelineConfiguration());
 			c.setNamespaceResolver(this.getNamespaceResolver());

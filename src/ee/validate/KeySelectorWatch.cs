@@ -62,7 +62,7 @@ namespace com.weldelia.ee.validate
 		[HideFromJava]
 		static KeySelectorWatch()
 		{
-			SelectorWatch.cok();
+			SelectorWatch.ClassInit();
 		}
 
 		[Signature("Ljava/util/List<Lcom/weldelia/ee/validate/RefSelectorWatch;>;")]

@@ -62,12 +62,12 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         "net.sf.saxon.type.SchemaException"})]
     public override bool fixup(SchemaCompiler compiler)
     {
-        if (this.getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.gqq)
+        if (this.getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.UNVALIDATED)
         {
-            // The status moves from gqq to gqs before any reference is followed, so a cycle that
+            // The status moves from UNVALIDATED to VALIDATING before any reference is followed, so a cycle that
             // leads back here returns true at once instead of recursing without end. Any status
-            // other than gqq means fixup has already run or is running.
-            this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqs);
+            // other than UNVALIDATED means fixup has already run or is running.
+            this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
         }
         else
         {
@@ -89,7 +89,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             SchemaType type = (SchemaType)PreparedSchema.validateReference((ComponentReference)val2, compiler, true);
             if (type == null)
             {
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             if (type is UserSchemaComponent)
@@ -99,7 +99,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 int num = ((UserSchemaComponent)type).fixup(compiler) ? 1 : 0;
                 if (num == 0)
                 {
-                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
                 // For a SimpleTypeDefinition base, the reference is pointed at the built simple
@@ -130,7 +130,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                                     PreparedSchema.validateReference((ComponentReference)val3, compiler, false);
                                     if (!val3.isResolved())
                                     {
-                                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                                         return false;
                                     }
                                 }
@@ -143,14 +143,14 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                         else
                         {
                             compiler.error(new java.lang.StringBuilder().append("A complex type with simple content ").append(Err.wrap(java.lang.CharSequence.Cast(type.getDescription()))).append(" cannot have a type with complex content as its base type").toString(), (UserSchemaComponent)this);
-                            this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                            this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                             return false;
                         }
                     }
                     else
                     {
                         compiler.error(new java.lang.StringBuilder().append("A simple type cannot have a complex type ").append(Err.wrap(java.lang.CharSequence.Cast(type.getDescription()))).append(" as its base type").toString(), (UserSchemaComponent)this);
-                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
                 }
@@ -161,7 +161,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             SchemaType type2 = (SchemaType)PreparedSchema.validateReference((ComponentReference)this.itemTypeReference, compiler, false);
             if (type2 == null)
             {
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return true;
             }
             if (type2 is UserSchemaComponent)
@@ -169,7 +169,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 int num2 = ((UserSchemaComponent)type2).fixup(compiler) ? 1 : 0;
                 if (num2 == 0)
                 {
-                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
                 if (type2 is SimpleTypeDefinition)
@@ -183,7 +183,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 else if (type2.isComplexType())
                 {
                     compiler.error(new java.lang.StringBuilder().append("A list type cannot have a complex type ").append(Err.wrap(java.lang.CharSequence.Cast(type2.getDescription()))).append(" as its item type").toString(), (UserSchemaComponent)this);
-                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
             }
@@ -200,7 +200,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 SchemaType type3 = (SchemaType)PreparedSchema.validateReference((ComponentReference)val4, compiler, false);
                 if (type3 == null)
                 {
-                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
                 if (type3 is SimpleTypeDefinition)
@@ -208,7 +208,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     int num3 = ((SimpleTypeDefinition)type3).fixup(compiler) ? 1 : 0;
                     if (num3 == 0)
                     {
-                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
                     UserSimpleType userSimpleType3 = ((SimpleTypeDefinition)type3).getSimpleType();
@@ -221,7 +221,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 {
                     string sc = new java.lang.StringBuilder().append("A member of a union type cannot be a complex type ").append(type3.getDescription()).toString();
                     compiler.error(sc, (UserSchemaComponent)this);
-                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
             }
@@ -231,13 +231,13 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         int num4 = makeSimpleTypeObject(compiler) ? 1 : 0;
         if (num4 != 0)
         {
-            this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqt);
+            this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
             return true;
         }
-        // Both the fixup status and the validation status are set to gqu. validateContent then
+        // Both the fixup status and the validation status are set to INVALID. validateContent then
         // returns a ValidationFailure instead of throwing.
-        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
-        this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
+        this.setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
         return false;
     }
 
@@ -299,7 +299,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             int num = this.checkFacetsForListType(compiler) ? 1 : 0;
             if (num == 0)
             {
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             // The item type was resolved in fixup, so its target is the built simple type, not the
@@ -308,7 +308,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             if (!simpleType.allowsDerivation(8))
             {
                 compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" disallows derivation by list").toString(), (UserSchemaComponent)this);
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             // A list of lists is rejected, as is a list whose item type is xs:anySimpleType or
@@ -316,13 +316,13 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             if (simpleType is ListType)
             {
                 compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" is itself a list type").toString(), (UserSchemaComponent)this);
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             if (simpleType == BuiltInAtomicType.gkp || simpleType == AnySimpleType.getInstance())
             {
                 compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" must not be xs:anySimpleType or xs:anyAtomicType").toString(), (UserSchemaComponent)this);
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             UserListType userListType = new UserListType(getConfiguration());
@@ -353,7 +353,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             if (this.members.isEmpty())
             {
                 compiler.error(new java.lang.StringBuilder().append("The union type ").append(this.getDescription()).append(" has no members").toString(), (UserSchemaComponent)this);
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             java.util.Iterator iterator = this.members.iterator();
@@ -366,14 +366,14 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 if (!simpleType2.allowsDerivation(4))
                 {
                     compiler.error(new java.lang.StringBuilder().append("The member type ").append(simpleType2.getDescription()).append(" of the type ").append(this.getDescription()).append(" disallows derivation by union").toString(), (UserSchemaComponent)this);
-                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
             }
             int num2 = this.checkFacetsForUnionType(compiler) ? 1 : 0;
             if (num2 == 0)
             {
-                // This path returns without setting the fixup status to gqu, unlike the list path.
+                // This path returns without setting the fixup status to INVALID, unlike the list path.
                 return false;
             }
             UserUnionType userUnionType = new UserUnionType(getConfiguration());
@@ -399,7 +399,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             if (!((SchemaType)schemaType).allowsDerivation(1))
             {
                 compiler.error(new java.lang.StringBuilder().append("The base type of the type ").append(this.getDescription()).append(" disallows derivation by restriction").toString(), (UserSchemaComponent)this);
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             if (schemaType is SimpleTypeDefinition)
@@ -416,9 +416,9 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     // If the base definition has already failed, this one fails too and no error
                     // is reported again. Building the base here covers the case where it has not
                     // been fixed up yet.
-                    if (((SchemaType)schemaType).getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu || ((SimpleTypeDefinition)(SchemaType)schemaType).getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu)
+                    if (((SchemaType)schemaType).getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID || ((SimpleTypeDefinition)(SchemaType)schemaType).getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
                     {
-                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
                     ((SimpleTypeDefinition)(SchemaType)schemaType).makeSimpleTypeObject(compiler);
@@ -431,7 +431,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             if (schemaType != null && schemaType.getFingerprint() == 573 && !this.getStructuredQName().hasURI("http://www.w3.org/2001/XMLSchema"))
             {
                 compiler.error("A simple type cannot be derived by restricting xs:anySimpleType", (UserSchemaComponent)this);
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             // This is the same rule for fingerprint 632, reported as xs:anyAtomicType. It runs
@@ -440,7 +440,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             if (schemaType != null && schemaType.getFingerprint() == 632 && !this.getStructuredQName().hasURI("http://www.w3.org/2001/XMLSchema"))
             {
                 compiler.error("A simple type cannot be derived by restricting xs:anyAtomicType", (UserSchemaComponent)this);
-                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             // The facets are checked against the unwrapped base. Schema and validation exceptions
@@ -454,7 +454,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 catch (XPathException val2) when (val2 is SchemaException || val2 is ValidationException)
                 {
                     compiler.error(val2.getMessage(), (UserSchemaComponent)this);
-                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                    this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
                 // A restriction of a list keeps the base's item type. A user list shares its
@@ -465,7 +465,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     int num3 = this.checkFacetsForListType(compiler) ? 1 : 0;
                     if (num3 == 0)
                     {
-                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
                     UserListType userListType2 = new UserListType(getConfiguration());
@@ -497,7 +497,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     int num4 = this.checkFacetsForUnionType(compiler) ? 1 : 0;
                     if (num4 == 0)
                     {
-                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+                        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
                     UserUnionType userUnionType2 = new UserUnionType(getConfiguration());
@@ -553,12 +553,12 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         this.simpleType.mergeEnumerationFacets(compiler);
         this.simpleType.getExtendedFacetList();
         this.simpleType.setContextComponent(this.getContextComponent());
-        if (this.simpleType.getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu)
+        if (this.simpleType.getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
         {
-            this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu);
+            this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
             return false;
         }
-        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.gqt);
+        this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
         // Anonymous types are registered with the configuration's super schema, because no name
         // lookup can reach them.
         if (this.getName() == null)
@@ -740,7 +740,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         {
             return this.simpleType.validateContent(value, nsResolver, rules);
         }
-        if (this.getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.gqu)
+        if (this.getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
         {
             return new ValidationFailure("Cannot validate value, because simple type definition is invalid");
         }

@@ -176,7 +176,7 @@ namespace com.weldelia.ee.schema.sdoc
 		[HideFromJava]
 		static XSDAssert()
 		{
-			AnnotationParent.bxg();
+			AnnotationParent.__clinit();
 		}
 
 		/// <summary>

@@ -236,7 +236,7 @@ namespace com.weldelia.ee.schema.sdoc
 			// with @default alone would dereference null. Defaults on xsi attributes are ignored.
 			if (text3 != null && !structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance"))
 			{
-				ValueConstraint valueConstraint = new ValueConstraint(ValueConstraint.Variety.bwj, text3);
+				ValueConstraint valueConstraint = new ValueConstraint(ValueConstraint.Variety.DEFAULT, text3);
 				if (this.attributeUse != null)
 				{
 					this.attributeUse.setValueConstraint(valueConstraint);
@@ -256,7 +256,7 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					this.mutuallyExclusiveAttributes("fixed", "default");
 				}
-				ValueConstraint valueConstraint2 = new ValueConstraint(ValueConstraint.Variety.bwk, text3);
+				ValueConstraint valueConstraint2 = new ValueConstraint(ValueConstraint.Variety.FIXED, text3);
 				if (this.attributeUse != null)
 				{
 					this.attributeUse.setValueConstraint(valueConstraint2);
@@ -521,7 +521,7 @@ namespace com.weldelia.ee.schema.sdoc
 		[HideFromJava]
 		static XSDAttribute()
 		{
-			SchemaElement.bxj();
+			SchemaElement.__clinit();
 		}
 	}
 }

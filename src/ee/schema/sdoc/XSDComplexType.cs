@@ -532,7 +532,7 @@ namespace com.weldelia.ee.schema.sdoc
 		[LineNumberTable(new byte[] {159, 83, 69, 127, 80, 159, 32, 127, 12, 155, 107, 139, 127, 12, 155, 115, 143, 127, 44, 159, 12, 127, 71, 159, 27, 115, 143, 159, 44})]
 		static XSDComplexType()
 		{
-			SchemaElement.bxj();
+			SchemaElement.__clinit();
 			// Transition table for the allowed children, read by checkContentModel. For each state
 			// N, stateNterms[i] is a child fingerprint and stateNtargets[i] is the state reached
 			// on it. The two arrays must stay the same length and in the same order.

@@ -286,7 +286,7 @@ namespace com.weldelia.ee.schema.sdoc
                 }
                 att = atts.getValue(NamespaceConstant.NULL, "default");
                 if (att != null) {
-                    this.element.setValueConstraint(new ValueConstraint(ValueConstraint.Variety.bwj, att));
+                    this.element.setValueConstraint(new ValueConstraint(ValueConstraint.Variety.DEFAULT, att));
                 }
                 att = atts.getValue(NamespaceConstant.NULL, "final");
                 if (att == null) {
@@ -306,7 +306,7 @@ namespace com.weldelia.ee.schema.sdoc
                     if (atts.getValue(NamespaceConstant.NULL, "default") != null) {
                         this.mutuallyExclusiveAttributes("default", "fixed");
                     } else {
-                        this.element.setValueConstraint(new ValueConstraint(ValueConstraint.Variety.bwk, att));
+                        this.element.setValueConstraint(new ValueConstraint(ValueConstraint.Variety.FIXED, att));
                     }
                 }
                 att = atts.getValue(NamespaceConstant.NULL, "substitutionGroup");
