@@ -151,6 +151,18 @@ public class CompactStringValue : java.lang.Object, net.sf.saxon.om.AtomicSequen
 		return this.iterateSequence();
 	}
 
+	net.sf.saxon.om.SequenceIterator net.sf.saxon.om.AtomicSequence.iterate() {
+		return this.iterateSequence();
+	}
+
+	object net.sf.saxon.om.AtomicSequence.getStringValueCS() {
+		return this.getStringValueCS();
+	}
+
+	java.lang.Comparable net.sf.saxon.om.AtomicSequence.getSchemaComparable() {
+		return head().getSchemaComparable();
+	}
+
 	[ThrowsAttribute(new string[] { "net.sf.saxon.trans.XPathException" })]
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	[LineNumberTable(69)]

@@ -277,7 +277,7 @@ namespace com.weldelia.ee.schema
 				setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
 				// VALIDATING is set before the type is resolved, so a re-entrant fixup of this
 				// declaration skips resolution instead of recursing again.
-				net.sf.saxon.type.SchemaType schemaType = PreparedSchema.validateReference(simpleTypeRef, compiler, false);
+				net.sf.saxon.type.SchemaType schemaType = (net.sf.saxon.type.SchemaType)PreparedSchema.validateReference(simpleTypeRef, compiler, false);
 				// A user-defined type that fails its own fixup counts as unresolved, so this
 				// declaration becomes INVALID.
 				if (schemaType is UserSchemaComponent && !((UserSchemaComponent)schemaType).fixup(compiler))
@@ -302,7 +302,7 @@ namespace com.weldelia.ee.schema
 				return false;
 			}
 			int num = 1;
-			net.sf.saxon.type.SchemaType schemaType = PreparedSchema.validateReference(simpleTypeRef, compiler, false);
+			net.sf.saxon.type.SchemaType schemaType = (net.sf.saxon.type.SchemaType)PreparedSchema.validateReference(simpleTypeRef, compiler, false);
 			if (schemaType == null)
 			{
 				return true;
