@@ -45,7 +45,7 @@ namespace com.weldelia.ee.validate
                     fixedValueLexicalForm = CharSequence.Cast(fixedValue.getLexicalForm());
                     fixedValueComparable = fixedValue.getComparisonKey();
                 }
-                setNillability(declaration.isNillable() ? ContentValidator.Nillability.cnf : ContentValidator.Nillability.cng);
+                setNillability(declaration.isNillable() ? ContentValidator.Nillability.ALLOWED : ContentValidator.Nillability.DISALLOWED);
                 // A default or fixed value is rechecked only when the type in use differs from the
                 // declared type, as with xsi:type.
                 needToValidateConstraint = type != declaration.getType();
@@ -80,7 +80,7 @@ namespace com.weldelia.ee.validate
             // Text is collected so the whole value can be checked at endElement; it is also passed
             // on at once, so content goes downstream before the check.
             buffer.append(chars);
-            if (getNillability() == ContentValidator.Nillability.cnf)
+            if (getNillability() == ContentValidator.Nillability.ALLOWED)
                 properties |= 512;
             nextReceiver.characters(chars, locationId, properties);
         }
