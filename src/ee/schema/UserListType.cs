@@ -430,7 +430,7 @@ namespace com.weldelia.ee.schema
 				{
 					// One token may produce several atomic values, so the result is returned as an
 					// iterator rather than as a single value.
-					return itemType.getTypedValue(s.getStringValueCS(), resolver, rules).iterate();
+					return (AtomicIterator)itemType.getTypedValue(s.getStringValueCS(), resolver, rules).iterate();
 				}
 				catch (ValidationException ex)
 				{

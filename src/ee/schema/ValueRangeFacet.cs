@@ -161,7 +161,7 @@ namespace com.weldelia.ee.schema
 				}
 				// The typed limit must satisfy every facet of the base type, including those
 				// inherited from further up the chain.
-				ValidationFailure failure = sBase.checkAgainstFacets(requiredValue, null, sBase.getExtendedFacetList(), (ConversionRules)null);
+				ValidationFailure failure = sBase.checkAgainstFacets(requiredValue, default(global::java.lang.CharSequence), sBase.getExtendedFacetList(), (ConversionRules)null);
 				if (failure != null)
 				{
 					if (getName().EndsWith("Exclusive"))
