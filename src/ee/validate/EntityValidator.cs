@@ -63,6 +63,15 @@ namespace com.weldelia.ee.validate
         /// </summary>
         private static NonIdChecker SINGLETON_NON_ENTITY_CHECKER;
 
+        // Set by the configuration that builds the validation pipeline; errors here still go to
+        // the pipeline's error listener.
+        private ValidationContext validationContext;
+
+        public virtual void setValidationContext(ValidationContext validationContext)
+        {
+            this.validationContext = validationContext;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void InitializeStatics()
         {
