@@ -234,7 +234,7 @@ namespace com.weldelia.ee.schema
                     case "implementation":
                         return new net.sf.saxon.value.ObjectValue(_this);
                     case "name":
-                        return new net.sf.saxon.value.StringValue(_this.getName(), net.sf.saxon.type.BuiltInAtomicType.gme);
+                        return new net.sf.saxon.value.StringValue(_this.getName(), net.sf.saxon.type.BuiltInAtomicType.NCNAME);
                     case "target namespace":
                         return new net.sf.saxon.value.AnyURIValue(_this.getTargetNamespace());
                     case "model group":

@@ -192,13 +192,13 @@ namespace com.weldelia.ee.schema
         if (this is UserAtomicType && ((UserAtomicType)this).getPrimitiveType() == 513)
         {
           TypeHierarchy th = this.getConfiguration().getTypeHierarchy();
-          // The order of these checks matters: the gma subtype test must run before glz, and
+          // The order of these checks matters: the token subtype test must run before normalizedString, and
           // anything matching neither gets 0.
-          if (th.isSubType((AtomicType) this, BuiltInAtomicType.gma))
+          if (th.isSubType((AtomicType) this, BuiltInAtomicType.TOKEN))
           {
             return 2;
           }
-          if (th.isSubType((AtomicType) this, BuiltInAtomicType.glz))
+          if (th.isSubType((AtomicType) this, BuiltInAtomicType.NORMALIZED_STRING))
           {
             return 1;
           }
@@ -991,7 +991,7 @@ namespace com.weldelia.ee.schema
           }
           // The name is returned with the gme annotation rather than as a plain string. Anonymous
           // types have no name or namespace and give an empty sequence.
-          return new StringValue(global::java.lang.CharSequence.Cast(type.getName()), BuiltInAtomicType.gme);
+          return new StringValue(global::java.lang.CharSequence.Cast(type.getName()), BuiltInAtomicType.NCNAME);
         }
         case "target namespace":
         {
@@ -1094,8 +1094,8 @@ namespace com.weldelia.ee.schema
         }
         case "primitive type definition":
         {
-          // Non-atomic types and gkp have no primitive type definition.
-          if (type == BuiltInAtomicType.gkp || !type.isAtomicType())
+          // Non-atomic types and xs:anyAtomicType have no primitive type definition.
+          if (type == BuiltInAtomicType.ANY_ATOMIC || !type.isAtomicType())
           {
             return EmptySequence.getInstance();
           }

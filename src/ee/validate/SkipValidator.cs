@@ -7,7 +7,7 @@ namespace com.weldelia.ee.validate
 {
     /// <summary>
     /// Passes content on unvalidated: every element is retyped as Untyped and every attribute gets
-    /// BuiltInAtomicType.glg.
+    /// BuiltInAtomicType.UNTYPED_ATOMIC.
     /// </summary>
     public class SkipValidator : ContentValidator
     {
@@ -79,7 +79,7 @@ namespace com.weldelia.ee.validate
                 properties &= -6145;
                 properties |= 8192;
             }
-            nextReceiver.attribute(nameCode, BuiltInAtomicType.glg, value, locationId, properties);
+            nextReceiver.attribute(nameCode, BuiltInAtomicType.UNTYPED_ATOMIC, value, locationId, properties);
         }
 
         public override void append(Item item, Location locationId, int copyNamespaces)

@@ -74,7 +74,7 @@ namespace com.weldelia.ee.validate
                 int j = 0;
                 while (j < attributeCollectionImpl.getLength())
                 {
-                    tinyBuilder.attribute(attributeCollectionImpl.getNodeName(j), BuiltInAtomicType.glg, CharSequence.Cast(attributeCollectionImpl.getValue(j)), ExplicitLocation.UNKNOWN_LOCATION, 0);
+                    tinyBuilder.attribute(attributeCollectionImpl.getNodeName(j), BuiltInAtomicType.UNTYPED_ATOMIC, CharSequence.Cast(attributeCollectionImpl.getValue(j)), ExplicitLocation.UNKNOWN_LOCATION, 0);
                     j++;
                 }
                 tinyBuilder.startContent();
@@ -95,7 +95,7 @@ namespace com.weldelia.ee.validate
                 attributeCollection = new AttributeCollectionImpl(getConfiguration());
                 stack.push(attributeCollection);
             }
-            ((AttributeCollectionImpl)attributeCollection).addAttribute(nameCode, BuiltInAtomicType.glg, value, location, properties);
+            ((AttributeCollectionImpl)attributeCollection).addAttribute(nameCode, BuiltInAtomicType.UNTYPED_ATOMIC, value, location, properties);
             empty = false;
         }
 
@@ -121,7 +121,7 @@ namespace com.weldelia.ee.validate
                     NodeName nodeName = attributeCollection.getNodeName(num2);
                     if (atts.findByNodeName(nodeName) == -1)
                     {
-                        atts.addAttribute(nodeName, BuiltInAtomicType.glg, attributeCollection.getValue(num2), attributeCollection.getLocation(num2), attributeCollection.getProperties(num2));
+                        atts.addAttribute(nodeName, BuiltInAtomicType.UNTYPED_ATOMIC, attributeCollection.getValue(num2), attributeCollection.getLocation(num2), attributeCollection.getProperties(num2));
                     }
                     num2++;
                 }

@@ -346,16 +346,16 @@ namespace com.weldelia.ee.validate
 				switch (fingerprint)
 				{
 					case 644:
-						annotation = BuiltInAtomicType.gld;
+						annotation = BuiltInAtomicType.ANY_URI;
 						break;
 					case 643:
 						annotation = BuiltInListType.ANY_URIS;
 						break;
 					case 641:
-						annotation = BuiltInAtomicType.gle;
+						annotation = BuiltInAtomicType.QNAME;
 						break;
 					case 642:
-						annotation = BuiltInAtomicType.gkr;
+						annotation = BuiltInAtomicType.BOOLEAN;
 						break;
 				}
 			}

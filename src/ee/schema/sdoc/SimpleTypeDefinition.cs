@@ -319,7 +319,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
-            if (simpleType == BuiltInAtomicType.gkp || simpleType == AnySimpleType.getInstance())
+            if (simpleType == BuiltInAtomicType.ANY_ATOMIC || simpleType == AnySimpleType.getInstance())
             {
                 compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" must not be xs:anySimpleType or xs:anyAtomicType").toString(), (UserSchemaComponent)this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);

@@ -22,15 +22,15 @@ namespace com.weldelia.ee.schema.sdoc
 			// All four declarations are global, set by the second constructor argument.
 			AttributeDecl attributeDecl = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
 			attributeDecl.setAttributeName(StandardNames.getStructuredQName(641));
-			attributeDecl.setSimpleType(BuiltInAtomicType.gle);
+			attributeDecl.setSimpleType(BuiltInAtomicType.QNAME);
 			singleNamespaceSchema.addAttributeDecl(attributeDecl);
 			AttributeDecl attributeDecl2 = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
 			attributeDecl2.setAttributeName(StandardNames.getStructuredQName(642));
-			attributeDecl2.setSimpleType(BuiltInAtomicType.gkr);
+			attributeDecl2.setSimpleType(BuiltInAtomicType.BOOLEAN);
 			singleNamespaceSchema.addAttributeDecl(attributeDecl2);
 			AttributeDecl attributeDecl3 = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
 			attributeDecl3.setAttributeName(StandardNames.getStructuredQName(644));
-			attributeDecl3.setSimpleType(BuiltInAtomicType.gle);
+			attributeDecl3.setSimpleType(BuiltInAtomicType.QNAME);
 			singleNamespaceSchema.addAttributeDecl(attributeDecl3);
 			AttributeDecl attributeDecl4 = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
 			attributeDecl4.setAttributeName(StandardNames.getStructuredQName(643));
