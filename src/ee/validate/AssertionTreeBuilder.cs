@@ -11,6 +11,13 @@ namespace com.weldelia.ee.validate
 	/// </summary>
 	public class AssertionTreeBuilder : TeeOutputter
 	{
+		// Starts inactive: the second copy of the events goes to the sink until activate is called.
+		public AssertionTreeBuilder(Receiver next, bool retainComments) : base(next, new Sink(next.getPipelineConfiguration()))
+		{
+			this.sink = (Sink)this.getSecondDestination();
+			this.retainComments = retainComments;
+		}
+
 		[LineNumberTable(new byte[] { 159, 187, 104, 108, 111, 103, 99, 99, 109, 201 })]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal virtual void markAncestorNodesUntyped()
