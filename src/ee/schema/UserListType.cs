@@ -374,13 +374,13 @@ namespace com.weldelia.ee.schema
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public override net.sf.saxon.type.SchemaType getNearestNamedType()
 		{
-			return net.sf.saxon.type.SchemaType.gqy(this);
+			return net.sf.saxon.type.SchemaType.__DefaultMethods.getNearestNamedType(this);
 		}
 
 		[HideFromJava]
 		static UserListType()
 		{
-			UserSimpleType.bwd();
+			UserSimpleType.ClassInit();
 		}
 
 		[SpecialName]
@@ -430,7 +430,7 @@ namespace com.weldelia.ee.schema
 				{
 					// One token may produce several atomic values, so the result is returned as an
 					// iterator rather than as a single value.
-					return itemType.getTypedValue(s.getStringValueCS(), resolver, rules).iterate();
+					return (AtomicIterator)itemType.getTypedValue(s.getStringValueCS(), resolver, rules).iterate();
 				}
 				catch (ValidationException ex)
 				{
