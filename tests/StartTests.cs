@@ -14,6 +14,15 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TransformShowsTheLicenceMessageThenItsResult()
+	{
+		var (code, output, error) = Run.Start("com.weldelia.Transform", "-s:books.xml", "-xsl:titles.xsl");
+		Assert.Equal(0, code);
+		Assert.Equal("No license file found - running with licensable features disabled", error.Trim());
+		Assert.Contains("<title>Alpha</title>", output);
+	}
+
+	[Fact]
 	public void QueryPrintsItsResult()
 	{
 		var (code, output, _) = Run.Start("com.weldelia.Query", "-s:books.xml", "-q:prices.xq");
