@@ -58,7 +58,7 @@ namespace com.weldelia.config
 				javaExtensionLibrary.declareJavaClass("http://exslt.org/random", ClassLiteral<net.sf.saxon.option.exslt.Random>.Value);
 				javaExtensionLibrary.declareJavaClass("http://expath.org/ns/file", ClassLiteral<EXPathFile>.Value);
 				javaExtensionLibrary.declareJavaClass("http://expath.org/ns/binary", ClassLiteral<EXPathBinary>.Value);
-				javaExtensionLibrary.declareJavaClass("http://expath.org/ns/archive", ClassLiteral<EXPathArchive.Archive>.Value);
+				javaExtensionLibrary.declareJavaClass("http://expath.org/ns/archive", ClassLiteral<com.weldelia.functions.extfn.EXPathArchive.Archive>.Value);
 				((ProfessionalConfiguration)config).setExtensionBinder("java", javaExtensionLibrary);
 				DotNetExtensionLibrary.bjo();
 				DotNetExtensionLibrary extensionFunctionLibrary = new DotNetExtensionLibrary((ProfessionalConfiguration)config);

@@ -412,7 +412,7 @@ namespace com.weldelia.trans
 		pkgLoader.needsPELicense("saxon:while");
 		Expression test = pkgLoader.getFirstChildExpression(expr);
 		Expression body = pkgLoader.getSecondChildExpression(expr);
-		return new While(test, body);
+		return new com.weldelia.xsltextn.instruct.While(test, body);
 	}
 
 	[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
