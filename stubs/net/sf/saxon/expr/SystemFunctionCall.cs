@@ -116,7 +116,7 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.optimize is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.OperandArray getOperanda()
+		public virtual net.sf.saxon.expr.oper.OperandArray getOperanda()
 		{
 			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getOperanda is not available in the engine stand-in");
 		}

@@ -1,26 +1,33 @@
-// Stand-in for the base engine's OperandArray: the members that the files call or override.
+// Stand-in for the base engine's OperandArray: the operands of an expression, by position.
 namespace net.sf.saxon.expr.oper
 {
 	public class OperandArray : java.lang.Object, global::java.lang.Iterable
 	{
+		private readonly net.sf.saxon.expr.Operand[] operands;
+
+		public OperandArray(net.sf.saxon.expr.Operand[] operands)
+		{
+			this.operands = operands;
+		}
+
 		public virtual global::java.util.Iterator iterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("OperandArray.iterator is not available in the engine stand-in");
+			return global::java.util.Arrays.asList(operands).iterator();
 		}
 
 		public virtual int getNumberOfOperands()
 		{
-			throw new net.sf.saxon.trans.XPathException("OperandArray.getNumberOfOperands is not available in the engine stand-in");
+			return operands.Length;
 		}
 
-		public virtual net.sf.saxon.expr.Operand getOperand(int arg0)
+		public virtual net.sf.saxon.expr.Operand getOperand(int n)
 		{
-			throw new net.sf.saxon.trans.XPathException("OperandArray.getOperand is not available in the engine stand-in");
+			return operands[n];
 		}
 
 		public virtual net.sf.saxon.expr.Operand[] copy()
 		{
-			throw new net.sf.saxon.trans.XPathException("OperandArray.copy is not available in the engine stand-in");
+			return (net.sf.saxon.expr.Operand[])operands.Clone();
 		}
 	}
 }

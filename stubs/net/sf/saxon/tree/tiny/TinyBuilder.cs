@@ -143,6 +143,9 @@ namespace net.sf.saxon.tree.tiny
 
 		public virtual void open()
 		{
+			// Each open starts a new tree.
+			tree = null;
+			current = null;
 		}
 
 		public virtual void processingInstruction(string arg0, global::java.lang.CharSequence charSequence1, net.sf.saxon.expr.parser.Location location2, int arg3)
@@ -189,6 +192,10 @@ namespace net.sf.saxon.tree.tiny
 		public virtual void setSystemId(string arg0)
 		{
 			systemId = arg0;
+			if (tree != null)
+			{
+				tree.setSystemId(arg0);
+			}
 		}
 
 		private bool timing;
