@@ -84,8 +84,9 @@ namespace net.sf.saxon.@event
 			nextReceiver.characters(chars, location, properties);
 		}
 
-		public virtual void characters(object arg0, object arg1, int arg2)
+		public override void characters(object arg0, object arg1, int arg2)
 		{
+			base.characters(arg0, arg1, arg2);
 		}
 
 		public virtual void comment(global::java.lang.CharSequence chars, int locationId, int properties)
@@ -97,8 +98,9 @@ namespace net.sf.saxon.@event
 			nextReceiver.comment(content, location, properties);
 		}
 
-		public virtual void comment(global::java.lang.CharSequence charSequence0, object arg1, int arg2)
+		public override void comment(global::java.lang.CharSequence charSequence0, object arg1, int arg2)
 		{
+			base.comment(charSequence0, arg1, arg2);
 		}
 
 		public virtual void decompose(net.sf.saxon.om.Item item0, net.sf.saxon.expr.parser.Location location1, int arg2)
@@ -149,8 +151,9 @@ namespace net.sf.saxon.@event
 			@namespace((net.sf.saxon.om.NamespaceBindingSet)namespaceBinding, properties);
 		}
 
-		public virtual void @namespace(object arg0, int arg1)
+		public override void @namespace(object arg0, int arg1)
 		{
+			base.@namespace(arg0, arg1);
 		}
 
 		public override void open()

@@ -35,6 +35,23 @@ namespace net.sf.saxon.@event
 		{
 		}
 
+		// Overloads with looser argument types, declared here beside the Receiver members (not in a
+		// subclass) so that a call with the exact types still binds to the Receiver member.
+		public virtual void characters(object arg0, object arg1, int arg2)
+		{
+			characters((global::java.lang.CharSequence)arg0, arg1 as net.sf.saxon.expr.parser.Location, arg2);
+		}
+
+		public virtual void comment(global::java.lang.CharSequence charSequence0, object arg1, int arg2)
+		{
+			comment(charSequence0, arg1 as net.sf.saxon.expr.parser.Location, arg2);
+		}
+
+		public virtual void @namespace(object arg0, int arg1)
+		{
+			@namespace((net.sf.saxon.om.NamespaceBindingSet)arg0, arg1);
+		}
+
 		public virtual void close()
 		{
 		}
