@@ -227,7 +227,7 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.trans.CompilerInfo getDefaultXsltCompilerInfo()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getDefaultXsltCompilerInfo is not available in the engine stand-in");
+			return defaultXsltCompilerInfo;
 		}
 
 		private readonly net.sf.saxon.tree.util.DocumentNumberAllocator documentNumberAllocator = new net.sf.saxon.tree.util.DocumentNumberAllocator();
@@ -329,7 +329,7 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.expr.parser.OptimizerOptions getOptimizerOptions()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getOptimizerOptions is not available in the engine stand-in");
+			return optimizerOptions;
 		}
 
 		public virtual net.sf.saxon.lib.ParseOptions getParseOptions()
@@ -414,7 +414,7 @@ namespace net.sf.saxon
 
 		public virtual global::javax.xml.transform.URIResolver getURIResolver()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getURIResolver is not available in the engine stand-in");
+			return uRIResolver;
 		}
 
 		public virtual net.sf.saxon.functions.registry.BuiltInFunctionSet getUseWhenFunctionSet()
@@ -950,7 +950,7 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.om.DocumentInfo buildDocument(javax.xml.transform.Source source, net.sf.saxon.lib.ParseOptions options)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.buildDocument is not available in the engine stand-in");
+			return (net.sf.saxon.om.DocumentInfo)buildDocumentTree(source, options).getRootNode();
 		}
 	}
 }

@@ -144,7 +144,7 @@ namespace net.sf.saxon
 
 		public virtual string getBaseOutputURI()
 		{
-			throw new net.sf.saxon.trans.XPathException("Controller.getBaseOutputURI is not available in the engine stand-in");
+			return (string)baseOutputURI;
 		}
 
 		public virtual net.sf.saxon.expr.instruct.Bindery getBindery(net.sf.saxon.expr.PackageData packageData0)

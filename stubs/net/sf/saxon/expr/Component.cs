@@ -32,7 +32,7 @@ namespace net.sf.saxon.expr
 
 		public virtual object getVisibility()
 		{
-			throw new net.sf.saxon.trans.XPathException("Component.getVisibility is not available in the engine stand-in");
+			return visibility;
 		}
 
 		public static net.sf.saxon.expr.Component makeComponent(net.sf.saxon.expr.instruct.UserFunction userFunction0, object arg1, object arg2, net.sf.saxon.style.StylesheetPackage stylesheetPackage3, net.sf.saxon.style.StylesheetPackage stylesheetPackage4)
@@ -47,8 +47,11 @@ namespace net.sf.saxon.expr
 			this.componentBindings = list0;
 		}
 
+		private object visibility;
+
 		public virtual void setVisibility(object arg0, bool arg1)
 		{
+			this.visibility = arg0;
 		}
 
 		// A component whose actor is a mode.
@@ -78,7 +81,7 @@ namespace net.sf.saxon.expr
 
 		public virtual global::java.lang.Iterable getComponentBindings()
 		{
-			throw new net.sf.saxon.trans.XPathException("Component.getComponentBindings is not available in the engine stand-in");
+			return componentBindings;
 		}
 
 		public virtual net.sf.saxon.style.StylesheetPackage getDeclaringPackage()

@@ -7,7 +7,7 @@ namespace net.sf.saxon.expr
 
 		public virtual global::net.sf.saxon.type.ItemType getItemType()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.getItemType is not available in the engine stand-in");
 		}
 
 		public virtual void export(global::net.sf.saxon.trace.ExpressionPresenter @out)
@@ -16,77 +16,77 @@ namespace net.sf.saxon.expr
 
 		protected internal virtual int computeCardinality()
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("Expression.computeCardinality is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression copy(global::net.sf.saxon.expr.parser.RebindingMap rebindings)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.copy is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression simplify()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.simplify is not available in the engine stand-in");
 		}
 
 		public virtual global::java.lang.Iterable operands()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.operands is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.om.Item evaluateItem(global::net.sf.saxon.expr.XPathContext context)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.evaluateItem is not available in the engine stand-in");
 		}
 
 		public virtual int getImplementationMethod()
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("Expression.getImplementationMethod is not available in the engine stand-in");
 		}
 
 		protected internal virtual int computeHashCode()
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("Expression.computeHashCode is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression typeCheck(global::net.sf.saxon.expr.parser.ExpressionVisitor visitor, global::net.sf.saxon.expr.parser.ContextItemStaticInfo contextInfo)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.typeCheck is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression optimize(global::net.sf.saxon.expr.parser.ExpressionVisitor visitor, global::net.sf.saxon.expr.parser.ContextItemStaticInfo contextItemType)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.optimize is not available in the engine stand-in");
 		}
 
 		protected internal virtual int computeSpecialProperties()
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("Expression.computeSpecialProperties is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.om.SequenceIterator iterate(global::net.sf.saxon.expr.XPathContext context)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.iterate is not available in the engine stand-in");
 		}
 
 		public virtual int computeDependencies()
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("Expression.computeDependencies is not available in the engine stand-in");
 		}
 
 		public virtual string getExpressionName()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.getExpressionName is not available in the engine stand-in");
 		}
 
 		public virtual string toShortString()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.toShortString is not available in the engine stand-in");
 		}
 
 		public virtual bool effectiveBooleanValue(global::net.sf.saxon.expr.XPathContext context)
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("Expression.effectiveBooleanValue is not available in the engine stand-in");
 		}
 
 		public virtual bool isInstruction()
@@ -96,12 +96,12 @@ namespace net.sf.saxon.expr
 
 		public virtual bool allowExtractingCommonSubexpressions()
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("Expression.allowExtractingCommonSubexpressions is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression unordered(bool retainAllNodes, bool forStreaming)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Expression.unordered is not available in the engine stand-in");
 		}
 
 		public virtual void process(global::net.sf.saxon.expr.XPathContext context)
@@ -208,7 +208,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Container getContainer()
 		{
-			throw new net.sf.saxon.trans.XPathException("Expression.getContainer is not available in the engine stand-in");
+			return container as net.sf.saxon.expr.Container;
 		}
 
 		public virtual int getCost()

@@ -128,6 +128,7 @@ namespace net.sf.saxon.expr
 
 		public virtual void setRequiredType(object arg0)
 		{
+			this.requiredType = arg0;
 		}
 
 		public virtual void setSequence(net.sf.saxon.expr.Expression expression0)
@@ -183,7 +184,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.value.SequenceType getRequiredType()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.getRequiredType is not available in the engine stand-in");
+			return (net.sf.saxon.value.SequenceType)requiredType;
 		}
 	}
 }

@@ -10,32 +10,32 @@ namespace net.sf.saxon.expr
 
 		public virtual global::net.sf.saxon.om.StructuredQName getFunctionName()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.getFunctionName is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.om.Function getTargetFunction(global::net.sf.saxon.expr.XPathContext context)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.getTargetFunction is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression preEvaluate(global::net.sf.saxon.expr.parser.ExpressionVisitor visitor)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.preEvaluate is not available in the engine stand-in");
 		}
 
 		public virtual int getIntrinsicDependencies()
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.getIntrinsicDependencies is not available in the engine stand-in");
 		}
 
 		public virtual bool adjustRequiredType(global::net.sf.saxon.type.JavaExternalObjectType requiredType)
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.adjustRequiredType is not available in the engine stand-in");
 		}
 
 		public virtual bool isSubtreeExpression()
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("FunctionCall.isSubtreeExpression is not available in the engine stand-in");
 		}
 
 		public FunctionCall()
@@ -84,12 +84,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.getLocation is not available in the engine stand-in");
+			return location;
 		}
 
 		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.getRetainedStaticContext is not available in the engine stand-in");
+			return base.getRetainedStaticContext();
 		}
 
 		public virtual void resetLocalStaticProperties()

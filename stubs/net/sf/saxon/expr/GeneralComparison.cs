@@ -7,12 +7,12 @@ namespace net.sf.saxon.expr
 
 		protected internal virtual global::net.sf.saxon.expr.GeneralComparison getInverseComparison()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getInverseComparison is not available in the engine stand-in");
 		}
 
 		protected internal virtual string tag()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("GeneralComparison.tag is not available in the engine stand-in");
 		}
 
 		public GeneralComparison()
@@ -21,7 +21,9 @@ namespace net.sf.saxon.expr
 
 		public GeneralComparison(net.sf.saxon.expr.Expression expression0, int arg1, object arg2)
 		{
-			this.parentExpression = arg2;
+			setLhsExpression(expression0);
+			this.@operator = arg1;
+			setRhsExpression(arg2 as net.sf.saxon.expr.Expression);
 		}
 
 		public GeneralComparison(global::System.Runtime.Serialization.SerializationInfo serializationInfo0, global::System.Runtime.Serialization.StreamingContext streamingContext1)
@@ -78,12 +80,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getLhsExpression is not available in the engine stand-in");
+			return base.getLhsExpression();
 		}
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getLocation is not available in the engine stand-in");
+			return location;
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getOperands()
@@ -93,7 +95,7 @@ namespace net.sf.saxon.expr
 
 		public virtual int getOperator()
 		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getOperator is not available in the engine stand-in");
+			return @operator;
 		}
 
 		public virtual object getParentExpression()
@@ -103,17 +105,17 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getRetainedStaticContext is not available in the engine stand-in");
+			return (net.sf.saxon.expr.parser.RetainedStaticContext)retainedStaticContext ?? base.getRetainedStaticContext();
 		}
 
 		public virtual net.sf.saxon.expr.Expression getRhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getRhsExpression is not available in the engine stand-in");
+			return base.getRhsExpression();
 		}
 
 		public virtual int getSingletonOperator()
 		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getSingletonOperator is not available in the engine stand-in");
+			return singletonOperator;
 		}
 
 		public static void Initialize()

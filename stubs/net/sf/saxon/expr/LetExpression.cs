@@ -55,7 +55,7 @@ namespace net.sf.saxon.expr
 
 		public virtual bool isIndexedVariable()
 		{
-			throw new net.sf.saxon.trans.XPathException("LetExpression.isIndexedVariable is not available in the engine stand-in");
+			return indexedVariable;
 		}
 
 		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor expressionVisitor0, net.sf.saxon.expr.parser.ContextItemStaticInfo contextItemStaticInfo1)
@@ -81,8 +81,11 @@ namespace net.sf.saxon.expr
 			this.evaluationMode = arg0;
 		}
 
+		private bool indexedVariable;
+
 		public virtual void setIndexedVariable()
 		{
+			this.indexedVariable = true;
 		}
 
 		private bool needsLazyEvaluation;

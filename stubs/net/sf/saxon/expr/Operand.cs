@@ -13,6 +13,7 @@ namespace net.sf.saxon.expr
 
 		public Operand(object arg0, object arg1, net.sf.saxon.expr.OperandRole operandRole2)
 		{
+			this.parentExpression = arg0 as net.sf.saxon.expr.Expression;
 			this.childExpression = arg1;
 			this.operandRole = operandRole2;
 		}
@@ -41,7 +42,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.OperandUsage getUsage()
 		{
-			throw new net.sf.saxon.trans.XPathException("Operand.getUsage is not available in the engine stand-in");
+			return (net.sf.saxon.expr.OperandUsage)usage;
 		}
 
 		public virtual bool hasSameFocus()

@@ -10,12 +10,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("UserFunctionCall.getArg is not available in the engine stand-in");
+			return ((net.sf.saxon.expr.Expression[])arguments)[arg0];
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getArguments()
 		{
-			throw new net.sf.saxon.trans.XPathException("UserFunctionCall.getArguments is not available in the engine stand-in");
+			return (net.sf.saxon.expr.Expression[])arguments;
 		}
 
 		public virtual int getArity()

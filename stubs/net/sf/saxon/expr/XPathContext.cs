@@ -52,7 +52,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.om.FocusIterator getCurrentIterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContext.getCurrentIterator is not available in the engine stand-in");
+			return currentIterator as net.sf.saxon.om.FocusIterator;
 		}
 
 		public virtual net.sf.saxon.expr.Component.M getCurrentMode()
@@ -97,7 +97,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.@event.SequenceReceiver getReceiver()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContext.getReceiver is not available in the engine stand-in");
+			return receiver as net.sf.saxon.@event.SequenceReceiver;
 		}
 
 		public virtual net.sf.saxon.expr.StackFrame getStackFrame()

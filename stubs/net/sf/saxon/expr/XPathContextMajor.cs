@@ -27,17 +27,17 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.om.SequenceIterator getCurrentIterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.getCurrentIterator is not available in the engine stand-in");
+			return currentIterator as net.sf.saxon.om.SequenceIterator;
 		}
 
 		public override net.sf.saxon.expr.Component.M getCurrentMode()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.getCurrentMode is not available in the engine stand-in");
+			return currentMode as net.sf.saxon.expr.Component.M;
 		}
 
 		public virtual net.sf.saxon.@event.SequenceReceiver getReceiver()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.getReceiver is not available in the engine stand-in");
+			return receiver as net.sf.saxon.@event.SequenceReceiver;
 		}
 
 		public virtual net.sf.saxon.expr.instruct.UserFunction getTailCallFunction()

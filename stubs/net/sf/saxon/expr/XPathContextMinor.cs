@@ -10,7 +10,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.om.SequenceIterator getCurrentIterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMinor.getCurrentIterator is not available in the engine stand-in");
+			return currentIterator as net.sf.saxon.om.SequenceIterator;
 		}
 
 		public override net.sf.saxon.expr.XPathContextMinor newMinorContext()

@@ -3,8 +3,8 @@ namespace net.sf.saxon.lib
 {
 	public class FeatureKeys : java.lang.Object
 	{
-		public const string TRACE_LISTENER = "http://saxon.sf.net/feature/traceListener";
+		public const string TRACE_LISTENER = "http://saxon.sf.net/feature/TRACE_LISTENER";
 
-		public const string TIMING = "http://saxon.sf.net/feature/timing";
+		public const string TIMING = "http://saxon.sf.net/feature/TIMING";
 	}
 }

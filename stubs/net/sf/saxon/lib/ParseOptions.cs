@@ -26,7 +26,7 @@ namespace net.sf.saxon.lib
 
 		public virtual net.sf.saxon.lib.UnfailingErrorListener getErrorListener()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.getErrorListener is not available in the engine stand-in");
+			return errorListener as net.sf.saxon.lib.UnfailingErrorListener;
 		}
 
 		public virtual net.sf.saxon.lib.InvalidityHandler getInvalidityHandler()

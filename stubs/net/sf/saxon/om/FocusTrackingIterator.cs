@@ -5,64 +5,85 @@ namespace net.sf.saxon.om
 	{
 		public virtual global::net.sf.saxon.om.SequenceIterator getUnderlyingIterator()
 		{
-			return null;
+			return @base;
 		}
 
 		public virtual global::net.sf.saxon.om.Item next()
 		{
-			return null;
+			if (pos < 0)
+			{
+				return null;
+			}
+			curr = @base.next();
+			if (curr == null)
+			{
+				pos = -1;
+			}
+			else
+			{
+				pos++;
+			}
+			return curr;
 		}
 
 		public virtual global::net.sf.saxon.om.Item current()
 		{
-			return null;
+			return curr;
 		}
 
 		public virtual int position()
 		{
-			return 0;
+			return pos;
 		}
 
 		public virtual int getLength()
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("FocusTrackingIterator.getLength is not available in the engine stand-in");
 		}
 
 		public virtual bool hasNext()
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("FocusTrackingIterator.hasNext is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.om.GroundedValue materialize()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("FocusTrackingIterator.materialize is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.om.GroundedValue getResidue()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("FocusTrackingIterator.getResidue is not available in the engine stand-in");
 		}
 
 		public virtual void close()
 		{
+			@base.close();
 		}
 
 		public virtual int getProperties()
 		{
-			return 0;
+			return @base.getProperties();
 		}
 
 		public virtual int getSiblingPosition(global::net.sf.saxon.om.NodeInfo node, global::net.sf.saxon.pattern.NodeTest nodeTest, int max)
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("FocusTrackingIterator.getSiblingPosition is not available in the engine stand-in");
 		}
 
 		public FocusTrackingIterator()
 		{
 		}
 
+		private net.sf.saxon.om.SequenceIterator @base;
+
+		private net.sf.saxon.om.Item curr;
+
+		private int pos;
+
 		public FocusTrackingIterator(object arg0)
 		{
+			this.@base = (net.sf.saxon.om.SequenceIterator)arg0;
 		}
 	}
 }

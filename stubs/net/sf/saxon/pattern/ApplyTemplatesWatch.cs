@@ -31,7 +31,7 @@ namespace net.sf.saxon.pattern
 
 		public virtual net.sf.saxon.trans.Mode getMode()
 		{
-			throw new net.sf.saxon.trans.XPathException("ApplyTemplatesWatch.getMode is not available in the engine stand-in");
+			return mode as net.sf.saxon.trans.Mode;
 		}
 
 		public static void Reset()

@@ -23,7 +23,7 @@ namespace net.sf.saxon.pattern
 
 		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("Pattern.getRetainedStaticContext is not available in the engine stand-in");
+			return retainedStaticContext as net.sf.saxon.expr.parser.RetainedStaticContext;
 		}
 
 		public virtual net.sf.saxon.type.UType getUType()

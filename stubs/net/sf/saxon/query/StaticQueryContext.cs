@@ -5,7 +5,7 @@ namespace net.sf.saxon.query
 	{
 		public virtual global::net.sf.saxon.functions.FunctionLibrary getExtensionFunctionLibrary()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("StaticQueryContext.getExtensionFunctionLibrary is not available in the engine stand-in");
 		}
 
 		public virtual void compileLibrary(string query)
@@ -16,32 +16,38 @@ namespace net.sf.saxon.query
 		{
 		}
 
+		private bool schemaAware;
+
 		public virtual void setSchemaAware(bool aware)
 		{
+			this.schemaAware = aware;
 		}
 
 		public virtual bool isSchemaAware()
 		{
-			return false;
+			return schemaAware;
 		}
+
+		private bool streaming;
 
 		public virtual void setStreaming(bool option)
 		{
+			this.streaming = option;
 		}
 
 		public virtual bool isStreaming()
 		{
-			return false;
+			return streaming;
 		}
 
 		public virtual global::net.sf.saxon.query.QueryLibrary getCompiledLibrary(string @namespace)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("StaticQueryContext.getCompiledLibrary is not available in the engine stand-in");
 		}
 
 		public virtual global::java.util.Collection getCompiledLibraries()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("StaticQueryContext.getCompiledLibraries is not available in the engine stand-in");
 		}
 
 		public StaticQueryContext()

@@ -5,12 +5,12 @@ namespace net.sf.saxon.query
 	{
 		public virtual bool isUpdateQuery()
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("XQueryExpression.isUpdateQuery is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.Controller newController(global::net.sf.saxon.query.DynamicQueryContext env)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryExpression.newController is not available in the engine stand-in");
 		}
 
 		private bool allowDocumentProjection;
@@ -22,12 +22,12 @@ namespace net.sf.saxon.query
 
 		public virtual bool isDocumentProjectionAllowed()
 		{
-			return false;
+			return allowDocumentProjection;
 		}
 
 		public virtual global::java.util.Set runUpdate(global::net.sf.saxon.query.DynamicQueryContext dynamicEnv)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryExpression.runUpdate is not available in the engine stand-in");
 		}
 
 		public virtual void runStreamed(global::net.sf.saxon.query.DynamicQueryContext dynamicEnv, global::javax.xml.transform.Source source, global::javax.xml.transform.Result result, global::java.util.Properties outputProperties)
@@ -52,12 +52,12 @@ namespace net.sf.saxon.query
 
 		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
 		{
-			throw new net.sf.saxon.trans.XPathException("XQueryExpression.getExecutable is not available in the engine stand-in");
+			return executable;
 		}
 
 		public virtual net.sf.saxon.query.QueryModule getMainModule()
 		{
-			throw new net.sf.saxon.trans.XPathException("XQueryExpression.getMainModule is not available in the engine stand-in");
+			return mainModule;
 		}
 
 		public virtual net.sf.saxon.expr.XPathContextMajor initialContext(net.sf.saxon.query.DynamicQueryContext dynamicQueryContext0, net.sf.saxon.Controller controller1)

@@ -5,52 +5,52 @@ namespace net.sf.saxon.query
 	{
 		public virtual global::net.sf.saxon.query.XQueryParser newParser()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.newParser is not available in the engine stand-in");
 		}
 
 		public virtual int getPermittedFunctions()
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.getPermittedFunctions is not available in the engine stand-in");
 		}
 
 		protected internal virtual bool isReservedInQuery(string uri)
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.isReservedInQuery is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.Expression parseNamedFunctionReference()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.parseNamedFunctionReference is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.type.ItemType parseFunctionItemType()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.parseFunctionItemType is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression parseFunctionArgument()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.parseFunctionArgument is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.Expression createDynamicCurriedFunction(global::net.sf.saxon.expr.Expression functionItem, global::java.util.ArrayList args, global::net.sf.saxon.z.IntSet placeMarkers)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.createDynamicCurriedFunction is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.Expression parseInlineFunction(global::java.util.List annotations)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.parseInlineFunction is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.Expression makeCurriedFunction(int offset, global::net.sf.saxon.om.StructuredQName name, global::net.sf.saxon.expr.Expression[] args, global::net.sf.saxon.z.IntSet placeMarkers)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.makeCurriedFunction is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.LocalBinding findRangeVariable(global::net.sf.saxon.om.StructuredQName qName)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XQueryParser.findRangeVariable is not available in the engine stand-in");
 		}
 
 		protected internal virtual void parseRevalidationDeclaration()

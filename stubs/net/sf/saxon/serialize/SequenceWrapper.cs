@@ -19,7 +19,7 @@ namespace net.sf.saxon.serialize
 			return destination;
 		}
 
-		public const string RESULT_NS = "http://saxon.sf.net/xquery-results";
+		public const string RESULT_NS = "urn:x-engine-stand-in:result";
 
 		public override void append(net.sf.saxon.om.Item item, net.sf.saxon.expr.parser.Location locationId, int copyNamespaces)
 		{

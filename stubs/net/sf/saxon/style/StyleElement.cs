@@ -23,7 +23,7 @@ namespace net.sf.saxon.style
 
 		public virtual global::net.sf.saxon.expr.Expression compile(global::net.sf.saxon.style.Compilation exec, global::net.sf.saxon.style.ComponentDeclaration decl)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("StyleElement.compile is not available in the engine stand-in");
 		}
 
 		public StyleElement()
@@ -98,7 +98,7 @@ namespace net.sf.saxon.style
 
 		public virtual net.sf.saxon.style.Compilation getCompilation()
 		{
-			throw new net.sf.saxon.trans.XPathException("StyleElement.getCompilation is not available in the engine stand-in");
+			return compilation as net.sf.saxon.style.Compilation;
 		}
 
 		public override net.sf.saxon.Configuration getConfiguration()
@@ -128,7 +128,7 @@ namespace net.sf.saxon.style
 
 		public virtual net.sf.saxon.om.StructuredQName getObjectName()
 		{
-			throw new net.sf.saxon.trans.XPathException("StyleElement.getObjectName is not available in the engine stand-in");
+			return objectName as net.sf.saxon.om.StructuredQName;
 		}
 
 		public virtual net.sf.saxon.expr.PackageData getPackageData()

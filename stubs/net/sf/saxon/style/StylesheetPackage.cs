@@ -7,22 +7,28 @@ namespace net.sf.saxon.style
 		{
 		}
 
+		private bool fallbackToNonStreaming;
+
 		public virtual void setFallbackToNonStreaming()
 		{
+			this.fallbackToNonStreaming = true;
 		}
 
 		public virtual bool isFallbackToNonStreaming()
 		{
-			return false;
+			return fallbackToNonStreaming;
 		}
+
+		private bool justInTimeCompilation;
 
 		public virtual bool isJustInTimeCompilation()
 		{
-			return false;
+			return justInTimeCompilation;
 		}
 
 		public virtual void setJustInTimeCompilation(bool justInTimeCompilation)
 		{
+			this.justInTimeCompilation = justInTimeCompilation;
 		}
 
 		protected internal virtual void addIxslFunctionLibrary(global::net.sf.saxon.functions.FunctionLibraryList functionLibrary)

@@ -15,7 +15,7 @@ namespace net.sf.saxon.style
 
 		public virtual net.sf.saxon.expr.Expression getSelectExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("XSLSequence.getSelectExpression is not available in the engine stand-in");
+			return selectExpression as net.sf.saxon.expr.Expression;
 		}
 
 		private object selectExpression;

@@ -48,7 +48,7 @@ namespace net.sf.saxon.sxpath
 
 		public virtual net.sf.saxon.om.NamespaceResolver getNamespaceResolver()
 		{
-			throw new net.sf.saxon.trans.XPathException("IndependentContext.getNamespaceResolver is not available in the engine stand-in");
+			return namespaceResolver as net.sf.saxon.om.NamespaceResolver;
 		}
 
 		public virtual net.sf.saxon.expr.PackageData getPackageData()

@@ -18,7 +18,7 @@ namespace net.sf.saxon.sxpath
 
 		public virtual net.sf.saxon.sxpath.IndependentContext getStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathEvaluator.getStaticContext is not available in the engine stand-in");
+			return staticContext as net.sf.saxon.sxpath.IndependentContext;
 		}
 
 		protected internal virtual net.sf.saxon.expr.Expression postProcess(net.sf.saxon.expr.Expression exp, net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ContextItemStaticInfo cit)

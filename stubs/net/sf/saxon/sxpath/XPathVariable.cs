@@ -5,7 +5,7 @@ namespace net.sf.saxon.sxpath
 	{
 		public virtual object getDefaultValue()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathVariable.getDefaultValue is not available in the engine stand-in");
+			return defaultValue;
 		}
 
 		public virtual int getLocalSlotNumber()

@@ -18,7 +18,7 @@ namespace net.sf.saxon.trans
 
 		public virtual net.sf.saxon.trans.DecimalSymbols getDefaultDecimalFormat()
 		{
-			throw new net.sf.saxon.trans.XPathException("DecimalFormatManager.getDefaultDecimalFormat is not available in the engine stand-in");
+			return defaultDecimalFormat;
 		}
 
 		public virtual net.sf.saxon.trans.DecimalSymbols getNamedDecimalFormat(net.sf.saxon.om.StructuredQName structuredQName0)
@@ -31,8 +31,11 @@ namespace net.sf.saxon.trans
 			throw new net.sf.saxon.trans.XPathException("DecimalFormatManager.obtainNamedDecimalFormat is not available in the engine stand-in");
 		}
 
+		private net.sf.saxon.trans.DecimalSymbols defaultDecimalFormat;
+
 		public virtual void setDefaultDecimalFormat(net.sf.saxon.trans.DecimalSymbols decimalSymbols0, int arg1)
 		{
+			this.defaultDecimalFormat = decimalSymbols0;
 		}
 
 		public virtual void setNamedDecimalFormat(net.sf.saxon.om.StructuredQName structuredQName0, net.sf.saxon.trans.DecimalSymbols decimalSymbols1, int arg2)

@@ -9,7 +9,7 @@ namespace net.sf.saxon.trans
 
 		protected internal virtual bool ruleMatches(global::net.sf.saxon.trans.rules.Rule r, global::net.sf.saxon.om.Item item, global::net.sf.saxon.expr.XPathContextMajor context, global::net.sf.saxon.trans.rules.RuleSearchState ruleSearchState)
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("SimpleMode.ruleMatches is not available in the engine stand-in");
 		}
 
 		public virtual void computeStreamability()
@@ -167,22 +167,22 @@ namespace net.sf.saxon.trans
 
 		public virtual global::net.sf.saxon.trans.rules.Rule getRule(global::net.sf.saxon.om.Item item, global::net.sf.saxon.expr.XPathContext context, global::net.sf.saxon.trans.Mode.RuleFilter filter)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("SimpleMode.getRule is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.trans.rules.Rule getRule(global::net.sf.saxon.om.Item item, global::net.sf.saxon.expr.XPathContext context)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("SimpleMode.getRule is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.trans.rules.RuleSearchState makeRuleSearchState()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("SimpleMode.makeRuleSearchState is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.trans.rules.Rule getRule(global::net.sf.saxon.om.Item item, int min, int max, global::net.sf.saxon.expr.XPathContext context)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("SimpleMode.getRule is not available in the engine stand-in");
 		}
 
 		public virtual void optimizeRules(net.sf.saxon.trans.rules.RuleChain ruleChain0, int arg1)

@@ -10,7 +10,7 @@ namespace net.sf.saxon.expr.flwor
 
 		public virtual net.sf.saxon.expr.Expression getSequence()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForClause.getSequence is not available in the engine stand-in");
+			return sequence as net.sf.saxon.expr.Expression;
 		}
 
 		private object sequence;

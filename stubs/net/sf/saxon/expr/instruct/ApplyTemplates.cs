@@ -5,7 +5,7 @@ namespace net.sf.saxon.expr.instruct
 	{
 		protected internal virtual global::net.sf.saxon.expr.instruct.TailCall apply(global::net.sf.saxon.expr.XPathContext context, bool returnTailCall)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ApplyTemplates.apply is not available in the engine stand-in");
 		}
 
 		public ApplyTemplates()

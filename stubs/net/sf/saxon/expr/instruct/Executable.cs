@@ -55,7 +55,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual object getInitialContextItemVariableName()
 		{
-			throw new net.sf.saxon.trans.XPathException("Executable.getInitialContextItemVariableName is not available in the engine stand-in");
+			return initialContextItemVariableName;
 		}
 
 		public virtual net.sf.saxon.trans.KeyManager getKeyManager()

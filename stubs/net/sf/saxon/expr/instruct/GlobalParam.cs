@@ -5,12 +5,12 @@ namespace net.sf.saxon.expr.instruct
 	{
 		public virtual object getRequiredType()
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalParam.getRequiredType is not available in the engine stand-in");
+			return requiredType;
 		}
 
 		public virtual net.sf.saxon.expr.Literal getSelectExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalParam.getSelectExpression is not available in the engine stand-in");
+			return selectExpression as net.sf.saxon.expr.Literal;
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getVariableQName()

@@ -25,12 +25,12 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual int getLineNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalVariable.getLineNumber is not available in the engine stand-in");
+			return lineNumber is int n ? n : -1;
 		}
 
 		public virtual net.sf.saxon.expr.PackageData getPackageData()
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalVariable.getPackageData is not available in the engine stand-in");
+			return packageData as net.sf.saxon.expr.PackageData;
 		}
 
 		public virtual net.sf.saxon.value.SequenceType getRequiredType()
@@ -45,7 +45,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual string getSystemId()
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalVariable.getSystemId is not available in the engine stand-in");
+			return systemId as string;
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getVariableQName()
@@ -90,8 +90,11 @@ namespace net.sf.saxon.expr.instruct
 			this.executable = executable0;
 		}
 
+		private bool indexedVariable;
+
 		public virtual void setIndexedVariable()
 		{
+			this.indexedVariable = true;
 		}
 
 		private object lineNumber;
@@ -149,7 +152,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual bool isIndexedVariable()
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalVariable.isIndexedVariable is not available in the engine stand-in");
+			return indexedVariable;
 		}
 	}
 }

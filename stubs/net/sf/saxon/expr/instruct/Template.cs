@@ -9,7 +9,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public override net.sf.saxon.expr.Expression getBody()
 		{
-			throw new net.sf.saxon.trans.XPathException("Template.getBody is not available in the engine stand-in");
+			return base.getBody();
 		}
 
 		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
@@ -39,7 +39,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public override bool isDeclaredStreamable()
 		{
-			throw new net.sf.saxon.trans.XPathException("Template.isDeclaredStreamable is not available in the engine stand-in");
+			return base.isDeclaredStreamable();
 		}
 	}
 }

@@ -7,13 +7,16 @@ namespace net.sf.saxon.expr.instruct
 		{
 		}
 
+		private bool declaredStreamable;
+
 		public virtual bool isDeclaredStreamable()
 		{
-			return false;
+			return declaredStreamable;
 		}
 
 		public virtual void setDeclaredStreamable(bool streamable)
 		{
+			this.declaredStreamable = streamable;
 		}
 
 		public virtual void prepareInitializer(global::net.sf.saxon.style.Compilation compilation, global::net.sf.saxon.style.ComponentDeclaration decl, global::net.sf.saxon.om.StructuredQName modeName)
@@ -22,7 +25,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual global::net.sf.saxon.expr.instruct.TemplateRule copy()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("TemplateRule.copy is not available in the engine stand-in");
 		}
 
 		public net.sf.saxon.expr.Expression body;
@@ -45,7 +48,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Expression getBody()
 		{
-			throw new net.sf.saxon.trans.XPathException("TemplateRule.getBody is not available in the engine stand-in");
+			return body;
 		}
 
 		public virtual int getLineNumber()
@@ -70,6 +73,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual void setBody(net.sf.saxon.expr.ErrorExpression errorExpression0)
 		{
+			this.body = errorExpression0;
 		}
 
 		public virtual net.sf.saxon.pattern.Pattern getMatchPattern()

@@ -5,7 +5,7 @@ namespace net.sf.saxon.expr.instruct
 	{
 		public virtual net.sf.saxon.query.AnnotationList getAnnotations()
 		{
-			return null;
+			return annotations as net.sf.saxon.query.AnnotationList;
 		}
 
 		public virtual net.sf.saxon.om.AtomicSequence atomize()
@@ -34,7 +34,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual global::net.sf.saxon.om.Sequence call(global::net.sf.saxon.expr.XPathContext context, global::net.sf.saxon.om.Sequence[] actualArgs)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("UserFunction.call is not available in the engine stand-in");
 		}
 
 		public object evaluator;
@@ -60,7 +60,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Expression getBody()
 		{
-			throw new net.sf.saxon.trans.XPathException("UserFunction.getBody is not available in the engine stand-in");
+			return body as net.sf.saxon.expr.Expression;
 		}
 
 		public virtual net.sf.saxon.trans.FunctionStreamability getDeclaredStreamability()
@@ -102,7 +102,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual object getPackageData()
 		{
-			throw new net.sf.saxon.trans.XPathException("UserFunction.getPackageData is not available in the engine stand-in");
+			return packageData;
 		}
 
 		public virtual net.sf.saxon.expr.instruct.UserFunctionParameter[] getParameterDefinitions()
@@ -126,7 +126,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual global::java.lang.Boolean isInlineable()
 		{
-			throw new net.sf.saxon.trans.XPathException("UserFunction.isInlineable is not available in the engine stand-in");
+			return java.lang.Boolean.valueOf(inlineable);
 		}
 
 		public virtual net.sf.saxon.expr.Component makeDeclaringComponent(object arg0, net.sf.saxon.style.StylesheetPackage stylesheetPackage1)

@@ -26,7 +26,7 @@ namespace net.sf.saxon.expr.parser
 
 		public virtual net.sf.saxon.expr.StaticContext getStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("ExpressionVisitor.getStaticContext is not available in the engine stand-in");
+			return staticContext as net.sf.saxon.expr.StaticContext;
 		}
 
 		public virtual bool isLoopingSubexpression(net.sf.saxon.expr.LetExpression letExpression0)

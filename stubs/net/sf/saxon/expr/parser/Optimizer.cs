@@ -5,27 +5,27 @@ namespace net.sf.saxon.expr.parser
 	{
 		public virtual global::net.sf.saxon.om.Function makeCastToUnion(global::net.sf.saxon.type.UnionType type, global::net.sf.saxon.om.NamespaceResolver resolver)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.makeCastToUnion is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression makeCastToUnion(global::net.sf.saxon.expr.Expression operand, global::net.sf.saxon.type.SchemaType targetType, bool allowsEmpty)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.makeCastToUnion is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.BinaryExpression optimizeGeneralComparison(global::net.sf.saxon.expr.GeneralComparison gc, bool backwardsCompatible)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.optimizeGeneralComparison is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression optimizeCopy(global::net.sf.saxon.expr.Expression select)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.optimizeCopy is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.FilterExpression convertToFilterExpression(global::net.sf.saxon.expr.SlashExpression pathExp, global::net.sf.saxon.type.TypeHierarchy th)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.convertToFilterExpression is not available in the engine stand-in");
 		}
 
 		public virtual void makeCopyOperationsExplicit(global::net.sf.saxon.expr.Expression parent, global::net.sf.saxon.expr.Expression child)
@@ -34,77 +34,77 @@ namespace net.sf.saxon.expr.parser
 
 		public virtual global::net.sf.saxon.expr.Expression makeCastableToUnion(global::net.sf.saxon.expr.Expression operand, global::net.sf.saxon.type.SchemaType targetType, bool allowsEmpty)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.makeCastableToUnion is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression makeCastableToList(global::net.sf.saxon.expr.Expression operand, global::net.sf.saxon.type.SchemaType targetType, bool allowsEmpty)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.makeCastableToList is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression optimizeForExpressionForStreaming(global::net.sf.saxon.expr.ForExpression expr)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.optimizeForExpressionForStreaming is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression optimizeQuantifiedExpressionForStreaming(global::net.sf.saxon.expr.QuantifiedExpression expr)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.optimizeQuantifiedExpressionForStreaming is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression convertPathExpressionToKey(global::net.sf.saxon.expr.SlashExpression pathExp, global::net.sf.saxon.expr.parser.ExpressionVisitor visitor)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.convertPathExpressionToKey is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression tryIndexedFilter(global::net.sf.saxon.expr.FilterExpression f, global::net.sf.saxon.expr.parser.ExpressionVisitor visitor, bool indexFirstOperand, bool contextIsDoc)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.tryIndexedFilter is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.om.Sequence makeIndexedValue(global::net.sf.saxon.om.SequenceIterator iter)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.makeIndexedValue is not available in the engine stand-in");
 		}
 
 		public virtual int isIndexableFilter(global::net.sf.saxon.expr.Expression filter)
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.isIndexableFilter is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression promoteExpressionsToGlobal(global::net.sf.saxon.expr.Expression body, global::net.sf.saxon.expr.parser.ExpressionVisitor visitor)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.promoteExpressionsToGlobal is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression trySwitch(global::net.sf.saxon.expr.instruct.Choose choose, global::net.sf.saxon.expr.StaticContext env)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.trySwitch is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression extractGlobalVariables(global::net.sf.saxon.expr.Expression body, global::net.sf.saxon.expr.parser.ExpressionVisitor visitor, global::net.sf.saxon.expr.parser.PromotionOffer offer)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.extractGlobalVariables is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression makeStreamingApplyTemplates(global::net.sf.saxon.expr.instruct.ApplyTemplates inst, global::java.util.List reasonsForFailure)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.makeStreamingApplyTemplates is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.trans.RuleTarget makeInversion(global::net.sf.saxon.pattern.Pattern pattern, global::net.sf.saxon.expr.instruct.Template template, global::net.sf.saxon.type.ItemType nodeTest)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.makeInversion is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression generateMultithreadedInstruction(global::net.sf.saxon.expr.Expression instruction)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.generateMultithreadedInstruction is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression compileToByteCode(global::net.sf.saxon.expr.parser.ICompilerService compilerService, global::net.sf.saxon.expr.Expression expr, string objectName, int evaluationMethods)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.compileToByteCode is not available in the engine stand-in");
 		}
 
 		public virtual void checkStreamability(global::net.sf.saxon.style.XSLTemplate sourceTemplate, global::net.sf.saxon.expr.instruct.Template compiledTemplate)
@@ -168,7 +168,7 @@ namespace net.sf.saxon.expr.parser
 
 		public virtual global::net.sf.saxon.expr.Expression tryInlineFunctionCall(global::net.sf.saxon.expr.UserFunctionCall functionCall, global::net.sf.saxon.expr.parser.ExpressionVisitor visitor, global::net.sf.saxon.expr.parser.ContextItemStaticInfo contextItemType)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("Optimizer.tryInlineFunctionCall is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.expr.Expression makeConditionalDocumentSorter(net.sf.saxon.expr.sort.DocumentSorter sorter, net.sf.saxon.expr.SlashExpression path)

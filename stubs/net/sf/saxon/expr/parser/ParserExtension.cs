@@ -5,52 +5,52 @@ namespace net.sf.saxon.expr.parser
 	{
 		public virtual global::net.sf.saxon.type.ItemType parseExtendedItemType(global::net.sf.saxon.expr.parser.XPathParser p)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.parseExtendedItemType is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.LocalBinding findOuterRangeVariable(global::net.sf.saxon.expr.parser.XPathParser p, global::net.sf.saxon.om.StructuredQName qName)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.findOuterRangeVariable is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression parseNamedFunctionReference(global::net.sf.saxon.expr.parser.XPathParser p)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.parseNamedFunctionReference is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.type.ItemType parseFunctionItemType(global::net.sf.saxon.expr.parser.XPathParser p, global::net.sf.saxon.query.AnnotationList annotations)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.parseFunctionItemType is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression parseTildePattern(global::net.sf.saxon.expr.parser.XPathParser p)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.parseTildePattern is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression makeArgumentPlaceMarker(global::net.sf.saxon.expr.parser.XPathParser p)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.makeArgumentPlaceMarker is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.Expression parseInlineFunction(global::net.sf.saxon.expr.parser.XPathParser p, global::net.sf.saxon.query.AnnotationList annotations)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.parseInlineFunction is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression parseSimpleInlineFunction(global::net.sf.saxon.expr.parser.XPathParser p)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.parseSimpleInlineFunction is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression makeCurriedFunction(global::net.sf.saxon.expr.parser.XPathParser parser, int offset, global::net.sf.saxon.om.StructuredQName name, global::net.sf.saxon.expr.Expression[] args, global::net.sf.saxon.z.IntSet placeMarkers)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.makeCurriedFunction is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression createDynamicCurriedFunction(global::net.sf.saxon.expr.parser.XPathParser p, global::net.sf.saxon.expr.Expression functionItem, global::java.util.ArrayList args, global::net.sf.saxon.z.IntSet placeMarkers)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("ParserExtension.createDynamicCurriedFunction is not available in the engine stand-in");
 		}
 
 		public virtual void handleExternalFunctionDeclaration(global::net.sf.saxon.query.XQueryParser p, global::net.sf.saxon.query.XQueryFunction func)

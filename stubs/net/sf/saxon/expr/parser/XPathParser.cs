@@ -5,37 +5,37 @@ namespace net.sf.saxon.expr.parser
 	{
 		protected internal virtual global::net.sf.saxon.expr.Expression parseNamedFunctionReference()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XPathParser.parseNamedFunctionReference is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.type.ItemType parseFunctionItemType()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XPathParser.parseFunctionItemType is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.Expression parseInlineFunction(global::java.util.List annotations)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XPathParser.parseInlineFunction is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.Expression makeCurriedFunction(int offset, global::net.sf.saxon.om.StructuredQName name, global::net.sf.saxon.expr.Expression[] args, global::net.sf.saxon.z.IntSet placeMarkers)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XPathParser.makeCurriedFunction is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.expr.Expression parseFunctionArgument()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XPathParser.parseFunctionArgument is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.LocalBinding findRangeVariable(global::net.sf.saxon.om.StructuredQName qName)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XPathParser.findRangeVariable is not available in the engine stand-in");
 		}
 
 		protected internal virtual global::net.sf.saxon.expr.Expression createDynamicCurriedFunction(global::net.sf.saxon.expr.Expression functionItem, global::java.util.ArrayList args, global::net.sf.saxon.z.IntSet placeMarkers)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("XPathParser.createDynamicCurriedFunction is not available in the engine stand-in");
 		}
 
 		public bool allowXPath30Syntax;

@@ -56,7 +56,7 @@ namespace net.sf.saxon.ma.map
 
 		public static string ero(net.sf.saxon.ma.map.MapItem delegatingMapItem0)
 		{
-			return "map{(:size " + delegatingMapItem0.size() + ":)}";
+			return "map(size " + delegatingMapItem0.size() + ")";
 		}
 
 		public static net.sf.saxon.ma.map.MapItem erp(net.sf.saxon.ma.map.MapItem delegatingMapItem0, int arg1)

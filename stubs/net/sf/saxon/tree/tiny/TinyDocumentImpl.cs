@@ -1,7 +1,7 @@
 // Stand-in for the base engine's TinyDocumentImpl: the members that the files call or override.
 namespace net.sf.saxon.tree.tiny
 {
-	public class TinyDocumentImpl : TinyNodeImpl
+	public class TinyDocumentImpl : TinyNodeImpl, net.sf.saxon.om.DocumentInfo
 	{
 		internal TinyDocumentImpl(TinyTree tree) : base(tree, net.sf.saxon.type.Type.DOCUMENT, null, null)
 		{
@@ -15,6 +15,16 @@ namespace net.sf.saxon.tree.tiny
 		public override net.sf.saxon.om.TreeInfo getTreeInfo()
 		{
 			return tree;
+		}
+
+		global::java.util.Iterator net.sf.saxon.om.DocumentInfo.getUnparsedEntityNames()
+		{
+			return tree.getUnparsedEntityNames();
+		}
+
+		net.sf.saxon.tree.iter.AxisIterator net.sf.saxon.om.DocumentInfo.iterateAxis(int axisNumber)
+		{
+			return iterateAxis((byte)axisNumber);
 		}
 	}
 }
