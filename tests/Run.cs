@@ -27,6 +27,12 @@ public static class Run
 		return (process.ExitCode, output, err.Result);
 	}
 
+	/// <summary>A path named name in a new empty folder, for a test's own files.</summary>
+	public static string Temp(string name)
+	{
+		return Path.Combine(Directory.CreateTempSubdirectory("weldelia-tests").FullName, name);
+	}
+
 	private static string FindRoot()
 	{
 		string dir = AppContext.BaseDirectory;
