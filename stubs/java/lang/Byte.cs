@@ -27,30 +27,10 @@ namespace java.lang
 
 		public static sbyte parseByte(string s)
 		{
-			int i = Integer.parseInt(s);
-			if (i < sbyte.MinValue || i > sbyte.MaxValue)
-			{
-				throw new NumberFormatException("Value out of range. Value:\"" + s + "\"");
-			}
-			return (sbyte)i;
+			return (sbyte)Integer.parseInRange(s, sbyte.MinValue, sbyte.MaxValue);
 		}
 
 		public override int intValue()
-		{
-			return value;
-		}
-
-		public override long longValue()
-		{
-			return value;
-		}
-
-		public override float floatValue()
-		{
-			return value;
-		}
-
-		public override double doubleValue()
 		{
 			return value;
 		}

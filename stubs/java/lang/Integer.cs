@@ -53,6 +53,17 @@ namespace java.lang
 			return (int)l;
 		}
 
+		// Short and Byte parse through here: an int, then their own range.
+		internal static int parseInRange(string s, int min, int max)
+		{
+			int i = parseInt(s);
+			if (i < min || i > max)
+			{
+				throw new NumberFormatException("Value out of range. Value:\"" + s + "\"");
+			}
+			return i;
+		}
+
 		public static string toString(int i)
 		{
 			return i.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
@@ -124,21 +135,6 @@ namespace java.lang
 		}
 
 		public override int intValue()
-		{
-			return value;
-		}
-
-		public override long longValue()
-		{
-			return value;
-		}
-
-		public override float floatValue()
-		{
-			return value;
-		}
-
-		public override double doubleValue()
 		{
 			return value;
 		}

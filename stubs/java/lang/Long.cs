@@ -163,16 +163,6 @@ namespace java.lang
 			return value;
 		}
 
-		public override float floatValue()
-		{
-			return value;
-		}
-
-		public override double doubleValue()
-		{
-			return value;
-		}
-
 		public int compareTo(object other)
 		{
 			return compare(value, ((Long)other).value);

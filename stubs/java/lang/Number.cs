@@ -6,11 +6,20 @@ namespace java.lang
 	{
 		public abstract int intValue();
 
-		public abstract long longValue();
+		public virtual long longValue()
+		{
+			return intValue();
+		}
 
-		public abstract float floatValue();
+		public virtual float floatValue()
+		{
+			return longValue();
+		}
 
-		public abstract double doubleValue();
+		public virtual double doubleValue()
+		{
+			return longValue();
+		}
 
 		public virtual short shortValue()
 		{

@@ -22,30 +22,10 @@ namespace java.lang
 
 		public static short parseShort(string s)
 		{
-			int i = Integer.parseInt(s);
-			if (i < short.MinValue || i > short.MaxValue)
-			{
-				throw new NumberFormatException("Value out of range. Value:\"" + s + "\"");
-			}
-			return (short)i;
+			return (short)Integer.parseInRange(s, short.MinValue, short.MaxValue);
 		}
 
 		public override int intValue()
-		{
-			return value;
-		}
-
-		public override long longValue()
-		{
-			return value;
-		}
-
-		public override float floatValue()
-		{
-			return value;
-		}
-
-		public override double doubleValue()
 		{
 			return value;
 		}

@@ -142,17 +142,7 @@ namespace java.util
 
 		public virtual bool removeIf(java.util.function.Predicate filter)
 		{
-			bool removed = false;
-			Iterator it = iterator();
-			while (it.hasNext())
-			{
-				if (filter.test(it.next()))
-				{
-					it.remove();
-					removed = true;
-				}
-			}
-			return removed;
+			return Collection.__DefaultMethods.removeIf(this, filter);
 		}
 
 		public override string toString()
@@ -177,11 +167,11 @@ namespace java.util
 		}
 
 		// An iterator over a copy of the elements; remove hands the last element to the given action.
-		internal sealed class SnapshotIterator : java.lang.Object, Iterator
+		internal class SnapshotIterator : java.lang.Object, Iterator
 		{
 			private readonly object[] items;
 			private readonly global::System.Action<object> onRemove;
-			private int next_;
+			internal int next_;
 
 			internal SnapshotIterator(object[] items, global::System.Action<object> onRemove)
 			{
@@ -203,7 +193,7 @@ namespace java.util
 				return items[next_++];
 			}
 
-			public void remove()
+			public virtual void remove()
 			{
 				if (onRemove == null || next_ == 0)
 				{

@@ -235,7 +235,7 @@ namespace java.util
 		}
 
 		// The live key, value and entry views; they iterate over a copy of the keys.
-		private sealed class View : AbstractCollection, Set
+		private sealed class View : AbstractSet
 		{
 			private readonly AbstractMap map;
 			private readonly int kind;
@@ -294,58 +294,21 @@ namespace java.util
 				}
 				return new KeyedIterator(items, keys, map);
 			}
-
-			public override bool equals(object obj)
-			{
-				if (!(obj is Set s) || s.size() != size())
-				{
-					return false;
-				}
-				return containsAll(s);
-			}
-
-			public override int hashCode()
-			{
-				int h = 0;
-				Iterator it = iterator();
-				while (it.hasNext())
-				{
-					object obj = it.next();
-					h += obj == null ? 0 : obj.GetHashCode();
-				}
-				return h;
-			}
 		}
 
-		private sealed class KeyedIterator : java.lang.Object, Iterator
+		// Walks a copy like the collections' snapshot iterator; remove takes the key at that place out of the map.
+		private sealed class KeyedIterator : AbstractCollection.SnapshotIterator
 		{
-			private readonly object[] items;
 			private readonly object[] keys;
 			private readonly AbstractMap map;
-			private int next_;
 
-			internal KeyedIterator(object[] items, object[] keys, AbstractMap map)
+			internal KeyedIterator(object[] items, object[] keys, AbstractMap map) : base(items, null)
 			{
-				this.items = items;
 				this.keys = keys;
 				this.map = map;
 			}
 
-			public bool hasNext()
-			{
-				return next_ < items.Length;
-			}
-
-			public object next()
-			{
-				if (next_ >= items.Length)
-				{
-					throw new NoSuchElementException();
-				}
-				return items[next_++];
-			}
-
-			public void remove()
+			public override void remove()
 			{
 				if (next_ == 0)
 				{

@@ -29,17 +29,25 @@ namespace java.util
 
 		bool removeIf(java.util.function.Predicate filter)
 		{
-			bool removed = false;
-			Iterator it = iterator();
-			while (it.hasNext())
+			return __DefaultMethods.removeIf(this, filter);
+		}
+
+		public static class __DefaultMethods
+		{
+			public static bool removeIf(Collection self, java.util.function.Predicate filter)
 			{
-				if (filter.test(it.next()))
+				bool removed = false;
+				Iterator it = self.iterator();
+				while (it.hasNext())
 				{
-					it.remove();
-					removed = true;
+					if (filter.test(it.next()))
+					{
+						it.remove();
+						removed = true;
+					}
 				}
+				return removed;
 			}
-			return removed;
 		}
 	}
 }

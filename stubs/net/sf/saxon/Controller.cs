@@ -14,8 +14,12 @@ namespace net.sf.saxon
 			this.configuration = configuration0;
 		}
 
+		private net.sf.saxon.expr.instruct.Executable executable;
+
 		public Controller(object arg0, object arg1)
 		{
+			this.configuration = arg0 as net.sf.saxon.Configuration;
+			this.executable = arg1 as net.sf.saxon.expr.instruct.Executable;
 		}
 
 		public virtual net.sf.saxon.@event.SequenceOutputter allocateSequenceOutputter(int arg0)
@@ -42,7 +46,7 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
 		{
-			throw new net.sf.saxon.trans.XPathException("Controller.getExecutable is not available in the engine stand-in");
+			return executable;
 		}
 
 		public virtual net.sf.saxon.lib.TreeModel getModel()
@@ -67,7 +71,8 @@ namespace net.sf.saxon
 
 		public virtual global::java.util.HashMap getUserData(object arg0, string arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("Controller.getUserData is not available in the engine stand-in");
+			object value;
+			return userData.TryGetValue((arg0, arg1), out value) ? value as global::java.util.HashMap : null;
 		}
 
 		public virtual bool isTracing()
@@ -132,8 +137,11 @@ namespace net.sf.saxon
 			this.useDocumentProjection = pathMap0;
 		}
 
+		private readonly global::System.Collections.Generic.Dictionary<(object, string), object> userData = new global::System.Collections.Generic.Dictionary<(object, string), object>();
+
 		public virtual void setUserData(object arg0, string arg1, object arg2)
 		{
+			userData[(arg0, arg1)] = arg2;
 		}
 
 		public virtual void transform(global::javax.xml.transform.Source source0, global::javax.xml.transform.Result result1)

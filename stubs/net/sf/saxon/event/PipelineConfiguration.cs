@@ -32,7 +32,8 @@ namespace net.sf.saxon.@event
 
 		public virtual net.sf.saxon.@event.PathMaintainer getComponent(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("PipelineConfiguration.getComponent is not available in the engine stand-in");
+			object value;
+			return components.TryGetValue(arg0, out value) ? value as net.sf.saxon.@event.PathMaintainer : null;
 		}
 
 		public virtual net.sf.saxon.Controller getController()
@@ -85,8 +86,11 @@ namespace net.sf.saxon.@event
 			return recoverFromValidationErrors;
 		}
 
+		private readonly global::System.Collections.Generic.Dictionary<string, object> components = new global::System.Collections.Generic.Dictionary<string, object>();
+
 		public virtual void setComponent(string arg0, object arg1)
 		{
+			components[arg0] = arg1;
 		}
 
 		private net.sf.saxon.Controller controller;

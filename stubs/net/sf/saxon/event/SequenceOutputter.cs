@@ -11,8 +11,16 @@ namespace net.sf.saxon.@event
 		{
 		}
 
+		private readonly global::java.util.List list = new global::java.util.ArrayList();
+
 		public virtual void append(net.sf.saxon.om.Item item0)
 		{
+			list.add(item0);
+		}
+
+		public override void write(net.sf.saxon.om.Item item)
+		{
+			list.add(item);
 		}
 
 		public virtual void close()
@@ -21,22 +29,22 @@ namespace net.sf.saxon.@event
 
 		public virtual net.sf.saxon.om.Sequence getFirstItem()
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceOutputter.getFirstItem is not available in the engine stand-in");
+			return list.isEmpty() ? null : (net.sf.saxon.om.Sequence)list.get(0);
 		}
 
 		public virtual global::java.util.List getList()
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceOutputter.getList is not available in the engine stand-in");
+			return list;
 		}
 
 		public virtual net.sf.saxon.om.Sequence getSequence()
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceOutputter.getSequence is not available in the engine stand-in");
+			return new net.sf.saxon.value.SequenceExtent(list);
 		}
 
 		public virtual net.sf.saxon.om.SequenceIterator iterate()
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceOutputter.iterate is not available in the engine stand-in");
+			return new net.sf.saxon.value.SequenceExtent(list).iterate();
 		}
 
 		string net.sf.saxon.@event.Receiver.getSystemId()

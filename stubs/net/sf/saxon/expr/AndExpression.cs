@@ -7,8 +7,14 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression lhs;
+
+		private net.sf.saxon.expr.Expression rhs;
+
 		public AndExpression(net.sf.saxon.expr.Expression expression0, net.sf.saxon.expr.Expression expression1)
 		{
+			this.lhs = expression0;
+			this.rhs = expression1;
 		}
 
 		public static net.sf.saxon.expr.Expression distribute(global::java.util.Set set0)
@@ -18,17 +24,17 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("AndExpression.getLhsExpression is not available in the engine stand-in");
+			return lhs;
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getOperands()
 		{
-			throw new net.sf.saxon.trans.XPathException("AndExpression.getOperands is not available in the engine stand-in");
+			return new net.sf.saxon.expr.Expression[] { lhs, rhs };
 		}
 
 		public virtual net.sf.saxon.expr.Expression getRhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("AndExpression.getRhsExpression is not available in the engine stand-in");
+			return rhs;
 		}
 	}
 }

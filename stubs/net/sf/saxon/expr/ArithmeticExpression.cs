@@ -7,8 +7,17 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression lhs;
+
+		private object op;
+
+		private net.sf.saxon.expr.Expression rhs;
+
 		public ArithmeticExpression(net.sf.saxon.expr.Expression expression0, object arg1, net.sf.saxon.expr.Expression expression2)
 		{
+			this.lhs = expression0;
+			this.op = arg1;
+			this.rhs = expression2;
 		}
 
 		public static net.sf.saxon.value.AtomicValue compute(net.sf.saxon.value.AtomicValue atomicValue0, int arg1, object arg2, net.sf.saxon.expr.XPathContext xPathContext3)
@@ -23,22 +32,22 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ArithmeticExpression.getLhsExpression is not available in the engine stand-in");
+			return lhs;
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getOperands()
 		{
-			throw new net.sf.saxon.trans.XPathException("ArithmeticExpression.getOperands is not available in the engine stand-in");
+			return new net.sf.saxon.expr.Expression[] { lhs, rhs };
 		}
 
 		public virtual int getOperator()
 		{
-			throw new net.sf.saxon.trans.XPathException("ArithmeticExpression.getOperator is not available in the engine stand-in");
+			return (int)op;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getRhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ArithmeticExpression.getRhsExpression is not available in the engine stand-in");
+			return rhs;
 		}
 	}
 }

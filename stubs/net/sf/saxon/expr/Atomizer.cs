@@ -7,8 +7,11 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression baseExpression;
+
 		public Atomizer(object arg0)
 		{
+			this.baseExpression = arg0 as net.sf.saxon.expr.Expression;
 		}
 
 		public static net.sf.saxon.om.AtomicSequence atomize(net.sf.saxon.om.Sequence sequence0)
@@ -38,7 +41,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getBaseExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("Atomizer.getBaseExpression is not available in the engine stand-in");
+			return baseExpression;
 		}
 
 		public virtual bool isUntyped()

@@ -7,8 +7,14 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private byte axis;
+
+		private net.sf.saxon.pattern.NodeTest nodeTest;
+
 		public AxisExpression(int arg0, object arg1)
 		{
+			this.axis = (byte)arg0;
+			this.nodeTest = arg1 as net.sf.saxon.pattern.NodeTest;
 		}
 
 		public virtual object copy(net.sf.saxon.expr.parser.RebindingMap rebindingMap0)
@@ -18,7 +24,7 @@ namespace net.sf.saxon.expr
 
 		public virtual byte getAxis()
 		{
-			throw new net.sf.saxon.trans.XPathException("AxisExpression.getAxis is not available in the engine stand-in");
+			return axis;
 		}
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
@@ -28,7 +34,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.pattern.NodeTest getNodeTest()
 		{
-			throw new net.sf.saxon.trans.XPathException("AxisExpression.getNodeTest is not available in the engine stand-in");
+			return nodeTest;
 		}
 
 		private object location;

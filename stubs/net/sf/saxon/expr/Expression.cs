@@ -234,7 +234,8 @@ namespace net.sf.saxon.expr
 
 		public virtual object getExtraProperty(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Expression.getExtraProperty is not available in the engine stand-in");
+			object value;
+			return extraProperties.TryGetValue(arg0, out value) ? value : null;
 		}
 
 		public virtual int getHostLanguage()
@@ -447,8 +448,11 @@ namespace net.sf.saxon.expr
 			this.evaluationMethod = arg0;
 		}
 
+		private readonly global::System.Collections.Generic.Dictionary<string, object> extraProperties = new global::System.Collections.Generic.Dictionary<string, object>();
+
 		public virtual void setExtraProperty(string arg0, object arg1)
 		{
+			extraProperties[arg0] = arg1;
 		}
 
 		public virtual void setLocation(net.sf.saxon.expr.parser.Location location)

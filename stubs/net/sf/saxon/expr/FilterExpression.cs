@@ -7,8 +7,14 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression selectExpression;
+
+		private net.sf.saxon.expr.Expression filter;
+
 		public FilterExpression(object arg0, object arg1)
 		{
+			this.selectExpression = arg0 as net.sf.saxon.expr.Expression;
+			this.filter = arg1 as net.sf.saxon.expr.Expression;
 		}
 
 		public static net.sf.saxon.expr.OperandRole FOCUS_CHILD_CAN_BE_REPEATED;
@@ -29,12 +35,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getControlledExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("FilterExpression.getControlledExpression is not available in the engine stand-in");
+			return filter;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getControllingExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("FilterExpression.getControllingExpression is not available in the engine stand-in");
+			return selectExpression;
 		}
 
 		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
@@ -44,12 +50,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getFilter()
 		{
-			throw new net.sf.saxon.trans.XPathException("FilterExpression.getFilter is not available in the engine stand-in");
+			return filter;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getSelectExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("FilterExpression.getSelectExpression is not available in the engine stand-in");
+			return selectExpression;
 		}
 
 		public virtual bool isFilterIsPositional()

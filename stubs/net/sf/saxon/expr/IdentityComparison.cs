@@ -7,23 +7,32 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression lhs;
+
+		private object op;
+
+		private net.sf.saxon.expr.Expression rhs;
+
 		public IdentityComparison(net.sf.saxon.expr.ContextItemExpression contextItemExpression0, object arg1, net.sf.saxon.expr.Expression expression2)
 		{
+			this.lhs = contextItemExpression0;
+			this.op = arg1;
+			this.rhs = expression2;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("IdentityComparison.getLhsExpression is not available in the engine stand-in");
+			return lhs;
 		}
 
 		public virtual int getOperator()
 		{
-			throw new net.sf.saxon.trans.XPathException("IdentityComparison.getOperator is not available in the engine stand-in");
+			return (int)op;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getRhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("IdentityComparison.getRhsExpression is not available in the engine stand-in");
+			return rhs;
 		}
 
 		public virtual bool isGenerateIdEmulation()

@@ -7,23 +7,29 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression baseExpression;
+
+		private net.sf.saxon.value.SequenceType targetType;
+
 		public InstanceOfExpression(net.sf.saxon.expr.ContextItemExpression contextItemExpression0, object arg1)
 		{
+			this.baseExpression = contextItemExpression0;
+			this.targetType = arg1 as net.sf.saxon.value.SequenceType;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getBaseExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("InstanceOfExpression.getBaseExpression is not available in the engine stand-in");
+			return baseExpression;
 		}
 
 		public virtual int getRequiredCardinality()
 		{
-			throw new net.sf.saxon.trans.XPathException("InstanceOfExpression.getRequiredCardinality is not available in the engine stand-in");
+			return targetType.getCardinality();
 		}
 
 		public virtual net.sf.saxon.type.ItemType getRequiredItemType()
 		{
-			throw new net.sf.saxon.trans.XPathException("InstanceOfExpression.getRequiredItemType is not available in the engine stand-in");
+			return targetType.getPrimaryType();
 		}
 	}
 }

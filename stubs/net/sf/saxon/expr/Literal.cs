@@ -16,6 +16,7 @@ namespace net.sf.saxon.expr
 
 		public Literal(net.sf.saxon.value.Value value0)
 		{
+			this.value = value0 as net.sf.saxon.om.GroundedValue;
 		}
 
 		public static void exportAtomicValue(net.sf.saxon.value.AtomicValue atomicValue0, net.sf.saxon.trace.ExpressionPresenter expressionPresenter1)

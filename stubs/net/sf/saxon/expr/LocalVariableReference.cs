@@ -7,7 +7,7 @@ namespace net.sf.saxon.expr
 		{
 		}
 
-		public LocalVariableReference(object arg0)
+		public LocalVariableReference(object arg0) : base(arg0)
 		{
 		}
 
@@ -17,11 +17,12 @@ namespace net.sf.saxon.expr
 
 		public virtual void fixup(net.sf.saxon.expr.Binding binding0)
 		{
+			base.fixup(binding0);
 		}
 
 		public virtual net.sf.saxon.expr.LocalBinding getBinding()
 		{
-			throw new net.sf.saxon.trans.XPathException("LocalVariableReference.getBinding is not available in the engine stand-in");
+			return base.getBinding() as net.sf.saxon.expr.LocalBinding;
 		}
 
 		public virtual string getDisplayName()

@@ -7,23 +7,29 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression lhs;
+
+		private net.sf.saxon.expr.Expression rhs;
+
 		public OrExpression(net.sf.saxon.expr.Expression expression0, object arg1)
 		{
+			this.lhs = expression0;
+			this.rhs = arg1 as net.sf.saxon.expr.Expression;
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getArguments()
 		{
-			throw new net.sf.saxon.trans.XPathException("OrExpression.getArguments is not available in the engine stand-in");
+			return new net.sf.saxon.expr.Expression[] { lhs, rhs };
 		}
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("OrExpression.getLhsExpression is not available in the engine stand-in");
+			return lhs;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getRhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("OrExpression.getRhsExpression is not available in the engine stand-in");
+			return rhs;
 		}
 	}
 }

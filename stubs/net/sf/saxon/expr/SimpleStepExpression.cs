@@ -7,18 +7,24 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression lhs;
+
+		private net.sf.saxon.expr.Expression rhs;
+
 		public SimpleStepExpression(net.sf.saxon.expr.Expression expression0, net.sf.saxon.expr.Expression expression1)
 		{
+			this.lhs = expression0;
+			this.rhs = expression1;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("SimpleStepExpression.getLhsExpression is not available in the engine stand-in");
+			return lhs;
 		}
 
 		public virtual net.sf.saxon.expr.AxisExpression getRhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("SimpleStepExpression.getRhsExpression is not available in the engine stand-in");
+			return rhs as net.sf.saxon.expr.AxisExpression;
 		}
 	}
 }

@@ -7,13 +7,16 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private string stringValue;
+
 		public StringLiteral(global::java.lang.CharSequence charSequence0)
 		{
+			this.stringValue = charSequence0 == null ? null : charSequence0.toString();
 		}
 
 		public virtual string getStringValue()
 		{
-			throw new net.sf.saxon.trans.XPathException("StringLiteral.getStringValue is not available in the engine stand-in");
+			return stringValue;
 		}
 
 		private object location;

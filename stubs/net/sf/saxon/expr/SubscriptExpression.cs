@@ -7,18 +7,24 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Expression baseExpression;
+
+		private net.sf.saxon.expr.Expression subscript;
+
 		public SubscriptExpression(net.sf.saxon.expr.Expression expression0, object arg1)
 		{
+			this.baseExpression = expression0;
+			this.subscript = arg1 as net.sf.saxon.expr.Expression;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getBaseExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("SubscriptExpression.getBaseExpression is not available in the engine stand-in");
+			return baseExpression;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getSubscript()
 		{
-			throw new net.sf.saxon.trans.XPathException("SubscriptExpression.getSubscript is not available in the engine stand-in");
+			return subscript;
 		}
 
 		public virtual net.sf.saxon.expr.SubscriptExpression getSubscriptExpression()

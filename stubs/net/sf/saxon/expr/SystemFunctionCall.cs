@@ -9,6 +9,8 @@ namespace net.sf.saxon.expr
 
 		public SystemFunctionCall(object arg0, object arg1)
 		{
+			this.TargetFunction = arg0 as net.sf.saxon.functions.SystemFunction;
+			this.argument = arg1;
 		}
 
 		public object argument;
@@ -39,17 +41,17 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getArg is not available in the engine stand-in");
+			return getArguments()[arg0];
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getArguments()
 		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getArguments is not available in the engine stand-in");
+			return argument as net.sf.saxon.expr.Expression[];
 		}
 
 		public virtual int getArity()
 		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getArity is not available in the engine stand-in");
+			return getArguments().Length;
 		}
 
 		public virtual string getDisplayName()
@@ -79,12 +81,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getRetainedStaticContext is not available in the engine stand-in");
+			return base.getRetainedStaticContext();
 		}
 
 		public virtual net.sf.saxon.functions.SystemFunction getTargetFunction()
 		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getTargetFunction is not available in the engine stand-in");
+			return TargetFunction;
 		}
 
 		public virtual net.sf.saxon.ma.json.XMLToJsonFn getTargetFunction(net.sf.saxon.expr.XPathContext xPathContext0)

@@ -9,6 +9,7 @@ namespace net.sf.saxon.expr
 
 		public UnaryExpression(net.sf.saxon.expr.Expression expression0)
 		{
+			this.baseExpression = expression0;
 		}
 
 		public UnaryExpression(global::System.Runtime.Serialization.SerializationInfo serializationInfo0, global::System.Runtime.Serialization.StreamingContext streamingContext1)

@@ -7,8 +7,11 @@ namespace net.sf.saxon.expr
 		{
 		}
 
+		private net.sf.saxon.expr.Binding binding;
+
 		public VariableReference(object arg0)
 		{
+			this.binding = arg0 as net.sf.saxon.expr.Binding;
 		}
 
 		public virtual int computeHashCode()
@@ -32,7 +35,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Binding getBinding()
 		{
-			throw new net.sf.saxon.trans.XPathException("VariableReference.getBinding is not available in the engine stand-in");
+			return binding;
 		}
 
 		public virtual int getDependencies()
@@ -61,6 +64,7 @@ namespace net.sf.saxon.expr
 
 		public virtual void fixup(net.sf.saxon.expr.Binding binding0)
 		{
+			this.binding = binding0;
 		}
 
 		public virtual string getEQName()

@@ -89,7 +89,7 @@ namespace net.sf.saxon.functions
 
 		public virtual int getSpecialProperties(net.sf.saxon.expr.Expression[] arguments)
 		{
-			return 0;
+			throw new net.sf.saxon.trans.XPathException("SystemFunction.getSpecialProperties is not available in the engine stand-in");
 		}
 
 		public virtual string getStaticBaseUriString()

@@ -7,13 +7,16 @@ namespace net.sf.saxon.lib
 		{
 		}
 
+		private global::javax.xml.transform.ErrorListener errorListener;
+
 		public InvalidityHandlerWrappingErrorListener(object arg0)
 		{
+			this.errorListener = arg0 as global::javax.xml.transform.ErrorListener;
 		}
 
 		public virtual global::javax.xml.transform.ErrorListener getErrorListener()
 		{
-			throw new net.sf.saxon.trans.XPathException("InvalidityHandlerWrappingErrorListener.getErrorListener is not available in the engine stand-in");
+			return errorListener;
 		}
 
 		public virtual net.sf.saxon.om.Sequence endReporting()

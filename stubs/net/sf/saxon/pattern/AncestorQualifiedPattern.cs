@@ -7,23 +7,32 @@ namespace net.sf.saxon.pattern
 		{
 		}
 
+		private net.sf.saxon.pattern.Pattern basePattern;
+
+		private net.sf.saxon.pattern.Pattern upperPattern;
+
+		private byte upwardsAxis;
+
 		public AncestorQualifiedPattern(object arg0, net.sf.saxon.pattern.Pattern pattern1, int arg2)
 		{
+			this.basePattern = arg0 as net.sf.saxon.pattern.Pattern;
+			this.upperPattern = pattern1;
+			this.upwardsAxis = (byte)arg2;
 		}
 
 		public virtual net.sf.saxon.pattern.Pattern getBasePattern()
 		{
-			throw new net.sf.saxon.trans.XPathException("AncestorQualifiedPattern.getBasePattern is not available in the engine stand-in");
+			return basePattern;
 		}
 
 		public virtual net.sf.saxon.pattern.Pattern getUpperPattern()
 		{
-			throw new net.sf.saxon.trans.XPathException("AncestorQualifiedPattern.getUpperPattern is not available in the engine stand-in");
+			return upperPattern;
 		}
 
 		public virtual byte getUpwardsAxis()
 		{
-			throw new net.sf.saxon.trans.XPathException("AncestorQualifiedPattern.getUpwardsAxis is not available in the engine stand-in");
+			return upwardsAxis;
 		}
 
 		private net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext;

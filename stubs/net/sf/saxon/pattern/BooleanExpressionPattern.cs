@@ -7,13 +7,16 @@ namespace net.sf.saxon.pattern
 		{
 		}
 
+		private net.sf.saxon.expr.Expression expression;
+
 		public BooleanExpressionPattern(object arg0)
 		{
+			this.expression = arg0 as net.sf.saxon.expr.Expression;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("BooleanExpressionPattern.getExpression is not available in the engine stand-in");
+			return expression;
 		}
 	}
 }

@@ -7,12 +7,20 @@ namespace net.sf.saxon.pattern
 		{
 		}
 
+		private int nodeKind;
+
+		private net.sf.saxon.om.NodeName nodeName;
+
 		public NameTest(int arg0, object arg1, net.sf.saxon.om.NamePool namePool2)
 		{
+			this.nodeKind = arg0;
+			this.nodeName = arg1 as net.sf.saxon.om.NodeName;
 		}
 
 		public NameTest(int arg0, string arg1, string arg2, object arg3)
 		{
+			this.nodeKind = arg0;
+			this.nodeName = new net.sf.saxon.om.FingerprintedQName("", arg1, arg2);
 		}
 
 		public virtual int getFingerprint()
@@ -22,7 +30,7 @@ namespace net.sf.saxon.pattern
 
 		public virtual string getLocalPart()
 		{
-			throw new net.sf.saxon.trans.XPathException("NameTest.getLocalPart is not available in the engine stand-in");
+			return nodeName.getLocalPart();
 		}
 
 		public virtual string getMatchingNodeName()
@@ -32,17 +40,17 @@ namespace net.sf.saxon.pattern
 
 		public virtual string getNamespaceURI()
 		{
-			throw new net.sf.saxon.trans.XPathException("NameTest.getNamespaceURI is not available in the engine stand-in");
+			return nodeName.getURI();
 		}
 
 		public virtual int getNodeKind()
 		{
-			throw new net.sf.saxon.trans.XPathException("NameTest.getNodeKind is not available in the engine stand-in");
+			return nodeKind;
 		}
 
 		public virtual net.sf.saxon.om.NodeName getNodeName()
 		{
-			throw new net.sf.saxon.trans.XPathException("NameTest.getNodeName is not available in the engine stand-in");
+			return nodeName;
 		}
 	}
 }

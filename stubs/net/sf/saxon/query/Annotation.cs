@@ -7,8 +7,13 @@ namespace net.sf.saxon.query
 		{
 		}
 
+		private net.sf.saxon.om.StructuredQName qName;
+
+		private global::java.util.List parameters = new global::java.util.ArrayList();
+
 		public Annotation(object arg0)
 		{
+			this.qName = arg0 as net.sf.saxon.om.StructuredQName;
 		}
 
 		public static object fax;
@@ -23,6 +28,7 @@ namespace net.sf.saxon.query
 
 		public virtual void addAnnotationParameter(net.sf.saxon.value.AtomicValue value)
 		{
+			parameters.add(value);
 		}
 
 		public static void bfx()
@@ -35,12 +41,12 @@ namespace net.sf.saxon.query
 
 		public virtual global::java.util.List getAnnotationParameters()
 		{
-			throw new net.sf.saxon.trans.XPathException("Annotation.getAnnotationParameters is not available in the engine stand-in");
+			return parameters;
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getAnnotationQName()
 		{
-			throw new net.sf.saxon.trans.XPathException("Annotation.getAnnotationQName is not available in the engine stand-in");
+			return qName;
 		}
 
 		public static bool mutuallyExclusive(net.sf.saxon.query.Annotation annotation300, net.sf.saxon.query.Annotation annotation1)

@@ -3,13 +3,9 @@ namespace net.sf.saxon.query
 {
 	public class QueryParser : net.sf.saxon.expr.parser.ExpressionParser
 	{
-		public bool allowXPath30Syntax;
-
 		public object catchDepth;
 
 		public net.sf.saxon.expr.StaticContext env;
-
-		public object languageVersion;
 
 		public net.sf.saxon.om.NameChecker nameChecker;
 
@@ -34,15 +30,6 @@ namespace net.sf.saxon.query
 		{
 		}
 
-		public virtual void expect(int arg0)
-		{
-		}
-
-		protected internal virtual net.sf.saxon.expr.Binding findRangeVariable(net.sf.saxon.om.StructuredQName qName)
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.findRangeVariable is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
 		{
 			throw new net.sf.saxon.trans.XPathException("QueryParser.getExecutable is not available in the engine stand-in");
@@ -58,31 +45,9 @@ namespace net.sf.saxon.query
 			throw new net.sf.saxon.trans.XPathException("QueryParser.getStaticContext is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.parser.Tokenizer getTokenizer()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.getTokenizer is not available in the engine stand-in");
-		}
-
-		public virtual void grumble(string arg0)
-		{
-		}
-
-		public virtual void grumble(string arg0, string arg1)
-		{
-		}
-
-		public virtual void grumble(string arg0, string arg1, int arg2)
-		{
-		}
-
 		public virtual bool isKeyword(string arg0)
 		{
 			throw new net.sf.saxon.trans.XPathException("QueryParser.isKeyword is not available in the engine stand-in");
-		}
-
-		protected internal virtual bool isNamespaceTestAllowed()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.isNamespaceTestAllowed is not available in the engine stand-in");
 		}
 
 		protected internal virtual bool isReservedInQuery(string uri)
@@ -92,11 +57,6 @@ namespace net.sf.saxon.query
 
 		public virtual void lookAhead()
 		{
-		}
-
-		protected internal virtual net.sf.saxon.expr.Expression makeCurriedFunction(int offset, net.sf.saxon.om.StructuredQName name, net.sf.saxon.expr.Expression[] args, net.sf.saxon.z.IntSet placeMarkers)
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.makeCurriedFunction is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.expr.LetExpression makeLetExpression()
@@ -138,10 +98,6 @@ namespace net.sf.saxon.query
 			throw new net.sf.saxon.trans.XPathException("QueryParser.newParser is not available in the engine stand-in");
 		}
 
-		public virtual void nextToken()
-		{
-		}
-
 		protected internal virtual object parseAnnotations()
 		{
 			throw new net.sf.saxon.trans.XPathException("QueryParser.parseAnnotations is not available in the engine stand-in");
@@ -163,33 +119,8 @@ namespace net.sf.saxon.query
 		{
 		}
 
-		protected internal virtual net.sf.saxon.expr.Expression parseDynamicFunctionCall(net.sf.saxon.expr.Expression functionItem)
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseDynamicFunctionCall is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression parseExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseExpression is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression parseExprSingle()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseExprSingle is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression parseFunctionArgument()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseFunctionArgument is not available in the engine stand-in");
-		}
-
 		public virtual void parseFunctionDeclaration(global::java.util.HashMap hashMap0)
 		{
-		}
-
-		protected internal virtual net.sf.saxon.type.ItemType parseFunctionItemType()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseFunctionItemType is not available in the engine stand-in");
 		}
 
 		protected internal virtual void parseGroupByClause(global::java.util.List clauseList)
@@ -199,31 +130,6 @@ namespace net.sf.saxon.query
 		protected internal virtual net.sf.saxon.expr.Expression parseInlineFunction()
 		{
 			throw new net.sf.saxon.trans.XPathException("QueryParser.parseInlineFunction is not available in the engine stand-in");
-		}
-
-		protected internal virtual net.sf.saxon.expr.Expression parseInlineFunction(global::java.util.Map annotations)
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseInlineFunction is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.type.ItemType parseItemType()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseItemType is not available in the engine stand-in");
-		}
-
-		protected internal virtual net.sf.saxon.expr.Expression parseLiteralFunctionItem()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseLiteralFunctionItem is not available in the engine stand-in");
-		}
-
-		protected internal virtual net.sf.saxon.expr.Expression parseMapExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseMapExpression is not available in the engine stand-in");
-		}
-
-		protected internal virtual net.sf.saxon.type.ItemType parseMapItemType()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseMapItemType is not available in the engine stand-in");
 		}
 
 		protected internal virtual net.sf.saxon.expr.Expression parseNamedNamespaceConstructor(int offset)
@@ -244,18 +150,8 @@ namespace net.sf.saxon.query
 		{
 		}
 
-		protected internal virtual net.sf.saxon.type.ItemType parseParenthesizedItemType()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseParenthesizedItemType is not available in the engine stand-in");
-		}
-
 		protected internal virtual void parseRevalidationDeclaration()
 		{
-		}
-
-		public virtual net.sf.saxon.value.SequenceType parseSequenceType()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.parseSequenceType is not available in the engine stand-in");
 		}
 
 		protected internal virtual net.sf.saxon.expr.Expression parseSwitchExpression()
@@ -300,10 +196,6 @@ namespace net.sf.saxon.query
 		public static net.sf.saxon.expr.Expression stringify(net.sf.saxon.expr.Expression expression0, bool arg1, object arg2)
 		{
 			throw new net.sf.saxon.trans.XPathException("QueryParser.stringify is not available in the engine stand-in");
-		}
-
-		public virtual void undeclareRangeVariable()
-		{
 		}
 
 		public virtual void warning(string arg0)

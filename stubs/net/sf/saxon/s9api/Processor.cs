@@ -32,6 +32,7 @@ namespace net.sf.saxon.s9api
 
 		public virtual void setConfigurationProperty(string arg0, string arg1)
 		{
+			getUnderlyingConfiguration().setConfigurationProperty(arg0, (object)arg1);
 		}
 
 		public virtual void setConfigurationProperty(string name, object value)

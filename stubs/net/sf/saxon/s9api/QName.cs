@@ -16,26 +16,28 @@ namespace net.sf.saxon.s9api
 
 		public QName(string arg0, string arg1)
 		{
+			int colon = arg1.IndexOf(':');
+			this.structuredQName = new net.sf.saxon.om.StructuredQName(colon < 0 ? "" : arg1.Substring(0, colon), arg0, arg1.Substring(colon + 1));
 		}
 
 		public virtual string getClarkName()
 		{
-			throw new net.sf.saxon.trans.XPathException("QName.getClarkName is not available in the engine stand-in");
+			return structuredQName.getClarkName();
 		}
 
 		public virtual string getLocalName()
 		{
-			throw new net.sf.saxon.trans.XPathException("QName.getLocalName is not available in the engine stand-in");
+			return structuredQName.getLocalPart();
 		}
 
 		public virtual string getNamespaceURI()
 		{
-			throw new net.sf.saxon.trans.XPathException("QName.getNamespaceURI is not available in the engine stand-in");
+			return structuredQName.getURI();
 		}
 
 		public virtual string getPrefix()
 		{
-			throw new net.sf.saxon.trans.XPathException("QName.getPrefix is not available in the engine stand-in");
+			return structuredQName.getPrefix();
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getStructuredQName()

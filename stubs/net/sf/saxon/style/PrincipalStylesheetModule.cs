@@ -17,7 +17,7 @@ namespace net.sf.saxon.style
 
 		public virtual global::net.sf.saxon.expr.instruct.GlobalVariable getEquivalentVariable(global::net.sf.saxon.expr.Expression select)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("PrincipalStylesheetModule.getEquivalentVariable is not available in the engine stand-in");
 		}
 
 		protected internal virtual void spliceUsePackages(global::net.sf.saxon.style.XSLPackage xslpackage, global::net.sf.saxon.style.Compilation compilation)
@@ -34,7 +34,7 @@ namespace net.sf.saxon.style
 
 		public virtual bool checkAcceptableModeForPackage(global::net.sf.saxon.style.XSLTemplate template, global::net.sf.saxon.trans.Mode mode)
 		{
-			return false;
+			throw new net.sf.saxon.trans.XPathException("PrincipalStylesheetModule.checkAcceptableModeForPackage is not available in the engine stand-in");
 		}
 
 		public PrincipalStylesheetModule()

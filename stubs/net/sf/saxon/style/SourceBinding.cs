@@ -7,8 +7,11 @@ namespace net.sf.saxon.style
 		{
 		}
 
+		private object sourceElement;
+
 		public SourceBinding(net.sf.saxon.style.XSLGeneralVariable saxonAssign0)
 		{
+			this.sourceElement = saxonAssign0;
 		}
 
 		public virtual net.sf.saxon.value.SequenceType getDeclaredType()
@@ -28,7 +31,7 @@ namespace net.sf.saxon.style
 
 		public virtual net.sf.saxon.style.XSLGlobalVariable getSourceElement()
 		{
-			throw new net.sf.saxon.trans.XPathException("SourceBinding.getSourceElement is not available in the engine stand-in");
+			return sourceElement as net.sf.saxon.style.XSLGlobalVariable;
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getVariableQName()

@@ -5,15 +5,18 @@ namespace net.sf.saxon.sxpath
 	{
 		public virtual global::net.sf.saxon.expr.Expression bindVariable(global::net.sf.saxon.om.StructuredQName qName)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("IndependentContext.bindVariable is not available in the engine stand-in");
 		}
 
 		public IndependentContext()
 		{
 		}
 
+		private net.sf.saxon.Configuration config;
+
 		public IndependentContext(object arg0)
 		{
+			this.config = arg0 as net.sf.saxon.Configuration;
 		}
 
 		public IndependentContext(global::System.Runtime.Serialization.SerializationInfo serializationInfo0, global::System.Runtime.Serialization.StreamingContext streamingContext1)
@@ -38,7 +41,7 @@ namespace net.sf.saxon.sxpath
 
 		public virtual net.sf.saxon.Configuration getConfiguration()
 		{
-			throw new net.sf.saxon.trans.XPathException("IndependentContext.getConfiguration is not available in the engine stand-in");
+			return config;
 		}
 
 		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()

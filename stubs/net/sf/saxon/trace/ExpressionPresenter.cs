@@ -7,8 +7,11 @@ namespace net.sf.saxon.trace
 		{
 		}
 
+		private net.sf.saxon.Configuration configuration;
+
 		public ExpressionPresenter(net.sf.saxon.Configuration configuration0, object arg1)
 		{
+			this.configuration = configuration0;
 		}
 
 		public virtual void close()
@@ -34,7 +37,7 @@ namespace net.sf.saxon.trace
 
 		public virtual net.sf.saxon.om.NamePool getNamePool()
 		{
-			throw new net.sf.saxon.trans.XPathException("ExpressionPresenter.getNamePool is not available in the engine stand-in");
+			return configuration.getNamePool();
 		}
 
 		public virtual object getOptions()

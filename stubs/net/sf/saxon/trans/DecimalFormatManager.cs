@@ -23,7 +23,8 @@ namespace net.sf.saxon.trans
 
 		public virtual net.sf.saxon.trans.DecimalSymbols getNamedDecimalFormat(net.sf.saxon.om.StructuredQName structuredQName0)
 		{
-			throw new net.sf.saxon.trans.XPathException("DecimalFormatManager.getNamedDecimalFormat is not available in the engine stand-in");
+			net.sf.saxon.trans.DecimalSymbols value;
+			return namedDecimalFormats.TryGetValue(structuredQName0, out value) ? value : null;
 		}
 
 		public virtual net.sf.saxon.trans.DecimalSymbols obtainNamedDecimalFormat(net.sf.saxon.om.StructuredQName structuredQName0)
@@ -38,8 +39,11 @@ namespace net.sf.saxon.trans
 			this.defaultDecimalFormat = decimalSymbols0;
 		}
 
+		private readonly global::System.Collections.Generic.Dictionary<net.sf.saxon.om.StructuredQName, net.sf.saxon.trans.DecimalSymbols> namedDecimalFormats = new global::System.Collections.Generic.Dictionary<net.sf.saxon.om.StructuredQName, net.sf.saxon.trans.DecimalSymbols>();
+
 		public virtual void setNamedDecimalFormat(net.sf.saxon.om.StructuredQName structuredQName0, net.sf.saxon.trans.DecimalSymbols decimalSymbols1, int arg2)
 		{
+			namedDecimalFormats[structuredQName0] = decimalSymbols1;
 		}
 	}
 }

@@ -36,8 +36,11 @@ namespace net.sf.saxon.trans
 		{
 		}
 
+		private net.sf.saxon.om.StructuredQName modeQName;
+
 		public SimpleMode(net.sf.saxon.om.StructuredQName structuredQName0)
 		{
+			this.modeQName = structuredQName0;
 		}
 
 		public net.sf.saxon.trans.rules.RuleChain atomicValueRuleChain;
@@ -88,7 +91,7 @@ namespace net.sf.saxon.trans
 
 		public virtual global::java.lang.Object getModeName()
 		{
-			throw new net.sf.saxon.trans.XPathException("SimpleMode.getModeName is not available in the engine stand-in");
+			return modeQName;
 		}
 
 		public virtual net.sf.saxon.trans.rules.RuleChain getNamedRuleChain(net.sf.saxon.expr.XPathContext xPathContext0, object arg1, object arg2, object arg3)

@@ -56,7 +56,7 @@ namespace net.sf.saxon.trans
 
 		public virtual global::System.Exception getException()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathException.getException is not available in the engine stand-in");
+			return InnerException;
 		}
 
 		public virtual global::javax.xml.transform.SourceLocator getLocator()

@@ -7,12 +7,13 @@ namespace net.sf.saxon.type
 		{
 		}
 
-		public SchemaException(object arg0)
+		public SchemaException(object arg0) : base(arg0 as string ?? (arg0 as global::System.Exception)?.Message, arg0 as global::System.Exception)
 		{
 		}
 
-		public SchemaException(string arg0, object arg1)
+		public SchemaException(string arg0, object arg1) : base(arg0)
 		{
+			this.locator = arg1 as global::javax.xml.transform.SourceLocator;
 		}
 
 		private string errorCode;
@@ -31,7 +32,7 @@ namespace net.sf.saxon.type
 
 		public virtual global::System.Exception getException()
 		{
-			throw new net.sf.saxon.trans.XPathException("SchemaException.getException is not available in the engine stand-in");
+			return InnerException;
 		}
 
 		private global::javax.xml.transform.SourceLocator locator;

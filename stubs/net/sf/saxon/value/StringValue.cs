@@ -84,24 +84,9 @@ namespace net.sf.saxon.value
 			return n;
 		}
 
-		global::java.lang.CharSequence net.sf.saxon.om.AtomicSequence.getCanonicalLexicalRepresentation()
-		{
-			return (global::java.lang.CharSequence)(object)getCanonicalLexicalRepresentation();
-		}
-
 		object net.sf.saxon.om.AtomicSequence.getStringValueCS()
 		{
 			return (object)(object)getStringValueCS();
-		}
-
-		net.sf.saxon.value.AtomicValue net.sf.saxon.om.AtomicSequence.head()
-		{
-			return (net.sf.saxon.value.AtomicValue)(object)head();
-		}
-
-		net.sf.saxon.om.Item net.sf.saxon.om.Sequence.head()
-		{
-			return (net.sf.saxon.om.Item)(object)head();
 		}
 	}
 }

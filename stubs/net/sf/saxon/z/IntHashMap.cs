@@ -31,8 +31,9 @@ namespace net.sf.saxon.z
 
 		public virtual net.sf.saxon.expr.parser.Location put(int arg0, object arg1)
 		{
+			object old = get(arg0);
 			map[arg0] = arg1;
-			return null;
+			return old as net.sf.saxon.expr.parser.Location;
 		}
 
 		public virtual void remove(int arg0)

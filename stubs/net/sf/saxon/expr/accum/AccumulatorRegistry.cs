@@ -18,7 +18,7 @@ namespace net.sf.saxon.expr.accum
 		// The accumulators are the layer's own type, held here as objects.
 		public virtual net.sf.saxon.om.Sequence getStreamingAccumulatorValue(net.sf.saxon.om.NodeInfo node, object accumulator, net.sf.saxon.functions.AccumulatorFn.Phase phase)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("AccumulatorRegistry.getStreamingAccumulatorValue is not available in the engine stand-in");
 		}
 	}
 }

@@ -9,6 +9,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public Block(net.sf.saxon.expr.Expression[] expressions0)
 		{
+			this.children = expressions0;
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getChildren()

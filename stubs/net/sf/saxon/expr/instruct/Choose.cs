@@ -7,30 +7,36 @@ namespace net.sf.saxon.expr.instruct
 		{
 		}
 
+		private net.sf.saxon.expr.Expression[] conditionArray;
+
+		private net.sf.saxon.expr.Expression[] actions;
+
 		public Choose(net.sf.saxon.expr.Expression[] expressions0, net.sf.saxon.expr.Expression[] expressions1)
 		{
+			this.conditionArray = expressions0;
+			this.actions = expressions1;
 		}
 
 		public static net.sf.saxon.expr.OperandRole drk;
 
 		public virtual net.sf.saxon.expr.Expression getAction(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Choose.getAction is not available in the engine stand-in");
+			return actions[arg0];
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getActions()
 		{
-			throw new net.sf.saxon.trans.XPathException("Choose.getActions is not available in the engine stand-in");
+			return actions;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getCondition(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Choose.getCondition is not available in the engine stand-in");
+			return conditionArray[arg0];
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getConditions()
 		{
-			throw new net.sf.saxon.trans.XPathException("Choose.getConditions is not available in the engine stand-in");
+			return conditionArray;
 		}
 
 		public virtual int size()

@@ -19,6 +19,8 @@ namespace net.sf.saxon.expr.instruct
 
 		public ForEach(object arg0, object arg1)
 		{
+			this.select = arg0 as net.sf.saxon.expr.Expression;
+			this.action = arg1 as net.sf.saxon.expr.Expression;
 		}
 
 		public net.sf.saxon.expr.Expression action;
@@ -43,12 +45,12 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Expression getControlledExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForEach.getControlledExpression is not available in the engine stand-in");
+			return action;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getControllingExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ForEach.getControllingExpression is not available in the engine stand-in");
+			return select;
 		}
 
 		public override object getExpressionCompiler()

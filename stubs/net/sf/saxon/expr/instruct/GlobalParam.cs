@@ -5,31 +5,12 @@ namespace net.sf.saxon.expr.instruct
 	{
 		public virtual object getRequiredType()
 		{
-			return requiredType;
+			return base.getRequiredType();
 		}
 
 		public virtual net.sf.saxon.expr.Literal getSelectExpression()
 		{
 			return selectExpression as net.sf.saxon.expr.Literal;
-		}
-
-		public virtual net.sf.saxon.om.StructuredQName getVariableQName()
-		{
-			return variableQName;
-		}
-
-		private net.sf.saxon.expr.instruct.Executable executable;
-
-		public virtual void setExecutable(net.sf.saxon.expr.instruct.Executable executable0)
-		{
-			this.executable = executable0;
-		}
-
-		private object lineNumber;
-
-		public virtual void setLineNumber(object arg0)
-		{
-			this.lineNumber = arg0;
 		}
 
 		private net.sf.saxon.expr.PackageData packageData;
@@ -39,32 +20,11 @@ namespace net.sf.saxon.expr.instruct
 			this.packageData = packageData0;
 		}
 
-		private net.sf.saxon.value.SequenceType requiredType;
-
-		public virtual void setRequiredType(net.sf.saxon.value.SequenceType sequenceType0)
-		{
-			this.requiredType = sequenceType0;
-		}
-
 		private object selectExpression;
 
 		public virtual void setSelectExpression(object arg0)
 		{
 			this.selectExpression = arg0;
-		}
-
-		private object systemId;
-
-		public virtual void setSystemId(object arg0)
-		{
-			this.systemId = arg0;
-		}
-
-		private net.sf.saxon.om.StructuredQName variableQName;
-
-		public virtual void setVariableQName(net.sf.saxon.om.StructuredQName structuredQName0)
-		{
-			this.variableQName = structuredQName0;
 		}
 
 		public virtual int getColumnNumber()

@@ -7,18 +7,21 @@ namespace net.sf.saxon.expr.instruct
 		{
 		}
 
+		private net.sf.saxon.expr.Expression nameExp;
+
 		public NamespaceConstructor(object arg0)
 		{
+			this.nameExp = arg0 as net.sf.saxon.expr.Expression;
 		}
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("NamespaceConstructor.getLocation is not available in the engine stand-in");
+			return location;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getNameExp()
 		{
-			throw new net.sf.saxon.trans.XPathException("NamespaceConstructor.getNameExp is not available in the engine stand-in");
+			return nameExp;
 		}
 
 		public virtual bool isXSLT()

@@ -7,13 +7,16 @@ namespace net.sf.saxon.expr.instruct
 		{
 		}
 
+		private net.sf.saxon.expr.Expression contentExpression;
+
 		public ValueOf(object arg0, bool arg1, bool arg2)
 		{
+			this.contentExpression = arg0 as net.sf.saxon.expr.Expression;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getContentExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueOf.getContentExpression is not available in the engine stand-in");
+			return contentExpression;
 		}
 
 		public virtual int getLocationId()

@@ -7,12 +7,12 @@ namespace net.sf.saxon.expr.sort
 
 		public virtual global::net.sf.saxon.expr.sort.AtomicMatchKey getCollationKey(global::java.lang.CharSequence s)
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("SimpleCollation.getCollationKey is not available in the engine stand-in");
 		}
 
 		public virtual global::net.sf.saxon.lib.SubstringMatcher getSubstringMatcher()
 		{
-			return null;
+			throw new net.sf.saxon.trans.XPathException("SimpleCollation.getSubstringMatcher is not available in the engine stand-in");
 		}
 
 		public virtual string getCollationURI()
@@ -24,18 +24,22 @@ namespace net.sf.saxon.expr.sort
 		{
 		}
 
+		private global::java.util.Comparator comparator;
+
 		public SimpleCollation(global::java.text.Collator uCACollator0)
 		{
+			comparator = uCACollator0;
 		}
 
 		public SimpleCollation(string arg0, object arg1)
 		{
 			uri = arg0;
+			comparator = arg1 as global::java.util.Comparator;
 		}
 
 		public virtual global::java.util.Comparator getComparator()
 		{
-			throw new net.sf.saxon.trans.XPathException("SimpleCollation.getComparator is not available in the engine stand-in");
+			return comparator;
 		}
 	}
 }

@@ -5,7 +5,9 @@ namespace net.sf.saxon.trans.rules
 	{
 		public virtual global::net.sf.saxon.trans.rules.Rule copy(bool copyChain)
 		{
-			return null;
+			Rule r = new Rule();
+			r.copyFrom(this, copyChain);
+			return r;
 		}
 
 		public virtual void exportOtherProperties(global::net.sf.saxon.trace.ExpressionPresenter @out)

@@ -7,12 +7,21 @@ namespace net.sf.saxon.tree.iter
 		{
 		}
 
-		public ArrayIterator(net.sf.saxon.om.Item[] items0)
+		private net.sf.saxon.om.Item[] items;
+
+		private int index;
+
+		private int end;
+
+		public ArrayIterator(net.sf.saxon.om.Item[] items0) : this(items0, 0, items0.Length)
 		{
 		}
 
 		public ArrayIterator(net.sf.saxon.om.Item[] items0, int arg1, int arg2)
 		{
+			this.items = items0;
+			this.index = arg1;
+			this.end = arg2;
 		}
 
 		public virtual void close()
@@ -26,7 +35,7 @@ namespace net.sf.saxon.tree.iter
 
 		public virtual net.sf.saxon.om.Item next()
 		{
-			throw new net.sf.saxon.trans.XPathException("ArrayIterator.next is not available in the engine stand-in");
+			return index < end ? items[index++] : null;
 		}
 	}
 }

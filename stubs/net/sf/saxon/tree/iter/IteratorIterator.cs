@@ -7,8 +7,11 @@ namespace net.sf.saxon.tree.iter
 		{
 		}
 
+		private global::java.util.Iterator iterator;
+
 		public IteratorIterator(global::java.util.Iterator iterator0)
 		{
+			this.iterator = iterator0;
 		}
 
 		public virtual net.sf.saxon.tree.iter.UnfailingIterator getAnother()
@@ -32,7 +35,7 @@ namespace net.sf.saxon.tree.iter
 
 		public virtual net.sf.saxon.om.Item next()
 		{
-			throw new net.sf.saxon.trans.XPathException("IteratorIterator.next is not available in the engine stand-in");
+			return iterator.hasNext() ? (net.sf.saxon.om.Item)iterator.next() : null;
 		}
 	}
 }

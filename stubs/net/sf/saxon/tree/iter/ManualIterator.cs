@@ -11,10 +11,12 @@ namespace net.sf.saxon.tree.iter
 
 		public ManualIterator(net.sf.saxon.om.Item item0)
 		{
+			this.contextItem = item0;
 		}
 
 		public ManualIterator(net.sf.saxon.om.Item item0, int arg1)
 		{
+			this.contextItem = item0;
 			this.properties = arg1;
 		}
 
@@ -28,6 +30,7 @@ namespace net.sf.saxon.tree.iter
 
 		public virtual void incrementPosition()
 		{
+			currentPosition++;
 		}
 
 		private net.sf.saxon.om.Item contextItem;
@@ -44,11 +47,21 @@ namespace net.sf.saxon.tree.iter
 			this.lastPositionFinder = lastPositionFinder0;
 		}
 
-		private int position;
+		private int currentPosition;
 
 		public virtual void setPosition(int arg0)
 		{
-			this.position = arg0;
+			this.currentPosition = arg0;
+		}
+
+		public override net.sf.saxon.om.Item current()
+		{
+			return contextItem;
+		}
+
+		public override int position()
+		{
+			return currentPosition;
 		}
 
 		public virtual int getProperties()

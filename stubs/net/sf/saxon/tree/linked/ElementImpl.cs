@@ -49,10 +49,6 @@ namespace net.sf.saxon.tree.linked
 			return nodeName;
 		}
 
-		public virtual void generateId(net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer0)
-		{
-		}
-
 		public virtual net.sf.saxon.om.AttributeCollection getAttributeList()
 		{
 			return attributeList;
@@ -63,21 +59,6 @@ namespace net.sf.saxon.tree.linked
 			return attributeList == null ? null : attributeList.getValue(arg0, arg1);
 		}
 
-		public virtual string getBaseURI()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getBaseURI is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.Configuration getConfiguration()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getConfiguration is not available in the engine stand-in");
-		}
-
-		public virtual string getDisplayName()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getDisplayName is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.om.NodeInfo getDocumentRoot()
 		{
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.getDocumentRoot is not available in the engine stand-in");
@@ -86,16 +67,6 @@ namespace net.sf.saxon.tree.linked
 		public virtual int getLineNumber()
 		{
 			return lineNumber;
-		}
-
-		public virtual string getLocalPart()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getLocalPart is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.om.NamePool getNamePool()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getNamePool is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.tree.linked.NodeImpl getParent()
@@ -113,48 +84,9 @@ namespace net.sf.saxon.tree.linked
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.getURIForPrefix is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(int arg0)
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(int arg0, net.sf.saxon.pattern.NameTest nameTest1)
 		{
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.sort.AtomicMatchKey asMapKey()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.asMapKey is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.om.Sequence atomize()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.atomize is not available in the engine stand-in");
-		}
-
-		public virtual int compareOrder(net.sf.saxon.om.NodeInfo nodeInfo0)
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.compareOrder is not available in the engine stand-in");
-		}
-
-		public virtual int comparePosition(net.sf.saxon.om.NodeInfo nodeInfo0)
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.comparePosition is not available in the engine stand-in");
-		}
-
-		public virtual void copy(object arg0, int arg1, object arg2)
-		{
-		}
-
-		public virtual bool equals(net.sf.saxon.om.NodeInfo nodeInfo0)
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.equals is not available in the engine stand-in");
-		}
-
-		public virtual object getAttributeValue(object arg0)
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getAttributeValue is not available in the engine stand-in");
 		}
 
 		public virtual int getColumnNumber()
@@ -167,39 +99,9 @@ namespace net.sf.saxon.tree.linked
 			return namespaceList ?? net.sf.saxon.om.NamespaceBinding.EMPTY_ARRAY;
 		}
 
-		public virtual int getLength()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getLength is not available in the engine stand-in");
-		}
-
-		public virtual int getNameCode()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getNameCode is not available in the engine stand-in");
-		}
-
-		public virtual string getPrefix()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getPrefix is not available in the engine stand-in");
-		}
-
-		public virtual string getPublicId()
-		{
-			return null;
-		}
-
-		public virtual net.sf.saxon.om.NodeInfo getRoot()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getRoot is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.type.SchemaType getSchemaType()
 		{
 			return elementType;
-		}
-
-		public virtual string getStringValue()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getStringValue is not available in the engine stand-in");
 		}
 
 		public virtual global::java.lang.CharSequence getStringValueCS()
@@ -207,59 +109,9 @@ namespace net.sf.saxon.tree.linked
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.getStringValueCS is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.om.TreeInfo getTreeInfo()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getTreeInfo is not available in the engine stand-in");
-		}
-
-		public virtual int getTypeAnnotation()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getTypeAnnotation is not available in the engine stand-in");
-		}
-
 		public virtual string getURI()
 		{
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.getURI is not available in the engine stand-in");
-		}
-
-		public virtual bool hasChildNodes()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.hasChildNodes is not available in the engine stand-in");
-		}
-
-		public virtual bool hasFingerprint()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.hasFingerprint is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.om.Item head()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.head is not available in the engine stand-in");
-		}
-
-		public virtual bool isId()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.isId is not available in the engine stand-in");
-		}
-
-		public virtual bool isIdref()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.isIdref is not available in the engine stand-in");
-		}
-
-		public virtual bool isNilled()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.isNilled is not available in the engine stand-in");
-		}
-
-		public virtual bool isSameNodeInfo(net.sf.saxon.om.NodeInfo nodeInfo0)
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.isSameNodeInfo is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.om.SequenceIterator iterate()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterate is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(int arg0, object arg1)
@@ -267,24 +119,9 @@ namespace net.sf.saxon.tree.linked
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.om.GroundedValue materialize()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.materialize is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.expr.parser.Location saveLocation()
 		{
 			return new net.sf.saxon.expr.parser.ExplicitLocation(systemId, lineNumber, columnNumber);
-		}
-
-		net.sf.saxon.om.AtomicSequence net.sf.saxon.om.NodeInfo.atomize()
-		{
-			return (net.sf.saxon.om.AtomicSequence)(object)atomize();
-		}
-
-		net.sf.saxon.om.AtomicSequence net.sf.saxon.om.Item.atomize()
-		{
-			return (net.sf.saxon.om.AtomicSequence)(object)atomize();
 		}
 
 		net.sf.saxon.om.NodeInfo net.sf.saxon.om.NodeInfo.getParent()

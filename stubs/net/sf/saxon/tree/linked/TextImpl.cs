@@ -7,8 +7,11 @@ namespace net.sf.saxon.tree.linked
 		{
 		}
 
+		private string content;
+
 		public TextImpl(string arg0)
 		{
+			this.content = arg0;
 		}
 
 		public virtual net.sf.saxon.style.StyleElement getParent()
@@ -18,7 +21,7 @@ namespace net.sf.saxon.tree.linked
 
 		public virtual net.sf.saxon.value.StringValue getStringValue()
 		{
-			throw new net.sf.saxon.trans.XPathException("TextImpl.getStringValue is not available in the engine stand-in");
+			return new net.sf.saxon.value.StringValue(content);
 		}
 	}
 }
