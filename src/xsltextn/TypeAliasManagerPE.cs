@@ -6,7 +6,7 @@ using net.sf.saxon.type;
 namespace com.weldelia.xsltextn
 {
 	/// <summary>
-	/// Resolves the saxon:type-alias declarations of a stylesheet. An alias may name another alias
+	/// Resolves the type-alias declarations of a stylesheet. An alias may name another alias
 	/// declared later, so declarations are collected first and then resolved in rounds.
 	/// </summary>
 	public class TypeAliasManagerPE : TypeAliasManager

@@ -9,7 +9,7 @@ namespace com.weldelia.functions.extfn
 	using global::net.sf.saxon.value;
 
 	/// <summary>
-	/// saxon:key-map(key-name, doc, min, max): the index of an xsl:key for one document as a map
+	/// key-map(key-name, doc, min, max), an extension function: the index of an xsl:key for one document as a map
 	/// from key value to nodes, holding only the keys from min to max (by code point) when these
 	/// are given.
 	/// </summary>

@@ -10,7 +10,7 @@ using net.sf.saxon.value;
 namespace com.weldelia.xsltextn.instruct
 {
 	/// <summary>
-	/// saxon:assign: replaces the value of an assignable global variable.
+	/// The assign extension instruction: replaces the value of an assignable global variable.
 	/// </summary>
 	public class Assign : Instruction, BindingReference
 	{

@@ -15,7 +15,7 @@ using net.sf.saxon.value;
 namespace com.weldelia.xsltextn.instruct
 {
 	/// <summary>
-	/// saxon:deep-update: returns a copy of the root map or array in which each value chosen by
+	/// The deep-update extension instruction: returns a copy of the root map or array in which each value chosen by
 	/// select (evaluated with the root as context item) is replaced by the result of the action
 	/// (evaluated with that value as context item). The path from the root to each chosen value
 	/// is read from its pedigree.
@@ -72,7 +72,7 @@ namespace com.weldelia.xsltextn.instruct
 			Item root = getRootExpression().evaluateItem(context);
 			if (!(root is MapItem) && !(root is ArrayItem))
 			{
-				throw new XPathException("The root of saxon:deep-update must be a map or array", "XPTY0004");
+				throw new XPathException("The root of deep-update must be a map or array", "XPTY0004");
 			}
 			XPathContext c2 = context.newMinorContext();
 			c2.setCurrentIterator(new ManualIterator(Pedigree.PEDIGREE_ROOT.makePedigreeValue((GroundedValue)root).head()));
@@ -84,7 +84,7 @@ namespace com.weldelia.xsltextn.instruct
 			{
 				if (!(item is PedigreeValue))
 				{
-					throw new XPathException("The select expression of saxon:deep-update must select maps or arrays within the root", "XPTY0004");
+					throw new XPathException("The select expression of deep-update must select maps or arrays within the root", "XPTY0004");
 				}
 				paths.add(new object[] { pathOf((PedigreeValue)item), item });
 			}

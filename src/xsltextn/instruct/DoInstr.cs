@@ -9,7 +9,7 @@ using net.sf.saxon.type;
 namespace com.weldelia.xsltextn.instruct
 {
 	/// <summary>
-	/// saxon:do: evaluates the action for its side effects and discards its result.
+	/// The do extension instruction: evaluates the action for its side effects and discards its result.
 	/// </summary>
 	public class DoInstr : Instruction
 	{
