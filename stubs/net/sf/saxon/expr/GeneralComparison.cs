@@ -100,7 +100,7 @@ namespace net.sf.saxon.expr
 
 		public virtual object getParentExpression()
 		{
-			return parentExpression;
+			return base.getParentExpression();
 		}
 
 		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()

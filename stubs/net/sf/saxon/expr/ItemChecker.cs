@@ -33,7 +33,7 @@ namespace net.sf.saxon.expr
 
 		public virtual global::javax.xml.transform.SourceLocator getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("ItemChecker.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		public virtual net.sf.saxon.type.ItemType getRequiredType()

@@ -25,7 +25,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("QuantifiedExpression.getRetainedStaticContext is not available in the engine stand-in");
+			return base.getRetainedStaticContext();
 		}
 
 		public virtual net.sf.saxon.expr.Expression getSequence()

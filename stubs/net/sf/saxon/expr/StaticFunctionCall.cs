@@ -5,7 +5,7 @@ namespace net.sf.saxon.expr
 	{
 		public virtual net.sf.saxon.om.Function getTargetFunction()
 		{
-			throw new net.sf.saxon.trans.XPathException("StaticFunctionCall.getTargetFunction is not available in the engine stand-in");
+			return base.getTargetFunction();
 		}
 	}
 }

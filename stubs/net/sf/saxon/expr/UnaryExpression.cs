@@ -51,7 +51,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("UnaryExpression.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		protected internal virtual net.sf.saxon.expr.OperandRole getOperandRole()

@@ -25,7 +25,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Container getContainer()
 		{
-			throw new net.sf.saxon.trans.XPathException("UserFunctionCall.getContainer is not available in the engine stand-in");
+			return base.getContainer();
 		}
 
 		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()

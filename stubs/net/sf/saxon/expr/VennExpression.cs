@@ -25,7 +25,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("VennExpression.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getOperands()

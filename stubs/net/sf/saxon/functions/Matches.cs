@@ -5,7 +5,7 @@ namespace net.sf.saxon.functions
 	{
 		public virtual int getArity()
 		{
-			throw new net.sf.saxon.trans.XPathException("Matches.getArity is not available in the engine stand-in");
+			return base.getArity();
 		}
 
 		public virtual net.sf.saxon.regex.RegularExpression getStaticRegex()

@@ -10,7 +10,7 @@ namespace net.sf.saxon.functions
 
 		public virtual int getArity()
 		{
-			throw new net.sf.saxon.trans.XPathException("Minimax.getArity is not available in the engine stand-in");
+			return base.getArity();
 		}
 
 		public virtual net.sf.saxon.expr.sort.AtomicComparer getAtomicComparer(net.sf.saxon.expr.XPathContext xPathContext0)
@@ -25,7 +25,7 @@ namespace net.sf.saxon.functions
 
 		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("Minimax.getRetainedStaticContext is not available in the engine stand-in");
+			return base.getRetainedStaticContext();
 		}
 
 		public virtual net.sf.saxon.lib.StringCollator getStringCollator()

@@ -10,7 +10,7 @@ namespace net.sf.saxon.functions
 
 		public virtual int getArity()
 		{
-			throw new net.sf.saxon.trans.XPathException("Sum.getArity is not available in the engine stand-in");
+			return base.getArity();
 		}
 
 		public virtual int getNumberOfArguments()

@@ -9,6 +9,10 @@ namespace net.sf.saxon.lib
 
 		public ParseOptions(net.sf.saxon.lib.ParseOptions parseOptions0)
 		{
+			foreach (global::System.Reflection.FieldInfo field in typeof(ParseOptions).GetFields(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic))
+			{
+				field.SetValue(this, field.GetValue(parseOptions0));
+			}
 		}
 
 		public virtual void addFilter(object arg0)

@@ -83,7 +83,7 @@ namespace net.sf.saxon.style
 
 		public override net.sf.saxon.om.AttributeCollection getAttributeList()
 		{
-			throw new net.sf.saxon.trans.XPathException("StyleElement.getAttributeList is not available in the engine stand-in");
+			return base.getAttributeList();
 		}
 
 		public virtual string getAttributeValue(string arg0)

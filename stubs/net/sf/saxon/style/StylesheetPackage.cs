@@ -102,7 +102,7 @@ namespace net.sf.saxon.style
 
 		public virtual net.sf.saxon.Configuration getConfiguration()
 		{
-			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.getConfiguration is not available in the engine stand-in");
+			return base.getConfiguration();
 		}
 
 		public virtual net.sf.saxon.trans.DecimalFormatManager getDecimalFormatManager()
@@ -172,7 +172,7 @@ namespace net.sf.saxon.style
 
 		public virtual bool isSchemaAware()
 		{
-			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.isSchemaAware is not available in the engine stand-in");
+			return base.isSchemaAware();
 		}
 
 		public virtual bool isStripsTypeAnnotations()

@@ -24,7 +24,7 @@ namespace net.sf.saxon.style
 
 		public virtual net.sf.saxon.tree.linked.NodeImpl getParent()
 		{
-			throw new net.sf.saxon.trans.XPathException("XSLTemplate.getParent is not available in the engine stand-in");
+			return base.getParent();
 		}
 
 		public virtual net.sf.saxon.expr.StaticContext getStaticContext()

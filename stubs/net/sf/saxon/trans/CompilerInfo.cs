@@ -9,6 +9,10 @@ namespace net.sf.saxon.trans
 
 		public CompilerInfo(object arg0)
 		{
+			foreach (global::System.Reflection.FieldInfo field in typeof(CompilerInfo).GetFields(global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic))
+			{
+				field.SetValue(this, field.GetValue(arg0));
+			}
 		}
 
 		public virtual net.sf.saxon.trans.PackageLoaderHE getPackageLibrary()

@@ -178,7 +178,7 @@ namespace net.sf.saxon.trans
 
 		protected internal virtual bool processComponentReference(net.sf.saxon.style.StylesheetPackage pack, net.sf.saxon.expr.ComponentInvocation call)
 		{
-			return true;
+			throw new net.sf.saxon.trans.XPathException("PackageLoaderHE.processComponentReference is not available in the engine stand-in");
 		}
 
 		public static void processAccumulatorList(net.sf.saxon.trans.PackageLoaderHE packageLoaderHE0, net.sf.saxon.expr.instruct.SourceDocument sourceDocument1, string arg2)

@@ -40,8 +40,9 @@ namespace net.sf.saxon.trans
 		{
 		}
 
-		public XPathException(string arg0, object arg1, object arg2)
+		public XPathException(string arg0, object arg1, object arg2) : this(arg0, arg1 as string)
 		{
+			this.locator = arg2 as javax.xml.transform.SourceLocator;
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getErrorCodeQName()

@@ -7,7 +7,7 @@ namespace net.sf.saxon.type
 		{
 		}
 
-		public MissingComponentException(string arg0)
+		public MissingComponentException(string arg0) : base(arg0)
 		{
 		}
 

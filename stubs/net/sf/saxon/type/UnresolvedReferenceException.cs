@@ -7,7 +7,7 @@ namespace net.sf.saxon.type
 		{
 		}
 
-		public UnresolvedReferenceException(object arg0)
+		public UnresolvedReferenceException(object arg0) : base(arg0 as string ?? (arg0 as global::System.Exception)?.Message, arg0 as global::System.Exception)
 		{
 		}
 	}

@@ -11,14 +11,12 @@ namespace net.sf.saxon.type
 		{
 		}
 
-		public ValidationException(object arg0)
+		public ValidationException(object arg0) : base(arg0 as string ?? (arg0 as global::System.Exception)?.Message, arg0 as global::System.Exception)
 		{
-			this.errorCodeQName = arg0;
 		}
 
-		public ValidationException(string arg0, net.sf.saxon.om.NodeInfo nodeInfo1)
+		public ValidationException(string arg0, net.sf.saxon.om.NodeInfo nodeInfo1) : base(arg0)
 		{
-			this.constraintName = arg0;
 		}
 
 		public virtual int getConstraintClauseNumber()
@@ -38,7 +36,7 @@ namespace net.sf.saxon.type
 
 		public virtual object getErrorCodeQName()
 		{
-			return errorCodeQName;
+			return base.getErrorCodeQName();
 		}
 
 		public virtual net.sf.saxon.type.ValidationFailure getValidationFailure()
@@ -48,11 +46,12 @@ namespace net.sf.saxon.type
 
 		public virtual bool hasBeenReported()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationException.hasBeenReported is not available in the engine stand-in");
+			return reported;
 		}
 
 		public virtual void setConstraintReference(int arg0, string arg1, global::System.IComparable arg2)
 		{
+			this.constraintName = arg1;
 		}
 
 		private object contextPath;
@@ -76,8 +75,11 @@ namespace net.sf.saxon.type
 			this.errorObject = sequence0;
 		}
 
+		private bool reported;
+
 		public virtual void setHasBeenReported(bool arg0)
 		{
+			this.reported = arg0;
 		}
 
 		private object path;

@@ -7,18 +7,18 @@ namespace net.sf.saxon.value
 		{
 		}
 
-		public BigDecimalValue(object arg0)
+		public BigDecimalValue(object arg0) : base(arg0)
 		{
 		}
 
 		public virtual int compareTo(net.sf.saxon.value.BigDecimalValue bigDecimalValue0)
 		{
-			throw new net.sf.saxon.trans.XPathException("BigDecimalValue.compareTo is not available in the engine stand-in");
+			return base.compareTo(bigDecimalValue0);
 		}
 
 		public static net.sf.saxon.value.DecimalValue makeDecimalValue(string arg0, bool arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("BigDecimalValue.makeDecimalValue is not available in the engine stand-in");
+			return net.sf.saxon.value.DecimalValue.makeDecimalValue(global::java.lang.CharSequence.Cast(arg0), arg1);
 		}
 	}
 }

@@ -7,8 +7,11 @@ namespace net.sf.saxon.value
 		{
 		}
 
+		protected internal global::java.math.BigDecimal value;
+
 		public DecimalValue(object arg0)
 		{
+			this.value = (global::java.math.BigDecimal)arg0;
 		}
 
 		public const int FIVE = 1;
@@ -21,17 +24,17 @@ namespace net.sf.saxon.value
 
 		public virtual int compareTo(net.sf.saxon.value.DecimalValue decimalValue0)
 		{
-			throw new net.sf.saxon.trans.XPathException("DecimalValue.compareTo is not available in the engine stand-in");
+			return value.compareTo(decimalValue0.value);
 		}
 
 		public static net.sf.saxon.value.DecimalValue makeDecimalValue(global::java.lang.CharSequence charSequence0, bool arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("DecimalValue.makeDecimalValue is not available in the engine stand-in");
+			return new net.sf.saxon.value.BigDecimalValue(new global::java.math.BigDecimal(charSequence0.toString().Trim()));
 		}
 
 		public virtual net.sf.saxon.value.DecimalValue asAtomic()
 		{
-			throw new net.sf.saxon.trans.XPathException("DecimalValue.asAtomic is not available in the engine stand-in");
+			return this;
 		}
 
 		public virtual object divide(net.sf.saxon.value.DecimalValue decimalValue0, int arg1, object arg2)

@@ -62,7 +62,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Container getContainer()
 		{
-			throw new net.sf.saxon.trans.XPathException("ApplyTemplates.getContainer is not available in the engine stand-in");
+			return base.getContainer();
 		}
 
 		public virtual net.sf.saxon.PreparedStylesheet getExecutable()

@@ -10,7 +10,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("ComputedAttribute.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		public virtual net.sf.saxon.expr.Expression getNameExp()
@@ -40,7 +40,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Expression getSelect()
 		{
-			throw new net.sf.saxon.trans.XPathException("ComputedAttribute.getSelect is not available in the engine stand-in");
+			return base.getSelect();
 		}
 
 		public virtual bool isAllowNameAsQName()

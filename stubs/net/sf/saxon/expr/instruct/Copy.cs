@@ -20,12 +20,12 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("Copy.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		public virtual int getLocationId()
 		{
-			throw new net.sf.saxon.trans.XPathException("Copy.getLocationId is not available in the engine stand-in");
+			return base.getLocationId();
 		}
 
 		public virtual string getNewBaseURI(net.sf.saxon.expr.XPathContext xPathContext0, net.sf.saxon.om.NodeInfo nodeInfo1)

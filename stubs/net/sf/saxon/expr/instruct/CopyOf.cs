@@ -25,7 +25,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual int getLocationId()
 		{
-			throw new net.sf.saxon.trans.XPathException("CopyOf.getLocationId is not available in the engine stand-in");
+			return base.getLocationId();
 		}
 
 		public virtual net.sf.saxon.type.SchemaType getSchemaType()

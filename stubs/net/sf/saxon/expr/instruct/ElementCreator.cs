@@ -41,12 +41,12 @@ namespace net.sf.saxon.expr.instruct
 
 		public override net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("ElementCreator.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		public override int getLocationId()
 		{
-			throw new net.sf.saxon.trans.XPathException("ElementCreator.getLocationId is not available in the engine stand-in");
+			return base.getLocationId();
 		}
 
 		public virtual string getNewBaseURI(net.sf.saxon.expr.XPathContext xPathContext0, net.sf.saxon.om.NodeInfo nodeInfo1)

@@ -20,12 +20,12 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("FixedAttribute.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		public virtual int getLocationId()
 		{
-			throw new net.sf.saxon.trans.XPathException("FixedAttribute.getLocationId is not available in the engine stand-in");
+			return base.getLocationId();
 		}
 
 		public virtual int getOptions()
@@ -40,7 +40,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Expression getSelect()
 		{
-			throw new net.sf.saxon.trans.XPathException("FixedAttribute.getSelect is not available in the engine stand-in");
+			return base.getSelect();
 		}
 
 		public virtual int getAttributeFingerprint()

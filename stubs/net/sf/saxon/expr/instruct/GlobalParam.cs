@@ -29,12 +29,12 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual int getColumnNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalParam.getColumnNumber is not available in the engine stand-in");
+			return base.getColumnNumber();
 		}
 
 		public virtual string getPublicId()
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalParam.getPublicId is not available in the engine stand-in");
+			return base.getPublicId();
 		}
 
 		public virtual net.sf.saxon.expr.parser.Location saveLocation()

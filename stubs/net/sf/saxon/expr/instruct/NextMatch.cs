@@ -20,7 +20,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual int getLocationId()
 		{
-			throw new net.sf.saxon.trans.XPathException("NextMatch.getLocationId is not available in the engine stand-in");
+			return base.getLocationId();
 		}
 
 		public virtual net.sf.saxon.expr.instruct.WithParam[] getTunnelParams()

@@ -15,7 +15,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public override net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParentNodeConstructor.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		public virtual string getStaticBaseURIString()

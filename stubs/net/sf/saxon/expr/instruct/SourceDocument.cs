@@ -59,7 +59,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("SourceDocument.getLocation is not available in the engine stand-in");
+			return base.getLocation();
 		}
 
 		public virtual net.sf.saxon.expr.PackageData getPackageData()
@@ -69,7 +69,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("SourceDocument.getRetainedStaticContext is not available in the engine stand-in");
+			return base.getRetainedStaticContext();
 		}
 
 		public virtual string getStaticBaseURIString()

@@ -21,7 +21,7 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual int getLocationId()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueOf.getLocationId is not available in the engine stand-in");
+			return base.getLocationId();
 		}
 
 		public virtual bool getOptions()
