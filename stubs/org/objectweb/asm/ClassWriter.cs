@@ -36,6 +36,10 @@ namespace org.objectweb.asm
 
 		private readonly List<MethodWriter> methods = new List<MethodWriter>();
 
+		public static void hcw()
+		{
+		}
+
 		public ClassWriter(int flags) : base(Opcodes.ASM5)
 		{
 			this.flags = flags;

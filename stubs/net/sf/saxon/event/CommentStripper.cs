@@ -7,15 +7,9 @@ namespace net.sf.saxon.@event
 		{
 		}
 
-		public CommentStripper(object arg0)
+		public CommentStripper(object arg0) : base(arg0)
 		{
 		}
 
-		private net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration;
-
-		public virtual void setPipelineConfiguration(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
-		{
-			this.pipelineConfiguration = pipelineConfiguration0;
-		}
 	}
 }

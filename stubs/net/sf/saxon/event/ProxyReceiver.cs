@@ -65,6 +65,7 @@ namespace net.sf.saxon.@event
 
 		public override void append(net.sf.saxon.om.Item item, int locationId, int copyNamespaces)
 		{
+			append(item, (net.sf.saxon.expr.parser.Location)null, copyNamespaces);
 		}
 
 		public virtual void attribute(int nameCode, int typeCode, global::java.lang.CharSequence value, int locationId, int properties)
@@ -73,10 +74,12 @@ namespace net.sf.saxon.@event
 
 		public virtual void attribute(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SimpleType typeCode, global::java.lang.CharSequence value, int locationId, int properties)
 		{
+			attribute(nameCode, typeCode, value, (net.sf.saxon.expr.parser.Location)null, properties);
 		}
 
 		public override void characters(global::java.lang.CharSequence chars, int locationId, int properties)
 		{
+			characters(chars, (net.sf.saxon.expr.parser.Location)null, properties);
 		}
 
 		public override void characters(global::java.lang.CharSequence chars, net.sf.saxon.expr.parser.Location location, int properties)
@@ -91,6 +94,7 @@ namespace net.sf.saxon.@event
 
 		public virtual void comment(global::java.lang.CharSequence chars, int locationId, int properties)
 		{
+			comment(chars, (net.sf.saxon.expr.parser.Location)null, properties);
 		}
 
 		public override void comment(global::java.lang.CharSequence content, net.sf.saxon.expr.parser.Location location, int properties)
@@ -163,6 +167,7 @@ namespace net.sf.saxon.@event
 
 		public override void processingInstruction(string target, global::java.lang.CharSequence data, int locationId, int properties)
 		{
+			processingInstruction(target, data, (net.sf.saxon.expr.parser.Location)null, properties);
 		}
 
 		public override void setPipelineConfiguration(net.sf.saxon.@event.PipelineConfiguration pipe)
@@ -199,6 +204,7 @@ namespace net.sf.saxon.@event
 
 		public virtual void startElement(net.sf.saxon.om.NodeName elementName, net.sf.saxon.type.SchemaType typeCode, int locationId, int properties)
 		{
+			startElement(elementName, typeCode, (net.sf.saxon.expr.parser.Location)null, properties);
 		}
 
 		public override bool usesTypeAnnotations()

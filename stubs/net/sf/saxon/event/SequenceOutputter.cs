@@ -13,7 +13,7 @@ namespace net.sf.saxon.@event
 
 		private readonly global::java.util.List list = new global::java.util.ArrayList();
 
-		public virtual void append(net.sf.saxon.om.Item item0)
+		public override void append(net.sf.saxon.om.Item item0)
 		{
 			list.add(item0);
 		}
@@ -21,10 +21,6 @@ namespace net.sf.saxon.@event
 		public override void write(net.sf.saxon.om.Item item)
 		{
 			list.add(item);
-		}
-
-		public virtual void close()
-		{
 		}
 
 		public virtual net.sf.saxon.om.Sequence getFirstItem()

@@ -3,24 +3,13 @@ namespace net.sf.saxon.@event
 {
 	public class SequenceWriter : net.sf.saxon.@event.SequenceReceiver
 	{
-		private net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration;
-
 		public SequenceWriter()
 		{
 		}
 
 		public SequenceWriter(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
 		{
-			this.pipelineConfiguration = pipelineConfiguration0;
-		}
-
-		public virtual void close()
-		{
-		}
-
-		public virtual net.sf.saxon.@event.PipelineConfiguration getPipelineConfiguration()
-		{
-			return pipelineConfiguration;
+			setPipelineConfiguration(pipelineConfiguration0);
 		}
 
 		public virtual void write(net.sf.saxon.om.Item item)

@@ -9,6 +9,7 @@ namespace net.sf.saxon.@event
 
 		public StartTagBuffer(object arg0)
 		{
+			setUnderlyingReceiver(arg0);
 		}
 
 		public net.sf.saxon.tree.util.AttributeCollectionImpl bufferedAttributes;
@@ -33,14 +34,6 @@ namespace net.sf.saxon.@event
 			return false;
 		}
 
-		public virtual void close()
-		{
-		}
-
-		public virtual void endElement()
-		{
-		}
-
 		public virtual net.sf.saxon.om.AttributeCollection getAllAttributes()
 		{
 			throw new net.sf.saxon.trans.XPathException("StartTagBuffer.getAllAttributes is not available in the engine stand-in");
@@ -51,49 +44,9 @@ namespace net.sf.saxon.@event
 			throw new net.sf.saxon.trans.XPathException("StartTagBuffer.getAttribute is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.Configuration getConfiguration()
-		{
-			throw new net.sf.saxon.trans.XPathException("StartTagBuffer.getConfiguration is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.om.NamespaceBinding[] getLocalNamespaces()
 		{
 			throw new net.sf.saxon.trans.XPathException("StartTagBuffer.getLocalNamespaces is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.@event.PipelineConfiguration getPipelineConfiguration()
-		{
-			return pipelineConfiguration;
-		}
-
-		public virtual void open()
-		{
-		}
-
-		private net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration;
-
-		public virtual void setPipelineConfiguration(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
-		{
-			this.pipelineConfiguration = pipelineConfiguration0;
-		}
-
-		private object underlyingReceiver;
-
-		public virtual void setUnderlyingReceiver(object arg0)
-		{
-			this.underlyingReceiver = arg0;
-		}
-
-		public virtual void startElement(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SchemaType typeCode, net.sf.saxon.expr.parser.Location location, int properties)
-		{
-		}
-
-		public virtual void startElement(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SchemaType typeCode, int locationId, int properties)
-		{
-		}
-
-		public virtual void startElement(net.sf.saxon.om.NodeName nodeName0, net.sf.saxon.type.SchemaType schemaType1, object arg2, int arg3)
-		{
 		}
 
 		private bool hasChildren;

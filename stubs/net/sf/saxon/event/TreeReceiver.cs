@@ -11,33 +11,6 @@ namespace net.sf.saxon.@event
 		{
 		}
 
-		public virtual void append(net.sf.saxon.om.Item item0, int arg1, int arg2)
-		{
-		}
-
-		public virtual void close()
-		{
-		}
-
-		public virtual void endDocument()
-		{
-		}
-
-		public virtual void open()
-		{
-		}
-
-		private net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration;
-
-		public virtual void setPipelineConfiguration(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
-		{
-			this.pipelineConfiguration = pipelineConfiguration0;
-		}
-
-		public virtual void startDocument(int arg0)
-		{
-		}
-
 		string net.sf.saxon.@event.Receiver.getSystemId()
 		{
 			return (string)(object)getSystemId();

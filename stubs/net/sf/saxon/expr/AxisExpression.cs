@@ -27,28 +27,14 @@ namespace net.sf.saxon.expr
 			return axis;
 		}
 
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return (net.sf.saxon.expr.parser.Location)location;
-		}
-
 		public virtual net.sf.saxon.pattern.NodeTest getNodeTest()
 		{
 			return nodeTest;
 		}
 
-		private object location;
-
 		public virtual void setLocation(object arg0)
 		{
-			this.location = arg0;
-		}
-
-		private net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext;
-
-		public virtual void setRetainedStaticContext(net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext0)
-		{
-			this.retainedStaticContext = retainedStaticContext0;
+			base.setLocation((net.sf.saxon.expr.parser.Location)arg0);
 		}
 
 		public byte Axis;

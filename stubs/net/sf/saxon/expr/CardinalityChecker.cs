@@ -13,11 +13,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("CardinalityChecker.getBaseExpression is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual int getRequiredCardinality()
 		{
 			throw new net.sf.saxon.trans.XPathException("CardinalityChecker.getRequiredCardinality is not available in the engine stand-in");

@@ -18,11 +18,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("CastExpression.getConverter is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual net.sf.saxon.om.NamespaceResolver getNamespaceResolver()
 		{
 			throw new net.sf.saxon.trans.XPathException("CastExpression.getNamespaceResolver is not available in the engine stand-in");

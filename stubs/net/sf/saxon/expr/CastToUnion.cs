@@ -17,11 +17,6 @@ namespace net.sf.saxon.expr
 			this.allowEmpty = arg2;
 		}
 
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual net.sf.saxon.om.NamespaceResolver getNamespaceResolver()
 		{
 			throw new net.sf.saxon.trans.XPathException("CastToUnion.getNamespaceResolver is not available in the engine stand-in");

@@ -18,11 +18,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("CastableExpression.getConverter is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
-		{
-			throw new net.sf.saxon.trans.XPathException("CastableExpression.getExecutable is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.om.NamespaceResolver getNamespaceResolver()
 		{
 			throw new net.sf.saxon.trans.XPathException("CastableExpression.getNamespaceResolver is not available in the engine stand-in");

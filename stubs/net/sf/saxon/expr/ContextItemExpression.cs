@@ -3,11 +3,9 @@ namespace net.sf.saxon.expr
 {
 	public class ContextItemExpression : net.sf.saxon.expr.Expression
 	{
-		private object location;
-
 		public virtual void setLocation(object arg0)
 		{
-			this.location = arg0;
+			base.setLocation((net.sf.saxon.expr.parser.Location)arg0);
 		}
 
 		private net.sf.saxon.expr.parser.ContextItemStaticInfo staticInfo;

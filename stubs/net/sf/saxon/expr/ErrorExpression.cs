@@ -36,8 +36,6 @@ namespace net.sf.saxon.expr
 
 		public string ErrorCodeLocalPart;
 
-		public net.sf.saxon.expr.parser.Location Location;
-
 		public string Message;
 
 		public object TypeError;

@@ -43,11 +43,6 @@ namespace net.sf.saxon.expr
 			return selectExpression;
 		}
 
-		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
-		{
-			throw new net.sf.saxon.trans.XPathException("FilterExpression.getExecutable is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.expr.Expression getFilter()
 		{
 			return filter;
@@ -76,11 +71,6 @@ namespace net.sf.saxon.expr
 		public virtual bool isSimpleBooleanFilter()
 		{
 			throw new net.sf.saxon.trans.XPathException("FilterExpression.isSimpleBooleanFilter is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor expressionVisitor0, net.sf.saxon.expr.parser.ContextItemStaticInfo contextItemStaticInfo1)
-		{
-			throw new net.sf.saxon.trans.XPathException("FilterExpression.optimize is not available in the engine stand-in");
 		}
 
 		private net.sf.saxon.expr.AxisExpression @base;

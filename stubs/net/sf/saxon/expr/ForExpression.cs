@@ -34,15 +34,6 @@ namespace net.sf.saxon.expr
 		{
 		}
 
-		public virtual net.sf.saxon.expr.Expression copy()
-		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.copy is not available in the engine stand-in");
-		}
-
-		public virtual void evaluatePendingUpdates(net.sf.saxon.expr.XPathContext context, net.sf.saxon.expr.PendingUpdateList pul)
-		{
-		}
-
 		protected internal virtual void explainSpecializedAttributes(net.sf.saxon.trace.ExpressionPresenter @out)
 		{
 		}
@@ -57,19 +48,9 @@ namespace net.sf.saxon.expr
 			return null;
 		}
 
-		public virtual int getLineNumber()
-		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.getLineNumber is not available in the engine stand-in");
-		}
-
 		public virtual int getLocalSlotNumber()
 		{
 			throw new net.sf.saxon.trans.XPathException("ForExpression.getLocalSlotNumber is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
 		}
 
 		public virtual net.sf.saxon.expr.PositionVariable getPositionVariable()
@@ -87,16 +68,6 @@ namespace net.sf.saxon.expr
 			return sequence;
 		}
 
-		public virtual net.sf.saxon.value.SequenceType getStaticType()
-		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.getStaticType is not available in the engine stand-in");
-		}
-
-		public virtual string getSystemId()
-		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.getSystemId is not available in the engine stand-in");
-		}
-
 		public virtual string getVariableName()
 		{
 			throw new net.sf.saxon.trans.XPathException("ForExpression.getVariableName is not available in the engine stand-in");
@@ -105,20 +76,6 @@ namespace net.sf.saxon.expr
 		public virtual net.sf.saxon.om.StructuredQName getVariableQName()
 		{
 			return (net.sf.saxon.om.StructuredQName)variableQName;
-		}
-
-		public virtual net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext context)
-		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.iterate is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.evpull.EventIterator iterateEvents(net.sf.saxon.expr.XPathContext context)
-		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.iterateEvents is not available in the engine stand-in");
-		}
-
-		public virtual void process(net.sf.saxon.expr.XPathContext context)
-		{
 		}
 
 		public virtual void setAction(net.sf.saxon.expr.Expression expression0)
@@ -170,11 +127,6 @@ namespace net.sf.saxon.expr
 			public MappingAction(net.sf.saxon.expr.XPathContext xPathContext0, int arg1, int arg2, net.sf.saxon.expr.Expression expression3)
 			{
 			}
-		}
-
-		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
-		{
-			throw new net.sf.saxon.trans.XPathException("ForExpression.optimize is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.om.Sequence evaluateVariable(net.sf.saxon.expr.XPathContext context)

@@ -23,19 +23,9 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("FunctionCall.preEvaluate is not available in the engine stand-in");
 		}
 
-		public virtual int getIntrinsicDependencies()
-		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.getIntrinsicDependencies is not available in the engine stand-in");
-		}
-
 		public virtual bool adjustRequiredType(global::net.sf.saxon.type.JavaExternalObjectType requiredType)
 		{
 			throw new net.sf.saxon.trans.XPathException("FunctionCall.adjustRequiredType is not available in the engine stand-in");
-		}
-
-		public virtual bool isSubtreeExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.isSubtreeExpression is not available in the engine stand-in");
 		}
 
 		public FunctionCall()
@@ -62,11 +52,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("FunctionCall.convertFromDotNet is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.Expression copy()
-		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.copy is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
 		{
 			return arguments[arg0];
@@ -75,21 +60,6 @@ namespace net.sf.saxon.expr
 		public virtual int getArity()
 		{
 			throw new net.sf.saxon.trans.XPathException("FunctionCall.getArity is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.type.ItemType getItemType(net.sf.saxon.type.TypeHierarchy th)
-		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.getItemType is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return location;
-		}
-
-		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
-		{
-			return base.getRetainedStaticContext();
 		}
 
 		public virtual void resetLocalStaticProperties()
@@ -106,16 +76,6 @@ namespace net.sf.saxon.expr
 		public virtual void setArguments(net.sf.saxon.expr.Expression[] expressions0)
 		{
 			this.arguments = expressions0;
-		}
-
-		public virtual net.sf.saxon.expr.parser.PathMap.PathMapNodeSet addToPathMap(net.sf.saxon.expr.parser.PathMap pathMap, net.sf.saxon.expr.parser.PathMap.PathMapNodeSet pathMapNodeSet)
-		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.addToPathMap is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression typeCheck(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
-		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.typeCheck is not available in the engine stand-in");
 		}
 	}
 }

@@ -59,11 +59,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("GeneralComparison.compare is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.Expression copy()
-		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.copy is not available in the engine stand-in");
-		}
-
 		protected internal virtual void explainExtraAttributes(net.sf.saxon.trace.ExpressionPresenter @out)
 		{
 		}
@@ -78,22 +73,12 @@ namespace net.sf.saxon.expr
 			return comparisonCardinality;
 		}
 
-		public virtual net.sf.saxon.expr.Expression getLhsExpression()
-		{
-			return base.getLhsExpression();
-		}
-
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return location;
-		}
-
 		public virtual net.sf.saxon.expr.Expression[] getOperands()
 		{
 			throw new net.sf.saxon.trans.XPathException("GeneralComparison.getOperands is not available in the engine stand-in");
 		}
 
-		public virtual int getOperator()
+		public override int getOperator()
 		{
 			return @operator;
 		}
@@ -101,16 +86,6 @@ namespace net.sf.saxon.expr
 		public virtual object getParentExpression()
 		{
 			return base.getParentExpression();
-		}
-
-		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
-		{
-			return (net.sf.saxon.expr.parser.RetainedStaticContext)retainedStaticContext ?? base.getRetainedStaticContext();
-		}
-
-		public virtual net.sf.saxon.expr.Expression getRhsExpression()
-		{
-			return base.getRhsExpression();
 		}
 
 		public virtual int getSingletonOperator()
@@ -136,16 +111,9 @@ namespace net.sf.saxon.expr
 			this.atomicComparer = arg0;
 		}
 
-		private object retainedStaticContext;
-
 		public virtual void setRetainedStaticContext(object arg0)
 		{
-			this.retainedStaticContext = arg0;
-		}
-
-		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
-		{
-			throw new net.sf.saxon.trans.XPathException("GeneralComparison.optimize is not available in the engine stand-in");
+			base.setRetainedStaticContext((net.sf.saxon.expr.parser.RetainedStaticContext)arg0);
 		}
 
 		public virtual void setComparisonCardinality(int card)

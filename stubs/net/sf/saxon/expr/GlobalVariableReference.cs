@@ -24,11 +24,6 @@ namespace net.sf.saxon.expr
 			return symbolicName;
 		}
 
-		public virtual string getVariableName()
-		{
-			throw new net.sf.saxon.trans.XPathException("GlobalVariableReference.getVariableName is not available in the engine stand-in");
-		}
-
 		private int bindingSlot;
 
 		public virtual void setBindingSlot(int arg0)
@@ -36,11 +31,9 @@ namespace net.sf.saxon.expr
 			this.bindingSlot = arg0;
 		}
 
-		private object retainedStaticContext;
-
 		public virtual void setRetainedStaticContext(object arg0)
 		{
-			this.retainedStaticContext = arg0;
+			base.setRetainedStaticContext((net.sf.saxon.expr.parser.RetainedStaticContext)arg0);
 		}
 
 		public virtual void setStaticType(net.sf.saxon.value.SequenceType sequenceType0, object arg1, object arg2)

@@ -3,11 +3,6 @@ namespace net.sf.saxon.expr
 {
 	public class IntegerRangeTest : net.sf.saxon.expr.Expression
 	{
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual net.sf.saxon.expr.Expression getMax()
 		{
 			throw new net.sf.saxon.trans.XPathException("IntegerRangeTest.getMax is not available in the engine stand-in");

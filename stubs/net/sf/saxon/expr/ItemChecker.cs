@@ -26,11 +26,6 @@ namespace net.sf.saxon.expr
 			return baseExpression;
 		}
 
-		public virtual int getLineNumber()
-		{
-			throw new net.sf.saxon.trans.XPathException("ItemChecker.getLineNumber is not available in the engine stand-in");
-		}
-
 		public virtual global::javax.xml.transform.SourceLocator getLocation()
 		{
 			return base.getLocation();
@@ -44,11 +39,6 @@ namespace net.sf.saxon.expr
 		public virtual net.sf.saxon.expr.parser.RoleDiagnostic getRoleLocator()
 		{
 			return roleLocator;
-		}
-
-		public virtual string getSystemId()
-		{
-			throw new net.sf.saxon.trans.XPathException("ItemChecker.getSystemId is not available in the engine stand-in");
 		}
 
 		public net.sf.saxon.expr.Expression BaseExpression;

@@ -43,11 +43,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("LetExpression.getSequenceOp is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.value.SequenceType getStaticType()
-		{
-			throw new net.sf.saxon.trans.XPathException("LetExpression.getStaticType is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.om.StructuredQName getVariableQName()
 		{
 			return variableQName;
@@ -56,11 +51,6 @@ namespace net.sf.saxon.expr
 		public virtual bool isIndexedVariable()
 		{
 			return indexedVariable;
-		}
-
-		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor expressionVisitor0, net.sf.saxon.expr.parser.ContextItemStaticInfo contextItemStaticInfo1)
-		{
-			throw new net.sf.saxon.trans.XPathException("LetExpression.optimize is not available in the engine stand-in");
 		}
 
 		public virtual void rebuildReferenceList(bool arg0)

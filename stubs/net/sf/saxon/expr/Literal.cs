@@ -63,11 +63,9 @@ namespace net.sf.saxon.expr
 			return new Literal((net.sf.saxon.om.GroundedValue)value);
 		}
 
-		private object location;
-
 		public virtual void setLocation(object arg0)
 		{
-			this.location = arg0;
+			base.setLocation((net.sf.saxon.expr.parser.Location)arg0);
 		}
 	}
 }

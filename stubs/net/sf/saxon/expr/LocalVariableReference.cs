@@ -11,15 +11,6 @@ namespace net.sf.saxon.expr
 		{
 		}
 
-		public virtual void export(net.sf.saxon.trace.ExpressionPresenter presenter)
-		{
-		}
-
-		public virtual void fixup(net.sf.saxon.expr.Binding binding0)
-		{
-			base.fixup(binding0);
-		}
-
 		public virtual net.sf.saxon.expr.LocalBinding getBinding()
 		{
 			return base.getBinding() as net.sf.saxon.expr.LocalBinding;

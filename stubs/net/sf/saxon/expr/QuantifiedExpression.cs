@@ -23,11 +23,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("QuantifiedExpression.getOperator is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
-		{
-			return base.getRetainedStaticContext();
-		}
-
 		public virtual net.sf.saxon.expr.Expression getSequence()
 		{
 			throw new net.sf.saxon.trans.XPathException("QuantifiedExpression.getSequence is not available in the engine stand-in");
@@ -36,11 +31,6 @@ namespace net.sf.saxon.expr
 		public virtual net.sf.saxon.expr.Operand getSequenceOp()
 		{
 			throw new net.sf.saxon.trans.XPathException("QuantifiedExpression.getSequenceOp is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.value.SequenceType getStaticType()
-		{
-			throw new net.sf.saxon.trans.XPathException("QuantifiedExpression.getStaticType is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getVariableQName()

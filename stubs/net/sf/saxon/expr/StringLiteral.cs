@@ -19,11 +19,9 @@ namespace net.sf.saxon.expr
 			return stringValue;
 		}
 
-		private object location;
-
 		public virtual void setLocation(object arg0)
 		{
-			this.location = arg0;
+			base.setLocation((net.sf.saxon.expr.parser.Location)arg0);
 		}
 	}
 }

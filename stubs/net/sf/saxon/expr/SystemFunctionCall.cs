@@ -24,21 +24,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.call is not available in the engine stand-in");
 		}
 
-		protected internal virtual int computeSpecialProperties()
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.computeSpecialProperties is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression copy()
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.copy is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.om.Item evaluateItem(net.sf.saxon.expr.XPathContext context)
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.evaluateItem is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
 		{
 			return getArguments()[arg0];
@@ -64,24 +49,9 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getFunctionName is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.value.IntegerValue[] getIntegerBounds()
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getIntegerBounds is not available in the engine stand-in");
-		}
-
 		public override net.sf.saxon.expr.parser.Location getLocation()
 		{
 			return base.getLocation();
-		}
-
-		public virtual net.sf.saxon.expr.Expression getParentExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getParentExpression is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
-		{
-			return base.getRetainedStaticContext();
 		}
 
 		public virtual net.sf.saxon.functions.SystemFunction getTargetFunction()
@@ -103,29 +73,14 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.isCallOn is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext context)
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.iterate is not available in the engine stand-in");
-		}
-
 		public static net.sf.saxon.expr.FunctionCall makeSystemFunction(string arg0, net.sf.saxon.expr.Expression[] expressions1)
 		{
 			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.makeSystemFunction is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ContextItemStaticInfo contextInfo)
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.optimize is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.expr.oper.OperandArray getOperanda()
 		{
 			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.getOperanda is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunctionCall.optimize is not available in the engine stand-in");
 		}
 	}
 }

@@ -16,18 +16,7 @@ namespace net.sf.saxon.expr
 		{
 		}
 
-		public int ITERATE_METHOD;
-
 		public net.sf.saxon.expr.Expression operand;
-
-		public virtual net.sf.saxon.expr.Expression copy()
-		{
-			throw new net.sf.saxon.trans.XPathException("UnaryExpression.copy is not available in the engine stand-in");
-		}
-
-		public virtual void explain(net.sf.saxon.trace.ExpressionPresenter presenter)
-		{
-		}
 
 		public virtual net.sf.saxon.expr.Expression getBaseExpression()
 		{
@@ -44,29 +33,9 @@ namespace net.sf.saxon.expr
 			return null;
 		}
 
-		public virtual net.sf.saxon.type.ItemType getItemType(net.sf.saxon.type.TypeHierarchy th)
-		{
-			throw new net.sf.saxon.trans.XPathException("UnaryExpression.getItemType is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		protected internal virtual net.sf.saxon.expr.OperandRole getOperandRole()
 		{
 			throw new net.sf.saxon.trans.XPathException("UnaryExpression.getOperandRole is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.PackageData getPackageData()
-		{
-			throw new net.sf.saxon.trans.XPathException("UnaryExpression.getPackageData is not available in the engine stand-in");
-		}
-
-		public virtual bool isVacuousExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("UnaryExpression.isVacuousExpression is not available in the engine stand-in");
 		}
 
 		public virtual void resetLocalStaticProperties()
@@ -78,21 +47,6 @@ namespace net.sf.saxon.expr
 		public virtual void setBaseExpression(net.sf.saxon.expr.Expression expression0)
 		{
 			this.baseExpression = expression0;
-		}
-
-		public virtual net.sf.saxon.expr.Expression simplify(net.sf.saxon.expr.parser.ExpressionVisitor visitor)
-		{
-			throw new net.sf.saxon.trans.XPathException("UnaryExpression.simplify is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
-		{
-			throw new net.sf.saxon.trans.XPathException("UnaryExpression.optimize is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression typeCheck(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
-		{
-			throw new net.sf.saxon.trans.XPathException("UnaryExpression.typeCheck is not available in the engine stand-in");
 		}
 	}
 }

@@ -23,16 +23,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("UserFunctionCall.getArity is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.Container getContainer()
-		{
-			return base.getContainer();
-		}
-
-		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
-		{
-			throw new net.sf.saxon.trans.XPathException("UserFunctionCall.getExecutable is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.expr.instruct.UserFunction getFunction()
 		{
 			return function;
@@ -51,11 +41,6 @@ namespace net.sf.saxon.expr
 		public virtual net.sf.saxon.expr.instruct.UserFunction getTargetFunction(net.sf.saxon.expr.XPathContext xPathContext0)
 		{
 			throw new net.sf.saxon.trans.XPathException("UserFunctionCall.getTargetFunction is not available in the engine stand-in");
-		}
-
-		public virtual global::java.lang.Iterable operands()
-		{
-			throw new net.sf.saxon.trans.XPathException("UserFunctionCall.operands is not available in the engine stand-in");
 		}
 
 		private object arguments;

@@ -14,11 +14,6 @@ namespace net.sf.saxon.expr
 			this.binding = arg0 as net.sf.saxon.expr.Binding;
 		}
 
-		public virtual int computeHashCode()
-		{
-			throw new net.sf.saxon.trans.XPathException("VariableReference.computeHashCode is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.expr.VariableReference copy(net.sf.saxon.expr.parser.RebindingMap rebindingMap0)
 		{
 			throw new net.sf.saxon.trans.XPathException("VariableReference.copy is not available in the engine stand-in");
@@ -29,33 +24,9 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("VariableReference.evaluateVariable is not available in the engine stand-in");
 		}
 
-		public virtual void export(net.sf.saxon.trace.ExpressionPresenter expressionPresenter0)
-		{
-		}
-
 		public virtual net.sf.saxon.expr.Binding getBinding()
 		{
 			return binding;
-		}
-
-		public virtual int getDependencies()
-		{
-			throw new net.sf.saxon.trans.XPathException("VariableReference.getDependencies is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
-		public virtual net.sf.saxon.expr.Expression getParentExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("VariableReference.getParentExpression is not available in the engine stand-in");
-		}
-
-		public virtual int getSpecialProperties()
-		{
-			throw new net.sf.saxon.trans.XPathException("VariableReference.getSpecialProperties is not available in the engine stand-in");
 		}
 
 		public virtual void setStaticType(net.sf.saxon.value.SequenceType sequenceType0, object arg1, int arg2)

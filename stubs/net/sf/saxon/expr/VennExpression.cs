@@ -23,11 +23,6 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("VennExpression.getLhsExpression is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual net.sf.saxon.expr.Expression[] getOperands()
 		{
 			throw new net.sf.saxon.trans.XPathException("VennExpression.getOperands is not available in the engine stand-in");

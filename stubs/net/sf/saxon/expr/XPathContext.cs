@@ -135,7 +135,7 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("XPathContext.newMinorContext is not available in the engine stand-in");
 		}
 
-		private object currentIterator;
+		protected object currentIterator;
 
 		public virtual void setCurrentIterator(object arg0)
 		{
@@ -146,7 +146,7 @@ namespace net.sf.saxon.expr
 		{
 		}
 
-		private object receiver;
+		protected object receiver;
 
 		public virtual void setReceiver(object arg0)
 		{

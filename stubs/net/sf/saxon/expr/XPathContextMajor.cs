@@ -15,29 +15,9 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.getAllVariableValues is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.Configuration getConfiguration()
-		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.getConfiguration is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.Controller getController()
-		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.getController is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.om.SequenceIterator getCurrentIterator()
-		{
-			return currentIterator as net.sf.saxon.om.SequenceIterator;
-		}
-
 		public override net.sf.saxon.expr.Component.M getCurrentMode()
 		{
 			return currentMode as net.sf.saxon.expr.Component.M;
-		}
-
-		public virtual net.sf.saxon.@event.SequenceReceiver getReceiver()
-		{
-			return receiver as net.sf.saxon.@event.SequenceReceiver;
 		}
 
 		public virtual net.sf.saxon.expr.instruct.UserFunction getTailCallFunction()
@@ -48,11 +28,6 @@ namespace net.sf.saxon.expr
 		public virtual net.sf.saxon.expr.TailCallLoop.TailCallInfo getTailCallInfo()
 		{
 			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.getTailCallInfo is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.XPathContextMajor newCleanContext()
-		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.newCleanContext is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.trans.rules.Context newContext()
@@ -110,13 +85,6 @@ namespace net.sf.saxon.expr
 			this.currentGroupIterator = manualGroupIterator0;
 		}
 
-		private object currentIterator;
-
-		public virtual void setCurrentIterator(object arg0)
-		{
-			this.currentIterator = arg0;
-		}
-
 		private object currentMergeGroupIterator;
 
 		public virtual void setCurrentMergeGroupIterator(object arg0)
@@ -145,22 +113,11 @@ namespace net.sf.saxon.expr
 			this.localParameters = parameterSet0;
 		}
 
-		public virtual void setLocalVariable(int arg0, object arg1)
-		{
-		}
-
 		private object origin;
 
 		public virtual void setOrigin(object arg0)
 		{
 			this.origin = arg0;
-		}
-
-		private object receiver;
-
-		public virtual void setReceiver(object arg0)
-		{
-			this.receiver = arg0;
 		}
 
 		public virtual void setStackFrame(net.sf.saxon.expr.instruct.SlotManager slotManager0, net.sf.saxon.om.Sequence[] sequences1)
@@ -179,11 +136,6 @@ namespace net.sf.saxon.expr
 		public virtual void setTunnelParameters(net.sf.saxon.expr.instruct.ParameterSet parameterSet0)
 		{
 			this.tunnelParameters = parameterSet0;
-		}
-
-		public virtual net.sf.saxon.om.FocusIterator trackFocus(object arg0)
-		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMajor.trackFocus is not available in the engine stand-in");
 		}
 	}
 }

@@ -3,11 +3,6 @@ namespace net.sf.saxon.expr
 {
 	public class XPathContextMinor : net.sf.saxon.expr.XPathContext
 	{
-		public virtual net.sf.saxon.Controller getController()
-		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMinor.getController is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.om.SequenceIterator getCurrentIterator()
 		{
 			return currentIterator as net.sf.saxon.om.SequenceIterator;
@@ -16,20 +11,6 @@ namespace net.sf.saxon.expr
 		public override net.sf.saxon.expr.XPathContextMinor newMinorContext()
 		{
 			throw new net.sf.saxon.trans.XPathException("XPathContextMinor.newMinorContext is not available in the engine stand-in");
-		}
-
-		private object currentIterator;
-
-		public virtual void setCurrentIterator(object arg0)
-		{
-			this.currentIterator = arg0;
-		}
-
-		private object receiver;
-
-		public virtual void setReceiver(object arg0)
-		{
-			this.receiver = arg0;
 		}
 
 		public virtual net.sf.saxon.om.FocusIterator trackFocus(object arg0)

@@ -3,18 +3,9 @@ namespace net.sf.saxon.functions
 {
 	public class Doc : net.sf.saxon.expr.Expression
 	{
-		public virtual void explain(net.sf.saxon.trace.ExpressionPresenter expressionPresenter0)
-		{
-		}
-
 		public virtual net.sf.saxon.expr.Expression[] getArguments()
 		{
 			throw new net.sf.saxon.trans.XPathException("Doc.getArguments is not available in the engine stand-in");
-		}
-
-		public virtual int getDependencies()
-		{
-			throw new net.sf.saxon.trans.XPathException("Doc.getDependencies is not available in the engine stand-in");
 		}
 
 		public virtual string getStaticBaseURI()

@@ -14,10 +14,6 @@ namespace net.sf.saxon.functions
 			this.function = dynamicFunctionCall0;
 		}
 
-		public virtual void adoptChildExpression(net.sf.saxon.expr.Expression expression0)
-		{
-		}
-
 		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
 		{
 			throw new net.sf.saxon.trans.XPathException("IntegratedFunctionCall.getArg is not available in the engine stand-in");

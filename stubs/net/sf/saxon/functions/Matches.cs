@@ -3,11 +3,6 @@ namespace net.sf.saxon.functions
 {
 	public class Matches : net.sf.saxon.functions.SystemFunction
 	{
-		public virtual int getArity()
-		{
-			return base.getArity();
-		}
-
 		public virtual net.sf.saxon.regex.RegularExpression getStaticRegex()
 		{
 			throw new net.sf.saxon.trans.XPathException("Matches.getStaticRegex is not available in the engine stand-in");

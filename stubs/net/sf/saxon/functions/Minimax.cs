@@ -8,11 +8,6 @@ namespace net.sf.saxon.functions
 			throw new net.sf.saxon.trans.XPathException("Minimax.getArgumentType is not available in the engine stand-in");
 		}
 
-		public virtual int getArity()
-		{
-			return base.getArity();
-		}
-
 		public virtual net.sf.saxon.expr.sort.AtomicComparer getAtomicComparer(net.sf.saxon.expr.XPathContext xPathContext0)
 		{
 			throw new net.sf.saxon.trans.XPathException("Minimax.getAtomicComparer is not available in the engine stand-in");
@@ -21,11 +16,6 @@ namespace net.sf.saxon.functions
 		public virtual net.sf.saxon.expr.sort.AtomicComparer getComparer()
 		{
 			throw new net.sf.saxon.trans.XPathException("Minimax.getComparer is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
-		{
-			return base.getRetainedStaticContext();
 		}
 
 		public virtual net.sf.saxon.lib.StringCollator getStringCollator()

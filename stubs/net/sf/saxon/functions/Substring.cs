@@ -3,9 +3,5 @@ namespace net.sf.saxon.functions
 {
 	public class Substring : net.sf.saxon.functions.SystemFunction
 	{
-		public virtual int getArity()
-		{
-			return base.getArity();
-		}
 	}
 }

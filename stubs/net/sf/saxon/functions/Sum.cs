@@ -8,11 +8,6 @@ namespace net.sf.saxon.functions
 			throw new net.sf.saxon.trans.XPathException("Sum.getArguments is not available in the engine stand-in");
 		}
 
-		public virtual int getArity()
-		{
-			return base.getArity();
-		}
-
 		public virtual int getNumberOfArguments()
 		{
 			throw new net.sf.saxon.trans.XPathException("Sum.getNumberOfArguments is not available in the engine stand-in");

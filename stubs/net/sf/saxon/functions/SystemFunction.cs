@@ -46,11 +46,6 @@ namespace net.sf.saxon.functions
 
 		public static bool crq;
 
-		public virtual net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] args)
-		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunction.call is not available in the engine stand-in");
-		}
-
 		public static net.sf.saxon.om.Sequence dynamicCall(net.sf.saxon.om.Function function, net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] args)
 		{
 			return function.call(context, args);

@@ -29,21 +29,6 @@ namespace net.sf.saxon.om
 			throw new net.sf.saxon.trans.XPathException("FingerprintedQName.fromClarkName is not available in the engine stand-in");
 		}
 
-		public virtual string getDisplayName()
-		{
-			return base.getDisplayName();
-		}
-
-		public virtual int getFingerprint()
-		{
-			return base.getFingerprint();
-		}
-
-		public virtual string getLocalPart()
-		{
-			return base.getLocalPart();
-		}
-
 		public override string getURI()
 		{
 			return base.getURI();

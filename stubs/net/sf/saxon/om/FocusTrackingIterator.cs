@@ -8,7 +8,7 @@ namespace net.sf.saxon.om
 			return @base;
 		}
 
-		public virtual global::net.sf.saxon.om.Item next()
+		public override global::net.sf.saxon.om.Item next()
 		{
 			if (pos < 0)
 			{
@@ -26,12 +26,12 @@ namespace net.sf.saxon.om
 			return curr;
 		}
 
-		public virtual global::net.sf.saxon.om.Item current()
+		public override global::net.sf.saxon.om.Item current()
 		{
 			return curr;
 		}
 
-		public virtual int position()
+		public override int position()
 		{
 			return pos;
 		}
@@ -56,7 +56,7 @@ namespace net.sf.saxon.om
 			throw new net.sf.saxon.trans.XPathException("FocusTrackingIterator.getResidue is not available in the engine stand-in");
 		}
 
-		public virtual void close()
+		public override void close()
 		{
 			@base.close();
 		}

@@ -35,13 +35,6 @@ namespace net.sf.saxon.pattern
 			return upwardsAxis;
 		}
 
-		private net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext;
-
-		public virtual void setRetainedStaticContext(net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext0)
-		{
-			this.retainedStaticContext = retainedStaticContext0;
-		}
-
 		public net.sf.saxon.pattern.Pattern BasePattern;
 
 		public object UpperPattern;

@@ -7,23 +7,9 @@ namespace net.sf.saxon.pattern
 		{
 		}
 
-		public virtual void export(net.sf.saxon.trace.ExpressionPresenter expressionPresenter0)
-		{
-		}
-
-		public virtual net.sf.saxon.type.ItemType getItemType()
-		{
-			throw new net.sf.saxon.trans.XPathException("Pattern.getItemType is not available in the engine stand-in");
-		}
-
 		public virtual object getLocation()
 		{
-			return location;
-		}
-
-		public virtual net.sf.saxon.expr.parser.RetainedStaticContext getRetainedStaticContext()
-		{
-			return retainedStaticContext as net.sf.saxon.expr.parser.RetainedStaticContext;
+			return base.getLocation();
 		}
 
 		public virtual net.sf.saxon.type.UType getUType()
@@ -61,11 +47,9 @@ namespace net.sf.saxon.pattern
 			throw new net.sf.saxon.trans.XPathException("Pattern.matchesCurrentGroup is not available in the engine stand-in");
 		}
 
-		private object location;
-
 		public virtual void setLocation(object arg0)
 		{
-			this.location = arg0;
+			base.setLocation((net.sf.saxon.expr.parser.Location)arg0);
 		}
 
 		private bool recoverable;
@@ -75,11 +59,9 @@ namespace net.sf.saxon.pattern
 			this.recoverable = arg0;
 		}
 
-		private object retainedStaticContext;
-
 		public virtual void setRetainedStaticContext(object arg0)
 		{
-			this.retainedStaticContext = arg0;
+			base.setRetainedStaticContext((net.sf.saxon.expr.parser.RetainedStaticContext)arg0);
 		}
 	}
 }

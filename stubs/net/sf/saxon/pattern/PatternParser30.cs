@@ -3,11 +3,5 @@ namespace net.sf.saxon.pattern
 {
 	public class PatternParser30 : net.sf.saxon.expr.parser.XPathParser
 	{
-		private net.sf.saxon.expr.parser.ParserExtension parserExtension;
-
-		public virtual void setParserExtension(net.sf.saxon.expr.parser.ParserExtension hofParserExtension0)
-		{
-			this.parserExtension = hofParserExtension0;
-		}
 	}
 }

@@ -27,11 +27,5 @@ namespace net.sf.saxon.pattern
 			return predicate;
 		}
 
-		private net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext;
-
-		public virtual void setRetainedStaticContext(net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext0)
-		{
-			this.retainedStaticContext = retainedStaticContext0;
-		}
 	}
 }

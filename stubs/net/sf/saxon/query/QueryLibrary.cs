@@ -23,19 +23,9 @@ namespace net.sf.saxon.query
 		{
 		}
 
-		public virtual net.sf.saxon.query.XQueryFunctionLibrary getGlobalFunctionLibrary()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryLibrary.getGlobalFunctionLibrary is not available in the engine stand-in");
-		}
-
 		public virtual java.lang.Iterable getGlobalVariables()
 		{
 			throw new net.sf.saxon.trans.XPathException("QueryLibrary.getGlobalVariables is not available in the engine stand-in");
-		}
-
-		public virtual object getModuleNamespace()
-		{
-			throw new net.sf.saxon.trans.XPathException("QueryLibrary.getModuleNamespace is not available in the engine stand-in");
 		}
 
 		private net.sf.saxon.expr.instruct.Executable executable;
@@ -45,11 +35,16 @@ namespace net.sf.saxon.query
 			this.executable = executable0;
 		}
 
-		private bool isMainModule;
+		private bool mainModule;
+
+		public override bool isMainModule()
+		{
+			return mainModule;
+		}
 
 		public virtual void setIsMainModule(bool arg0)
 		{
-			this.isMainModule = arg0;
+			this.mainModule = arg0;
 		}
 	}
 }

@@ -42,7 +42,12 @@ namespace net.sf.saxon.query
 
 		public virtual net.sf.saxon.query.QueryModule getStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("QueryParser.getStaticContext is not available in the engine stand-in");
+			return (net.sf.saxon.query.QueryModule)env;
+		}
+
+		public override net.sf.saxon.expr.parser.Tokenizer getTokenizer()
+		{
+			return t;
 		}
 
 		public virtual bool isKeyword(string arg0)

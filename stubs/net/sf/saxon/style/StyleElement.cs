@@ -150,10 +150,6 @@ namespace net.sf.saxon.style
 		{
 		}
 
-		public virtual void initialise(net.sf.saxon.om.NodeName nodeName0, net.sf.saxon.type.SchemaType schemaType1, net.sf.saxon.tree.util.AttributeCollectionImpl attributeCollectionImpl2, net.sf.saxon.om.NodeInfo nodeInfo3, int arg4)
-		{
-		}
-
 		public virtual void invalidAttribute(string arg0, string arg1)
 		{
 		}
@@ -201,14 +197,6 @@ namespace net.sf.saxon.style
 		public virtual void setCompilation(object arg0)
 		{
 			this.compilation = arg0;
-		}
-
-		public virtual void setLocation(object arg0, object arg1, object arg2)
-		{
-		}
-
-		public virtual void setNamespaceDeclarations(net.sf.saxon.om.NamespaceBinding[] namespaceBindings0, int arg1)
-		{
 		}
 
 		private object objectName;

@@ -80,11 +80,6 @@ namespace net.sf.saxon.style
 		{
 		}
 
-		public virtual net.sf.saxon.expr.accum.AccumulatorRegistry getAccumulatorRegistry()
-		{
-			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.getAccumulatorRegistry is not available in the engine stand-in");
-		}
-
 		public virtual java.lang.Iterable getCharacterMapIndex()
 		{
 			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.getCharacterMapIndex is not available in the engine stand-in");
@@ -98,11 +93,6 @@ namespace net.sf.saxon.style
 		public virtual java.util.Map getComponentIndex()
 		{
 			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.getComponentIndex is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.Configuration getConfiguration()
-		{
-			return base.getConfiguration();
 		}
 
 		public virtual net.sf.saxon.trans.DecimalFormatManager getDecimalFormatManager()
@@ -140,11 +130,6 @@ namespace net.sf.saxon.style
 			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.getRuleManager is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.om.SpaceStrippingRule getSpaceStrippingRule()
-		{
-			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.getSpaceStrippingRule is not available in the engine stand-in");
-		}
-
 		public virtual java.lang.Iterable getUsedPackages()
 		{
 			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.getUsedPackages is not available in the engine stand-in");
@@ -163,16 +148,6 @@ namespace net.sf.saxon.style
 		public virtual bool isImplicitPackage()
 		{
 			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.isImplicitPackage is not available in the engine stand-in");
-		}
-
-		public virtual bool isRelocatable()
-		{
-			throw new net.sf.saxon.trans.XPathException("StylesheetPackage.isRelocatable is not available in the engine stand-in");
-		}
-
-		public virtual bool isSchemaAware()
-		{
-			return base.isSchemaAware();
 		}
 
 		public virtual bool isStripsTypeAnnotations()

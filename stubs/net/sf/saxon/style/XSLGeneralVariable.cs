@@ -15,41 +15,9 @@ namespace net.sf.saxon.style
 			throw new net.sf.saxon.trans.XPathException("XSLGeneralVariable.bindVariable is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.Expression compile(net.sf.saxon.style.Compilation exec, net.sf.saxon.style.ComponentDeclaration decl)
-		{
-			throw new net.sf.saxon.trans.XPathException("XSLGeneralVariable.compile is not available in the engine stand-in");
-		}
-
-		public virtual void compileWarning(string arg0, string arg1)
-		{
-		}
-
 		public virtual net.sf.saxon.style.SourceBinding getBindingInformation(net.sf.saxon.om.StructuredQName structuredQName0)
 		{
 			throw new net.sf.saxon.trans.XPathException("XSLGeneralVariable.getBindingInformation is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.Configuration getConfiguration()
-		{
-			throw new net.sf.saxon.trans.XPathException("XSLGeneralVariable.getConfiguration is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.PackageData getPackageData()
-		{
-			throw new net.sf.saxon.trans.XPathException("XSLGeneralVariable.getPackageData is not available in the engine stand-in");
-		}
-
-		public virtual bool isInstruction()
-		{
-			throw new net.sf.saxon.trans.XPathException("XSLGeneralVariable.isInstruction is not available in the engine stand-in");
-		}
-
-		protected internal virtual void prepareAttributes()
-		{
-		}
-
-		public virtual void validate(net.sf.saxon.style.ComponentDeclaration decl)
-		{
 		}
 	}
 }

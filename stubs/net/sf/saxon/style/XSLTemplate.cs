@@ -3,10 +3,6 @@ namespace net.sf.saxon.style
 {
 	public class XSLTemplate : net.sf.saxon.style.StyleElement
 	{
-		public virtual void compileError(string arg0, string arg1)
-		{
-		}
-
 		public virtual object getContextItemTypeForTemplateRule()
 		{
 			throw new net.sf.saxon.trans.XPathException("XSLTemplate.getContextItemTypeForTemplateRule is not available in the engine stand-in");
@@ -20,11 +16,6 @@ namespace net.sf.saxon.style
 		public virtual net.sf.saxon.style.StylesheetPackage getPackageData()
 		{
 			throw new net.sf.saxon.trans.XPathException("XSLTemplate.getPackageData is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.tree.linked.NodeImpl getParent()
-		{
-			return base.getParent();
 		}
 
 		public virtual net.sf.saxon.expr.StaticContext getStaticContext()

@@ -3,11 +3,6 @@ namespace net.sf.saxon.sxpath
 {
 	public class IndependentContext : net.sf.saxon.sxpath.XPathStaticContext, net.sf.saxon.expr.StaticContext
 	{
-		public virtual global::net.sf.saxon.expr.Expression bindVariable(global::net.sf.saxon.om.StructuredQName qName)
-		{
-			throw new net.sf.saxon.trans.XPathException("IndependentContext.bindVariable is not available in the engine stand-in");
-		}
-
 		public IndependentContext()
 		{
 		}
@@ -39,24 +34,19 @@ namespace net.sf.saxon.sxpath
 			throw new net.sf.saxon.trans.XPathException("IndependentContext.declareVariable is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.Configuration getConfiguration()
+		public override net.sf.saxon.Configuration getConfiguration()
 		{
 			return config;
 		}
 
-		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
+		public override net.sf.saxon.expr.instruct.Executable getExecutable()
 		{
 			return executable;
 		}
 
-		public virtual net.sf.saxon.om.NamespaceResolver getNamespaceResolver()
+		public override net.sf.saxon.om.NamespaceResolver getNamespaceResolver()
 		{
 			return namespaceResolver as net.sf.saxon.om.NamespaceResolver;
-		}
-
-		public virtual net.sf.saxon.expr.PackageData getPackageData()
-		{
-			throw new net.sf.saxon.trans.XPathException("IndependentContext.getPackageData is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.expr.instruct.SlotManager getStackFrameMap()
@@ -64,18 +54,8 @@ namespace net.sf.saxon.sxpath
 			throw new net.sf.saxon.trans.XPathException("IndependentContext.getStackFrameMap is not available in the engine stand-in");
 		}
 
-		public virtual string getURIForPrefix(string prefix)
-		{
-			throw new net.sf.saxon.trans.XPathException("IndependentContext.getURIForPrefix is not available in the engine stand-in");
-		}
-
 		public virtual void issueWarning(string message, net.sf.saxon.expr.parser.Location location)
 		{
-		}
-
-		public virtual net.sf.saxon.expr.parser.RetainedStaticContext makeRetainedStaticContext()
-		{
-			throw new net.sf.saxon.trans.XPathException("IndependentContext.makeRetainedStaticContext is not available in the engine stand-in");
 		}
 
 		private bool allowUndeclaredVariables;
@@ -104,13 +84,6 @@ namespace net.sf.saxon.sxpath
 		public virtual void setDecimalFormatManager(object arg0)
 		{
 			this.decimalFormatManager = arg0;
-		}
-
-		private string defaultElementNamespace;
-
-		public virtual void setDefaultElementNamespace(string arg0)
-		{
-			this.defaultElementNamespace = arg0;
 		}
 
 		private net.sf.saxon.expr.instruct.Executable executable;

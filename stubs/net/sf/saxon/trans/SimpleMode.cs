@@ -89,7 +89,7 @@ namespace net.sf.saxon.trans
 			throw new net.sf.saxon.trans.XPathException("SimpleMode.getAccumulators is not available in the engine stand-in");
 		}
 
-		public virtual global::java.lang.Object getModeName()
+		public override net.sf.saxon.om.StructuredQName getModeName()
 		{
 			return modeQName;
 		}
@@ -99,11 +99,6 @@ namespace net.sf.saxon.trans
 			throw new net.sf.saxon.trans.XPathException("SimpleMode.getNamedRuleChain is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.trans.rules.Rule getRule(net.sf.saxon.om.Item item0, object arg1)
-		{
-			throw new net.sf.saxon.trans.XPathException("SimpleMode.getRule is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.trans.rules.Rule getRule(net.sf.saxon.om.Item item0, net.sf.saxon.expr.XPathContext xPathContext1, object arg2)
 		{
 			throw new net.sf.saxon.trans.XPathException("SimpleMode.getRule is not available in the engine stand-in");
@@ -111,11 +106,6 @@ namespace net.sf.saxon.trans
 
 		public static void geu()
 		{
-		}
-
-		public virtual bool isDeclaredStreamable()
-		{
-			throw new net.sf.saxon.trans.XPathException("SimpleMode.isDeclaredStreamable is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.expr.XPathContext makeNewContextIfNeeded(net.sf.saxon.expr.XPathContext xPathContext0)
@@ -144,13 +134,6 @@ namespace net.sf.saxon.trans
 		public virtual net.sf.saxon.trans.SimpleMode.RuleGroupAction setGroup(object arg0, string arg1)
 		{
 			throw new net.sf.saxon.trans.XPathException("SimpleMode.setGroup is not available in the engine stand-in");
-		}
-
-		private bool streamable;
-
-		public virtual void setStreamable(bool arg0)
-		{
-			this.streamable = arg0;
 		}
 
 		public class RuleGroupAction : java.lang.Object

@@ -14,9 +14,8 @@ namespace net.sf.saxon.trans
 			this.errorCode = errorCode;
 		}
 
-		public XPathException(string message, javax.xml.transform.SourceLocator locator) : base(message)
+		public XPathException(string message, javax.xml.transform.SourceLocator locator) : base(message, locator)
 		{
-			this.locator = locator;
 		}
 
 		public XPathException(string message, System.Exception cause) : base(message, cause)
@@ -42,7 +41,7 @@ namespace net.sf.saxon.trans
 
 		public XPathException(string arg0, object arg1, object arg2) : this(arg0, arg1 as string)
 		{
-			this.locator = arg2 as javax.xml.transform.SourceLocator;
+			base.setLocator(arg2 as javax.xml.transform.SourceLocator);
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getErrorCodeQName()
@@ -55,14 +54,9 @@ namespace net.sf.saxon.trans
 			return errorObject;
 		}
 
-		public virtual global::System.Exception getException()
+		public override global::javax.xml.transform.SourceLocator getLocator()
 		{
-			return InnerException;
-		}
-
-		public virtual global::javax.xml.transform.SourceLocator getLocator()
-		{
-			return (locator ?? location) as global::javax.xml.transform.SourceLocator;
+			return base.getLocator() ?? location;
 		}
 
 		public virtual net.sf.saxon.expr.XPathContext getXPathContext()
@@ -70,9 +64,11 @@ namespace net.sf.saxon.trans
 			return xPathContext;
 		}
 
+		private bool reported;
+
 		public virtual bool hasBeenReported()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathException.hasBeenReported is not available in the engine stand-in");
+			return reported;
 		}
 
 		public virtual bool isGlobalError()
@@ -103,6 +99,7 @@ namespace net.sf.saxon.trans
 
 		public virtual void setErrorCode(string arg0)
 		{
+			this.errorCode = arg0;
 		}
 
 		private net.sf.saxon.om.StructuredQName errorCodeQName;
@@ -121,6 +118,7 @@ namespace net.sf.saxon.trans
 
 		public virtual void setHasBeenReported(bool arg0)
 		{
+			this.reported = arg0;
 		}
 
 		private bool globalError;
@@ -156,11 +154,9 @@ namespace net.sf.saxon.trans
 			this.location = location0;
 		}
 
-		private object locator;
-
 		public virtual void setLocator(object arg0)
 		{
-			this.locator = arg0;
+			base.setLocator(arg0 as javax.xml.transform.SourceLocator);
 		}
 
 		private net.sf.saxon.expr.XPathContext xPathContext;

@@ -18,13 +18,6 @@ namespace net.sf.saxon.trans
 			this.applyFunctionConversionRulesToExternalVariables = arg0;
 		}
 
-		private object baseOutputURI;
-
-		public virtual void setBaseOutputURI(object arg0)
-		{
-			this.baseOutputURI = arg0;
-		}
-
 		private net.sf.saxon.om.NodeInfo globalContextItem;
 
 		public virtual void setGlobalContextItem(net.sf.saxon.om.NodeInfo nodeInfo0)
@@ -35,11 +28,6 @@ namespace net.sf.saxon.trans
 		public virtual net.sf.saxon.trans.IAccumulatorManager getAccumulatorManager()
 		{
 			throw new net.sf.saxon.trans.XPathException("XsltController.getAccumulatorManager is not available in the engine stand-in");
-		}
-
-		public virtual global::java.util.Map getMessageCounters()
-		{
-			throw new net.sf.saxon.trans.XPathException("XsltController.getMessageCounters is not available in the engine stand-in");
 		}
 	}
 }

@@ -13,14 +13,7 @@ namespace net.sf.saxon.type
 
 		public SchemaException(string arg0, object arg1) : base(arg0)
 		{
-			this.locator = arg1 as global::javax.xml.transform.SourceLocator;
-		}
-
-		private string errorCode;
-
-		public virtual void setErrorCode(string arg0)
-		{
-			this.errorCode = arg0;
+			setLocator(arg1 as global::javax.xml.transform.SourceLocator);
 		}
 
 		private net.sf.saxon.tree.linked.ElementImpl location;
@@ -30,16 +23,5 @@ namespace net.sf.saxon.type
 			this.location = schemaElement0;
 		}
 
-		public virtual global::System.Exception getException()
-		{
-			return InnerException;
-		}
-
-		private global::javax.xml.transform.SourceLocator locator;
-
-		public virtual void setLocator(global::javax.xml.transform.SourceLocator sourceLocator0)
-		{
-			this.locator = sourceLocator0;
-		}
 	}
 }

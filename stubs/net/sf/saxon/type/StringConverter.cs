@@ -9,11 +9,6 @@ namespace net.sf.saxon.type
 
 		public static readonly net.sf.saxon.type.StringConverter.StringToLanguage STRING_TO_LANGUAGE = StringToLanguage.INSTANCE;
 
-		public virtual net.sf.saxon.type.ConversionResult convert(net.sf.saxon.value.AtomicValue atomicValue0)
-		{
-			throw new net.sf.saxon.trans.XPathException("StringConverter.convert is not available in the engine stand-in");
-		}
-
 		public virtual net.sf.saxon.type.ConversionResult convertString(object arg0)
 		{
 			throw new net.sf.saxon.trans.XPathException("StringConverter.convertString is not available in the engine stand-in");
@@ -62,7 +57,7 @@ namespace net.sf.saxon.type
 			public static readonly net.sf.saxon.type.StringConverter.StringToLanguage INSTANCE = new net.sf.saxon.type.StringConverter.StringToLanguage();
 
 			// xs:language: [a-zA-Z]{1,8}(-[a-zA-Z0-9]{1,8})*
-			public virtual net.sf.saxon.type.ValidationFailure validate(global::java.lang.CharSequence charSequence0)
+			public override net.sf.saxon.type.ValidationFailure validate(global::java.lang.CharSequence charSequence0)
 			{
 				string value = charSequence0.toString().Trim();
 				if (global::System.Text.RegularExpressions.Regex.IsMatch(value, "^[a-zA-Z]{1,8}(-[a-zA-Z0-9]{1,8})*$"))

@@ -44,11 +44,6 @@ namespace net.sf.saxon.type
 			throw new net.sf.saxon.trans.XPathException("ValidationException.getValidationFailure is not available in the engine stand-in");
 		}
 
-		public virtual bool hasBeenReported()
-		{
-			return reported;
-		}
-
 		public virtual void setConstraintReference(int arg0, string arg1, global::System.IComparable arg2)
 		{
 			this.constraintName = arg1;
@@ -61,25 +56,11 @@ namespace net.sf.saxon.type
 			this.contextPath = arg0;
 		}
 
-		private string errorCode;
-
-		public virtual void setErrorCode(string arg0)
-		{
-			this.errorCode = arg0;
-		}
-
 		private net.sf.saxon.om.Sequence errorObject;
 
 		public virtual void setErrorObject(net.sf.saxon.om.Sequence sequence0)
 		{
 			this.errorObject = sequence0;
-		}
-
-		private bool reported;
-
-		public virtual void setHasBeenReported(bool arg0)
-		{
-			this.reported = arg0;
 		}
 
 		private object path;

@@ -31,7 +31,7 @@ namespace net.sf.saxon.type
 			offendingNodes.add(nodeInfo0);
 		}
 
-		public virtual int getColumnNumber()
+		public override int getColumnNumber()
 		{
 			return locator == null ? -1 : locator.getColumnNumber();
 		}
@@ -41,7 +41,7 @@ namespace net.sf.saxon.type
 			return constraintClause;
 		}
 
-		public virtual object getConstraintName()
+		public override object getConstraintName()
 		{
 			return constraintName;
 		}
@@ -61,17 +61,17 @@ namespace net.sf.saxon.type
 			return invalidNode;
 		}
 
-		public virtual int getLineNumber()
+		public override int getLineNumber()
 		{
 			return locator == null ? -1 : locator.getLineNumber();
 		}
 
-		public virtual string getMessage()
+		public override string getMessage()
 		{
 			return message;
 		}
 
-		public virtual net.sf.saxon.om.AbsolutePath getPath()
+		public override net.sf.saxon.om.AbsolutePath getPath()
 		{
 			return path;
 		}
@@ -81,12 +81,12 @@ namespace net.sf.saxon.type
 			return null;
 		}
 
-		public virtual int getSchemaPart()
+		public override int getSchemaPart()
 		{
 			return schemaPart;
 		}
 
-		public virtual object getSystemId()
+		public override string getSystemId()
 		{
 			return locator == null ? null : locator.getSystemId();
 		}

@@ -22,11 +22,6 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("IntegerValue.checkRange is not available in the engine stand-in");
 		}
 
-		public virtual int compareTo(long arg0)
-		{
-			throw new net.sf.saxon.trans.XPathException("IntegerValue.compareTo is not available in the engine stand-in");
-		}
-
 		public static net.sf.saxon.value.IntegerValue getMaxInclusive(net.sf.saxon.type.BuiltInAtomicType builtInAtomicType0)
 		{
 			throw new net.sf.saxon.trans.XPathException("IntegerValue.getMaxInclusive is not available in the engine stand-in");

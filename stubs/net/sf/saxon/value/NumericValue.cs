@@ -18,11 +18,6 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("NumericValue.getDoubleValue is not available in the engine stand-in");
 		}
 
-		public virtual bool isNaN()
-		{
-			throw new net.sf.saxon.trans.XPathException("NumericValue.isNaN is not available in the engine stand-in");
-		}
-
 		public virtual bool isWholeNumber()
 		{
 			throw new net.sf.saxon.trans.XPathException("NumericValue.isWholeNumber is not available in the engine stand-in");

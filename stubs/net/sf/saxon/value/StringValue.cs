@@ -39,12 +39,12 @@ namespace net.sf.saxon.value
 		{
 		}
 
-		public virtual string getStringValue()
+		public override string getStringValue()
 		{
 			return stringValueCS == null ? "" : stringValueCS.ToString();
 		}
 
-		public virtual global::java.lang.CharSequence getStringValueCS()
+		public override global::java.lang.CharSequence getStringValueCS()
 		{
 			return global::java.lang.CharSequence.Cast(getStringValue());
 		}

@@ -11,19 +11,9 @@ namespace net.sf.saxon.z
 		{
 		}
 
-		public virtual bool add(int arg0)
-		{
-			throw new net.sf.saxon.trans.XPathException("IntHashSet.add is not available in the engine stand-in");
-		}
-
 		public virtual bool contains(int arg0)
 		{
 			throw new net.sf.saxon.trans.XPathException("IntHashSet.contains is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.z.IntIterator iterator()
-		{
-			throw new net.sf.saxon.trans.XPathException("IntHashSet.iterator is not available in the engine stand-in");
 		}
 	}
 }

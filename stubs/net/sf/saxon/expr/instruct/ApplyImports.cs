@@ -18,11 +18,6 @@ namespace net.sf.saxon.expr.instruct
 			return base.getLocation();
 		}
 
-		public virtual int getLocationId()
-		{
-			return base.getLocationId();
-		}
-
 		public virtual net.sf.saxon.expr.instruct.WithParam[] getTunnelParams()
 		{
 			throw new net.sf.saxon.trans.XPathException("ApplyImports.getTunnelParams is not available in the engine stand-in");

@@ -60,11 +60,6 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("ApplyTemplates.getBindingSlot is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.Container getContainer()
-		{
-			return base.getContainer();
-		}
-
 		public virtual net.sf.saxon.PreparedStylesheet getExecutable()
 		{
 			throw new net.sf.saxon.trans.XPathException("ApplyTemplates.getExecutable is not available in the engine stand-in");
@@ -127,10 +122,6 @@ namespace net.sf.saxon.expr.instruct
 		public virtual bool isImplicitSelect()
 		{
 			return implicitSelect;
-		}
-
-		protected internal virtual void promoteInst(net.sf.saxon.expr.parser.PromotionOffer offer)
-		{
 		}
 
 		public virtual bool usesCurrentMode()

@@ -3,11 +3,6 @@ namespace net.sf.saxon.expr.instruct
 {
 	public class AttributeCreator : net.sf.saxon.expr.instruct.SimpleNodeConstructor, ValidatingInstruction
 	{
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual net.sf.saxon.type.SchemaType getSchemaType()
 		{
 			throw new net.sf.saxon.trans.XPathException("AttributeCreator.getSchemaType is not available in the engine stand-in");

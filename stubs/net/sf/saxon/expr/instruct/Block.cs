@@ -22,11 +22,6 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Block.getOperanda is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.Expression getParentExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("Block.getParentExpression is not available in the engine stand-in");
-		}
-
 		public static net.sf.saxon.expr.Expression makeBlock(global::java.util.List list0)
 		{
 			throw new net.sf.saxon.trans.XPathException("Block.makeBlock is not available in the engine stand-in");

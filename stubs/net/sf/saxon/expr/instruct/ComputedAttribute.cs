@@ -3,16 +3,6 @@ namespace net.sf.saxon.expr.instruct
 {
 	public class ComputedAttribute : net.sf.saxon.expr.instruct.AttributeCreator
 	{
-		public virtual net.sf.saxon.expr.Expression getContentExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("ComputedAttribute.getContentExpression is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual net.sf.saxon.expr.Expression getNameExp()
 		{
 			throw new net.sf.saxon.trans.XPathException("ComputedAttribute.getNameExp is not available in the engine stand-in");
@@ -36,11 +26,6 @@ namespace net.sf.saxon.expr.instruct
 		public virtual net.sf.saxon.om.NamespaceResolver getNamespaceResolver()
 		{
 			throw new net.sf.saxon.trans.XPathException("ComputedAttribute.getNamespaceResolver is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression getSelect()
-		{
-			return base.getSelect();
 		}
 
 		public virtual bool isAllowNameAsQName()

@@ -3,11 +3,6 @@ namespace net.sf.saxon.expr.instruct
 {
 	public class ComputedElement : net.sf.saxon.expr.Expression
 	{
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual net.sf.saxon.expr.Expression getNameExp()
 		{
 			throw new net.sf.saxon.trans.XPathException("ComputedElement.getNameExp is not available in the engine stand-in");

@@ -8,26 +8,6 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Copy.getContentExpression is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.type.ItemType getItemType()
-		{
-			throw new net.sf.saxon.trans.XPathException("Copy.getItemType is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.type.ItemType getItemType(net.sf.saxon.type.TypeHierarchy typeHierarchy0)
-		{
-			throw new net.sf.saxon.trans.XPathException("Copy.getItemType is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
-		public virtual int getLocationId()
-		{
-			return base.getLocationId();
-		}
-
 		public virtual string getNewBaseURI(net.sf.saxon.expr.XPathContext xPathContext0, net.sf.saxon.om.NodeInfo nodeInfo1)
 		{
 			throw new net.sf.saxon.trans.XPathException("Copy.getNewBaseURI is not available in the engine stand-in");

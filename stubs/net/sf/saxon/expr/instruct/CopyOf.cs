@@ -23,11 +23,6 @@ namespace net.sf.saxon.expr.instruct
 
 		private net.sf.saxon.type.SchemaType schemaType;
 
-		public virtual int getLocationId()
-		{
-			return base.getLocationId();
-		}
-
 		public virtual net.sf.saxon.type.SchemaType getSchemaType()
 		{
 			return schemaType;

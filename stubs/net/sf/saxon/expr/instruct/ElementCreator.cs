@@ -9,8 +9,6 @@ namespace net.sf.saxon.expr.instruct
 
 		public bool InheritNamespacesToChildren;
 
-		public object Location;
-
 		public bool PreservingTypes;
 
 		public bool StaticBaseURIString;

@@ -3,29 +3,9 @@ namespace net.sf.saxon.expr.instruct
 {
 	public class FixedAttribute : net.sf.saxon.expr.instruct.AttributeCreator
 	{
-		public virtual net.sf.saxon.om.NodeName evaluateNodeName(net.sf.saxon.expr.XPathContext xPathContext0)
-		{
-			throw new net.sf.saxon.trans.XPathException("FixedAttribute.evaluateNodeName is not available in the engine stand-in");
-		}
-
 		public virtual object getAttributeName()
 		{
 			throw new net.sf.saxon.trans.XPathException("FixedAttribute.getAttributeName is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression getContentExpression()
-		{
-			throw new net.sf.saxon.trans.XPathException("FixedAttribute.getContentExpression is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
-		public virtual int getLocationId()
-		{
-			return base.getLocationId();
 		}
 
 		public virtual int getOptions()
@@ -36,11 +16,6 @@ namespace net.sf.saxon.expr.instruct
 		public virtual net.sf.saxon.type.SimpleType getSchemaType()
 		{
 			throw new net.sf.saxon.trans.XPathException("FixedAttribute.getSchemaType is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression getSelect()
-		{
-			return base.getSelect();
 		}
 
 		public virtual int getAttributeFingerprint()

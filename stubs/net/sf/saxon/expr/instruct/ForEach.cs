@@ -29,11 +29,6 @@ namespace net.sf.saxon.expr.instruct
 
 		public net.sf.saxon.expr.Expression threads;
 
-		public virtual net.sf.saxon.expr.Expression copy()
-		{
-			throw new net.sf.saxon.trans.XPathException("ForEach.copy is not available in the engine stand-in");
-		}
-
 		protected internal virtual void explainThreads(net.sf.saxon.trace.ExpressionPresenter output)
 		{
 		}
@@ -66,11 +61,6 @@ namespace net.sf.saxon.expr.instruct
 		public virtual net.sf.saxon.expr.Expression getSelectExpression()
 		{
 			return select;
-		}
-
-		public virtual net.sf.saxon.expr.instruct.TailCall processLeavingTail(net.sf.saxon.expr.XPathContext context)
-		{
-			throw new net.sf.saxon.trans.XPathException("ForEach.processLeavingTail is not available in the engine stand-in");
 		}
 	}
 }

@@ -23,9 +23,9 @@ namespace net.sf.saxon.expr.instruct
 			return executable;
 		}
 
-		public virtual int getLineNumber()
+		public override int getLineNumber()
 		{
-			return lineNumber is int n ? n : -1;
+			return lineNumber is int n ? n : base.getLineNumber();
 		}
 
 		public virtual net.sf.saxon.expr.PackageData getPackageData()
@@ -43,9 +43,9 @@ namespace net.sf.saxon.expr.instruct
 			return selectExpression;
 		}
 
-		public virtual string getSystemId()
+		public override string getSystemId()
 		{
-			return systemId as string;
+			return systemId as string ?? base.getSystemId();
 		}
 
 		public virtual net.sf.saxon.om.StructuredQName getVariableQName()

@@ -11,10 +11,6 @@ namespace net.sf.saxon.expr.instruct
 		{
 		}
 
-		public virtual void adoptChildExpression(net.sf.saxon.expr.Expression expression0)
-		{
-		}
-
 		public static net.sf.saxon.expr.instruct.ParameterSet assembleParams(net.sf.saxon.expr.XPathContext xPathContext0, net.sf.saxon.expr.instruct.WithParam[] withParams1)
 		{
 			throw new net.sf.saxon.trans.XPathException("Instruction.assembleParams is not available in the engine stand-in");
@@ -25,11 +21,6 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Instruction.assembleTunnelParams is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.Expression copy()
-		{
-			throw new net.sf.saxon.trans.XPathException("Instruction.copy is not available in the engine stand-in");
-		}
-
 		public virtual bool createsNewNodes()
 		{
 			throw new net.sf.saxon.trans.XPathException("Instruction.createsNewNodes is not available in the engine stand-in");
@@ -38,10 +29,6 @@ namespace net.sf.saxon.expr.instruct
 		public virtual net.sf.saxon.expr.Expression doPromotion(object arg0, net.sf.saxon.expr.parser.PromotionOffer promotionOffer1)
 		{
 			throw new net.sf.saxon.trans.XPathException("Instruction.doPromotion is not available in the engine stand-in");
-		}
-
-		public virtual void explain(net.sf.saxon.trace.ExpressionPresenter @out)
-		{
 		}
 
 		public static void fns()
@@ -58,11 +45,6 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Instruction.getInstructionNameCode is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.type.ItemType getItemType(net.sf.saxon.type.TypeHierarchy th)
-		{
-			throw new net.sf.saxon.trans.XPathException("Instruction.getItemType is not available in the engine stand-in");
-		}
-
 		public virtual bool hasLoopingSubexpression(net.sf.saxon.expr.Expression child)
 		{
 			throw new net.sf.saxon.trans.XPathException("Instruction.hasLoopingSubexpression is not available in the engine stand-in");
@@ -73,19 +55,9 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Instruction.isXSLT is not available in the engine stand-in");
 		}
 
-		public virtual global::java.util.Iterator iterateSubExpressions()
-		{
-			throw new net.sf.saxon.trans.XPathException("Instruction.iterateSubExpressions is not available in the engine stand-in");
-		}
-
 		public virtual bool mayCreateNewNodes()
 		{
 			throw new net.sf.saxon.trans.XPathException("Instruction.mayCreateNewNodes is not available in the engine stand-in");
-		}
-
-		public virtual global::java.lang.Iterable operandList(net.sf.saxon.expr.Operand[] operands0)
-		{
-			throw new net.sf.saxon.trans.XPathException("Instruction.operandList is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.expr.instruct.TailCall processLeavingTail(net.sf.saxon.expr.XPathContext context)
@@ -101,28 +73,8 @@ namespace net.sf.saxon.expr.instruct
 		{
 		}
 
-		public virtual bool replaceSubExpression(net.sf.saxon.expr.Expression original, net.sf.saxon.expr.Expression replacement)
-		{
-			throw new net.sf.saxon.trans.XPathException("Instruction.replaceSubExpression is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression simplify(net.sf.saxon.expr.parser.ExpressionVisitor visitor)
-		{
-			throw new net.sf.saxon.trans.XPathException("Instruction.simplify is not available in the engine stand-in");
-		}
-
 		public static void xz()
 		{
-		}
-
-		public virtual net.sf.saxon.expr.Expression optimize(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
-		{
-			throw new net.sf.saxon.trans.XPathException("Instruction.optimize is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.expr.Expression typeCheck(net.sf.saxon.expr.parser.ExpressionVisitor visitor, net.sf.saxon.expr.parser.ExpressionVisitor.ContextItemType contextItemType)
-		{
-			throw new net.sf.saxon.trans.XPathException("Instruction.typeCheck is not available in the engine stand-in");
 		}
 	}
 }

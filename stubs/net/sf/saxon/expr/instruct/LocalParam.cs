@@ -8,11 +8,6 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("LocalParam.getConversion is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return base.getLocation();
-		}
-
 		public virtual net.sf.saxon.expr.Expression getSelectExpression()
 		{
 			throw new net.sf.saxon.trans.XPathException("LocalParam.getSelectExpression is not available in the engine stand-in");

@@ -14,11 +14,6 @@ namespace net.sf.saxon.expr.instruct
 			this.nameExp = arg0 as net.sf.saxon.expr.Expression;
 		}
 
-		public virtual net.sf.saxon.expr.parser.Location getLocation()
-		{
-			return location;
-		}
-
 		public virtual net.sf.saxon.expr.Expression getNameExp()
 		{
 			return nameExp;

@@ -3,8 +3,6 @@ namespace net.sf.saxon.expr.instruct
 {
 	public class SimpleNodeConstructor : net.sf.saxon.expr.Expression
 	{
-		public net.sf.saxon.type.ItemType ItemType;
-
 		public net.sf.saxon.expr.Expression Select;
 
 		public virtual net.sf.saxon.expr.Expression getSelect()
@@ -20,16 +18,6 @@ namespace net.sf.saxon.expr.instruct
 		public virtual net.sf.saxon.expr.Expression getContentExpression()
 		{
 			throw new net.sf.saxon.trans.XPathException("SimpleNodeConstructor.getContentExpression is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.type.ItemType getItemType()
-		{
-			throw new net.sf.saxon.trans.XPathException("SimpleNodeConstructor.getItemType is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.type.ItemType getItemType(net.sf.saxon.type.TypeHierarchy typeHierarchy0)
-		{
-			throw new net.sf.saxon.trans.XPathException("SimpleNodeConstructor.getItemType is not available in the engine stand-in");
 		}
 	}
 }

@@ -19,11 +19,6 @@ namespace net.sf.saxon.expr.instruct
 			return contentExpression;
 		}
 
-		public virtual int getLocationId()
-		{
-			return base.getLocationId();
-		}
-
 		public virtual bool getOptions()
 		{
 			throw new net.sf.saxon.trans.XPathException("ValueOf.getOptions is not available in the engine stand-in");

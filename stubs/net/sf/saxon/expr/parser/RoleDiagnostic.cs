@@ -35,19 +35,9 @@ namespace net.sf.saxon.expr.parser
 			throw new net.sf.saxon.trans.XPathException("RoleDiagnostic.composeErrorMessage is not available in the engine stand-in");
 		}
 
-		public virtual string composeRequiredMessage(net.sf.saxon.type.ItemType itemType0)
-		{
-			throw new net.sf.saxon.trans.XPathException("RoleDiagnostic.composeRequiredMessage is not available in the engine stand-in");
-		}
-
-		public virtual string getErrorCode()
+		public override string getErrorCode()
 		{
 			return errorCode;
-		}
-
-		public virtual string getMessage()
-		{
-			throw new net.sf.saxon.trans.XPathException("RoleDiagnostic.getMessage is not available in the engine stand-in");
 		}
 
 		public static net.sf.saxon.expr.parser.RoleDiagnostic reconstruct(object saved)
@@ -58,7 +48,7 @@ namespace net.sf.saxon.expr.parser
 			return role;
 		}
 
-		public virtual void setErrorCode(string errorCode)
+		public override void setErrorCode(string errorCode)
 		{
 			this.errorCode = errorCode;
 		}

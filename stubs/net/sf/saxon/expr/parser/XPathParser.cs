@@ -90,12 +90,12 @@ namespace net.sf.saxon.expr.parser
 
 		public virtual net.sf.saxon.expr.StaticContext getStaticContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathParser.getStaticContext is not available in the engine stand-in");
+			return env;
 		}
 
 		public virtual net.sf.saxon.expr.parser.Tokenizer getTokenizer()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathParser.getTokenizer is not available in the engine stand-in");
+			return t;
 		}
 
 		public virtual void grumble(string arg0)

@@ -3,11 +3,6 @@ namespace net.sf.saxon.expr.sort
 {
 	public class SortKeyDefinition : net.sf.saxon.expr.Expression
 	{
-		public virtual global::java.lang.Iterable operands()
-		{
-			throw new net.sf.saxon.trans.XPathException("SortKeyDefinition.operands is not available in the engine stand-in");
-		}
-
 		public virtual bool isSetContextForSortKey()
 		{
 			throw new net.sf.saxon.trans.XPathException("SortKeyDefinition.isSetContextForSortKey is not available in the engine stand-in");

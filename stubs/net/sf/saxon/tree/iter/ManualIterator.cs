@@ -20,10 +20,6 @@ namespace net.sf.saxon.tree.iter
 			this.properties = arg1;
 		}
 
-		public virtual void close()
-		{
-		}
-
 		public virtual void forEachOrFail(net.sf.saxon.om.ItemConsumer action)
 		{
 		}

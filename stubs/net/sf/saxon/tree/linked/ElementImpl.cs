@@ -54,7 +54,7 @@ namespace net.sf.saxon.tree.linked
 			return attributeList;
 		}
 
-		public virtual string getAttributeValue(string arg0, string arg1)
+		public override string getAttributeValue(string arg0, string arg1)
 		{
 			return attributeList == null ? null : attributeList.getValue(arg0, arg1);
 		}
@@ -64,7 +64,7 @@ namespace net.sf.saxon.tree.linked
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.getDocumentRoot is not available in the engine stand-in");
 		}
 
-		public virtual int getLineNumber()
+		public override int getLineNumber()
 		{
 			return lineNumber;
 		}
@@ -74,7 +74,7 @@ namespace net.sf.saxon.tree.linked
 			return parentNode as NodeImpl;
 		}
 
-		public virtual string getSystemId()
+		public override string getSystemId()
 		{
 			return systemId;
 		}
@@ -89,17 +89,17 @@ namespace net.sf.saxon.tree.linked
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
 		}
 
-		public virtual int getColumnNumber()
+		public override int getColumnNumber()
 		{
 			return columnNumber;
 		}
 
-		public virtual net.sf.saxon.om.NamespaceBinding[] getDeclaredNamespaces(net.sf.saxon.om.NamespaceBinding[] namespaceBindings0)
+		public override net.sf.saxon.om.NamespaceBinding[] getDeclaredNamespaces(net.sf.saxon.om.NamespaceBinding[] namespaceBindings0)
 		{
 			return namespaceList ?? net.sf.saxon.om.NamespaceBinding.EMPTY_ARRAY;
 		}
 
-		public virtual net.sf.saxon.type.SchemaType getSchemaType()
+		public override net.sf.saxon.type.SchemaType getSchemaType()
 		{
 			return elementType;
 		}
@@ -119,7 +119,7 @@ namespace net.sf.saxon.tree.linked
 			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.expr.parser.Location saveLocation()
+		public override net.sf.saxon.expr.parser.Location saveLocation()
 		{
 			return new net.sf.saxon.expr.parser.ExplicitLocation(systemId, lineNumber, columnNumber);
 		}

@@ -16,10 +16,6 @@ namespace net.sf.saxon.tree.linked
 			throw new net.sf.saxon.trans.XPathException("LinkedTreeBuilder.getCurrentRoot is not available in the engine stand-in");
 		}
 
-		public virtual void reset()
-		{
-		}
-
 		private bool lineNumbering;
 
 		public virtual void setLineNumbering(bool arg0)
@@ -34,11 +30,5 @@ namespace net.sf.saxon.tree.linked
 			this.nodeFactory = arg0;
 		}
 
-		private string systemId;
-
-		public virtual void setSystemId(string arg0)
-		{
-			this.systemId = arg0;
-		}
 	}
 }

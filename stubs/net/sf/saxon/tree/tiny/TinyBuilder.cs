@@ -3,18 +3,7 @@ namespace net.sf.saxon.tree.tiny
 {
 	public class TinyBuilder : net.sf.saxon.@event.Builder, net.sf.saxon.@event.Receiver
 	{
-		private string systemId;
-
-		public virtual string getSystemId()
-		{
-			return systemId;
-		}
-
-		public virtual void setUnparsedEntity(string name, string systemID, string publicID)
-		{
-		}
-
-		public virtual bool usesTypeAnnotations()
+		public override bool usesTypeAnnotations()
 		{
 			return true;
 		}
@@ -40,8 +29,8 @@ namespace net.sf.saxon.tree.tiny
 			if (tree == null)
 			{
 				// A tree may start with an element, without a document node.
-				tree = new TinyTree(pipelineConfiguration == null ? null : pipelineConfiguration.getConfiguration());
-				tree.setSystemId(systemId);
+				tree = new TinyTree(getPipelineConfiguration() == null ? null : getPipelineConfiguration().getConfiguration());
+				tree.setSystemId(getSystemId());
 			}
 			node.tree = tree;
 			node.order = tree.nextOrder++;
@@ -62,14 +51,14 @@ namespace net.sf.saxon.tree.tiny
 			return node;
 		}
 
-		public virtual void attribute(net.sf.saxon.om.NodeName nodeName0, net.sf.saxon.type.SimpleType simpleType1, global::java.lang.CharSequence charSequence2, net.sf.saxon.expr.parser.Location arg3, int arg4)
+		public override void attribute(net.sf.saxon.om.NodeName nodeName0, net.sf.saxon.type.SimpleType simpleType1, global::java.lang.CharSequence charSequence2, net.sf.saxon.expr.parser.Location arg3, int arg4)
 		{
 			TinyNodeImpl att = add(new TinyNodeImpl(tree, net.sf.saxon.type.Type.ATTRIBUTE, nodeName0, charSequence2 == null ? "" : charSequence2.toString()));
 			att.type = simpleType1 ?? (net.sf.saxon.type.SchemaType)net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC;
 			att.properties = arg4;
 		}
 
-		public virtual void characters(global::java.lang.CharSequence charSequence0, net.sf.saxon.expr.parser.Location location1, int arg2)
+		public override void characters(global::java.lang.CharSequence charSequence0, net.sf.saxon.expr.parser.Location location1, int arg2)
 		{
 			string text = charSequence0.toString();
 			if (text.Length == 0)
@@ -88,21 +77,17 @@ namespace net.sf.saxon.tree.tiny
 			}
 		}
 
-		public virtual void close()
-		{
-		}
-
-		public virtual void comment(global::java.lang.CharSequence charSequence0, net.sf.saxon.expr.parser.Location location1, int arg2)
+		public override void comment(global::java.lang.CharSequence charSequence0, net.sf.saxon.expr.parser.Location location1, int arg2)
 		{
 			add(new TinyNodeImpl(tree, net.sf.saxon.type.Type.COMMENT, null, charSequence0.toString()));
 		}
 
-		public virtual void endDocument()
+		public override void endDocument()
 		{
 			current = current == null ? null : current.parent;
 		}
 
-		public virtual void endElement()
+		public override void endElement()
 		{
 			lastCompletedElement = current;
 			current = current.parent;
@@ -113,7 +98,7 @@ namespace net.sf.saxon.tree.tiny
 			throw new net.sf.saxon.trans.XPathException("TinyBuilder.getBuilderMonitor is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.om.NodeInfo getCurrentRoot()
+		public override net.sf.saxon.om.NodeInfo getCurrentRoot()
 		{
 			return tree == null ? null : tree.getRootNode();
 		}
@@ -128,7 +113,7 @@ namespace net.sf.saxon.tree.tiny
 			return tree;
 		}
 
-		public virtual void @namespace(net.sf.saxon.om.NamespaceBindingSet arg0, int arg1)
+		public override void @namespace(net.sf.saxon.om.NamespaceBindingSet arg0, int arg1)
 		{
 			global::java.util.Iterator bindings = arg0.iterator();
 			while (bindings.hasNext())
@@ -141,23 +126,16 @@ namespace net.sf.saxon.tree.tiny
 			}
 		}
 
-		public virtual void open()
+		public override void open()
 		{
 			// Each open starts a new tree.
 			tree = null;
 			current = null;
 		}
 
-		public virtual void processingInstruction(string arg0, global::java.lang.CharSequence charSequence1, net.sf.saxon.expr.parser.Location location2, int arg3)
+		public override void processingInstruction(string arg0, global::java.lang.CharSequence charSequence1, net.sf.saxon.expr.parser.Location location2, int arg3)
 		{
 			add(new TinyNodeImpl(tree, net.sf.saxon.type.Type.PROCESSING_INSTRUCTION, new net.sf.saxon.om.NoNamespaceName(arg0), charSequence1.toString()));
-		}
-
-		private object baseURI;
-
-		public virtual void setBaseURI(object arg0)
-		{
-			this.baseURI = arg0;
 		}
 
 		private bool lineNumbering;
@@ -165,14 +143,6 @@ namespace net.sf.saxon.tree.tiny
 		public virtual void setLineNumbering(bool arg0)
 		{
 			this.lineNumbering = arg0;
-		}
-
-		private net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration;
-
-		public virtual void setPipelineConfiguration(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
-		{
-			this.pipelineConfiguration = pipelineConfiguration0;
-			base.setPipelineConfiguration(pipelineConfiguration0);
 		}
 
 		private int[] sizeParameters;
@@ -189,34 +159,23 @@ namespace net.sf.saxon.tree.tiny
 			this.statistics = statistics0;
 		}
 
-		public virtual void setSystemId(string arg0)
+		public override void setSystemId(string arg0)
 		{
-			systemId = arg0;
+			base.setSystemId(arg0);
 			if (tree != null)
 			{
 				tree.setSystemId(arg0);
 			}
 		}
 
-		private bool timing;
-
-		public virtual void setTiming(bool arg0)
+		public override void startDocument(int arg0)
 		{
-			this.timing = arg0;
-		}
-
-		public virtual void startContent()
-		{
-		}
-
-		public virtual void startDocument(int arg0)
-		{
-			tree = new TinyTree(pipelineConfiguration == null ? null : pipelineConfiguration.getConfiguration());
-			tree.setSystemId(systemId);
+			tree = new TinyTree(getPipelineConfiguration() == null ? null : getPipelineConfiguration().getConfiguration());
+			tree.setSystemId(getSystemId());
 			current = add(new TinyDocumentImpl(tree));
 		}
 
-		public virtual void startElement(net.sf.saxon.om.NodeName nodeName0, net.sf.saxon.type.SchemaType schemaType1, net.sf.saxon.expr.parser.Location arg2, int arg3)
+		public override void startElement(net.sf.saxon.om.NodeName nodeName0, net.sf.saxon.type.SchemaType schemaType1, net.sf.saxon.expr.parser.Location arg2, int arg3)
 		{
 			TinyNodeImpl element = add(new TinyElementImpl(tree, nodeName0));
 			element.type = schemaType1 ?? net.sf.saxon.type.Untyped.getInstance();

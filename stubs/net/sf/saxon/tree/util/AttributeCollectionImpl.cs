@@ -56,11 +56,6 @@ namespace net.sf.saxon.tree.util
 			throw new net.sf.saxon.trans.XPathException("AttributeCollectionImpl.getIndex is not available in the engine stand-in");
 		}
 
-		public virtual int getIndexByFingerprint(object arg0)
-		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollectionImpl.getIndexByFingerprint is not available in the engine stand-in");
-		}
-
 		public override int getLength()
 		{
 			return names.size();
