@@ -67,6 +67,8 @@ public class CurrentGroupPattern : AnchorPattern {
     
     [LineNumberTable(23)]
     static CurrentGroupPattern() {
+        // Called before the instance is built, so the base class setup runs first.
+        AnchorPattern.eyo();
         CurrentGroupPattern.THE_INSTANCE = new CurrentGroupPattern();
     }
 }

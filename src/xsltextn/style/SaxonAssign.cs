@@ -19,6 +19,8 @@ namespace com.weldelia.xsltextn.style
 
 		private SequenceType requiredType;
 
+		private SourceBinding sourceBinding;
+
 		private const int allowedAttributes = 128;
 
 		public SaxonAssign()

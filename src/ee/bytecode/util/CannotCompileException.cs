@@ -21,6 +21,10 @@ namespace com.weldelia.ee.bytecode.util
 
 		internal static bool assertionsDisabled;
 
+		internal static void bmi()
+		{
+		}
+
 		static CannotCompileException()
 		{
 			// Read once when the type loads; while assertions are disabled, no constructor here
