@@ -28,10 +28,6 @@ namespace com.weldelia.xslt3.instruct
 
 		private Component declaringComponent;
 
-		private bool declaredStreamable;
-
-		private bool tracing;
-
 		// The names of the accumulator-before and accumulator-after functions.
 		private static readonly StructuredQName BEFORE = new StructuredQName("", NamespaceConstant.FN, "accumulator-before");
 
@@ -40,11 +36,6 @@ namespace com.weldelia.xslt3.instruct
 		public Accumulator(StructuredQName accumulatorName)
 		{
 			this.accumulatorName = accumulatorName;
-		}
-
-		public virtual StructuredQName getAccumulatorName()
-		{
-			return accumulatorName;
 		}
 
 		public virtual SymbolicName getSymbolicName()
@@ -67,19 +58,9 @@ namespace com.weldelia.xslt3.instruct
 			return preDescentRules;
 		}
 
-		public virtual void setPreDescentRules(SimpleMode rules)
-		{
-			preDescentRules = rules;
-		}
-
 		public virtual SimpleMode getPostDescentRules()
 		{
 			return postDescentRules;
-		}
-
-		public virtual void setPostDescentRules(SimpleMode rules)
-		{
-			postDescentRules = rules;
 		}
 
 		public virtual Expression getInitialValueExpression()
@@ -87,19 +68,9 @@ namespace com.weldelia.xslt3.instruct
 			return initialValueExpression;
 		}
 
-		public virtual void setInitialValueExpression(Expression exp)
-		{
-			initialValueExpression = exp;
-		}
-
 		public virtual SlotManager getSlotManagerForInitialValueExpression()
 		{
 			return slotManagerForInitialValueExpression;
-		}
-
-		public virtual void setSlotManagerForInitialValueExpression(SlotManager slotManager)
-		{
-			slotManagerForInitialValueExpression = slotManager;
 		}
 
 		public virtual SequenceType getType()
@@ -107,57 +78,9 @@ namespace com.weldelia.xslt3.instruct
 			return type;
 		}
 
-		public virtual void setType(SequenceType type)
-		{
-			this.type = type;
-		}
-
 		public virtual Component getDeclaringComponent()
 		{
 			return declaringComponent;
-		}
-
-		public virtual void setDeclaringComponent(Component component)
-		{
-			declaringComponent = component;
-		}
-
-		public virtual bool isDeclaredStreamable()
-		{
-			return declaredStreamable;
-		}
-
-		public virtual void setDeclaredStreamable(bool streamable)
-		{
-			declaredStreamable = streamable;
-		}
-
-		public virtual bool isTracing()
-		{
-			return tracing;
-		}
-
-		public virtual void setTracing(bool tracing)
-		{
-			this.tracing = tracing;
-		}
-
-		public virtual void export(ExpressionPresenter @out, java.util.Map componentIdMap)
-		{
-			@out.startElement("accumulator");
-			@out.emitAttribute("name", accumulatorName.getEQName());
-			@out.emitAttribute("as", type.toString());
-			@out.emitAttribute("streamable", declaredStreamable ? "1" : "0");
-			@out.startElement("init");
-			initialValueExpression.export(@out);
-			@out.endElement();
-			@out.startElement("pre");
-			preDescentRules.explainTemplateRules(@out);
-			@out.endElement();
-			@out.startElement("post");
-			postDescentRules.explainTemplateRules(@out);
-			@out.endElement();
-			@out.endElement();
 		}
 	}
 }

@@ -15,15 +15,10 @@ namespace com.weldelia.xslt3.instruct
 
 		private SlotManager stackFrameMap;
 
-		private bool postDescent;
-
-		private bool capturing;
-
-		public AccumulatorRule(Expression newValueExpression, SlotManager stackFrameMap, bool postDescent)
+		public AccumulatorRule(Expression newValueExpression, SlotManager stackFrameMap)
 		{
 			this.newValueExpression = newValueExpression;
 			this.stackFrameMap = stackFrameMap;
-			this.postDescent = postDescent;
 		}
 
 		public virtual Expression getNewValueExpression()
@@ -31,38 +26,13 @@ namespace com.weldelia.xslt3.instruct
 			return newValueExpression;
 		}
 
-		public virtual void setNewValueExpression(Expression newValueExpression)
-		{
-			this.newValueExpression = newValueExpression;
-		}
-
 		public virtual SlotManager getStackFrameMap()
 		{
 			return stackFrameMap;
 		}
 
-		public virtual bool isPostDescent()
-		{
-			return postDescent;
-		}
-
-		public virtual bool isCapturing()
-		{
-			return capturing;
-		}
-
-		public virtual void setCapturing(bool capturing)
-		{
-			this.capturing = capturing;
-		}
-
 		public virtual void registerRule(Rule rule)
 		{
-		}
-
-		public virtual void export(ExpressionPresenter @out)
-		{
-			newValueExpression.export(@out);
 		}
 	}
 }
