@@ -42,11 +42,6 @@ namespace com.weldelia.xsltextn.instruct
 			this.binding = (GlobalVariable)binding;
 		}
 
-		public virtual Binding getBinding()
-		{
-			return binding;
-		}
-
 		public override Iterable operands()
 		{
 			return operandList(new Operand[1] { selectOp });

@@ -25,11 +25,6 @@ namespace com.weldelia.xsltextn.instruct
 			return actionOp.getChildExpression();
 		}
 
-		public virtual void setAction(Expression action)
-		{
-			actionOp.setChildExpression(action);
-		}
-
 		public override Iterable operands()
 		{
 			return operandList(new Operand[1] { actionOp });
