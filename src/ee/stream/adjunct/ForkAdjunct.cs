@@ -312,7 +312,7 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				// Items never arrive here directly; they go to the per-branch FeedToEventBuffer
 				// feeds.
-				throw new java.lang.UnsupportedOperationException();
+				throw new NotSupportedException();
 			}
 
 
