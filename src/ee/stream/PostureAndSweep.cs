@@ -5,6 +5,9 @@ using net.sf.saxon.expr.parser;
 namespace com.weldelia.ee.stream {
 public class PostureAndSweep : java.lang.Object {
 
+    internal static void bzl() {
+    }
+
     // This is used by the processing model when no playing field is appropriate (e.g. for values arrived at
     //  by a non-streaming means)
 

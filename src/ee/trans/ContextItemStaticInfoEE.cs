@@ -13,6 +13,10 @@ namespace com.weldelia.ee.trans
 {
 	public partial class ContextItemStaticInfoEE : ContextItemStaticInfo
 	{
+		internal static void cll()
+		{
+		}
+
 		public ContextItemStaticInfoEE(ItemType itemType, bool maybeUndefined) : base(itemType, maybeUndefined)
 		{
 		}

@@ -363,7 +363,11 @@ namespace com.weldelia.ee.bytecode.util {
             }
         }
         
+        private static void hfg() {
+        }
+
         static Generator() {
+            hfg();
             exceptionList = new string[] { "net/sf/saxon/trans/XPathException" };
             EMPTY_CLASS_ARRAY = new java.lang.Class[0];
         }

@@ -83,6 +83,7 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		// that posture and the first argument's sweep.
 		if (firstArgPosture == Posture.GROUNDED)
 		{
+			PostureAndSweep.bzl();
 			return new PostureAndSweep(Posture.GROUNDED, streamability.getSweep());
 		}
 		Expression body = targetFunction.getBody();
@@ -108,6 +109,7 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		bool actualTypeQualifies = typeHierarchy.relationship(itemType, NodeKindTest.DOCUMENT) != 4 || typeHierarchy.relationship(itemType, NodeKindTest.ELEMENT) != 4;
 		if (declaredTypeQualifies && actualTypeQualifies)
 		{
+			PostureAndSweep.bzl();
 			return new PostureAndSweep(firstArgPosture, Sweep.CONSUMING);
 		}
 		// When either type fails that test, the first argument's posture and sweep are returned

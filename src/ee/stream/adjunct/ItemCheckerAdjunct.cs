@@ -30,6 +30,7 @@ namespace com.weldelia.ee.stream.adjunct {
             {
                 // Unlike IsLastExprAdjunct, reasons is used here without a null check.
                 reasons.add((object)("The node-test " + (object) itemChecker.getRequiredType() + " requires look-ahead"));
+                PostureAndSweep.bzl();
                 return new PostureAndSweep(Posture.ROAMING, Sweep.FREE_RANGING);
             }
             return streamability;

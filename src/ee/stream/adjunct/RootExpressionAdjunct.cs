@@ -30,6 +30,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[LineNumberTable(34)]
 		public override Pattern toStreamingPattern(Configuration config)
 		{
+			NodeTestPattern.ezy();
 			return new NodeTestPattern(NodeKindTest.DOCUMENT);
 		}
 
@@ -61,6 +62,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// posture as the context item.
 			if (contextInfo.getItemType().getUType().equals(UType.DOCUMENT))
 			{
+				PostureAndSweep.bzl();
 				return new PostureAndSweep(contextItemPosture, Sweep.MOTIONLESS);
 			}
 			// Any other context makes the root free-ranging; a reason is recorded only when the

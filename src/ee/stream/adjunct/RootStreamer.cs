@@ -45,6 +45,7 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				return streamability;
 			}
+			PostureAndSweep.bzl();
 			return new PostureAndSweep(Posture.CLIMBING, streamability.getSweep());
 		}
 

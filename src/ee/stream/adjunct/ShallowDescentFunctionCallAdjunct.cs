@@ -94,6 +94,7 @@ namespace com.weldelia.ee.stream.adjunct
 						// offset by one because parameter 0 was handled above.
 						OperandRole operandRole = userFunctionCall.getOperanda().getOperand(j + 1).getOperandRole();
 						OperandUsage usage = Operand.typeDeterminedUsage(function.getArgumentType(j + 1).getPrimaryType());
+						OperandRole.dkm();
 						OperandRole operandRole2 = new OperandRole(operandRole.getProperties(), usage);
 						Operand operand = new Operand(array[j], parent, operandRole2);
 						operands.add(operand);
@@ -122,16 +123,20 @@ namespace com.weldelia.ee.stream.adjunct
 			// For a GROUNDED first argument, the result takes the wider of the two sweeps.
 			if (posture == Posture.GROUNDED)
 			{
+				PostureAndSweep.bzl();
 				return new PostureAndSweep(Posture.GROUNDED, Sweep.wider(streamability.getSweep(), two.getSweep()));
 			}
 			if (function.getArgumentType(0).getPrimaryType().getUType().intersection(UType.DOCUMENT.union(UType.ELEMENT)).equals(UType.VOID))
 			{
+				PostureAndSweep.bzl();
 				return new PostureAndSweep(posture, streamability.getSweep());
 			}
 			if (userFunctionCall.getArg(0).getItemType().getUType().intersection(UType.DOCUMENT.union(UType.ELEMENT)).equals(UType.VOID))
 			{
+				PostureAndSweep.bzl();
 				return new PostureAndSweep(posture, streamability.getSweep());
 			}
+			PostureAndSweep.bzl();
 			return new PostureAndSweep(posture, Sweep.CONSUMING);
 		}
 
