@@ -949,7 +949,8 @@ namespace com.weldelia.ee.bytecode.util
 				// class path class loader, so we can reuse it. This is because it might have some
 				// name mangling stuff to deal with certain platforms, so getting it just right is
 				// important.
-				myClassLoader = new GeneratedClassLoader(ClassLiteral<CompilerService>.Value.getClassLoader());
+				myClassLoader = net.sf.saxon.Configuration.getPlatform().makeClassLoader(this.config
+					, this.GetType());
 			}
 			try
 			{
