@@ -8,11 +8,6 @@ namespace com.weldelia.ee.pattern.preconditions
 
 		int setIndex(int i);
 
-		int indexFor(net.sf.saxon.expr.Expression e);
-
-		[Signature("()Ljava/util/List<Lnet/sf/saxon/expr/Expression;>;")]
-		java.util.List getConditionExpressions();
-
 		[Signature("()Ljava/util/Map<Lnet/sf/saxon/expr/Expression;Ljava/lang/Integer;>;")]
 		java.util.Map getIndexes();
 
