@@ -3,7 +3,7 @@ using System;
 namespace com.weldelia.ee.schema
 {
 	/// <summary>
-	/// The target is named by fingerprint and held once found; the reference counts as unresolved
+	/// The target is named by a qualified name and held once found; the reference counts as unresolved
 	/// while the held constraint is null.
 	/// </summary>
 	[Serializable]
@@ -38,7 +38,7 @@ namespace com.weldelia.ee.schema
 		public virtual void tryToResolve(com.weldelia.ee.schema.SchemaCompiler schemaCompiler)
 		{
 			// The prepared schema is searched first; the configuration's super schema is used only
-			// when no constraint with this fingerprint is found there.
+			// when no constraint with this name is found there.
 			Implementation = schemaCompiler.getPreparedSchema().getIdentityConstraint(targetName);
 			if (Implementation == null)
 			{
