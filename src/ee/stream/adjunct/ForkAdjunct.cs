@@ -214,7 +214,7 @@ namespace com.weldelia.ee.stream.adjunct
 			/// </summary>
 			/// <returns>the buffer in use by this feed</returns>
 
-			public EventBuffer getEventBuffer() => buffer;
+			public EventBuffer EventBuffer => buffer;
 
 			public override void setHasFailed()
 			{
