@@ -464,6 +464,8 @@ namespace com.weldelia.ee.stream
                                                                 List reasons)
         {
             // Code compiled in backwards-compatible mode is never streamed, whatever its operands.
+            // It returns free-ranging rather than sticky, so it is reported as not streamable at
+            // all instead of just forcing the operands to be grounded.
             if (target.getRetainedStaticContext().isBackwardsCompatibility())
             {
                 reasons.add("Instructions with effective version='1.0' are not streamable");
