@@ -19,8 +19,6 @@ namespace com.weldelia.xsltextn.style
 
 		private SequenceType requiredType;
 
-		private SourceBinding sourceBinding;
-
 		private const int allowedAttributes = 128;
 
 		public SaxonAssign()
