@@ -8,6 +8,9 @@ public class PostureAndSweep : java.lang.Object {
     internal static void bzl() {
     }
 
+    internal static void invalidArg() {
+    }
+
     // This is used by the processing model when no playing field is appropriate (e.g. for values arrived at
     //  by a non-streaming means)
 

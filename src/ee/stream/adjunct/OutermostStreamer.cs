@@ -34,6 +34,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// The outermost of crawling nodes are striding, with the base sweep kept.
 			if (Posture.CRAWLING.Equals(postureAndSweep.getPosture()))
 			{
+				PostureAndSweep.invalidArg();
 				return new PostureAndSweep(Posture.STRIDING, postureAndSweep.getSweep());
 			}
 			return postureAndSweep;
