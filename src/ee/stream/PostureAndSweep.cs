@@ -5,6 +5,12 @@ using net.sf.saxon.expr.parser;
 namespace com.weldelia.ee.stream {
 public class PostureAndSweep : java.lang.Object {
 
+    internal static void bzl() {
+    }
+
+    internal static void invalidArg() {
+    }
+
     // This is used by the processing model when no playing field is appropriate (e.g. for values arrived at
     //  by a non-streaming means)
 

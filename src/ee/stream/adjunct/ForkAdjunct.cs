@@ -214,7 +214,7 @@ namespace com.weldelia.ee.stream.adjunct
 			/// </summary>
 			/// <returns>the buffer in use by this feed</returns>
 
-			public EventBuffer getEventBuffer() => buffer;
+			public EventBuffer EventBuffer => buffer;
 
 			public override void setHasFailed()
 			{
@@ -312,7 +312,7 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				// Items never arrive here directly; they go to the per-branch FeedToEventBuffer
 				// feeds.
-				throw new java.lang.UnsupportedOperationException();
+				throw new NotSupportedException();
 			}
 
 
