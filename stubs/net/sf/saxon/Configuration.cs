@@ -527,7 +527,7 @@ namespace net.sf.saxon
 
 		public virtual bool isTiming()
 		{
-			return timing;
+			return timing || java.lang.Boolean.TRUE.equals(getConfigurationProperty(net.sf.saxon.lib.Feature.TIMING));
 		}
 
 		public virtual bool isValidationWarnings()
@@ -871,7 +871,12 @@ namespace net.sf.saxon
 
 		private net.sf.saxon.lib.SerializerFactory serializerFactory;
 
-		private net.sf.saxon.lib.Logger logger;
+		private net.sf.saxon.lib.Logger logger = new net.sf.saxon.lib.StandardLogger();
+
+		public virtual void setLogger(net.sf.saxon.lib.Logger logger0)
+		{
+			this.logger = logger0;
+		}
 
 		private net.sf.saxon.lib.UnfailingErrorListener errorListener;
 

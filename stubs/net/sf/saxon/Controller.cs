@@ -128,7 +128,10 @@ namespace net.sf.saxon
 
 		public virtual void setParameter(net.sf.saxon.om.StructuredQName structuredQName0, net.sf.saxon.om.Sequence sequence1)
 		{
+			parameters.put(structuredQName0, sequence1);
 		}
+
+		private readonly global::java.util.HashMap parameters = new global::java.util.HashMap();
 
 		private net.sf.saxon.expr.parser.PathMap useDocumentProjection;
 

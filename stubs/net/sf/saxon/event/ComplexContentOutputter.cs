@@ -9,7 +9,10 @@ namespace net.sf.saxon.@event
 
 		public ComplexContentOutputter(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
 		{
+			this.pipelineConfiguration = pipelineConfiguration0;
 		}
+
+		private net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration;
 
 		public static net.sf.saxon.@event.Receiver makeComplexContentReceiver(object arg0, object arg1)
 		{

@@ -7,7 +7,7 @@ namespace net.sf.saxon.@event
     	{
     	}
 
-    	public PathMaintainer(net.sf.saxon.@event.StartTagBuffer startTagBufferEE0)
+    	public PathMaintainer(net.sf.saxon.@event.StartTagBuffer startTagBufferEE0) : base(startTagBufferEE0)
     	{
     	}
 

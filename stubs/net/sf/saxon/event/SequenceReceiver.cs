@@ -9,6 +9,7 @@ namespace net.sf.saxon.@event
 
 		public SequenceReceiver(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
 		{
+			this.pipelineConfiguration = pipelineConfiguration0;
 		}
 
 		public virtual void append(net.sf.saxon.om.Item item, net.sf.saxon.expr.parser.Location locationId, int copyNamespaces)

@@ -7,7 +7,7 @@ namespace net.sf.saxon.@event
 		{
 		}
 
-		public Sink(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
+		public Sink(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0) : base(pipelineConfiguration0)
 		{
 		}
 

@@ -9,7 +9,14 @@ namespace net.sf.saxon.@event
 
 		public TreeReceiver(object arg0)
 		{
+			this.nextReceiver = (net.sf.saxon.@event.Receiver)arg0;
+			if (nextReceiver != null)
+			{
+				base.setPipelineConfiguration(nextReceiver.getPipelineConfiguration());
+			}
 		}
+
+		private net.sf.saxon.@event.Receiver nextReceiver;
 
 		string net.sf.saxon.@event.Receiver.getSystemId()
 		{

@@ -12,7 +12,10 @@ namespace net.sf.saxon.expr
 		public AtomicSequenceConverter(net.sf.saxon.expr.Expression expression0, net.sf.saxon.type.PlainType plainType1)
 		{
 			this.baseExpression = expression0;
+			this.requiredItemType = plainType1;
 		}
+
+		private net.sf.saxon.type.PlainType requiredItemType;
 
 		public class AtomicSequenceMappingFunction : java.lang.Object, net.sf.saxon.expr.ItemMappingFunction
 		{

@@ -5,6 +5,10 @@ namespace net.sf.saxon.expr
 	{
 		private int comparisonOperator;
 
+		private net.sf.saxon.expr.Expression operand;
+
+		private long comparand;
+
 		public CompareToIntegerConstant()
 		{
 		}
@@ -12,16 +16,18 @@ namespace net.sf.saxon.expr
 		public CompareToIntegerConstant(net.sf.saxon.expr.Expression expression0, int arg1, object arg2)
 		{
 			this.comparisonOperator = arg1;
+			this.operand = expression0;
+			this.comparand = arg2 is global::java.lang.Number ? ((global::java.lang.Number)arg2).longValue() : System.Convert.ToInt64(arg2);
 		}
 
 		public virtual net.sf.saxon.expr.Expression getBaseExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("CompareToIntegerConstant.getBaseExpression is not available in the engine stand-in");
+			return operand;
 		}
 
 		public virtual long getComparand()
 		{
-			throw new net.sf.saxon.trans.XPathException("CompareToIntegerConstant.getComparand is not available in the engine stand-in");
+			return comparand;
 		}
 
 		public virtual int getComparisonOperator()
@@ -31,12 +37,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getOperand()
 		{
-			throw new net.sf.saxon.trans.XPathException("CompareToIntegerConstant.getOperand is not available in the engine stand-in");
+			return operand;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("CompareToIntegerConstant.getLhsExpression is not available in the engine stand-in");
+			return operand;
 		}
 	}
 }

@@ -9,7 +9,17 @@ namespace net.sf.saxon.expr
 
 		public Component(object arg0, object arg1, object arg2, object arg3)
 		{
+			this.actor = arg0;
+			this.visibility = arg1;
+			this.declaringPackage = arg2;
+			this.containingPackage = arg3;
 		}
+
+		private object actor;
+
+		private object declaringPackage;
+
+		private object containingPackage;
 
 		public virtual void export(net.sf.saxon.trace.ExpressionPresenter expressionPresenter0, global::java.util.Map map1, global::java.util.Map map2)
 		{
@@ -17,7 +27,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.instruct.Actor getActor()
 		{
-			throw new net.sf.saxon.trans.XPathException("Component.getActor is not available in the engine stand-in");
+			return (net.sf.saxon.expr.instruct.Actor)actor;
 		}
 
 		public virtual net.sf.saxon.expr.Component getBaseComponent()
@@ -86,7 +96,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.style.StylesheetPackage getDeclaringPackage()
 		{
-			throw new net.sf.saxon.trans.XPathException("Component.getDeclaringPackage is not available in the engine stand-in");
+			return (net.sf.saxon.style.StylesheetPackage)declaringPackage;
 		}
 	}
 }

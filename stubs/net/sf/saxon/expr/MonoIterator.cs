@@ -9,6 +9,9 @@ namespace net.sf.saxon.expr
 
 		public MonoIterator(object arg0)
 		{
+			this.thing = arg0;
 		}
+
+		private object thing;
 	}
 }

@@ -21,6 +21,7 @@ namespace net.sf.saxon.expr
 		public Operand(net.sf.saxon.expr.Expression expression0, object arg1)
 		{
 			this.parentExpression = expression0;
+			this.childExpression = arg1;
 		}
 
 		public net.sf.saxon.expr.Expression ChildExpression;

@@ -9,6 +9,12 @@ namespace net.sf.saxon.expr
 
 		public PairIterator(object arg0, object arg1)
 		{
+			this.one = arg0;
+			this.two = arg1;
 		}
+
+		private object one;
+
+		private object two;
 	}
 }

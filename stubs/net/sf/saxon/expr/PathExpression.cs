@@ -9,16 +9,22 @@ namespace net.sf.saxon.expr
 
 		public PathExpression(net.sf.saxon.expr.Expression expression0, net.sf.saxon.expr.Expression expression1)
 		{
+			this.firstStep = expression0;
+			this.remainingSteps = expression1;
 		}
+
+		private net.sf.saxon.expr.Expression firstStep;
+
+		private net.sf.saxon.expr.Expression remainingSteps;
 
 		public virtual net.sf.saxon.expr.Expression getFirstStep()
 		{
-			throw new net.sf.saxon.trans.XPathException("PathExpression.getFirstStep is not available in the engine stand-in");
+			return firstStep;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getRemainingSteps()
 		{
-			throw new net.sf.saxon.trans.XPathException("PathExpression.getRemainingSteps is not available in the engine stand-in");
+			return remainingSteps;
 		}
 
 		public virtual object tryToMakeAbsolute(object arg0)

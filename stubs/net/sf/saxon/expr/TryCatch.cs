@@ -16,7 +16,13 @@ namespace net.sf.saxon.expr
 
 		public virtual void addCatchExpression(object qNameTest0, net.sf.saxon.expr.Expression expression1)
 		{
+			CatchClause clause = new CatchClause();
+			clause.nameTest = (net.sf.saxon.pattern.QNameTest)qNameTest0;
+			clause.catchOp = new net.sf.saxon.expr.Operand(this, expression1);
+			catchClauses.add(clause);
 		}
+
+		private readonly global::java.util.ArrayList catchClauses = new global::java.util.ArrayList();
 
 		public class CatchClause : java.lang.Object
 		{
@@ -27,7 +33,7 @@ namespace net.sf.saxon.expr
 
 		public virtual global::java.util.List getCatchClauses()
 		{
-			throw new net.sf.saxon.trans.XPathException("TryCatch.getCatchClauses is not available in the engine stand-in");
+			return catchClauses;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getTryExpr()

@@ -5,6 +5,10 @@ namespace net.sf.saxon.expr
 	{
 		private int @operator;
 
+		private net.sf.saxon.expr.Expression lhs;
+
+		private net.sf.saxon.expr.Expression rhs;
+
 		public VennExpression()
 		{
 		}
@@ -12,6 +16,8 @@ namespace net.sf.saxon.expr
 		public VennExpression(object arg0, int arg1, object arg2)
 		{
 			this.@operator = arg1;
+			this.lhs = (net.sf.saxon.expr.Expression)arg0;
+			this.rhs = (net.sf.saxon.expr.Expression)arg2;
 		}
 
 		public virtual void gatherComponents(int arg0, global::java.util.Set set1)
@@ -20,12 +26,12 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("VennExpression.getLhsExpression is not available in the engine stand-in");
+			return lhs;
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getOperands()
 		{
-			throw new net.sf.saxon.trans.XPathException("VennExpression.getOperands is not available in the engine stand-in");
+			return new net.sf.saxon.expr.Expression[] { lhs, rhs };
 		}
 
 		public virtual int getOperator()
@@ -35,7 +41,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.Expression getRhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("VennExpression.getRhsExpression is not available in the engine stand-in");
+			return rhs;
 		}
 	}
 }

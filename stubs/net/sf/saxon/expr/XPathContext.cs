@@ -155,6 +155,7 @@ namespace net.sf.saxon.expr
 
 		public virtual void trackFocus(net.sf.saxon.om.SequenceIterator sequenceIterator0)
 		{
+			setCurrentIterator(new net.sf.saxon.om.FocusTrackingIterator(sequenceIterator0));
 		}
 
 		public virtual void changeOutputDestination(net.sf.saxon.@event.Receiver receiver0, object arg1)

@@ -15,7 +15,9 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.om.FocusIterator trackFocus(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContextMinor.trackFocus is not available in the engine stand-in");
+			net.sf.saxon.om.FocusIterator focus = new net.sf.saxon.om.FocusTrackingIterator(arg0);
+			setCurrentIterator(focus);
+			return focus;
 		}
 
 		public virtual void makeStackFrameMutable()

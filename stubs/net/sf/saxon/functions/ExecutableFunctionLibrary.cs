@@ -9,10 +9,16 @@ namespace net.sf.saxon.functions
 
 		public ExecutableFunctionLibrary(net.sf.saxon.Configuration configuration0)
 		{
+			this.configuration = configuration0;
 		}
+
+		private net.sf.saxon.Configuration configuration;
+
+		private readonly global::java.util.ArrayList functions = new global::java.util.ArrayList();
 
 		public virtual void addFunction(net.sf.saxon.expr.instruct.UserFunction function)
 		{
+			functions.add(function);
 		}
 
 		public virtual net.sf.saxon.expr.Expression bind(net.sf.saxon.trans.SymbolicName.F functionName, net.sf.saxon.expr.Expression[] arguments, net.sf.saxon.expr.StaticContext env, global::java.util.List reasons)

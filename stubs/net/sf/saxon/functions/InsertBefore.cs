@@ -14,7 +14,13 @@ namespace net.sf.saxon.functions
 			public InsertIterator(net.sf.saxon.om.SequenceIterator sequenceIterator0, net.sf.saxon.tree.iter.ArrayIterator arrayIterator1, int arg2)
 			{
 			this.properties = arg2;
+			this.@base = sequenceIterator0;
+			this.insert = arrayIterator1;
 		}
+
+			private net.sf.saxon.om.SequenceIterator @base;
+
+			private net.sf.saxon.tree.iter.ArrayIterator insert;
 
 			public virtual void close()
 			{

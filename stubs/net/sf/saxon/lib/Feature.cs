@@ -59,6 +59,8 @@ namespace net.sf.saxon.lib
 
 		public static readonly Feature STREAMING_FALLBACK = new Feature("http://saxon.sf.net/feature/STREAMING_FALLBACK", 220, true, java.lang.Boolean.FALSE);
 
+		public static readonly Feature TIMING = new Feature("http://saxon.sf.net/feature/TIMING", 222, true, java.lang.Boolean.FALSE);
+
 		public Feature(string name, int code, bool isBoolean, object defaultValue)
 		{
 			this.name = name;

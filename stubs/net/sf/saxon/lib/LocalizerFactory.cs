@@ -13,8 +13,11 @@ namespace net.sf.saxon.lib
 			throw new net.sf.saxon.trans.XPathException("LocalizerFactory.getNumberer is not available in the engine stand-in");
 		}
 
+		private readonly global::java.util.HashMap languageProperties = new global::java.util.HashMap();
+
 		public virtual void setLanguageProperties(string lang, global::java.util.Properties properties)
 		{
+			languageProperties.put(lang, properties);
 		}
 	}
 }

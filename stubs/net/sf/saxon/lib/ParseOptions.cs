@@ -17,7 +17,10 @@ namespace net.sf.saxon.lib
 
 		public virtual void addFilter(object arg0)
 		{
+			filters.add(arg0);
 		}
+
+		private global::java.util.ArrayList filters = new global::java.util.ArrayList();
 
 		public static void close(global::javax.xml.transform.Source source0)
 		{

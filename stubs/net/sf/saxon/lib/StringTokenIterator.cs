@@ -9,11 +9,16 @@ namespace net.sf.saxon.lib
 
 		public StringTokenIterator(string arg0)
 		{
+			this.tokens = (arg0 ?? "").Split(new char[] { ' ', '\t', '\n', '\r' }, global::System.StringSplitOptions.RemoveEmptyEntries);
 		}
+
+		private string[] tokens = new string[0];
+
+		private int position;
 
 		public virtual net.sf.saxon.value.StringValue next()
 		{
-			throw new net.sf.saxon.trans.XPathException("StringTokenIterator.next is not available in the engine stand-in");
+			return position < tokens.Length ? new net.sf.saxon.value.StringValue(tokens[position++]) : null;
 		}
 	}
 }

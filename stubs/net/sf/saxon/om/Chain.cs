@@ -9,10 +9,18 @@ namespace net.sf.saxon.om
 
 		public Chain(global::java.util.ArrayList arrayList0)
 		{
+			this.items = arrayList0;
 		}
+
+		private global::java.util.ArrayList items;
 
 		public virtual void append(net.sf.saxon.om.Item item0)
 		{
+			if (items == null)
+			{
+				items = new global::java.util.ArrayList();
+			}
+			items.add(item0);
 		}
 	}
 }

@@ -9,7 +9,10 @@ namespace net.sf.saxon.om
 
 		public NameOfNode(object arg0)
 		{
+			this.node = arg0;
 		}
+
+		private object node;
 
 		public static net.sf.saxon.om.NodeName makeName(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{

@@ -9,7 +9,10 @@ namespace net.sf.saxon.om
 
 		public QNameParser(object arg0)
 		{
+			this.resolver = arg0;
 		}
+
+		private object resolver;
 
 		public virtual net.sf.saxon.om.StructuredQName parse(global::java.lang.CharSequence charSequence0)
 		{

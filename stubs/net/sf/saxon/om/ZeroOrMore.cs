@@ -9,16 +9,19 @@ namespace net.sf.saxon.om
 
 		public ZeroOrMore(object arg0)
 		{
+			this.content = arg0;
 		}
+
+		private object content;
 
 		public virtual int getLength()
 		{
-			throw new net.sf.saxon.trans.XPathException("ZeroOrMore.getLength is not available in the engine stand-in");
+			return ((global::java.util.List)content).size();
 		}
 
 		public virtual object head()
 		{
-			throw new net.sf.saxon.trans.XPathException("ZeroOrMore.head is not available in the engine stand-in");
+			return getLength() == 0 ? null : ((global::java.util.List)content).get(0);
 		}
 
 		public virtual net.sf.saxon.value.IntegerValue itemAt(int arg0)
@@ -33,7 +36,7 @@ namespace net.sf.saxon.om
 
 		public virtual global::java.util.Iterator iterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("ZeroOrMore.iterator is not available in the engine stand-in");
+			return ((global::java.util.List)content).iterator();
 		}
 	}
 }

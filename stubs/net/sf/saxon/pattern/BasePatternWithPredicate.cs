@@ -12,7 +12,10 @@ namespace net.sf.saxon.pattern
 		public BasePatternWithPredicate(net.sf.saxon.pattern.Pattern pattern0, object arg1)
 		{
 			this.basePattern = pattern0;
+			this.predicate = arg1;
 		}
+
+		private object predicate;
 
 		public virtual net.sf.saxon.pattern.Pattern getBasePattern()
 		{
@@ -21,7 +24,7 @@ namespace net.sf.saxon.pattern
 
 		public virtual net.sf.saxon.expr.Expression getPredicate()
 		{
-			throw new net.sf.saxon.trans.XPathException("BasePatternWithPredicate.getPredicate is not available in the engine stand-in");
+			return (net.sf.saxon.expr.Expression)predicate;
 		}
 	}
 }

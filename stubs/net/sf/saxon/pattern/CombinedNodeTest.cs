@@ -5,6 +5,8 @@ namespace net.sf.saxon.pattern
 	{
 		private int @operator;
 
+		private net.sf.saxon.pattern.NodeTest[] operands;
+
 		public CombinedNodeTest()
 		{
 		}
@@ -12,6 +14,7 @@ namespace net.sf.saxon.pattern
 		public CombinedNodeTest(net.sf.saxon.pattern.NodeTest nodeTest0, int arg1, net.sf.saxon.pattern.NodeTest nodeTest2)
 		{
 			this.@operator = arg1;
+			this.operands = new net.sf.saxon.pattern.NodeTest[] { nodeTest0, nodeTest2 };
 		}
 
 		public virtual void addTypeDetails(net.sf.saxon.ma.map.DictionaryMap dictionaryMap0)
@@ -20,7 +23,7 @@ namespace net.sf.saxon.pattern
 
 		public virtual net.sf.saxon.pattern.NodeTest[] getComponentNodeTests()
 		{
-			throw new net.sf.saxon.trans.XPathException("CombinedNodeTest.getComponentNodeTests is not available in the engine stand-in");
+			return operands;
 		}
 
 		public virtual int getOperator()

@@ -12,7 +12,16 @@ namespace net.sf.saxon.pattern
 		public ContentTypeTest(int arg0, net.sf.saxon.type.SchemaType schemaType1, net.sf.saxon.Configuration configuration2, bool arg3)
 		{
 			this.primitiveType = arg0;
+			this.schemaType = schemaType1;
+			this.config = configuration2;
+			this.nillable = arg3;
 		}
+
+		private net.sf.saxon.type.SchemaType schemaType;
+
+		private net.sf.saxon.Configuration config;
+
+		private bool nillable;
 
 		public virtual string getAlphaCode()
 		{

@@ -9,6 +9,12 @@ namespace net.sf.saxon.pattern
 
 		public IntersectPattern(net.sf.saxon.pattern.Pattern pattern0, net.sf.saxon.pattern.Pattern pattern1)
 		{
+			this.p1 = pattern0;
+			this.p2 = pattern1;
 		}
+
+		private net.sf.saxon.pattern.Pattern p1;
+
+		private net.sf.saxon.pattern.Pattern p2;
 	}
 }

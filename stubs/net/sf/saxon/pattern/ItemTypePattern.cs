@@ -9,6 +9,9 @@ namespace net.sf.saxon.pattern
 
 		public ItemTypePattern(net.sf.saxon.type.ItemType itemType0)
 		{
+			this.itemType = itemType0;
 		}
+
+		private net.sf.saxon.type.ItemType itemType;
 	}
 }

@@ -5,6 +5,10 @@ namespace net.sf.saxon.pattern
 	{
 		private string localName;
 
+		private net.sf.saxon.om.NamePool namePool;
+
+		private int nodeKind;
+
 		public LocalNameTest()
 		{
 		}
@@ -12,6 +16,8 @@ namespace net.sf.saxon.pattern
 		public LocalNameTest(object arg0, object arg1, string arg2)
 		{
 			this.localName = arg2;
+			this.namePool = (net.sf.saxon.om.NamePool)arg0;
+			this.nodeKind = System.Convert.ToInt32(arg1);
 		}
 
 		public virtual string getLocalName()
@@ -21,12 +27,12 @@ namespace net.sf.saxon.pattern
 
 		public virtual net.sf.saxon.om.NamePool getNamePool()
 		{
-			throw new net.sf.saxon.trans.XPathException("LocalNameTest.getNamePool is not available in the engine stand-in");
+			return namePool;
 		}
 
 		public virtual int getNodeKind()
 		{
-			throw new net.sf.saxon.trans.XPathException("LocalNameTest.getNodeKind is not available in the engine stand-in");
+			return nodeKind;
 		}
 	}
 }

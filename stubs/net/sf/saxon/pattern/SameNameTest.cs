@@ -9,7 +9,10 @@ namespace net.sf.saxon.pattern
 
 		public SameNameTest(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
+			this.origin = nodeInfo0;
 		}
+
+		private net.sf.saxon.om.NodeInfo origin;
 
 		public virtual bool matches(object arg0)
 		{

@@ -9,7 +9,10 @@ namespace net.sf.saxon.query
 
 		public DynamicQueryContext(object arg0)
 		{
+			this.configuration = arg0;
 		}
+
+		private object configuration;
 
 		public virtual void initializeController(net.sf.saxon.Controller controller0)
 		{
@@ -24,6 +27,9 @@ namespace net.sf.saxon.query
 
 		public virtual void setParameter(object arg0, net.sf.saxon.om.AtomicSequence atomicSequence1)
 		{
+			parameters.put(arg0, atomicSequence1);
 		}
+
+		private readonly global::java.util.HashMap parameters = new global::java.util.HashMap();
 	}
 }

@@ -13,7 +13,10 @@ namespace net.sf.saxon.query
 
 		public QueryLibrary(net.sf.saxon.query.StaticQueryContext staticQueryContext0)
 		{
+			this.staticQueryContext = staticQueryContext0;
 		}
+
+		private net.sf.saxon.query.StaticQueryContext staticQueryContext;
 
 		public virtual void bindUnboundFunctionCalls()
 		{

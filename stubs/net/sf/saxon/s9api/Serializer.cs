@@ -3,8 +3,11 @@ namespace net.sf.saxon.s9api
 {
 	public class Serializer : Destination
 	{
+		private readonly global::java.util.HashMap outputProperties = new global::java.util.HashMap();
+
 		public virtual void setOutputProperty(object arg0, string arg1)
 		{
+			outputProperties.put(arg0, arg1);
 		}
 
 		public class Property : java.lang.Object

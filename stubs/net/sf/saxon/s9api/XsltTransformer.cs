@@ -24,8 +24,11 @@ namespace net.sf.saxon.s9api
 			this.initialTemplate = qName0;
 		}
 
+		private readonly global::java.util.HashMap parameters = new global::java.util.HashMap();
+
 		public virtual void setParameter(net.sf.saxon.s9api.QName qName0, object arg1)
 		{
+			parameters.put(qName0, arg1);
 		}
 
 		public virtual void transform()

@@ -7,9 +7,12 @@ namespace net.sf.saxon.serialize
 		{
 		}
 
-		public HTMLIndenter(net.sf.saxon.@event.Receiver receiver0, string arg1)
+		public HTMLIndenter(net.sf.saxon.@event.Receiver receiver0, string arg1) : base(receiver0)
 		{
+			this.method = arg1;
 		}
+
+		private string method;
 
 		protected internal virtual int getIndentation()
 		{

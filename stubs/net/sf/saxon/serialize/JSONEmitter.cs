@@ -9,7 +9,16 @@ namespace net.sf.saxon.serialize
 
 		public JSONEmitter(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0, object arg1, global::java.util.Properties properties2)
 		{
+			this.pipelineConfiguration = pipelineConfiguration0;
+			this.writer = arg1;
+			this.outputProperties = properties2;
 		}
+
+		private net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration;
+
+		private object writer;
+
+		private global::java.util.Properties outputProperties;
 
 		public virtual void close()
 		{

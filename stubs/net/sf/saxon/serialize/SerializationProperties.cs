@@ -21,6 +21,11 @@ namespace net.sf.saxon.serialize
 
 		public virtual void setProperty(string arg0, string arg1)
 		{
+			if (properties == null)
+			{
+				properties = new global::java.util.Properties();
+			}
+			properties.setProperty(arg0, arg1);
 		}
 	}
 }

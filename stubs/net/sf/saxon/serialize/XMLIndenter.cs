@@ -7,7 +7,7 @@ namespace net.sf.saxon.serialize
 		{
 		}
 
-		public XMLIndenter(net.sf.saxon.serialize.XMLEmitter xMLEmitter0)
+		public XMLIndenter(net.sf.saxon.serialize.XMLEmitter xMLEmitter0) : base(xMLEmitter0)
 		{
 		}
 

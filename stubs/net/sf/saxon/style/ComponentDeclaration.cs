@@ -12,7 +12,10 @@ namespace net.sf.saxon.style
 		public ComponentDeclaration(net.sf.saxon.style.StylesheetPackage stylesheetPackageEE0, net.sf.saxon.style.StyleElement styleElement1)
 		{
 			this.sourceElement = styleElement1;
+			this.package = stylesheetPackageEE0;
 		}
+
+		private net.sf.saxon.style.StylesheetPackage package;
 
 		public virtual net.sf.saxon.style.StyleElement getSourceElement()
 		{

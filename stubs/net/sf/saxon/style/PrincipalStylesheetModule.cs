@@ -13,6 +13,7 @@ namespace net.sf.saxon.style
 
 		public virtual void addGlobalVariable(global::net.sf.saxon.expr.instruct.GlobalVariable variable)
 		{
+			globalVariables.add(variable);
 		}
 
 		public virtual global::net.sf.saxon.expr.instruct.GlobalVariable getEquivalentVariable(global::net.sf.saxon.expr.Expression select)
@@ -43,7 +44,10 @@ namespace net.sf.saxon.style
 
 		public PrincipalStylesheetModule(net.sf.saxon.style.XSLPackage xSLPackage0)
 		{
+			this.xslPackage = xSLPackage0;
 		}
+
+		private net.sf.saxon.style.XSLPackage xslPackage;
 
 		public java.util.List topLevel;
 
@@ -84,12 +88,18 @@ namespace net.sf.saxon.style
 		{
 		}
 
+		private readonly global::java.util.HashMap collations = new global::java.util.HashMap();
+
 		public virtual void setCollation(string arg0, net.sf.saxon.lib.StringCollator stringCollator1)
 		{
+			collations.put(arg0, stringCollator1);
 		}
+
+		private readonly global::java.util.ArrayList globalVariables = new global::java.util.ArrayList();
 
 		public virtual void addGlobalVariable(net.sf.saxon.expr.instruct.GlobalVariable globalVariable0, object arg1)
 		{
+			globalVariables.add(globalVariable0);
 		}
 	}
 }

@@ -76,8 +76,11 @@ namespace net.sf.saxon.style
 		{
 		}
 
+		private readonly global::java.util.ArrayList usedPackages = new global::java.util.ArrayList();
+
 		public virtual void addUsedPackage(net.sf.saxon.style.StylesheetPackage stylesheetPackage0)
 		{
+			usedPackages.add(stylesheetPackage0);
 		}
 
 		public virtual java.lang.Iterable getCharacterMapIndex()
@@ -159,8 +162,11 @@ namespace net.sf.saxon.style
 		{
 		}
 
+		private readonly global::java.util.ArrayList components = new global::java.util.ArrayList();
+
 		public virtual void addComponent(object arg0)
 		{
+			components.add(arg0);
 		}
 
 		private readonly java.util.HashSet schemaNamespaces = new java.util.HashSet();

@@ -27,8 +27,11 @@ namespace net.sf.saxon.sxpath
 			this.uRIResolver = resolver0;
 		}
 
+		private readonly global::java.util.HashMap variables = new global::java.util.HashMap();
+
 		public virtual void setVariable(net.sf.saxon.sxpath.XPathVariable xPathVariable0, object arg1)
 		{
+			variables.put(xPathVariable0, arg1);
 		}
 	}
 }

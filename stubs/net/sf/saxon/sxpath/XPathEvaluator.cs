@@ -9,7 +9,10 @@ namespace net.sf.saxon.sxpath
 
 		public XPathEvaluator(net.sf.saxon.Configuration configuration0)
 		{
+			this.configuration = configuration0;
 		}
+
+		private net.sf.saxon.Configuration configuration;
 
 		public virtual net.sf.saxon.sxpath.XPathExpression createExpression(string arg0)
 		{

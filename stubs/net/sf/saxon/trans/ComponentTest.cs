@@ -9,7 +9,16 @@ namespace net.sf.saxon.trans
 
 		public ComponentTest(int arg0, net.sf.saxon.pattern.NameTest nameTest1, int arg2)
 		{
+			this.componentKind = arg0;
+			this.nameTest = nameTest1;
+			this.arity = arg2;
 		}
+
+		private int componentKind;
+
+		private net.sf.saxon.pattern.NameTest nameTest;
+
+		private int arity;
 
 		public virtual bool isPartialWildcard()
 		{

@@ -9,7 +9,13 @@ namespace net.sf.saxon.trans
 
 		public DecimalFormatManager(int arg0, int arg1)
 		{
+			this.hostLanguage = arg0;
+			this.languageLevel = arg1;
 		}
+
+		private int hostLanguage;
+
+		private int languageLevel;
 
 		public virtual java.lang.Iterable getDecimalFormatNames()
 		{

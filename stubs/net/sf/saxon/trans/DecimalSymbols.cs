@@ -42,14 +42,17 @@ namespace net.sf.saxon.trans
 
 		public virtual void setDecimalSeparator(string arg0)
 		{
+			this.decimalSeparator = char.ConvertToUtf32(arg0, 0);
 		}
 
 		public virtual void setDigit(string arg0)
 		{
+			this.digit = char.ConvertToUtf32(arg0, 0);
 		}
 
 		public virtual void setGroupingSeparator(string arg0)
 		{
+			this.groupingSeparator = char.ConvertToUtf32(arg0, 0);
 		}
 
 		private int hostLanguage;
@@ -61,10 +64,12 @@ namespace net.sf.saxon.trans
 
 		public virtual void setInfinity(string arg0)
 		{
+			this.infinity = arg0;
 		}
 
 		public virtual void setMinusSign(string arg0)
 		{
+			this.minusSign = char.ConvertToUtf32(arg0, 0);
 		}
 
 		private string naN;
@@ -72,14 +77,17 @@ namespace net.sf.saxon.trans
 		public virtual void setNaN(string arg0)
 		{
 			this.naN = arg0;
+			this.NaN = arg0;
 		}
 
 		public virtual void setPatternSeparator(string arg0)
 		{
+			this.patternSeparator = char.ConvertToUtf32(arg0, 0);
 		}
 
 		public virtual void setPercent(string arg0)
 		{
+			this.percent = char.ConvertToUtf32(arg0, 0);
 		}
 
 		private string perMille;
@@ -87,10 +95,12 @@ namespace net.sf.saxon.trans
 		public virtual void setPerMille(string arg0)
 		{
 			this.perMille = arg0;
+			this.permill = char.ConvertToUtf32(arg0, 0);
 		}
 
 		public virtual void setZeroDigit(string arg0)
 		{
+			this.zeroDigit = char.ConvertToUtf32(arg0, 0);
 		}
 	}
 }

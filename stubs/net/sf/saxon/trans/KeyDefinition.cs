@@ -9,7 +9,19 @@ namespace net.sf.saxon.trans
 
 		public KeyDefinition(object arg0, net.sf.saxon.expr.Expression expression1, string arg2, object arg3)
 		{
+			this.match = arg0;
+			this.use = expression1;
+			this.collationName = arg2;
+			this.collation = arg3;
 		}
+
+		private object match;
+
+		private net.sf.saxon.expr.Expression use;
+
+		private string collationName;
+
+		private object collation;
 
 		private bool convertUntypedToOther;
 

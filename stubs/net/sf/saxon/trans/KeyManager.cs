@@ -5,7 +5,10 @@ namespace net.sf.saxon.trans
 	{
 		public virtual void addKeyDefinition(net.sf.saxon.om.StructuredQName structuredQName0, net.sf.saxon.trans.KeyDefinition keyDefinition1, object arg2)
 		{
+			keyDefinitions.add(keyDefinition1);
 		}
+
+		private readonly global::java.util.ArrayList keyDefinitions = new global::java.util.ArrayList();
 
 		public virtual net.sf.saxon.trans.KeyDefinitionSet getKeyDefinitionSet(net.sf.saxon.om.StructuredQName structuredQName0)
 		{
@@ -21,7 +24,7 @@ namespace net.sf.saxon.trans
 
 		public virtual int getNumberOfKeyDefinitions()
 		{
-			throw new net.sf.saxon.trans.XPathException("KeyManager.getNumberOfKeyDefinitions is not available in the engine stand-in");
+			return keyDefinitions.size();
 		}
 
 		public virtual net.sf.saxon.om.SequenceIterator selectByKey(net.sf.saxon.trans.KeyDefinitionSet keyDefinitionSet0, net.sf.saxon.om.DocumentInfo documentInfo1, net.sf.saxon.value.AtomicValue atomicValue2, net.sf.saxon.expr.XPathContext xPathContext3)

@@ -9,16 +9,45 @@ namespace net.sf.saxon.trans
 
 		public MultiIterator(object arg0)
 		{
+			if (arg0 is global::java.util.List)
+			{
+				global::java.util.List list = (global::java.util.List)arg0;
+				this.array = new global::java.util.Iterator[list.size()];
+				for (int i = 0; i < array.Length; i++)
+				{
+					array[i] = (global::java.util.Iterator)list.get(i);
+				}
+			}
+			else
+			{
+				this.array = (global::java.util.Iterator[])arg0;
+			}
 		}
+
+		private global::java.util.Iterator[] array;
+
+		private int current;
 
 		public virtual bool hasNext()
 		{
-			throw new net.sf.saxon.trans.XPathException("MultiIterator.hasNext is not available in the engine stand-in");
+			while (current < array.Length)
+			{
+				if (array[current].hasNext())
+				{
+					return true;
+				}
+				current++;
+			}
+			return false;
 		}
 
 		public virtual object next()
 		{
-			throw new net.sf.saxon.trans.XPathException("MultiIterator.next is not available in the engine stand-in");
+			if (!hasNext())
+			{
+				throw new global::java.util.NoSuchElementException();
+			}
+			return array[current].next();
 		}
 	}
 }

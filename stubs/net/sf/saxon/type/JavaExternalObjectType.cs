@@ -13,7 +13,10 @@ namespace net.sf.saxon.type
 		public JavaExternalObjectType(net.sf.saxon.Configuration config, global::java.lang.Class javaClass)
 		{
 			this.javaClass = javaClass;
+			this.config = config;
 		}
+
+		private net.sf.saxon.Configuration config;
 
 		public JavaExternalObjectType(global::java.lang.Class javaClass)
 		{

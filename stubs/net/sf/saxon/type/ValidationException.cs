@@ -17,7 +17,10 @@ namespace net.sf.saxon.type
 
 		public ValidationException(string arg0, net.sf.saxon.om.NodeInfo nodeInfo1) : base(arg0)
 		{
+			this.node = nodeInfo1;
 		}
+
+		private net.sf.saxon.om.NodeInfo node;
 
 		public virtual int getConstraintClauseNumber()
 		{

@@ -5,16 +5,19 @@ namespace net.sf.saxon.type
 	{
 		public virtual net.sf.saxon.om.Sequence get(net.sf.saxon.om.StructuredQName structuredQName0)
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationParams.get is not available in the engine stand-in");
+			return (net.sf.saxon.om.Sequence)parameters.get(structuredQName0);
 		}
+
+		private readonly global::java.util.HashMap parameters = new global::java.util.HashMap();
 
 		public virtual bool isEmpty()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationParams.isEmpty is not available in the engine stand-in");
+			return parameters.isEmpty();
 		}
 
 		public virtual void put(object arg0, net.sf.saxon.om.GroundedValue groundedValue1)
 		{
+			parameters.put(arg0, groundedValue1);
 		}
 
 		public static void setValidationParams(global::java.util.Map map0, net.sf.saxon.type.ValidationParams validationParams1, net.sf.saxon.sxpath.XPathDynamicContext xPathDynamicContext2)

@@ -9,6 +9,29 @@ namespace net.sf.saxon.value
 
 		public AnyURIValue(global::java.lang.CharSequence charSequence0)
 		{
+			this.value = charSequence0 == null ? "" : charSequence0.ToString();
+		}
+
+		private string value = "";
+
+		public virtual string getStringValue()
+		{
+			return value;
+		}
+
+		public override bool equals(object obj)
+		{
+			return obj is AnyURIValue && ((AnyURIValue)obj).value == value;
+		}
+
+		public override int hashCode()
+		{
+			return value.GetHashCode();
+		}
+
+		public override string toString()
+		{
+			return value;
 		}
 
 		public static string decode(string arg0)

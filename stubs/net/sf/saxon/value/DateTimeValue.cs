@@ -3,15 +3,12 @@ namespace net.sf.saxon.value
 {
 	public class DateTimeValue : net.sf.saxon.value.StringValue
 	{
-		private object stringValue;
-
 		public DateTimeValue()
 		{
 		}
 
-		public DateTimeValue(object arg0, bool arg1)
+		public DateTimeValue(object arg0, bool arg1) : base(arg0)
 		{
-			this.stringValue = arg0;
 		}
 
 		// 1970-01-01T00:00:00Z.
@@ -49,7 +46,7 @@ namespace net.sf.saxon.value
 
 		public virtual object getStringValue()
 		{
-			return stringValue;
+			return base.getStringValue();
 		}
 	}
 }

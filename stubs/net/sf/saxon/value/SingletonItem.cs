@@ -9,7 +9,10 @@ namespace net.sf.saxon.value
 
 		public SingletonItem(net.sf.saxon.om.Item item0)
 		{
+			this.item = item0;
 		}
+
+		private net.sf.saxon.om.Item item;
 
 		public static void wi()
 		{

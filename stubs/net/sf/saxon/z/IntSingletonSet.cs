@@ -9,6 +9,24 @@ namespace net.sf.saxon.z
 
 		public IntSingletonSet(int arg0)
 		{
+			this.value = arg0;
+		}
+
+		private int value;
+
+		public override bool contains(object arg0)
+		{
+			return System.Convert.ToInt32(arg0) == value;
+		}
+
+		public override bool isEmpty()
+		{
+			return false;
+		}
+
+		public override int size()
+		{
+			return 1;
 		}
 	}
 }

@@ -3,8 +3,11 @@ namespace net.sf.saxon.z
 {
 	public class MonotonicIntSet : java.lang.Object
 	{
+		private readonly System.Collections.Generic.SortedSet<int> members = new System.Collections.Generic.SortedSet<int>();
+
 		public virtual void add(int arg0)
 		{
+			members.Add(arg0);
 		}
 	}
 }

@@ -5,6 +5,8 @@ namespace net.sf.saxon.expr.instruct
 	{
 		private net.sf.saxon.regex.RegularExpression patternExpression;
 
+		private net.sf.saxon.expr.Expression select, regex, flags, matching, nonMatching;
+
 		public AnalyzeString()
 		{
 		}
@@ -12,36 +14,41 @@ namespace net.sf.saxon.expr.instruct
 		public AnalyzeString(net.sf.saxon.expr.Expression expression0, net.sf.saxon.expr.Expression expression1, net.sf.saxon.expr.Expression expression2, net.sf.saxon.expr.Expression expression3, net.sf.saxon.expr.Expression expression4, net.sf.saxon.regex.RegularExpression regularExpression5)
 		{
 			this.patternExpression = regularExpression5;
+			this.select = expression0;
+			this.regex = expression1;
+			this.flags = expression2;
+			this.matching = expression3;
+			this.nonMatching = expression4;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getFlags()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getFlags is not available in the engine stand-in");
+			return flags;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getFlagsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getFlagsExpression is not available in the engine stand-in");
+			return flags;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getMatching()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getMatching is not available in the engine stand-in");
+			return matching;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getMatchingExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getMatchingExpression is not available in the engine stand-in");
+			return matching;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getNonMatching()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getNonMatching is not available in the engine stand-in");
+			return nonMatching;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getNonMatchingExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getNonMatchingExpression is not available in the engine stand-in");
+			return nonMatching;
 		}
 
 		public virtual net.sf.saxon.regex.RegularExpression getPatternExpression()
@@ -51,22 +58,22 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.expr.Expression getRegex()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getRegex is not available in the engine stand-in");
+			return regex;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getRegexExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getRegexExpression is not available in the engine stand-in");
+			return regex;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getSelect()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getSelect is not available in the engine stand-in");
+			return select;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getSelectExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("AnalyzeString.getSelectExpression is not available in the engine stand-in");
+			return select;
 		}
 
 		public virtual bool isAllow30features()

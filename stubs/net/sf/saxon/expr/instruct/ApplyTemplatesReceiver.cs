@@ -9,6 +9,12 @@ namespace net.sf.saxon.expr.instruct
 
 		public ApplyTemplatesReceiver(object applyTemplatesFeed0, net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration1)
 		{
+			this.feed = applyTemplatesFeed0;
+			this.pipelineConfiguration = pipelineConfiguration1;
 		}
+
+		private object feed;
+
+		private net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration;
 	}
 }

@@ -9,6 +9,9 @@ namespace net.sf.saxon.expr.instruct
 
 		public Doctype(net.sf.saxon.expr.Expression expression0)
 		{
+			this.content = expression0;
 		}
+
+		private net.sf.saxon.expr.Expression content;
 	}
 }

@@ -14,8 +14,11 @@ namespace net.sf.saxon.expr.instruct
 			this.configuration = configuration0;
 		}
 
+		private readonly global::java.util.ArrayList queryLibraryModules = new global::java.util.ArrayList();
+
 		public virtual void addQueryLibraryModule(net.sf.saxon.query.QueryLibrary queryLibrary0)
 		{
+			queryLibraryModules.add(queryLibrary0);
 		}
 
 		public virtual bool createsSecondaryResult()

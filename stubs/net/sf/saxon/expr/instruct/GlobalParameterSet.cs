@@ -10,11 +10,14 @@ namespace net.sf.saxon.expr.instruct
 
 		public virtual net.sf.saxon.om.GroundedValue get(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("GlobalParameterSet.get is not available in the engine stand-in");
+			return (net.sf.saxon.om.GroundedValue)parameters.get(arg0);
 		}
+
+		private readonly global::java.util.HashMap parameters = new global::java.util.HashMap();
 
 		public virtual void put(net.sf.saxon.om.StructuredQName structuredQName0, object arg1)
 		{
+			parameters.put(structuredQName0, arg1);
 		}
 	}
 }

@@ -9,6 +9,14 @@ namespace net.sf.saxon.expr.number
 
 		public CharSlice(char[] chars0, int arg1, int arg2)
 		{
+			this.value = new string(chars0, arg1, arg2);
+		}
+
+		private string value;
+
+		public override string toString()
+		{
+			return value;
 		}
 	}
 }

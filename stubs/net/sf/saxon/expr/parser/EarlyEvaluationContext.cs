@@ -9,6 +9,9 @@ namespace net.sf.saxon.expr.parser
 
 		public EarlyEvaluationContext(net.sf.saxon.Configuration configuration0)
 		{
+			this.configuration = configuration0;
 		}
+
+		private net.sf.saxon.Configuration configuration;
 	}
 }

@@ -9,11 +9,22 @@ namespace net.sf.saxon.expr.parser
 
 		public ExpressionLocation(string arg0, int arg1, int arg2)
 		{
+			this.systemId = arg0;
+			this.lineNumber = arg1;
+			this.columnNumber = arg2;
 		}
 
 		public ExpressionLocation(object arg0, int arg1)
 		{
+			this.locationProvider = arg0;
+			this.locationId = arg1;
 		}
+
+		private int columnNumber;
+
+		private object locationProvider;
+
+		private int locationId;
 
 		public static global::javax.xml.transform.SourceLocator getSourceLocator(long arg0, object arg1)
 		{

@@ -82,15 +82,19 @@ namespace net.sf.saxon.expr.parser
 
 			public PathMapNodeSet(net.sf.saxon.expr.parser.PathMap.PathMapRoot pathMapRoot0)
 			{
+				nodes.add(pathMapRoot0);
 			}
+
+			private readonly global::java.util.HashSet nodes = new global::java.util.HashSet();
 
 			public virtual void add(net.sf.saxon.expr.parser.PathMap.PathMapNode pathMapNode0)
 			{
+				nodes.add(pathMapNode0);
 			}
 
 			public virtual global::java.util.Iterator iterator()
 			{
-				throw new net.sf.saxon.trans.XPathException("PathMapNodeSet.iterator is not available in the engine stand-in");
+				return nodes.iterator();
 			}
 		}
 	}

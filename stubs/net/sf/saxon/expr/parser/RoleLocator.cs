@@ -9,7 +9,16 @@ namespace net.sf.saxon.expr.parser
 
 		public RoleLocator(int arg0, object arg1, int arg2)
 		{
+			this.kind = arg0;
+			this.operand = arg1;
+			this.operandNumber = arg2;
 		}
+
+		private int kind;
+
+		private object operand;
+
+		private int operandNumber;
 
 		public const int TYPE_OP = 1;
 

@@ -9,11 +9,24 @@ namespace net.sf.saxon.expr.sort
 
 		public CodepointMatchKey(string arg0)
 		{
+			this.value = arg0;
 		}
+
+		private string value;
 
 		public virtual int compareTo(net.sf.saxon.expr.sort.CodepointMatchKey codepointMatchKey0)
 		{
-			throw new net.sf.saxon.trans.XPathException("CodepointMatchKey.compareTo is not available in the engine stand-in");
+			return string.CompareOrdinal(value, codepointMatchKey0.value);
+		}
+
+		public override bool equals(object obj)
+		{
+			return obj is CodepointMatchKey && ((CodepointMatchKey)obj).value == value;
+		}
+
+		public override int hashCode()
+		{
+			return value == null ? 0 : value.GetHashCode();
 		}
 	}
 }

@@ -9,6 +9,9 @@ namespace net.sf.saxon.functions.registry
 
 		public ConstructorFunctionLibrary(net.sf.saxon.Configuration professionalConfiguration0)
 		{
+			this.configuration = professionalConfiguration0;
 		}
+
+		private net.sf.saxon.Configuration configuration;
 	}
 }

@@ -9,7 +9,10 @@ namespace net.sf.saxon.ma.arrays
 
 		public SimpleArrayItem(global::java.util.ArrayList arrayList0)
 		{
+			this.members = arrayList0;
 		}
+
+		private global::java.util.ArrayList members;
 
 		public const int EMPTY_ARRAY = 1;
 

@@ -25,7 +25,10 @@ namespace net.sf.saxon.ma.map
 			this.names = names;
 			this.types = types;
 			this.extensible = extensible;
+			this.optionalFields = optionalFields;
 		}
+
+		private readonly global::java.util.HashSet optionalFields;
 
 		public virtual global::java.lang.Iterable getFieldNames()
 		{

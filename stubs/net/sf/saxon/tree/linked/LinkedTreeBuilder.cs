@@ -9,6 +9,7 @@ namespace net.sf.saxon.tree.linked
 
 		public LinkedTreeBuilder(net.sf.saxon.@event.PipelineConfiguration pipelineConfiguration0)
 		{
+			base.setPipelineConfiguration(pipelineConfiguration0);
 		}
 
 		public virtual net.sf.saxon.tree.linked.DocumentImpl getCurrentRoot()

@@ -9,6 +9,9 @@ namespace net.sf.saxon.tree.tiny
 
 		public CompressedWhitespace(long arg0)
 		{
+			this.value = arg0;
 		}
+
+		private long value;
 	}
 }

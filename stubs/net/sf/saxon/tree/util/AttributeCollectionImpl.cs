@@ -19,7 +19,10 @@ namespace net.sf.saxon.tree.util
 
 		public AttributeCollectionImpl(net.sf.saxon.Configuration configuration0)
 		{
+			this.configuration = configuration0;
 		}
+
+		private net.sf.saxon.Configuration configuration;
 
 		public static net.sf.saxon.om.AttributeCollection EMPTY_ATTRIBUTE_COLLECTION;
 
