@@ -3,8 +3,6 @@ namespace net.sf.saxon.@event
 {
 	public class ProxyReceiver : SequenceReceiver, Receiver
 	{
-		private PipelineConfiguration pipelineConfiguration;
-
 		private string systemId;
 
 		public override void setSystemId(string systemId)
@@ -126,11 +124,6 @@ namespace net.sf.saxon.@event
 			return nextReceiver;
 		}
 
-		public override net.sf.saxon.@event.PipelineConfiguration getPipelineConfiguration()
-		{
-			return pipelineConfiguration;
-		}
-
 		public override string getSystemId()
 		{
 			return systemId;
@@ -172,7 +165,7 @@ namespace net.sf.saxon.@event
 
 		public override void setPipelineConfiguration(net.sf.saxon.@event.PipelineConfiguration pipe)
 		{
-			pipelineConfiguration = pipe;
+			base.setPipelineConfiguration(pipe);
 			if (nextReceiver != null && nextReceiver.getPipelineConfiguration() != pipe)
 			{
 				nextReceiver.setPipelineConfiguration(pipe);
@@ -182,9 +175,9 @@ namespace net.sf.saxon.@event
 		public virtual void setUnderlyingReceiver(object arg0)
 		{
 			nextReceiver = (Receiver)arg0;
-			if (nextReceiver != null && pipelineConfiguration == null)
+			if (nextReceiver != null && base.getPipelineConfiguration() == null)
 			{
-				pipelineConfiguration = nextReceiver.getPipelineConfiguration();
+				base.setPipelineConfiguration(nextReceiver.getPipelineConfiguration());
 			}
 		}
 

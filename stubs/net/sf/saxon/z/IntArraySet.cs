@@ -17,9 +17,9 @@ namespace net.sf.saxon.z
 
 		private readonly System.Collections.Generic.SortedSet<int> members = new System.Collections.Generic.SortedSet<int>();
 
-		public virtual void add(int arg0)
+		public override bool add(int arg0)
 		{
-			members.Add(arg0);
+			return members.Add(arg0);
 		}
 
 		public override bool contains(object arg0)
