@@ -91,8 +91,9 @@ namespace net.sf.saxon
 		{
 		}
 
-		public virtual void badUsage(string arg0)
+		public virtual void badUsage(string message)
 		{
+			quit(message, 2);
 		}
 
 		public virtual void initializeConfiguration(net.sf.saxon.Configuration configuration0)
@@ -101,7 +102,7 @@ namespace net.sf.saxon
 
 		public virtual long now()
 		{
-			throw new net.sf.saxon.trans.XPathException("Transform.now is not available in the engine stand-in");
+			return java.lang.System.nanoTime();
 		}
 
 		public virtual global::java.util.List preprocess(global::java.util.ArrayList arrayList0)
