@@ -650,7 +650,7 @@ namespace com.weldelia
 			doSimpleTransform(statsfile, runSource, sStatsFile, transformOptions);
 		}
 
-		public virtual void setPermittedOptions(StatsCommandLineOptions options)
+		public override void setPermittedOptions(CommandLineOptions options)
 		{
 			base.setPermittedOptions(options);
 			options.addRecognizedOption("stats", 2, "Set statistics gathering options");

@@ -146,7 +146,7 @@ namespace com.weldelia.config
 
 		[LineNumberTable(new byte[] { 85, 108, 108 })]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual DotNetLocalizerFactory copy()
+		public override net.sf.saxon.lib.LocalizerFactory copy()
 		{
 			DotNetLocalizerFactory dotNetLocalizerFactory = new DotNetLocalizerFactory(this.
 				config);
@@ -159,15 +159,6 @@ namespace com.weldelia.config
 		public override void setLanguageProperties(string lang, java.util.Properties properties
 			)
 		{
-		}
-
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[LineNumberTable(20)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual net.sf.saxon.lib.LocalizerFactory copyAsLocalizerFactory()
-		{
-			return this.copy();
 		}
 
 		/// <summary>

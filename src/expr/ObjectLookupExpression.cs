@@ -47,7 +47,7 @@ namespace com.weldelia.expr
 			108
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override LookupExpression copy(RebindingMap rebindings)
+		public override Expression copy(RebindingMap rebindings)
 		{
 			// Both operands are copied with the same rebindings so variable references inside them
 			// follow the copy.

@@ -24,7 +24,7 @@ namespace com.weldelia.ee.config
 		/// Stylesheets built by this factory get the enterprise accumulator registry.
 		/// </summary>
 		[LineNumberTable(0x1f), MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual AccumulatorRegistryEE makeAccumulatorManager() {
+		public override AccumulatorRegistry makeAccumulatorManager() {
 			return new AccumulatorRegistryEE();
 		}
 		

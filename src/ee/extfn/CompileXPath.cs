@@ -226,7 +226,7 @@ public partial class CompileXPath : SystemFunction
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	
-	public virtual MapItem call(XPathContext context, Sequence[] arguments)
+	public override Sequence call(XPathContext context, Sequence[] arguments)
     {
         Controller controller = context.getController();
         Configuration config = controller.getConfiguration();

@@ -61,7 +61,7 @@ namespace com.weldelia.ee.extfn
 			"net.sf.saxon.trans.XPathException"
 		})]
 		[Signature("(Lnet/sf/saxon/expr/XPathContext;[Lnet/sf/saxon/om/Sequence;)Lnet/sf/saxon/om/ZeroOrOne<Lnet/sf/saxon/ma/map/MapItem;>;")]
-		public virtual ZeroOrOne call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			List errors = new ArrayList(5);
 			// Set only when buildTree is given explicitly. The default true does not put the node
@@ -385,20 +385,6 @@ namespace com.weldelia.ee.extfn
 			reportedNodes.clear();
 			reportedNodes.add((object)n);
 			return null;
-		}
-
-		[LineNumberTable(40)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Throws(new string[]
-		{
-			"net.sf.saxon.trans.XPathException"
-		})]
-		[ModifiersAttribute(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		public virtual Sequence callAsSequence(XPathContext xpc, Sequence[] sarr)
-		{
-			// Bridge so callers expecting a plain Sequence reach call.
-			return call(xpc, sarr);
 		}
 
 		internal class ErrorCollector : java.lang.Object, InvalidityHandler

@@ -163,14 +163,14 @@ namespace com.weldelia.ee.pattern
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(115)]
-		public virtual bool isUseRewrites()
+		public override bool isUseRewrites()
 		{
 			return rewrites.booleanValue();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(83)]
-		public virtual bool isPreconditions()
+		public override bool isPreconditions()
 		{
 			return this.preconditions.booleanValue();
 		}
@@ -306,17 +306,17 @@ namespace com.weldelia.ee.pattern
 			return ((optimize == null || !optimize.booleanValue()) ? 0 : 1) != 0;
 		}
 		
-		public virtual bool isDITA2()
+		public override bool isDITA2()
 		{
 			return dita2;
 		}
 		
-		public virtual bool isUseRuleOptimization()
+		public override bool isUseRuleOptimization()
 		{
 			return ruleOptimization;
 		}
 		
-		public virtual bool isUseWhichOfExpressions()
+		public override bool isUseWhichOfExpressions()
 		{
 			return ruleWhich;
 		}
@@ -328,17 +328,17 @@ namespace com.weldelia.ee.pattern
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(130)]
-		public virtual bool isUseIndexRules()
+		public override bool isUseIndexRules()
 		{
 			return indexRules.booleanValue();
 		}
 		
-		public virtual bool isIndexComparisonPredicates()
+		public override bool isIndexComparisonPredicates()
 		{
 			return indexComparisonPredicates;
 		}
 		
-		public virtual bool isDITA()
+		public override bool isDITA()
 		{
 			return dita;
 		}

@@ -80,10 +80,10 @@ public virtual void invert()
             catch(XPathException fail)
             {
                 // The qualifier only changes the wording of the message:
-                // isActuallyStreamable(false, null) is asked again so the user learns whether the
+                // isActuallyStreamable(null) is asked again so the user learns whether the
                 // W3C rules would have accepted the template, but either way the template is
                 // rejected.
-                string qualifier = !this.originalTemplate.isActuallyStreamable(false,null) ? "and is not" : "although it is";
+                string qualifier = !this.originalTemplate.isActuallyStreamable(null) ? "and is not" : "although it is";
                 XPathException xpex = new XPathException("Template rule cannot be streamed, " + qualifier + " guaranteed streamable according to W3C rules. " + fail.getMessage());
                 // The original error code is kept so callers that match on it still see it; only
                 // the message text, locator and context are rewrapped.

@@ -83,7 +83,7 @@ namespace com.weldelia.ee.trans
 			230, 69
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual Posture getContextItemPosture()
+		public override Posture getContextItemPosture()
 		{
 			// A posture set through the setters always wins over one derived from the
 			// context-setting expression or the container.

@@ -123,7 +123,7 @@ namespace com.weldelia.ee.trans {
             return false;
         }
         
-        protected internal virtual PreconditionMatcher makeRuleSearchState(net.sf.saxon.trans.rules.RuleChain chain, net.sf.saxon.expr.XPathContext context) {
+        protected internal override net.sf.saxon.trans.rules.RuleSearchState makeRuleSearchState(net.sf.saxon.trans.rules.RuleChain chain, net.sf.saxon.expr.XPathContext context) {
             return new PreconditionMatcher(chain, context);
         }
         

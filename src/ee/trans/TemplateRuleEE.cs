@@ -34,7 +34,7 @@ namespace com.weldelia.ee.trans
 		{ 68, 104, 99, 140, 130, 109, 99, 140, 130, 104, 99, 140, 130, 102, 156, 124,
 			200, 230, 69, 110
 		})]
-		public virtual bool isActuallyStreamable(java.util.List reasons)
+		public override bool isActuallyStreamable(java.util.List reasons)
 		{
 			if (matchPattern == null)
 			{

@@ -19,7 +19,7 @@ namespace com.weldelia.functions.extfn
 		})]
 		[LineNumberTable((ushort)38)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual ArrayMemberValue call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			// The argument is materialized so the member holds a stable value rather than a lazy
 			// sequence that could be read only once.
@@ -30,19 +30,6 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ArrayMember()
 		{
-		}
-
-		[LineNumberTable((ushort)17)]
-		[Throws(new string[]
-		{
-			"net.sf.saxon.trans.XPathException"
-		})]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		public virtual Sequence __n2a6db8c5ae110059156facf4(XPathContext context, Sequence[] arguments)
-		{
-			return this.call(context, arguments);
 		}
 	}
 }

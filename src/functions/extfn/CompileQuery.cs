@@ -30,7 +30,7 @@ namespace com.weldelia.functions.extfn
 			104
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual ExternalObject call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			// Only the first item of the argument is used as query text; an empty argument makes
 			// head() null and this line throws.
@@ -49,19 +49,6 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CompileQuery()
 		{
-		}
-
-		[Throws(new string[]
-		{
-			"net.sf.saxon.trans.XPathException"
-		})]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[LineNumberTable((ushort)17)]
-		public virtual Sequence __n2a6db8c5ae110059156facf4(XPathContext context, Sequence[] arguments)
-		{
-			return this.call(context, arguments);
 		}
 	}
 }

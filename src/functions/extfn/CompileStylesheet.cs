@@ -33,7 +33,7 @@ namespace com.weldelia.functions.extfn
 			105
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual ExternalObject call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			// The first item must be a node holding the stylesheet; a non-node fails the cast.
 			NodeInfo sourceNode = (NodeInfo)arguments[0].head();
@@ -53,19 +53,6 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CompileStylesheet()
 		{
-		}
-
-		[Throws(new string[]
-		{
-			"net.sf.saxon.trans.XPathException"
-		})]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[LineNumberTable((ushort)20)]
-		public virtual Sequence __n2a6db8c5ae110059156facf4(XPathContext context, Sequence[] arguments)
-		{
-			return this.call(context, arguments);
 		}
 	}
 }

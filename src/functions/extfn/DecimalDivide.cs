@@ -32,7 +32,7 @@ namespace com.weldelia.functions.extfn
 			62
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual ZeroOrOne call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			NumericValue left = (NumericValue)arguments[0].head();
 			NumericValue numericValue = (NumericValue)arguments[1].head();
@@ -53,19 +53,6 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DecimalDivide()
 		{
-		}
-
-		[Throws(new string[]
-		{
-			"net.sf.saxon.trans.XPathException"
-		})]
-		[LineNumberTable((ushort)18)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		public virtual Sequence __n2a6db8c5ae110059156facf4(XPathContext context, Sequence[] arguments)
-		{
-			return this.call(context, arguments);
 		}
 	}
 }

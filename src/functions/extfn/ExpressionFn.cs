@@ -20,7 +20,7 @@ namespace com.weldelia.functions.extfn
 			142,
 			117
 		})]
-		public virtual net.sf.saxon.value.ExternalObject call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
+		public override net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
 		{
 			net.sf.saxon.expr.XPathContextMajor xPathContextMajor = context.newCleanContext();
 			string stringValue = arguments[0].head().getStringValue();
@@ -42,16 +42,6 @@ namespace com.weldelia.functions.extfn
 		public ExpressionFn()
 			: base()
 		{
-		}
-
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		[IKVM.Attributes.Modifiers(IKVM.Attributes.Modifiers.Public | IKVM.Attributes.Modifiers.Bridge | IKVM.Attributes.Modifiers.Synthetic)]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		[IKVM.Attributes.LineNumberTable(15)]
-		public virtual net.sf.saxon.om.Sequence callAsSequence(net.sf.saxon.expr.XPathContext xpc, net.sf.saxon.om.Sequence[] sarr)
-		{
-			return call(xpc, sarr);
 		}
 	}
 }

@@ -72,7 +72,7 @@ namespace com.weldelia.functions.extfn
 			105
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual ZeroOrOne call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			Item item = arguments[0].head();
 			if (item == null)
@@ -143,19 +143,6 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LastModified()
 		{
-		}
-
-		[Throws(new string[]
-		{
-			"net.sf.saxon.trans.XPathException"
-		})]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[LineNumberTable((ushort)21)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		public virtual Sequence __n2a6db8c5ae110059156facf4(XPathContext context, Sequence[] arguments)
-		{
-			return this.call(context, arguments);
 		}
 	}
 }

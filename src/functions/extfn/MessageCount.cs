@@ -40,7 +40,7 @@ namespace com.weldelia.functions.extfn
 			"net.sf.saxon.trans.XPathException"
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual IntegerValue call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			Controller controller = context.getController();
 			IntegerValue result;
@@ -82,19 +82,6 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public MessageCount()
 		{
-		}
-
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[LineNumberTable((ushort)21)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Throws(new string[]
-		{
-			"net.sf.saxon.trans.XPathException"
-		})]
-		public virtual Sequence __n2a6db8c5ae110059156facf4(XPathContext context, Sequence[] arguments)
-		{
-			return this.call(context, arguments);
 		}
 	}
 }

@@ -32,16 +32,6 @@ namespace com.weldelia.functions.extfn
 	{
 		private static CallerID callerID;
 
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[LineNumberTable(42)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public virtual Sequence callSequence(XPathContext xpc, Sequence[] sarr)
-		{
-			return call(xpc, sarr);
-		}
-
 		/// <summary>
 		/// Builds the name-to-function map for the public instance methods of a class. Each method
 		/// is offered under two keys, its bare name and name_arity (for example "add" and "add_2").
@@ -214,7 +204,7 @@ namespace com.weldelia.functions.extfn
 		[LineNumberTable(new byte[] { 13, 110 })]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public virtual net.sf.saxon.ma.map.MapItem call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
+		public override net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
 		{
 			net.sf.saxon.value.ObjectValue value = (net.sf.saxon.value.ObjectValue)(object)arguments[0].head();
 			return ObjectMap.toMap(context.getConfiguration(), value, null);

@@ -34,7 +34,7 @@ namespace com.weldelia.functions.extfn
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public virtual NodeInfo call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			Controller controller = context.getController();
 			Configuration configuration = controller.getConfiguration();
@@ -85,16 +85,6 @@ namespace com.weldelia.functions.extfn
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
 		protected internal virtual void setXMLReader(Configuration config, ParseOptions source)
 		{
-		}
-
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[LineNumberTable(32)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public virtual Sequence callSequence(XPathContext xpc, Sequence[] sarr)
-		{
-			return call(xpc, sarr);
 		}
 
 		[LineNumberTable(32)]

@@ -28,7 +28,7 @@ namespace com.weldelia.functions.extfn
 		[Signature("(Lnet/sf/saxon/expr/XPathContext;[Lnet/sf/saxon/om/Sequence;)Lnet/sf/saxon/om/ZeroOrOne<Lnet/sf/saxon/ma/map/MapItem;>;")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public virtual ZeroOrOne call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			Item item = arguments[0].head();
 			if (item is PedigreeValue)
@@ -60,16 +60,6 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PedigreeFn()
 		{
-		}
-
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[LineNumberTable(31)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public virtual Sequence callSequence(XPathContext xpc, Sequence[] sarr)
-		{
-			return call(xpc, sarr);
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace com.weldelia.functions.extfn
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public virtual StringValue call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			NodeInfo nodeInfo = (NodeInfo)(object)arguments[0].head();
 			// An empty first argument yields the empty string rather than an error.
@@ -117,16 +117,6 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Serialize()
 		{
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		[LineNumberTable(30)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		public virtual Sequence callSequence(XPathContext xpc, Sequence[] sarr)
-		{
-			return call(xpc, sarr);
 		}
 	}
 }

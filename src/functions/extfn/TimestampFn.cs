@@ -7,17 +7,10 @@ namespace com.weldelia.functions.extfn
 {
 	public class TimestampFn : SystemFunction
 	{
-		public virtual DateTimeValue call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			// Arguments and context are ignored; each call returns the current date and time.
 			return DateTimeValue.now();
-		}
-
-		/// <summary>
-		/// Forwards to call, passing context and arguments unchanged.
-		/// </summary>
-		public new virtual net.sf.saxon.om.Sequence __n2a6db8c5ae110059156facf4(XPathContext xpc, Sequence[] sarr) {
-			return call(xpc, sarr);
 		}
 			
 	}

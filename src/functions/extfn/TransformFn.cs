@@ -15,7 +15,7 @@ namespace com.weldelia.functions.extfn
 			transformerParams.put(qName.getStructuredQName(), typedValue);
 		}
 		
-		public virtual net.sf.saxon.om.ZeroOrOne call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
+		public override net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
 		{
 			try
 			{

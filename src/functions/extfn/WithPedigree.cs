@@ -29,7 +29,7 @@ namespace com.weldelia.functions.extfn
         159, 167, 105, 103})]
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::IKVM.Attributes.Throws("net.sf.saxon.trans.XPathException")]
-		public virtual net.sf.saxon.om.Item call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
+		public override net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
 		{
 			// head() gives only the first item of the argument, so any later items are ignored.
 			net.sf.saxon.om.Item theRoot = arguments[0].head();
@@ -45,16 +45,6 @@ namespace com.weldelia.functions.extfn
 		public WithPedigree() : 
 				base()
 		{
-		}
-
-		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		[global::IKVM.Attributes.Throws("net.sf.saxon.trans.XPathException")]
-		[global::IKVM.Attributes.LineNumberTable(22)]
-		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
-		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual global::net.sf.saxon.om.Sequence __n2a6db8c5ae110059156facf4(net.sf.saxon.expr.XPathContext xpc, global::net.sf.saxon.om.Sequence[] sarr)
-		{
-			return this.call(xpc, sarr);
 		}
 	}
 	

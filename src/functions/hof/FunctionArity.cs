@@ -9,7 +9,7 @@ namespace com.weldelia.functions.hof
         159, 189, 110})]
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::IKVM.Attributes.ThrowsAttribute("net.sf.saxon.trans.XPathException")]
-		public virtual global::net.sf.saxon.value.IntegerValue call(global::net.sf.saxon.expr.XPathContext context, global::net.sf.saxon.om.Sequence[] arguments)
+		public override global::net.sf.saxon.om.Sequence call(global::net.sf.saxon.expr.XPathContext context, global::net.sf.saxon.om.Sequence[] arguments)
 		{
 			// The cast means a non-function first item raises a cast exception rather than a typed
 			// error.
@@ -31,16 +31,6 @@ namespace com.weldelia.functions.hof
 		public override net.sf.saxon.value.IntegerValue[] getIntegerBounds()
 		{
 			return new net.sf.saxon.value.IntegerValue[]{net.sf.saxon.value.Int64Value.ZERO, net.sf.saxon.value.Int64Value.makeIntegerValue(65535L)};
-		}
-
-		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		[global::IKVM.Attributes.Throws("net.sf.saxon.trans.XPathException")]
-		[global::IKVM.Attributes.LineNumberTable(16)]
-		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
-		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual global::net.sf.saxon.om.Sequence __n2a6db8c5ae110059156facf4(net.sf.saxon.expr.XPathContext xpc, global::net.sf.saxon.om.Sequence[] sarr)
-		{
-			return this.call(xpc, sarr);
 		}
 	}
 	

@@ -24,7 +24,7 @@ namespace com.weldelia.functions.hof
 		[global::IKVM.Attributes.Throws("net.sf.saxon.trans.XPathException")]
 		[global::IKVM.Attributes.Signature("(Lnet/sf/saxon/expr/XPathContext;[Lnet/sf/saxon/om/Sequence;)Lnet/sf/saxon/om/ZeroOrOn" +
 			"e<Lnet/sf/saxon/value/QNameValue;>;")]
-		public virtual net.sf.saxon.om.ZeroOrOne call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
+		public override net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
 		{
 			// The first item of the argument is taken as the function whose name is wanted.
 			net.sf.saxon.om.Function f = (net.sf.saxon.om.Function) arguments[0].head();
@@ -56,16 +56,6 @@ namespace com.weldelia.functions.hof
 		public FunctionName() : 
 				base()
 		{
-		}
-		
-		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		[global::IKVM.Attributes.Throws("net.sf.saxon.trans.XPathException")]
-		[global::IKVM.Attributes.LineNumberTable(18)]
-		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
-		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual global::net.sf.saxon.om.Sequence __n2a6db8c5ae110059156facf4(net.sf.saxon.expr.XPathContext xpc, global::net.sf.saxon.om.Sequence[] sarr)
-		{
-			return this.call(xpc, sarr);
 		}
 	}
 	

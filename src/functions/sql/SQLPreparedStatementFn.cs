@@ -25,7 +25,7 @@ namespace com.weldelia.functions.sql
 		}
 
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public virtual net.sf.saxon.om.Function call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
+		public override net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
 		{
 			object connection = SQLFunctionSet.expectConnection(arguments[0], context);
 			// Only the first item of the second argument is used as the statement text.
@@ -71,13 +71,6 @@ namespace com.weldelia.functions.sql
 				throw new net.sf.saxon.trans.XPathException("sql:prepared-statement() failed: " + GetMessage(sqlException), "SXSQ0004", context);
 			}
 			return result;
-		}
-
-		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual net.sf.saxon.om.Sequence __n2a6db8c5ae110059156facf4(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
-		{
-			return call(context, arguments);
 		}
 
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]

@@ -227,7 +227,7 @@ namespace net.sf.saxon.expr
 		}
 
 		// The engine stand-in names no bytecode compiler of its own for an expression.
-		public virtual object getExpressionCompiler()
+		public virtual global::com.weldelia.ee.bytecode.ExpressionCompiler getExpressionCompiler()
 		{
 			return null;
 		}
@@ -340,7 +340,7 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("Expression.getStreamability is not available in the engine stand-in");
 		}
 
-		protected internal virtual object getStreamingAdjunct()
+		protected internal virtual global::com.weldelia.ee.stream.adjunct.StreamingAdjunct getStreamingAdjunct()
 		{
 			return null;
 		}

@@ -43,7 +43,7 @@ namespace net.sf.saxon.expr
 			return action;
 		}
 
-		public override object getExpressionCompiler()
+		public override global::com.weldelia.ee.bytecode.ExpressionCompiler getExpressionCompiler()
 		{
 			return null;
 		}

@@ -28,7 +28,7 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("UnaryExpression.getCardinality is not available in the engine stand-in");
 		}
 
-		public override object getExpressionCompiler()
+		public override global::com.weldelia.ee.bytecode.ExpressionCompiler getExpressionCompiler()
 		{
 			return null;
 		}

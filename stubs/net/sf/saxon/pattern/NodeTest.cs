@@ -56,7 +56,7 @@ namespace net.sf.saxon.pattern
 			throw new net.sf.saxon.trans.XPathException("NodeTest.getPrimitiveType is not available in the engine stand-in");
 		}
 
-		public virtual object getRequiredNodeNames()
+		public virtual global::java.util.Optional getRequiredNodeNames()
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeTest.getRequiredNodeNames is not available in the engine stand-in");
 		}

@@ -161,7 +161,7 @@ namespace net.sf.saxon.trans
 			throw new net.sf.saxon.trans.XPathException("SimpleMode.getRule is not available in the engine stand-in");
 		}
 
-		protected internal virtual global::net.sf.saxon.trans.rules.RuleSearchState makeRuleSearchState()
+		protected internal virtual global::net.sf.saxon.trans.rules.RuleSearchState makeRuleSearchState(global::net.sf.saxon.trans.rules.RuleChain chain, global::net.sf.saxon.expr.XPathContext context)
 		{
 			throw new net.sf.saxon.trans.XPathException("SimpleMode.makeRuleSearchState is not available in the engine stand-in");
 		}

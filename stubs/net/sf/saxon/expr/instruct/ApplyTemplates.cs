@@ -65,7 +65,7 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("ApplyTemplates.getExecutable is not available in the engine stand-in");
 		}
 
-		public override object getExpressionCompiler()
+		public override global::com.weldelia.ee.bytecode.ExpressionCompiler getExpressionCompiler()
 		{
 			return null;
 		}

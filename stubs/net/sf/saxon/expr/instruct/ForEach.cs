@@ -48,7 +48,7 @@ namespace net.sf.saxon.expr.instruct
 			return select;
 		}
 
-		public override object getExpressionCompiler()
+		public override global::com.weldelia.ee.bytecode.ExpressionCompiler getExpressionCompiler()
 		{
 			return null;
 		}

@@ -35,7 +35,7 @@ namespace net.sf.saxon.expr.instruct
 		{
 		}
 
-		public override object getExpressionCompiler()
+		public override global::com.weldelia.ee.bytecode.ExpressionCompiler getExpressionCompiler()
 		{
 			return null;
 		}

@@ -66,7 +66,7 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("TemplateRule.getSystemId is not available in the engine stand-in");
 		}
 
-		public virtual bool isActuallyStreamable(bool arg0, object arg1)
+		public virtual bool isActuallyStreamable(global::java.util.List reasons)
 		{
 			throw new net.sf.saxon.trans.XPathException("TemplateRule.isActuallyStreamable is not available in the engine stand-in");
 		}

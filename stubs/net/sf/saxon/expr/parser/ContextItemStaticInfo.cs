@@ -43,7 +43,7 @@ namespace net.sf.saxon.expr.parser
 
 		public static net.sf.saxon.expr.parser.ContextItemStaticInfo cye;
 
-		public virtual global::java.lang.Enum getContextItemPosture()
+		public virtual global::com.weldelia.ee.stream.Posture getContextItemPosture()
 		{
 			throw new net.sf.saxon.trans.XPathException("ContextItemStaticInfo.getContextItemPosture is not available in the engine stand-in");
 		}
