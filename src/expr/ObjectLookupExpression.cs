@@ -300,14 +300,5 @@ namespace com.weldelia.expr
 			string stringValue = groundedValue.getStringValue();
 			return new ItemMappingIterator(iter, new ObjectLookupExpression.PropertyMapper(configuration, stringValue, groundedValue));
 		}
-
-		[LineNumberTable((ushort)22)]
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Modifiers(Modifiers.Public | Modifiers.Bridge | Modifiers.Synthetic)]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		public override Expression __n81f4b52fe943571388837c7e(RebindingMap rebindings)
-		{
-			return this.copy(rebindings);
-		}
 	}
 }

@@ -3,11 +3,6 @@ namespace net.sf.saxon.expr.parser
 {
 	public class LookupExpression : net.sf.saxon.expr.Expression
 	{
-		public virtual global::net.sf.saxon.expr.Expression __n81f4b52fe943571388837c7e(global::net.sf.saxon.expr.parser.RebindingMap rebindings)
-		{
-			throw new net.sf.saxon.trans.XPathException("LookupExpression.__n81f4b52fe943571388837c7e is not available in the engine stand-in");
-		}
-
 		public LookupExpression()
 		{
 		}
