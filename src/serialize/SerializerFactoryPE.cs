@@ -96,7 +96,7 @@ namespace com.weldelia.serialize
         }
 
         [LineNumberTable(230)]
-        protected internal virtual net.sf.saxon.@event.ProxyReceiver newAttributeSorter(net.sf.saxon.@event.Receiver next, Properties outputProperties)
+        protected internal override net.sf.saxon.@event.ProxyReceiver newAttributeSorter(net.sf.saxon.@event.Receiver next, Properties outputProperties)
         {
             var attributeSorter = new AttributeSorter(next);
             attributeSorter.setOutputProperties(outputProperties);

@@ -1,7 +1,9 @@
 // Stand-in for the base engine's command-line Transform: -s: source, -xsl: stylesheet, -o: output
 // (else standard output). The engine's own XSLT compiler is not rebuilt: the stylesheet goes to
-// System.Xml.Xsl, which runs XSLT 1.0.
+// System.Xml.Xsl, which runs XSLT 1.0; its result is written through the configuration's serializer.
+using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
 using System.Xml.Xsl;
 using net.sf.saxon.trans;
 
@@ -52,18 +54,107 @@ namespace net.sf.saxon
 			}
 			try
 			{
-				XmlWriterSettings settings = transformer.OutputSettings.Clone();
-				settings.Encoding = new System.Text.UTF8Encoding(false);
-				using (System.IO.Stream stream = CommandLineHelper.openOutput(output))
-				using (XmlWriter writer = XmlWriter.Create(stream, settings))
+				// The result tree: System.Xml.Xsl writes into a holder element, whose content becomes a
+				// tiny tree that is sent into the receiver the configuration's serializer factory builds
+				// for the stylesheet's output properties.
+				net.sf.saxon.lib.SerializerFactory factory = config.getSerializerFactory();
+				global::java.util.Properties properties = outputProperties(xsl, factory);
+				XElement holder = new XElement("result");
+				using (XmlWriter writer = holder.CreateWriter())
 				{
 					transformer.Transform(source, writer);
+				}
+				XElement first = holder.Elements().FirstOrDefault();
+				if (properties.getProperty("method") == null && first != null && first.Name.NamespaceName.Length == 0 && first.Name.LocalName.ToLowerInvariant() == "html")
+				{
+					properties.setProperty("method", "html");
+				}
+				net.sf.saxon.tree.tiny.TinyBuilder builder = new net.sf.saxon.tree.tiny.TinyBuilder(config.makePipelineConfiguration());
+				builder.open();
+				builder.startDocument(0);
+				foreach (XNode node in holder.Nodes())
+				{
+					build(node, builder);
+				}
+				builder.endDocument();
+				builder.close();
+				using (System.IO.Stream stream = CommandLineHelper.openOutput(output))
+				{
+					global::javax.xml.transform.stream.StreamResult result = new global::javax.xml.transform.stream.StreamResult(global::java.io.OutputStream.wrap(stream));
+					net.sf.saxon.@event.Sender.send(builder.getCurrentRoot(), factory.getReceiver(result, new net.sf.saxon.serialize.SerializationProperties(properties), config.makePipelineConfiguration()), null);
 				}
 			}
 			catch (System.Exception e)
 			{
 				quit("Transformation failed: " + CommandLineHelper.oneLine(e), 2);
 			}
+		}
+
+		// The attributes of the stylesheet's xsl:output elements, those of other namespaces under their
+		// {uri}local names, each as the factory's checkOutputProperty lets it through; a prefixed
+		// method is expanded the same way.
+		private static global::java.util.Properties outputProperties(string xsl, net.sf.saxon.lib.SerializerFactory factory)
+		{
+			global::java.util.Properties properties = new global::java.util.Properties();
+			foreach (XElement output in XDocument.Load(xsl).Root.Elements(XName.Get("output", "http://www.w3.org/1999/XSL/Transform")))
+			{
+				foreach (XAttribute attribute in output.Attributes().Where(a => !a.IsNamespaceDeclaration))
+				{
+					string key = attribute.Name.NamespaceName.Length == 0 ? attribute.Name.LocalName : "{" + attribute.Name.NamespaceName + "}" + attribute.Name.LocalName;
+					string value = attribute.Value.Trim();
+					if (key == "method" && value.Contains(':'))
+					{
+						value = "{" + output.GetNamespaceOfPrefix(value.Substring(0, value.IndexOf(':'))).NamespaceName + "}" + value.Substring(value.IndexOf(':') + 1);
+					}
+					value = factory.checkOutputProperty(key, value);
+					if (value != null)
+					{
+						properties.setProperty(key, value);
+					}
+				}
+			}
+			return properties;
+		}
+
+		// Builds a node of the result into the tree, with its namespaces, attributes and children.
+		private static void build(XNode node, net.sf.saxon.@event.Receiver builder)
+		{
+			net.sf.saxon.expr.parser.Location loc = net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION;
+			if (node is XElement element)
+			{
+				builder.startElement(name(element.GetPrefixOfNamespace(element.Name.Namespace), element.Name), net.sf.saxon.type.Untyped.getInstance(), loc, 0);
+				foreach (XAttribute attribute in element.Attributes().Where(a => a.IsNamespaceDeclaration))
+				{
+					builder.@namespace(new net.sf.saxon.om.NamespaceBinding(attribute.Name.Namespace == XNamespace.None ? "" : attribute.Name.LocalName, attribute.Value), 0);
+				}
+				foreach (XAttribute attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration))
+				{
+					builder.attribute(name(attribute.Name.Namespace == XNamespace.None ? "" : element.GetPrefixOfNamespace(attribute.Name.Namespace), attribute.Name), net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC, global::java.lang.CharSequence.Cast(attribute.Value), loc, 0);
+				}
+				builder.startContent();
+				foreach (XNode child in element.Nodes())
+				{
+					build(child, builder);
+				}
+				builder.endElement();
+			}
+			else if (node is XText text)
+			{
+				builder.characters(global::java.lang.CharSequence.Cast(text.Value), loc, 0);
+			}
+			else if (node is XComment comment)
+			{
+				builder.comment(global::java.lang.CharSequence.Cast(comment.Value), loc, 0);
+			}
+			else if (node is XProcessingInstruction pi)
+			{
+				builder.processingInstruction(pi.Target, global::java.lang.CharSequence.Cast(pi.Data), loc, 0);
+			}
+		}
+
+		private static net.sf.saxon.om.NodeName name(string prefix, XName name)
+		{
+			return new net.sf.saxon.om.FingerprintedQName(prefix ?? "", name.NamespaceName, name.LocalName);
 		}
 
 		protected internal virtual void quit(string message, int code)

@@ -60,8 +60,11 @@ namespace net.sf.saxon.lib
 			throw new net.sf.saxon.trans.XPathException("SerializerFactory.getPropertySorter is not available in the engine stand-in");
 		}
 
-		// A receiver is its own destination; a stream result gets the XML emitter (the one output method
-		// of the stand-in).
+		// A receiver is its own destination. For a stream result the pipeline is built, as the engine
+		// builds it, through the factory's own members, so that a subclass's emitters, indenters,
+		// sorters and filters take part: the emitter of the method; an indenter when indent is yes (for
+		// XML also when canonical is yes); the attribute sorter when attribute-order is given or
+		// canonical is yes, the namespace sorter when canonical is yes; for text, the text filter.
 		public virtual net.sf.saxon.@event.Receiver getReceiver(global::javax.xml.transform.Result result, net.sf.saxon.serialize.SerializationProperties props, net.sf.saxon.@event.PipelineConfiguration pipe)
 		{
 			if (result is net.sf.saxon.@event.Receiver receiver)
@@ -72,14 +75,35 @@ namespace net.sf.saxon.lib
 			{
 				throw new net.sf.saxon.trans.XPathException("SerializerFactory.getReceiver for a " + result.GetType().Name + " is not available in the engine stand-in");
 			}
-			net.sf.saxon.serialize.XMLEmitter emitter = new net.sf.saxon.serialize.XMLEmitter();
-			emitter.setPipelineConfiguration(pipe);
-			emitter.setStreamResult((global::javax.xml.transform.stream.StreamResult)result);
-			if (props != null)
+			global::javax.xml.transform.stream.StreamResult stream = (global::javax.xml.transform.stream.StreamResult)result;
+			global::java.util.Properties properties = props == null || props.getProperties() == null ? new global::java.util.Properties() : props.getProperties();
+			string method = properties.getProperty("method", "xml");
+			if (method.StartsWith("{"))
 			{
-				emitter.setOutputProperties(props.getProperties());
+				return createSaxonSerializationMethod(method, props ?? new net.sf.saxon.serialize.SerializationProperties(properties), pipe, null, null, stream);
 			}
-			return emitter;
+			bool html = "html".Equals(method);
+			bool xhtml = "xhtml".Equals(method);
+			net.sf.saxon.serialize.Emitter emitter = "text".Equals(method) ? new net.sf.saxon.serialize.TEXTEmitter() : html ? newHTMLEmitter(properties) : xhtml ? newXHTMLEmitter(properties) : newXMLEmitter(properties);
+			emitter.setPipelineConfiguration(pipe);
+			emitter.setStreamResult(stream);
+			emitter.setOutputProperties(properties);
+			if ("text".Equals(method))
+			{
+				return addTextOutputFilter(emitter, properties);
+			}
+			string vendor = "{" + NamespaceConstant.SAXON + "}";
+			bool canonical = "yes".Equals(properties.getProperty(vendor + "canonical"));
+			net.sf.saxon.@event.Receiver next = emitter;
+			if ("yes".Equals(properties.getProperty("indent", html || xhtml ? "yes" : "no")) || (canonical && !html && !xhtml))
+			{
+				next = html ? newHTMLIndenter(next, properties) : xhtml ? newXHTMLIndenter(next, properties) : newXMLIndenter((net.sf.saxon.serialize.XMLEmitter)emitter, properties);
+			}
+			if (canonical || properties.getProperty(vendor + "attribute-order") != null)
+			{
+				next = newAttributeSorter(next, properties);
+			}
+			return canonical ? newNamespaceSorter(next, properties) : next;
 		}
 
 		public virtual net.sf.saxon.@event.Receiver getReceiver(object arg0)
@@ -124,7 +148,12 @@ namespace net.sf.saxon.lib
 
 		protected internal virtual net.sf.saxon.serialize.Emitter newXMLEmitter(global::java.util.Properties properties)
 		{
-			throw new net.sf.saxon.trans.XPathException("SerializerFactory.newXMLEmitter is not available in the engine stand-in");
+			return new net.sf.saxon.serialize.XMLEmitter();
+		}
+
+		protected internal virtual net.sf.saxon.@event.ProxyReceiver newAttributeSorter(net.sf.saxon.@event.Receiver next, global::java.util.Properties outputProperties)
+		{
+			throw new net.sf.saxon.trans.XPathException("SerializerFactory.newAttributeSorter is not available in the engine stand-in");
 		}
 
 		protected internal virtual net.sf.saxon.@event.ProxyReceiver newXMLIndenter(net.sf.saxon.serialize.XMLEmitter next, global::java.util.Properties outputProperties)

@@ -1,8 +1,8 @@
-// Stand-in for the base engine's HTML50Emitter: an emitter for that output method; the serializing is the
-// engine's own work and is not rebuilt.
+// Stand-in for the base engine's HTML50Emitter: an emitter for that output method, writing as
+// HTMLEmitter does.
 namespace net.sf.saxon.serialize
 {
-	public class HTML50Emitter : XMLEmitter
+	public class HTML50Emitter : HTMLEmitter
 	{
 	}
 }

@@ -1,34 +1,29 @@
-// Stand-in for the base engine's HTMLIndenter: the members that the files call or override.
+// Stand-in for the base engine's HTMLIndenter: indents as XMLIndenter does, taking HTML's inline
+// elements as text, since whitespace beside them would show.
 namespace net.sf.saxon.serialize
 {
-	public class HTMLIndenter : net.sf.saxon.@event.ProxyReceiver
+	public class HTMLIndenter : XMLIndenter
 	{
+		private static readonly global::System.Collections.Generic.HashSet<string> inlineElements = new global::System.Collections.Generic.HashSet<string>(global::System.StringComparer.OrdinalIgnoreCase)
+		{
+			"a", "abbr", "acronym", "b", "bdo", "big", "br", "button", "cite", "code", "dfn", "em", "font", "i", "img", "input", "kbd", "label", "q", "s", "samp", "select", "small", "span", "strike", "strong", "sub", "sup", "textarea", "tt", "u", "var"
+		};
+
 		public HTMLIndenter()
 		{
 		}
 
-		public HTMLIndenter(net.sf.saxon.@event.Receiver receiver0, string arg1) : base(receiver0)
+		public HTMLIndenter(net.sf.saxon.@event.Receiver receiver0, string arg1)
 		{
+			setUnderlyingReceiver(receiver0);
 			this.method = arg1;
 		}
 
 		private string method;
 
-		protected internal virtual int getIndentation()
+		protected internal override bool isInline(net.sf.saxon.om.NodeName name)
 		{
-			throw new net.sf.saxon.trans.XPathException("HTMLIndenter.getIndentation is not available in the engine stand-in");
-		}
-
-		protected internal virtual int getLineLength()
-		{
-			throw new net.sf.saxon.trans.XPathException("HTMLIndenter.getLineLength is not available in the engine stand-in");
-		}
-
-		private global::java.util.Properties outputProperties;
-
-		public virtual void setOutputProperties(global::java.util.Properties props)
-		{
-			this.outputProperties = props;
+			return inlineElements.Contains(name.getLocalPart());
 		}
 	}
 }

@@ -27,9 +27,10 @@ namespace net.sf.saxon.trans
 			return global::java.lang.CharSequence.Cast(sequence0 == null ? "()" : "(" + sequence0.GetType().Name + ")");
 		}
 
+		// A name or value quoted for a message.
 		public static string wrap(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Err.wrap is not available in the engine stand-in");
+			return "\"" + arg0 + "\"";
 		}
 
 		public static string wrap(object arg0, int arg1)

@@ -21,12 +21,19 @@ namespace net.sf.saxon.value
 
 		public static bool isWhite(global::java.lang.CharSequence charSequence0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Whitespace.isWhite is not available in the engine stand-in");
+			foreach (char c in charSequence0.toString())
+			{
+				if (!isWhitespace(c))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		public static bool isWhitespace(char arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Whitespace.isWhitespace is not available in the engine stand-in");
+			return arg0 == ' ' || arg0 == '\t' || arg0 == '\n' || arg0 == '\r';
 		}
 
 		public static global::java.lang.CharSequence normalizeWhitespace(global::java.lang.CharSequence charSequence0)
@@ -36,7 +43,9 @@ namespace net.sf.saxon.value
 
 		public static string trim(object arg0)
 		{
-			return arg0 == null ? null : arg0.ToString().Trim(' ', '\t', '\n', '\r');
+			// A CharSequence holding null is null too.
+			object text = arg0 is global::java.lang.CharSequence cs ? cs.ToObject() : arg0;
+			return text == null ? null : text.ToString().Trim(' ', '\t', '\n', '\r');
 		}
 
 		public static global::java.lang.CharSequence trimWhitespace(global::java.lang.CharSequence charSequence0)

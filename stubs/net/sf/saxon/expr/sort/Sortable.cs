@@ -3,5 +3,8 @@ namespace net.sf.saxon.expr.sort
 {
 	public interface Sortable
 	{
+		int compare(int a, int b);
+
+		void swap(int a, int b);
 	}
 }
