@@ -64,6 +64,7 @@ namespace net.sf.saxon
 				{
 					transformer.Transform(source, writer);
 				}
+				// With no method given, a result whose first element is html takes the html method.
 				XElement first = holder.Elements().FirstOrDefault();
 				if (properties.getProperty("method") == null && first != null && first.Name.NamespaceName.Length == 0 && first.Name.LocalName.ToLowerInvariant() == "html")
 				{
