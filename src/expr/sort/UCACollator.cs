@@ -445,7 +445,7 @@ namespace com.weldelia.expr.sort{
         {
             // The key is built from the bytes of ICU's own collation key, so keys compare in the
             // same order as compare().
-            return new com.weldelia.expr.sort.UCACollationKey(source, java.lang.String.newhelper(this.uca.getCollationKey(source).toByteArray()));
+            return new com.weldelia.expr.sort.UCACollationKey(source, java.lang.String.newhelper(this.uca.getCollationKey(source).toByteArray(), "ISO-8859-1"));
         }
 
         /// <summary>

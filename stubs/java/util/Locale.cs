@@ -10,6 +10,7 @@ namespace java.util
 		public static readonly Locale ROOT = new Locale("");
 
 		private readonly string language;
+		private readonly string script = "";
 		private readonly string country;
 		private readonly string variant;
 
@@ -28,6 +29,11 @@ namespace java.util
 			this.variant = variant ?? "";
 		}
 
+		private Locale(string language, string script, string country, string variant) : this(language, country, variant)
+		{
+			this.script = script;
+		}
+
 		public static Locale getDefault()
 		{
 			string name = global::System.Globalization.CultureInfo.CurrentCulture.Name;
@@ -37,7 +43,9 @@ namespace java.util
 		public static Locale forLanguageTag(string tag)
 		{
 			string[] parts = tag.Split('-', '_');
-			return new Locale(parts[0], parts.Length > 1 ? parts[1] : "", parts.Length > 2 ? parts[2] : "");
+			// A subtag of four letters after the language is the script (sr-Latn-RS), not the country.
+			int i = parts.Length > 1 && parts[1].Length == 4 && global::System.Linq.Enumerable.All(parts[1], char.IsAsciiLetter) ? 2 : 1;
+			return new Locale(parts[0], i == 2 ? parts[1] : "", parts.Length > i ? parts[i] : "", parts.Length > i + 1 ? parts[i + 1] : "");
 		}
 
 		public static Locale[] getAvailableLocales()
@@ -72,7 +80,20 @@ namespace java.util
 
 		public string getDisplayCountry()
 		{
-			return country.Length == 0 ? "" : new global::System.Globalization.RegionInfo(country).EnglishName;
+			if (country.Length == 0)
+			{
+				return "";
+			}
+			try
+			{
+				return new global::System.Globalization.RegionInfo(country).EnglishName;
+			}
+			catch (global::System.ArgumentException)
+			{
+				// .NET takes some region codes (EH, DG, EA, IC) only inside a culture name; Java shows an unknown code as it is.
+				global::System.Globalization.CultureInfo culture = global::System.Linq.Enumerable.FirstOrDefault(global::System.Globalization.CultureInfo.GetCultures(global::System.Globalization.CultureTypes.SpecificCultures), c => c.Name.EndsWith("-" + country));
+				return culture == null ? country : new global::System.Globalization.RegionInfo(culture.Name).EnglishName;
+			}
 		}
 
 		public string getDisplayVariant()
@@ -82,7 +103,7 @@ namespace java.util
 
 		public string toLanguageTag()
 		{
-			return language.Length == 0 ? "und" : language + (country.Length > 0 ? "-" + country : "") + (variant.Length > 0 ? "-" + variant : "");
+			return language.Length == 0 ? "und" : language + (script.Length > 0 ? "-" + script : "") + (country.Length > 0 ? "-" + country : "") + (variant.Length > 0 ? "-" + variant : "");
 		}
 
 		// The .NET culture named by this locale, or the invariant culture if .NET does not know it.
@@ -90,7 +111,7 @@ namespace java.util
 		{
 			try
 			{
-				return global::System.Globalization.CultureInfo.GetCultureInfo(language + (country.Length > 0 ? "-" + country : ""));
+				return global::System.Globalization.CultureInfo.GetCultureInfo(language + (script.Length > 0 ? "-" + script : "") + (country.Length > 0 ? "-" + country : ""));
 			}
 			catch (global::System.Globalization.CultureNotFoundException)
 			{
@@ -100,7 +121,7 @@ namespace java.util
 
 		public override bool equals(object obj)
 		{
-			return obj is Locale l && l.language == language && l.country == country && l.variant == variant;
+			return obj is Locale l && l.language == language && l.script == script && l.country == country && l.variant == variant;
 		}
 
 		public override int hashCode()

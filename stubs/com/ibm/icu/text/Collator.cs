@@ -1,4 +1,4 @@
-// Stand-in for ICU's com.ibm.icu.text.Collator: hands on to ICU4N's Collator.
+// Stand-in for ICU's com.ibm.icu.text.Collator: hands on to ICU4N's Collator (by collation keys where reorder codes are set).
 namespace com.ibm.icu.text
 {
 	public class Collator : java.lang.Object, java.util.Comparator
@@ -45,12 +45,17 @@ namespace com.ibm.icu.text
 
 		public virtual int compare(string source, string target)
 		{
+			// ICU4N's fast path for Latin text ignores reordering; its collation keys heed it, as ICU does.
+			if (icu.GetReorderCodes().Length > 0)
+			{
+				return icu.GetCollationKey(source).CompareTo(icu.GetCollationKey(target));
+			}
 			return icu.Compare(source, target);
 		}
 
 		public virtual int compare(object a, object b)
 		{
-			return icu.Compare(a?.ToString(), b?.ToString());
+			return compare(a?.ToString(), b?.ToString());
 		}
 
 		public virtual CollationKey getCollationKey(string source)
