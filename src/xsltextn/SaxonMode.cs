@@ -133,7 +133,7 @@ namespace com.weldelia.xsltextn
         }
         
         [global::IKVM.Attributes.Throws("net.sf.saxon.trans.XPathException")]
-        public override global::net.sf.saxon.expr.Expression compile(global::net.sf.saxon.instruct.Executable exec)
+        public override global::net.sf.saxon.expr.Expression compile(global::net.sf.saxon.style.Compilation exec, global::net.sf.saxon.style.ComponentDeclaration decl)
         {
             // Everything happens while attributes are prepared, so no runtime expression is
             // produced.

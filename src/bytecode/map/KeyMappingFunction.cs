@@ -1,7 +1,7 @@
 using System;
 using IKVM.Runtime;
 using java.lang;
-using com.weldelia.bytecode.util;
+using com.weldelia.ee.bytecode.util;
 using javax.xml.transform;
 using net.sf.saxon.expr;
 using net.sf.saxon.om;

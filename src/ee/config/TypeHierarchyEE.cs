@@ -20,6 +20,39 @@ namespace com.weldelia.ee.config
 		}
 		
 		/// <summary>
+		/// Returns the relationship of two schema types: 0 same, 1 the first subsumes the second,
+		/// 2 the first is subsumed by the second, 3 they overlap, 4 they are disjoint.
+		/// </summary>
+		[LineNumberTable(new byte[] { 79, 105, 130, 104, 130, 104, 130, 120, 130, 120, 130, 130, 103, 99, 130, 105, 162, 130, 103, 99, 130, 105, 162 }), MethodImpl(MethodImplOptions.NoInlining)]
+		public override int schemaTypeRelationship(SchemaType s1, SchemaType s2) {
+			if (s1.isSameType(s2))
+				return 0;
+			if (s1 is AnyType)
+				return 1;
+			if (s2 is AnyType)
+				return 2;
+			// Untyped has no derivation link to these atomic types but shares instances with them,
+			// so they overlap.
+			if (s1 is Untyped && (s2 == BuiltInAtomicType.ANY_ATOMIC || s2 == BuiltInAtomicType.UNTYPED_ATOMIC))
+				return 3;
+			if (s2 is Untyped && (s1 == BuiltInAtomicType.ANY_ATOMIC || s1 == BuiltInAtomicType.UNTYPED_ATOMIC))
+				return 3;
+			// s2 among the strict ancestors of s1 means s1 derives from s2, and the reverse.
+			for (SchemaType t1 = s1.getBaseType(); t1 != null; t1 = t1.getBaseType())
+			{
+				if (t1.isSameType(s2))
+					return 2;
+			}
+			for (SchemaType t2 = s2.getBaseType(); t2 != null; t2 = t2.getBaseType())
+			{
+				if (t2.isSameType(s1))
+					return 1;
+			}
+			// With no derivation link either way, the types are reported as disjoint.
+			return 4;
+		}
+		
+		/// <summary>
 		/// Returns the relationship code for the content of two node tests; from the switch below,
 		/// 0 means same, 1 and 2 mean one subsumes the other, 3 means overlap.
 		/// </summary>

@@ -121,7 +121,7 @@ namespace com.weldelia.functions.hof
 		}
 
 		[HideFromJava]
-		net.sf.saxon.om.SequenceIterator net.sf.saxon.om.Sequence.iterate()
+		public override net.sf.saxon.om.SequenceIterator iterate()
 		{
 			return getTypedValue();
 		}

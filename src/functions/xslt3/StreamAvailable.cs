@@ -55,7 +55,7 @@ namespace com.weldelia.functions.xslt3
 		}
 		
 		/// <exception cref="net.sf.saxon.trans.XPathException"> </exception>
-		public virtual net.sf.saxon.value.BooleanValue call(XPathContext context, Sequence[] arguments)
+		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			// Only the first item of the argument is used, and its string value is taken as the
 			// URI, resolved against the static base URI.
@@ -63,7 +63,7 @@ namespace com.weldelia.functions.xslt3
 		}
 		
 		/// <summary>
-		/// The explicit interface member forwards to the typed overload so that callers holding a
+		/// The explicit interface member forwards to call above so that callers holding a
 		/// Callable receive the same BooleanValue.
 		/// </summary>
 		Sequence Callable.call(XPathContext context, Sequence[] arguments)

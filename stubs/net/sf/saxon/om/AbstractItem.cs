@@ -58,7 +58,7 @@ namespace net.sf.saxon.om
 			throw new net.sf.saxon.trans.XPathException("AbstractItem.head is not available in the engine stand-in");
 		}
 
-		public virtual object iterate()
+		public virtual net.sf.saxon.om.SequenceIterator iterate()
 		{
 			throw new net.sf.saxon.trans.XPathException("AbstractItem.iterate is not available in the engine stand-in");
 		}
