@@ -1,10 +1,16 @@
 // Stand-in for the base engine's Configuration. newConfiguration creates the class named
 // com.weldelia.config.EnterpriseConfiguration where the build holds it, as the engine looks it up
-// by name, else this plain configuration, which has no licence to report.
+// by name, else this plain configuration, which has no licence to report. A new configuration
+// initializes the platform with itself first, as the engine does.
 namespace net.sf.saxon
 {
 	public class Configuration : java.lang.Object
 	{
+		public Configuration()
+		{
+			getPlatform().initialize(this);
+		}
+
 		public static Configuration newConfiguration()
 		{
 			global::System.Type type = typeof(Configuration).Assembly.GetType("com.weldelia.config.EnterpriseConfiguration");
@@ -712,7 +718,7 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.serialize.SerializationProperties obtainDefaultSerializationProperties()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.obtainDefaultSerializationProperties is not available in the engine stand-in");
+			return new net.sf.saxon.serialize.SerializationProperties(new global::java.util.Properties());
 		}
 
 		public virtual net.sf.saxon.expr.parser.Optimizer obtainOptimizer()

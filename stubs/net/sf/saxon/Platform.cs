@@ -23,6 +23,10 @@ namespace net.sf.saxon
 			return false;
 		}
 
+		public virtual void initialize(net.sf.saxon.Configuration config)
+		{
+		}
+
 		public virtual bool isJava()
 		{
 			return false;

@@ -1,9 +1,17 @@
-// Stand-in for the base engine's Version: the members that the files call or override.
+// Stand-in for the base engine's Version: the members that the files call or override. The
+// platform is com.weldelia.config.DotNetPlatformPE where the build holds it, looked up by name as the
+// engine does, else the plain DotNetPlatform.
 namespace net.sf.saxon
 {
 	public class Version : java.lang.Object
 	{
-		public static net.sf.saxon.Platform platform = new net.sf.saxon.dotnet.DotNetPlatform();
+		public static net.sf.saxon.Platform platform = makePlatform();
+
+		private static net.sf.saxon.Platform makePlatform()
+		{
+			global::System.Type type = typeof(Version).Assembly.GetType("com.weldelia.config.DotNetPlatformPE");
+			return type == null ? new net.sf.saxon.dotnet.DotNetPlatform() : (net.sf.saxon.Platform)global::System.Activator.CreateInstance(type);
+		}
 
 		public static object softwareEdition;
 

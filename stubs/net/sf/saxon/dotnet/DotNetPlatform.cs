@@ -17,10 +17,6 @@ namespace net.sf.saxon.dotnet
 			return false;
 		}
 
-		public virtual void initialize(net.sf.saxon.Configuration config)
-		{
-		}
-
 		public virtual net.sf.saxon.lib.StringCollator makeUcaCollator(string uri, net.sf.saxon.Configuration config)
 		{
 			throw new net.sf.saxon.trans.XPathException("DotNetPlatform.makeUcaCollator is not available in the engine stand-in");

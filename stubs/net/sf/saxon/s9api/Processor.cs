@@ -1,4 +1,6 @@
-// Stand-in for the base engine's Processor: the members that the files call or override.
+// Stand-in for the base engine's Processor: the members that the files call or override. Its schema
+// manager is the layer's com.weldelia.ee.s9api.SchemaManagerImpl, made by name, when the
+// configuration is the layer's enterprise one, as the engine does; else there is none.
 namespace net.sf.saxon.s9api
 {
 	public class Processor : java.lang.Object
@@ -18,6 +20,18 @@ namespace net.sf.saxon.s9api
 		public virtual global::java.lang.Boolean getConfigurationProperty(net.sf.saxon.lib.Feature feature0)
 		{
 			return java.lang.Boolean.valueOf(config.getBooleanProperty(feature0));
+		}
+
+		private net.sf.saxon.s9api.SchemaManager schemaManager;
+
+		public virtual net.sf.saxon.s9api.SchemaManager getSchemaManager()
+		{
+			global::System.Type type = typeof(Processor).Assembly.GetType("com.weldelia.ee.s9api.SchemaManagerImpl");
+			if (schemaManager == null && type != null && config.getEditionCode() == "EE")
+			{
+				schemaManager = (net.sf.saxon.s9api.SchemaManager)global::System.Activator.CreateInstance(type, this);
+			}
+			return schemaManager;
 		}
 
 		public virtual net.sf.saxon.Configuration getUnderlyingConfiguration()
