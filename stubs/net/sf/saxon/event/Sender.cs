@@ -3,7 +3,8 @@ namespace net.sf.saxon.@event
 {
 	public class Sender : java.lang.Object
 	{
-		// A node is copied; a stream source is parsed by System.Xml, its events passed on as they come.
+		// A node is copied; a stream source is parsed by System.Xml, its events passed on as they come,
+		// through the parse options' filters.
 		public static void send(global::javax.xml.transform.Source source0, object arg1, net.sf.saxon.lib.ParseOptions parseOptions2)
 		{
 			Receiver @out = (Receiver)arg1;
@@ -12,6 +13,11 @@ namespace net.sf.saxon.@event
 			if (rule != null)
 			{
 				@out = rule.makeStripper(@out);
+			}
+			// Each filter factory's filter goes in front, the first added seeing the events first.
+			for (int i = parseOptions2 == null ? 0 : parseOptions2.getFilters().size(); i > 0; i--)
+			{
+				@out = ((FilterFactory)parseOptions2.getFilters().get(i - 1)).makeFilter(@out);
 			}
 			net.sf.saxon.expr.parser.Location loc = net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION;
 			if (source0 is net.sf.saxon.om.NodeInfo || source0 is net.sf.saxon.om.TreeInfo)

@@ -13,6 +13,7 @@ namespace net.sf.saxon.lib
 			{
 				field.SetValue(this, field.GetValue(parseOptions0));
 			}
+			filters = new global::java.util.ArrayList(parseOptions0.filters);
 		}
 
 		public virtual void addFilter(object arg0)
@@ -21,6 +22,11 @@ namespace net.sf.saxon.lib
 		}
 
 		private global::java.util.ArrayList filters = new global::java.util.ArrayList();
+
+		public virtual global::java.util.List getFilters()
+		{
+			return filters;
+		}
 
 		public static void close(global::javax.xml.transform.Source source0)
 		{

@@ -1,13 +1,14 @@
 // Stand-in for the base engine's AbstractNumberer: the members that the files call or override.
+// The layer asks for lower-case words with 1; upper and title case have numbers of their own.
 namespace net.sf.saxon.expr.number
 {
 	public class AbstractNumberer : net.sf.saxon.lib.Numberer
 	{
-		public int LOWER_CASE;
+		public const int LOWER_CASE = 1;
 
-		public int TITLE_CASE;
+		public const int TITLE_CASE = 2;
 
-		public int UPPER_CASE;
+		public const int UPPER_CASE = 0;
 
 		public virtual string dayName(int day, int minWidth, int maxWidth)
 		{

@@ -11,9 +11,9 @@ namespace net.sf.saxon.expr.parser
 
 		public string currentTokenValue;
 
-		public const int DEFAULT_STATE = 2;
+		public const int DEFAULT_STATE = 0;
 
-		public const int SEQUENCE_TYPE_STATE = 3;
+		public const int SEQUENCE_TYPE_STATE = 2;
 
 		public virtual void lookAhead()
 		{

@@ -64,15 +64,16 @@ namespace net.sf.saxon.functions.registry
 			return e;
 		}
 
-		// Registers the same entry again under each arity from min to max.
-		public virtual void registerReducedArityVariants(string name, int min, int max)
+		// Registers the entry keyed "name#arity" again under each arity from min to max.
+		public virtual void registerReducedArityVariants(string key, int min, int max)
 		{
 			Entry master;
-			if (!functionTable.TryGetValue(name + "#" + max, out master))
+			if (!functionTable.TryGetValue(key, out master))
 			{
 				return;
 			}
-			for (int arity = min; arity < max; arity++)
+			string name = key.Substring(0, key.IndexOf('#'));
+			for (int arity = min; arity <= max; arity++)
 			{
 				Entry e = master.copy();
 				e.arity = arity;
