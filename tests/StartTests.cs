@@ -23,7 +23,7 @@ public class StartTests
 	}
 
 	// The namespace of the vendor's serialization parameters, as the layer's serializer names it.
-	private const string Vendor = "http://saxon.sf.net/";
+	private const string Vendor = net.sf.saxon.lib.NamespaceConstant.SAXON;
 
 	// A stylesheet with indent="yes" and the vendor serialization parameter given on its xsl:output.
 	private static string Stylesheet(string vendorParameter)
