@@ -24,9 +24,10 @@ namespace net.sf.saxon.om
 			fingerprint = namePool1.allocateFingerprint(structuredQName0.getURI(), structuredQName0.getLocalPart());
 		}
 
-		public static object fromClarkName(string arg0)
+		public static FingerprintedQName fromClarkName(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("FingerprintedQName.fromClarkName is not available in the engine stand-in");
+			net.sf.saxon.om.StructuredQName name = net.sf.saxon.om.StructuredQName.fromClarkName(arg0);
+			return new FingerprintedQName("", name.getURI(), name.getLocalPart());
 		}
 
 		public override string getURI()

@@ -1,4 +1,4 @@
-// Stand-in for the base engine's XMLEmitter: writes the events that reach it as XML.
+// Stand-in for the base engine's XMLEmitter: writes the events that reach it as XML, in the output encoding.
 namespace net.sf.saxon.serialize
 {
 	public class XMLEmitter : net.sf.saxon.serialize.Emitter
@@ -43,9 +43,19 @@ namespace net.sf.saxon.serialize
 			writeAttribute(nameCode.getDisplayName(), value);
 		}
 
+		// What goes before the next attribute instead of a space: set by an indenter that breaks a long
+		// start tag, as a new line indented by so many spaces.
+		private int indentForNextAttribute = -1;
+
+		public virtual void setIndentForNextAttribute(int indent)
+		{
+			indentForNextAttribute = indent;
+		}
+
 		private void writeAttribute(string name, global::java.lang.CharSequence value)
 		{
-			buffer.write(" " + name + "=\"");
+			buffer.write((indentForNextAttribute < 0 ? " " : "\n" + new string(' ', indentForNextAttribute)) + name + "=\"");
+			indentForNextAttribute = -1;
 			writeEscape(value, true);
 			buffer.write("\"");
 		}
@@ -81,10 +91,38 @@ namespace net.sf.saxon.serialize
 			return "/>";
 		}
 
-		// What goes before the content: the XML declaration unless omit-xml-declaration is yes.
+		// What goes before the content: the XML declaration, naming the output encoding, unless
+		// omit-xml-declaration is yes.
 		protected internal virtual string declaration()
 		{
-			return outputProperties != null && outputProperties.getProperty("omit-xml-declaration") == "yes" ? "" : "<?xml version=\"1.0\" encoding=\"UTF-8\"?>";
+			return outputProperties != null && outputProperties.getProperty("omit-xml-declaration") == "yes" ? "" : "<?xml version=\"1.0\" encoding=\"" + getEncodingName() + "\"?>";
+		}
+
+		// The encoding property, UTF-8 when none is given.
+		protected internal virtual string getEncodingName()
+		{
+			return outputProperties == null ? "UTF-8" : outputProperties.getProperty("encoding", "UTF-8");
+		}
+
+		private global::System.Text.Encoding encoding;
+
+		// The output encoding, refusing a character that it cannot hold.
+		private global::System.Text.Encoding getOutputEncoding()
+		{
+			return encoding ??= global::System.Text.Encoding.GetEncoding(getEncodingName(), global::System.Text.EncoderFallback.ExceptionFallback, global::System.Text.DecoderFallback.ExceptionFallback);
+		}
+
+		private bool canEncode(string character)
+		{
+			try
+			{
+				getOutputEncoding().GetByteCount(character);
+				return true;
+			}
+			catch (global::System.Text.EncoderFallbackException)
+			{
+				return false;
+			}
 		}
 
 		public override void close()
@@ -99,7 +137,7 @@ namespace net.sf.saxon.serialize
 			}
 			bool opened = outputStream == null && (streamResult == null || streamResult.getOutputStream() == null);
 			global::java.io.OutputStream stream = makeOutputStream();
-			stream.write(new global::System.Text.UTF8Encoding(false).GetBytes(text));
+			stream.write(getOutputEncoding().GetBytes(text));
 			stream.flush();
 			if (opened)
 			{
@@ -123,7 +161,8 @@ namespace net.sf.saxon.serialize
 
 		// Markup characters are escaped (in an attribute also quotes and the whitespace that a parser
 		// would normalize); with escapeNonAscii, characters above ASCII go through the character-reference
-		// generator. A zero character switches escaping off, and the next one on again.
+		// generator, as does a character that the output encoding cannot hold. A zero character switches
+		// escaping off, and the next one on again.
 		protected internal virtual void writeEscape(global::java.lang.CharSequence chars, bool inAttribute)
 		{
 			string text = chars.toString();
@@ -147,7 +186,7 @@ namespace net.sf.saxon.serialize
 				{
 					buffer.write("&#x" + ((int)c).ToString("X") + ";");
 				}
-				else if (c > 127 && escapeNonAscii != null && escapeNonAscii.booleanValue())
+				else if (c > 127 && ((escapeNonAscii != null && escapeNonAscii.booleanValue()) || !canEncode(text.Substring(i, char.IsSurrogatePair(text, i) ? 2 : 1))))
 				{
 					int code = char.IsSurrogatePair(text, i) ? char.ConvertToUtf32(text[i], text[++i]) : c;
 					((CharacterReferenceGenerator)(characterReferenceGenerator ?? HexCharacterReferenceGenerator.instance)).outputCharacterReference(code, buffer);

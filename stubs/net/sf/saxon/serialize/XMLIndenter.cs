@@ -1,7 +1,9 @@
 // Stand-in for the base engine's XMLIndenter: starts each element, comment and processing instruction
 // on a new line indented by getIndentation() spaces a level, and an end tag too after element
 // content; nothing is added inside an element that holds text, and whitespace-only text elsewhere is
-// dropped, as the indentation takes its place.
+// dropped, as the indentation takes its place. A blank line goes before an element that
+// isDoubleSpaced names, and an attribute that would take its start tag past getLineLength() starts a
+// new line under the first attribute.
 namespace net.sf.saxon.serialize
 {
 	public class XMLIndenter : net.sf.saxon.@event.ProxyReceiver
@@ -23,11 +25,16 @@ namespace net.sf.saxon.serialize
 
 		private bool afterStartTag;
 
-		private void indent()
+		// The column that the open start tag has reached, and that of its first attribute (-1 before it).
+		private int column;
+
+		private int attributeColumn;
+
+		private void indent(bool doubleSpaced = false)
 		{
 			if (written && textLevel > level)
 			{
-				nextReceiver.characters(global::java.lang.CharSequence.Cast("\n" + new string(' ', level * getIndentation())), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 0);
+				nextReceiver.characters(global::java.lang.CharSequence.Cast((doubleSpaced ? "\n\n" : "\n") + new string(' ', level * getIndentation())), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 0);
 			}
 			written = true;
 		}
@@ -38,10 +45,28 @@ namespace net.sf.saxon.serialize
 			{
 				textLevel = System.Math.Min(textLevel, level);
 			}
-			indent();
+			indent(isDoubleSpaced(nameCode));
 			base.startElement(nameCode, typeCode, location, properties);
+			column = level * getIndentation() + 1 + nameCode.getDisplayName().Length;
+			attributeColumn = -1;
 			level++;
 			afterStartTag = true;
+		}
+
+		public override void attribute(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SimpleType typeCode, global::java.lang.CharSequence value, net.sf.saxon.expr.parser.Location locationId, int properties)
+		{
+			int length = nameCode.getDisplayName().Length + value.length() + 4;
+			if (attributeColumn < 0)
+			{
+				attributeColumn = column + 1;
+			}
+			else if (column + length > getLineLength() && nextReceiver is XMLEmitter emitter)
+			{
+				emitter.setIndentForNextAttribute(attributeColumn);
+				column = attributeColumn - 1;
+			}
+			column += length;
+			base.attribute(nameCode, typeCode, value, locationId, properties);
 		}
 
 		public override void endElement()
@@ -103,7 +128,7 @@ namespace net.sf.saxon.serialize
 
 		protected internal virtual bool isDoubleSpaced(net.sf.saxon.om.NodeName name)
 		{
-			throw new net.sf.saxon.trans.XPathException("XMLIndenter.isDoubleSpaced is not available in the engine stand-in");
+			return false;
 		}
 
 		private global::java.util.Properties outputProperties;
