@@ -169,7 +169,7 @@ namespace net.sf.saxon
 
 		public net.sf.saxon.s9api.Processor processor;
 
-		public int repeat;
+		public int repeat = 1;
 
 		public bool schemaAware;
 
@@ -197,9 +197,10 @@ namespace net.sf.saxon
 			return java.lang.System.nanoTime();
 		}
 
+		// The sources as given.
 		public virtual global::java.util.List preprocess(global::java.util.ArrayList arrayList0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Transform.preprocess is not available in the engine stand-in");
+			return arrayList0;
 		}
 
 		public virtual void processFile(global::javax.xml.transform.Source source0, net.sf.saxon.s9api.XsltExecutable xsltExecutable1, global::java.io.File file2, net.sf.saxon.trans.CommandLineOptions commandLineOptions3, net.sf.saxon.lib.StandardLogger standardLogger4)

@@ -61,6 +61,8 @@ namespace net.sf.saxon.lib
 
 		public static readonly Feature TIMING = new Feature("http://saxon.sf.net/feature/TIMING", 222, true, java.lang.Boolean.FALSE);
 
+		public static readonly Feature TRACE_LISTENER = new Feature(FeatureKeys.TRACE_LISTENER, 223, false, null);
+
 		public Feature(string name, int code, bool isBoolean, object defaultValue)
 		{
 			this.name = name;

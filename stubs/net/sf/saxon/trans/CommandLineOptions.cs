@@ -54,29 +54,48 @@ namespace net.sf.saxon.trans
 		{
 		}
 
+		// The stylesheet named, or none when no name is given.
 		public static global::java.util.List buildStylesheetFileList(net.sf.saxon.Configuration configuration0, string arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("CommandLineOptions.buildStylesheetFileList is not available in the engine stand-in");
+			global::java.util.ArrayList list = new global::java.util.ArrayList();
+			if (arg1 != null)
+			{
+				list.add(arg1);
+			}
+			return list;
 		}
 
+		// A name that is a URI of a scheme the resolver reads rather than a file name.
 		public static bool isImplicitURI(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("CommandLineOptions.isImplicitURI is not available in the engine stand-in");
+			return arg0.StartsWith("http:") || arg0.StartsWith("https:") || arg0.StartsWith("file:") || arg0.StartsWith("classpath:");
 		}
 
+		// Adds a source for the file, or for each file of the directory, named (read as a URI when
+		// useURLs); true when it named a directory.
 		public static bool loadDocuments(string arg0, bool arg1, object arg2, bool arg3, global::java.util.ArrayList arrayList4)
 		{
-			throw new net.sf.saxon.trans.XPathException("CommandLineOptions.loadDocuments is not available in the engine stand-in");
+			if (!arg1 && System.IO.Directory.Exists(arg0))
+			{
+				foreach (string file in System.IO.Directory.GetFiles(arg0))
+				{
+					arrayList4.add(new global::javax.xml.transform.stream.StreamSource(new System.Uri(System.IO.Path.GetFullPath(file)).AbsoluteUri));
+				}
+				return true;
+			}
+			arrayList4.add(new global::javax.xml.transform.stream.StreamSource(arg1 ? arg0 : new System.Uri(System.IO.Path.GetFullPath(arg0)).AbsoluteUri));
+			return false;
 		}
 
-		public static object showExecutionTimeNano(long arg0)
+		public static string showExecutionTimeNano(long arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("CommandLineOptions.showExecutionTimeNano is not available in the engine stand-in");
+			return (arg0 / 1e6).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture) + "ms";
 		}
 
+		// Schema-aware when -sa is on, or validation of the source (-val) is asked for.
 		public virtual bool testIfSchemaAware()
 		{
-			throw new net.sf.saxon.trans.XPathException("CommandLineOptions.testIfSchemaAware is not available in the engine stand-in");
+			return "on".Equals(getOptionValue("sa")) || getOptionValue("val") != null;
 		}
 	}
 }
