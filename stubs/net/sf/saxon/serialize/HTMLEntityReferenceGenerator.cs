@@ -1,5 +1,5 @@
-// Stand-in for the base engine's HTMLEntityReferenceGenerator: writes a character by its HTML entity
-// name where .NET knows one, else as a decimal or hexadecimal character reference.
+// Stand-in for the base engine's HTMLEntityReferenceGenerator: writes a character of the Latin-1 range
+// (160 to 255) by its HTML 4 entity name, else as a decimal or hexadecimal character reference.
 namespace net.sf.saxon.serialize
 {
 	public class HTMLEntityReferenceGenerator : java.lang.Object, CharacterReferenceGenerator
@@ -10,6 +10,8 @@ namespace net.sf.saxon.serialize
 
 		private readonly bool hex;
 
+		private static readonly string[] latin1Names = "nbsp iexcl cent pound curren yen brvbar sect uml copy ordf laquo not shy reg macr deg plusmn sup2 sup3 acute micro para middot cedil sup1 ordm raquo frac14 frac12 frac34 iquest Agrave Aacute Acirc Atilde Auml Aring AElig Ccedil Egrave Eacute Ecirc Euml Igrave Iacute Icirc Iuml ETH Ntilde Ograve Oacute Ocirc Otilde Ouml times Oslash Ugrave Uacute Ucirc Uuml Yacute THORN szlig agrave aacute acirc atilde auml aring aelig ccedil egrave eacute ecirc euml igrave iacute icirc iuml eth ntilde ograve oacute ocirc otilde ouml divide oslash ugrave uacute ucirc uuml yacute thorn yuml".Split(' ');
+
 		private HTMLEntityReferenceGenerator(bool hex)
 		{
 			this.hex = hex;
@@ -17,11 +19,9 @@ namespace net.sf.saxon.serialize
 
 		public virtual void outputCharacterReference(int charval, java.io.Writer writer)
 		{
-			string text = char.ConvertFromUtf32(charval);
-			string encoded = global::System.Net.WebUtility.HtmlEncode(text);
-			if (encoded != text && !encoded.StartsWith("&#"))
+			if (charval >= 160 && charval <= 255)
 			{
-				writer.write(encoded);
+				writer.write("&" + latin1Names[charval - 160] + ";");
 			}
 			else
 			{
