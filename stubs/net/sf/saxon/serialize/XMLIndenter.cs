@@ -53,6 +53,19 @@ namespace net.sf.saxon.serialize
 			afterStartTag = true;
 		}
 
+		// Namespace declarations take their room in the start tag as attributes do.
+		public override void @namespace(net.sf.saxon.om.NamespaceBindingSet namespaceBindings, int properties)
+		{
+			global::java.util.Iterator bindings = namespaceBindings.iterator();
+			while (bindings.hasNext())
+			{
+				net.sf.saxon.om.NamespaceBinding binding = (net.sf.saxon.om.NamespaceBinding)bindings.next();
+				attributeColumn = attributeColumn < 0 ? column + 1 : attributeColumn;
+				column += (string.IsNullOrEmpty(binding.getPrefix()) ? 5 : 6 + binding.getPrefix().Length) + binding.getURI().Length + 4;
+			}
+			base.@namespace(namespaceBindings, properties);
+		}
+
 		public override void attribute(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SimpleType typeCode, global::java.lang.CharSequence value, net.sf.saxon.expr.parser.Location locationId, int properties)
 		{
 			int length = nameCode.getDisplayName().Length + value.length() + 4;
