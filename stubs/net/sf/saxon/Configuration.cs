@@ -305,7 +305,7 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.type.JavaExternalObjectType getJavaExternalObjectType(global::java.lang.Class theClass)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getJavaExternalObjectType is not available in the engine stand-in");
+			return new net.sf.saxon.type.JavaExternalObjectType(this, theClass);
 		}
 
 		public virtual string getLicenseFeature(string name)

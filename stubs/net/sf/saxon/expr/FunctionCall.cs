@@ -59,7 +59,7 @@ namespace net.sf.saxon.expr
 
 		public virtual int getArity()
 		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.getArity is not available in the engine stand-in");
+			return arguments == null ? 0 : arguments.Length;
 		}
 
 		public virtual void resetLocalStaticProperties()

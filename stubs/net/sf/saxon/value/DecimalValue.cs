@@ -1,7 +1,7 @@
-// Stand-in for the base engine's DecimalValue: the members that the files call or override.
+// Stand-in for the base engine's DecimalValue: a number value holding a big decimal.
 namespace net.sf.saxon.value
 {
-	public class DecimalValue : java.lang.Object
+	public class DecimalValue : net.sf.saxon.value.NumericValue
 	{
 		public DecimalValue()
 		{
@@ -32,14 +32,46 @@ namespace net.sf.saxon.value
 			return new net.sf.saxon.value.BigDecimalValue(new global::java.math.BigDecimal(charSequence0.toString().Trim()));
 		}
 
-		public virtual net.sf.saxon.value.DecimalValue asAtomic()
+		public override global::java.math.BigDecimal getDecimalValue()
+		{
+			return value;
+		}
+
+		public override double getDoubleValue()
+		{
+			return value.doubleValue();
+		}
+
+		// The canonical form: no exponent, no trailing zeros after the point, and no point for a
+		// whole number.
+		public override string getStringValue()
+		{
+			string s = value.toPlainString();
+			if (s.Contains('.'))
+			{
+				s = s.TrimEnd('0').TrimEnd('.');
+			}
+			return s == "-0" ? "0" : s;
+		}
+
+		public override bool equals(object other)
+		{
+			return other is DecimalValue && value.compareTo(((DecimalValue)other).value) == 0;
+		}
+
+		public override int hashCode()
+		{
+			return getStringValue().GetHashCode();
+		}
+
+		public new virtual net.sf.saxon.value.DecimalValue asAtomic()
 		{
 			return this;
 		}
 
 		public virtual object divide(net.sf.saxon.value.DecimalValue decimalValue0, int arg1, object arg2)
 		{
-			throw new net.sf.saxon.trans.XPathException("DecimalValue.divide is not available in the engine stand-in");
+			return value.divide(decimalValue0.value, arg1, (int)arg2);
 		}
 	}
 }

@@ -8,9 +8,10 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("NumericValue.compareTo is not available in the engine stand-in");
 		}
 
-		public virtual net.sf.saxon.value.DecimalValue getDecimalValue()
+		// The value as a big decimal, read from its string value.
+		public virtual global::java.math.BigDecimal getDecimalValue()
 		{
-			throw new net.sf.saxon.trans.XPathException("NumericValue.getDecimalValue is not available in the engine stand-in");
+			return new global::java.math.BigDecimal(getStringValue());
 		}
 
 		public virtual double getDoubleValue()

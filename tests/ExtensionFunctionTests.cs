@@ -1,0 +1,45 @@
+using com.weldelia.config;
+using com.weldelia.expr;
+using net.sf.saxon.expr;
+using net.sf.saxon.om;
+using net.sf.saxon.value;
+using Xunit;
+
+namespace Weldelia.Tests;
+
+/// <summary>
+/// The extension functions, each begun behind its licence check: the function set or binder as the
+/// configuration hands it out, the steps after the check, then a call with values of its own.
+/// </summary>
+public class ExtensionFunctionTests
+{
+	private readonly ProfessionalConfiguration config = (ProfessionalConfiguration)net.sf.saxon.Configuration.newConfiguration();
+
+	private XPathContext NewContext() => new net.sf.saxon.Controller(config).newXPathContext();
+
+	// The steps of JavaExtensionLibrary.bind after its licence line, for a class declared to a namespace.
+	private JavaExtensionFunctionCall BindJava(string uri, string local, params Expression[] args)
+	{
+		var library = (JavaExtensionLibrary)config.getExtensionBinder("java");
+		var theClass = (java.lang.Class)typeof(JavaExtensionLibrary).GetMethod("getExternalJavaClass", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(library, new object[] { uri });
+		var candidates = new java.util.ArrayList();
+		foreach (var method in theClass.getMethods())
+		{
+			if (method.getName() == JavaExtensionFunctionCall.toCamelCase(local, false, null))
+			{
+				candidates.add(method);
+			}
+		}
+		var call = (JavaExtensionFunctionCall)new JavaExtensionLibrary.UnresolvedExtensionFunctionCall(library, new StructuredQName("", uri, local), theClass, candidates, args).resolve(null);
+		call.prepareForDynamicCall(config);
+		return call;
+	}
+
+	[Fact]
+	public void BinaryPartGivesTheOctetsInItsRange()
+	{
+		var call = BindJava("http://expath.org/ns/binary", "part", new Expression[3]);
+		var result = call.call(NewContext(), new Sequence[] { new Base64BinaryValue(new byte[] { 1, 2, 3, 4, 5, 6 }), Int64Value.makeIntegerValue(1), Int64Value.makeIntegerValue(3) });
+		Assert.Equal(new byte[] { 2, 3, 4 }, ((Base64BinaryValue)result.head()).getBinaryValue());
+	}
+}
