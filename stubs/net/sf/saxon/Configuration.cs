@@ -193,12 +193,18 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.expr.XPathContext getConversionContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getConversionContext is not available in the engine stand-in");
+			return new net.sf.saxon.expr.parser.EarlyEvaluationContext(this);
 		}
+
+		private net.sf.saxon.lib.ConversionRules conversionRules;
 
 		public virtual net.sf.saxon.lib.ConversionRules getConversionRules()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getConversionRules is not available in the engine stand-in");
+			if (conversionRules == null)
+			{
+				conversionRules = new net.sf.saxon.lib.ConversionRules();
+			}
+			return conversionRules;
 		}
 
 		public virtual object getDebugger()
@@ -516,9 +522,14 @@ namespace net.sf.saxon
 			return false;
 		}
 
-		public virtual object isLineNumbering()
+		public virtual bool isLineNumbering()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.isLineNumbering is not available in the engine stand-in");
+			return parseOptions.isLineNumbering();
+		}
+
+		public virtual void setLineNumbering(bool lineNumbering)
+		{
+			parseOptions.setLineNumbering(lineNumbering);
 		}
 
 		public virtual bool isSchemaAvailable(string targetNamespace)

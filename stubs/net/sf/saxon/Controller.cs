@@ -12,6 +12,7 @@ namespace net.sf.saxon
 		public Controller(net.sf.saxon.Configuration configuration0)
 		{
 			this.configuration = configuration0;
+			this.executable = new net.sf.saxon.expr.instruct.Executable(configuration0);
 		}
 
 		private net.sf.saxon.expr.instruct.Executable executable;
@@ -39,9 +40,15 @@ namespace net.sf.saxon
 			return documentPool;
 		}
 
+		private net.sf.saxon.lib.UnfailingErrorListener errorListener;
+
 		public virtual net.sf.saxon.lib.UnfailingErrorListener getErrorListener()
 		{
-			throw new net.sf.saxon.trans.XPathException("Controller.getErrorListener is not available in the engine stand-in");
+			if (errorListener == null)
+			{
+				errorListener = (configuration == null ? null : configuration.getErrorListener()) ?? new net.sf.saxon.lib.StandardErrorListener();
+			}
+			return errorListener;
 		}
 
 		public virtual net.sf.saxon.expr.instruct.Executable getExecutable()
@@ -82,17 +89,19 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.@event.Builder makeBuilder()
 		{
-			throw new net.sf.saxon.trans.XPathException("Controller.makeBuilder is not available in the engine stand-in");
+			return new net.sf.saxon.tree.tiny.TinyBuilder(makePipelineConfiguration());
 		}
 
 		public virtual net.sf.saxon.@event.PipelineConfiguration makePipelineConfiguration()
 		{
-			throw new net.sf.saxon.trans.XPathException("Controller.makePipelineConfiguration is not available in the engine stand-in");
+			net.sf.saxon.@event.PipelineConfiguration pipe = configuration.makePipelineConfiguration();
+			pipe.setController(this);
+			return pipe;
 		}
 
 		public virtual net.sf.saxon.expr.XPathContextMajor newXPathContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("Controller.newXPathContext is not available in the engine stand-in");
+			return new net.sf.saxon.expr.XPathContextMajor(this);
 		}
 
 		public virtual void removeUnavailableOutputDestination(object arg0)
@@ -158,9 +167,19 @@ namespace net.sf.saxon
 			return (string)baseOutputURI;
 		}
 
+		private readonly global::System.Collections.Generic.Dictionary<object, net.sf.saxon.expr.instruct.Bindery> binderies = new global::System.Collections.Generic.Dictionary<object, net.sf.saxon.expr.instruct.Bindery>();
+
+		// One bindery per package, made when first asked for and kept.
 		public virtual net.sf.saxon.expr.instruct.Bindery getBindery(net.sf.saxon.expr.PackageData packageData0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Controller.getBindery is not available in the engine stand-in");
+			object key = (object)packageData0 ?? this;
+			net.sf.saxon.expr.instruct.Bindery bindery;
+			if (!binderies.TryGetValue(key, out bindery))
+			{
+				bindery = new net.sf.saxon.expr.instruct.Bindery();
+				binderies[key] = bindery;
+			}
+			return bindery;
 		}
 
 		public virtual object getGlobalContextItem()

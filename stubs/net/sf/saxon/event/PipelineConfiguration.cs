@@ -8,11 +8,13 @@ namespace net.sf.saxon.@event
 		public PipelineConfiguration(net.sf.saxon.Configuration config)
 		{
 			this.config = config;
+			this.parseOptions = config == null ? null : new net.sf.saxon.lib.ParseOptions(config.getParseOptions());
 		}
 
 		public PipelineConfiguration(PipelineConfiguration p)
 		{
 			this.config = p.config;
+			this.parseOptions = p.parseOptions;
 		}
 
 		public virtual net.sf.saxon.Configuration getConfiguration()

@@ -22,7 +22,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.Configuration getConfiguration()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContext.getConfiguration is not available in the engine stand-in");
+			return controller == null ? null : controller.getConfiguration();
 		}
 
 		public virtual net.sf.saxon.om.Item getContextItem()
@@ -30,9 +30,11 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("XPathContext.getContextItem is not available in the engine stand-in");
 		}
 
+		protected net.sf.saxon.Controller controller;
+
 		public virtual net.sf.saxon.Controller getController()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathContext.getController is not available in the engine stand-in");
+			return controller;
 		}
 
 		public virtual net.sf.saxon.expr.Component getCurrentComponent()

@@ -3,6 +3,15 @@ namespace net.sf.saxon.expr
 {
 	public class XPathContextMajor : net.sf.saxon.expr.XPathContextMinor
 	{
+		public XPathContextMajor()
+		{
+		}
+
+		public XPathContextMajor(net.sf.saxon.Controller controller0)
+		{
+			this.controller = controller0;
+		}
+
 		public class ThreadManager : java.lang.Object
 		{
 			public virtual void waitForChildThreads()

@@ -240,5 +240,10 @@ namespace net.sf.saxon.lib
 		{
 			this.lineNumbering = arg0;
 		}
+
+		public virtual bool isLineNumbering()
+		{
+			return lineNumbering;
+		}
 	}
 }

@@ -13,5 +13,10 @@ namespace net.sf.saxon.expr.parser
 		}
 
 		private net.sf.saxon.Configuration configuration;
+
+		public override net.sf.saxon.Configuration getConfiguration()
+		{
+			return configuration;
+		}
 	}
 }
