@@ -25,7 +25,9 @@ public class ExtensionFunctionTests
 		var candidates = new java.util.ArrayList();
 		foreach (var method in theClass.getMethods())
 		{
-			if (method.getName() == JavaExtensionFunctionCall.toCamelCase(local, false, null))
+			var types = method.getParameterTypes();
+			int significant = types.Length - (types.Length > 0 && types[0] == ikvm.@internal.ClassLiteral<XPathContext>.Value ? 1 : 0);
+			if (method.getName() == JavaExtensionFunctionCall.toCamelCase(local, false, null) && significant == args.Length)
 			{
 				candidates.add(method);
 			}
@@ -41,5 +43,21 @@ public class ExtensionFunctionTests
 		var call = BindJava("http://expath.org/ns/binary", "part", new Expression[3]);
 		var result = call.call(NewContext(), new Sequence[] { new Base64BinaryValue(new byte[] { 1, 2, 3, 4, 5, 6 }), Int64Value.makeIntegerValue(1), Int64Value.makeIntegerValue(3) });
 		Assert.Equal(new byte[] { 2, 3, 4 }, ((Base64BinaryValue)result.head()).getBinaryValue());
+	}
+
+	private Sequence CallJava(string uri, string local, params Sequence[] args)
+	{
+		return BindJava(uri, local, new Expression[args.Length]).call(NewContext(), args);
+	}
+
+	[Fact]
+	public void FileWriteTextThenReadTextGivesTheTextBack()
+	{
+		const string file = "http://expath.org/ns/file";
+		string path = Run.Temp("written.txt");
+		CallJava(file, "write-text", new StringValue(path), new StringValue("Grüße, 世界"));
+		Assert.Equal("Grüße, 世界", CallJava(file, "read-text", new StringValue(path)).head().getStringValue());
+		Assert.True(((BooleanValue)CallJava(file, "exists", new StringValue(path)).head()).getBooleanValue());
+		Assert.Equal(System.Text.Encoding.UTF8.GetByteCount("Grüße, 世界").ToString(), CallJava(file, "size", new StringValue(path)).head().getStringValue());
 	}
 }

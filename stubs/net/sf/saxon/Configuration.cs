@@ -436,7 +436,8 @@ namespace net.sf.saxon
 
 		public virtual global::java.util.function.IntPredicate getValidCharacterChecker()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getValidCharacterChecker is not available in the engine stand-in");
+			// The XML 1.0 character test.
+			return new global::java.util.function.IntPredicate.__Lambda(c => c == 0x9 || c == 0xA || c == 0xD || (c >= 0x20 && c <= 0xD7FF) || (c >= 0xE000 && c <= 0xFFFD) || (c >= 0x10000 && c <= 0x10FFFF));
 		}
 
 		public virtual net.sf.saxon.functions.VendorFunctionLibrary getVendorFunctionLibrary()

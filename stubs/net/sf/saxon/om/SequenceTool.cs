@@ -35,7 +35,7 @@ namespace net.sf.saxon.om
 
 		public static net.sf.saxon.om.Sequence[] makeSequenceArray(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceTool.makeSequenceArray is not available in the engine stand-in");
+			return new net.sf.saxon.om.Sequence[arg0];
 		}
 
 		public static net.sf.saxon.om.GroundedValue toGroundedValue(object arg0)
@@ -45,7 +45,7 @@ namespace net.sf.saxon.om
 
 		public static net.sf.saxon.om.Sequence toLazySequence(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceTool.toLazySequence is not available in the engine stand-in");
+			return new net.sf.saxon.om.LazySequence((net.sf.saxon.om.SequenceIterator)arg0);
 		}
 	}
 }
