@@ -264,10 +264,49 @@ namespace java.sql
 				return parameterCount;
 			}
 
+			// The class of the type that the server describes for the parameter (PostgreSQL only:
+			// MySQL describes no parameter types before execution).
 			public string getParameterClassName(int param)
 			{
-				throw new SQLException("The types of statement parameters are not known before execution");
+				if (!connection.postgres)
+				{
+					throw new SQLException("The types of statement parameters are not known before execution");
+				}
+				if (parameterTypes == null)
+				{
+					using (global::Npgsql.NpgsqlCommand cmd = (global::Npgsql.NpgsqlCommand)connection.command(sql))
+					{
+						wrap(() => global::Npgsql.NpgsqlCommandBuilder.DeriveParameters(cmd));
+						parameterTypes = new global::NpgsqlTypes.NpgsqlDbType[cmd.Parameters.Count];
+						for (int i = 0; i < parameterTypes.Length; i++)
+						{
+							parameterTypes[i] = cmd.Parameters[i].NpgsqlDbType;
+						}
+					}
+				}
+				switch (parameterTypes[param - 1])
+				{
+					case global::NpgsqlTypes.NpgsqlDbType.Boolean:
+						return "java.lang.Boolean";
+					case global::NpgsqlTypes.NpgsqlDbType.Smallint:
+					case global::NpgsqlTypes.NpgsqlDbType.Integer:
+						return "java.lang.Integer";
+					case global::NpgsqlTypes.NpgsqlDbType.Bigint:
+						return "java.lang.Long";
+					case global::NpgsqlTypes.NpgsqlDbType.Real:
+						return "java.lang.Float";
+					case global::NpgsqlTypes.NpgsqlDbType.Double:
+						return "java.lang.Double";
+					case global::NpgsqlTypes.NpgsqlDbType.Numeric:
+						return "java.math.BigDecimal";
+					case global::NpgsqlTypes.NpgsqlDbType.Date:
+						return "java.sql.Date";
+					default:
+						return "java.lang.String";
+				}
 			}
+
+			private global::NpgsqlTypes.NpgsqlDbType[] parameterTypes;
 
 			private void set(int parameterIndex, object value)
 			{

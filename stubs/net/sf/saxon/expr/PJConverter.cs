@@ -79,9 +79,9 @@ namespace net.sf.saxon.expr
 			{
 				return target == typeof(double) ? d : global::java.lang.Double.valueOf(d);
 			}
-			if (target == typeof(float))
+			if (target == typeof(float) || target == typeof(global::java.lang.Float))
 			{
-				return (float)d;
+				return target == typeof(float) ? (float)d : global::java.lang.Float.valueOf((float)d);
 			}
 			if (target == typeof(decimal))
 			{
