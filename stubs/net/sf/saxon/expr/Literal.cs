@@ -45,7 +45,38 @@ namespace net.sf.saxon.expr
 
 		public static bool isEmptySequence(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Literal.isEmptySequence is not available in the engine stand-in");
+			return arg0 is Literal && (((Literal)arg0).value == null || ((Literal)arg0).value.getLength() == 0);
+		}
+
+		// The type of the items: that of an atomic value when all share it, else the widest.
+		public override net.sf.saxon.type.ItemType getItemType()
+		{
+			if (isEmptySequence(this))
+			{
+				return net.sf.saxon.type.ErrorType.getInstance();
+			}
+			net.sf.saxon.type.ItemType type = null;
+			for (int i = 0; i < value.getLength(); i++)
+			{
+				net.sf.saxon.om.Item item = value.itemAt(i);
+				net.sf.saxon.type.ItemType itemType = item is net.sf.saxon.value.AtomicValue ? ((net.sf.saxon.value.AtomicValue)item).getItemType()
+					: item is net.sf.saxon.om.NodeInfo ? net.sf.saxon.pattern.AnyNodeTest.getInstance() : (net.sf.saxon.type.ItemType)net.sf.saxon.type.AnyItemType.getInstance();
+				if (type == null || type.Equals(itemType))
+				{
+					type = itemType;
+				}
+				else
+				{
+					return item is net.sf.saxon.value.AtomicValue && type is net.sf.saxon.type.AtomicType ? net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC : (net.sf.saxon.type.ItemType)net.sf.saxon.type.AnyItemType.getInstance();
+				}
+			}
+			return type;
+		}
+
+		public override int getCardinality()
+		{
+			int length = value == null ? 0 : value.getLength();
+			return length == 0 ? net.sf.saxon.expr.StaticProperty.EMPTY : length == 1 ? net.sf.saxon.expr.StaticProperty.EXACTLY_ONE : net.sf.saxon.expr.StaticProperty.ALLOWS_ONE_OR_MORE;
 		}
 
 		public static net.sf.saxon.expr.Expression makeEmptySequence()

@@ -1,7 +1,7 @@
 // Stand-in for the base engine's ValidationFailure: the members that the files call or override.
 namespace net.sf.saxon.type
 {
-	public class ValidationFailure : net.sf.saxon.lib.Invalidity
+	public class ValidationFailure : net.sf.saxon.lib.Invalidity, net.sf.saxon.type.ConversionResult
 	{
 		public ValidationFailure()
 		{
@@ -21,6 +21,12 @@ namespace net.sf.saxon.type
 		private bool reported;
 
 		private global::java.util.List offendingNodes;
+
+		// A failed conversion has no value: asking for it raises the failure.
+		public virtual net.sf.saxon.value.AtomicValue asAtomic()
+		{
+			throw new net.sf.saxon.trans.XPathException(getMessage());
+		}
 
 		public virtual void addOffendingNode(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{

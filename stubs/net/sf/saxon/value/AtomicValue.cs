@@ -18,11 +18,13 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("AtomicValue.getCanonicalLexicalRepresentation is not available in the engine stand-in");
 		}
 
+		// The type of the value; a class whose values may have a subtype says so itself.
 		public virtual net.sf.saxon.type.AtomicType getItemType()
 		{
-			throw new net.sf.saxon.trans.XPathException("AtomicValue.getItemType is not available in the engine stand-in");
+			return getPrimitiveType();
 		}
 
+		// Each value class says its primitive type.
 		public virtual net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
 		{
 			throw new net.sf.saxon.trans.XPathException("AtomicValue.getPrimitiveType is not available in the engine stand-in");
@@ -70,9 +72,10 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("AtomicValue.isIdentical is not available in the engine stand-in");
 		}
 
+		// Only a double or a float can be NaN; their classes say so.
 		public virtual bool isNaN()
 		{
-			throw new net.sf.saxon.trans.XPathException("AtomicValue.isNaN is not available in the engine stand-in");
+			return false;
 		}
 
 		public virtual global::java.util.Iterator iterator()

@@ -40,6 +40,11 @@ namespace net.sf.saxon.value
 			return value ? "true" : "false";
 		}
 
+		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
+		{
+			return net.sf.saxon.type.BuiltInAtomicType.BOOLEAN;
+		}
+
 		public override bool equals(object other)
 		{
 			return other is BooleanValue && ((BooleanValue)other).value == value;

@@ -5,12 +5,12 @@ namespace net.sf.saxon.value
 	{
 		public static bool allowsMany(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Cardinality.allowsMany is not available in the engine stand-in");
+			return (arg0 & net.sf.saxon.expr.StaticProperty.ALLOWS_MANY) != 0;
 		}
 
 		public static bool allowsZero(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Cardinality.allowsZero is not available in the engine stand-in");
+			return (global::System.Convert.ToInt32(arg0) & net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO) != 0;
 		}
 
 		public static bool expectsMany(net.sf.saxon.expr.Expression expression0)

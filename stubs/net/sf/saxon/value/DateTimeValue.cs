@@ -31,7 +31,7 @@ namespace net.sf.saxon.value
 
 		public static net.sf.saxon.om.Item getCurrentDateTime(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("DateTimeValue.getCurrentDateTime is not available in the engine stand-in");
+			return now();
 		}
 
 		public virtual bool hasTimezone()
@@ -39,9 +39,16 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("DateTimeValue.hasTimezone is not available in the engine stand-in");
 		}
 
+		// The clock's date and time, with its timezone.
 		public static net.sf.saxon.value.DateTimeValue now()
 		{
-			throw new net.sf.saxon.trans.XPathException("DateTimeValue.now is not available in the engine stand-in");
+			string lexical = global::System.DateTimeOffset.Now.ToString("yyyy-MM-dd'T'HH:mm:ss.fffzzz", global::System.Globalization.CultureInfo.InvariantCulture);
+			return new net.sf.saxon.value.DateTimeValue(lexical, true);
+		}
+
+		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
+		{
+			return net.sf.saxon.type.BuiltInAtomicType.DATE_TIME;
 		}
 
 		public virtual object getStringValue()

@@ -38,6 +38,11 @@ namespace net.sf.saxon.value
 			return value.ToString("R", global::System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
+		{
+			return net.sf.saxon.type.BuiltInAtomicType.DOUBLE;
+		}
+
 		public override bool equals(object other)
 		{
 			return other is DoubleValue && ((DoubleValue)other).value.Equals(value);

@@ -37,9 +37,23 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("IntegerValue.longValue is not available in the engine stand-in");
 		}
 
+		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
+		{
+			return net.sf.saxon.type.BuiltInAtomicType.DECIMAL;
+		}
+
+		// An integer from its lexical form (an optional sign, then digits, whitespace around it
+		// allowed), or a validation failure.
 		public static net.sf.saxon.type.ConversionResult stringToInteger(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("IntegerValue.stringToInteger is not available in the engine stand-in");
+			string s = net.sf.saxon.value.Whitespace.trim(arg0);
+			long value;
+			if (s == null || !global::System.Text.RegularExpressions.Regex.IsMatch(s, "^[+-]?[0-9]+$")
+				|| !long.TryParse(s, global::System.Globalization.NumberStyles.AllowLeadingSign, global::System.Globalization.CultureInfo.InvariantCulture, out value))
+			{
+				return new net.sf.saxon.type.ValidationFailure("Cannot convert string \"" + arg0 + "\" to an integer");
+			}
+			return new net.sf.saxon.value.Int64Value(value);
 		}
 	}
 }

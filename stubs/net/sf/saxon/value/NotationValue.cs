@@ -10,6 +10,11 @@ namespace net.sf.saxon.value
 			qName = new net.sf.saxon.om.StructuredQName(prefix, uri, localName);
 		}
 
+		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
+		{
+			return net.sf.saxon.type.BuiltInAtomicType.NOTATION;
+		}
+
 		public virtual net.sf.saxon.om.StructuredQName getStructuredQName()
 		{
 			return qName;

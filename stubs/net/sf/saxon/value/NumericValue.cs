@@ -5,7 +5,8 @@ namespace net.sf.saxon.value
 	{
 		public virtual int compareTo(long arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NumericValue.compareTo is not available in the engine stand-in");
+			net.sf.saxon.value.IntegerValue integer = this as net.sf.saxon.value.IntegerValue;
+			return integer != null ? integer.longValue().CompareTo(arg0) : getDoubleValue().CompareTo((double)arg0);
 		}
 
 		public virtual net.sf.saxon.value.DecimalValue getDecimalValue()
@@ -28,9 +29,24 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("NumericValue.longValue is not available in the engine stand-in");
 		}
 
+		// A number from the text of a numeric literal: an integer when it is all digits, else a
+		// double; NaN when it is not a number.
 		public static net.sf.saxon.value.NumericValue parseNumber(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NumericValue.parseNumber is not available in the engine stand-in");
+			string s = net.sf.saxon.value.Whitespace.trim(arg0);
+			long integer;
+			double d;
+			if (s != null && global::System.Text.RegularExpressions.Regex.IsMatch(s, "^[0-9]+$")
+				&& long.TryParse(s, global::System.Globalization.NumberStyles.None, global::System.Globalization.CultureInfo.InvariantCulture, out integer))
+			{
+				return new net.sf.saxon.value.Int64Value(integer);
+			}
+			if (s != null && global::System.Text.RegularExpressions.Regex.IsMatch(s, "^([0-9]+(\\.[0-9]*)?|\\.[0-9]+)([eE][+-]?[0-9]+)?$")
+				&& double.TryParse(s, global::System.Globalization.NumberStyles.Float, global::System.Globalization.CultureInfo.InvariantCulture, out d))
+			{
+				return new net.sf.saxon.value.DoubleValue(d);
+			}
+			return (net.sf.saxon.value.NumericValue)net.sf.saxon.value.DoubleValue.NaN;
 		}
 
 		public virtual net.sf.saxon.value.NumericValue round(int arg0)

@@ -39,6 +39,11 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("QNameValue.getPrefix is not available in the engine stand-in");
 		}
 
+		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
+		{
+			return net.sf.saxon.type.BuiltInAtomicType.QNAME;
+		}
+
 		public virtual net.sf.saxon.om.StructuredQName getStructuredQName()
 		{
 			return structuredQName;

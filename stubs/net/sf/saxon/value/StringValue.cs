@@ -69,6 +69,22 @@ namespace net.sf.saxon.value
 			this.stringValueCS = arg0 is global::java.lang.CharSequence ? ((global::java.lang.CharSequence)arg0).ToObject() : arg0;
 		}
 
+		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
+		{
+			return net.sf.saxon.type.BuiltInAtomicType.STRING;
+		}
+
+		// Two strings are equal when they hold the same characters.
+		public override bool equals(object other)
+		{
+			return other is StringValue && ((StringValue)other).getStringValue() == getStringValue();
+		}
+
+		public override int hashCode()
+		{
+			return getStringValue().GetHashCode();
+		}
+
 		public virtual int getStringLength()
 		{
 			// The length in Unicode characters: a surrogate pair counts once.

@@ -10,5 +10,10 @@ namespace net.sf.saxon.value
 		public UntypedAtomicValue(global::java.lang.CharSequence charSequence0) : base(charSequence0, null)
 		{
 		}
+
+		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
+		{
+			return net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC;
+		}
 	}
 }

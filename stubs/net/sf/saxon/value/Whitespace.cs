@@ -3,20 +3,31 @@ namespace net.sf.saxon.value
 {
 	public class Whitespace : java.lang.Object
 	{
-		public const int COLLAPSE = 1;
+		// The layer's schema types number the whitespace actions so, in order of strength.
+		public const int COLLAPSE = 2;
 
-		public const int PRESERVE = 2;
+		public const int PRESERVE = 0;
 
-		public const int REPLACE = 3;
+		public const int REPLACE = 1;
 
 		public static global::java.lang.CharSequence applyWhitespaceNormalization(int arg0, global::java.lang.CharSequence charSequence1)
 		{
-			throw new net.sf.saxon.trans.XPathException("Whitespace.applyWhitespaceNormalization is not available in the engine stand-in");
+			switch (arg0)
+			{
+				case REPLACE:
+					return normalizeWhitespace(charSequence1);
+				case COLLAPSE:
+					return collapseWhitespace(charSequence1);
+				default:
+					return charSequence1;
+			}
 		}
 
+		// Each run of whitespace becomes one space, and leading and trailing whitespace goes.
 		public static global::java.lang.CharSequence collapseWhitespace(global::java.lang.CharSequence charSequence0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Whitespace.collapseWhitespace is not available in the engine stand-in");
+			string[] tokens = charSequence0.toString().Split(new char[] { ' ', '\t', '\n', '\r' }, global::System.StringSplitOptions.RemoveEmptyEntries);
+			return global::java.lang.CharSequence.Cast(string.Join(" ", tokens));
 		}
 
 		public static bool isWhite(global::java.lang.CharSequence charSequence0)
@@ -36,9 +47,10 @@ namespace net.sf.saxon.value
 			return arg0 == ' ' || arg0 == '\t' || arg0 == '\n' || arg0 == '\r';
 		}
 
+		// Each whitespace character becomes a space.
 		public static global::java.lang.CharSequence normalizeWhitespace(global::java.lang.CharSequence charSequence0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Whitespace.normalizeWhitespace is not available in the engine stand-in");
+			return global::java.lang.CharSequence.Cast(charSequence0.toString().Replace('\t', ' ').Replace('\n', ' ').Replace('\r', ' '));
 		}
 
 		public static string trim(object arg0)
@@ -50,7 +62,7 @@ namespace net.sf.saxon.value
 
 		public static global::java.lang.CharSequence trimWhitespace(global::java.lang.CharSequence charSequence0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Whitespace.trimWhitespace is not available in the engine stand-in");
+			return global::java.lang.CharSequence.Cast(trim(charSequence0));
 		}
 
 		// Iterates over the whitespace-separated tokens of a string.
