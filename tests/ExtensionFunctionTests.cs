@@ -60,4 +60,24 @@ public class ExtensionFunctionTests
 		Assert.True(((BooleanValue)CallJava(file, "exists", new StringValue(path)).head()).getBooleanValue());
 		Assert.Equal(System.Text.Encoding.UTF8.GetByteCount("Grüße, 世界").ToString(), CallJava(file, "size", new StringValue(path)).head().getStringValue());
 	}
+
+	// A function of a set as the engine makes it for a call: from the set's getFunctionItem.
+	private Function SetFunction(net.sf.saxon.functions.registry.BuiltInFunctionSet set, string local, int arity)
+	{
+		var name = new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("", set.getNamespace(), local), arity);
+		return set.getFunctionItem(name, new net.sf.saxon.sxpath.IndependentContext(config));
+	}
+
+	private Function VendorFunction(string local, int arity) => SetFunction(new com.weldelia.ee.extfn.VendorFunctionSetEE((EnterpriseConfiguration)config), local, arity);
+
+	[Fact]
+	public void TimestampIsNowAndDecimalDivideCutsToTheScale()
+	{
+		var before = System.DateTimeOffset.Now.AddSeconds(-1);
+		var stamp = System.DateTimeOffset.Parse(VendorFunction("timestamp", 0).call(NewContext(), new Sequence[0]).head().getStringValue());
+		Assert.InRange(stamp, before, System.DateTimeOffset.Now.AddSeconds(1));
+
+		var quotient = VendorFunction("decimal-divide", 3).call(NewContext(), new Sequence[] { Int64Value.makeIntegerValue(10), Int64Value.makeIntegerValue(3), Int64Value.makeIntegerValue(4) });
+		Assert.Equal("3.3333", quotient.head().getStringValue());
+	}
 }
