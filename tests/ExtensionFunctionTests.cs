@@ -80,4 +80,42 @@ public class ExtensionFunctionTests
 		var quotient = VendorFunction("decimal-divide", 3).call(NewContext(), new Sequence[] { Int64Value.makeIntegerValue(10), Int64Value.makeIntegerValue(3), Int64Value.makeIntegerValue(4) });
 		Assert.Equal("3.3333", quotient.head().getStringValue());
 	}
+
+	private sealed class Lambda(System.Func<Sequence[], Sequence> f) : java.lang.Object, Callable
+	{
+		public Sequence call(XPathContext context, Sequence[] arguments) => f(arguments);
+	}
+
+	private static long Long(Sequence value) => ((IntegerValue)value.head()).longValue();
+
+	private static string Text(Sequence value)
+	{
+		var items = new System.Collections.Generic.List<string>();
+		var iter = value.iterate();
+		for (var item = iter.next(); item != null; item = iter.next())
+		{
+			items.Add(item.getStringValue());
+		}
+		return string.Join(" ", items);
+	}
+
+	[Fact]
+	public void HigherOrderFunctionsApplyTheirFunctionItemAndHighestLowestPickTheItems()
+	{
+		var set = com.weldelia.functions.registry.XPath31HOFunctionSet.getInstance();
+		var numbers = new SequenceExtent(new Item[] { Int64Value.makeIntegerValue(4), Int64Value.makeIntegerValue(9), Int64Value.makeIntegerValue(2), Int64Value.makeIntegerValue(9) });
+		var even = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => BooleanValue.get(Long(a[0]) % 2 == 0)), null);
+		var plus = new net.sf.saxon.functions.CallableFunction(2, new Lambda(a => Int64Value.makeIntegerValue(Long(a[0]) + Long(a[1]))), null);
+		var tenfold = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => Int64Value.makeIntegerValue(Long(a[0]) * 10)), null);
+		Assert.Equal("4 2", Text(SetFunction(set, "filter", 2).call(NewContext(), new Sequence[] { numbers, even })));
+		Assert.Equal("124", Text(SetFunction(set, "fold-left", 3).call(NewContext(), new Sequence[] { numbers, Int64Value.makeIntegerValue(100), plus })));
+		Assert.Equal("40 90 20 90", Text(SetFunction(set, "for-each", 2).call(NewContext(), new Sequence[] { numbers, tenfold })));
+
+		var words = new SequenceExtent(new Item[] { new StringValue("pear"), new StringValue("fig"), new StringValue("banana"), new StringValue("kiwi") });
+		var length = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => Int64Value.makeIntegerValue(a[0].head().getStringValue().Length)), null);
+		Assert.Equal("9 9", Text(VendorFunction("highest", 1).call(NewContext(), new Sequence[] { numbers })));
+		Assert.Equal("2", Text(VendorFunction("lowest", 1).call(NewContext(), new Sequence[] { numbers })));
+		Assert.Equal("banana", Text(VendorFunction("highest", 2).call(NewContext(), new Sequence[] { words, length })));
+		Assert.Equal("fig", Text(VendorFunction("lowest", 2).call(NewContext(), new Sequence[] { words, length })));
+	}
 }

@@ -176,9 +176,10 @@ namespace net.sf.saxon
 			return builtInExtensionLibraryList;
 		}
 
+		// The codepoint collation; other collations are not known here (null).
 		public virtual net.sf.saxon.lib.StringCollator getCollation(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getCollation is not available in the engine stand-in");
+			return arg0 == null || arg0 == net.sf.saxon.lib.NamespaceConstant.CODEPOINT_COLLATION_URI ? net.sf.saxon.expr.sort.CodepointCollator.getInstance() : null;
 		}
 
 		public virtual net.sf.saxon.lib.StringCollator getCollation(string arg0, string arg1)
@@ -676,7 +677,12 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.om.Function makeSystemFunction(string arg0, int arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.makeSystemFunction is not available in the engine stand-in");
+			net.sf.saxon.functions.SystemFunction f = net.sf.saxon.functions.registry.XPath31FunctionSet.getInstance().makeFunction(arg0, arg1);
+			if (f != null)
+			{
+				f.setRetainedStaticContext(new net.sf.saxon.expr.parser.RetainedStaticContext(this));
+			}
+			return f;
 		}
 
 		public virtual net.sf.saxon.expr.XPathContextMajor.ThreadManager makeThreadManager()

@@ -16,7 +16,17 @@ namespace net.sf.saxon.expr
 
 		public static net.sf.saxon.om.AtomicSequence atomize(net.sf.saxon.om.Sequence sequence0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Atomizer.atomize is not available in the engine stand-in");
+			global::java.util.List values = new global::java.util.ArrayList();
+			net.sf.saxon.om.SequenceIterator iter = sequence0.iterate();
+			for (net.sf.saxon.om.Item item = iter.next(); item != null; item = iter.next())
+			{
+				net.sf.saxon.om.SequenceIterator atoms = item.atomize().iterate();
+				for (net.sf.saxon.om.Item atom = atoms.next(); atom != null; atom = atoms.next())
+				{
+					values.add(atom);
+				}
+			}
+			return new net.sf.saxon.om.AtomicArray(values);
 		}
 
 		public static net.sf.saxon.om.SequenceIterator getAtomizingIterator(object arg0, bool arg1)

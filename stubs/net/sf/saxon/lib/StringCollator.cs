@@ -6,5 +6,7 @@ namespace net.sf.saxon.lib
 		net.sf.saxon.expr.sort.AtomicMatchKey getCollationKey(global::java.lang.CharSequence charSequence0);
 
 		string getCollationURI();
+
+		int compareStrings(global::java.lang.CharSequence o1, global::java.lang.CharSequence o2);
 	}
 }

@@ -194,14 +194,15 @@ namespace net.sf.saxon.type
 			return isDerivedFrom(QNAME) || isDerivedFrom(NOTATION);
 		}
 
+		// Values of every built-in type here have an order but QNames and notations.
 		public virtual bool isOrdered(bool arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.isOrdered is not available in the engine stand-in");
+			return !isNamespaceSensitive();
 		}
 
 		public virtual bool isOrdered()
 		{
-			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.isOrdered is not available in the engine stand-in");
+			return isOrdered(false);
 		}
 
 		public virtual bool isPrimitiveNumeric()

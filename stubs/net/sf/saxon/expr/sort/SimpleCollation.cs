@@ -37,6 +37,11 @@ namespace net.sf.saxon.expr.sort
 			comparator = arg1 as global::java.util.Comparator;
 		}
 
+		public virtual int compareStrings(global::java.lang.CharSequence o1, global::java.lang.CharSequence o2)
+		{
+			return comparator.compare(o1.toString(), o2.toString());
+		}
+
 		public virtual global::java.util.Comparator getComparator()
 		{
 			return comparator;

@@ -133,7 +133,12 @@ namespace net.sf.saxon.functions.registry
 		public virtual net.sf.saxon.om.Function getFunctionItem(net.sf.saxon.trans.SymbolicName.F functionName, net.sf.saxon.expr.StaticContext staticContext)
 		{
 			net.sf.saxon.om.StructuredQName name = functionName.getComponentName();
-			return name.hasURI(getNamespace()) ? makeFunction(name.getLocalPart(), functionName.getArity()) : null;
+			net.sf.saxon.functions.SystemFunction f = name.hasURI(getNamespace()) ? makeFunction(name.getLocalPart(), functionName.getArity()) : null;
+			if (f != null)
+			{
+				f.setRetainedStaticContext(staticContext.makeRetainedStaticContext());
+			}
+			return f;
 		}
 
 		public class Entry : java.lang.Object
