@@ -219,7 +219,7 @@ namespace net.sf.saxon
 
 		public virtual string getDefaultCollationName()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getDefaultCollationName is not available in the engine stand-in");
+			return net.sf.saxon.lib.NamespaceConstant.CODEPOINT_COLLATION_URI;
 		}
 
 		public virtual net.sf.saxon.expr.parser.ContextItemStaticInfo getDefaultContextItemStaticInfo()

@@ -292,7 +292,7 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.PackageData getPackageData()
 		{
-			throw new net.sf.saxon.trans.XPathException("Expression.getPackageData is not available in the engine stand-in");
+			return retainedStaticContext == null ? null : retainedStaticContext.getPackageData();
 		}
 
 		public virtual net.sf.saxon.expr.Expression getParentExpression()

@@ -29,9 +29,15 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("PackageData.getGlobalVariableList is not available in the engine stand-in");
 		}
 
+		private net.sf.saxon.trans.KeyManager keyManager;
+
 		public virtual net.sf.saxon.trans.KeyManager getKeyManager()
 		{
-			throw new net.sf.saxon.trans.XPathException("PackageData.getKeyManager is not available in the engine stand-in");
+			if (keyManager == null)
+			{
+				keyManager = new net.sf.saxon.trans.KeyManager();
+			}
+			return keyManager;
 		}
 
 		public virtual int getLocalLicenseId()

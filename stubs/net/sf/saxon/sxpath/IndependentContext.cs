@@ -49,6 +49,32 @@ namespace net.sf.saxon.sxpath
 			return namespaceResolver as net.sf.saxon.om.NamespaceResolver;
 		}
 
+		public override string getStaticBaseURI()
+		{
+			return baseURI;
+		}
+
+		public override string getDefaultCollationName()
+		{
+			return config == null ? net.sf.saxon.lib.NamespaceConstant.CODEPOINT_COLLATION_URI : config.getDefaultCollationName();
+		}
+
+		private net.sf.saxon.expr.PackageData packageData;
+
+		public override net.sf.saxon.expr.PackageData getPackageData()
+		{
+			if (packageData == null)
+			{
+				packageData = new net.sf.saxon.expr.PackageData(config);
+			}
+			return packageData;
+		}
+
+		public override net.sf.saxon.expr.parser.RetainedStaticContext makeRetainedStaticContext()
+		{
+			return new net.sf.saxon.expr.parser.RetainedStaticContext(this);
+		}
+
 		public virtual net.sf.saxon.expr.instruct.SlotManager getStackFrameMap()
 		{
 			throw new net.sf.saxon.trans.XPathException("IndependentContext.getStackFrameMap is not available in the engine stand-in");

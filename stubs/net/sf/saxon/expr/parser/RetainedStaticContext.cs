@@ -5,13 +5,31 @@ namespace net.sf.saxon.expr.parser
 	{
 		private object decimalFormatManager;
 
+		private net.sf.saxon.expr.PackageData packageData;
+
+		private string staticBaseUri;
+
+		private string defaultCollationName;
+
 		public RetainedStaticContext()
 		{
 		}
 
+		// From a configuration (a package of its own, its default collation) or from a static
+		// context (its package, base URI and default collation).
 		public RetainedStaticContext(object arg0)
 		{
-			this.decimalFormatManager = arg0;
+			if (arg0 is net.sf.saxon.Configuration config)
+			{
+				this.packageData = new net.sf.saxon.expr.PackageData(config);
+				this.defaultCollationName = config.getDefaultCollationName();
+			}
+			else if (arg0 is net.sf.saxon.expr.StaticContext sc)
+			{
+				this.packageData = sc.getPackageData();
+				this.staticBaseUri = sc.getStaticBaseURI();
+				this.defaultCollationName = sc.getDefaultCollationName();
+			}
 		}
 
 		public virtual string getDefaultElementNamespace()
@@ -21,7 +39,7 @@ namespace net.sf.saxon.expr.parser
 
 		public virtual net.sf.saxon.expr.PackageData getPackageData()
 		{
-			throw new net.sf.saxon.trans.XPathException("RetainedStaticContext.getPackageData is not available in the engine stand-in");
+			return packageData;
 		}
 
 		public virtual object getDecimalFormatManager()
@@ -31,12 +49,12 @@ namespace net.sf.saxon.expr.parser
 
 		public virtual string getDefaultCollationName()
 		{
-			throw new net.sf.saxon.trans.XPathException("RetainedStaticContext.getDefaultCollationName is not available in the engine stand-in");
+			return defaultCollationName;
 		}
 
 		public virtual string getStaticBaseUriString()
 		{
-			throw new net.sf.saxon.trans.XPathException("RetainedStaticContext.getStaticBaseUriString is not available in the engine stand-in");
+			return staticBaseUri;
 		}
 
 		public virtual bool isBackwardsCompatibility()
