@@ -104,6 +104,8 @@ public class ExtensionFunctionTests
 	{
 		var set = com.weldelia.functions.registry.XPath31HOFunctionSet.getInstance();
 		var numbers = new SequenceExtent(new Item[] { Int64Value.makeIntegerValue(4), Int64Value.makeIntegerValue(9), Int64Value.makeIntegerValue(2), Int64Value.makeIntegerValue(9) });
+		Assert.Equal("9 9", Text(VendorFunction("highest", 1).call(NewContext(), new Sequence[] { numbers })));
+		Assert.Equal("2", Text(VendorFunction("lowest", 1).call(NewContext(), new Sequence[] { numbers })));
 		var even = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => BooleanValue.get(Long(a[0]) % 2 == 0)), null);
 		var plus = new net.sf.saxon.functions.CallableFunction(2, new Lambda(a => Int64Value.makeIntegerValue(Long(a[0]) + Long(a[1]))), null);
 		var tenfold = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => Int64Value.makeIntegerValue(Long(a[0]) * 10)), null);
@@ -113,9 +115,39 @@ public class ExtensionFunctionTests
 
 		var words = new SequenceExtent(new Item[] { new StringValue("pear"), new StringValue("fig"), new StringValue("banana"), new StringValue("kiwi") });
 		var length = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => Int64Value.makeIntegerValue(a[0].head().getStringValue().Length)), null);
-		Assert.Equal("9 9", Text(VendorFunction("highest", 1).call(NewContext(), new Sequence[] { numbers })));
-		Assert.Equal("2", Text(VendorFunction("lowest", 1).call(NewContext(), new Sequence[] { numbers })));
 		Assert.Equal("banana", Text(VendorFunction("highest", 2).call(NewContext(), new Sequence[] { words, length })));
 		Assert.Equal("fig", Text(VendorFunction("lowest", 2).call(NewContext(), new Sequence[] { words, length })));
+	}
+
+	private static object Invoke(object target, string member, params object[] args)
+	{
+		return target.GetType().GetMethod(member, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(target, args);
+	}
+
+	// The steps of DotNetExtensionLibrary.bind after its licence line: the type of the namespace,
+	// the best fit of the candidates, the call from the library's factory.
+	private Expression BindDotNet(string uri, string local, System.Reflection.MemberInfo[] candidates, params Expression[] args)
+	{
+		var library = (DotNetExtensionLibrary)config.getExtensionBinder("clitype");
+		var type = (System.Type)Invoke(library, "getExternalDotNetType", uri, null, false);
+		var list = new java.util.ArrayList();
+		foreach (var candidate in candidates)
+		{
+			list.add(candidate);
+		}
+		var bestFit = (System.Reflection.MemberInfo)Invoke(library, "getBestFit", list, args, type);
+		return library.getExtensionFunctionFactory().makeExtensionFunctionCall(new StructuredQName("", uri, local), type, bestFit, args);
+	}
+
+	[Fact]
+	public void DotNetBindingCallsStaticMethodsAndMethodsOfObjectsItMade()
+	{
+		var sqrt = BindDotNet("clitype:System.Math", "Sqrt", new[] { typeof(System.Math).GetMethod("Sqrt") }, Literal.makeLiteral(new DoubleValue(2)));
+		Assert.Equal(1.4142135623730951, ((DoubleValue)sqrt.iterate(NewContext()).next()).getDoubleValue());
+
+		var make = BindDotNet("clitype:System.Version", "new", typeof(System.Version).GetConstructors().Where(c => c.GetParameters().Length == 1).ToArray(), Literal.makeLiteral(new StringValue("1.2.3")));
+		var version = (Item)make.iterate(NewContext()).next();
+		var toString = BindDotNet("clitype:System.Version", "ToString", new[] { typeof(System.Version).GetMethod("ToString", System.Type.EmptyTypes) }, Literal.makeLiteral(version));
+		Assert.Equal("1.2.3", toString.iterate(NewContext()).next().getStringValue());
 	}
 }

@@ -231,7 +231,7 @@ namespace com.weldelia.config
                         int expected = isStatic ? numArgs : (numArgs - 1);
                         if (expected >= 0)
                         {
-                            bool usable = false;
+                            bool usable = parameters.Length == 0;
                             for (int j = 0; j < parameters.Length; j++)
                             {
                                 if (!parameters[j].IsIn)

@@ -285,9 +285,11 @@ namespace net.sf.saxon
 			throw new net.sf.saxon.trans.XPathException("Configuration.getExtensionsOfType is not available in the engine stand-in");
 		}
 
+		private readonly global::java.util.List externalObjectModels = new global::java.util.ArrayList();
+
 		public virtual global::java.lang.Iterable getExternalObjectModels()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getExternalObjectModels is not available in the engine stand-in");
+			return externalObjectModels;
 		}
 
 		public virtual global::java.util.function.Function getFocusTrackerFactory(net.sf.saxon.expr.instruct.Executable exec, bool multithreaded)

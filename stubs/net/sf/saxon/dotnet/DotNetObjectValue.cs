@@ -1,11 +1,10 @@
-// Stand-in for the base engine's DotNetObjectValue: the members that the files call or override.
+// Stand-in for the base engine's DotNetObjectValue: an external object value holding a .NET object.
 namespace net.sf.saxon.dotnet
 {
-	public class DotNetObjectValue : java.lang.Object
+	public class DotNetObjectValue : net.sf.saxon.value.ObjectValue
 	{
-		public virtual object getObject()
+		public DotNetObjectValue(object value) : base(value)
 		{
-			throw new net.sf.saxon.trans.XPathException("DotNetObjectValue.getObject is not available in the engine stand-in");
 		}
 	}
 }

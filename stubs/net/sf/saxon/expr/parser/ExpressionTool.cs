@@ -38,7 +38,11 @@ namespace net.sf.saxon.expr.parser
 
 		public static net.sf.saxon.om.Sequence eagerEvaluate(object arg0, net.sf.saxon.expr.XPathContext xPathContext1)
 		{
-			throw new net.sf.saxon.trans.XPathException("ExpressionTool.eagerEvaluate is not available in the engine stand-in");
+			if (arg0 is net.sf.saxon.expr.Literal)
+			{
+				return ((net.sf.saxon.expr.Literal)arg0).getValue();
+			}
+			return new net.sf.saxon.value.SequenceExtent(((net.sf.saxon.expr.Expression)arg0).iterate(xPathContext1));
 		}
 
 		public static object eagerEvaluationMode(object arg0)
