@@ -150,4 +150,27 @@ public class ExtensionFunctionTests
 		var toString = BindDotNet("clitype:System.Version", "ToString", new[] { typeof(System.Version).GetMethod("ToString", System.Type.EmptyTypes) }, Literal.makeLiteral(version));
 		Assert.Equal("1.2.3", toString.iterate(NewContext()).next().getStringValue());
 	}
+
+	[Fact]
+	public void ParseHtmlGivesTheHtmlTreeWithItsText()
+	{
+		var html = "<title>Fruit</title><p>Apples <b>and</b> pears<br><p>Figs";
+		var root = (NodeInfo)VendorFunction("parse-html", 1).call(NewContext(), new Sequence[] { new StringValue(html) }).head();
+		var names = new System.Collections.Generic.List<string>();
+		void Walk(NodeInfo node)
+		{
+			var children = node.iterateAxis(AxisInfo.CHILD);
+			for (var child = (NodeInfo)children.next(); child != null; child = (NodeInfo)children.next())
+			{
+				if (child.getNodeKind() == net.sf.saxon.type.Type.ELEMENT)
+				{
+					names.Add(child.getLocalPart());
+					Walk(child);
+				}
+			}
+		}
+		Walk(root);
+		Assert.Equal("html head title body p b br p", string.Join(" ", names));
+		Assert.Equal("FruitApples and pearsFigs", root.getStringValue());
+	}
 }

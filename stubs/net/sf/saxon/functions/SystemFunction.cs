@@ -89,7 +89,7 @@ namespace net.sf.saxon.functions
 
 		public virtual string getStaticBaseUriString()
 		{
-			throw new net.sf.saxon.trans.XPathException("SystemFunction.getStaticBaseUriString is not available in the engine stand-in");
+			return retainedStaticContext == null ? null : retainedStaticContext.getStaticBaseUriString();
 		}
 
 		public static net.sf.saxon.expr.Expression makeCall(string arg0, net.sf.saxon.expr.parser.RetainedStaticContext retainedStaticContext1, net.sf.saxon.expr.Expression[] expressions2)
