@@ -105,8 +105,17 @@ namespace net.sf.saxon.@event
 			base.comment(charSequence0, arg1, arg2);
 		}
 
+		// A node is passed on as its events, through this receiver; another item as it is.
 		public virtual void decompose(net.sf.saxon.om.Item item0, net.sf.saxon.expr.parser.Location location1, int arg2)
 		{
+			if (item0 is net.sf.saxon.om.NodeInfo)
+			{
+				((net.sf.saxon.om.NodeInfo)item0).copy(this, net.sf.saxon.om.CopyOptions.ALL_NAMESPACES | net.sf.saxon.om.CopyOptions.TYPE_ANNOTATIONS, location1);
+			}
+			else
+			{
+				nextReceiver.append(item0, location1, arg2);
+			}
 		}
 
 		public virtual net.sf.saxon.Configuration getConfiguration()

@@ -5,14 +5,29 @@ namespace net.sf.saxon.om
 	{
 		public int Length;
 
+		// The lookups by name answer from getNodeName and getValue of each attribute in turn.
 		public virtual int getIndex(string arg0, string arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getIndex is not available in the engine stand-in");
+			for (int i = 0; i < getLength(); i++)
+			{
+				if (getNodeName(i).getURI() == arg0 && getNodeName(i).getLocalPart() == arg1)
+				{
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		public virtual int getIndexByFingerprint(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getIndexByFingerprint is not available in the engine stand-in");
+			for (int i = 0; i < getLength(); i++)
+			{
+				if (getNodeName(i).getFingerprint() == global::System.Convert.ToInt32(arg0))
+				{
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		public virtual int getLength()
@@ -22,7 +37,7 @@ namespace net.sf.saxon.om
 
 		public virtual string getLocalName(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getLocalName is not available in the engine stand-in");
+			return getNodeName(arg0).getLocalPart();
 		}
 
 		public virtual net.sf.saxon.expr.parser.Location getLocation(int arg0)
@@ -37,7 +52,7 @@ namespace net.sf.saxon.om
 
 		public virtual int getNameCode(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getNameCode is not available in the engine stand-in");
+			return getNodeName(arg0).getNameCode();
 		}
 
 		public virtual net.sf.saxon.om.NodeName getNodeName(int arg0)
@@ -47,7 +62,7 @@ namespace net.sf.saxon.om
 
 		public virtual string getPrefix(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getPrefix is not available in the engine stand-in");
+			return getNodeName(arg0).getPrefix();
 		}
 
 		public virtual int getProperties(int arg0)
@@ -57,7 +72,7 @@ namespace net.sf.saxon.om
 
 		public virtual string getQName(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getQName is not available in the engine stand-in");
+			return getNodeName(arg0).getDisplayName();
 		}
 
 		public virtual net.sf.saxon.type.SimpleType getTypeAnnotation(int arg0)
@@ -67,7 +82,7 @@ namespace net.sf.saxon.om
 
 		public virtual string getURI(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getURI is not available in the engine stand-in");
+			return getNodeName(arg0).getURI();
 		}
 
 		public virtual string getValue(int arg0)
@@ -77,12 +92,14 @@ namespace net.sf.saxon.om
 
 		public virtual string getValue(string arg0, string arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getValue is not available in the engine stand-in");
+			int index = getIndex(arg0, arg1);
+			return index < 0 ? null : getValue(index);
 		}
 
 		public virtual string getValueByFingerprint(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollection.getValueByFingerprint is not available in the engine stand-in");
+			int index = getIndexByFingerprint(arg0);
+			return index < 0 ? null : getValue(index);
 		}
 	}
 }

@@ -1,11 +1,14 @@
-// Stand-in for the base engine's IgnorableSpaceStrippingRule: the members that the files call or override.
+// Stand-in for the base engine's IgnorableSpaceStrippingRule: the rule that strips whitespace-only
+// text where it is ignorable, in elements whose type allows element content only.
 namespace net.sf.saxon.om
 {
-	public class IgnorableSpaceStrippingRule : java.lang.Object
+	public class IgnorableSpaceStrippingRule : SpaceStrippingRule
 	{
+		private static readonly IgnorableSpaceStrippingRule THE_INSTANCE = new IgnorableSpaceStrippingRule();
+
 		public static net.sf.saxon.om.SpaceStrippingRule getInstance()
 		{
-			throw new net.sf.saxon.trans.XPathException("IgnorableSpaceStrippingRule.getInstance is not available in the engine stand-in");
+			return THE_INSTANCE;
 		}
 	}
 }

@@ -1,11 +1,18 @@
-// Stand-in for the base engine's NoElementsSpaceStrippingRule: the members that the files call or override.
+// Stand-in for the base engine's NoElementsSpaceStrippingRule: the rule that strips no whitespace.
 namespace net.sf.saxon.trans
 {
-	public class NoElementsSpaceStrippingRule : java.lang.Object
+	public class NoElementsSpaceStrippingRule : net.sf.saxon.om.SpaceStrippingRule
 	{
+		private static readonly NoElementsSpaceStrippingRule THE_INSTANCE = new NoElementsSpaceStrippingRule();
+
 		public static net.sf.saxon.om.SpaceStrippingRule getInstance()
 		{
-			throw new net.sf.saxon.trans.XPathException("NoElementsSpaceStrippingRule.getInstance is not available in the engine stand-in");
+			return THE_INSTANCE;
+		}
+
+		public override net.sf.saxon.@event.Receiver makeStripper(net.sf.saxon.@event.Receiver receiver0)
+		{
+			return receiver0;
 		}
 	}
 }

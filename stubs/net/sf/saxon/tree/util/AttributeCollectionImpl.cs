@@ -24,7 +24,7 @@ namespace net.sf.saxon.tree.util
 
 		private net.sf.saxon.Configuration configuration;
 
-		public static net.sf.saxon.om.AttributeCollection EMPTY_ATTRIBUTE_COLLECTION;
+		public static net.sf.saxon.om.AttributeCollection EMPTY_ATTRIBUTE_COLLECTION = new AttributeCollectionImpl((net.sf.saxon.Configuration)null);
 
 		public virtual void addAttribute(net.sf.saxon.om.NodeName nodeName, net.sf.saxon.type.SimpleType type, string value, net.sf.saxon.expr.parser.Location location, int properties)
 		{
@@ -46,7 +46,12 @@ namespace net.sf.saxon.tree.util
 
 		public static net.sf.saxon.tree.util.AttributeCollectionImpl copy(net.sf.saxon.tree.util.AttributeCollectionImpl attributeCollectionImpl0)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollectionImpl.copy is not available in the engine stand-in");
+			AttributeCollectionImpl copy = new AttributeCollectionImpl(attributeCollectionImpl0.configuration);
+			for (int i = 0; i < attributeCollectionImpl0.getLength(); i++)
+			{
+				copy.addAttribute(attributeCollectionImpl0.getNodeName(i), attributeCollectionImpl0.getTypeAnnotation(i), attributeCollectionImpl0.getValue(i), attributeCollectionImpl0.getLocation(i), attributeCollectionImpl0.getProperties(i));
+			}
+			return copy;
 		}
 
 		public virtual int findByNodeName(net.sf.saxon.om.NodeName nodeName0)
@@ -56,7 +61,7 @@ namespace net.sf.saxon.tree.util
 
 		public virtual int getIndex(object arg0, object arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeCollectionImpl.getIndex is not available in the engine stand-in");
+			return base.getIndex((string)arg0, (string)arg1);
 		}
 
 		public override int getLength()
@@ -89,8 +94,14 @@ namespace net.sf.saxon.tree.util
 			return (string)values.get(arg0);
 		}
 
+		// Replaces the attribute at the index: its name, type, value, location and properties.
 		public virtual void setAttribute(int arg0, object arg1, object arg2, object arg3, net.sf.saxon.expr.parser.Location location4, int arg5)
 		{
+			names.set(arg0, arg1);
+			types.set(arg0, arg2);
+			values.set(arg0, arg3 == null ? null : arg3.ToString());
+			locations.set(arg0, location4);
+			props.set(arg0, java.lang.Integer.valueOf(arg5));
 		}
 
 		public virtual void swap(int arg0, int arg1)
