@@ -1,6 +1,6 @@
 // Stand-in for the HTML parser org.ccil.cowan.tagsoup.Parser, which parse-html loads by class
 // name: an XMLReader that reads HTML with HtmlAgilityPack and reports it as well-formed XHTML
-// (lower-case names in the XHTML namespace, one html root element).
+// (lower-case names in the XHTML namespace, one html root element holding a head and a body).
 namespace org.ccil.cowan.tagsoup
 {
 	using org.xml.sax;
@@ -144,30 +144,62 @@ namespace org.ccil.cowan.tagsoup
 			ContentHandler h = contentHandler;
 			h.startDocument();
 			h.startPrefixMapping("", XHTML);
-			global::System.Collections.Generic.List<HtmlNode> top = new global::System.Collections.Generic.List<HtmlNode>();
-			foreach (HtmlNode node in doc.DocumentNode.ChildNodes)
-			{
-				if (node.NodeType == HtmlNodeType.Element || (node.NodeType == HtmlNodeType.Text && node.InnerText.Trim().Length > 0))
-				{
-					top.Add(node);
-				}
-			}
+			global::System.Collections.Generic.List<HtmlNode> top = content(doc.DocumentNode);
+			AttributeList htmlAttributes = new AttributeList();
 			if (top.Count == 1 && top[0].NodeType == HtmlNodeType.Element && top[0].Name.ToLowerInvariant() == "html")
 			{
-				element(top[0]);
+				htmlAttributes = attributes(top[0]);
+				top = content(top[0]);
+			}
+			// As an HTML parser does, the content goes into one html element holding a head and a
+			// body: the head takes the leading head elements, the body the rest.
+			h.startElement(XHTML, "html", "html", htmlAttributes);
+			int i = 0;
+			if (top.Count > 0 && top[0].Name.ToLowerInvariant() == "head")
+			{
+				element(top[i++]);
 			}
 			else
 			{
-				// Content without a single html element is wrapped in one.
-				h.startElement(XHTML, "html", "html", new AttributeList());
-				foreach (HtmlNode node in top)
+				h.startElement(XHTML, "head", "head", new AttributeList());
+				while (i < top.Count && headElements.Contains(top[i].Name.ToLowerInvariant()))
 				{
-					this.node(node);
+					element(top[i++]);
 				}
-				h.endElement(XHTML, "html", "html");
+				h.endElement(XHTML, "head", "head");
 			}
+			if (i == top.Count - 1 && top[i].Name.ToLowerInvariant() == "body")
+			{
+				element(top[i]);
+			}
+			else
+			{
+				h.startElement(XHTML, "body", "body", new AttributeList());
+				for (; i < top.Count; i++)
+				{
+					node(top[i]);
+				}
+				h.endElement(XHTML, "body", "body");
+			}
+			h.endElement(XHTML, "html", "html");
 			h.endPrefixMapping("");
 			h.endDocument();
+		}
+
+		private static readonly global::System.Collections.Generic.HashSet<string> headElements = new global::System.Collections.Generic.HashSet<string> { "title", "meta", "link", "style", "script", "base" };
+
+		// The elements and the non-blank text among the children of a node.
+		private static global::System.Collections.Generic.List<HtmlNode> content(HtmlNode parent)
+		{
+			global::System.Collections.Generic.List<HtmlNode> nodes = new global::System.Collections.Generic.List<HtmlNode>();
+			foreach (HtmlNode node in parent.ChildNodes)
+			{
+				if (node.NodeType == HtmlNodeType.Element || (node.NodeType == HtmlNodeType.Text && node.InnerText.Trim().Length > 0))
+				{
+					nodes.Add(node);
+				}
+			}
+			return nodes;
 		}
 
 		private void node(HtmlNode node)
@@ -199,6 +231,16 @@ namespace org.ccil.cowan.tagsoup
 				}
 				return;
 			}
+			contentHandler.startElement(XHTML, name, name, attributes(node));
+			foreach (HtmlNode child in node.ChildNodes)
+			{
+				this.node(child);
+			}
+			contentHandler.endElement(XHTML, name, name);
+		}
+
+		private static AttributeList attributes(HtmlNode node)
+		{
 			AttributeList atts = new AttributeList();
 			foreach (HtmlAttribute a in node.Attributes)
 			{
@@ -208,12 +250,7 @@ namespace org.ccil.cowan.tagsoup
 					atts.add(an, HtmlEntity.DeEntitize(a.Value ?? an));
 				}
 			}
-			contentHandler.startElement(XHTML, name, name, atts);
-			foreach (HtmlNode child in node.ChildNodes)
-			{
-				this.node(child);
-			}
-			contentHandler.endElement(XHTML, name, name);
+			return atts;
 		}
 
 		private static bool isName(string name)
