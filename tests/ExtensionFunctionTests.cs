@@ -173,4 +173,69 @@ public class ExtensionFunctionTests
 		Assert.Equal("html head title body p b br p", string.Join(" ", names));
 		Assert.Equal("FruitApples and pearsFigs", root.getStringValue());
 	}
+
+	private static net.sf.saxon.ma.map.HashTrieMap Map(params (string Key, GroundedValue Value)[] entries)
+	{
+		var map = new net.sf.saxon.ma.map.HashTrieMap();
+		foreach (var (key, value) in entries)
+		{
+			map = map.addEntry(new StringValue(key), value);
+		}
+		return map;
+	}
+
+	// An SMTP listener on localhost that takes one message and gives back its text.
+	private static async Task<string> ReceiveOneMessage(System.Net.Sockets.TcpListener listener)
+	{
+		using var client = await listener.AcceptTcpClientAsync();
+		using var stream = client.GetStream();
+		using var reader = new StreamReader(stream);
+		using var writer = new StreamWriter(stream) { AutoFlush = true, NewLine = "\r\n" };
+		var data = new System.Text.StringBuilder();
+		await writer.WriteLineAsync("220 localhost test listener");
+		for (string line; (line = await reader.ReadLineAsync()) != null;)
+		{
+			string command = line.Length < 4 ? line : line.Substring(0, 4).ToUpperInvariant();
+			if (command == "DATA")
+			{
+				await writer.WriteLineAsync("354 go on");
+				for (string text; (text = await reader.ReadLineAsync()) != ".";)
+				{
+					data.Append(text.StartsWith("..") ? text.Substring(1) : text).Append("\r\n");
+				}
+				await writer.WriteLineAsync("250 taken");
+			}
+			else if (command == "QUIT")
+			{
+				await writer.WriteLineAsync("221 bye");
+				break;
+			}
+			else
+			{
+				await writer.WriteLineAsync("250 ok");
+			}
+		}
+		return data.ToString();
+	}
+
+	[Fact]
+	public void SendMailHandsTheMessageToTheSmtpServer()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		var received = ReceiveOneMessage(listener);
+		var options = Map(("smtp-server", new StringValue("localhost")),
+			("port", Int64Value.makeIntegerValue(((System.Net.IPEndPoint)listener.LocalEndpoint).Port)),
+			("from", new StringValue("ann@example.org")), ("realname", new StringValue("Ann Smith")),
+			("to", new StringValue("bob@example.org")));
+		var sent = VendorFunction("send-mail", 3).call(NewContext(), new Sequence[] { options, new StringValue("Plums"), new StringValue("Ripe on Monday.") });
+		Assert.True(((BooleanValue)sent.head()).getBooleanValue());
+		Assert.True(received.Wait(10000));
+		listener.Stop();
+		var message = MimeKit.MimeMessage.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(received.Result)));
+		Assert.Equal("\"Ann Smith\" <ann@example.org>", message.From.ToString());
+		Assert.Equal("bob@example.org", message.To.ToString());
+		Assert.Equal("Plums", message.Subject);
+		Assert.Equal("Ripe on Monday.", message.TextBody.Trim());
+	}
 }
