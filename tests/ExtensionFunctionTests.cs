@@ -238,4 +238,98 @@ public class ExtensionFunctionTests
 		Assert.Equal("Plums", message.Subject);
 		Assert.Equal("Ripe on Monday.", message.TextBody.Trim());
 	}
+
+	/// <summary>
+	/// A PostgreSQL server of the test's own: a new cluster in a temp folder, made and started with
+	/// the machine's initdb and pg_ctl on a free port of localhost (as the postgres user when the
+	/// test runs as root, since the server refuses root), stopped when disposed.
+	/// </summary>
+	private sealed class PostgresServer : IDisposable
+	{
+		public readonly int Port;
+
+		private readonly string dir = Directory.CreateTempSubdirectory("weldelia-pg").FullName;
+
+		private readonly string bin;
+
+		public PostgresServer()
+		{
+			bin = Directory.Exists("/usr/lib/postgresql") ? Directory.GetDirectories("/usr/lib/postgresql").Select(d => Path.Combine(d, "bin")).Where(d => File.Exists(Path.Combine(d, "initdb"))).OrderDescending().FirstOrDefault() : null;
+			bin ??= (Environment.GetEnvironmentVariable("PATH") ?? "").Split(':').FirstOrDefault(d => File.Exists(Path.Combine(d, "initdb")));
+			Assert.True(bin != null, "No PostgreSQL server on this machine: initdb was not found");
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			if (Environment.UserName == "root")
+			{
+				Exec("chown", "postgres", dir);
+			}
+			PgExec("initdb", "-D", dir + "/data", "-U", "postgres", "--auth=trust", "-E", "UTF8");
+			PgExec("pg_ctl", "-D", dir + "/data", "-o", $"-p {Port} -k {dir} -c listen_addresses=localhost", "-l", dir + "/log", "-w", "start");
+		}
+
+		private void PgExec(string tool, params string[] args)
+		{
+			string path = Path.Combine(bin, tool);
+			if (Environment.UserName == "root")
+			{
+				Exec("runuser", new[] { "-u", "postgres", "--", path }.Concat(args).ToArray());
+			}
+			else
+			{
+				Exec(path, args);
+			}
+		}
+
+		private void Exec(string program, params string[] args)
+		{
+			var info = new System.Diagnostics.ProcessStartInfo(program) { WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };
+			foreach (string arg in args)
+			{
+				info.ArgumentList.Add(arg);
+			}
+			using var process = System.Diagnostics.Process.Start(info);
+			var error = process.StandardError.ReadToEndAsync();
+			process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			Assert.True(process.ExitCode == 0, program + " " + string.Join(" ", args) + ": " + error.Result);
+		}
+
+		public void Dispose()
+		{
+			PgExec("pg_ctl", "-D", dir + "/data", "-m", "fast", "-w", "stop");
+			Directory.Delete(dir, true);
+		}
+	}
+
+	[Fact]
+	public void SqlConnectsCreatesInsertsThroughAPreparedStatementAndQueries()
+	{
+		using var server = new PostgresServer();
+		var sql = new net.sf.saxon.functions.registry.OnDemandFunctionSet(config, "http://saxon.sf.net/sql", "com.weldelia.functions.sql.SQLFunctionSet");
+		Function Sql(string local, int arity) => sql.getFunctionItem(new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("sql", "http://saxon.sf.net/sql", local), arity), new net.sf.saxon.sxpath.IndependentContext(config));
+
+		var connection = Sql("connect", 1).call(NewContext(), new Sequence[] { Map(("database", new StringValue($"jdbc:postgresql://localhost:{server.Port}/postgres")), ("user", new StringValue("postgres"))) }).head();
+		try
+		{
+			Sql("execute", 2).call(NewContext(), new Sequence[] { connection, new StringValue("CREATE TABLE fruit (name text, weight integer)") });
+			var insert = (Function)Sql("prepared-statement", 2).call(NewContext(), new Sequence[] { connection, new StringValue("INSERT INTO fruit VALUES (?, ?)") }).head();
+			insert.call(NewContext(), new Sequence[] { new StringValue("apple"), Int64Value.makeIntegerValue(120) });
+			insert.call(NewContext(), new Sequence[] { new StringValue("pear"), Int64Value.makeIntegerValue(95) });
+
+			var rows = Sql("query", 3).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new SequenceExtent(new Item[] { new StringValue("name"), new StringValue("weight") }) });
+			var found = new System.Collections.Generic.List<string>();
+			var iter = rows.iterate();
+			for (var row = (net.sf.saxon.ma.map.MapItem)iter.next(); row != null; row = (net.sf.saxon.ma.map.MapItem)iter.next())
+			{
+				found.Add(row.get(new StringValue("name")).head().getStringValue() + "=" + row.get(new StringValue("weight")).head().getStringValue());
+			}
+			Assert.Equal(new[] { "apple=120", "pear=95" }, found.Order());
+		}
+		finally
+		{
+			((java.sql.Connection)((ObjectValue)connection).getObject()).close();
+		}
+	}
 }

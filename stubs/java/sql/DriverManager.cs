@@ -211,6 +211,7 @@ namespace java.sql
 				// The '?' markers outside quotes become $1, $2... for PostgreSQL; MySQL takes them
 				// as they are.
 				global::System.Text.StringBuilder sb = new global::System.Text.StringBuilder();
+				global::System.Text.StringBuilder named = new global::System.Text.StringBuilder();
 				char quote = '\0';
 				int n = 0;
 				foreach (char ch in sql)
@@ -232,12 +233,15 @@ namespace java.sql
 						if (connection.postgres)
 						{
 							sb.Append('$').Append(n);
+							named.Append("@p").Append(n);
 							continue;
 						}
 					}
 					sb.Append(ch);
+					named.Append(ch);
 				}
 				this.sql = sb.ToString();
+				describedSql = named.ToString();
 				parameterCount = n;
 				values = new object[n];
 			}
@@ -274,7 +278,7 @@ namespace java.sql
 				}
 				if (parameterTypes == null)
 				{
-					using (global::Npgsql.NpgsqlCommand cmd = (global::Npgsql.NpgsqlCommand)connection.command(sql))
+					using (global::Npgsql.NpgsqlCommand cmd = (global::Npgsql.NpgsqlCommand)connection.command(describedSql))
 					{
 						wrap(() => global::Npgsql.NpgsqlCommandBuilder.DeriveParameters(cmd));
 						parameterTypes = new global::NpgsqlTypes.NpgsqlDbType[cmd.Parameters.Count];
@@ -307,6 +311,10 @@ namespace java.sql
 			}
 
 			private global::NpgsqlTypes.NpgsqlDbType[] parameterTypes;
+
+			// The statement with named markers, which the provider's parser counts when it asks the
+			// server to describe the parameters.
+			private readonly string describedSql;
 
 			private void set(int parameterIndex, object value)
 			{
