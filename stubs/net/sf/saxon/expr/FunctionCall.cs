@@ -49,27 +49,9 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.om.Sequence convertFromDotNet(object arg0, global::System.Type type1, net.sf.saxon.expr.XPathContext xPathContext2)
 		{
-			// A .NET result as a value: strings, booleans and numbers as atomic values, any other
-			// object as an external object value; null gives the empty sequence.
-			switch (arg0)
-			{
-				case null:
-					return net.sf.saxon.value.EmptySequence.getInstance();
-				case net.sf.saxon.om.Sequence sequence:
-					return sequence;
-				case string s:
-					return new net.sf.saxon.value.StringValue(s);
-				case bool b:
-					return net.sf.saxon.value.BooleanValue.get(b);
-				case long or int or short or sbyte or byte or ulong or uint or ushort:
-					return net.sf.saxon.value.Int64Value.makeIntegerValue(global::System.Convert.ToInt64(arg0));
-				case double or float:
-					return new net.sf.saxon.value.DoubleValue(global::System.Convert.ToDouble(arg0));
-				case decimal m:
-					return new net.sf.saxon.value.BigDecimalValue(new global::java.math.BigDecimal(m.ToString(global::System.Globalization.CultureInfo.InvariantCulture)));
-				default:
-					return new net.sf.saxon.dotnet.DotNetObjectValue(arg0);
-			}
+			// A .NET result as a value; an object that is no string, boolean or number as an
+			// external object value.
+			return net.sf.saxon.expr.JPConverter.convertPlain(arg0) ?? new net.sf.saxon.dotnet.DotNetObjectValue(arg0);
 		}
 
 		public virtual net.sf.saxon.expr.Expression getArg(int arg0)

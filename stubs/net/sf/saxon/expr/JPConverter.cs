@@ -29,7 +29,14 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.om.Sequence convert(object arg0, net.sf.saxon.expr.XPathContext xPathContext1)
 		{
-			switch (arg0)
+			return convertPlain(arg0) ?? new net.sf.saxon.value.ObjectValue(arg0);
+		}
+
+		// A string, boolean, number or big decimal (boxed or not) as an atomic value, a sequence as
+		// it is, null as the empty sequence; null for any other object.
+		internal static net.sf.saxon.om.Sequence convertPlain(object value)
+		{
+			switch (value)
 			{
 				case null:
 					return net.sf.saxon.value.EmptySequence.getInstance();
@@ -41,16 +48,16 @@ namespace net.sf.saxon.expr
 					return net.sf.saxon.value.BooleanValue.get(b);
 				case global::java.lang.Boolean b:
 					return net.sf.saxon.value.BooleanValue.get(b.booleanValue());
-				case long or int or short or sbyte or byte or global::java.lang.Long or global::java.lang.Integer or global::java.lang.Short:
-					return net.sf.saxon.value.Int64Value.makeIntegerValue(arg0 is global::java.lang.Number ? ((global::java.lang.Number)arg0).longValue() : global::System.Convert.ToInt64(arg0));
+				case long or int or short or sbyte or byte or ulong or uint or ushort or global::java.lang.Long or global::java.lang.Integer or global::java.lang.Short:
+					return net.sf.saxon.value.Int64Value.makeIntegerValue(value is global::java.lang.Number ? ((global::java.lang.Number)value).longValue() : global::System.Convert.ToInt64(value));
 				case double or float or global::java.lang.Double or global::java.lang.Float:
-					return new net.sf.saxon.value.DoubleValue(arg0 is global::java.lang.Number ? ((global::java.lang.Number)arg0).doubleValue() : global::System.Convert.ToDouble(arg0));
+					return new net.sf.saxon.value.DoubleValue(value is global::java.lang.Number ? ((global::java.lang.Number)value).doubleValue() : global::System.Convert.ToDouble(value));
 				case global::java.math.BigDecimal d:
 					return new net.sf.saxon.value.BigDecimalValue(d);
 				case decimal m:
 					return new net.sf.saxon.value.BigDecimalValue(new global::java.math.BigDecimal(m.ToString(global::System.Globalization.CultureInfo.InvariantCulture)));
 				default:
-					return new net.sf.saxon.value.ObjectValue(arg0);
+					return null;
 			}
 		}
 
