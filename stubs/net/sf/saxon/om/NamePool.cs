@@ -17,7 +17,12 @@ namespace net.sf.saxon.om
 		private object entry(int code, java.util.ArrayList list)
 		{
 			int index = (code & FP_MASK) - FIRST;
-			return index >= 0 && index < list.size() ? list.get(index) : null;
+			if (index < 0)
+			{
+				StructuredQName standard = StandardNames.getStructuredQName(code);
+				return standard == null ? null : list == uris ? standard.getURI() : standard.getLocalPart();
+			}
+			return index < list.size() ? list.get(index) : null;
 		}
 
 		public virtual int allocate(string arg0, string arg1, string arg2)
@@ -33,6 +38,11 @@ namespace net.sf.saxon.om
 
 		public virtual int allocateFingerprint(string arg0, string arg1)
 		{
+			int standard = StandardNames.getFingerprint(arg0, arg1);
+			if (standard != -1)
+			{
+				return standard;
+			}
 			lock (this)
 			{
 				string key = "{" + arg0 + "}" + arg1;
@@ -71,6 +81,11 @@ namespace net.sf.saxon.om
 
 		public virtual int getFingerprint(string arg0, string arg1)
 		{
+			int standard = StandardNames.getFingerprint(arg0, arg1);
+			if (standard != -1)
+			{
+				return standard;
+			}
 			java.lang.Integer fp = (java.lang.Integer)fingerprints.get("{" + arg0 + "}" + arg1);
 			return fp == null ? -1 : fp.intValue();
 		}
@@ -92,7 +107,7 @@ namespace net.sf.saxon.om
 
 		public virtual net.sf.saxon.om.StructuredQName getStructuredQName(int arg0)
 		{
-			return new StructuredQName("", getURI(arg0), getLocalName(arg0));
+			return StandardNames.getStructuredQName(arg0) ?? new StructuredQName("", getURI(arg0), getLocalName(arg0));
 		}
 
 		public virtual string getURI(int arg0)

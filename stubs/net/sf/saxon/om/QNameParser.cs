@@ -14,9 +14,40 @@ namespace net.sf.saxon.om
 
 		private object resolver;
 
+		// A lexical QName (or, when accepted, an EQName Q{uri}local), its prefix resolved by the
+		// resolver; an unprefixed name takes the default namespace.
 		public virtual net.sf.saxon.om.StructuredQName parse(global::java.lang.CharSequence charSequence0)
 		{
-			throw new net.sf.saxon.trans.XPathException("QNameParser.parse is not available in the engine stand-in");
+			string lexical = net.sf.saxon.value.Whitespace.trim(charSequence0);
+			if (acceptEQName && lexical.StartsWith("Q{"))
+			{
+				int close = lexical.IndexOf('}');
+				string localName = close < 0 ? "" : lexical.Substring(close + 1);
+				if (!NameChecker.isValidNCName(global::java.lang.CharSequence.Cast(localName)))
+				{
+					throw new net.sf.saxon.trans.XPathException("Invalid EQName " + lexical, errorOnBadSyntax);
+				}
+				return new StructuredQName("", lexical.Substring(2, close - 2), localName);
+			}
+			string[] parts;
+			try
+			{
+				parts = NameChecker.getQNameParts(global::java.lang.CharSequence.Cast(lexical));
+			}
+			catch (QNameException e)
+			{
+				throw new net.sf.saxon.trans.XPathException(e.getMessage(), errorOnBadSyntax);
+			}
+			if (parts[0].Length == 0)
+			{
+				return new StructuredQName("", defaultNamespace ?? "", parts[1]);
+			}
+			string uri = resolver == null ? null : ((NamespaceResolver)resolver).getURIForPrefix(parts[0], false);
+			if (uri == null)
+			{
+				throw new net.sf.saxon.trans.XPathException("Namespace prefix '" + parts[0] + "' has not been declared", errorOnUnresolvedPrefix);
+			}
+			return new StructuredQName(parts[0], uri, parts[1]);
 		}
 
 		private bool acceptEQName;
@@ -33,14 +64,14 @@ namespace net.sf.saxon.om
 			this.defaultNamespace = arg0;
 		}
 
-		private string errorOnBadSyntax;
+		private string errorOnBadSyntax = "XPST0003";
 
 		public virtual void setErrorOnBadSyntax(string arg0)
 		{
 			this.errorOnBadSyntax = arg0;
 		}
 
-		private string errorOnUnresolvedPrefix;
+		private string errorOnUnresolvedPrefix = "XPST0081";
 
 		public virtual void setErrorOnUnresolvedPrefix(string arg0)
 		{

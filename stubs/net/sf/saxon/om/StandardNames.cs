@@ -113,7 +113,7 @@ namespace net.sf.saxon.om
 
 		public const int WHITESPACE = 50;
 
-		public const int XML_ID = 51;
+		public const int XML_ID = 388;
 
 		public const int XS_ALL = 576;
 
@@ -127,7 +127,7 @@ namespace net.sf.saxon.om
 
 		public const int XS_ANY_ATTRIBUTE = 580;
 
-		public const int XS_ANY_TYPE = 58;
+		public const int XS_ANY_TYPE = 572;
 
 		public const int XS_APPINFO = 581;
 
@@ -139,7 +139,7 @@ namespace net.sf.saxon.om
 
 		public const int XS_ATTRIBUTE_GROUP = 585;
 
-		public const int XS_BOOLEAN = 64;
+		public const int XS_BOOLEAN = 514;
 
 		public const int XS_CHOICE = 586;
 
@@ -147,23 +147,23 @@ namespace net.sf.saxon.om
 
 		public const int XS_COMPLEX_TYPE = 588;
 
-		public const int XS_DATE = 68;
+		public const int XS_DATE = 521;
 
-		public const int XS_DATE_TIME = 69;
+		public const int XS_DATE_TIME = 519;
 
 		public const int XS_DATE_TIME_STAMP = 565;
 
 		public const int XS_DAY_TIME_DURATION = 634;
 
-		public const int XS_DECIMAL = 72;
+		public const int XS_DECIMAL = 515;
 
 		public const int XS_DEFAULT_OPEN_CONTENT = 589;
 
 		public const int XS_DOCUMENTATION = 590;
 
-		public const int XS_DOUBLE = 75;
+		public const int XS_DOUBLE = 517;
 
-		public const int XS_DURATION = 76;
+		public const int XS_DURATION = 518;
 
 		public const int XS_ELEMENT = 591;
 
@@ -175,29 +175,29 @@ namespace net.sf.saxon.om
 
 		public const int XS_FIELD = 594;
 
-		public const int XS_FLOAT = 82;
+		public const int XS_FLOAT = 516;
 
 		public const int XS_FRACTION_DIGITS = 595;
 
-		public const int XS_G_DAY = 84;
+		public const int XS_G_DAY = 525;
 
-		public const int XS_G_MONTH = 85;
+		public const int XS_G_MONTH = 526;
 
-		public const int XS_G_MONTH_DAY = 86;
+		public const int XS_G_MONTH_DAY = 524;
 
-		public const int XS_G_YEAR = 87;
+		public const int XS_G_YEAR = 523;
 
-		public const int XS_G_YEAR_MONTH = 88;
+		public const int XS_G_YEAR_MONTH = 522;
 
 		public const int XS_GROUP = 596;
 
-		public const int XS_ID = 90;
+		public const int XS_ID = 560;
 
 		public const int XS_IMPORT = 597;
 
 		public const int XS_INCLUDE = 598;
 
-		public const int XS_INTEGER = 93;
+		public const int XS_INTEGER = 533;
 
 		public const int XS_KEY = 599;
 
@@ -231,7 +231,7 @@ namespace net.sf.saxon.om
 
 		public const int XS_PATTERN = 614;
 
-		public const int XS_POSITIVE_INTEGER = 110;
+		public const int XS_POSITIVE_INTEGER = 545;
 
 		public const int XS_REDEFINE = 615;
 
@@ -247,9 +247,9 @@ namespace net.sf.saxon.om
 
 		public const int XS_SIMPLE_TYPE = 621;
 
-		public const int XS_STRING = 118;
+		public const int XS_STRING = 513;
 
-		public const int XS_TIME = 119;
+		public const int XS_TIME = 520;
 
 		public const int XS_TOTAL_DIGITS = 622;
 
@@ -259,7 +259,7 @@ namespace net.sf.saxon.om
 
 		public const int XS_UNTYPED = 630;
 
-		public const int XS_UNTYPED_ATOMIC = 124;
+		public const int XS_UNTYPED_ATOMIC = 631;
 
 		public const int XS_WHITE_SPACE = 626;
 
@@ -310,14 +310,65 @@ namespace net.sf.saxon.om
 
 		public const int XSD_SIMPLE_TYPE = 621;
 
+		// The standard names by fingerprint. The numbers are those the layer writes out: the XML Schema
+		// primitive types from 513 in the order of XML Schema Part 2 (513 string ... 531 NOTATION, 532
+		// precisionDecimal), 533 integer and its subtypes after it in that order, 553-564 the string
+		// subtypes (560 ID), 565 dateTimeStamp, 572 anyType, 573 anySimpleType, 574 the name given to
+		// a component whose name is invalid, 575 the type known only to XSD 1.1, the schema document
+		// elements from 576, 630-634 untyped, untypedAtomic, anyAtomicType and the two duration
+		// subtypes; 385-388 the xml: attributes; 641-644 the xsi: attributes. 389 and 6 name the types
+		// that the layer's schema for the xml namespace gives xml:lang and xml:space.
+		private static readonly global::System.Collections.Generic.Dictionary<int, StructuredQName> names = new global::System.Collections.Generic.Dictionary<int, StructuredQName>();
+
+		private static readonly global::System.Collections.Generic.Dictionary<string, int> fingerprints = new global::System.Collections.Generic.Dictionary<string, int>();
+
+		private static void bind(string prefix, string uri, int first, params string[] localNames)
+		{
+			for (int i = 0; i < localNames.Length; i++)
+			{
+				if (localNames[i] != null)
+				{
+					names[first + i] = new StructuredQName(prefix, uri, localNames[i]);
+					fingerprints["{" + uri + "}" + localNames[i]] = first + i;
+				}
+			}
+		}
+
+		static StandardNames()
+		{
+			string xs = net.sf.saxon.lib.NamespaceConstant.SCHEMA;
+			bind("xs", xs, 513, "string", "boolean", "decimal", "float", "double", "duration", "dateTime", "time", "date",
+				"gYearMonth", "gYear", "gMonthDay", "gDay", "gMonth", "hexBinary", "base64Binary", "anyURI", "QName", "NOTATION",
+				"precisionDecimal", "integer", "nonPositiveInteger", "negativeInteger", "long", "int", "short", "byte",
+				"nonNegativeInteger", "unsignedLong", "unsignedInt", "unsignedShort", "unsignedByte", "positiveInteger");
+			bind("xs", xs, 553, "normalizedString", "token", "language", "NMTOKEN", "NMTOKENS", "Name", "NCName", "ID", "IDREF",
+				"IDREFS", "ENTITY", "ENTITIES", "dateTimeStamp");
+			bind("xs", xs, 572, "anyType", "anySimpleType", "invalidName", "error", "all", "alternative", "annotation", "any",
+				"anyAttribute", "appinfo", "assert", "assertion", "attribute", "attributeGroup", "choice", "complexContent",
+				"complexType", "defaultOpenContent", "documentation", "element", "enumeration", "extension", "field",
+				"fractionDigits", "group", "import", "include", "key", "keyref", "length", "list", "maxExclusive", "maxInclusive",
+				"maxLength", "maxScale", "minExclusive", "minInclusive", "minLength", "minScale", "notation", "openContent",
+				"override", "pattern", "redefine", "restriction", "schema", "selector", "sequence", "simpleContent", "simpleType",
+				"totalDigits", "explicitTimezone", "union", "unique", "whiteSpace");
+			bind("xs", xs, 630, "untyped", "untypedAtomic", "anyAtomicType", "yearMonthDuration", "dayTimeDuration", "numeric");
+			string xml = net.sf.saxon.lib.NamespaceConstant.XML;
+			bind("xml", xml, 385, "base", "space", "lang", "id", "lang-type");
+			bind("xml", xml, 6, "space-type");
+			bind("xsi", net.sf.saxon.lib.NamespaceConstant.SCHEMA_INSTANCE, 641, "type", "nil", "schemaLocation", "noNamespaceSchemaLocation");
+			SQ_XS_INVALID_NAME = names[574];
+			EMPTY_STRUCTURED_QNAME = new StructuredQName("", "", "");
+		}
+
 		public static int getFingerprint(object arg0, object arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("StandardNames.getFingerprint is not available in the engine stand-in");
+			int fingerprint;
+			return fingerprints.TryGetValue("{" + arg0 + "}" + arg1, out fingerprint) ? fingerprint : -1;
 		}
 
 		public static net.sf.saxon.om.StructuredQName getStructuredQName(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("StandardNames.getStructuredQName is not available in the engine stand-in");
+			StructuredQName name;
+			return names.TryGetValue(arg0 & NamePool.FP_MASK, out name) ? name : null;
 		}
 	}
 }

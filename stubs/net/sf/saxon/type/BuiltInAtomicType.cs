@@ -73,8 +73,7 @@ namespace net.sf.saxon.type
 
 		private static net.sf.saxon.type.BuiltInAtomicType NAME;
 
-		// The built-in atomic types: each knows its name, fingerprint and base type. Types without a
-		// fingerprint among StandardNames take one of their own from 640 up (standard names stay below 1024).
+		// The built-in atomic types: each knows its name, fingerprint (that of its standard name) and base type.
 		static BuiltInAtomicType()
 		{
 			BuiltInAtomicType anyAtomic = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_ANY_ATOMIC_TYPE, "anyAtomicType", null, false);
@@ -82,25 +81,25 @@ namespace net.sf.saxon.type
 			ANY_ATOMIC_TYPE = anyAtomic;
 			UNTYPED_ATOMIC = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_UNTYPED_ATOMIC, "untypedAtomic", anyAtomic, true);
 			STRING = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_STRING, "string", anyAtomic, true);
-			NORMALIZED_STRING = new BuiltInAtomicType(640, "normalizedString", STRING, false);
-			TOKEN = new BuiltInAtomicType(641, "token", NORMALIZED_STRING, false);
-			LANGUAGE = new BuiltInAtomicType(642, "language", TOKEN, false);
-			NAME = new BuiltInAtomicType(643, "Name", TOKEN, false);
-			NCNAME = new BuiltInAtomicType(644, "NCName", NAME, false);
+			NORMALIZED_STRING = new BuiltInAtomicType(553, "normalizedString", STRING, false);
+			TOKEN = new BuiltInAtomicType(554, "token", NORMALIZED_STRING, false);
+			LANGUAGE = new BuiltInAtomicType(555, "language", TOKEN, false);
+			NAME = new BuiltInAtomicType(558, "Name", TOKEN, false);
+			NCNAME = new BuiltInAtomicType(559, "NCName", NAME, false);
 			ID = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_ID, "ID", NCNAME, false);
-			IDREF = new BuiltInAtomicType(645, "IDREF", NCNAME, false);
-			ENTITY = new BuiltInAtomicType(646, "ENTITY", NCNAME, false);
+			IDREF = new BuiltInAtomicType(561, "IDREF", NCNAME, false);
+			ENTITY = new BuiltInAtomicType(563, "ENTITY", NCNAME, false);
 			BOOLEAN = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_BOOLEAN, "boolean", anyAtomic, true);
-			NUMERIC = new BuiltInAtomicType(647, "numeric", anyAtomic, false);
+			NUMERIC = new BuiltInAtomicType(635, "numeric", anyAtomic, false);
 			DECIMAL = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_DECIMAL, "decimal", anyAtomic, true);
 			INTEGER = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_INTEGER, "integer", DECIMAL, false);
-			NON_NEGATIVE_INTEGER = new BuiltInAtomicType(648, "nonNegativeInteger", INTEGER, false);
+			NON_NEGATIVE_INTEGER = new BuiltInAtomicType(540, "nonNegativeInteger", INTEGER, false);
 			POSITIVE_INTEGER = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_POSITIVE_INTEGER, "positiveInteger", NON_NEGATIVE_INTEGER, false);
 			DOUBLE = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_DOUBLE, "double", anyAtomic, true);
 			FLOAT = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_FLOAT, "float", anyAtomic, true);
-			QNAME = new BuiltInAtomicType(649, "QName", anyAtomic, true);
-			NOTATION = new BuiltInAtomicType(650, "NOTATION", anyAtomic, true);
-			ANY_URI = new BuiltInAtomicType(651, "anyURI", anyAtomic, true);
+			QNAME = new BuiltInAtomicType(530, "QName", anyAtomic, true);
+			NOTATION = new BuiltInAtomicType(531, "NOTATION", anyAtomic, true);
+			ANY_URI = new BuiltInAtomicType(529, "anyURI", anyAtomic, true);
 			DATE_TIME = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_DATE_TIME, "dateTime", anyAtomic, true);
 			DATE_TIME_STAMP = new BuiltInAtomicType(net.sf.saxon.om.StandardNames.XS_DATE_TIME_STAMP, "dateTimeStamp", DATE_TIME, false);
 		}
@@ -174,9 +173,10 @@ namespace net.sf.saxon.type
 			return localName;
 		}
 
+		// The layer counts xs:integer as the primitive type of the integer types.
 		public virtual int getPrimitiveType()
 		{
-			return getPrimitiveItemType() is BuiltInAtomicType p ? p.fingerprint : fingerprint;
+			return isDerivedFrom(INTEGER) ? INTEGER.fingerprint : getPrimitiveItemType() is BuiltInAtomicType p ? p.fingerprint : fingerprint;
 		}
 
 		public virtual net.sf.saxon.type.StringConverter getStringConverter(net.sf.saxon.lib.ConversionRules conversionRules0)

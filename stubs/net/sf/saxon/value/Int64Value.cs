@@ -43,11 +43,6 @@ namespace net.sf.saxon.value
 			return value != 0;
 		}
 
-		public override net.sf.saxon.type.AtomicType getItemType()
-		{
-			return net.sf.saxon.type.BuiltInAtomicType.INTEGER;
-		}
-
 		public override bool equals(object other)
 		{
 			return other is Int64Value && ((Int64Value)other).value == value;

@@ -37,9 +37,10 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("IntegerValue.longValue is not available in the engine stand-in");
 		}
 
+		// The layer counts xs:integer as the primitive type of integers.
 		public override net.sf.saxon.type.BuiltInAtomicType getPrimitiveType()
 		{
-			return net.sf.saxon.type.BuiltInAtomicType.DECIMAL;
+			return net.sf.saxon.type.BuiltInAtomicType.INTEGER;
 		}
 
 		// An integer from its lexical form (an optional sign, then digits, whitespace around it
