@@ -144,6 +144,8 @@ public class ExtensionFunctionTests
 	{
 		var sqrt = BindDotNet("clitype:System.Math", "Sqrt", new[] { typeof(System.Math).GetMethod("Sqrt") }, Literal.makeLiteral(new DoubleValue(2)));
 		Assert.Equal(1.4142135623730951, ((DoubleValue)sqrt.iterate(NewContext()).next()).getDoubleValue());
+		var abs = BindDotNet("clitype:System.Math", "Abs", typeof(System.Math).GetMethods().Where(m => m.Name == "Abs").ToArray(), Literal.makeLiteral(new DoubleValue(-2.5)));
+		Assert.Equal(2.5, ((DoubleValue)abs.iterate(NewContext()).next()).getDoubleValue());
 
 		var make = BindDotNet("clitype:System.Version", "new", typeof(System.Version).GetConstructors().Where(c => c.GetParameters().Length == 1).ToArray(), Literal.makeLiteral(new StringValue("1.2.3")));
 		var version = (Item)make.iterate(NewContext()).next();

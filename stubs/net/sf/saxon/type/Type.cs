@@ -67,7 +67,7 @@ namespace net.sf.saxon.type
 
 		public static bool isNodeType(net.sf.saxon.type.ItemType itemType0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Type.isNodeType is not available in the engine stand-in");
+			return itemType0 is net.sf.saxon.pattern.NodeTest;
 		}
 
 		public static bool isPossiblyComparable(net.sf.saxon.type.BuiltInAtomicType builtInAtomicType0, net.sf.saxon.type.BuiltInAtomicType builtInAtomicType1, bool arg2)
