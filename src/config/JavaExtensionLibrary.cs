@@ -71,6 +71,7 @@ namespace com.weldelia.config
             }
             if (call is JavaExtensionFunctionCall)
             {
+                ((JavaExtensionFunctionCall)call).prepareForDynamicCall(config);
                 SequenceType[] argTypes = new SequenceType[arity];
                 Arrays.fill(argTypes, SequenceType.SINGLE_ITEM);
                 SpecificFunctionType type = new SpecificFunctionType(argTypes, SequenceType.ANY_SEQUENCE);

@@ -17,7 +17,7 @@ using Type = System.Type;
 
 namespace com.weldelia.expr
 {
-	public partial class DotNetExtensionFunctionCall : FunctionCall
+	public partial class DotNetExtensionFunctionCall : FunctionCall, Callable
 	{
 		public static Type CLI_BOOLEAN;
 
@@ -73,6 +73,12 @@ namespace com.weldelia.expr
 			theMember = @object;
 			theParameterTypes = null;
 			this.config = config;
+		}
+
+		// The call of a function item that the library makes for this member.
+		public virtual Sequence call(XPathContext context, Sequence[] arguments)
+		{
+			return SequenceTool.toLazySequence(call(arguments, context));
 		}
 
 		private SequenceIterator call(Sequence[] arguments, XPathContext context)

@@ -44,9 +44,10 @@ namespace net.sf.saxon.trans
 			base.setLocator(arg2 as javax.xml.transform.SourceLocator);
 		}
 
+		// A code given as a string is in the standard error namespace.
 		public virtual net.sf.saxon.om.StructuredQName getErrorCodeQName()
 		{
-			return errorCodeQName;
+			return errorCodeQName ?? (errorCode == null ? null : new net.sf.saxon.om.StructuredQName("err", net.sf.saxon.lib.NamespaceConstant.ERR, errorCode));
 		}
 
 		public virtual net.sf.saxon.om.Sequence getErrorObject()
@@ -100,6 +101,7 @@ namespace net.sf.saxon.trans
 		public virtual void setErrorCode(string arg0)
 		{
 			this.errorCode = arg0;
+			this.errorCodeQName = null;
 		}
 
 		private net.sf.saxon.om.StructuredQName errorCodeQName;
@@ -107,6 +109,7 @@ namespace net.sf.saxon.trans
 		public virtual void setErrorCodeQName(net.sf.saxon.om.StructuredQName structuredQName0)
 		{
 			this.errorCodeQName = structuredQName0;
+			this.errorCode = structuredQName0 == null ? null : structuredQName0.getLocalPart();
 		}
 
 		private net.sf.saxon.value.ObjectValue errorObject;
