@@ -37,34 +37,16 @@ public class ExtensionFunctionTests
 		return call;
 	}
 
-	[Fact]
-	public void BinaryPartGivesTheOctetsInItsRange()
-	{
-		var call = BindJava("http://expath.org/ns/binary", "part", new Expression[3]);
-		var result = call.call(NewContext(), new Sequence[] { new Base64BinaryValue(new byte[] { 1, 2, 3, 4, 5, 6 }), Int64Value.makeIntegerValue(1), Int64Value.makeIntegerValue(3) });
-		Assert.Equal(new byte[] { 2, 3, 4 }, ((Base64BinaryValue)result.head()).getBinaryValue());
-	}
-
-	[Fact]
-	public void ExtensionFunctionsRaiseTheirErrorsWhereTheirRulesRefuse()
-	{
-		var beyond = Assert.Throws<net.sf.saxon.trans.XPathException>(() => BindJava("http://expath.org/ns/binary", "part", new Expression[3]).call(NewContext(),
-			new Sequence[] { new Base64BinaryValue(new byte[] { 1, 2, 3 }), Int64Value.makeIntegerValue(2), Int64Value.makeIntegerValue(2) }));
-		Assert.Equal("index-out-of-range", beyond.getErrorCodeLocalPart());
-
-		string path = Run.Temp("control.txt");
-		File.WriteAllText(path, "bell \u0007");
-		var illegal = Assert.Throws<net.sf.saxon.trans.XPathException>(() => CallJava("http://expath.org/ns/file", "read-text", new StringValue(path)));
-		Assert.Equal("io-error", illegal.getErrorCodeLocalPart());
-
-		var mixed = new SequenceExtent(new Item[] { new StringValue("ten"), Int64Value.makeIntegerValue(10) });
-		var incomparable = Assert.Throws<net.sf.saxon.trans.XPathException>(() => VendorFunction("highest", 1).call(NewContext(), new Sequence[] { mixed }));
-		Assert.Equal("FORG0006", incomparable.getErrorCodeLocalPart());
-	}
-
 	private Sequence CallJava(string uri, string local, params Sequence[] args)
 	{
 		return BindJava(uri, local, new Expression[args.Length]).call(NewContext(), args);
+	}
+
+	[Fact]
+	public void BinaryPartGivesTheOctetsInItsRange()
+	{
+		var result = CallJava("http://expath.org/ns/binary", "part", new Base64BinaryValue(new byte[] { 1, 2, 3, 4, 5, 6 }), Int64Value.makeIntegerValue(1), Int64Value.makeIntegerValue(3));
+		Assert.Equal(new byte[] { 2, 3, 4 }, ((Base64BinaryValue)result.head()).getBinaryValue());
 	}
 
 	[Fact]
@@ -256,6 +238,23 @@ public class ExtensionFunctionTests
 		Assert.Equal("bob@example.org", message.To.ToString());
 		Assert.Equal("Plums", message.Subject);
 		Assert.Equal("Ripe on Monday.", message.TextBody.Trim());
+	}
+
+	[Fact]
+	public void ExtensionFunctionsRaiseTheirErrorsWhereTheirRulesRefuse()
+	{
+		var beyond = Assert.Throws<net.sf.saxon.trans.XPathException>(() => CallJava("http://expath.org/ns/binary", "part",
+			new Base64BinaryValue(new byte[] { 1, 2, 3 }), Int64Value.makeIntegerValue(2), Int64Value.makeIntegerValue(2)));
+		Assert.Equal("index-out-of-range", beyond.getErrorCodeLocalPart());
+
+		string path = Run.Temp("control.txt");
+		File.WriteAllText(path, "bell \u0007");
+		var illegal = Assert.Throws<net.sf.saxon.trans.XPathException>(() => CallJava("http://expath.org/ns/file", "read-text", new StringValue(path)));
+		Assert.Equal("io-error", illegal.getErrorCodeLocalPart());
+
+		var mixed = new SequenceExtent(new Item[] { new StringValue("ten"), Int64Value.makeIntegerValue(10) });
+		var incomparable = Assert.Throws<net.sf.saxon.trans.XPathException>(() => VendorFunction("highest", 1).call(NewContext(), new Sequence[] { mixed }));
+		Assert.Equal("FORG0006", incomparable.getErrorCodeLocalPart());
 	}
 
 	/// <summary>
