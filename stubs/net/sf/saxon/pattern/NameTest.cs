@@ -11,10 +11,16 @@ namespace net.sf.saxon.pattern
 
 		private net.sf.saxon.om.NodeName nodeName;
 
+		// The name is given as a node name or as a fingerprint in the name pool.
 		public NameTest(int arg0, object arg1, net.sf.saxon.om.NamePool namePool2)
 		{
 			this.nodeKind = arg0;
 			this.nodeName = arg1 as net.sf.saxon.om.NodeName;
+			if (nodeName == null && arg1 != null)
+			{
+				int fingerprint = global::System.Convert.ToInt32(arg1);
+				this.nodeName = new net.sf.saxon.om.FingerprintedQName("", namePool2.getURI(fingerprint), namePool2.getLocalName(fingerprint), fingerprint);
+			}
 		}
 
 		public NameTest(int arg0, string arg1, string arg2, object arg3)
@@ -51,6 +57,21 @@ namespace net.sf.saxon.pattern
 		public virtual net.sf.saxon.om.NodeName getNodeName()
 		{
 			return nodeName;
+		}
+
+		public override bool matches(int nodeKind, net.sf.saxon.om.NodeName name, net.sf.saxon.type.SchemaType annotation)
+		{
+			return nodeKind == this.nodeKind && name != null && name.getLocalPart() == nodeName.getLocalPart() && name.getURI() == nodeName.getURI();
+		}
+
+		public override bool matchesNode(net.sf.saxon.om.NodeInfo node)
+		{
+			return node.getNodeKind() == nodeKind && node.getLocalPart() == nodeName.getLocalPart() && node.getURI() == nodeName.getURI();
+		}
+
+		public override net.sf.saxon.type.UType getUType()
+		{
+			return NodeKindTest.uTypeOf(nodeKind);
 		}
 	}
 }

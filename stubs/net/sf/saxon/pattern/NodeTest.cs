@@ -88,7 +88,7 @@ namespace net.sf.saxon.pattern
 
 		public virtual bool matches(net.sf.saxon.om.NodeInfo node)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeTest.matches is not available in the engine stand-in");
+			return matchesNode(node);
 		}
 
 		public virtual bool matches(net.sf.saxon.evpull.PullEvent fleetingNode0)
@@ -101,9 +101,10 @@ namespace net.sf.saxon.pattern
 			throw new net.sf.saxon.trans.XPathException("NodeTest.matches is not available in the engine stand-in");
 		}
 
+		// A node matches when its kind, name and type annotation do.
 		public virtual bool matchesNode(net.sf.saxon.om.NodeInfo node)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeTest.matchesNode is not available in the engine stand-in");
+			return matches(node.getNodeKind(), net.sf.saxon.om.NameOfNode.makeName(node), node.getSchemaType());
 		}
 
 		public virtual void visitNamedSchemaComponents(net.sf.saxon.type.SchemaComponentVisitor visitor)

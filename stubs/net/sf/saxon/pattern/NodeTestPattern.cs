@@ -22,5 +22,21 @@ namespace net.sf.saxon.pattern
 		{
 			return nodeTest;
 		}
+
+		public override bool matches(net.sf.saxon.om.Item item0, net.sf.saxon.expr.XPathContext xPathContext1)
+		{
+			return item0 is net.sf.saxon.om.NodeInfo && nodeTest.matchesNode((net.sf.saxon.om.NodeInfo)item0);
+		}
+
+		// A node test does not look above the node, so the anchor does not matter.
+		public override bool matchesBeneathAnchor(net.sf.saxon.om.NodeInfo nodeInfo0, net.sf.saxon.om.NodeInfo nodeInfo1, net.sf.saxon.expr.XPathContext xPathContext2)
+		{
+			return nodeTest.matchesNode(nodeInfo0);
+		}
+
+		public override net.sf.saxon.type.UType getUType()
+		{
+			return nodeTest.getUType();
+		}
 	}
 }

@@ -44,7 +44,7 @@ namespace net.sf.saxon.pattern
 
 		public virtual bool matchesCurrentGroup()
 		{
-			throw new net.sf.saxon.trans.XPathException("Pattern.matchesCurrentGroup is not available in the engine stand-in");
+			return false;
 		}
 
 		public virtual void setLocation(object arg0)
