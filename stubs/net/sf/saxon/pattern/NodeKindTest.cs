@@ -40,25 +40,14 @@ namespace net.sf.saxon.pattern
 		// The test for a kind; for any kind of node, the test that every node passes.
 		public static net.sf.saxon.pattern.NodeTest makeNodeKindTest(int arg0)
 		{
-			switch (arg0)
+			foreach (NodeKindTest test in new NodeKindTest[] { ELEMENT, ATTRIBUTE, TEXT, COMMENT, PROCESSING_INSTRUCTION, DOCUMENT, NAMESPACE })
 			{
-				case net.sf.saxon.type.Type.ELEMENT:
-					return ELEMENT;
-				case net.sf.saxon.type.Type.ATTRIBUTE:
-					return ATTRIBUTE;
-				case net.sf.saxon.type.Type.TEXT:
-					return TEXT;
-				case net.sf.saxon.type.Type.COMMENT:
-					return COMMENT;
-				case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION:
-					return PROCESSING_INSTRUCTION;
-				case net.sf.saxon.type.Type.DOCUMENT:
-					return DOCUMENT;
-				case net.sf.saxon.type.Type.NAMESPACE:
-					return NAMESPACE;
-				default:
-					return AnyNodeTest.getInstance();
+				if (test.kind == arg0)
+				{
+					return test;
+				}
 			}
+			return AnyNodeTest.getInstance();
 		}
 
 		public override bool matches(int nodeKind, net.sf.saxon.om.NodeName name, net.sf.saxon.type.SchemaType annotation)
