@@ -211,6 +211,7 @@ namespace java.sql
 				// The '?' markers outside quotes become $1, $2... for PostgreSQL; MySQL takes them
 				// as they are.
 				global::System.Text.StringBuilder sb = new global::System.Text.StringBuilder();
+				global::System.Text.StringBuilder named = new global::System.Text.StringBuilder();
 				char quote = '\0';
 				int n = 0;
 				foreach (char ch in sql)
@@ -232,12 +233,15 @@ namespace java.sql
 						if (connection.postgres)
 						{
 							sb.Append('$').Append(n);
+							named.Append("@p").Append(n);
 							continue;
 						}
 					}
 					sb.Append(ch);
+					named.Append(ch);
 				}
 				this.sql = sb.ToString();
+				describedSql = named.ToString();
 				parameterCount = n;
 				values = new object[n];
 			}
@@ -264,10 +268,53 @@ namespace java.sql
 				return parameterCount;
 			}
 
+			// The class of the type that the server describes for the parameter (PostgreSQL only:
+			// MySQL describes no parameter types before execution).
 			public string getParameterClassName(int param)
 			{
-				throw new SQLException("The types of statement parameters are not known before execution");
+				if (!connection.postgres)
+				{
+					throw new SQLException("The types of statement parameters are not known before execution");
+				}
+				if (parameterTypes == null)
+				{
+					using (global::Npgsql.NpgsqlCommand cmd = (global::Npgsql.NpgsqlCommand)connection.command(describedSql))
+					{
+						wrap(() => global::Npgsql.NpgsqlCommandBuilder.DeriveParameters(cmd));
+						parameterTypes = new global::NpgsqlTypes.NpgsqlDbType[cmd.Parameters.Count];
+						for (int i = 0; i < parameterTypes.Length; i++)
+						{
+							parameterTypes[i] = cmd.Parameters[i].NpgsqlDbType;
+						}
+					}
+				}
+				switch (parameterTypes[param - 1])
+				{
+					case global::NpgsqlTypes.NpgsqlDbType.Boolean:
+						return "java.lang.Boolean";
+					case global::NpgsqlTypes.NpgsqlDbType.Smallint:
+					case global::NpgsqlTypes.NpgsqlDbType.Integer:
+						return "java.lang.Integer";
+					case global::NpgsqlTypes.NpgsqlDbType.Bigint:
+						return "java.lang.Long";
+					case global::NpgsqlTypes.NpgsqlDbType.Real:
+						return "java.lang.Float";
+					case global::NpgsqlTypes.NpgsqlDbType.Double:
+						return "java.lang.Double";
+					case global::NpgsqlTypes.NpgsqlDbType.Numeric:
+						return "java.math.BigDecimal";
+					case global::NpgsqlTypes.NpgsqlDbType.Date:
+						return "java.sql.Date";
+					default:
+						return "java.lang.String";
+				}
 			}
+
+			private global::NpgsqlTypes.NpgsqlDbType[] parameterTypes;
+
+			// The statement with named markers, which the provider's parser counts when it asks the
+			// server to describe the parameters.
+			private readonly string describedSql;
 
 			private void set(int parameterIndex, object value)
 			{

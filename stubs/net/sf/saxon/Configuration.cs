@@ -176,9 +176,10 @@ namespace net.sf.saxon
 			return builtInExtensionLibraryList;
 		}
 
+		// The codepoint collation; other collations are not known here (null).
 		public virtual net.sf.saxon.lib.StringCollator getCollation(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getCollation is not available in the engine stand-in");
+			return arg0 == null || arg0 == net.sf.saxon.lib.NamespaceConstant.CODEPOINT_COLLATION_URI ? net.sf.saxon.expr.sort.CodepointCollator.getInstance() : null;
 		}
 
 		public virtual net.sf.saxon.lib.StringCollator getCollation(string arg0, string arg1)
@@ -193,12 +194,18 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.expr.XPathContext getConversionContext()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getConversionContext is not available in the engine stand-in");
+			return new net.sf.saxon.expr.parser.EarlyEvaluationContext(this);
 		}
+
+		private net.sf.saxon.lib.ConversionRules conversionRules;
 
 		public virtual net.sf.saxon.lib.ConversionRules getConversionRules()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getConversionRules is not available in the engine stand-in");
+			if (conversionRules == null)
+			{
+				conversionRules = new net.sf.saxon.lib.ConversionRules();
+			}
+			return conversionRules;
 		}
 
 		public virtual object getDebugger()
@@ -213,7 +220,7 @@ namespace net.sf.saxon
 
 		public virtual string getDefaultCollationName()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getDefaultCollationName is not available in the engine stand-in");
+			return net.sf.saxon.lib.NamespaceConstant.CODEPOINT_COLLATION_URI;
 		}
 
 		public virtual net.sf.saxon.expr.parser.ContextItemStaticInfo getDefaultContextItemStaticInfo()
@@ -278,9 +285,11 @@ namespace net.sf.saxon
 			throw new net.sf.saxon.trans.XPathException("Configuration.getExtensionsOfType is not available in the engine stand-in");
 		}
 
+		private readonly global::java.util.List externalObjectModels = new global::java.util.ArrayList();
+
 		public virtual global::java.lang.Iterable getExternalObjectModels()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getExternalObjectModels is not available in the engine stand-in");
+			return externalObjectModels;
 		}
 
 		public virtual global::java.util.function.Function getFocusTrackerFactory(net.sf.saxon.expr.instruct.Executable exec, bool multithreaded)
@@ -305,7 +314,7 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.type.JavaExternalObjectType getJavaExternalObjectType(global::java.lang.Class theClass)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getJavaExternalObjectType is not available in the engine stand-in");
+			return new net.sf.saxon.type.JavaExternalObjectType(this, theClass);
 		}
 
 		public virtual string getLicenseFeature(string name)
@@ -430,7 +439,8 @@ namespace net.sf.saxon
 
 		public virtual global::java.util.function.IntPredicate getValidCharacterChecker()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.getValidCharacterChecker is not available in the engine stand-in");
+			// The XML 1.0 character test.
+			return new global::java.util.function.IntPredicate.__Lambda(c => c == 0x9 || c == 0xA || c == 0xD || (c >= 0x20 && c <= 0xD7FF) || (c >= 0xE000 && c <= 0xFFFD) || (c >= 0x10000 && c <= 0x10FFFF));
 		}
 
 		public virtual net.sf.saxon.functions.VendorFunctionLibrary getVendorFunctionLibrary()
@@ -516,9 +526,14 @@ namespace net.sf.saxon
 			return false;
 		}
 
-		public virtual object isLineNumbering()
+		public virtual bool isLineNumbering()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.isLineNumbering is not available in the engine stand-in");
+			return parseOptions.isLineNumbering();
+		}
+
+		public virtual void setLineNumbering(bool lineNumbering)
+		{
+			parseOptions.setLineNumbering(lineNumbering);
 		}
 
 		public virtual bool isSchemaAvailable(string targetNamespace)
@@ -664,7 +679,12 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.om.Function makeSystemFunction(string arg0, int arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.makeSystemFunction is not available in the engine stand-in");
+			net.sf.saxon.functions.SystemFunction f = net.sf.saxon.functions.registry.XPath31FunctionSet.getInstance().makeFunction(arg0, arg1);
+			if (f != null)
+			{
+				f.setRetainedStaticContext(new net.sf.saxon.expr.parser.RetainedStaticContext(this));
+			}
+			return f;
 		}
 
 		public virtual net.sf.saxon.expr.XPathContextMajor.ThreadManager makeThreadManager()

@@ -49,7 +49,9 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.om.Sequence convertFromDotNet(object arg0, global::System.Type type1, net.sf.saxon.expr.XPathContext xPathContext2)
 		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.convertFromDotNet is not available in the engine stand-in");
+			// A .NET result as a value; an object that is no string, boolean or number as an
+			// external object value.
+			return net.sf.saxon.expr.JPConverter.convertPlain(arg0) ?? new net.sf.saxon.dotnet.DotNetObjectValue(arg0);
 		}
 
 		public virtual net.sf.saxon.expr.Expression getArg(int arg0)
@@ -59,7 +61,7 @@ namespace net.sf.saxon.expr
 
 		public virtual int getArity()
 		{
-			throw new net.sf.saxon.trans.XPathException("FunctionCall.getArity is not available in the engine stand-in");
+			return arguments == null ? 0 : arguments.Length;
 		}
 
 		public virtual void resetLocalStaticProperties()

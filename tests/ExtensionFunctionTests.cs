@@ -1,0 +1,353 @@
+using com.weldelia.config;
+using com.weldelia.expr;
+using net.sf.saxon.expr;
+using net.sf.saxon.om;
+using net.sf.saxon.value;
+using Xunit;
+
+namespace Weldelia.Tests;
+
+/// <summary>
+/// The extension functions, each begun behind its licence check: the function set or binder as the
+/// configuration hands it out, the steps after the check, then a call with values of its own.
+/// </summary>
+public class ExtensionFunctionTests
+{
+	private readonly ProfessionalConfiguration config = (ProfessionalConfiguration)net.sf.saxon.Configuration.newConfiguration();
+
+	private XPathContext NewContext() => new net.sf.saxon.Controller(config).newXPathContext();
+
+	// The steps of JavaExtensionLibrary.bind after its licence line, for a class declared to a namespace.
+	private JavaExtensionFunctionCall BindJava(string uri, string local, params Expression[] args)
+	{
+		var library = (JavaExtensionLibrary)config.getExtensionBinder("java");
+		var theClass = (java.lang.Class)typeof(JavaExtensionLibrary).GetMethod("getExternalJavaClass", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(library, new object[] { uri });
+		var candidates = new java.util.ArrayList();
+		foreach (var method in theClass.getMethods())
+		{
+			var types = method.getParameterTypes();
+			int significant = types.Length - (types.Length > 0 && types[0] == ikvm.@internal.ClassLiteral<XPathContext>.Value ? 1 : 0);
+			if (method.getName() == JavaExtensionFunctionCall.toCamelCase(local, false, null) && significant == args.Length)
+			{
+				candidates.add(method);
+			}
+		}
+		var call = (JavaExtensionFunctionCall)new JavaExtensionLibrary.UnresolvedExtensionFunctionCall(library, new StructuredQName("", uri, local), theClass, candidates, args).resolve(null);
+		call.prepareForDynamicCall(config);
+		return call;
+	}
+
+	private Sequence CallJava(string uri, string local, params Sequence[] args)
+	{
+		return BindJava(uri, local, new Expression[args.Length]).call(NewContext(), args);
+	}
+
+	[Fact]
+	public void BinaryPartGivesTheOctetsInItsRange()
+	{
+		var result = CallJava("http://expath.org/ns/binary", "part", new Base64BinaryValue(new byte[] { 1, 2, 3, 4, 5, 6 }), Int64Value.makeIntegerValue(1), Int64Value.makeIntegerValue(3));
+		Assert.Equal(new byte[] { 2, 3, 4 }, ((Base64BinaryValue)result.head()).getBinaryValue());
+	}
+
+	[Fact]
+	public void FileWriteTextThenReadTextGivesTheTextBack()
+	{
+		const string file = "http://expath.org/ns/file";
+		string path = Run.Temp("written.txt");
+		CallJava(file, "write-text", new StringValue(path), new StringValue("Grüße, 世界"));
+		Assert.Equal("Grüße, 世界", CallJava(file, "read-text", new StringValue(path)).head().getStringValue());
+		Assert.True(((BooleanValue)CallJava(file, "exists", new StringValue(path)).head()).getBooleanValue());
+		Assert.Equal(System.Text.Encoding.UTF8.GetByteCount("Grüße, 世界").ToString(), CallJava(file, "size", new StringValue(path)).head().getStringValue());
+	}
+
+	// A function of a set as the engine makes it for a call: from the set's getFunctionItem.
+	private Function SetFunction(net.sf.saxon.functions.registry.BuiltInFunctionSet set, string local, int arity)
+	{
+		var name = new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("", set.getNamespace(), local), arity);
+		return set.getFunctionItem(name, new net.sf.saxon.sxpath.IndependentContext(config));
+	}
+
+	private Function VendorFunction(string local, int arity) => SetFunction(new com.weldelia.ee.extfn.VendorFunctionSetEE((EnterpriseConfiguration)config), local, arity);
+
+	[Fact]
+	public void TimestampIsNowAndDecimalDivideCutsToTheScale()
+	{
+		var before = System.DateTimeOffset.Now.AddSeconds(-1);
+		var stamp = System.DateTimeOffset.Parse(VendorFunction("timestamp", 0).call(NewContext(), new Sequence[0]).head().getStringValue());
+		Assert.InRange(stamp, before, System.DateTimeOffset.Now.AddSeconds(1));
+
+		var quotient = VendorFunction("decimal-divide", 3).call(NewContext(), new Sequence[] { Int64Value.makeIntegerValue(10), Int64Value.makeIntegerValue(3), Int64Value.makeIntegerValue(4) });
+		Assert.Equal("3.3333", quotient.head().getStringValue());
+	}
+
+	private sealed class Lambda(System.Func<Sequence[], Sequence> f) : java.lang.Object, Callable
+	{
+		public Sequence call(XPathContext context, Sequence[] arguments) => f(arguments);
+	}
+
+	private static long Long(Sequence value) => ((IntegerValue)value.head()).longValue();
+
+	private static string Text(Sequence value)
+	{
+		var items = new System.Collections.Generic.List<string>();
+		var iter = value.iterate();
+		for (var item = iter.next(); item != null; item = iter.next())
+		{
+			items.Add(item.getStringValue());
+		}
+		return string.Join(" ", items);
+	}
+
+	[Fact]
+	public void HigherOrderFunctionsApplyTheirFunctionItemAndHighestLowestPickTheItems()
+	{
+		var set = com.weldelia.functions.registry.XPath31HOFunctionSet.getInstance();
+		var numbers = new SequenceExtent(new Item[] { Int64Value.makeIntegerValue(4), Int64Value.makeIntegerValue(9), Int64Value.makeIntegerValue(2), Int64Value.makeIntegerValue(9) });
+		Assert.Equal("9 9", Text(VendorFunction("highest", 1).call(NewContext(), new Sequence[] { numbers })));
+		Assert.Equal("2", Text(VendorFunction("lowest", 1).call(NewContext(), new Sequence[] { numbers })));
+		var even = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => BooleanValue.get(Long(a[0]) % 2 == 0)), null);
+		var plus = new net.sf.saxon.functions.CallableFunction(2, new Lambda(a => Int64Value.makeIntegerValue(Long(a[0]) + Long(a[1]))), null);
+		var tenfold = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => Int64Value.makeIntegerValue(Long(a[0]) * 10)), null);
+		Assert.Equal("4 2", Text(SetFunction(set, "filter", 2).call(NewContext(), new Sequence[] { numbers, even })));
+		Assert.Equal("124", Text(SetFunction(set, "fold-left", 3).call(NewContext(), new Sequence[] { numbers, Int64Value.makeIntegerValue(100), plus })));
+		Assert.Equal("40 90 20 90", Text(SetFunction(set, "for-each", 2).call(NewContext(), new Sequence[] { numbers, tenfold })));
+
+		var words = new SequenceExtent(new Item[] { new StringValue("pear"), new StringValue("fig"), new StringValue("banana"), new StringValue("kiwi") });
+		var length = new net.sf.saxon.functions.CallableFunction(1, new Lambda(a => Int64Value.makeIntegerValue(a[0].head().getStringValue().Length)), null);
+		Assert.Equal("banana", Text(VendorFunction("highest", 2).call(NewContext(), new Sequence[] { words, length })));
+		Assert.Equal("fig", Text(VendorFunction("lowest", 2).call(NewContext(), new Sequence[] { words, length })));
+	}
+
+	private static object Invoke(object target, string member, params object[] args)
+	{
+		return target.GetType().GetMethod(member, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(target, args);
+	}
+
+	// The steps of DotNetExtensionLibrary.bind after its licence line: the type of the namespace,
+	// the best fit of the candidates, the call from the library's factory.
+	private Expression BindDotNet(string uri, string local, System.Reflection.MemberInfo[] candidates, params Expression[] args)
+	{
+		var library = (DotNetExtensionLibrary)config.getExtensionBinder("clitype");
+		var type = (System.Type)Invoke(library, "getExternalDotNetType", uri, null, false);
+		var list = new java.util.ArrayList();
+		foreach (var candidate in candidates)
+		{
+			list.add(candidate);
+		}
+		var bestFit = (System.Reflection.MemberInfo)Invoke(library, "getBestFit", list, args, type);
+		return library.getExtensionFunctionFactory().makeExtensionFunctionCall(new StructuredQName("", uri, local), type, bestFit, args);
+	}
+
+	[Fact]
+	public void DotNetBindingCallsStaticMethodsAndMethodsOfObjectsItMade()
+	{
+		var sqrt = BindDotNet("clitype:System.Math", "Sqrt", new[] { typeof(System.Math).GetMethod("Sqrt") }, Literal.makeLiteral(new DoubleValue(2)));
+		Assert.Equal(1.4142135623730951, ((DoubleValue)sqrt.iterate(NewContext()).next()).getDoubleValue());
+		var abs = BindDotNet("clitype:System.Math", "Abs", typeof(System.Math).GetMethods().Where(m => m.Name == "Abs").ToArray(), Literal.makeLiteral(new DoubleValue(-2.5)));
+		Assert.Equal(2.5, ((DoubleValue)abs.iterate(NewContext()).next()).getDoubleValue());
+
+		var make = BindDotNet("clitype:System.Version", "new", typeof(System.Version).GetConstructors().Where(c => c.GetParameters().Length == 1).ToArray(), Literal.makeLiteral(new StringValue("1.2.3")));
+		var version = (Item)make.iterate(NewContext()).next();
+		var toString = BindDotNet("clitype:System.Version", "ToString", new[] { typeof(System.Version).GetMethod("ToString", System.Type.EmptyTypes) }, Literal.makeLiteral(version));
+		Assert.Equal("1.2.3", toString.iterate(NewContext()).next().getStringValue());
+	}
+
+	[Fact]
+	public void ParseHtmlGivesTheHtmlTreeWithItsText()
+	{
+		var html = "<title>Fruit</title><p>Apples <b>and</b> pears<br><p>Figs";
+		var root = (NodeInfo)VendorFunction("parse-html", 1).call(NewContext(), new Sequence[] { new StringValue(html) }).head();
+		var names = new System.Collections.Generic.List<string>();
+		void Walk(NodeInfo node)
+		{
+			var children = node.iterateAxis(AxisInfo.CHILD);
+			for (var child = (NodeInfo)children.next(); child != null; child = (NodeInfo)children.next())
+			{
+				if (child.getNodeKind() == net.sf.saxon.type.Type.ELEMENT)
+				{
+					names.Add(child.getLocalPart());
+					Walk(child);
+				}
+			}
+		}
+		Walk(root);
+		Assert.Equal("html head title body p b br p", string.Join(" ", names));
+		Assert.Equal("FruitApples and pearsFigs", root.getStringValue());
+	}
+
+	private static net.sf.saxon.ma.map.HashTrieMap Map(params (string Key, GroundedValue Value)[] entries)
+	{
+		var map = new net.sf.saxon.ma.map.HashTrieMap();
+		foreach (var (key, value) in entries)
+		{
+			map = map.addEntry(new StringValue(key), value);
+		}
+		return map;
+	}
+
+	// An SMTP listener on localhost that takes one message and gives back its text.
+	private static async Task<string> ReceiveOneMessage(System.Net.Sockets.TcpListener listener)
+	{
+		using var client = await listener.AcceptTcpClientAsync();
+		using var stream = client.GetStream();
+		using var reader = new StreamReader(stream);
+		using var writer = new StreamWriter(stream) { AutoFlush = true, NewLine = "\r\n" };
+		var data = new System.Text.StringBuilder();
+		await writer.WriteLineAsync("220 localhost test listener");
+		for (string line; (line = await reader.ReadLineAsync()) != null;)
+		{
+			string command = line.Length < 4 ? line : line.Substring(0, 4).ToUpperInvariant();
+			if (command == "DATA")
+			{
+				await writer.WriteLineAsync("354 go on");
+				for (string text; (text = await reader.ReadLineAsync()) != ".";)
+				{
+					data.Append(text.StartsWith("..") ? text.Substring(1) : text).Append("\r\n");
+				}
+				await writer.WriteLineAsync("250 taken");
+			}
+			else if (command == "QUIT")
+			{
+				await writer.WriteLineAsync("221 bye");
+				break;
+			}
+			else
+			{
+				await writer.WriteLineAsync("250 ok");
+			}
+		}
+		return data.ToString();
+	}
+
+	[Fact]
+	public void SendMailHandsTheMessageToTheSmtpServer()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		var received = ReceiveOneMessage(listener);
+		var options = Map(("smtp-server", new StringValue("localhost")),
+			("port", Int64Value.makeIntegerValue(((System.Net.IPEndPoint)listener.LocalEndpoint).Port)),
+			("from", new StringValue("ann@example.org")), ("realname", new StringValue("Ann Smith")),
+			("to", new StringValue("bob@example.org")));
+		var sent = VendorFunction("send-mail", 3).call(NewContext(), new Sequence[] { options, new StringValue("Plums"), new StringValue("Ripe on Monday.") });
+		Assert.True(((BooleanValue)sent.head()).getBooleanValue());
+		Assert.True(received.Wait(10000));
+		listener.Stop();
+		var message = MimeKit.MimeMessage.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(received.Result)));
+		Assert.Equal("\"Ann Smith\" <ann@example.org>", message.From.ToString());
+		Assert.Equal("bob@example.org", message.To.ToString());
+		Assert.Equal("Plums", message.Subject);
+		Assert.Equal("Ripe on Monday.", message.TextBody.Trim());
+	}
+
+	[Fact]
+	public void ExtensionFunctionsRaiseTheirErrorsWhereTheirRulesRefuse()
+	{
+		var beyond = Assert.Throws<net.sf.saxon.trans.XPathException>(() => CallJava("http://expath.org/ns/binary", "part",
+			new Base64BinaryValue(new byte[] { 1, 2, 3 }), Int64Value.makeIntegerValue(2), Int64Value.makeIntegerValue(2)));
+		Assert.Equal("index-out-of-range", beyond.getErrorCodeLocalPart());
+
+		string path = Run.Temp("control.txt");
+		File.WriteAllText(path, "bell \u0007");
+		var illegal = Assert.Throws<net.sf.saxon.trans.XPathException>(() => CallJava("http://expath.org/ns/file", "read-text", new StringValue(path)));
+		Assert.Equal("io-error", illegal.getErrorCodeLocalPart());
+
+		var mixed = new SequenceExtent(new Item[] { new StringValue("ten"), Int64Value.makeIntegerValue(10) });
+		var incomparable = Assert.Throws<net.sf.saxon.trans.XPathException>(() => VendorFunction("highest", 1).call(NewContext(), new Sequence[] { mixed }));
+		Assert.Equal("FORG0006", incomparable.getErrorCodeLocalPart());
+	}
+
+	/// <summary>
+	/// A PostgreSQL server of the test's own: a new cluster in a temp folder, made and started with
+	/// the machine's initdb and pg_ctl on a free port of localhost (as the postgres user when the
+	/// test runs as root, since the server refuses root), stopped when disposed.
+	/// </summary>
+	private sealed class PostgresServer : IDisposable
+	{
+		public readonly int Port;
+
+		private readonly string dir = Directory.CreateTempSubdirectory("weldelia-pg").FullName;
+
+		private readonly string bin;
+
+		public PostgresServer()
+		{
+			bin = Directory.Exists("/usr/lib/postgresql") ? Directory.GetDirectories("/usr/lib/postgresql").Select(d => Path.Combine(d, "bin")).Where(d => File.Exists(Path.Combine(d, "initdb"))).OrderDescending().FirstOrDefault() : null;
+			bin ??= (Environment.GetEnvironmentVariable("PATH") ?? "").Split(':').FirstOrDefault(d => File.Exists(Path.Combine(d, "initdb")));
+			Assert.True(bin != null, "No PostgreSQL server on this machine: initdb was not found");
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			if (Environment.UserName == "root")
+			{
+				Exec("chown", "postgres", dir);
+			}
+			PgExec("initdb", "-D", dir + "/data", "-U", "postgres", "--auth=trust", "-E", "UTF8");
+			PgExec("pg_ctl", "-D", dir + "/data", "-o", $"-p {Port} -k {dir} -c listen_addresses=localhost", "-l", dir + "/log", "-w", "start");
+		}
+
+		private void PgExec(string tool, params string[] args)
+		{
+			string path = Path.Combine(bin, tool);
+			if (Environment.UserName == "root")
+			{
+				Exec("runuser", new[] { "-u", "postgres", "--", path }.Concat(args).ToArray());
+			}
+			else
+			{
+				Exec(path, args);
+			}
+		}
+
+		private void Exec(string program, params string[] args)
+		{
+			var info = new System.Diagnostics.ProcessStartInfo(program) { WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };
+			foreach (string arg in args)
+			{
+				info.ArgumentList.Add(arg);
+			}
+			using var process = System.Diagnostics.Process.Start(info);
+			var error = process.StandardError.ReadToEndAsync();
+			process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			Assert.True(process.ExitCode == 0, program + " " + string.Join(" ", args) + ": " + error.Result);
+		}
+
+		public void Dispose()
+		{
+			PgExec("pg_ctl", "-D", dir + "/data", "-m", "fast", "-w", "stop");
+			Directory.Delete(dir, true);
+		}
+	}
+
+	[Fact]
+	public void SqlConnectsCreatesInsertsThroughAPreparedStatementAndQueries()
+	{
+		using var server = new PostgresServer();
+		var sql = new net.sf.saxon.functions.registry.OnDemandFunctionSet(config, "http://saxon.sf.net/sql", "com.weldelia.functions.sql.SQLFunctionSet");
+		Function Sql(string local, int arity) => sql.getFunctionItem(new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("sql", "http://saxon.sf.net/sql", local), arity), new net.sf.saxon.sxpath.IndependentContext(config));
+
+		var connection = Sql("connect", 1).call(NewContext(), new Sequence[] { Map(("database", new StringValue($"jdbc:postgresql://localhost:{server.Port}/postgres")), ("user", new StringValue("postgres"))) }).head();
+		try
+		{
+			Sql("execute", 2).call(NewContext(), new Sequence[] { connection, new StringValue("CREATE TABLE fruit (name text, weight integer)") });
+			var insert = (Function)Sql("prepared-statement", 2).call(NewContext(), new Sequence[] { connection, new StringValue("INSERT INTO fruit VALUES (?, ?)") }).head();
+			insert.call(NewContext(), new Sequence[] { new StringValue("apple"), Int64Value.makeIntegerValue(120) });
+			insert.call(NewContext(), new Sequence[] { new StringValue("pear"), Int64Value.makeIntegerValue(95) });
+
+			var rows = Sql("query", 3).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new SequenceExtent(new Item[] { new StringValue("name"), new StringValue("weight") }) });
+			var found = new System.Collections.Generic.List<string>();
+			var iter = rows.iterate();
+			for (var row = (net.sf.saxon.ma.map.MapItem)iter.next(); row != null; row = (net.sf.saxon.ma.map.MapItem)iter.next())
+			{
+				found.Add(row.get(new StringValue("name")).head().getStringValue() + "=" + row.get(new StringValue("weight")).head().getStringValue());
+			}
+			Assert.Equal(new[] { "apple=120", "pear=95" }, found.Order());
+		}
+		finally
+		{
+			((java.sql.Connection)((ObjectValue)connection).getObject()).close();
+		}
+	}
+}
