@@ -111,7 +111,9 @@ namespace net.sf.saxon.@event
 						case global::System.Xml.XmlNodeType.Element:
 						{
 							bool empty = reader.IsEmptyElement;
-							@out.startElement(name(reader, pool), net.sf.saxon.type.Untyped.getInstance(), loc, 0);
+							// The start tag carries its line and column, for builders that keep them.
+							global::System.Xml.IXmlLineInfo lineInfo = reader as global::System.Xml.IXmlLineInfo;
+							@out.startElement(name(reader, pool), net.sf.saxon.type.Untyped.getInstance(), lineInfo == null ? loc : new net.sf.saxon.expr.parser.ExplicitLocation(systemId, lineInfo.LineNumber, lineInfo.LinePosition), 0);
 							while (reader.MoveToNextAttribute())
 							{
 								if (reader.NamespaceURI == "http://www.w3.org/2000/xmlns/")

@@ -1,10 +1,8 @@
-// Stand-in for the base engine's MutableDocumentInfo: the members that the files call or override.
+// Stand-in for the base engine's MutableDocumentInfo: the document node of a tree that updates change.
 namespace net.sf.saxon.om
 {
-	public class MutableDocumentInfo : net.sf.saxon.om.MutableNodeInfo
+	public interface MutableDocumentInfo : net.sf.saxon.om.MutableNodeInfo
 	{
-		public virtual void resetIndexes()
-		{
-		}
+		void resetIndexes();
 	}
 }

@@ -46,6 +46,11 @@ namespace net.sf.saxon.style
 			throw new net.sf.saxon.trans.XPathException("StyleNodeFactory.makeElementNode is not available in the engine stand-in");
 		}
 
+		public virtual net.sf.saxon.tree.linked.TextImpl makeTextNode(net.sf.saxon.om.NodeInfo parent, global::java.lang.CharSequence content)
+		{
+			return new net.sf.saxon.tree.linked.TextImpl(content.toString());
+		}
+
 		protected internal virtual net.sf.saxon.style.StyleElement makeXSLElement(int f, net.sf.saxon.om.NodeInfo parent)
 		{
 			throw new net.sf.saxon.trans.XPathException("StyleNodeFactory.makeXSLElement is not available in the engine stand-in");

@@ -1,26 +1,95 @@
-// Stand-in for the base engine's DocumentImpl: the members that the files call or override.
+// Stand-in for the base engine's DocumentImpl: the document node of the linked tree, which is also the
+// tree's information (its configuration, system identifier and number).
 namespace net.sf.saxon.tree.linked
 {
-	public class DocumentImpl : java.lang.Object, net.sf.saxon.om.DocumentInfo
+	public class DocumentImpl : NodeImpl, net.sf.saxon.om.DocumentInfo, net.sf.saxon.om.TreeInfo, net.sf.saxon.om.MutableDocumentInfo
 	{
-		public virtual object getDocumentElement()
+		private net.sf.saxon.Configuration config;
+
+		private string systemId;
+
+		private static long documents;
+
+		private readonly long documentNumber = global::System.Threading.Interlocked.Increment(ref documents);
+
+		public DocumentImpl()
 		{
-			throw new net.sf.saxon.trans.XPathException("DocumentImpl.getDocumentElement is not available in the engine stand-in");
+			children = new global::java.util.ArrayList();
 		}
 
-		public virtual net.sf.saxon.om.TreeInfo getTreeInfo()
+		public virtual void setConfiguration(net.sf.saxon.Configuration config)
 		{
-			throw new net.sf.saxon.trans.XPathException("DocumentImpl.getTreeInfo is not available in the engine stand-in");
+			this.config = config;
+		}
+
+		public override net.sf.saxon.Configuration getConfiguration()
+		{
+			return config;
+		}
+
+		public virtual void setSystemId(string systemId)
+		{
+			this.systemId = systemId;
+		}
+
+		public override string getSystemId()
+		{
+			return systemId;
+		}
+
+		public override int getNodeKind()
+		{
+			return net.sf.saxon.type.Type.DOCUMENT;
+		}
+
+		public virtual object getDocumentElement()
+		{
+			return iterateAxis((byte)net.sf.saxon.om.AxisInfo.CHILD, net.sf.saxon.pattern.NodeKindTest.ELEMENT).next();
+		}
+
+		public override net.sf.saxon.om.TreeInfo getTreeInfo()
+		{
+			return this;
+		}
+
+		public virtual net.sf.saxon.om.NodeInfo getRootNode()
+		{
+			return this;
+		}
+
+		public virtual long getDocumentNumber()
+		{
+			return documentNumber;
+		}
+
+		// The element whose xml:id attribute has the value.
+		public virtual net.sf.saxon.om.NodeInfo selectID(string arg0, bool arg1)
+		{
+			net.sf.saxon.tree.iter.AxisIterator elements = iterateAxis((byte)net.sf.saxon.om.AxisInfo.DESCENDANT, net.sf.saxon.pattern.NodeKindTest.ELEMENT);
+			for (net.sf.saxon.om.NodeInfo element = elements.next(); element != null; element = elements.next())
+			{
+				if (arg0 == element.getAttributeValue(net.sf.saxon.lib.NamespaceConstant.XML, "id"))
+				{
+					return element;
+				}
+			}
+			return null;
 		}
 
 		public virtual global::java.util.Iterator getUnparsedEntityNames()
 		{
-			throw new net.sf.saxon.trans.XPathException("DocumentImpl.getUnparsedEntityNames is not available in the engine stand-in");
+			return new global::java.util.ArrayList().iterator();
 		}
 
-		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(int arg0)
+		public virtual void resetIndexes()
 		{
-			throw new net.sf.saxon.trans.XPathException("DocumentImpl.iterateAxis is not available in the engine stand-in");
+		}
+
+		public override void copy(net.sf.saxon.@event.Receiver @out, int copyOptions, net.sf.saxon.expr.parser.Location locationId)
+		{
+			@out.startDocument(0);
+			base.copy(@out, copyOptions, locationId);
+			@out.endDocument();
 		}
 	}
 }

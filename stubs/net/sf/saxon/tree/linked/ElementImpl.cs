@@ -1,4 +1,5 @@
-// Stand-in for the base engine's ElementImpl: the members that the files call or override.
+// Stand-in for the base engine's ElementImpl: an element of the linked tree, with its name, type,
+// attributes and namespace declarations.
 namespace net.sf.saxon.tree.linked
 {
 	public class ElementImpl : net.sf.saxon.tree.linked.NodeImpl, net.sf.saxon.expr.parser.Location, net.sf.saxon.om.NodeInfo
@@ -8,9 +9,7 @@ namespace net.sf.saxon.tree.linked
 
 		private net.sf.saxon.type.SchemaType elementType;
 
-		private net.sf.saxon.om.AttributeCollection attributeList;
-
-		private net.sf.saxon.om.NodeInfo parentNode;
+		private net.sf.saxon.tree.util.AttributeCollectionImpl attributeList;
 
 		private int sequenceNumber;
 
@@ -22,12 +21,17 @@ namespace net.sf.saxon.tree.linked
 
 		private int columnNumber = -1;
 
+		public ElementImpl()
+		{
+			children = new global::java.util.ArrayList();
+		}
+
 		public virtual void initialise(net.sf.saxon.om.NodeName elemName, net.sf.saxon.type.SchemaType elementType, net.sf.saxon.tree.util.AttributeCollectionImpl atts, net.sf.saxon.om.NodeInfo parent, int sequenceNumber)
 		{
 			this.nodeName = elemName;
 			this.elementType = elementType;
-			this.attributeList = atts;
-			this.parentNode = parent;
+			this.attributeList = atts ?? new net.sf.saxon.tree.util.AttributeCollectionImpl((net.sf.saxon.Configuration)null);
+			this.parent = (NodeImpl)parent;
 			this.sequenceNumber = sequenceNumber;
 		}
 
@@ -49,9 +53,24 @@ namespace net.sf.saxon.tree.linked
 			return nodeName;
 		}
 
+		internal override net.sf.saxon.om.NodeName getName()
+		{
+			return nodeName;
+		}
+
+		public override int getNodeKind()
+		{
+			return net.sf.saxon.type.Type.ELEMENT;
+		}
+
 		public virtual net.sf.saxon.om.AttributeCollection getAttributeList()
 		{
 			return attributeList;
+		}
+
+		internal int attributeCount()
+		{
+			return attributeList == null ? 0 : attributeList.getLength();
 		}
 
 		public override string getAttributeValue(string arg0, string arg1)
@@ -59,34 +78,26 @@ namespace net.sf.saxon.tree.linked
 			return attributeList == null ? null : attributeList.getValue(arg0, arg1);
 		}
 
-		public virtual net.sf.saxon.om.NodeInfo getDocumentRoot()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getDocumentRoot is not available in the engine stand-in");
-		}
-
 		public override int getLineNumber()
 		{
 			return lineNumber;
 		}
 
-		public virtual net.sf.saxon.tree.linked.NodeImpl getParent()
-		{
-			return parentNode as NodeImpl;
-		}
-
 		public override string getSystemId()
 		{
-			return systemId;
+			return systemId ?? base.getSystemId();
 		}
 
+		// The nearest declaration of the prefix on this element or its ancestors; the default
+		// namespace only when asked for.
 		public virtual string getURIForPrefix(string arg0, bool arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getURIForPrefix is not available in the engine stand-in");
+			return new net.sf.saxon.om.InscopeNamespaceResolver(this).getURIForPrefix(arg0, arg1);
 		}
 
 		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(int arg0, net.sf.saxon.pattern.NameTest nameTest1)
 		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
+			return ((net.sf.saxon.om.NodeInfo)this).iterateAxis((byte)arg0, nameTest1);
 		}
 
 		public override int getColumnNumber()
@@ -104,33 +115,80 @@ namespace net.sf.saxon.tree.linked
 			return elementType;
 		}
 
-		public virtual global::java.lang.CharSequence getStringValueCS()
+		// Declared here again, beside the name test overload, so that a call with an int axis binds to
+		// these two.
+		public new virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(int arg0, object arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getStringValueCS is not available in the engine stand-in");
-		}
-
-		public virtual string getURI()
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.getURI is not available in the engine stand-in");
-		}
-
-		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(int arg0, object arg1)
-		{
-			throw new net.sf.saxon.trans.XPathException("ElementImpl.iterateAxis is not available in the engine stand-in");
+			return ((net.sf.saxon.om.NodeInfo)this).iterateAxis((byte)arg0, (net.sf.saxon.pattern.NodeTest)arg1);
 		}
 
 		public override net.sf.saxon.expr.parser.Location saveLocation()
 		{
-			return new net.sf.saxon.expr.parser.ExplicitLocation(systemId, lineNumber, columnNumber);
-		}
-
-		net.sf.saxon.om.NodeInfo net.sf.saxon.om.NodeInfo.getParent()
-		{
-			return (net.sf.saxon.om.NodeInfo)(object)getParent();
+			return new net.sf.saxon.expr.parser.ExplicitLocation(getSystemId(), lineNumber, columnNumber);
 		}
 
 		public virtual void allowAttributes(net.sf.saxon.om.AttributeCollection attributeCollection0, string arg1, string arg2)
 		{
+		}
+
+		public override void copy(net.sf.saxon.@event.Receiver @out, int copyOptions, net.sf.saxon.expr.parser.Location locationId)
+		{
+			@out.startElement(nodeName, elementType ?? net.sf.saxon.type.Untyped.getInstance(), locationId, 0);
+			foreach (net.sf.saxon.om.NamespaceBinding binding in getDeclaredNamespaces(null))
+			{
+				@out.@namespace(binding, 0);
+			}
+			for (int i = 0; i < attributeCount(); i++)
+			{
+				@out.attribute(attributeList.getNodeName(i), attributeList.getTypeAnnotation(i) ?? net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC, global::java.lang.CharSequence.Cast(attributeList.getValue(i)), locationId, 0);
+			}
+			@out.startContent();
+			base.copy(@out, copyOptions, locationId);
+			@out.endElement();
+		}
+
+		// An attribute of the same name is replaced.
+		public override void addAttribute(net.sf.saxon.om.NodeName nodeName0, net.sf.saxon.type.SimpleType simpleType1, global::java.lang.CharSequence charSequence2, int arg3)
+		{
+			int index = attributeList.getIndex(nodeName0.getURI(), nodeName0.getLocalPart());
+			if (index < 0)
+			{
+				attributeList.addAttribute(nodeName0, simpleType1, charSequence2.toString(), null, arg3);
+			}
+			else
+			{
+				attributeList.setAttribute(index, nodeName0, simpleType1, charSequence2.toString(), null, arg3);
+			}
+		}
+
+		public override void removeAttribute(net.sf.saxon.om.NodeInfo nodeInfo0)
+		{
+			net.sf.saxon.tree.util.AttributeCollectionImpl kept = new net.sf.saxon.tree.util.AttributeCollectionImpl((net.sf.saxon.Configuration)null);
+			for (int i = 0; i < attributeCount(); i++)
+			{
+				net.sf.saxon.om.NodeName name = attributeList.getNodeName(i);
+				if (name.getURI() != nodeInfo0.getURI() || name.getLocalPart() != nodeInfo0.getLocalPart())
+				{
+					kept.addAttribute(name, attributeList.getTypeAnnotation(i), attributeList.getValue(i), attributeList.getLocation(i), attributeList.getProperties(i));
+				}
+			}
+			attributeList = kept;
+		}
+
+		public override void rename(net.sf.saxon.om.NodeName nodeName0)
+		{
+			nodeName = nodeName0;
+		}
+
+		public override void removeTypeAnnotation()
+		{
+			elementType = net.sf.saxon.type.Untyped.getInstance();
+			base.removeTypeAnnotation();
+		}
+
+		public override void setTypeAnnotation(object arg0)
+		{
+			elementType = (net.sf.saxon.type.SchemaType)arg0;
 		}
 	}
 }

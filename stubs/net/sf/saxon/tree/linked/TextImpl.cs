@@ -1,4 +1,4 @@
-// Stand-in for the base engine's TextImpl: the members that the files call or override.
+// Stand-in for the base engine's TextImpl: a text node of the linked tree.
 namespace net.sf.saxon.tree.linked
 {
 	public class TextImpl : net.sf.saxon.tree.linked.NodeImpl
@@ -14,14 +14,24 @@ namespace net.sf.saxon.tree.linked
 			this.content = arg0;
 		}
 
-		public virtual net.sf.saxon.style.StyleElement getParent()
+		public override int getNodeKind()
 		{
-			throw new net.sf.saxon.trans.XPathException("TextImpl.getParent is not available in the engine stand-in");
+			return net.sf.saxon.type.Type.TEXT;
 		}
 
-		public virtual net.sf.saxon.value.StringValue getStringValue()
+		public override string getStringValue()
 		{
-			return new net.sf.saxon.value.StringValue(content);
+			return content;
+		}
+
+		public override void copy(net.sf.saxon.@event.Receiver @out, int copyOptions, net.sf.saxon.expr.parser.Location locationId)
+		{
+			@out.characters(getStringValueCS(), locationId, 0);
+		}
+
+		public override void replaceStringValue(global::java.lang.CharSequence charSequence0)
+		{
+			content = charSequence0.toString();
 		}
 	}
 }

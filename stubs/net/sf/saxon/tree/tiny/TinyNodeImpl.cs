@@ -140,7 +140,7 @@ namespace net.sf.saxon.tree.tiny
 			return list;
 		}
 
-		private sealed class NodeListIterator : java.lang.Object, net.sf.saxon.tree.iter.AxisIterator
+		internal sealed class NodeListIterator : java.lang.Object, net.sf.saxon.tree.iter.AxisIterator
 		{
 			private readonly global::java.util.ArrayList nodes;
 
