@@ -425,7 +425,7 @@ namespace com.weldelia.ee.bytecode
 			// number is kept on the compiler.
 			if (lineNumber != compiler.mostRecentLineNumber)
 			{
-				ga.visitLineNumber(lineNumber, ga.newLabel());
+				ga.visitLineNumber(lineNumber, ga.mark());
 				compiler.mostRecentLineNumber = lineNumber;
 			}
 		}

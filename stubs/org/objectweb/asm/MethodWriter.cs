@@ -405,12 +405,10 @@ namespace org.objectweb.asm
 				{
 					c.u2(offset((Label)h[0])).u2(offset((Label)h[1])).u2(offset((Label)h[2])).u2(h[3] == null ? 0 : cw.newClass((string)h[3]));
 				}
-				// The line entry of a label never placed is dropped.
-				List<object[]> placed = lines.FindAll(l => ((Label)l[1]).position >= 0);
-				if (placed.Count > 0)
+				if (lines.Count > 0)
 				{
-					c.u2(1).u2(cw.newUTF8("LineNumberTable")).u4(2 + 4 * placed.Count).u2(placed.Count);
-					foreach (object[] l in placed)
+					c.u2(1).u2(cw.newUTF8("LineNumberTable")).u4(2 + 4 * lines.Count).u2(lines.Count);
+					foreach (object[] l in lines)
 					{
 						c.u2(offset((Label)l[1])).u2((int)l[0]);
 					}

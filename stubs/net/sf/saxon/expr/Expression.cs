@@ -352,7 +352,7 @@ namespace net.sf.saxon.expr
 
 		public virtual string getSystemId()
 		{
-			throw new net.sf.saxon.trans.XPathException("Expression.getSystemId is not available in the engine stand-in");
+			return location == null ? null : location.getSystemId();
 		}
 
 		public virtual bool hasSpecialProperty(int arg0)

@@ -28,6 +28,18 @@ namespace net.sf.saxon.expr
 			return value;
 		}
 
+		public override string getExpressionName()
+		{
+			return "literal";
+		}
+
+		// An integer literal is bounded by its own value; any other literal has no integer bounds.
+		public override net.sf.saxon.value.IntegerValue[] getIntegerBounds()
+		{
+			net.sf.saxon.value.IntegerValue integer = value as net.sf.saxon.value.IntegerValue;
+			return integer == null ? null : new net.sf.saxon.value.IntegerValue[] { integer, integer };
+		}
+
 		public static bool hasEffectiveBooleanValue(net.sf.saxon.expr.Expression expression0, bool arg1)
 		{
 			throw new net.sf.saxon.trans.XPathException("Literal.hasEffectiveBooleanValue is not available in the engine stand-in");

@@ -3,9 +3,20 @@ namespace net.sf.saxon.om
 {
 	public class SequenceTool : java.lang.Object
 	{
+		// The one item of a sequence, or null when it is empty; more than one is an error.
 		public static net.sf.saxon.om.Item asItem(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceTool.asItem is not available in the engine stand-in");
+			if (arg0 is net.sf.saxon.om.Item)
+			{
+				return (net.sf.saxon.om.Item)arg0;
+			}
+			net.sf.saxon.om.SequenceIterator iter = ((net.sf.saxon.om.Sequence)arg0).iterate();
+			net.sf.saxon.om.Item first = iter.next();
+			if (first != null && iter.next() != null)
+			{
+				throw new net.sf.saxon.trans.XPathException("Sequence contains more than one item");
+			}
+			return first;
 		}
 
 		public static net.sf.saxon.om.Sequence[] fromItems(net.sf.saxon.om.Item[] items0)
