@@ -32,9 +32,12 @@ namespace net.sf.saxon
 			return false;
 		}
 
+		// The loader of generated classes is the layer's GeneratedClassLoader, made by name as the
+		// engine does, over the loader of the class that asks for it.
 		public virtual global::java.lang.ClassLoader makeClassLoader(net.sf.saxon.Configuration configuration0, global::System.Type type1)
 		{
-			throw new net.sf.saxon.trans.XPathException("Platform.makeClassLoader is not available in the engine stand-in");
+			global::System.Type loader = typeof(Platform).Assembly.GetType("com.weldelia.ee.bytecode.util.GeneratedClassLoader");
+			return (global::java.lang.ClassLoader)global::System.Activator.CreateInstance(loader, global::java.lang.Class.of(type1).getClassLoader());
 		}
 
 		public virtual net.sf.saxon.lib.StringCollator makeCollation(net.sf.saxon.Configuration configuration0, global::java.util.Properties properties1, string arg2)

@@ -25,9 +25,16 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("ArithmeticExpression.compute is not available in the engine stand-in");
 		}
 
+		// The engine's type checker picks a calculator for the operand types; the stand-in has
+		// only the general one, whose compute is the engine's own evaluating.
 		public virtual net.sf.saxon.expr.Calculator getCalculator()
 		{
-			throw new net.sf.saxon.trans.XPathException("ArithmeticExpression.getCalculator is not available in the engine stand-in");
+			return new net.sf.saxon.expr.Calculator();
+		}
+
+		public override string getExpressionName()
+		{
+			return "arithmetic";
 		}
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()

@@ -7,6 +7,11 @@ namespace net.sf.saxon.expr
 
 		public const int PLUS = 2;
 
+		public virtual net.sf.saxon.value.AtomicValue compute(net.sf.saxon.value.AtomicValue a, net.sf.saxon.value.AtomicValue b, net.sf.saxon.expr.XPathContext c)
+		{
+			throw new net.sf.saxon.trans.XPathException("Calculator.compute is not available in the engine stand-in");
+		}
+
 		public class AnyDivAny : java.lang.Object
 		{
 		}

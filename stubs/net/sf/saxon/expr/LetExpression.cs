@@ -1,8 +1,13 @@
 // Stand-in for the base engine's LetExpression: the members that the files call or override.
 namespace net.sf.saxon.expr
 {
-	public class LetExpression : net.sf.saxon.expr.Expression
+	public class LetExpression : net.sf.saxon.expr.Expression, net.sf.saxon.expr.LocalBinding, net.sf.saxon.expr.Binding
 	{
+		public virtual net.sf.saxon.om.Sequence evaluateVariable(net.sf.saxon.expr.XPathContext context)
+		{
+			throw new net.sf.saxon.trans.XPathException("LetExpression.evaluateVariable is not available in the engine stand-in");
+		}
+
 		public virtual net.sf.saxon.om.Sequence eval(net.sf.saxon.expr.XPathContext xPathContext0)
 		{
 			throw new net.sf.saxon.trans.XPathException("LetExpression.eval is not available in the engine stand-in");
@@ -18,19 +23,39 @@ namespace net.sf.saxon.expr
 			return evaluationMode;
 		}
 
+		private net.sf.saxon.expr.parser.Evaluator evaluator;
+
+		public virtual void setEvaluator(net.sf.saxon.expr.parser.Evaluator evaluator0)
+		{
+			this.evaluator = evaluator0;
+		}
+
+		public override string getExpressionName()
+		{
+			return "let";
+		}
+
 		public virtual net.sf.saxon.expr.parser.Evaluator getEvaluator()
 		{
-			throw new net.sf.saxon.trans.XPathException("LetExpression.getEvaluator is not available in the engine stand-in");
+			return evaluator;
 		}
 
 		public virtual int getLocalSlotNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("LetExpression.getLocalSlotNumber is not available in the engine stand-in");
+			return slotNumber;
+		}
+
+		private int nominalReferenceCount;
+
+		// The engine counts the references when it binds them; a tree built by hand says how many.
+		public virtual void setNominalReferenceCount(int count)
+		{
+			this.nominalReferenceCount = count;
 		}
 
 		public virtual int getNominalReferenceCount()
 		{
-			throw new net.sf.saxon.trans.XPathException("LetExpression.getNominalReferenceCount is not available in the engine stand-in");
+			return nominalReferenceCount;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getSequence()
@@ -90,6 +115,11 @@ namespace net.sf.saxon.expr
 		public virtual void setRequiredType(net.sf.saxon.value.SequenceType sequenceType0)
 		{
 			this.requiredType = sequenceType0;
+		}
+
+		public virtual net.sf.saxon.value.SequenceType getRequiredType()
+		{
+			return requiredType;
 		}
 
 		private object sequence;

@@ -18,7 +18,12 @@ namespace net.sf.saxon.expr
 
 		public virtual string getDisplayName()
 		{
-			throw new net.sf.saxon.trans.XPathException("LocalVariableReference.getDisplayName is not available in the engine stand-in");
+			return getBinding().getVariableQName().getDisplayName();
+		}
+
+		public override string getExpressionName()
+		{
+			return "locVarRef";
 		}
 
 		public override net.sf.saxon.expr.parser.Location getLocation()

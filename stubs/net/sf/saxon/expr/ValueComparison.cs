@@ -3,6 +3,19 @@ namespace net.sf.saxon.expr
 {
 	public class ValueComparison : net.sf.saxon.expr.Expression
 	{
+		private net.sf.saxon.expr.Expression lhs;
+
+		private int op;
+
+		private net.sf.saxon.expr.Expression rhs;
+
+		public ValueComparison(net.sf.saxon.expr.Expression p0, int op, net.sf.saxon.expr.Expression p1)
+		{
+			this.lhs = p0;
+			this.op = op;
+			this.rhs = p1;
+		}
+
 		public static bool compare(net.sf.saxon.value.AtomicValue atomicValue0, int arg1, net.sf.saxon.value.AtomicValue atomicValue2, net.sf.saxon.expr.sort.AtomicComparer atomicComparer3, bool arg4)
 		{
 			throw new net.sf.saxon.trans.XPathException("ValueComparison.compare is not available in the engine stand-in");
@@ -10,32 +23,39 @@ namespace net.sf.saxon.expr
 
 		public virtual net.sf.saxon.expr.sort.AtomicComparer getAtomicComparer()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueComparison.getAtomicComparer is not available in the engine stand-in");
+			// The engine's type checker makes the comparer; a tree built by hand has none.
+			return null;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getLhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueComparison.getLhsExpression is not available in the engine stand-in");
+			return lhs;
 		}
 
 		public virtual net.sf.saxon.expr.Expression[] getOperands()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueComparison.getOperands is not available in the engine stand-in");
+			return new net.sf.saxon.expr.Expression[] { lhs, rhs };
 		}
 
 		public virtual int getOperator()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueComparison.getOperator is not available in the engine stand-in");
+			return op;
 		}
 
 		public virtual net.sf.saxon.expr.Expression getRhsExpression()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueComparison.getRhsExpression is not available in the engine stand-in");
+			return rhs;
 		}
 
 		public virtual net.sf.saxon.value.BooleanValue getResultWhenEmpty()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueComparison.getResultWhenEmpty is not available in the engine stand-in");
+			// Null until the engine's optimizer fixes a result for an empty operand.
+			return null;
+		}
+
+		public override string getExpressionName()
+		{
+			return "ValueComparison";
 		}
 
 		public virtual int getSingletonOperator()
@@ -45,7 +65,8 @@ namespace net.sf.saxon.expr
 
 		public virtual bool needsRuntimeComparabilityCheck()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValueComparison.needsRuntimeComparabilityCheck is not available in the engine stand-in");
+			// False until the engine's type checker finds operand types that need the check.
+			return false;
 		}
 	}
 }

@@ -117,6 +117,18 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("XPathContext.getURIResolver is not available in the engine stand-in");
 		}
 
+		private int temporaryOutputState;
+
+		public virtual int getTemporaryOutputState()
+		{
+			return temporaryOutputState;
+		}
+
+		public virtual void setTemporaryOutputState(int arg0)
+		{
+			this.temporaryOutputState = arg0;
+		}
+
 		public virtual bool isTemporaryOutputState()
 		{
 			throw new net.sf.saxon.trans.XPathException("XPathContext.isTemporaryOutputState is not available in the engine stand-in");
@@ -144,7 +156,7 @@ namespace net.sf.saxon.expr
 			this.currentIterator = arg0;
 		}
 
-		public virtual void setLocalVariable(int arg0, object arg1)
+		public virtual void setLocalVariable(int arg0, net.sf.saxon.om.Sequence arg1)
 		{
 		}
 

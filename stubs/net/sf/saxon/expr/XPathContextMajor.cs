@@ -133,13 +133,6 @@ namespace net.sf.saxon.expr
 		{
 		}
 
-		private int temporaryOutputState;
-
-		public virtual void setTemporaryOutputState(int arg0)
-		{
-			this.temporaryOutputState = arg0;
-		}
-
 		private net.sf.saxon.expr.instruct.ParameterSet tunnelParameters;
 
 		public virtual void setTunnelParameters(net.sf.saxon.expr.instruct.ParameterSet parameterSet0)

@@ -3,5 +3,9 @@ namespace net.sf.saxon.functions
 {
 	public class StringLength_1 : net.sf.saxon.functions.SystemFunction
 	{
+		public override string getCompilerName()
+		{
+			return "StringLengthCompiler";
+		}
 	}
 }

@@ -71,8 +71,13 @@ namespace net.sf.saxon.value
 
 		public virtual int getStringLength()
 		{
-			// The length in Unicode characters: a surrogate pair counts once.
-			string s = getStringValue();
+			return getStringLength(getStringValue());
+		}
+
+		// The length in Unicode characters: a surrogate pair counts once.
+		public static int getStringLength(global::java.lang.CharSequence cs)
+		{
+			string s = cs.ToString();
 			int n = 0;
 			for (int i = 0; i < s.Length; i++)
 			{

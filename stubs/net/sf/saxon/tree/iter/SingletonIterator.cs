@@ -13,9 +13,9 @@ namespace net.sf.saxon.tree.iter
 			gone = item == null;
 		}
 
-		public static net.sf.saxon.tree.iter.UnfailingIterator makeIterator(object item)
+		public static net.sf.saxon.tree.iter.UnfailingIterator makeIterator(net.sf.saxon.om.Item item)
 		{
-			return new SingletonIterator((net.sf.saxon.om.Item)item);
+			return new SingletonIterator(item);
 		}
 
 		public static net.sf.saxon.tree.iter.UnfailingIterator rawIterator(net.sf.saxon.om.Item item)
