@@ -34,6 +34,11 @@ namespace net.sf.saxon.expr
 			return argument as net.sf.saxon.expr.Expression[];
 		}
 
+		public override int getCardinality()
+		{
+			return TargetFunction.getCardinality(getArguments());
+		}
+
 		public virtual int getArity()
 		{
 			return getArguments().Length;

@@ -29,6 +29,17 @@ namespace net.sf.saxon.expr
 			return binding;
 		}
 
+		// A reference has the type its binding requires.
+		public override int getCardinality()
+		{
+			return binding.getRequiredType().getCardinality();
+		}
+
+		public override net.sf.saxon.type.ItemType getItemType()
+		{
+			return binding.getRequiredType().getPrimaryType();
+		}
+
 		public virtual void setStaticType(net.sf.saxon.value.SequenceType sequenceType0, object arg1, int arg2)
 		{
 		}
