@@ -4,6 +4,11 @@ namespace net.sf.saxon.functions
 {
 	public class AccessorFn : net.sf.saxon.functions.SystemFunction
 	{
+		public override string getCompilerName()
+		{
+			return "AccessorFnCompiler";
+		}
+
 		protected internal AccessorFn.Component componentId;
 
 		public virtual AccessorFn.Component getComponentId()

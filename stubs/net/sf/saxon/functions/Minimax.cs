@@ -3,6 +3,11 @@ namespace net.sf.saxon.functions
 {
 	public class Minimax : net.sf.saxon.functions.SystemFunction
 	{
+		public override string getCompilerName()
+		{
+			return "MinimaxCompiler";
+		}
+
 		public virtual net.sf.saxon.type.ItemType getArgumentType()
 		{
 			throw new net.sf.saxon.trans.XPathException("Minimax.getArgumentType is not available in the engine stand-in");

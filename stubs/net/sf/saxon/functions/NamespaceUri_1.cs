@@ -3,5 +3,9 @@ namespace net.sf.saxon.functions
 {
 	public class NamespaceUri_1 : net.sf.saxon.functions.SystemFunction
 	{
+		public override string getCompilerName()
+		{
+			return "NamespaceUriFnCompiler";
+		}
 	}
 }

@@ -5,6 +5,11 @@ namespace net.sf.saxon.functions
 	{
 		public class Last : net.sf.saxon.functions.PositionAndLast
 		{
+			public override string getCompilerName()
+			{
+				return "LastCompiler";
+			}
+
 			public virtual bool isContextPossiblyUndefined()
 			{
 				throw new net.sf.saxon.trans.XPathException("Last.isContextPossiblyUndefined is not available in the engine stand-in");
@@ -13,6 +18,11 @@ namespace net.sf.saxon.functions
 
 		public class Position : net.sf.saxon.functions.PositionAndLast
 		{
+			public override string getCompilerName()
+			{
+				return "PositionCompiler";
+			}
+
 			public virtual bool isContextPossiblyUndefined()
 			{
 				throw new net.sf.saxon.trans.XPathException("Position.isContextPossiblyUndefined is not available in the engine stand-in");

@@ -3,6 +3,11 @@ namespace net.sf.saxon.functions
 {
 	public class StringJoin : net.sf.saxon.functions.SystemFunction
 	{
+		public override string getCompilerName()
+		{
+			return "StringJoinCompiler";
+		}
+
 		public virtual net.sf.saxon.expr.Expression[] getArguments()
 		{
 			throw new net.sf.saxon.trans.XPathException("StringJoin.getArguments is not available in the engine stand-in");

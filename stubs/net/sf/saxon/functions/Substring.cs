@@ -3,5 +3,9 @@ namespace net.sf.saxon.functions
 {
 	public class Substring : net.sf.saxon.functions.SystemFunction
 	{
+		public override string getCompilerName()
+		{
+			return "SubstringCompiler";
+		}
 	}
 }

@@ -3,6 +3,11 @@ namespace net.sf.saxon.functions
 {
 	public class SubstringBefore : net.sf.saxon.functions.SystemFunction
 	{
+		public override string getCompilerName()
+		{
+			return "SubstringBeforeCompiler";
+		}
+
 		public virtual net.sf.saxon.lib.SubstringMatcher getStringCollator()
 		{
 			throw new net.sf.saxon.trans.XPathException("SubstringBefore.getStringCollator is not available in the engine stand-in");
