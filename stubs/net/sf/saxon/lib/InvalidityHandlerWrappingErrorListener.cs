@@ -19,13 +19,16 @@ namespace net.sf.saxon.lib
 			return errorListener;
 		}
 
+		// the failures went to the listener one by one: there is no report to give back
 		public virtual net.sf.saxon.om.Sequence endReporting()
 		{
-			throw new net.sf.saxon.trans.XPathException("InvalidityHandlerWrappingErrorListener.endReporting is not available in the engine stand-in");
+			return null;
 		}
 
 		public virtual void reportInvalidity(net.sf.saxon.lib.Invalidity failure)
 		{
+			net.sf.saxon.type.ValidationFailure validationFailure = failure as net.sf.saxon.type.ValidationFailure;
+			errorListener.error(validationFailure != null ? validationFailure.makeException() : new net.sf.saxon.type.ValidationException(failure.getMessage()));
 		}
 
 		public virtual void startReporting(string arg0)

@@ -34,7 +34,7 @@ namespace net.sf.saxon.lib
 
 		public virtual global::org.xml.sax.EntityResolver getEntityResolver()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.getEntityResolver is not available in the engine stand-in");
+			return null;
 		}
 
 		public virtual net.sf.saxon.lib.UnfailingErrorListener getErrorListener()
@@ -69,7 +69,7 @@ namespace net.sf.saxon.lib
 
 		public virtual int getValidationErrorLimit()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.getValidationErrorLimit is not available in the engine stand-in");
+			return int.MaxValue;
 		}
 
 		public virtual net.sf.saxon.type.ValidationParams getValidationParams()
@@ -84,7 +84,7 @@ namespace net.sf.saxon.lib
 
 		public virtual object getXMLReaderMaker()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.getXMLReaderMaker is not available in the engine stand-in");
+			return null;
 		}
 
 		public virtual bool isCheckEntityReferences()
@@ -99,7 +99,7 @@ namespace net.sf.saxon.lib
 
 		public virtual bool isPleaseCloseAfterUse()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.isPleaseCloseAfterUse is not available in the engine stand-in");
+			return false;
 		}
 
 		private object applicableAccumulators;
@@ -221,7 +221,7 @@ namespace net.sf.saxon.lib
 
 		public virtual bool isAddCommentsAfterValidationErrors()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.isAddCommentsAfterValidationErrors is not available in the engine stand-in");
+			return false;
 		}
 
 		public virtual bool isExpandAttributeDefaults()
@@ -231,7 +231,7 @@ namespace net.sf.saxon.lib
 
 		public virtual bool isUseXsiSchemaLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("ParseOptions.isUseXsiSchemaLocation is not available in the engine stand-in");
+			return true;
 		}
 
 		private bool lineNumbering;

@@ -3,9 +3,10 @@ namespace net.sf.saxon.trans
 {
 	public class Err : java.lang.Object
 	{
-		public const int ATTRIBUTE = 1;
+		// the numbers the layer writes as literals: 1 for an element name, 2 for an attribute name
+		public const int ELEMENT = 1;
 
-		public const int ELEMENT = 2;
+		public const int ATTRIBUTE = 2;
 
 		public const int GENERAL = 3;
 
@@ -35,7 +36,17 @@ namespace net.sf.saxon.trans
 
 		public static string wrap(object arg0, int arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("Err.wrap is not available in the engine stand-in");
+			switch (arg1)
+			{
+				case ELEMENT:
+					return "<" + arg0 + ">";
+				case ATTRIBUTE:
+					return "@" + arg0;
+				case VARIABLE:
+					return "$" + arg0;
+				default:
+					return wrap(arg0);
+			}
 		}
 	}
 }

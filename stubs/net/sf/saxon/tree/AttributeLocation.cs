@@ -15,7 +15,11 @@ namespace net.sf.saxon.tree
 		{
 			this.elementName = structuredQName0;
 			this.attributeName = arg1;
+			this.location = location2;
 		}
+
+		// where the element's start tag is
+		private net.sf.saxon.expr.parser.Location location;
 
 		public virtual net.sf.saxon.om.StructuredQName getAttributeName()
 		{
@@ -29,27 +33,27 @@ namespace net.sf.saxon.tree
 
 		public virtual int getColumnNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeLocation.getColumnNumber is not available in the engine stand-in");
+			return location == null ? -1 : location.getColumnNumber();
 		}
 
 		public virtual int getLineNumber()
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeLocation.getLineNumber is not available in the engine stand-in");
+			return location == null ? -1 : location.getLineNumber();
 		}
 
 		public virtual string getPublicId()
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeLocation.getPublicId is not available in the engine stand-in");
+			return location == null ? null : location.getPublicId();
 		}
 
 		public virtual string getSystemId()
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeLocation.getSystemId is not available in the engine stand-in");
+			return location == null ? null : location.getSystemId();
 		}
 
 		public virtual net.sf.saxon.expr.parser.Location saveLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("AttributeLocation.saveLocation is not available in the engine stand-in");
+			return this;
 		}
 	}
 }

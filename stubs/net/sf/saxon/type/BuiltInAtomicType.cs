@@ -125,9 +125,18 @@ namespace net.sf.saxon.type
 			return byLocalName.TryGetValue(localName, out type) ? type : null;
 		}
 
+		private static readonly global::System.Collections.Generic.Dictionary<int, BuiltInAtomicType> byFingerprint = new global::System.Collections.Generic.Dictionary<int, BuiltInAtomicType>();
+
+		internal static BuiltInAtomicType forFingerprint(int fingerprint)
+		{
+			BuiltInAtomicType type;
+			return byFingerprint.TryGetValue(fingerprint, out type) ? type : null;
+		}
+
 		private BuiltInAtomicType(int fingerprint, string localName, BuiltInAtomicType baseType, bool primitive)
 		{
 			byLocalName[localName] = this;
+			byFingerprint[fingerprint] = this;
 			this.fingerprint = fingerprint;
 			this.localName = localName;
 			this.baseType = baseType;
@@ -221,7 +230,7 @@ namespace net.sf.saxon.type
 
 		public virtual net.sf.saxon.type.ValidationFailure validateContent(global::java.lang.CharSequence charSequence0, object arg1, net.sf.saxon.lib.ConversionRules conversionRules2)
 		{
-			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.validateContent is not available in the engine stand-in");
+			return validateContent(charSequence0, arg1 as net.sf.saxon.om.NamespaceResolver, conversionRules2);
 		}
 
 		public virtual net.sf.saxon.value.SequenceType oneOrMore()
@@ -418,9 +427,54 @@ namespace net.sf.saxon.type
 			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.matchesItem is not available in the engine stand-in");
 		}
 
+		// The lexical form is checked by System.Xml's datatype of the same name; a type that it
+		// lacks (anyAtomicType, untypedAtomic) takes any string, one it holds only in XSD 1.1
+		// is checked as its base type.
 		public virtual net.sf.saxon.type.ValidationFailure validateContent(global::java.lang.CharSequence value, net.sf.saxon.om.NamespaceResolver nsResolver, net.sf.saxon.lib.ConversionRules rules)
 		{
-			throw new net.sf.saxon.trans.XPathException("BuiltInAtomicType.validateContent is not available in the engine stand-in");
+			for (BuiltInAtomicType t = this; t != null; t = t.baseType)
+			{
+				global::System.Xml.Schema.XmlSchemaSimpleType xmlType = global::System.Xml.Schema.XmlSchemaType.GetBuiltInSimpleType(new global::System.Xml.XmlQualifiedName(t.localName, net.sf.saxon.lib.NamespaceConstant.SCHEMA));
+				if (xmlType != null)
+				{
+					try
+					{
+						xmlType.Datatype.ParseValue(value.ToString(), new global::System.Xml.NameTable(), new NamespaceResolverAdapter(nsResolver));
+						return null;
+					}
+					catch (global::System.Exception)
+					{
+						return new ValidationFailure(net.sf.saxon.trans.Err.wrap(value, net.sf.saxon.trans.Err.VALUE) + " is not a valid " + getDisplayName());
+					}
+				}
+			}
+			return null;
+		}
+
+		// System.Xml's view of the prefixes in scope, for QName and NOTATION values
+		private sealed class NamespaceResolverAdapter : global::System.Xml.IXmlNamespaceResolver
+		{
+			private readonly net.sf.saxon.om.NamespaceResolver resolver;
+
+			internal NamespaceResolverAdapter(net.sf.saxon.om.NamespaceResolver resolver)
+			{
+				this.resolver = resolver;
+			}
+
+			public string LookupNamespace(string prefix)
+			{
+				return resolver == null ? null : resolver.getURIForPrefix(prefix, true);
+			}
+
+			public string LookupPrefix(string namespaceName)
+			{
+				return null;
+			}
+
+			public global::System.Collections.Generic.IDictionary<string, string> GetNamespacesInScope(global::System.Xml.XmlNamespaceScope scope)
+			{
+				return new global::System.Collections.Generic.Dictionary<string, string>();
+			}
 		}
 
 		public virtual void visitNamedSchemaComponents(net.sf.saxon.type.SchemaComponentVisitor schemaComponentVisitor0)

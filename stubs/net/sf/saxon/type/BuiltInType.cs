@@ -5,7 +5,14 @@ namespace net.sf.saxon.type
 	{
 		public static net.sf.saxon.type.SchemaType getSchemaType(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("BuiltInType.getSchemaType is not available in the engine stand-in");
+			foreach (SchemaType type in new[] { AnyType.getInstance(), Untyped.getInstance(), AnySimpleType.getInstance() })
+			{
+				if (type.getFingerprint() == arg0)
+				{
+					return type;
+				}
+			}
+			return BuiltInAtomicType.forFingerprint(arg0);
 		}
 
 		public static net.sf.saxon.type.SchemaType getSchemaTypeByLocalName(string arg0)

@@ -55,9 +55,21 @@ namespace net.sf.saxon.type
 			throw new net.sf.saxon.trans.XPathException("TypeHierarchy.isIdrefsCode is not available in the engine stand-in");
 		}
 
+		// A type is a subtype of itself and of each schema type that it derives from.
 		public virtual bool isSubType(net.sf.saxon.type.ItemType itemType0, object arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("TypeHierarchy.isSubType is not available in the engine stand-in");
+			if (itemType0 == arg1)
+			{
+				return true;
+			}
+			for (SchemaType t = itemType0 as SchemaType; t != null; t = t.getBaseType())
+			{
+				if (t == arg1)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		public virtual int relationship(object arg0, object arg1)

@@ -11,9 +11,13 @@ namespace net.sf.saxon.type
 		{
 		}
 
-		public ValidationException(object arg0) : base(arg0 as string ?? (arg0 as global::System.Exception)?.Message, arg0 as global::System.Exception)
+		public ValidationException(object arg0) : base(arg0 as string ?? (arg0 as global::System.Exception)?.Message ?? (arg0 as net.sf.saxon.type.ValidationFailure)?.getMessage(), arg0 as global::System.Exception)
 		{
+			this.failure = arg0 as net.sf.saxon.type.ValidationFailure;
 		}
+
+		// the failure this exception reports, when it was made from one
+		private net.sf.saxon.type.ValidationFailure failure;
 
 		public ValidationException(string arg0, net.sf.saxon.om.NodeInfo nodeInfo1) : base(arg0)
 		{
@@ -44,7 +48,13 @@ namespace net.sf.saxon.type
 
 		public virtual net.sf.saxon.type.ValidationFailure getValidationFailure()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationException.getValidationFailure is not available in the engine stand-in");
+			if (failure == null)
+			{
+				failure = new net.sf.saxon.type.ValidationFailure(getMessage());
+				failure.setErrorCode(getErrorCodeLocalPart());
+				failure.setConstraintReference(-1, constraintName, null);
+			}
+			return failure;
 		}
 
 		public virtual void setConstraintReference(int arg0, string arg1, global::System.IComparable arg2)

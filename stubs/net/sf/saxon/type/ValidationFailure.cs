@@ -1,7 +1,7 @@
 // Stand-in for the base engine's ValidationFailure: the members that the files call or override.
 namespace net.sf.saxon.type
 {
-	public class ValidationFailure : net.sf.saxon.lib.Invalidity
+	public class ValidationFailure : net.sf.saxon.lib.Invalidity, net.sf.saxon.type.ConversionResult
 	{
 		public ValidationFailure()
 		{
@@ -98,12 +98,24 @@ namespace net.sf.saxon.type
 
 		public virtual net.sf.saxon.type.ValidationException makeException()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.makeException is not available in the engine stand-in");
+			net.sf.saxon.type.ValidationException exception = new net.sf.saxon.type.ValidationException(this);
+			exception.setErrorCode(errorCode);
+			exception.setLocator(locator);
+			exception.setPath(path);
+			return exception;
 		}
 
 		public virtual net.sf.saxon.type.ValidationException makeException(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.makeException is not available in the engine stand-in");
+			net.sf.saxon.type.ValidationException exception = makeException();
+			exception.setErrorCode(arg0);
+			return exception;
+		}
+
+		// a failed conversion: asking it for its value raises the failure
+		public virtual net.sf.saxon.value.AtomicValue asAtomic()
+		{
+			throw makeException();
 		}
 
 		public virtual void setConstraintReference(int arg0, string arg1, string arg2)

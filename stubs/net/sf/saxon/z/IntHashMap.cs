@@ -21,12 +21,17 @@ namespace net.sf.saxon.z
 
 		public virtual net.sf.saxon.z.IntIterator keyIterator()
 		{
-			throw new net.sf.saxon.trans.XPathException("IntHashMap.keyIterator is not available in the engine stand-in");
+			return new net.sf.saxon.z.IntIterator(map.Keys);
 		}
 
 		public virtual net.sf.saxon.z.IntSet keySet()
 		{
-			throw new net.sf.saxon.trans.XPathException("IntHashMap.keySet is not available in the engine stand-in");
+			net.sf.saxon.z.IntSet keys = new net.sf.saxon.z.IntHashSet();
+			foreach (int key in map.Keys)
+			{
+				keys.add(key);
+			}
+			return keys;
 		}
 
 		public virtual net.sf.saxon.expr.parser.Location put(int arg0, object arg1)

@@ -13,7 +13,7 @@ namespace net.sf.saxon.z
 
 		public virtual bool contains(int arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("IntHashSet.contains is not available in the engine stand-in");
+			return members.Contains(arg0);
 		}
 	}
 }

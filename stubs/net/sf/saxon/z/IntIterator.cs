@@ -3,14 +3,22 @@ namespace net.sf.saxon.z
 {
 	public class IntIterator : java.lang.Object
 	{
+		// the numbers still to come, taken when the iterator is made
+		private readonly global::System.Collections.Generic.Queue<int> values;
+
+		public IntIterator(global::System.Collections.Generic.IEnumerable<int> values)
+		{
+			this.values = new global::System.Collections.Generic.Queue<int>(values);
+		}
+
 		public virtual bool hasNext()
 		{
-			throw new net.sf.saxon.trans.XPathException("IntIterator.hasNext is not available in the engine stand-in");
+			return values.Count > 0;
 		}
 
 		public virtual int next()
 		{
-			throw new net.sf.saxon.trans.XPathException("IntIterator.next is not available in the engine stand-in");
+			return values.Dequeue();
 		}
 	}
 }

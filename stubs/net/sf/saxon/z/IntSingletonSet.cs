@@ -28,5 +28,10 @@ namespace net.sf.saxon.z
 		{
 			return 1;
 		}
+
+		public override net.sf.saxon.z.IntIterator iterator()
+		{
+			return new net.sf.saxon.z.IntIterator(new[] { value });
+		}
 	}
 }

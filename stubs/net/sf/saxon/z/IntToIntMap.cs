@@ -21,7 +21,8 @@ namespace net.sf.saxon.z
 			map[arg0] = arg1;
 		}
 
-		private int defaultValue;
+		// no slot number: a key that was never put is seen as absent
+		private int defaultValue = int.MaxValue;
 
 		public virtual void setDefaultValue(int arg0)
 		{

@@ -14,7 +14,7 @@ namespace net.sf.saxon.tree.util
 
 		public static net.sf.saxon.om.AbsolutePath getAbsolutePath(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Navigator.getAbsolutePath is not available in the engine stand-in");
+			return net.sf.saxon.om.AbsolutePath.pathToNode(nodeInfo0);
 		}
 
 		public static object getAttributeValue(net.sf.saxon.om.NodeInfo nodeInfo0, string arg1, string arg2)
@@ -37,9 +37,43 @@ namespace net.sf.saxon.tree.util
 			throw new net.sf.saxon.trans.XPathException("Navigator.getNumberSimple is not available in the engine stand-in");
 		}
 
+		// A path from the root to the node, such as /a/b[2]/@c or /a/text()[1]: each step gives the
+		// node's position among the preceding siblings of the same kind and name.
 		public static string getPath(object arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("Navigator.getPath is not available in the engine stand-in");
+			net.sf.saxon.om.NodeInfo node = (net.sf.saxon.om.NodeInfo)arg0;
+			net.sf.saxon.om.NodeInfo parent = node.getParent();
+			string prefix = parent == null || parent.getNodeKind() == net.sf.saxon.type.Type.DOCUMENT ? "" : getPath(parent);
+			string step;
+			switch (node.getNodeKind())
+			{
+				case net.sf.saxon.type.Type.DOCUMENT:
+					return "/";
+				case net.sf.saxon.type.Type.ATTRIBUTE:
+					return prefix + "/@" + node.getDisplayName();
+				case net.sf.saxon.type.Type.ELEMENT:
+					step = node.getDisplayName();
+					break;
+				case net.sf.saxon.type.Type.TEXT:
+					step = "text()";
+					break;
+				case net.sf.saxon.type.Type.COMMENT:
+					step = "comment()";
+					break;
+				default:
+					step = "processing-instruction()";
+					break;
+			}
+			int position = 1;
+			net.sf.saxon.tree.iter.AxisIterator siblings = node.iterateAxis(net.sf.saxon.om.AxisInfo.PRECEDING_SIBLING);
+			for (net.sf.saxon.om.NodeInfo sibling = siblings.next(); sibling != null; sibling = siblings.next())
+			{
+				if (sibling.getNodeKind() == node.getNodeKind() && sibling.getDisplayName() == node.getDisplayName())
+				{
+					position++;
+				}
+			}
+			return prefix + "/" + step + "[" + position + "]";
 		}
 
 		public static global::java.nio.file.Path getPath(net.sf.saxon.om.NodeInfo nodeInfo0, net.sf.saxon.expr.XPathContext xPathContext1)
