@@ -22,6 +22,12 @@ namespace net.sf.saxon.type
 
 		private global::java.util.List offendingNodes;
 
+		// A failed conversion has no value: asking for it raises the failure.
+		public virtual net.sf.saxon.value.AtomicValue asAtomic()
+		{
+			throw new net.sf.saxon.trans.XPathException(getMessage());
+		}
+
 		public virtual void addOffendingNode(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			if (offendingNodes == null)
