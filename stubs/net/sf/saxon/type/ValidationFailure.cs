@@ -25,7 +25,7 @@ namespace net.sf.saxon.type
 		// A failed conversion has no value: asking for it raises the failure.
 		public virtual net.sf.saxon.value.AtomicValue asAtomic()
 		{
-			throw new net.sf.saxon.trans.XPathException(getMessage());
+			throw makeException();
 		}
 
 		public virtual void addOffendingNode(net.sf.saxon.om.NodeInfo nodeInfo0)
@@ -116,12 +116,6 @@ namespace net.sf.saxon.type
 			net.sf.saxon.type.ValidationException exception = makeException();
 			exception.setErrorCode(arg0);
 			return exception;
-		}
-
-		// a failed conversion: asking it for its value raises the failure
-		public virtual net.sf.saxon.value.AtomicValue asAtomic()
-		{
-			throw makeException();
 		}
 
 		public virtual void setConstraintReference(int arg0, string arg1, string arg2)
