@@ -19,6 +19,11 @@ namespace net.sf.saxon.@event
 		{
 			declared.add(new java.util.ArrayList());
 			base.startElement(nameCode, typeCode, location, properties);
+			// the element's own namespace is declared where it is not already in scope
+			if (getURIForPrefix(nameCode.getPrefix(), true) != nameCode.getURI())
+			{
+				@namespace(new net.sf.saxon.om.NamespaceBinding(nameCode.getPrefix(), nameCode.getURI()), 0);
+			}
 		}
 
 		public override void @namespace(net.sf.saxon.om.NamespaceBindingSet namespaceBindings, int properties)
