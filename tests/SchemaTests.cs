@@ -1,0 +1,331 @@
+using System.Reflection;
+using com.weldelia.config;
+using com.weldelia.ee.schema;
+using com.weldelia.ee.schema.sdoc;
+using net.sf.saxon.@event;
+using net.sf.saxon.om;
+using Xunit;
+
+namespace Weldelia.Tests;
+
+/// <summary>
+/// The schema jobs. No licence is present: loading a schema from the start's API refuses at its
+/// check. The other tests begin behind the checks (the xs:schema node in the schema node factory,
+/// the target namespace in XSDSchema.prepareAttributes, the schema's addition to the configuration,
+/// and the two in the export): they take the steps that follow each check through the same
+/// members, private ones by reflection.
+/// </summary>
+public class SchemaTests
+{
+	private const string Library = """
+		<xs:schema xmlns:xs="http://www.w3.org/2001/XMLSchema" targetNamespace="urn:lib" elementFormDefault="qualified">
+		  <xs:element name="library">
+		    <xs:complexType>
+		      <xs:sequence>
+		        <xs:element name="book" minOccurs="0" maxOccurs="3">
+		          <xs:complexType>
+		            <xs:sequence>
+		              <xs:element name="title" type="xs:string"/>
+		              <xs:element name="price" type="xs:decimal"/>
+		            </xs:sequence>
+		            <xs:attribute name="id" type="xs:string" use="required"/>
+		          </xs:complexType>
+		        </xs:element>
+		      </xs:sequence>
+		    </xs:complexType>
+		  </xs:element>
+		</xs:schema>
+		""";
+
+	private const string Valid = "<library xmlns='urn:lib'><book id='b1'><title>Alpha</title><price>12.50</price></book></library>";
+
+	private const string NoIdAndNoPrice = "<library xmlns='urn:lib'><book><title>Alpha</title><price>twelve</price></book></library>";
+
+	private const string FourBooks = "<library xmlns='urn:lib'>"
+		+ "<book id='a'><title>A</title><price>1</price></book><book id='b'><title>B</title><price>2</price></book>"
+		+ "<book id='c'><title>C</title><price>3</price></book><book id='d'><title>D</title><price>4</price></book></library>";
+
+	private static readonly StructuredQName LibraryName = new StructuredQName("", "urn:lib", "library");
+
+	/// <summary>Keeps what an error listener is told.</summary>
+	private class Listener : javax.xml.transform.ErrorListener
+	{
+		public readonly List<string> Messages = new();
+		public void warning(javax.xml.transform.TransformerException e) => Messages.Add(e.getMessage());
+		public void error(javax.xml.transform.TransformerException e) => Messages.Add(e.getMessage());
+		public void fatalError(javax.xml.transform.TransformerException e) => Messages.Add(e.getMessage());
+	}
+
+	private static javax.xml.transform.Source Source(string xml, string name) =>
+		new javax.xml.transform.stream.StreamSource(new java.io.ByteArrayInputStream(System.Text.Encoding.UTF8.GetBytes(xml)), "file:///" + name);
+
+	private static object Get(object target, Type type, string field) =>
+		type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+
+	private static void Set(object target, Type type, string field, object value) =>
+		type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+	private static object Call(object target, string method, params object[] args) =>
+		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, args.Select(a => a.GetType()).ToArray()).Invoke(target, args);
+
+	/// <summary>
+	/// The schema node factory's makeElementNode, with the xs:schema node made by the steps that
+	/// follow its licence check.
+	/// </summary>
+	private class FactoryBehindTheCheck : SchemaNodeFactory
+	{
+		public FactoryBehindTheCheck(SchemaCompiler compiler, PipelineConfiguration pipe) : base(compiler, pipe, null)
+		{
+		}
+
+		public override net.sf.saxon.tree.linked.ElementImpl makeElementNode(NodeInfo parent, NodeName elemName, net.sf.saxon.type.SchemaType elemType, bool isNilled,
+			net.sf.saxon.tree.util.AttributeCollectionImpl attlist, NamespaceBinding[] namespaces, int namespacesUsed, PipelineConfiguration pipe, net.sf.saxon.expr.parser.Location locationId, int sequence)
+		{
+			int fingerprint = elemName.obtainFingerprint(pipe.getConfiguration().getNamePool());
+			if (fingerprint != StandardNames.XS_SCHEMA)
+			{
+				return base.makeElementNode(parent, elemName, elemType, isNilled, attlist, namespaces, namespacesUsed, pipe, locationId, sequence);
+			}
+			var node = (SchemaElement)typeof(SchemaNodeFactory).GetMethod("makeXSDElement", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(this, new object[] { fingerprint, ((net.sf.saxon.tree.linked.NodeImpl)parent).getFingerprint() });
+			node.setSchemaNodeFactory(this);
+			node.setNamespaceDeclarations(namespaces, namespacesUsed);
+			node.initialise(elemName, elemType, attlist, parent, sequence);
+			node.setLocation(locationId.getSystemId(), locationId.getLineNumber(), locationId.getColumnNumber());
+			return node;
+		}
+	}
+
+	/// <summary>
+	/// Compiles the schema into the configuration as addSchemaSource does (SchemaReader.read, then
+	/// the compiler's validate), taking each licence check's following steps.
+	/// </summary>
+	private static void Compile(EnterpriseConfiguration config, string xsd, Listener listener)
+	{
+		SchemaCompiler compiler = config.newSchemaCompiler();
+		compiler.setErrorListener(listener);
+		PipelineConfiguration pipe = config.makePipelineConfiguration();
+		pipe.setErrorListener(listener);
+		pipe.setHostLanguage(52);
+		javax.xml.transform.Source source = Source(xsd, "lib.xsd");
+
+		// SchemaReader.buildSchemaDocument
+		var treeBuilder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(pipe);
+		treeBuilder.setSystemId(source.getSystemId());
+		treeBuilder.setNodeFactory(new FactoryBehindTheCheck(compiler, pipe));
+		treeBuilder.setLineNumbering(true);
+		var stripper = new Stripper(AllElementsSpaceStrippingRule.getInstance(), treeBuilder);
+		var vc = new VersionControlFilter(compiler, stripper);
+		var startTagBuffer = new StartTagBuffer(vc);
+		vc.setStartTagBuffer(startTagBuffer);
+		startTagBuffer.setUnderlyingReceiver(vc);
+		Receiver filter = new CommentStripper(startTagBuffer);
+		var options = new net.sf.saxon.lib.ParseOptions(config.getParseOptions());
+		options.setSchemaValidationMode(net.sf.saxon.lib.Validation.PRESERVE);
+		options.setErrorListener(compiler.getErrorListener());
+		filter.setPipelineConfiguration(pipe);
+		Sender.send(source, filter, options);
+		var document = new SchemaDocument(treeBuilder.getCurrentRoot().getTreeInfo());
+
+		// SchemaReader.read: processAllAttributes, with the root's prepareAttributes taken past the
+		// target namespace's check (addSurrogateSchema)
+		compiler.setPipelineConfiguration(pipe);
+		compiler.setBeingRead(source.getSystemId());
+		XSDSchema root = document.getXSDSchema();
+		Set(root, typeof(XSDSchema), "executable", new net.sf.saxon.expr.instruct.Executable(config));
+		var attributes = root.getAttributeList();
+		root.allowAttributes(attributes, "attributeFormDefault", "blockDefault", "defaultAttributes", "elementFormDefault", "finalDefault", "id", "targetNamespace", "version", "xpathDefaultNamespace");
+		string targetNamespace = attributes.getValue("", "targetNamespace");
+		((SingleNamespaceSchema)Get(root, typeof(XSDSchema), "schema")).setTargetNamespace(targetNamespace);
+		config.setNamespaceStatus(targetNamespace, 2);
+		Set(root, typeof(XSDSchema), "targetNamespace", targetNamespace);
+		Call(root, "processId");
+		root.setElementFormDefault(attributes.getValue("", "elementFormDefault"));
+		var children = root.iterateAxis(AxisInfo.CHILD);
+		for (NodeInfo child = children.next(); child != null; child = children.next())
+		{
+			(child as SchemaElement)?.processAllAttributes();
+		}
+		root.validateSubtree(compiler);
+		compiler.markAsRead(source.getSystemId(), root);
+		Assert.Equal(0, root.getErrorCount());
+
+		// SchemaCompiler.validate, PreparedSchema.validate, then the steps after addSchema's check
+		var schema = (PreparedSchema)Call(root, "getSchema");
+		compiler.setPreparedSchema(schema);
+		typeof(PreparedSchema).GetMethod("fixupComponentReferences", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(schema, new object[] { compiler });
+		for (var it = ((java.util.Map)Get(schema, typeof(PreparedSchema), "elementsByName")).values().iterator(); it.hasNext();)
+		{
+			Call(it.next(), "fixupSubstitutionGroup", compiler);
+		}
+		for (var it = ((java.util.List)Get(schema, typeof(PreparedSchema), "components")).iterator(); it.hasNext();)
+		{
+			Assert.True(((UserSchemaComponent)it.next()).validate(compiler), string.Join("\n", listener.Messages));
+		}
+		compiler.typeCheckIdentityConstraints();
+		Set(schema, typeof(PreparedSchema), "components", null);
+		config.setNamespaceStatus(targetNamespace, 3);
+		schema.copyTo(config.getSuperSchema(), config.newSchemaCompiler());
+		config.getSuperSchema().setLocalLicenseId(schema.getLocalLicenseId());
+	}
+
+	/// <summary>A processor whose configuration holds the library schema.</summary>
+	private static net.sf.saxon.s9api.Processor CompiledLibrary()
+	{
+		var processor = new net.sf.saxon.s9api.Processor(true);
+		var listener = new Listener();
+		Compile((EnterpriseConfiguration)processor.getUnderlyingConfiguration(), Library, listener);
+		Assert.Empty(listener.Messages);
+		return processor;
+	}
+
+	/// <summary>Validates through the s9api schema validator: what the listener was told, and what ended the validation.</summary>
+	private static (List<string> Reported, string Thrown) ValidateWithSchemaValidator(net.sf.saxon.s9api.Processor processor, string xml, bool lax = false)
+	{
+		var validator = processor.getSchemaManager().newSchemaValidator();
+		var listener = new Listener();
+		validator.setErrorListener(listener);
+		validator.setLax(lax);
+		try
+		{
+			validator.validate(Source(xml, "instance.xml"));
+			return (listener.Messages, null);
+		}
+		catch (net.sf.saxon.s9api.SaxonApiException e)
+		{
+			return (listener.Messages, e.getMessage());
+		}
+	}
+
+	/// <summary>Validates through the configuration's document validator.</summary>
+	private static (List<string> Reported, string Thrown) ValidateWithDocumentValidator(net.sf.saxon.Configuration config, string xml)
+	{
+		var listener = new Listener();
+		var options = new net.sf.saxon.lib.ParseOptions(config.getParseOptions());
+		options.setSchemaValidationMode(net.sf.saxon.lib.Validation.STRICT);
+		options.setInvalidityHandler(new net.sf.saxon.lib.InvalidityHandlerWrappingErrorListener(listener));
+		Receiver validator = config.getDocumentValidator(new Sink(config.makePipelineConfiguration()), "instance.xml", options, null);
+		try
+		{
+			Sender.send(Source(xml, "instance.xml"), validator, options);
+			return (listener.Messages, null);
+		}
+		catch (net.sf.saxon.trans.XPathException e)
+		{
+			return (listener.Messages, e.getMessage());
+		}
+	}
+
+	[Fact]
+	public void LoadingASchemaFromTheStartsApiRefusesWithoutALicence()
+	{
+		var manager = new net.sf.saxon.s9api.Processor(true).getSchemaManager();
+		var e = Assert.ThrowsAny<System.Exception>(() => manager.load(Source(Library, "lib.xsd")));
+		Assert.Contains("License file ", e.Message);
+	}
+
+	[Fact]
+	public void SchemaCompilesAndValidatesBehindTheChecks()
+	{
+		net.sf.saxon.s9api.Processor processor = CompiledLibrary();
+		var config = (EnterpriseConfiguration)processor.getUnderlyingConfiguration();
+		var library = (ElementDecl)config.getElementDeclaration(LibraryName);
+		// the sequence of one particle is compiled to that particle
+		var book = (ElementParticle)((UserComplexType)library.getType()).getParticle();
+		Assert.Equal(("book", 0, 3), (book.getName(), book.getMinOccurs(), book.getMaxOccurs()));
+
+		foreach (var validate in new Func<string, (List<string> Reported, string Thrown)>[] { xml => ValidateWithSchemaValidator(processor, xml), xml => ValidateWithDocumentValidator(config, xml) })
+		{
+			var (reported, thrown) = validate(Valid);
+			Assert.Empty(reported);
+			Assert.Null(thrown);
+
+			(reported, thrown) = validate(NoIdAndNoPrice);
+			Assert.Equal(2, reported.Count);
+			Assert.Contains(reported, m => m.Contains("\"twelve\"") && m.Contains("xs:decimal"));
+			Assert.Contains(reported, m => m.Contains("Required attribute") && m.Contains("id"));
+			Assert.StartsWith("Two validation errors", thrown);
+
+			(reported, thrown) = validate(FourBooks);
+			Assert.Contains("Too many occurrences of repeating element: found 4 occurrences but maxOccurs is 3", Assert.Single(reported));
+			Assert.StartsWith("One validation error", thrown);
+		}
+	}
+
+	[Fact]
+	public void ValidatingWithNoSchemaLoadedAcceptsLaxlyAndRefusesStrictly()
+	{
+		var processor = new net.sf.saxon.s9api.Processor(true);
+		var (reported, thrown) = ValidateWithSchemaValidator(processor, Valid, lax: true);
+		Assert.Empty(reported);
+		Assert.Null(thrown);
+
+		(reported, thrown) = ValidateWithSchemaValidator(processor, Valid);
+		Assert.Contains("no element declaration available", Assert.Single(reported));
+		Assert.NotNull(thrown);
+	}
+
+	[Fact]
+	public void ExportedComponentModelNamesTheElementAndItsType()
+	{
+		var config = (EnterpriseConfiguration)CompiledLibrary().getUnderlyingConfiguration();
+		var writer = new java.io.StringWriter();
+		Receiver output = config.getSerializerFactory().getReceiver(new javax.xml.transform.stream.StreamResult(writer),
+			new net.sf.saxon.serialize.SerializationProperties(new java.util.Properties()), config.makePipelineConfiguration());
+
+		// the SchemaModelSerializer constructor's steps after its check
+		var serializer = (SchemaModelSerializer)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(SchemaModelSerializer));
+		Set(serializer, typeof(SchemaModelSerializer), "pendingComponents", new java.util.LinkedList());
+		Set(serializer, typeof(SchemaModelSerializer), "componentToIdMap", new java.util.IdentityHashMap(200));
+		Set(serializer, typeof(SchemaModelSerializer), "serializedComponents", new java.util.IdentityHashMap(200));
+		Set(serializer, typeof(SchemaModelSerializer), "config", config);
+		Receiver receiver = new CheckSumFilter(new NamespaceReducer(output));
+		Set(serializer, typeof(SchemaModelSerializer), "receiver", receiver);
+
+		// serialize, its steps around the DMK feature's check, for a licence without that feature
+		receiver.open();
+		receiver.startDocument(0);
+		serializer.startElement("schema");
+		serializer.emitAttribute("generatedAt", net.sf.saxon.value.DateTimeValue.getCurrentDateTime(null).getStringValue());
+		serializer.emitAttribute("xsdVersion", (string)config.getConfigurationProperty(net.sf.saxon.lib.Feature.XSD_VERSION));
+		PreparedSchema schema = config.getSuperSchema();
+		var serializeComponent = typeof(SchemaModelSerializer).GetMethod("serializeComponent", BindingFlags.Instance | BindingFlags.NonPublic);
+		foreach (java.util.Iterator components in new[] { schema.iterateTypes(), schema.iterateElementDeclarations(), schema.iterateAttributeDeclarations(),
+			schema.iterateModelGroups(), schema.iterateAttributeGroups(), schema.iterateNotations() })
+		{
+			while (components.hasNext())
+			{
+				object component = components.next();
+				component = component is SimpleTypeDefinition definition ? definition.getSimpleType() : component;
+				if (component is SerializableSchemaComponent)
+				{
+					serializeComponent.Invoke(serializer, new[] { component });
+				}
+			}
+		}
+		var pending = (java.util.LinkedList)Get(serializer, typeof(SchemaModelSerializer), "pendingComponents");
+		while (!pending.isEmpty())
+		{
+			serializeComponent.Invoke(serializer, new[] { pending.getFirst() });
+			pending.removeFirst();
+		}
+		serializer.endElement();
+		receiver.processingInstruction("Σ", java.lang.Integer.toHexString(((CheckSumFilter)receiver).getChecksum()), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 0);
+		receiver.endDocument();
+		receiver.close();
+
+		string text = writer.toString();
+		Assert.Matches("<scm:element [^>]*name=\"library\"[^>]*targetNamespace=\"urn:lib\"", text);
+		Assert.Matches("<scm:element [^>]*name=\"library\"[^>]*type=\"C", text);
+		Assert.Contains("<scm:complexType ", text);
+	}
+
+	[Fact]
+	public void ElementDeclarationAsAFunctionItemGivesItsName()
+	{
+		net.sf.saxon.Configuration config = CompiledLibrary().getUnderlyingConfiguration();
+		Function library = config.getSchemaComponentAsFunctionItem("element declaration", new net.sf.saxon.value.QNameValue(LibraryName, null));
+		Sequence name = library.call(new net.sf.saxon.Controller(config).newXPathContext(), new Sequence[] { new net.sf.saxon.value.StringValue(java.lang.CharSequence.Cast("name")) });
+		Assert.Equal("library", name.head().getStringValue());
+	}
+}
