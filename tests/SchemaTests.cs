@@ -220,8 +220,8 @@ public class SchemaTests
 	public void LoadingASchemaFromTheStartsApiRefusesWithoutALicence()
 	{
 		var manager = new net.sf.saxon.s9api.Processor(true).getSchemaManager();
-		var e = Assert.ThrowsAny<System.Exception>(() => manager.load(Source(Library, "lib.xsd")));
-		Assert.Contains("License file ", e.Message);
+		var e = Assert.Throws<LicenseException>(() => manager.load(Source(Library, "lib.xsd")));
+		Assert.StartsWith("License file ", e.getMessage());
 	}
 
 	[Fact]
@@ -314,10 +314,12 @@ public class SchemaTests
 		receiver.endDocument();
 		receiver.close();
 
-		string text = writer.toString();
-		Assert.Matches("<scm:element [^>]*name=\"library\"[^>]*targetNamespace=\"urn:lib\"", text);
-		Assert.Matches("<scm:element [^>]*name=\"library\"[^>]*type=\"C", text);
-		Assert.Contains("<scm:complexType ", text);
+		var model = System.Xml.Linq.XDocument.Parse(writer.toString());
+		System.Xml.Linq.XNamespace scm = "http://ns.weldelia.com/schema-component-model";
+		var library = model.Root.Elements(scm + "element").Single(e => (string)e.Attribute("name") == "library");
+		Assert.Equal("urn:lib", (string)library.Attribute("targetNamespace"));
+		var type = model.Root.Elements(scm + "complexType").Single(t => (string)t.Attribute("id") == (string)library.Attribute("type"));
+		Assert.Equal("3", (string)type.Element(scm + "elementParticle").Attribute("maxOccurs"));
 	}
 
 	[Fact]
