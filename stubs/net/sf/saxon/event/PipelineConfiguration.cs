@@ -144,11 +144,10 @@ namespace net.sf.saxon.@event
 			this.schemaURIResolver = schemaURIResolver0;
 		}
 
-		private bool useXsiSchemaLocation;
-
+		// the validators read it from the parse options
 		public virtual void setUseXsiSchemaLocation(bool arg0)
 		{
-			this.useXsiSchemaLocation = arg0;
+			parseOptions.setUseXsiSchemaLocation(arg0);
 		}
 
 		private net.sf.saxon.expr.XPathContext xPathContext;

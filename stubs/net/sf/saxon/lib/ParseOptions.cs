@@ -229,9 +229,16 @@ namespace net.sf.saxon.lib
 			return expandAttributeDefaults;
 		}
 
+		private bool useXsiSchemaLocation = true;
+
 		public virtual bool isUseXsiSchemaLocation()
 		{
-			return true;
+			return useXsiSchemaLocation;
+		}
+
+		public virtual void setUseXsiSchemaLocation(bool arg0)
+		{
+			this.useXsiSchemaLocation = arg0;
 		}
 
 		private bool lineNumbering;
