@@ -109,7 +109,7 @@ public class SchemaTests
 		pipe.setHostLanguage(52);
 		javax.xml.transform.Source source = Source(xsd, "lib.xsd");
 
-		// SchemaReader.buildSchemaDocument
+		// SchemaReader.buildSchemaDocument (for a source schema: the valve that diverts a compiled one is left out)
 		var treeBuilder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(pipe);
 		treeBuilder.setSystemId(source.getSystemId());
 		treeBuilder.setNodeFactory(new FactoryBehindTheCheck(compiler, pipe));
@@ -167,6 +167,7 @@ public class SchemaTests
 		config.setNamespaceStatus(targetNamespace, 3);
 		schema.copyTo(config.getSuperSchema(), config.newSchemaCompiler());
 		config.getSuperSchema().setLocalLicenseId(schema.getLocalLicenseId());
+		compiler.setPreparedSchema(null);
 	}
 
 	/// <summary>A processor whose configuration holds the library schema.</summary>
