@@ -25,7 +25,7 @@ namespace net.sf.saxon.type
 		// A failed conversion has no value: asking for it raises the failure.
 		public virtual net.sf.saxon.value.AtomicValue asAtomic()
 		{
-			throw new net.sf.saxon.trans.XPathException(getMessage());
+			throw makeException();
 		}
 
 		public virtual void addOffendingNode(net.sf.saxon.om.NodeInfo nodeInfo0)
@@ -104,12 +104,18 @@ namespace net.sf.saxon.type
 
 		public virtual net.sf.saxon.type.ValidationException makeException()
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.makeException is not available in the engine stand-in");
+			net.sf.saxon.type.ValidationException exception = new net.sf.saxon.type.ValidationException(this);
+			exception.setErrorCode(errorCode);
+			exception.setLocator(locator);
+			exception.setPath(path);
+			return exception;
 		}
 
 		public virtual net.sf.saxon.type.ValidationException makeException(string arg0)
 		{
-			throw new net.sf.saxon.trans.XPathException("ValidationFailure.makeException is not available in the engine stand-in");
+			net.sf.saxon.type.ValidationException exception = makeException();
+			exception.setErrorCode(arg0);
+			return exception;
 		}
 
 		public virtual void setConstraintReference(int arg0, string arg1, string arg2)
