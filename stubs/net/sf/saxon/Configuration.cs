@@ -698,7 +698,11 @@ namespace net.sf.saxon
 
 		public virtual net.sf.saxon.expr.parser.XPathParser newExpressionParser(string language, bool updating, int languageVersion)
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.newExpressionParser is not available in the engine stand-in");
+			if ("XP".Equals(language) && !updating)
+			{
+				return new net.sf.saxon.expr.parser.XPathParser();
+			}
+			throw new net.sf.saxon.trans.XPathException("Configuration.newExpressionParser for " + language + " is not available in the engine stand-in");
 		}
 
 		public virtual net.sf.saxon.expr.PendingUpdateList newPendingUpdateList()

@@ -7,8 +7,11 @@ namespace net.sf.saxon.sxpath
 		{
 		}
 
+		private net.sf.saxon.expr.parser.Location containingLocation;
+
 		public XPathStaticContext(object xSDFieldOrSelector0, object arg1)
 		{
+			this.containingLocation = xSDFieldOrSelector0 as net.sf.saxon.expr.parser.Location;
 		}
 
 		public virtual net.sf.saxon.functions.BaseURI getBaseURI()
@@ -55,7 +58,7 @@ namespace net.sf.saxon.sxpath
 
 		public virtual object getContainingLocation()
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathStaticContext.getContainingLocation is not available in the engine stand-in");
+			return containingLocation ?? net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION;
 		}
 
 		public virtual net.sf.saxon.trans.DecimalFormatManager getDecimalFormatManager()

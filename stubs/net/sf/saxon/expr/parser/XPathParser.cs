@@ -137,11 +137,16 @@ namespace net.sf.saxon.expr.parser
 
 		public virtual net.sf.saxon.expr.Expression makeTracer(int arg0, net.sf.saxon.expr.Expression expression1, int arg2, net.sf.saxon.om.StructuredQName structuredQName3)
 		{
-			throw new net.sf.saxon.trans.XPathException("XPathParser.makeTracer is not available in the engine stand-in");
+			if (codeInjector != null)
+			{
+				throw new net.sf.saxon.trans.XPathException("XPathParser.makeTracer with a code injector is not available in the engine stand-in");
+			}
+			return expression1;
 		}
 
 		public virtual void nextToken()
 		{
+			t.next();
 		}
 
 		public virtual net.sf.saxon.expr.Expression parse(string arg0, int arg1, int arg2, object arg3)
