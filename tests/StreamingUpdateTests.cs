@@ -66,6 +66,68 @@ public class StreamingUpdateTests
 		Assert.IsType<ContextItemExpression>(delete.getTargetExp());
 	}
 
+	/// <summary>Keeps the element and attribute events it is sent, as text.</summary>
+	private class Collector : net.sf.saxon.@event.SequenceReceiver
+	{
+		public readonly List<string> Events = new List<string>();
+
+		public Collector(net.sf.saxon.@event.PipelineConfiguration pipe) : base(pipe)
+		{
+		}
+
+		public override void startElement(net.sf.saxon.om.NodeName name, net.sf.saxon.type.SchemaType type, Location location, int properties) => Events.Add("<" + name.getLocalPart());
+
+		public override void attribute(net.sf.saxon.om.NodeName name, net.sf.saxon.type.SimpleType type, java.lang.CharSequence value, Location location, int properties) => Events.Add(name.getLocalPart() + "=" + value);
+
+		public override void endElement() => Events.Add(">");
+	}
+
+	[Fact]
+	public void WatchManagerStreamsTheElementsItsTriggerMatchesToTheFeed()
+	{
+		// The chain that makeStreamingTransformer builds after its licence check, with a trigger
+		// on element b whose feed decomposes each b into a collector.
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var controller = new net.sf.saxon.Controller(config);
+		XPathContext context = controller.newXPathContext();
+		var pipe = controller.makePipelineConfiguration();
+		var watchManager = new com.weldelia.ee.stream.watch.WatchManager(pipe);
+		watchManager.setXPathContext(context);
+		var startTagBuffer = new net.sf.saxon.@event.StartTagBuffer(watchManager);
+		watchManager.setStartTagBuffer(startTagBuffer);
+		var collector = new Collector(pipe);
+		var pattern = new net.sf.saxon.pattern.NodeTestPattern(new net.sf.saxon.pattern.NameTest(net.sf.saxon.type.Type.ELEMENT, "", "b", config.getNamePool()));
+		var trigger = new com.weldelia.ee.stream.watch.Trigger(pattern, new com.weldelia.ee.stream.feed.DecomposingFeed(collector), context);
+		watchManager.addWatch(trigger, true);
+		startTagBuffer.setUnderlyingReceiver(watchManager);
+		var input = new javax.xml.transform.stream.StreamSource(new java.io.StringReader("<a><b n=\"1\">x</b><c/><b n=\"2\">y</b></a>"));
+
+		net.sf.saxon.@event.Sender.send(input, new com.weldelia.ee.stream.ContentDetector(startTagBuffer), new net.sf.saxon.lib.ParseOptions());
+		Assert.Equal(new[] { "<b", "n=1", ">", "<b", "n=2", ">" }, collector.Events);
+	}
+
+	[Fact]
+	public void AssignSetsItsGlobalVariableInTheControllersBindery()
+	{
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var controller = new net.sf.saxon.Controller(config);
+		var package = new PackageData(config);
+		var variable = new net.sf.saxon.expr.instruct.GlobalVariable();
+		variable.setPackageData(package);
+		variable.setVariableQName(new net.sf.saxon.om.StructuredQName("", "", "counter"));
+		var value = new net.sf.saxon.value.SequenceExtent(new net.sf.saxon.om.Item[] { new net.sf.saxon.value.StringValue("one"), new net.sf.saxon.value.Int64Value(2) });
+		var assign = new com.weldelia.xsltextn.instruct.Assign(Literal.makeLiteral(value));
+		assign.fixup(variable);
+
+		Assert.Null(assign.processLeavingTail(controller.newXPathContext()));
+		var bindery = controller.getBindery(package);
+		var kept = (net.sf.saxon.om.GroundedValue)((java.util.Map)bindery.GetType()
+			.GetField("globals", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(bindery)).get(variable);
+		Assert.Equal(2, kept.getLength());
+		Assert.Equal("one", kept.itemAt(0).getStringValue());
+		Assert.Equal("2", kept.itemAt(1).getStringValue());
+	}
+
 	private class HandParser : net.sf.saxon.query.XQueryParser
 	{
 		public override Expression parseExprSingle() =>

@@ -28,6 +28,11 @@ namespace net.sf.saxon.expr
 			return value;
 		}
 
+		public override net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext context)
+		{
+			return (net.sf.saxon.om.SequenceIterator)(object)value.iterate();
+		}
+
 		public static bool hasEffectiveBooleanValue(net.sf.saxon.expr.Expression expression0, bool arg1)
 		{
 			throw new net.sf.saxon.trans.XPathException("Literal.hasEffectiveBooleanValue is not available in the engine stand-in");
