@@ -106,6 +106,73 @@ public class StreamingUpdateTests
 		Assert.Equal(new[] { "<b", "n=1", ">", "<b", "n=2", ">" }, collector.Events);
 	}
 
+	private static net.sf.saxon.om.NodeInfo Child(net.sf.saxon.om.NodeInfo parent, int index)
+	{
+		var children = parent.iterateAxis(net.sf.saxon.om.AxisInfo.CHILD, net.sf.saxon.pattern.NodeKindTest.ELEMENT);
+		net.sf.saxon.om.NodeInfo child = null;
+		for (int i = 0; i <= index; i++)
+		{
+			child = (net.sf.saxon.om.NodeInfo)children.next();
+		}
+		return child;
+	}
+
+	private static string Xml(net.sf.saxon.om.NodeInfo node)
+	{
+		if (node.getNodeKind() != net.sf.saxon.type.Type.ELEMENT)
+		{
+			return node.getStringValue();
+		}
+		string xml = "<" + node.getLocalPart();
+		var attributes = node.iterateAxis(net.sf.saxon.om.AxisInfo.ATTRIBUTE, net.sf.saxon.pattern.NodeKindTest.ATTRIBUTE);
+		for (var a = (net.sf.saxon.om.NodeInfo)attributes.next(); a != null; a = (net.sf.saxon.om.NodeInfo)attributes.next())
+		{
+			xml += " " + a.getLocalPart() + "=\"" + a.getStringValue() + "\"";
+		}
+		string content = "";
+		var children = node.iterateAxis(net.sf.saxon.om.AxisInfo.CHILD, net.sf.saxon.pattern.AnyNodeTest.getInstance());
+		for (var c = (net.sf.saxon.om.NodeInfo)children.next(); c != null; c = (net.sf.saxon.om.NodeInfo)children.next())
+		{
+			content += Xml(c);
+		}
+		return xml + (content == "" ? "/>" : ">" + content + "</" + node.getLocalPart() + ">");
+	}
+
+	[Fact]
+	public void PendingUpdatesRenameReplaceDeleteAndInsertOnALinkedTree()
+	{
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		XPathContext context = new net.sf.saxon.Controller(config).newXPathContext();
+		net.sf.saxon.om.NodeInfo Parse(string xml)
+		{
+			var builder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(config.makePipelineConfiguration());
+			net.sf.saxon.@event.Sender.send(new javax.xml.transform.stream.StreamSource(new java.io.StringReader(xml)), builder, new net.sf.saxon.lib.ParseOptions());
+			return (net.sf.saxon.om.NodeInfo)(object)builder.getCurrentRoot();
+		}
+		var r = Child(Parse("<r a=\"1\"><x>old</x><y/></r>"), 0);
+		var w = Child(Parse("<w k=\"v\"><v/></w>"), 0);
+		// Operands built by hand, as the engine's parser would, each with its static context.
+		Literal Node(net.sf.saxon.om.NodeInfo node) => Literal.makeLiteral(node);
+		var rsc = new RetainedStaticContext(config);
+		var updates = new Expression[]
+		{
+			new com.weldelia.ee.update.RenameExpression(Node(Child(r, 0)), Literal.makeLiteral(new net.sf.saxon.value.StringValue("z")), null, ""),
+			new com.weldelia.ee.update.ReplaceValueExpression(Node(Child(r, 0)), Literal.makeLiteral(new net.sf.saxon.value.StringValue("new"))),
+			new com.weldelia.ee.update.DeleteExpression(Node(Child(r, 1))),
+			// 117: the engine's token for "as last into".
+			new com.weldelia.ee.update.InsertExpression(Node(w), Node(r), 117, net.sf.saxon.lib.Validation.PRESERVE, true, true),
+		};
+		var pul = (com.weldelia.ee.update.PendingUpdateListImpl)config.newPendingUpdateList();
+		foreach (Expression update in updates)
+		{
+			update.setRetainedStaticContext(rsc);
+			update.evaluatePendingUpdates(context, pul);
+		}
+		pul.apply(context, net.sf.saxon.lib.Validation.PRESERVE);
+
+		Assert.Equal("<r a=\"1\"><z>new</z><w k=\"v\"><v/></w></r>", Xml(r));
+	}
+
 	[Fact]
 	public void AssignSetsItsGlobalVariableInTheControllersBindery()
 	{

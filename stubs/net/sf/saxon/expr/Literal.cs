@@ -33,6 +33,11 @@ namespace net.sf.saxon.expr
 			return (net.sf.saxon.om.SequenceIterator)(object)value.iterate();
 		}
 
+		public override net.sf.saxon.om.Item evaluateItem(net.sf.saxon.expr.XPathContext context)
+		{
+			return value.head();
+		}
+
 		public static bool hasEffectiveBooleanValue(net.sf.saxon.expr.Expression expression0, bool arg1)
 		{
 			throw new net.sf.saxon.trans.XPathException("Literal.hasEffectiveBooleanValue is not available in the engine stand-in");
