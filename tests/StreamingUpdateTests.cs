@@ -32,8 +32,12 @@ public class StreamingUpdateTests
 		}
 	}
 
-	private static object Call(object target, string name, params object[] args) =>
-		target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)!.Invoke(target, args);
+	/// <summary>Builds the operand `.` by hand, as the engine's parser would.</summary>
+	private class HandParser : net.sf.saxon.query.XQueryParser
+	{
+		public override Expression parseExprSingle() =>
+			t.currentToken == 205 ? new ContextItemExpression() : throw new InvalidOperationException("token " + t.currentToken);
+	}
 
 	[Fact]
 	public void QuickXPathParserAndUpdateHookBuildTheirExpressionsFromTheTokens()
@@ -57,12 +61,12 @@ public class StreamingUpdateTests
 		var number = Assert.IsAssignableFrom<Literal>(Parse("12", (Token.NUMBER, "12")));
 		Assert.Equal("12", number.getValue().getStringValue());
 
-		// The update hook: `delete node` is one token (112) of the engine's lexer; the operand `.`
-		// is built by hand, as the engine's parser would.
+		// The update hook: `delete node` is one token (112) of the engine's lexer.
 		var hook = new com.weldelia.ee.update.XQueryParserExtensionEE(true);
 		var query = new HandParser { t = new HandedTokens((112, "delete node"), (205, ".")) };
 		query.t.tokenize("delete node .", 0, -1);
-		var delete = Assert.IsType<com.weldelia.ee.update.DeleteExpression>(Call(hook, "parseExtendedExprSingle", query));
+		var delete = Assert.IsType<com.weldelia.ee.update.DeleteExpression>(hook.GetType()
+			.GetMethod("parseExtendedExprSingle", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(hook, new object[] { query }));
 		Assert.IsType<ContextItemExpression>(delete.getTargetExp());
 	}
 
@@ -147,7 +151,7 @@ public class StreamingUpdateTests
 		{
 			var builder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(config.makePipelineConfiguration());
 			net.sf.saxon.@event.Sender.send(new javax.xml.transform.stream.StreamSource(new java.io.StringReader(xml)), builder, new net.sf.saxon.lib.ParseOptions());
-			return (net.sf.saxon.om.NodeInfo)(object)builder.getCurrentRoot();
+			return builder.getCurrentRoot();
 		}
 		var r = Child(Parse("<r a=\"1\"><x>old</x><y/></r>"), 0);
 		var w = Child(Parse("<w k=\"v\"><v/></w>"), 0);
@@ -193,11 +197,5 @@ public class StreamingUpdateTests
 		Assert.Equal(2, kept.getLength());
 		Assert.Equal("one", kept.itemAt(0).getStringValue());
 		Assert.Equal("2", kept.itemAt(1).getStringValue());
-	}
-
-	private class HandParser : net.sf.saxon.query.XQueryParser
-	{
-		public override Expression parseExprSingle() =>
-			t.currentToken == 205 ? new ContextItemExpression() : throw new InvalidOperationException("token " + t.currentToken);
 	}
 }
