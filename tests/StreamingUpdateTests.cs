@@ -61,7 +61,9 @@ public class StreamingUpdateTests
 		var number = Assert.IsAssignableFrom<Literal>(Parse("12", (Token.NUMBER, "12")));
 		Assert.Equal("12", number.getValue().getStringValue());
 
-		// The update hook: `delete node` is one token (112) of the engine's lexer.
+		// Without a licence no updating parser is made; behind that check, the update hook:
+		// `delete node` is one token (112) of the engine's lexer.
+		Assert.Throws<java.lang.IllegalArgumentException>(() => config.newExpressionParser("XQ", true, 31));
 		var hook = new com.weldelia.ee.update.XQueryParserExtensionEE(true);
 		var query = new HandParser { t = new HandedTokens((112, "delete node"), (205, ".")) };
 		query.t.tokenize("delete node .", 0, -1);
