@@ -1,0 +1,203 @@
+using System.Reflection;
+using Xunit;
+using net.sf.saxon.expr;
+using net.sf.saxon.expr.parser;
+
+namespace Weldelia.Tests;
+
+/// <summary>
+/// Streaming, XQuery Update, the assign instruction and the quick XPath parser. No licence is
+/// present: each test begins behind its check, with its own input, on the build's stand-ins.
+/// </summary>
+public class StreamingUpdateTests
+{
+	/// <summary>The tokens the engine's lexer would give, handed in as (token, value) pairs.</summary>
+	private class HandedTokens : Tokenizer
+	{
+		private readonly (int Token, string Value)[] tokens;
+		private int position;
+
+		public HandedTokens(params (int, string)[] tokens) => this.tokens = tokens;
+
+		public override void tokenize(string expression, int start, int end)
+		{
+			position = 0;
+			this.next();
+		}
+
+		public override void next()
+		{
+			(currentToken, currentTokenValue) = position < tokens.Length ? tokens[position] : (Token.EOF, null);
+			currentTokenStartOffset = position++;
+		}
+	}
+
+	/// <summary>Builds the operand `.` by hand, as the engine's parser would.</summary>
+	private class HandParser : net.sf.saxon.query.XQueryParser
+	{
+		public override Expression parseExprSingle() =>
+			t.currentToken == 205 ? new ContextItemExpression() : throw new InvalidOperationException("token " + t.currentToken);
+	}
+
+	[Fact]
+	public void QuickXPathParserAndUpdateHookBuildTheirExpressionsFromTheTokens()
+	{
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		XPathParser parser = config.newExpressionParser("XP", false, 31);
+		var quick = (com.weldelia.ee.optim.QuickXPathParser)typeof(XPathParser)
+			.GetField("accelerator", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(parser);
+		var env = new net.sf.saxon.sxpath.IndependentContext(config);
+		Expression Parse(string text, params (int, string)[] tokens) => quick.parse(new HandedTokens(tokens), env, text, 0, Token.EOF);
+
+		Assert.IsType<ContextItemExpression>(Parse(".", (205, ".")));
+		var child = Assert.IsType<AxisExpression>(Parse("a", (Token.NAME, "a")));
+		Assert.Equal(net.sf.saxon.om.AxisInfo.CHILD, child.getAxis());
+		Assert.Equal("a", ((net.sf.saxon.pattern.NameTest)child.getNodeTest()).getLocalPart());
+		var attribute = Assert.IsType<AxisExpression>(Parse("@id", (3, "@"), (Token.NAME, "id")));
+		Assert.Equal(net.sf.saxon.om.AxisInfo.ATTRIBUTE, attribute.getAxis());
+		Assert.Equal("id", ((net.sf.saxon.pattern.NameTest)attribute.getNodeTest()).getLocalPart());
+		var path = Assert.IsType<SlashExpression>(Parse("a/b", (Token.NAME, "a"), (Token.SLASH, "/"), (Token.NAME, "b")));
+		Assert.Equal("b", ((net.sf.saxon.pattern.NameTest)((AxisExpression)path.getActionExpression()).getNodeTest()).getLocalPart());
+		var number = Assert.IsAssignableFrom<Literal>(Parse("12", (Token.NUMBER, "12")));
+		Assert.Equal("12", number.getValue().getStringValue());
+
+		// Without a licence no updating parser is made; behind that check, the update hook:
+		// `delete node` is one token (112) of the engine's lexer.
+		Assert.Throws<java.lang.IllegalArgumentException>(() => config.newExpressionParser("XQ", true, 31));
+		var hook = new com.weldelia.ee.update.XQueryParserExtensionEE(true);
+		var query = new HandParser { t = new HandedTokens((112, "delete node"), (205, ".")) };
+		query.t.tokenize("delete node .", 0, -1);
+		var delete = Assert.IsType<com.weldelia.ee.update.DeleteExpression>(hook.GetType()
+			.GetMethod("parseExtendedExprSingle", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(hook, new object[] { query }));
+		Assert.IsType<ContextItemExpression>(delete.getTargetExp());
+	}
+
+	/// <summary>Keeps the element and attribute events it is sent, as text.</summary>
+	private class Collector : net.sf.saxon.@event.SequenceReceiver
+	{
+		public readonly List<string> Events = new List<string>();
+
+		public Collector(net.sf.saxon.@event.PipelineConfiguration pipe) : base(pipe)
+		{
+		}
+
+		public override void startElement(net.sf.saxon.om.NodeName name, net.sf.saxon.type.SchemaType type, Location location, int properties) => Events.Add("<" + name.getLocalPart());
+
+		public override void attribute(net.sf.saxon.om.NodeName name, net.sf.saxon.type.SimpleType type, java.lang.CharSequence value, Location location, int properties) => Events.Add(name.getLocalPart() + "=" + value);
+
+		public override void endElement() => Events.Add(">");
+	}
+
+	[Fact]
+	public void WatchManagerStreamsTheElementsItsTriggerMatchesToTheFeed()
+	{
+		// The chain that makeStreamingTransformer builds after its licence check, with a trigger
+		// on element b whose feed decomposes each b into a collector.
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var controller = new net.sf.saxon.Controller(config);
+		XPathContext context = controller.newXPathContext();
+		var pipe = controller.makePipelineConfiguration();
+		var watchManager = new com.weldelia.ee.stream.watch.WatchManager(pipe);
+		watchManager.setXPathContext(context);
+		var startTagBuffer = new net.sf.saxon.@event.StartTagBuffer(watchManager);
+		watchManager.setStartTagBuffer(startTagBuffer);
+		var collector = new Collector(pipe);
+		var pattern = new net.sf.saxon.pattern.NodeTestPattern(new net.sf.saxon.pattern.NameTest(net.sf.saxon.type.Type.ELEMENT, "", "b", config.getNamePool()));
+		var trigger = new com.weldelia.ee.stream.watch.Trigger(pattern, new com.weldelia.ee.stream.feed.DecomposingFeed(collector), context);
+		watchManager.addWatch(trigger, true);
+		startTagBuffer.setUnderlyingReceiver(watchManager);
+		var input = new javax.xml.transform.stream.StreamSource(new java.io.StringReader("<a><b n=\"1\">x</b><c/><b n=\"2\">y</b></a>"));
+
+		net.sf.saxon.@event.Sender.send(input, new com.weldelia.ee.stream.ContentDetector(startTagBuffer), new net.sf.saxon.lib.ParseOptions());
+		Assert.Equal(new[] { "<b", "n=1", ">", "<b", "n=2", ">" }, collector.Events);
+	}
+
+	private static net.sf.saxon.om.NodeInfo Child(net.sf.saxon.om.NodeInfo parent, int index)
+	{
+		var children = parent.iterateAxis(net.sf.saxon.om.AxisInfo.CHILD, net.sf.saxon.pattern.NodeKindTest.ELEMENT);
+		net.sf.saxon.om.NodeInfo child = null;
+		for (int i = 0; i <= index; i++)
+		{
+			child = (net.sf.saxon.om.NodeInfo)children.next();
+		}
+		return child;
+	}
+
+	private static string Xml(net.sf.saxon.om.NodeInfo node)
+	{
+		if (node.getNodeKind() != net.sf.saxon.type.Type.ELEMENT)
+		{
+			return node.getStringValue();
+		}
+		string xml = "<" + node.getLocalPart();
+		var attributes = node.iterateAxis(net.sf.saxon.om.AxisInfo.ATTRIBUTE, net.sf.saxon.pattern.NodeKindTest.ATTRIBUTE);
+		for (var a = (net.sf.saxon.om.NodeInfo)attributes.next(); a != null; a = (net.sf.saxon.om.NodeInfo)attributes.next())
+		{
+			xml += " " + a.getLocalPart() + "=\"" + a.getStringValue() + "\"";
+		}
+		string content = "";
+		var children = node.iterateAxis(net.sf.saxon.om.AxisInfo.CHILD, net.sf.saxon.pattern.AnyNodeTest.getInstance());
+		for (var c = (net.sf.saxon.om.NodeInfo)children.next(); c != null; c = (net.sf.saxon.om.NodeInfo)children.next())
+		{
+			content += Xml(c);
+		}
+		return xml + (content == "" ? "/>" : ">" + content + "</" + node.getLocalPart() + ">");
+	}
+
+	[Fact]
+	public void PendingUpdatesRenameReplaceDeleteAndInsertOnALinkedTree()
+	{
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		XPathContext context = new net.sf.saxon.Controller(config).newXPathContext();
+		net.sf.saxon.om.NodeInfo Parse(string xml)
+		{
+			var builder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(config.makePipelineConfiguration());
+			net.sf.saxon.@event.Sender.send(new javax.xml.transform.stream.StreamSource(new java.io.StringReader(xml)), builder, new net.sf.saxon.lib.ParseOptions());
+			return builder.getCurrentRoot();
+		}
+		var r = Child(Parse("<r a=\"1\"><x>old</x><y/></r>"), 0);
+		var w = Child(Parse("<w k=\"v\"><v/></w>"), 0);
+		// Operands built by hand, as the engine's parser would, each with its static context.
+		Literal Node(net.sf.saxon.om.NodeInfo node) => Literal.makeLiteral(node);
+		var rsc = new RetainedStaticContext(config);
+		var updates = new Expression[]
+		{
+			new com.weldelia.ee.update.RenameExpression(Node(Child(r, 0)), Literal.makeLiteral(new net.sf.saxon.value.StringValue("z")), null, ""),
+			new com.weldelia.ee.update.ReplaceValueExpression(Node(Child(r, 0)), Literal.makeLiteral(new net.sf.saxon.value.StringValue("new"))),
+			new com.weldelia.ee.update.DeleteExpression(Node(Child(r, 1))),
+			// 117: the engine's token for "as last into".
+			new com.weldelia.ee.update.InsertExpression(Node(w), Node(r), 117, net.sf.saxon.lib.Validation.PRESERVE, true, true),
+		};
+		var pul = (com.weldelia.ee.update.PendingUpdateListImpl)config.newPendingUpdateList();
+		foreach (Expression update in updates)
+		{
+			update.setRetainedStaticContext(rsc);
+			update.evaluatePendingUpdates(context, pul);
+		}
+		pul.apply(context, net.sf.saxon.lib.Validation.PRESERVE);
+
+		Assert.Equal("<r a=\"1\"><z>new</z><w k=\"v\"><v/></w></r>", Xml(r));
+	}
+
+	[Fact]
+	public void AssignSetsItsGlobalVariableInTheControllersBindery()
+	{
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var controller = new net.sf.saxon.Controller(config);
+		var package = new PackageData(config);
+		var variable = new net.sf.saxon.expr.instruct.GlobalVariable();
+		variable.setPackageData(package);
+		variable.setVariableQName(new net.sf.saxon.om.StructuredQName("", "", "counter"));
+		var value = new net.sf.saxon.value.SequenceExtent(new net.sf.saxon.om.Item[] { new net.sf.saxon.value.StringValue("one"), new net.sf.saxon.value.Int64Value(2) });
+		var assign = new com.weldelia.xsltextn.instruct.Assign(Literal.makeLiteral(value));
+		assign.fixup(variable);
+
+		Assert.Null(assign.processLeavingTail(controller.newXPathContext()));
+		var bindery = controller.getBindery(package);
+		var kept = (net.sf.saxon.om.GroundedValue)((java.util.Map)bindery.GetType()
+			.GetField("globals", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(bindery)).get(variable);
+		Assert.Equal(2, kept.getLength());
+		Assert.Equal("one", kept.itemAt(0).getStringValue());
+		Assert.Equal("2", kept.itemAt(1).getStringValue());
+	}
+}
