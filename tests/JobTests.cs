@@ -1,3 +1,4 @@
+using System.Reflection;
 using Xunit;
 
 namespace Weldelia.Tests;
@@ -38,6 +39,45 @@ public class JobTests
 		Assert.Equal("", output);
 		Assert.StartsWith("Error: License file ", error.Trim());
 		Assert.Contains(" not found. Tried in ", error);
+	}
+
+	/// <summary>The PTree writer as its constructor leaves it past the licence check.</summary>
+	private static com.weldelia.ptree.PTreeWriter WriterBehindTheCheck(com.weldelia.config.ProfessionalConfiguration config)
+	{
+		var writer = (com.weldelia.ptree.PTreeWriter)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(com.weldelia.ptree.PTreeWriter));
+		void Set(string field, object value) => typeof(com.weldelia.ptree.PTreeWriter).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(writer, value);
+		Set("version", 1);
+		Set("config", config);
+		Set("names", new java.util.ArrayList(500));
+		var nameCodeMap = new net.sf.saxon.z.IntToIntHashMap(500);
+		nameCodeMap.setDefaultValue(-1);
+		Set("nameCodeMap", nameCodeMap);
+		return writer;
+	}
+
+	[Fact]
+	public void PTreeWriterWritesATreeThatTheReaderWritesBackAsTheSameXml()
+	{
+		const string Xml = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><p:doc xmlns:p=\"urn:p\" xmlns=\"urn:d\" id=\"7\" p:lang=\"en\">"
+			+ "<!--a note--><para>one <p:em>two</p:em> three</para><?step go?></p:doc>";
+		string source = Run.Temp("doc.xml");
+		File.WriteAllText(source, Xml);
+		string tree = Run.Temp("doc.ptree");
+
+		// the steps of PTreeWriter.main after the constructor's check
+		var document = (net.sf.saxon.om.TreeInfo)typeof(com.weldelia.ptree.PTreeWriter).GetMethod("build", BindingFlags.Static | BindingFlags.NonPublic)
+			.Invoke(null, new object[] { new java.io.File(source), false });
+		var data = new java.io.DataOutputStream(new java.io.FileOutputStream(new java.io.File(tree)));
+		var writer = WriterBehindTheCheck((com.weldelia.config.ProfessionalConfiguration)document.getConfiguration());
+		writer.setPTreeVersion(1);
+		writer.writeTree((net.sf.saxon.tree.tiny.TinyTree)document, data);
+		data.close();
+
+		string xml = Run.Temp("doc.out.xml");
+		var (code, _, error) = Run.Start("com.weldelia.ptree.PTreeReader", tree, xml);
+		Assert.Equal("", error);
+		Assert.Equal(0, code);
+		Assert.Equal(Xml, File.ReadAllText(xml));
 	}
 
 	[Fact]
