@@ -89,6 +89,71 @@ public class JobTests
 		Assert.StartsWith("Error: License file ", error.Trim());
 	}
 
+	/// <summary>A packaged module's elements: each one's name, then its href, else its name attribute.</summary>
+	private static string[] Entry(javax.xml.transform.Source entry)
+	{
+		var elements = new List<string>();
+		var stylesheet = ((net.sf.saxon.om.TreeInfo)entry).getRootNode().iterateAxis(net.sf.saxon.om.AxisInfo.CHILD, net.sf.saxon.pattern.NodeKindTest.ELEMENT).next();
+		var children = stylesheet.iterateAxis(net.sf.saxon.om.AxisInfo.CHILD, net.sf.saxon.pattern.NodeKindTest.ELEMENT);
+		for (var child = children.next(); child != null; child = children.next())
+		{
+			elements.Add(child.getLocalPart() + " " + (child.getAttributeValue("", "href") ?? child.getAttributeValue("", "name")));
+		}
+		return elements.ToArray();
+	}
+
+	[Fact]
+	public void StylesheetPackagerPacksEachModuleOnceWithHrefsNamingTheEntries()
+	{
+		const string Stylesheet = "<xsl:stylesheet xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\" version=\"2.0\">";
+		string main = Run.Temp("main.xsl");
+		string dir = Path.GetDirectoryName(main);
+		File.WriteAllText(main, Stylesheet + "<xsl:import href=\"lib/a.xsl\"/><xsl:include href=\"b.xsl\"/><xsl:variable name=\"main\"/></xsl:stylesheet>");
+		Directory.CreateDirectory(Path.Combine(dir, "lib"));
+		File.WriteAllText(Path.Combine(dir, "lib", "a.xsl"), Stylesheet + "<xsl:include href=\"../b.xsl\"/><xsl:variable name=\"a\"/></xsl:stylesheet>");
+		File.WriteAllText(Path.Combine(dir, "b.xsl"), Stylesheet + "<xsl:variable name=\"b\"/></xsl:stylesheet>");
+		string zip = Path.Combine(dir, "main.zip");
+
+		// the steps of StylesheetPackager.archive, with each PTree writer made past its constructor's check
+		var packager = new com.weldelia.ptree.StylesheetPackager();
+		object Field(string name) => typeof(com.weldelia.ptree.StylesheetPackager).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(packager);
+		var config = new com.weldelia.config.ProfessionalConfiguration();
+		typeof(com.weldelia.ptree.StylesheetPackager).GetField("config", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(packager, config);
+		var uriMap = (java.util.HashMap)Field("uriMap");
+		var queue = (java.util.Queue)Field("queue");
+		var outstream = new java.util.zip.ZipOutputStream(new java.io.FileOutputStream(zip));
+		java.net.URI uri = new java.io.File(main).toURI();
+		uriMap.put(uri, java.lang.Integer.valueOf(0));
+		queue.add(uri);
+		while (!queue.isEmpty())
+		{
+			uri = (java.net.URI)queue.remove();
+			int index = ((java.lang.Integer)uriMap.get(uri)).intValue();
+			outstream.putNextEntry(new java.util.zip.ZipEntry(index + ".pxsl"));
+			var os = new java.io.DataOutputStream(outstream);
+			var options = new net.sf.saxon.lib.ParseOptions(config.getParseOptions());
+			options.addFilter(new com.weldelia.ptree.ImportIncludeFilterFactory(packager, uri));
+			var doc = config.buildDocument(new javax.xml.transform.stream.StreamSource(uri.toString()), options);
+			var writer = WriterBehindTheCheck(config);
+			writer.setPTreeVersion(0);
+			writer.setTextMangler((com.weldelia.ptree.TextMangler)Field("mangler"));
+			writer.writeTree(((net.sf.saxon.tree.tiny.TinyDocumentImpl)doc).getTree(), os);
+			os.flush();
+			outstream.closeEntry();
+		}
+		outstream.close();
+
+		using (var archive = System.IO.Compression.ZipFile.OpenRead(zip))
+		{
+			Assert.Equal(new[] { "0.pxsl", "1.pxsl", "2.pxsl" }, archive.Entries.Select(e => e.FullName));
+		}
+		var resolver = new com.weldelia.ptree.PackageURIResolver();
+		resolver.setConfiguration(config);
+		Assert.Equal(new[] { "import 1.pxsl", "include 2.pxsl", "variable main" }, Entry(resolver.resolve(zip, null)));
+		Assert.Equal(new[] { "variable b" }, Entry(resolver.resolve("2.pxsl", null)));
+		Assert.Equal(new[] { "include 2.pxsl", "variable a" }, Entry(resolver.resolve("1.pxsl", null)));
+	}
+
 	// A tree written by hand in the layout PTreeWriter writes: magic, version 1, a spare int, then
 	// 5 nodes, 1 attribute, 0 namespaces, 8 characters; the names a, x, b (prefix 0, URI 0) and empty
 	// prefix and URI tables; then the nodes: document; element a (depth 1) with x="1"; element b
