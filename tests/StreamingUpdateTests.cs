@@ -6,7 +6,7 @@ using net.sf.saxon.expr.parser;
 namespace Weldelia.Tests;
 
 /// <summary>
-/// Streaming, XQuery Update, the assign instruction and the quick XPath parser. No licence is
+/// Streaming, XQuery Update, the assign, while and do instructions and the quick XPath parser. No licence is
 /// present: each test begins behind its check, with its own input, on the build's stand-ins.
 /// </summary>
 public class StreamingUpdateTests
@@ -199,5 +199,52 @@ public class StreamingUpdateTests
 		Assert.Equal(2, kept.getLength());
 		Assert.Equal("one", kept.itemAt(0).getStringValue());
 		Assert.Equal("2", kept.itemAt(1).getStringValue());
+	}
+
+	/// <summary>What the while and do operands below have done.</summary>
+	private class Counts
+	{
+		public int Tests, Read;
+	}
+
+	/// <summary>A while test: true until five items were read (and at most nine times).</summary>
+	private class FewerThanFiveRead(Counts counts) : Expression
+	{
+		public override bool effectiveBooleanValue(XPathContext context) => ++counts.Tests < 10 && counts.Read < 5;
+	}
+
+	/// <summary>A do operand of two items, counting each item read.</summary>
+	private class TwoItems(Counts counts) : Expression
+	{
+		public override net.sf.saxon.om.SequenceIterator iterate(XPathContext context) => new Reading(counts);
+
+		private class Reading(Counts counts) : java.lang.Object, net.sf.saxon.om.SequenceIterator
+		{
+			private int left = 2;
+
+			public net.sf.saxon.om.Item next() => left-- > 0 ? new net.sf.saxon.value.Int64Value(++counts.Read) : null;
+
+			public void close()
+			{
+			}
+
+			public int getProperties() => 0;
+		}
+	}
+
+	[Fact]
+	public void WhileRunsItsActionUntilItsTestIsFalseAndDoReadsItsWholeOperand()
+	{
+		// the instructions that saxon:while and saxon:do compile to past the checks in their validate
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var counts = new Counts();
+		var loop = new com.weldelia.xsltextn.instruct.While(new FewerThanFiveRead(counts), new com.weldelia.xsltextn.instruct.DoInstr(new TwoItems(counts)));
+		Assert.Null(loop.processLeavingTail(new net.sf.saxon.Controller(config).newXPathContext()));
+		Assert.Equal((4, 6), (counts.Tests, counts.Read));
+
+		var factory = config.getExtensionElementFactory("http://saxon.sf.net/");
+		Assert.Equal(ikvm.@internal.ClassLiteral<com.weldelia.xsltextn.style.SaxonWhile>.Value, factory.getExtensionClass("while"));
+		Assert.Equal(ikvm.@internal.ClassLiteral<com.weldelia.xsltextn.style.SaxonDo>.Value, factory.getExtensionClass("do"));
+		Assert.Null(factory.getExtensionClass("until"));
 	}
 }

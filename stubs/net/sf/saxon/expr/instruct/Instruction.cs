@@ -65,6 +65,14 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Instruction.processLeavingTail is not available in the engine stand-in");
 		}
 
+		// An instruction runs through processLeavingTail, then through each tail call it leaves.
+		public override void process(net.sf.saxon.expr.XPathContext context)
+		{
+			for (net.sf.saxon.expr.instruct.TailCall tail = processLeavingTail(context); tail != null; tail = tail.processLeavingTail())
+			{
+			}
+		}
+
 		protected internal virtual void promoteChildren(net.sf.saxon.expr.parser.PromotionOffer offer)
 		{
 		}
