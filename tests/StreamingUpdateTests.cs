@@ -242,7 +242,7 @@ public class StreamingUpdateTests
 		Assert.Null(loop.processLeavingTail(new net.sf.saxon.Controller(config).newXPathContext()));
 		Assert.Equal((4, 6), (counts.Tests, counts.Read));
 
-		var factory = config.getExtensionElementFactory("http://saxon.sf.net/");
+		var factory = config.getExtensionElementFactory(net.sf.saxon.lib.NamespaceConstant.SAXON);
 		Assert.Equal(ikvm.@internal.ClassLiteral<com.weldelia.xsltextn.style.SaxonWhile>.Value, factory.getExtensionClass("while"));
 		Assert.Equal(ikvm.@internal.ClassLiteral<com.weldelia.xsltextn.style.SaxonDo>.Value, factory.getExtensionClass("do"));
 		Assert.Null(factory.getExtensionClass("until"));
