@@ -128,6 +128,10 @@ namespace com.weldelia
 					this.xsl = new URI(xslValue.itemAt(0).getStringValue());
 				}
 				string dirName = dir.itemAt(0).getStringValue();
+				if (!dirName.EndsWith("/", System.StringComparison.Ordinal))
+				{
+					dirName += "/";
+				}
 				init(new URI(dirName), options);
 			}
 
