@@ -151,7 +151,7 @@ namespace com.weldelia.bytecode
 			Generator gen = compiler.getCurrentGenerator();
 			GeneratedMethodInfo methodInfo = compiler.getCurrentMethod();
 			TypeHierarchy th = compiler.getConfiguration().getTypeHierarchy();
-			AtomicType sourceType = (AtomicType)baseExpression.getItemType(th);
+			PlainType sourceType = (PlainType)baseExpression.getItemType(th);
 			ExpressionCompiler.visitAnnotation(compiler, "CastExpression-Primitive");
 			ConverterCompiler converter = CastExpressionCompiler.getConverterCompiler(sourceType, targetType);
 			converter.compileToPrimitive(compiler, expression, requiredClass, onEmpty);
