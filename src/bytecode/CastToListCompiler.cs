@@ -78,7 +78,7 @@ namespace com.weldelia.bytecode
             gen.swap();
             // Only the item's string value is parsed. The list type splits that text into its
             // member items.
-            gen.invokeInstanceMethod(ClassLiteral<net.sf.saxon.value.AtomicValue>.Value, "getStringValueCS", new java.lang.Class[0]);
+            gen.invokeInstanceMethod(ClassLiteral<net.sf.saxon.om.Item>.Value, "getStringValueCS", new java.lang.Class[0]);
             // The namespace resolver lets list members of QName-based types resolve their
             // prefixes.
             ExpressionCompiler.allocateStatic(compiler, ((net.sf.saxon.expr.CastToList)expression).getNamespaceResolver());
