@@ -83,6 +83,7 @@ namespace com.weldelia.bytecode
                         ClassLiteral<net.sf.saxon.om.NamespaceResolver>.Value,
                         ClassLiteral<net.sf.saxon.lib.ConversionRules>.Value
                     });
+            gen.invokeInstanceMethod(ClassLiteral<net.sf.saxon.om.AtomicSequence>.Value, "head", new java.lang.Class[0]);
             method.placeLabel(done);
         }
         

@@ -102,6 +102,7 @@ namespace com.weldelia.ee.bytecode
 				ClassLiteral<NamespaceResolver>.Value,
 				ClassLiteral<ConversionRules>.Value
 			});
+			generator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "head", new Class[0]);
 			methodInfo.placeLabel(end);
 		}
 
