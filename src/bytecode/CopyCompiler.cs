@@ -401,7 +401,16 @@ namespace com.weldelia.bytecode
 				compiler.generateGetReceiver();
 				gen.push(0);
 				gen.invokeInstanceMethod(ClassLiteral<global::net.sf.saxon.@event.Receiver>.Value, "startDocument", new java.lang.Class[1]{java.lang.Integer.TYPE});
-				compiler.compileToPush(expression.getContentExpression());
+				if (expression.isSelectSpecified())
+				{
+					pushNewContext(compiler, sourceVar);
+					compiler.compileToPush(expression.getContentExpression());
+					popContext(method);
+				}
+				else
+				{
+					compiler.compileToPush(expression.getContentExpression());
+				}
 				compiler.generateGetReceiver();
 				gen.invokeInstanceMethod(ClassLiteral<global::net.sf.saxon.@event.Receiver>.Value, "endDocument", new java.lang.Class[0]);
 			}
