@@ -510,7 +510,7 @@ namespace com.weldelia.bytecode
 			{
 				com.weldelia.bytecode.ExpressionCompiler.visitAnnotation(compiler, "FilterExpressionCompiler.compilePredicate(): test node existence");
 				gen.loadLocal(itemVar);
-				gen.ifInstance(typeof(net.sf.saxon.om.NodeInfo), nodeTestNotMatchedLabel);
+				gen.ifNotInstance(typeof(net.sf.saxon.om.NodeInfo), nodeTestNotMatchedLabel);
 				gen.push(true);
 				gen.storeLocal(resultVar);
 				gen.goTo(matchedLabel);
@@ -569,6 +569,11 @@ namespace com.weldelia.bytecode
 						try
 						{
 							i = java.lang.Integer.parseInt(val.getStringValue());
+						}
+						catch (java.lang.NumberFormatException)
+						{
+							gen.invokeStaticMethod(typeof(net.sf.saxon.tree.iter.EmptyIterator), "emptyIterator");
+							return ;
 						}
 						catch (net.sf.saxon.trans.XPathException)
 						{
@@ -775,7 +780,7 @@ namespace com.weldelia.bytecode
 						methodInfo.placeLabel(itemLabel);
 					}
 					int integerCheck2 = th.relationship(select.getItemType(typeHier), net.sf.saxon.type.BuiltInAtomicType.INTEGER);
-					if (integerCheck2 != SAME_TYPE && integerCheck != SUBSUMED_BY)
+					if (integerCheck2 != SAME_TYPE && integerCheck2 != SUBSUMED_BY)
 					{
 						// Item is not an Integer type, don't bother with the position because it can't match
 						gen.loadLocal(itemVar);

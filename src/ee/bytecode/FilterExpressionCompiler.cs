@@ -438,7 +438,7 @@ namespace com.weldelia.ee.bytecode
                         methodref.placeLabel(sequenceItemCheckLab);
                     }
                     int indSubs = th.relationship(actionEx.getItemType(), BuiltInAtomicType.INTEGER);
-                    if (indSubs != SAME_TYPE && tptype != SUBSUMED_BY)
+                    if (indSubs != SAME_TYPE && indSubs != SUBSUMED_BY)
                     {
                         gen.loadLocal(itemSlot);
                         gen.checkClass(ClassLiteral<NumericValue>.Value);
