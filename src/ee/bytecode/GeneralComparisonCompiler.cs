@@ -216,8 +216,9 @@ namespace com.weldelia.ee.bytecode
 			}
 			int item0Var = method.allocateLocal(typeof(AtomicValue));
 			int item1Var = method.allocateLocal(typeof(AtomicValue));
+			int item1ValueVar = method.allocateLocal(typeof(AtomicValue));
 			gen.checkClass(typeof(AtomicValue));
-			gen.storeLocal(item1Var);
+			gen.storeLocal(item1ValueVar);
 
 			compiler.compileToIterator(op0);
 			int iteratorVar = method.allocateLocal(typeof(SequenceIterator));
@@ -225,6 +226,8 @@ namespace com.weldelia.ee.bytecode
 
 			LabelInfo next = method.placeNewLabel("compLoop");
 			LabelInfo compOut = method.newLabel("compout");
+			gen.loadLocal(item1ValueVar);
+			gen.storeLocal(item1Var);
 			gen.loadLocal(iteratorVar);
 			gen.invokeInstanceMethod(typeof(SequenceIterator), "next", new Class[0]);
 			gen.checkClass(typeof(AtomicValue));
@@ -258,6 +261,7 @@ namespace com.weldelia.ee.bytecode
 			method.releaseLocal(item0Var);
 			method.releaseLocal(item1Var);
 			method.releaseLocal(iteratorVar);
+			method.releaseLocal(item1ValueVar);
 		}
 
 		/// <summary>Compile to boolean many to many.</summary>
