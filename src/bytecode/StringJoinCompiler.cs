@@ -81,6 +81,7 @@ namespace com.weldelia.bytecode
 			// With exactly one item, the trailing empty append is emitted and the separator is
 			// never evaluated.
 			currentGenerator.ifNonNull(labelInfo3.label());
+			LabelInfo labelInfo7 = currentMethod.placeNewLabel("trailingEmptySJ");
 			compiler.generateGetReceiver();
 			currentGenerator.getStaticField(ClassLiteral<StringValue>.Value, "EMPTY_STRING", ClassLiteral<StringValue>.Value);
 			currentGenerator.push(0);
@@ -118,7 +119,7 @@ namespace com.weldelia.bytecode
 				currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
 				currentGenerator.storeLocal(num2);
 				currentGenerator.loadLocal(num2);
-				currentGenerator.ifNull(labelInfo2.label());
+				currentGenerator.ifNull(labelInfo7.label());
 				currentGenerator.loadLocal(num2);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValueCS", new java.lang.Class[0]);
 				compiler.generateGetReceiver();
@@ -169,12 +170,13 @@ namespace com.weldelia.bytecode
 				});
 				// Each further item is preceded by the separator, so no separator ever follows the
 				// last item.
+				LabelInfo labelInfo6 = currentMethod.newLabel("endLoopSJ");
 				LabelInfo labelInfo5 = currentMethod.placeNewLabel("loop");
 				currentGenerator.loadLocal(num);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
 				currentGenerator.storeLocal(num2);
 				currentGenerator.loadLocal(num2);
-				currentGenerator.ifNull(labelInfo2.label());
+				currentGenerator.ifNull(labelInfo6.label());
 				compiler.generateGetReceiver();
 				currentGenerator.loadLocal(num4);
 				currentGenerator.push(0);
@@ -197,6 +199,18 @@ namespace com.weldelia.bytecode
 					java.lang.Integer.TYPE
 				});
 				currentGenerator.goTo(labelInfo5);
+				currentMethod.placeLabel(labelInfo6);
+				compiler.generateGetReceiver();
+				currentGenerator.getStaticField(ClassLiteral<StringValue>.Value, "EMPTY_STRING", ClassLiteral<StringValue>.Value);
+				currentGenerator.push(0);
+				currentGenerator.push(0);
+				currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceReceiver>.Value, "append", new java.lang.Class[]
+				{
+					ClassLiteral<Item>.Value,
+					java.lang.Integer.TYPE,
+					java.lang.Integer.TYPE
+				});
+				currentGenerator.goTo(labelInfo2);
 				// The separator local is released only once code generation is done, since the
 				// loop above keeps reading it.
 				currentMethod.releaseLocal(num4);

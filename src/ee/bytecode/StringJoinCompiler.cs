@@ -122,6 +122,7 @@ namespace com.weldelia.ee.bytecode
 			// second item is empty, return first item
 			ExpressionCompiler.visitAnnotation(compiler, "StringJoin-second-item-is-null");
 
+			LabelInfo trailingEmpty = method.placeNewLabel("trailingEmptySJ");
 			compiler.generateGetReceiver();
 			gen.getStaticField(ClassLiteral<StringValue>.Value, "EMPTY_STRING", ClassLiteral<StringValue>.Value);
 			ExpressionCompiler.allocateStatic(compiler, expression.getLocation());
@@ -159,7 +160,7 @@ namespace com.weldelia.ee.bytecode
 				gen.loadLocal(itemSlotA);
 				// The loop's only exit is a null from next(); no further separator is written
 				// after the last item.
-				gen.ifNull(endSJ.label());
+				gen.ifNull(trailingEmpty.label());
 
 				ExpressionCompiler.visitAnnotation(compiler, "StringJoin-process-next");
 				gen.loadLocal(itemSlotA);
@@ -217,7 +218,7 @@ namespace com.weldelia.ee.bytecode
 				gen.loadLocal(itemSlotA);
 				// A null item ends the loop before its separator is written, so no separator
 				// follows the last item.
-				gen.ifNull(endSJ.label());
+				gen.ifNull(trailingEmpty.label());
 
 				compiler.generateGetReceiver();
 				gen.loadLocal(charSeqElseSlot);
