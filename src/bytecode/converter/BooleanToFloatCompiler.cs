@@ -48,7 +48,24 @@ namespace com.weldelia.bytecode.converter
                     throw new java.lang.IllegalArgumentException();
 			}
 			
-			compiler.compileToBoolean(baseExp);
+			if (mayBeEmpty)
+			{
+				// compileToPrimitive has no boolean case, so the item is tested for empty here; an
+				// empty one is popped before the caller's jump.
+				LabelInfo l_notEmpty = methodInfo.newLabel("notEmpty");
+				compiler.compileToItem(baseExp);
+				generator.dup();
+				generator.ifNonNull(l_notEmpty.label());
+				generator.pop();
+				onEmpty.generate(generator);
+				methodInfo.placeLabel(l_notEmpty);
+				generator.checkClass(ikvm.@internal.ClassLiteral<net.sf.saxon.value.BooleanValue>.Value);
+				generator.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.BooleanValue>.Value, "getBooleanValue", new java.lang.Class[0]);
+			}
+			else
+			{
+				compiler.compileToBoolean(baseExp);
+			}
 			
 			
 			LabelInfo l_isTrue = methodInfo.newLabel("isTrue");

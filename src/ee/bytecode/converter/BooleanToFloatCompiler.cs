@@ -31,7 +31,21 @@ namespace com.weldelia.ee.bytecode.converter
 
 			// Compile the subexpression to actual Java instructions, which leaves its value
 			// on the stack, as an Boolean value)
-			compiler.compileToBoolean(baseExpression);
+			if (isItemEmptyAllowed) {
+				// compileToPrimitive has no boolean case, so the item is tested for empty here; an
+				// empty one is popped before the caller's jump.
+				LabelInfo notEmptyLabel = generatedMethod.newLabel("notEmpty");
+				compiler.compileToItem(baseExpression);
+				generator.dup();
+				generator.ifNonNull(notEmptyLabel.label());
+				generator.pop();
+				onEmpty.generate(generator);
+				generatedMethod.placeLabel(notEmptyLabel);
+				generator.checkClass(ikvm.@internal.ClassLiteral<net.sf.saxon.value.BooleanValue>.Value);
+				generator.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.BooleanValue>.Value, "getBooleanValue", new java.lang.Class[0]);
+			} else {
+				compiler.compileToBoolean(baseExpression);
+			}
 
 			LabelInfo elseLabel = generatedMethod.newLabel("isTrue");
 			LabelInfo createLabel = generatedMethod.newLabel("makeitem");
