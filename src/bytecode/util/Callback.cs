@@ -151,13 +151,13 @@ namespace com.weldelia.bytecode.util
 			{
 				global::net.sf.saxon.type.ValidationFailure f2 = new global::net.sf.saxon.type.ValidationFailure("Cannot convert double NaN to an integer");
 				f2.setErrorCode("FOCA0002");
-				f2.makeException();
+				throw f2.makeException();
 			}
 			if (global::java.lang.Double.isInfinite(value))
 			{
 				global::net.sf.saxon.type.ValidationFailure f = new global::net.sf.saxon.type.ValidationFailure("Cannot convert double INF to an integer");
 				f.setErrorCode("FOCA0002");
-				f.makeException();
+				throw f.makeException();
 			}
 			// Truncates toward zero and saturates at the long range, e.g. 2.9 gives 2, -2.9 gives
 			// -2, and 1e30 gives Long.MAX_VALUE.
