@@ -95,9 +95,8 @@ namespace com { namespace weldelia { namespace ee { namespace validate {
           return null;
         }
         ComplexType ctype = (ComplexType)schemaType;
-        // Simple content is tested before abstractness, so a complex type with simple content gets
-        // a simple content validator even if it is abstract.
-        if (ctype.isSimpleContent())
+        // A complex type with simple content gets a simple content validator unless it is abstract.
+        if (ctype.isSimpleContent() && !ctype.isAbstract())
         {
           cv = new SimpleContentValidator(elementDecl, ctype, nextReceiver);
         }

@@ -113,7 +113,7 @@ namespace com.weldelia.validate
 			else
 			{
 				ComplexType ctype = (ComplexType) schemaType;
-				if (ctype.isSimpleContent())
+				if (ctype.isSimpleContent() && !ctype.isAbstract())
 				{
 					v = new SimpleContentValidator(elementDecl, ctype, nextReceiver);
 				}
