@@ -140,7 +140,7 @@ namespace com.weldelia.config
 			this.numbererClasses.put((object)"frbe", (object)ikvm.@internal.ClassLiteral<net.sf.saxon.option.local.Numberer_frBE>.Value);
 			this.numbererClasses.put((object)"it", (object)ikvm.@internal.ClassLiteral<net.sf.saxon.option.local.Numberer_it>.Value);
 			this.numbererClasses.put((object)"nl", (object)ikvm.@internal.ClassLiteral<net.sf.saxon.option.local.Numberer_nl>.Value);
-			this.numbererClasses.put((object)"nlBE", (object)ikvm.@internal.ClassLiteral<net.sf.saxon.option.local.Numberer_nlBE>.Value);
+			this.numbererClasses.put((object)"nlbe", (object)ikvm.@internal.ClassLiteral<net.sf.saxon.option.local.Numberer_nlBE>.Value);
 			this.numbererClasses.put((object)"sv", (object)ikvm.@internal.ClassLiteral<net.sf.saxon.option.local.Numberer_sv>.Value);
 		}
 
