@@ -1502,12 +1502,12 @@ namespace com.weldelia.config
 				global::com.weldelia.ee.schema.ModelGroupDefinition group = this.getSuperSchema().getGroup(structuredQName);
 				return (group != null) ? group.getComponentAsFunction() : null;
 			}
-			case "notation declarations":
+			case "notation declaration":
 			{
 				global::com.weldelia.ee.schema.Notation notation = this.getSuperSchema().getNotation(structuredQName);
 				return (notation != null) ? notation.getComponentAsFunction() : null;
 			}
-			case "identity-constraint definitions":
+			case "identity-constraint definition":
 			{
 				global::com.weldelia.ee.schema.IdentityConstraint identityConstraint = this.getSuperSchema().getIdentityConstraint(structuredQName);
 				return (identityConstraint != null) ? identityConstraint.getComponentAsFunction() : null;
@@ -1891,7 +1891,7 @@ namespace com.weldelia.config
 					validationFailure.setErrorCode("XTTE1512");
 					throw validationFailure.makeException();
 				}
-				return global::net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC;
+				return global::net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC;
 			}
 			else
 			{
