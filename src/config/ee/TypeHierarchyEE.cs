@@ -152,13 +152,15 @@ namespace com.weldelia.config.ee {
 				}
 			}
 			// When exactly one side admits nilled elements, SAME becomes containment by the
-			// nillable side, SUBSUMES always becomes OVERLAPS, and SUBSUMED_BY becomes OVERLAPS
-			// only when t1 is the nillable side.
+			// nillable side, SUBSUMES becomes OVERLAPS only when t2 is the nillable side, and
+			// SUBSUMED_BY becomes OVERLAPS only when t1 is the nillable side.
 			if (code1 != code2) {
 				switch (result) {
 					case 1: 
 					{
-						result = 3;
+						if (code2 != 0) {
+							result = 3;
+						}
 						break;
 					}
 					case 2: 
