@@ -414,8 +414,8 @@ namespace com.weldelia.config.pe
         string result;
         if (ordinalParam == null)
         {
-            // With no parameter the formatter's default ruleset is used, not useOrdinal.
-            result = rbnf.format(number);
+            // With no parameter useOrdinal is used, or the formatter's default ruleset if none was chosen.
+            result = useOrdinal == null ? rbnf.format(number) : rbnf.format(number, useOrdinal);
         }
         else
         {
