@@ -165,11 +165,10 @@ namespace com.weldelia.ee.bytecode
             int local2 = currentMethod.allocateLocal(ClassLiteral<string>.Value);
             currentGenerator.storeLocal(local2);
             // When the receiver reports a system id it is copied onto the validator. The jump
-            // skips only when the id is non-null, so as written setSystemId is reached with the
-            // null value.
+            // skips setSystemId when the id is null.
             LabelInfo labelInfo = currentMethod.newLabel("sysIdNonNull");
             currentGenerator.loadLocal(local2);
-            currentGenerator.ifNonNull(labelInfo.label());
+            currentGenerator.ifNull(labelInfo.label());
             currentGenerator.loadLocal(local);
             currentGenerator.loadLocal(local2);
             currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.@event.Receiver>.Value, "setSystemId", new Class[]
