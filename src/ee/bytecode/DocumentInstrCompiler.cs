@@ -255,7 +255,7 @@ namespace com.weldelia.ee.bytecode {
                                                "setHostLanguage", new Class[]{java.lang.Integer.TYPE});
                 generator.loadLocal(seqLocalNum);
                 compiler.pushNewReceiverInfo(generator);
-                compileToPush(compiler, docInstr.getContentExpression());
+                compiler.compileToPush(docInstr.getContentExpression());
                 compiler.popReceiverInfo();
                 generator.loadLocal(seqLocalNum);
                 generator.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.@event.SequenceOutputter>.Value, "close",
