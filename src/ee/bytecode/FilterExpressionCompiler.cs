@@ -245,6 +245,10 @@ namespace com.weldelia.ee.bytecode
                             gen.invokeStaticMethod(ClassLiteral<EmptyIterator>.Value, "emptyIterator", new java.lang.Class[0]);
                             return;
                         }
+                        catch (java.lang.NumberFormatException) {
+                            gen.invokeStaticMethod(ClassLiteral<EmptyIterator>.Value, "emptyIterator", new java.lang.Class[0]);
+                            return;
+                        }
 
                         // Only positions from 1 up to one below Integer.MAX_VALUE get a positional
                         // fast path; zero, negatives and the maximum value all compile to an empty
@@ -273,8 +277,14 @@ namespace com.weldelia.ee.bytecode
                                 // closure.
                                 gen.math(100, org.objectweb.asm.Type.INT_TYPE);
                                 gen.invokeInstanceMethod(ClassLiteral<MemoClosure>.Value, "itemAt", java.lang.Integer.TYPE);
+                                gen.dup();
+                                LabelInfo memoNullLab = methodref.newLabel("nullItem1_FilterExpr");
+                                gen.ifNull(memoNullLab.label());
                                 gen.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "iterate", new java.lang.Class[0]);
                                 gen.goTo(endLabel);
+                                methodref.placeLabel(memoNullLab);
+                                gen.pop();
+                                gen.goTo(emptyIterLab);
                                 methodref.placeLabel(notMemoLab);
                                 LabelInfo nullLabCheck = methodref.newLabel("nullItem2_FilterExpr");
                                 gen.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "materialize", new java.lang.Class[0]);
