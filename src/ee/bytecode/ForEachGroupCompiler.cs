@@ -126,7 +126,7 @@ namespace com.weldelia.ee.bytecode
                 // The grouping iterator on top of the stack is parked in a local because
                 // SortedGroupIterator must be created and duplicated before its constructor
                 // arguments are pushed.
-                int groupIter = method.allocateLocal(typeof(GroupByIterator));
+                int groupIter = method.allocateLocal(typeof(GroupIterator));
                 gen.storeLocal(groupIter);
                 gen.newInstance(typeof(SortedGroupIterator));
                 gen.dup();
