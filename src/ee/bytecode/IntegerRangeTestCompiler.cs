@@ -219,7 +219,7 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			currentGenerator.push(false);
 			currentMethod.placeLabel(labelDone);
 			currentMethod.releaseLocal(localVariableIndex);
-			currentMethod.releaseLocal(localVariableIndex5);
+			currentMethod.releaseLocal(localVariableIndex2);
 			currentMethod.releaseLocal(localVariableIndex3);
 			currentMethod.releaseLocal(localVariableIndex4);
 			currentMethod.releaseLocal(localVariableIndex5);
