@@ -220,6 +220,10 @@ namespace com.weldelia.ee.bytecode {
 					});
 					generator.checkClass(paramType);
 				}
+				if (i == 0 && prefix0 == false && resultVar >= 0 && convert is net.sf.saxon.expr.PJConverter.Identity) {
+					generator.dup();
+					generator.storeLocal(resultVar);
+				}
 				i++;
 			}
 			// When there are no arguments after the receiver slot, the loop never reaches the
