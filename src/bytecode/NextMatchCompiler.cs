@@ -210,8 +210,12 @@ public override void compileToPush(CompilerService compiler, Expression expressi
 		// Both the built-in and the template paths join here. The locals are released after this
 		// point.
 		currentMethod.placeLabel(applyEnd);
-        currentMethod.releaseLocal(tempVarCount);
-        currentMethod.releaseLocal(tempTunnelVarcount);
+        if (count != 0) {
+            currentMethod.releaseLocal(tempVarCount);
+        }
+        if (tunnelCount != 0) {
+            currentMethod.releaseLocal(tempTunnelVarcount);
+        }
 		currentMethod.releaseLocal(itemVar);
 		currentMethod.releaseLocal(modeTemp);
 		currentMethod.releaseLocal(ruleVar);

@@ -246,9 +246,11 @@ namespace com.weldelia.ee.bytecode {
 				ClassLiteral<XPathContextMajor>.Value
 			});
 			currentMethod.placeLabel(applyEnd);
-			// When there are no actual parameters paramsSlot is still zero, and zero is released
-			// here as well.
-			currentMethod.releaseLocal(paramsSlot);
+			// When there are no actual parameters paramsSlot was never allocated, so it is not
+			// released.
+			if (hasParams != 0) {
+				currentMethod.releaseLocal(paramsSlot);
+			}
 			currentMethod.releaseLocal(tunnelSlot);
 			currentMethod.releaseLocal(itemSlot);
 			currentMethod.releaseLocal(modeSlot);
