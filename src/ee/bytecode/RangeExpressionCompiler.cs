@@ -20,7 +20,7 @@ namespace com.weldelia.ee.bytecode
 		/// </summary>
 		private static bool is64bit(net.sf.saxon.value.IntegerValue[] ibs)
 		{
-			return ibs != null && ibs[0].abs().compareTo(long.MaxValue) <= 0 && ibs[0].abs().compareTo(long.MaxValue) <= 0;
+			return ibs != null && ibs[0].abs().compareTo(long.MaxValue) <= 0 && ibs[1].abs().compareTo(long.MaxValue) <= 0;
 		}
 
 		private static bool is32bit(net.sf.saxon.value.IntegerValue[] ibs)
