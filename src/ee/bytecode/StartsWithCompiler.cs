@@ -77,7 +77,7 @@ namespace com.weldelia.ee.bytecode
 			compiler.compileToPrimitive(arg0, global::ikvm.@internal.ClassLiteral<string>.Value, new global::com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump(cleanup, returnFalse));
 			cleanup.push(global::ikvm.@internal.ClassLiteral<string>.Value);
 			// allow for empty string to be null
-			if (global::net.sf.saxon.value.Cardinality.allowsZero(arg1.getCardinality()))
+			if (global::net.sf.saxon.value.Cardinality.allowsZero(arg0.getCardinality()))
 			{
 				gen.dup();
 				gen.ifNull(returnFalse1.label());
