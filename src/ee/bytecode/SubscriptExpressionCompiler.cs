@@ -186,6 +186,10 @@ namespace com.weldelia.ee.bytecode
 			gen.math(org.objectweb.asm.Opcodes.IAND, org.objectweb.asm.Type.INT_TYPE);
 			gen.ifZCmp(org.objectweb.asm.Opcodes.IFNE, groundedArg2.label());
 
+			// a subscript below 1 selects nothing
+			gen.loadLocal(local2);
+			gen.ifZCmp(org.objectweb.asm.Opcodes.IFLT, popAndReturnEmptySequence.label());
+
 			// local2 plus 1 restores the 1-based position that TailIterator.make expects.
 			gen.loadLocal(local2);
 			gen.push(1);
