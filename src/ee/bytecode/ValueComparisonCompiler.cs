@@ -173,7 +173,7 @@ namespace com.weldelia.ee.bytecode
 						} else {
 							eval.ifNull(!resultWhenEmpty.getBooleanValue() ? returnFalse.label() : returnTrue.label());
 						}
-					} else if (resultWhenEmpty != BooleanValue.FALSE) {
+					} else if (resultWhenEmpty == null || !resultWhenEmpty.getBooleanValue()) {
 						eval.ifNull(returnFalse.label());
 					} else {
 						eval.ifNull(returnTrue.label());
@@ -194,7 +194,7 @@ namespace com.weldelia.ee.bytecode
 						} else {
 							eval.ifNull(!resultWhenEmpty.getBooleanValue() ? returnFalse.label() : returnTrue.label());
 						}
-					} else if (resultWhenEmpty != BooleanValue.FALSE) {
+					} else if (resultWhenEmpty == null || !resultWhenEmpty.getBooleanValue()) {
 						eval.ifNull(returnFalse.label());
 					} else {
 						eval.ifNull(returnTrue.label());
