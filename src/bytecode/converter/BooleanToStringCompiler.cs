@@ -43,8 +43,24 @@ namespace com.weldelia.bytecode.converter
 				throw new java.lang.IllegalArgumentException();
 			}
 			// The operand is compiled as a primitive boolean, so ifTrue below consumes it
-			// directly.
-			compiler.compileToBoolean(operand);
+			// directly; an empty operand is a null item, which leaves through onEmpty.
+			if (allowsEmpty != 0)
+			{
+				LabelInfo notEmpty = method.newLabel("notEmpty");
+				compiler.compileToItem(operand);
+				gen.dup();
+				gen.ifNonNull(notEmpty.label());
+				((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().push(ikvm.@internal.ClassLiteral<net.sf.saxon.value.BooleanValue>.Value);
+				onEmpty.generate(gen);
+				method.placeLabel(notEmpty);
+				((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().pop();
+				gen.checkClass(ikvm.@internal.ClassLiteral<net.sf.saxon.value.BooleanValue>.Value);
+				gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.BooleanValue>.Value, "getBooleanValue", new java.lang.Class[0]);
+			}
+			else
+			{
+				compiler.compileToBoolean(operand);
+			}
 			LabelInfo isTrue = method.newLabel("isTrue");
 			LabelInfo makeitem = method.newLabel("makeitem");
 			LabelInfo castEnd = method.newLabel("castEnd");

@@ -34,7 +34,21 @@ namespace com.weldelia.ee.bytecode.converter
 
 			// Compile the subexpression to actual Java instructions, which leaves its value
 			// on the stack, as an Boolean value)
-			compiler.compileToBoolean(baseExpression);
+			if (isItemEmptyAllowed) {
+				// An empty operand is a null item, which leaves through onEmpty
+				LabelInfo notEmpty = generatedMethod.newLabel("notEmpty");
+				compiler.compileToItem(baseExpression);
+				generator.dup();
+				generator.ifNonNull(notEmpty.label());
+				((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().push(ikvm.@internal.ClassLiteral<BooleanValue>.Value);
+				onEmpty.generate(generator);
+				generatedMethod.placeLabel(notEmpty);
+				((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().pop();
+				generator.checkClass(ikvm.@internal.ClassLiteral<BooleanValue>.Value);
+				generator.invokeInstanceMethod(ikvm.@internal.ClassLiteral<BooleanValue>.Value, "getBooleanValue", new java.lang.Class[0]);
+			} else {
+				compiler.compileToBoolean(baseExpression);
+			}
 
 			LabelInfo elseLabel = generatedMethod.newLabel("isTrue");
 			LabelInfo createLabel = generatedMethod.newLabel("makeitem");
