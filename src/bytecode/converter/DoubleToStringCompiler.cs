@@ -39,17 +39,22 @@ namespace com.weldelia.bytecode.converter
 			GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			int maybeEmpty = Cardinality.allowsZero(castExpression.getCardinality()) ? 1 : 0;
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToStringConverter-Primitive");
-			// When the operand may be empty and the caller did not give an UnwindAndJump, the
-			// operand is compiled as an item and null-checked here rather than refused.
+			// When the operand may be empty and the caller did not give an UnwindAndJump, an
+			// empty operand jumps to a local label and is settled here rather than refused.
 			if (maybeEmpty != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				LabelInfo labelInfo = generatedMethodInfo.newLabel("exit_DoubleToStringPrim");
-				compiler.compileToItem(expressions);
-				// The item is duplicated so that ifNonNull consumes only the copy and the original
-				// remains for the code after the label.
-				generator.dup();
-				generator.ifNonNull(labelInfo.label());
-				// On null, the caller's OnEmpty strategy decides which result takes the place of
+				LabelInfo emptyLabel = generatedMethodInfo.newLabel("empty_DoubleToStringPrim");
+				compiler.compileToPrimitive(expressions, java.lang.Double.TYPE, new OnEmpty.UnwindAndJump(emptyLabel));
+				generator.invokeStaticMethod(typeof(DoubleValue), "doubleToString", new java.lang.Class[]{java.lang.Double.TYPE});
+				if (requiredClass == (java.lang.Class)typeof(string))
+				{
+					generator.invokeInstanceMethod(typeof(java.lang.CharSequence), "toString", new java.lang.Class[0]);
+				}
+				generator.goTo(labelInfo);
+				generatedMethodInfo.placeLabel(emptyLabel);
+				generator.pushNull();
+				// On empty, the caller's OnEmpty strategy decides which result takes the place of
 				// the string.
 				ExpressionCompiler.handleEmptyStringResult(onEmpty, generator, generatedMethodInfo, labelInfo);
 				generatedMethodInfo.placeLabel(labelInfo);

@@ -41,18 +41,23 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToStringConverter-Primitive");
-			// When the cast allows an empty input and the caller gave no jump target, the base is
-			// compiled as an item so that a null result can be tested here rather than unwound
+			// When the cast allows an empty input and the caller gave no jump target, an empty
+			// base jumps to a local label so that it can be settled here rather than unwound
 			// elsewhere.
 			if (num != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				LabelInfo labelInfo = currentMethod.newLabel("exit_DoubleToStringPrim");
-				compiler.compileToItem(baseExpression);
-				// The duplicate is what the null test consumes, so one copy of the item stays on
-				// the stack for the non-empty path.
-				currentGenerator.dup();
-				currentGenerator.ifNonNull(labelInfo.label());
-				// Reached only for a null item; the empty case is settled by the caller's OnEmpty
+				LabelInfo labelInfo2 = currentMethod.newLabel("empty_DoubleToStringPrim");
+				compiler.compileToPrimitive(baseExpression, java.lang.Double.TYPE, new OnEmpty.UnwindAndJump(labelInfo2));
+				currentGenerator.invokeStaticMethod(ClassLiteral<DoubleValue>.Value, "doubleToString", new Class[] { java.lang.Double.TYPE });
+				if (requiredClass == ClassLiteral<java.lang.String>.Value)
+				{
+					currentGenerator.invokeInstanceMethod(ClassLiteral<java.lang.CharSequence>.Value, "toString", new Class[0]);
+				}
+				currentGenerator.goTo(labelInfo);
+				currentMethod.placeLabel(labelInfo2);
+				currentGenerator.pushNull();
+				// Reached only for an empty input; the empty case is settled by the caller's OnEmpty
 				// policy, and both paths then meet at the exit label.
 				ExpressionCompiler.handleEmptyStringResult(onEmpty, currentGenerator, currentMethod, labelInfo);
 				currentMethod.placeLabel(labelInfo);
