@@ -65,7 +65,7 @@ namespace com.weldelia.ee.bytecode.converter
 			LabelInfo isTrue = vInfo.newLabel("isTrue");
 			LabelInfo end = vInfo.newLabel("castBooleanEnd");
 			
-			mv.cast(org.objectweb.asm.Type.LONG_TYPE, org.objectweb.asm.Type.BOOLEAN_TYPE);
+			mv.invokeStaticMethod(ikvm.@internal.ClassLiteral<java.lang.Long>.Value, "signum", new java.lang.Class[] { java.lang.Long.TYPE } );
 			mv.ifTrue(isTrue);
 			mv.push(false);
 			mv.goTo(end);
