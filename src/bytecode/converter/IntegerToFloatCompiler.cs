@@ -54,9 +54,18 @@ namespace com.weldelia.bytecode.converter
 			}
 			else
 			{
-				// This path uses compileToItem and does not consult onEmpty, so any empty handling
-				// relies on the long path.
+				// An empty operand is a null item, which leaves through onEmpty.
 				compiler.compileToItem(operand);
+				if (allowsEmpty != 0)
+				{
+					LabelInfo notEmpty = method.newLabel("notEmpty");
+					gen.dup();
+					gen.ifNonNull(notEmpty.label());
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().push(ikvm.@internal.ClassLiteral<net.sf.saxon.value.IntegerValue>.Value);
+					onEmpty.generate(gen);
+					method.placeLabel(notEmpty);
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().pop();
+				}
 				gen.checkClass(ikvm.@internal.ClassLiteral<net.sf.saxon.value.IntegerValue>.Value);
 				gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.IntegerValue>.Value, "getDoubleValue", new java.lang.Class[]{});
 				gen.cast(Type.DOUBLE_TYPE, Type.FLOAT_TYPE);

@@ -56,6 +56,17 @@ namespace com.weldelia.ee.bytecode.converter
 			else 
 			{
 				compiler.compileToItem(baseExpr);
+				if (allowsEmpty)
+				{
+					// An empty operand is a null item, which leaves through onEmpty
+					LabelInfo notEmpty = compiler.getCurrentMethod().newLabel("notEmpty");
+					mv.dup();
+					mv.ifNonNull(notEmpty.label());
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().push(ikvm.@internal.ClassLiteral<IntegerValue>.Value);
+					onEmpty.generate(mv);
+					compiler.getCurrentMethod().placeLabel(notEmpty);
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().pop();
+				}
 				mv.checkClass(ikvm.@internal.ClassLiteral<IntegerValue>.Value);
 				// Values outside the long range go through a double before becoming a float, so
 				// precision is lost in two steps.
