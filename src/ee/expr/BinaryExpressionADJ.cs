@@ -58,7 +58,7 @@ namespace com.weldelia.ee.expr
 		{
 			// Both operands must unify; a null from the left operand stops before the right is
 			// tried, and the whole result is then null.
-			if (sameClass(source))
+			if (sameClass(source) && op == ((BinaryExpressionADJ) source).op)
 			{
 				BinaryExpressionADJ o = (BinaryExpressionADJ) source;
 				// important() lets wrapper nodes such as casts and cardinality checks be skipped
@@ -81,10 +81,9 @@ namespace com.weldelia.ee.expr
 		
 		public override java.util.Set unifyingBindings(ExpressionADJ source, com.weldelia.ee.optim.RewriteContext rc)
 		{
-			if (sameClass(source))
+			if (sameClass(source) && op == ((BinaryExpressionADJ) source).op)
 			{
-				// Only the operand count and per-operand unification are checked here; the
-				// operator code is not compared.
+				// The operator code and per-operand unification are checked here.
 				java.util.Set bindings = unifyOperandBindings(source, rc);
 				return bindings;
 			}
