@@ -14,6 +14,10 @@ namespace com.weldelia.ee.expr
 		
 		public override net.sf.saxon.expr.Expression unify(ExpressionADJ source, com.weldelia.ee.optim.RewriteContext rc)
 		{
+			if (!(source is BlockADJ))
+			{
+				return null;
+			}
 			// Null when the operand counts differ or any operand fails to unify.
 			net.sf.saxon.expr.Expression[] u = unifyOperands(source, rc);
 			if (u == null)
