@@ -59,7 +59,7 @@ namespace com.weldelia.ee.expr
             // Operands are specialised first and the call is rebuilt by name, leaving the original
             // expression unchanged.
             net.sf.saxon.expr.Expression[] arguments = (net.sf.saxon.expr.Expression[])(object[])optimized.toArray((object[])new net.sf.saxon.expr.Expression[0]);
-            return (net.sf.saxon.expr.Expression)net.sf.saxon.functions.SystemFunction.makeCall(this.sfc.getDisplayName(), this.expr.getRetainedStaticContext(), arguments);
+            return (net.sf.saxon.expr.Expression)net.sf.saxon.functions.SystemFunction.makeCall(this.sfc.getFunctionName().getLocalPart(), this.expr.getRetainedStaticContext(), arguments);
         }
         public override net.sf.saxon.expr.Expression evaluateAgainstBoolean(net.sf.saxon.expr.Expression t, com.weldelia.ee.pattern.PatternOptimizationEE patternOptimization)
         {
