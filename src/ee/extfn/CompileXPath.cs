@@ -211,7 +211,7 @@ public partial class CompileXPath : SystemFunction
             if (!java.lang.String.instancehelper_startsWith(refEQName, "Q{")) {
                 refEQName = "Q{}" + refEQName;
             }
-            if (globalVarNames.contains(refEQName)) {
+            if (globalVarNames.contains(((net.sf.saxon.expr.VariableReference)exp).getVariableName().getClarkName())) {
                 GlobalVariableReference gref = new GlobalVariableReference(((net.sf.saxon.expr.VariableReference)exp).getVariableName());
                 // The new reference takes the retained static context of the node it replaces.
                 gref.setRetainedStaticContext(exp.getRetainedStaticContext());

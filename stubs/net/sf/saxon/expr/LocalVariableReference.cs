@@ -36,7 +36,7 @@ namespace net.sf.saxon.expr
 			return slotNumber;
 		}
 
-		public virtual net.sf.saxon.om.StructuredQName getVariableName()
+		public override net.sf.saxon.om.StructuredQName getVariableName()
 		{
 			throw new net.sf.saxon.trans.XPathException("LocalVariableReference.getVariableName is not available in the engine stand-in");
 		}

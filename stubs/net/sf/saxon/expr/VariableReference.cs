@@ -54,7 +54,7 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("VariableReference.getEQName is not available in the engine stand-in");
 		}
 
-		public virtual string getVariableName()
+		public virtual net.sf.saxon.om.StructuredQName getVariableName()
 		{
 			throw new net.sf.saxon.trans.XPathException("VariableReference.getVariableName is not available in the engine stand-in");
 		}
