@@ -10,7 +10,7 @@ using net.sf.saxon.type;
 
 namespace com.weldelia.ee.extfn
 {
-	public class ExperimentalXPathCompiler : java.lang.Object
+	public partial class ExperimentalXPathCompiler : java.lang.Object
 	{
 		[InnerClass(null, Modifiers.Private | Modifiers.Static)]
 		internal class ProvisionalSEFFunction : UserFunction
