@@ -71,10 +71,12 @@ namespace com.weldelia.ee.extfn
         public static SequenceType fromMap(MapItem typeAsMap)
         {
             java.lang.CharSequence key = "o";
-            String occ = ((StringValue)typeAsMap.get(new StringValue(key))).getStringValue();
-            // Requires a non-empty "o"; maps from makeMap with exactly-one cardinality omit "o",
-            // so this lookup needs the key to be present.
-            int card = Cardinality.fromOccurrenceIndicator(occ[0]);
+            StringValue occValue = (StringValue)typeAsMap.get(new StringValue(key));
+            // Maps from makeMap with exactly-one cardinality omit "o", so an absent key means
+            // exactly one.
+            int card = occValue == null
+                ? StaticProperty.EXACTLY_ONE
+                : Cardinality.fromOccurrenceIndicator(occValue.getStringValue()[0]);
             key = "p";
             String code = ((StringValue)typeAsMap.get(new StringValue(key))).getStringValue();
             // An empty primary code means item().
@@ -91,22 +93,21 @@ namespace com.weldelia.ee.extfn
                     }
                     return SequenceType.makeSequenceType(bt, card);
                 case 'F':
-                    // A bare "F" must carry both "r" and "a", which makeMap writes only for
-                    // constrained function types.
+                    // A bare "F" carries "a" only for constrained function types, and "r" only
+                    // when the result is not item()*; without "a" it means function(*).
                     if (code.Length == 1) {
                         // function(*)
                         MapItem resultItem = (MapItem) (object) typeAsMap.get(new StringValue("r"));
                         ArrayItem args = (ArrayItem) (object) typeAsMap.get(new StringValue("a"));
-
-                        if (!assertionsDisabled && resultItem == null) {
-                            throw new java.lang.AssertionError();
+                        if (args == null) {
+                            return SequenceType.makeSequenceType(AnyFunctionType.getInstance(), card);
                         }
 
                         if (!assertionsDisabled && args == null) {
                             throw new java.lang.AssertionError();
                         }
 
-                        SequenceType result = fromMap(resultItem);
+                        SequenceType result = resultItem == null ? SequenceType.ANY_SEQUENCE : fromMap(resultItem);
                         int argCount = args.arrayLength();
                         SequenceType[] argTypes = new SequenceType[argCount];
                         for (int a = 0; a < argCount; a++) {
