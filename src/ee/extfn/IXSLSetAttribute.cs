@@ -57,8 +57,10 @@ namespace com.weldelia.ee.extfn {
                     }
                 }
             }
-            // Only select is checked for absence; if name is missing it stays null and is still
-            // passed on to type checking and the call.
+            // Both name and select are checked for absence.
+            if (this.name == null) {
+                this.reportAbsence("name");
+            }
             if (this.select == null) {
                 this.reportAbsence("select");
             }
