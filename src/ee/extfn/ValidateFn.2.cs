@@ -360,7 +360,7 @@ namespace com.weldelia.ee.extfn
 				}
 				if (vf.getColumnNumber() != -1)
 				{
-					eMap.initialPut(new StringValue("colummn"), new Int64Value(vf.getColumnNumber()));
+					eMap.initialPut(new StringValue("column"), new Int64Value(vf.getColumnNumber()));
 				}
 				if (vf.getSystemId() != null)
 				{
@@ -414,7 +414,7 @@ namespace com.weldelia.ee.extfn
 					Invalidity inv = (Invalidity)ip.next();
 					if (inv is ValidationFailure)
 					{
-						if (((ValidationFailure)inv).getInvalidNode().Equals(copy))
+						if (copy.Equals(((ValidationFailure)inv).getInvalidNode()))
 						{
 							((ValidationFailure)inv).setInvalidNode(original);
 						}
@@ -450,6 +450,7 @@ namespace com.weldelia.ee.extfn
 			{
 				// Every invalidity is kept, in arrival order, for building the result map.
 				feedback.add(message);
+				errorList.add(message);
 			}
 
 			/// <summary>
