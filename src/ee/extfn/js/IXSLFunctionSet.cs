@@ -145,6 +145,10 @@ namespace com.weldelia.ee.extfn.js {
             {
                 return ((net.sf.saxon.value.AtomicValue)a).getStringValue();
             }
+            if (a is net.sf.saxon.om.Item)
+            {
+                return a;
+            }
             // For other sequences, each item is converted in turn. An empty sequence gives null, a
             // single item gives the item itself, and more than one item gives a list. For example,
             // (1, 2) becomes a list of 1.0 and 2.0.
