@@ -131,10 +131,10 @@ namespace com.weldelia.ee.optim
             while (vits.hasNext())
 			{
                 LocalVariableReference lvr = (LocalVariableReference)vits.next();
-                // When two references share a variable name, the later one replaces the earlier
-                // slot number, so slot numbers can skip values and local_slots can hold fewer
-                // entries than lv.
-                local_slots.put(lvr.getBinding().getVariableQName(), new Integer(slot++));
+                // When two references share a variable name, the first one keeps its slot number
+                // and the later one reuses it, so local_slots can hold fewer entries than lv.
+                if (!local_slots.containsKey(lvr.getBinding().getVariableQName()))
+                    local_slots.put(lvr.getBinding().getVariableQName(), new Integer(slot++));
 			}
 			mode.allocateVariableSlots(global_slots, local_slots, which);
         }
