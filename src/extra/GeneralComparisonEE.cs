@@ -264,6 +264,13 @@ namespace com.weldelia.extra
 							keys1.add(comparisonKey);
 						}
 					}
+					else if (!commonType.equals(net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC) && !net.sf.saxon.type.Type.isComparable(commonType, itemType, false))
+					{
+						string message = "Cannot compare " + commonType + " to " + itemType;
+						net.sf.saxon.trans.XPathException ex = new net.sf.saxon.trans.XPathException(message, "XPTY0004", context);
+						ex.setLocator(this);
+						throw ex;
+					}
 					if (type1 != commonType && others0 != null)
 					{
 						for (int i = 0; i < others0.size(); i++)

@@ -548,6 +548,12 @@ namespace com.weldelia.ee.optim
 				}
 				return compareOneToMany((net.sf.saxon.value.AtomicValue) m1, iter2, context);
 			}
+			if (singletonOperator != net.sf.saxon.expr.parser.Token.FEQ)
+			{
+				iter1.close();
+				iter2.close();
+				return base.effectiveBooleanValue(context);
+			}
 			// Both sides have at least two items. The items already consumed are pushed back so
 			// the join sees each full sequence. For example, (1,2,3) = (4,5) joins (1,2,3) with
 			// (4,5).
