@@ -64,7 +64,7 @@ namespace com.weldelia.ee.optim
 			{
 				ineligibles.put(exp, "this");
 			}
-			else if (exp is TryCatch)
+			if (exp is TryCatch)
 			{
 				// A try/catch subtree stays in place so that errors raised inside it are still
 				// caught; cost 100 still lets ancestors be examined.
