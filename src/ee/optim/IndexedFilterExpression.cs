@@ -166,7 +166,7 @@ namespace com.weldelia.ee.optim
 					letExpression.setRequiredType(getSearchExpression().getStaticType());
 					
 					GeneralComparisonEE comparison = new GeneralComparisonEE(getUseExpression(), 6, new LocalVariableReference(letExpression));
-					Expression expression = comparison.typeCheck(visitor, contextItemType);
+					Expression expression = comparison.typeCheck(visitor, visitor.getConfiguration().makeContextItemStaticInfo(getBaseExpression().getItemType(), false));
 					LetExpression letExpression2 = letExpression;
 					letExpression2.setAction(new FilterExpression(getBaseExpression(), expression));
 					ExpressionTool.copyLocationInfo(this, letExpression);
@@ -216,7 +216,7 @@ namespace com.weldelia.ee.optim
 		{
 			PathMap.PathMapNodeSet pathMapNodeSet2 = getBaseExpression().addToPathMap(pathMap, pathMapNodeSet);
 			getUseExpression().addToPathMap(pathMap, pathMapNodeSet2);
-			getSearchExpression().addToPathMap(pathMap, pathMapNodeSet2);
+			getSearchExpression().addToPathMap(pathMap, pathMapNodeSet);
 			return pathMapNodeSet2;
 		}
 
@@ -291,10 +291,10 @@ namespace com.weldelia.ee.optim
 		public override int computeDependencies()
 		{
 			int baseDependencies = getBaseExpression().getDependencies();
-			int otherDependencies = getUseExpression().getDependencies() | getSearchExpression().getDependencies();
-			// Only the masked bits of the use and search dependencies pass up, because those
-			// operands are evaluated with a focus that this expression supplies.
-			return baseDependencies | (otherDependencies & 993);
+			int otherDependencies = getUseExpression().getDependencies();
+			// Only the masked bits of the use dependencies pass up, because that
+			// operand is evaluated with a focus that this expression supplies.
+			return baseDependencies | getSearchExpression().getDependencies() | (otherDependencies & 993);
 		}
 
 		public override string getExpressionName()
