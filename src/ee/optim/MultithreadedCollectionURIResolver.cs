@@ -85,6 +85,10 @@ namespace com.weldelia.ee.optim
 			private BlockingQueue queue = null;
 
 			/// <summary>
+			/// placeholder queued for a file that delivers no item </summary>
+			private static readonly object noItem = new object();
+
+			/// <summary>
 			/// the number of files at the directory </summary>
 			private int fileCount = 0;
 
@@ -310,15 +314,17 @@ namespace com.weldelia.ee.optim
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				public void run()
 				{
+					Item item = null;
 					try {
 						SequenceIterator files = expander.map(new net.sf.saxon.value.ObjectValue(file));
 						// Items arrive in completion order, not directory order. If parsing
-						// throws, nothing is added, so next() waits on take() for an item that
-						// never comes.
-						outerInstance.queue.add(files.next());
+						// throws or yields nothing, a placeholder is added instead, which next()
+						// skips.
+						item = files.next();
 					} catch (XPathException e) {
 						e.printStackTrace();
 					}
+					outerInstance.queue.add(item != null ? (object)item : noItem);
 				}
 			}
 
@@ -356,7 +362,7 @@ namespace com.weldelia.ee.optim
 				if (position != -1 && position < fileCount) {
 					try {
 						// Blocks until any worker delivers an item.
-						Item queueItem = (Item)queue.take();
+						object taken = queue.take();
 						position++;
 						// Each consumed item frees one slot, so exactly one further file is
 						// submitted, until all files are started.
@@ -366,7 +372,10 @@ namespace com.weldelia.ee.optim
 							nextFile++;
 							threadPool.execute(thread);
 						}
-						return queueItem;
+						if (taken == noItem) {
+							return next();
+						}
+						return (Item)taken;
 					} catch (InterruptedException ex) {
 						// An interrupted wait ends the sequence and stops the pool.
 						position = -1;
