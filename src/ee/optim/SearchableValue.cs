@@ -143,8 +143,12 @@ namespace com.weldelia.ee.optim
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual global::net.sf.saxon.om.GroundedValue subsequence(int start, int length)
 		{
-			// Clamps length so the sublist never runs past end. A negative result, from start
-			// beyond end or a negative length, becomes zero.
+			// Clamps length so the sublist never runs past end. A start beyond end is moved to
+			// end, and a negative length becomes zero.
+			if (start > end)
+			{
+				start = end;
+			}
 			if (length > end - start)
 			{
 				length = end - start;
@@ -153,8 +157,8 @@ namespace com.weldelia.ee.optim
 			{
 				length = 0;
 			}
-			// The result is a view over the backing array. start itself is not range-checked, so a
-			// negative start fails in subList.
+			// The result is a view over the backing array. A negative start is not range-checked,
+			// so it fails in subList.
 			return new global::net.sf.saxon.value.SequenceExtent((global::java.util.List)global::java.util.Arrays.asList((object[])(object)value).subList(start, start + length));
 		}
 
