@@ -177,9 +177,9 @@ using ElementImpl = net.sf.saxon.tree.linked.ElementImpl;
 				// violation is collected in the list.
 				ContextItemStaticInfo info = new ContextItemStaticInfo(AnyItemType.getInstance(), true, false);
 				PostureAndSweep pas = content.getStreamability(false, info, streamabilityViolations);
-				// Any posture other than EMPTY is reported as XTSE3430, and each collected
+				// Any posture other than GROUNDED is reported as XTSE3430, and each collected
 				// violation goes on its own line of the message.
-				if (pas.getPosture() != Posture.EMPTY)
+				if (pas.getPosture() != Posture.GROUNDED)
 				{
 					string msg = "Attribute set " + aSet.getObjectName().getDisplayName() + " is declared streamable but is not actually streamable. ";
 					foreach (string s in streamabilityViolations)
