@@ -78,12 +78,12 @@ namespace com.weldelia.ee.pattern
 		{
 			// The base alone decides whether a name can match, because the upper pattern
 			// constrains an ancestor and not the node itself.
-			return optimizeReduce((object)basePatternADJ.optimizeForName(fingerprint).getLocation());
+			return optimizeReduce((object)basePatternADJ.optimizeForName(fingerprint));
 		}
 
 		public override net.sf.saxon.pattern.Pattern optimizeForType(int type)
 		{
-			return optimizeReduce((object)basePatternADJ.optimizeForType(type).getLocation());
+			return optimizeReduce((object)basePatternADJ.optimizeForType(type));
 		}
 
 		/// <summary>
