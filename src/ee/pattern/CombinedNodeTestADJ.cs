@@ -80,7 +80,7 @@ namespace com.weldelia.ee.pattern
 				   {
 					   return analysis1;
 				   }
-				   return this;
+				   return nodeTest;
 			   }
 			}
 			return nodeTest;
@@ -92,8 +92,8 @@ namespace com.weldelia.ee.pattern
 			{
 			   case 23 :
 			   {
-				   // Operator 23 returns null when either side fails for the type; every other
-				   // case also returns null here.
+				   // Operator 23 returns null when either side fails for the type; otherwise the
+				   // whole test is kept.
 				   if (nodetestADJ1.optimizeForType(i) == null || nodetestADJ2.optimizeForType(i) == null)
 				   {
 					   return null;
@@ -101,7 +101,7 @@ namespace com.weldelia.ee.pattern
 				   break;
 			   }
 			}
-			return null;
+			return nodeTest;
 		}
 
 		#endregion
