@@ -10,21 +10,21 @@ namespace com.weldelia.ee.pattern
 		}
 
 		/// <summary>
-		/// A null side is dropped and the other side is returned; the intersection is rebuilt only
+		/// A null side makes the result null, as nothing can then match; the intersection is rebuilt only
 		/// when both sides survive.
 		/// </summary>
 		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
 		{
 			var temp = this.p1ADJ.optimizeForName(i);
 			var temp2 = this.p2ADJ.optimizeForName(i);
-			return temp == null ? temp2 : temp2 == null ? temp : this.copyLocationInfo(new IntersectPattern(temp, temp2));
+			return temp == null || temp2 == null ? null : this.copyLocationInfo(new IntersectPattern(temp, temp2));
 		}
 
 		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int i)
 		{
 			var temp = this.p1ADJ.optimizeForType(i);
 			var temp2 = this.p2ADJ.optimizeForType(i);
-			return temp == null ? temp2 : temp2 == null ? temp : this.copyLocationInfo(new IntersectPattern(temp, temp2));
+			return temp == null || temp2 == null ? null : this.copyLocationInfo(new IntersectPattern(temp, temp2));
 		}
 
 		/// <summary>
