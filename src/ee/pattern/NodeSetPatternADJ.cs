@@ -19,7 +19,7 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		public override global::net.sf.saxon.pattern.Pattern optimizePattern()
 		{
-			return new BooleanExpressionPattern(new IdentityComparison(new ContextItemExpression(), Token.IS, this.expression));
+			return new BooleanExpressionPattern(new VennExpression(new ContextItemExpression(), Token.INTERSECT, this.expression));
 		}
 	}
 }
