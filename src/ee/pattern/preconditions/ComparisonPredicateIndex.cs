@@ -48,7 +48,7 @@ namespace com.weldelia.ee.pattern.preconditions
 		public virtual void add(Rule r)
 		{
 			ComparisonPredicateIndex.IndexAndRHS ib = maybeIndexable(r);
-			if (ib != null)
+			if (ib != null && ib.values is Literal)
 			{
 				ComparisonPredicateIndex.IndexBase key = ib.ib;
 				ComparisonPredicateIndex.RuleIndex value = (ComparisonPredicateIndex.RuleIndex)indicies.get(key);
@@ -58,7 +58,7 @@ namespace com.weldelia.ee.pattern.preconditions
 					indicies.put(key, value);
 				}
 				// The fixed side is cast to Literal, so an indexable rule must compare against a
-				// literal; any other expression would fail here with a cast exception.
+				// literal; rules comparing against any other expression are skipped above.
 				GroundedValue val =
 					((Literal)ib.values).getValue();
 				UnfailingIterator iter = val.iterate();
