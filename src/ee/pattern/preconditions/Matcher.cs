@@ -46,9 +46,9 @@ namespace com.weldelia.ee.pattern.preconditions
                     net.sf.saxon.expr.Expression tok = (net.sf.saxon.expr.Expression)keys.next();
                     // Several tokens can share one TokenizedValues entry, selected by
                     // tokenizerIndex. The value is split once, and each token's state then tests
-                    // membership in that shared set. The map is keyed by location, while the key
-                    // set holds expressions cast to StringLiteral for the token text.
-                    conditions[((java.lang.Integer)tokC.indicies.get((object)tok.getLocation())).intValue()] = new TokenizingConditionState(this, tokC.collect, tokenizedValues[tokC.tokenizerIndex], ((net.sf.saxon.expr.StringLiteral)tok).getStringValue());
+                    // membership in that shared set. The map is keyed by the expressions, each
+                    // cast to StringLiteral for the token text.
+                    conditions[((java.lang.Integer)tokC.indicies.get((object)tok)).intValue()] = new TokenizingConditionState(this, tokC.collect, tokenizedValues[tokC.tokenizerIndex], ((net.sf.saxon.expr.StringLiteral)tok).getStringValue());
                 }
             }
         }
