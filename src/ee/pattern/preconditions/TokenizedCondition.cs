@@ -72,14 +72,14 @@ public class TokenizedCondition : global::java.lang.Object
   [global::IKVM.Attributes.LineNumberTableAttribute(new byte[] {1, 102, 127, 1, 127, 4, 98})]
   public virtual global::java.util.Map getIndexes()
   {
-    // The map is keyed by right-hand operands in setIndex, but this lookup uses the operand's
-    // location, so a comparison whose key is absent maps to null.
+    // The map is keyed by right-hand operands in setIndex, and this lookup uses the same operand,
+    // so a comparison whose key is absent maps to null.
     global::java.util.HashMap hashMap = new global::java.util.HashMap();
     global::java.util.Iterator iterator = this.uses.iterator();
     while (iterator.hasNext())
     {
       global::net.sf.saxon.expr.Expression expression = (global::net.sf.saxon.expr.Expression) iterator.next();
-      ((global::java.util.Map)hashMap).put((global::java.lang.Object)expression, (global::java.lang.Object)this.indicies.get((global::java.lang.Object)((global::net.sf.saxon.expr.GeneralComparison)expression).getRhsExpression().getLocation()));
+      ((global::java.util.Map)hashMap).put((global::java.lang.Object)expression, (global::java.lang.Object)this.indicies.get((global::java.lang.Object)((global::net.sf.saxon.expr.GeneralComparison)expression).getRhsExpression()));
     }
     return hashMap;
   }
@@ -117,8 +117,8 @@ public class TokenizedCondition : global::java.lang.Object
     if (e is global::net.sf.saxon.expr.GeneralComparison)
     {
       global::net.sf.saxon.expr.Expression rhs = ((global::net.sf.saxon.expr.GeneralComparison)e).getRhsExpression();
-      if (this.uses.contains((global::java.lang.Object)rhs.getLocation()) && this.indicies != null)
-        return ((global::java.lang.Integer)this.indicies.get((global::java.lang.Object)rhs.getLocation())).intValue();
+      if (this.uses.contains((global::java.lang.Object)e) && this.indicies != null)
+        return ((global::java.lang.Integer)this.indicies.get((global::java.lang.Object)rhs)).intValue();
     }
     return -1;
   }
@@ -138,9 +138,9 @@ public class TokenizedCondition : global::java.lang.Object
     {
       global::net.sf.saxon.expr.Expression expression = (global::net.sf.saxon.expr.Expression) iterator.next();
       expressionPresenter.startSubsidiaryElement("value");
-      // The index is looked up by location while setIndex keys by expression; a missing entry is
-      // written as the text "null". setIndex must have run first, or the map is null.
-      expressionPresenter.emitAttribute("index", "" + global::java.lang.String.valueOf(this.indicies.get((global::java.lang.Object)expression.getLocation())));
+      // The index is looked up by expression, as setIndex keys it; a missing entry, or a map not
+      // yet built by setIndex, is written as the text "null".
+      expressionPresenter.emitAttribute("index", "" + global::java.lang.String.valueOf(this.indicies == null ? (global::java.lang.Object)null : this.indicies.get((global::java.lang.Object)expression)));
       expression.export(expressionPresenter);
       expressionPresenter.endElement();
     }
