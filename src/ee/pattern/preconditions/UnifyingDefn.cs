@@ -245,7 +245,7 @@ public class UnifyingDefn : Object
       catch (global::net.sf.saxon.trans.XPathException ex)
       {
         ex.printStackTrace();
-        return true;
+        return false;
       }
     }
     return true;
@@ -265,7 +265,7 @@ public class UnifyingDefn : Object
       catch (global::net.sf.saxon.trans.XPathException ex)
       {
         ex.printStackTrace();
-        return true;
+        return false;
       }
     }
     return true;
