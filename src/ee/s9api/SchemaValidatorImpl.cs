@@ -361,7 +361,7 @@ namespace com.weldelia.ee.s9api
 					break;
 				}
 				Source source = (Source) sourceIterator.next();
-				if (invalidityHandler != null)
+				if (finalDest != null)
 				{
 					XdmDestination xr = new XdmDestination();
 					currentReportGen = processor.getUnderlyingConfiguration().createValidityReporter();
@@ -381,7 +381,7 @@ namespace com.weldelia.ee.s9api
 					// that document's validation ends.
 					currentCompletionAction = new ReportCollectingAction(cr, reports);
 				}
-				Future future = executor.submit(new ValidationTask(this, source, currentReportGen, currentCompletionAction));
+				Future future = executor.submit(new ValidationTask(this, source, finalDest != null ? currentReportGen : invalidityHandler, currentCompletionAction));
 				queue.add(future);
 			}
 			executor.shutdown();
@@ -456,7 +456,14 @@ namespace com.weldelia.ee.s9api
 				}
 				catch (XPathException e)
 				{
-					e.printStackTrace();
+					try
+					{
+						w.close();
+					}
+					catch (XPathException)
+					{
+					}
+					throw new SaxonApiException(e);
 				}
 			}
 		}
