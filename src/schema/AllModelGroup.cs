@@ -189,7 +189,7 @@ namespace com.weldelia.schema
                 // UNBOUNDED is -1, so the comparison is skipped when the base maximum is unbounded
                 // (it is also skipped when the base maximum is 0). Example: base 1..3 and derived
                 // 1..5 fails.
-                if (a.getMaxOccurs() > 0 && a.getMaxOccurs() < b.getMaxOccurs())
+                if (a.getMaxOccurs() > 0 && (b.getMaxOccurs() == -1 || a.getMaxOccurs() < b.getMaxOccurs()))
                 {
                     return "The derived type has a greater maxOccurs (" + b.getMaxOccurs() + ") than the base type (" + a.getMaxOccurs() + ")";
                 }

@@ -169,7 +169,7 @@ namespace com.weldelia.ee.schema
                     return "The derived type has a lower minOccurs (" + derivedParticle.getMinOccurs() + ") than the base type (" + baseParticle.getMinOccurs() + ")";
                 }
                 // A base maxOccurs of -1 (unbounded) or 0 skips this check.
-                if (baseParticle.getMaxOccurs() > 0 && baseParticle.getMaxOccurs() < derivedParticle.getMaxOccurs()) {
+                if (baseParticle.getMaxOccurs() > 0 && (derivedParticle.getMaxOccurs() == -1 || baseParticle.getMaxOccurs() < derivedParticle.getMaxOccurs())) {
                     return "The derived type has a greater maxOccurs (" + derivedParticle.getMaxOccurs() + ") than the base type (" + baseParticle.getMaxOccurs() + ")";
                 }
                 if (derivedGroup is AllModelGroup || derivedGroup is SequenceModelGroup || derivedGroup is ModelGroupDefinition) {
