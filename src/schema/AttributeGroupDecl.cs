@@ -815,8 +815,9 @@ namespace com.weldelia.schema
 				compiler.error("The definition of attribute group " + net.sf.saxon.trans.Err.wrap(compiler.getNamePool().getDisplayName(getFingerprint())) + " is circular", this);
 				return false;
 			case 3:
-			case 4:
 				return true;
+			case 4:
+				return false;
 			}
 		}
 

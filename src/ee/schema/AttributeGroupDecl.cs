@@ -644,8 +644,10 @@ namespace com.weldelia.ee.schema {
             ValidationStatus status = getValidationStatus();
             // Only VALIDATED returns true after real validation work. A group whose fixup failed
             // has already returned false above.
-            if (status == ValidationStatus.VALIDATED || status == ValidationStatus.INVALID) {
+            if (status == ValidationStatus.VALIDATED) {
                 return true;
+            } else if (status == ValidationStatus.INVALID) {
+                return false;
             } else if (status == ValidationStatus.VALIDATING) {
                 compiler.error("The definition of attribute group " +
                         Err.wrap(getAttributeGroupName().getDisplayName()) + " is circular", this);
@@ -688,7 +690,7 @@ namespace com.weldelia.ee.schema {
                         if (ok) {
                             AttributeDecl d = (AttributeDecl) u.getTarget();
                             SimpleType type = d.getSimpleType();
-                            if (type.isAtomicType() && type.getFingerprint() != XsIdFingerprint &&
+                            if (type.isAtomicType() &&
                                     th.isSubType((AtomicType) type, BuiltInAtomicType.ID)) {
                                 // More than one ID attribute is an error only under language
                                 // version 10. idAtt is updated anyway, so the error names the two
