@@ -1034,7 +1034,9 @@ namespace com.weldelia.schema
 			if (member != this) {
 				// The member is fixed up first so that its head references are resolved before
 				// isValidlySubstitutable follows them through getTarget.
-				member.fixup(compiler);
+				if (!member.fixup(compiler)) {
+					return;
+				}
 				msg = member.isValidlySubstitutable(this);
 				if (msg != null) {
 					bool isError = false;

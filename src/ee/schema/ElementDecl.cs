@@ -370,7 +370,10 @@ namespace com.weldelia.ee.schema
 					// if the member has failed to fixup, then don't process substitutability, return to
 					// the caller and let them complain.
 					
-					member.fixup(compiler);
+					if (!member.fixup(compiler))
+					{
+						return ;
+					}
 					
 					// this node cannot function as the head of a substitution group unless there is a valid derivation method
 					
