@@ -38,9 +38,9 @@ namespace com.weldelia.schema
 				facet = baseType.getFacet(ikvm.@internal.ClassLiteral<LengthFacet>.Value);
 				if (facet != null)
 				{
-					// A length facet on the base pins this facet: base length 4 allows only
-					// minLength 4.
-					if (requiredLength != facet.toLong())
+					// A minLength greater than the base type's length is rejected: base length 4
+					// allows minLength 4 or less.
+					if (requiredLength > facet.toLong())
 					{
 						net.sf.saxon.type.SchemaException schemaException2 = new net.sf.saxon.type.SchemaException("In a type derived by restriction, the minLength facet conflicts with the length of the base type");
 						throw schemaException2;

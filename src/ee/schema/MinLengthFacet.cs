@@ -57,8 +57,8 @@ namespace com.weldelia.ee.schema
 			Facet facet2 = userSimpleType.getFacet(ClassLiteral<LengthFacet>.Value);
 			if (facet2 != null)
 			{
-				// Any minLength other than the base type's length is rejected before the walk.
-				if (requiredLength != facet2.toLong())
+				// A minLength greater than the base type's length is rejected before the walk.
+				if (requiredLength > facet2.toLong())
 				{
 					throw new SchemaException("In a type derived by restriction, the minLength facet conflicts with the length of the base type");
 				}
