@@ -261,7 +261,7 @@ namespace com.weldelia.schema
 				}
 			}
 			// For every global element in the map, any substitution-group member whose name maps
-			// to a different declaration must match the head's type and type table.
+			// to a different declaration must match the member's type and type table.
 			enumerator = map.valueIterator();
 			while (enumerator.hasNext())
 			{
@@ -275,14 +275,14 @@ namespace com.weldelia.schema
 						ElementDecl elementDecl4 = (ElementDecl)map.get(elementDecl3.getFingerprint());
 						if (elementDecl4 != null && elementDecl4 != elementDecl3)
 						{
-							if (!elementDecl2.getType().isSameType(elementDecl4.getType()))
+							if (!elementDecl3.getType().isSameType(elementDecl4.getType()))
 							{
 								string text4 = new StringBuilder().append("An element ").append(Err.wrap((CharSequence)elementDecl3.getDisplayName(), Err.ELEMENT)).append(" appears in the content model both as a local element and also as ").append("a member of the substitution group of element ").append(Err.wrap((CharSequence)elementDecl2.getDisplayName(), Err.ELEMENT)).append(", and the two element declarations have different types. ").append("This violates the constraint 'Element Declarations Consistent'.").toString();
 								compiler.error(text4, this);
 								setValidationStatus(4);
 								return false;
 							}
-							if (!elementDecl2.hasSameTypeTable(elementDecl4))
+							if (!elementDecl3.hasSameTypeTable(elementDecl4))
 							{
 								string text5 = new StringBuilder().append("An element ").append(Err.wrap((CharSequence)elementDecl3.getDisplayName(), Err.ELEMENT)).append(" appears in the content model both as a local element and also as ").append("a member of the substitution group of element ").append(Err.wrap((CharSequence)elementDecl2.getDisplayName(), Err.ELEMENT)).append(", and the two element declarations have different type alternatives. ").append("This violates the constraint 'Element Declarations Consistent'.").toString();
 								compiler.error(text5, this);

@@ -217,7 +217,7 @@ namespace com.weldelia.ee.schema {
                 }
             }
             // Substitution-group pass. For each global head in the map, a member that also appears
-            // here through a different declaration object must match the head's type and type
+            // here through a different declaration object must match the member's type and type
             // table.
             iter = map.valueIterator();
             while (iter.hasNext()) {
@@ -231,7 +231,7 @@ namespace com.weldelia.ee.schema {
                         // needs no comparison.
                         if (((local != null) 
                                     && !object.ReferenceEquals(local, member))) {
-                            if (!head.getType().isSameType(local.getType())) {
+                            if (!member.getType().isSameType(local.getType())) {
                                 string message = new java.lang.StringBuilder().append("An element ").append(net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(member.getDisplayName()), 1)).append(" appears in the content model both as a local element and also as a member of the subs" +
                                             "titution group of element ").append(net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(head.getDisplayName()), 1)).append(", and the two element declarations have different types. This violates the cons" +
                                             "traint \'Element Declarations Consistent\'.").toString();
@@ -241,7 +241,7 @@ namespace com.weldelia.ee.schema {
                                 setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                                 return false;
                             }
-                            if (!head.hasSameTypeTable(local)) {
+                            if (!member.hasSameTypeTable(local)) {
                                 string message = new java.lang.StringBuilder().append("An element ").append(net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(member.getDisplayName()), 1)).append(" appears in the content model both as a local element and also as a member of the subs" +
                                             "titution group of element ").append(net.sf.saxon.trans.Err.wrap(java.lang.CharSequence.Cast(head.getDisplayName()), 1)).append(", and the two element declarations have different type alternatives. This viol" +
                                             "ates the constraint \'Element Declarations Consistent\'.").toString();
