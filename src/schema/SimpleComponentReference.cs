@@ -203,15 +203,15 @@ namespace com.weldelia.schema{
             /// <summary>
             /// Maps occurrence bounds to a cardinality. For example, (0, UNBOUNDED) gives
             /// ALLOWS_ZERO_OR_MORE, (1, 5) gives ALLOWS_ONE_OR_MORE and (0, 1) gives
-            /// ALLOWS_ZERO_OR_ONE. With a repeating maximum, any minOccurs other than 1, including
-            /// 2, gives ALLOWS_ZERO_OR_MORE.
+            /// ALLOWS_ZERO_OR_ONE. With a repeating maximum, a minOccurs of 1 or more, including 2,
+            /// gives ALLOWS_ONE_OR_MORE, and 0 gives ALLOWS_ZERO_OR_MORE.
             /// </summary>
             public static int computeParticleCardinality(int minOccurs, int maxOccurs)
             {
                 // UNBOUNDED is -1, so it has to be tested separately from the "> 1" check.
                 if (maxOccurs == UNBOUNDED || maxOccurs > 1)
                 {
-                    if (minOccurs == 1)
+                    if (minOccurs >= 1)
                     {
                         return StaticProperty.ALLOWS_ONE_OR_MORE;
                     }

@@ -92,10 +92,10 @@ namespace com.weldelia.ee.schema
 			// and yields 0.
 			if (maxOccurs == -1 || maxOccurs > 1)
 			{
-				if (minOccurs == 1)
+				if (minOccurs >= 1)
 				{
-					// Repeating with minOccurs 1, for example (1, -1) or (1, 5), gives this code.
-					// Every other minOccurs, including 0 and 2, gives the next one.
+					// Repeating with minOccurs 1 or more, for example (1, -1), (1, 5) or (2, -1), gives this code.
+					// A minOccurs of 0 gives the next one.
 					return 49152;
 				}
 				return 57344;
