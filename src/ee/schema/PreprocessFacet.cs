@@ -96,7 +96,7 @@ return "preprocess";
 			net.sf.saxon.sxpath.XPathDynamicContext dc = cond.createDynamicContext();
 			// The reverse expression only gets the input bound as a variable when this check
 			// passes; otherwise it is evaluated with no value variable set.
-			if (this.action.getValueVariable() != null)
+			if (rb.getValueVariable() != null)
 {
 				dc.setVariable(rb.getValueVariable(), new StringValue(input));
 			}
