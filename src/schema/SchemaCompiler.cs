@@ -249,8 +249,11 @@ public class SchemaCompiler : net.sf.saxon.type.ISchemaCompiler {
             retainSchemaComponents(mergedSchema);
         } else {
             preparedSchema = mergedSchema;
-            mergedSchema.validate(this);
+            bool ok = mergedSchema.validate(this);
             preparedSchema = null;
+            if (!ok) {
+                throw new SchemaException("The schema is invalid");
+            }
         }
     }
 

@@ -266,8 +266,12 @@ namespace com.weldelia.ee.schema
 			else
 			{
 				preparedSchema = mergedSchema;
-				mergedSchema.validate(this);
+				bool ok = mergedSchema.validate(this);
 				preparedSchema = null;
+				if (!ok)
+				{
+					throw new SchemaException("The schema is invalid");
+				}
 			}
 		}
 
@@ -738,7 +742,7 @@ namespace com.weldelia.ee.schema
 			// NOTE: we don't need to form relativized versions of the URIs because
 			// we are always starting at the same point. The same will be true if we allow command
 			// line parameters to specify the schema locations.
-			documentsAlreadyRead.put(systemId + "##" + schema.getTargetNamespace(), schema);
+			documentsAlreadyRead.put(systemId + "##" + (schema == null ? null : schema.getTargetNamespace()), schema);
 		}
 
 		/// <summary>Get an XSDSchema object for a schema module that has already been read</summary>
