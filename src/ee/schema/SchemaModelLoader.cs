@@ -946,7 +946,7 @@ namespace com.weldelia.ee.schema
                         loader.fixups.add(new Fixup(loader, complexType, stc, FIXUP_COMPLEX_TYPE_SIMPLE_TYPE));
                     }
                 }
-                if (localName2 == null)
+                if (attributes.getValue("", "name") == null)
                 {
                     loader.schema.addAnonymousType(complexType);
                 }
@@ -2195,7 +2195,7 @@ namespace com.weldelia.ee.schema
                         }
                     }
                 }
-                if (localName2 == null)
+                if (attributes.getValue("", "name") == null)
                 {
                     loader.schema.addAnonymousType(simpleType);
                 }
