@@ -173,7 +173,7 @@ namespace com.weldelia.ee.schema
             java.util.Iterator prefixes = resolver.iteratePrefixes();
             while (prefixes.hasNext()) {
                 String prefix = (String)prefixes.next();
-                String uri = resolver.getURIForPrefix(prefix, false);
+                String uri = resolver.getURIForPrefix(prefix, true);
                 declareNamespace(prefix, uri);
             }
         }
