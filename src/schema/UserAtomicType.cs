@@ -271,7 +271,7 @@ namespace com.weldelia.schema
 		[LineNumberTable(181)]
 		public virtual bool isOrdered(bool optimistic)
 		{
-			return ((AtomicType)this.getPrimitiveItemType()).isOrdered(false);
+			return ((AtomicType)this.getPrimitiveItemType()).isOrdered(optimistic);
 		}
 
 		public virtual bool isAbstract()

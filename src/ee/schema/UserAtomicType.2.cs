@@ -199,7 +199,7 @@ namespace com.weldelia.ee.schema
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public virtual bool isOrdered(bool optimistic)
 		{
-			return this.getPrimitiveItemType().isOrdered(false);
+			return this.getPrimitiveItemType().isOrdered(optimistic);
 		}
 		
 		public virtual bool isAbstract()

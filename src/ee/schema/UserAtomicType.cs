@@ -257,8 +257,7 @@ namespace com.weldelia.ee.schema
 
 		public virtual bool isOrdered(bool optimistic)
 		{
-			// The optimistic argument is ignored and false is always passed on.
-			return this.getPrimitiveItemType().isOrdered(false);
+			return this.getPrimitiveItemType().isOrdered(optimistic);
 		}
 
 		public virtual bool isAbstract()
