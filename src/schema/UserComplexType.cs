@@ -3669,6 +3669,10 @@ namespace com.weldelia.schema
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool fixup(SchemaCompiler compiler)
 		{
+			if (this.getFixupStatus() == 4)
+			{
+				return false;
+			}
 			if (this.getFixupStatus() == 0)
 			{
 				this.setFixupStatus(2);

@@ -2679,6 +2679,10 @@ namespace com.weldelia.ee.schema
 		})]
 		public override bool fixup(SchemaCompiler compiler)
 		{
+			if (getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
+			{
+				return false;
+			}
 			if (getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.UNVALIDATED)
 			{
 				setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
@@ -3280,8 +3284,11 @@ namespace com.weldelia.ee.schema
 					if (complexType is UserComplexType)
 					{
 						AttributeWildcard attributeWildcard = ((UserComplexType)complexType).getAttributeGroup().getLocalAttributeWildcard();
-						// Assumes a local wildcard exists; if getLocalAttributeWildcard returns
-						// null this call fails.
+						// A type with no local wildcard gives the empty sequence.
+						if (attributeWildcard == null)
+						{
+							return EmptySequence.getInstance();
+						}
 						return attributeWildcard.getComponentAsFunction();
 					}
 					return EmptySequence.getInstance();
@@ -3363,10 +3370,10 @@ namespace com.weldelia.ee.schema
 					return new StringValue(java.lang.CharSequence.Cast(name));
 				}
 				case "particle":
-					if (complexType.getVariety() == 3 || complexType.getVariety() == 2)
+					if ((complexType.getVariety() == 3 || complexType.getVariety() == 2) && complexType is UserComplexType && ((UserComplexType)complexType).getParticle() != null)
 					{
-						// For mixed or element-only content, this reads the effective particle and
-						// assumes it is not null and the type is UserComplexType.
+						// For mixed or element-only content, this reads the effective particle of
+						// a UserComplexType when it has one.
 						return ((UserComplexType)complexType).getParticle().getComponentAsFunction();
 					}
 					return EmptySequence.getInstance();
