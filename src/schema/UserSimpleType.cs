@@ -450,7 +450,7 @@ namespace com.weldelia.schema
 						break;
 					case 558:
 						patternFacet = new PatternFacet(config);
-						patternFacet.setValue("\\i\\c+");
+						patternFacet.setValue("\\i\\c*");
 						arrayList.add(patternFacet);
 						break;
 					case 559:
@@ -458,7 +458,7 @@ namespace com.weldelia.schema
 					case 561:
 					case 563:
 						patternFacet = new PatternFacet(config);
-						patternFacet.setValue("\\i\\c+");
+						patternFacet.setValue("\\i\\c*");
 						arrayList.add(patternFacet);
 						patternFacet = new PatternFacet(config);
 						// These fingerprints carry two patterns, and a value must satisfy both.

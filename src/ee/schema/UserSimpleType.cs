@@ -901,7 +901,7 @@ namespace com.weldelia.ee.schema
             case 558:
             {
               PatternFacet mmf = new PatternFacet(config);
-              mmf.setValue("\\i\\c+");
+              mmf.setValue("\\i\\c*");
               facets.add((object) mmf);
               break;
             }
@@ -912,7 +912,7 @@ namespace com.weldelia.ee.schema
             case 563:
             {
               PatternFacet mmf = new PatternFacet(config);
-              mmf.setValue("\\i\\c+");
+              mmf.setValue("\\i\\c*");
               facets.add((object) mmf);
               mmf = new PatternFacet(config);
               mmf.setValue("[\\i-[:]][\\c-[:]]*");
