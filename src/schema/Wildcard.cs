@@ -223,10 +223,6 @@ namespace com.weldelia.schema
 				throw new java.lang.IllegalStateException("Invalid wildcard");
 			}
 			
-			if (result.allowedNamespaces != null && result.allowedNamespaces.isEmpty())
-			{
-				result.allowedNamespaces = null;
-			}
 			// An empty exclusion set excludes nothing, so it is reset to null to keep allowsAny()
 			// true.
 			if (result.disallowedNamespaces != null && result.disallowedNamespaces.isEmpty())

@@ -180,12 +180,8 @@ namespace com.weldelia.ee.schema
 					}
 				}
 			}
-			// An empty allowed set would mean "nothing", but here it is turned back into null.
-			// With the disallowed set also null, the result then reads as ##any.
-			if (result.allowedNamespaces != null && result.allowedNamespaces.isEmpty())
-			{
-				result.allowedNamespaces = null;
-			}
+			// An empty allowed set is kept, because it means no namespace matches; null would read
+			// as ##any.
 			// An empty exclusion list is equivalent to ##any, so it is normalised to null. For
 			// example, the union of not{a} and {a} becomes ##any.
 			if (result.disallowedNamespaces != null && result.disallowedNamespaces.isEmpty())
