@@ -319,11 +319,12 @@ namespace com.weldelia.fsa
 			}
 		}
 		
-		// A counted state is only unconditionally final when its minimum is zero or no count
-		// applies; a minimum of 1 or more makes it final only once the count is reached.
+		// A counted state is only unconditionally final when its minimum is at most 1 (entering it
+		// counts one occurrence) or no count applies; a minimum of 2 or more makes it final only
+		// once the count is reached.
 		public virtual bool isFinalState()
 		{
-			return this.isFinal && this.min < 1;
+			return this.isFinal && this.min < 2;
 		}
 		
 		public virtual bool isConditionallyFinalState()

@@ -575,10 +575,10 @@ namespace com.weldelia.schema.fsa
 
 		public virtual bool isFinalState()
 		{
-			// A state marked final with a minimum of 1 or more is only conditionally final: the
-			// counter must reach min first. A min of -1 means there is no counter, and 0 means the
-			// counter has no lower bound, so both count as final here.
-			return this.finalState && this.min < 1;
+			// A state marked final with a minimum of 2 or more is only conditionally final: the
+			// counter must reach min first. A min of -1 means there is no counter, 0 means the
+			// counter has no lower bound, and 1 is reached on entry, so all count as final here.
+			return this.finalState && this.min < 2;
 		}
 
 		public virtual bool isConditionallyFinalState()

@@ -353,7 +353,7 @@ namespace com.weldelia.ee.schema.fsa
 			// A counting state with min of 2 or more is never fully final here, even if finalState
 			// is set. It then shows as conditionally final, "(F?)", because
 			// isConditionallyFinalState ignores min.
-			return finalState && min < 1;
+			return finalState && min < 2;
 		}
 
 		/// <summary>Indicate whether this is a "conditional final state", that is, a state that is
