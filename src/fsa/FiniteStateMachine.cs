@@ -329,7 +329,7 @@ namespace com.weldelia.fsa
             if (sub.initialState.isFinalState() && sub.initialState.getMinOccurs() <= 0)
             {
                 derivedFinalStates.add(sub.initialState);
-                if (!@base.initialState.isFinalState() || sub.initialState.getMinOccurs() > 0)
+                if (!@base.initialState.isFinalState() || @base.initialState.getMinOccurs() > 0)
                 {
                     return "The derived type permits empty content, but the base type does not";
                 }

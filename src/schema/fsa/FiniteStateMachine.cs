@@ -282,7 +282,7 @@ namespace com.weldelia.schema.fsa
 			if (sub.initialState.isFinalState() && sub.initialState.getMinOccurs() <= 0)
 			{
 				hashSet.add(sub.initialState);
-				if (!@base.initialState.isFinalState() || sub.initialState.getMinOccurs() > 0)
+				if (!@base.initialState.isFinalState() || @base.initialState.getMinOccurs() > 0)
 				{
 					return "The derived type permits empty content, but the base type does not";
 				}

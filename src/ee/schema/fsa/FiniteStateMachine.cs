@@ -207,9 +207,9 @@ namespace com.weldelia.ee.schema.fsa
             HashSet<State> finalStates = new HashSet<State>();
             if (sub.initialState.isFinalState() && sub.initialState.getMinOccurs() <= 0) {
                 finalStates.Add(sub.initialState);
-                // Inside this branch sub's minOccurs is already known to be at most 0, so only
-                // base's final flag decides the result.
-                if (!@base.initialState.isFinalState() || sub.initialState.getMinOccurs() > 0) {
+                // Inside this branch sub's minOccurs is already known to be at most 0, so base's
+                // final flag and base's minOccurs decide the result.
+                if (!@base.initialState.isFinalState() || @base.initialState.getMinOccurs() > 0) {
                     return "The derived type permits empty content, but the base type does not";
                 }
             }
