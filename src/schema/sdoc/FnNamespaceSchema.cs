@@ -68,8 +68,7 @@ namespace com.weldelia.schema.sdoc
             // The generated id is the Clark name of the fingerprint, so each element's id is
             // unique within the pool.
             group.setGeneratedId(pool.getClarkName(group.getFingerprint()));
-            // group has no type reference, and group-type is never attached to it, so its content
-            // is not constrained by group-type.
+            group.setTypeReference(new TypeReference(groupType.getFingerprint(), config, null));
             child.setTarget(group);
             fns.addElementDecl(group);
 

@@ -69,6 +69,7 @@ namespace com.weldelia.ee.schema.sdoc
 			ElementDecl groupDecl = new ElementDecl(config, true, null);
 			groupDecl.setElementName(new StructuredQName("fn", NamespaceConstant.FN, "group"));
 			groupDecl.setGeneratedId((groupDecl.getComponentName()).getClarkName());
+			groupDecl.setTypeReference(new TypeReference(groupType.getFingerprint(), config, null));
 			((ElementParticle)particle).setTarget(groupDecl);
 			psch.addElementDecl(groupDecl);
 			
