@@ -204,6 +204,10 @@ namespace com.weldelia.ee.schema.sdoc
 					this.attributeUse.setLocator(this);
 				}
 			}
+			else if (!this.isReference)
+			{
+				this.error("Either the @name or the @ref attribute must be supplied");
+			}
 			text3 = attributeCollection.getValue("", "ref");
 			if (text3 != null)
 			{
@@ -232,9 +236,9 @@ namespace com.weldelia.ee.schema.sdoc
 				this.attributeUse.setTargetComponentName(structuredQName);
 			}
 			text3 = attributeCollection.getValue("", "default");
-			// structuredQName is null when neither @name nor @ref is present, so reaching this
-			// with @default alone would dereference null. Defaults on xsi attributes are ignored.
-			if (text3 != null && !structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance"))
+			// structuredQName is null when neither @name nor @ref is present, and then there is
+			// nothing to attach the default to. Defaults on xsi attributes are ignored.
+			if (text3 != null && (structuredQName == null || !structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance")))
 			{
 				ValueConstraint valueConstraint = new ValueConstraint(ValueConstraint.Variety.DEFAULT, text3);
 				if (this.attributeUse != null)
@@ -252,7 +256,7 @@ namespace com.weldelia.ee.schema.sdoc
 			// default constraint.
 			if (text3 != null)
 			{
-				if (attributeCollection.getValue("", "default") != null && !structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance"))
+				if (attributeCollection.getValue("", "default") != null && (structuredQName == null || !structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance")))
 				{
 					this.mutuallyExclusiveAttributes("fixed", "default");
 				}
