@@ -335,10 +335,13 @@ namespace com.weldelia.sdoc {
 				if (isRef) {
 					error("An attribute group redefinition must not be a reference");
 				}
+				if (attributeGroupDecl == null) {
+					// already reported as an error
+					return ;
+				}
 				
-				// This runs even when isRef is true, in which case attributeGroupDecl is null and
-				// this call fails. A group that refers to itself finds the original through the
-				// self-reference. Otherwise the original is looked up by the same name below.
+				// A group that refers to itself finds the original through the self-reference.
+				// Otherwise the original is looked up by the same name below.
 				AttributeGroupDecl car = patchUpSelfReferences(attributeGroupDecl.getLocalAttributeGroupReferences(), attributeGroupDecl.getFingerprint(), null);
 				// The redefinition level is one above the level of the group being redefined. For
 				// example, redefining a level-0 original gives level 1.

@@ -317,6 +317,11 @@ namespace com.weldelia.schema.sdoc
 					{
 						this.error("An attribute group redefinition must not be a reference");
 					}
+					if (this.attributeGroupDecl == null)
+					{
+						// already reported as an error
+						return;
+					}
 					// With a self-reference, the level is one more than the deepest original group
 					// that was found; otherwise it is one more than the group of the same name in
 					// the external schema.

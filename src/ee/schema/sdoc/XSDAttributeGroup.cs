@@ -348,6 +348,11 @@ namespace com.weldelia.ee.schema.sdoc
                 {
                     error("An attribute group redefinition must not be a reference");
                 }
+                if (attributeGroupDecl == null)
+                {
+                    // already reported as an error
+                    return;
+                }
 
                 AttributeGroupDecl prevdecl =
                     patchUpSelfReferences(attributeGroupDecl.getLocalAttributeGroupReferences(), attributeGroupDecl.getAttributeGroupName(),
