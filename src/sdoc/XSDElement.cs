@@ -373,12 +373,11 @@ namespace com.weldelia.sdoc
 				}
 				else
 				{
-					// With no maxOccurs attribute, the maximum takes the minimum's value when it
-					// is positive. For example, minOccurs=3 gives maxOccurs=3, and minOccurs=0
-					// gives 1.
+					// With no maxOccurs attribute, the maximum is 1, so minOccurs=3 without
+					// maxOccurs is reported below.
 					if (minOccurs > 0)
 					{
-						this.elementParticle.setMaxOccurs(minOccurs);
+						this.elementParticle.setMaxOccurs(1);
 					}
 					else
 					{
@@ -560,14 +559,15 @@ namespace com.weldelia.sdoc
 					break;
 				}
 				}
-				// This builds a fresh default alternative that uses the declaration type, but it
-				// is assigned only to a local variable and never added to the element.
-				if (typeAlternative != null && typeAlternative.getCondition() != null)
-				{
-					com.weldelia.config.EnterpriseConfiguration configuration = (com.weldelia.config.EnterpriseConfiguration)this.getConfiguration();
-					typeAlternative = new com.weldelia.schema.TypeAlternative(configuration, (net.sf.saxon.sxpath.XPathExpression)null, (string)null);
-					typeAlternative.setTypeReference(new com.weldelia.schema.TypeReference(this.element.getTypeFingerprint(), configuration, this.element));
-				}
+			}
+			// When the last alternative has a test, a default alternative with the declaration
+			// type is added after it.
+			if (typeAlternative != null && typeAlternative.getCondition() != null)
+			{
+				com.weldelia.config.EnterpriseConfiguration configuration = (com.weldelia.config.EnterpriseConfiguration)this.getConfiguration();
+				typeAlternative = new com.weldelia.schema.TypeAlternative(configuration, (net.sf.saxon.sxpath.XPathExpression)null, (string)null);
+				typeAlternative.setTypeReference(new com.weldelia.schema.TypeReference(this.element.getTypeFingerprint(), configuration, this.element));
+				this.element.addTypeAlternative(typeAlternative);
 			}
 		}
 

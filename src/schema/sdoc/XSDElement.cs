@@ -402,12 +402,11 @@ namespace com.weldelia.schema.sdoc
                 }
                 else
                 {
-                    // When maxOccurs is absent, it is set to minOccurs when that is positive, and
-                    // to 1 otherwise. For example, minOccurs="3" gives maxOccurs 3, and
-                    // minOccurs="0" gives maxOccurs 1.
+                    // When maxOccurs is absent, it is 1, so minOccurs="3" without maxOccurs is
+                    // reported below.
                     if (minOccurs > 0)
                     {
-                        this.elementParticle.setMaxOccurs(minOccurs);
+                        this.elementParticle.setMaxOccurs(1);
                     }
                     else
                     {
@@ -585,13 +584,14 @@ namespace com.weldelia.schema.sdoc
                             break;
                         }
                 }
-                if (typeAlternative != null && typeAlternative.getCondition() != null)
-                {
-                    EnterpriseConfiguration configuration = (EnterpriseConfiguration)this.getConfiguration();
-                    typeAlternative = new TypeAlternative(configuration, (net.sf.saxon.sxpath.XPathExpression)null, (string)null);
-                    typeAlternative.setTypeReference(new TypeReference(this.element.getTypeFingerprint(), configuration, (javax.xml.transform.SourceLocator)this.element));
-                    typeAlternative.setLocator(this);
-                }
+            }
+            if (typeAlternative != null && typeAlternative.getCondition() != null)
+            {
+                EnterpriseConfiguration configuration = (EnterpriseConfiguration)this.getConfiguration();
+                typeAlternative = new TypeAlternative(configuration, (net.sf.saxon.sxpath.XPathExpression)null, (string)null);
+                typeAlternative.setTypeReference(new TypeReference(this.element.getTypeFingerprint(), configuration, (javax.xml.transform.SourceLocator)this.element));
+                typeAlternative.setLocator(this);
+                this.element.addTypeAlternative(typeAlternative);
             }
         }
 

@@ -374,7 +374,7 @@ namespace com.weldelia.ee.schema.sdoc
                 }
                 else {
                     if (min > 0) {
-                        this.elementParticle.setMaxOccurs(min);
+                        this.elementParticle.setMaxOccurs(1);
                     } else {
                         this.elementParticle.setMaxOccurs(1);
                     }
@@ -593,16 +593,17 @@ namespace com.weldelia.ee.schema.sdoc
                     }
                     
                 }
-                if (determinator != null && determinator.getCondition() != null) {
-                    EnterpriseConfiguration config = (EnterpriseConfiguration)this.getConfiguration();
-                    determinator = new TypeAlternative(config, null, null);
-                    int fing = this.element.getTypeFingerprint();
-                    if (fing == -1) {
-                        fing = 572;
-                    }
-                    determinator.setTypeReference(new TypeReference(fing, config, this.element));
-                    determinator.setLocator(this);
+            }
+            if (determinator != null && determinator.getCondition() != null) {
+                EnterpriseConfiguration config = (EnterpriseConfiguration)this.getConfiguration();
+                determinator = new TypeAlternative(config, null, null);
+                int fing = this.element.getTypeFingerprint();
+                if (fing == -1) {
+                    fing = 572;
                 }
+                determinator.setTypeReference(new TypeReference(fing, config, this.element));
+                determinator.setLocator(this);
+                this.element.addTypeAlternative(determinator);
             }
         }
         
