@@ -300,7 +300,7 @@ namespace com.weldelia.schema.sdoc
 			}
 			if (targetNS != null)
 			{
-				if (referrer is XSDInclude || referrer is XSDRedefine)
+				if (referrer is XSDInclude || referrer is XSDRedefine || referrer is XSDOverride)
 				{
 					string parentNS = referrer.getXSDSchema().getTargetNamespace();
 					// On a mismatch, returning here skips every later attribute (extensions, id,

@@ -276,7 +276,7 @@ namespace com.weldelia.ee.schema.sdoc
                 // An included or redefined document that declares a namespace must match the
                 // includer's; on mismatch the method returns early, leaving every later attribute,
                 // including id, unprocessed.
-                if (referrer is XSDInclude || referrer is XSDRedefine)
+                if (referrer is XSDInclude || referrer is XSDRedefine || referrer is XSDOverride)
                 {
                     string includingNamespace = referrer.getXSDSchema().getTargetNamespace();
                     if (!string.Equals(includingNamespace, targetNs))
