@@ -304,13 +304,17 @@ namespace com.weldelia.sdoc {
 			// With no simpleType child, the content type derives from the complex type's base. It
 			// is built from whatever base fingerprint the complex type holds, even when base was
 			// missing.
-			if (!foundSimple) {
+			if (!foundSimple && complexType != null && simpleTypeDef != null) {
 				TypeReference typeRef = new TypeReference(complexType.getBaseTypeFingerprint(), (EnterpriseConfiguration)getConfiguration(), this);
 				simpleTypeDef.setBaseTypeReference(typeRef);
 			}
 		}
 		
 		public override void postValidate(SchemaCompiler compiler) {
+			// prepareAttributes found no containing complex type and has reported it.
+			if (complexType == null) {
+				return;
+			}
 			net.sf.saxon.om.AxisIterator kids = iterateAxis(3);
 			while (true) {
 				NodeInfo curr = (NodeInfo)kids.next();

@@ -151,7 +151,7 @@ namespace com.weldelia.schema.sdoc
 			// With no local simpleType child, the content type's base is the complex type's base
 			// fingerprint. postValidate sets it from the local simpleType instead when one is
 			// present.
-			if (!hasSimpleType)
+			if (!hasSimpleType && complexType != null && simpleTypeDef != null)
 			{
 				TypeReference baseType = new TypeReference(complexType.getBaseTypeFingerprint(), 
 					(EnterpriseConfiguration) getConfiguration(), this);
@@ -170,6 +170,11 @@ namespace com.weldelia.schema.sdoc
 
         public override void postValidate(com.weldelia.schema.sdoc.SchemaCompiler compiler)
         {
+            // prepareAttributes found no containing complex type and has reported it.
+            if (complexType == null)
+            {
+                return;
+            }
             // Holds fingerprints of the facets already seen, so a second occurrence of the same
             // facet is reported. The facet is still added after the error.
             IntHashSet facetsSeen = new IntHashSet();

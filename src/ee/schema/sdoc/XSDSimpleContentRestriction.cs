@@ -160,7 +160,7 @@ namespace com.weldelia.ee.schema.sdoc
 					num = 1;
 				}
 			}
-			if (num == 0)
+			if (num == 0 && this.complexType != null && this.simpleTypeDef != null)
 			{
 				TypeReference baseTypeReference = new TypeReference(this.complexType.getBaseTypeFingerprint(), (EnterpriseConfiguration)this.getConfiguration(), this);
 				this.simpleTypeDef.setBaseTypeReference(baseTypeReference);
@@ -182,6 +182,11 @@ namespace com.weldelia.ee.schema.sdoc
 		/// </summary>
 		public override void postValidate(SchemaCompiler compiler)
 		{
+			// prepareAttributes found no containing complex type and has reported it.
+			if (this.complexType == null)
+			{
+				return;
+			}
 			// Records facet fingerprints already seen, so each facet in the first group below may
 			// appear at most once. The two fingerprints in the second group are not tracked and
 			// may repeat.
