@@ -115,7 +115,7 @@ namespace com.weldelia.stream
 				{
 					throw exception;
 				}
-				while (numberUnread == 0)
+				while (numberUnread == 0 && exception == null)
 				{
 					try
 					{

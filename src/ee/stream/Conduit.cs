@@ -87,7 +87,7 @@ namespace com.weldelia.ee.stream
 			{
 				throw this.exception;
 			}
-			while (this.numberUnread == 0)
+			while (this.numberUnread == 0 && this.exception == null)
 			{
 				try
 				{
