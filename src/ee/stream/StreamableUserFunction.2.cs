@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 namespace com.weldelia.ee.stream
 {
 	/// <summary>It implements streamability rules so that it can be declared as streamable and can operate on streamed nodes.</summary>
-	public class StreamableUserFunction : net.sf.saxon.expr.instruct.UserFunction
+	public partial class StreamableUserFunction : net.sf.saxon.expr.instruct.UserFunction
 	{
 		[LineNumberTable((ushort)14)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
