@@ -259,8 +259,8 @@ namespace com.weldelia.ee.stream{
             watchManager.setXPathContext(context);
             // When feeding the pull-side conduit of iterate(), a document-start trigger is
             // registered so the consumer side is signalled once parsing reaches the document node.
-            if (receiver is SequenceExchanger.SequencePusher) {
-                Conduit conduit = ((SequenceExchanger.SequencePusher) receiver).getConduit();
+            if (context.getReceiver() is SequenceExchanger.SequencePusher) {
+                Conduit conduit = ((SequenceExchanger.SequencePusher) context.getReceiver()).getConduit();
                 NodeTestPattern documentPattern = new NodeTestPattern(NodeKindTest.DOCUMENT);
                 DocumentStartAction action = new DocumentStartAction(this, new Sink(pipe), conduit);
                 watchManager.addWatch(new Trigger(documentPattern, action, context), true);
