@@ -74,7 +74,7 @@ namespace com.weldelia.ee.stream.adjunct
             return
                 Streamability.generalStreamabilityRules(
                         call,
-                        call.operands(),
+                        Arrays.asList(operanda),
                         contextInfo,
                         reasons
                 );
