@@ -212,7 +212,7 @@ namespace com.weldelia.ee.stream.adjunct
                         {
                             // When the streamed test is false, the first condition in this scan
                             // that is true picks the action. If none is true, there is no output.
-                            int num = 1;
+                            int num = this.maker.owner.consumingCondition + 1;
                             while (true)
                             {
                                 if (num >= this.maker.exp.size())
