@@ -184,7 +184,7 @@ namespace com.weldelia.ee.stream.adjunct
 			[LineNumberTable(97), Modifiers(Modifiers.Private), Throws(new string[]{"net.sf.saxon.trans.XPathException"}), MethodImpl(MethodImplOptions.NoInlining)]
 			private void processFollowingItem( Feed feed,  Item item)
 			{
-				if (this.isSignificant(item))
+				if (this.empty && this.isSignificant(item))
 				{
 					this.flushTentativeContent(feed);
 					this.empty = false;
