@@ -514,13 +514,13 @@ namespace com.weldelia.ee.stream.adjunct
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public override void close()
 			{
-				// The result feed is opened and closed here, around a single item, rather than in
+				// The result feed is opened and closed here, around the buffered items, rather than in
 				// open().
 				getResult().open(getTerminator());
-				// Only the first buffered item is passed on. An empty group makes get(0) throw
-				// IndexOutOfBoundsException, so at least one item must arrive between open and
-				// close.
-				getResult().processItem((Item)this.group.get(0));
+				for (int i = 0; i < this.group.size(); i++)
+				{
+					getResult().processItem((Item)this.group.get(i));
+				}
 				getResult().close();
 			}
 
@@ -659,9 +659,10 @@ namespace com.weldelia.ee.stream.adjunct
 			public override void close()
 			{
 				this.getResult().open(this.getTerminator());
-				// As with current-group(), only the first item is sent on, and an empty group
-				// makes get(0) throw.
-				this.getResult().processItem((Item)this.group.get(0));
+				for (int i = 0; i < this.group.size(); i++)
+				{
+					this.getResult().processItem((Item)this.group.get(i));
+				}
 				this.getResult().close();
 			}
 

@@ -68,7 +68,10 @@ namespace com.weldelia.ee.stream.adjunct
 			public override void close()
 			{
 				this.getResult().open(this.getTerminator());
-				this.getResult().processItem((Item) this.group.get(0));
+				for (int i = 0; i < this.group.size(); i++)
+				{
+					this.getResult().processItem((Item) this.group.get(i));
+				}
 				this.getResult().close();
 			}
 		}
