@@ -18,7 +18,7 @@ using net.sf.saxon.value;
 
 namespace com.weldelia.ee.stream.adjunct
 {
-    public class DeepEqualAdjunct : StreamingAdjunct, FeedMaker
+    public partial class DeepEqualAdjunct : StreamingAdjunct, FeedMaker
     {
         /// <summary>
         /// -1 means the consuming operand has not been worked out yet; once set, the value is
