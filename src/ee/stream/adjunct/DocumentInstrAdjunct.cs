@@ -102,6 +102,7 @@ namespace com.weldelia.ee.stream.adjunct
 			protected internal override void processRight(net.sf.saxon.expr.XPathContext context)
 			{
 				getReceiver().endDocument();
+				getReceiver().close();
 				// The result gets exactly one item: the document root built from all events
 				// between processLeft and processRight.
 				getResult().processItem(builder.getCurrentRoot());
