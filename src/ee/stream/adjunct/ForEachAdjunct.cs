@@ -301,7 +301,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 
 			// Action expression is the same regardless
-			Inversion action = getActionInversion(false);
+			Inversion action = getActionInversion(forGrouping);
 
 			// Null reasons means no explanation is collected if the select does not convert.
 			Pattern selectPattern = StreamingPatternMaker.makeStreamingPattern(select, config, null);
