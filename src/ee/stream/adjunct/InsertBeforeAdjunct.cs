@@ -180,6 +180,7 @@ namespace com.weldelia.ee.stream.adjunct
             {
                 base.open(parentTerminator);
                 SystemFunctionCall call = (SystemFunctionCall) getExpression();
+                position = 0;
                 insertPosition = (int) ((NumericValue) call.getArg(1).evaluateItem(getContext())).longValue();
                 // A position of zero or less inserts before the first item, so insertion happens
                 // at once.

@@ -102,6 +102,7 @@ namespace com.weldelia.ee.stream.adjunct {
             public override void open(Terminator terminator){
                 base.open(terminator);
                 SystemFunctionCall systemFunctionCall = (SystemFunctionCall) this.getExpression();
+                this.position = 0;
                 // The position is truncated to a 32-bit int, so a value beyond int range wraps
                 // before it is compared.
                 this.insertPosition = (int) ((NumericValue) systemFunctionCall.getArg(1).evaluateItem(this.getContext())).longValue();
