@@ -47,7 +47,7 @@ namespace com.weldelia.ee.stream.adjunct
             public override void close()
             {
                 // The key, argument 0, is evaluated at close; the streamed items form argument 1.
-                var key = (AtomicValue)((IntegratedFunctionCall)this.getExpression()).getArg(0).evaluateItem(this.getContext());
+                var key = (AtomicValue)((FunctionCall)this.getExpression()).getArg(0).evaluateItem(this.getContext());
                 // An empty buffer gives an empty value, still producing one entry.
                 GroundedValue value = SequenceExtent.makeSequenceExtent(this.value);
                 HashTrieMap map = HashTrieMap.singleton(key, value, this.getContext());
