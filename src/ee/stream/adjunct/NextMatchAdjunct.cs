@@ -23,18 +23,18 @@ namespace com.weldelia.ee.stream.adjunct
             // operands.
             var operands = new java.util.ArrayList(10);
 
-            // simulate the evaluation of next-match() as an operand that inspects
-            // a grounded context node
+            // simulate the evaluation of next-match() as an operand that absorbs
+            // a striding context node
             ContextItemExpression dummyItem = new ContextItemExpression();
             ExpressionTool.copyLocationInfo(getExpression(), dummyItem);
-            // A grounded posture for any node models next-match reading the whole current node
-            // rather than consuming a stream.
+            // A striding posture for any node models next-match consuming the current node
+            // from the stream.
             ContextItemStaticInfoEE cisi = new ContextItemStaticInfoEE(
-                    AnyNodeTest.getInstance(), false, Posture.GROUNDED);
+                    AnyNodeTest.getInstance(), false, Posture.STRIDING);
             dummyItem.setStaticInfo(cisi);
-            // Inspection usage with a single-node type lets the general rules treat the implicit
+            // Absorption usage with a single-node type lets the general rules treat the implicit
             // context node like any other operand.
-            operands.add(new Operand(getExpression(), dummyItem, new OperandRole(0, OperandUsage.INSPECTION, SequenceType.SINGLE_NODE)));
+            operands.add(new Operand(getExpression(), dummyItem, new OperandRole(0, OperandUsage.ABSORPTION, SequenceType.SINGLE_NODE)));
             // and then add the child operands as usual
             java.util.Iterator iterator = getExpression().operands().iterator();
             while (iterator.hasNext())
