@@ -61,7 +61,7 @@ namespace com.weldelia.ee.stream.adjunct
         public override FilteringFeed.Filter makeFilter(XPathContext context, Feed @out)
         {
             SystemFunctionCall call = (SystemFunctionCall)getExpression();
-            Subsequence_3 function = (Subsequence_3)call.getTargetFunction();
+            SystemFunction function = (SystemFunction)call.getTargetFunction();
             NumericValue startValue = (NumericValue)call.getArg(1).evaluateItem(context);
             // The start is rounded before use, so a start of 2.5 becomes a whole position before
             // any item is tested.

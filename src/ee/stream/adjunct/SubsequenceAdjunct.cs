@@ -58,7 +58,7 @@ namespace com.weldelia.ee.stream.adjunct
 		public override FilteringFeed.Filter makeFilter(XPathContext context, Feed @out)
 		{
 			SystemFunctionCall systemFunctionCall = (SystemFunctionCall)this.getExpression();
-			Subsequence_3 subsequence = (Subsequence_3)systemFunctionCall.getTargetFunction();
+			SystemFunction subsequence = (SystemFunction)systemFunctionCall.getTargetFunction();
 			NumericValue numericValue = (NumericValue)systemFunctionCall.getArg(1).evaluateItem(context);
 			// Positions are rounded before narrowing to int, so a start of 2.5 becomes 3 here.
 			int num = (int)numericValue.round(0).longValue();
