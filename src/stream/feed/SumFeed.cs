@@ -73,12 +73,12 @@ namespace com.weldelia.stream.feed {
         [IKVM.Attributes.ThrowsAttribute(new string[] {
                 "net.sf.saxon.trans.XPathException"})]
         public override void close() {
-            // Empty input: the one-argument form gives the double zero. Otherwise the second
+            // Empty input: the one-argument form gives the integer zero. Otherwise the second
             // argument is evaluated and its item is emitted as the total.
             if (this.runningTotal == null) {
                 net.sf.saxon.functions.Sum sf = (net.sf.saxon.functions.Sum)this.getExpression();
                 if (sf.getNumberOfArguments() == 1) {
-                    this.runningTotal = net.sf.saxon.value.DoubleValue.ZERO;
+                    this.runningTotal = net.sf.saxon.value.Int64Value.ZERO;
                 }else {
                     net.sf.saxon.expr.Expression arg = sf.getArguments()[1];
                     this.runningTotal = (net.sf.saxon.value.AtomicValue)arg.evaluateItem(this.getContext());

@@ -217,13 +217,13 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				if (!this.hasFailed())
 				{
-					// Empty input: the one-argument form yields double zero; otherwise the second
+					// Empty input: the one-argument form yields integer zero; otherwise the second
 					// argument supplies the result.
 					if (this.runningTotal == null)
 					{
 						if (((SystemFunctionCall)this.getExpression()).getArity() == 1)
 						{
-							this.runningTotal = DoubleValue.ZERO;
+							this.runningTotal = Int64Value.ZERO;
 						}
 						else
 						{
