@@ -87,12 +87,13 @@ namespace com.weldelia.ee.stream.adjunct
 				// A message is "trace N: label: event", so the two feeds stay apart in the output.
 				string message = new java.lang.StringBuilder().append(this.seq).append(this.label).append(": ").append(@event).ToString();
 				Controller controller = this.getContext().getController();
-				// While tracing is on, emit writes nothing itself; messages go to the trace
+				// While tracing is on, emit passes messages to the trace listener; messages go to the trace
 				// destination only when tracing is off.
 				if (controller.isTracing())
 				{
 					SystemFunctionCall systemFunctionCall = (SystemFunctionCall)this.getExpression();
 					Trace trace = (Trace)systemFunctionCall.getTargetFunction();
+					trace.notifyListener(message, item, this.getExpression().getLocation(), this.getContext());
 				}
 				else
 				{
