@@ -135,6 +135,10 @@ namespace com.weldelia.ee.stream.adjunct
 			public override void  close()
 			{
 				((SequenceWriter) collector).close();
+				if (done)
+				{
+					return;
+				}
 				// This runs only on normal completion and emits the buffered items in their
 				// original order.
 				Iterator buffered = collector.getList().iterator();
