@@ -93,10 +93,10 @@ namespace com.weldelia.ee.stream.adjunct
 [LineNumberTable(new byte[] {29, 105, 108, 115, 115})]
 public override  void processItem(net.sf.saxon.om.Item item)
 {
-    // Unlike startSelectedParentNode, this calls the function object directly without setting a
-    // current component on the new context.
+    // Unlike startSelectedParentNode, this calls the function object directly.
     this.arguments[0] = item;
     XPathContextMajor context2 = this.callerContext.newCleanContext();
+    context2.setCurrentComponent(this.component);
     Sequence result = this.function.call(context2, this.arguments);
     ItemFeed.processItems(result.iterate(), this.resultFeed);
 }

@@ -60,6 +60,7 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			this.args[0] = item;
 			XPathContextMajor newContext = this.callerContext.newCleanContext();
+			newContext.setCurrentComponent(this.component);
 			Sequence sequence = this.userFunction.call(newContext, this.args);
 			ItemFeed.processItems(sequence.iterate(), this.target);
 		}

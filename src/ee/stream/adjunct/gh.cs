@@ -80,6 +80,7 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			this.@boj[0] = item;
 			XPathContextMajor context = this.@bok.newCleanContext();
+			context.setCurrentComponent(this.@bol);
 			Sequence result = this.@bon.call(context, this.@boj);
 			processItems(result.iterate(), this.@bom);
 		}
