@@ -113,9 +113,9 @@ public class VennExpressionAdjunct : TransmissionAdjunct
         if (op == Token.UNION) {
             if (rhsStreamable) {
                 // The operand passed here is the one evaluated eagerly, not the streamed one.
-                return new UnionFeed(expr, expr.getRhsExpression(), @out, context);
-            } else {
                 return new UnionFeed(expr, expr.getLhsExpression(), @out, context);
+            } else {
+                return new UnionFeed(expr, expr.getRhsExpression(), @out, context);
             }
         } else if (op == Token.INTERSECT) {
             // Intersect always uses an opaque filter.
