@@ -142,6 +142,11 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				// The JSON string is produced from the receiver only after it is closed. The
 				// receiver is created only when a node was selected.
+				if (receiver == null)
+				{
+					base.close();
+					return;
+				}
 				receiver.close();
 				string json = receiver.getJsonString();
 				global::com.weldelia.ee.stream.feed.Feed result = this.getResult();
