@@ -274,6 +274,7 @@ namespace com.weldelia.ee.stream.feed
                         manager.addAccumulatorData(tree, d.getAccumulator(), d);
                     }
                 }
+                base.close();
             }
 
         }
