@@ -67,6 +67,7 @@ namespace com.weldelia.ee.stream.feed
 				{
 					receiver.@namespace(binding, 0);
 				}
+				receiver.startContent();
 			}
 			// Returns null because this feed writes the events itself rather than handing a
 			// receiver back to the caller.
