@@ -90,6 +90,7 @@ namespace com.weldelia.ee.stream.feed{
             // Reset on each open so that each new run of the feed begins with the element
             // unwritten.
             started = false;
+            pendingNamespaces.clear();
         }
 
         ///
