@@ -122,7 +122,7 @@ namespace com.weldelia.stream.feed
                 {
                     // With two or more distinct constants, at least one always differs from the
                     // pushed value. For example, with {1, 2} and a pushed 1, 1 != 2 holds.
-                    if (lookup.size() > 1 || !lookup.contains(comparable))
+                    if (lookup.size() > 1 || (lookup.size() == 1 && !lookup.contains(comparable)))
                     {
                         done = true;
                         getResult().append(BooleanValue.TRUE);

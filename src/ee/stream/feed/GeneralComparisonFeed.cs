@@ -82,7 +82,7 @@ namespace com.weldelia.ee.stream.feed {
                 // For "!=", a match exists if the set holds any key other than the streamed one.
                 // That is the case when it has more than one entry, or when its single entry is a
                 // different key.
-                if (@set.size() > 1 || !@set.contains(key)) {
+                if (@set.size() > 1 || (@set.size() == 1 && !@set.contains(key))) {
                     this.done = true;
                     this.getResult().processItem(BooleanValue.TRUE);
                     this.getResult().close();
