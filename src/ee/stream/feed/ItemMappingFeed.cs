@@ -4,6 +4,7 @@ using net.sf.saxon.om;
 using net.sf.saxon.@event;
 using net.sf.saxon.trans;
 using com.weldelia.ee.stream.om;
+using System.Collections.Generic;
 /// <summary>
 /// A feed that applies an item mapping function to each item passing through it.
 /// </summary>
@@ -12,6 +13,7 @@ namespace com.weldelia.ee.stream.feed
 	public class ItemMappingFeed:ItemFeed
 	{
 		private ItemMappingFunction function;
+		private Stack<bool> forwardedStarts = new Stack<bool>();
 
 		/// <summary>Create an ItemMappingFeed</summary>
 		/// <param name="expr">the underlying expression</param>
@@ -49,7 +51,9 @@ namespace com.weldelia.ee.stream.feed
 				{
 					if (result is FleetingParentNode)
 					{
-						return getResult().startSelectedParentNode((FleetingParentNode) result, locationId);
+						Receiver receiver = getResult().startSelectedParentNode((FleetingParentNode) result, locationId);
+						forwardedStarts.Push(true);
+						return receiver;
 					}
 					else
 					{
@@ -59,6 +63,7 @@ namespace com.weldelia.ee.stream.feed
 					}
 				}
 			}
+			forwardedStarts.Push(false);
 			return null;
 		}
 		
@@ -66,9 +71,10 @@ namespace com.weldelia.ee.stream.feed
 		/// <exception cref="XPathException">if evaluation fails</exception>
 		public override void  endSelectedParentNode(Location locationId)
 		{
-			// This forwards every end while not failed, including ends of nodes whose mapping
-			// returned null, so downstream may receive an end without a matching start.
-			if (!hasFailed())
+			// This forwards an end only while not failed and only when the matching start
+			// was forwarded downstream.
+			bool started = forwardedStarts.Count > 0 && forwardedStarts.Pop();
+			if (started && !hasFailed())
 			{
 				getResult().endSelectedParentNode(locationId);
 			}
