@@ -287,7 +287,7 @@ namespace com.weldelia.ee.stream.watch
 		})]
 		public override void endSelectedParentNode(net.sf.saxon.expr.parser.Location locationId)
 		{
-			if (isActionConsuming())
+			if (isActionConsuming() && currentItemFeed != null)
 			{
 				currentItemFeed.endSelectedParentNode(locationId);
 				// Clearing currentItemFeed lets the next selected node pass the overlap check in
