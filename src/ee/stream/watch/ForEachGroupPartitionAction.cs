@@ -243,7 +243,7 @@ namespace com.weldelia.ee.stream.watch
 				{
 					return this.currentGroupFeed.startSelectedParentNode(node, locationId);
 				}
-				return this.currentGroupFeed.startSelectedParentNode(node, locationId);
+				return null;
 			}
 			else
 			{
