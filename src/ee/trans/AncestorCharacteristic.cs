@@ -67,8 +67,8 @@ public override java.lang.Boolean evaluate(XPathContext context)
         // The parent may be null for a root node; the pattern decides how to treat it.
         return java.lang.Boolean.valueOf(this.pattern.matches(((NodeInfo) item).getParent(), context));
     }
-    NodeInfo currentNode = (NodeInfo) item;
-    // The walk starts at the item itself, so a node that matches counts as its own ancestor here,
+    NodeInfo currentNode = ((NodeInfo) item).getParent();
+    // The walk starts at the item's parent, so the item itself never counts as its own ancestor,
     // and it stops once getParent returns null above the root.
     while (currentNode != null)
     {
