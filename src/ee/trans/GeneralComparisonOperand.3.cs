@@ -12,7 +12,7 @@ namespace com.weldelia.ee.trans
 	/// Yields operand values as a set of collation-key hash codes, so strings equal under the
 	/// collator give the same int.
 	/// </summary>
-	public class GeneralComparisonOperand : Characteristic
+	public partial class GeneralComparisonOperand : Characteristic
 	{
 		private StringCollator collator;
 
