@@ -7,6 +7,7 @@ using ju = java.util;
 using jut = java.util.concurrent;
 
 using net.sf.saxon.expr;
+using net.sf.saxon.expr.parser;
 using net.sf.saxon.pattern;
 namespace com.weldelia.ee.trans
 {
@@ -39,7 +40,9 @@ namespace com.weldelia.ee.trans
 				Expression predicate = ((PatternWithPredicate)pattern).getPredicate();
 				// Accepts only when the predicate itself is a CompareToIntegerConstant; a pattern
 				// whose predicate holds such a comparison deeper inside is not accepted.
-				result = (predicate is CompareToIntegerConstant);
+				result = (predicate is CompareToIntegerConstant)
+					&& (((CompareToIntegerConstant)predicate).getComparisonOperator() == Token.FEQ
+						|| ((CompareToIntegerConstant)predicate).getComparisonOperator() == Token.EQUALS);
 			}
 			else
 			{
