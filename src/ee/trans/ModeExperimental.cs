@@ -201,10 +201,7 @@ namespace com.weldelia.ee.trans {
                         }
                     }
                     // A rule found through the named index, the named chain or the element indexes
-                    // is returned at once, without consulting the unnamed or generic chains.
-                    if (bestRule != null) {
-                        return bestRule;
-                    }
+                    // is carried into the search of the unnamed and generic chains.
                     if (baseRule != null) {
                         bestRule = searchRuleChain(node, context, bestRule, baseRule, ruleSearchState, filter);
                     }
@@ -281,10 +278,10 @@ namespace com.weldelia.ee.trans {
                 if (cmp == 0) {
                     reportAmbiguity(item, bestRule, r, context);
                     // On equal rank the rule with the higher sequence wins, and on equal sequence
-                    // the newer candidate wins. The search then stops, since the ambiguity has
-                    // been reported and no rule of that rank can beat it.
+                    // the newer candidate wins. The search then goes on, since this source is
+                    // not known to be ordered and a later rule may rank higher.
                     bestRule = ((bestRule.getSequence() <= r.getSequence()) ? r : bestRule);
-                    break;
+                    continue;
                 }
                 bestRule = r;
                 // Counting happens only when a candidate replaces the best rule.
