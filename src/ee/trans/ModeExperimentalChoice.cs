@@ -519,7 +519,7 @@ namespace com.weldelia.ee.trans
 		/// </summary>
 		public virtual void processCombinedChoices(IntHashMap chains, ChoiceAction action, SimpleMode.RuleGroupAction group)
 		{
-			if (chains.size() > 0)
+			if ((chains != null) && (chains.size() > 0))
 			{
 				if (group != null)
 				{
