@@ -67,12 +67,12 @@ namespace com.weldelia.ee.trans
 		{
 			bool containsSchemaImports = false;
 			int topLevelCount = topLevel.size();
-			// This first pass only detects schema imports so that the configuration lock is taken
-			// only when there is something to read.
+			// This first pass only detects schema imports and type aliases so that the configuration
+			// lock is taken only when there is something to read or index.
 			for (int t = topLevelCount - 1; t >= 0; t--)
 			{
 				ComponentDeclaration decl = (ComponentDeclaration)topLevel.get(t);
-				if (decl.getSourceElement() is XSLImportSchema)
+				if (decl.getSourceElement() is XSLImportSchema || decl.getSourceElement() is SaxonTypeAlias)
 				{
 					containsSchemaImports = true;
 				}
