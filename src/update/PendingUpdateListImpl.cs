@@ -92,13 +92,20 @@ namespace com.weldelia.update
 				NamespaceBinding newNamespaceBinding = new NamespaceBinding((((RenameAction)action).NewName).Prefix, (((RenameAction)action).NewName).URI);
 				NodeInfo parent = action.TargetNode;
 				int kind = parent.NodeKind;
-				// Renaming an attribute is an attribute action on its parent element, so the
+				// Renaming an attribute that has a parent element is an attribute action on it, so the
 				// namespace check runs against the element. Such renames are not put in a phase
 				// list, because applyAttributeActions performs them.
 				if (kind == Type.ATTRIBUTE)
 				{
 					NodeInfo element = parent.Parent;
-					addAttributeAction(element, action);
+					if (element != null)
+					{
+						addAttributeAction(element, action);
+					}
+					else
+					{
+						lists[applyPhase].Add(action);
+					}
 					parent = element;
 				}
 				else if (kind == Type.PROCESSING_INSTRUCTION)

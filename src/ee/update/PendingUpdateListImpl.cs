@@ -123,14 +123,21 @@ namespace com.weldelia.ee.update
 
 				NodeInfo owner = action.getTargetNode();
 				int kind = owner.getNodeKind();
-				// An attribute rename is checked against its parent element's namespaces and is
+				// An attribute rename with a parent element is checked against that element's namespaces and is
 				// queued in attributeActions rather than in the phase lists. All attribute changes
 				// on one element are applied together in applyAttributeActions, which avoids
 				// removing and reinserting attributes one at a time.
 				if (kind == net.sf.saxon.type.Type.ATTRIBUTE)
 				{
 					NodeInfo attributesOwner = owner.getParent();
-					addAttributeAction(attributesOwner, action);
+					if (attributesOwner != null)
+					{
+						addAttributeAction(attributesOwner, action);
+					}
+					else
+					{
+						((java.util.List)lists.get(phase)).add(action);
+					}
 					owner = attributesOwner;
 				}
 				else if (kind == net.sf.saxon.type.Type.PROCESSING_INSTRUCTION)
