@@ -112,7 +112,7 @@ namespace com.weldelia.ee.validate
 			string actualValue = attribute.getStringValue();
 
 			if (simpleType.Equals(BuiltInAtomicType.STRING)) {
-				// no action
+				parentWatch.addFieldValue(currentRow, column, StringValue.makeStringValue(actualValue), false, locationId);
 			} else {
 				AtomicSequence value;
 				try {
