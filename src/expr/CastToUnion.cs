@@ -53,7 +53,7 @@ namespace com.weldelia.expr
 			{
 				if (allowEmpty)
 				{
-					return null;
+					return EmptySequence.getInstance().iterate();
 				}
 				XPathException xPathException = new XPathException("Cast does not allow an empty sequence");
 				xPathException.setXPathContext(context);
