@@ -125,10 +125,10 @@ namespace com.weldelia.expr
         public override Expression typeCheck(ExpressionVisitor visitor, ExpressionVisitor.ContextItemType contextItemType)
         {
 	        operand = visitor.typeCheck(operand, contextItemType);
-            // This is the same operand rule as the cast node, reported under the "castable as"
-            // role.
+            // As for the cast node, but an empty operand always passes: the test then gives
+            // allowEmpty instead of a type error.
             SequenceType atomicType = SequenceType.makeSequenceType(BuiltInAtomicType.STRING,
-                     allowEmpty ? StaticProperty.ALLOWS_ZERO_OR_ONE : StaticProperty.EXACTLY_ONE);
+                     StaticProperty.ALLOWS_ZERO_OR_ONE);
             RoleLocator role = new RoleLocator(RoleLocator.TYPE_OP, "castable as", 0);
             operand = TypeChecker.staticTypeCheck(operand, atomicType, false, role, visitor);
 

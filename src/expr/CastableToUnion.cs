@@ -111,7 +111,7 @@ namespace com.weldelia.expr
 		public override Expression typeCheck(ExpressionVisitor visitor, ExpressionVisitor.ContextItemType contextItemType)
 		{
 			operand = visitor.typeCheck(operand, contextItemType);
-			SequenceType requiredType = SequenceType.makeSequenceType(BuiltInAtomicType.ANY_ATOMIC, getCardinality());
+			SequenceType requiredType = SequenceType.makeSequenceType(BuiltInAtomicType.ANY_ATOMIC, StaticProperty.ALLOWS_ZERO_OR_ONE);
 			RoleLocator roleLocator = new RoleLocator(2, "castable as", 0);
 			operand = TypeChecker.staticTypeCheck(operand, requiredType, false, roleLocator, visitor);
 			TypeHierarchy typeHierarchy = visitor.getConfiguration().getTypeHierarchy();
@@ -129,13 +129,9 @@ namespace com.weldelia.expr
 				{
 					if (allowEmpty)
 					{
-						return operand;
+						return Literal.makeLiteral(BooleanValue.TRUE);
 					}
-					XPathException ex = new XPathException("Cast can never succeed: the operand must not be an empty sequence");
-					ex.setErrorCode("XPTY0004");
-					ex.setLocator(this);
-					ex.setIsTypeError(true);
-					throw ex;
+					return Literal.makeLiteral(BooleanValue.FALSE);
 				}
 			}
 			return this;
@@ -178,7 +174,7 @@ namespace com.weldelia.expr
 
 		public override ItemType getItemType(TypeHierarchy th)
 		{
-			return targetType;
+			return BuiltInAtomicType.BOOLEAN;
 		}
 
 		[LineNumberTable(new byte[] { 111, 103 })]
