@@ -406,7 +406,7 @@ namespace com.weldelia.expr
 			}
 			if (targetType == CLI_STRING)
 			{
-				return getAtomicValue(value, targetType, context).getStringValue();
+				return getAtomicValue(value, targetType, context)?.getStringValue();
 			}
 			AtomicValue atomicValue;
 			if (targetType == CLI_BOOLEAN)
@@ -779,9 +779,9 @@ namespace com.weldelia.expr
 			}
 			if (typeName == "System.Object")
 			{
-				// A plain Object return is typed as any atomic value. Other unknown classes become
+				// A plain Object return is typed as any item. Other unknown classes become
 				// external object types.
-				return BuiltInAtomicType.ANY_ATOMIC;
+				return AnyItemType.getInstance();
 			}
 			return new DotNetExternalObjectType(dotNetType, config);
 		}
@@ -855,7 +855,7 @@ namespace com.weldelia.expr
 			}
 			SequenceIterator sequenceIterator = Atomizer.getAtomizingIterator(value.iterate(), false);
 			// An empty sequence gives null, so converting it to a primitive target fails. A String
-			// target would throw on the null value.
+			// target receives null.
 			AtomicValue atomicValue = (AtomicValue)sequenceIterator.next();
 			if (atomicValue == null)
 			{
