@@ -609,7 +609,7 @@ namespace com.weldelia.expr
 						{
 							HofParserExtension.InlineFunctionDetails inner = (HofParserExtension.InlineFunctionDetails)((java.util.Vector)inlineFunctionStack).get(n);
 							bool found = false;
-							for (int j = 0; j < inner.outerVariablesUsed.size() - 1; j++)
+							for (int j = 0; j < inner.outerVariablesUsed.size(); j++)
 							{
 								if (inner.outerVariablesUsed.get(j) == binding)
 								{
@@ -759,7 +759,7 @@ namespace com.weldelia.expr
 					{
 						details = (HofParserExtension.InlineFunctionDetails)((java.util.Vector)inlineFunctionStack).get(i);
 						bool found = false;
-						for (int j = 0; j < details.outerVariablesUsed.size() - 1; j++)
+						for (int j = 0; j < details.outerVariablesUsed.size(); j++)
 						{
 							if (details.outerVariablesUsed.get(j) == param)
 							{

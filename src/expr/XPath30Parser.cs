@@ -689,7 +689,7 @@ namespace com.weldelia.expr
 						{
 							details = (InlineFunctionDetails)inlineFunctionStack.get(k);
 							bool skip = false;
-							for (int l = 0; l < details.outerVariablesUsed.size() - 1; l++)
+							for (int l = 0; l < details.outerVariablesUsed.size(); l++)
 							{
 								if (details.outerVariablesUsed.get(l) == b)
 								{

@@ -545,7 +545,7 @@ namespace com.weldelia.expr
 							// allocate a slot in function j
 							details = (InlineFunctionDetails)inlineFunctionStack.elementAt(j);
 							bool duplicate = false;
-							for (int jj = 0; jj < details.outerVariablesUsed.size() - 1; jj++)
+							for (int jj = 0; jj < details.outerVariablesUsed.size(); jj++)
 							{
 								// Reference equality is used here: a match means this function
 								// already captured the same binding, so its existing implicit
@@ -659,7 +659,7 @@ namespace com.weldelia.expr
 					{
 						details = (InlineFunctionDetails)inlineFunctionStack.get(j);
 						bool duplicate = false;
-						for (int jj = 0; jj < details.outerVariablesUsed.size() - 1; jj++)
+						for (int jj = 0; jj < details.outerVariablesUsed.size(); jj++)
 						{
 							if (details.outerVariablesUsed.get(jj) == up)
 							{

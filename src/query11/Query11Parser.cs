@@ -520,7 +520,7 @@ namespace com.weldelia.query11
                         for (int i = nestingLevel; i <= inlineFunctionStack.size() - 1; i++) {
                             top = (InlineFunctionDetails)inlineFunctionStack.get(i);
                             bool found = false;
-                            for (int a = 0; a < top.outerVariablesUsed.size() - 1; a++) {
+                            for (int a = 0; a < top.outerVariablesUsed.size(); a++) {
                                 // outerVariablesUsed and implicitParams are parallel lists: entry
                                 // a of one is the captured binding and entry a of the other is the
                                 // parameter that replaces it. parseInlineFunction relies on this
