@@ -15,7 +15,7 @@ using net.sf.saxon.z;
 
 namespace com.weldelia.expr
 {
-	public class MemoFunction : UserFunction
+	public partial class MemoFunction : UserFunction
 	{
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
 		[LineNumberTable(new byte[]
