@@ -235,11 +235,11 @@ namespace com.weldelia.expr
 						atomicValue2 = (AtomicValue)conversionResult;
 					}
 					// The tester runs only for the first occurrence of each primitive type, keyed
-					// by the converted value's type. It is passed the type of the unconverted
+					// by the converted value's type. It is passed the type of the converted
 					// value.
 					if (intHashSet.add(atomicValue2.getPrimitiveType().getFingerprint()))
 					{
-						tester.test(atomicValue.getPrimitiveType());
+						tester.test(atomicValue2.getPrimitiveType());
 					}
 					ComparisonKey comparisonKey = comparer.getComparisonKey(atomicValue2);
 					IntArraySet intArraySet = (IntArraySet)hashMap.get((object)comparisonKey);

@@ -156,12 +156,11 @@ namespace com.weldelia.ee.optim
 					}
 					// The set's add reports a fingerprint as new only on first sight, so the
 					// tester runs once per distinct converted primitive type, not once per key. It
-					// is passed the unconverted key's type, which is untypedAtomic for converted
-					// keys.
+					// is passed that converted type, the one recorded in typesPresent.
 					bool seen = typesSeen.@add(convertedKey.getPrimitiveType().getFingerprint());
 					if (seen)
 					{
-						primitiveTypeTester.test(key.getPrimitiveType());
+						primitiveTypeTester.test(convertedKey.getPrimitiveType());
 					}
 					// Equal values under eq give equal match keys. For example, 5 and 5.0 land in
 					// the same entry, taking the collation and the implicit timezone into account.
