@@ -59,6 +59,7 @@ namespace com.weldelia.expr
 			objectLookupExpression.isMapLookup = false;
 			objectLookupExpression.isSingleEntry = this.isSingleEntry;
 			objectLookupExpression.isSingleContainer = this.isSingleContainer;
+			objectLookupExpression.reflexiveFunction = this.reflexiveFunction;
 			return objectLookupExpression;
 		}
 
