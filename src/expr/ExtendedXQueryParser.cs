@@ -793,6 +793,10 @@ namespace com.weldelia.expr
 			for (int m = 0; m < array2.Length; m++)
 			{
 				net.sf.saxon.lib.StringCollator collation = env.getCollation((string)arrayList2.get(m));
+				if (collation == null)
+				{
+					grumble("Unknown collation '" + (string)arrayList2.get(m) + "'", "XQST0076");
+				}
 				array2[m] = (net.sf.saxon.expr.sort.GenericAtomicComparer)net.sf.saxon.expr.sort.GenericAtomicComparer.makeAtomicComparer(net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, collation, xPathContext);
 			}
 			groupByClause.setComparers(array2);

@@ -7,6 +7,7 @@ using net.sf.saxon.expr.instruct;
 using net.sf.saxon.expr.parser;
 using net.sf.saxon.expr.sort;
 using net.sf.saxon.functions;
+using net.sf.saxon.lib;
 using net.sf.saxon.om;
 using net.sf.saxon.pattern;
 using net.sf.saxon.query;
@@ -241,7 +242,6 @@ namespace com.weldelia.expr
 				{
 					break;
 				}
-				this.nextToken();
 			}
 			return num;
 		}
@@ -613,7 +613,13 @@ namespace com.weldelia.expr
 			XPathContext xpathContext = this.env.makeEarlyEvaluationContext();
 			for (int num3 = 0; num3 < array2.Length; num3++)
 			{
-				array2[num3] = (GenericAtomicComparer)GenericAtomicComparer.makeAtomicComparer(BuiltInAtomicType.ANY_ATOMIC, BuiltInAtomicType.ANY_ATOMIC, CodepointCollator.getInstance(), xpathContext);
+				string collationName = (string)arrayList2.get(num3);
+				StringCollator collator = this.env.getCollation(collationName);
+				if (collator == null)
+				{
+					this.grumble("Unknown collation '" + collationName + "'", "XQST0076");
+				}
+				array2[num3] = (GenericAtomicComparer)GenericAtomicComparer.makeAtomicComparer(BuiltInAtomicType.ANY_ATOMIC, BuiltInAtomicType.ANY_ATOMIC, collator, xpathContext);
 			}
 			groupByClause.setComparers(array2);
 			clauseList.add(groupByClause);
@@ -929,7 +935,7 @@ namespace com.weldelia.expr
 			{
 				globalVariableDefinition.setIsParameter(true);
 				this.nextToken();
-				if (this.t.currentToken == 58 && String.instancehelper_equals("XQUERY30", (object)this.queryVersion))
+				if (this.t.currentToken == 58 && String.instancehelper_equals(QueryParser.XQUERY30, (object)this.queryVersion))
 				{
 					this.t.setState(0);
 					this.nextToken();
