@@ -535,6 +535,7 @@ namespace com.weldelia.expr
 			{
 				net.sf.saxon.expr.instruct.UserFunction uf = new net.sf.saxon.expr.instruct.UserFunction();
 				uf.setBody(exp);
+				uf.setAnnotationMap(annotations);
 				net.sf.saxon.expr.instruct.UserFunctionParameter[] arrayDefinitions = (net.sf.saxon.expr.instruct.UserFunctionParameter[])parameterDefinitions.toArray(new net.sf.saxon.expr.instruct.UserFunctionParameter[parameterDefinitions.size()]);
 				uf.setParameterDefinitions(arrayDefinitions);
 				uf.setResultType(resultType);

@@ -436,6 +436,7 @@ namespace com.weldelia.expr
 				UserFunction fn = new UserFunction();
 				fn.setPackageData(p.getStaticContext().getPackageData());
 				fn.setBody(body);
+				fn.setAnnotations(annotations);
 				net.sf.saxon.expr.instruct.UserFunctionParameter[] paramArray = (UserFunctionParameter[])args.toArray(new UserFunctionParameter[args.size()]);
 				fn.setParameterDefinitions(paramArray);
 				fn.setResultType(resultType);
