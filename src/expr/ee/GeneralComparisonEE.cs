@@ -289,6 +289,13 @@ namespace com.weldelia.expr.ee
                             keys1.add(key);
                         }
                     }
+                    else if (!commonType.equals(BuiltInAtomicType.UNTYPED_ATOMIC) && !Type.isPossiblyComparable(commonType, type, false))
+                    {
+                        string message = new StringBuilder().append("Cannot compare ").append(commonType).append(" to ").append(type).toString();
+                        XPathException err = new XPathException(message, "XPTY0004", context);
+                        err.setLocator(this);
+                        throw err;
+                    }
                     if (type1 != commonType && others0 != null)
                     {
                         for (int i = 0; i < others0.size(); i++)
