@@ -51,6 +51,13 @@ namespace com.weldelia.expr.ee
 			
 			private int position_Renamed;
 
+			// Number of queue entries taken so far, one per file, including files that gave no
+			// document.
+			private int takenCount = 0;
+
+			// Queued in place of a document for a file that gave none.
+			private static readonly object NoDocument = new object();
+
 			private Item currentItem = null;
 
 			private URIQueryParameters queryParams;
@@ -92,7 +99,7 @@ namespace com.weldelia.expr.ee
 				// entry is then expanded into files.
 				File[] topFiles = (filter == null ? directory.listFiles() : directory.listFiles(filter));
 				this.files = new ArrayList();
-				for (int k = 0; k < topFiles.Length; k++) {
+				for (int k = 0; topFiles != null && k < topFiles.Length; k++) {
 					MultithreadedCollectionURIResolver.AddDirectoryContents(this.files, topFiles[k], recurse, filter);
 				}
 				// Values other than 2 and 3 keep the pipeline's default error listener.
@@ -172,21 +179,33 @@ namespace com.weldelia.expr.ee
 			public Item  next()
 			{
 				// Position -1 marks the end. Once it is reached, every later call returns null.
-				if (this.position_Renamed != - 1 && this.position_Renamed < fileCount)
+				if (this.position_Renamed != - 1 && this.takenCount < fileCount)
 				{
 					File file;
 					try 
 					{
-						// Blocks until some worker has added a document.
-						currentItem = (Item) queue.take();
-						position_Renamed++;
-						if (nextFile < fileCount)
+						object taken;
+						do
 						{
-							file = (File) files.get(nextFile);
-							EvaluationThread runner = new EvaluationThread(this, queryParams, context, newPipe, file, queue);
-							nextFile++;
-							threadPool.execute(runner);
+							// Blocks until some worker has added a result for a file.
+							taken = queue.take();
+							takenCount++;
+							if (nextFile < fileCount)
+							{
+								file = (File) files.get(nextFile);
+								EvaluationThread runner = new EvaluationThread(this, queryParams, context, newPipe, file, queue);
+								nextFile++;
+								threadPool.execute(runner);
+							}
+						} while (taken == NoDocument && takenCount < fileCount);
+						if (taken == NoDocument)
+						{
+							position_Renamed = - 1;
+							shutdown();
+							return null;
 						}
+						currentItem = (Item) taken;
+						position_Renamed++;
 						return currentItem;
 					} 
 					catch (InterruptedException)
@@ -281,19 +300,24 @@ namespace com.weldelia.expr.ee
 				}
 				
 				// Adds the first item produced for the file. On an XPathException the trace is
-				// printed and nothing is added.
+				// printed and a marker is added in place of a document.
 				public void  run()
 				{
+					object result = null;
 					try 
 					{
 						SequenceIterator node;
 						node = expander.map(new ObjectValue(file));
-						GetResultQueue(owner).add(node.next());
+						if (node != null)
+						{
+							result = node.next();
+						}
 					}
 					catch (XPathException e) 
 					{
 						e.printStackTrace();
 					}
+					GetResultQueue(owner).add(result != null ? result : NoDocument);
 				}
 			}
 		}
