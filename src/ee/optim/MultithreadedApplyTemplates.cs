@@ -383,10 +383,19 @@ namespace com.weldelia.ee.optim
 			}
 
 			/// <summary>
-			/// Does nothing, so a task rejected by the pool is dropped without running.
+			/// Waits for a free queue slot, so a task rejected by the pool still runs.
 			/// </summary>
 			public virtual void rejectedExecution(Runnable runnable, ThreadPoolExecutor executor)
 			{
+				try
+				{
+					executor.getQueue().put(runnable);
+				}
+				catch (InterruptedException)
+				{
+					java.lang.Thread.currentThread().interrupt();
+					throw new java.util.concurrent.RejectedExecutionException("Interrupted while waiting to submit task");
+				}
 			}
 		}
 	}

@@ -189,6 +189,16 @@ namespace com.weldelia.expr.ee
 
             public virtual void rejectedExecution(java.lang.Runnable runnable, java.util.concurrent.ThreadPoolExecutor executor)
             {
+                // Wait for a free queue slot so that every submitted task still runs.
+                try
+                {
+                    executor.getQueue().put(runnable);
+                }
+                catch (java.lang.InterruptedException)
+                {
+                    java.lang.Thread.currentThread().interrupt();
+                    throw new java.util.concurrent.RejectedExecutionException("Interrupted while waiting to submit task");
+                }
             }
         }
     }
