@@ -72,6 +72,10 @@ namespace com.weldelia.expr.sort{
                 {
                     string text = array[i];
                     string[] array2 = java.lang.String.instancehelper_split(text, "=");
+                    if (array2.Length < 2)
+                    {
+                        error("parameter without a value: " + text);
+                    }
                     // Membership in the static key set is the only test for an unknown parameter.
                     // The pair is still stored.
                     if (!keys.contains(array2[0]))

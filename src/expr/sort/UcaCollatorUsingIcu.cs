@@ -83,6 +83,10 @@ namespace com.weldelia.expr.sort
 				foreach (string param in parameters)
 				{
 					string[] keyPairVal = param.Split('=');
+					if (keyPairVal.Length < 2)
+					{
+						error("parameter without a value: " + param);
+					}
 					// Unknown keywords are still stored in props. They are only recorded here so
 					// they can be reported when fallback=no.
 					if (!keys.contains(keyPairVal[0]))
@@ -505,9 +509,9 @@ namespace com.weldelia.expr.sort
 		/// <returns> The CollationKey object for given string and set of properties. </returns>
 		public virtual java.text.CollationKey getCollationKey(string source)
 		{
-			// The ICU key bytes are wrapped as a string decoded with the platform default
-			// encoding. Keys built on different encodings are not comparable.
-			return new UcaCollationKeyUsingIcu(source, System.Text.Encoding.Default.GetString(uca.getCollationKey(source).toByteArray()));
+			// The ICU key bytes are wrapped as a string decoded as ISO-8859-1, which maps each
+			// byte to one char and so keeps distinct keys distinct.
+			return new UcaCollationKeyUsingIcu(source, System.Text.Encoding.GetEncoding("ISO-8859-1").GetString(uca.getCollationKey(source).toByteArray()));
 		}
 
 		/// <summary>
