@@ -71,16 +71,16 @@ public sealed class IterateInstr : Instruction {
         // type, so select must be checked first.
         action = visitor.typeCheck(action, select.getItemType(th));
         adoptChildExpression(action);
-        // The finally expression is type-checked with no context item type, matching its
+        // The finally expression is type-checked with the caller's context item type, matching its
         // evaluation in the outer context.
-        finallyExp = visitor.typeCheck(finallyExp, null);
+        finallyExp = visitor.typeCheck(finallyExp, contextItemType);
         adoptChildExpression(finallyExp);
         // An empty select or an empty body makes the whole instruction reduce to that empty
-        // expression, discarding the finally expression.
-        if (Literal.isEmptySequence(select)) {
+        // expression, provided there is no finally expression.
+        if (Literal.isEmptySequence(select) && Literal.isEmptySequence(finallyExp)) {
             return select;
         }
-        if (Literal.isEmptySequence(action)) {
+        if (Literal.isEmptySequence(action) && Literal.isEmptySequence(finallyExp)) {
             return action;
         }
         return this;
@@ -95,12 +95,12 @@ public sealed class IterateInstr : Instruction {
         adoptChildExpression(select);
         action = action.optimize(visitor, select.getItemType(th));
         adoptChildExpression(action);
-        finallyExp = finallyExp.optimize(visitor, select.getItemType(th));
+        finallyExp = finallyExp.optimize(visitor, contextItemType);
         adoptChildExpression(finallyExp);
-        if (Literal.isEmptySequence(select)) {
+        if (Literal.isEmptySequence(select) && Literal.isEmptySequence(finallyExp)) {
             return select;
         }
-        if (Literal.isEmptySequence(action)) {
+        if (Literal.isEmptySequence(action) && Literal.isEmptySequence(finallyExp)) {
             return action;
         }
         return this;
