@@ -622,6 +622,11 @@ namespace com.weldelia.extra
 				// with the wrong Java parameter types.
 				num = (theParameterTypes.Length > 0 && (object)theParameterTypes[0] == (object)ClassLiteral<XPathContext>.Value) ? 1 : 0;
 			}
+			else if (theMethod is java.lang.reflect.Field)
+			{
+				// For an instance field, argument 0 is the target object, checked against theClass.
+				num2 = java.lang.reflect.Modifier.isStatic(((java.lang.reflect.Field)theMethod).getModifiers()) ? 0 : 1;
+			}
 			// There is one converter per XPath argument. A leading context parameter gets none.
 			argumentConverters = new PJConverter[base.argument.Length];
 			if (num2 > 0)
