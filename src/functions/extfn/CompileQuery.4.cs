@@ -8,7 +8,7 @@ using net.sf.saxon.value;
 using IKVM.Attributes;
 
 namespace com.weldelia.functions.extfn {
-    public class CompileQuery : ExtensionFunctionDefinition {
+    public partial class CompileQuery : ExtensionFunctionDefinition {
         [SourceFile("CompileQuery.java")]
         [ModifiersAttribute(Modifiers.Super)]
         [InnerClass(null, Modifiers.Private | Modifiers.Static)]
