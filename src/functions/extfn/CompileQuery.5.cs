@@ -17,7 +17,7 @@ namespace com.weldelia.functions.extfn
 		[InnerClass(null, Modifiers.Private | Modifiers.Static)]
 		[SourceFile("CompileQuery.java")]
 		[Modifiers(Modifiers.Super)]
-		internal sealed class CompileQueryCall : ExtensionFunctionCall
+		internal sealed partial class CompileQueryCall : ExtensionFunctionCall
 		{
 			[LineNumberTable(99)]
 			[Modifiers(Modifiers.Synthetic)]
