@@ -20,7 +20,7 @@ namespace com.weldelia.functions.extfn
 				// A new static context per call keeps the language version setting from affecting
 				// other compilations.
 				StaticQueryContext staticQueryContext = context.getConfiguration().newStaticQueryContext();
-				staticQueryContext.setLanguageVersion(DecimalValue.FIVE);
+				staticQueryContext.setLanguageVersion(DecimalValue.THREE);
 				XQueryExpression expression = staticQueryContext.compileQuery(stringValue);
 				return new ObjectValue(expression);
 			}
