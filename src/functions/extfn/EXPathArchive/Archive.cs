@@ -426,9 +426,9 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				if ((object) decoder == null) {
 					error("Unsupported encoding in text encode/decode:" + entry.encoding, ERROR_UNKNOWN_ENCODING);
 				}
-				// The decoders are shared statics, so reset clears state left by the previous
-				// entry before decoding starts.
-				decoder.reset();
+				// The decoders are shared statics, so a fresh decoder for the same charset is made
+				// for each entry and no decoding state is shared.
+				decoder = decoder.charset().newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT);
 				
 				byte[] bytes = entry.content.getBinaryValue();
 				global::java.nio.ByteBuffer BB = global::java.nio.ByteBuffer.wrap(bytes);
@@ -482,7 +482,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 					if ((object) decoder == null) {
 						error("Unsupported encoding in text encode/decode:" + entry.encoding, ERROR_UNKNOWN_ENCODING);
 					}
-					decoder.reset();
+					decoder = decoder.charset().newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT);
 					
 					byte[] bytes = entry.content.getBinaryValue();
 					global::java.nio.ByteBuffer BB = global::java.nio.ByteBuffer.wrap(bytes);
