@@ -839,7 +839,10 @@ namespace com.weldelia.functions.extfn
 					{
 						// Moving a directory onto an existing directory places it inside, under
 						// its own name.
-						file.renameTo(new File(file2, file.getName()));
+						if (!file.renameTo(new File(file2, file.getName())))
+						{
+							EXPathFile.error(new StringBuilder().append("Failed to move directory ").append(file.getAbsolutePath()).append(" into ").append(file2.getAbsolutePath()).toString(), "io-error");
+						}
 					}
 					else
 					{
@@ -950,7 +953,7 @@ namespace com.weldelia.functions.extfn
 
 		private static void deleteTempFile(XPathContext context, File x)
 		{
-			if (((Boolean)context.getConfiguration().getConfigurationProperty(Feature.DISABLE_DELETE_ON_EXIT)).booleanValue())
+			if (!((Boolean)context.getConfiguration().getConfigurationProperty(Feature.DISABLE_DELETE_ON_EXIT)).booleanValue())
 			{
 				x.deleteOnExit();
 			}
