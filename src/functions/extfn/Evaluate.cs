@@ -150,13 +150,11 @@ namespace com.weldelia.functions.extfn
 		protected internal virtual com.weldelia.functions.extfn.Evaluate.PreparedExpression prepareExpression(string exprText, net.sf.saxon.om.NodeInfo namespaceOrigin, string baseUri, string functionName, net.sf.saxon.expr.XPathContext context)
 		{
 			net.sf.saxon.Configuration configuration = context.getConfiguration();
-			// Language level and function library set by makeStaticContext are overwritten just
-			// below. The values set here are the ones the expression is compiled with.
+			// The language level and function library set by makeStaticContext are the ones the
+			// expression is compiled with.
 			net.sf.saxon.sxpath.IndependentContext independentContext = makeStaticContext(context, namespaceOrigin, baseUri);
 			net.sf.saxon.expr.instruct.Executable executable = context.getController().getExecutable();
 			independentContext.setExecutable(executable);
-			independentContext.setXPathLanguageLevel(30);
-			independentContext.setFunctionLibrary(executable.getFunctionLibrary());
 			// Lets a name other than $p1 to $p9 get past the parser rather than fail as
 			// undeclared.
 			independentContext.setAllowUndeclaredVariables(true);
