@@ -648,6 +648,8 @@ namespace com.weldelia.functions.extfn
 				}
 				ArrayList chunks = new ArrayList();
 				int total = 0;
+				try
+				{
 				while (true)
 				{
 					byte[] chunk = new byte[4096];
@@ -666,6 +668,11 @@ namespace com.weldelia.functions.extfn
 					// A total above the int range would overflow here before the result array is
 					// allocated.
 					total += count;
+				}
+				}
+				finally
+				{
+					stream.close();
 				}
 				byte[] result = new byte[total];
 				int offset = 0;
