@@ -140,13 +140,13 @@ namespace com.weldelia.functions.extfn
 					global::net.sf.saxon.om.Sequence expr = function.call(context, SequenceTool.fromItems(new Item[] { item }));
 					// Only the first item of the test result is used for its effective boolean
 					// value.
-					if (ExpressionTool.effectiveBooleanValue(expr.head()))
+					if (ExpressionTool.effectiveBooleanValue(expr.head()) && !arrayList.isEmpty())
 					{
 						// A matching item closes the current group but is not part of it; it opens
 						// the next group instead.
 						pending = item;
-						// If the first item of the input matches, this returns an empty array
-						// before the group that item starts.
+						// A match on the first item of a group simply starts that group, so no
+						// empty array is returned.
 						return makeSimpleArray(arrayList);
 					}
 					arrayList.add((object)item);
