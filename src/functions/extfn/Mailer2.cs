@@ -69,10 +69,9 @@ namespace com.weldelia.functions.extfn
             properties.setProperty("mail.smtp.user", user);
             properties.setProperty("mail.smtp.auth", "true");
             properties.setProperty("mail.debug", "false");
-            // Session.getDefaultInstance keeps one session per process. A later Mailer2 may be
-            // given the session built by the first one, together with its properties and
-            // authenticator.
-            session = Session.getDefaultInstance(properties, (Authenticator)new MyAuthenticator(this));
+            // Session.getInstance builds a separate session for each Mailer2, with its own
+            // properties and authenticator.
+            session = Session.getInstance(properties, (Authenticator)new MyAuthenticator(this));
             session.setDebug(false);
             message = new MimeMessage(session);
             multipart = new MimeMultipart();
@@ -89,7 +88,7 @@ namespace com.weldelia.functions.extfn
             // after this constructor returns.
             props.setProperty("mail.smtp.auth", "true");
             props.setProperty("mail.debug", "false");
-            session = Session.getDefaultInstance(props, (Authenticator)new MyAuthenticator(this));
+            session = Session.getInstance(props, (Authenticator)new MyAuthenticator(this));
             session.setDebug(false);
             message = new MimeMessage(session);
             multipart = new MimeMultipart();
