@@ -265,7 +265,10 @@ string message = arguments[1].head().getStringValue();
 			var mailproperties = new java.util.Properties();
 			mailproperties.setProperty("mail.smtp.host", smtpServer);
 			mailproperties.setProperty("mail.smtp.port", port.ToString());
-			mailproperties.setProperty("mail.smtp.user", user);
+			if (user != null)
+			{
+				mailproperties.setProperty("mail.smtp.user", user);
+			}
 			mailproperties.setProperty("mail.smtp.auth", "true");
 			mailproperties.setProperty("mail.debug", "false");
 
