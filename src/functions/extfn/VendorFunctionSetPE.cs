@@ -44,7 +44,7 @@ namespace com.weldelia.functions.extfn
             SpecificFunctionType itemPredicate = new SpecificFunctionType(new SequenceType[] { SequenceType.SINGLE_ITEM }, SequenceType.SINGLE_BOOLEAN);
 
             register("array-member", 1, typeof(ArrayMember),
-                config.getJavaExternalObjectType(typeof(Evaluate.PreparedExpression)),
+                config.getJavaExternalObjectType(typeof(net.sf.saxon.om.Sequence)),
                 ONE, 0, 0)
                 .arg(0, AnyItemType.getInstance(), STAR, null);
 
