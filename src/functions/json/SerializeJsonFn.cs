@@ -389,6 +389,10 @@ namespace com.weldelia.functions.json
             while (iterator.hasNext())
             {
                 com.weldelia.functions.map.KeyValuePair keyValuePair = (com.weldelia.functions.map.KeyValuePair)iterator.next();
+                if (!(keyValuePair.key is net.sf.saxon.value.IntegerValue))
+                {
+                    throw new net.sf.saxon.trans.XPathException("Cannot serialize a map with non-integer keys as an array", "FOJS0002");
+                }
                 long num2 = ((net.sf.saxon.value.IntegerValue)keyValuePair.key).longValue();
                 // Zero or negative keys have no array position, so the whole map is rejected
                 // before anything is written for it. The "[" and the indentation have already been
