@@ -259,8 +259,7 @@ namespace com.weldelia.functions.json
 			}
 			XsltTransformer xsltTransformer;
 			// Each compiled transformer is cached in a field the first time it is needed. Later
-			// calls on this instance reuse it, so parameters set by one call stay set on that
-			// transformer.
+			// calls on this instance reuse it, and its parameters are cleared before each run.
 			if (indent)
 			{
 				if (this.transform_indent == null)
@@ -284,6 +283,7 @@ namespace com.weldelia.functions.json
 				xsltTransformer.setInitialContextNode(new XdmNode((net.sf.saxon.om.NodeInfo)item));
 				xdmDestination = new XdmDestination();
 				xsltTransformer.setDestination(xdmDestination);
+				xsltTransformer.clearParameters();
 				// Zero is a valid indent and is passed on. Only the -1 marker skips the parameter.
 				if (indentSpaces >= 0)
 				{
