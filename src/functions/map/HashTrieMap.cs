@@ -140,6 +140,7 @@ namespace com.weldelia.functions.map {
 			catch (NoDynamicContextException e) {
 				throw new IllegalStateException(e);
 			}
+			computeTypeInformation();
 			newMap.valueCardinality = valueCardinality;
 			newMap.keyType = keyType;
 			newMap.valueType = valueType;
@@ -156,7 +157,7 @@ namespace com.weldelia.functions.map {
 					// Starting from 0 is allowed, so the first calendar key fixes which kind the
 					// map accepts.
 					if (timezoneCount >= 0) {
-						newMap.timezoneCount = timezoneCount + 1;
+						newMap.timezoneCount = timezoneCount + (this.get(key) == null ? 1 : 0);
 					}
 					else {
 						throw new XPathException("Cannot mix values with timezone and values without timezone in the same map", "XTDE3368");
@@ -164,7 +165,7 @@ namespace com.weldelia.functions.map {
 				}
 				else {
 					if (timezoneCount <= 0) {
-						newMap.timezoneCount = timezoneCount - 1;
+						newMap.timezoneCount = timezoneCount - (this.get(key) == null ? 1 : 0);
 					}
 					else {
 						throw new XPathException("Cannot mix values with timezone and values without timezone in the same map", "XTDE3368");
