@@ -175,7 +175,7 @@ namespace com.weldelia.functions.map
 			// Merging by comparable key collapses entries repeated across sections, so each key is
 			// reported once.
 			java.util.HashMap all = new java.util.HashMap();
-			java.util.Iterator it = this.list.iterator();
+			java.util.Iterator it = this.list.descendingIterator();
 			while (it.hasNext())
 			{
 				java.util.HashMap map = (java.util.HashMap)it.next();
@@ -664,7 +664,7 @@ namespace com.weldelia.functions.map
 			}
 			else
 			{
-				if (noChange != 0)
+				if (noChange != 0 || this.keyType == null)
 				{
 					// The new map's type fields are still null here, so they are recomputed on
 					// first use.
@@ -725,6 +725,10 @@ namespace com.weldelia.functions.map
 						newMap.inSituPut(key2, this.get(key2, context), context);
 					}
 				}
+				else
+				{
+					newMap.inSituPut(key2, this.get(key2, context), context);
+				}
 			}
 			return newMap;
 		}
@@ -748,7 +752,7 @@ namespace com.weldelia.functions.map
 		{
 			// Same merge as keys(): one pair per comparable key, whatever the number of sections.
 			java.util.HashMap all = new java.util.HashMap();
-			java.util.Iterator it = this.list.iterator();
+			java.util.Iterator it = this.list.descendingIterator();
 			while (it.hasNext())
 			{
 				java.util.HashMap map = (java.util.HashMap)it.next();
