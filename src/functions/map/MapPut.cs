@@ -88,6 +88,10 @@ namespace com.weldelia.functions.map
 				// Only the first item of the map argument is used, and any further maps are
 				// ignored.
 				MapItem baseMap = (MapItem)arguments[0].head();
+				if (baseMap == null)
+				{
+					throw new net.sf.saxon.trans.XPathException("The map argument of map:put must not be an empty sequence", "XPTY0004");
+				}
 				// Only HashTrieMap offers addEntry, so any other kind of map is first copied into
 				// one. This keeps the cast on the return line valid.
 				if (!(baseMap is HashTrieMap))
