@@ -241,7 +241,7 @@ namespace com.weldelia.functions.map
 				else
 				{
 					// SUBSUMES only when none of the three parts is narrower. Mixed directions,
-					// such as a wider key with a narrower value, fall through to DISJOINT.
+					// such as a wider key with a narrower value, fall through to OVERLAPS.
 					if ((keyRel == TypeHierarchy.SAME_TYPE || keyRel == TypeHierarchy.SUBSUMES) && (valueRel == TypeHierarchy.SAME_TYPE || valueRel == TypeHierarchy.SUBSUMES) && (cardRel == TypeHierarchy.SAME_TYPE || cardRel == TypeHierarchy.SUBSUMES
 						))
 					{
@@ -256,7 +256,7 @@ namespace com.weldelia.functions.map
 						}
 						else
 						{
-							return TypeHierarchy.DISJOINT;
+							return TypeHierarchy.OVERLAPS;
 						}
 					}
 				}
