@@ -169,7 +169,7 @@ this.pos = 0;
 this.curr = null;
 // top is the greatest index key not above max, fixed when the iterator is built. Reaching it ends
 // the walk without comparing each key to max.
-this.top = (global::net.sf.saxon.expr.sort.CodepointMatchKey)(owner.max != null ? owner.index.floorKey(owner.max) : owner.index.lastKey());
+this.top = (global::net.sf.saxon.expr.sort.CodepointMatchKey)(owner.max != null ? owner.index.floorKey(owner.max) : (owner.index.isEmpty() ? null : owner.index.lastKey()));
 }
 public global::net.sf.saxon.value.StringValue next() {
 if (this.pos <= 0) {
@@ -177,7 +177,7 @@ if (this.pos < 0) {
 return null;
 }
 if (this.owner.min == null) {
-this.curr = (global::net.sf.saxon.expr.sort.CodepointMatchKey)this.owner.index.firstKey();
+this.curr = (global::net.sf.saxon.expr.sort.CodepointMatchKey)(this.owner.index.isEmpty() ? null : this.owner.index.firstKey());
 } else {
 this.curr = (global::net.sf.saxon.expr.sort.CodepointMatchKey)this.owner.index.ceilingKey(this.owner.min);
 }
