@@ -201,7 +201,7 @@ namespace com.weldelia.functions.sql
 
 		private static void checkIdentifier(string name, net.sf.saxon.expr.XPathContext context)
 		{
-			if (name != null && (name.IndexOfAny(new char[] { ';', ',', '(', ')', '\'' }) >= 0 || name.Contains("--") || name.Contains("/*")))
+			if (name != null && !global::System.Text.RegularExpressions.Regex.IsMatch(name, @"^(?:[\p{L}\p{Nd}_$]+|""(?:[^""\\]|"""")+""|`(?:[^`\\]|``)+`)(?:\.(?:[\p{L}\p{Nd}_$]+|""(?:[^""\\]|"""")+""|`(?:[^`\\]|``)+`))*\z"))
 			{
 				throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("sql:insert() failed: invalid table or column name ").append(name).toString(), "SXSQ0004", context);
 			}
