@@ -34,4 +34,12 @@ public class CollationTests
 		Assert.True(collator.compare("á", "à") < 0);
 		Assert.True(collator.getCollationKey("á").compareTo(collator.getCollationKey("à")) < 0);
 	}
+
+	[Fact]
+	public void ICUNumbererSpellsOrdinalWordsWithTheOrdinalRulesetWhenNoParameterIsGiven()
+	{
+		// The numberer the localizer factory hands out behind its licensed-feature check.
+		var numberer = com.weldelia.config.pe.ICUNumbererPE.getNumberer(new java.util.Locale("en"), null, new net.sf.saxon.Configuration());
+		Assert.Equal("second", numberer.toOrdinalWords(null, 2, net.sf.saxon.expr.number.AbstractNumberer.LOWER_CASE));
+	}
 }
