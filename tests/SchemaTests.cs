@@ -331,4 +331,21 @@ public class SchemaTests
 		Sequence name = library.call(new net.sf.saxon.Controller(config).newXPathContext(), new Sequence[] { new net.sf.saxon.value.StringValue(java.lang.CharSequence.Cast("name")) });
 		Assert.Equal("library", name.head().getStringValue());
 	}
+
+	[Fact]
+	public void ValidatingByAnAbstractTypeWithSimpleContentIsRefused()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		// the type as the schema compiler leaves an abstract complex type with simple content
+		var code = new UserComplexType(config, null);
+		code.setAbstract(true);
+		code.setVariety(1);
+		code.setEmptyCombinedAttributeGroup();
+		code.getCombinedAttributeGroup().buildCounterMap();
+		PipelineConfiguration pipe = config.makePipelineConfiguration();
+		var failures = new java.util.ArrayList();
+		Assert.Null(com.weldelia.ee.validate.ContentValidator.makeValidatorForType(null, code, pipe, new Sink(pipe), failures));
+		Assert.Equal("Cannot validate content against an abstract type", ((net.sf.saxon.type.ValidationFailure)Assert.Single(failures.toArray())).getMessage());
+	}
+
 }
