@@ -348,4 +348,19 @@ public class SchemaTests
 		Assert.Equal("Cannot validate content against an abstract type", ((net.sf.saxon.type.ValidationFailure)Assert.Single(failures.toArray())).getMessage());
 	}
 
+	[Fact]
+	public void NotationDeclarationAsAFunctionItemGivesItsName()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var listener = new Listener();
+		Compile(config, """
+			<xs:schema xmlns:xs="http://www.w3.org/2001/XMLSchema" targetNamespace="urn:images">
+			  <xs:notation name="png" public="image/png"/>
+			</xs:schema>
+			""", listener);
+		Assert.Empty(listener.Messages);
+		Function png = config.getSchemaComponentAsFunctionItem("notation declaration", new net.sf.saxon.value.QNameValue(new StructuredQName("", "urn:images", "png"), null));
+		Sequence name = png.call(new net.sf.saxon.Controller(config).newXPathContext(), new Sequence[] { new net.sf.saxon.value.StringValue(java.lang.CharSequence.Cast("name")) });
+		Assert.Equal("png", name.head().getStringValue());
+	}
 }
