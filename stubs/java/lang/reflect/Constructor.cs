@@ -32,5 +32,10 @@ namespace java.lang.reflect
 				throw new InvocationTargetException(e.InnerException);
 			}
 		}
+
+		public object newInstance(object[] args, global::ikvm.@internal.CallerID callerID)
+		{
+			return newInstance(args);
+		}
 	}
 }
