@@ -3,8 +3,8 @@ using Xunit;
 namespace Weldelia.Tests;
 
 /// <summary>
-/// Where the engine hands on to the layer: the start's configuration, the processor's schema manager
-/// and the configuration's multithreaded mapping.
+/// Where the engine hands on to the layer: the start's configuration, the processor's schema manager,
+/// the configuration's multithreaded mapping and the optimizer's rule patterns and preconditions.
 /// </summary>
 public class LayerTests
 {
@@ -56,5 +56,45 @@ public class LayerTests
 			results.Add(item.getStringValue());
 		}
 		Assert.Equal(Enumerable.Range(1, 40).Where(n => n != 13).Select(n => "#" + n), results);
+	}
+
+	[Fact]
+	public void RulePatternsNarrowForANodeKindAndKeepWhatCanStillMatch()
+	{
+		// element() with a document parent, and element()|text(), as the rule optimizer narrows them per node kind
+		var element = new net.sf.saxon.pattern.NodeTestPattern(net.sf.saxon.pattern.NodeKindTest.ELEMENT);
+		var belowDocument = new net.sf.saxon.pattern.AncestorQualifiedPattern(element,
+			new net.sf.saxon.pattern.NodeTestPattern(net.sf.saxon.pattern.NodeKindTest.DOCUMENT), net.sf.saxon.om.AxisInfo.PARENT);
+		var forElements = com.weldelia.ee.pattern.Adjunct.getPatternAdjunct(belowDocument).optimizeForType(net.sf.saxon.type.Type.ELEMENT);
+		Assert.Same(element, Assert.IsType<net.sf.saxon.pattern.AncestorQualifiedPattern>(forElements).getBasePattern());
+		Assert.Null(com.weldelia.ee.pattern.Adjunct.getPatternAdjunct(belowDocument).optimizeForType(net.sf.saxon.type.Type.TEXT));
+		var elementOrText = new net.sf.saxon.pattern.NodeTestPattern(new net.sf.saxon.pattern.CombinedNodeTest(
+			net.sf.saxon.pattern.NodeKindTest.ELEMENT, net.sf.saxon.expr.parser.Token.UNION, net.sf.saxon.pattern.NodeKindTest.TEXT));
+		Assert.Same(elementOrText, com.weldelia.ee.pattern.Adjunct.getPatternAdjunct(elementOrText).optimizeForType(net.sf.saxon.type.Type.TEXT));
+	}
+
+	/// <summary>A call of tokenize#3, as the parser would give it.</summary>
+	private class TokenizeCall : net.sf.saxon.expr.SystemFunctionCall
+	{
+		public override bool isCallOn(Type type) => type == typeof(net.sf.saxon.functions.Tokenize_3);
+	}
+
+	[Fact]
+	public void TokenizedPreconditionsNumberEachComparedTokenAndBuildTheirMatcher()
+	{
+		// tokenize(...) = 'a' and tokenize(...) = 'b', each in two rules
+		var tokens = new TokenizeCall();
+		var isA = new net.sf.saxon.expr.GeneralComparison(tokens, net.sf.saxon.expr.parser.Token.EQUALS, new net.sf.saxon.expr.StringLiteral(java.lang.CharSequence.Cast("a")));
+		var isB = new net.sf.saxon.expr.GeneralComparison(tokens, net.sf.saxon.expr.parser.Token.EQUALS, new net.sf.saxon.expr.StringLiteral(java.lang.CharSequence.Cast("b")));
+		var preconditions = new com.weldelia.ee.pattern.preconditions.RealPreconditions(new com.weldelia.ee.pattern.PatternOptimizationEE());
+		var both = new java.util.ArrayList();
+		both.add(isA);
+		both.add(isB);
+		preconditions.addAll(both);
+		preconditions.addAll(both);
+		preconditions.process();
+		java.util.Map indexes = preconditions.getIndexes();
+		Assert.Equal(new[] { 0, 1 }, new[] { isA, isB }.Select(c => ((java.lang.Integer)indexes.get(c)).intValue()).Order());
+		Assert.NotNull(preconditions.makeRuleSearchState(null));
 	}
 }
