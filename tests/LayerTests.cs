@@ -97,4 +97,21 @@ public class LayerTests
 		Assert.Equal(new[] { 0, 1 }, new[] { isA, isB }.Select(c => ((java.lang.Integer)indexes.get(c)).intValue()).Order());
 		Assert.NotNull(preconditions.makeRuleSearchState(null));
 	}
+
+	/// <summary>An operand whose dependencies the type checker has found.</summary>
+	private class Depending(int dependencies) : net.sf.saxon.expr.Expression
+	{
+		public override int getDependencies() => dependencies;
+	}
+
+	[Fact]
+	public void AnIndexedFilterDependsOnTheOuterFocusOnlyThroughItsSearch()
+	{
+		// $base[use = search]: use is evaluated on each item of $base, search on the outer context item
+		const int onContextItem = net.sf.saxon.expr.StaticProperty.DEPENDS_ON_CONTEXT_ITEM;
+		var searchOnFocus = new com.weldelia.ee.optim.IndexedFilterExpression(new Depending(0), new Depending(0), new Depending(onContextItem), null, false);
+		Assert.Equal(onContextItem, searchOnFocus.computeDependencies());
+		var useOnFocus = new com.weldelia.ee.optim.IndexedFilterExpression(new Depending(0), new Depending(onContextItem), new Depending(0), null, false);
+		Assert.Equal(0, useOnFocus.computeDependencies());
+	}
 }
