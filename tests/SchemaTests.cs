@@ -363,4 +363,45 @@ public class SchemaTests
 		Sequence name = png.call(new net.sf.saxon.Controller(config).newXPathContext(), new Sequence[] { new net.sf.saxon.value.StringValue(java.lang.CharSequence.Cast("name")) });
 		Assert.Equal("png", name.head().getStringValue());
 	}
+
+	[Fact]
+	public void AKeyFieldOnAStringAttributeGivesItsValueToTheSelectorsRow()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var key = new Key();
+		var selector = new IdentitySelector("book");
+		selector.setSelection(new net.sf.saxon.pattern.NodeTestPattern(net.sf.saxon.pattern.NodeKindTest.ELEMENT));
+		key.setSelector(selector);
+		key.addField(new IdentityField("@id"));
+		var row = new AtomicSequence[1];
+		var checker = new com.weldelia.ee.validate.FieldChecker(new com.weldelia.ee.validate.KeySelectorWatch(null, key),
+			new net.sf.saxon.pattern.NodeTestPattern(net.sf.saxon.pattern.NodeKindTest.ATTRIBUTE), row, 0);
+		checker.setPipelineConfiguration(config.makePipelineConfiguration());
+		var id = new com.weldelia.ee.stream.om.FleetingNode();
+		id.setNodeKind(net.sf.saxon.type.Type.ATTRIBUTE);
+		id.setNodeName(new NoNamespaceName("id"));
+		id.setTypeAnnotation(net.sf.saxon.type.BuiltInAtomicType.STRING);
+		id.setStringValue(java.lang.CharSequence.Cast("b1"));
+
+		checker.notifySelectedAttribute(id, net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION);
+		Assert.Equal("b1", row[0]?.head().getStringValue());
+	}
+
+	[Fact]
+	public void ValidatingSeveralDocumentsReportsTheInvalidOnesToTheListener()
+	{
+		var validator = CompiledLibrary().getSchemaManager().newSchemaValidator();
+		var listener = new Listener();
+		validator.setErrorListener(listener);
+		validator.validateMultiple(java.util.Arrays.asList(Source(Valid, "valid.xml"), Source(FourBooks, "four.xml")));
+		Assert.Contains("Too many occurrences of repeating element: found 4 occurrences but maxOccurs is 3", Assert.Single(listener.Messages));
+	}
+
+	[Fact]
+	public void ALocalElementWithMinOccursAboveOneAndNoMaxOccursIsAnError()
+	{
+		string twoTitles = Library.Replace("<xs:element name=\"title\" type=\"xs:string\"/>", "<xs:element name=\"title\" type=\"xs:string\" minOccurs=\"2\"/>");
+		var e = Assert.Throws<net.sf.saxon.type.SchemaException>(() => Compile((EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration(), twoTitles, new Listener()));
+		Assert.Equal("maxOccurs must not be less than minOccurs", e.getMessage());
+	}
 }
