@@ -4,7 +4,7 @@ namespace Weldelia.Tests;
 
 /// <summary>
 /// Where the engine hands on to the layer: the start's configuration, the processor's schema manager,
-/// the configuration's multithreaded mapping and the optimizer's rule patterns and preconditions.
+/// the configuration's multithreaded mapping, the optimizer's rule patterns and the preconditions of its modes' rules.
 /// </summary>
 public class LayerTests
 {
@@ -113,5 +113,40 @@ public class LayerTests
 		Assert.Equal(onContextItem, searchOnFocus.computeDependencies());
 		var useOnFocus = new com.weldelia.ee.optim.IndexedFilterExpression(new Depending(0), new Depending(onContextItem), new Depending(0), null, false);
 		Assert.Equal(0, useOnFocus.computeDependencies());
+	}
+
+	/// <summary>A dynamic context whose context item is the given node.</summary>
+	private class Focus(net.sf.saxon.om.Item item) : net.sf.saxon.expr.XPathContextMajor
+	{
+		public override net.sf.saxon.om.Item getContextItem() => item;
+	}
+
+	[Fact]
+	public void RulePreconditionsHoldWhereverTheirPatternMatches()
+	{
+		// What a mode of the layer's configuration records for its template rules' patterns.
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var builder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(config.makePipelineConfiguration());
+		net.sf.saxon.@event.Sender.send(new javax.xml.transform.stream.StreamSource(new java.io.StringReader("<a><b><b/></b></a>")), builder, new net.sf.saxon.lib.ParseOptions());
+		var outer = ((net.sf.saxon.om.NodeInfo)builder.getCurrentRoot()).iterateAxis(net.sf.saxon.om.AxisInfo.DESCENDANT, net.sf.saxon.pattern.NodeKindTest.ELEMENT);
+		outer.next();
+		var outerB = (net.sf.saxon.om.NodeInfo)outer.next();
+		var innerB = (net.sf.saxon.om.NodeInfo)outer.next();
+		var b = new net.sf.saxon.pattern.NodeTestPattern(new net.sf.saxon.pattern.NameTest(net.sf.saxon.type.Type.ELEMENT, "", "b", config.getNamePool()));
+
+		// match="b//b": the upper b must be a proper ancestor, never the node itself.
+		var preconditions = new java.util.HashMap();
+		var characteristics = new java.util.HashMap();
+		var rule = new com.weldelia.ee.trans.RuleEE();
+		com.weldelia.ee.trans.AncestorPatternOptimizer.getInstance().process(rule, new net.sf.saxon.pattern.AncestorQualifiedPattern(b, b, net.sf.saxon.om.AxisInfo.ANCESTOR), preconditions, characteristics);
+		var ancestor = (com.weldelia.ee.trans.Characteristic)characteristics.keySet().iterator().next();
+		Assert.False(((java.lang.Boolean)ancestor.evaluate(new Focus(outerB))).booleanValue());
+		Assert.True(((java.lang.Boolean)ancestor.evaluate(new Focus(innerB))).booleanValue());
+
+		// match="b[@n > 1]" gets no precondition that @n equals 1; match="b[@n eq 1]" does.
+		var optimizer = com.weldelia.ee.trans.IntEqualityPatternOptimizer.getInstance();
+		net.sf.saxon.pattern.Pattern Compare(int op) => new net.sf.saxon.pattern.PatternWithPredicate(b, new net.sf.saxon.expr.CompareToIntegerConstant(new net.sf.saxon.expr.ContextItemExpression(), op, java.lang.Long.valueOf(1)));
+		Assert.False(optimizer.appliesTo(Compare(net.sf.saxon.expr.parser.Token.FGT)));
+		Assert.True(optimizer.appliesTo(Compare(net.sf.saxon.expr.parser.Token.FEQ)));
 	}
 }
