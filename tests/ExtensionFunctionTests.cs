@@ -350,4 +350,18 @@ public class ExtensionFunctionTests
 			((java.sql.Connection)((ObjectValue)connection).getObject()).close();
 		}
 	}
+
+	[Fact]
+	public void FileMoveOfADirectoryThatCannotGoIntoTheTargetRaisesIoError()
+	{
+		const string file = "http://expath.org/ns/file";
+		string root = Path.GetDirectoryName(Run.Temp("x"));
+		Directory.CreateDirectory(Path.Combine(root, "source", "plums"));
+		File.WriteAllText(Path.Combine(root, "source", "plums", "new.txt"), "new");
+		Directory.CreateDirectory(Path.Combine(root, "target", "plums"));
+		File.WriteAllText(Path.Combine(root, "target", "plums", "old.txt"), "old");
+		var failed = Assert.Throws<net.sf.saxon.trans.XPathException>(() => CallJava(file, "move", new StringValue(Path.Combine(root, "source", "plums")), new StringValue(Path.Combine(root, "target"))));
+		Assert.Equal("io-error", failed.getErrorCodeLocalPart());
+		Assert.True(File.Exists(Path.Combine(root, "source", "plums", "new.txt")));
+	}
 }
