@@ -364,4 +364,12 @@ public class ExtensionFunctionTests
 		Assert.Equal("io-error", failed.getErrorCodeLocalPart());
 		Assert.True(File.Exists(Path.Combine(root, "source", "plums", "new.txt")));
 	}
+
+	[Fact]
+	public void ArrayMemberGivesAValueOfItsDeclaredResultType()
+	{
+		var member = VendorFunction("array-member", 1).call(NewContext(), new Sequence[] { new SequenceExtent(new Item[] { new StringValue("fig"), new StringValue("kiwi") }) }).head();
+		var declared = new com.weldelia.ee.extfn.VendorFunctionSetEE((EnterpriseConfiguration)config).getFunctionDetails("array-member", 1).itemType;
+		Assert.True(declared.matches(member, config.getTypeHierarchy()));
+	}
 }
