@@ -247,4 +247,70 @@ public class StreamingUpdateTests
 		Assert.Equal(ikvm.@internal.ClassLiteral<com.weldelia.xsltextn.style.SaxonDo>.Value, factory.getExtensionClass("do"));
 		Assert.Null(factory.getExtensionClass("until"));
 	}
+
+	[Fact]
+	public void ConduitWakesItsWaitingConsumerWithTheProducersError()
+	{
+		// The hand-off of StreamingCopy.iterate: the consumer waits on an empty conduit, then the
+		// producer thread fails.
+		var conduit = new com.weldelia.ee.stream.Conduit();
+		var read = Task.Run(() => conduit.read());
+		var waiting = typeof(com.weldelia.ee.stream.Conduit).GetField("consumerIsWaiting", BindingFlags.Instance | BindingFlags.NonPublic)!;
+		while (!(bool)waiting.GetValue(conduit))
+		{
+			Thread.Sleep(10);
+		}
+		conduit.signalProducerError(new net.sf.saxon.trans.XPathException("producer failed"));
+
+		var error = Assert.Throws<AggregateException>(() => read.Wait(5000));
+		Assert.IsType<net.sf.saxon.trans.XPathException>(error.InnerException);
+	}
+
+	/// <summary>Keeps what a feed passes on, as text: open, the items' string values, close.</summary>
+	private class Recorder : java.lang.Object, com.weldelia.ee.stream.feed.Feed
+	{
+		public readonly List<string> Events = new List<string>();
+
+		public void open(com.weldelia.ee.stream.watch.Terminator terminator) => Events.Add("open");
+
+		public net.sf.saxon.@event.Receiver startSelectedParentNode(com.weldelia.ee.stream.om.FleetingParentNode node, Location locationId) => null;
+
+		public void endSelectedParentNode(Location locationId)
+		{
+		}
+
+		public void processItem(net.sf.saxon.om.Item item) => Events.Add(item.getStringValue());
+
+		public void close() => Events.Add("close");
+
+		public net.sf.saxon.@event.Receiver getReceiver() => null;
+
+		public net.sf.saxon.@event.PipelineConfiguration getPipelineConfiguration() => null;
+	}
+
+	[Fact]
+	public void StreamedCurrentMergeGroupPassesOnEveryItemOfItsGroup()
+	{
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		XPathContext context = new net.sf.saxon.Controller(config).newXPathContext();
+		// current-merge-group(), with the posture and sweep that its streamability analysis gives it
+		var streamer = new com.weldelia.ee.stream.adjunct.CurrentMergeGroupStreamer();
+		var call = new SystemFunctionCall();
+		streamer.setExpression(call);
+		com.weldelia.ee.stream.Streamability.setPostureAndSweep(call, streamer.computeStreamability(null, null));
+		var recorder = new Recorder();
+		var feed = streamer.makeItemFeed(null, recorder, context);
+
+		// a group of three items, then an empty group
+		foreach (string[] group in new[] { new[] { "a", "b", "c" }, new string[0] })
+		{
+			feed.open(new com.weldelia.ee.stream.watch.Terminator());
+			foreach (string item in group)
+			{
+				feed.processItem(new net.sf.saxon.value.StringValue(item));
+			}
+			feed.close();
+		}
+		Assert.Equal(new[] { "open", "a", "b", "c", "close", "open", "close" }, recorder.Events);
+	}
 }
