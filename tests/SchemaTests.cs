@@ -331,4 +331,77 @@ public class SchemaTests
 		Sequence name = library.call(new net.sf.saxon.Controller(config).newXPathContext(), new Sequence[] { new net.sf.saxon.value.StringValue(java.lang.CharSequence.Cast("name")) });
 		Assert.Equal("library", name.head().getStringValue());
 	}
+
+	[Fact]
+	public void ValidatingByAnAbstractTypeWithSimpleContentIsRefused()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		// the type as the schema compiler leaves an abstract complex type with simple content
+		var code = new UserComplexType(config, null);
+		code.setAbstract(true);
+		code.setVariety(1);
+		code.setEmptyCombinedAttributeGroup();
+		code.getCombinedAttributeGroup().buildCounterMap();
+		PipelineConfiguration pipe = config.makePipelineConfiguration();
+		var failures = new java.util.ArrayList();
+		Assert.Null(com.weldelia.ee.validate.ContentValidator.makeValidatorForType(null, code, pipe, new Sink(pipe), failures));
+		Assert.Equal("Cannot validate content against an abstract type", ((net.sf.saxon.type.ValidationFailure)Assert.Single(failures.toArray())).getMessage());
+	}
+
+	[Fact]
+	public void NotationDeclarationAsAFunctionItemGivesItsName()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var listener = new Listener();
+		Compile(config, """
+			<xs:schema xmlns:xs="http://www.w3.org/2001/XMLSchema" targetNamespace="urn:images">
+			  <xs:notation name="png" public="image/png"/>
+			</xs:schema>
+			""", listener);
+		Assert.Empty(listener.Messages);
+		Function png = config.getSchemaComponentAsFunctionItem("notation declaration", new net.sf.saxon.value.QNameValue(new StructuredQName("", "urn:images", "png"), null));
+		Sequence name = png.call(new net.sf.saxon.Controller(config).newXPathContext(), new Sequence[] { new net.sf.saxon.value.StringValue(java.lang.CharSequence.Cast("name")) });
+		Assert.Equal("png", name.head().getStringValue());
+	}
+
+	[Fact]
+	public void AKeyFieldOnAStringAttributeGivesItsValueToTheSelectorsRow()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var key = new Key();
+		var selector = new IdentitySelector("book");
+		selector.setSelection(new net.sf.saxon.pattern.NodeTestPattern(net.sf.saxon.pattern.NodeKindTest.ELEMENT));
+		key.setSelector(selector);
+		key.addField(new IdentityField("@id"));
+		var row = new AtomicSequence[1];
+		var checker = new com.weldelia.ee.validate.FieldChecker(new com.weldelia.ee.validate.KeySelectorWatch(null, key),
+			new net.sf.saxon.pattern.NodeTestPattern(net.sf.saxon.pattern.NodeKindTest.ATTRIBUTE), row, 0);
+		checker.setPipelineConfiguration(config.makePipelineConfiguration());
+		var id = new com.weldelia.ee.stream.om.FleetingNode();
+		id.setNodeKind(net.sf.saxon.type.Type.ATTRIBUTE);
+		id.setNodeName(new NoNamespaceName("id"));
+		id.setTypeAnnotation(net.sf.saxon.type.BuiltInAtomicType.STRING);
+		id.setStringValue(java.lang.CharSequence.Cast("b1"));
+
+		checker.notifySelectedAttribute(id, net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION);
+		Assert.Equal("b1", row[0]?.head().getStringValue());
+	}
+
+	[Fact]
+	public void ValidatingSeveralDocumentsReportsTheInvalidOnesToTheListener()
+	{
+		var validator = CompiledLibrary().getSchemaManager().newSchemaValidator();
+		var listener = new Listener();
+		validator.setErrorListener(listener);
+		validator.validateMultiple(java.util.Arrays.asList(Source(Valid, "valid.xml"), Source(FourBooks, "four.xml")));
+		Assert.Contains("Too many occurrences of repeating element: found 4 occurrences but maxOccurs is 3", Assert.Single(listener.Messages));
+	}
+
+	[Fact]
+	public void ALocalElementWithMinOccursAboveOneAndNoMaxOccursIsAnError()
+	{
+		string twoTitles = Library.Replace("<xs:element name=\"title\" type=\"xs:string\"/>", "<xs:element name=\"title\" type=\"xs:string\" minOccurs=\"2\"/>");
+		var e = Assert.Throws<net.sf.saxon.type.SchemaException>(() => Compile((EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration(), twoTitles, new Listener()));
+		Assert.Equal("maxOccurs must not be less than minOccurs", e.getMessage());
+	}
 }
