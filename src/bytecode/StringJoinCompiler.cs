@@ -170,13 +170,12 @@ namespace com.weldelia.bytecode
 				});
 				// Each further item is preceded by the separator, so no separator ever follows the
 				// last item.
-				LabelInfo labelInfo6 = currentMethod.newLabel("endLoopSJ");
 				LabelInfo labelInfo5 = currentMethod.placeNewLabel("loop");
 				currentGenerator.loadLocal(num);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
 				currentGenerator.storeLocal(num2);
 				currentGenerator.loadLocal(num2);
-				currentGenerator.ifNull(labelInfo6.label());
+				currentGenerator.ifNull(labelInfo7.label());
 				compiler.generateGetReceiver();
 				currentGenerator.loadLocal(num4);
 				currentGenerator.push(0);
@@ -199,18 +198,6 @@ namespace com.weldelia.bytecode
 					java.lang.Integer.TYPE
 				});
 				currentGenerator.goTo(labelInfo5);
-				currentMethod.placeLabel(labelInfo6);
-				compiler.generateGetReceiver();
-				currentGenerator.getStaticField(ClassLiteral<StringValue>.Value, "EMPTY_STRING", ClassLiteral<StringValue>.Value);
-				currentGenerator.push(0);
-				currentGenerator.push(0);
-				currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceReceiver>.Value, "append", new java.lang.Class[]
-				{
-					ClassLiteral<Item>.Value,
-					java.lang.Integer.TYPE,
-					java.lang.Integer.TYPE
-				});
-				currentGenerator.goTo(labelInfo2);
 				// The separator local is released only once code generation is done, since the
 				// loop above keeps reading it.
 				currentMethod.releaseLocal(num4);
