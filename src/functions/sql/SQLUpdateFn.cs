@@ -39,6 +39,10 @@ namespace com.weldelia.functions.sql
 				}
 				newValues.add(newValue.head());
 			}
+			if (!java.lang.String.instancehelper_equals(keyColumn, ""))
+			{
+				sqlBuff.append(" WHERE ").append(keyColumn);
+			}
 			try
 			{
 				string updateQuery = sqlBuff.toString();
