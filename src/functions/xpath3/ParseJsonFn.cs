@@ -590,7 +590,7 @@ namespace com.weldelia.functions.xpath3
 					default:
 						if (liberal)
 						{
-							fastStringBuffer.append((char)ch);
+							fastStringBuffer.append(c);
 						}
 						else
 						{
