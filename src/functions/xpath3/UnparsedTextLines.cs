@@ -34,10 +34,10 @@ namespace com.weldelia.functions.xpath3
         })]
         private net.sf.saxon.om.SequenceIterator evalUnparsedTextLines(net.sf.saxon.value.StringValue stringValue, string encoding, net.sf.saxon.expr.XPathContext context)
         {
-            // With no href item there is no file to open, so no iterator is built.
+            // With no href item there is no file to open, so an empty sequence is returned.
             if (stringValue == null)
             {
-                return null;
+                return net.sf.saxon.tree.iter.EmptyIterator.getInstance();
             }
             string text = stringValue.getStringValue();
             // Resolved against the expression's base URI, so a relative href depends on where the
@@ -107,7 +107,7 @@ namespace com.weldelia.functions.xpath3
         {
             net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer =
                 new net.sf.saxon.tree.util.FastStringBuffer(1024);
-            char[] array = new char[2048];
+            char[] array = new char[2049];
             bool flag = true;
             // Line number counts from 1 and goes up by one at each LF, which gives the position
             // reported for a bad character.
@@ -136,15 +136,21 @@ namespace com.weldelia.functions.xpath3
                     // character is checked as one code point rather than as two halves.
                     if (net.sf.saxon.serialize.charcode.UTF16CharacterSet.isHighSurrogate(num5))
                     {
-                        // When the pair is split across a block boundary, the next block is read
-                        // so the low surrogate can be taken from its start.
+                        // When the pair is split across a block boundary, the next char is read
+                        // and added to the end of this block so the low surrogate is kept with it.
                         if (num4 == num3)
                         {
-                            num3 = reader.read(array, 0, 2048);
-                            num4 = 0;
+                            int next = reader.read();
+                            if (next >= 0)
+                            {
+                                array[num3++] = (char)next;
+                            }
                         }
-                        int c = array[num4++];
-                        num5 = net.sf.saxon.serialize.charcode.UTF16CharacterSet.combinePair((char)num5, (char)c);
+                        if (num4 < num3)
+                        {
+                            int c = array[num4++];
+                            num5 = net.sf.saxon.serialize.charcode.UTF16CharacterSet.combinePair((char)num5, (char)c);
+                        }
                     }
                     // The first character the checker rejects stops the read with FOUT1190.
                     // Nothing from that block is appended.
@@ -274,7 +280,7 @@ namespace com.weldelia.functions.xpath3
             (net.sf.saxon.value.StringValue)this.argument[0].evaluateItem(context);
             if (stringValue == null)
             {
-                return null;
+                return net.sf.saxon.tree.iter.EmptyIterator.getInstance();
             }
             string encoding = null;
             if (this.getNumberOfArguments() == 2)
