@@ -206,7 +206,8 @@ namespace com.weldelia.functions.xpath3
 		public override Sequence call(XPathContext context, Sequence[] arguments)
 		{
 			// An empty argument gives no item.
-			return arguments[0].head();
+			Item head = arguments[0].head();
+			return head == null ? (Sequence)EmptySequence.getInstance() : (Sequence)head;
 		}
 
 		[HideFromJava]
