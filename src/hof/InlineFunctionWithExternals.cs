@@ -47,7 +47,13 @@ namespace com.weldelia.hof
 			XPathContextMajor c2 = context.newCleanContext();
 			c2.setOrigin((InstructionInfo) target);
 			c2.setCaller(context);
-			c2.openStackFrame(args.Length);
+			int frameSize = args.Length;
+			IntIterator slots = copiedVariables.keyIterator();
+			while (slots.hasNext())
+			{
+				frameSize = Math.Max(frameSize, slots.next() + 1);
+			}
+			c2.openStackFrame(frameSize);
 			for (int i = 0; i < args.Length; i++)
 			{
 				c2.setLocalVariable(i, args[i]);
