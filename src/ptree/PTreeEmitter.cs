@@ -107,6 +107,7 @@ namespace com.weldelia.ptree
 			// The whole output reaches the stream only here. Until now every event has been
 			// buffered in the builder. If no document was started, the root is null and nothing is
 			// written.
+			builder.close();
 			TinyDocumentImpl doc = (TinyDocumentImpl)builder.getCurrentRoot();
 			if (doc != null)
 			{
