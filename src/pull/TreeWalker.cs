@@ -207,6 +207,8 @@ namespace com.weldelia.pull
 					// the input.
 					if (iteratorStack.isEmpty())
 						currentNode = startNode;
+					else
+						currentNode = (net.sf.saxon.om.NodeInfo)((net.sf.saxon.om.FocusIterator)iteratorStack.peek()).current();
 					// complete an empty element
 					if (currentEvent == START_DOCUMENT)
 						currentEvent = END_DOCUMENT;
