@@ -79,7 +79,7 @@ namespace com.weldelia.pull
         {
             if (this.node == null)
                 this.tryToConstruct();
-            return ((TreeInfo) (object) this.node).selectID(id, false);
+            return ((TreeInfo) (object) this.node).selectID(id, getParent);
         }
 
         [LineNumberTable((ushort) 163)]
