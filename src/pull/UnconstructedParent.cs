@@ -86,7 +86,7 @@ namespace com.weldelia.pull
 			global::net.sf.saxon.tree.tiny.TinyBuilder builder = new global::net.sf.saxon.tree.tiny.TinyBuilder(pipelineConfiguration);
 			builder.setStatistics(global::net.sf.saxon.tree.tiny.Statistics.TEMPORARY_TREE_STATISTICS);
 			builder.setSystemId(this.instruction.getSystemId());
-			builder.setBaseURI(this.instruction.getSystemId());
+			builder.setBaseURI(this.instruction.getStaticBaseURIString());
 			global::net.sf.saxon.@event.NamespaceReducer pipeline = new global::net.sf.saxon.@event.NamespaceReducer(builder);
 			global::net.sf.saxon.@event.ComplexContentOutputter complexContentOutputter = new global::net.sf.saxon.@event.ComplexContentOutputter(pipelineConfiguration);
 			complexContentOutputter.setReceiver(pipeline);
