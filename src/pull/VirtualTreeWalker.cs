@@ -639,10 +639,19 @@ namespace com.weldelia.pull
             {
                 return this.subordinateTreeWalker.getNamespaceDeclarations();
             }
-            else
+            else if (this.additionalNamespaces.isEmpty())
             {
                 return this.activeNamespaces;
 
+            }
+            else
+            {
+                net.sf.saxon.om.NamespaceBinding[] result = new net.sf.saxon.om.NamespaceBinding[this.getNumberOfNamespaces()];
+                for (int i = 0; i < result.Length; i++)
+                {
+                    result[i] = this.getNamespaceBinding(i);
+                }
+                return result;
             }
         }
 
@@ -679,7 +688,7 @@ namespace com.weldelia.pull
             {
             }
 
-            return (this.currentEvent != 2) ? 5 : 3;
+            return this.processItem(iterator, null);
         }
 
 
