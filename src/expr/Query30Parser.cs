@@ -349,6 +349,7 @@ namespace com.weldelia.expr
 			while (this.isKeyword("catch"))
 			{
 				num = 1;
+				arrayList = new ArrayList();
 				int num2 = 0;
 				do
 				{

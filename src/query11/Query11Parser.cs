@@ -568,6 +568,7 @@ namespace com.weldelia.query11
               // names, so element-kind name tests are used to match them.
               while (isKeyword("catch")) {
                   catchCount = 1;
+                  alternatives = new ArrayList();
 
                   // parse the name test
                   bool allNamesWildcards = false;
