@@ -381,8 +381,11 @@ namespace com.weldelia.schema{
 					return false;
 				}
 			}
+			if (getFixupStatus() == 4) {
+				return false;
+			}
 			// This is reached both on first success and on any later call when the status was
-			// already non-zero. It overwrites whatever status was set before.
+			// already non-zero, unless an earlier call failed.
 			setFixupStatus(3);
 			return true;
 		}

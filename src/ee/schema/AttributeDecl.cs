@@ -290,6 +290,10 @@ namespace com.weldelia.ee.schema
 					return false;
 				}
 			}
+			else if (getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
+			{
+				return false;
+			}
 			setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
 			return true;
 		}
