@@ -71,6 +71,6 @@ public class AttributeWildcard : SchemaStructure, UserSchemaComponent
     }
 
     public override int  getValidationStatus()  {
-        return 0;
+        return wildcard.getValidationStatus();
     }
 }
