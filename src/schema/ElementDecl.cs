@@ -437,8 +437,10 @@ namespace com.weldelia.schema
 			// recursion when validating the type leads back to this element.
 			switch (getValidationStatus()) {
 				case StatusDoneOk:
-				case StatusDoneFail:
 					return true;
+
+				case StatusDoneFail:
+					return false;
 
 				case StatusInProgress:
 					return true;
@@ -505,7 +507,7 @@ namespace com.weldelia.schema
                 // Check that the type of the declaration is allowed in the
                 // substition group, if there is one.
                 bool first = true;
-                if (substitutionGroupOwners != null && reportSubstitutionGroupProblems) {
+                if (substitutionGroupOwners != null) {
 				    foreach (ComponentReference headRef in substitutionGroupOwners) {
                         if (reportSubstitutionGroupProblems || !first) {
                             ElementDecl head = (ElementDecl)PreparedSchema.validateReference(headRef, compiler);
@@ -560,6 +562,7 @@ namespace com.weldelia.schema
 				// An unresolvable constraint reference ends validation at once.
 				if (!constraintRef.isResolved()) {
 					compiler.error("Cannot resolve integrity constraint reference " + compiler.getNamePool().getDisplayName(constraintRef.getFingerprint()), this);
+					setValidationStatus(StatusDoneFail);
 					return false;
 				}
 				IdentityConstraint ic = constraintRef.getTarget();
@@ -950,8 +953,10 @@ namespace com.weldelia.schema
                 foreach (IdentityConstraintReference constraintRef in constraintRefs) {
                     constraintRef.tryToResolve(compiler);
                 }
+				setFixupStatus(ok ? StatusDoneOk : StatusDoneFail);
+			} else if (getFixupStatus() == StatusDoneFail) {
+				return false;
 			}
-			setFixupStatus(ok ? StatusDoneOk : StatusDoneFail);
 			return ok;
 		}
 

@@ -240,6 +240,10 @@ namespace com.weldelia.ee.schema
 					constraintRef.tryToResolve(compiler);
 				}
 			}
+			else if (getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
+			{
+				return false;
+			}
 			// Also reached when the checks were skipped; flag is then still 1.
 			setFixupStatus(flag == 0?net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID:net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
 			return flag != 0;
@@ -973,6 +977,12 @@ namespace com.weldelia.ee.schema
 		/// <exception cref="net.sf.saxon.type.SchemaException">if the element declaration is invalid.</exception>
 		public virtual bool validate(SchemaCompiler compiler)
 		{
+			// A declaration found invalid stays so; one whose type is missing was only warned of,
+			// and stays accepted as on the first call.
+			if (getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
+			{
+				return typeReference != null && !typeReference.isResolved();
+			}
 			// Returns at once when no validation is needed, leaving the status unchanged.
 			if (!isValidationNeeded())
 			{
@@ -1051,12 +1061,12 @@ namespace com.weldelia.ee.schema
 					valid &= validateSimpleValue(decltype, "default", compiler);
 				}
 				bool first = true;
-				if (substitutionGroupOwners != null && resolveWithoutSubstitution)
+				if (substitutionGroupOwners != null)
 				{
 					for (java.util.Iterator iter = substitutionGroupOwners.iterator(); iter.hasNext(); )
 					{
 						ComponentReference owner = (ComponentReference) iter.next();
-						if (resolveWithoutSubstitution)
+						if (resolveWithoutSubstitution || !first)
 						{
 							ElementDecl head = (ElementDecl) PreparedSchema.validateReference(owner, compiler, false);
 							if (head != null)
@@ -1126,6 +1136,7 @@ namespace com.weldelia.ee.schema
 				// checked.
 				if (!constraintRef.isResolved()) {
 					compiler.error("Cannot resolve integrity constraint reference " + constraintRef.getTargetComponentName().getDisplayName(), this);
+					setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 					return false;
 				}
 				IdentityConstraint i = constraintRef.getTarget();
