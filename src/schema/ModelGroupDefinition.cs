@@ -179,8 +179,9 @@ namespace com.weldelia.schema {
 			switch (getValidationStatus())
 			{
 				case 3:
-				case 4:
 					return true;
+				case 4:
+					return false;
 				case 2:
 					return true;
 				default:

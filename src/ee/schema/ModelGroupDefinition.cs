@@ -111,6 +111,10 @@ namespace com.weldelia.ee.schema
             checked
             {
                 bool result = true;
+                if (this.getValidationStatus() == SchemaComponent.ValidationStatus.INVALID)
+                {
+                    return false;
+                }
                 if (!this.isValidationNeeded())
                 {
                     return true;
