@@ -148,8 +148,8 @@ namespace com.weldelia.schema
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool testAtomicValue(AtomicValue value)
 		{
-			// Matches against the canonical lexical form, not the original lexical form.
-			return regex.matches(value.getCanonicalLexicalRepresentation());
+			// Matches against the string value, not the canonical lexical form.
+			return regex.matches(value.getStringValueCS());
 		}
 
 		[LineNumberTable(new byte[] { 88, 231, 78 })]

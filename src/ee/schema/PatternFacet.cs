@@ -162,8 +162,8 @@ namespace com.weldelia.ee.schema
 
         public override bool testAtomicValue(net.sf.saxon.value.AtomicValue value)
         {
-            // Tests the canonical lexical form of the value, not the text as it was written.
-            return regex.matches(value.getCanonicalLexicalRepresentation());
+            // Tests the string value, not the canonical lexical form.
+            return regex.matches(value.getStringValueCS());
         }
 
         public override Function getFacetAsFunctionItem()
