@@ -1218,6 +1218,24 @@ namespace com.weldelia.schema {
 			}
 			ps.targetNamespaces.addAll(ps1.targetNamespaces);
 			ps.targetNamespaces.addAll(ps2.targetNamespaces);
+			ps.@params.putAll(ps1.@params);
+			ps.@params.putAll(ps2.@params);
+			foreach (PreparedSchema src in new PreparedSchema[] { ps1, ps2 })
+			{
+				if (src.extensionsOfBuiltInTypes != null)
+				{
+					IntIterator ei = src.extensionsOfBuiltInTypes.keyIterator();
+					while (ei.hasNext())
+					{
+						int efp = ei.next();
+						Iterator _eiter = src.getExtensionsOfBuiltInType(efp).iterator();
+						while (_eiter.hasNext())
+						{
+							ps.registerExtensionOfBuiltInType(efp, (UserComplexType)_eiter.next());
+						}
+					}
+				}
+			}
 			return ps;
 		}
 

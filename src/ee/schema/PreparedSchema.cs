@@ -1300,7 +1300,7 @@ namespace com.weldelia.ee.schema
 
             NamePool np = ps1.config.getNamePool();
             // The maps this constructor allocates are replaced just below. The new schema keeps
-            // its configuration, name pool and an empty parameter map.
+            // its configuration and name pool.
             PreparedSchema ps3 = new PreparedSchema(ps1.config);
             // Where one input map is null, combine returns the other input's map itself rather
             // than a copy. In that case ps3 shares the map instance with ps1 or ps2, and a later
@@ -1336,6 +1336,22 @@ namespace com.weldelia.ee.schema
             }
             ps3.targetNamespaces.addAll(ps1.targetNamespaces);
             ps3.targetNamespaces.addAll(ps2.targetNamespaces);
+            ps3.parms.putAll(ps1.parms);
+            ps3.parms.putAll(ps2.parms);
+            foreach (PreparedSchema ps in new PreparedSchema[] { ps1, ps2 })
+            {
+                if (ps.extensionsOfBuiltInTypes != null)
+                {
+                    for (IntIterator keys = ps.extensionsOfBuiltInTypes.keyIterator(); keys.hasNext();)
+                    {
+                        int fp = keys.next();
+                        for (java.util.Iterator iter = ps.getExtensionsOfBuiltInType(fp).iterator(); iter.hasNext();)
+                        {
+                            ps3.registerExtensionOfBuiltInType(fp, (UserComplexType)iter.next());
+                        }
+                    }
+                }
+            }
             return ps3;
         }
 
