@@ -665,15 +665,17 @@ namespace com.weldelia.schema
 			{
 				return false;
 			}
-			// Statuses 2, 3 and 4 all return true without rework. The early true for status 2
-			// stops recursion when a derivation chain leads back to this type.
+			// Statuses 2 and 3 return true and status 4 returns false, all without rework. The
+			// early true for status 2 stops recursion when a derivation chain leads back to this
+			// type.
 			switch (this.getValidationStatus())
 			{
 			case 2:
 				return true;
 			case 3:
-			case 4:
 				return true;
+			case 4:
+				return false;
 			}
 			this.setValidationStatus(2);
 			// The language version is taken from the compiler here. The constructor default of 10

@@ -182,12 +182,13 @@ namespace com.weldelia.schema
 		{
 			// Status 2 is set before the base type is validated. A cycle of base types then ends
 			// by returning true here instead of recursing forever. Statuses 3 and 4 mean the work
-			// was done earlier.
+			// was done earlier; status 4 means it failed.
 			switch (this.getValidationStatus())
 			{
 			case 3:
-			case 4:
 				return true;
+			case 4:
+				return false;
 			case 2:
 				return true;
 			}

@@ -597,6 +597,10 @@ namespace com.weldelia.ee.schema
 			{
 				return false;
 			}
+			if (getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
+			{
+				return false;
+			}
 			if (!isValidationNeeded())
 			{
 				return true;

@@ -260,6 +260,10 @@ namespace com.weldelia.ee.schema
     113, 58, 165, 107, 130, 107})]
     public override bool validate(SchemaCompiler compiler)
     {
+      if (this.getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
+      {
+        return false;
+      }
       if (!this.isValidationNeeded())
       {
         return true;
