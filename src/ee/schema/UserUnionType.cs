@@ -114,7 +114,8 @@ namespace com.weldelia.ee.schema
 		}
 	
 		// A plain union casts to itself. A union reaching a list type, directly or through nested
-		// unions, yields a sequence of atomic values. Otherwise the base union decides.
+		// unions, yields a sequence of atomic values. Otherwise the base union decides, or, when
+		// the base is not a union, the result is a single atomic value.
 		public virtual net.sf.saxon.value.SequenceType getResultTypeOfCast()
 		{
 			if (this.isPlainType())
@@ -125,7 +126,11 @@ namespace com.weldelia.ee.schema
 			{
 				return net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE;
 			}
-			return ((UserUnionType)(object)this.getBaseType()).getResultTypeOfCast();
+			if (this.getBaseType() is UserUnionType)
+			{
+				return ((UserUnionType)(object)this.getBaseType()).getResultTypeOfCast();
+			}
+			return net.sf.saxon.value.SequenceType.makeSequenceType((net.sf.saxon.type.ItemType)net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, 24576);
 	
 		}
 
