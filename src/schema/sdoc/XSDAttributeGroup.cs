@@ -99,6 +99,7 @@ namespace com.weldelia.schema.sdoc
 				if (result == null)
 				{
 					this.error(new java.lang.StringBuilder().append("Attribute group ").append(net.sf.saxon.trans.Err.wrap(schema.getNamePool().getDisplayName(fingerprint))).append(" is not defined in the schema being redefined").toString());
+					return chameleon;
 				}
 				this.checkImmediateRedefinition(result, compiler);
 				// Keeps only the low 20 bits of the name code, which is the fingerprint part, so
