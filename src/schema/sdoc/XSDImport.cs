@@ -197,8 +197,8 @@ namespace com.weldelia.schema.sdoc
 						}
 						else
 						{
-							// More than one document is reported as an error but processing
-							// continues, so source may still be null when read is called below.
+							// More than one document is reported as an error; source stays null,
+							// so the import ends before any document is read.
 							if (resolved.Length > 1)
 							{
 								error("SchemaURIResolver returned more than one schema document");
@@ -213,6 +213,10 @@ namespace com.weldelia.schema.sdoc
 					{
 						throw new SchemaException(err);
 					}
+				}
+				if (source == null)
+				{
+					return;
 				}
 			}
 

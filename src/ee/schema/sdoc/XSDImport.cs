@@ -244,8 +244,8 @@ namespace com.weldelia.ee.schema.sdoc {
 							}
 							if (sources.Length > 1)
 							{
-								// More than one returned document is an error, but source stays
-								// null and the read below is still attempted.
+								// More than one returned document is an error; source stays null,
+								// so the import ends before any document is read.
 								this.error("SchemaURIResolver returned more than one schema document");
 							}
 							else
@@ -258,6 +258,10 @@ namespace com.weldelia.ee.schema.sdoc {
 							throw new SchemaException((Exception)err);
 						}
 					}
+				}
+				if (source == null)
+				{
+					return;
 				}
 			}
 			SchemaDocument sdoc;
