@@ -44,9 +44,8 @@ namespace com.weldelia.schema.sdoc
 			AttributeDecl.EnsureInitialized();
 			AttributeDecl schemaLoc = new AttributeDecl(xs.getConfiguration(), true);
 			schemaLoc.setNameCode(644);
-			// Typed as QName here, while the attribute declared below receives the anyURI list
-			// type.
-			schemaLoc.setSimpleType(BuiltInAtomicType.QNAME);
+			// Typed as anyURI, the type the instance validator gives this attribute.
+			schemaLoc.setSimpleType(BuiltInAtomicType.ANY_URI);
 			xs.addAttributeDecl(schemaLoc);
 			
 			// xsi:noNamespaceSchemaLocation

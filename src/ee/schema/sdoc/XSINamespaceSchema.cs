@@ -30,7 +30,7 @@ namespace com.weldelia.ee.schema.sdoc
 			singleNamespaceSchema.addAttributeDecl(attributeDecl2);
 			AttributeDecl attributeDecl3 = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
 			attributeDecl3.setAttributeName(StandardNames.getStructuredQName(644));
-			attributeDecl3.setSimpleType(BuiltInAtomicType.QNAME);
+			attributeDecl3.setSimpleType(BuiltInAtomicType.ANY_URI);
 			singleNamespaceSchema.addAttributeDecl(attributeDecl3);
 			AttributeDecl attributeDecl4 = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
 			attributeDecl4.setAttributeName(StandardNames.getStructuredQName(643));
