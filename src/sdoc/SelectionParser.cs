@@ -199,6 +199,8 @@ namespace com.weldelia.sdoc
 						if (atStart)
 						{
 							initialAxis = Axis.DESCENDANT;
+							NodeTest descTest = axisExp.getNodeTest();
+							nodeTestList.add(descTest == null ? AnyNodeTest.getInstance() : descTest);
 						}
 						else
 						{
