@@ -58,15 +58,15 @@ namespace com.weldelia.sdoc
 		{
 			// Only an unfixed definition does the work below. A call that arrives while this type
 			// is being fixed up (for example through a base, item or member type that refers back
-			// to it) returns at once instead of recursing. Any later call also returns true
-			// without redoing the work.
+			// to it) returns at once instead of recursing. Any later call returns false if the
+			// earlier fixup failed, and true otherwise, without redoing the work.
 			if (getFixupStatus() == STATUS_UNFIXED)
 			{
 				setFixupStatus(STATUS_FIXING_UP);
 			}
 			else
 			{
-				return true;
+				return getFixupStatus() != STATUS_INVALID;
 			}
 			// A missing base defaults to xs:anySimpleType, with its target set directly.
 			if (getBaseTypeReference() == null)

@@ -64,8 +64,8 @@ namespace com.weldelia.schema.sdoc
 		{
 			// Status 2 is set before any reference is resolved, and resolving a reference can fix
 			// up other components that refer back here. A re-entry that finds status 1 or 2
-			// therefore fails and marks both statuses 4. Any other non-zero status returns true
-			// without repeating the work.
+			// therefore fails and marks both statuses 4. Any other non-zero status returns true,
+			// or false for 4, without repeating the work.
 			int fixupStatus = getFixupStatus();
 			if (fixupStatus == 0)
 			{
@@ -75,7 +75,7 @@ namespace com.weldelia.schema.sdoc
 			{
 				if (fixupStatus != 1 && fixupStatus != 2)
 				{
-					return true;
+					return fixupStatus != 4;
 				}
 				setFixupStatus(4);
 				setValidationStatus(4);

@@ -66,12 +66,12 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         {
             // The status moves from UNVALIDATED to VALIDATING before any reference is followed, so a cycle that
             // leads back here returns true at once instead of recursing without end. Any status
-            // other than UNVALIDATED means fixup has already run or is running.
+            // other than UNVALIDATED means fixup has already run or is running; false if it failed.
             this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
         }
         else
         {
-            return true;
+            return this.getFixupStatus() != net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID;
         }
         if (this.getBaseTypeReference() == null)
         {
@@ -162,7 +162,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             if (type2 == null)
             {
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
-                return true;
+                return false;
             }
             if (type2 is UserSchemaComponent)
             {
