@@ -135,17 +135,21 @@ namespace com.weldelia.sdoc
                             // typeUnavailable excludes only when every listed type is known; one
                             // unknown name keeps the element. An empty list excludes it.
                             Set names = this.parseListOfQNames(all.getValue(index), this.nameChecker, this.startTag);
-                            exclude = true;
+                            bool allKnown = true;
                             Iterator iterator = names.iterator();
                             while (iterator.hasNext())
                             {
                                 StructuredQName qname = (StructuredQName)iterator.next();
                                 if (!this.isAutomaticallyKnownTypeName(qname))
                                 {
-                                    exclude = false;
-                                    decided = true;
+                                    allKnown = false;
                                     break;
                                 }
+                            }
+                            if (allKnown)
+                            {
+                                exclude = true;
+                                decided = true;
                             }
                         }
                         else if (attributeCode == this.facetAvailableCode)
@@ -167,17 +171,21 @@ namespace com.weldelia.sdoc
                             // facetUnavailable follows the same rule: excluded only if all listed
                             // facets are known, and an empty list excludes.
                             Set names = this.parseListOfQNames(all.getValue(index), this.nameChecker, this.startTag);
-                            exclude = true;
+                            bool allKnown = true;
                             Iterator iterator = names.iterator();
                             while (iterator.hasNext())
                             {
                                 StructuredQName qname = (StructuredQName)iterator.next();
                                 if (!this.isKnownFacetName(qname))
                                 {
-                                    exclude = false;
-                                    decided = true;
+                                    allKnown = false;
                                     break;
                                 }
+                            }
+                            if (allKnown)
+                            {
+                                exclude = true;
+                                decided = true;
                             }
                         }
                         else

@@ -250,16 +250,17 @@ namespace com.weldelia.schema.sdoc
 								java.util.Set qnames = parseListOfQNames(atts.getValue(a), nameChecker, startTag);
 								// The element is removed unless some listed type is unknown. An
 								// empty list removes it.
-								removeElement = true;
+								bool allKnown = true;
 								for (java.util.Iterator iter = qnames.iterator(); iter.hasNext(); )
 								{
 									StructuredQName name = (StructuredQName) iter.next();
 									if (!isAutomaticallyKnownTypeName(name))
 									{
-										removeElement = false;
+										allKnown = false;
 										break;
 									}
 								}
+								removeElement |= allKnown;
 							}
 							else if (local.Equals("facetAvailable"))
 							{
@@ -278,16 +279,17 @@ namespace com.weldelia.schema.sdoc
 							{
 								java.util.Set qnames = parseListOfQNames(atts.getValue(a), nameChecker, startTag);
 								// Same rule as typeUnavailable. An empty list removes the element.
-								removeElement = true;
+								bool allKnown = true;
 								for (java.util.Iterator iter = qnames.iterator(); iter.hasNext(); )
 								{
 									StructuredQName name = (StructuredQName) iter.next();
 									if (!isKnownFacetName(name))
 									{
-										removeElement = false;
+										allKnown = false;
 										break;
 									}
 								}
+								removeElement |= allKnown;
 							}
 							else
 							{
