@@ -73,15 +73,15 @@ namespace com.weldelia.sdoc
                 {
                     return;
                 }
-                // Reuse a document already compiled under this system id and namespace, but
-                // processing continues so the namespace status below still decides whether it is
-                // reloaded.
+                // Reuse a document already compiled under this system id and namespace, without
+                // reading or compiling it again.
                 if (streamSource != null)
                 {
                     XSDSchema existingSchemaDocument = schemaCompiler.getExistingSchemaDocument(streamSource.getSystemId(), text2);
                     if (existingSchemaDocument != null)
                     {
                         importedSchema = existingSchemaDocument.getSchema();
+                        return;
                     }
                 }
                 // Status 2 returns at once and status 1 loads; any other status leaves
