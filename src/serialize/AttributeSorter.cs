@@ -32,9 +32,9 @@ namespace com.weldelia.serialize {
       while (tok.hasMoreTokens()) {
         string c = tok.nextToken();
         if ("*".Equals(c)) {
-          // A "*" token adds MIDDLE_GROUND to every later rank, so names listed after it sort
-          // after unlisted attributes. Example: "a * b" gives a=0, b=10000000.
-          balance += AttributeSorter.MIDDLE_GROUND;
+          // A "*" token adds MIDDLE_GROUND + 1 to every later rank, so names listed after it sort
+          // after unlisted attributes. Example: "a * b" gives a=0, b=10000002.
+          balance += AttributeSorter.MIDDLE_GROUND + 1;
         }
         else {
           net.sf.saxon.om.StructuredQName att = net.sf.saxon.om.StructuredQName.fromClarkName(c);

@@ -417,9 +417,9 @@ namespace com.weldelia.serialize
         [Signature("(Ljava/lang/String;)Ljava/util/Comparator<Lnet/sf/saxon/value/AtomicValue;>;")]
         protected internal override Comparator getPropertySorter(string propertyOrder)
         {
-            // Ranks come from the token list. Each "*" adds 10000000 to the running rank, and
+            // Ranks come from the token list. Each "*" adds 10000001 to the running rank, and
             // every other name takes the current rank and then advances it by one. For "b a * z"
-            // this gives b=0, a=1, z=10000002, and names not in the list count as 10000000. So
+            // this gives b=0, a=1, z=10000003, and names not in the list count as 10000000. So
             // unlisted names fall between a and z, and with no star they sort after every listed
             // name. A repeated name keeps its last rank. An empty string gives an empty map, so
             // only the ordinal string comparison applies.
@@ -431,7 +431,7 @@ namespace com.weldelia.serialize
                 var str = stringTokenizer.nextToken();
                 if ("*".Equals(str))
                 {
-                    num += 10000000;
+                    num += 10000000 + 1;
                 }
                 else
                 {
