@@ -123,6 +123,9 @@ this.atStart = true;
 } else if (global::java.lang.String.instancehelper_equals(local, (object)"null")) {
 this.buffer.append("null");
 this.atStart = false;
+} else if (global::java.lang.String.instancehelper_equals(local, (object)"string")) {
+this.buffer.append('"');
+this.atStart = false;
 } else {
 // Booleans and numbers write nothing here; their text comes through characters.
 this.atStart = false;
@@ -150,11 +153,8 @@ this.buffer.append(this.indenting ? " ]" : "]");
 } else if (global::java.lang.String.instancehelper_equals(local, (object)"map")) {
 this.buffer.append(this.indenting ? " }" : "}");
 } else if (global::java.lang.String.instancehelper_equals(local, (object)"string")) {
-// A string element with no text output still needs a value, so an empty pair of quotes is written
-// unless the buffer already ends with a quote.
-if (this.buffer.length() == 0 || this.buffer.charAt(this.buffer.length() - 1) != '"') {
-this.buffer.append("\"\"");
-}
+// The opening quote was written by startElement, so the closing quote is written here.
+this.buffer.append('"');
 }
 this.atStart = false;
 }
@@ -167,9 +167,7 @@ string local = ((net.sf.saxon.om.NodeName) this.stack.peek()).getLocalPart();
 if (global::java.lang.String.instancehelper_equals(local, (object)"boolean") || global::java.lang.String.instancehelper_equals(local, (object)"number")) {
 this.buffer.append(chars);
 } else if (global::java.lang.String.instancehelper_equals(local, (object)"string")) {
-this.buffer.append('"');
 this.appendJsonEscaped(chars.toString());
-this.buffer.append('"');
 }
 }
 
