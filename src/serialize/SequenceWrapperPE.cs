@@ -63,6 +63,7 @@ namespace com.weldelia.serialize
                 // Each map entry becomes an element holding a key element and a value element.
                 Receiver destination = this.getDestination();
                 destination.startElement(resultMap, net.sf.saxon.type.Untyped.getInstance(), locationId, 0);
+                destination.startContent();
 
                 MapItem mapItem = (MapItem)item;
                 Iterator it = mapItem.keyValuePairs().iterator();
@@ -71,14 +72,17 @@ namespace com.weldelia.serialize
                     KeyValuePair pair = (KeyValuePair)it.next();
 
                     destination.startElement(resultMapEntry, net.sf.saxon.type.Untyped.getInstance(), locationId, 0);
+                    destination.startContent();
 
                     destination.startElement(resultMapKey, net.sf.saxon.type.Untyped.getInstance(), locationId, 0);
+                    destination.startContent();
                     // Keys and values go through this.append, so nested maps are wrapped
                     // recursively in the same way.
                     this.append((Item)pair.key);
                     destination.endElement();
 
                     destination.startElement(resultMapValue, net.sf.saxon.type.Untyped.getInstance(), locationId, 0);
+                    destination.startContent();
                     UnfailingIterator valueIterator = pair.value.iterate();
                     Item nextItem;
                     // The value is a sequence, and each of its items is appended in turn. An empty
