@@ -36,7 +36,7 @@ namespace com.weldelia.serialize
 			{
 				int c = chars.charAt(i);
 				// A doubled brace "{{" does not open an expression.
-				if (!inExpression && c == '{' && chars.charAt(i + 1) != '{')
+				if (!inExpression && c == '{' && (i + 1 >= chars.length() || chars.charAt(i + 1) != '{'))
 				{
 					inExpression = true;
 					// A zero character marks each expression boundary in the text passed to the
@@ -48,7 +48,7 @@ namespace com.weldelia.serialize
 					inExpression = false;
 					fastStringBuffer.append('\0');
 				}
-				else if (inExpression && c == '"')
+				else if (inExpression && c == '"' && i + 1 < chars.length())
 				{
 					// Quoted text inside an expression is copied as a unit, so braces within it do
 					// not end the expression.
@@ -59,11 +59,11 @@ namespace com.weldelia.serialize
 						fastStringBuffer.append((char)c);
 						c = chars.charAt(i++);
 					}
-					while (c != '"');
+					while (c != '"' && i < chars.length());
 					fastStringBuffer.append('\0');
 					i--;
 				}
-				else if (inExpression && c == '\'')
+				else if (inExpression && c == '\'' && i + 1 < chars.length())
 				{
 					fastStringBuffer.append('\0');
 					i++;
@@ -72,7 +72,7 @@ namespace com.weldelia.serialize
 						fastStringBuffer.append((char)c);
 						c = chars.charAt(i++);
 					}
-					while (c != '\'');
+					while (c != '\'' && i < chars.length());
 					fastStringBuffer.append('\0');
 					i--;
 				}
