@@ -128,6 +128,7 @@ namespace com.weldelia.stream{
 						action.pushMethod = 8;
 						return action;
 					}
+					action.feedMaker = action.adjunct.getFeedMaker(exp, 0);
 					if (action.feedMaker is EventFeedMaker)
 					{
 						action.pushMethod = 32;
