@@ -66,9 +66,9 @@ namespace com.weldelia.stream
 			{
 				return 0;
 			}
-			// A single-test descendant-or-self path also succeeds when the test matches stack
-			// entry 0, the bottom of the history stack.
-			if (initialAxis == Axis.DESCENDANT_OR_SELF && tests.Length == 1 && tests[0].matches(Type.ELEMENT, stack[0], -1))
+			// A single-test descendant-or-self path also succeeds when the test matches the
+			// current element, the top of the history stack.
+			if (initialAxis == Axis.DESCENDANT_OR_SELF && tests.Length == 1 && tests[0].matches(Type.ELEMENT, stack[length - 1], -1))
 			{
 				return attributeTest == null ? 1 : 2;
 			}
