@@ -61,7 +61,9 @@ namespace com.weldelia.stream
 				Conduit conduit = new Conduit();
 				// The new consumer gets its own conduit, and the new producer writes into that
 				// same conduit. next() blocks until that producer writes something.
-				return new Consumer(conduit,producer.getAnother(conduit));
+				Producer another = producer.getAnother(conduit);
+				new System.Threading.Thread(another.run).Start();
+				return new Consumer(conduit,another);
 			}
 			public virtual int getProperties()
 			{

@@ -56,7 +56,9 @@ namespace com.weldelia.ee.stream
 				// Each new iterator needs its own conduit and producer, so the expression is
 				// evaluated again from the start instead of sharing items already read.
 				Conduit conduit = new Conduit();
-				return new SequenceExchanger.Consumer(conduit, this.producer.getAnother(conduit));
+				SequenceExchanger.Producer another = this.producer.getAnother(conduit);
+				new java.lang.Thread(another).start();
+				return new SequenceExchanger.Consumer(conduit, another);
 			}
 
 			public virtual int getProperties()
