@@ -226,10 +226,11 @@ namespace com.weldelia.stream
 				}
 				else
 				{
-					// The return value of the recursive call is ignored, so a null from a nested
-					// level does not abandon the rewrite. Only the direct-subexpression check
-					// above can return null.
-					replaceVariableReferenceByDot(subExpressionInfo.expression, binding);
+					// A null from a nested level abandons the whole rewrite.
+					if (replaceVariableReferenceByDot(subExpressionInfo.expression, binding) == null)
+					{
+						return null;
+					}
 				}
 			}
 			return exp;
