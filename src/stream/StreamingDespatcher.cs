@@ -227,8 +227,12 @@ namespace com.weldelia.stream
             {
                 TemplateInversion dig = (TemplateInversion)templateStack.pop();
                 // Unlike endElement, the document's position counter is popped before the right
-                // actions, and no mode is popped or end event forwarded for any child-process
-                // code.
+                // actions, and no mode is popped for any child-process code; only code 5
+                // forwards the end event.
+                if (dig.getChildProcess() == 5)
+                {
+                    ((net.sf.saxon.expr.XPathContext)contextStack.peek()).getReceiver().endDocument();
+                }
                 positionStack.pop();
                 //process to-do streaming actions
                 global::java.util.List actionList = dig.getRightAction();
