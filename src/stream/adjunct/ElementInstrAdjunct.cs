@@ -52,7 +52,8 @@ namespace com.weldelia.stream.adjunct
 
                 SequenceReceiver output = context.getReceiver();
                 // The receiver current on entry is saved before any wrapping. processRight pops
-                // it, ends the element on it and makes it the context receiver again.
+                // it, ends the element on the current context receiver and makes the popped one
+                // the context receiver again.
                 state.push(output);
                 SequenceReceiver newReceiver = output;
                 if (!instr.isPreservingTypes())
@@ -106,7 +107,7 @@ namespace com.weldelia.stream.adjunct
         {
             XPathContext context = (XPathContext)contextStack.peek();
             SequenceReceiver output = (SequenceReceiver)state.pop();
-            output.endElement();
+            context.getReceiver().endElement();
             context.setReceiver(output);
         }
 
