@@ -73,7 +73,9 @@ namespace com.weldelia.stream.adjunct {
 					return new ForEachGroupWatchMaker(this, instr, inv, sp);
 				}
 			} catch (XPathException e) {
-				reasonsForFailure.add(e.Message);
+				if (reasonsForFailure != null) {
+					reasonsForFailure.add(e.Message);
+				}
 				return null;
 			}
 		}
