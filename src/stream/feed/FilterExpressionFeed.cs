@@ -28,7 +28,12 @@ namespace com.weldelia.stream.feed {
             if (isPositional) {
                 manual.incrementPosition();
                 net.sf.saxon.om.SequenceIterator iterator = filter.iterate(localContext);
-                matches = net.sf.saxon.expr.parser.ExpressionTool.effectiveBooleanValue(iterator);
+                net.sf.saxon.om.Item first = iterator.next();
+                if (first is net.sf.saxon.value.NumericValue && iterator.next() == null) {
+                    matches = ((net.sf.saxon.value.NumericValue)first).getDoubleValue() == manual.position();
+                } else {
+                    matches = net.sf.saxon.expr.parser.ExpressionTool.effectiveBooleanValue(filter.iterate(localContext));
+                }
             } else {
                 matches = filter.effectiveBooleanValue(localContext);
             }
