@@ -28,7 +28,7 @@ namespace com.weldelia.stream.feed {
                 this.buffer.append(item.getStringValueCS());
             }else {
                 // The separator is evaluated on the second item and then cached. With other than
-                // two arguments a single space is used. Example: "a", "b", "c" joined with ","
+                // two arguments the empty string is used. Example: "a", "b", "c" joined with ","
                 // gives "a,b,c".
                 if (this.sep == null) {
                     // The expression must be a StringJoin, or this cast fails.
@@ -37,7 +37,7 @@ namespace com.weldelia.stream.feed {
                         net.sf.saxon.expr.Expression sepExp = sj.getArguments()[1];
                         this.sep = sepExp.evaluateItem(this.getContext()).getStringValueCS();
                     }else {
-                        this.sep = " ";
+                        this.sep = "";
                     }
                 }
                 
