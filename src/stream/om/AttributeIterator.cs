@@ -107,6 +107,7 @@ namespace com.weldelia.stream.om
             }
             else
             {
+                this.element = element;
                 this.nextAttribute = null;
                 this.index = 0;
                 this.length = 0;
