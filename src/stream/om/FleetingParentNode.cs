@@ -131,7 +131,16 @@ namespace com.weldelia.stream.om
 						return count;
 					
 					case Type.PROCESSING_INSTRUCTION: 
-						return ((java.lang.Integer) processingInstructionsByName.get(localName)).intValue();
+						int piCount = 0;
+						for (java.util.Iterator e = processingInstructionsByName.entrySet().iterator(); e.hasNext(); )
+						{
+							java.util.Map.Entry entry = (java.util.Map.Entry) e.next();
+							if (java.lang.String.instancehelper_equals(((NodeName) entry.getKey()).getLocalPart(), localName))
+							{
+								piCount += ((java.lang.Integer) entry.getValue()).intValue();
+							}
+						}
+						return piCount;
 					
 					default: 
 						throw new java.lang.AssertionError("Invalid child node kind in local name test: " + nodeKind);
