@@ -132,6 +132,7 @@ namespace com.weldelia.stream.watch {
 				// A manual iterator lets the context item and position be set by hand for each
 				// selected node. The context is pushed so that contained expressions evaluate
 				// against the current group.
+				groupNumber = 0;
 				localContext = getContext().newContext();
 				ManualIterator iter = new ManualIterator();
 				localContext.setCurrentIterator(iter);
@@ -213,6 +214,7 @@ namespace com.weldelia.stream.watch {
 				}
 				// outerFeed is closed in every case, pairing the open call in open.
 				outerFeed.close();
+				getContextStack().pop();
 			}
 		}
 
