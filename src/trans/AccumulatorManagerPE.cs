@@ -102,8 +102,9 @@ namespace com.weldelia.trans {
         public virtual void copyAccumulatorData(NodeInfo item, VirtualCopy vc) {
             TreeInfo treeInfo = item.getTreeInfo();
             Map map = (Map)this.accumulatorDataIndex.get((object)treeInfo);
-            // Assumes data was cached for the item's tree; if it was not, map is null and the call
-            // fails.
+            // Nothing is copied when no data has been cached for the item's tree.
+            if (map == null)
+                return;
             Iterator iterator = map.values().iterator();
             while (iterator.hasNext()) {
                 IAccumulatorData accumulatorData = (IAccumulatorData)iterator.next();
