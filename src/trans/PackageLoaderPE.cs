@@ -271,6 +271,7 @@ namespace com.weldelia.trans
                 throw new XPathException(message, "SXPK0002");
             }
 
+            bif.setRetainedStaticContext(rsc);
             return new FunctionLiteral(bif);
 	}
 
