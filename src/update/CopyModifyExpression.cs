@@ -159,6 +159,11 @@ namespace com.weldelia.update
 
 		public override bool replaceSubExpression(Expression original, Expression replacement)
 		{
+			if (original == updateExp)
+			{
+				updateExp = replacement;
+				return true;
+			}
 			if (original == returnExp)
 			{
 				returnExp = replacement;
