@@ -126,8 +126,7 @@ using Receiver = net.sf.saxon.@event.Receiver;
 	/// <exception cref="net.sf.saxon.trans.XPathException">if validation fails</exception>
 
 	public override void endElement()  {
-		// This check comes before default and fixed handling, so a nil element with a fixed value
-		// is reported even if that value is supplied afterwards.
+		// A nil element must not have a fixed value, and takes no default or fixed value.
 		if (isNil()) {
 			ElementDecl element = getElementDeclaration();
 			if (element != null && element.getFixedValue() != null) {
@@ -138,7 +137,7 @@ using Receiver = net.sf.saxon.@event.Receiver;
 				reportValidationError(err, true, locationId);
 			}
 		}
-		if (allowTextNodes) {
+		if (allowTextNodes && !isNil()) {
 			ElementDecl element = getElementDeclaration();
 			if (element != null) {
 				string defaultValue = element.getDefaultValueLexicalForm();

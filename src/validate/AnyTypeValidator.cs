@@ -116,9 +116,9 @@ namespace com.weldelia.validate{
                     reportValidationError(error, true, getContainingElementLocationId());
                 }
             }
-            // The default is supplied only when the element has no child elements and no text. An
-            // element that holds only child elements gets no default.
-            if (defaultValue != null && !foundChildren){
+            // The default is supplied only when the element has no child elements and no text and
+            // is not nil. An element that holds only child elements gets no default.
+            if (defaultValue != null && !foundChildren && !isNil()){
                 if (buffer == null || buffer.length() == 0)
                     characters(defaultValue, 0, 0);
             }

@@ -691,8 +691,8 @@ namespace com.weldelia.validate
                 }
             }
 
-            // If the element had a default value, and no children were found, then add a text node child now
-            if (defaultValue != null && !foundChildren)
+            // If the element had a default value, and no children were found and it is not nil, then add a text node child now
+            if (defaultValue != null && !foundChildren && !isNil())
             {
                 if (buffer == null || buffer.length() == 0)
                 {

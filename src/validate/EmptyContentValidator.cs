@@ -105,8 +105,8 @@ namespace com.weldelia.validate {
 				}
 
 			}
-			// This runs even after the nil error above.
-			if (allowTextNodes)
+			// Skipped for a nil element, which takes no default or fixed value.
+			if (allowTextNodes && !isNil())
 			{
 				com.weldelia.schema.ElementDecl decl = getElementDeclaration();
 				if (decl != null)

@@ -117,10 +117,10 @@ namespace com.weldelia.ee.validate
                     this.reportValidationError(exception, true, this.getContainingElementLocationId());
 				}
 			}
-			// The default is supplied only when there are no child elements and no text. With a
-			// fixed value, the supplied fixed text fills the buffer first, so the default is then
-			// skipped.
-			if (this.defaultValue != null && !this.foundChildren && (this.buffer == null || this.buffer.isEmpty()))
+			// The default is supplied only when there are no child elements and no text, and the
+			// element is not nil. With a fixed value, the supplied fixed text fills the buffer
+			// first, so the default is then skipped.
+			if (this.defaultValue != null && !this.foundChildren && !this.isNil() && (this.buffer == null || this.buffer.isEmpty()))
 			{
                 this.characters((CharSequence)this.defaultValue, ExplicitLocation.UNKNOWN_LOCATION, 0);
             }

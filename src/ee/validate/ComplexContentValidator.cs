@@ -646,10 +646,10 @@ namespace com.weldelia.ee.validate
 			// If we need to apply a default value, and there is no content, then
 			// simulate the presence of textual content
 			//
-			if (defaultValue != null && !foundChildren)
+			if (defaultValue != null && !foundChildren && !isNil())
 			{
 				// The default value applies only when there were no child elements and no text,
-				// and is supplied the same way the fixed value is.
+				// and the element is not nil; it is supplied the same way the fixed value is.
 				if (buffer == null || buffer.isEmpty())
 				{
 					characters(defaultValue, ExplicitLocation.UNKNOWN_LOCATION, 0);
