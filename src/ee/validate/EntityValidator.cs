@@ -334,6 +334,7 @@ namespace com.weldelia.ee.validate
         {
             // Repeated declarations of the same name have no further effect.
             declaredEntities.add(name);
+            this.nextReceiver.setUnparsedEntity(name, uri, publicId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
