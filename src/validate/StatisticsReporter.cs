@@ -46,7 +46,7 @@ namespace com.weldelia.validate
 					string sourceNamespace = null;
 					string localName = null;
 					// A key that is neither a type nor an element declaration leaves kind,
-					// namespace and name null, yet a component element is still written.
+					// namespace and name null, and no component element is written for it.
 					if (key is SchemaType)
 					{
 						kind = (((SchemaType)key).isComplexType() ? "complexType" : "simpleType");
@@ -58,6 +58,10 @@ namespace com.weldelia.validate
 						kind = "element";
 						sourceNamespace = ((ElementDecl)key).getTargetNamespace();
 						localName = ((ElementDecl)key).getName();
+					}
+					if (kind == null)
+					{
+						continue;
 					}
 					writer.writeEmptyElement("component");
 					writer.writeAttribute("kind", kind);

@@ -36,8 +36,8 @@ int count = ((java.lang.Integer)entry.getValue()).intValue();
 string kind = null;
 string ns = null;
 string name = null;
-// Only schema types and element declarations set kind, namespace and name; any other component
-// leaves all three null.
+// Only schema types and element declarations set kind, namespace and name; no component element
+// is written for any other component.
 if (comp is net.sf.saxon.type.SchemaType) {
 kind = !((net.sf.saxon.type.SchemaType)comp).isComplexType() ? "simpleType" : "complexType";
 ns = ((net.sf.saxon.type.SchemaType)comp).getTargetNamespace();
@@ -50,6 +50,9 @@ kind = "element";
 ns = ((com.weldelia.ee.schema.ElementDecl)comp).getTargetNamespace();
 name = ((com.weldelia.ee.schema.ElementDecl)comp).getName();
 }
+}
+if (kind == null) {
+continue;
 }
 
 writer.writeEmptyElement("component");
