@@ -552,6 +552,7 @@ namespace com.weldelia.validate
 					else
 					{
 						builder.endElement();
+						lastNode = builder.getLastCompletedElement();
 					}
 					testAssertions((NodeInfo)lastNode, (UserComplexType)type);
 
