@@ -81,7 +81,7 @@ public class WherePopulated : UnaryExpression, ItemMappingFunction
 
     protected internal override OperandRole getOperandRole()
     {
-        return new OperandRole(0, OperandUsage.INSPECTION);
+        return new OperandRole(0, OperandUsage.TRANSMISSION);
     }
 
     /// <summary>
