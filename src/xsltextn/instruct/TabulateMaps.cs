@@ -66,8 +66,8 @@ namespace com.weldelia.xsltextn.instruct
 
 		public TabulateMaps(Expression root, Expression select)
 		{
-			rootOp = new Operand(this, root, OperandRole.ATOMIC_SEQUENCE);
-			selectOp = new Operand(this, select, OperandRole.SINGLE_INSPECT);
+			rootOp = new Operand(this, root, OperandRole.FOCUS_CONTROLLING_SELECT);
+			selectOp = new Operand(this, select, OperandRole.FOCUS_CONTROLLED_ACTION);
 		}
 
 		private void processRootItem(Item item, XPathContext context)
@@ -189,7 +189,7 @@ namespace com.weldelia.xsltextn.instruct
 			selectOp.typeCheck(visitor, contextItemStaticInfo);
 			TypeChecker typeChecker = visitor.getConfiguration().getTypeChecker(false);
 			RoleDiagnostic role = new RoleDiagnostic(4, "saxon:tabulate-maps/root", 0);
-			SequenceType requiredType = SequenceType.SINGLE_MAP;
+			SequenceType requiredType = SequenceType.makeSequenceType(AnyFunctionType.getInstance(), StaticProperty.ALLOWS_ZERO_OR_MORE);
 			setRootExpression(typeChecker.staticTypeCheck(getRootExpression(), requiredType, role, visitor));
 			requiredType = MapType.SEQUENCE_OF_MAPS;
 			role = new RoleDiagnostic(4, "saxon:tabulate-maps/select", 0);

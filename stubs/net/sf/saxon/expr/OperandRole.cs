@@ -45,6 +45,8 @@ namespace net.sf.saxon.expr
 
 		public static readonly OperandRole FILTER = new OperandRole(HIGHER_ORDER | USES_NEW_FOCUS, net.sf.saxon.expr.OperandUsage.INSPECTION);
 
+		public static readonly OperandRole FOCUS_CONTROLLING_SELECT = new OperandRole(SETS_NEW_FOCUS, net.sf.saxon.expr.OperandUsage.INSPECTION);
+
 		public static readonly OperandRole FOCUS_CONTROLLED_ACTION = new OperandRole(HIGHER_ORDER | USES_NEW_FOCUS, net.sf.saxon.expr.OperandUsage.TRANSMISSION);
 
 		public static readonly OperandRole INSPECT = new OperandRole(0, net.sf.saxon.expr.OperandUsage.INSPECTION);
