@@ -45,6 +45,11 @@ namespace com.weldelia.xsltextn.pedigree
 			return new PedigreeArrayItem.MemberIterator(this, baseIterator);
 		}
 
+		private java.util.Iterator baseMemberIterator()
+		{
+			return base.members().iterator();
+		}
+
 		[EditorBrowsable(EditorBrowsableState.Never), LineNumberTable(17), System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining), Modifiers(Modifiers.Public | Modifiers.Synthetic | Modifiers.Bridge)]
 		public new virtual net.sf.saxon.om.Item getBaseItem()
 		{
@@ -136,10 +141,8 @@ namespace com.weldelia.xsltextn.pedigree
         }), System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override java.lang.Iterable members()
 		{
-			// The base iterator is created once here and shared by every iterator() call on the
-			// returned Iterable.
-			java.util.Iterator baseIterator = base.members().iterator();
-			return new PedigreeArrayItem.MemberIterable(this, baseIterator);
+			// Each iterator() call on the returned Iterable starts from a fresh base iterator.
+			return new PedigreeArrayItem.MemberIterable(this);
 		}
 
 		public virtual Pedigree getPedigree()
@@ -219,20 +222,18 @@ namespace com.weldelia.xsltextn.pedigree
 			internal PedigreeArrayItem array;
 		}
 
-		// Iterable view of the members. iterator() wraps the single base iterator stored in the
-		// constructor.
+		// Iterable view of the members. iterator() wraps a fresh base iterator on every call.
 		[System.Runtime.CompilerServices.SpecialName]
 		private sealed class MemberIterable : java.lang.Iterable
 		{
-			internal MemberIterable(PedigreeArrayItem array, java.util.Iterator baseIterator)
+			internal MemberIterable(PedigreeArrayItem array)
 			{
 				this.array = array;
-				this.baseIterator = baseIterator;
 			}
 
 			public java.util.Iterator iterator()
 			{
-				return this.array.memberIterator(this.baseIterator);
+				return this.array.memberIterator(this.array.baseMemberIterator());
 			}
 
 			[System.Runtime.CompilerServices.SpecialName]
@@ -248,8 +249,6 @@ namespace com.weldelia.xsltextn.pedigree
 			}
 
 			private readonly PedigreeArrayItem array;
-
-			private readonly java.util.Iterator baseIterator;
 		}
 	}
 }
