@@ -52,10 +52,10 @@ namespace com.weldelia.xsltextn.pedigree
 
 		public override Iterable keyValuePairs()
 		{
-			// The base iterator is fetched once here, so every iterator() call wraps the same one
-			// and the result can be traversed only once.
-			Iterator iter = base.keyValuePairs().iterator();
-			return new PedigreeMapItem.KeyValuePairIterable(this, iter);
+			// The base pairs are kept here, so every iterator() call wraps a fresh base iterator
+			// and the result can be traversed more than once.
+			Iterable pairs = base.keyValuePairs();
+			return new PedigreeMapItem.KeyValuePairIterable(this, pairs);
 		}
 
 		public virtual Pedigree getPedigree()
@@ -99,17 +99,17 @@ namespace com.weldelia.xsltextn.pedigree
 		{
 			private readonly PedigreeMapItem owner;
 
-			private readonly Iterator iter;
+			private readonly Iterable source;
 
-			internal KeyValuePairIterable(PedigreeMapItem owner, Iterator iter)
+			internal KeyValuePairIterable(PedigreeMapItem owner, Iterable source)
 			{
 				this.owner = owner;
-				this.iter = iter;
+				this.source = source;
 			}
 
 			public Iterator iterator()
 			{
-				return this.owner.wrapIterator(this.iter);
+				return this.owner.wrapIterator(this.source.iterator());
 			}
 		}
 	}
