@@ -58,7 +58,6 @@ namespace com.weldelia.xsltextn.style
 					else
 					{
 						checkUnknownAttribute(attributeList.getNodeName(num));
-						moduleURI = "";
 					}
 					num++;
 				}
