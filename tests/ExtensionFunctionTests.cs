@@ -372,4 +372,33 @@ public class ExtensionFunctionTests
 		var declared = new com.weldelia.ee.extfn.VendorFunctionSetEE((EnterpriseConfiguration)config).getFunctionDetails("array-member", 1).itemType;
 		Assert.True(declared.matches(member, config.getTypeHierarchy()));
 	}
+
+	[Fact]
+	public void SqlUpdateChangesOnlyTheRowsItsConditionSelects()
+	{
+		using var server = new PostgresServer();
+		var sql = new net.sf.saxon.functions.registry.OnDemandFunctionSet(config, "http://saxon.sf.net/sql", "com.weldelia.functions.sql.SQLFunctionSet");
+		Function Sql(string local, int arity) => sql.getFunctionItem(new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("sql", "http://saxon.sf.net/sql", local), arity), new net.sf.saxon.sxpath.IndependentContext(config));
+
+		var connection = Sql("connect", 1).call(NewContext(), new Sequence[] { Map(("database", new StringValue($"jdbc:postgresql://localhost:{server.Port}/postgres")), ("user", new StringValue("postgres"))) }).head();
+		try
+		{
+			Sql("execute", 2).call(NewContext(), new Sequence[] { connection, new StringValue("CREATE TABLE fruit (name text, colour text)") });
+			Sql("execute", 2).call(NewContext(), new Sequence[] { connection, new StringValue("INSERT INTO fruit VALUES ('apple', 'green'), ('pear', 'green')") });
+			Sql("update", 4).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new StringValue("name = 'apple'"), Map(("colour", new StringValue("red"))) });
+
+			var rows = Sql("query", 3).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new SequenceExtent(new Item[] { new StringValue("name"), new StringValue("colour") }) });
+			var found = new System.Collections.Generic.List<string>();
+			var iter = rows.iterate();
+			for (var row = (net.sf.saxon.ma.map.MapItem)iter.next(); row != null; row = (net.sf.saxon.ma.map.MapItem)iter.next())
+			{
+				found.Add(row.get(new StringValue("name")).head().getStringValue() + "=" + row.get(new StringValue("colour")).head().getStringValue());
+			}
+			Assert.Equal(new[] { "apple=red", "pear=green" }, found.Order());
+		}
+		finally
+		{
+			((java.sql.Connection)((ObjectValue)connection).getObject()).close();
+		}
+	}
 }
