@@ -149,4 +149,20 @@ public class LayerTests
 		Assert.False(optimizer.appliesTo(Compare(net.sf.saxon.expr.parser.Token.FGT)));
 		Assert.True(optimizer.appliesTo(Compare(net.sf.saxon.expr.parser.Token.FEQ)));
 	}
+
+	[Fact]
+	public void ATreeWalkerNamesTheEmptyElementWhoseEndItReports()
+	{
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var builder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(config.makePipelineConfiguration());
+		net.sf.saxon.@event.Sender.send(new javax.xml.transform.stream.StreamSource(new java.io.StringReader("<a><b/></a>")), builder, new net.sf.saxon.lib.ParseOptions());
+		var walker = com.weldelia.pull.TreeWalker.makeTreeWalker((net.sf.saxon.om.NodeInfo)builder.getCurrentRoot());
+		var events = new List<string>();
+		for (int e = walker.next(); e != -1; e = walker.next())
+		{
+			// 4 and 5 start and end an element
+			events.Add(e == 4 || e == 5 ? e + walker.getNodeName().getLocalPart() : e.ToString());
+		}
+		Assert.Equal(new[] { "2", "4a", "4b", "5b", "5a", "3" }, events);
+	}
 }
