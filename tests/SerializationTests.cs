@@ -60,4 +60,11 @@ public class SerializationTests
 		Assert.Equal(0, code);
 		Assert.Equal("<html><head><title>Books</title></head><body>Alpha</body></html>", output.Trim());
 	}
+
+	[Fact]
+	public void AttributeOrderPutsANameListedAfterTheStarLast()
+	{
+		byte[] output = Serialize("<e b='1' a='2'/>", "omit-xml-declaration", "yes", Vendor + "attribute-order", "* b");
+		Assert.Equal("<e a=\"2\" b=\"1\"/>", System.Text.Encoding.UTF8.GetString(output));
+	}
 }
