@@ -67,4 +67,21 @@ public class SerializationTests
 		byte[] output = Serialize("<e b='1' a='2'/>", "omit-xml-declaration", "yes", Vendor + "attribute-order", "* b");
 		Assert.Equal("<e a=\"2\" b=\"1\"/>", System.Text.Encoding.UTF8.GetString(output));
 	}
+
+	[Fact]
+	public void XmlToJsonWritesAStringGivenInPiecesAsOneString()
+	{
+		var json = new com.weldelia.serialize.JSONReceiver(new com.weldelia.config.ProfessionalConfiguration().makePipelineConfiguration());
+		net.sf.saxon.om.NodeName Name(string local) => new net.sf.saxon.om.FingerprintedQName("", "http://www.w3.org/2013/XSL/json", local);
+		json.open();
+		json.startElement(Name("array"), null, null, 0);
+		json.startElement(Name("string"), null, null, 0);
+		json.characters(java.lang.CharSequence.Cast("a\""), null, 0);
+		json.characters(java.lang.CharSequence.Cast("b"), null, 0);
+		json.endElement();
+		json.startElement(Name("string"), null, null, 0);
+		json.endElement();
+		json.endElement();
+		Assert.Equal("[\"a\\\"b\",\"\"]", json.getJsonString());
+	}
 }
