@@ -84,4 +84,24 @@ public class SerializationTests
 		json.endElement();
 		Assert.Equal("[\"a\\\"b\",\"\"]", json.getJsonString());
 	}
+
+	[Fact]
+	public void AWrappedMapOpensTheContentOfEachElement()
+	{
+		var config = new com.weldelia.config.ProfessionalConfiguration();
+		var builder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(config.makePipelineConfiguration());
+		var wrapper = new com.weldelia.serialize.SequenceWrapperPE(builder);
+		builder.open();
+		builder.startDocument(0);
+		wrapper.open();
+		wrapper.append(net.sf.saxon.ma.map.HashTrieMap.singleton(new net.sf.saxon.value.StringValue("k"), new net.sf.saxon.value.StringValue("v")), null, 0);
+		builder.endDocument();
+		var names = new List<string>();
+		var elements = ((net.sf.saxon.om.NodeInfo)builder.getCurrentRoot()).iterateAxis(net.sf.saxon.om.AxisInfo.DESCENDANT, net.sf.saxon.pattern.NodeKindTest.ELEMENT);
+		for (var e = (net.sf.saxon.om.NodeInfo)elements.next(); e != null; e = (net.sf.saxon.om.NodeInfo)elements.next())
+		{
+			names.Add(e.getLocalPart());
+		}
+		Assert.Equal(new[] { "map", "map-entry", "map-key", "map-value" }, names);
+	}
 }
