@@ -104,4 +104,23 @@ public class SerializationTests
 		}
 		Assert.Equal(new[] { "map", "map-entry", "map-key", "map-value" }, names);
 	}
+
+	[Fact]
+	public void XQueryOutputKeepsATrailingBraceAndAnUnclosedQuote()
+	{
+		var config = new com.weldelia.config.ProfessionalConfiguration();
+		var emitter = new com.weldelia.serialize.XQueryEmitter();
+		var text = new java.io.StringWriter();
+		var props = new java.util.Properties();
+		props.setProperty("omit-xml-declaration", "yes");
+		emitter.setPipelineConfiguration(config.makePipelineConfiguration());
+		emitter.setStreamResult(new javax.xml.transform.stream.StreamResult(text));
+		emitter.setOutputProperties(props);
+		emitter.startElement(new net.sf.saxon.om.FingerprintedQName("", "", "e"), null, null, 0);
+		emitter.characters(java.lang.CharSequence.Cast("a{"), null, 0);
+		emitter.characters(java.lang.CharSequence.Cast("{'b"), null, 0);
+		emitter.endElement();
+		emitter.close();
+		Assert.Equal("<e>a{{'b</e>", text.toString());
+	}
 }
