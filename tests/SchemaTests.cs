@@ -404,4 +404,17 @@ public class SchemaTests
 		var e = Assert.Throws<net.sf.saxon.type.SchemaException>(() => Compile((EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration(), twoTitles, new Listener()));
 		Assert.Equal("maxOccurs must not be less than minOccurs", e.getMessage());
 	}
+
+	[Fact]
+	public void ASubstitutionGroupMemberOfAnUndeclaredTypeIsOnlyWarnedOf()
+	{
+		var listener = new Listener();
+		Compile((EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration(), """
+			<xs:schema xmlns:xs="http://www.w3.org/2001/XMLSchema" xmlns:u="urn:u" targetNamespace="urn:u">
+			  <xs:element name="head" type="xs:string"/>
+			  <xs:element name="member" type="u:missing" substitutionGroup="u:head"/>
+			</xs:schema>
+			""", listener);
+		Assert.Equal("The type \"missing\" is referenced, but has not been declared", Assert.Single(listener.Messages));
+	}
 }
