@@ -417,4 +417,17 @@ public class SchemaTests
 			""", listener);
 		Assert.Equal("The type \"missing\" is referenced, but has not been declared", Assert.Single(listener.Messages));
 	}
+
+	[Fact]
+	public void AComplexTypeWithAnUndeclaredBaseStaysInvalidWhenValidatedAgain()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		SchemaCompiler compiler = config.newSchemaCompiler();
+		compiler.setErrorListener(new Listener());
+		compiler.setPreparedSchema(new PreparedSchema(config));
+		var type = new UserComplexType(config, null);
+		type.setBaseTypeReference(new TypeReference(config.getNamePool().allocateFingerprint("urn:u", "missing"), config, null));
+		Assert.False(type.validate(compiler));
+		Assert.False(type.validate(compiler));
+	}
 }
