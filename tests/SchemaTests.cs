@@ -430,4 +430,31 @@ public class SchemaTests
 		Assert.False(type.validate(compiler));
 		Assert.False(type.validate(compiler));
 	}
+
+	[Fact]
+	public void CastingToAUnionWithARestrictedUnionMemberGivesAnOptionalAtomicValue()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		TypeReference Ref(int fingerprint, net.sf.saxon.type.SchemaType target)
+		{
+			var reference = new TypeReference(fingerprint, config, null);
+			reference.setTarget(target);
+			return reference;
+		}
+		// small: a union of xs:string and xs:decimal; smaller: its restriction; either: a union of
+		// smaller and xs:boolean, as the schema compiler leaves them
+		var small = new UserUnionType(config);
+		small.addMemberTypeReference(Ref(StandardNames.XS_STRING, net.sf.saxon.type.BuiltInAtomicType.STRING));
+		small.addMemberTypeReference(Ref(StandardNames.XS_DECIMAL, net.sf.saxon.type.BuiltInAtomicType.DECIMAL));
+		var smaller = new UserUnionType(config);
+		smaller.setBaseTypeReference(Ref(config.getNamePool().allocateFingerprint("urn:u", "small"), small));
+		smaller.setMemberTypeReferences(null);
+		var either = new UserUnionType(config);
+		either.addMemberTypeReference(Ref(config.getNamePool().allocateFingerprint("urn:u", "smaller"), smaller));
+		either.addMemberTypeReference(Ref(StandardNames.XS_BOOLEAN, net.sf.saxon.type.BuiltInAtomicType.BOOLEAN));
+
+		net.sf.saxon.value.SequenceType result = either.getResultTypeOfCast();
+		Assert.Equal(net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, result.getPrimaryType());
+		Assert.Equal(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE, result.getCardinality());
+	}
 }
