@@ -457,4 +457,21 @@ public class SchemaTests
 		Assert.Equal(net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, result.getPrimaryType());
 		Assert.Equal(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE, result.getCardinality());
 	}
+
+	[Fact]
+	public void MergingTwoSchemasKeepsTheirParametersAndExtensionsOfBuiltInTypes()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var first = new PreparedSchema(config);
+		var limit = new net.sf.saxon.expr.instruct.GlobalParam();
+		limit.setVariableQName(new StructuredQName("", "urn:u", "limit"));
+		first.addGlobalParam(limit);
+		var second = new PreparedSchema(config);
+		var price = new UserComplexType(config, null);
+		second.registerExtensionOfBuiltInType(StandardNames.XS_DECIMAL, price);
+
+		PreparedSchema merged = PreparedSchema.merge(first, second);
+		Assert.Same(limit, merged.getGlobalParam(new StructuredQName("", "urn:u", "limit")));
+		Assert.Same(price, Assert.Single(merged.getExtensionsOfBuiltInType(StandardNames.XS_DECIMAL).toArray()));
+	}
 }
