@@ -234,7 +234,12 @@ namespace com.weldelia.schema
 		public override bool fixup(SchemaCompiler compiler)
 		{
 			// Resolution runs only from status 0. Status 2 is set before the targets are fixed up,
-			// so a reentrant call on this group skips straight to the final status.
+			// so a reentrant call on this group skips straight to the final status. A failed
+			// fixup (status 4) stays failed.
+			if (getFixupStatus() == 4)
+			{
+				return false;
+			}
 			if (getFixupStatus() == 0)
 			{
 				setFixupStatus(2);

@@ -247,9 +247,13 @@ namespace com.weldelia.ee.schema {
          */
 
         public override bool fixup(SchemaCompiler compiler) {
-            // Any call when the status is not UNVALIDATED does no resolution work and returns
-            // true. Setting VALIDATING first is what stops a reference back to this group,
-            // directly or through other groups, from recursing forever.
+            // Any call when the status is not UNVALIDATED does no resolution work; it returns
+            // false once fixup has failed, and true otherwise. Setting VALIDATING first is what
+            // stops a reference back to this group, directly or through other groups, from
+            // recursing forever.
+            if (getFixupStatus() == ValidationStatus.INVALID) {
+                return false;
+            }
             if (getFixupStatus() == ValidationStatus.UNVALIDATED) {
                 setFixupStatus(ValidationStatus.VALIDATING);
                 // The loop goes on after a failure, so every attribute use and every group
