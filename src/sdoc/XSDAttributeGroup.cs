@@ -122,10 +122,9 @@ namespace com.weldelia.sdoc {
 						int newnc = pool.allocate("", targetNS, newLocal);
 						car = externalSchema.getAttributeGroup(fp);
 						if (car == null) {
-							// Execution continues after this error, so car being null here leads
-							// to the setNameCode call below failing.
 							error("Attribute group " + net.sf.saxon.trans.Err.wrap(thisSchema.getNamePool().getDisplayName(fp))
 							 + " is not defined in the schema being redefined");
+							return null;
 						}
 						
 						// Only the fingerprint bits are stored on the reference, while the
