@@ -323,10 +323,10 @@ namespace com.weldelia.sdoc
 			{
 				string ns;
 
-				// An included or redefined document that names a namespace must match the
+				// An included, redefined or overridden document that names a namespace must match the
 				// including document exactly. On a mismatch the rest of the attributes are not
 				// processed, so the defaults keep their initial values.
-				if (referrer is XSDInclude || referrer is XSDRedefine)
+				if (referrer is XSDInclude || referrer is XSDRedefine || referrer is XSDOverride)
 				{
 					ns = referrer.getXSDSchema().getTargetNamespace();
 					if (!ns.Equals(attributeValue))
