@@ -100,7 +100,7 @@ public class SchemaTests
 	/// Compiles the schema into the configuration as addSchemaSource does (SchemaReader.read, then
 	/// the compiler's validate), taking each licence check's following steps.
 	/// </summary>
-	private static void Compile(EnterpriseConfiguration config, string xsd, Listener listener)
+	private static void Compile(EnterpriseConfiguration config, string xsd, Listener listener, Action<PreparedSchema, SchemaCompiler> afterFixup = null)
 	{
 		SchemaCompiler compiler = config.newSchemaCompiler();
 		compiler.setErrorListener(listener);
@@ -154,6 +154,11 @@ public class SchemaTests
 		var schema = (PreparedSchema)Call(root, "getSchema");
 		compiler.setPreparedSchema(schema);
 		typeof(PreparedSchema).GetMethod("fixupComponentReferences", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(schema, new object[] { compiler });
+		if (afterFixup != null)
+		{
+			afterFixup(schema, compiler);
+			return;
+		}
 		for (var it = ((java.util.Map)Get(schema, typeof(PreparedSchema), "elementsByName")).values().iterator(); it.hasNext();)
 		{
 			Call(it.next(), "fixupSubstitutionGroup", compiler);
@@ -473,5 +478,23 @@ public class SchemaTests
 		PreparedSchema merged = PreparedSchema.merge(first, second);
 		Assert.Same(limit, merged.getGlobalParam(new StructuredQName("", "urn:u", "limit")));
 		Assert.Same(price, Assert.Single(merged.getExtensionsOfBuiltInType(StandardNames.XS_DECIMAL).toArray()));
+	}
+
+	[Fact]
+	public void AListTypeOfAnInvalidItemTypeIsInvalid()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var listener = new Listener();
+		Compile(config, """
+			<xs:schema xmlns:xs="http://www.w3.org/2001/XMLSchema" targetNamespace="urn:t" xmlns:t="urn:t">
+			  <xs:simpleType name="code"><xs:restriction base="t:missing"/></xs:simpleType>
+			  <xs:simpleType name="codes"><xs:list itemType="t:code"/></xs:simpleType>
+			</xs:schema>
+			""", listener, (schema, compiler) =>
+		{
+			Assert.False(((UserSchemaComponent)schema.getSchemaType(new StructuredQName("", "urn:t", "code"))).validate(compiler));
+			Assert.False(((UserSchemaComponent)schema.getSchemaType(new StructuredQName("", "urn:t", "codes"))).validate(compiler));
+		});
+		Assert.Contains("The type \"missing\" is referenced, but has not been declared", Assert.Single(listener.Messages));
 	}
 }

@@ -13,7 +13,9 @@ namespace net.sf.saxon.lib
 
 		public virtual net.sf.saxon.lib.ConversionRules copy()
 		{
-			throw new net.sf.saxon.trans.XPathException("ConversionRules.copy is not available in the engine stand-in");
+			net.sf.saxon.lib.ConversionRules rules = new net.sf.saxon.lib.ConversionRules();
+			rules.notationSet = notationSet;
+			return rules;
 		}
 
 		public virtual void copyTo(object arg0)
