@@ -313,4 +313,43 @@ public class StreamingUpdateTests
 		}
 		Assert.Equal(new[] { "open", "a", "b", "c", "close", "open", "close" }, recorder.Events);
 	}
+
+	/// <summary>Writes its items into its conduit and ends it, as an evaluation thread does.</summary>
+	private class Writing(com.weldelia.ee.stream.Conduit conduit, params string[] items) : com.weldelia.ee.stream.SequenceExchanger.Producer
+	{
+		public override void run()
+		{
+			foreach (string item in items)
+			{
+				conduit.write(new net.sf.saxon.value.StringValue(item));
+			}
+			conduit.finish();
+		}
+
+		public override com.weldelia.ee.stream.SequenceExchanger.Producer getAnother(com.weldelia.ee.stream.Conduit c) => new Writing(c, items);
+	}
+
+	[Fact]
+	public void AnotherConsumerReadsTheSequenceAgainFromItsOwnProducer()
+	{
+		// the consumer that StreamingCopy.iterate returns, with its producer started on a thread
+		var conduit = new com.weldelia.ee.stream.Conduit();
+		var producer = new Writing(conduit, "a", "b");
+		var consumer = new com.weldelia.ee.stream.SequenceExchanger.Consumer(conduit, producer);
+		new java.lang.Thread(producer).start();
+		List<string> ReadAll(net.sf.saxon.om.SequenceIterator iterator)
+		{
+			var items = new List<string>();
+			for (var item = iterator.next(); item != null; item = iterator.next())
+			{
+				items.Add(item.getStringValue());
+			}
+			return items;
+		}
+		Assert.Equal(new[] { "a", "b" }, ReadAll(consumer));
+
+		var again = Task.Run(() => ReadAll(consumer.getAnother()));
+		Assert.True(again.Wait(5000), "the other consumer's producer never wrote");
+		Assert.Equal(new[] { "a", "b" }, again.Result);
+	}
 }
