@@ -497,4 +497,26 @@ public class SchemaTests
 		});
 		Assert.Contains("The type \"missing\" is referenced, but has not been declared", Assert.Single(listener.Messages));
 	}
+
+	[Fact]
+	public void ANilElementWithADefaultValueIsValid()
+	{
+		// <xs:element name="note" nillable="true" default="none"/>, of xs:anyType, and an empty <note xsi:nil="true"/>
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var note = new ElementDecl(config, true, null);
+		note.setNillable(true);
+		note.setValueConstraint(new ValueConstraint(ValueConstraint.Variety.DEFAULT, "none"));
+		PipelineConfiguration pipe = config.makePipelineConfiguration();
+		var listener = new Listener();
+		var context = new com.weldelia.ee.validate.ValidationContext(config.getConversionRules());
+		context.setInvalidityHandler(new net.sf.saxon.lib.InvalidityHandlerWrappingErrorListener(listener));
+		var failures = new java.util.ArrayList();
+		var validator = com.weldelia.ee.validate.ContentValidator.makeValidator(note, new StructuredQName("", "", "note"), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION,
+			context, null, net.sf.saxon.lib.Validation.STRICT, pipe, new Sink(pipe), failures);
+		// what the validator's attribute() records for xsi:nil="true"
+		Set(validator, typeof(com.weldelia.ee.validate.ContentValidator), "nil", true);
+		validator.startContent();
+		validator.endElement();
+		Assert.Empty(listener.Messages);
+	}
 }
