@@ -401,4 +401,21 @@ public class ExtensionFunctionTests
 			((java.sql.Connection)((ObjectValue)connection).getObject()).close();
 		}
 	}
+
+	[Fact]
+	public void TheEntriesOfAMapWithPedigreeCanBeReadTwice()
+	{
+		// saxon:with-pedigree(map{'a': 1, 'b': 2}), its entries read twice through one view
+		var map = new net.sf.saxon.ma.map.HashTrieMap().addEntry(new StringValue("a"), Int64Value.makeIntegerValue(1)).addEntry(new StringValue("b"), Int64Value.makeIntegerValue(2));
+		java.lang.Iterable pairs = ((net.sf.saxon.ma.map.MapItem)com.weldelia.functions.extfn.WithPedigree.makeRootWithPedigree(map)).keyValuePairs();
+		foreach (int pass in new[] { 1, 2 })
+		{
+			var keys = new List<string>();
+			for (java.util.Iterator it = pairs.iterator(); it.hasNext();)
+			{
+				keys.Add(((net.sf.saxon.ma.map.KeyValuePair)it.next()).key.getStringValue());
+			}
+			Assert.Equal(new[] { "a", "b" }, keys.Order());
+		}
+	}
 }
