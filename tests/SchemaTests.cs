@@ -519,4 +519,26 @@ public class SchemaTests
 		validator.endElement();
 		Assert.Empty(listener.Messages);
 	}
+
+	/// <summary>Keeps the unparsed entities declared to it.</summary>
+	private class Entities(PipelineConfiguration pipe) : Sink(pipe)
+	{
+		public readonly List<string> Declared = new();
+		public override void setUnparsedEntity(string name, string uri, string publicId) => Declared.Add(name + "=" + uri);
+	}
+
+	[Fact]
+	public void ValidatingWithEntityChecksPassesUnparsedEntitiesOn()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var options = new net.sf.saxon.lib.ParseOptions(config.getParseOptions());
+		options.setSchemaValidationMode(net.sf.saxon.lib.Validation.LAX);
+		options.setCheckEntityReferences(true);
+		var entities = new Entities(config.makePipelineConfiguration());
+		Receiver validator = config.getDocumentValidator(entities, "instance.xml", options, null);
+		validator.open();
+		validator.startDocument(0);
+		validator.setUnparsedEntity("logo", "file:///logo.png", null);
+		Assert.Equal(new[] { "logo=file:///logo.png" }, entities.Declared);
+	}
 }
