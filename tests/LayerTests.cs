@@ -165,4 +165,15 @@ public class LayerTests
 		}
 		Assert.Equal(new[] { "2", "4a", "4b", "5b", "5a", "3" }, events);
 	}
+
+	[Fact]
+	public void CopyingANodeWhoseTreeHasNoAccumulatorDataCopiesNothing()
+	{
+		// xsl:copy-of with copy-accumulators="yes" of a document no accumulator has been evaluated on
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var builder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(config.makePipelineConfiguration());
+		net.sf.saxon.@event.Sender.send(new javax.xml.transform.stream.StreamSource(new java.io.StringReader("<a/>")), builder, new net.sf.saxon.lib.ParseOptions());
+		var manager = new com.weldelia.trans.AccumulatorManagerPE();
+		manager.copyAccumulatorData((net.sf.saxon.om.NodeInfo)builder.getCurrentRoot(), new net.sf.saxon.tree.wrapper.VirtualCopy());
+	}
 }
