@@ -418,4 +418,26 @@ public class ExtensionFunctionTests
 			Assert.Equal(new[] { "a", "b" }, keys.Order());
 		}
 	}
+
+	/// <summary>saxon:import-query, telling which required attributes it found absent.</summary>
+	private class ImportQuery : com.weldelia.xsltextn.style.SaxonImportQuery
+	{
+		public readonly List<string> Absent = new();
+		public override void reportAbsence(string attribute) => Absent.Add(attribute);
+		public void PrepareAttributes() => prepareAttributes();
+	}
+
+	[Fact]
+	public void ImportQueryWithAForeignAttributeAndNoNamespaceReportsTheNamespaceAbsent()
+	{
+		// <saxon:import-query href="lib.xq" a:note="x" xmlns:a="urn:a"/>
+		var attributes = new net.sf.saxon.tree.util.AttributeCollectionImpl(config);
+		var here = net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION;
+		attributes.addAttribute(new NoNamespaceName("href"), net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC, "lib.xq", here, 0);
+		attributes.addAttribute(new FingerprintedQName("a", "urn:a", "note"), net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC, "x", here, 0);
+		var import = new ImportQuery();
+		import.initialise(new FingerprintedQName("saxon", net.sf.saxon.lib.NamespaceConstant.SAXON, "import-query"), net.sf.saxon.type.Untyped.getInstance(), attributes, null, 0);
+		import.PrepareAttributes();
+		Assert.Equal(new[] { "namespace" }, import.Absent);
+	}
 }
