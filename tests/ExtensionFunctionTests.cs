@@ -321,13 +321,27 @@ public class ExtensionFunctionTests
 		}
 	}
 
+	/// <summary>A function of the sql: set, as a stylesheet's call finds it.</summary>
+	private Function Sql(string local, int arity) =>
+		new net.sf.saxon.functions.registry.OnDemandFunctionSet(config, "http://saxon.sf.net/sql", "com.weldelia.functions.sql.SQLFunctionSet")
+			.getFunctionItem(new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("sql", "http://saxon.sf.net/sql", local), arity), new net.sf.saxon.sxpath.IndependentContext(config));
+
+	/// <summary>sql:query of the fruit table, each row as "name=column", in name order.</summary>
+	private IEnumerable<string> NamesAnd(Item connection, string column)
+	{
+		var found = new List<string>();
+		var iter = Sql("query", 3).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new SequenceExtent(new Item[] { new StringValue("name"), new StringValue(column) }) }).iterate();
+		for (var row = (net.sf.saxon.ma.map.MapItem)iter.next(); row != null; row = (net.sf.saxon.ma.map.MapItem)iter.next())
+		{
+			found.Add(row.get(new StringValue("name")).head().getStringValue() + "=" + row.get(new StringValue(column)).head().getStringValue());
+		}
+		return found.Order();
+	}
+
 	[Fact]
 	public void SqlConnectsCreatesInsertsThroughAPreparedStatementAndQueries()
 	{
 		using var server = new PostgresServer();
-		var sql = new net.sf.saxon.functions.registry.OnDemandFunctionSet(config, "http://saxon.sf.net/sql", "com.weldelia.functions.sql.SQLFunctionSet");
-		Function Sql(string local, int arity) => sql.getFunctionItem(new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("sql", "http://saxon.sf.net/sql", local), arity), new net.sf.saxon.sxpath.IndependentContext(config));
-
 		var connection = Sql("connect", 1).call(NewContext(), new Sequence[] { Map(("database", new StringValue($"jdbc:postgresql://localhost:{server.Port}/postgres")), ("user", new StringValue("postgres"))) }).head();
 		try
 		{
@@ -336,14 +350,7 @@ public class ExtensionFunctionTests
 			insert.call(NewContext(), new Sequence[] { new StringValue("apple"), Int64Value.makeIntegerValue(120) });
 			insert.call(NewContext(), new Sequence[] { new StringValue("pear"), Int64Value.makeIntegerValue(95) });
 
-			var rows = Sql("query", 3).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new SequenceExtent(new Item[] { new StringValue("name"), new StringValue("weight") }) });
-			var found = new System.Collections.Generic.List<string>();
-			var iter = rows.iterate();
-			for (var row = (net.sf.saxon.ma.map.MapItem)iter.next(); row != null; row = (net.sf.saxon.ma.map.MapItem)iter.next())
-			{
-				found.Add(row.get(new StringValue("name")).head().getStringValue() + "=" + row.get(new StringValue("weight")).head().getStringValue());
-			}
-			Assert.Equal(new[] { "apple=120", "pear=95" }, found.Order());
+			Assert.Equal(new[] { "apple=120", "pear=95" }, NamesAnd(connection, "weight"));
 		}
 		finally
 		{
@@ -377,9 +384,6 @@ public class ExtensionFunctionTests
 	public void SqlUpdateChangesOnlyTheRowsItsConditionSelects()
 	{
 		using var server = new PostgresServer();
-		var sql = new net.sf.saxon.functions.registry.OnDemandFunctionSet(config, "http://saxon.sf.net/sql", "com.weldelia.functions.sql.SQLFunctionSet");
-		Function Sql(string local, int arity) => sql.getFunctionItem(new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("sql", "http://saxon.sf.net/sql", local), arity), new net.sf.saxon.sxpath.IndependentContext(config));
-
 		var connection = Sql("connect", 1).call(NewContext(), new Sequence[] { Map(("database", new StringValue($"jdbc:postgresql://localhost:{server.Port}/postgres")), ("user", new StringValue("postgres"))) }).head();
 		try
 		{
@@ -387,14 +391,7 @@ public class ExtensionFunctionTests
 			Sql("execute", 2).call(NewContext(), new Sequence[] { connection, new StringValue("INSERT INTO fruit VALUES ('apple', 'green'), ('pear', 'green')") });
 			Sql("update", 4).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new StringValue("name = 'apple'"), Map(("colour", new StringValue("red"))) });
 
-			var rows = Sql("query", 3).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new SequenceExtent(new Item[] { new StringValue("name"), new StringValue("colour") }) });
-			var found = new System.Collections.Generic.List<string>();
-			var iter = rows.iterate();
-			for (var row = (net.sf.saxon.ma.map.MapItem)iter.next(); row != null; row = (net.sf.saxon.ma.map.MapItem)iter.next())
-			{
-				found.Add(row.get(new StringValue("name")).head().getStringValue() + "=" + row.get(new StringValue("colour")).head().getStringValue());
-			}
-			Assert.Equal(new[] { "apple=red", "pear=green" }, found.Order());
+			Assert.Equal(new[] { "apple=red", "pear=green" }, NamesAnd(connection, "colour"));
 		}
 		finally
 		{
