@@ -321,13 +321,27 @@ public class ExtensionFunctionTests
 		}
 	}
 
+	/// <summary>A function of the sql: set, as a stylesheet's call finds it.</summary>
+	private Function Sql(string local, int arity) =>
+		new net.sf.saxon.functions.registry.OnDemandFunctionSet(config, "http://saxon.sf.net/sql", "com.weldelia.functions.sql.SQLFunctionSet")
+			.getFunctionItem(new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("sql", "http://saxon.sf.net/sql", local), arity), new net.sf.saxon.sxpath.IndependentContext(config));
+
+	/// <summary>sql:query of the fruit table, each row as "name=column", in name order.</summary>
+	private IEnumerable<string> NamesAnd(Item connection, string column)
+	{
+		var found = new List<string>();
+		var iter = Sql("query", 3).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new SequenceExtent(new Item[] { new StringValue("name"), new StringValue(column) }) }).iterate();
+		for (var row = (net.sf.saxon.ma.map.MapItem)iter.next(); row != null; row = (net.sf.saxon.ma.map.MapItem)iter.next())
+		{
+			found.Add(row.get(new StringValue("name")).head().getStringValue() + "=" + row.get(new StringValue(column)).head().getStringValue());
+		}
+		return found.Order();
+	}
+
 	[Fact]
 	public void SqlConnectsCreatesInsertsThroughAPreparedStatementAndQueries()
 	{
 		using var server = new PostgresServer();
-		var sql = new net.sf.saxon.functions.registry.OnDemandFunctionSet(config, "http://saxon.sf.net/sql", "com.weldelia.functions.sql.SQLFunctionSet");
-		Function Sql(string local, int arity) => sql.getFunctionItem(new net.sf.saxon.trans.SymbolicName.F(new StructuredQName("sql", "http://saxon.sf.net/sql", local), arity), new net.sf.saxon.sxpath.IndependentContext(config));
-
 		var connection = Sql("connect", 1).call(NewContext(), new Sequence[] { Map(("database", new StringValue($"jdbc:postgresql://localhost:{server.Port}/postgres")), ("user", new StringValue("postgres"))) }).head();
 		try
 		{
@@ -336,14 +350,7 @@ public class ExtensionFunctionTests
 			insert.call(NewContext(), new Sequence[] { new StringValue("apple"), Int64Value.makeIntegerValue(120) });
 			insert.call(NewContext(), new Sequence[] { new StringValue("pear"), Int64Value.makeIntegerValue(95) });
 
-			var rows = Sql("query", 3).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new SequenceExtent(new Item[] { new StringValue("name"), new StringValue("weight") }) });
-			var found = new System.Collections.Generic.List<string>();
-			var iter = rows.iterate();
-			for (var row = (net.sf.saxon.ma.map.MapItem)iter.next(); row != null; row = (net.sf.saxon.ma.map.MapItem)iter.next())
-			{
-				found.Add(row.get(new StringValue("name")).head().getStringValue() + "=" + row.get(new StringValue("weight")).head().getStringValue());
-			}
-			Assert.Equal(new[] { "apple=120", "pear=95" }, found.Order());
+			Assert.Equal(new[] { "apple=120", "pear=95" }, NamesAnd(connection, "weight"));
 		}
 		finally
 		{
@@ -371,5 +378,63 @@ public class ExtensionFunctionTests
 		var member = VendorFunction("array-member", 1).call(NewContext(), new Sequence[] { new SequenceExtent(new Item[] { new StringValue("fig"), new StringValue("kiwi") }) }).head();
 		var declared = new com.weldelia.ee.extfn.VendorFunctionSetEE((EnterpriseConfiguration)config).getFunctionDetails("array-member", 1).itemType;
 		Assert.True(declared.matches(member, config.getTypeHierarchy()));
+	}
+
+	[Fact]
+	public void SqlUpdateChangesOnlyTheRowsItsConditionSelects()
+	{
+		using var server = new PostgresServer();
+		var connection = Sql("connect", 1).call(NewContext(), new Sequence[] { Map(("database", new StringValue($"jdbc:postgresql://localhost:{server.Port}/postgres")), ("user", new StringValue("postgres"))) }).head();
+		try
+		{
+			Sql("execute", 2).call(NewContext(), new Sequence[] { connection, new StringValue("CREATE TABLE fruit (name text, colour text)") });
+			Sql("execute", 2).call(NewContext(), new Sequence[] { connection, new StringValue("INSERT INTO fruit VALUES ('apple', 'green'), ('pear', 'green')") });
+			Sql("update", 4).call(NewContext(), new Sequence[] { connection, new StringValue("fruit"), new StringValue("name = 'apple'"), Map(("colour", new StringValue("red"))) });
+
+			Assert.Equal(new[] { "apple=red", "pear=green" }, NamesAnd(connection, "colour"));
+		}
+		finally
+		{
+			((java.sql.Connection)((ObjectValue)connection).getObject()).close();
+		}
+	}
+
+	[Fact]
+	public void TheEntriesOfAMapWithPedigreeCanBeReadTwice()
+	{
+		// saxon:with-pedigree(map{'a': 1, 'b': 2}), its entries read twice through one view
+		var map = new net.sf.saxon.ma.map.HashTrieMap().addEntry(new StringValue("a"), Int64Value.makeIntegerValue(1)).addEntry(new StringValue("b"), Int64Value.makeIntegerValue(2));
+		java.lang.Iterable pairs = ((net.sf.saxon.ma.map.MapItem)com.weldelia.functions.extfn.WithPedigree.makeRootWithPedigree(map)).keyValuePairs();
+		foreach (int pass in new[] { 1, 2 })
+		{
+			var keys = new List<string>();
+			for (java.util.Iterator it = pairs.iterator(); it.hasNext();)
+			{
+				keys.Add(((net.sf.saxon.ma.map.KeyValuePair)it.next()).key.getStringValue());
+			}
+			Assert.Equal(new[] { "a", "b" }, keys.Order());
+		}
+	}
+
+	/// <summary>saxon:import-query, telling which required attributes it found absent.</summary>
+	private class ImportQuery : com.weldelia.xsltextn.style.SaxonImportQuery
+	{
+		public readonly List<string> Absent = new();
+		public override void reportAbsence(string attribute) => Absent.Add(attribute);
+		public void PrepareAttributes() => prepareAttributes();
+	}
+
+	[Fact]
+	public void ImportQueryWithAForeignAttributeAndNoNamespaceReportsTheNamespaceAbsent()
+	{
+		// <saxon:import-query href="lib.xq" a:note="x" xmlns:a="urn:a"/>
+		var attributes = new net.sf.saxon.tree.util.AttributeCollectionImpl(config);
+		var here = net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION;
+		attributes.addAttribute(new NoNamespaceName("href"), net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC, "lib.xq", here, 0);
+		attributes.addAttribute(new FingerprintedQName("a", "urn:a", "note"), net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC, "x", here, 0);
+		var import = new ImportQuery();
+		import.initialise(new FingerprintedQName("saxon", net.sf.saxon.lib.NamespaceConstant.SAXON, "import-query"), net.sf.saxon.type.Untyped.getInstance(), attributes, null, 0);
+		import.PrepareAttributes();
+		Assert.Equal(new[] { "namespace" }, import.Absent);
 	}
 }

@@ -100,7 +100,7 @@ public class SchemaTests
 	/// Compiles the schema into the configuration as addSchemaSource does (SchemaReader.read, then
 	/// the compiler's validate), taking each licence check's following steps.
 	/// </summary>
-	private static void Compile(EnterpriseConfiguration config, string xsd, Listener listener)
+	private static void Compile(EnterpriseConfiguration config, string xsd, Listener listener, Action<PreparedSchema, SchemaCompiler> afterFixup = null)
 	{
 		SchemaCompiler compiler = config.newSchemaCompiler();
 		compiler.setErrorListener(listener);
@@ -154,6 +154,11 @@ public class SchemaTests
 		var schema = (PreparedSchema)Call(root, "getSchema");
 		compiler.setPreparedSchema(schema);
 		typeof(PreparedSchema).GetMethod("fixupComponentReferences", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(schema, new object[] { compiler });
+		if (afterFixup != null)
+		{
+			afterFixup(schema, compiler);
+			return;
+		}
 		for (var it = ((java.util.Map)Get(schema, typeof(PreparedSchema), "elementsByName")).values().iterator(); it.hasNext();)
 		{
 			Call(it.next(), "fixupSubstitutionGroup", compiler);
@@ -403,5 +408,137 @@ public class SchemaTests
 		string twoTitles = Library.Replace("<xs:element name=\"title\" type=\"xs:string\"/>", "<xs:element name=\"title\" type=\"xs:string\" minOccurs=\"2\"/>");
 		var e = Assert.Throws<net.sf.saxon.type.SchemaException>(() => Compile((EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration(), twoTitles, new Listener()));
 		Assert.Equal("maxOccurs must not be less than minOccurs", e.getMessage());
+	}
+
+	[Fact]
+	public void ASubstitutionGroupMemberOfAnUndeclaredTypeIsOnlyWarnedOf()
+	{
+		var listener = new Listener();
+		Compile((EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration(), """
+			<xs:schema xmlns:xs="http://www.w3.org/2001/XMLSchema" xmlns:u="urn:u" targetNamespace="urn:u">
+			  <xs:element name="head" type="xs:string"/>
+			  <xs:element name="member" type="u:missing" substitutionGroup="u:head"/>
+			</xs:schema>
+			""", listener);
+		Assert.Equal("The type \"missing\" is referenced, but has not been declared", Assert.Single(listener.Messages));
+	}
+
+	[Fact]
+	public void AComplexTypeWithAnUndeclaredBaseStaysInvalidWhenValidatedAgain()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		SchemaCompiler compiler = config.newSchemaCompiler();
+		compiler.setErrorListener(new Listener());
+		compiler.setPreparedSchema(new PreparedSchema(config));
+		var type = new UserComplexType(config, null);
+		type.setBaseTypeReference(new TypeReference(config.getNamePool().allocateFingerprint("urn:u", "missing"), config, null));
+		Assert.False(type.validate(compiler));
+		Assert.False(type.validate(compiler));
+	}
+
+	[Fact]
+	public void CastingToAUnionWithARestrictedUnionMemberGivesAnOptionalAtomicValue()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		TypeReference Ref(int fingerprint, net.sf.saxon.type.SchemaType target)
+		{
+			var reference = new TypeReference(fingerprint, config, null);
+			reference.setTarget(target);
+			return reference;
+		}
+		// small: a union of xs:string and xs:decimal; smaller: its restriction; either: a union of
+		// smaller and xs:boolean, as the schema compiler leaves them
+		var small = new UserUnionType(config);
+		small.addMemberTypeReference(Ref(StandardNames.XS_STRING, net.sf.saxon.type.BuiltInAtomicType.STRING));
+		small.addMemberTypeReference(Ref(StandardNames.XS_DECIMAL, net.sf.saxon.type.BuiltInAtomicType.DECIMAL));
+		var smaller = new UserUnionType(config);
+		smaller.setBaseTypeReference(Ref(config.getNamePool().allocateFingerprint("urn:u", "small"), small));
+		smaller.setMemberTypeReferences(null);
+		var either = new UserUnionType(config);
+		either.addMemberTypeReference(Ref(config.getNamePool().allocateFingerprint("urn:u", "smaller"), smaller));
+		either.addMemberTypeReference(Ref(StandardNames.XS_BOOLEAN, net.sf.saxon.type.BuiltInAtomicType.BOOLEAN));
+
+		net.sf.saxon.value.SequenceType result = either.getResultTypeOfCast();
+		Assert.Equal(net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, result.getPrimaryType());
+		Assert.Equal(net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE, result.getCardinality());
+	}
+
+	[Fact]
+	public void MergingTwoSchemasKeepsTheirParametersAndExtensionsOfBuiltInTypes()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var first = new PreparedSchema(config);
+		var limit = new net.sf.saxon.expr.instruct.GlobalParam();
+		limit.setVariableQName(new StructuredQName("", "urn:u", "limit"));
+		first.addGlobalParam(limit);
+		var second = new PreparedSchema(config);
+		var price = new UserComplexType(config, null);
+		second.registerExtensionOfBuiltInType(StandardNames.XS_DECIMAL, price);
+
+		PreparedSchema merged = PreparedSchema.merge(first, second);
+		Assert.Same(limit, merged.getGlobalParam(new StructuredQName("", "urn:u", "limit")));
+		Assert.Same(price, Assert.Single(merged.getExtensionsOfBuiltInType(StandardNames.XS_DECIMAL).toArray()));
+	}
+
+	[Fact]
+	public void AListTypeOfAnInvalidItemTypeIsInvalid()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var listener = new Listener();
+		Compile(config, """
+			<xs:schema xmlns:xs="http://www.w3.org/2001/XMLSchema" targetNamespace="urn:t" xmlns:t="urn:t">
+			  <xs:simpleType name="code"><xs:restriction base="t:missing"/></xs:simpleType>
+			  <xs:simpleType name="codes"><xs:list itemType="t:code"/></xs:simpleType>
+			</xs:schema>
+			""", listener, (schema, compiler) =>
+		{
+			Assert.False(((UserSchemaComponent)schema.getSchemaType(new StructuredQName("", "urn:t", "code"))).validate(compiler));
+			Assert.False(((UserSchemaComponent)schema.getSchemaType(new StructuredQName("", "urn:t", "codes"))).validate(compiler));
+		});
+		Assert.Contains("The type \"missing\" is referenced, but has not been declared", Assert.Single(listener.Messages));
+	}
+
+	[Fact]
+	public void ANilElementWithADefaultValueIsValid()
+	{
+		// <xs:element name="note" nillable="true" default="none"/>, of xs:anyType, and an empty <note xsi:nil="true"/>
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var note = new ElementDecl(config, true, null);
+		note.setNillable(true);
+		note.setValueConstraint(new ValueConstraint(ValueConstraint.Variety.DEFAULT, "none"));
+		PipelineConfiguration pipe = config.makePipelineConfiguration();
+		var listener = new Listener();
+		var context = new com.weldelia.ee.validate.ValidationContext(config.getConversionRules());
+		context.setInvalidityHandler(new net.sf.saxon.lib.InvalidityHandlerWrappingErrorListener(listener));
+		var failures = new java.util.ArrayList();
+		var validator = com.weldelia.ee.validate.ContentValidator.makeValidator(note, new StructuredQName("", "", "note"), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION,
+			context, null, net.sf.saxon.lib.Validation.STRICT, pipe, new Sink(pipe), failures);
+		// what the validator's attribute() records for xsi:nil="true"
+		Set(validator, typeof(com.weldelia.ee.validate.ContentValidator), "nil", true);
+		validator.startContent();
+		validator.endElement();
+		Assert.Empty(listener.Messages);
+	}
+
+	/// <summary>Keeps the unparsed entities declared to it.</summary>
+	private class Entities(PipelineConfiguration pipe) : Sink(pipe)
+	{
+		public readonly List<string> Declared = new();
+		public override void setUnparsedEntity(string name, string uri, string publicId) => Declared.Add(name + "=" + uri);
+	}
+
+	[Fact]
+	public void ValidatingWithEntityChecksPassesUnparsedEntitiesOn()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		var options = new net.sf.saxon.lib.ParseOptions(config.getParseOptions());
+		options.setSchemaValidationMode(net.sf.saxon.lib.Validation.LAX);
+		options.setCheckEntityReferences(true);
+		var entities = new Entities(config.makePipelineConfiguration());
+		Receiver validator = config.getDocumentValidator(entities, "instance.xml", options, null);
+		validator.open();
+		validator.startDocument(0);
+		validator.setUnparsedEntity("logo", "file:///logo.png", null);
+		Assert.Equal(new[] { "logo=file:///logo.png" }, entities.Declared);
 	}
 }

@@ -60,4 +60,67 @@ public class SerializationTests
 		Assert.Equal(0, code);
 		Assert.Equal("<html><head><title>Books</title></head><body>Alpha</body></html>", output.Trim());
 	}
+
+	[Fact]
+	public void AttributeOrderPutsANameListedAfterTheStarLast()
+	{
+		byte[] output = Serialize("<e b='1' a='2'/>", "omit-xml-declaration", "yes", Vendor + "attribute-order", "* b");
+		Assert.Equal("<e a=\"2\" b=\"1\"/>", System.Text.Encoding.UTF8.GetString(output));
+	}
+
+	[Fact]
+	public void XmlToJsonWritesAStringGivenInPiecesAsOneString()
+	{
+		var json = new com.weldelia.serialize.JSONReceiver(new com.weldelia.config.ProfessionalConfiguration().makePipelineConfiguration());
+		net.sf.saxon.om.NodeName Name(string local) => new net.sf.saxon.om.FingerprintedQName("", "http://www.w3.org/2013/XSL/json", local);
+		json.open();
+		json.startElement(Name("array"), null, null, 0);
+		json.startElement(Name("string"), null, null, 0);
+		json.characters(java.lang.CharSequence.Cast("a\""), null, 0);
+		json.characters(java.lang.CharSequence.Cast("b"), null, 0);
+		json.endElement();
+		json.startElement(Name("string"), null, null, 0);
+		json.endElement();
+		json.endElement();
+		Assert.Equal("[\"a\\\"b\",\"\"]", json.getJsonString());
+	}
+
+	[Fact]
+	public void AWrappedMapOpensTheContentOfEachElement()
+	{
+		var config = new com.weldelia.config.ProfessionalConfiguration();
+		var builder = new net.sf.saxon.tree.linked.LinkedTreeBuilder(config.makePipelineConfiguration());
+		var wrapper = new com.weldelia.serialize.SequenceWrapperPE(builder);
+		builder.open();
+		builder.startDocument(0);
+		wrapper.open();
+		wrapper.append(net.sf.saxon.ma.map.HashTrieMap.singleton(new net.sf.saxon.value.StringValue("k"), new net.sf.saxon.value.StringValue("v")), null, 0);
+		builder.endDocument();
+		var names = new List<string>();
+		var elements = ((net.sf.saxon.om.NodeInfo)builder.getCurrentRoot()).iterateAxis(net.sf.saxon.om.AxisInfo.DESCENDANT, net.sf.saxon.pattern.NodeKindTest.ELEMENT);
+		for (var e = (net.sf.saxon.om.NodeInfo)elements.next(); e != null; e = (net.sf.saxon.om.NodeInfo)elements.next())
+		{
+			names.Add(e.getLocalPart());
+		}
+		Assert.Equal(new[] { "map", "map-entry", "map-key", "map-value" }, names);
+	}
+
+	[Fact]
+	public void XQueryOutputKeepsATrailingBraceAndAnUnclosedQuote()
+	{
+		var config = new com.weldelia.config.ProfessionalConfiguration();
+		var emitter = new com.weldelia.serialize.XQueryEmitter();
+		var text = new java.io.StringWriter();
+		var props = new java.util.Properties();
+		props.setProperty("omit-xml-declaration", "yes");
+		emitter.setPipelineConfiguration(config.makePipelineConfiguration());
+		emitter.setStreamResult(new javax.xml.transform.stream.StreamResult(text));
+		emitter.setOutputProperties(props);
+		emitter.startElement(new net.sf.saxon.om.FingerprintedQName("", "", "e"), null, null, 0);
+		emitter.characters(java.lang.CharSequence.Cast("a{"), null, 0);
+		emitter.characters(java.lang.CharSequence.Cast("{'b"), null, 0);
+		emitter.endElement();
+		emitter.close();
+		Assert.Equal("<e>a{{'b</e>", text.toString());
+	}
 }
