@@ -45,11 +45,6 @@ namespace com.weldelia.xsltextn.pedigree
 			return new PedigreeArrayItem.MemberIterator(this, baseIterator);
 		}
 
-		private java.util.Iterator baseMemberIterator()
-		{
-			return base.members().iterator();
-		}
-
 		[EditorBrowsable(EditorBrowsableState.Never), LineNumberTable(17), System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining), Modifiers(Modifiers.Public | Modifiers.Synthetic | Modifiers.Bridge)]
 		public new virtual net.sf.saxon.om.Item getBaseItem()
 		{
@@ -141,8 +136,9 @@ namespace com.weldelia.xsltextn.pedigree
         }), System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override java.lang.Iterable members()
 		{
-			// Each iterator() call on the returned Iterable starts from a fresh base iterator.
-			return new PedigreeArrayItem.MemberIterable(this);
+			// The base members are kept, so each iterator() call on the returned Iterable starts
+			// from a fresh base iterator.
+			return new PedigreeArrayItem.MemberIterable(this, base.members());
 		}
 
 		public virtual Pedigree getPedigree()
@@ -226,14 +222,15 @@ namespace com.weldelia.xsltextn.pedigree
 		[System.Runtime.CompilerServices.SpecialName]
 		private sealed class MemberIterable : java.lang.Iterable
 		{
-			internal MemberIterable(PedigreeArrayItem array)
+			internal MemberIterable(PedigreeArrayItem array, java.lang.Iterable source)
 			{
 				this.array = array;
+				this.source = source;
 			}
 
 			public java.util.Iterator iterator()
 			{
-				return this.array.memberIterator(this.array.baseMemberIterator());
+				return this.array.memberIterator(this.source.iterator());
 			}
 
 			[System.Runtime.CompilerServices.SpecialName]
@@ -249,6 +246,8 @@ namespace com.weldelia.xsltextn.pedigree
 			}
 
 			private readonly PedigreeArrayItem array;
+
+			private readonly java.lang.Iterable source;
 		}
 	}
 }
