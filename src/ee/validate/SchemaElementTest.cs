@@ -291,7 +291,7 @@ namespace com.weldelia.ee.validate
 		{
 			string cannot_generate_JS_code_for_a_SchemaElementTest = "Cannot generate JS code for a SchemaElementTest";
 			string code = "SXJS0001";
-			java.lang.Throwable.__n350b49d78442d68bfb57f494();
+			java.lang.Throwable.suppressFillInStackTrace();
 			throw new net.sf.saxon.trans.XPathException(cannot_generate_JS_code_for_a_SchemaElementTest, code);
 		}
 

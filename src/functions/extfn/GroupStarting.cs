@@ -76,7 +76,7 @@ namespace com.weldelia.functions.extfn
 				catch (XPathException exception)
 				{
 					XPathException mappedException = ByteCodeHelper.MapException<XPathException>(exception, ByteCodeHelper.MapFlags.NoRemap);
-					java.lang.Throwable.__n350b49d78442d68bfb57f494();
+					java.lang.Throwable.suppressFillInStackTrace();
 					// An error while building the array is raised as an assertion failure rather
 					// than an XPath error.
 					throw new global::java.lang.AssertionError((object)mappedException);

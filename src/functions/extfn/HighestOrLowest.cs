@@ -80,7 +80,7 @@ namespace com.weldelia.functions.extfn
 				{
 					string message = "Result of function supplied as second argument to " + getFunctionName().getDisplayName() + " must be an atomic value";
 					string errorCode = "XPTY0004";
-					java.lang.Throwable.__n350b49d78442d68bfb57f494();
+					java.lang.Throwable.suppressFillInStackTrace();
 					throw new XPathException(message, errorCode);
 				}
 				global::net.sf.saxon.value.AtomicValue key = (global::net.sf.saxon.value.AtomicValue)(object)sequence.head();
@@ -129,7 +129,7 @@ namespace com.weldelia.functions.extfn
 						}
 						string message2 = "Keys computed for " + getFunctionName().getDisplayName() + " are not comparable";
 						string errorCode2 = "FORG0006";
-						java.lang.Throwable.__n350b49d78442d68bfb57f494();
+						java.lang.Throwable.suppressFillInStackTrace();
 						throw new XPathException(message2, errorCode2);
 					}
 					if (comparison > 0)

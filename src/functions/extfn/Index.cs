@@ -39,7 +39,7 @@ namespace com.weldelia.functions.extfn
 			if (item is global::net.sf.saxon.value.ExternalObject && ((global::net.sf.saxon.value.ExternalObject)(object)item).getObject() is Evaluate.PreparedExpression)
 			{
 				string message = "The function saxon:index() has changed to expect a function as its second argument";
-				java.lang.Throwable.__n350b49d78442d68bfb57f494();
+				java.lang.Throwable.suppressFillInStackTrace();
 				throw new XPathException(message);
 			}
 			if (item is global::net.sf.saxon.om.Function)

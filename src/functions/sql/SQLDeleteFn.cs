@@ -54,7 +54,7 @@ namespace com.weldelia.functions.sql
 				catch (System.Exception ex)
 				{
 					primary = ByteCodeHelper.MapException<System.Exception>(ex, ByteCodeHelper.MapFlags.None);
-					throw java.lang.Throwable.__nb13fd5996ee5e4f6b5d3ea20(primary);
+					throw java.lang.Throwable.unmap(primary);
 				}
 				finally
 				{
@@ -87,7 +87,7 @@ namespace com.weldelia.functions.sql
 				}
 
 				string message = new java.lang.StringBuilder().append("sql:delete() failed: ").append(getSqlExceptionMessage(sqlException)).toString();
-				java.lang.Throwable.__n350b49d78442d68bfb57f494();
+				java.lang.Throwable.suppressFillInStackTrace();
 				throw new XPathException(message, "SXSQ0004", context);
 			}
 

@@ -67,7 +67,7 @@ namespace com.weldelia.functions.sql
 
 				XPathException failure = new XPathException(new java.lang.StringBuilder().append("sql:execute() failed: ").append(getSqlExceptionMessage(sqlException)).toString());
 				failure.setXPathContext(context);
-				throw java.lang.Throwable.__nb13fd5996ee5e4f6b5d3ea20(failure);
+				throw java.lang.Throwable.unmap(failure);
 			}
 
 			return EmptySequence.getInstance();

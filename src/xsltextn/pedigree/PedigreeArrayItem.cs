@@ -75,7 +75,7 @@ namespace com.weldelia.xsltextn.pedigree
 		{
 			// The members of the shortened array keep the positions they held in this array. With
 			// index 2 removed from five members, the remaining members are tagged 0, 1, 3, 4.
-			java.util.ArrayList.__n3f1040d18b54b1c2cd1e4b5e();
+			java.util.ArrayList.__clinit();
 			ArrayList arrayList = new ArrayList(this.arrayLength() - 1);
 			int num = 0;
 			java.util.Iterator enumerator = base.remove(index).members().iterator();

@@ -13,12 +13,12 @@ namespace java.lang
 		}
 
 		// The held object; the compiler of these files assigns this field directly.
-		public object __n419d09ce27d40ccf8a2fb2a7;
+		public object heldObject;
 
 		public static CharSequence Cast(object obj)
 		{
 			CharSequence cs;
-			cs.__n419d09ce27d40ccf8a2fb2a7 = obj is CharSequence other ? other.__n419d09ce27d40ccf8a2fb2a7 : obj;
+			cs.heldObject = obj is CharSequence other ? other.heldObject : obj;
 			return cs;
 		}
 
@@ -29,7 +29,7 @@ namespace java.lang
 
 		public object ToObject()
 		{
-			return __n419d09ce27d40ccf8a2fb2a7;
+			return heldObject;
 		}
 
 		public static implicit operator CharSequence(string s)
@@ -47,7 +47,7 @@ namespace java.lang
 		// Compares the held object with null or another object, as Java's == on a CharSequence does.
 		public static bool operator ==(CharSequence a, object b)
 		{
-			return ReferenceEquals(a.__n419d09ce27d40ccf8a2fb2a7, b is CharSequence c ? c.__n419d09ce27d40ccf8a2fb2a7 : b);
+			return ReferenceEquals(a.heldObject, b is CharSequence c ? c.heldObject : b);
 		}
 
 		public static bool operator !=(CharSequence a, object b)
@@ -57,49 +57,49 @@ namespace java.lang
 
 		public int length()
 		{
-			if (__n419d09ce27d40ccf8a2fb2a7 is string s)
+			if (heldObject is string s)
 			{
 				return s.Length;
 			}
-			return ((__Interface)__n419d09ce27d40ccf8a2fb2a7).length();
+			return ((__Interface)heldObject).length();
 		}
 
 		public char charAt(int index)
 		{
-			if (__n419d09ce27d40ccf8a2fb2a7 is string s)
+			if (heldObject is string s)
 			{
 				return s[index];
 			}
-			return ((__Interface)__n419d09ce27d40ccf8a2fb2a7).charAt(index);
+			return ((__Interface)heldObject).charAt(index);
 		}
 
 		public CharSequence subSequence(int start, int end)
 		{
-			if (__n419d09ce27d40ccf8a2fb2a7 is string s)
+			if (heldObject is string s)
 			{
 				return s.Substring(start, end - start);
 			}
-			return ((__Interface)__n419d09ce27d40ccf8a2fb2a7).subSequence(start, end);
+			return ((__Interface)heldObject).subSequence(start, end);
 		}
 
 		public string toString()
 		{
-			return __n419d09ce27d40ccf8a2fb2a7?.ToString();
+			return heldObject?.ToString();
 		}
 
 		public override string ToString()
 		{
-			return __n419d09ce27d40ccf8a2fb2a7?.ToString();
+			return heldObject?.ToString();
 		}
 
 		public override bool Equals(object obj)
 		{
-			return Equals(__n419d09ce27d40ccf8a2fb2a7, obj is CharSequence other ? other.__n419d09ce27d40ccf8a2fb2a7 : obj);
+			return Equals(heldObject, obj is CharSequence other ? other.heldObject : obj);
 		}
 
 		public override int GetHashCode()
 		{
-			return __n419d09ce27d40ccf8a2fb2a7 == null ? 0 : __n419d09ce27d40ccf8a2fb2a7.GetHashCode();
+			return heldObject == null ? 0 : heldObject.GetHashCode();
 		}
 
 		public bool equals(object obj)

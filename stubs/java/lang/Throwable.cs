@@ -161,12 +161,12 @@ namespace java.lang
 		}
 
 		// Called by the compiler of these files before a throw; stack traces are .NET's own here.
-		public static void __n350b49d78442d68bfb57f494()
+		public static void suppressFillInStackTrace()
 		{
 		}
 
 		// Called by the compiler of these files on an exception about to be rethrown.
-		public static global::System.Exception __nb13fd5996ee5e4f6b5d3ea20(global::System.Exception e)
+		public static global::System.Exception unmap(global::System.Exception e)
 		{
 			return e;
 		}

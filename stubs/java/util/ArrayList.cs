@@ -26,7 +26,7 @@ namespace java.util
 		}
 
 		// Called by the compiler of these files to make sure the class is initialised; .NET does that itself.
-		public static void __n3f1040d18b54b1c2cd1e4b5e()
+		public static void __clinit()
 		{
 		}
 

@@ -153,7 +153,7 @@ namespace com.weldelia.ee.schema.sdoc
 					XPathException ex2 = ByteCodeHelper.MapException<XPathException>(x2, (ByteCodeHelper.MapFlags)1);
 				
 					string message = java.lang.Throwable.instancehelper_getMessage((Exception)ex2);
-					java.lang.Throwable.__n350b49d78442d68bfb57f494();
+					java.lang.Throwable.suppressFillInStackTrace();
 					// Compiling the literal false() is not expected to fail; if it does, this is
 					// treated as an internal error.
 					throw new java.lang.AssertionError((object)message);
