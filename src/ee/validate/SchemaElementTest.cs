@@ -364,19 +364,19 @@ namespace com.weldelia.ee.validate
 			[SpecialName]
 			public java.util.function.IntPredicate and(java.util.function.IntPredicate predicate)
 			{
-				return java.util.function.IntPredicate.__n25bf7eae7cd432260432898c(this, predicate);
+				return java.util.function.IntPredicate.defaultAnd(this, predicate);
 			}
 
 			[SpecialName]
 			public java.util.function.IntPredicate negate()
 			{
-				return java.util.function.IntPredicate.__nb80c15481f5b7b3aabb3d495(this);
+				return java.util.function.IntPredicate.defaultNegate(this);
 			}
 
 			[SpecialName]
 			public java.util.function.IntPredicate or(java.util.function.IntPredicate predicate)
 			{
-				return java.util.function.IntPredicate.__n5ac97d0c1e6e613eb5ff74ff(this, predicate);
+				return java.util.function.IntPredicate.defaultOr(this, predicate);
 			}
 
 			private readonly SchemaElementTest outer;

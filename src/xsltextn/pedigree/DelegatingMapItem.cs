@@ -182,13 +182,13 @@ namespace com.weldelia.xsltextn.pedigree
 		[HideFromJava]
 		public virtual void forEach(Consumer consumer)
 		{
-			java.lang.Iterable.__ne59e9dd628fffef8b27c7139((java.lang.Iterable)this, consumer);
+			java.lang.Iterable.defaultForEach((java.lang.Iterable)this, consumer);
 		}
 
 		[HideFromJava]
 		public virtual java.util.Spliterator spliterator()
 		{
-			return java.lang.Iterable.__n1bd5dbd4bf6f78114827dc33((java.lang.Iterable)this);
+			return java.lang.Iterable.defaultSpliterator((java.lang.Iterable)this);
 		}
 
 		[HideFromJava]

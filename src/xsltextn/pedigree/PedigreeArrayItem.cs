@@ -200,13 +200,13 @@ namespace com.weldelia.xsltextn.pedigree
 			[HideFromJava]
 			public virtual void remove()
 			{
-				java.util.Iterator.__nac35fe882b61d97940b80ac3((java.util.Iterator)this);
+				java.util.Iterator.defaultRemove((java.util.Iterator)this);
 			}
 
 			[HideFromJava]
 			public virtual void forEachRemaining(Consumer consumer)
 			{
-				java.util.Iterator.__n8279145ba2c93ffdad0b098d((java.util.Iterator)this, consumer);
+				java.util.Iterator.defaultForEachRemaining((java.util.Iterator)this, consumer);
 			}
 
 			internal int index;
@@ -236,13 +236,13 @@ namespace com.weldelia.xsltextn.pedigree
 			[System.Runtime.CompilerServices.SpecialName]
 			public void forEach(Consumer consumer)
 			{
-				java.lang.Iterable.__ne59e9dd628fffef8b27c7139((java.lang.Iterable)this, consumer);
+				java.lang.Iterable.defaultForEach((java.lang.Iterable)this, consumer);
 			}
 
 			[System.Runtime.CompilerServices.SpecialName]
 			public java.util.Spliterator spliterator()
 			{
-				return java.lang.Iterable.__n1bd5dbd4bf6f78114827dc33((java.lang.Iterable)this);
+				return java.lang.Iterable.defaultSpliterator((java.lang.Iterable)this);
 			}
 
 			private readonly PedigreeArrayItem array;

@@ -22,12 +22,12 @@ namespace java.lang
 		}
 
 		// The compiler of these files calls the default bodies under these two names.
-		public static void __ne59e9dd628fffef8b27c7139(Iterable self, java.util.function.Consumer action)
+		public static void defaultForEach(Iterable self, java.util.function.Consumer action)
 		{
 			__DefaultMethods.forEach(self, action);
 		}
 
-		public static java.util.Spliterator __n1bd5dbd4bf6f78114827dc33(Iterable self)
+		public static java.util.Spliterator defaultSpliterator(Iterable self)
 		{
 			return __DefaultMethods.spliterator(self);
 		}

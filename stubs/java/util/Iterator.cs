@@ -18,12 +18,12 @@ namespace java.util
 		}
 
 		// The compiler of these files calls the default bodies under these two names.
-		public static void __nac35fe882b61d97940b80ac3(Iterator self)
+		public static void defaultRemove(Iterator self)
 		{
 			__DefaultMethods.remove(self);
 		}
 
-		public static void __n8279145ba2c93ffdad0b098d(Iterator self, java.util.function.Consumer action)
+		public static void defaultForEachRemaining(Iterator self, java.util.function.Consumer action)
 		{
 			__DefaultMethods.forEachRemaining(self, action);
 		}

@@ -468,12 +468,12 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual void forEach(Consumer action) {
-        Iterable.__ne59e9dd628fffef8b27c7139((Iterable) this, action);
+        Iterable.defaultForEach((Iterable) this, action);
     }
 
     [HideFromJava]
     public virtual Spliterator spliterator() {
-        return Iterable.__n1bd5dbd4bf6f78114827dc33((Iterable) this);
+        return Iterable.defaultSpliterator((Iterable) this);
     }
 
     [HideFromJava]

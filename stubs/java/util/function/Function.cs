@@ -21,12 +21,12 @@ namespace java.util.function
 		}
 
 		// The compiler of these files calls the default bodies under these two names.
-		public static Function __n67dba47f1395bfb0dcac5b18(Function self, Function before)
+		public static Function defaultCompose(Function self, Function before)
 		{
 			return __DefaultMethods.compose(self, before);
 		}
 
-		public static Function __n371e0bbe69d3da72c8a9571a(Function self, Function after)
+		public static Function defaultAndThen(Function self, Function after)
 		{
 			return __DefaultMethods.andThen(self, after);
 		}

@@ -7,31 +7,31 @@ namespace java.util.function
 
 		IntPredicate and(IntPredicate other)
 		{
-			return __n25bf7eae7cd432260432898c(this, other);
+			return defaultAnd(this, other);
 		}
 
 		IntPredicate or(IntPredicate other)
 		{
-			return __n5ac97d0c1e6e613eb5ff74ff(this, other);
+			return defaultOr(this, other);
 		}
 
 		IntPredicate negate()
 		{
-			return __nb80c15481f5b7b3aabb3d495(this);
+			return defaultNegate(this);
 		}
 
 		// The compiler of these files calls the default bodies of and, or and negate under these names.
-		public static IntPredicate __n25bf7eae7cd432260432898c(IntPredicate self, IntPredicate other)
+		public static IntPredicate defaultAnd(IntPredicate self, IntPredicate other)
 		{
 			return new __Lambda(x => self.test(x) && other.test(x));
 		}
 
-		public static IntPredicate __n5ac97d0c1e6e613eb5ff74ff(IntPredicate self, IntPredicate other)
+		public static IntPredicate defaultOr(IntPredicate self, IntPredicate other)
 		{
 			return new __Lambda(x => self.test(x) || other.test(x));
 		}
 
-		public static IntPredicate __nb80c15481f5b7b3aabb3d495(IntPredicate self)
+		public static IntPredicate defaultNegate(IntPredicate self)
 		{
 			return new __Lambda(x => !self.test(x));
 		}
@@ -40,17 +40,17 @@ namespace java.util.function
 		{
 			public static IntPredicate and(IntPredicate self, IntPredicate other)
 			{
-				return __n25bf7eae7cd432260432898c(self, other);
+				return defaultAnd(self, other);
 			}
 
 			public static IntPredicate or(IntPredicate self, IntPredicate other)
 			{
-				return __n5ac97d0c1e6e613eb5ff74ff(self, other);
+				return defaultOr(self, other);
 			}
 
 			public static IntPredicate negate(IntPredicate self)
 			{
-				return __nb80c15481f5b7b3aabb3d495(self);
+				return defaultNegate(self);
 			}
 		}
 
