@@ -2571,7 +2571,7 @@ namespace com.weldelia.config
 		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::IKVM.Attributes.LineNumberTable(95)]
-		public global::net.sf.saxon.expr.parser.ICompilerService __n5854140ce62860b5ff135910(int hostLanguage)
+		public global::net.sf.saxon.expr.parser.ICompilerService makeCompilerServiceBridge(int hostLanguage)
 		{
 			// Forwards to makeCompilerService and returns it through the ICompilerService type.
 			return this.makeCompilerService(hostLanguage);
@@ -2581,7 +2581,7 @@ namespace com.weldelia.config
 		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::IKVM.Attributes.LineNumberTable(95)]
-		public global::net.sf.saxon.expr.instruct.TemplateRule __n96aec13dc14726654c515bdc()
+		public global::net.sf.saxon.expr.instruct.TemplateRule makeTemplateRuleBridge()
 		{
 			return this.makeTemplateRule();
 		}
@@ -2590,7 +2590,7 @@ namespace com.weldelia.config
 		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::IKVM.Attributes.LineNumberTable(95)]
-		public global::net.sf.saxon.lib.InvalidityReportGenerator __n1968a67c21a625a2a9a38335()
+		public global::net.sf.saxon.lib.InvalidityReportGenerator createValidityReporterBridge()
 		{
 			return this.createValidityReporter();
 		}
@@ -2599,7 +2599,7 @@ namespace com.weldelia.config
 		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::IKVM.Attributes.LineNumberTable(95)]
-		public override global::net.sf.saxon.trans.packages.IPackageLoader __n6e160de6bb53df6b20b6ba4f()
+		public override global::net.sf.saxon.trans.packages.IPackageLoader makePackageLoaderBridge()
 		{
 			return this.makePackageLoader();
 		}
@@ -2608,7 +2608,7 @@ namespace com.weldelia.config
 		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Bridge | global::IKVM.Attributes.Modifiers.Synthetic)]
 		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		[global::IKVM.Attributes.LineNumberTable(95)]
-		public global::net.sf.saxon.type.ItemType __n07c3ed1834272585dfa96791(global::java.util.List memberTypes)
+		public global::net.sf.saxon.type.ItemType makeUserUnionTypeBridge(global::java.util.List memberTypes)
 		{
 			return this.makeUserUnionType(memberTypes);
 		}

@@ -45,7 +45,7 @@ namespace com.weldelia.ee.trans
 		/// <exception cref="XPathException"/>
 		/// <internal>For internal use only</internal>
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-		public virtual object __n7d2088e8d78f07ede44f49e4(XPathContext xpc)
+		public virtual object evaluateBridge(XPathContext xpc)
 		{
 			return evaluate(xpc);
 		}

@@ -135,7 +135,7 @@ namespace com.weldelia.xsltextn.pedigree
 		// Bridge that exposes the MapType-returning getItemType through the wider ItemType
 		// signature.
 		[Modifiers(Modifiers.Public | Modifiers.Synthetic | Modifiers.Bridge), EditorBrowsable(EditorBrowsableState.Never), MethodImpl(MethodImplOptions.NoInlining), LineNumberTable(25)]
-		public virtual ItemType __n96b18371b058f534f03197e2(TypeHierarchy th)
+		public virtual ItemType getItemTypeBridge(TypeHierarchy th)
 		{
 			return getItemType(th);
 		}
@@ -366,20 +366,20 @@ namespace com.weldelia.xsltextn.pedigree
 		// forwarding getItemType.
 		ItemType MapItem.getItemType(TypeHierarchy param_0)
 		{
-			return __n96b18371b058f534f03197e2(param_0);
+			return getItemTypeBridge(param_0);
 		}
 
-		Item MapItem.__nd7c1d45063b5f1ac4f5f98d2(int param_0)
+		Item MapItem.itemAtBridge(int param_0)
 		{
 			return itemAt(param_0);
 		}
 
-		SequenceIterator Item.__n6d066ac871f5463aea87d065()
+		SequenceIterator Item.iterateBridge()
 		{
 			return iterate();
 		}
 
-		SequenceIterator GroundedValue.__n6d066ac871f5463aea87d065()
+		SequenceIterator GroundedValue.iterateBridge()
 		{
 			return iterate();
 		}

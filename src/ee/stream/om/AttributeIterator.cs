@@ -234,7 +234,7 @@ namespace com.weldelia.ee.stream.om
 			return net.sf.saxon.tree.iter.UnfailingIterator.ghh(this);
 		}
 
-		net.sf.saxon.om.Item net.sf.saxon.tree.iter.AxisIterator.__nd605ac004b3d4aa9663ba898()
+		net.sf.saxon.om.Item net.sf.saxon.tree.iter.AxisIterator.nextBridge()
 		{
 			return next();
 		}

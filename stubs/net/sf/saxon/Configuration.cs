@@ -58,9 +58,9 @@ namespace net.sf.saxon
 
 		public const int XSLT = 50;
 
-		public virtual net.sf.saxon.trans.packages.IPackageLoader __n6e160de6bb53df6b20b6ba4f()
+		public virtual net.sf.saxon.trans.packages.IPackageLoader makePackageLoaderBridge()
 		{
-			throw new net.sf.saxon.trans.XPathException("Configuration.__n6e160de6bb53df6b20b6ba4f is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("Configuration.makePackageLoaderBridge is not available in the engine stand-in");
 		}
 
 		public virtual void addExtensionBinders(net.sf.saxon.functions.FunctionLibraryList list)

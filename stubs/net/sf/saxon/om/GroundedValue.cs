@@ -26,7 +26,7 @@ namespace net.sf.saxon.om
 			}
 		}
 
-		net.sf.saxon.om.SequenceIterator __n6d066ac871f5463aea87d065()
+		net.sf.saxon.om.SequenceIterator iterateBridge()
 		{
 			return iterate();
 		}

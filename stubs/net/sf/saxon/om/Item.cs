@@ -70,9 +70,9 @@ namespace net.sf.saxon.om
 			throw new net.sf.saxon.trans.XPathException("Effective boolean value is not defined for this item", "FORG0006");
 		}
 
-		net.sf.saxon.om.SequenceIterator __n6d066ac871f5463aea87d065()
+		net.sf.saxon.om.SequenceIterator iterateBridge()
 		{
-			throw new net.sf.saxon.trans.XPathException("Item.__n6d066ac871f5463aea87d065 is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("Item.iterateBridge is not available in the engine stand-in");
 		}
 
 		net.sf.saxon.om.AtomicSequence atomize();

@@ -45,9 +45,9 @@ namespace net.sf.saxon.ma.map
 			throw new global::java.lang.UnsupportedOperationException("A map has no string value");
 		}
 
-		net.sf.saxon.om.Item __nd7c1d45063b5f1ac4f5f98d2(int param_0)
+		net.sf.saxon.om.Item itemAtBridge(int param_0)
 		{
-			throw new net.sf.saxon.trans.XPathException("MapItem.__nd7c1d45063b5f1ac4f5f98d2 is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("MapItem.itemAtBridge is not available in the engine stand-in");
 		}
 
 		net.sf.saxon.ma.map.MapItem addEntry(net.sf.saxon.value.AtomicValue key, net.sf.saxon.om.GroundedValue value);

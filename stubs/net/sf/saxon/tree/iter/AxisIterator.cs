@@ -3,9 +3,9 @@ namespace net.sf.saxon.tree.iter
 {
 	public interface AxisIterator : net.sf.saxon.tree.iter.UnfailingIterator
 	{
-		net.sf.saxon.om.Item __nd605ac004b3d4aa9663ba898()
+		net.sf.saxon.om.Item nextBridge()
 		{
-			throw new net.sf.saxon.trans.XPathException("AxisIterator.__nd605ac004b3d4aa9663ba898 is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("AxisIterator.nextBridge is not available in the engine stand-in");
 		}
 
 		net.sf.saxon.om.NodeInfo next();
