@@ -151,8 +151,8 @@ namespace java.util
 			Iterator it = iterator();
 			while (it.hasNext())
 			{
-				object obj = it.next();
-				sb.Append(ReferenceEquals(obj, this) ? "(this Collection)" : obj == null ? "null" : obj.ToString());
+				object element = it.next();
+				sb.Append(ReferenceEquals(element, this) ? "(this Collection)" : element == null ? "null" : element.ToString());
 				if (it.hasNext())
 				{
 					sb.Append(", ");

@@ -130,8 +130,8 @@ namespace java.util
 			int h = 1;
 			for (int i = 0; i < size(); i++)
 			{
-				object obj = get(i);
-				h = 31 * h + (obj == null ? 0 : obj.GetHashCode());
+				object element = get(i);
+				h = 31 * h + (element == null ? 0 : element.GetHashCode());
 			}
 			return h;
 		}

@@ -19,8 +19,8 @@ namespace java.util
 			Iterator it = iterator();
 			while (it.hasNext())
 			{
-				object obj = it.next();
-				h += obj == null ? 0 : obj.GetHashCode();
+				object element = it.next();
+				h += element == null ? 0 : element.GetHashCode();
 			}
 			return h;
 		}

@@ -167,10 +167,10 @@ namespace java.util
 			object best = it.next();
 			while (it.hasNext())
 			{
-				object obj = it.next();
-				if (order.Compare(obj, best) > 0)
+				object candidate = it.next();
+				if (order.Compare(candidate, best) > 0)
 				{
-					best = obj;
+					best = candidate;
 				}
 			}
 			return best;
@@ -188,10 +188,10 @@ namespace java.util
 			object best = it.next();
 			while (it.hasNext())
 			{
-				object obj = it.next();
-				if (order.Compare(obj, best) < 0)
+				object candidate = it.next();
+				if (order.Compare(candidate, best) < 0)
 				{
-					best = obj;
+					best = candidate;
 				}
 			}
 			return best;

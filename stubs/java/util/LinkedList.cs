@@ -42,16 +42,16 @@ namespace java.util
 
 		public virtual object removeFirst()
 		{
-			object obj = getFirst();
+			object first = getFirst();
 			items.RemoveAt(0);
-			return obj;
+			return first;
 		}
 
 		public virtual object removeLast()
 		{
-			object obj = getLast();
+			object last = getLast();
 			items.RemoveAt(items.Count - 1);
-			return obj;
+			return last;
 		}
 
 		public virtual object peekFirst()

@@ -16,9 +16,9 @@ namespace java.util
 
 		public virtual object pop()
 		{
-			object obj = peek();
+			object top = peek();
 			items.RemoveAt(items.Count - 1);
-			return obj;
+			return top;
 		}
 
 		public virtual object peek()

@@ -122,10 +122,10 @@ namespace java.util.concurrent
 
 		private object removeHead()
 		{
-			object obj = items.First.Value;
+			object head = items.First.Value;
 			items.RemoveFirst();
 			global::System.Threading.Monitor.PulseAll(items);
-			return obj;
+			return head;
 		}
 
 		public virtual object poll()
@@ -164,22 +164,22 @@ namespace java.util.concurrent
 
 		public virtual object element()
 		{
-			object obj = peek();
-			if (obj == null)
+			object head = peek();
+			if (head == null)
 			{
 				throw new java.util.NoSuchElementException();
 			}
-			return obj;
+			return head;
 		}
 
 		public virtual object remove()
 		{
-			object obj = poll();
-			if (obj == null)
+			object head = poll();
+			if (head == null)
 			{
 				throw new java.util.NoSuchElementException();
 			}
-			return obj;
+			return head;
 		}
 
 		public virtual int remainingCapacity()
