@@ -13,7 +13,7 @@ namespace net.sf.saxon.@event
 
 		string net.sf.saxon.@event.Receiver.getSystemId()
 		{
-			return (string)(object)getSystemId();
+			return getSystemId();
 		}
 
 		void net.sf.saxon.@event.Receiver.setSystemId(string systemId)

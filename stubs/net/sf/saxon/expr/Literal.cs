@@ -42,7 +42,7 @@ namespace net.sf.saxon.expr
 
 		public override net.sf.saxon.om.SequenceIterator iterate(net.sf.saxon.expr.XPathContext context)
 		{
-			return (net.sf.saxon.om.SequenceIterator)(object)value.iterate();
+			return value.iterate();
 		}
 
 		public override net.sf.saxon.om.Item evaluateItem(net.sf.saxon.expr.XPathContext context)

@@ -29,7 +29,7 @@ namespace net.sf.saxon.om
 
 		public virtual net.sf.saxon.om.SequenceIterator iterate()
 		{
-			return (net.sf.saxon.om.SequenceIterator)(object)content.iterate();
+			return content.iterate();
 		}
 
 		public virtual int getLength()
@@ -78,12 +78,12 @@ namespace net.sf.saxon.om
 
 		bool net.sf.saxon.om.GroundedValue.effectiveBooleanValue()
 		{
-			return (bool)(object)effectiveBooleanValue();
+			return effectiveBooleanValue();
 		}
 
 		net.sf.saxon.om.Item net.sf.saxon.om.GroundedValue.head()
 		{
-			return (net.sf.saxon.om.Item)(object)head();
+			return head();
 		}
 
 		net.sf.saxon.om.Item net.sf.saxon.om.GroundedValue.itemAt(int i)
@@ -103,7 +103,7 @@ namespace net.sf.saxon.om
 
 		net.sf.saxon.om.GroundedValue net.sf.saxon.om.GroundedValue.materialize()
 		{
-			return (net.sf.saxon.om.GroundedValue)(object)materialize();
+			return materialize();
 		}
 	}
 }

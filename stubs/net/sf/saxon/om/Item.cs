@@ -6,12 +6,12 @@ namespace net.sf.saxon.om
 		// An item is a sequence of length one: these are the sequence members of a single item.
 		net.sf.saxon.om.Item net.sf.saxon.om.Sequence.head()
 		{
-			return (net.sf.saxon.om.Item)(object)head();
+			return head();
 		}
 
 		net.sf.saxon.om.Item net.sf.saxon.om.GroundedValue.head()
 		{
-			return (net.sf.saxon.om.Item)(object)head();
+			return head();
 		}
 
 		int net.sf.saxon.om.Sequence.getLength()
@@ -58,7 +58,7 @@ namespace net.sf.saxon.om
 
 		string net.sf.saxon.om.GroundedValue.getStringValue()
 		{
-			return (string)(object)getStringValue();
+			return getStringValue();
 		}
 
 		bool net.sf.saxon.om.GroundedValue.effectiveBooleanValue()

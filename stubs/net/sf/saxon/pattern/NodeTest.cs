@@ -158,7 +158,7 @@ namespace net.sf.saxon.pattern
 
 		net.sf.saxon.type.PlainType net.sf.saxon.type.ItemType.getAtomizedItemType()
 		{
-			return (net.sf.saxon.type.PlainType)(object)getAtomizedItemType();
+			return getAtomizedItemType();
 		}
 	}
 }

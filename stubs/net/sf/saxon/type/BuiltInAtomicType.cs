@@ -484,7 +484,7 @@ namespace net.sf.saxon.type
 
 		net.sf.saxon.om.Function net.sf.saxon.type.SchemaComponent.getComponentAsFunction()
 		{
-			return (net.sf.saxon.om.Function)(object)getComponentAsFunction();
+			return getComponentAsFunction();
 		}
 
 		public virtual bool matchesItem(net.sf.saxon.value.AtomicValue item, bool allowURIPromotion, net.sf.saxon.Configuration config)

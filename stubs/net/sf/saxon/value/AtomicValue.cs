@@ -120,17 +120,17 @@ namespace net.sf.saxon.value
 
 		object net.sf.saxon.om.AtomicSequence.getStringValueCS()
 		{
-			return (object)(object)getStringValueCS();
+			return getStringValueCS();
 		}
 
 		net.sf.saxon.value.AtomicValue net.sf.saxon.om.AtomicSequence.head()
 		{
-			return (net.sf.saxon.value.AtomicValue)(object)head();
+			return head();
 		}
 
 		net.sf.saxon.om.Item net.sf.saxon.om.Sequence.head()
 		{
-			return (net.sf.saxon.om.Item)(object)head();
+			return head();
 		}
 
 		public virtual void copy(net.sf.saxon.@event.Receiver receiver0, int arg1, net.sf.saxon.expr.parser.ExplicitLocation explicitLocation2)

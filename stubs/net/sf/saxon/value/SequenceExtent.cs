@@ -65,7 +65,7 @@ namespace net.sf.saxon.value
 
 		net.sf.saxon.om.SequenceIterator net.sf.saxon.om.Sequence.iterate()
 		{
-			return (net.sf.saxon.om.SequenceIterator)(object)iterate();
+			return iterate();
 		}
 
 		public virtual global::java.util.Iterator iterator()

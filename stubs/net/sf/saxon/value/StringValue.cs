@@ -107,7 +107,7 @@ namespace net.sf.saxon.value
 
 		object net.sf.saxon.om.AtomicSequence.getStringValueCS()
 		{
-			return (object)(object)getStringValueCS();
+			return getStringValueCS();
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace net.sf.saxon.ma.map
 
 		net.sf.saxon.ma.map.MapItem net.sf.saxon.ma.map.MapItem.addEntry(net.sf.saxon.value.AtomicValue key, net.sf.saxon.om.GroundedValue value)
 		{
-			return (net.sf.saxon.ma.map.MapItem)(object)addEntry(key, value);
+			return addEntry(key, value);
 		}
 
 		// Adds an entry to a map still being built, in place; true when the key was not there.

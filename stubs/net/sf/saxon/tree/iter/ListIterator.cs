@@ -39,7 +39,7 @@ namespace net.sf.saxon.tree.iter
 
 		net.sf.saxon.om.SequenceIterator net.sf.saxon.om.SequenceIterator.getAnother()
 		{
-			return (net.sf.saxon.om.SequenceIterator)(object)getAnother();
+			return getAnother();
 		}
 
 		public virtual net.sf.saxon.om.GroundedValue materialize()

@@ -185,12 +185,12 @@ namespace net.sf.saxon.tree.tiny
 
 		net.sf.saxon.om.AtomicSequence net.sf.saxon.om.NodeInfo.atomize()
 		{
-			return (net.sf.saxon.om.AtomicSequence)(object)atomize();
+			return atomize();
 		}
 
 		net.sf.saxon.om.AtomicSequence net.sf.saxon.om.Item.atomize()
 		{
-			return (net.sf.saxon.om.AtomicSequence)(object)atomize();
+			return atomize();
 		}
 
 		public virtual int compareOrder(net.sf.saxon.om.NodeInfo nodeInfo0)
@@ -201,7 +201,7 @@ namespace net.sf.saxon.tree.tiny
 
 		int net.sf.saxon.om.NodeInfo.compareOrder(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			return (int)(object)compareOrder(nodeInfo0);
+			return compareOrder(nodeInfo0);
 		}
 
 		public virtual void copy(net.sf.saxon.@event.Receiver @out, int copyOptions, net.sf.saxon.expr.parser.Location locationId)
@@ -272,7 +272,7 @@ namespace net.sf.saxon.tree.tiny
 
 		string net.sf.saxon.om.NodeInfo.getAttributeValue(string arg0, string arg1)
 		{
-			return (string)(object)getAttributeValue(arg0, arg1);
+			return getAttributeValue(arg0, arg1);
 		}
 
 		public virtual string getBaseURI()
@@ -282,7 +282,7 @@ namespace net.sf.saxon.tree.tiny
 
 		string net.sf.saxon.om.NodeInfo.getBaseURI()
 		{
-			return (string)(object)getBaseURI();
+			return getBaseURI();
 		}
 
 		public virtual int getColumnNumber()
@@ -292,7 +292,7 @@ namespace net.sf.saxon.tree.tiny
 
 		int net.sf.saxon.om.NodeInfo.getColumnNumber()
 		{
-			return (int)(object)getColumnNumber();
+			return getColumnNumber();
 		}
 
 		public virtual net.sf.saxon.Configuration getConfiguration()
@@ -302,7 +302,7 @@ namespace net.sf.saxon.tree.tiny
 
 		net.sf.saxon.Configuration net.sf.saxon.om.NodeInfo.getConfiguration()
 		{
-			return (net.sf.saxon.Configuration)(object)getConfiguration();
+			return getConfiguration();
 		}
 
 		public virtual net.sf.saxon.om.NamespaceBinding[] getDeclaredNamespaces(net.sf.saxon.om.NamespaceBinding[] namespaceBindings0)
@@ -312,7 +312,7 @@ namespace net.sf.saxon.tree.tiny
 
 		net.sf.saxon.om.NamespaceBinding[] net.sf.saxon.om.NodeInfo.getDeclaredNamespaces(net.sf.saxon.om.NamespaceBinding[] namespaceBindings0)
 		{
-			return (net.sf.saxon.om.NamespaceBinding[])(object)getDeclaredNamespaces(namespaceBindings0);
+			return getDeclaredNamespaces(namespaceBindings0);
 		}
 
 		public virtual string getDisplayName()
@@ -322,7 +322,7 @@ namespace net.sf.saxon.tree.tiny
 
 		string net.sf.saxon.om.NodeInfo.getDisplayName()
 		{
-			return (string)(object)getDisplayName();
+			return getDisplayName();
 		}
 
 		public virtual int getLineNumber()
@@ -332,7 +332,7 @@ namespace net.sf.saxon.tree.tiny
 
 		int net.sf.saxon.om.NodeInfo.getLineNumber()
 		{
-			return (int)(object)getLineNumber();
+			return getLineNumber();
 		}
 
 		public virtual string getLocalPart()
@@ -342,7 +342,7 @@ namespace net.sf.saxon.tree.tiny
 
 		string net.sf.saxon.om.NodeInfo.getLocalPart()
 		{
-			return (string)(object)getLocalPart();
+			return getLocalPart();
 		}
 
 		public virtual net.sf.saxon.om.NamePool getNamePool()
@@ -352,7 +352,7 @@ namespace net.sf.saxon.tree.tiny
 
 		net.sf.saxon.om.NamePool net.sf.saxon.om.NodeInfo.getNamePool()
 		{
-			return (net.sf.saxon.om.NamePool)(object)getNamePool();
+			return getNamePool();
 		}
 
 		public virtual int getNodeKind()
@@ -362,12 +362,12 @@ namespace net.sf.saxon.tree.tiny
 
 		int net.sf.saxon.om.NodeInfo.getNodeKind()
 		{
-			return (int)(object)getNodeKind();
+			return getNodeKind();
 		}
 
 		net.sf.saxon.om.NodeInfo net.sf.saxon.om.NodeInfo.getParent()
 		{
-			return (net.sf.saxon.om.NodeInfo)(object)getParent();
+			return getParent();
 		}
 
 		public virtual string getPrefix()
@@ -377,7 +377,7 @@ namespace net.sf.saxon.tree.tiny
 
 		string net.sf.saxon.om.NodeInfo.getPrefix()
 		{
-			return (string)(object)getPrefix();
+			return getPrefix();
 		}
 
 		public virtual net.sf.saxon.om.NodeInfo getRoot()
@@ -392,7 +392,7 @@ namespace net.sf.saxon.tree.tiny
 
 		net.sf.saxon.om.NodeInfo net.sf.saxon.om.NodeInfo.getRoot()
 		{
-			return (net.sf.saxon.om.NodeInfo)(object)getRoot();
+			return getRoot();
 		}
 
 		public virtual net.sf.saxon.type.SchemaType getSchemaType()
@@ -402,7 +402,7 @@ namespace net.sf.saxon.tree.tiny
 
 		net.sf.saxon.type.SchemaType net.sf.saxon.om.NodeInfo.getSchemaType()
 		{
-			return (net.sf.saxon.type.SchemaType)(object)getSchemaType();
+			return getSchemaType();
 		}
 
 		public virtual string getStringValue()
@@ -418,12 +418,12 @@ namespace net.sf.saxon.tree.tiny
 
 		string net.sf.saxon.om.NodeInfo.getStringValue()
 		{
-			return (string)(object)getStringValue();
+			return getStringValue();
 		}
 
 		string net.sf.saxon.om.Item.getStringValue()
 		{
-			return (string)(object)getStringValue();
+			return getStringValue();
 		}
 
 		public virtual global::java.lang.CharSequence getStringValueCS()
@@ -433,12 +433,12 @@ namespace net.sf.saxon.tree.tiny
 
 		global::java.lang.CharSequence net.sf.saxon.om.NodeInfo.getStringValueCS()
 		{
-			return (global::java.lang.CharSequence)(object)getStringValueCS();
+			return getStringValueCS();
 		}
 
 		global::java.lang.CharSequence net.sf.saxon.om.Item.getStringValueCS()
 		{
-			return (global::java.lang.CharSequence)(object)getStringValueCS();
+			return getStringValueCS();
 		}
 
 		public virtual string getSystemId()
@@ -448,12 +448,12 @@ namespace net.sf.saxon.tree.tiny
 
 		string net.sf.saxon.om.NodeInfo.getSystemId()
 		{
-			return (string)(object)getSystemId();
+			return getSystemId();
 		}
 
 		string global::javax.xml.transform.Source.getSystemId()
 		{
-			return (string)(object)getSystemId();
+			return getSystemId();
 		}
 
 		public virtual net.sf.saxon.om.TreeInfo getTreeInfo()
@@ -463,7 +463,7 @@ namespace net.sf.saxon.tree.tiny
 
 		net.sf.saxon.om.TreeInfo net.sf.saxon.om.NodeInfo.getTreeInfo()
 		{
-			return (net.sf.saxon.om.TreeInfo)(object)getTreeInfo();
+			return getTreeInfo();
 		}
 
 		public virtual string getURI()
@@ -473,7 +473,7 @@ namespace net.sf.saxon.tree.tiny
 
 		string net.sf.saxon.om.NodeInfo.getURI()
 		{
-			return (string)(object)getURI();
+			return getURI();
 		}
 
 		public virtual bool hasChildNodes()
@@ -483,7 +483,7 @@ namespace net.sf.saxon.tree.tiny
 
 		bool net.sf.saxon.om.NodeInfo.hasChildNodes()
 		{
-			return (bool)(object)hasChildNodes();
+			return hasChildNodes();
 		}
 
 		public virtual bool isId()
@@ -493,7 +493,7 @@ namespace net.sf.saxon.tree.tiny
 
 		bool net.sf.saxon.om.NodeInfo.isId()
 		{
-			return (bool)(object)isId();
+			return isId();
 		}
 
 		public virtual bool isIdref()
@@ -503,7 +503,7 @@ namespace net.sf.saxon.tree.tiny
 
 		bool net.sf.saxon.om.NodeInfo.isIdref()
 		{
-			return (bool)(object)isIdref();
+			return isIdref();
 		}
 
 		public virtual bool isNilled()
@@ -513,7 +513,7 @@ namespace net.sf.saxon.tree.tiny
 
 		bool net.sf.saxon.om.NodeInfo.isNilled()
 		{
-			return (bool)(object)isNilled();
+			return isNilled();
 		}
 
 		public virtual bool isSameNodeInfo(net.sf.saxon.om.NodeInfo nodeInfo0)
@@ -523,7 +523,7 @@ namespace net.sf.saxon.tree.tiny
 
 		bool net.sf.saxon.om.NodeInfo.isSameNodeInfo(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			return (bool)(object)isSameNodeInfo(nodeInfo0);
+			return isSameNodeInfo(nodeInfo0);
 		}
 
 		public virtual net.sf.saxon.tree.iter.AxisIterator iterateAxis(byte axisNumber)
@@ -538,12 +538,12 @@ namespace net.sf.saxon.tree.tiny
 
 		net.sf.saxon.tree.iter.AxisIterator net.sf.saxon.om.NodeInfo.iterateAxis(byte axisNumber)
 		{
-			return (net.sf.saxon.tree.iter.AxisIterator)(object)iterateAxis(axisNumber);
+			return iterateAxis(axisNumber);
 		}
 
 		net.sf.saxon.tree.iter.AxisIterator net.sf.saxon.om.NodeInfo.iterateAxis(byte axisNumber, net.sf.saxon.pattern.NodeTest nodeTest)
 		{
-			return (net.sf.saxon.tree.iter.AxisIterator)(object)iterateAxis(axisNumber, nodeTest);
+			return iterateAxis(axisNumber, nodeTest);
 		}
 	}
 }
