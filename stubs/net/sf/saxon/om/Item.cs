@@ -77,9 +77,9 @@ namespace net.sf.saxon.om
 
 		net.sf.saxon.om.AtomicSequence atomize();
 
-		public static net.sf.saxon.om.Item evs(net.sf.saxon.om.Item delegatingMapItem0)
+		public static net.sf.saxon.om.Item evs(net.sf.saxon.om.Item item)
 		{
-			return delegatingMapItem0;
+			return item;
 		}
 
 		public static net.sf.saxon.om.GroundedValue evt(net.sf.saxon.om.Item item0)
@@ -87,9 +87,9 @@ namespace net.sf.saxon.om
 			return item0;
 		}
 
-		public static net.sf.saxon.tree.iter.UnfailingIterator evu(net.sf.saxon.om.Item delegatingMapItem0)
+		public static net.sf.saxon.tree.iter.UnfailingIterator evu(net.sf.saxon.om.Item item)
 		{
-			return new net.sf.saxon.tree.iter.SingletonIterator(delegatingMapItem0);
+			return new net.sf.saxon.tree.iter.SingletonIterator(item);
 		}
 
 		public static global::java.util.Iterator evw(net.sf.saxon.om.Item item0)
@@ -114,14 +114,14 @@ namespace net.sf.saxon.om
 			return 1;
 		}
 
-		public static bool ewa(net.sf.saxon.om.Item delegatingMapItem0)
+		public static bool ewa(net.sf.saxon.om.Item item)
 		{
 			return false;
 		}
 
-		public static net.sf.saxon.om.SequenceIterator ewb(net.sf.saxon.om.Item delegatingMapItem0)
+		public static net.sf.saxon.om.SequenceIterator ewb(net.sf.saxon.om.Item item)
 		{
-			return new net.sf.saxon.tree.iter.SingletonIterator(delegatingMapItem0);
+			return new net.sf.saxon.tree.iter.SingletonIterator(item);
 		}
 
 		string getStringValue();
