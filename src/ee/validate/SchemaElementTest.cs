@@ -291,7 +291,7 @@ namespace com.weldelia.ee.validate
 		{
 			string cannot_generate_JS_code_for_a_SchemaElementTest = "Cannot generate JS code for a SchemaElementTest";
 			string code = "SXJS0001";
-			java.lang.Throwable.__n350b49d78442d68bfb57f494();
+			java.lang.Throwable.suppressFillInStackTrace();
 			throw new net.sf.saxon.trans.XPathException(cannot_generate_JS_code_for_a_SchemaElementTest, code);
 		}
 
@@ -364,19 +364,19 @@ namespace com.weldelia.ee.validate
 			[SpecialName]
 			public java.util.function.IntPredicate and(java.util.function.IntPredicate predicate)
 			{
-				return java.util.function.IntPredicate.__n25bf7eae7cd432260432898c(this, predicate);
+				return java.util.function.IntPredicate.defaultAnd(this, predicate);
 			}
 
 			[SpecialName]
 			public java.util.function.IntPredicate negate()
 			{
-				return java.util.function.IntPredicate.__nb80c15481f5b7b3aabb3d495(this);
+				return java.util.function.IntPredicate.defaultNegate(this);
 			}
 
 			[SpecialName]
 			public java.util.function.IntPredicate or(java.util.function.IntPredicate predicate)
 			{
-				return java.util.function.IntPredicate.__n5ac97d0c1e6e613eb5ff74ff(this, predicate);
+				return java.util.function.IntPredicate.defaultOr(this, predicate);
 			}
 
 			private readonly SchemaElementTest outer;

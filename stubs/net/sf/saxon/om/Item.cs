@@ -6,12 +6,12 @@ namespace net.sf.saxon.om
 		// An item is a sequence of length one: these are the sequence members of a single item.
 		net.sf.saxon.om.Item net.sf.saxon.om.Sequence.head()
 		{
-			return (net.sf.saxon.om.Item)(object)head();
+			return head();
 		}
 
 		net.sf.saxon.om.Item net.sf.saxon.om.GroundedValue.head()
 		{
-			return (net.sf.saxon.om.Item)(object)head();
+			return head();
 		}
 
 		int net.sf.saxon.om.Sequence.getLength()
@@ -58,7 +58,7 @@ namespace net.sf.saxon.om
 
 		string net.sf.saxon.om.GroundedValue.getStringValue()
 		{
-			return (string)(object)getStringValue();
+			return getStringValue();
 		}
 
 		bool net.sf.saxon.om.GroundedValue.effectiveBooleanValue()
@@ -70,16 +70,16 @@ namespace net.sf.saxon.om
 			throw new net.sf.saxon.trans.XPathException("Effective boolean value is not defined for this item", "FORG0006");
 		}
 
-		net.sf.saxon.om.SequenceIterator __n6d066ac871f5463aea87d065()
+		net.sf.saxon.om.SequenceIterator iterateBridge()
 		{
-			throw new net.sf.saxon.trans.XPathException("Item.__n6d066ac871f5463aea87d065 is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("Item.iterateBridge is not available in the engine stand-in");
 		}
 
 		net.sf.saxon.om.AtomicSequence atomize();
 
-		public static net.sf.saxon.om.Item evs(net.sf.saxon.om.Item delegatingMapItem0)
+		public static net.sf.saxon.om.Item evs(net.sf.saxon.om.Item item)
 		{
-			return delegatingMapItem0;
+			return item;
 		}
 
 		public static net.sf.saxon.om.GroundedValue evt(net.sf.saxon.om.Item item0)
@@ -87,9 +87,9 @@ namespace net.sf.saxon.om
 			return item0;
 		}
 
-		public static net.sf.saxon.tree.iter.UnfailingIterator evu(net.sf.saxon.om.Item delegatingMapItem0)
+		public static net.sf.saxon.tree.iter.UnfailingIterator evu(net.sf.saxon.om.Item item)
 		{
-			return new net.sf.saxon.tree.iter.SingletonIterator(delegatingMapItem0);
+			return new net.sf.saxon.tree.iter.SingletonIterator(item);
 		}
 
 		public static global::java.util.Iterator evw(net.sf.saxon.om.Item item0)
@@ -114,14 +114,14 @@ namespace net.sf.saxon.om
 			return 1;
 		}
 
-		public static bool ewa(net.sf.saxon.om.Item delegatingMapItem0)
+		public static bool ewa(net.sf.saxon.om.Item item)
 		{
 			return false;
 		}
 
-		public static net.sf.saxon.om.SequenceIterator ewb(net.sf.saxon.om.Item delegatingMapItem0)
+		public static net.sf.saxon.om.SequenceIterator ewb(net.sf.saxon.om.Item item)
 		{
-			return new net.sf.saxon.tree.iter.SingletonIterator(delegatingMapItem0);
+			return new net.sf.saxon.tree.iter.SingletonIterator(item);
 		}
 
 		string getStringValue();
