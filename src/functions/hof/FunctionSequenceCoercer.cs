@@ -33,13 +33,13 @@ namespace com.weldelia.functions.hof
 	public sealed class FunctionSequenceCoercer : UnaryExpression
 	{
 		[Modifiers(Modifiers.Static | Modifiers.Synthetic), LineNumberTable(20)]
-		internal static SpecificFunctionType zd(FunctionSequenceCoercer x)
+		internal static SpecificFunctionType requiredItemTypeOf(FunctionSequenceCoercer x)
 		{
 			return x.requiredItemType;
 		}
 		
 		[Modifiers(Modifiers.Static | Modifiers.Synthetic), LineNumberTable(20)]
-		internal static RoleDiagnostic ze(FunctionSequenceCoercer x)
+		internal static RoleDiagnostic roleOf(FunctionSequenceCoercer x)
 		{
 			return x.role;
 		}
@@ -174,7 +174,7 @@ namespace com.weldelia.functions.hof
 			
 			public Item mapItem(Item item)
 			{
-				return CoercedFunction.coerce((Function) item, zd(outer), ze(outer));
+				return CoercedFunction.coerce((Function) item, requiredItemTypeOf(outer), roleOf(outer));
 			}
 		}
 		
