@@ -73,53 +73,53 @@ namespace com.weldelia.functions.extfn
             // Each letter sets one bit of the flag mask passed to Saxon's deepEqual. Letters are
             // case-sensitive, and repeating a letter has no extra effect. For example, "NC" gives
             // 1|4 = 5.
-            int num = 0;
+            int mask = 0;
             if (java.lang.String.instancehelper_contains(flags, "N"))
             {
-                num |= 1;
+                mask |= 1;
             }
             if (java.lang.String.instancehelper_contains(flags, "J"))
             {
-                num |= 256;
+                mask |= 256;
             }
             if (java.lang.String.instancehelper_contains(flags, "C"))
             {
-                num |= 4;
+                mask |= 4;
             }
             if (java.lang.String.instancehelper_contains(flags, "P"))
             {
-                num |= 8;
+                mask |= 8;
             }
             if (java.lang.String.instancehelper_contains(flags, "F"))
             {
-                num |= 2;
+                mask |= 2;
             }
             if (java.lang.String.instancehelper_contains(flags, "S"))
             {
-                num |= 32;
+                mask |= 32;
             }
             if (java.lang.String.instancehelper_contains(flags, "A"))
             {
-                num |= 64;
+                mask |= 64;
             }
             if (java.lang.String.instancehelper_contains(flags, "I"))
             {
-                num |= 512;
+                mask |= 512;
             }
             if (java.lang.String.instancehelper_contains(flags, "v"))
             {
-                num |= 1024;
+                mask |= 1024;
             }
             if (java.lang.String.instancehelper_contains(flags, "w"))
             {
-                num |= 16;
+                mask |= 16;
             }
             if (java.lang.String.instancehelper_contains(flags, "?"))
             {
-                num |= 128;
+                mask |= 128;
             }
             // Both inputs are compared item by item in sequence order.
-            bool res = net.sf.saxon.functions.DeepEqual.deepEqual(arguments[0].iterate(), arguments[1].iterate(), atomicComparer, context, num);
+            bool res = net.sf.saxon.functions.DeepEqual.deepEqual(arguments[0].iterate(), arguments[1].iterate(), atomicComparer, context, mask);
             return BooleanValue.get(res);
         }
     }

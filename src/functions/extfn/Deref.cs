@@ -85,8 +85,8 @@ namespace com.weldelia.functions.extfn
         }
 
         [HideFromJava]
-        protected Deref(System.Runtime.Serialization.SerializationInfo A_1, System.Runtime.Serialization.StreamingContext A_2)
-            : base(A_1, A_2)
+        protected Deref(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
         {
         }
 
@@ -109,7 +109,7 @@ namespace com.weldelia.functions.extfn
             [Modifiers(Modifiers.Synthetic)]
             [LineNumberTable((ushort)93)]
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal DerefCall(Deref.DerefMarker A_1)
+            internal DerefCall(Deref.DerefMarker marker)
                 : this()
             {
             }
@@ -154,9 +154,9 @@ namespace com.weldelia.functions.extfn
             }
 
             [HideFromJava]
-            protected DerefCall(System.Runtime.Serialization.SerializationInfo A_1,
-                                System.Runtime.Serialization.StreamingContext A_2)
-                : base(A_1, A_2)
+            protected DerefCall(System.Runtime.Serialization.SerializationInfo info,
+                                System.Runtime.Serialization.StreamingContext context)
+                : base(info, context)
             {
             }
         }

@@ -97,8 +97,8 @@ namespace com.weldelia.functions.extfn
         }
 
         [HideFromJava]
-        protected DynamicErrorInfo(System.Runtime.Serialization.SerializationInfo A_1,
-                                   System.Runtime.Serialization.StreamingContext A_2) : base(A_1, A_2)
+        protected DynamicErrorInfo(System.Runtime.Serialization.SerializationInfo info,
+                                   System.Runtime.Serialization.StreamingContext context) : base(info, context)
         {
         }
 
@@ -121,7 +121,7 @@ namespace com.weldelia.functions.extfn
             [Modifiers(Modifiers.Synthetic)]
             [LineNumberTable((ushort)122)]
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal DynamicErrorInfoCall(DynamicErrorInfo.DynamicErrorInfoMarker A_1)
+            internal DynamicErrorInfoCall(DynamicErrorInfo.DynamicErrorInfoMarker marker)
                 : this()
             {
             }
@@ -175,9 +175,9 @@ namespace com.weldelia.functions.extfn
                     return net.sf.saxon.value.EmptySequence.getInstance();
                 }
                 javax.xml.transform.SourceLocator locator = currentException.getLocator();
-                bool flag = j.lang.String.instancehelper_equals(stringValue, "code");
+                bool isCode = j.lang.String.instancehelper_equals(stringValue, "code");
                 net.sf.saxon.om.StructuredQName errorCodeQName;
-                if (flag)
+                if (isCode)
                 {
                     // "code" returns the error code as an xs:QName. An error with no code gives an
                     // empty sequence.
@@ -250,9 +250,9 @@ namespace com.weldelia.functions.extfn
             }
 
             [HideFromJava]
-            protected DynamicErrorInfoCall(System.Runtime.Serialization.SerializationInfo A_1,
-                                           System.Runtime.Serialization.StreamingContext A_2)
-                : base(A_1, A_2)
+            protected DynamicErrorInfoCall(System.Runtime.Serialization.SerializationInfo info,
+                                           System.Runtime.Serialization.StreamingContext context)
+                : base(info, context)
             {
             }
         }

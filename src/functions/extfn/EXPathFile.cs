@@ -111,10 +111,10 @@ namespace com.weldelia.functions.extfn
 			{
 				EXPathFile.error(new StringBuilder().append("File ").append(path).append(" does not exist").toString(), "not-found");
 			}
-			long num = file.lastModified();
+			long millis = file.lastModified();
 			// Milliseconds since the epoch become a duration added to the epoch date-time.
 			// 86400000 gives one day after the epoch.
-			return new One(DateTimeValue.EPOCH.add(DayTimeDurationValue.fromMilliseconds(num)));
+			return new One(DateTimeValue.EPOCH.add(DayTimeDurationValue.fromMilliseconds(millis)));
 		}
 
 		public static One size(One path)
@@ -170,14 +170,14 @@ namespace com.weldelia.functions.extfn
 			if (x.isDirectory()
 				)
 			{
-				File[] array = x.listFiles();
-				int num = array.Length;
-				int num2 = 0;
-				while (num2 < num)
+				File[] children = x.listFiles();
+				int count = children.Length;
+				int i = 0;
+				while (i < count)
 				{
-					File x2 = array[num2];
-					EXPathFile.deleteRecursive(x2);
-					num2++;
+					File child = children[i];
+					EXPathFile.deleteRecursive(child);
+					i++;
 				}
 				x.delete();
 			}
@@ -297,28 +297,28 @@ namespace com.weldelia.functions.extfn
 				{
 					EXPathFile.error("Length exceeds file length in binary read:" + (offset + length), "out-of-range");
 				}
-				byte[] array = new byte[(int)length];
+				byte[] buffer = new byte[(int)length];
 				FileInputStream fileInputStream = new FileInputStream(file);
 				if (offset > 0L)
 				{
 					// skip may move fewer bytes than asked. A shortfall is reported rather than
 					// reading from the wrong position.
-					long num2 = fileInputStream.skip(offset);
-					if (num2 != offset)
+					long skipped = fileInputStream.skip(offset);
+					if (skipped != offset)
 					{
-						EXPathFile.error("Error skipping content at start of binary: " + num2 + " bytes skipped, but requested " + offset, "io-error");
+						EXPathFile.error("Error skipping content at start of binary: " + skipped + " bytes skipped, but requested " + offset, "io-error");
 					}
 				}
 				// A single read call must fill the buffer. A short read is an io-error, and the
 				// stream is closed before raising it.
-				int num = fileInputStream.read(array, 0, (int)length);
-				if (num != array.Length)
+				int bytesRead = fileInputStream.read(buffer, 0, (int)length);
+				if (bytesRead != buffer.Length)
 				{
 					fileInputStream.close();
 					EXPathFile.error("Number of bytes read does not match file length", "io-error");
 				}
 				fileInputStream.close();
-				return new Base64BinaryValue(array);
+				return new Base64BinaryValue(buffer);
 			}
 			catch (IOException ex)
 			{
@@ -506,16 +506,16 @@ namespace com.weldelia.functions.extfn
 			{
 				EXPathFile.error(new StringBuilder().append("File ").append(dir).append(" is not a directory").toString(), "no-dir");
 			}
-			File[] array = file.listFiles();
-			int num = array.Length;
-			int num2 = 0;
-			while (num2 < num)
+			File[] entries = file.listFiles();
+			int count = entries.Length;
+			int i = 0;
+			while (i < count)
 			{
-				File file2 = array[num2];
+				File entry = entries[i];
 				// Entries are absolute paths, and directories end with a separator.
-				string text = new StringBuilder().append(file2.getAbsolutePath()).append(!file2.isDirectory() ? "" : File.separator).toString();
+				string text = new StringBuilder().append(entry.getAbsolutePath()).append(!entry.isDirectory() ? "" : File.separator).toString();
 				arrayList.add(new StringValue(CharSequence.Cast(text)));
-				num2++;
+				i++;
 			}
 			return new ZeroOrMore((List)arrayList);
 		}
@@ -730,10 +730,10 @@ namespace com.weldelia.functions.extfn
 
 		private static void copyDirectory(File source, File target)
 		{
-			File[] array = source.listFiles();
-			for (int i = 0; i < array.Length; i++)
+			File[] children = source.listFiles();
+			for (int i = 0; i < children.Length; i++)
 			{
-				File child = array[i];
+				File child = children[i];
 				File destination = new File(target, child.getName());
 				if (child.isDirectory())
 				{
@@ -854,10 +854,10 @@ namespace com.weldelia.functions.extfn
 					// With no target, the target is created and each child is renamed into it. The
 					// source directory itself is not removed.
 					file2.mkdirs();
-					File[] array = file.listFiles();
-					for (int i = 0; i < array.Length; i++)
+					File[] children = file.listFiles();
+					for (int i = 0; i < children.Length; i++)
 					{
-						File child = array[i];
+						File child = children[i];
 						child.renameTo(new File(file2, child.getName()));
 					}
 				}
@@ -1234,19 +1234,19 @@ namespace com.weldelia.functions.extfn
 			try
 			{
 				file = checkWriteDestination(((StringValue)path.head()).getStringValue());
-				long num = ((IntegerValue)offset.head()).longValue();
-				if (num < 0L)
+				long start = ((IntegerValue)offset.head()).longValue();
+				if (start < 0L)
 				{
 					EXPathFile.error("Negative offset in binary write:" + (offset), "out-of-range");
 				}
 				int length = ((Base64BinaryValue)contents.head()).getLengthInOctets();
-				byte[] array;
-				if ((file.exists()) && (num > 0L))
+				byte[] buffer;
+				if ((file.exists()) && (start > 0L))
 				{
 					long length2 = file.length();
 					// An offset equal to the file length is allowed and appends. Anything beyond
 					// it is out-of-range.
-					if (num > length2)
+					if (start > length2)
 					{
 						EXPathFile.error("Offset exceeds file length in binary write:" + (offset), "out-of-range");
 					}
@@ -1254,10 +1254,10 @@ namespace com.weldelia.functions.extfn
 					// a 10-byte file, offset 8 and 5 new bytes, it holds 13 bytes. Bytes 0 to 7
 					// are kept and 8 to 12 are replaced. If offset plus length is below the file
 					// length, the tail is kept.
-					array = new byte[Math.max((int)length2, (int)num + length)];
+					buffer = new byte[Math.max((int)length2, (int)start + length)];
 					FileInputStream fileInputStream = new FileInputStream(file);
-					int num2 = fileInputStream.read(array);
-					if (num2 != length2)
+					int bytesRead = fileInputStream.read(buffer);
+					if (bytesRead != length2)
 					{
 						fileInputStream.close();
 						EXPathFile.error("Number of bytes read does not match file length", "io-error");
@@ -1269,13 +1269,13 @@ namespace com.weldelia.functions.extfn
 					// With offset 0 the buffer holds only the new bytes, so an existing file is
 					// replaced whole. For a missing file with a positive offset, the leading bytes
 					// stay zero.
-					array = new byte[(int)num + length];
+					buffer = new byte[(int)start + length];
 				}
 				// The new bytes are copied after the old content was read, so they overwrite it at
 				// the offset. The whole buffer is then written back from position 0.
-				System.Array.Copy(((Base64BinaryValue)contents.head()).getBinaryValue(), 0, array, (int)num, length);
+				System.Array.Copy(((Base64BinaryValue)contents.head()).getBinaryValue(), 0, buffer, (int)start, length);
 				FileOutputStream fileOutputStream = new FileOutputStream(file);
-				fileOutputStream.write(array);
+				fileOutputStream.write(buffer);
 				fileOutputStream.close();
 			}
 			catch (IOException ex)

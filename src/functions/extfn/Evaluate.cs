@@ -163,11 +163,11 @@ namespace com.weldelia.functions.extfn
 			preparedExpression.variables = new net.sf.saxon.sxpath.XPathVariable[10];
 			// Declares $p1 to $p9 in the no-namespace, so the expression can refer to up to nine
 			// parameters by those names.
-			int num = 1;
-			while (num < 10)
+			int i = 1;
+			while (i < 10)
 			{
-				preparedExpression.variables[checked(num - 1)] = independentContext.declareVariable("", new java.lang.StringBuilder().append("p").append(num).toString());
-				num++;
+				preparedExpression.variables[checked(i - 1)] = independentContext.declareVariable("", new java.lang.StringBuilder().append("p").append(i).toString());
+				i++;
 			}
 			net.sf.saxon.expr.Expression expression;
 			try
@@ -240,12 +240,12 @@ namespace com.weldelia.functions.extfn
 			xPathContextMajor.openStackFrame(preparedExpression.stackFrameMap);
 			// Argument 0 is the expression text. Argument N is bound to $pN, and any parameter
 			// without a supplied argument is left unset.
-			int num = 1;
-			while (num < arguments.Length)
+			int i = 1;
+			while (i < arguments.Length)
 			{
-				int localSlotNumber = preparedExpression.variables[checked(num - 1)].getLocalSlotNumber();
-				xPathContextMajor.setLocalVariable(localSlotNumber, arguments[num].materialize());
-				num++;
+				int localSlotNumber = preparedExpression.variables[checked(i - 1)].getLocalSlotNumber();
+				xPathContextMajor.setLocalVariable(localSlotNumber, arguments[i].materialize());
+				i++;
 			}
 			// The caller's context item, position and size carry over into the evaluated
 			// expression.

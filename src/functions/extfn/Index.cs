@@ -46,13 +46,13 @@ namespace com.weldelia.functions.extfn
 			{
 				global::net.sf.saxon.om.Function function = (global::net.sf.saxon.om.Function)(object)item;
 				HashTrieMap hashTrieMap = new HashTrieMap();
-				global::net.sf.saxon.om.Sequence[] array = SequenceTool.makeSequenceArray(1);
+				global::net.sf.saxon.om.Sequence[] args = SequenceTool.makeSequenceArray(1);
 				global::net.sf.saxon.om.SequenceIterator sequenceIterator = arguments[0].iterate();
 				global::net.sf.saxon.om.Item item2;
 				while ((item2 = sequenceIterator.next()) != null)
 				{
-					array[0] = item2;
-					global::net.sf.saxon.om.Sequence sequence = SystemFunction.dynamicCall(function, context, array);
+					args[0] = item2;
+					global::net.sf.saxon.om.Sequence sequence = SystemFunction.dynamicCall(function, context, args);
 					AtomizingIterator atomizingIterator = new AtomizingIterator(sequence.iterate());
 					global::net.sf.saxon.value.AtomicValue key;
 					// A function result with several atomic values indexes the same item under

@@ -89,9 +89,9 @@ namespace com.weldelia.functions.extfn
 			}
 			catch (URISyntaxException e)
 			{
-				XPathException ex3 = new XPathException("Invalid URI passed to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e);
-				ex3.setErrorCode("FODC0005");
-				throw ex3;
+				XPathException error = new XPathException("Invalid URI passed to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e);
+				error.setErrorCode("FODC0005");
+				throw error;
 			}
 
 			// The resolved URI is checked for valid percent escapes before any connection is
@@ -106,36 +106,36 @@ namespace com.weldelia.functions.extfn
 			}
 			catch (MalformedURLException e2)
 			{
-				XPathException ex5 = new XPathException("Invalid URL passed to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e2);
-				ex5.setErrorCode("FODC0005");
-				throw ex5;
+				XPathException error = new XPathException("Invalid URL passed to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e2);
+				error.setErrorCode("FODC0005");
+				throw error;
 			}
 
-			long num;
+			long millis;
 			try
 			{
 				// A connection is opened only to read the header; its body is never read.
 				URLConnection uRLConnection = uRL.openConnection();
 				uRLConnection.setRequestProperty("Accept-Encoding", "gzip");
 				uRLConnection.connect();
-				num = uRLConnection.getLastModified();
+				millis = uRLConnection.getLastModified();
 			}
 			catch (IOException e3)
 			{
-				XPathException ex7 = new XPathException("Cannot read from URI supplied to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e3);
-				ex7.setErrorCode("FODC0002");
-				throw ex7;
+				XPathException error = new XPathException("Cannot read from URI supplied to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e3);
+				error.setErrorCode("FODC0002");
+				throw error;
 			}
 			// URLConnection reports 0 when the last-modified time is unknown, so that case gives
 			// an empty result instead of the 1970 epoch.
-			if (num == 0)
+			if (millis == 0)
 			{
 				return ZeroOrOne.empty();
 			}
 			// The calendar takes the default time zone, and the true flag keeps that zone on the
 			// returned dateTime.
 			Calendar instance = Calendar.getInstance();
-			instance.setTimeInMillis(num);
+			instance.setTimeInMillis(millis);
 			return new ZeroOrOne(new DateTimeValue(instance, true));
 		}
 

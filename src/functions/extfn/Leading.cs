@@ -79,8 +79,8 @@ namespace com.weldelia.functions.extfn
 				this.args[0] = item;
 				// The first item whose test fails ends the sequence; that item itself is dropped,
 				// not returned.
-				bool flag = net.sf.saxon.expr.parser.ExpressionTool.effectiveBooleanValue(net.sf.saxon.functions.SystemFunction.dynamicCall(this.function, this.context, this.args).iterate());
-				if (flag)
+				bool passes = net.sf.saxon.expr.parser.ExpressionTool.effectiveBooleanValue(net.sf.saxon.functions.SystemFunction.dynamicCall(this.function, this.context, this.args).iterate());
+				if (passes)
 				{
 					return item;
 				}

@@ -58,14 +58,14 @@ namespace com.weldelia.functions.extfn
 				// long so many int counts cannot overflow.
 				if (qNameValue == null)
 				{
-					long num = 0L;
+					long total = 0L;
 					Iterator iterator = messageCounters.values().iterator();
 					while (iterator.hasNext())
 					{
 						int val = ((Integer)iterator.next()).intValue();
-						num += (long)val;
+						total += (long)val;
 					}
-					result = new Int64Value(num);
+					result = new Int64Value(total);
 				}
 				else
 				{

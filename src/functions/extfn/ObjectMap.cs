@@ -50,53 +50,52 @@ namespace com.weldelia.functions.extfn
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static Map makeMethodMap(Configuration config, Class javaClass, string required)
 		{
-			HashMap hashMap = new HashMap();
+			HashMap functionsByKey = new HashMap();
 			new ArrayList(10);
-			HashSet hashSet = new HashSet();
-			HashMap hashMap2 = new HashMap();
+			HashSet seenKeys = new HashSet();
+			HashMap methodsByKey = new HashMap();
 			Method[] methods = javaClass.getMethods(getCallerID());
-			Method[] array = methods;
-			int num = array.Length;
-			int num2 = 0;
+			int count = methods.Length;
+			int i = 0;
 			Method method;
 			while (true)
 			{
-				if (num2 < num)
+				if (i < count)
 				{
-					method = array[num2];
+					method = methods[i];
 					// Static and synthetic methods are excluded because every entry is later
 					// curried with the object as its first argument.
 					if (Modifier.isPublic(method.getModifiers()) && !Modifier.isStatic(method.getModifiers()) && !method.isSynthetic())
 					{
-						string[] array2 = new string[]
+						string[] keys = new string[]
 						{
 							method.getName(),
 							new java.lang.StringBuilder().append(method.getName()).append("_").append(method.getParameterCount()).toString()
 						};
-						int num3 = array2.Length;
-						int num4 = 0;
-						while (num4 < num3)
+						int keyCount = keys.Length;
+						int j = 0;
+						while (j < keyCount)
 						{
-							string text = array2[num4];
-							if (required == null || java.lang.String.instancehelper_equals(required, text))
+							string key = keys[j];
+							if (required == null || java.lang.String.instancehelper_equals(required, key))
 							{
 								// A second hit on a key removes it from the result but leaves it
 								// in the seen set, so a third method with the same key cannot
 								// bring it back.
-								if (hashSet.contains(text))
+								if (seenKeys.contains(key))
 								{
-									hashMap2.remove(text);
+									methodsByKey.remove(key);
 								}
 								else
 								{
-									hashSet.add(text);
-									hashMap2.put(text, method);
+									seenKeys.add(key);
+									methodsByKey.put(key, method);
 								}
 							}
-							num4++;
+							j++;
 						}
 					}
-					num2++;
+					i++;
 					continue;
 				}
 				break;
@@ -104,7 +103,7 @@ namespace com.weldelia.functions.extfn
 			JavaExtensionLibrary.ensureLoaded();
 			JavaExtensionLibrary javaExtensionLibrary = new JavaExtensionLibrary((ProfessionalConfiguration)config);
 			IndependentContext independentContext = new IndependentContext(config);
-			Iterator iterator = hashMap2.entrySet().iterator();
+			Iterator iterator = methodsByKey.entrySet().iterator();
 			while (iterator.hasNext())
 			{
 				Map.Entry entry = (Map.Entry)iterator.next();
@@ -113,10 +112,10 @@ namespace com.weldelia.functions.extfn
 				// map.
 				if (function != null)
 				{
-					hashMap.put(entry.getKey(), function);
+					functionsByKey.put(entry.getKey(), function);
 				}
 			}
-			return hashMap;
+			return functionsByKey;
 		}
 
 		/// <summary>
@@ -145,9 +144,9 @@ namespace com.weldelia.functions.extfn
 				net.sf.saxon.om.Function function = (net.sf.saxon.om.Function)map.get(text);
 				// The argument array is sized to the full arity with only slot 0 filled, binding
 				// the target object and leaving the method's own parameters open for the caller.
-				Sequence[] array = new Sequence[function.getArity()];
-				array[0] = value;
-				CurriedFunction value2 = new CurriedFunction(function, array);
+				Sequence[] curriedArgs = new Sequence[function.getArity()];
+				curriedArgs[0] = value;
+				CurriedFunction value2 = new CurriedFunction(function, curriedArgs);
 				item.initialPut(text, value2);
 			}
 			Callable callable = new ThisFunction(value);

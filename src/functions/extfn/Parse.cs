@@ -50,7 +50,7 @@ namespace com.weldelia.functions.extfn
 			{
 				((TinyBuilder)(object)builder).setStatistics(configuration.getTreeStatistics().SOURCE_DOCUMENT_STATISTICS);
 			}
-			object obj = builder;
+			object receiver = builder;
 			ParseOptions options = new ParseOptions();
 			PackageData packageData = getRetainedStaticContext().getPackageData();
 			// In a stylesheet the package's whitespace stripping rules apply, and type annotations
@@ -61,7 +61,7 @@ namespace com.weldelia.functions.extfn
 				options.setSpaceStrippingRule(((StylesheetPackage)(object)packageData).getSpaceStrippingRule());
 				if (((StylesheetPackage)(object)packageData).isStripsTypeAnnotations())
 				{
-					obj = configuration.getAnnotationStripper((Builder)obj);
+					receiver = configuration.getAnnotationStripper((Builder)receiver);
 				}
 			}
 			else
@@ -71,8 +71,8 @@ namespace com.weldelia.functions.extfn
 			options.setErrorListener(context.getConfiguration().getErrorListener());
 			// Called last so a subclass can override the reader and the options set above.
 			setXMLReader(configuration, options);
-			((Receiver)obj).setPipelineConfiguration(builder.getPipelineConfiguration());
-			Sender.send(sAXSource, (Receiver)obj, options);
+			((Receiver)receiver).setPipelineConfiguration(builder.getPipelineConfiguration());
+			Sender.send(sAXSource, (Receiver)receiver, options);
 			NodeInfo currentRoot = builder.getCurrentRoot();
 			// The root is read before reset, since reset clears the builder's state.
 			builder.reset();

@@ -66,15 +66,15 @@ namespace com.weldelia.functions.extfn
 					}
 					catch (XPathException ex)
 					{
-						string text2 = new java.lang.StringBuilder().append("Invalid output format name ").append(stringValue).append(". ").append(Throwable.instancehelper_getMessage(ex))
+						string message = new java.lang.StringBuilder().append("Invalid output format name ").append(stringValue).append(". ").append(Throwable.instancehelper_getMessage(ex))
 							.toString();
-						throw new XPathException(text2);
+						throw new XPathException(message);
 					}
 					Properties namedOutputProperties = ((StylesheetPackage)(object)packageData).getNamedOutputProperties(expandedQName);
 					if (namedOutputProperties == null)
 					{
-						string text3 = new java.lang.StringBuilder().append("Unknown output format ").append(stringValue).toString();
-						throw new XPathException(text3);
+						string message = new java.lang.StringBuilder().append("Unknown output format ").append(stringValue).toString();
+						throw new XPathException(message);
 					}
 					properties = new SerializationProperties(namedOutputProperties);
 				}

@@ -119,9 +119,9 @@ namespace com.weldelia.functions.sql
 			while (next(rs)) {
 				DictionaryMap dictionaryMap = new DictionaryMap();
 				for (int i = 1; i <= columnCount; i++) {
-					string text = getString(rs, i);
-					string text2 = getColumnName(resultSetMetaData, i);
-					dictionaryMap.initialPut(text2, new StringValue(java.lang.CharSequence.Cast(text)));
+					string value = getString(rs, i);
+					string columnName = getColumnName(resultSetMetaData, i);
+					dictionaryMap.initialPut(columnName, new StringValue(java.lang.CharSequence.Cast(value)));
 				}
 
 				arrayList.add(dictionaryMap);

@@ -40,34 +40,34 @@ namespace com.weldelia.functions.sql
 		{
 			// Argument 0 must be a connection, argument 1 gives the table name, and argument 2 is
 			// taken as a map.
-			object obj = SQLFunctionSet.expectConnection(arguments[0], context);
-			string text = arguments[1].head().getStringValue();
+			object connection = SQLFunctionSet.expectConnection(arguments[0], context);
+			string tableName = arguments[1].head().getStringValue();
 			net.sf.saxon.ma.map.MapItem mapItem = (net.sf.saxon.ma.map.MapItem)arguments[2].head();
 			// Table and column names cannot be bound as parameters and are spliced into the SQL
 			// text, so each name is checked before it is appended.
-			SQLInsertFn.checkIdentifier(text, context);
+			SQLInsertFn.checkIdentifier(tableName, context);
 			// The column list and the placeholder list are built in step. For example, the map
 			// {"a":1, "b":"x"} with table t gives INSERT INTO t (a,b) VALUES (?,?).
-			global::java.lang.StringBuilder stringBuilder = new global::java.lang.StringBuilder(120).append("INSERT INTO ").append(text).append(" (");
-			global::java.lang.StringBuilder @object = new global::java.lang.StringBuilder(120);
-			global::java.util.List list = new global::java.util.ArrayList();
-			int num = 0;
+			global::java.lang.StringBuilder stringBuilder = new global::java.lang.StringBuilder(120).append("INSERT INTO ").append(tableName).append(" (");
+			global::java.lang.StringBuilder placeholders = new global::java.lang.StringBuilder(120);
+			global::java.util.List values = new global::java.util.ArrayList();
+			int columnCount = 0;
 			global::java.util.Iterator iterator = mapItem.keyValuePairs().iterator();
 			while (iterator.hasNext())
 			{
 				net.sf.saxon.ma.map.KeyValuePair keyValuePair = (net.sf.saxon.ma.map.KeyValuePair)iterator.next();
-				int num2 = num;
-				num++;
+				int columnIndex = columnCount;
+				columnCount++;
 				// Every entry except the first is preceded by a comma in both lists.
-				if (num2 > 0)
+				if (columnIndex > 0)
 				{
 					stringBuilder.append(',');
-					@object.append(',');
+					placeholders.append(',');
 				}
 				string columnName = keyValuePair.key.getStringValue();
 				SQLInsertFn.checkIdentifier(columnName, context);
 				stringBuilder.append(columnName);
-				@object.append('?');
+				placeholders.append('?');
 				net.sf.saxon.om.AtomicSequence atomicSequence = net.sf.saxon.expr.Atomizer.atomize(keyValuePair.value);
 				// An empty value or one with two or more items is rejected here, before any
 				// statement is prepared, so nothing reaches the database.
@@ -79,29 +79,29 @@ namespace com.weldelia.functions.sql
 				// Values are queued in the same iteration that appends each column and its '?', so
 				// the Nth queued value always belongs to the Nth placeholder. The binding loop
 				// depends on this order.
-				list.add((object)atomicSequence.head());
+				values.add((object)atomicSequence.head());
 			}
-			stringBuilder.append(") VALUES (").append((object)@object).append(')');
+			stringBuilder.append(") VALUES (").append((object)placeholders).append(')');
 			try
 			{
-				object obj2 = SQLInsertFn.Method_java_sql_Connection_prepareStatement(obj, stringBuilder.toString());
-				global::System.Exception ex2 = null;
+				object statement = SQLInsertFn.Method_java_sql_Connection_prepareStatement(connection, stringBuilder.toString());
+				global::System.Exception failure = null;
 				try
 				{
-					object obj3 = SQLInsertFn.Method_java_sql_PreparedStatement_getParameterMetaData(obj2);
+					object parameterMetaData = SQLInsertFn.Method_java_sql_PreparedStatement_getParameterMetaData(statement);
 					// JDBC parameter indexes start at 1.
-					int num3 = 1;
-					global::java.util.Iterator iterator2 = list.iterator();
+					int parameterIndex = 1;
+					global::java.util.Iterator iterator2 = values.iterator();
 					while (iterator2.hasNext())
 					{
 						net.sf.saxon.value.AtomicValue atomicValue = (net.sf.saxon.value.AtomicValue)iterator2.next();
-						string text2;
+						string className;
 						try
 						{
 							// If the driver cannot report a parameter's class and throws an
 							// SQLException, the value is bound as a string instead. Any other
 							// exception is rethrown unchanged.
-							text2 = SQLInsertFn.Method_java_sql_ParameterMetaData_getParameterClassName(obj3, num3);
+							className = SQLInsertFn.Method_java_sql_ParameterMetaData_getParameterClassName(parameterMetaData, parameterIndex);
 						}
 						catch (global::System.Exception __ex)
 						{
@@ -109,19 +109,19 @@ namespace com.weldelia.functions.sql
 							{
 								throw;
 							}
-							text2 = "java.lang.String";
+							className = "java.lang.String";
 						}
-						object obj4;
-						if (text2 == "java.lang.String")
+						object value;
+						if (className == "java.lang.String")
 						{
-							obj4 = atomicValue.getStringValue();
+							value = atomicValue.getStringValue();
 						}
-						else if (text2 == "java.sql.Date")
+						else if (className == "java.sql.Date")
 						{
 							// The string must be in the yyyy-[m]m-[d]d form. Otherwise valueOf
 							// throws IllegalArgumentException, which is not an SQLException and so
 							// escapes without being wrapped.
-							obj4 = SQLInsertFn.Method_java_sql_Date_valueOf(atomicValue.getStringValue());
+							value = SQLInsertFn.Method_java_sql_Date_valueOf(atomicValue.getStringValue());
 						}
 						else
 						{
@@ -130,42 +130,42 @@ namespace com.weldelia.functions.sql
 								// Any other declared class is loaded by name and the value is
 								// converted by Saxon. If the class cannot be found, the error is
 								// raised without an error code.
-								global::java.lang.Class type = global::java.lang.Class.forName(text2, SQLInsertFn.GetCallerID());
+								global::java.lang.Class type = global::java.lang.Class.forName(className, SQLInsertFn.GetCallerID());
 								net.sf.saxon.expr.PJConverter converter = net.sf.saxon.expr.PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), 16384, type);
-								obj4 = converter.convert(atomicValue, type, context);
+								value = converter.convert(atomicValue, type, context);
 							}
 							catch (global::java.lang.ClassNotFoundException)
 							{
-								throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("sql:insert() - cannot convert value to required class ").append(text2).toString());
+								throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("sql:insert() - cannot convert value to required class ").append(className).toString());
 							}
 						}
-						SQLInsertFn.Method_java_sql_PreparedStatement_setObject(obj2, num3, obj4);
-						num3++;
+						SQLInsertFn.Method_java_sql_PreparedStatement_setObject(statement, parameterIndex, value);
+						parameterIndex++;
 					}
 					// The returned row count is not used.
-					SQLInsertFn.Method_java_sql_PreparedStatement_executeUpdate(obj2);
+					SQLInsertFn.Method_java_sql_PreparedStatement_executeUpdate(statement);
 					// With auto-commit on, executeUpdate has already committed the row. Otherwise
 					// the insert is committed here, and no other statement is run on the
 					// connection first.
-					if (!SQLInsertFn.Method_java_sql_Connection_getAutoCommit(obj))
+					if (!SQLInsertFn.Method_java_sql_Connection_getAutoCommit(connection))
 					{
-						SQLInsertFn.Method_java_sql_Connection_commit(obj);
+						SQLInsertFn.Method_java_sql_Connection_commit(connection);
 					}
 				}
 				catch (global::System.Exception __ex2)
 				{
 					// This records the failure so that the finally block can tell a normal exit
 					// from an exceptional one.
-					ex2 = __ex2;
+					failure = __ex2;
 					throw;
 				}
 				finally
 				{
-					if (obj2 != null)
+					if (statement != null)
 					{
-						if (ex2 == null)
+						if (failure == null)
 						{
-							SQLInsertFn.Method_java_sql_PreparedStatement_close(obj2);
+							SQLInsertFn.Method_java_sql_PreparedStatement_close(statement);
 						}
 						else
 						{
@@ -173,11 +173,11 @@ namespace com.weldelia.functions.sql
 							// suppressed, so the original exception is the one that propagates.
 							try
 							{
-								SQLInsertFn.Method_java_sql_PreparedStatement_close(obj2);
+								SQLInsertFn.Method_java_sql_PreparedStatement_close(statement);
 							}
 							catch (global::System.Exception closeException)
 							{
-								global::java.lang.Throwable.instancehelper_addSuppressed(ex2, closeException);
+								global::java.lang.Throwable.instancehelper_addSuppressed(failure, closeException);
 							}
 						}
 					}
@@ -188,12 +188,12 @@ namespace com.weldelia.functions.sql
 				// Only SQLExceptions from preparing, binding, executing, committing or closing are
 				// turned into SXSQ0004 errors carrying the driver's message. XPathExceptions
 				// raised above, such as the singleton or class errors, pass through unchanged.
-				global::System.Exception ex6 = ByteCodeHelper.DynamicMapException(__ex3, ByteCodeHelper.MapFlags.None, SQLInsertFn.Field_java_sql_SQLException_Dynamic());
-				if (ex6 == null)
+				global::System.Exception sqlException = ByteCodeHelper.DynamicMapException(__ex3, ByteCodeHelper.MapFlags.None, SQLInsertFn.Field_java_sql_SQLException_Dynamic());
+				if (sqlException == null)
 				{
 					throw;
 				}
-				throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("sql:insert() failed: ").append(SQLInsertFn.Method_java_sql_SQLException_getMessage(ex6)).toString(), "SXSQ0004", context);
+				throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("sql:insert() failed: ").append(SQLInsertFn.Method_java_sql_SQLException_getMessage(sqlException)).toString(), "SXSQ0004", context);
 			}
 			// The function always yields the empty sequence when it succeeds.
 			return (global::net.sf.saxon.om.Sequence)global::net.sf.saxon.value.EmptySequence.getInstance();

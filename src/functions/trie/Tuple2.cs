@@ -71,9 +71,9 @@ namespace com.weldelia.functions.trie
 		{
 			// A null field contributes 0. For hashes 3 and 5 the result is 31 * 3 + 5 = 98, which
 			// keeps (a, b) and (b, a) distinct in most cases.
-			int num = (this._1 != null) ? global::java.lang.Object.instancehelper_hashCode(this._1) : 0;
-			num = 31 * num + ((this._2 != null) ? global::java.lang.Object.instancehelper_hashCode(this._2) : 0);
-			return num;
+			int hash = (this._1 != null) ? global::java.lang.Object.instancehelper_hashCode(this._1) : 0;
+			hash = 31 * hash + ((this._2 != null) ? global::java.lang.Object.instancehelper_hashCode(this._2) : 0);
+			return hash;
 		}
 
 		[LineNumberTable(37)]
