@@ -53,8 +53,8 @@ namespace com.weldelia.xsltextn
                 string clarkName = getNamePool().getClarkName(nameCode);
                 if (java.lang.String.instancehelper_equals(clarkName, "streamable"))
                 {
-                    object obj = attributeList.getValue(index);
-                    global::java.lang.CharSequence charSequence = global::java.lang.CharSequence.Cast(obj);
+                    object value = attributeList.getValue(index);
+                    global::java.lang.CharSequence charSequence = global::java.lang.CharSequence.Cast(value);
                     // Surrounding whitespace is trimmed first, so " yes " is accepted.
                     string text = global::net.sf.saxon.value.Whitespace.trim(charSequence);
                     if (java.lang.String.instancehelper_equals(text, "yes"))
@@ -74,8 +74,8 @@ namespace com.weldelia.xsltextn
                 }
                 else if (java.lang.String.instancehelper_equals(clarkName, "name"))
                 {
-                    object obj = attributeList.getValue(index);
-                    global::java.lang.CharSequence charSequence = global::java.lang.CharSequence.Cast(obj);
+                    object value = attributeList.getValue(index);
+                    global::java.lang.CharSequence charSequence = global::java.lang.CharSequence.Cast(value);
                     string text = global::net.sf.saxon.value.Whitespace.trim(charSequence);
                     if (!java.lang.String.instancehelper_equals(text, "#default"))
                     {

@@ -176,20 +176,20 @@ namespace com.weldelia.xslt3.instruct
 			// visits A and C, a lookup for B between them lands on C and returns A's value.
 			if (start == end)
 			{
-				int num = visit.compareTo(((DataPoint)values.get(start)).visit);
-				if (num < 0)
+				int comparison = visit.compareTo(((DataPoint)values.get(start)).visit);
+				if (comparison < 0)
 				{
 					return ((DataPoint)values.get(start - 1)).value;
 				}
 				return ((DataPoint)values.get(start)).value;
 			}
 			// Lower midpoint, so an entry equal to the target stays in the lower half.
-			int num2 = (start + end) / 2;
-			if (visit.compareTo(((DataPoint)values.get(num2)).visit) <= 0)
+			int mid = (start + end) / 2;
+			if (visit.compareTo(((DataPoint)values.get(mid)).visit) <= 0)
 			{
-				return search(start, num2, visit);
+				return search(start, mid, visit);
 			}
-			return search(num2 + 1, end, visit);
+			return search(mid + 1, end, visit);
 		}
 		
 		public virtual Accumulator getAccumulator()

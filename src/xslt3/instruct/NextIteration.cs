@@ -123,21 +123,21 @@ namespace com.weldelia.xslt3.instruct
                 // With several parameters, every select is evaluated against the unchanged old
                 // values, and all slots are replaced at once. For example, with $a := $b and $b :=
                 // $a, the two values swap; updating in place would leave both holding the old $b.
-                global::net.sf.saxon.om.Sequence[] array = xPathContextMajor.getAllVariableValues();
-                global::net.sf.saxon.om.Sequence[] array2 = new global::net.sf.saxon.om.Sequence[array.Length];
+                global::net.sf.saxon.om.Sequence[] oldValues = xPathContextMajor.getAllVariableValues();
+                global::net.sf.saxon.om.Sequence[] newValues = new global::net.sf.saxon.om.Sequence[oldValues.Length];
                 // Copying the whole frame keeps the slots of variables that are not named here
                 // unchanged.
-                IKVM.Runtime.ByteCodeHelper.arraycopy((object)array, 0, (object)array2, 0, array.Length);
-                net.sf.saxon.expr.instruct.WithParam[] array3 = actualParams;
-                int num = array3.Length;
+                IKVM.Runtime.ByteCodeHelper.arraycopy((object)oldValues, 0, (object)newValues, 0, oldValues.Length);
+                net.sf.saxon.expr.instruct.WithParam[] parameters = actualParams;
+                int count = parameters.Length;
                 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < count; i++)
                 {
-                    net.sf.saxon.expr.instruct.WithParam withParam = array3[i];
-                    array2[withParam.getSlotNumber()] = withParam.getSelectValue(context);
+                    net.sf.saxon.expr.instruct.WithParam withParam = parameters[i];
+                    newValues[withParam.getSlotNumber()] = withParam.getSelectValue(context);
                 }
                 
-                xPathContextMajor.resetAllVariableValues(array2);
+                xPathContextMajor.resetAllVariableValues(newValues);
             }
             
             // The restart is registered on the major context rather than done by recursion, so

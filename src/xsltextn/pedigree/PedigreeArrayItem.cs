@@ -77,7 +77,7 @@ namespace com.weldelia.xsltextn.pedigree
 			// index 2 removed from five members, the remaining members are tagged 0, 1, 3, 4.
 			java.util.ArrayList.__n3f1040d18b54b1c2cd1e4b5e();
 			ArrayList arrayList = new ArrayList(this.arrayLength() - 1);
-			int num = 0;
+			int position = 0;
 			java.util.Iterator enumerator = base.remove(index).members().iterator();
 			while (true)
 			{
@@ -88,13 +88,13 @@ namespace com.weldelia.xsltextn.pedigree
 				GroundedValue value = (GroundedValue)enumerator.next();
 				// Skipping the removed slot before tagging is what leaves every later member with
 				// its original position.
-				if (num == index)
+				if (position == index)
 				{
-					num++;
+					position++;
 				}
 				PedigreeArrayItem pedigreeArrayItem = this;
-				int j = num;
-				num++;
+				int j = position;
+				position++;
 				Pedigree pedigree = new Pedigree(pedigreeArrayItem, j);
 				arrayList.add(pedigree.makePedigreeValue(value));
 			}
@@ -112,7 +112,7 @@ namespace com.weldelia.xsltextn.pedigree
 			ArrayList arrayList = new ArrayList(end - start);
 			// Numbering starts at start, so members are tagged with their positions in this array.
 			// For subArray(3, 5) the tags are 3 and 4.
-			int num = start;
+			int position = start;
 			java.util.Iterator enumerator = base.subArray(start, end).members().iterator();
 			while (true)
 			{
@@ -122,8 +122,8 @@ namespace com.weldelia.xsltextn.pedigree
 				}
 				GroundedValue value = (GroundedValue)enumerator.next();
 				PedigreeArrayItem pedigreeArrayItem = this;
-				int j = num;
-				num++;
+				int j = position;
+				position++;
 				Pedigree pedigree = new Pedigree(pedigreeArrayItem, j);
 				arrayList.add(pedigree.makePedigreeValue(value));
 			}

@@ -188,9 +188,9 @@ namespace com.weldelia.xsltextn.style
 		{
 			java.lang.System.err.println("The following locales have collations available:");
 			Locale[] availableLocales = Collator.getAvailableLocales();
-			for (int num = 0; num < availableLocales.Length; num++)
+			for (int i = 0; i < availableLocales.Length; i++)
 			{
-				Locale locale = availableLocales[num];
+				Locale locale = availableLocales[i];
 				java.lang.System.err.println("Locale:"
 					+ (!java.lang.String.instancehelper_equals("", locale.getCountry())
 						? " country='" + locale.getCountry() + "' (" + locale.getDisplayCountry() + ")"

@@ -44,33 +44,33 @@ namespace com.weldelia.xsltextn.style
 		protected internal override void prepareAttributes()
 		{
 			AttributeCollection attributeList = getAttributeList();
-			int num = 0;
+			int i = 0;
 			checked
 			{
-				while (num < attributeList.getLength())
+				while (i < attributeList.getLength())
 				{
-					string qName = attributeList.getQName(num);
+					string qName = attributeList.getQName(i);
 					string value;
 					if (String.instancehelper_equals(qName, "root"))
 					{
-						value = attributeList.getValue(num);
-						root = makeExpression(value, num);
+						value = attributeList.getValue(i);
+						root = makeExpression(value, i);
 					}
 					else if (String.instancehelper_equals(qName, "select"))
 					{
-						value = attributeList.getValue(num);
-						select = makeExpression(value, num);
+						value = attributeList.getValue(i);
+						select = makeExpression(value, i);
 					}
 					else if (String.instancehelper_equals(qName, "action"))
 					{
-						value = attributeList.getValue(num);
-						action = makeExpression(value, num);
+						value = attributeList.getValue(i);
+						action = makeExpression(value, i);
 					}
 					else
 					{
-						checkUnknownAttribute(attributeList.getNodeName(num));
+						checkUnknownAttribute(attributeList.getNodeName(i));
 					}
-					num++;
+					i++;
 				}
 				// Absence is checked only after the whole loop, so attribute order does not
 				// matter. Each missing attribute is reported by its own name.

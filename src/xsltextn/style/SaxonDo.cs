@@ -36,24 +36,24 @@ namespace com.weldelia.xsltextn.style
 		protected internal override void prepareAttributes()
 		{
 			AttributeCollection attributeList = getAttributeList();
-			int num = 0;
+			int i = 0;
 			checked
 			{
 				// Only action is recognised, and anything else goes to checkUnknownAttribute.
 				// Unlike deep-update, no absence check follows this loop.
-				while (num < attributeList.getLength())
+				while (i < attributeList.getLength())
 				{
-					string qName = attributeList.getQName(num);
+					string qName = attributeList.getQName(i);
 					if (String.instancehelper_equals(qName, "action"))
 					{
-						string value = attributeList.getValue(num);
-						action = makeExpression(value, num);
+						string value = attributeList.getValue(i);
+						action = makeExpression(value, i);
 					}
 					else
 					{
-						checkUnknownAttribute(attributeList.getNodeName(num));
+						checkUnknownAttribute(attributeList.getNodeName(i));
 					}
-					num++;
+					i++;
 				}
 			}
 		}

@@ -33,15 +33,15 @@ namespace com.weldelia.xsltextn.style
 		protected internal override void prepareAttributes()
 		{
 			AttributeCollection attributeList = getAttributeList();
-			int num = 0;
+			int i = 0;
 			checked
 			{
 				// Every attribute is passed to checkUnknownAttribute, since none is defined for
 				// this element.
-				while (num < attributeList.getLength())
+				while (i < attributeList.getLength())
 				{
-					checkUnknownAttribute(attributeList.getNodeName(num));
-					num++;
+					checkUnknownAttribute(attributeList.getNodeName(i));
+					i++;
 				}
 			}
 		}

@@ -30,16 +30,16 @@ namespace com.weldelia.xsltextn.style
 		protected internal override void prepareAttributes()
 		{
 			AttributeCollection attributeList = getAttributeList();
-			int num = 0;
+			int i = 0;
 			checked
 			{
-				while (num < attributeList.getLength())
+				while (i < attributeList.getLength())
 				{
-					string qName = attributeList.getQName(num);
+					string qName = attributeList.getQName(i);
 					if (String.instancehelper_equals(qName, "name"))
 					{
 						SaxonEntityRef saxonEntityRef = this;
-						string value = attributeList.getValue(num);
+						string value = attributeList.getValue(i);
 						CharSequence charSequence = CharSequence.Cast(value);
 						// Surrounding whitespace is trimmed, so " nbsp " gives the same reference
 						// as "nbsp".
@@ -47,9 +47,9 @@ namespace com.weldelia.xsltextn.style
 					}
 					else
 					{
-						checkUnknownAttribute(attributeList.getNodeName(num));
+						checkUnknownAttribute(attributeList.getNodeName(i));
 					}
-					num++;
+					i++;
 				}
 				if (nameAttribute == null)
 				{

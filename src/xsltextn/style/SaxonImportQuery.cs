@@ -33,33 +33,33 @@ namespace com.weldelia.xsltextn.style
 				return;
 			}
 			AttributeCollection attributeList = getAttributeList();
-			int num = 0;
+			int i = 0;
 			checked
 			{
-				while (num < attributeList.getLength())
+				while (i < attributeList.getLength())
 				{
-					string qName = attributeList.getQName(num);
+					string qName = attributeList.getQName(i);
 					string value;
 					CharSequence charSequence;
 					if (String.instancehelper_equals(qName, "href"))
 					{
 						SaxonImportQuery saxonImportQuery = this;
-						value = attributeList.getValue(num);
+						value = attributeList.getValue(i);
 						charSequence = CharSequence.Cast(value);
 						saxonImportQuery.href = net.sf.saxon.value.Whitespace.trim(charSequence);
 					}
 					else if (String.instancehelper_equals(qName, "namespace"))
 					{
 						SaxonImportQuery saxonImportQuery2 = this;
-						value = attributeList.getValue(num);
+						value = attributeList.getValue(i);
 						charSequence = CharSequence.Cast(value);
 						saxonImportQuery2.moduleURI = net.sf.saxon.value.Whitespace.trim(charSequence);
 					}
 					else
 					{
-						checkUnknownAttribute(attributeList.getNodeName(num));
+						checkUnknownAttribute(attributeList.getNodeName(i));
 					}
-					num++;
+					i++;
 				}
 				// namespace is required. href is optional when the module is already among the
 				// compiler's query libraries.

@@ -38,27 +38,27 @@ namespace com.weldelia.xsltextn.style
 		protected internal override void prepareAttributes()
 		{
 			AttributeCollection attributeList = getAttributeList();
-			int num = 0;
+			int i = 0;
 			checked
 			{
-				while (num < attributeList.getLength())
+				while (i < attributeList.getLength())
 				{
-					string qName = attributeList.getQName(num);
+					string qName = attributeList.getQName(i);
 					if (String.instancehelper_equals(qName, "root"))
 					{
-						string value = attributeList.getValue(num);
-						root = makeExpression(value, num);
+						string value = attributeList.getValue(i);
+						root = makeExpression(value, i);
 					}
 					else if (String.instancehelper_equals(qName, "select"))
 					{
-						string value2 = attributeList.getValue(num);
-						select = makeExpression(value2, num);
+						string value = attributeList.getValue(i);
+						select = makeExpression(value, i);
 					}
 					else
 					{
-						checkUnknownAttribute(attributeList.getNodeName(num));
+						checkUnknownAttribute(attributeList.getNodeName(i));
 					}
-					num++;
+					i++;
 				}
 				// Absence is checked after the loop, so each missing attribute is reported by name
 				// whatever the attribute order.

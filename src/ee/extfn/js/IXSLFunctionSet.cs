@@ -227,11 +227,11 @@ namespace com.weldelia.ee.extfn.js {
                 string methodName = java.lang.Object.instancehelper_toString(IXSLFunctionSet.convertToJavaScript(arguments[1]));
                 // Arguments from index 2 onward become the script call's positional arguments.
                 // With the three registered arguments, the array holds one element.
-                object[] array = new object[arguments.Length - 2];
+                object[] scriptArguments = new object[arguments.Length - 2];
                 int i;
                 for (i = 2; i < arguments.Length; i++)
                 {
-                    array[i - 2] = IXSLFunctionSet.convertToJavaScript(arguments[i]);
+                    scriptArguments[i - 2] = IXSLFunctionSet.convertToJavaScript(arguments[i]);
                 }
                 try
                 {
@@ -244,7 +244,7 @@ namespace com.weldelia.ee.extfn.js {
                             ikvm.@internal.ClassLiteral<string>.Value,
                             ikvm.@internal.ClassLiteral<object[]>.Value
                         },
-                        scriptEngine, target, methodName, array);
+                        scriptEngine, target, methodName, scriptArguments);
                     return IXSLFunctionSet.convertFromJavaScript(result);
                 }
                 catch (java.lang.NoSuchMethodException e)
@@ -281,15 +281,15 @@ namespace com.weldelia.ee.extfn.js {
             /// </summary>
             public override net.sf.saxon.expr.Expression makeFunctionCall(params net.sf.saxon.expr.Expression[] arguments)
             {
-                net.sf.saxon.expr.Expression[] array = (net.sf.saxon.expr.Expression[])java.util.Arrays.copyOf((object[])arguments, arguments.Length);
-                array[2] = (net.sf.saxon.expr.Expression)net.sf.saxon.expr.Literal.makeLiteral(new net.sf.saxon.value.ObjectValue(arguments[2]));
+                net.sf.saxon.expr.Expression[] newArguments = (net.sf.saxon.expr.Expression[])java.util.Arrays.copyOf((object[])arguments, arguments.Length);
+                newArguments[2] = (net.sf.saxon.expr.Expression)net.sf.saxon.expr.Literal.makeLiteral(new net.sf.saxon.value.ObjectValue(arguments[2]));
                 // The literal takes the action's location, so errors still point at the action in
                 // the stylesheet.
-                net.sf.saxon.expr.parser.ExpressionTool.copyLocationInfo(arguments[2], array[2]);
+                net.sf.saxon.expr.parser.ExpressionTool.copyLocationInfo(arguments[2], newArguments[2]);
                 // Records the location of the first argument, which loadDocument passes to
                 // makeDoc.
                 this.location = arguments[0].getLocation();
-                return base.makeFunctionCall(array);
+                return base.makeFunctionCall(newArguments);
             }
 
             public override net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
