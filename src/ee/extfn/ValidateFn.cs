@@ -203,7 +203,7 @@ namespace com.weldelia.ee.extfn
 			// Kind 1 is element. The node is copied into an element validator whose top-level name
 			// is the element's own name. When buildTree is false the events go to a Sink and no
 			// tree is kept.
-			case 1:
+			case net.sf.saxon.type.Type.ELEMENT:
 			{
 				SequenceReceiver sequenceReceiver;
 				if (buildTree)
@@ -225,7 +225,7 @@ namespace com.weldelia.ee.extfn
 			// Kind 2 is attribute. It is checked directly instead of being streamed. Without a
 			// simple type it is validated by the attribute's declaration, and the annotation stays
 			// untypedAtomic if that throws.
-			case 2:
+			case net.sf.saxon.type.Type.ATTRIBUTE:
 			{
 				object typeAnnotation = BuiltInAtomicType.UNTYPED_ATOMIC;
 				if (schemaType is SimpleType)

@@ -60,7 +60,7 @@ namespace com.weldelia.functions.extfn {
             int index = 1;
             net.sf.saxon.type.SpecificFunctionType.hoz();
             target[index] = net.sf.saxon.value.SequenceType.makeSequenceType(new net.sf.saxon.type.SpecificFunctionType(new net.sf.saxon.value.SequenceType[] {
-                        net.sf.saxon.value.SequenceType.hxf}, (net.sf.saxon.value.SequenceType)net.sf.saxon.value.SequenceType.hxh), 16384);
+                        net.sf.saxon.value.SequenceType.hxf}, (net.sf.saxon.value.SequenceType)net.sf.saxon.value.SequenceType.hxh), net.sf.saxon.expr.StaticProperty.EXACTLY_ONE);
             argumentTypes = types;
         }
         

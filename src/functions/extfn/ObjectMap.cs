@@ -234,7 +234,7 @@ namespace com.weldelia.functions.extfn
 			SequenceType[] argumentTypes = functionItemType.getArgumentTypes();
 			SequenceType[] remainingTypes = (SequenceType[])Arrays.copyOfRange(argumentTypes, 1, argumentTypes.Length);
 			SpecificFunctionType functionType = new SpecificFunctionType(remainingTypes, resultType);
-			return SequenceType.makeSequenceType(functionType, 16384);
+			return SequenceType.makeSequenceType(functionType, StaticProperty.EXACTLY_ONE);
 		}
 
 		/// <summary>

@@ -73,7 +73,7 @@ namespace com.weldelia.functions.extfn {
             // The result type must allow the empty sequence, since the two-argument form can
             // return empty.
             OPTIONAL_FUNCTION = net.sf.saxon.value.SequenceType.makeSequenceType(
-                net.sf.saxon.type.AnyFunctionType.getInstance(), 24576);
+                net.sf.saxon.type.AnyFunctionType.getInstance(), net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE);
             // The types are positional and apply only to the two-argument form: a string first,
             // then a QName.
             argumentTypes = new net.sf.saxon.value.SequenceType[] {

@@ -88,7 +88,7 @@ namespace com.weldelia.functions.extfn
 			{
 				// Any non-string argument must be an xsl:output element in the XSLT namespace;
 				// node kind 1 is element.
-				if (!(item is NodeInfo) || ((NodeInfo)(object)item).getNodeKind() != 1 || !java.lang.String.instancehelper_equals(((NodeInfo)(object)item).getURI(), "http://www.w3.org/1999/XSL/Transform") || !java.lang.String.instancehelper_equals(((NodeInfo)(object)item).getLocalPart(), "output"))
+				if (!(item is NodeInfo) || ((NodeInfo)(object)item).getNodeKind() != net.sf.saxon.type.Type.ELEMENT || !java.lang.String.instancehelper_equals(((NodeInfo)(object)item).getURI(), "http://www.w3.org/1999/XSL/Transform") || !java.lang.String.instancehelper_equals(((NodeInfo)(object)item).getLocalPart(), "output"))
 				{
 					throw new XPathException("The second argument of saxon:serialize must either be a string literal, or an xsl:output element");
 				}

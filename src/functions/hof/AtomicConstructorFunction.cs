@@ -76,7 +76,7 @@ namespace com.weldelia.functions.hof
 			net.sf.saxon.type.SpecificFunctionType.gqz();
 			// One argument of the type given by gye; the result is the target type with occurrence
 			// flags 24576.
-			return new net.sf.saxon.type.SpecificFunctionType(new net.sf.saxon.value.SequenceType[]{net.sf.saxon.value.SequenceType.OPTIONAL_ATOMIC}, net.sf.saxon.value.SequenceType.makeSequenceType(targetType, 24576));
+			return new net.sf.saxon.type.SpecificFunctionType(new net.sf.saxon.value.SequenceType[]{net.sf.saxon.value.SequenceType.OPTIONAL_ATOMIC}, net.sf.saxon.value.SequenceType.makeSequenceType(targetType, net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE));
 		}
 		
 		[global::IKVM.Attributes.LineNumberTable(69)]

@@ -28,17 +28,17 @@ namespace com.weldelia.functions.registry
 			importFunctionSet(XPath31FunctionSet.getInstance());
 			importFunctionSet(XPath30HOFunctionSet.getInstance());
 
-			register("load-xquery-module", 1, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.ANY_MAP_TYPE, 16384, 256, LATE)
-				.arg(0, BuiltInAtomicType.STRING, 16384, null);
+			register("load-xquery-module", 1, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.ANY_MAP_TYPE, ONE, 256, LATE)
+				.arg(0, BuiltInAtomicType.STRING, ONE, null);
 
-			register("load-xquery-module", 2, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.ANY_MAP_TYPE, 16384, 256, LATE)
-				.arg(0, BuiltInAtomicType.STRING, 16384, null)
-				.arg(1, MapType.ANY_MAP_TYPE, 16384, BuiltInFunctionSet.EMPTY)
+			register("load-xquery-module", 2, ikvm.@internal.ClassLiteral<LoadXqueryModule>.Value, MapType.ANY_MAP_TYPE, ONE, 256, LATE)
+				.arg(0, BuiltInAtomicType.STRING, ONE, null)
+				.arg(1, MapType.ANY_MAP_TYPE, ONE, BuiltInFunctionSet.EMPTY)
 				.optionDetails = LoadXqueryModule.makeOptionsParameter();
 
-			register("random-number-generator", 0, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, 16384, 256, LATE);
+			register("random-number-generator", 0, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, ONE, 256, LATE);
 
-			register("random-number-generator", 1, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, 16384, 256, LATE)
+			register("random-number-generator", 1, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, ONE, 256, LATE)
 				.arg(0, BuiltInAtomicType.ANY_ATOMIC, OPT, null);
 
 			SpecificFunctionType.gqz();
@@ -46,7 +46,7 @@ namespace com.weldelia.functions.registry
 			register("sort", 3, ikvm.@internal.ClassLiteral<Sort_3>.Value, AnyItemType.getInstance(), STAR, 256, 0)
 				.arg(0, AnyItemType.getInstance(), STAR, null)
 				.arg(1, BuiltInAtomicType.STRING, OPT, null)
-				.arg(2, keyFunctionType, 16384, null);
+				.arg(2, keyFunctionType, ONE, null);
 		}
 
 		private XPath31HOFunctionSet()

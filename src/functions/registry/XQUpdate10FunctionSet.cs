@@ -22,8 +22,8 @@ namespace com.weldelia.functions.registry
 		{
 			importFunctionSet(XPath31HOFunctionSet.getInstance());
 			register("put", 2, ikvm.@internal.ClassLiteral<net.sf.saxon.functions.Put>.Value, AnyItemType.getInstance(), OPT, 8, LATE)
-				.arg(0, net.sf.saxon.pattern.AnyNodeTest.getInstance(), 16384, null)
-				.arg(1, BuiltInAtomicType.STRING, 16384, null);
+				.arg(0, net.sf.saxon.pattern.AnyNodeTest.getInstance(), ONE, null)
+				.arg(1, BuiltInAtomicType.STRING, ONE, null);
 		}
 
 		public XQUpdate10FunctionSet()

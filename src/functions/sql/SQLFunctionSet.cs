@@ -80,17 +80,17 @@ namespace com.weldelia.functions.sql
 		private void init()
 		{
 			JavaExternalObjectType javaType = config.getJavaExternalObjectType(loadConnectionClass());
-			register("connect", 1, ikvm.@internal.ClassLiteral<SQLConnectFn>.Value, javaType, 16384, 0, LATE).arg(0, MapType.ANY_MAP_TYPE, 16384, null);
-			register("delete", 3, ikvm.@internal.ClassLiteral<SQLDeleteFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, BuiltInAtomicType.STRING, 16384, null);
-			register("execute", 2, ikvm.@internal.ClassLiteral<SQLExecuteFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null);
-			register("insert", 3, ikvm.@internal.ClassLiteral<SQLInsertFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, MapType.ANY_MAP_TYPE, 16384, null);
-			register("prepared-statement", 2, ikvm.@internal.ClassLiteral<SQLPreparedStatementFn>.Value, AnyItemType.getInstance(), OPT, 0, LATE).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null);
-			register("prepared-query", 2, ikvm.@internal.ClassLiteral<SQLPreparedQueryFn>.Value, AnyFunctionType.getInstance(), 16384, 0, LATE).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null);
+			register("connect", 1, ikvm.@internal.ClassLiteral<SQLConnectFn>.Value, javaType, ONE, 0, LATE).arg(0, MapType.ANY_MAP_TYPE, ONE, null);
+			register("delete", 3, ikvm.@internal.ClassLiteral<SQLDeleteFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, BuiltInAtomicType.STRING, ONE, null);
+			register("execute", 2, ikvm.@internal.ClassLiteral<SQLExecuteFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null);
+			register("insert", 3, ikvm.@internal.ClassLiteral<SQLInsertFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, MapType.ANY_MAP_TYPE, ONE, null);
+			register("prepared-statement", 2, ikvm.@internal.ClassLiteral<SQLPreparedStatementFn>.Value, AnyItemType.getInstance(), OPT, 0, LATE).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null);
+			register("prepared-query", 2, ikvm.@internal.ClassLiteral<SQLPreparedQueryFn>.Value, AnyFunctionType.getInstance(), ONE, 0, LATE).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null);
 			// "query" is registered at arity 3 and 4, both served by the same implementation
 			// class.
-			register("query", 3, ikvm.@internal.ClassLiteral<SQLQueryFn>.Value, MapType.ANY_MAP_TYPE, STAR, 0, LATE).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, BuiltInAtomicType.STRING, STAR, null);
-			register("query", 4, ikvm.@internal.ClassLiteral<SQLQueryFn>.Value, MapType.ANY_MAP_TYPE, STAR, 0, LATE).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, BuiltInAtomicType.STRING, STAR, null).arg(3, BuiltInAtomicType.STRING, 16384, null);
-			register("update", 4, ikvm.@internal.ClassLiteral<SQLUpdateFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, BuiltInAtomicType.STRING, 16384, null).arg(3, MapType.ANY_MAP_TYPE, 16384, null);
+			register("query", 3, ikvm.@internal.ClassLiteral<SQLQueryFn>.Value, MapType.ANY_MAP_TYPE, STAR, 0, LATE).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, BuiltInAtomicType.STRING, STAR, null);
+			register("query", 4, ikvm.@internal.ClassLiteral<SQLQueryFn>.Value, MapType.ANY_MAP_TYPE, STAR, 0, LATE).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, BuiltInAtomicType.STRING, STAR, null).arg(3, BuiltInAtomicType.STRING, ONE, null);
+			register("update", 4, ikvm.@internal.ClassLiteral<SQLUpdateFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, BuiltInAtomicType.STRING, ONE, null).arg(3, MapType.ANY_MAP_TYPE, ONE, null);
 		}
 
 		public SQLFunctionSet()
@@ -180,7 +180,7 @@ namespace com.weldelia.functions.sql
 							// Any other class name is loaded by name, and Saxon's converter
 							// produces an instance of that class from the atomic value.
 							java.lang.Class requiredClass = java.lang.Class.forName(parameterClassName, getCallerId());
-							PJConverter pJConverter = PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), 16384, requiredClass);
+							PJConverter pJConverter = PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), StaticProperty.EXACTLY_ONE, requiredClass);
 							converted = pJConverter.convert(atomicValue, requiredClass, context);
 						} catch (java.lang.ClassNotFoundException) {
 							throw new XPathException("Cannot convert value to required class " + parameterClassName);

@@ -131,7 +131,7 @@ namespace com.weldelia.functions.sql
 								// converted by Saxon. If the class cannot be found, the error is
 								// raised without an error code.
 								global::java.lang.Class type = global::java.lang.Class.forName(className, SQLInsertFn.GetCallerID());
-								net.sf.saxon.expr.PJConverter converter = net.sf.saxon.expr.PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), 16384, type);
+								net.sf.saxon.expr.PJConverter converter = net.sf.saxon.expr.PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), net.sf.saxon.expr.StaticProperty.EXACTLY_ONE, type);
 								value = converter.convert(atomicValue, type, context);
 							}
 							catch (global::java.lang.ClassNotFoundException)

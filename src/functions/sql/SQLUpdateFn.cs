@@ -68,7 +68,7 @@ namespace com.weldelia.functions.sql
 								try
 								{
 									java.lang.Class targetClass = java.lang.Class.forName(parameterClass, getCallerID());
-									PJConverter converter = PJConverter.allocate(context.getConfiguration(), newValue1.getPrimitiveType(), 16384, targetClass);
+									PJConverter converter = PJConverter.allocate(context.getConfiguration(), newValue1.getPrimitiveType(), StaticProperty.EXACTLY_ONE, targetClass);
 									parameterValue = converter.convert(newValue1, targetClass, context);
 								}
 								catch (java.lang.ClassNotFoundException)

@@ -30,46 +30,46 @@ namespace com.weldelia.ee.extfn.js {
             register("page", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.pattern.NodeKindTest.ezk, OPT, 0, 8704);
             register("source", 0, ikvm.@internal.ClassLiteral<Source>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, LATE);
             register("window", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, LATE);
-            register("query-params", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.ma.map.MapType.ANY_MAP_TYPE, 16384, 0, 8704);
+            register("query-params", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.ma.map.MapType.ANY_MAP_TYPE, ONE, 0, 8704);
             register("event", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704);
             register("location", 0, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704);
             register("style", 1, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704)
             .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), OPT, null);
             register("get", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
             .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), OPT, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null);
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null);
             register("call", 3, ikvm.@internal.ClassLiteral<Call>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704)
-            .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
-            .arg(2, net.sf.saxon.type.AnyFunctionType.getInstance(), 16384, null);
+            .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), ONE, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null)
+            .arg(2, net.sf.saxon.type.AnyFunctionType.getInstance(), ONE, null);
             register("eval", 1, ikvm.@internal.ClassLiteral<Eval>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null);
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null);
             register("apply", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704)
-            .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), 16384, null)
-            .arg(1, net.sf.saxon.type.AnyFunctionType.getInstance(), 16384, null);
+            .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), ONE, null)
+            .arg(1, net.sf.saxon.type.AnyFunctionType.getInstance(), ONE, null);
             register("schedule-action", 3, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.INTEGER, 16384, null)
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.INTEGER, ONE, null)
             .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, OPT, null)
             .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), STAR, null);
             register("schedule-action", 4, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.INTEGER, 16384, null)
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.INTEGER, ONE, null)
             .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, OPT, null)
             .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), STAR, null)
             .arg(3, net.sf.saxon.ma.map.MapType.ANY_MAP_TYPE, OPT, null);
             register("set-attribute", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 31236)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null);
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null);
             register("remove-attribute", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 31236)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
-            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null);
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null)
+            .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null);
             register("set-property", 3, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 31236)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null)
             .arg(1, net.sf.saxon.type.AnyItemType.getInstance(), OPT, null)
-            .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), 16384, null);
+            .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), ONE, null);
             register("set-style", 3, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 31236)
-            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, 16384, null)
+            .arg(0, net.sf.saxon.type.BuiltInAtomicType.STRING, ONE, null)
             .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, OPT, null)
-            .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), 16384, null);
+            .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), ONE, null);
         }
 
         private IXSLFunctionSet()
