@@ -489,8 +489,8 @@ namespace com.weldelia.functions.extfn
 			File file = toFile(path);
 			try
 			{
-				File file2 = new File(file.getParent());
-				return file2.getCanonicalPath() + File.separatorChar;
+				File parentDir = new File(file.getParent());
+				return parentDir.getCanonicalPath() + File.separatorChar;
 			}
 			catch (IOException)
 			{
@@ -678,18 +678,18 @@ namespace com.weldelia.functions.extfn
 			if ((file.exists()
 				) && (file.isDirectory()))
 			{
-				File file2 = toFile(((StringValue)target.head()).getStringValue());
-				if (file2.exists()
+				File targetFile = toFile(((StringValue)target.head()).getStringValue());
+				if (targetFile.exists()
 					)
 				{
-					if ((file2.isDirectory()
+					if ((targetFile.isDirectory()
 						))
 					{
 						// Copying a directory onto an existing directory creates a subdirectory
 						// named after the source. A missing target becomes the copy itself.
-						file2 = new File(file2, file.getName());
-						file2.mkdir();
-						EXPathFile.copyDirectory(file, file2);
+						targetFile = new File(targetFile, file.getName());
+						targetFile.mkdir();
+						EXPathFile.copyDirectory(file, targetFile);
 					}
 					else
 					{
@@ -698,32 +698,32 @@ namespace com.weldelia.functions.extfn
 				}
 				else
 				{
-					file2.mkdir();
-					EXPathFile.copyDirectory(file, file2);
+					targetFile.mkdir();
+					EXPathFile.copyDirectory(file, targetFile);
 				}
 			}
 			else
 			{
-				File file2 = toFile(((StringValue)target.head()).getStringValue());
-				if (file2.exists()
+				File targetFile = toFile(((StringValue)target.head()).getStringValue());
+				if (targetFile.exists()
 					)
 				{
-					if ((file2.isDirectory()
+					if ((targetFile.isDirectory()
 						))
 					{
 						// A file copied into an existing directory keeps its name. An existing
 						// file target is overwritten.
-						file2 = new File(file2, file.getName());
-						EXPathFile.copyFile(file, file2);
+						targetFile = new File(targetFile, file.getName());
+						EXPathFile.copyFile(file, targetFile);
 					}
 					else
 					{
-						EXPathFile.copyFile(file, file2);
+						EXPathFile.copyFile(file, targetFile);
 					}
 				}
 				else
 				{
-					EXPathFile.copyFile(file, file2);
+					EXPathFile.copyFile(file, targetFile);
 				}
 			}
 		}
@@ -830,18 +830,18 @@ namespace com.weldelia.functions.extfn
 		public static void move(One source, One target)
 		{
 			File file = toExistingFile(((StringValue)source.head()).getStringValue());
-			File file2 = toFile(((StringValue)target.head()).getStringValue());
+			File targetFile = toFile(((StringValue)target.head()).getStringValue());
 			if (file.isDirectory())
 			{
-				if (file2.exists())
+				if (targetFile.exists())
 				{
-					if (file2.isDirectory())
+					if (targetFile.isDirectory())
 					{
 						// Moving a directory onto an existing directory places it inside, under
 						// its own name.
-						if (!file.renameTo(new File(file2, file.getName())))
+						if (!file.renameTo(new File(targetFile, file.getName())))
 						{
-							EXPathFile.error(new StringBuilder().append("Failed to move directory ").append(file.getAbsolutePath()).append(" into ").append(file2.getAbsolutePath()).toString(), "io-error");
+							EXPathFile.error(new StringBuilder().append("Failed to move directory ").append(file.getAbsolutePath()).append(" into ").append(targetFile.getAbsolutePath()).toString(), "io-error");
 						}
 					}
 					else
@@ -853,12 +853,12 @@ namespace com.weldelia.functions.extfn
 				{
 					// With no target, the target is created and each child is renamed into it. The
 					// source directory itself is not removed.
-					file2.mkdirs();
+					targetFile.mkdirs();
 					File[] children = file.listFiles();
 					for (int i = 0; i < children.Length; i++)
 					{
 						File child = children[i];
-						child.renameTo(new File(file2, child.getName()));
+						child.renameTo(new File(targetFile, child.getName()));
 					}
 				}
 			}
@@ -867,15 +867,15 @@ namespace com.weldelia.functions.extfn
 				// A file moved into an existing directory keeps its name. An existing target is
 				// deleted first, so the rename does not depend on whether the platform replaces
 				// files.
-				if (file2.isDirectory())
+				if (targetFile.isDirectory())
 				{
-					file2 = new File(file2, file.getName());
+					targetFile = new File(targetFile, file.getName());
 				}
-				if (file2.exists())
+				if (targetFile.exists())
 				{
-					file2.delete();
+					targetFile.delete();
 				}
-				if (!file.renameTo(file2))
+				if (!file.renameTo(targetFile))
 				{
 					// This failure is raised without a file error code.
 					throw new XPathException(new StringBuilder().append("Renaming ").append(source).append(" to ").append(target).append(" failed").toString());
@@ -890,10 +890,10 @@ namespace com.weldelia.functions.extfn
 			File file = File.createTempFile(((StringValue)prefix.head()).getStringValue(), ((StringValue)suffix.head()).getStringValue());
 			string canonicalPath = file.getCanonicalPath();
 			file.delete();
-			File file2 = new File(canonicalPath);
-			file2.mkdirs();
-			EXPathFile.deleteTempFile(context, file2);
-			return One.@string(file2.getCanonicalPath());
+			File directory = new File(canonicalPath);
+			directory.mkdirs();
+			EXPathFile.deleteTempFile(context, directory);
+			return One.@string(directory.getCanonicalPath());
 		}
 
 		public static One createTempDir(XPathContext context, One prefix, One suffix, One dir)
@@ -902,10 +902,10 @@ namespace com.weldelia.functions.extfn
 			File file = File.createTempFile(((StringValue)prefix.head()).getStringValue(), ((StringValue)suffix.head()).getStringValue(), parent);
 			string canonicalPath = file.getCanonicalPath();
 			file.delete();
-			File file2 = new File(canonicalPath);
-			file2.mkdirs();
-			EXPathFile.deleteTempFile(context, file2);
-			return One.@string(file2.getCanonicalPath());
+			File directory = new File(canonicalPath);
+			directory.mkdirs();
+			EXPathFile.deleteTempFile(context, directory);
+			return One.@string(directory.getCanonicalPath());
 		}
 
 		public static One createTempFile(XPathContext context, One prefix, One suffix)

@@ -33,10 +33,10 @@ namespace com.weldelia.functions.extfn
 		{
 			// head() gives only the first item of the argument, so any later items are ignored.
 			net.sf.saxon.om.Item theRoot = arguments[0].head();
-			net.sf.saxon.om.Function moj = makeRootWithPedigree(theRoot);
+			net.sf.saxon.om.Function wrapped = makeRootWithPedigree(theRoot);
 			// Falling back to the original item means a non-map, non-array argument passes through
 			// untouched instead of yielding an empty result.
-			net.sf.saxon.om.Item result = moj != null ? moj : theRoot;
+			net.sf.saxon.om.Item result = wrapped != null ? wrapped : theRoot;
 			return result;
 		}
 		
