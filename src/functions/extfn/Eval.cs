@@ -12,8 +12,7 @@ namespace com.weldelia.functions.extfn
       // A clean context keeps the caller's local variables out of the prepared expression's stack
       // frame.
       XPathContextMajor xpathContextMajor = context.newCleanContext();
-      Item obj = arguments[0].head();
-      Evaluate.PreparedExpression preparedExpression = (Evaluate.PreparedExpression) ((ExternalObject) obj).getObject();
+      Evaluate.PreparedExpression preparedExpression = (Evaluate.PreparedExpression) ((ExternalObject) arguments[0].head()).getObject();
       xpathContextMajor.setOrigin(preparedExpression);
       xpathContextMajor.openStackFrame(preparedExpression.stackFrameMap);
       for (int index = 1; index < arguments.Length; ++index)

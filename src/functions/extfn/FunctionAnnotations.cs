@@ -85,14 +85,10 @@ namespace com.weldelia.functions.extfn
 			// lists in step.
 			returnTypeNames = new global::java.util.ArrayList();
 			returnTypeTypes = new global::java.util.ArrayList();
-			global::java.util.List obj = returnTypeNames;
-			global::java.util.List obj2 = returnTypeTypes;
-			obj.add((object)"name");
-			obj2.add((object)net.sf.saxon.value.SequenceType.gzj);
-			global::java.util.List obj3 = returnTypeNames;
-			global::java.util.List obj4 = returnTypeTypes;
-			obj3.add((object)"params");
-			obj4.add((object)net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE);
+			returnTypeNames.add((object)"name");
+			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.gzj);
+			returnTypeNames.add((object)"params");
+			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE);
 			global::net.sf.saxon.ma.map.TupleItemType.esz();
 			// Built only after both lists are filled, since the tuple type takes its field names
 			// and types from them.

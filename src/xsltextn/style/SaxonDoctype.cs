@@ -68,8 +68,7 @@ namespace com.weldelia.xsltextn.style
 			{
 				expression = Literal.makeEmptySequence();
 			}
-			Doctype expression2 = new Doctype(expression);
-			return expression2;
+			return new Doctype(expression);
 		}
 	}
 }
