@@ -298,7 +298,7 @@ public partial class CompileXPath : SystemFunction
                 globalVarNames.add(vkey.getStringValue());
                 NodeInfo varInfo = (NodeInfo)static_variables.get(vkey);
                 String varType = varInfo.getAttributeValue("", "sType");
-                XPathVariable var = (XPathVariable)env.declareVariable(StructuredQName.fromClarkName(vkey.getStringValue()));
+                XPathVariable var = env.declareVariable(StructuredQName.fromClarkName(vkey.getStringValue()));
                 var.setRequiredType(makeType(varType));
             }
         }
@@ -306,7 +306,7 @@ public partial class CompileXPath : SystemFunction
         // can refer to them.
         StructuredQName[] errorNames = StandardNames.errorVariables;
         for (int i = 0; i < errorNames.Length; i++) {
-            StructuredQName name = (StructuredQName)errorNames[i];
+            StructuredQName name = errorNames[i];
             env.declareVariable(name);
         }
 
@@ -329,7 +329,7 @@ public partial class CompileXPath : SystemFunction
                 if (slot > slotNo) {
                     slotNo = slot;
                 }
-                XPathVariable var = (XPathVariable)env.declareVariable(StructuredQName.fromClarkName(vkey.getStringValue()));
+                XPathVariable var = env.declareVariable(StructuredQName.fromClarkName(vkey.getStringValue()));
                 var.setSlotNumber(slot);
                 var.setRequiredType(makeType(varType));
             }

@@ -41,7 +41,7 @@ namespace com.weldelia.functions.extfn
         if (baseUri == null)
           return ZeroOrOne.empty();
         string str = EXPathFile._parent(baseUri);
-        return str == null ? ZeroOrOne.empty() : (ZeroOrOne) new ZeroOrOne((Item) StringValue.makeStringValue((CharSequence) str));
+        return str == null ? ZeroOrOne.empty() : new ZeroOrOne((Item) StringValue.makeStringValue((CharSequence) str));
       }
 
       public BaseDir()

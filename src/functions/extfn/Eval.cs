@@ -23,7 +23,7 @@ namespace com.weldelia.functions.extfn
       }
       // The caller's focus carries over.
       xpathContextMajor.setCurrentIterator(context.getCurrentIterator());
-      return (Sequence) SequenceTool.toLazySequence((SequenceIterator) preparedExpression.expression.iterate(xpathContextMajor));
+      return SequenceTool.toLazySequence(preparedExpression.expression.iterate(xpathContextMajor));
     }
   }
 }

@@ -44,7 +44,7 @@ namespace com.weldelia.functions.extfn
 			global::net.sf.saxon.Configuration configuration = context.getConfiguration();
 			// With only one argument, the key is the atomized item itself, through the
 			// one-argument data function.
-			global::net.sf.saxon.om.Function keyFunction = ((arguments.Length != 2) ? ((global::net.sf.saxon.om.Function)configuration.makeSystemFunction("data", 1)) : ((global::net.sf.saxon.om.Function)(object)arguments[1].head()));
+			global::net.sf.saxon.om.Function keyFunction = ((arguments.Length != 2) ? configuration.makeSystemFunction("data", 1) : ((global::net.sf.saxon.om.Function)(object)arguments[1].head()));
 			global::net.sf.saxon.om.Sequence[] sequenceArray = new global::net.sf.saxon.om.Sequence[1];
 			global::net.sf.saxon.value.AtomicValue bestKey = null;
 			global::java.util.ArrayList arrayList = new global::java.util.ArrayList();

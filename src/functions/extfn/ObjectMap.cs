@@ -232,7 +232,7 @@ namespace com.weldelia.functions.extfn
 			FunctionItemType functionItemType = function.getFunctionItemType();
 			SequenceType resultType = functionItemType.getResultType();
 			SequenceType[] argumentTypes = functionItemType.getArgumentTypes();
-			SequenceType[] remainingTypes = (SequenceType[])Arrays.copyOfRange(argumentTypes, 1, argumentTypes.Length);
+			SequenceType[] remainingTypes = Arrays.copyOfRange(argumentTypes, 1, argumentTypes.Length);
 			SpecificFunctionType functionType = new SpecificFunctionType(remainingTypes, resultType);
 			return SequenceType.makeSequenceType(functionType, StaticProperty.EXACTLY_ONE);
 		}

@@ -303,7 +303,7 @@ string message = arguments[1].head().getStringValue();
 				if (keyValue.key.getStringValue().StartsWith("mail.", StringComparison.Ordinal))
 				{
 					var item = (Sequence) keyValue.value;
-					var head = (Item) item.head();
+					var head = item.head();
 					if (head != null)
 					{
 						mailproperties.setProperty(keyValue.key.getStringValue(), head.getStringValue());

@@ -37,7 +37,7 @@ namespace com.weldelia.functions.hof
 				throw new XPathException("The target namespace of the module must not be empty", "FOQM0001");
 			}
 			java.util.Map options = arguments.Length > 1
-				? (java.util.Map)makeOptionsParameter().processSuppliedOptions((MapItem)arguments[1].head(), context)
+				? makeOptionsParameter().processSuppliedOptions((MapItem)arguments[1].head(), context)
 				: new java.util.HashMap();
 			Configuration config = context.getConfiguration();
 			StaticQueryContext sqc = config.newStaticQueryContext();

@@ -94,7 +94,7 @@ public class ShallowCopyRuleSet : java.lang.Object, BuiltInRuleSet, ContextOrigi
                     // The mode itself becomes the current component, so the templates applied to
                     // the children run in the same mode with the same parameters.
                     c2.setCurrentComponent(c2.getCurrentMode());
-                    Mode mode = (Mode)context.getCurrentMode().getCode();
+                    Mode mode = context.getCurrentMode().getCode();
                     // The tail calls must be drained here, before endDocument, or the output of
                     // the last template would land after the document has been closed.
                     TailCall tc = mode.applyTemplates(parameters, tunnelParams, c2, locationId);
@@ -126,7 +126,7 @@ public class ShallowCopyRuleSet : java.lang.Object, BuiltInRuleSet, ContextOrigi
                         iter = new FocusTrackingIterator(attributes);
                         c2.setOrigin(this);
                         c2.setCurrentIterator(iter);
-                        tc = ((Mode)c2.getCurrentMode().getCode()).applyTemplates(parameters, tunnelParams, c2, locationId);
+                        tc = c2.getCurrentMode().getCode().applyTemplates(parameters, tunnelParams, c2, locationId);
                         while (tc != null)
                         {
                             tc = tc.processLeavingTail();
@@ -138,7 +138,7 @@ public class ShallowCopyRuleSet : java.lang.Object, BuiltInRuleSet, ContextOrigi
                     {
                         iter = new FocusTrackingIterator(node.iterateAxis(AxisInfo.CHILD));
                         c2.setCurrentIterator(iter);
-                        tc = ((Mode)c2.getCurrentMode().getCode()).applyTemplates(parameters, tunnelParams, c2, locationId);
+                        tc = c2.getCurrentMode().getCode().applyTemplates(parameters, tunnelParams, c2, locationId);
                         while (tc != null)
                         {
                             tc = tc.processLeavingTail();

@@ -132,11 +132,11 @@ namespace com.weldelia.xsltextn.instruct
 			{
 				ArrayItem array = (ArrayItem)container;
 				int index = ((Integer)selector).intValue();
-				return array.put(index, replace((Item)array.get(index).head(), path, step + 1, replacement));
+				return array.put(index, replace(array.get(index).head(), path, step + 1, replacement));
 			}
 			MapItem map = (MapItem)container;
 			AtomicValue key = (AtomicValue)selector;
-			return map.addEntry(key, replace((Item)map.get(key).head(), path, step + 1, replacement));
+			return map.addEntry(key, replace(map.get(key).head(), path, step + 1, replacement));
 		}
 
 		public override void export(ExpressionPresenter @out)

@@ -83,7 +83,7 @@ namespace com.weldelia.xsltextn.style
 				{
 					this.compileError("Variable " + variableQName.getDisplayName() + " is not marked as assignable");
 				}
-				XSLGlobalVariable xSLGlobalVariable = (XSLGlobalVariable)sourceBinding.getSourceElement();
+				XSLGlobalVariable xSLGlobalVariable = sourceBinding.getSourceElement();
 				GlobalVariable compiledVariable = xSLGlobalVariable.getCompiledVariable();
 				// When the global variable has no compiled form yet, the instruction is not fixed
 				// up here.

@@ -946,7 +946,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			attribute((global::net.sf.saxon.@event.Receiver) builder, qname("compression"), (string) compressionTypes.get(compressionType(@in)));
 			builder.endElement();
 			builder.close();
-			return (global::net.sf.saxon.om.NodeInfo) builder.getCurrentRoot();
+			return builder.getCurrentRoot();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
