@@ -288,49 +288,49 @@ namespace com.weldelia.functions.sql
 			return callerId;
 		}
 
-		internal static object getMetaData(object obj)
+		internal static object getMetaData(object resultSet)
 		{
 			if (getMetaDataHandle == null)
 			{
 				getMetaDataHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, object>>(INVOKE_INTERFACE, "java.sql.ResultSet", "getMetaData", "()Ljava.sql.ResultSetMetaData;", getCallerId());
 			}
-			return getMetaDataHandle.Invoke(obj);
+			return getMetaDataHandle.Invoke(resultSet);
 		}
 
-		internal static int getColumnCount(object obj)
+		internal static int getColumnCount(object metaData)
 		{
 			if (getColumnCountHandle == null)
 			{
 				getColumnCountHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int>>(INVOKE_INTERFACE, "java.sql.ResultSetMetaData", "getColumnCount", "()I", getCallerId());
 			}
-			return getColumnCountHandle.Invoke(obj);
+			return getColumnCountHandle.Invoke(metaData);
 		}
 
-		internal static bool next(object obj)
+		internal static bool next(object resultSet)
 		{
 			if (nextHandle == null)
 			{
 				nextHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, bool>>(INVOKE_INTERFACE, "java.sql.ResultSet", "next", "()Z", getCallerId());
 			}
-			return nextHandle.Invoke(obj);
+			return nextHandle.Invoke(resultSet);
 		}
 
-		internal static string getString(object obj, int i)
+		internal static string getString(object resultSet, int index)
 		{
 			if (getStringHandle == null)
 			{
 				getStringHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int, string>>(INVOKE_INTERFACE, "java.sql.ResultSet", "getString", "(I)Ljava.lang.String;", getCallerId());
 			}
-			return getStringHandle.Invoke(obj, i);
+			return getStringHandle.Invoke(resultSet, index);
 		}
 
-		internal static string getColumnName(object obj, int i)
+		internal static string getColumnName(object metaData, int index)
 		{
 			if (getColumnNameHandle == null)
 			{
 				getColumnNameHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int, string>>(INVOKE_INTERFACE, "java.sql.ResultSetMetaData", "getColumnName", "(I)Ljava.lang.String;", getCallerId());
 			}
-			return getColumnNameHandle.Invoke(obj, i);
+			return getColumnNameHandle.Invoke(metaData, index);
 		}
 
 		internal static java.lang.Class loadPreparedStatementClass()
@@ -342,13 +342,13 @@ namespace com.weldelia.functions.sql
 			return preparedStatementClassLiteral;
 		}
 
-		internal static object getParameterMetaData(object obj)
+		internal static object getParameterMetaData(object statement)
 		{
 			if (getParameterMetaDataHandle == null)
 			{
 				getParameterMetaDataHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, object>>(INVOKE_INTERFACE, "java.sql.PreparedStatement", "getParameterMetaData", "()Ljava.sql.ParameterMetaData;", getCallerId());
 			}
-			return getParameterMetaDataHandle.Invoke(obj);
+			return getParameterMetaDataHandle.Invoke(statement);
 		}
 
 		/// <summary>
@@ -363,31 +363,31 @@ namespace com.weldelia.functions.sql
 			return jdbcTypeNullHandle.Invoke();
 		}
 
-		internal static int ordinal(object obj)
+		internal static int ordinal(object jdbcType)
 		{
 			if (ordinalHandle == null)
 			{
 				ordinalHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int>>(INVOKE_VIRTUAL, "java.sql.JDBCType", "ordinal", "()I", getCallerId());
 			}
-			return ordinalHandle.Invoke(obj);
+			return ordinalHandle.Invoke(jdbcType);
 		}
 
-		internal static void setNull(object obj, int i, int j)
+		internal static void setNull(object statement, int index, int sqlType)
 		{
 			if (setNullHandle == null)
 			{
 				setNullHandle = ByteCodeHelper.DynamicBinderMemberLookup<MHV<object, int, int>>(INVOKE_INTERFACE, "java.sql.PreparedStatement", "setNull", "(II)V", getCallerId());
 			}
-			setNullHandle.Invoke(obj, i, j);
+			setNullHandle.Invoke(statement, index, sqlType);
 		}
 
-		internal static string getParameterClassName(object obj, int i)
+		internal static string getParameterClassName(object parameterMetaData, int index)
 		{
 			if (getParameterClassNameHandle == null)
 			{
 				getParameterClassNameHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int, string>>(INVOKE_INTERFACE, "java.sql.ParameterMetaData", "getParameterClassName", "(I)Ljava.lang.String;", getCallerId());
 			}
-			return getParameterClassNameHandle.Invoke(obj, i);
+			return getParameterClassNameHandle.Invoke(parameterMetaData, index);
 		}
 
 		internal static java.lang.Class loadSqlExceptionClass()
@@ -399,13 +399,13 @@ namespace com.weldelia.functions.sql
 			return sqlExceptionClassLiteral;
 		}
 
-		internal static void setString(object obj, int i, string text)
+		internal static void setString(object statement, int index, string text)
 		{
 			if (setStringHandle == null)
 			{
 				setStringHandle = ByteCodeHelper.DynamicBinderMemberLookup<MHV<object, int, string>>(INVOKE_INTERFACE, "java.sql.PreparedStatement", "setString", "(ILjava.lang.String;)V", getCallerId());
 			}
-			setStringHandle.Invoke(obj, i, text);
+			setStringHandle.Invoke(statement, index, text);
 		}
 
 		internal static object dateValueOf(string text)
@@ -417,13 +417,13 @@ namespace com.weldelia.functions.sql
 			return dateValueOfHandle.Invoke(text);
 		}
 
-		internal static void setObject(object obj, int i, object obj2)
+		internal static void setObject(object statement, int index, object value)
 		{
 			if (setObjectHandle == null)
 			{
 				setObjectHandle = ByteCodeHelper.DynamicBinderMemberLookup<MHV<object, int, object>>(INVOKE_INTERFACE, "java.sql.PreparedStatement", "setObject", "(ILjava.lang.Object;)V", getCallerId());
 			}
-			setObjectHandle.Invoke(obj, i, obj2);
+			setObjectHandle.Invoke(statement, index, value);
 		}
 
 		internal static java.lang.Class loadParameterMetaDataClass()
@@ -435,13 +435,13 @@ namespace com.weldelia.functions.sql
 			return parameterMetaDataClassLiteral;
 		}
 
-		internal static int getParameterCount(object obj)
+		internal static int getParameterCount(object parameterMetaData)
 		{
 			if (getParameterCountHandle == null)
 			{
 				getParameterCountHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int>>(INVOKE_INTERFACE, "java.sql.ParameterMetaData", "getParameterCount", "()I", getCallerId());
 			}
-			return getParameterCountHandle.Invoke(obj);
+			return getParameterCountHandle.Invoke(parameterMetaData);
 		}
 
 		internal static java.lang.Class loadConnectionClass()

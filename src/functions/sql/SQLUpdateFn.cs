@@ -145,58 +145,58 @@ namespace com.weldelia.functions.sql
 		internal static global::IKVM.Runtime.MHV<object> closeHandle;
 		internal static global::IKVM.Runtime.MH<object, string> getMessageHandle;
 		
-		internal static string getMessage(object obj)
+		internal static string getMessage(object exception)
 		{
 			if (SQLUpdateFn.getMessageHandle == null)
 			{
 				SQLUpdateFn.getMessageHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MH<object, string>>(5, "java.sql.SQLException", "getMessage", "()Ljava.lang.String;", getCallerID());
 			}
-			return SQLUpdateFn.getMessageHandle.Invoke(obj);
+			return SQLUpdateFn.getMessageHandle.Invoke(exception);
 		}
 		
-		internal static void close(object obj)
+		internal static void close(object statement)
 		{
 			if (SQLUpdateFn.closeHandle == null)
 			{
 				SQLUpdateFn.closeHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MHV<object>>(9, "java.sql.PreparedStatement", "close", "()V", getCallerID());
 			}
-			SQLUpdateFn.closeHandle.Invoke(obj);
+			SQLUpdateFn.closeHandle.Invoke(statement);
 		}
 		
-		internal static void commit(object obj)
+		internal static void commit(object connection)
 		{
 			if (SQLUpdateFn.commitHandle == null)
 			{
 				SQLUpdateFn.commitHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MHV<object>>(9, "java.sql.Connection", "commit", "()V", getCallerID());
 			}
-			SQLUpdateFn.commitHandle.Invoke(obj);
+			SQLUpdateFn.commitHandle.Invoke(connection);
 		}
 		
-		internal static bool getAutoCommit(object obj)
+		internal static bool getAutoCommit(object connection)
 		{
 			if (SQLUpdateFn.getAutoCommitHandle == null)
 			{
 				SQLUpdateFn.getAutoCommitHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MH<object, bool>>(9, "java.sql.Connection", "getAutoCommit", "()Z", getCallerID());
 			}
-			return SQLUpdateFn.getAutoCommitHandle.Invoke(obj);
+			return SQLUpdateFn.getAutoCommitHandle.Invoke(connection);
 		}
 		
-		internal static int executeUpdate(object obj)
+		internal static int executeUpdate(object statement)
 		{
 			if (SQLUpdateFn.executeUpdateHandle == null)
 			{
 				SQLUpdateFn.executeUpdateHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MH<object, int>>(9, "java.sql.PreparedStatement", "executeUpdate", "()I", getCallerID());
 			}
-			return SQLUpdateFn.executeUpdateHandle.Invoke(obj);
+			return SQLUpdateFn.executeUpdateHandle.Invoke(statement);
 		}
 		
-		internal static void setObject(object obj, int num, object obj1)
+		internal static void setObject(object statement, int index, object value)
 		{
 			if (SQLUpdateFn.setObjectHandle == null)
 			{
 				SQLUpdateFn.setObjectHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MHV<object, int, object>>(9, "java.sql.PreparedStatement", "setObject", "(ILjava.lang.Object;)V", getCallerID());
 			}
-			SQLUpdateFn.setObjectHandle.Invoke(obj, num, obj1);
+			SQLUpdateFn.setObjectHandle.Invoke(statement, index, value);
 		}
 		
 		internal static object valueOf(string text)
@@ -208,13 +208,13 @@ namespace com.weldelia.functions.sql
 			return SQLUpdateFn.valueOfHandle.Invoke(text);
 		}
 		
-		internal static string getParameterClassName(object obj, int num)
+		internal static string getParameterClassName(object parameterMetaData, int index)
 		{
 			if (SQLUpdateFn.getParameterClassNameHandle == null)
 			{
 				SQLUpdateFn.getParameterClassNameHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MH<object, int, string>>(9, "java.sql.ParameterMetaData", "getParameterClassName", "(I)Ljava.lang.String;", getCallerID());
 			}
-			return SQLUpdateFn.getParameterClassNameHandle.Invoke(obj, num);
+			return SQLUpdateFn.getParameterClassNameHandle.Invoke(parameterMetaData, index);
 		}
 		
 		internal static java.lang.Class sqlExceptionClass()
@@ -226,13 +226,13 @@ namespace com.weldelia.functions.sql
 			return SQLUpdateFn.sqlExceptionClassLiteral;
 		}
 		
-		internal static object getParameterMetaData(object obj)
+		internal static object getParameterMetaData(object statement)
 		{
 			if (SQLUpdateFn.getParameterMetaDataHandle == null)
 			{
 				SQLUpdateFn.getParameterMetaDataHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MH<object, object>>(9, "java.sql.PreparedStatement", "getParameterMetaData", "()Ljava.sql.ParameterMetaData;", getCallerID());
 			}
-			return SQLUpdateFn.getParameterMetaDataHandle.Invoke(obj);
+			return SQLUpdateFn.getParameterMetaDataHandle.Invoke(statement);
 		}
 		
 		internal static ikvm.@internal.CallerID getCallerID()
@@ -244,13 +244,13 @@ namespace com.weldelia.functions.sql
 			return SQLUpdateFn.callerID;
 		}
 		
-		internal static object prepareStatement(object obj, string text)
+		internal static object prepareStatement(object connection, string text)
 		{
 			if (SQLUpdateFn.prepareStatementHandle == null)
 			{
 				SQLUpdateFn.prepareStatementHandle = ByteCodeHelper.DynamicBinderMemberLookup<global::IKVM.Runtime.MH<object, string, object>>(9, "java.sql.Connection", "prepareStatement", "(Ljava.lang.String;)Ljava.sql.PreparedStatement;", getCallerID());
 			}
-			return SQLUpdateFn.prepareStatementHandle.Invoke(obj, text);
+			return SQLUpdateFn.prepareStatementHandle.Invoke(connection, text);
 		}
 		
 		private sealed class CallerIdImpl : ikvm.@internal.CallerID
