@@ -383,10 +383,10 @@ public partial class CompileXPath : SystemFunction
                 }
                 AxisIterator parameters = fnode.iterateAxis(AxisInfo.CHILD, exportTest);
                 // Keys have the form "{uri}local#arity". For example, "{u}f#2" gives the name {u}f
-                // with 2 arguments. A key without '#' fails when p2[1] is read.
-                string[] p2 = java.lang.String.instancehelper_split(name, "#");
-                int nargs = java.lang.Integer.parseInt(p2[1]);
-                SymbolicName.F symbolicName = new SymbolicName.F(StructuredQName.fromClarkName(p2[0]), nargs);
+                // with 2 arguments. A key without '#' fails when parts[1] is read.
+                string[] parts = java.lang.String.instancehelper_split(name, "#");
+                int nargs = java.lang.Integer.parseInt(parts[1]);
+                SymbolicName.F symbolicName = new SymbolicName.F(StructuredQName.fromClarkName(parts[0]), nargs);
                 UserFunction function = new UserFunction();
                 function.setFunctionName( symbolicName.getComponentName() );
                 NodeInfo parsed = fnode.getParent();

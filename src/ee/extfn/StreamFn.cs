@@ -24,8 +24,8 @@ namespace com.weldelia.ee.extfn
         /// </summary>
         public override Expression makeOptimizedFunctionCall(ExpressionVisitor visitor, ContextItemStaticInfo contextInfo, params Expression[] arguments) {
             var opt = visitor.getConfiguration().obtainOptimizer();
-            var e2 = opt.optimizeSaxonStreamFunction(visitor, contextInfo, arguments[0]);
-            if (e2 == null) {
+            var optimized = opt.optimizeSaxonStreamFunction(visitor, contextInfo, arguments[0]);
+            if (optimized == null) {
                 if (visitor.getConfiguration().getBooleanProperty(Feature.IMPLICIT_STREAMABLE_FUNCTION)) {
                     // Without streaming, the argument is returned unchanged when implicit
                     // streamable functions are enabled; otherwise the static error XTSE3430 is
@@ -35,10 +35,10 @@ namespace com.weldelia.ee.extfn
                     throw new XPathException("The argument to saxon:stream() has the wrong form for streaming to be possible", "XTSE3430");
                 }
             }
-            if (e2.isCallOn(typeof(StreamFn))) {
-                return ((SystemFunctionCall) e2).getArg(0);
+            if (optimized.isCallOn(typeof(StreamFn))) {
+                return ((SystemFunctionCall) optimized).getArg(0);
             } else {
-                return e2;
+                return optimized;
             }
         }
 

@@ -159,9 +159,9 @@ namespace com.weldelia.functions.extfn
 
 		[Modifiers(Modifiers.Private | Modifiers.Static | Modifiers.Synthetic)]
 		[Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		private static Sequence returnThis(ObjectValue p0, XPathContext p1, Sequence[] a3)
+		private static Sequence returnThis(ObjectValue value, XPathContext context, Sequence[] arguments)
 		{
-			return p0;
+			return value;
 		}
 
 		/// <summary>

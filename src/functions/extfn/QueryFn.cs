@@ -65,26 +65,26 @@ namespace com.weldelia.functions.extfn
 			if (arguments.Length == 3)
 			{
 				net.sf.saxon.om.SequenceIterator sequenceIterator = arguments[2].iterate();
-				net.sf.saxon.om.Item item2;
-				while ((item2 = sequenceIterator.next()) != null)
+				net.sf.saxon.om.Item param;
+				while ((param = sequenceIterator.next()) != null)
 				{
-					if (!(item2 is NodeInfo))
+					if (!(param is NodeInfo))
 					{
 						throw new XPathException("Parameters passed to saxon:query() must be nodes");
 					}
-					int nodeKind = ((NodeInfo)item2).getNodeKind();
+					int nodeKind = ((NodeInfo)param).getNodeKind();
 					// Element and attribute nodes each become one parameter named after the node,
 					// with the atomized node as its value.
 					if (nodeKind == net.sf.saxon.type.Type.ELEMENT || nodeKind == net.sf.saxon.type.Type.ATTRIBUTE)
 					{
-						AtomicSequence atomicSequence2 = item2.atomize();
-						dynamicQueryContext.setParameter(NameOfNode.makeName((NodeInfo)item2).getStructuredQName(), atomicSequence2);
+						AtomicSequence atomicSequence2 = param.atomize();
+						dynamicQueryContext.setParameter(NameOfNode.makeName((NodeInfo)param).getStructuredQName(), atomicSequence2);
 					}
 					else if (nodeKind == net.sf.saxon.type.Type.DOCUMENT)
 					{
 						// A document node supplies one parameter per child element; a later node
 						// with the same name replaces an earlier parameter.
-						net.sf.saxon.tree.iter.AxisIterator axisIterator = ((NodeInfo)item2).iterateAxis(AxisInfo.CHILD, NodeKindTest.ELEMENT);
+						net.sf.saxon.tree.iter.AxisIterator axisIterator = ((NodeInfo)param).iterateAxis(AxisInfo.CHILD, NodeKindTest.ELEMENT);
 						for (NodeInfo nodeInfo = axisIterator.next(); nodeInfo != null; nodeInfo = axisIterator.next())
 						{
 							AtomicSequence atomicSequence = nodeInfo.atomize();

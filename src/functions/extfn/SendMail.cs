@@ -340,13 +340,13 @@ string message = arguments[1].head().getStringValue();
 			{
 				Sequence attList = arguments[3];
 				SequenceIterator it2 = attList.iterate();
-				Item x2;
+				Item attachment;
 
 				try
 				{
-					while ((x2 = it2.next()) != null)
+					while ((attachment = it2.next()) != null)
 					{
-						myEmail.addBodyPart(createAttachment(context, x2));
+						myEmail.addBodyPart(createAttachment(context, attachment));
 					}
 				}
 				catch (MessagingException e)

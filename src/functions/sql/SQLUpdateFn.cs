@@ -119,10 +119,10 @@ namespace com.weldelia.functions.sql
 				{
 					throw;
 				}
-				string str2 = new java.lang.StringBuilder().append("sql:update() failed: ").append(getMessage(sqlException)).toString();
+				string message = new java.lang.StringBuilder().append("sql:update() failed: ").append(getMessage(sqlException)).toString();
 				string errorCode = "SXSQ0004";
 				XPathContext xPathContext = context;
-				throw new XPathException(str2, errorCode, xPathContext);
+				throw new XPathException(message, errorCode, xPathContext);
 			}
 			return EmptySequence.getInstance();
 		}
