@@ -298,7 +298,7 @@ public partial class CompileXPath : SystemFunction
                 globalVarNames.add(vkey.getStringValue());
                 NodeInfo varInfo = (NodeInfo)static_variables.get(vkey);
                 String varType = varInfo.getAttributeValue("", "sType");
-                XPathVariable var = (XPathVariable)env.declareVariable(StructuredQName.fromClarkName(vkey.getStringValue()));
+                XPathVariable var = env.declareVariable(StructuredQName.fromClarkName(vkey.getStringValue()));
                 var.setRequiredType(makeType(varType));
             }
         }
@@ -306,7 +306,7 @@ public partial class CompileXPath : SystemFunction
         // can refer to them.
         StructuredQName[] errorNames = StandardNames.errorVariables;
         for (int i = 0; i < errorNames.Length; i++) {
-            StructuredQName name = (StructuredQName)errorNames[i];
+            StructuredQName name = errorNames[i];
             env.declareVariable(name);
         }
 
@@ -329,7 +329,7 @@ public partial class CompileXPath : SystemFunction
                 if (slot > slotNo) {
                     slotNo = slot;
                 }
-                XPathVariable var = (XPathVariable)env.declareVariable(StructuredQName.fromClarkName(vkey.getStringValue()));
+                XPathVariable var = env.declareVariable(StructuredQName.fromClarkName(vkey.getStringValue()));
                 var.setSlotNumber(slot);
                 var.setRequiredType(makeType(varType));
             }
@@ -383,10 +383,10 @@ public partial class CompileXPath : SystemFunction
                 }
                 AxisIterator parameters = fnode.iterateAxis(AxisInfo.CHILD, exportTest);
                 // Keys have the form "{uri}local#arity". For example, "{u}f#2" gives the name {u}f
-                // with 2 arguments. A key without '#' fails when p2[1] is read.
-                string[] p2 = java.lang.String.instancehelper_split(name, "#");
-                int nargs = java.lang.Integer.parseInt(p2[1]);
-                SymbolicName.F symbolicName = new SymbolicName.F(StructuredQName.fromClarkName(p2[0]), nargs);
+                // with 2 arguments. A key without '#' fails when parts[1] is read.
+                string[] parts = java.lang.String.instancehelper_split(name, "#");
+                int nargs = java.lang.Integer.parseInt(parts[1]);
+                SymbolicName.F symbolicName = new SymbolicName.F(StructuredQName.fromClarkName(parts[0]), nargs);
                 UserFunction function = new UserFunction();
                 function.setFunctionName( symbolicName.getComponentName() );
                 NodeInfo parsed = fnode.getParent();

@@ -12,8 +12,7 @@ namespace com.weldelia.functions.extfn
       // A clean context keeps the caller's local variables out of the prepared expression's stack
       // frame.
       XPathContextMajor xpathContextMajor = context.newCleanContext();
-      Item obj = arguments[0].head();
-      Evaluate.PreparedExpression preparedExpression = (Evaluate.PreparedExpression) ((ExternalObject) obj).getObject();
+      Evaluate.PreparedExpression preparedExpression = (Evaluate.PreparedExpression) ((ExternalObject) arguments[0].head()).getObject();
       xpathContextMajor.setOrigin(preparedExpression);
       xpathContextMajor.openStackFrame(preparedExpression.stackFrameMap);
       for (int index = 1; index < arguments.Length; ++index)
@@ -24,7 +23,7 @@ namespace com.weldelia.functions.extfn
       }
       // The caller's focus carries over.
       xpathContextMajor.setCurrentIterator(context.getCurrentIterator());
-      return (Sequence) SequenceTool.toLazySequence((SequenceIterator) preparedExpression.expression.iterate(xpathContextMajor));
+      return SequenceTool.toLazySequence(preparedExpression.expression.iterate(xpathContextMajor));
     }
   }
 }

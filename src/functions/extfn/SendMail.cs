@@ -303,7 +303,7 @@ string message = arguments[1].head().getStringValue();
 				if (keyValue.key.getStringValue().StartsWith("mail.", StringComparison.Ordinal))
 				{
 					var item = (Sequence) keyValue.value;
-					var head = (Item) item.head();
+					var head = item.head();
 					if (head != null)
 					{
 						mailproperties.setProperty(keyValue.key.getStringValue(), head.getStringValue());
@@ -340,13 +340,13 @@ string message = arguments[1].head().getStringValue();
 			{
 				Sequence attList = arguments[3];
 				SequenceIterator it2 = attList.iterate();
-				Item x2;
+				Item attachment;
 
 				try
 				{
-					while ((x2 = it2.next()) != null)
+					while ((attachment = it2.next()) != null)
 					{
-						myEmail.addBodyPart(createAttachment(context, x2));
+						myEmail.addBodyPart(createAttachment(context, attachment));
 					}
 				}
 				catch (MessagingException e)

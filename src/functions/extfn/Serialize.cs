@@ -66,15 +66,15 @@ namespace com.weldelia.functions.extfn
 					}
 					catch (XPathException ex)
 					{
-						string text2 = new java.lang.StringBuilder().append("Invalid output format name ").append(stringValue).append(". ").append(Throwable.instancehelper_getMessage(ex))
+						string message = new java.lang.StringBuilder().append("Invalid output format name ").append(stringValue).append(". ").append(Throwable.instancehelper_getMessage(ex))
 							.toString();
-						throw new XPathException(text2);
+						throw new XPathException(message);
 					}
 					Properties namedOutputProperties = ((StylesheetPackage)(object)packageData).getNamedOutputProperties(expandedQName);
 					if (namedOutputProperties == null)
 					{
-						string text3 = new java.lang.StringBuilder().append("Unknown output format ").append(stringValue).toString();
-						throw new XPathException(text3);
+						string message = new java.lang.StringBuilder().append("Unknown output format ").append(stringValue).toString();
+						throw new XPathException(message);
 					}
 					properties = new SerializationProperties(namedOutputProperties);
 				}
@@ -88,7 +88,7 @@ namespace com.weldelia.functions.extfn
 			{
 				// Any non-string argument must be an xsl:output element in the XSLT namespace;
 				// node kind 1 is element.
-				if (!(item is NodeInfo) || ((NodeInfo)(object)item).getNodeKind() != 1 || !java.lang.String.instancehelper_equals(((NodeInfo)(object)item).getURI(), "http://www.w3.org/1999/XSL/Transform") || !java.lang.String.instancehelper_equals(((NodeInfo)(object)item).getLocalPart(), "output"))
+				if (!(item is NodeInfo) || ((NodeInfo)(object)item).getNodeKind() != net.sf.saxon.type.Type.ELEMENT || !java.lang.String.instancehelper_equals(((NodeInfo)(object)item).getURI(), "http://www.w3.org/1999/XSL/Transform") || !java.lang.String.instancehelper_equals(((NodeInfo)(object)item).getLocalPart(), "output"))
 				{
 					throw new XPathException("The second argument of saxon:serialize must either be a string literal, or an xsl:output element");
 				}

@@ -80,17 +80,17 @@ namespace com.weldelia.functions.sql
 		private void init()
 		{
 			JavaExternalObjectType javaType = config.getJavaExternalObjectType(loadConnectionClass());
-			register("connect", 1, ikvm.@internal.ClassLiteral<SQLConnectFn>.Value, javaType, 16384, 0, LATE).arg(0, MapType.ANY_MAP_TYPE, 16384, null);
-			register("delete", 3, ikvm.@internal.ClassLiteral<SQLDeleteFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, BuiltInAtomicType.STRING, 16384, null);
-			register("execute", 2, ikvm.@internal.ClassLiteral<SQLExecuteFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null);
-			register("insert", 3, ikvm.@internal.ClassLiteral<SQLInsertFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, MapType.ANY_MAP_TYPE, 16384, null);
-			register("prepared-statement", 2, ikvm.@internal.ClassLiteral<SQLPreparedStatementFn>.Value, AnyItemType.getInstance(), OPT, 0, LATE).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null);
-			register("prepared-query", 2, ikvm.@internal.ClassLiteral<SQLPreparedQueryFn>.Value, AnyFunctionType.getInstance(), 16384, 0, LATE).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null);
+			register("connect", 1, ikvm.@internal.ClassLiteral<SQLConnectFn>.Value, javaType, ONE, 0, LATE).arg(0, MapType.ANY_MAP_TYPE, ONE, null);
+			register("delete", 3, ikvm.@internal.ClassLiteral<SQLDeleteFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, BuiltInAtomicType.STRING, ONE, null);
+			register("execute", 2, ikvm.@internal.ClassLiteral<SQLExecuteFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null);
+			register("insert", 3, ikvm.@internal.ClassLiteral<SQLInsertFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, MapType.ANY_MAP_TYPE, ONE, null);
+			register("prepared-statement", 2, ikvm.@internal.ClassLiteral<SQLPreparedStatementFn>.Value, AnyItemType.getInstance(), OPT, 0, LATE).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null);
+			register("prepared-query", 2, ikvm.@internal.ClassLiteral<SQLPreparedQueryFn>.Value, AnyFunctionType.getInstance(), ONE, 0, LATE).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null);
 			// "query" is registered at arity 3 and 4, both served by the same implementation
 			// class.
-			register("query", 3, ikvm.@internal.ClassLiteral<SQLQueryFn>.Value, MapType.ANY_MAP_TYPE, STAR, 0, LATE).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, BuiltInAtomicType.STRING, STAR, null);
-			register("query", 4, ikvm.@internal.ClassLiteral<SQLQueryFn>.Value, MapType.ANY_MAP_TYPE, STAR, 0, LATE).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, BuiltInAtomicType.STRING, STAR, null).arg(3, BuiltInAtomicType.STRING, 16384, null);
-			register("update", 4, ikvm.@internal.ClassLiteral<SQLUpdateFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, 16384, null).arg(1, BuiltInAtomicType.STRING, 16384, null).arg(2, BuiltInAtomicType.STRING, 16384, null).arg(3, MapType.ANY_MAP_TYPE, 16384, null);
+			register("query", 3, ikvm.@internal.ClassLiteral<SQLQueryFn>.Value, MapType.ANY_MAP_TYPE, STAR, 0, LATE).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, BuiltInAtomicType.STRING, STAR, null);
+			register("query", 4, ikvm.@internal.ClassLiteral<SQLQueryFn>.Value, MapType.ANY_MAP_TYPE, STAR, 0, LATE).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, BuiltInAtomicType.STRING, STAR, null).arg(3, BuiltInAtomicType.STRING, ONE, null);
+			register("update", 4, ikvm.@internal.ClassLiteral<SQLUpdateFn>.Value, AnyItemType.getInstance(), OPT, 0, 8704).arg(0, javaType, ONE, null).arg(1, BuiltInAtomicType.STRING, ONE, null).arg(2, BuiltInAtomicType.STRING, ONE, null).arg(3, MapType.ANY_MAP_TYPE, ONE, null);
 		}
 
 		public SQLFunctionSet()
@@ -119,9 +119,9 @@ namespace com.weldelia.functions.sql
 			while (next(rs)) {
 				DictionaryMap dictionaryMap = new DictionaryMap();
 				for (int i = 1; i <= columnCount; i++) {
-					string text = getString(rs, i);
-					string text2 = getColumnName(resultSetMetaData, i);
-					dictionaryMap.initialPut(text2, new StringValue(java.lang.CharSequence.Cast(text)));
+					string value = getString(rs, i);
+					string columnName = getColumnName(resultSetMetaData, i);
+					dictionaryMap.initialPut(columnName, new StringValue(java.lang.CharSequence.Cast(value)));
 				}
 
 				arrayList.add(dictionaryMap);
@@ -180,7 +180,7 @@ namespace com.weldelia.functions.sql
 							// Any other class name is loaded by name, and Saxon's converter
 							// produces an instance of that class from the atomic value.
 							java.lang.Class requiredClass = java.lang.Class.forName(parameterClassName, getCallerId());
-							PJConverter pJConverter = PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), 16384, requiredClass);
+							PJConverter pJConverter = PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), StaticProperty.EXACTLY_ONE, requiredClass);
 							converted = pJConverter.convert(atomicValue, requiredClass, context);
 						} catch (java.lang.ClassNotFoundException) {
 							throw new XPathException("Cannot convert value to required class " + parameterClassName);
@@ -288,49 +288,49 @@ namespace com.weldelia.functions.sql
 			return callerId;
 		}
 
-		internal static object getMetaData(object obj)
+		internal static object getMetaData(object resultSet)
 		{
 			if (getMetaDataHandle == null)
 			{
 				getMetaDataHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, object>>(INVOKE_INTERFACE, "java.sql.ResultSet", "getMetaData", "()Ljava.sql.ResultSetMetaData;", getCallerId());
 			}
-			return getMetaDataHandle.Invoke(obj);
+			return getMetaDataHandle.Invoke(resultSet);
 		}
 
-		internal static int getColumnCount(object obj)
+		internal static int getColumnCount(object metaData)
 		{
 			if (getColumnCountHandle == null)
 			{
 				getColumnCountHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int>>(INVOKE_INTERFACE, "java.sql.ResultSetMetaData", "getColumnCount", "()I", getCallerId());
 			}
-			return getColumnCountHandle.Invoke(obj);
+			return getColumnCountHandle.Invoke(metaData);
 		}
 
-		internal static bool next(object obj)
+		internal static bool next(object resultSet)
 		{
 			if (nextHandle == null)
 			{
 				nextHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, bool>>(INVOKE_INTERFACE, "java.sql.ResultSet", "next", "()Z", getCallerId());
 			}
-			return nextHandle.Invoke(obj);
+			return nextHandle.Invoke(resultSet);
 		}
 
-		internal static string getString(object obj, int i)
+		internal static string getString(object resultSet, int index)
 		{
 			if (getStringHandle == null)
 			{
 				getStringHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int, string>>(INVOKE_INTERFACE, "java.sql.ResultSet", "getString", "(I)Ljava.lang.String;", getCallerId());
 			}
-			return getStringHandle.Invoke(obj, i);
+			return getStringHandle.Invoke(resultSet, index);
 		}
 
-		internal static string getColumnName(object obj, int i)
+		internal static string getColumnName(object metaData, int index)
 		{
 			if (getColumnNameHandle == null)
 			{
 				getColumnNameHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int, string>>(INVOKE_INTERFACE, "java.sql.ResultSetMetaData", "getColumnName", "(I)Ljava.lang.String;", getCallerId());
 			}
-			return getColumnNameHandle.Invoke(obj, i);
+			return getColumnNameHandle.Invoke(metaData, index);
 		}
 
 		internal static java.lang.Class loadPreparedStatementClass()
@@ -342,13 +342,13 @@ namespace com.weldelia.functions.sql
 			return preparedStatementClassLiteral;
 		}
 
-		internal static object getParameterMetaData(object obj)
+		internal static object getParameterMetaData(object statement)
 		{
 			if (getParameterMetaDataHandle == null)
 			{
 				getParameterMetaDataHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, object>>(INVOKE_INTERFACE, "java.sql.PreparedStatement", "getParameterMetaData", "()Ljava.sql.ParameterMetaData;", getCallerId());
 			}
-			return getParameterMetaDataHandle.Invoke(obj);
+			return getParameterMetaDataHandle.Invoke(statement);
 		}
 
 		/// <summary>
@@ -363,31 +363,31 @@ namespace com.weldelia.functions.sql
 			return jdbcTypeNullHandle.Invoke();
 		}
 
-		internal static int ordinal(object obj)
+		internal static int ordinal(object jdbcType)
 		{
 			if (ordinalHandle == null)
 			{
 				ordinalHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int>>(INVOKE_VIRTUAL, "java.sql.JDBCType", "ordinal", "()I", getCallerId());
 			}
-			return ordinalHandle.Invoke(obj);
+			return ordinalHandle.Invoke(jdbcType);
 		}
 
-		internal static void setNull(object obj, int i, int j)
+		internal static void setNull(object statement, int index, int sqlType)
 		{
 			if (setNullHandle == null)
 			{
 				setNullHandle = ByteCodeHelper.DynamicBinderMemberLookup<MHV<object, int, int>>(INVOKE_INTERFACE, "java.sql.PreparedStatement", "setNull", "(II)V", getCallerId());
 			}
-			setNullHandle.Invoke(obj, i, j);
+			setNullHandle.Invoke(statement, index, sqlType);
 		}
 
-		internal static string getParameterClassName(object obj, int i)
+		internal static string getParameterClassName(object parameterMetaData, int index)
 		{
 			if (getParameterClassNameHandle == null)
 			{
 				getParameterClassNameHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int, string>>(INVOKE_INTERFACE, "java.sql.ParameterMetaData", "getParameterClassName", "(I)Ljava.lang.String;", getCallerId());
 			}
-			return getParameterClassNameHandle.Invoke(obj, i);
+			return getParameterClassNameHandle.Invoke(parameterMetaData, index);
 		}
 
 		internal static java.lang.Class loadSqlExceptionClass()
@@ -399,13 +399,13 @@ namespace com.weldelia.functions.sql
 			return sqlExceptionClassLiteral;
 		}
 
-		internal static void setString(object obj, int i, string text)
+		internal static void setString(object statement, int index, string text)
 		{
 			if (setStringHandle == null)
 			{
 				setStringHandle = ByteCodeHelper.DynamicBinderMemberLookup<MHV<object, int, string>>(INVOKE_INTERFACE, "java.sql.PreparedStatement", "setString", "(ILjava.lang.String;)V", getCallerId());
 			}
-			setStringHandle.Invoke(obj, i, text);
+			setStringHandle.Invoke(statement, index, text);
 		}
 
 		internal static object dateValueOf(string text)
@@ -417,13 +417,13 @@ namespace com.weldelia.functions.sql
 			return dateValueOfHandle.Invoke(text);
 		}
 
-		internal static void setObject(object obj, int i, object obj2)
+		internal static void setObject(object statement, int index, object value)
 		{
 			if (setObjectHandle == null)
 			{
 				setObjectHandle = ByteCodeHelper.DynamicBinderMemberLookup<MHV<object, int, object>>(INVOKE_INTERFACE, "java.sql.PreparedStatement", "setObject", "(ILjava.lang.Object;)V", getCallerId());
 			}
-			setObjectHandle.Invoke(obj, i, obj2);
+			setObjectHandle.Invoke(statement, index, value);
 		}
 
 		internal static java.lang.Class loadParameterMetaDataClass()
@@ -435,13 +435,13 @@ namespace com.weldelia.functions.sql
 			return parameterMetaDataClassLiteral;
 		}
 
-		internal static int getParameterCount(object obj)
+		internal static int getParameterCount(object parameterMetaData)
 		{
 			if (getParameterCountHandle == null)
 			{
 				getParameterCountHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int>>(INVOKE_INTERFACE, "java.sql.ParameterMetaData", "getParameterCount", "()I", getCallerId());
 			}
-			return getParameterCountHandle.Invoke(obj);
+			return getParameterCountHandle.Invoke(parameterMetaData);
 		}
 
 		internal static java.lang.Class loadConnectionClass()
