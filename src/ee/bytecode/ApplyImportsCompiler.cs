@@ -110,7 +110,7 @@ namespace com.weldelia.ee.bytecode
         generator.swap();
         generator.invokeInstanceMethod(typeof(Rule), "getPrecedence");
         generator.push(1);
-        generator.math(100 /* ISUB */, org.objectweb.asm.Type.INT_TYPE);
+        generator.math(org.objectweb.asm.commons.GeneratorAdapter.SUB, org.objectweb.asm.Type.INT_TYPE);
 
         // Find the next matching template rule in the imported precedences
         compiler.generateGetContext();

@@ -85,10 +85,10 @@ namespace com.weldelia.ee.bytecode
       generator.checkClass(ClassLiteral<NodeInfo>.Value);
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind", new Class[0]);
       LabelInfo labelInfo4 = generatedMethodInfo.newLabel("isElement");
-      // Node kind 1 is an element, and the comparison opcode 153 jumps when the two ints are
+      // Node kind 1 is an element, and the EQ comparison jumps when the two ints are
       // equal, so only elements go on to the attribute lookup.
       generator.push(1);
-      generator.ifICmp(153, labelInfo4.label());
+      generator.ifICmp(GeneratorAdapter.EQ, labelInfo4.label());
       // Any other node kind has no attributes, so it gives null, which is treated like a missing
       // attribute.
       generator.pop();
@@ -171,7 +171,7 @@ namespace com.weldelia.ee.bytecode
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind", new Class[0]);
       LabelInfo labelInfo4 = generatedMethodInfo.newLabel("isElement");
       generator.push(1);
-      generator.ifICmp(153, labelInfo4.label());
+      generator.ifICmp(GeneratorAdapter.EQ, labelInfo4.label());
       generator.pop();
       generator.pushNull();
       generator.goTo(labelInfo);

@@ -147,8 +147,8 @@ namespace com.weldelia.ee.bytecode
 		private static void floatArithmetic(global::com.weldelia.ee.bytecode.util.Generator ga, int opcode)
 		{
 			// Converts both operands to float, applies the JVM float opcode, and wraps the result
-			// in FloatValue. The opcode is the int-form base (96 add, 100 sub, 104 mul, 108 div,
-			// 112 rem). Generator.math selects the float variant. Stack from [a, b]: after the
+			// in FloatValue. The opcode is the int-form base (ADD, SUB, MUL, DIV,
+			// REM). Generator.math selects the float variant. Stack from [a, b]: after the
 			// first conversion it is [a, fb], after the swap [fb, a], then [fb, fa], and the final
 			// swap gives [fa, fb], so non-commutative operators see the operands in source order.
 			ga.checkClass(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.value.NumericValue>.Value);
@@ -414,12 +414,12 @@ namespace com.weldelia.ee.bytecode
 				global::com.weldelia.ee.bytecode.util.LabelInfo notNeg = generatedMethodInfo.newLabel("notNeg");
 				ga.loadLocal(firstOperand);
 				ga.instanceOf(global::org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.value.IntegerValue>.Value));
-				// Opcode 153 is IFEQ. A false instanceof result sends control to the BigDecimal
+				// A false instanceof result sends control to the BigDecimal
 				// path.
-				ga.ifZCmp(153, notInstance.label());
+				ga.ifZCmp(global::org.objectweb.asm.commons.GeneratorAdapter.EQ, notInstance.label());
 				ga.loadLocal(secondOperand);
 				ga.instanceOf(global::org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.value.IntegerValue>.Value));
-				ga.ifZCmp(153, notInstance.label());
+				ga.ifZCmp(global::org.objectweb.asm.commons.GeneratorAdapter.EQ, notInstance.label());
 				ga.loadLocal(firstOperand);
 				ga.checkClass(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.value.IntegerValue>.Value);
 				ga.loadLocal(secondOperand);
@@ -440,9 +440,9 @@ namespace com.weldelia.ee.bytecode
 				// for the division.
 				ga.dup();
 				ga.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::java.math.BigDecimal>.Value, "signum", new global::java.lang.Class[0]);
-				// Opcode 154 is IFNE, so any non-zero divisor, positive or negative, continues to
+				// With NE any non-zero divisor, positive or negative, continues to
 				// the division. Only zero falls through to the FOAR0001 error.
-				ga.ifZCmp(154, notNeg.label());
+				ga.ifZCmp(global::org.objectweb.asm.commons.GeneratorAdapter.NE, notNeg.label());
 				this.compiler.generateDynamicError("Integer division by zero", "FOAR0001", locator, true);
 				ga.goTo(endCalc);
 				generatedMethodInfo.placeLabel(notNeg);
@@ -512,10 +512,10 @@ namespace com.weldelia.ee.bytecode
 				global::com.weldelia.ee.bytecode.util.LabelInfo notZero = generatedMethodInfo.newLabel("notZero");
 				ga.loadLocal(firstOperand);
 				ga.instanceOf(global::org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.value.IntegerValue>.Value));
-				ga.ifZCmp(153, notInstance.label());
+				ga.ifZCmp(global::org.objectweb.asm.commons.GeneratorAdapter.EQ, notInstance.label());
 				ga.loadLocal(secondOperand);
 				ga.instanceOf(global::org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.value.IntegerValue>.Value));
-				ga.ifZCmp(153, notInstance.label());
+				ga.ifZCmp(global::org.objectweb.asm.commons.GeneratorAdapter.EQ, notInstance.label());
 				ga.loadLocal(firstOperand);
 				ga.checkClass(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.value.IntegerValue>.Value);
 				ga.loadLocal(secondOperand);
@@ -567,7 +567,7 @@ namespace com.weldelia.ee.bytecode
 				});
 				// If compareTo returns non-zero, the divisor was not zero and the failure has
 				// another cause. That exception is rethrown unchanged.
-				ga.ifZCmp(154, notZero.label());
+				ga.ifZCmp(global::org.objectweb.asm.commons.GeneratorAdapter.NE, notZero.label());
 				// A zero divisor is reported as FOAR0001 instead of surfacing the raw
 				// ArithmeticException.
 				this.compiler.generateDynamicError("Decimal modulo zero", "FOAR0001", locator, false);
@@ -628,9 +628,9 @@ namespace com.weldelia.ee.bytecode
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
 				global::com.weldelia.ee.bytecode.ExpressionCompiler.visitAnnotation(this.compiler, "DoubleDivDoubleCalculator-0");
-				// Opcode 108 selects division. For doubles, division by zero yields infinity or
+				// For doubles, division by zero yields infinity or
 				// NaN, not an error.
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, 108);
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.DIV);
 			}
 		}
 		
@@ -648,7 +648,7 @@ namespace com.weldelia.ee.bytecode
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
 				global::com.weldelia.ee.bytecode.ExpressionCompiler.visitAnnotation(this.compiler, "DoubleMinusDoubleCalculator-0");
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, 100);
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.SUB);
 			}
 		}
 		
@@ -666,8 +666,8 @@ namespace com.weldelia.ee.bytecode
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
 				global::com.weldelia.ee.bytecode.ExpressionCompiler.visitAnnotation(this.compiler, "DoubleModDoubleCalculator-0");
-				// Opcode 112 selects the JVM remainder, whose sign follows the dividend.
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, 112);
+				// REM selects the JVM remainder, whose sign follows the dividend.
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.REM);
 			}
 		}
 		
@@ -685,7 +685,7 @@ namespace com.weldelia.ee.bytecode
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
 				global::com.weldelia.ee.bytecode.ExpressionCompiler.visitAnnotation(this.compiler, "DoublePlusDoubleCalculator-0");
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, 96);
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.ADD);
 			}
 		}
 		
@@ -703,7 +703,7 @@ namespace com.weldelia.ee.bytecode
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
 				global::com.weldelia.ee.bytecode.ExpressionCompiler.visitAnnotation(this.compiler, "DoubleTimesDoubleCalculator-0");
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, 104);
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.doubleArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.MUL);
 			}
 		}
 		
@@ -720,7 +720,7 @@ namespace com.weldelia.ee.bytecode
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
 				// Float division by zero is not checked here and follows JVM float rules.
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, 108);
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.DIV);
 			}
 		}
 		
@@ -776,11 +776,11 @@ namespace com.weldelia.ee.bytecode
 				int secondFloat = generatedMethodInfo.allocateLocal(global::java.lang.Float.TYPE);
 				ga.storeLocal(secondFloat);
 				ga.loadLocal(secondFloat);
-				// Opcode 154 means not-equal, so only a divisor equal to zero falls into the
+				// With NE only a divisor equal to zero falls into the
 				// error. A NaN divisor compares unequal and is caught by the later NaN test.
 				// Negative zero compares equal to zero.
 				ga.push(0f);
-				ga.ifCmp(global::org.objectweb.asm.Type.getType(global::java.lang.Float.TYPE), 154, notZero.label());
+				ga.ifCmp(global::org.objectweb.asm.Type.getType(global::java.lang.Float.TYPE), global::org.objectweb.asm.commons.GeneratorAdapter.NE, notZero.label());
 				this.compiler.generateDynamicError("Integer division by zero", "FOAR0001", locator, false);
 				ga.goTo(end.label());
 				generatedMethodInfo.placeLabel(notZero);
@@ -820,7 +820,7 @@ namespace com.weldelia.ee.bytecode
 				ga.dup();
 				ga.loadLocal(firstFloat);
 				ga.loadLocal(secondFloat);
-				ga.math(108, global::org.objectweb.asm.Type.FLOAT_TYPE);
+				ga.math(global::org.objectweb.asm.commons.GeneratorAdapter.DIV, global::org.objectweb.asm.Type.FLOAT_TYPE);
 				ga.invokeConstructor(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.value.FloatValue>.Value, new global::java.lang.Class[]
 				{
 					global::java.lang.Float.TYPE
@@ -859,7 +859,7 @@ namespace com.weldelia.ee.bytecode
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, 100);
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.SUB);
 			}
 		}
 		
@@ -876,8 +876,8 @@ namespace com.weldelia.ee.bytecode
 			[LineNumberTable(new byte[] { 160, 157, 106 })]
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
-				// Opcode 112 is the JVM float remainder, whose sign follows the dividend.
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, 112);
+				// REM is the JVM float remainder, whose sign follows the dividend.
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.REM);
 			}
 		}
 		
@@ -894,7 +894,7 @@ namespace com.weldelia.ee.bytecode
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, 96);
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.ADD);
 			}
 		}
 		
@@ -911,7 +911,7 @@ namespace com.weldelia.ee.bytecode
 			[LineNumberTable(new byte[] { 160, 139, 106 })]
 			public override void compute(global::com.weldelia.ee.bytecode.util.Generator ga, global::javax.xml.transform.SourceLocator locator)
 			{
-				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, 104);
+				global::com.weldelia.ee.bytecode.CalculatorCompiler.floatArithmetic(ga, global::org.objectweb.asm.commons.GeneratorAdapter.MUL);
 			}
 		}
 		

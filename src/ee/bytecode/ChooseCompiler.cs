@@ -45,9 +45,9 @@ namespace com.weldelia.ee.bytecode {
                     notTrue = currentMethod.newLabel(new java.lang.StringBuilder().append("notTrue")
                                     .append(i).toString());
                     compiler.compileToBoolean(condition);
-                    // Opcode 153 is the JVM IFEQ instruction, so the branch is taken when the
+                    // With EQ the branch is taken when the
                     // condition compiled to 0 (false).
-                    generator.ifZCmp(153, notTrue.label());
+                    generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notTrue.label());
                 }
                 ExpressionCompiler.visitAnnotation(compiler, new java.lang.StringBuilder().append("when ")
                                 .append(condition.toString()).toString());
@@ -151,7 +151,7 @@ namespace com.weldelia.ee.bytecode {
                     notTrue = currentMethod.newLabel(new java.lang.StringBuilder().append("notTrue")
                                     .append(i).toString());
                     compiler.compileToBoolean(condition);
-                    generator.ifZCmp(153, notTrue.label());
+                    generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notTrue.label());
                 }
                 compiler.compileToBoolean(choose.getAction(i));
                 generator.goTo(endChoose);
@@ -194,7 +194,7 @@ namespace com.weldelia.ee.bytecode {
                     notTrue = currentMethod.newLabel(new java.lang.StringBuilder().append("notTrue")
                                     .append(i).toString());
                     compiler.compileToBoolean(condition);
-                    generator.ifZCmp(153, notTrue.label());
+                    generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notTrue.label());
                 }
                 compiler.compileToPrimitive(choose.getAction(i), requiredClass, onEmpty);
                 generator.goTo(endChoose);
@@ -234,7 +234,7 @@ namespace com.weldelia.ee.bytecode {
                     notTrue = currentMethod.newLabel(new java.lang.StringBuilder().append("notTrue")
                                     .append(i).toString());
                     compiler.compileToBoolean(condition);
-                    generator.ifZCmp(153, notTrue.label());
+                    generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notTrue.label());
                 }
                 compiler.compileToPush(choose.getAction(i));
                 generator.goTo(endChoose);

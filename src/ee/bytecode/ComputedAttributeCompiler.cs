@@ -82,10 +82,10 @@ namespace com.weldelia.ee.bytecode
 				local);
 			generator.loadLocal(local);
 			// When the name's fingerprint equals 388, the value is whitespace-collapsed before
-			// being pushed. The 154 mode jumps past the collapse when the fingerprint differs.
+			// being pushed. The NE mode jumps past the collapse when the fingerprint differs.
 			generator.invokeInstanceMethod(ClassLiteral<NodeName>.Value, "getFingerprint", new Class[0]);
 			generator.push(388);
-			generator.ifICmp(154, label.label());
+			generator.ifICmp(GeneratorAdapter.NE, label.label());
 			generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "collapseWhitespace", new Class[]
 			                                                                                    {
 				                                                                                    ClassLiteral<CharSequence>.Value
@@ -344,12 +344,12 @@ namespace com.weldelia.ee.bytecode
 				                                                                      });
 				generator.ifFalse(label9);
 				// A QName whose local name is xmlns is rejected only when it has no namespace. The
-				// value 154 is the ASM not-equal comparison mode, so a non-zero URI length skips
+				// NE mode, the ASM not-equal comparison, lets a non-zero URI length skips
 				// the error.
 				generator.loadLocal(local2);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(154, label9.label());
+				generator.ifICmp(GeneratorAdapter.NE, label9.label());
 				compiler.generateDynamicError("Invalid attribute name: xmlns", "XQDY0044",
 					computedAttribute.getLocation(), false);
 				generator.goTo(label6);
@@ -357,7 +357,7 @@ namespace com.weldelia.ee.bytecode
 				generator.loadLocal(local2);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(154, label10.label());
+				generator.ifICmp(GeneratorAdapter.NE, label10.label());
 				// With an empty URI, the QNameValue still on the stack is popped and the prefix is
 				// forced to "", because an attribute in no namespace carries no prefix.
 				generator.pop();
@@ -371,7 +371,7 @@ namespace com.weldelia.ee.bytecode
 				generator.loadLocal(local3);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(154, label11.label());
+				generator.ifICmp(GeneratorAdapter.NE, label11.label());
 				// A QName with a URI but no prefix gets a prefix suggested by the name pool, with
 				// "ns0" as the fallback when the pool has none.
 				compiler.generateGetContext();
@@ -394,7 +394,7 @@ namespace com.weldelia.ee.bytecode
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				// The two equals results are compared with mode 153, the ASM equal mode. The check
+				// The two equals results are compared with the ASM equal mode. The check
 				// passes when "is the XML namespace" and "prefix is xml" agree, and any mismatch
 				// throws the exception built by makeXmlNamespaceException.
 				generator.push("xml");
@@ -403,7 +403,7 @@ namespace com.weldelia.ee.bytecode
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifCmp(Type.getType(Boolean.TYPE), 153, label13.label());
+				generator.ifCmp(Type.getType(Boolean.TYPE), GeneratorAdapter.EQ, label13.label());
 				generator.loadLocal(local3);
 				generator.loadLocal(local2);
 				generator.push(computedAttribute.isXSLT());
@@ -465,7 +465,7 @@ namespace com.weldelia.ee.bytecode
 				generator.loadLocal(local3);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(154, label14.label());
+				generator.ifICmp(GeneratorAdapter.NE, label14.label());
 				generator.push("");
 				generator.storeLocal(local2);
 				method.placeLabel(label14);
@@ -535,7 +535,7 @@ namespace com.weldelia.ee.bytecode
 				generator.push(0);
 				// An empty namespace URI forces an empty prefix, so that a prefix from the lexical
 				// name is dropped for a no-namespace attribute.
-				generator.ifCmp(Type.getType(Integer.TYPE), 154, label15.label());
+				generator.ifCmp(Type.getType(Integer.TYPE), GeneratorAdapter.NE, label15.label());
 				generator.push("");
 				generator.storeLocal(local3);
 				generator.goTo(label7);
@@ -545,7 +545,7 @@ namespace com.weldelia.ee.bytecode
 				// A non-zero prefix length, tested with the not-equal mode, keeps the existing
 				// prefix. Only an empty prefix with a non-empty URI takes a name-pool suggestion,
 				// falling back to "ns0".
-				generator.ifZCmp(154, label7.label());
+				generator.ifZCmp(GeneratorAdapter.NE, label7.label());
 				ExpressionCompiler.allocateStatic(compiler, compiler.getConfiguration().getNamePool());
 				generator.loadLocal(local2);
 				generator.invokeInstanceMethod(ClassLiteral<NamePool>.Value, "suggestPrefixForURI", new Class[]

@@ -354,8 +354,8 @@ namespace com.weldelia.ee.bytecode
                 currentGenerator.ifNull(labelInfo.label());
                 currentGenerator.loadLocal(local);
                 currentGenerator.instanceOf(org.objectweb.asm.Type.getType(ClassLiteral<NodeInfo>.Value));
-                // Opcode 154 is IFNE: the branch to copyNode is taken when instanceof yields true.
-                currentGenerator.ifZCmp(154, labelInfo2.label());
+                // With NE the branch to copyNode is taken when instanceof yields true.
+                currentGenerator.ifZCmp(GeneratorAdapter.NE, labelInfo2.label());
                 CopyCompiler.compileCopyNonNode(compiler, expr, local);
                 currentGenerator.goTo(labelInfo);
                 currentMethod.placeLabel(labelInfo2);

@@ -160,9 +160,9 @@ namespace com.weldelia.ee.bytecode
                         bLab = methodref.newLabel("notString_compileStringCheck2");
                         gen.loadLocal(itemSlot);
                         gen.instanceOf(org.objectweb.asm.Type.getType(ClassLiteral<StringValue>.Value));
-                        // JVM opcode 153 is IFEQ: a zero result from instanceof, meaning the item
+                        // With EQ a zero result from instanceof, meaning the item
                         // is not a StringValue, jumps past the string test.
-                        gen.ifZCmp(153, bLab.label());
+                        gen.ifZCmp(GeneratorAdapter.EQ, bLab.label());
                         break;
                 }
                 gen.loadLocal(itemSlot);
@@ -275,7 +275,7 @@ namespace com.weldelia.ee.bytecode
                                 // ISUB turns the one-based literal position into a zero-based
                                 // index. For example, a literal 1 reads itemAt(0) of the memo
                                 // closure.
-                                gen.math(100, org.objectweb.asm.Type.INT_TYPE);
+                                gen.math(GeneratorAdapter.SUB, org.objectweb.asm.Type.INT_TYPE);
                                 gen.invokeInstanceMethod(ClassLiteral<MemoClosure>.Value, "itemAt", java.lang.Integer.TYPE);
                                 gen.dup();
                                 LabelInfo memoNullLab = methodref.newLabel("nullItem1_FilterExpr");
@@ -290,7 +290,7 @@ namespace com.weldelia.ee.bytecode
                                 gen.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "materialize", new java.lang.Class[0]);
                                 gen.loadLocal(posSlot);
                                 gen.push(1);
-                                gen.math(100, org.objectweb.asm.Type.INT_TYPE);
+                                gen.math(GeneratorAdapter.SUB, org.objectweb.asm.Type.INT_TYPE);
                                 gen.invokeInstanceMethod(ClassLiteral<GroundedValue>.Value, "itemAt", java.lang.Integer.TYPE);
                                 gen.dup();
                                 // itemAt returns null when the position lies beyond the end of the
@@ -316,7 +316,7 @@ namespace com.weldelia.ee.bytecode
                                 gen.invokeInstanceMethod(ClassLiteral<GroundedIterator>.Value, "materialize", new java.lang.Class[0]);
                                 gen.loadLocal(posSlot);
                                 gen.push(1);
-                                gen.math(100, org.objectweb.asm.Type.INT_TYPE);
+                                gen.math(GeneratorAdapter.SUB, org.objectweb.asm.Type.INT_TYPE);
                                 gen.invokeInstanceMethod(ClassLiteral<GroundedValue>.Value, "itemAt", java.lang.Integer.TYPE);
                                 gen.dup();
                                 LabelInfo emptyItemCheck = methodref.newLabel("gitemNullCheck_FilerExpr");
@@ -463,10 +463,10 @@ namespace com.weldelia.ee.bytecode
                     gen.invokeInstanceMethod(ClassLiteral<NumericValue>.Value, "asSubscript", new java.lang.Class[0]);
                     gen.storeLocal(posSlot);
                     gen.loadLocal(posSlot);
-                    // JVM opcode 158 is IFLE, so a subscript of zero or less goes to the empty
+                    // With LE a subscript of zero or less goes to the empty
                     // iterator. This covers positions such as 0 and -2, and any value asSubscript
                     // reports as unusable; only positive subscripts reach itemAt.
-                    gen.ifZCmp(158, emptyIterLab.label());
+                    gen.ifZCmp(GeneratorAdapter.LE, emptyIterLab.label());
                     if (selectEx is VariableReference)
                     {
                         VariableReferenceCompiler.genEvaluateVariable(compiler, gen, (VariableReference)selectEx);
@@ -476,10 +476,10 @@ namespace com.weldelia.ee.bytecode
                         gen.checkClass(ClassLiteral<MemoClosure>.Value);
                         gen.loadLocal(posSlot);
                         gen.push(1);
-                        // JVM opcode 100 is ISUB, so position minus 1 converts the one-based
+                        // Position minus 1 converts the one-based
                         // filter position to the zero-based index that itemAt takes. For example,
                         // [3] reads item index 2.
-                        gen.math(100, org.objectweb.asm.Type.INT_TYPE);
+                        gen.math(GeneratorAdapter.SUB, org.objectweb.asm.Type.INT_TYPE);
                         gen.invokeStaticMethod(ClassLiteral<SequenceTool>.Value, "itemAt", ClassLiteral<Sequence>.Value, java.lang.Integer.TYPE);
                         gen.dup();
                         LabelInfo emptyItemChkLab = methodref.newLabel("itemNullCheck_FilerExpr");
@@ -496,7 +496,7 @@ namespace com.weldelia.ee.bytecode
                         gen.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "materialize", new java.lang.Class[0]);
                         gen.loadLocal(posSlot);
                         gen.push(1);
-                        gen.math(100, org.objectweb.asm.Type.INT_TYPE);
+                        gen.math(GeneratorAdapter.SUB, org.objectweb.asm.Type.INT_TYPE);
                         gen.invokeInstanceMethod(ClassLiteral<GroundedValue>.Value, "itemAt", java.lang.Integer.TYPE);
                         gen.dup();
                         LabelInfo emptyItemLab = methodref.newLabel("itemIsNull");
@@ -512,7 +512,7 @@ namespace com.weldelia.ee.bytecode
                         ExpressionCompiler.allocateStatic(compiler, ((Literal)selectEx).getValue());
                         gen.loadLocal(posSlot);
                         gen.push(1);
-                        gen.math(100, org.objectweb.asm.Type.INT_TYPE);
+                        gen.math(GeneratorAdapter.SUB, org.objectweb.asm.Type.INT_TYPE);
                         gen.invokeInstanceMethod(ClassLiteral<GroundedValue>.Value, "itemAt", java.lang.Integer.TYPE);
                         gen.dup();
                         LabelInfo emptyItemChkLab = methodref.newLabel("itemNullCheck2_FilerExpr");
@@ -529,19 +529,19 @@ namespace com.weldelia.ee.bytecode
                         gen.dup();
                         gen.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "getProperties", new java.lang.Class[0]);
                         gen.push(1);
-                        // JVM opcode 126 is IAND: the iterator's property bits are masked with 1,
-                        // and opcode 153 (IFEQ) below branches to the general path when that bit
+                        // The iterator's property bits are masked with 1,
+                        // and EQ below branches to the general path when that bit
                         // is clear. The cast to GroundedIterator that follows relies on this bit
                         // being set only by grounded iterators.
-                        gen.math(126, org.objectweb.asm.Type.INT_TYPE);
+                        gen.math(GeneratorAdapter.AND, org.objectweb.asm.Type.INT_TYPE);
                         LabelInfo notGroundedItemLab = methodref.newLabel("notGrounded");
-                        gen.ifZCmp(153, notGroundedItemLab.label());
+                        gen.ifZCmp(GeneratorAdapter.EQ, notGroundedItemLab.label());
                         gen.checkClass(ClassLiteral<GroundedIterator>.Value);
                         gen.invokeInstanceMethod(ClassLiteral<GroundedIterator>.Value, "materialize", new java.lang.Class[0]);
                         gen.checkClass(ClassLiteral<GroundedValue>.Value);
                         gen.loadLocal(posSlot);
                         gen.push(1);
-                        gen.math(100, org.objectweb.asm.Type.INT_TYPE);
+                        gen.math(GeneratorAdapter.SUB, org.objectweb.asm.Type.INT_TYPE);
                         gen.invokeInstanceMethod(ClassLiteral<GroundedValue>.Value, "itemAt", java.lang.Integer.TYPE);
                         gen.dup();
                         LabelInfo emptyItemChkLab = methodref.newLabel("itemNullCheck3_FilerExpr");
@@ -882,10 +882,10 @@ namespace com.weldelia.ee.bytecode
                         // not known to be definitely Boolean
                         bLab = new Label();
                         gen.loadLocal(itemSlot);
-                        // instanceof leaves 1 or 0 on the stack. Opcode 153 (IFEQ) jumps on 0,
+                        // instanceof leaves 1 or 0 on the stack. EQ jumps on 0,
                         // which means the item is not a BooleanValue.
                         gen.instanceOf(org.objectweb.asm.Type.getType(ClassLiteral<BooleanValue>.Value));// push true if instance of Booleanvalue
-                        gen.ifZCmp(153, bLab);
+                        gen.ifZCmp(GeneratorAdapter.EQ, bLab);
                         break;
                 }
                 gen.loadLocal(itemSlot);
@@ -944,7 +944,7 @@ namespace com.weldelia.ee.bytecode
                     gen.checkClass(ClassLiteral<AtomicValue>.Value);
                     gen.invokeInstanceMethod(ClassLiteral<AtomicValue>.Value, "isNaN", new java.lang.Class[0]);
                     Label nan = new Label();
-                    gen.ifZCmp(153, nan);
+                    gen.ifZCmp(GeneratorAdapter.EQ, nan);
                     gen.goTo(failLab);
                     gen.mark(nan);
                 }
@@ -959,7 +959,7 @@ namespace com.weldelia.ee.bytecode
                 gen.cast(org.objectweb.asm.Type.INT_TYPE, org.objectweb.asm.Type.LONG_TYPE);
                 gen.invokeInstanceMethod(ClassLiteral<NumericValue>.Value, "compareTo", java.lang.Long.TYPE);
                 // compare these two
-                gen.ifZCmp(153, isZeroLab.label());
+                gen.ifZCmp(GeneratorAdapter.EQ, isZeroLab.label());
                 gen.push(false);
                 gen.storeLocal(booleanSlot);
                 gen.goTo(failLab);
@@ -999,7 +999,7 @@ namespace com.weldelia.ee.bytecode
                         notStringLab = new Label();
                         gen.loadLocal(itemSlot);
                         gen.instanceOf(org.objectweb.asm.Type.getType(ClassLiteral<StringValue>.Value));
-                        gen.ifZCmp(153, notStringLab);
+                        gen.ifZCmp(GeneratorAdapter.EQ, notStringLab);
                         break;
                 }
                 gen.loadLocal(itemSlot);
@@ -1045,7 +1045,7 @@ namespace com.weldelia.ee.bytecode
                 gen.instanceOf(org.objectweb.asm.Type.getType(ClassLiteral<NodeInfo>.Value));
                 // IFEQ jumps when the item is not a NodeInfo. That type has no effective boolean
                 // value here, so the jump goes to the caller's failure label.
-                gen.ifZCmp(153, boolfalseLab.label());
+                gen.ifZCmp(GeneratorAdapter.EQ, boolfalseLab.label());
                 gen.push(true);
                 gen.storeLocal(booleanSlot);
                 gen.goTo(endLab);

@@ -110,9 +110,9 @@ namespace com.weldelia.ee.bytecode
 			generator.checkClass(ClassLiteral<SearchableValue>.Value);
 			generator.invokeInstanceMethod(ClassLiteral<SearchableValue>.Value, "getLength");
 			generator.push(0);
-			// Opcode 154 is IFNE, so a non-zero length jumps ahead; a zero-length value yields an
+			// With NE a non-zero length jumps ahead; a zero-length value yields an
 			// empty iterator instead of a search.
-			generator.ifICmp(154, nonZero.label());
+			generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.NE, nonZero.label());
 			generator.invokeStaticMethod(ClassLiteral<net.sf.saxon.tree.iter.EmptyIterator>.Value, "getInstance");
 			generator.goTo(end);
 			gen.placeLabel(nonZero);

@@ -107,19 +107,19 @@ namespace com.weldelia.ee.bytecode
 				if (!subsumesOperand) {
 					if (matchAnyNode) {
 						gen.instanceOf(Type.getType(ClassLiteral<net.sf.saxon.om.NodeInfo>.Value));
-						// Opcode 153 is IFEQ: a failed instanceof jumps to the exit that closes
+						// A failed instanceof jumps to the exit that closes
 						// the iterator, since the scan stopped early.
-						gen.ifZCmp(153, closeAndReturnFalse.label());
+						gen.ifZCmp(GeneratorAdapter.EQ, closeAndReturnFalse.label());
 					}
 					else {
 						if (matchAnyAtomic) {
 							gen.instanceOf(Type.getType(ClassLiteral<net.sf.saxon.value.AtomicValue>.Value));
-							gen.ifZCmp(153, closeAndReturnFalse.label());
+							gen.ifZCmp(GeneratorAdapter.EQ, closeAndReturnFalse.label());
 						}
 						else {
 							if (matchAnyFunction) {
 								gen.instanceOf(Type.getType(ClassLiteral<net.sf.saxon.om.Function>.Value));
-								gen.ifZCmp(153, closeAndReturnFalse.label());
+								gen.ifZCmp(GeneratorAdapter.EQ, closeAndReturnFalse.label());
 							}
 							else {
 								if (matchSeqType) {
@@ -129,7 +129,7 @@ namespace com.weldelia.ee.bytecode
 									gen.swap();
 									ExpressionCompiler.allocateStatic(compiler, th);
 									gen.invokeInstanceMethod(ClassLiteral<ItemType>.Value, "matches", ClassLiteral<net.sf.saxon.om.Item>.Value, ClassLiteral<TypeHierarchy>.Value);
-									gen.ifZCmp(153, closeAndReturnFalse.label());
+									gen.ifZCmp(GeneratorAdapter.EQ, closeAndReturnFalse.label());
 								}
 							}
 						}
@@ -139,9 +139,9 @@ namespace com.weldelia.ee.bytecode
 					gen.iinc(itemCounter, 1);
 					if (!net.sf.saxon.value.Cardinality.allowsMany(operandCard)) {
 						gen.loadLocal(itemCounter);
-						// Opcode 157 is IFGT: when at most one item is allowed, a counter above 0
+						// When at most one item is allowed, a counter above 0
 						// means a second item was seen, so the test fails.
-						gen.ifZCmp(157, closeAndReturnFalse.label());
+						gen.ifZCmp(GeneratorAdapter.GT, closeAndReturnFalse.label());
 					}
 				}
 				gen.goTo(loop);
@@ -150,11 +150,11 @@ namespace com.weldelia.ee.bytecode
 					// Discards the duplicated null left by the end-of-sequence test.
 					gen.pop();
 				}
-				// Opcode 155 is IFLT: a counter still at -1 means no items, which fails when the
+				// A counter still at -1 means no items, which fails when the
 				// required cardinality excludes empty.
 				if (!subsumesCardinality && !net.sf.saxon.value.Cardinality.allowsZero(operandCard)) {
 					gen.loadLocal(itemCounter);
-					gen.ifZCmp(155, falseLabel.label());
+					gen.ifZCmp(GeneratorAdapter.LT, falseLabel.label());
 				}
 				method.placeLabel(trueLabel);
 				gen.push(true);
@@ -190,17 +190,17 @@ namespace com.weldelia.ee.bytecode
 				else {
 					if (matchAnyNode) {
 						gen.instanceOf(Type.getType(ClassLiteral<net.sf.saxon.om.NodeInfo>.Value));
-						gen.ifZCmp(153, falseLabel.label());
+						gen.ifZCmp(GeneratorAdapter.EQ, falseLabel.label());
 					}
 					else {
 						if (matchAnyAtomic) {
 							gen.instanceOf(Type.getType(ClassLiteral<net.sf.saxon.value.AtomicValue>.Value));
-							gen.ifZCmp(153, falseLabel.label());
+							gen.ifZCmp(GeneratorAdapter.EQ, falseLabel.label());
 						}
 						else {
 							if (matchAnyFunction) {
 								gen.instanceOf(Type.getType(ClassLiteral<net.sf.saxon.om.Function>.Value));
-								gen.ifZCmp(153, falseLabel.label());
+								gen.ifZCmp(GeneratorAdapter.EQ, falseLabel.label());
 							}
 							else {
 								if (matchSeqType) {
@@ -208,7 +208,7 @@ namespace com.weldelia.ee.bytecode
 									gen.swap();
 									ExpressionCompiler.allocateStatic(compiler, th);
 									gen.invokeInstanceMethod(ClassLiteral<ItemType>.Value, "matches", ClassLiteral<net.sf.saxon.om.Item>.Value, ClassLiteral<TypeHierarchy>.Value);
-									gen.ifZCmp(153, falseLabel.label());
+									gen.ifZCmp(GeneratorAdapter.EQ, falseLabel.label());
 								}
 							}
 						}

@@ -191,8 +191,8 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 				ClassLiteral<object>.Value
 			});
 			LabelInfo labelInfo6 = currentMethod.newLabel("IRTgeMin");
-			// Opcode 156 is IFGE: continue when value >= min, otherwise try the next item.
-			currentGenerator.ifZCmp(156, labelInfo6.label());
+			// Continue when value >= min, otherwise try the next item.
+			currentGenerator.ifZCmp(GeneratorAdapter.GE, labelInfo6.label());
 			currentGenerator.goTo(labelInfo);
 			currentMethod.placeLabel(labelInfo6);
 			currentGenerator.loadLocal(localVariableIndex);
@@ -204,8 +204,8 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 				ClassLiteral<object>.Value
 			});
 			LabelInfo labelInfo7 = currentMethod.newLabel("IRTleMax");
-			// Opcode 158 is IFLE: value <= max makes the result true.
-			currentGenerator.ifZCmp(158, labelInfo7.label());
+			// Value <= max makes the result true.
+			currentGenerator.ifZCmp(GeneratorAdapter.LE, labelInfo7.label());
 			currentGenerator.goTo(labelInfo);
 			currentMethod.placeLabel(labelInfo7);
 			currentGenerator.push(true);

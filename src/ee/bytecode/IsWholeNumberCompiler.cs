@@ -99,7 +99,7 @@ namespace com.weldelia.ee.bytecode
 				{
 					java.lang.Double.TYPE
 				});
-				generator.ifCmp(Type.DOUBLE_TYPE, 154, returnFalse.label());
+				generator.ifCmp(Type.DOUBLE_TYPE, org.objectweb.asm.commons.GeneratorAdapter.NE, returnFalse.label());
 				generator.invokeStaticMethod(ClassLiteral<Double>.Value, "isInfinite", new Class[]
 				{
 					java.lang.Double.TYPE
@@ -115,7 +115,7 @@ namespace com.weldelia.ee.bytecode
 				{
 					java.lang.Double.TYPE
 				});
-				generator.ifCmp(Type.DOUBLE_TYPE, 154, returnFalse.label());
+				generator.ifCmp(Type.DOUBLE_TYPE, org.objectweb.asm.commons.GeneratorAdapter.NE, returnFalse.label());
 				generator.invokeStaticMethod(ClassLiteral<Double>.Value, "isInfinite", new Class[]
 				{
 					java.lang.Double.TYPE

@@ -116,10 +116,10 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.iter;using com
 				generator.swap();
 				generator.instanceOf(Type.getType(ClassLiteral<UntypedAtomicValue>.Value));
 				generator.not();
-				// Opcode 153 is IF_ICMPEQ: with both flags equal the item passes, so a
+				// With both flags equal the item passes, so a
 				// non-StringValue untypedAtomic (0, 0) would pass as well; other combinations go
 				// to the error.
-				generator.ifICmp(153, okLabel.label());
+				generator.ifICmp(GeneratorAdapter.EQ, okLabel.label());
 				generator.goTo(errorLabel);
 			}
 			else if (requiredType.Equals(NumericType.getInstance()))

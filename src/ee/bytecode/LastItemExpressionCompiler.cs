@@ -48,9 +48,9 @@ namespace com.weldelia.ee.bytecode
 			LabelInfo labelInfo2 = currentMethod.newLabel("endLast");
 			currentGenerator.loadLocal(iterVarIndex);
 			currentGenerator.instanceOf(Type.getType(ClassLiteral<net.sf.saxon.tree.iter.ReversibleIterator>.Value));
-			// Opcode 153 is IFEQ: an instanceof result of 0 means the iterator is not reversible,
+			// An instanceof result of 0 means the iterator is not reversible,
 			// so control goes to the forward scan.
-			currentGenerator.ifZCmp(153, labelInfo.label());
+			currentGenerator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, labelInfo.label());
 			currentGenerator.loadLocal(iterVarIndex);
 			currentGenerator.checkClass(ClassLiteral<net.sf.saxon.tree.iter.ReversibleIterator>.Value);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.tree.iter.ReversibleIterator>.Value, "getReverseIterator", new java.lang.Class[0]);

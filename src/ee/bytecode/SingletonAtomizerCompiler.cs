@@ -72,10 +72,10 @@ namespace com.weldelia.ee.bytecode
 				{
 					LabelInfo labelInfo3 = currentMethod.newLabel("notEmpty");
 					currentGenerator.dup();
-					// Opcode 154 is IFNE, so a non-zero length goes on to the singleton check. A
+					// With NE a non-zero length goes on to the singleton check. A
 					// zero length drops the length and the sequence and jumps to the empty
 					// handling with null on the stack.
-					currentGenerator.ifZCmp(154, labelInfo3.label());
+					currentGenerator.ifZCmp(GeneratorAdapter.NE, labelInfo3.label());
 					currentGenerator.pop();
 					currentGenerator.pop();
 					currentGenerator.pushNull();
@@ -84,9 +84,9 @@ namespace com.weldelia.ee.bytecode
 				}
 				currentGenerator.push(1);
 				LabelInfo labelInfo4 = currentMethod.newLabel("isSingleton");
-				// Opcode 158 is IFLE, so a length of 1 (or 0 when empty is allowed) passes. With
+				// With LE a length of 1 (or 0 when empty is allowed) passes. With
 				// empty allowed, head is then taken of an empty sequence.
-				currentGenerator.ifICmp(158, labelInfo4.label());
+				currentGenerator.ifICmp(GeneratorAdapter.LE, labelInfo4.label());
 				compiler.generateDynamicError("A sequence of more than one item is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
 				currentMethod.placeLabel(labelInfo4);
 			}
@@ -194,9 +194,9 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.iinc(num, 1);
 				currentGenerator.loadLocal(num);
 				currentGenerator.push(1);
-				// Opcode 157 is IF_ICMPGT, so a second atomic value raises the more-than-one
+				// With GT a second atomic value raises the more-than-one
 				// error.
-				currentGenerator.ifICmp(157, labelInfo3.label());
+				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
 				currentGenerator.loadLocal(newLocal3);
 				currentGenerator.storeLocal(newLocal2);
 				currentGenerator.goTo(labelInfo4);
@@ -214,7 +214,7 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.iinc(num, 1);
 				currentGenerator.loadLocal(num);
 				currentGenerator.push(1);
-				currentGenerator.ifICmp(157, labelInfo3.label());
+				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
 				currentGenerator.loadLocal(newLocal3);
 				// An external object atomizes to the string value of its item, wrapped as a
 				// StringValue.
@@ -254,14 +254,14 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.loadLocal(num2);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "getLength", new java.lang.Class[0]);
 				currentGenerator.loadLocal(num);
-				// Opcode 96 is IADD. A node can atomize to several values or none, so its whole
+				// A node can atomize to several values or none, so its whole
 				// length is added to the count. A node with an empty typed value adds 0 and leaves
 				// the result unchanged.
-				currentGenerator.math(96, org.objectweb.asm.Type.getType(java.lang.Integer.TYPE));
+				currentGenerator.math(GeneratorAdapter.ADD, org.objectweb.asm.Type.getType(java.lang.Integer.TYPE));
 				currentGenerator.storeLocal(num);
 				currentGenerator.loadLocal(num);
 				currentGenerator.push(1);
-				currentGenerator.ifICmp(157, labelInfo3.label());
+				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
 				currentGenerator.loadLocal(num2);
 				// Read after the count check, so this sequence holds exactly one value when this
 				// runs. Note that a zero-length sequence also passes the check and its head is
@@ -283,7 +283,7 @@ namespace com.weldelia.ee.bytecode
 			{
 				LabelInfo labelInfo8 = currentMethod.newLabel("notEmpty");
 				currentGenerator.loadLocal(num);
-				currentGenerator.ifZCmp(154, labelInfo8.label());
+				currentGenerator.ifZCmp(GeneratorAdapter.NE, labelInfo8.label());
 				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
 				currentMethod.placeLabel(labelInfo8);
 			}

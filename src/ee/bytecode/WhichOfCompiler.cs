@@ -77,8 +77,8 @@ namespace com.weldelia.ee.bytecode
 				net.sf.saxon.expr.Expression condition = allExpressions[condIndex];
 				com.weldelia.ee.bytecode.util.LabelInfo notTrue = currentMethod.newLabel(new java.lang.StringBuilder().append("notTrue").append(condIndex).toString());
 				compiler.compileToBoolean(condition);
-				// Opcode 153 (IFEQ) branches to the next test when the condition is false.
-				generator.ifZCmp(153, notTrue.label());
+				// EQ branches to the next test when the condition is false.
+				generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notTrue.label());
 				generator.push(condIndex);
 				generator.goTo(endLab);
 				currentMethod.placeLabel(notTrue);

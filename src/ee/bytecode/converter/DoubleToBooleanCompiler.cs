@@ -35,7 +35,7 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.LabelInfo lblCastEnd_ = generatedMethodInfo.newLabel("castEnd");
 			generator.dup2();
 			generator.push(0.0);
-			generator.ifCmp(global::org.objectweb.asm.Type.DOUBLE_TYPE, 154, lblCheckForNaN.label());
+			generator.ifCmp(global::org.objectweb.asm.Type.DOUBLE_TYPE, global::org.objectweb.asm.commons.GeneratorAdapter.NE, lblCheckForNaN.label());
 			generator.pop2();
 			generator.push(false);
 			generator.goTo(lblCastEnd_);

@@ -59,10 +59,10 @@ namespace com.weldelia.ee.bytecode.converter
 			// for the NaN test.
 			currentGenerator.dup();
 			currentGenerator.push(0f);
-			// The operation code 154 is passed to ifCmp unchanged; when the branch is not taken
+			// The NE mode is passed to ifCmp unchanged; when the branch is not taken
 			// the value is treated as zero, including negative zero, which compares equal to 0.
 			// NaN compares unequal, so it too goes to the NaN test.
-			currentGenerator.ifCmp(org.objectweb.asm.Type.FLOAT_TYPE, 154, labelInfo.label());
+			currentGenerator.ifCmp(org.objectweb.asm.Type.FLOAT_TYPE, org.objectweb.asm.commons.GeneratorAdapter.NE, labelInfo.label());
 			// On the zero path the original float is still on the stack and must be dropped before
 			// the boolean result is pushed.
 			currentGenerator.pop();

@@ -174,7 +174,7 @@ namespace com.weldelia.ee.bytecode.simtype
 						generator.loadLocal(num2);
 						generator.push(value);
 						LabelInfo labelInfo2 = currentMethod.newLabel("lengthOK");
-						generator.ifICmp(153, labelInfo2.label());
+						generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, labelInfo2.label());
 						ExpressionCompiler.allocateStatic(compiler, facet2);
 						generator.goTo(labelInfo);
 						currentMethod.placeLabel(labelInfo2);
@@ -188,7 +188,7 @@ namespace com.weldelia.ee.bytecode.simtype
 							generator.loadLocal(num2);
 							generator.push(value2);
 							LabelInfo labelInfo3 = currentMethod.newLabel("minLengthOK");
-							generator.ifICmp(156, labelInfo3.label());
+							generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.GE, labelInfo3.label());
 							ExpressionCompiler.allocateStatic(compiler, facet2);
 							generator.goTo(labelInfo);
 							currentMethod.placeLabel(labelInfo3);
@@ -202,7 +202,7 @@ namespace com.weldelia.ee.bytecode.simtype
 								generator.loadLocal(num2);
 								generator.push(value3);
 								LabelInfo labelInfo4 = currentMethod.newLabel("maxLengthOK");
-								generator.ifICmp(158, labelInfo4.label());
+								generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.LE, labelInfo4.label());
 								ExpressionCompiler.allocateStatic(compiler, facet2);
 								generator.goTo(labelInfo);
 								currentMethod.placeLabel(labelInfo4);
@@ -242,7 +242,7 @@ namespace com.weldelia.ee.bytecode.simtype
 										LabelInfo labelInfo6 = currentMethod.newLabel("enumOK");
 										// binarySearch returns a non-negative index only when the
 										// text is exactly one of the enumeration strings.
-										generator.ifZCmp(156, labelInfo6.label());
+										generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.GE, labelInfo6.label());
 										ExpressionCompiler.allocateStatic(compiler, facet2);
 										generator.goTo(labelInfo);
 										currentMethod.placeLabel(labelInfo6);

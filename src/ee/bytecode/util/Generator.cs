@@ -104,39 +104,39 @@ namespace com.weldelia.ee.bytecode.util {
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ifFalse(global::com.weldelia.ee.bytecode.util.LabelInfo label) {
-            // 153 is the JVM IFEQ opcode: it pops an int and jumps when it is zero.
-            this.ifZCmp(153, label.label());
+            // EQ, the JVM IFEQ opcode, pops an int and jumps when it is zero.
+            this.ifZCmp(EQ, label.label());
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ifInstance(global::java.lang.Class theClass, global::com.weldelia.ee.bytecode.util.LabelInfo label) {
             this.instanceOf(global::org.objectweb.asm.Type.getType(theClass));
-            // 154 is IFNE: it jumps when instanceof left 1.
-            this.ifZCmp(154, label.label());
+            // NE (IFNE) jumps when instanceof left 1.
+            this.ifZCmp(NE, label.label());
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ifNotInstance(global::java.lang.Class theClass, global::com.weldelia.ee.bytecode.util.LabelInfo label) {
             this.instanceOf(global::org.objectweb.asm.Type.getType(theClass));
-            this.ifZCmp(153, label.label());
+            this.ifZCmp(EQ, label.label());
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ifSameObject(global::com.weldelia.ee.bytecode.util.LabelInfo label) {
-            // 165 is IF_ACMPEQ: it pops two references and jumps if they are the same object. It
+            // IF_ACMPEQ pops two references and jumps if they are the same object. It
             // is sent straight to the underlying visitor.
-            this.mv.visitJumpInsn(165, label.label());
+            this.mv.visitJumpInsn(global::org.objectweb.asm.Opcodes.IF_ACMPEQ, label.label());
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ifNotSameObject(global::com.weldelia.ee.bytecode.util.LabelInfo label) {
-            // 166 is IF_ACMPNE: it jumps if the two references differ.
-            this.mv.visitJumpInsn(166, label.label());
+            // IF_ACMPNE jumps if the two references differ.
+            this.mv.visitJumpInsn(global::org.objectweb.asm.Opcodes.IF_ACMPNE, label.label());
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void ifTrue(global::com.weldelia.ee.bytecode.util.LabelInfo label) {
-            this.ifZCmp(154, label.label());
+            this.ifZCmp(NE, label.label());
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
