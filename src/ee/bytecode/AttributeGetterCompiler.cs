@@ -85,9 +85,9 @@ namespace com.weldelia.ee.bytecode
       generator.checkClass(ClassLiteral<NodeInfo>.Value);
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind", new Class[0]);
       LabelInfo labelInfo4 = generatedMethodInfo.newLabel("isElement");
-      // Node kind 1 is an element, and the EQ comparison jumps when the two ints are
+      // The EQ comparison jumps when the two ints are
       // equal, so only elements go on to the attribute lookup.
-      generator.push(1);
+      generator.push(net.sf.saxon.type.Type.ELEMENT);
       generator.ifICmp(GeneratorAdapter.EQ, labelInfo4.label());
       // Any other node kind has no attributes, so it gives null, which is treated like a missing
       // attribute.
@@ -170,7 +170,7 @@ namespace com.weldelia.ee.bytecode
       generator.checkClass(ClassLiteral<NodeInfo>.Value);
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind", new Class[0]);
       LabelInfo labelInfo4 = generatedMethodInfo.newLabel("isElement");
-      generator.push(1);
+      generator.push(net.sf.saxon.type.Type.ELEMENT);
       generator.ifICmp(GeneratorAdapter.EQ, labelInfo4.label());
       generator.pop();
       generator.pushNull();

@@ -48,25 +48,25 @@ namespace com.weldelia.ee.bytecode
         generator.push(axis);
         switch (primitiveType)
         {
-          case 9:
+          case net.sf.saxon.type.Type.DOCUMENT:
             generator.getStaticField(ClassLiteral<NodeKindTest>.Value, "DOCUMENT", ClassLiteral<NodeKindTest>.Value);
             break;
-          case 1:
+          case net.sf.saxon.type.Type.ELEMENT:
             generator.getStaticField(ClassLiteral<NodeKindTest>.Value, "ELEMENT", ClassLiteral<NodeKindTest>.Value);
             break;
-          case 2:
+          case net.sf.saxon.type.Type.ATTRIBUTE:
             generator.getStaticField(ClassLiteral<NodeKindTest>.Value, "ATTRIBUTE", ClassLiteral<NodeKindTest>.Value);
             break;
-          case 3:
+          case net.sf.saxon.type.Type.TEXT:
             generator.getStaticField(ClassLiteral<NodeKindTest>.Value, "TEXT", ClassLiteral<NodeKindTest>.Value);
             break;
-          case 8:
+          case net.sf.saxon.type.Type.COMMENT:
             generator.getStaticField(ClassLiteral<NodeKindTest>.Value, "COMMENT", ClassLiteral<NodeKindTest>.Value);
             break;
-          case 7:
+          case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION:
             generator.getStaticField(ClassLiteral<NodeKindTest>.Value, "PROCESSING_INSTRUCTION", ClassLiteral<NodeKindTest>.Value);
             break;
-          case 13:
+          case net.sf.saxon.type.Type.NAMESPACE:
             generator.getStaticField(ClassLiteral<NodeKindTest>.Value, "NAMESPACE", ClassLiteral<NodeKindTest>.Value);
             break;
           default:

@@ -9,29 +9,29 @@ namespace com.weldelia.ee.bytecode {
             134 })]
         private int translateOperator(int op) {
             switch (op) {
-                case (50):
+                case (net.sf.saxon.expr.parser.Token.FEQ):
                 {
-                    return 153;
+                    return org.objectweb.asm.commons.GeneratorAdapter.EQ;
                 }
-                case (51):
+                case (net.sf.saxon.expr.parser.Token.FNE):
                 {
-                    return 154;
+                    return org.objectweb.asm.commons.GeneratorAdapter.NE;
                 }
-                case (52):
+                case (net.sf.saxon.expr.parser.Token.FGT):
                 {
-                    return 157;
+                    return org.objectweb.asm.commons.GeneratorAdapter.GT;
                 }
-                case (53):
+                case (net.sf.saxon.expr.parser.Token.FLT):
                 {
-                    return 155;
+                    return org.objectweb.asm.commons.GeneratorAdapter.LT;
                 }
-                case (54):
+                case (net.sf.saxon.expr.parser.Token.FGE):
                 {
-                    return 156;
+                    return org.objectweb.asm.commons.GeneratorAdapter.GE;
                 }
-                case (55):
+                case (net.sf.saxon.expr.parser.Token.FLE):
                 {
-                    return 158;
+                    return org.objectweb.asm.commons.GeneratorAdapter.LE;
                 }
                 default:
                 {
@@ -99,13 +99,13 @@ namespace com.weldelia.ee.bytecode {
                 generator.checkClass(ikvm.@internal.ClassLiteral<net.sf.saxon.value.NumericValue>.Value);
                 int nv = currentMethod.allocateLocal(ikvm.@internal.ClassLiteral<net.sf.saxon.value.NumericValue>.Value);
                 generator.storeLocal(nv);
-                // NaN compares false under every operator except not-equal, which 51 maps to
+                // NaN compares false under every operator except not-equal, which FNE maps to
                 // (IFNE). So NaN jumps straight to the known answer before any numeric compare.
                 // Only double, float and untyped operands can be NaN.
                 if (((isGeneral || isDouble) || isFloat)) {
                     generator.loadLocal(nv);
                     generator.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.value.NumericValue>.Value, "isNaN", new java.lang.Class[0]);
-                    generator.ifTrue((op != 51) ? returnFalse : returnTrue);
+                    generator.ifTrue((op != net.sf.saxon.expr.parser.Token.FNE) ? returnFalse : returnTrue);
                 }
                 if ((isDouble || isFloat)) {
                     // Any comparand within long range converts to a double. Values above 2^53 may

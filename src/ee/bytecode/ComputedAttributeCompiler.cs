@@ -81,10 +81,10 @@ namespace com.weldelia.ee.bytecode
 			FixedAttributeCompiler.generateAttributeValidationPushCode(compiler, (ComputedAttribute) expression, null,
 				local);
 			generator.loadLocal(local);
-			// When the name's fingerprint equals 388, the value is whitespace-collapsed before
+			// When the name is xml:id, the value is whitespace-collapsed before
 			// being pushed. The NE mode jumps past the collapse when the fingerprint differs.
 			generator.invokeInstanceMethod(ClassLiteral<NodeName>.Value, "getFingerprint", new Class[0]);
-			generator.push(388);
+			generator.push(StandardNames.XML_ID);
 			generator.ifICmp(GeneratorAdapter.NE, label.label());
 			generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "collapseWhitespace", new Class[]
 			                                                                                    {
@@ -139,8 +139,8 @@ namespace com.weldelia.ee.bytecode
 			var local2 = method.allocateLocal(ClassLiteral<Orphan>.Value);
 			generator.storeLocal(local2);
 			generator.loadLocal(local2);
-			// The node kind code 2 is pushed as the short argument to setNodeKind.
-			generator.push(2);
+			// The attribute node kind is pushed as the short argument to setNodeKind.
+			generator.push(net.sf.saxon.type.Type.ATTRIBUTE);
 			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setNodeKind", new Class[]
 			                                                                         {
 				                                                                         Short.TYPE

@@ -97,13 +97,13 @@ namespace com.weldelia.ee.bytecode
 				// NodeKindCaseGenerator; any other kind jumps straight to the end label.
 				currentGenerator.tableSwitch(new int[]
 				{
-					1,
-					2,
-					3,
-					7,
-					8,
-					9,
-					13
+					net.sf.saxon.type.Type.ELEMENT,
+					net.sf.saxon.type.Type.ATTRIBUTE,
+					net.sf.saxon.type.Type.TEXT,
+					net.sf.saxon.type.Type.PROCESSING_INSTRUCTION,
+					net.sf.saxon.type.Type.COMMENT,
+					net.sf.saxon.type.Type.DOCUMENT,
+					net.sf.saxon.type.Type.NAMESPACE
 				}, new NodeKindCaseGenerator(this, compiler, copy, num, currentGenerator, arrayList, endLabel), true);
 				// generateCase runs inside the table-switch callback, which cannot propagate
 				// CannotCompileException, so failures are collected there and only the first is
@@ -547,7 +547,7 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.checkClass(ClassLiteral<SimpleType>.Value);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<SimpleType>.Value, "isNamespaceSensitive", new Class[0]);
 				currentGenerator.ifFalse(labelInfo2);
-				compiler.generateDynamicError("Cannot preserve type annotation when copying an attribute with namespace-sensitive content", (expression.getPackageData().getHostLanguage() != 50) ? "XQTY0086" : "XTTE0950", expression.getLocation(), true);
+				compiler.generateDynamicError("Cannot preserve type annotation when copying an attribute with namespace-sensitive content", (expression.getPackageData().getHostLanguage() != Configuration.XSLT) ? "XQTY0086" : "XTTE0950", expression.getLocation(), true);
 				currentMethod.placeLabel(labelInfo2);
 				currentGenerator.checkClass(ClassLiteral<SimpleType>.Value);
 			}

@@ -367,13 +367,13 @@ namespace com.weldelia.ee.bytecode
                 // asks for a table switch rather than a lookup switch.
                 currentGenerator.tableSwitch(new int[]
                 {
-                    1,
-                    2,
-                    3,
-                    7,
-                    8,
-                    9,
-                    13
+                    net.sf.saxon.type.Type.ELEMENT,
+                    net.sf.saxon.type.Type.ATTRIBUTE,
+                    net.sf.saxon.type.Type.TEXT,
+                    net.sf.saxon.type.Type.PROCESSING_INSTRUCTION,
+                    net.sf.saxon.type.Type.COMMENT,
+                    net.sf.saxon.type.Type.DOCUMENT,
+                    net.sf.saxon.type.Type.NAMESPACE
                 }, new NodeKindCopySwitchGenerator(this, compiler, expr, local, currentGenerator, list, labelInfo), true);
                 // The switch callback cannot throw directly, so it records the first compile
                 // failure in the list and that failure is rethrown here after generation.

@@ -86,7 +86,7 @@ namespace com.weldelia.ee.bytecode
 			OnEmpty onEmptyDble = net.sf.saxon.value.Cardinality.allowsZero(arg.getCardinality()) ? new OnEmpty.UnwindAndJump(returnFalse) : OnEmpty.UNREACHABLE;
 			switch (universal)
 			{
-			case 516:
+			case net.sf.saxon.om.StandardNames.XS_FLOAT:
 				compiler.compileToPrimitive(arg, java.lang.Float.TYPE, onEmptyDble);
 				// The float is widened so the double-based floor and isInfinite calls can be used.
 				generator.cast(Type.FLOAT_TYPE, Type.DOUBLE_TYPE);
@@ -107,7 +107,7 @@ namespace com.weldelia.ee.bytecode
 				generator.not();
 				generator.goTo(exit);
 				break;
-			case 517:
+			case net.sf.saxon.om.StandardNames.XS_DOUBLE:
 				compiler.compileToPrimitive(arg, java.lang.Double.TYPE, onEmptyDble);
 				generator.dup();
 				generator.dup();
@@ -123,7 +123,7 @@ namespace com.weldelia.ee.bytecode
 				generator.not();
 				generator.goTo(exit);
 				break;
-			case 533:
+			case net.sf.saxon.om.StandardNames.XS_INTEGER:
 				// For this type code the result is a constant true.
 				generator.push(true);
 				generator.goTo(exit);

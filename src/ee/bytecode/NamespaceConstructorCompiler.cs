@@ -126,8 +126,8 @@ namespace com.weldelia.ee.bytecode
 			gen.ifFalse(xmlns);
 			compiler.generateDynamicError("Namespace URI must not be http://www.w3.org/2000/xmlns/", ((net.sf.saxon.expr.instruct.Instruction) expression).isXSLT() ? "XTDE0905" : "XQDY0101", expression.getLocation(), false);
 			methodInfo.placeLabel(xmlns);
-			// URI syntax is validated only when the configured XSD version is 10.
-			if (compiler.getConfiguration().getXsdVersion() == 10)
+			// URI syntax is validated only when the configured XSD version is 1.0.
+			if (compiler.getConfiguration().getXsdVersion() == net.sf.saxon.Configuration.XSD10)
 			{
 				gen.dup();
 				gen.invokeStaticMethod(typeof(net.sf.saxon.lib.StandardURIChecker), "getInstance", new java.lang.Class[]{});

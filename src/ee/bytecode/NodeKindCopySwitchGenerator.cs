@@ -44,25 +44,25 @@ namespace com.weldelia.ee.bytecode
 			{
 				switch (nodeKind)
 				{
-				case 9:
+				case net.sf.saxon.type.Type.DOCUMENT:
 					copyOfCompiler.compileCopyDocument(compiler, copyOf, selectedItemVar);
 					break;
-				case 1:
+				case net.sf.saxon.type.Type.ELEMENT:
 					copyOfCompiler.compileCopyElement(compiler, copyOf, selectedItemVar);
 					break;
-				case 2:
+				case net.sf.saxon.type.Type.ATTRIBUTE:
 					CopyCompiler.compileCopyAttribute(compiler, copyOf, selectedItemVar, copyOf.getValidationAction() == 3);
 					break;
-				case 3:
+				case net.sf.saxon.type.Type.TEXT:
 					CopyCompiler.compileCopyText(compiler, copyOf, selectedItemVar);
 					break;
-				case 8:
+				case net.sf.saxon.type.Type.COMMENT:
 					CopyCompiler.compileCopyComment(compiler, copyOf, selectedItemVar);
 					break;
-				case 7:
+				case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION:
 					CopyCompiler.compileCopyProcessingInstruction(compiler, copyOf, selectedItemVar);
 					break;
-				case 13:
+				case net.sf.saxon.type.Type.NAMESPACE:
 					CopyCompiler.compileCopyNamespace(compiler, copyOf, selectedItemVar);
 					break;
 				}

@@ -96,8 +96,7 @@ namespace com.weldelia.ee.bytecode
 			int newOrphanLocal2 = gmi.allocateLocal(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.tree.util.Orphan>.Value);
 			g.storeLocal(newOrphanLocal2);
 			g.loadLocal(newOrphanLocal2);
-			// Kind code 3 is the text node kind.
-			g.push(3);
+			g.push(net.sf.saxon.type.Type.TEXT);
 			g.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.tree.util.Orphan>.Value, "setNodeKind", new global::java.lang.Class[]{
 			global::java.lang.Short.TYPE
 		});

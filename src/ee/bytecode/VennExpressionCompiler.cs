@@ -68,11 +68,11 @@ namespace com.weldelia.ee.bytecode
 			});
 				g.storeLocal(rCSILocal);
 			}
-			// Operator codes: 1 builds a union, 23 an intersection and 24 a difference. Each case
-			// leaves the new iterator on the stack and returns at once.
+			// Each case builds the merging iterator for its operator, leaves it on the stack and
+			// returns at once.
 			switch(op)
 			{
-				case 1:
+				case global::net.sf.saxon.expr.parser.Token.UNION:
 				{
 					((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.UnionEnumeration>.Value));
 					g.dup();
@@ -88,7 +88,7 @@ namespace com.weldelia.ee.bytecode
 					return;
 				}
 				
-				case 23:
+				case global::net.sf.saxon.expr.parser.Token.INTERSECT:
 				{
 					((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.IntersectionEnumeration>.Value));
 					g.dup();
@@ -104,7 +104,7 @@ namespace com.weldelia.ee.bytecode
 					return;
 				}
 				
-				case 24:
+				case global::net.sf.saxon.expr.parser.Token.EXCEPT:
 				{
 					((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.DifferenceEnumeration>.Value));
 					g.dup();

@@ -102,7 +102,7 @@ namespace com.weldelia.ee.bytecode.simtype
 			// Two code shapes follow. The first works on the text alone with no conversion; every
 			// other base type first converts the text to an atomic value and checks facets against
 			// that value.
-			if (builtInAtomicType.getFingerprint() == 513)
+			if (builtInAtomicType.getFingerprint() == StandardNames.XS_STRING)
 			{
 				int whitespaceAction = type.getWhitespaceAction();
 				compileWhitespaceProcessing(generator, whitespaceAction);

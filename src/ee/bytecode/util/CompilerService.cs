@@ -1168,7 +1168,7 @@ namespace com.weldelia.ee.bytecode.util
 			int nameCode = targetType.getFingerprint();
 			// Types are matched by fingerprint, and every other type gives false.
 			return (nameCode == StandardNames.XS_BOOLEAN || nameCode == StandardNames.XS_DOUBLE
-				 || nameCode == StandardNames.XS_STRING || nameCode == StandardNames.XS_INTEGER || nameCode == 631
+				 || nameCode == StandardNames.XS_STRING || nameCode == StandardNames.XS_INTEGER || nameCode == StandardNames.XS_UNTYPED_ATOMIC
 				 || nameCode == StandardNames.XS_FLOAT);
 		}
 
