@@ -46,7 +46,7 @@ namespace com.weldelia.ee.bytecode
       compiler.generateGetContext();
       generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getContextItem", new Class[0]);
       LabelInfo labelInfo = generatedMethodInfo.newLabel("endAttGet");
-      int num = ((AttributeGetter)expression).getRequiredChecks();
+      int requiredChecks = ((AttributeGetter)expression).getRequiredChecks();
       LabelInfo labelInfo2 = generatedMethodInfo.newLabel("notTiny");
       // The context item is duplicated before each instance test because the test consumes it and
       // the following branch still needs it.
@@ -64,7 +64,7 @@ namespace com.weldelia.ee.bytecode
       generatedMethodInfo.placeLabel(labelInfo2);
       // Bit 2 of the required checks decides whether a "not a node" test is emitted; when it is
       // clear the item is cast to NodeInfo unchecked.
-      if ((num & 2) != 0)
+      if ((requiredChecks & 2) != 0)
       {
         generator.dup();
         LabelInfo labelInfo3 = generatedMethodInfo.newLabel("isNode");
@@ -126,7 +126,7 @@ namespace com.weldelia.ee.bytecode
       compiler.generateGetContext();
       generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getContextItem", new Class[0]);
       LabelInfo labelInfo = generatedMethodInfo.newLabel("endAttGet");
-      int num = ((AttributeGetter)expression).getRequiredChecks();
+      int requiredChecks = ((AttributeGetter)expression).getRequiredChecks();
       LabelInfo labelInfo2 = generatedMethodInfo.newLabel("notTiny");
       generator.dup();
       generator.ifNotInstance(ClassLiteral<TinyElementImpl>.Value, labelInfo2);
@@ -151,7 +151,7 @@ namespace com.weldelia.ee.bytecode
       });
       generator.goTo(labelInfo);
       generatedMethodInfo.placeLabel(labelInfo2);
-      if ((num & 2) != 0)
+      if ((requiredChecks & 2) != 0)
       {
         generator.dup();
         LabelInfo labelInfo3 = generatedMethodInfo.newLabel("isNode");

@@ -60,9 +60,9 @@ namespace com.weldelia.ee.bytecode
 			pushNodeName(compiler, expression);
 			// The name is kept in a local because it is needed three times: as an attribute
 			// argument, for validation, and for the fingerprint test.
-			var local = generator.newLocal(ClassLiteral<NodeName>.Value);
-			generator.storeLocal(local);
-			generator.loadLocal(local);
+			var nameVar = generator.newLocal(ClassLiteral<NodeName>.Value);
+			generator.storeLocal(nameVar);
+			generator.loadLocal(nameVar);
 			var schemaType = ((ComputedAttribute) expression).getSchemaType();
 			// Without a declared schema type, the attribute is annotated as untypedAtomic.
 			if (schemaType != null)
@@ -79,8 +79,8 @@ namespace com.weldelia.ee.bytecode
 			// value.
 			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
 			FixedAttributeCompiler.generateAttributeValidationPushCode(compiler, (ComputedAttribute) expression, null,
-				local);
-			generator.loadLocal(local);
+				nameVar);
+			generator.loadLocal(nameVar);
 			// When the name is xml:id, the value is whitespace-collapsed before
 			// being pushed. The NE mode jumps past the collapse when the fingerprint differs.
 			generator.invokeInstanceMethod(ClassLiteral<NodeName>.Value, "getFingerprint", new Class[0]);
@@ -124,8 +124,8 @@ namespace com.weldelia.ee.bytecode
 			// The value is computed and stored in a local before the Orphan is created, so the
 			// constructor sequence works on a clean stack.
 			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
-			var local = method.allocateLocal(ClassLiteral<CharSequence>.Value);
-			generator.storeLocal(local);
+			var valueVar = method.allocateLocal(ClassLiteral<CharSequence>.Value);
+			generator.storeLocal(valueVar);
 			((GeneratorAdapter) generator).newInstance(Type.getType(ClassLiteral<Orphan>.Value));
 			generator.dup();
 			compiler.generateGetContext();
@@ -136,22 +136,22 @@ namespace com.weldelia.ee.bytecode
 			                                                        });
 			// The new Orphan is kept in a local and reloaded for each setter, because the setters
 			// consume their target.
-			var local2 = method.allocateLocal(ClassLiteral<Orphan>.Value);
-			generator.storeLocal(local2);
-			generator.loadLocal(local2);
+			var orphanVar = method.allocateLocal(ClassLiteral<Orphan>.Value);
+			generator.storeLocal(orphanVar);
+			generator.loadLocal(orphanVar);
 			// The attribute node kind is pushed as the short argument to setNodeKind.
 			generator.push(net.sf.saxon.type.Type.ATTRIBUTE);
 			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setNodeKind", new Class[]
 			                                                                         {
 				                                                                         Short.TYPE
 			                                                                         });
-			generator.loadLocal(local2);
-			generator.loadLocal(local);
+			generator.loadLocal(orphanVar);
+			generator.loadLocal(valueVar);
 			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setStringValue", new Class[]
 			                                                                             {
 				                                                                             ClassLiteral<CharSequence>.Value
 			                                                                             });
-			generator.loadLocal(local2);
+			generator.loadLocal(orphanVar);
 			pushNodeName(compiler, expression);
 			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setNodeName", new Class[]
 			                                                                          {
@@ -159,12 +159,12 @@ namespace com.weldelia.ee.bytecode
 			                                                                          });
 			// The Orphan is left on the stack for validateOrphanAttribute, which produces the item
 			// result.
-			generator.loadLocal(local2);
+			generator.loadLocal(orphanVar);
 			FixedAttributeCompiler.validateOrphanAttribute(compiler, computedAttribute);
 			// Both locals are released only after all uses, so that their slots are not reused
 			// while the values are still needed.
-			method.releaseLocal(local);
-			method.releaseLocal(local2);
+			method.releaseLocal(valueVar);
+			method.releaseLocal(orphanVar);
 		}
 
 		[IKVM.Attributes.Throws(new string[]
@@ -192,8 +192,8 @@ namespace com.weldelia.ee.bytecode
 		{
 			// Computes the attribute's NodeName from the name expression and the optional
 			// namespace expression, leaving a FingerprintedQName on the stack on success. Each
-			// failing check raises its dynamic error and jumps to endCompAttr. Local roles: local
-			// holds the local name, local2 the namespace URI, local3 the prefix, and local4 the
+			// failing check raises its dynamic error and jumps to endCompAttr. Local roles: localNameVar
+			// holds the local name, uriVar the namespace URI, prefixVar the prefix, and lexicalNameVar the
 			// trimmed lexical name used in error messages.
 			var computedAttribute = (ComputedAttribute) expression;
 			var nameExp = computedAttribute.getNameExp();
@@ -217,13 +217,13 @@ namespace com.weldelia.ee.bytecode
 			var label15 = method.newLabel("notEqual2");
 			var label16 = method.newLabel("notEqual_rawName");
 			var label17 = method.newLabel("notEqual_prefix");
-			var local = method.allocateLocal(ClassLiteral<String>.Value);
-			var local2 = method.allocateLocal(ClassLiteral<String>.Value);
+			var localNameVar = method.allocateLocal(ClassLiteral<String>.Value);
+			var uriVar = method.allocateLocal(ClassLiteral<String>.Value);
 			generator.pushNull();
-			generator.storeLocal(local2);
-			var local3 = method.allocateLocal(ClassLiteral<String>.Value);
+			generator.storeLocal(uriVar);
+			var prefixVar = method.allocateLocal(ClassLiteral<String>.Value);
 			generator.pushNull();
-			generator.storeLocal(local3);
+			generator.storeLocal(prefixVar);
 			compiler.compileToItem(nameExp);
 			// The name item is duplicated so that a copy stays on the stack for the notStrInstance
 			// branch. The instance test consumes the other copy, and in the string branch
@@ -236,11 +236,11 @@ namespace com.weldelia.ee.bytecode
 				                                                                               ClassLiteral<CharSequence>.
 					                                                                               Value
 			                                                                               });
-			var local4 = method.allocateLocal(ClassLiteral<String>.Value);
-			generator.storeLocal(local4);
+			var lexicalNameVar = method.allocateLocal(ClassLiteral<String>.Value);
+			generator.storeLocal(lexicalNameVar);
 			// The trimmed name is reloaded so that it stays on the stack as the argument to
 			// getQNameParts after the xmlns test below.
-			generator.loadLocal(local4);
+			generator.loadLocal(lexicalNameVar);
 			if (namespaceExp == null)
 			{
 				// The name is duplicated because toString and equals consume their copy. The other
@@ -257,7 +257,7 @@ namespace com.weldelia.ee.bytecode
 				// stack as it was before the name was pushed.
 				generator.pop();
 				compiler.generateParameterizedDynamicError(
-					new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+					new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 					!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0855", computedAttribute.getLocation(), false);
 				generator.goTo(label6);
 				method.placeLabel(label16);
@@ -283,11 +283,11 @@ namespace com.weldelia.ee.bytecode
 			generator.dup();
 			generator.push(0);
 			generator.arrayLoad(Type.getType(ClassLiteral<String>.Value));
-			generator.storeLocal(local3);
+			generator.storeLocal(prefixVar);
 			generator.push(1);
 			generator.arrayLoad(Type.getType(ClassLiteral<String>.Value));
-			generator.storeLocal(local);
-			generator.loadLocal(local3);
+			generator.storeLocal(localNameVar);
+			generator.loadLocal(prefixVar);
 			generator.push("xmlns");
 			generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 			                                                                      {
@@ -300,20 +300,20 @@ namespace com.weldelia.ee.bytecode
 			if (namespaceExp == null)
 			{
 				compiler.generateParameterizedDynamicError(
-					new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+					new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 					!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0860", computedAttribute.getLocation(), false);
 				generator.goTo(label6);
 			}
 			else
 			{
 				generator.push("");
-				generator.storeLocal(local3);
+				generator.storeLocal(prefixVar);
 			}
 
 			method.placeLabel(label17);
 			generator.goTo(label12);
 			method.placeLabel(label20);
-			compiler.generateParameterizedDynamicError(new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+			compiler.generateParameterizedDynamicError(new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 				!computedAttribute.isXSLT() ? "XQDY0074" : "XTDE0850", computedAttribute.getLocation(), false);
 			method.placeLabel(label4);
 			if (computedAttribute.isAllowNameAsQName())
@@ -323,20 +323,20 @@ namespace com.weldelia.ee.bytecode
 				generator.checkCast(Type.getType(ClassLiteral<QNameValue>.Value));
 				generator.dup();
 				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getLocalName", new Class[0]);
-				generator.storeLocal(local);
+				generator.storeLocal(localNameVar);
 				generator.dup();
 				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getNamespaceURI", new Class[0]);
-				// The QName's namespace URI goes into local2. This non-null value later makes the
+				// The QName's namespace URI goes into uriVar. This non-null value later makes the
 				// notNull3 test skip both the prefix resolution and the namespace expression.
-				generator.storeLocal(local2);
-				generator.loadLocal(local2);
+				generator.storeLocal(uriVar);
+				generator.loadLocal(uriVar);
 				generator.ifNonNull(label.label());
 				// A null namespace URI from the QName is normalised to the empty string, so later
 				// length and equals calls never see null.
 				generator.push("");
-				generator.storeLocal(local2);
+				generator.storeLocal(uriVar);
 				method.placeLabel(label);
-				generator.loadLocal(local);
+				generator.loadLocal(localNameVar);
 				generator.push("xmlns");
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
@@ -346,7 +346,7 @@ namespace com.weldelia.ee.bytecode
 				// A QName whose local name is xmlns is rejected only when it has no namespace. The
 				// NE mode, the ASM not-equal comparison, lets a non-zero URI length skips
 				// the error.
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
 				generator.ifICmp(GeneratorAdapter.NE, label9.label());
@@ -354,7 +354,7 @@ namespace com.weldelia.ee.bytecode
 					computedAttribute.getLocation(), false);
 				generator.goTo(label6);
 				method.placeLabel(label9);
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
 				generator.ifICmp(GeneratorAdapter.NE, label10.label());
@@ -362,13 +362,13 @@ namespace com.weldelia.ee.bytecode
 				// forced to "", because an attribute in no namespace carries no prefix.
 				generator.pop();
 				generator.push("");
-				generator.storeLocal(local3);
+				generator.storeLocal(prefixVar);
 				generator.goTo(label13);
 				method.placeLabel(label10);
 				generator.checkCast(Type.getType(ClassLiteral<QNameValue>.Value));
 				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getPrefix", new Class[0]);
-				generator.storeLocal(local3);
-				generator.loadLocal(local3);
+				generator.storeLocal(prefixVar);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
 				generator.ifICmp(GeneratorAdapter.NE, label11.label());
@@ -376,19 +376,19 @@ namespace com.weldelia.ee.bytecode
 				// "ns0" as the fallback when the pool has none.
 				compiler.generateGetContext();
 				generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getNamePool", new Class[0]);
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<NamePool>.Value, "suggestPrefixForURI", new Class[]
 				                                                                                    {
 					                                                                                    ClassLiteral<String>.
 						                                                                                    Value
 				                                                                                    });
-				generator.storeLocal(local3);
-				generator.loadLocal(local3);
+				generator.storeLocal(prefixVar);
+				generator.loadLocal(prefixVar);
 				generator.ifNonNull(label11.label());
 				generator.push("ns0");
-				generator.storeLocal(local3);
+				generator.storeLocal(prefixVar);
 				method.placeLabel(label11);
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.push("http://www.w3.org/XML/1998/namespace");
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
@@ -398,14 +398,14 @@ namespace com.weldelia.ee.bytecode
 				// passes when "is the XML namespace" and "prefix is xml" agree, and any mismatch
 				// throws the exception built by makeXmlNamespaceException.
 				generator.push("xml");
-				generator.loadLocal(local3);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
 				generator.ifCmp(Type.getType(Boolean.TYPE), GeneratorAdapter.EQ, label13.label());
-				generator.loadLocal(local3);
-				generator.loadLocal(local2);
+				generator.loadLocal(prefixVar);
+				generator.loadLocal(uriVar);
 				generator.push(computedAttribute.isXSLT());
 				generator.push(computedAttribute.getLocation().getSystemId());
 				generator.push(computedAttribute.getLocation().getLineNumber());
@@ -431,7 +431,7 @@ namespace com.weldelia.ee.bytecode
 				// The prefix xmlns is never allowed on a QName-valued name. This branch reports
 				// XQDY0044 through the namespace message.
 				generator.push("xmlns");
-				generator.loadLocal(local3);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
@@ -460,17 +460,17 @@ namespace com.weldelia.ee.bytecode
 			{
 				// A URI already taken from a QName skips resolution. Otherwise the prefix is
 				// resolved against the static namespace resolver.
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.ifNonNull(label3.label());
-				generator.loadLocal(local3);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
 				generator.ifICmp(GeneratorAdapter.NE, label14.label());
 				generator.push("");
-				generator.storeLocal(local2);
+				generator.storeLocal(uriVar);
 				method.placeLabel(label14);
 				ExpressionCompiler.allocateStatic(compiler, computedAttribute.getNamespaceResolver());
-				generator.loadLocal(local3);
+				generator.loadLocal(prefixVar);
 				// The false argument is passed to getURIForPrefix together with the prefix. A null
 				// result means the prefix is undeclared, and raises XQDY0074 in XQuery or XTDE0860
 				// in XSLT.
@@ -489,16 +489,16 @@ namespace com.weldelia.ee.bytecode
 				// on the error path.
 				generator.pop();
 				compiler.generateParameterizedDynamicError(
-					new MessageTemplate(generator, "Undeclared prefix in attribute name: {$1}", local3),
+					new MessageTemplate(generator, "Undeclared prefix in attribute name: {$1}", prefixVar),
 					!computedAttribute.isXSLT() ? "XQDY0074" : "XTDE0860", computedAttribute.getLocation(), false);
 				generator.goTo(label6);
 				method.placeLabel(label2);
-				generator.storeLocal(local2);
+				generator.storeLocal(uriVar);
 				method.placeLabel(label3);
 			}
 			else
 			{
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.ifNonNull(label3.label());
 				// A string literal namespace is pushed as a constant without a URI check. A
 				// computed namespace is evaluated at run time and checked with StandardURIChecker,
@@ -506,14 +506,14 @@ namespace com.weldelia.ee.bytecode
 				if ((object) namespaceExp is StringLiteral)
 				{
 					generator.push(((StringLiteral) namespaceExp).getStringValue());
-					generator.storeLocal(local2);
+					generator.storeLocal(uriVar);
 				}
 				else
 				{
 					compiler.compileToPrimitive(namespaceExp, ClassLiteral<String>.Value, OnEmpty.UNREACHABLE);
-					generator.storeLocal(local2);
+					generator.storeLocal(uriVar);
 					generator.invokeStaticMethod(ClassLiteral<StandardURIChecker>.Value, "getInstance", new Class[0]);
-					generator.loadLocal(local2);
+					generator.loadLocal(uriVar);
 					generator.invokeInstanceMethod(ClassLiteral<StandardURIChecker>.Value, "isValidURI",
 						new Class[]
 						{
@@ -527,41 +527,41 @@ namespace com.weldelia.ee.bytecode
 				}
 
 				method.placeLabel(label3);
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.checkCast(Type.getType(ClassLiteral<String>.Value));
-				generator.storeLocal(local2);
-				generator.loadLocal(local2);
+				generator.storeLocal(uriVar);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
 				// An empty namespace URI forces an empty prefix, so that a prefix from the lexical
 				// name is dropped for a no-namespace attribute.
 				generator.ifCmp(Type.getType(Integer.TYPE), GeneratorAdapter.NE, label15.label());
 				generator.push("");
-				generator.storeLocal(local3);
+				generator.storeLocal(prefixVar);
 				generator.goTo(label7);
 				method.placeLabel(label15);
-				generator.loadLocal(local3);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				// A non-zero prefix length, tested with the not-equal mode, keeps the existing
 				// prefix. Only an empty prefix with a non-empty URI takes a name-pool suggestion,
 				// falling back to "ns0".
 				generator.ifZCmp(GeneratorAdapter.NE, label7.label());
 				ExpressionCompiler.allocateStatic(compiler, compiler.getConfiguration().getNamePool());
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<NamePool>.Value, "suggestPrefixForURI", new Class[]
 				                                                                                   {
 					                                                                                   ClassLiteral<String>.
 						                                                                                   Value
 				                                                                                   });
-				generator.storeLocal(local3);
-				generator.loadLocal(local3);
+				generator.storeLocal(prefixVar);
+				generator.loadLocal(prefixVar);
 				generator.ifNonNull(label7.label());
 				generator.push("ns0");
-				generator.storeLocal(local3);
+				generator.storeLocal(prefixVar);
 			}
 
 			method.placeLabel(label7);
-			generator.loadLocal(local2);
+			generator.loadLocal(uriVar);
 			// The xmlns namespace is reserved and rejected for every attribute, whichever path
 			// produced the URI.
 			generator.push("http://www.w3.org/2000/xmlns/");
@@ -571,7 +571,7 @@ namespace com.weldelia.ee.bytecode
 			                                                                      });
 			generator.ifFalse(label8);
 			compiler.generateParameterizedDynamicError(
-				new MessageTemplate(generator, "Cannot create attribute in namespace {$1}", local2),
+				new MessageTemplate(generator, "Cannot create attribute in namespace {$1}", uriVar),
 				!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0865", computedAttribute.getLocation(), false);
 			generator.goTo(label6);
 			method.placeLabel(label8);
@@ -579,9 +579,9 @@ namespace com.weldelia.ee.bytecode
 			// local name, and that order must be kept when loading the locals.
 			generator.newInstance(ClassLiteral<FingerprintedQName>.Value);
 			generator.dup();
-			generator.loadLocal(local3);
-			generator.loadLocal(local2);
-			generator.loadLocal(local);
+			generator.loadLocal(prefixVar);
+			generator.loadLocal(uriVar);
+			generator.loadLocal(localNameVar);
 			generator.invokeConstructor(ClassLiteral<FingerprintedQName>.Value, new Class[]
 			                                                                    {
 				                                                                    ClassLiteral<String>.Value,
@@ -590,10 +590,10 @@ namespace com.weldelia.ee.bytecode
 			                                                                    });
 			// All error branches jump here. The four String locals are released on every path.
 			method.placeLabel(label6);
-			method.releaseLocal(local);
-			method.releaseLocal(local2);
-			method.releaseLocal(local3);
-			method.releaseLocal(local4);
+			method.releaseLocal(localNameVar);
+			method.releaseLocal(uriVar);
+			method.releaseLocal(prefixVar);
+			method.releaseLocal(lexicalNameVar);
 		}
 	}
 }

@@ -35,44 +35,44 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getContextItem", new Class[0]);
 			// The context item is read once into a local so every branch works on the same item;
 			// the slot is released only after the end label, so all branches may rely on it.
-			int num = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
-			currentGenerator.storeLocal(num);
+			int selectedItemVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
+			currentGenerator.storeLocal(selectedItemVar);
 			LabelInfo endLabel = currentMethod.newLabel("copyEnd");
 			if (typeHierarchy.isSubType(itemType, NodeKindTest.DOCUMENT))
 			{
-				compileCopyDocument(compiler, copy, num);
+				compileCopyDocument(compiler, copy, selectedItemVar);
 			}
 			else if (typeHierarchy.isSubType(itemType, NodeKindTest.ELEMENT))
 			{
-				compileCopyElement(compiler, copy, num);
+				compileCopyElement(compiler, copy, selectedItemVar);
 			}
 			else if (typeHierarchy.isSubType(itemType, NodeKindTest.ATTRIBUTE))
 			{
-				compileCopyAttribute(compiler, copy, num, copy.isPreservingTypes());
+				compileCopyAttribute(compiler, copy, selectedItemVar, copy.isPreservingTypes());
 			}
 			else if (typeHierarchy.isSubType(itemType, NodeKindTest.TEXT))
 			{
-				compileCopyText(compiler, copy, num);
+				compileCopyText(compiler, copy, selectedItemVar);
 			}
 			else if (typeHierarchy.isSubType(itemType, NodeKindTest.COMMENT))
 			{
-				compileCopyComment(compiler, copy, num);
+				compileCopyComment(compiler, copy, selectedItemVar);
 			}
 			else if (typeHierarchy.isSubType(itemType, NodeKindTest.PROCESSING_INSTRUCTION))
 			{
-				compileCopyProcessingInstruction(compiler, copy, num);
+				compileCopyProcessingInstruction(compiler, copy, selectedItemVar);
 			}
 			else if (typeHierarchy.isSubType(itemType, NodeKindTest.NAMESPACE))
 			{
-				compileCopyNamespace(compiler, copy, num);
+				compileCopyNamespace(compiler, copy, selectedItemVar);
 			}
 			else if (typeHierarchy.isSubType(itemType, BuiltInAtomicType.ANY_ATOMIC))
 			{
-				compileCopyNonNode(compiler, copy, num);
+				compileCopyNonNode(compiler, copy, selectedItemVar);
 			}
 			else if (typeHierarchy.isSubType(itemType, AnyFunctionType.getInstance()))
 			{
-				compileCopyNonNode(compiler, copy, num);
+				compileCopyNonNode(compiler, copy, selectedItemVar);
 			}
 			else
 			{
@@ -82,13 +82,13 @@ namespace com.weldelia.ee.bytecode
 				if (typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != 4 || typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != 4)
 				{
 					LabelInfo labelInfo = currentMethod.newLabel("copyNode");
-					currentGenerator.loadLocal(num);
+					currentGenerator.loadLocal(selectedItemVar);
 					currentGenerator.ifInstance(ClassLiteral<NodeInfo>.Value, labelInfo);
-					compileCopyNonNode(compiler, copy, num);
+					compileCopyNonNode(compiler, copy, selectedItemVar);
 					currentGenerator.goTo(endLabel);
 					currentMethod.placeLabel(labelInfo);
 				}
-				currentGenerator.loadLocal(num);
+				currentGenerator.loadLocal(selectedItemVar);
 				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind", new Class[0]);
 				ArrayList arrayList = new ArrayList();
@@ -104,7 +104,7 @@ namespace com.weldelia.ee.bytecode
 					net.sf.saxon.type.Type.COMMENT,
 					net.sf.saxon.type.Type.DOCUMENT,
 					net.sf.saxon.type.Type.NAMESPACE
-				}, new NodeKindCaseGenerator(this, compiler, copy, num, currentGenerator, arrayList, endLabel), true);
+				}, new NodeKindCaseGenerator(this, compiler, copy, selectedItemVar, currentGenerator, arrayList, endLabel), true);
 				// generateCase runs inside the table-switch callback, which cannot propagate
 				// CannotCompileException, so failures are collected there and only the first is
 				// rethrown here after the switch is emitted.
@@ -114,11 +114,11 @@ namespace com.weldelia.ee.bytecode
 				}
 			}
 			currentMethod.placeLabel(endLabel);
-			currentMethod.releaseLocal(num);
+			currentMethod.releaseLocal(selectedItemVar);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void compileCopyElement(CompilerService cs, Copy c, int num)
+		private void compileCopyElement(CompilerService cs, Copy c, int selectedItemVar)
 		{
 			Generator currentGenerator = cs.getCurrentGenerator();
 			GeneratedMethodInfo currentMethod = cs.getCurrentMethod();
@@ -128,21 +128,21 @@ namespace com.weldelia.ee.bytecode
 			// Receiver startElement property bits: 128 is set when namespaces must not be
 			// inherited by children, 65536 when the element must not inherit from its parent. For
 			// example, neither inherits gives 65536 | 128 = 65664.
-			int num2 = (!c.isInheritNamespacesToChildren()) ? 128 : 0;
+			int options = (!c.isInheritNamespacesToChildren()) ? 128 : 0;
 			if (!c.isInheritNamespacesFromParent())
 			{
-				num2 |= 65536;
+				options |= 65536;
 			}
 			// The name is computed once and kept, because it is needed both for startElement and,
 			// when namespaces are not copied, for emitting the element's own namespace binding.
-			int num3 = currentGenerator.newLocal(ClassLiteral<NodeName>.Value);
-			currentGenerator.loadLocal(num);
+			int nameVar = currentGenerator.newLocal(ClassLiteral<NodeName>.Value);
+			currentGenerator.loadLocal(selectedItemVar);
 			currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
 			currentGenerator.invokeStaticMethod(ClassLiteral<NameOfNode>.Value, "makeName", new Class[]
 			{
 				ClassLiteral<NodeInfo>.Value
 			});
-			currentGenerator.storeLocal(num3);
+			currentGenerator.storeLocal(nameVar);
 			if (!c.isPreservingTypes())
 			{
 				// Validation action 4 drops type annotations, so a type stripper is put in front
@@ -173,7 +173,7 @@ namespace com.weldelia.ee.bytecode
 						});
 					}
 					currentGenerator.dup();
-					currentGenerator.loadLocal(num);
+					currentGenerator.loadLocal(selectedItemVar);
 					currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
 					currentGenerator.invokeStaticMethod(ClassLiteral<Navigator>.Value, "getNodeName", new Class[]
 					{
@@ -194,16 +194,16 @@ namespace com.weldelia.ee.bytecode
 					// receiver; when getElementValidator returns the receiver unchanged it is
 					// reused as is, otherwise it is wrapped in a TreeReceiver before becoming the
 					// current receiver.
-					int num4 = currentMethod.allocateLocal(ClassLiteral<Receiver>.Value);
-					currentGenerator.storeLocal(num4);
-					currentGenerator.loadLocal(num4);
+					int validatorVar = currentMethod.allocateLocal(ClassLiteral<Receiver>.Value);
+					currentGenerator.storeLocal(validatorVar);
+					currentGenerator.loadLocal(validatorVar);
 					cs.generateGetReceiver();
 					LabelInfo labelInfo = currentMethod.newLabel("sameReceiver");
 					LabelInfo labelInfo2 = currentMethod.newLabel("doneReceiver");
 					currentGenerator.ifSameObject(labelInfo);
 					currentGenerator.newInstance(Type.getType(ClassLiteral<TreeReceiver>.Value));
 					currentGenerator.dup();
-					currentGenerator.loadLocal(num4);
+					currentGenerator.loadLocal(validatorVar);
 					currentGenerator.invokeConstructor(ClassLiteral<TreeReceiver>.Value, new Class[]
 					{
 						ClassLiteral<Receiver>.Value
@@ -216,7 +216,7 @@ namespace com.weldelia.ee.bytecode
 					// content and endElement, and is popped after endElement; the push and pop
 					// must stay paired under the same isPreservingTypes condition.
 					cs.pushNewReceiverInfo(currentGenerator);
-					currentMethod.releaseLocal(num4);
+					currentMethod.releaseLocal(validatorVar);
 				}
 			}
 			// Sets the receiver's system ID from the node's base URI only when none is set yet, so
@@ -227,7 +227,7 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "getSystemId", new Class[0]);
 			currentGenerator.ifNonNull(labelInfo3.label());
 			cs.generateGetReceiver();
-			currentGenerator.loadLocal(num);
+			currentGenerator.loadLocal(selectedItemVar);
 			currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getBaseURI", new Class[0]);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "setSystemId", new Class[]
@@ -237,7 +237,7 @@ namespace com.weldelia.ee.bytecode
 			currentMethod.placeLabel(labelInfo3);
 			cs.generateGetReceiver();
 			ExpressionCompiler.visitAnnotation(cs, "Copy - Element - NameOfNode");
-			currentGenerator.loadLocal(num3);
+			currentGenerator.loadLocal(nameVar);
 			SchemaType untyped;
 			// Validation action 3 starts the element as xs:anyType; every other action starts it
 			// as xs:untyped, and any validator in the pipeline decides the final annotation.
@@ -252,7 +252,7 @@ namespace com.weldelia.ee.bytecode
 			SchemaType t = untyped;
 			ExpressionCompiler.allocateStatic(cs, t);
 			ExpressionCompiler.allocateStatic(cs, location);
-			currentGenerator.push(num2);
+			currentGenerator.push(options);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "startElement", new Class[]
 			{
 				ClassLiteral<NodeName>.Value,
@@ -264,7 +264,7 @@ namespace com.weldelia.ee.bytecode
 			// emitted, so the copy still has a valid prefix for its name.
 			if (c.isCopyNamespaces())
 			{
-				currentGenerator.loadLocal(num);
+				currentGenerator.loadLocal(selectedItemVar);
 				cs.generateGetReceiver();
 				currentGenerator.invokeStaticMethod(ClassLiteral<NamespaceIterator>.Value, "sendNamespaces", new Class[]
 				{
@@ -275,7 +275,7 @@ namespace com.weldelia.ee.bytecode
 			else
 			{
 				cs.generateGetReceiver();
-				currentGenerator.loadLocal(num3);
+				currentGenerator.loadLocal(nameVar);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<NodeName>.Value, "getNamespaceBinding", new Class[0]);
 				currentGenerator.push(0);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "namespace", new Class[]
@@ -291,11 +291,11 @@ namespace com.weldelia.ee.bytecode
 			{
 				cs.popReceiverInfo();
 			}
-			currentMethod.releaseLocal(num3);
+			currentMethod.releaseLocal(nameVar);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void compileCopyDocument(CompilerService cs, Copy c, int num)
+		private void compileCopyDocument(CompilerService cs, Copy c, int selectedItemVar)
 		{
 			Generator currentGenerator = cs.getCurrentGenerator();
 			GeneratedMethodInfo currentMethod = cs.getCurrentMethod();
@@ -311,7 +311,7 @@ namespace com.weldelia.ee.bytecode
 				{
 					Integer.TYPE
 				});
-				compileCopyUnparsedEntities(cs, num);
+				compileCopyUnparsedEntities(cs, selectedItemVar);
 				cs.compileToPush(c.getContentExpression());
 				cs.generateGetReceiver();
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "endDocument", new Class[0]);
@@ -322,7 +322,7 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "getPipelineConfiguration", new Class[0]);
 				ExpressionCompiler.allocateStatic(cs, cs.getConfiguration());
 				cs.generateGetReceiver();
-				currentGenerator.loadLocal(num);
+				currentGenerator.loadLocal(selectedItemVar);
 				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getBaseURI", new Class[0]);
 				currentGenerator.invokeDefaultConstructor(ClassLiteral<ParseOptions>.Value);
@@ -397,7 +397,7 @@ namespace com.weldelia.ee.bytecode
 				});
 				// Unparsed entities are sent after startDocument and before the content, so they
 				// belong to the new document.
-				compileCopyUnparsedEntities(cs, num);
+				compileCopyUnparsedEntities(cs, selectedItemVar);
 				cs.compileToPush(c.getContentExpression());
 				cs.generateGetReceiver();
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "endDocument", new Class[0]);
@@ -406,10 +406,10 @@ namespace com.weldelia.ee.bytecode
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void compileCopyUnparsedEntities(CompilerService cs, int num)
+		private void compileCopyUnparsedEntities(CompilerService cs, int selectedItemVar)
 		{
 			Generator currentGenerator = cs.getCurrentGenerator();
-			currentGenerator.loadLocal(num);
+			currentGenerator.loadLocal(selectedItemVar);
 			cs.generateGetReceiver();
 			currentGenerator.invokeStaticMethod(ClassLiteral<Copy>.Value, "copyUnparsedEntities", new Class[]
 			{
@@ -448,7 +448,7 @@ namespace com.weldelia.ee.bytecode
 			bool flag = preserveTypes;
 			Generator currentGenerator = compiler.getCurrentGenerator();
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-			int num = currentMethod.allocateLocal(ClassLiteral<NodeName>.Value);
+			int nameVar = currentMethod.allocateLocal(ClassLiteral<NodeName>.Value);
 			ExpressionCompiler.visitAnnotation(compiler, "Copy_Attribute");
 			currentMethod.newLabel("nonEmptyFi");
 			compiler.generateGetReceiver();
@@ -458,8 +458,8 @@ namespace com.weldelia.ee.bytecode
 			{
 				ClassLiteral<NodeInfo>.Value
 			});
-			currentGenerator.storeLocal(num);
-			currentGenerator.loadLocal(num);
+			currentGenerator.storeLocal(nameVar);
+			currentGenerator.loadLocal(nameVar);
 			SchemaType schemaType = expression.getSchemaType();
 			// The receiver and the name are already on the stack here; every path below must leave
 			// them in place for the final attribute call, or end in an error.
@@ -559,7 +559,7 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValueCS", new Class[0]);
 			// With no schema type given, validation of the attribute is delegated to
 			// FixedAttributeCompiler, which uses the name held in the local.
-			FixedAttributeCompiler.generateAttributeValidationPushCode(compiler, expression, null, num);
+			FixedAttributeCompiler.generateAttributeValidationPushCode(compiler, expression, null, nameVar);
 			ExpressionCompiler.allocateStatic(compiler, expression.getLocation());
 			currentGenerator.push(0);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "attribute", new Class[]
@@ -715,12 +715,12 @@ namespace com.weldelia.ee.bytecode
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal NodeKindCaseGenerator(CopyCompiler copyCompiler, CompilerService cs, Copy c, int num, Generator currentGenerator, List arrayList, LabelInfo endLabel)
+			internal NodeKindCaseGenerator(CopyCompiler copyCompiler, CompilerService cs, Copy c, int selectedItemVar, Generator currentGenerator, List arrayList, LabelInfo endLabel)
 			{
 				this.copyCompiler = copyCompiler;
 				this.compiler = cs;
 				this.copy = c;
-				this.selectedItemVar = num;
+				this.selectedItemVar = selectedItemVar;
 				this.generator = currentGenerator;
 				this.errors = arrayList;
 				this.endLabel = endLabel;

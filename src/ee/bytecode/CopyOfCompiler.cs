@@ -45,50 +45,50 @@ namespace com.weldelia.ee.bytecode
             // This local holds the item being copied; every path through generateSingleItemCode
             // reads the item from it, so it must be stored before that call and released only
             // after all copies are emitted.
-            int num = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
+            int itemVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
             // A sequence of possibly many items is driven by an iterator loop; a single optional
             // or required item avoids iterator overhead.
             if (Cardinality.allowsMany(selectExpression.getCardinality()))
             {
                 compiler.compileToIterator(selectExpression);
-                int num2 = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
-                currentGenerator.storeLocal(num2);
+                int iteratorVar = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+                currentGenerator.storeLocal(iteratorVar);
                 LabelInfo labelInfo = currentMethod.placeNewLabel("loop");
                 LabelInfo labelInfo2 = currentMethod.newLabel("copyOfDone");
-                currentGenerator.loadLocal(num2);
+                currentGenerator.loadLocal(iteratorVar);
                 currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next");
                 // The result of next() is duplicated so the null test consumes one copy; on exit
                 // the leftover null is popped at copyOfDone, keeping the stack balanced on both
                 // paths.
                 currentGenerator.dup();
                 currentGenerator.ifNull(labelInfo2.label());
-                currentGenerator.storeLocal(num);
-                generateSingleItemCode(compiler, copyOf, num);
+                currentGenerator.storeLocal(itemVar);
+                generateSingleItemCode(compiler, copyOf, itemVar);
                 currentGenerator.goTo(labelInfo);
                 currentMethod.placeLabel(labelInfo2);
                 currentGenerator.pop();
-                currentMethod.releaseLocal(num2);
+                currentMethod.releaseLocal(iteratorVar);
             }
             else
             {
                 compiler.compileToItem(copyOf.getSelectExpression());
-                currentGenerator.storeLocal(num);
+                currentGenerator.storeLocal(itemVar);
                 // An empty sequence arrives as a null item, so the copy is skipped rather than
                 // dereferencing null.
                 if (Cardinality.allowsZero(copyOf.getSelectExpression().getCardinality()))
                 {
                     LabelInfo labelInfo3 = currentMethod.newLabel("copyOfDone");
-                    currentGenerator.loadLocal(num);
+                    currentGenerator.loadLocal(itemVar);
                     currentGenerator.ifNull(labelInfo3.label());
-                    generateSingleItemCode(compiler, copyOf, num);
+                    generateSingleItemCode(compiler, copyOf, itemVar);
                     currentMethod.placeLabel(labelInfo3);
                 }
                 else
                 {
-                    generateSingleItemCode(compiler, copyOf, num);
+                    generateSingleItemCode(compiler, copyOf, itemVar);
                 }
             }
-            currentMethod.releaseLocal(num);
+            currentMethod.releaseLocal(itemVar);
         }
 
         /// <summary>
@@ -110,14 +110,14 @@ namespace com.weldelia.ee.bytecode
             ExpressionCompiler.visitAnnotation(compiler, "CopyOf - Document");
             // Copy options start at 4 and add 2 when namespaces are copied and 8 when copying for
             // update; for example copy-namespaces plus update gives 4|2|8 = 14.
-            int num = 4;
+            int copyOptions = 4;
             if (copyOf.isCopyNamespaces())
             {
-                num |= 2;
+                copyOptions |= 2;
             }
             if (copyOf.isCopyForUpdate())
             {
-                num |= 8;
+                copyOptions |= 8;
             }
             compiler.generateGetContext();
             currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.expr.XPathContext>.Value, "getConfiguration");
@@ -158,19 +158,19 @@ namespace com.weldelia.ee.bytecode
                 ClassLiteral<string>.Value,
                 ClassLiteral<ParseOptions>.Value
             });
-            int local = currentMethod.allocateLocal(ClassLiteral<net.sf.saxon.@event.Receiver>.Value);
-            currentGenerator.storeLocal(local);
+            int validatorVar = currentMethod.allocateLocal(ClassLiteral<net.sf.saxon.@event.Receiver>.Value);
+            currentGenerator.storeLocal(validatorVar);
             compiler.generateGetReceiver();
             currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.@event.Receiver>.Value, "getSystemId");
-            int local2 = currentMethod.allocateLocal(ClassLiteral<string>.Value);
-            currentGenerator.storeLocal(local2);
+            int systemIdVar = currentMethod.allocateLocal(ClassLiteral<string>.Value);
+            currentGenerator.storeLocal(systemIdVar);
             // When the receiver reports a system id it is copied onto the validator. The jump
             // skips setSystemId when the id is null.
             LabelInfo labelInfo = currentMethod.newLabel("sysIdNonNull");
-            currentGenerator.loadLocal(local2);
+            currentGenerator.loadLocal(systemIdVar);
             currentGenerator.ifNull(labelInfo.label());
-            currentGenerator.loadLocal(local);
-            currentGenerator.loadLocal(local2);
+            currentGenerator.loadLocal(validatorVar);
+            currentGenerator.loadLocal(systemIdVar);
             currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.@event.Receiver>.Value, "setSystemId", new Class[]
             {
                 ClassLiteral<string>.Value
@@ -178,8 +178,8 @@ namespace com.weldelia.ee.bytecode
             currentMethod.placeLabel(labelInfo);
             currentGenerator.loadLocal(origin);
             currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
-            currentGenerator.loadLocal(local);
-            currentGenerator.push(num);
+            currentGenerator.loadLocal(validatorVar);
+            currentGenerator.push(copyOptions);
             currentGenerator.push(copyOf.getLocationId());
             currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "copy", new Class[]
             {
@@ -189,8 +189,8 @@ namespace com.weldelia.ee.bytecode
             });
             // Both locals are released only after copy() has run, because the generated code still
             // reads them until then.
-            currentMethod.releaseLocal(local);
-            currentMethod.releaseLocal(local2);
+            currentMethod.releaseLocal(validatorVar);
+            currentMethod.releaseLocal(systemIdVar);
         }
 
         /// <summary>
@@ -211,16 +211,16 @@ namespace com.weldelia.ee.bytecode
             ExpressionCompiler.visitAnnotation(compiler, "CopyOf - Element");
             // Option bits follow the same scheme as in compileCopyDocument: base 4, plus 2 for
             // copy-namespaces, plus 8 for update.
-            int num = 4;
+            int copyOptions = 4;
             if (expr.isCopyNamespaces())
             {
-                num |= 2;
+                copyOptions |= 2;
             }
             if (expr.isCopyForUpdate())
             {
-                num |= 8;
+                copyOptions |= 8;
             }
-            int local = currentMethod.allocateLocal(ClassLiteral<net.sf.saxon.@event.SequenceReceiver>.Value);
+            int receiverVar = currentMethod.allocateLocal(ClassLiteral<net.sf.saxon.@event.SequenceReceiver>.Value);
             bool flag = expr.isValidating();
             if (flag)
             {
@@ -266,17 +266,17 @@ namespace com.weldelia.ee.bytecode
                     ClassLiteral<ParseOptions>.Value,
                     Integer.TYPE
                 });
-                currentGenerator.storeLocal(local);
+                currentGenerator.storeLocal(receiverVar);
             }
             else
             {
                 compiler.generateGetReceiver();
-                currentGenerator.storeLocal(local);
+                currentGenerator.storeLocal(receiverVar);
             }
             currentGenerator.loadLocal(origin);
             currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
-            currentGenerator.loadLocal(local);
-            currentGenerator.push(num);
+            currentGenerator.loadLocal(receiverVar);
+            currentGenerator.push(copyOptions);
             currentGenerator.push(expr.getLocationId());
             currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "copy", new Class[]
             {
@@ -298,7 +298,7 @@ namespace com.weldelia.ee.bytecode
             112, 114, 104, 136, 104, 103, 107, 150, 135, 255,
             26, 124, 105, 179, 170
         })]
-        private void generateSingleItemCode(CompilerService compiler, CopyOf expr, int local)
+        private void generateSingleItemCode(CompilerService compiler, CopyOf expr, int itemVar)
         {
             net.sf.saxon.Configuration configuration = compiler.getConfiguration();
             TypeHierarchy typeHierarchy = configuration.getTypeHierarchy();
@@ -308,41 +308,41 @@ namespace com.weldelia.ee.bytecode
             ItemType itemType = selectExpression.getItemType();
             if (typeHierarchy.isSubType(itemType, NodeKindTest.DOCUMENT))
             {
-                compileCopyDocument(compiler, expr, local);
+                compileCopyDocument(compiler, expr, itemVar);
             }
             else if (typeHierarchy.isSubType(itemType, NodeKindTest.ELEMENT))
             {
-                compileCopyElement(compiler, expr, local);
+                compileCopyElement(compiler, expr, itemVar);
             }
             else if (typeHierarchy.isSubType(itemType, NodeKindTest.ATTRIBUTE))
             {
                 // Validation action 3 is passed to the attribute copy as a flag; other actions
                 // give false.
-                CopyCompiler.compileCopyAttribute(compiler, expr, local, expr.getValidationAction() == 3);
+                CopyCompiler.compileCopyAttribute(compiler, expr, itemVar, expr.getValidationAction() == 3);
             }
             else if (typeHierarchy.isSubType(itemType, NodeKindTest.TEXT))
             {
-                CopyCompiler.compileCopyText(compiler, expr, local);
+                CopyCompiler.compileCopyText(compiler, expr, itemVar);
             }
             else if (typeHierarchy.isSubType(itemType, NodeKindTest.COMMENT))
             {
-                CopyCompiler.compileCopyComment(compiler, expr, local);
+                CopyCompiler.compileCopyComment(compiler, expr, itemVar);
             }
             else if (typeHierarchy.isSubType(itemType, NodeKindTest.PROCESSING_INSTRUCTION))
             {
-                CopyCompiler.compileCopyProcessingInstruction(compiler, expr, local);
+                CopyCompiler.compileCopyProcessingInstruction(compiler, expr, itemVar);
             }
             else if (typeHierarchy.isSubType(itemType, NodeKindTest.NAMESPACE))
             {
-                CopyCompiler.compileCopyNamespace(compiler, expr, local);
+                CopyCompiler.compileCopyNamespace(compiler, expr, itemVar);
             }
             else if (typeHierarchy.isSubType(itemType, BuiltInAtomicType.ANY_ATOMIC))
             {
-                CopyCompiler.compileCopyNonNode(compiler, expr, local);
+                CopyCompiler.compileCopyNonNode(compiler, expr, itemVar);
             }
             else if (typeHierarchy.isSubType(itemType, AnyFunctionType.getInstance()))
             {
-                CopyCompiler.compileCopyNonNode(compiler, expr, local);
+                CopyCompiler.compileCopyNonNode(compiler, expr, itemVar);
             }
             else
             {
@@ -350,16 +350,16 @@ namespace com.weldelia.ee.bytecode
                 // copied as a value, and a node is switched on its kind.
                 LabelInfo labelInfo = currentMethod.newLabel("copyEnd");
                 LabelInfo labelInfo2 = currentMethod.newLabel("copyNode");
-                currentGenerator.loadLocal(local);
+                currentGenerator.loadLocal(itemVar);
                 currentGenerator.ifNull(labelInfo.label());
-                currentGenerator.loadLocal(local);
+                currentGenerator.loadLocal(itemVar);
                 currentGenerator.instanceOf(org.objectweb.asm.Type.getType(ClassLiteral<NodeInfo>.Value));
                 // With NE the branch to copyNode is taken when instanceof yields true.
                 currentGenerator.ifZCmp(GeneratorAdapter.NE, labelInfo2.label());
-                CopyCompiler.compileCopyNonNode(compiler, expr, local);
+                CopyCompiler.compileCopyNonNode(compiler, expr, itemVar);
                 currentGenerator.goTo(labelInfo);
                 currentMethod.placeLabel(labelInfo2);
-                currentGenerator.loadLocal(local);
+                currentGenerator.loadLocal(itemVar);
                 currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
                 currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind");
                 ArrayList list = new ArrayList();
@@ -374,7 +374,7 @@ namespace com.weldelia.ee.bytecode
                     net.sf.saxon.type.Type.COMMENT,
                     net.sf.saxon.type.Type.DOCUMENT,
                     net.sf.saxon.type.Type.NAMESPACE
-                }, new NodeKindCopySwitchGenerator(this, compiler, expr, local, currentGenerator, list, labelInfo), true);
+                }, new NodeKindCopySwitchGenerator(this, compiler, expr, itemVar, currentGenerator, list, labelInfo), true);
                 // The switch callback cannot throw directly, so it records the first compile
                 // failure in the list and that failure is rethrown here after generation.
                 bool flag = !list.isEmpty();

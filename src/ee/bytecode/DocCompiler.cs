@@ -61,9 +61,9 @@ namespace com.weldelia.ee.bytecode
                 ClassLiteral<javax.xml.transform.SourceLocator>.Value,
                 Boolean.TYPE
             });
-            int local = currentMethod.allocateLocal(ClassLiteral<NodeInfo>.Value);
-            currentGenerator.storeLocal(local);
-            currentGenerator.loadLocal(local);
+            int docVar = currentMethod.allocateLocal(ClassLiteral<NodeInfo>.Value);
+            currentGenerator.storeLocal(docVar);
+            currentGenerator.loadLocal(docVar);
             // A null from makeDoc is turned into dynamic error FODC0002, so a successful doc()
             // call never returns an empty result for a non-empty URI.
             currentGenerator.ifNonNull(labelInfo2.label());
@@ -71,9 +71,9 @@ namespace com.weldelia.ee.bytecode
             currentGenerator.throwException();
             currentGenerator.goTo(labelInfo3);
             currentMethod.placeLabel(labelInfo2);
-            currentGenerator.loadLocal(local);
+            currentGenerator.loadLocal(docVar);
             currentMethod.placeLabel(labelInfo3);
-            currentMethod.releaseLocal(local);
+            currentMethod.releaseLocal(docVar);
         }
 
         [LineNumberTable(17)]

@@ -49,35 +49,35 @@ namespace com.weldelia.ee.bytecode
 			}
 			net.sf.saxon.expr.VariableReference v = (net.sf.saxon.expr.VariableReference) baseExpr;
             VariableReferenceCompiler.genEvaluateVariable(compiler, generator, v);
-			int local = gen.allocateLocal(ClassLiteral<net.sf.saxon.om.GroundedValue>.Value);
-			generator.storeLocal(local);
+			int valueVar = gen.allocateLocal(ClassLiteral<net.sf.saxon.om.GroundedValue>.Value);
+			generator.storeLocal(valueVar);
 			LabelInfo notEmpty = gen.newLabel("IXFnotEmpty");
 			LabelInfo isSearchable = gen.newLabel("isIdxVal");
 			LabelInfo end = gen.newLabel("endIxFlt");
 			LabelInfo nonZero = gen.newLabel("notZero");
 			// An empty base value short-circuits to an empty iterator, so no index is ever built
 			// for it.
-			generator.loadLocal(local);
+			generator.loadLocal(valueVar);
 			generator.ifNotInstance(ClassLiteral<net.sf.saxon.value.EmptySequence>.Value, notEmpty);
 			generator.invokeStaticMethod(ClassLiteral<net.sf.saxon.tree.iter.EmptyIterator>.Value, "getInstance");
 			generator.checkClass(ClassLiteral<net.sf.saxon.om.SequenceIterator>.Value);
 			generator.goTo(end);
 			gen.placeLabel(notEmpty);
-			generator.loadLocal(local);
+			generator.loadLocal(valueVar);
 			// A value that is already searchable skips index construction, so the index is built
 			// once and reused on later evaluations.
 			generator.ifInstance(ClassLiteral<SearchableValue>.Value, isSearchable);
-			generator.loadLocal(local);
+			generator.loadLocal(valueVar);
 			generator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.om.Sequence>.Value, "iterate");
 			generator.invokeStaticMethod(ClassLiteral<SearchableValue>.Value, "makeSearchableValue", ClassLiteral<net.sf.saxon.om.SequenceIterator>.Value);
-			generator.storeLocal(local);
+			generator.storeLocal(valueVar);
 			net.sf.saxon.expr.Binding binding = v.getBinding();
 			// The indexed value is written back into the variable's slot so that the next
 			// evaluation finds a SearchableValue and takes the fast path.
 			if (binding is net.sf.saxon.expr.LocalBinding) {
 				compiler.generateGetContext();
 				generator.push(((net.sf.saxon.expr.LocalBinding) binding).getLocalSlotNumber());
-				generator.loadLocal(local);
+				generator.loadLocal(valueVar);
 				generator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.expr.XPathContext>.Value, "setLocalVariable", java.lang.Integer.TYPE, ClassLiteral<net.sf.saxon.om.Sequence>.Value);
 			}
 			else {
@@ -91,7 +91,7 @@ namespace com.weldelia.ee.bytecode
 					generator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.Controller>.Value, "getBindery", ClassLiteral<net.sf.saxon.expr.PackageData>.Value);
 					ExpressionCompiler.allocateStatic(compiler, binding);
 					generator.checkClass(ClassLiteral<GlobalVariable>.Value);
-					generator.loadLocal(local);
+					generator.loadLocal(valueVar);
 					generator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.expr.instruct.Bindery>.Value, "setGlobalVariable", ClassLiteral<GlobalVariable>.Value, ClassLiteral<net.sf.saxon.om.GroundedValue>.Value);
 				}
 				else {
@@ -99,14 +99,14 @@ namespace com.weldelia.ee.bytecode
 					// fresh IndexedValue is built from the sequence on every evaluation.
 					generator.newInstance(Type.getType(ClassLiteral<IndexedValue>.Value));
 					generator.dup();
-					generator.loadLocal(local);
+					generator.loadLocal(valueVar);
 					generator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.om.Sequence>.Value, "iterate");
 					generator.invokeConstructor(ClassLiteral<IndexedValue>.Value, ClassLiteral<net.sf.saxon.om.SequenceIterator>.Value);
-					generator.storeLocal(local);
+					generator.storeLocal(valueVar);
 				}
 			}
 			gen.placeLabel(isSearchable);
-			generator.loadLocal(local);
+			generator.loadLocal(valueVar);
 			generator.checkClass(ClassLiteral<SearchableValue>.Value);
 			generator.invokeInstanceMethod(ClassLiteral<SearchableValue>.Value, "getLength");
 			generator.push(0);
@@ -118,7 +118,7 @@ namespace com.weldelia.ee.bytecode
 			gen.placeLabel(nonZero);
 			net.sf.saxon.expr.Expression use = ixf.getUseExpression();
 			net.sf.saxon.expr.Expression search = ixf.getSearchExpression();
-			generator.loadLocal(local);
+			generator.loadLocal(valueVar);
 			generator.checkClass(ClassLiteral<SearchableValue>.Value);
 			ExpressionCompiler.allocateStatic(compiler, use);
 			compiler.compileToIterator(search);
@@ -136,7 +136,7 @@ namespace com.weldelia.ee.bytecode
 			generator.invokeInstanceMethod(ClassLiteral<SearchableValue>.Value, "findItems", ClassLiteral<net.sf.saxon.expr.Expression>.Value, ClassLiteral<net.sf.saxon.om.SequenceIterator>.Value, java.lang.Boolean.TYPE, java.lang.Boolean.TYPE, ClassLiteral<net.sf.saxon.expr.sort.AtomicComparer>.Value, ClassLiteral<net.sf.saxon.expr.XPathContext>.Value);
 			gen.placeLabel(end);
 			// Every path reaches end with exactly one SequenceIterator on the stack.
-			gen.releaseLocal(local);
+			gen.releaseLocal(valueVar);
 		}
 	}
 }

@@ -83,7 +83,7 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			// Relationship code 4 is treated as "unrelated to xs:untypedAtomic"; only otherwise is
 			// the run-time untypedAtomic conversion path generated.
-			bool flag = typeHierarchy.relationship(value.getItemType(), BuiltInAtomicType.UNTYPED_ATOMIC) != 4;
+			bool mayBeUntyped = typeHierarchy.relationship(value.getItemType(), BuiltInAtomicType.UNTYPED_ATOMIC) != 4;
 			Generator currentGenerator = compiler.getCurrentGenerator();
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, "IntegerRangeTestCompiler");
@@ -140,7 +140,7 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			// The untypedAtomic branch is emitted only when the static type could include
 			// untypedAtomic; otherwise such items fall through to the numeric check and raise
 			// XPTY0004.
-			if (flag)
+			if (mayBeUntyped)
 			{
 				currentGenerator.loadLocal(localVariableIndex6);
 				currentGenerator.ifNotInstance(ClassLiteral<UntypedAtomicValue>.Value, labelInfo3);

@@ -27,9 +27,9 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.iter;using com
 			ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
 			// An empty base result comes back as null, which skips the type check, so an empty
 			// sequence is accepted here.
-			int num = Cardinality.allowsZero(baseExpression.getCardinality()) ? 1 : 0;
+			int allowsEmpty = Cardinality.allowsZero(baseExpression.getCardinality()) ? 1 : 0;
 			LabelInfo labelInfo = null;
-			if (num != 0)
+			if (allowsEmpty != 0)
 			{
 				labelInfo = currentMethod.newLabel("ok");
 				currentGenerator.dup();

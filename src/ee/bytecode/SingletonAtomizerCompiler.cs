@@ -48,14 +48,14 @@ namespace com.weldelia.ee.bytecode
 			RoleDiagnostic role = singletonAtomizer.getRole();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			ItemType itemType = expression2.getItemType();
-			bool flag = singletonAtomizer.isAllowEmpty();
+			bool allowEmpty = singletonAtomizer.isAllowEmpty();
 			// A node or a function item may atomize to something other than exactly one value, so
 			// the length check is emitted only when the static type overlaps those types.
-			bool flag2 = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
+			bool mayBeNode = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
 			// A node is counted only when the package is schema-aware, since this path takes an
 			// atomized node to have exactly one value otherwise.
-			bool flag3 = flag2 && expression.getPackageData().isSchemaAware();
-			bool flag4 = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
+			bool countNodeValues = mayBeNode && expression.getPackageData().isSchemaAware();
+			bool mayBeFunction = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
 			LabelInfo labelInfo = currentMethod.newLabel("doneAtomizer");
 			LabelInfo labelInfo2 = currentMethod.newLabel("isEmpty");
 			compiler.compileToItem(expression2);
@@ -64,11 +64,11 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.dup();
 			currentGenerator.ifNull(labelInfo2.label());
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "atomize", new java.lang.Class[0]);
-			if (flag3 || flag4)
+			if (countNodeValues || mayBeFunction)
 			{
 				currentGenerator.dup();
 				currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "getLength", new java.lang.Class[0]);
-				if (!flag)
+				if (!allowEmpty)
 				{
 					LabelInfo labelInfo3 = currentMethod.newLabel("notEmpty");
 					currentGenerator.dup();
@@ -95,7 +95,7 @@ namespace com.weldelia.ee.bytecode
 			// Control reaches here with null on the stack. When empty is allowed, null is the
 			// result.
 			currentMethod.placeLabel(labelInfo2);
-			if (!flag)
+			if (!allowEmpty)
 			{
 				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
 			}
@@ -148,128 +148,128 @@ namespace com.weldelia.ee.bytecode
 			TypeHierarchy typeHierarchy = configuration.getTypeHierarchy();
 			ItemType itemType = expression2.getItemType();
 			bool allowEmpty = singletonAtomizer.isAllowEmpty();
-			bool flag = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
-			bool flag2 = typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != TypeHierarchy.DISJOINT;
-			bool flag3 = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
-			bool flag4 = typeHierarchy.relationship(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value)) != TypeHierarchy.DISJOINT;
-			bool flag5 = typeHierarchy.isSubType(itemType, AnyNodeTest.getInstance());
-			bool flag6 = typeHierarchy.isSubType(itemType, BuiltInAtomicType.ANY_ATOMIC);
-			bool flag7 = typeHierarchy.isSubType(itemType, AnyFunctionType.getInstance());
-			bool flag8 = typeHierarchy.isSubType(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value));
+			bool mayBeNode = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
+			bool mayBeAtomic = typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != TypeHierarchy.DISJOINT;
+			bool mayBeFunction = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
+			bool mayBeExternal = typeHierarchy.relationship(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value)) != TypeHierarchy.DISJOINT;
+			bool isNode = typeHierarchy.isSubType(itemType, AnyNodeTest.getInstance());
+			bool isAtomic = typeHierarchy.isSubType(itemType, BuiltInAtomicType.ANY_ATOMIC);
+			bool isFunction = typeHierarchy.isSubType(itemType, AnyFunctionType.getInstance());
+			bool isExternal = typeHierarchy.isSubType(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value));
 			compiler.compileToIterator(expression2);
 			visitLineNumber(compiler, currentGenerator, expression);
-			int newLocal = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
-			currentGenerator.storeLocal(newLocal);
+			int iteratorVar = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+			currentGenerator.storeLocal(iteratorVar);
 			// The count of atomic values seen so far is a plain int local. Each branch below adds
 			// to it and jumps to moreThanOne once it exceeds 1.
-			int num = ((LocalVariablesSorter)currentGenerator).newLocal(org.objectweb.asm.Type.INT_TYPE);
+			int countVar = ((LocalVariablesSorter)currentGenerator).newLocal(org.objectweb.asm.Type.INT_TYPE);
 			currentGenerator.push(0);
-			currentGenerator.storeLocal(num);
-			int newLocal2 = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
+			currentGenerator.storeLocal(countVar);
+			int resultVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
 			currentGenerator.pushNull();
-			currentGenerator.storeLocal(newLocal2);
+			currentGenerator.storeLocal(resultVar);
 			LabelInfo labelInfo = currentMethod.newLabel("doneAtomizer");
 			LabelInfo labelInfo2 = currentMethod.newLabel("isEmpty");
 			LabelInfo labelInfo3 = currentMethod.newLabel("moreThanOne");
 			// Loop head: reading null from next() means the input is finished, and control leaves
 			// through isEmpty.
 			LabelInfo labelInfo4 = currentMethod.placeNewLabel("loop");
-			currentGenerator.loadLocal(newLocal);
+			currentGenerator.loadLocal(iteratorVar);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
-			int newLocal3 = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
-			currentGenerator.storeLocal(newLocal3);
-			currentGenerator.loadLocal(newLocal3);
+			int itemVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
+			currentGenerator.storeLocal(itemVar);
+			currentGenerator.loadLocal(itemVar);
 			currentGenerator.ifNull(labelInfo2.label());
-			if (flag2)
+			if (mayBeAtomic)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-atomic");
 				LabelInfo labelInfo5 = currentMethod.newLabel("notAtomicLab");
 				// The instanceof test is left out when the static type proves every item is
 				// atomic. The branch then always handles the item and never falls through.
-				if (!flag6)
+				if (!isAtomic)
 				{
-					currentGenerator.loadLocal(newLocal3);
+					currentGenerator.loadLocal(itemVar);
 					currentGenerator.ifNotInstance(ClassLiteral<AtomicValue>.Value, labelInfo5);
 				}
-				currentGenerator.iinc(num, 1);
-				currentGenerator.loadLocal(num);
+				currentGenerator.iinc(countVar, 1);
+				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
 				// With GT a second atomic value raises the more-than-one
 				// error.
 				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
-				currentGenerator.loadLocal(newLocal3);
-				currentGenerator.storeLocal(newLocal2);
+				currentGenerator.loadLocal(itemVar);
+				currentGenerator.storeLocal(resultVar);
 				currentGenerator.goTo(labelInfo4);
 				currentMethod.placeLabel(labelInfo5);
 			}
-			if (flag4)
+			if (mayBeExternal)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-external");
 				LabelInfo labelInfo6 = currentMethod.newLabel("notExternalLab");
-				if (!flag8)
+				if (!isExternal)
 				{
-					currentGenerator.loadLocal(newLocal3);
+					currentGenerator.loadLocal(itemVar);
 					currentGenerator.ifNotInstance(ClassLiteral<ObjectValue>.Value, labelInfo6);
 				}
-				currentGenerator.iinc(num, 1);
-				currentGenerator.loadLocal(num);
+				currentGenerator.iinc(countVar, 1);
+				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
 				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
-				currentGenerator.loadLocal(newLocal3);
+				currentGenerator.loadLocal(itemVar);
 				// An external object atomizes to the string value of its item, wrapped as a
 				// StringValue.
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValue", new java.lang.Class[0]);
 				currentGenerator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", ClassLiteral<java.lang.CharSequence>.Value);
-				currentGenerator.storeLocal(newLocal2);
+				currentGenerator.storeLocal(resultVar);
 				currentGenerator.goTo(labelInfo4);
 				currentMethod.placeLabel(labelInfo6);
 			}
-			if (flag3)
+			if (mayBeFunction)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-Function");
 				LabelInfo labelInfo7 = currentMethod.newLabel("notFnItemLab");
-				if (!flag7)
+				if (!isFunction)
 				{
-					currentGenerator.loadLocal(newLocal3);
+					currentGenerator.loadLocal(itemVar);
 					currentGenerator.ifNotInstance(ClassLiteral<Function>.Value, labelInfo7);
 				}
 				// Any function item reaching here raises an error. No value is counted for it.
 				compiler.generateDynamicError("A function item cannot appear as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
 				currentMethod.placeLabel(labelInfo7);
 			}
-			if (flag)
+			if (mayBeNode)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-Node");
-				if (!flag5)
+				if (!isNode)
 				{
-					currentGenerator.loadLocal(newLocal3);
+					currentGenerator.loadLocal(itemVar);
 					// An item that fails every test goes back to the loop without being counted.
 					currentGenerator.ifNotInstance(ClassLiteral<NodeInfo>.Value, labelInfo4);
 				}
-				currentGenerator.loadLocal(newLocal3);
+				currentGenerator.loadLocal(itemVar);
 				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "atomize", new java.lang.Class[0]);
-				int num2 = currentMethod.allocateLocal(ClassLiteral<AtomicSequence>.Value);
-				currentGenerator.storeLocal(num2);
-				currentGenerator.loadLocal(num2);
+				int atomizedVar = currentMethod.allocateLocal(ClassLiteral<AtomicSequence>.Value);
+				currentGenerator.storeLocal(atomizedVar);
+				currentGenerator.loadLocal(atomizedVar);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "getLength", new java.lang.Class[0]);
-				currentGenerator.loadLocal(num);
+				currentGenerator.loadLocal(countVar);
 				// A node can atomize to several values or none, so its whole
 				// length is added to the count. A node with an empty typed value adds 0 and leaves
 				// the result unchanged.
 				currentGenerator.math(GeneratorAdapter.ADD, org.objectweb.asm.Type.getType(java.lang.Integer.TYPE));
-				currentGenerator.storeLocal(num);
-				currentGenerator.loadLocal(num);
+				currentGenerator.storeLocal(countVar);
+				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
 				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
-				currentGenerator.loadLocal(num2);
+				currentGenerator.loadLocal(atomizedVar);
 				// Read after the count check, so this sequence holds exactly one value when this
 				// runs. Note that a zero-length sequence also passes the check and its head is
 				// still taken.
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "head", new java.lang.Class[0]);
-				currentGenerator.storeLocal(newLocal2);
+				currentGenerator.storeLocal(resultVar);
 				currentGenerator.goTo(labelInfo4);
-				currentMethod.releaseLocal(num2);
+				currentMethod.releaseLocal(atomizedVar);
 			}
 			// Reached only by the jumps from the count checks. The raised error does not fall
 			// through into the labels below.
@@ -282,16 +282,16 @@ namespace com.weldelia.ee.bytecode
 			if (!allowEmpty)
 			{
 				LabelInfo labelInfo8 = currentMethod.newLabel("notEmpty");
-				currentGenerator.loadLocal(num);
+				currentGenerator.loadLocal(countVar);
 				currentGenerator.ifZCmp(GeneratorAdapter.NE, labelInfo8.label());
 				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
 				currentMethod.placeLabel(labelInfo8);
 			}
 			// Holds null when no value was counted, which is the result when empty is allowed.
-			currentGenerator.loadLocal(newLocal2);
-			currentMethod.releaseLocal(newLocal);
-			currentMethod.releaseLocal(newLocal2);
-			currentMethod.releaseLocal(newLocal3);
+			currentGenerator.loadLocal(resultVar);
+			currentMethod.releaseLocal(iteratorVar);
+			currentMethod.releaseLocal(resultVar);
+			currentMethod.releaseLocal(itemVar);
 		}
 	}
 }

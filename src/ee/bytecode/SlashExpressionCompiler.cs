@@ -38,13 +38,13 @@ namespace com.weldelia.ee.bytecode
 			ClassWriter cv = classWriter;
 			// The unique number keeps each generated class name distinct, even when many steps are
 			// compiled.
-			string text = new StringBuilder().append("gen_SlashContextMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
-			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, text);
+			string className = new StringBuilder().append("gen_SlashContextMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
+			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, className);
 			classVisitor.visitSource(step.getLocation().getSystemId(), null);
 			// Class file format 49 with public access; the generated class extends
 			// CompiledContextMappingFunction.
-			classVisitor.visit(49, 1, text, null, "com/weldelia/ee/bytecode/map/CompiledContextMappingFunction", new string[0]);
-			compiler.pushNewClassInfo(text, typeof(CompiledContextMappingFunction), classWriter);
+			classVisitor.visit(49, 1, className, null, "com/weldelia/ee/bytecode/map/CompiledContextMappingFunction", new string[0]);
+			compiler.pushNewClassInfo(className, typeof(CompiledContextMappingFunction), classWriter);
 
 			Method method = Method.getMethod("void <init> ()");
 			Generator cv2 = new Generator(1, method, false, classVisitor);
@@ -67,7 +67,7 @@ namespace com.weldelia.ee.bytecode
 			// back to the expression.
 			ExpressionCompiler.verify(classWriter, new StringBuilder().append("Step expression at line ").append(step.getLocation().getLineNumber()).toString(), compiler.isDebugByteCode());
 
-			Class cls = compiler.makeClass(classWriter, text);
+			Class cls = compiler.makeClass(classWriter, className);
 			CompiledContextMappingFunction result;
 			try
 			{
@@ -101,11 +101,11 @@ namespace com.weldelia.ee.bytecode
 
 			ClassWriter classWriter = new ClassWriter(compiler.getFlags());
 			ClassWriter cv = classWriter;
-			string text = new StringBuilder().append("gen_AxisMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
-			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, text);
+			string className = new StringBuilder().append("gen_AxisMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
+			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, className);
 			classVisitor.visitSource(step.getLocation().getSystemId(), null);
-			classVisitor.visit(49, 1, text, null, "com/weldelia/ee/bytecode/map/CompiledAxisMappingFunction", new string[0]);
-			compiler.pushNewClassInfo(text, typeof(CompiledAxisMappingFunction), classWriter);
+			classVisitor.visit(49, 1, className, null, "com/weldelia/ee/bytecode/map/CompiledAxisMappingFunction", new string[0]);
+			compiler.pushNewClassInfo(className, typeof(CompiledAxisMappingFunction), classWriter);
 
 			Method method = Method.getMethod("void <init> ()");
 			Generator cv2 = new Generator(1, method, false, classVisitor);
@@ -129,7 +129,7 @@ namespace com.weldelia.ee.bytecode
 			classVisitor.visitEnd();
 			ExpressionCompiler.verify(classWriter, new StringBuilder().append("Step expression at line ").append(step.getLocation().getLineNumber()).toString(), compiler.isDebugByteCode());
 
-			Class cls = compiler.makeClass(classWriter, text);
+			Class cls = compiler.makeClass(classWriter, className);
 			CompiledAxisMappingFunction result;
 			try
 			{
@@ -237,10 +237,10 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.invokeInstanceMethod(typeof(XPathContext), "newMinorContext", new Class[0]);
 			// The minor context is kept in a local so the action can find it as its context on
 			// every pass of the loop.
-			int num = currentMethod.allocateLocal(typeof(XPathContext));
+			int contextVar = currentMethod.allocateLocal(typeof(XPathContext));
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - newMinorContext");
-			currentGenerator.storeLocal(num);
-			currentGenerator.loadLocal(num);
+			currentGenerator.storeLocal(contextVar);
+			currentGenerator.loadLocal(contextVar);
 			currentGenerator.newInstance(typeof(FocusTrackingIterator));
 			currentGenerator.dup();
 			compiler.compileToIterator(selectExpression);
@@ -248,22 +248,22 @@ namespace com.weldelia.ee.bytecode
 			{
 				typeof(SequenceIterator)
 			});
-			int num2 = currentMethod.allocateLocal(typeof(SequenceIterator));
+			int iteratorVar = currentMethod.allocateLocal(typeof(SequenceIterator));
 			// The focus iterator is duplicated because setCurrentIterator uses up one reference
 			// and the loop still needs to call next on it.
 			currentGenerator.dup();
-			currentGenerator.storeLocal(num2);
+			currentGenerator.storeLocal(iteratorVar);
 			currentGenerator.invokeInstanceMethod(typeof(XPathContext), "setCurrentIterator", new Class[]
 			{
 				typeof(FocusIterator)
 			});
 			// From here until the pop, compiled code reads its context from this local rather than
 			// the caller's context.
-			currentMethod.pushContextVariableInfo(num, false);
+			currentMethod.pushContextVariableInfo(contextVar, false);
 			LabelInfo labelInfo = currentMethod.newLabel("forEachDone");
 			LabelInfo labelInfo2 = currentMethod.placeNewLabel("forEachLoop");
-			currentGenerator.loadLocal(num2);
-			currentGenerator.showObjectVariable(compiler, "forEachSelectIterator", num2);
+			currentGenerator.loadLocal(iteratorVar);
+			currentGenerator.showObjectVariable(compiler, "forEachSelectIterator", iteratorVar);
 			// Advancing the focus iterator also moves the minor context's current item; the
 			// returned item is used only for the null test.
 			currentGenerator.invokeInstanceMethod(typeof(SequenceIterator), "next", new Class[0]);
@@ -277,8 +277,8 @@ namespace com.weldelia.ee.bytecode
 			// The context info is popped before the locals are released so no later code reads a
 			// freed slot.
 			currentMethod.popContextVariableInfo();
-			currentMethod.releaseLocal(num);
-			currentMethod.releaseLocal(num2);
+			currentMethod.releaseLocal(contextVar);
+			currentMethod.releaseLocal(iteratorVar);
 		}
 	}
 }

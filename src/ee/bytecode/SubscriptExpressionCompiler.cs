@@ -163,14 +163,14 @@ namespace com.weldelia.ee.bytecode
 			com.weldelia.ee.bytecode.util.LabelInfo memoArg2 = mi.newLabel("memo");
 			com.weldelia.ee.bytecode.util.LabelInfo groundedArg2 = mi.newLabel("grounded");
 			gen.push(1);
-			// The subscript is stored 0-based in local2, so position 1 becomes 0 and the fast
+			// The subscript is stored 0-based in indexVar, so position 1 becomes 0 and the fast
 			// first-item path tests for zero.
 			gen.math(org.objectweb.asm.Opcodes.ISUB, org.objectweb.asm.Type.INT_TYPE);
 
-			int local2 = mi.allocateLocal(java.lang.Integer.TYPE);
-			gen.storeLocal(local2);
+			int indexVar = mi.allocateLocal(java.lang.Integer.TYPE);
+			gen.storeLocal(indexVar);
 			compiler.compileToIterator(baseExpression);
-			gen.loadLocal(local2);
+			gen.loadLocal(indexVar);
 			// For position 1 a single next() on a fresh iterator yields the first item or null,
 			// with no TailIterator.
 			gen.ifZCmp(org.objectweb.asm.Opcodes.IFNE, nonZero.label());
@@ -187,11 +187,11 @@ namespace com.weldelia.ee.bytecode
 			gen.ifZCmp(org.objectweb.asm.Opcodes.IFNE, groundedArg2.label());
 
 			// a subscript below 1 selects nothing
-			gen.loadLocal(local2);
+			gen.loadLocal(indexVar);
 			gen.ifZCmp(org.objectweb.asm.Opcodes.IFLT, popAndReturnEmptySequence.label());
 
-			// local2 plus 1 restores the 1-based position that TailIterator.make expects.
-			gen.loadLocal(local2);
+			// indexVar plus 1 restores the 1-based position that TailIterator.make expects.
+			gen.loadLocal(indexVar);
 			gen.push(1);
 			gen.math(org.objectweb.asm.Opcodes.IADD, org.objectweb.asm.Type.INT_TYPE);
 			gen.invokeStaticMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.expr.TailIterator>.Value, "make", new java.lang.Class[] {ikvm.@internal.ClassLiteral<net.sf.saxon.om.SequenceIterator>.Value, java.lang.Integer.TYPE});
@@ -212,20 +212,20 @@ namespace com.weldelia.ee.bytecode
 			mi.placeLabel(memoArg2);
 			gen.checkClass(ikvm.@internal.ClassLiteral<net.sf.saxon.om.MemoSequence.ProgressiveIterator>.Value);
 			gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.om.MemoSequence.ProgressiveIterator>.Value, "getMemoSequence", new java.lang.Class[]{});
-			gen.loadLocal(local2);
+			gen.loadLocal(indexVar);
 			gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.om.MemoSequence>.Value, "itemAt", new java.lang.Class[]{java.lang.Integer.TYPE});
 			gen.goTo(end2);
 
 			mi.placeLabel(groundedArg2);
 			gen.checkClass(ikvm.@internal.ClassLiteral<net.sf.saxon.tree.iter.GroundedIterator>.Value);
 			gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.tree.iter.GroundedIterator>.Value, "materialize", new java.lang.Class[]{});
-			gen.loadLocal(local2);
+			gen.loadLocal(indexVar);
 			gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.om.GroundedValue>.Value, "itemAt", new java.lang.Class[]{java.lang.Integer.TYPE});
 
 			mi.placeLabel(end2);
-			// local2 is released only after end2, since every branch reads it before reaching that
+			// indexVar is released only after end2, since every branch reads it before reaching that
 			// label.
-			mi.releaseLocal(local2);
+			mi.releaseLocal(indexVar);
 		}
 	}
 }

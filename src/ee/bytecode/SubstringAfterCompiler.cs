@@ -33,11 +33,11 @@ namespace com.weldelia.ee.bytecode
 				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
 				gen.dup();
 				compiler.compileToPrimitive(sfc.getArg(1), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);
-				int local = mi.allocateLocal(ikvm.@internal.ClassLiteral<string>.Value);
+				int searchVar = mi.allocateLocal(ikvm.@internal.ClassLiteral<string>.Value);
 				// The search string goes into a local because it is needed twice: by indexOf and,
 				// on a match, for its length.
-				gen.storeLocal(local);
-				gen.loadLocal(local);
+				gen.storeLocal(searchVar);
+				gen.loadLocal(searchVar);
 				gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<string>.Value, "indexOf", new java.lang.Class[] {ikvm.@internal.ClassLiteral<string>.Value});
 				gen.dup();
 				// Any index from zero up counts as found; an empty search string is found at 0 and
@@ -48,13 +48,13 @@ namespace com.weldelia.ee.bytecode
 				gen.push("");
 				gen.goTo(end);
 				mi.placeLabel(found);
-				gen.loadLocal(local);
+				gen.loadLocal(searchVar);
 				gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<java.lang.CharSequence>.Value, "length", new java.lang.Class[]{});
 				// The result starts just past the match: "abcde" after "bc" is found at 1, plus
 				// length 2, giving "de".
 				gen.math(org.objectweb.asm.Opcodes.IADD, org.objectweb.asm.Type.INT_TYPE);
 				gen.invokeInstanceMethod(ikvm.@internal.ClassLiteral<string>.Value, "substring", new java.lang.Class[] {java.lang.Integer.TYPE});
-				mi.releaseLocal(local);
+				mi.releaseLocal(searchVar);
 			}
 			else
 			{

@@ -43,14 +43,14 @@ namespace com.weldelia.ee.bytecode.converter
 				generator.goTo(lblEndCast);
 				generatedMethodInfo.placeLabel(labelInfo);
 				generator.checkClass(typeof(net.sf.saxon.value.AtomicValue));
-				int num = generatedMethodInfo.allocateLocal(typeof(net.sf.saxon.value.AtomicValue));
-				generator.storeLocal(num);
+				int valueVar = generatedMethodInfo.allocateLocal(typeof(net.sf.saxon.value.AtomicValue));
+				generator.storeLocal(valueVar);
 				if (converter == null)
 				{
 					com.weldelia.ee.bytecode.util.LabelInfo labelInfo2 = generatedMethodInfo.newLabel("weHaveAConverter");
 					net.sf.saxon.lib.ConversionRules conversionRules = compiler.getConfiguration().getConversionRules();
 					ExpressionCompiler.allocateStatic(compiler, conversionRules);
-					generator.loadLocal(num);
+					generator.loadLocal(valueVar);
 					generator.invokeInstanceMethod(typeof(net.sf.saxon.value.AtomicValue), "getPrimitiveType", new global::java.lang.Class[0]);
 					ExpressionCompiler.allocateStatic(compiler, atomicType);
 					generator.invokeInstanceMethod(typeof(net.sf.saxon.lib.ConversionRules), "getConverter", new global::java.lang.Class[] { typeof(net.sf.saxon.type.AtomicType), typeof(net.sf.saxon.type.AtomicType) });
@@ -58,7 +58,7 @@ namespace com.weldelia.ee.bytecode.converter
 					generator.ifNonNull(labelInfo2.label());
 					generator.pop();
 					global::System.String message = new global::java.lang.StringBuilder().append("Casting {$1} to ").append((object)atomicType).append(" is not permitted").toString();
-					compiler.generateParameterizedDynamicError(new com.weldelia.ee.bytecode.util.MessageTemplate(generator, message, num), "XPTY0004", baseExpression.getLocation(), true);
+					compiler.generateParameterizedDynamicError(new com.weldelia.ee.bytecode.util.MessageTemplate(generator, message, valueVar), "XPTY0004", baseExpression.getLocation(), true);
 					generatedMethodInfo.placeLabel(labelInfo2);
 					if (castExpression.getNamespaceResolver() != null)
 					{
@@ -70,7 +70,7 @@ namespace com.weldelia.ee.bytecode.converter
 				{
 					ExpressionCompiler.allocateStatic(compiler, converter);
 				}
-				generator.loadLocal(num);
+				generator.loadLocal(valueVar);
 				generator.invokeInstanceMethod(typeof(net.sf.saxon.type.Converter), "convert", new global::java.lang.Class[] { typeof(net.sf.saxon.value.AtomicValue) });
 				if (converter != null && converter.isAlwaysSuccessful())
 				{
@@ -81,7 +81,7 @@ namespace com.weldelia.ee.bytecode.converter
 					generator.invokeInstanceMethod(typeof(net.sf.saxon.type.ConversionResult), "asAtomic", new global::java.lang.Class[0]);
 				}
 				generatedMethodInfo.placeLabel(lblEndCast);
-				generatedMethodInfo.releaseLocal(num);
+				generatedMethodInfo.releaseLocal(valueVar);
 			}
 		}
 

@@ -23,9 +23,9 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			net.sf.saxon.type.TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
-			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToBooleanConverter-Primitive");
-			if (flag && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
+			if (allowsEmpty && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
 			{
 				throw new global::java.lang.IllegalArgumentException();
 			}
@@ -61,9 +61,9 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			compiler.getConfiguration().getTypeHierarchy();
 			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
-			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToBooleanConverter-Item");
-			if (flag)
+			if (allowsEmpty)
 			{
 				com.weldelia.ee.bytecode.util.LabelInfo returnEmpty = generatedMethodInfo.newLabel("returnEmpty");
 				com.weldelia.ee.bytecode.util.LabelInfo end = generatedMethodInfo.newLabel("end");

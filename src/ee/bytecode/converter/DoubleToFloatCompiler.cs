@@ -24,9 +24,9 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			net.sf.saxon.type.TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
-			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToFloatConverter-Primitive");
-			if (flag && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
+			if (allowsEmpty && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
 			{
 				throw new global::java.lang.IllegalArgumentException();
 			}
@@ -46,11 +46,11 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			net.sf.saxon.type.TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
-			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToFloatConverter-Item");
 			generator.newInstance(global::org.objectweb.asm.Type.getType(typeof(net.sf.saxon.value.FloatValue)));
 			generator.dup();
-			if (flag)
+			if (allowsEmpty)
 			{
 				com.weldelia.ee.bytecode.util.LabelInfo returnEmpty = generatedMethodInfo.newLabel("returnEmpty");
 				global::java.util.Stack stack = new global::java.util.Stack();

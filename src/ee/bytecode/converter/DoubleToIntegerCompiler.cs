@@ -23,9 +23,9 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			net.sf.saxon.type.TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
-			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToIntegerConverter-Item");
-			if (flag)
+			if (allowsEmpty)
 			{
 				com.weldelia.ee.bytecode.util.LabelInfo returnEmpty = generatedMethodInfo.newLabel("returnEmpty");
 				com.weldelia.ee.bytecode.util.LabelInfo end = generatedMethodInfo.newLabel("end");
@@ -50,9 +50,9 @@ namespace com.weldelia.ee.bytecode.converter
 			net.sf.saxon.expr.CastExpression castExpression = (net.sf.saxon.expr.CastExpression)expression;
 			net.sf.saxon.expr.Expression baseExpression = castExpression.getBaseExpression();
 			com.weldelia.ee.bytecode.util.Generator generator = compiler.getCurrentGenerator();
-			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToIntegerConverter-Primitive");
-			if (flag && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
+			if (allowsEmpty && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
 			{
 				throw new global::java.lang.IllegalArgumentException();
 			}

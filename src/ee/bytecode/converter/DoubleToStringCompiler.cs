@@ -39,12 +39,12 @@ namespace com.weldelia.ee.bytecode.converter
 			Converter converter = castExpression.getConverter();
 			Generator currentGenerator = compiler.getCurrentGenerator();
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToStringConverter-Primitive");
 			// When the cast allows an empty input and the caller gave no jump target, an empty
 			// base jumps to a local label so that it can be settled here rather than unwound
 			// elsewhere.
-			if (num != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
+			if (allowsEmpty != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				LabelInfo labelInfo = currentMethod.newLabel("exit_DoubleToStringPrim");
 				LabelInfo labelInfo2 = currentMethod.newLabel("empty_DoubleToStringPrim");
@@ -99,9 +99,9 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToStringConverter-Item");
-			if (num != 0)
+			if (allowsEmpty != 0)
 			{
 				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
 				LabelInfo labelInfo2 = currentMethod.newLabel("end");

@@ -44,11 +44,11 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToUntypedAtomicConverter-Primitive");
 			// With an empty input allowed, only an UnwindAndJump can take the empty case; any
 			// other policy is rejected.
-			if (num != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
+			if (allowsEmpty != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				throw new IllegalArgumentException();
 			}
@@ -82,11 +82,11 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToUntypedAtomicConverter-Item");
 			((GeneratorAdapter)currentGenerator).newInstance(org.objectweb.asm.Type.getType(ClassLiteral<UntypedAtomicValue>.Value));
 			currentGenerator.dup();
-			if (num != 0)
+			if (allowsEmpty != 0)
 			{
 				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
 				// The two entries stand for the uninitialised object and its duplicate, so a jump

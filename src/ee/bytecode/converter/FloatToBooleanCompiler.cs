@@ -43,11 +43,11 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToBooleanConverter-Primitive");
 			// With an empty input allowed, only an UnwindAndJump can take the empty case; any
 			// other policy is rejected.
-			if (num != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
+			if (allowsEmpty != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				throw new IllegalArgumentException();
 			}
@@ -102,9 +102,9 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToBooleanConverter-Item");
-			if (num != 0)
+			if (allowsEmpty != 0)
 			{
 				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
 				LabelInfo labelInfo2 = currentMethod.newLabel("end");

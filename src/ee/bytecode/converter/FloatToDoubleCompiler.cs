@@ -42,11 +42,11 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToDoubleConverter-Primitive");
 			// With an empty input allowed, only an UnwindAndJump can take the empty case; any
 			// other policy is rejected.
-			if (num != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
+			if (allowsEmpty != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				throw new IllegalArgumentException();
 			}
@@ -78,13 +78,13 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToDoubleConverter-Item");
 			// The object and its duplicate are pushed ahead of the argument so that the
 			// DoubleValue constructor finds them below the double.
 			currentGenerator.newInstance(ClassLiteral<DoubleValue>.Value);
 			currentGenerator.dup();
-			if (num != 0)
+			if (allowsEmpty != 0)
 			{
 				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
 				// Both stack entries are recorded so that a jump on empty can pop the

@@ -67,13 +67,13 @@ namespace com.weldelia.ee.bytecode.util
 					return localSlotInfo.slotNumber;
 				}
 			}
-			int num = currentGenerator.newLocal(org.objectweb.asm.Type.getType(theClass));
+			int slot = currentGenerator.newLocal(org.objectweb.asm.Type.getType(theClass));
 			localSlotInfo = new LocalSlotInfo();
 			localSlotInfo.theClass = theClass;
 			localSlotInfo.inUse = true;
-			localSlotInfo.slotNumber = num;
+			localSlotInfo.slotNumber = slot;
 			slotList.add(localSlotInfo);
-			return num;
+			return slot;
 		}
 
 		/// <summary>
