@@ -82,7 +82,7 @@ namespace com.weldelia.ee.bytecode {
             // next() throws XPathException, so a failed cast of a later list member makes the
             // whole test false.
             Method method = Method.getMethod("boolean effectiveBooleanValue(net.sf.saxon.om.SequenceIterator)");
-            Generator generator = new Generator(1, method, true, cv);
+            Generator generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, true, cv);
             compiler.pushNewMethodInfo(generator, false, 0);
             visitLineNumber(compiler, generator, expression);
             GeneratedMethodInfo code = compiler.getCurrentMethod();

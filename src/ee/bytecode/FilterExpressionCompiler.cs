@@ -655,16 +655,16 @@ namespace com.weldelia.ee.bytecode
             // Version 49 is the Java 5 class-file format, and access 1 is public. The superclass
             // named here must stay the same as the one passed to pushNewClassInfo and used in the
             // constructor call below.
-            cv2.visit(49, 1, className, null, "com/weldelia/ee/bytecode/iter/CompiledFilterIterator", new string[0]);
+            cv2.visit(org.objectweb.asm.Opcodes.V1_5, org.objectweb.asm.Opcodes.ACC_PUBLIC, className, null, "com/weldelia/ee/bytecode/iter/CompiledFilterIterator", new string[0]);
             compiler.pushNewClassInfo(className, ClassLiteral<CompiledFilterIterator>.Value, cw);
             Method method = Method.getMethod("void <init> ()");
-            Generator generator = new Generator(1, method, false, cv2);
+            Generator generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, cv2);
             generator.loadThis();
             generator.invokeConstructor(org.objectweb.asm.Type.getType(ClassLiteral<CompiledFilterIterator>.Value), method);
             generator.returnValue();
             generator.endMethod();
             method = Method.getMethod("boolean matches()");
-            generator = new Generator(1, method, true, cv2);
+            generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, true, cv2);
             int ctx = generator.newLocal(ClassLiteral<XPathContext>.Value);
             compiler.pushNewMethodInfo(generator, false, ctx);
             ExpressionCompiler.visitLineNumber(compiler, generator, expression);

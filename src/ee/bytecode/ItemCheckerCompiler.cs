@@ -196,16 +196,16 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.iter;using com
 			cv.visitSource(expression.getLocation().getSystemId(), null);
 			// Class-file version 49 is emitted, with the class extending OneToOneMappingIterator
 			// in package gen.
-			cv.visit(49, 1, new java.lang.StringBuilder().append("gen/").append(className).toString(), null, "com/weldelia/ee/bytecode/iter/OneToOneMappingIterator", new string[0]);
+			cv.visit(org.objectweb.asm.Opcodes.V1_5, org.objectweb.asm.Opcodes.ACC_PUBLIC, new java.lang.StringBuilder().append("gen/").append(className).toString(), null, "com/weldelia/ee/bytecode/iter/OneToOneMappingIterator", new string[0]);
 			compiler.pushNewClassInfo(new java.lang.StringBuilder().append("gen.").append(className).toString(), ClassLiteral<OneToOneMappingIterator>.Value, classWriter);
 			Method method = Method.getMethod("void <init> ()");
-			var generator = new Generator(1, method, false, cv);
+			var generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, cv);
 			generator.loadThis();
 			generator.invokeConstructor(Type.getType(ClassLiteral<OneToOneMappingIterator>.Value), method);
 			generator.returnValue();
 			generator.endMethod();
 			method = Method.getMethod("net.sf.saxon.om.Item map(net.sf.saxon.om.Item)");
-			generator = new Generator(1, method, true, cv);
+			generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, true, cv);
 			int contextIndex = generator.newLocal(ClassLiteral<XPathContext>.Value);
 			compiler.pushNewMethodInfo(generator, false, contextIndex);
 			ExpressionCompiler.visitLineNumber(compiler, generator, expression);

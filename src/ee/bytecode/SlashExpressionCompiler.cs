@@ -43,11 +43,11 @@ namespace com.weldelia.ee.bytecode
 			classVisitor.visitSource(step.getLocation().getSystemId(), null);
 			// Class file format 49 with public access; the generated class extends
 			// CompiledContextMappingFunction.
-			classVisitor.visit(49, 1, className, null, "com/weldelia/ee/bytecode/map/CompiledContextMappingFunction", new string[0]);
+			classVisitor.visit(org.objectweb.asm.Opcodes.V1_5, org.objectweb.asm.Opcodes.ACC_PUBLIC, className, null, "com/weldelia/ee/bytecode/map/CompiledContextMappingFunction", new string[0]);
 			compiler.pushNewClassInfo(className, typeof(CompiledContextMappingFunction), classWriter);
 
 			Method method = Method.getMethod("void <init> ()");
-			Generator cv2 = new Generator(1, method, false, classVisitor);
+			Generator cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, classVisitor);
 			// A JVM constructor has to call its superclass constructor before returning.
 			cv2.loadThis();
 			cv2.invokeConstructor(Type.getType(typeof(CompiledContextMappingFunction)), method);
@@ -55,7 +55,7 @@ namespace com.weldelia.ee.bytecode
 			cv2.endMethod();
 			Method method2 = Method.getMethod("net.sf.saxon.om.SequenceIterator map(net.sf.saxon.expr.XPathContext)");
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - map");
-			cv2 = new Generator(1, method2, true, classVisitor);
+			cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method2, true, classVisitor);
 			compiler.pushNewMethodInfo(cv2, true, 0);
 			ExpressionCompiler.visitLineNumber(compiler, cv2, step);
 			compiler.compileToIterator(step);
@@ -104,18 +104,18 @@ namespace com.weldelia.ee.bytecode
 			string className = new StringBuilder().append("gen_AxisMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
 			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, className);
 			classVisitor.visitSource(step.getLocation().getSystemId(), null);
-			classVisitor.visit(49, 1, className, null, "com/weldelia/ee/bytecode/map/CompiledAxisMappingFunction", new string[0]);
+			classVisitor.visit(org.objectweb.asm.Opcodes.V1_5, org.objectweb.asm.Opcodes.ACC_PUBLIC, className, null, "com/weldelia/ee/bytecode/map/CompiledAxisMappingFunction", new string[0]);
 			compiler.pushNewClassInfo(className, typeof(CompiledAxisMappingFunction), classWriter);
 
 			Method method = Method.getMethod("void <init> ()");
-			Generator cv2 = new Generator(1, method, false, classVisitor);
+			Generator cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, classVisitor);
 			cv2.loadThis();
 			cv2.invokeConstructor(Type.getType(typeof(CompiledAxisMappingFunction)), method);
 			cv2.returnValue();
 			cv2.endMethod();
 			Method method2 = Method.getMethod("net.sf.saxon.tree.iter.AxisIterator map(net.sf.saxon.om.NodeInfo)");
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - axisMap");
-			cv2 = new Generator(1, method2, true, classVisitor);
+			cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method2, true, classVisitor);
 			compiler.pushNewMethodInfo(cv2, false, 0);
 			ExpressionCompiler.visitLineNumber(compiler, cv2, step);
 			// Argument 0 is the NodeInfo to start from; the axis iterator is built on top of it.
