@@ -445,7 +445,6 @@ namespace com.weldelia.ee.bytecode
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected internal static void compileCopyAttribute(CompilerService compiler, ValidatingInstruction expression, int selectedItemVar, bool preserveTypes)
 		{
-			bool flag = preserveTypes;
 			Generator currentGenerator = compiler.getCurrentGenerator();
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			int nameVar = currentMethod.allocateLocal(ClassLiteral<NodeName>.Value);
@@ -530,7 +529,7 @@ namespace com.weldelia.ee.bytecode
 			// When preserving types, the node's own annotation is kept. xs:untypedAtomic skips the
 			// namespace-sensitivity test; a namespace-sensitive type is an error, with the error
 			// code chosen by host language (50 selects the XSLT code).
-			if (flag)
+			if (preserveTypes)
 			{
 				currentGenerator.loadLocal(selectedItemVar);
 				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);

@@ -142,8 +142,7 @@ namespace com.weldelia.ee.bytecode
             {
                 Integer.TYPE
             });
-            bool flag = copyOf.getSchemaType() != null;
-            if (flag)
+            if (copyOf.getSchemaType() != null)
             {
                 currentGenerator.dup();
                 ExpressionCompiler.allocateStatic(compiler, copyOf.getSchemaType());
@@ -221,8 +220,7 @@ namespace com.weldelia.ee.bytecode
                 copyOptions |= 8;
             }
             int receiverVar = currentMethod.allocateLocal(ClassLiteral<net.sf.saxon.@event.SequenceReceiver>.Value);
-            bool flag = expr.isValidating();
-            if (flag)
+            if (expr.isValidating())
             {
                 compiler.generateGetContext();
                 currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.expr.XPathContext>.Value, "getConfiguration");
@@ -234,8 +232,7 @@ namespace com.weldelia.ee.bytecode
                 {
                     Integer.TYPE
                 });
-                bool flag2 = expr.getSchemaType() != null;
-                if (flag2)
+                if (expr.getSchemaType() != null)
                 {
                     currentGenerator.dup();
                     ExpressionCompiler.allocateStatic(compiler, expr.getSchemaType());
@@ -377,8 +374,7 @@ namespace com.weldelia.ee.bytecode
                 }, new NodeKindCopySwitchGenerator(this, compiler, expr, itemVar, currentGenerator, list, labelInfo), true);
                 // The switch callback cannot throw directly, so it records the first compile
                 // failure in the list and that failure is rethrown here after generation.
-                bool flag = !list.isEmpty();
-                if (flag)
+                if (!list.isEmpty())
                 {
                     throw (CannotCompileException)list.get(0);
                 }
