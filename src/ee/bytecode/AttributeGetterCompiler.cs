@@ -45,30 +45,30 @@ namespace com.weldelia.ee.bytecode
       ExpressionCompiler.visitAnnotation(compiler, "AttGetterCompiler - primitive");
       compiler.generateGetContext();
       generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getContextItem", new Class[0]);
-      LabelInfo labelInfo = generatedMethodInfo.newLabel("endAttGet");
+      LabelInfo endAttGet = generatedMethodInfo.newLabel("endAttGet");
       int requiredChecks = ((AttributeGetter)expression).getRequiredChecks();
-      LabelInfo labelInfo2 = generatedMethodInfo.newLabel("notTiny");
+      LabelInfo notTiny = generatedMethodInfo.newLabel("notTiny");
       // The context item is duplicated before each instance test because the test consumes it and
       // the following branch still needs it.
       generator.dup();
       // A tiny-tree element is looked up by integer fingerprint, which skips the URI and
       // local-name comparison done on the general path.
-      generator.ifNotInstance(ClassLiteral<TinyElementImpl>.Value, labelInfo2);
+      generator.ifNotInstance(ClassLiteral<TinyElementImpl>.Value, notTiny);
       generator.checkClass(ClassLiteral<TinyElementImpl>.Value);
       generator.push(an.getFingerprint());
       generator.invokeInstanceMethod(ClassLiteral<TinyElementImpl>.Value, "getAttributeValue", new Class[1]
       {
         Integer.TYPE
       });
-      generator.goTo(labelInfo);
-      generatedMethodInfo.placeLabel(labelInfo2);
+      generator.goTo(endAttGet);
+      generatedMethodInfo.placeLabel(notTiny);
       // Bit 2 of the required checks decides whether a "not a node" test is emitted; when it is
       // clear the item is cast to NodeInfo unchecked.
       if ((requiredChecks & 2) != 0)
       {
         generator.dup();
-        LabelInfo labelInfo3 = generatedMethodInfo.newLabel("isNode");
-        generator.ifInstance(ClassLiteral<NodeInfo>.Value, labelInfo3);
+        LabelInfo isNode = generatedMethodInfo.newLabel("isNode");
+        generator.ifInstance(ClassLiteral<NodeInfo>.Value, isNode);
         compiler.generateDynamicError(
             new StringBuilder().append("The context item for @").append(an.getDisplayName()).append(" is not a node").toString(),
             "XPDY0002",
@@ -78,23 +78,23 @@ namespace com.weldelia.ee.bytecode
         // path reaches the end label with the same stack shape.
         generator.pop();
         generator.pushNull();
-        generator.goTo(labelInfo);
-        generatedMethodInfo.placeLabel(labelInfo3);
+        generator.goTo(endAttGet);
+        generatedMethodInfo.placeLabel(isNode);
       }
       generator.dup();
       generator.checkClass(ClassLiteral<NodeInfo>.Value);
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind", new Class[0]);
-      LabelInfo labelInfo4 = generatedMethodInfo.newLabel("isElement");
+      LabelInfo isElement = generatedMethodInfo.newLabel("isElement");
       // The EQ comparison jumps when the two ints are
       // equal, so only elements go on to the attribute lookup.
       generator.push(net.sf.saxon.type.Type.ELEMENT);
-      generator.ifICmp(GeneratorAdapter.EQ, labelInfo4.label());
+      generator.ifICmp(GeneratorAdapter.EQ, isElement.label());
       // Any other node kind has no attributes, so it gives null, which is treated like a missing
       // attribute.
       generator.pop();
       generator.pushNull();
-      generator.goTo(labelInfo);
-      generatedMethodInfo.placeLabel(labelInfo4);
+      generator.goTo(endAttGet);
+      generatedMethodInfo.placeLabel(isElement);
       generator.push(an.getURI());
       generator.push(an.getLocalPart());
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getAttributeValue", new Class[2]
@@ -102,15 +102,15 @@ namespace com.weldelia.ee.bytecode
         ClassLiteral<java.lang.String>.Value,
         ClassLiteral<java.lang.String>.Value
       });
-      generatedMethodInfo.placeLabel(labelInfo);
+      generatedMethodInfo.placeLabel(endAttGet);
       // A null at this point means "no attribute", and the supplied empty handler replaces it with
       // whatever the caller expects on empty.
       generator.dup();
-      LabelInfo labelInfo5 = generatedMethodInfo.newLabel("exists");
-      generator.ifNonNull(labelInfo5.label());
+      LabelInfo exists = generatedMethodInfo.newLabel("exists");
+      generator.ifNonNull(exists.label());
       generator.pop();
       onEmpty.generate(generator);
-      generatedMethodInfo.placeLabel(labelInfo5);
+      generatedMethodInfo.placeLabel(exists);
     }
 
     [LineNumberTable(new byte[] { 53, 108, 103, 103, 104, 107, 102, 150, 108, 237, 77, 109, 134, 141, 107, 108, 158, 134, 140, 139, 134, 134, 153, 135, 104, 137, 134, 109, 141, 127, 28, 102, 102, 135, 168, 134, 107, 150, 109, 103, 146, 102, 102, 135, 136, 108, 108, 159, 7, 134, 140, 139, 134, 134, 153, 135, 105 })]
@@ -125,11 +125,11 @@ namespace com.weldelia.ee.bytecode
       ExpressionCompiler.visitAnnotation(compiler, "AttGetterCompiler - item");
       compiler.generateGetContext();
       generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getContextItem", new Class[0]);
-      LabelInfo labelInfo = generatedMethodInfo.newLabel("endAttGet");
+      LabelInfo endAttGet = generatedMethodInfo.newLabel("endAttGet");
       int requiredChecks = ((AttributeGetter)expression).getRequiredChecks();
-      LabelInfo labelInfo2 = generatedMethodInfo.newLabel("notTiny");
+      LabelInfo notTiny = generatedMethodInfo.newLabel("notTiny");
       generator.dup();
-      generator.ifNotInstance(ClassLiteral<TinyElementImpl>.Value, labelInfo2);
+      generator.ifNotInstance(ClassLiteral<TinyElementImpl>.Value, notTiny);
       generator.checkClass(ClassLiteral<TinyElementImpl>.Value);
       generator.push(an.getFingerprint());
       generator.invokeInstanceMethod(ClassLiteral<TinyElementImpl>.Value, "getAttributeValue", new Class[1]
@@ -139,7 +139,7 @@ namespace com.weldelia.ee.bytecode
       // A missing attribute leaves the null itself on the stack as the empty result, so no value
       // is wrapped.
       generator.dup();
-      generator.ifNull(labelInfo.label());
+      generator.ifNull(endAttGet.label());
       generator.newInstance(ClassLiteral<UntypedAtomicValue>.Value);
       // dupX1 and swap turn the stack [string, new] into [new, new, string], which is the order
       // the constructor call needs, leaving one initialised value.
@@ -149,13 +149,13 @@ namespace com.weldelia.ee.bytecode
       {
         ClassLiteral<CharSequence>.Value
       });
-      generator.goTo(labelInfo);
-      generatedMethodInfo.placeLabel(labelInfo2);
+      generator.goTo(endAttGet);
+      generatedMethodInfo.placeLabel(notTiny);
       if ((requiredChecks & 2) != 0)
       {
         generator.dup();
-        LabelInfo labelInfo3 = generatedMethodInfo.newLabel("isNode");
-        generator.ifInstance(ClassLiteral<NodeInfo>.Value, labelInfo3);
+        LabelInfo isNode = generatedMethodInfo.newLabel("isNode");
+        generator.ifInstance(ClassLiteral<NodeInfo>.Value, isNode);
         compiler.generateDynamicError(
             new StringBuilder().append("The context item for @").append(an.getDisplayName()).append(" is not a node").toString(),
             "XPDY0002",
@@ -163,19 +163,19 @@ namespace com.weldelia.ee.bytecode
             false);
         generator.pop();
         generator.pushNull();
-        generator.goTo(labelInfo);
-        generatedMethodInfo.placeLabel(labelInfo3);
+        generator.goTo(endAttGet);
+        generatedMethodInfo.placeLabel(isNode);
       }
       generator.dup();
       generator.checkClass(ClassLiteral<NodeInfo>.Value);
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind", new Class[0]);
-      LabelInfo labelInfo4 = generatedMethodInfo.newLabel("isElement");
+      LabelInfo isElement = generatedMethodInfo.newLabel("isElement");
       generator.push(net.sf.saxon.type.Type.ELEMENT);
-      generator.ifICmp(GeneratorAdapter.EQ, labelInfo4.label());
+      generator.ifICmp(GeneratorAdapter.EQ, isElement.label());
       generator.pop();
       generator.pushNull();
-      generator.goTo(labelInfo);
-      generatedMethodInfo.placeLabel(labelInfo4);
+      generator.goTo(endAttGet);
+      generatedMethodInfo.placeLabel(isElement);
       generator.push(an.getURI());
       generator.push(an.getLocalPart());
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getAttributeValue", new Class[2]
@@ -184,7 +184,7 @@ namespace com.weldelia.ee.bytecode
         ClassLiteral<java.lang.String>.Value
       });
       generator.dup();
-      generator.ifNull(labelInfo.label());
+      generator.ifNull(endAttGet.label());
       generator.newInstance(ClassLiteral<UntypedAtomicValue>.Value);
       generator.dupX1();
       generator.swap();
@@ -192,9 +192,9 @@ namespace com.weldelia.ee.bytecode
       {
         ClassLiteral<CharSequence>.Value
       });
-      generator.goTo(labelInfo);
+      generator.goTo(endAttGet);
       // All paths end here with either an UntypedAtomicValue or null.
-      generatedMethodInfo.placeLabel(labelInfo);
+      generatedMethodInfo.placeLabel(endAttGet);
     }
   }
 }

@@ -118,17 +118,17 @@ namespace com.weldelia.ee.bytecode
       // context may be undefined.
       if (((AxisExpression)expression).isContextPossiblyUndefined())
       {
-        LabelInfo labelInfo2 = generatedMethodInfo.newLabel("lab");
+        LabelInfo lab = generatedMethodInfo.newLabel("lab");
         labelInfo = generatedMethodInfo.newLabel("endAxis");
         generator.dup();
         // A null context item goes on to the error, and a non-null item jumps past it.
-        generator.ifNonNull(labelInfo2.label());
+        generator.ifNonNull(lab.label());
         compiler.generateDynamicError(
             new StringBuilder().append("The context item for axis step ").append(expression.toString()).append(" is absent").toString(),
             "XPDY0002",
             expression.getLocation(),
             false);
-        generatedMethodInfo.placeLabel(labelInfo2);
+        generatedMethodInfo.placeLabel(lab);
       }
       TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
       ItemType contextItemType = ((AxisExpression)expression).getContextItemType();
@@ -136,26 +136,26 @@ namespace com.weldelia.ee.bytecode
       // guarded so a ClassCastException becomes the XPTY0004 "not a node" error.
       if (contextItemType == null || !typeHierarchy.isSubType(((AxisExpression)expression).getContextItemType(), AnyNodeTest.getInstance()))
       {
-        LabelInfo labelInfo3 = generatedMethodInfo.newLabel("endTryAxisExpr");
-        LabelInfo labelInfo4 = generatedMethodInfo.newLabel("L0");
-        LabelInfo labelInfo5 = generatedMethodInfo.newLabel("L1");
-        LabelInfo labelInfo6 = generatedMethodInfo.newLabel("L2");
-        generator.visitTryCatchBlock(labelInfo4, labelInfo5, labelInfo6, "java/lang/ClassCastException");
-        generatedMethodInfo.placeLabel(labelInfo4);
+        LabelInfo endTryAxisExpr = generatedMethodInfo.newLabel("endTryAxisExpr");
+        LabelInfo L0 = generatedMethodInfo.newLabel("L0");
+        LabelInfo L1 = generatedMethodInfo.newLabel("L1");
+        LabelInfo L2 = generatedMethodInfo.newLabel("L2");
+        generator.visitTryCatchBlock(L0, L1, L2, "java/lang/ClassCastException");
+        generatedMethodInfo.placeLabel(L0);
         // The cast sits inside the try range, so a cast failure lands in the catch handler; the
         // iterator is built there too.
         generator.checkClass(ClassLiteral<NodeInfo>.Value);
         iterate(compiler, num, nodeTest);
-        generatedMethodInfo.placeLabel(labelInfo5);
-        ((GeneratorAdapter)generator).goTo(labelInfo3.label());
-        generatedMethodInfo.placeLabel(labelInfo6);
+        generatedMethodInfo.placeLabel(L1);
+        ((GeneratorAdapter)generator).goTo(endTryAxisExpr.label());
+        generatedMethodInfo.placeLabel(L2);
         ExpressionCompiler.visitAnnotation(compiler, "Catch");
         compiler.generateDynamicError(
             new StringBuilder().append("The context item for axis step ").append(expression.toString()).append(" is not a node").toString(),
             "XPTY0004",
             expression.getLocation(),
             true);
-        generatedMethodInfo.placeLabel(labelInfo3);
+        generatedMethodInfo.placeLabel(endTryAxisExpr);
       }
       else
       {

@@ -36,18 +36,18 @@ namespace com.weldelia.ee.bytecode
       compiler.compileToItem(arg);
       Generator generator = compiler.getCurrentGenerator();
       GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
-      LabelInfo labelInfo = generatedMethodInfo.newLabel("notnull_BaseURI");
-      LabelInfo labelInfo2 = generatedMethodInfo.newLabel("end_BaseURI");
+      LabelInfo notnull_BaseURI = generatedMethodInfo.newLabel("notnull_BaseURI");
+      LabelInfo end_BaseURI = generatedMethodInfo.newLabel("end_BaseURI");
       // The argument is cast to NodeInfo before the null test, and a null reference passes the
       // cast unchanged.
       generator.checkClass(ClassLiteral<NodeInfo>.Value);
       generator.dup();
       // An empty argument and a node without a base URI both end at the same label, where the
       // duplicate is dropped and null is pushed.
-      generator.ifNull(labelInfo.label());
+      generator.ifNull(notnull_BaseURI.label());
       generator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getBaseURI", new Class[0]);
       generator.dup();
-      generator.ifNull(labelInfo.label());
+      generator.ifNull(notnull_BaseURI.label());
       generator.newInstance(ClassLiteral<AnyURIValue>.Value);
       // dupX1 and swap reorder [uri, new] to [new, new, uri] so the constructor is given the URI
       // string and one initialised value stays.
@@ -57,13 +57,13 @@ namespace com.weldelia.ee.bytecode
       {
         ClassLiteral<CharSequence>.Value
       });
-      generator.goTo(labelInfo2);
-      generatedMethodInfo.placeLabel(labelInfo);
+      generator.goTo(end_BaseURI);
+      generatedMethodInfo.placeLabel(notnull_BaseURI);
       // This pops the null left by the failed test, whether it was a null node or a null URI, and
       // pushes null again so both paths leave one value.
       generator.pop();
       generator.push((string)null);
-      generatedMethodInfo.placeLabel(labelInfo2);
+      generatedMethodInfo.placeLabel(end_BaseURI);
     }
   }
 }

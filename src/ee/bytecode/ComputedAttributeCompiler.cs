@@ -53,7 +53,7 @@ namespace com.weldelia.ee.bytecode
 			ExpressionCompiler.visitLineNumber(compiler, generator, expression);
 			var options = ((ComputedAttribute) expression).getOptions();
 			var location = expression.getLocation();
-			var label = method.newLabel("notEqual");
+			var notEqual = method.newLabel("notEqual");
 			// The receiver is loaded first because it is the target of the final attribute call,
 			// and the arguments are stacked above it.
 			compiler.generateGetReceiver();
@@ -85,12 +85,12 @@ namespace com.weldelia.ee.bytecode
 			// being pushed. The NE mode jumps past the collapse when the fingerprint differs.
 			generator.invokeInstanceMethod(ClassLiteral<NodeName>.Value, "getFingerprint", new Class[0]);
 			generator.push(StandardNames.XML_ID);
-			generator.ifICmp(GeneratorAdapter.NE, label.label());
+			generator.ifICmp(GeneratorAdapter.NE, notEqual.label());
 			generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "collapseWhitespace", new Class[]
 			                                                                                    {
 				                                                                                    ClassLiteral<CharSequence>.Value
 			                                                                                    });
-			method.placeLabel(label);
+			method.placeLabel(notEqual);
 			ExpressionCompiler.allocateStatic(compiler, location);
 			generator.push(options);
 			generator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "attribute", new Class[]
@@ -200,23 +200,23 @@ namespace com.weldelia.ee.bytecode
 			var namespaceExp = computedAttribute.getNamespaceExp();
 			var generator = compiler.getCurrentGenerator();
 			var method = compiler.getCurrentMethod();
-			var label = method.newLabel("notNull2");
-			var label2 = method.newLabel("notNull3");
-			var label3 = method.newLabel("uriNotNull");
-			var label4 = method.newLabel("notStrInstance");
-			var label5 = method.newLabel("notQNameInstance");
-			var label6 = method.newLabel("endCompAttr");
-			var label7 = method.newLabel("doneAtt");
-			var label8 = method.newLabel("done1");
-			var label9 = method.newLabel("qnameOK");
-			var label10 = method.newLabel("uriGTZero");
-			var label11 = method.newLabel("prefixOK");
-			var label12 = method.newLabel("test1");
-			var label13 = method.newLabel("test2");
-			var label14 = method.newLabel("notEqual");
-			var label15 = method.newLabel("notEqual2");
-			var label16 = method.newLabel("notEqual_rawName");
-			var label17 = method.newLabel("notEqual_prefix");
+			var notNull2 = method.newLabel("notNull2");
+			var notNull3 = method.newLabel("notNull3");
+			var uriNotNull = method.newLabel("uriNotNull");
+			var notStrInstance = method.newLabel("notStrInstance");
+			var notQNameInstance = method.newLabel("notQNameInstance");
+			var endCompAttr = method.newLabel("endCompAttr");
+			var doneAtt = method.newLabel("doneAtt");
+			var done1 = method.newLabel("done1");
+			var qnameOK = method.newLabel("qnameOK");
+			var uriGTZero = method.newLabel("uriGTZero");
+			var prefixOK = method.newLabel("prefixOK");
+			var test1 = method.newLabel("test1");
+			var test2 = method.newLabel("test2");
+			var notEqual = method.newLabel("notEqual");
+			var notEqual2 = method.newLabel("notEqual2");
+			var notEqual_rawName = method.newLabel("notEqual_rawName");
+			var notEqual_prefix = method.newLabel("notEqual_prefix");
 			var localNameVar = method.allocateLocal(ClassLiteral<String>.Value);
 			var uriVar = method.allocateLocal(ClassLiteral<String>.Value);
 			generator.pushNull();
@@ -229,7 +229,7 @@ namespace com.weldelia.ee.bytecode
 			// branch. The instance test consumes the other copy, and in the string branch
 			// getStringValueCS consumes the original.
 			generator.dup();
-			generator.ifNotInstance(ClassLiteral<StringValue>.Value, label4);
+			generator.ifNotInstance(ClassLiteral<StringValue>.Value, notStrInstance);
 			generator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValueCS", new Class[0]);
 			generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "trimWhitespace", new Class[]
 			                                                                               {
@@ -252,31 +252,31 @@ namespace com.weldelia.ee.bytecode
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifFalse(label16);
+				generator.ifFalse(notEqual_rawName);
 				// This pops the leftover copy of the name so that the error branch starts with the
 				// stack as it was before the name was pushed.
 				generator.pop();
 				compiler.generateParameterizedDynamicError(
 					new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 					!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0855", computedAttribute.getLocation(), false);
-				generator.goTo(label6);
-				method.placeLabel(label16);
+				generator.goTo(endCompAttr);
+				method.placeLabel(notEqual_rawName);
 			}
 
-			var label18 = method.newLabel("tryBegin");
-			var label19 = method.newLabel("tryEnd");
-			var label20 = method.newLabel("catchBegin");
+			var tryBegin = method.newLabel("tryBegin");
+			var tryEnd = method.newLabel("tryEnd");
+			var catchBegin = method.newLabel("catchBegin");
 			// Only the getQNameParts call lies inside the try range. A QNameException, which
 			// covers lexically invalid names, goes to catchBegin and raises XQDY0074 in XQuery or
 			// XTDE0850 in XSLT.
-			generator.visitTryCatchBlock(label18, label19, label20, "net/sf/saxon/om/QNameException");
-			method.placeLabel(label18);
+			generator.visitTryCatchBlock(tryBegin, tryEnd, catchBegin, "net/sf/saxon/om/QNameException");
+			method.placeLabel(tryBegin);
 			generator.invokeStaticMethod(ClassLiteral<NameChecker>.Value, "getQNameParts", new Class[]
 			                                                                                {
 				                                                                                ClassLiteral<CharSequence>.
 					                                                                                Value
 			                                                                                });
-			method.placeLabel(label19);
+			method.placeLabel(tryEnd);
 			// The parts array is duplicated so it can be indexed twice. Element 0 goes to the
 			// prefix and element 1 to the local name, so "a:b" gives prefix "a" and local name
 			// "b".
@@ -293,7 +293,7 @@ namespace com.weldelia.ee.bytecode
 			                                                                      {
 				                                                                      ClassLiteral<Object>.Value
 			                                                                      });
-			generator.ifFalse(label17);
+			generator.ifFalse(notEqual_prefix);
 			// An xmlns prefix is an error only when no namespace is supplied. When a namespace is
 			// supplied, the prefix is cleared instead, and a prefix may later be suggested for the
 			// URI.
@@ -302,7 +302,7 @@ namespace com.weldelia.ee.bytecode
 				compiler.generateParameterizedDynamicError(
 					new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 					!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0860", computedAttribute.getLocation(), false);
-				generator.goTo(label6);
+				generator.goTo(endCompAttr);
 			}
 			else
 			{
@@ -310,16 +310,16 @@ namespace com.weldelia.ee.bytecode
 				generator.storeLocal(prefixVar);
 			}
 
-			method.placeLabel(label17);
-			generator.goTo(label12);
-			method.placeLabel(label20);
+			method.placeLabel(notEqual_prefix);
+			generator.goTo(test1);
+			method.placeLabel(catchBegin);
 			compiler.generateParameterizedDynamicError(new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 				!computedAttribute.isXSLT() ? "XQDY0074" : "XTDE0850", computedAttribute.getLocation(), false);
-			method.placeLabel(label4);
+			method.placeLabel(notStrInstance);
 			if (computedAttribute.isAllowNameAsQName())
 			{
 				generator.dup();
-				generator.ifNotInstance(ClassLiteral<QNameValue>.Value, label5);
+				generator.ifNotInstance(ClassLiteral<QNameValue>.Value, notQNameInstance);
 				generator.checkCast(Type.getType(ClassLiteral<QNameValue>.Value));
 				generator.dup();
 				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getLocalName", new Class[0]);
@@ -330,48 +330,48 @@ namespace com.weldelia.ee.bytecode
 				// notNull3 test skip both the prefix resolution and the namespace expression.
 				generator.storeLocal(uriVar);
 				generator.loadLocal(uriVar);
-				generator.ifNonNull(label.label());
+				generator.ifNonNull(notNull2.label());
 				// A null namespace URI from the QName is normalised to the empty string, so later
 				// length and equals calls never see null.
 				generator.push("");
 				generator.storeLocal(uriVar);
-				method.placeLabel(label);
+				method.placeLabel(notNull2);
 				generator.loadLocal(localNameVar);
 				generator.push("xmlns");
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifFalse(label9);
+				generator.ifFalse(qnameOK);
 				// A QName whose local name is xmlns is rejected only when it has no namespace. The
 				// NE mode, the ASM not-equal comparison, lets a non-zero URI length skips
 				// the error.
 				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(GeneratorAdapter.NE, label9.label());
+				generator.ifICmp(GeneratorAdapter.NE, qnameOK.label());
 				compiler.generateDynamicError("Invalid attribute name: xmlns", "XQDY0044",
 					computedAttribute.getLocation(), false);
-				generator.goTo(label6);
-				method.placeLabel(label9);
+				generator.goTo(endCompAttr);
+				method.placeLabel(qnameOK);
 				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(GeneratorAdapter.NE, label10.label());
+				generator.ifICmp(GeneratorAdapter.NE, uriGTZero.label());
 				// With an empty URI, the QNameValue still on the stack is popped and the prefix is
 				// forced to "", because an attribute in no namespace carries no prefix.
 				generator.pop();
 				generator.push("");
 				generator.storeLocal(prefixVar);
-				generator.goTo(label13);
-				method.placeLabel(label10);
+				generator.goTo(test2);
+				method.placeLabel(uriGTZero);
 				generator.checkCast(Type.getType(ClassLiteral<QNameValue>.Value));
 				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getPrefix", new Class[0]);
 				generator.storeLocal(prefixVar);
 				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(GeneratorAdapter.NE, label11.label());
+				generator.ifICmp(GeneratorAdapter.NE, prefixOK.label());
 				// A QName with a URI but no prefix gets a prefix suggested by the name pool, with
 				// "ns0" as the fallback when the pool has none.
 				compiler.generateGetContext();
@@ -384,10 +384,10 @@ namespace com.weldelia.ee.bytecode
 				                                                                                    });
 				generator.storeLocal(prefixVar);
 				generator.loadLocal(prefixVar);
-				generator.ifNonNull(label11.label());
+				generator.ifNonNull(prefixOK.label());
 				generator.push("ns0");
 				generator.storeLocal(prefixVar);
-				method.placeLabel(label11);
+				method.placeLabel(prefixOK);
 				generator.loadLocal(uriVar);
 				generator.push("http://www.w3.org/XML/1998/namespace");
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
@@ -403,7 +403,7 @@ namespace com.weldelia.ee.bytecode
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifCmp(Type.getType(Boolean.TYPE), GeneratorAdapter.EQ, label13.label());
+				generator.ifCmp(Type.getType(Boolean.TYPE), GeneratorAdapter.EQ, test2.label());
 				generator.loadLocal(prefixVar);
 				generator.loadLocal(uriVar);
 				generator.push(computedAttribute.isXSLT());
@@ -427,7 +427,7 @@ namespace com.weldelia.ee.bytecode
 					                                                                                        Integer.TYPE
 				                                                                                        });
 				generator.throwException();
-				method.placeLabel(label13);
+				method.placeLabel(test2);
 				// The prefix xmlns is never allowed on a QName-valued name. This branch reports
 				// XQDY0044 through the namespace message.
 				generator.push("xmlns");
@@ -436,15 +436,15 @@ namespace com.weldelia.ee.bytecode
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifFalse(label12);
+				generator.ifFalse(test1);
 				compiler.generateDynamicError(
 					"Invalid attribute namespace: http://www.w3.org/2000/xmlns/", "XQDY0044",
 					computedAttribute.getLocation(), false);
-				generator.goTo(label7);
-				method.placeLabel(label5);
+				generator.goTo(doneAtt);
+				method.placeLabel(notQNameInstance);
 				compiler.generateDynamicError("Attribute name must be either a string or a QName", "XQDY0004",
 					computedAttribute.getLocation(), false);
-				generator.goTo(label6);
+				generator.goTo(endCompAttr);
 			}
 			else
 			{
@@ -452,23 +452,23 @@ namespace com.weldelia.ee.bytecode
 				// here.
 				compiler.generateDynamicError("Attribute name must be either a string or a QName", "XQDY0004",
 					computedAttribute.getLocation(), false);
-				generator.goTo(label6);
+				generator.goTo(endCompAttr);
 			}
 
-			method.placeLabel(label12);
+			method.placeLabel(test1);
 			if (namespaceExp == null)
 			{
 				// A URI already taken from a QName skips resolution. Otherwise the prefix is
 				// resolved against the static namespace resolver.
 				generator.loadLocal(uriVar);
-				generator.ifNonNull(label3.label());
+				generator.ifNonNull(uriNotNull.label());
 				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(GeneratorAdapter.NE, label14.label());
+				generator.ifICmp(GeneratorAdapter.NE, notEqual.label());
 				generator.push("");
 				generator.storeLocal(uriVar);
-				method.placeLabel(label14);
+				method.placeLabel(notEqual);
 				ExpressionCompiler.allocateStatic(compiler, computedAttribute.getNamespaceResolver());
 				generator.loadLocal(prefixVar);
 				// The false argument is passed to getURIForPrefix together with the prefix. A null
@@ -484,22 +484,22 @@ namespace com.weldelia.ee.bytecode
 					                                                                                            Boolean.TYPE
 				                                                                                            });
 				generator.dup();
-				generator.ifNonNull(label2.label());
+				generator.ifNonNull(notNull3.label());
 				// The null result is popped before the error, so that nothing is left on the stack
 				// on the error path.
 				generator.pop();
 				compiler.generateParameterizedDynamicError(
 					new MessageTemplate(generator, "Undeclared prefix in attribute name: {$1}", prefixVar),
 					!computedAttribute.isXSLT() ? "XQDY0074" : "XTDE0860", computedAttribute.getLocation(), false);
-				generator.goTo(label6);
-				method.placeLabel(label2);
+				generator.goTo(endCompAttr);
+				method.placeLabel(notNull3);
 				generator.storeLocal(uriVar);
-				method.placeLabel(label3);
+				method.placeLabel(uriNotNull);
 			}
 			else
 			{
 				generator.loadLocal(uriVar);
-				generator.ifNonNull(label3.label());
+				generator.ifNonNull(uriNotNull.label());
 				// A string literal namespace is pushed as a constant without a URI check. A
 				// computed namespace is evaluated at run time and checked with StandardURIChecker,
 				// and an invalid URI raises XTDE0865.
@@ -519,14 +519,14 @@ namespace com.weldelia.ee.bytecode
 						{
 							ClassLiteral<CharSequence>.Value
 						});
-					generator.ifTrue(label3);
+					generator.ifTrue(uriNotNull);
 					compiler.generateDynamicError(
 						"The value of the namespace attribute must be a valid URI", "XTDE0865",
 						computedAttribute.getLocation(), false);
-					generator.goTo(label6);
+					generator.goTo(endCompAttr);
 				}
 
-				method.placeLabel(label3);
+				method.placeLabel(uriNotNull);
 				generator.loadLocal(uriVar);
 				generator.checkCast(Type.getType(ClassLiteral<String>.Value));
 				generator.storeLocal(uriVar);
@@ -535,17 +535,17 @@ namespace com.weldelia.ee.bytecode
 				generator.push(0);
 				// An empty namespace URI forces an empty prefix, so that a prefix from the lexical
 				// name is dropped for a no-namespace attribute.
-				generator.ifCmp(Type.getType(Integer.TYPE), GeneratorAdapter.NE, label15.label());
+				generator.ifCmp(Type.getType(Integer.TYPE), GeneratorAdapter.NE, notEqual2.label());
 				generator.push("");
 				generator.storeLocal(prefixVar);
-				generator.goTo(label7);
-				method.placeLabel(label15);
+				generator.goTo(doneAtt);
+				method.placeLabel(notEqual2);
 				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				// A non-zero prefix length, tested with the not-equal mode, keeps the existing
 				// prefix. Only an empty prefix with a non-empty URI takes a name-pool suggestion,
 				// falling back to "ns0".
-				generator.ifZCmp(GeneratorAdapter.NE, label7.label());
+				generator.ifZCmp(GeneratorAdapter.NE, doneAtt.label());
 				ExpressionCompiler.allocateStatic(compiler, compiler.getConfiguration().getNamePool());
 				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<NamePool>.Value, "suggestPrefixForURI", new Class[]
@@ -555,12 +555,12 @@ namespace com.weldelia.ee.bytecode
 				                                                                                   });
 				generator.storeLocal(prefixVar);
 				generator.loadLocal(prefixVar);
-				generator.ifNonNull(label7.label());
+				generator.ifNonNull(doneAtt.label());
 				generator.push("ns0");
 				generator.storeLocal(prefixVar);
 			}
 
-			method.placeLabel(label7);
+			method.placeLabel(doneAtt);
 			generator.loadLocal(uriVar);
 			// The xmlns namespace is reserved and rejected for every attribute, whichever path
 			// produced the URI.
@@ -569,12 +569,12 @@ namespace com.weldelia.ee.bytecode
 			                                                                      {
 				                                                                      ClassLiteral<Object>.Value
 			                                                                      });
-			generator.ifFalse(label8);
+			generator.ifFalse(done1);
 			compiler.generateParameterizedDynamicError(
 				new MessageTemplate(generator, "Cannot create attribute in namespace {$1}", uriVar),
 				!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0865", computedAttribute.getLocation(), false);
-			generator.goTo(label6);
-			method.placeLabel(label8);
+			generator.goTo(endCompAttr);
+			method.placeLabel(done1);
 			// The FingerprintedQName constructor takes its arguments in the order prefix, URI,
 			// local name, and that order must be kept when loading the locals.
 			generator.newInstance(ClassLiteral<FingerprintedQName>.Value);
@@ -589,7 +589,7 @@ namespace com.weldelia.ee.bytecode
 				                                                                    ClassLiteral<String>.Value
 			                                                                    });
 			// All error branches jump here. The four String locals are released on every path.
-			method.placeLabel(label6);
+			method.placeLabel(endCompAttr);
 			method.releaseLocal(localNameVar);
 			method.releaseLocal(uriVar);
 			method.releaseLocal(prefixVar);

@@ -81,12 +81,12 @@ namespace com.weldelia.ee.bytecode
 				// item is assumed to be a node.
 				if (typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != 4 || typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != 4)
 				{
-					LabelInfo labelInfo = currentMethod.newLabel("copyNode");
+					LabelInfo copyNode = currentMethod.newLabel("copyNode");
 					currentGenerator.loadLocal(selectedItemVar);
-					currentGenerator.ifInstance(ClassLiteral<NodeInfo>.Value, labelInfo);
+					currentGenerator.ifInstance(ClassLiteral<NodeInfo>.Value, copyNode);
 					compileCopyNonNode(compiler, copy, selectedItemVar);
 					currentGenerator.goTo(endLabel);
-					currentMethod.placeLabel(labelInfo);
+					currentMethod.placeLabel(copyNode);
 				}
 				currentGenerator.loadLocal(selectedItemVar);
 				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
@@ -198,9 +198,9 @@ namespace com.weldelia.ee.bytecode
 					currentGenerator.storeLocal(validatorVar);
 					currentGenerator.loadLocal(validatorVar);
 					cs.generateGetReceiver();
-					LabelInfo labelInfo = currentMethod.newLabel("sameReceiver");
-					LabelInfo labelInfo2 = currentMethod.newLabel("doneReceiver");
-					currentGenerator.ifSameObject(labelInfo);
+					LabelInfo sameReceiver = currentMethod.newLabel("sameReceiver");
+					LabelInfo doneReceiver = currentMethod.newLabel("doneReceiver");
+					currentGenerator.ifSameObject(sameReceiver);
 					currentGenerator.newInstance(Type.getType(ClassLiteral<TreeReceiver>.Value));
 					currentGenerator.dup();
 					currentGenerator.loadLocal(validatorVar);
@@ -208,10 +208,10 @@ namespace com.weldelia.ee.bytecode
 					{
 						ClassLiteral<Receiver>.Value
 					});
-					currentGenerator.goTo(labelInfo2);
-					currentMethod.placeLabel(labelInfo);
+					currentGenerator.goTo(doneReceiver);
+					currentMethod.placeLabel(sameReceiver);
 					cs.generateGetReceiver();
-					currentMethod.placeLabel(labelInfo2);
+					currentMethod.placeLabel(doneReceiver);
 					// The validating receiver pushed here stays current for startElement, the
 					// content and endElement, and is popped after endElement; the push and pop
 					// must stay paired under the same isPreservingTypes condition.
@@ -221,11 +221,11 @@ namespace com.weldelia.ee.bytecode
 			}
 			// Sets the receiver's system ID from the node's base URI only when none is set yet, so
 			// an existing system ID is never overwritten.
-			LabelInfo labelInfo3 = currentMethod.newLabel("nonNullSystemId");
+			LabelInfo nonNullSystemId = currentMethod.newLabel("nonNullSystemId");
 			ExpressionCompiler.visitAnnotation(cs, "Copy - Element - Base URI");
 			cs.generateGetReceiver();
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "getSystemId", new Class[0]);
-			currentGenerator.ifNonNull(labelInfo3.label());
+			currentGenerator.ifNonNull(nonNullSystemId.label());
 			cs.generateGetReceiver();
 			currentGenerator.loadLocal(selectedItemVar);
 			currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
@@ -234,7 +234,7 @@ namespace com.weldelia.ee.bytecode
 			{
 				ClassLiteral<string>.Value
 			});
-			currentMethod.placeLabel(labelInfo3);
+			currentMethod.placeLabel(nonNullSystemId);
 			cs.generateGetReceiver();
 			ExpressionCompiler.visitAnnotation(cs, "Copy - Element - NameOfNode");
 			currentGenerator.loadLocal(nameVar);
@@ -360,13 +360,13 @@ namespace com.weldelia.ee.bytecode
 				// receiver used as is.
 				currentGenerator.dup();
 				cs.generateGetReceiver();
-				LabelInfo labelInfo = currentMethod.newLabel("differentReceiver");
-				LabelInfo labelInfo2 = currentMethod.newLabel("startDocument");
-				currentGenerator.ifNotSameObject(labelInfo);
+				LabelInfo differentReceiver = currentMethod.newLabel("differentReceiver");
+				LabelInfo startDocument = currentMethod.newLabel("startDocument");
+				currentGenerator.ifNotSameObject(differentReceiver);
 				currentGenerator.swap();
 				currentGenerator.pop();
-				currentGenerator.goTo(labelInfo2);
-				currentMethod.placeLabel(labelInfo);
+				currentGenerator.goTo(startDocument);
+				currentMethod.placeLabel(differentReceiver);
 				// The stack operations below wrap the validator in a TreeReceiver, give it the
 				// pipeline configuration taken before the call, and leave one copy of the wrapper
 				// for pushNewReceiverInfo.
@@ -384,7 +384,7 @@ namespace com.weldelia.ee.bytecode
 					ClassLiteral<PipelineConfiguration>.Value
 				});
 				currentGenerator.pop();
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(startDocument);
 				// Both paths leave exactly one receiver on the stack; the cast lets
 				// pushNewReceiverInfo treat it as a SequenceReceiver.
 				currentGenerator.checkClass(ClassLiteral<SequenceReceiver>.Value);
@@ -488,9 +488,9 @@ namespace com.weldelia.ee.bytecode
 						// validateContent returns null on success. On failure its message is
 						// prefixed, and the failure is turned into an exception and thrown; the
 						// duplicates keep it on the stack for setMessage and makeException.
-						LabelInfo labelInfo = currentMethod.newLabel("validationOk");
+						LabelInfo validationOk = currentMethod.newLabel("validationOk");
 						currentGenerator.dup();
-						currentGenerator.ifNull(labelInfo.label());
+						currentGenerator.ifNull(validationOk.label());
 						currentGenerator.dup();
 						currentGenerator.dup();
 						currentGenerator.invokeInstanceMethod(ClassLiteral<ValidationFailure>.Value, "getMessage", new Class[0]);
@@ -503,7 +503,7 @@ namespace com.weldelia.ee.bytecode
 						});
 						currentGenerator.invokeInstanceMethod(ClassLiteral<ValidationFailure>.Value, "makeException", new Class[0]);
 						currentGenerator.throwException();
-						currentMethod.placeLabel(labelInfo);
+						currentMethod.placeLabel(validationOk);
 						currentGenerator.pop();
 						ExpressionCompiler.allocateStatic(compiler, simpleType);
 						currentGenerator.loadLocal(selectedItemVar);
@@ -535,19 +535,19 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getSchemaType", new Class[0]);
 				currentGenerator.dup();
-				LabelInfo labelInfo2 = currentMethod.newLabel("notSensitive");
+				LabelInfo notSensitive = currentMethod.newLabel("notSensitive");
 				currentGenerator.getStaticField(ClassLiteral<BuiltInAtomicType>.Value, "UNTYPED_ATOMIC", ClassLiteral<BuiltInAtomicType>.Value);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Object>.Value, "equals", new Class[]
 				{
 					ClassLiteral<Object>.Value
 				});
-				currentGenerator.ifTrue(labelInfo2);
+				currentGenerator.ifTrue(notSensitive);
 				currentGenerator.dup();
 				currentGenerator.checkClass(ClassLiteral<SimpleType>.Value);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<SimpleType>.Value, "isNamespaceSensitive", new Class[0]);
-				currentGenerator.ifFalse(labelInfo2);
+				currentGenerator.ifFalse(notSensitive);
 				compiler.generateDynamicError("Cannot preserve type annotation when copying an attribute with namespace-sensitive content", (expression.getPackageData().getHostLanguage() != Configuration.XSLT) ? "XQTY0086" : "XTTE0950", expression.getLocation(), true);
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(notSensitive);
 				currentGenerator.checkClass(ClassLiteral<SimpleType>.Value);
 			}
 			else

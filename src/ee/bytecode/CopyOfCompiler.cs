@@ -53,19 +53,19 @@ namespace com.weldelia.ee.bytecode
                 compiler.compileToIterator(selectExpression);
                 int iteratorVar = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
                 currentGenerator.storeLocal(iteratorVar);
-                LabelInfo labelInfo = currentMethod.placeNewLabel("loop");
-                LabelInfo labelInfo2 = currentMethod.newLabel("copyOfDone");
+                LabelInfo loop = currentMethod.placeNewLabel("loop");
+                LabelInfo copyOfDone = currentMethod.newLabel("copyOfDone");
                 currentGenerator.loadLocal(iteratorVar);
                 currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next");
                 // The result of next() is duplicated so the null test consumes one copy; on exit
                 // the leftover null is popped at copyOfDone, keeping the stack balanced on both
                 // paths.
                 currentGenerator.dup();
-                currentGenerator.ifNull(labelInfo2.label());
+                currentGenerator.ifNull(copyOfDone.label());
                 currentGenerator.storeLocal(itemVar);
                 generateSingleItemCode(compiler, copyOf, itemVar);
-                currentGenerator.goTo(labelInfo);
-                currentMethod.placeLabel(labelInfo2);
+                currentGenerator.goTo(loop);
+                currentMethod.placeLabel(copyOfDone);
                 currentGenerator.pop();
                 currentMethod.releaseLocal(iteratorVar);
             }
@@ -165,16 +165,16 @@ namespace com.weldelia.ee.bytecode
             currentGenerator.storeLocal(systemIdVar);
             // When the receiver reports a system id it is copied onto the validator. The jump
             // skips setSystemId when the id is null.
-            LabelInfo labelInfo = currentMethod.newLabel("sysIdNonNull");
+            LabelInfo sysIdNonNull = currentMethod.newLabel("sysIdNonNull");
             currentGenerator.loadLocal(systemIdVar);
-            currentGenerator.ifNull(labelInfo.label());
+            currentGenerator.ifNull(sysIdNonNull.label());
             currentGenerator.loadLocal(validatorVar);
             currentGenerator.loadLocal(systemIdVar);
             currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.@event.Receiver>.Value, "setSystemId", new Class[]
             {
                 ClassLiteral<string>.Value
             });
-            currentMethod.placeLabel(labelInfo);
+            currentMethod.placeLabel(sysIdNonNull);
             currentGenerator.loadLocal(origin);
             currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
             currentGenerator.loadLocal(validatorVar);
@@ -345,17 +345,17 @@ namespace com.weldelia.ee.bytecode
             {
                 // For a statically unknown type, a null item copies nothing, a non-node item is
                 // copied as a value, and a node is switched on its kind.
-                LabelInfo labelInfo = currentMethod.newLabel("copyEnd");
-                LabelInfo labelInfo2 = currentMethod.newLabel("copyNode");
+                LabelInfo copyEnd = currentMethod.newLabel("copyEnd");
+                LabelInfo copyNode = currentMethod.newLabel("copyNode");
                 currentGenerator.loadLocal(itemVar);
-                currentGenerator.ifNull(labelInfo.label());
+                currentGenerator.ifNull(copyEnd.label());
                 currentGenerator.loadLocal(itemVar);
                 currentGenerator.instanceOf(org.objectweb.asm.Type.getType(ClassLiteral<NodeInfo>.Value));
                 // With NE the branch to copyNode is taken when instanceof yields true.
-                currentGenerator.ifZCmp(GeneratorAdapter.NE, labelInfo2.label());
+                currentGenerator.ifZCmp(GeneratorAdapter.NE, copyNode.label());
                 CopyCompiler.compileCopyNonNode(compiler, expr, itemVar);
-                currentGenerator.goTo(labelInfo);
-                currentMethod.placeLabel(labelInfo2);
+                currentGenerator.goTo(copyEnd);
+                currentMethod.placeLabel(copyNode);
                 currentGenerator.loadLocal(itemVar);
                 currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
                 currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getNodeKind");
@@ -371,14 +371,14 @@ namespace com.weldelia.ee.bytecode
                     net.sf.saxon.type.Type.COMMENT,
                     net.sf.saxon.type.Type.DOCUMENT,
                     net.sf.saxon.type.Type.NAMESPACE
-                }, new NodeKindCopySwitchGenerator(this, compiler, expr, itemVar, currentGenerator, list, labelInfo), true);
+                }, new NodeKindCopySwitchGenerator(this, compiler, expr, itemVar, currentGenerator, list, copyEnd), true);
                 // The switch callback cannot throw directly, so it records the first compile
                 // failure in the list and that failure is rethrown here after generation.
                 if (!list.isEmpty())
                 {
                     throw (CannotCompileException)list.get(0);
                 }
-                currentMethod.placeLabel(labelInfo);
+                currentMethod.placeLabel(copyEnd);
             }
         }
 

@@ -33,9 +33,9 @@ namespace com.weldelia.ee.bytecode
             string staticBaseURI = doc.getStaticBaseURI();
             Generator currentGenerator = compiler.getCurrentGenerator();
             GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-            LabelInfo labelInfo = currentMethod.newLabel("notNullDoc");
-            LabelInfo labelInfo2 = currentMethod.newLabel("doneDoc");
-            LabelInfo labelInfo3 = currentMethod.newLabel("endDoc");
+            LabelInfo notNullDoc = currentMethod.newLabel("notNullDoc");
+            LabelInfo doneDoc = currentMethod.newLabel("doneDoc");
+            LabelInfo endDoc = currentMethod.newLabel("endDoc");
             ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
             ExpressionCompiler.visitAnnotation(compiler, "Doc");
             compiler.compileToItem(expression2);
@@ -43,9 +43,9 @@ namespace com.weldelia.ee.bytecode
             // attempting a load; the duplicated value is what ends on the stack.
             currentGenerator.checkClass(ClassLiteral<AtomicValue>.Value);
             currentGenerator.dup();
-            currentGenerator.ifNonNull(labelInfo.label());
-            currentGenerator.goTo(labelInfo3);
-            currentMethod.placeLabel(labelInfo);
+            currentGenerator.ifNonNull(notNullDoc.label());
+            currentGenerator.goTo(endDoc);
+            currentMethod.placeLabel(notNullDoc);
             currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicValue>.Value, "getStringValue");
             currentGenerator.push(staticBaseURI);
             compiler.generateGetContext();
@@ -66,13 +66,13 @@ namespace com.weldelia.ee.bytecode
             currentGenerator.loadLocal(docVar);
             // A null from makeDoc is turned into dynamic error FODC0002, so a successful doc()
             // call never returns an empty result for a non-empty URI.
-            currentGenerator.ifNonNull(labelInfo2.label());
+            currentGenerator.ifNonNull(doneDoc.label());
             compiler.generateDynamicError("Failed to load document", "FODC0002", expression.getLocation(), false);
             currentGenerator.throwException();
-            currentGenerator.goTo(labelInfo3);
-            currentMethod.placeLabel(labelInfo2);
+            currentGenerator.goTo(endDoc);
+            currentMethod.placeLabel(doneDoc);
             currentGenerator.loadLocal(docVar);
-            currentMethod.placeLabel(labelInfo3);
+            currentMethod.placeLabel(endDoc);
             currentMethod.releaseLocal(docVar);
         }
 

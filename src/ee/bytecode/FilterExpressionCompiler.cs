@@ -310,8 +310,8 @@ namespace com.weldelia.ee.bytecode
                             {
                                 compiler.compileToIterator(selectEx);
                                 gen.dup();
-                                LabelInfo lab1 = methodref.newLabel("notGroundLab");
-                                gen.ifNotInstance(ClassLiteral<GroundedIterator>.Value, lab1);
+                                LabelInfo notGroundLab = methodref.newLabel("notGroundLab");
+                                gen.ifNotInstance(ClassLiteral<GroundedIterator>.Value, notGroundLab);
                                 gen.checkClass(ClassLiteral<GroundedIterator>.Value);
                                 gen.invokeInstanceMethod(ClassLiteral<GroundedIterator>.Value, "materialize", new java.lang.Class[0]);
                                 gen.loadLocal(posSlot);
@@ -329,7 +329,7 @@ namespace com.weldelia.ee.bytecode
                                 gen.pop();
                                 gen.invokeStaticMethod(ClassLiteral<EmptyIterator>.Value, "emptyIterator", new java.lang.Class[0]);
                                 gen.goTo(endLabel);
-                                methodref.placeLabel(lab1);
+                                methodref.placeLabel(notGroundLab);
                                 // Generate here the call to SubSequenceIterator
                                 gen.loadLocal(posSlot);
                                 gen.dup();

@@ -28,8 +28,8 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			// The result is duplicated so the instanceof test can consume one copy while the other
 			// remains for the success path.
 			gen.dup();
-			LabelInfo labelInfo = currentMethod.newLabel("notValidationFailure_label");
-			gen.ifNotInstance(ClassLiteral<ValidationFailure>.Value, labelInfo);
+			LabelInfo notValidationFailure_label = currentMethod.newLabel("notValidationFailure_label");
+			gen.ifNotInstance(ClassLiteral<ValidationFailure>.Value, notValidationFailure_label);
 			// The failure object is discarded and replaced by a FORG0001 error whose message
 			// embeds the original string.
 			gen.pop();
@@ -52,7 +52,7 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 				java.lang.Boolean.TYPE
 			});
 			gen.throwException();
-			currentMethod.placeLabel(labelInfo);
+			currentMethod.placeLabel(notValidationFailure_label);
 			// On success the converted double is stored as the numeric value to test, then control
 			// jumps to the whole-number check, bypassing the NumericValue type check.
 			gen.checkClass(ClassLiteral<DoubleValue>.Value);
@@ -93,8 +93,8 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			compiler.compileToIterator(value);
 			int localVariableIndex2 = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
 			currentGenerator.storeLocal(localVariableIndex2);
-			LabelInfo labelInfo = currentMethod.newLabel("intRange_loop");
-			LabelInfo labelInfo2 = currentMethod.newLabel("intRange_FalseLabel");
+			LabelInfo intRange_loop = currentMethod.newLabel("intRange_loop");
+			LabelInfo intRange_FalseLabel = currentMethod.newLabel("intRange_FalseLabel");
 			compiler.compileToItem(min);
 			int localVariableIndex3 = currentMethod.allocateLocal(ClassLiteral<IntegerValue>.Value);
 			currentGenerator.checkClass(ClassLiteral<IntegerValue>.Value);
@@ -103,7 +103,7 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			if (Cardinality.allowsZero(min.getCardinality()))
 			{
 				currentGenerator.dup();
-				currentGenerator.ifNull(labelInfo2.label());
+				currentGenerator.ifNull(intRange_FalseLabel.label());
 			}
 			currentGenerator.storeLocal(localVariableIndex3);
 			compiler.compileToItem(max);
@@ -114,7 +114,7 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			if (Cardinality.allowsZero(max.getCardinality()))
 			{
 				currentGenerator.dup();
-				currentGenerator.ifNull(labelInfo2.label());
+				currentGenerator.ifNull(intRange_FalseLabel.label());
 			}
 			currentGenerator.storeLocal(localVariableIndex4);
 			Configuration configuration = compiler.getConfiguration();
@@ -124,33 +124,33 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			// evaluation does not look it up again.
 			ExpressionCompiler.allocateStatic(compiler, stringConverter);
 			currentGenerator.storeLocal(localVariableIndex5);
-			currentMethod.placeLabel(labelInfo);
+			currentMethod.placeLabel(intRange_loop);
 			currentGenerator.loadLocal(localVariableIndex2);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 			// A null from next() means the sequence is exhausted; the duplicate becomes the value
 			// popped at the false label.
 			currentGenerator.dup();
-			currentGenerator.ifNull(labelInfo2.label());
+			currentGenerator.ifNull(intRange_FalseLabel.label());
 			currentGenerator.checkClass(ClassLiteral<AtomicValue>.Value);
 			int localVariableIndex6 = currentMethod.allocateLocal(ClassLiteral<AtomicValue>.Value);
 			currentGenerator.storeLocal(localVariableIndex6);
-			LabelInfo labelInfo3 = currentMethod.newLabel("untypedAtomicType_label");
-			LabelInfo labelInfo4 = currentMethod.newLabel("numericInstance_label");
-			LabelInfo labelInfo5 = currentMethod.newLabel("checkWholeNumber_lb");
+			LabelInfo untypedAtomicType_label = currentMethod.newLabel("untypedAtomicType_label");
+			LabelInfo numericInstance_label = currentMethod.newLabel("numericInstance_label");
+			LabelInfo checkWholeNumber_lb = currentMethod.newLabel("checkWholeNumber_lb");
 			// The untypedAtomic branch is emitted only when the static type could include
 			// untypedAtomic; otherwise such items fall through to the numeric check and raise
 			// XPTY0004.
 			if (mayBeUntyped)
 			{
 				currentGenerator.loadLocal(localVariableIndex6);
-				currentGenerator.ifNotInstance(ClassLiteral<UntypedAtomicValue>.Value, labelInfo3);
-				untypedAtomicChecker(expression2, currentGenerator, currentMethod, localVariableIndex, localVariableIndex5, localVariableIndex6, labelInfo5);
-				currentMethod.placeLabel(labelInfo3);
+				currentGenerator.ifNotInstance(ClassLiteral<UntypedAtomicValue>.Value, untypedAtomicType_label);
+				untypedAtomicChecker(expression2, currentGenerator, currentMethod, localVariableIndex, localVariableIndex5, localVariableIndex6, checkWholeNumber_lb);
+				currentMethod.placeLabel(untypedAtomicType_label);
 			}
 			// Any item that is neither untypedAtomic (when allowed) nor numeric raises XPTY0004
 			// naming its type.
 			currentGenerator.loadLocal(localVariableIndex6);
-			currentGenerator.ifInstance(ClassLiteral<NumericValue>.Value, labelInfo4);
+			currentGenerator.ifInstance(ClassLiteral<NumericValue>.Value, numericInstance_label);
 			currentGenerator.push("Cannot compare value of type ");
 			currentGenerator.loadLocal(localVariableIndex6);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicValue>.Value, "getUType", new Class[0]);
@@ -171,18 +171,18 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 				java.lang.Boolean.TYPE
 			});
 			currentGenerator.throwException();
-			currentMethod.placeLabel(labelInfo4);
+			currentMethod.placeLabel(numericInstance_label);
 			currentGenerator.loadLocal(localVariableIndex6);
 			currentGenerator.checkClass(ClassLiteral<NumericValue>.Value);
 			currentGenerator.storeLocal(localVariableIndex);
-			currentMethod.placeLabel(labelInfo5);
+			currentMethod.placeLabel(checkWholeNumber_lb);
 			// Values statically known to be xs:integer skip this check; otherwise a non-whole
 			// number such as 2.5 cannot match and the loop moves to the next item.
 			if (!Type.isSubType((AtomicType) value.getItemType(), BuiltInAtomicType.INTEGER))
 			{
 				currentGenerator.loadLocal(localVariableIndex);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<NumericValue>.Value, "isWholeNumber", new Class[0]);
-				currentGenerator.ifFalse(labelInfo);
+				currentGenerator.ifFalse(intRange_loop);
 			}
 			currentGenerator.loadLocal(localVariableIndex);
 			currentGenerator.loadLocal(localVariableIndex3);
@@ -190,11 +190,11 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			{
 				ClassLiteral<object>.Value
 			});
-			LabelInfo labelInfo6 = currentMethod.newLabel("IRTgeMin");
+			LabelInfo IRTgeMin = currentMethod.newLabel("IRTgeMin");
 			// Continue when value >= min, otherwise try the next item.
-			currentGenerator.ifZCmp(GeneratorAdapter.GE, labelInfo6.label());
-			currentGenerator.goTo(labelInfo);
-			currentMethod.placeLabel(labelInfo6);
+			currentGenerator.ifZCmp(GeneratorAdapter.GE, IRTgeMin.label());
+			currentGenerator.goTo(intRange_loop);
+			currentMethod.placeLabel(IRTgeMin);
 			currentGenerator.loadLocal(localVariableIndex);
 			// max is evaluated again here rather than read from its stored local, so the
 			// expression runs once per item examined.
@@ -203,16 +203,16 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			{
 				ClassLiteral<object>.Value
 			});
-			LabelInfo labelInfo7 = currentMethod.newLabel("IRTleMax");
+			LabelInfo IRTleMax = currentMethod.newLabel("IRTleMax");
 			// Value <= max makes the result true.
-			currentGenerator.ifZCmp(GeneratorAdapter.LE, labelInfo7.label());
-			currentGenerator.goTo(labelInfo);
-			currentMethod.placeLabel(labelInfo7);
+			currentGenerator.ifZCmp(GeneratorAdapter.LE, IRTleMax.label());
+			currentGenerator.goTo(intRange_loop);
+			currentMethod.placeLabel(IRTleMax);
 			currentGenerator.push(true);
 			currentGenerator.goTo(labelDone);
 			// This jump follows an unconditional goTo and is never reached.
-			currentGenerator.goTo(labelInfo);
-			currentMethod.placeLabel(labelInfo2);
+			currentGenerator.goTo(intRange_loop);
+			currentMethod.placeLabel(intRange_FalseLabel);
 			// Every path to this label leaves one reference on the stack, which is replaced by
 			// false.
 			currentGenerator.pop();

@@ -47,12 +47,12 @@ namespace com.weldelia.ee.bytecode
 			{
 				compiler.generateGetContext();
 				currentGenerator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getContextItem", new java.lang.Class[0]);
-				LabelInfo labelInfo = currentMethod.newLabel("lab");
+				LabelInfo lab = currentMethod.newLabel("lab");
 				// A null context item means no focus, so the generated code falls through to raise
 				// XPDY0002; a non-null item skips the error.
-				currentGenerator.ifNonNull(labelInfo.label());
+				currentGenerator.ifNonNull(lab.label());
 				compiler.generateDynamicError("The context for last() is absent", "XPDY0002", expression.getLocation(), false);
-				currentMethod.placeLabel(labelInfo);
+				currentMethod.placeLabel(lab);
 			}
 			compiler.generateGetContext();
 			currentGenerator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getLast", new java.lang.Class[0]);

@@ -44,22 +44,22 @@ namespace com.weldelia.ee.bytecode
 			ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
 			int iterVarIndex = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
 			currentGenerator.storeLocal(iterVarIndex);
-			LabelInfo labelInfo = currentMethod.newLabel("notReversible");
-			LabelInfo labelInfo2 = currentMethod.newLabel("endLast");
+			LabelInfo notReversible = currentMethod.newLabel("notReversible");
+			LabelInfo endLast = currentMethod.newLabel("endLast");
 			currentGenerator.loadLocal(iterVarIndex);
 			currentGenerator.instanceOf(Type.getType(ClassLiteral<net.sf.saxon.tree.iter.ReversibleIterator>.Value));
 			// An instanceof result of 0 means the iterator is not reversible,
 			// so control goes to the forward scan.
-			currentGenerator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, labelInfo.label());
+			currentGenerator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notReversible.label());
 			currentGenerator.loadLocal(iterVarIndex);
 			currentGenerator.checkClass(ClassLiteral<net.sf.saxon.tree.iter.ReversibleIterator>.Value);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<net.sf.saxon.tree.iter.ReversibleIterator>.Value, "getReverseIterator", new java.lang.Class[0]);
 			// The first item of the reverse iterator is the last item of the sequence, or null if
 			// the sequence is empty.
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
-			currentGenerator.goTo(labelInfo2);
+			currentGenerator.goTo(endLast);
 			ExpressionCompiler.visitAnnotation(compiler, "LastItemExpression");
-			currentMethod.placeLabel(labelInfo);
+			currentMethod.placeLabel(notReversible);
 			LabelInfo loopEndLabel = currentMethod.newLabel("doneLast");
 			// The null pushed here is the "previous item" slot, so an empty sequence leaves null
 			// as the result.
@@ -69,7 +69,7 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.dup();
 			// On entry to the loop the stack holds previous item, current item and a copy of the
 			// current item.
-			LabelInfo label = currentMethod.placeNewLabel("loopLast");
+			LabelInfo loopLast = currentMethod.placeNewLabel("loopLast");
 			// A null current item ends the scan, and only the previous item, which is the last
 			// real item, must remain.
 			currentGenerator.ifNull(loopEndLabel.label());
@@ -80,12 +80,12 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.loadLocal(iterVarIndex);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
 			currentGenerator.dup();
-			currentGenerator.goTo(label);
+			currentGenerator.goTo(loopLast);
 			currentMethod.placeLabel(loopEndLabel);
 			// Drops the null end marker, leaving the last item (or null) on the stack in both
 			// branches, which join at endLast.
 			currentGenerator.pop();
-			currentMethod.placeLabel(labelInfo2);
+			currentMethod.placeLabel(endLast);
 			currentMethod.releaseLocal(iterVarIndex);
 		}
 	}

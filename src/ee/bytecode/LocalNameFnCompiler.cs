@@ -34,15 +34,15 @@ namespace com.weldelia.ee.bytecode
         {
             Generator currentGenerator = compiler.getCurrentGenerator();
             GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-            LabelInfo labelInfo = currentMethod.newLabel("localNameReturn");
+            LabelInfo localNameReturn = currentMethod.newLabel("localNameReturn");
             Expression[] arguments = ((net.sf.saxon.functions.LocalNameFn)expression).getArguments();
             compiler.compileToItem(arguments[0]);
             // When the item is null this leaves a zero-length string and jumps to the label, so
             // the cast and call below only see a node.
-            returnZeroLengthStringIfNull(arguments[0], currentGenerator, currentMethod, labelInfo, 0);
+            returnZeroLengthStringIfNull(arguments[0], currentGenerator, currentMethod, localNameReturn, 0);
             currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
             currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getLocalPart");
-            currentMethod.placeLabel(labelInfo);
+            currentMethod.placeLabel(localNameReturn);
         }
 
         [LineNumberTable(11)]

@@ -33,15 +33,15 @@ namespace com.weldelia.ee.bytecode
         {
             Generator currentGenerator = compiler.getCurrentGenerator();
             GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-            LabelInfo labelInfo = currentMethod.newLabel("nameReturn");
+            LabelInfo nameReturn = currentMethod.newLabel("nameReturn");
             Expression[] arguments = ((net.sf.saxon.functions.NameFn)expression).getArguments();
             compiler.compileToItem(arguments[0]);
             // A null argument becomes the zero-length string by jumping past the node access,
             // matching name() on an empty sequence.
-            returnZeroLengthStringIfNull(arguments[0], currentGenerator, currentMethod, labelInfo, 0);
+            returnZeroLengthStringIfNull(arguments[0], currentGenerator, currentMethod, nameReturn, 0);
             currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
             currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getDisplayName");
-            currentMethod.placeLabel(labelInfo);
+            currentMethod.placeLabel(nameReturn);
         }
 
         [LineNumberTable(11)]

@@ -95,7 +95,7 @@ namespace com.weldelia.ee.bytecode
 		{
 			com.weldelia.ee.bytecode.util.Generator gen = compiler.getCurrentGenerator();
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo methodInfo = compiler.getCurrentMethod();
-			com.weldelia.ee.bytecode.util.LabelInfo lab = methodInfo.newLabel("xmltestok");
+			com.weldelia.ee.bytecode.util.LabelInfo xmltestok = methodInfo.newLabel("xmltestok");
 			com.weldelia.ee.bytecode.util.LabelInfo xmlns = methodInfo.newLabel("xmlnsOk");
 			com.weldelia.ee.bytecode.util.LabelInfo validURI = methodInfo.newLabel("validURI");
 			// The prefix/URI pair is duplicated, so the checks below consume the copies and the
@@ -117,9 +117,9 @@ namespace com.weldelia.ee.bytecode
 			gen.invokeInstanceMethod(typeof(object), "equals", new java.lang.Class[]{typeof(object)});
 			// The comparison passes when both are true or both are false. "xml" with another URI
 			// fails, and so does the XML namespace with another prefix.
-			gen.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, lab.label());
+			gen.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, xmltestok.label());
 			compiler.generateDynamicError("Namespace prefix 'xml' and namespace uri http://www.w3.org/XML/1998/namespace must only be used together", ((net.sf.saxon.expr.instruct.Instruction) expression).isXSLT() ? "XTDE0925" : "XQDY0101", expression.getLocation(), false);
-			methodInfo.placeLabel(lab);
+			methodInfo.placeLabel(xmltestok);
 			gen.dup();
 			gen.push("http://www.w3.org/2000/xmlns/");
 			gen.invokeInstanceMethod(typeof(object), "equals", new java.lang.Class[]{typeof(object)});

@@ -56,13 +56,13 @@ namespace com.weldelia.ee.bytecode
 			// atomized node to have exactly one value otherwise.
 			bool countNodeValues = mayBeNode && expression.getPackageData().isSchemaAware();
 			bool mayBeFunction = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
-			LabelInfo labelInfo = currentMethod.newLabel("doneAtomizer");
-			LabelInfo labelInfo2 = currentMethod.newLabel("isEmpty");
+			LabelInfo doneAtomizer = currentMethod.newLabel("doneAtomizer");
+			LabelInfo isEmpty = currentMethod.newLabel("isEmpty");
 			compiler.compileToItem(expression2);
 			// The duplicate is consumed by the null test, so the item stays on the stack for
 			// atomize.
 			currentGenerator.dup();
-			currentGenerator.ifNull(labelInfo2.label());
+			currentGenerator.ifNull(isEmpty.label());
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "atomize", new java.lang.Class[0]);
 			if (countNodeValues || mayBeFunction)
 			{
@@ -70,36 +70,36 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "getLength", new java.lang.Class[0]);
 				if (!allowEmpty)
 				{
-					LabelInfo labelInfo3 = currentMethod.newLabel("notEmpty");
+					LabelInfo notEmpty = currentMethod.newLabel("notEmpty");
 					currentGenerator.dup();
 					// With NE a non-zero length goes on to the singleton check. A
 					// zero length drops the length and the sequence and jumps to the empty
 					// handling with null on the stack.
-					currentGenerator.ifZCmp(GeneratorAdapter.NE, labelInfo3.label());
+					currentGenerator.ifZCmp(GeneratorAdapter.NE, notEmpty.label());
 					currentGenerator.pop();
 					currentGenerator.pop();
 					currentGenerator.pushNull();
-					currentGenerator.goTo(labelInfo2);
-					currentMethod.placeLabel(labelInfo3);
+					currentGenerator.goTo(isEmpty);
+					currentMethod.placeLabel(notEmpty);
 				}
 				currentGenerator.push(1);
-				LabelInfo labelInfo4 = currentMethod.newLabel("isSingleton");
+				LabelInfo isSingleton = currentMethod.newLabel("isSingleton");
 				// With LE a length of 1 (or 0 when empty is allowed) passes. With
 				// empty allowed, head is then taken of an empty sequence.
-				currentGenerator.ifICmp(GeneratorAdapter.LE, labelInfo4.label());
+				currentGenerator.ifICmp(GeneratorAdapter.LE, isSingleton.label());
 				compiler.generateDynamicError("A sequence of more than one item is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
-				currentMethod.placeLabel(labelInfo4);
+				currentMethod.placeLabel(isSingleton);
 			}
 			currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "head", new java.lang.Class[0]);
-			currentGenerator.goTo(labelInfo);
+			currentGenerator.goTo(doneAtomizer);
 			// Control reaches here with null on the stack. When empty is allowed, null is the
 			// result.
-			currentMethod.placeLabel(labelInfo2);
+			currentMethod.placeLabel(isEmpty);
 			if (!allowEmpty)
 			{
 				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
 			}
-			currentMethod.placeLabel(labelInfo);
+			currentMethod.placeLabel(doneAtomizer);
 		}
 
 		[LineNumberTable(27)]
@@ -168,74 +168,74 @@ namespace com.weldelia.ee.bytecode
 			int resultVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
 			currentGenerator.pushNull();
 			currentGenerator.storeLocal(resultVar);
-			LabelInfo labelInfo = currentMethod.newLabel("doneAtomizer");
-			LabelInfo labelInfo2 = currentMethod.newLabel("isEmpty");
-			LabelInfo labelInfo3 = currentMethod.newLabel("moreThanOne");
+			LabelInfo doneAtomizer = currentMethod.newLabel("doneAtomizer");
+			LabelInfo isEmpty = currentMethod.newLabel("isEmpty");
+			LabelInfo moreThanOne = currentMethod.newLabel("moreThanOne");
 			// Loop head: reading null from next() means the input is finished, and control leaves
 			// through isEmpty.
-			LabelInfo labelInfo4 = currentMethod.placeNewLabel("loop");
+			LabelInfo loop = currentMethod.placeNewLabel("loop");
 			currentGenerator.loadLocal(iteratorVar);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
 			int itemVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
 			currentGenerator.storeLocal(itemVar);
 			currentGenerator.loadLocal(itemVar);
-			currentGenerator.ifNull(labelInfo2.label());
+			currentGenerator.ifNull(isEmpty.label());
 			if (mayBeAtomic)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-atomic");
-				LabelInfo labelInfo5 = currentMethod.newLabel("notAtomicLab");
+				LabelInfo notAtomicLab = currentMethod.newLabel("notAtomicLab");
 				// The instanceof test is left out when the static type proves every item is
 				// atomic. The branch then always handles the item and never falls through.
 				if (!isAtomic)
 				{
 					currentGenerator.loadLocal(itemVar);
-					currentGenerator.ifNotInstance(ClassLiteral<AtomicValue>.Value, labelInfo5);
+					currentGenerator.ifNotInstance(ClassLiteral<AtomicValue>.Value, notAtomicLab);
 				}
 				currentGenerator.iinc(countVar, 1);
 				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
 				// With GT a second atomic value raises the more-than-one
 				// error.
-				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
+				currentGenerator.ifICmp(GeneratorAdapter.GT, moreThanOne.label());
 				currentGenerator.loadLocal(itemVar);
 				currentGenerator.storeLocal(resultVar);
-				currentGenerator.goTo(labelInfo4);
-				currentMethod.placeLabel(labelInfo5);
+				currentGenerator.goTo(loop);
+				currentMethod.placeLabel(notAtomicLab);
 			}
 			if (mayBeExternal)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-external");
-				LabelInfo labelInfo6 = currentMethod.newLabel("notExternalLab");
+				LabelInfo notExternalLab = currentMethod.newLabel("notExternalLab");
 				if (!isExternal)
 				{
 					currentGenerator.loadLocal(itemVar);
-					currentGenerator.ifNotInstance(ClassLiteral<ObjectValue>.Value, labelInfo6);
+					currentGenerator.ifNotInstance(ClassLiteral<ObjectValue>.Value, notExternalLab);
 				}
 				currentGenerator.iinc(countVar, 1);
 				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
-				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
+				currentGenerator.ifICmp(GeneratorAdapter.GT, moreThanOne.label());
 				currentGenerator.loadLocal(itemVar);
 				// An external object atomizes to the string value of its item, wrapped as a
 				// StringValue.
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValue", new java.lang.Class[0]);
 				currentGenerator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", ClassLiteral<java.lang.CharSequence>.Value);
 				currentGenerator.storeLocal(resultVar);
-				currentGenerator.goTo(labelInfo4);
-				currentMethod.placeLabel(labelInfo6);
+				currentGenerator.goTo(loop);
+				currentMethod.placeLabel(notExternalLab);
 			}
 			if (mayBeFunction)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-Function");
-				LabelInfo labelInfo7 = currentMethod.newLabel("notFnItemLab");
+				LabelInfo notFnItemLab = currentMethod.newLabel("notFnItemLab");
 				if (!isFunction)
 				{
 					currentGenerator.loadLocal(itemVar);
-					currentGenerator.ifNotInstance(ClassLiteral<Function>.Value, labelInfo7);
+					currentGenerator.ifNotInstance(ClassLiteral<Function>.Value, notFnItemLab);
 				}
 				// Any function item reaching here raises an error. No value is counted for it.
 				compiler.generateDynamicError("A function item cannot appear as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
-				currentMethod.placeLabel(labelInfo7);
+				currentMethod.placeLabel(notFnItemLab);
 			}
 			if (mayBeNode)
 			{
@@ -244,7 +244,7 @@ namespace com.weldelia.ee.bytecode
 				{
 					currentGenerator.loadLocal(itemVar);
 					// An item that fails every test goes back to the loop without being counted.
-					currentGenerator.ifNotInstance(ClassLiteral<NodeInfo>.Value, labelInfo4);
+					currentGenerator.ifNotInstance(ClassLiteral<NodeInfo>.Value, loop);
 				}
 				currentGenerator.loadLocal(itemVar);
 				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
@@ -261,31 +261,31 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.storeLocal(countVar);
 				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
-				currentGenerator.ifICmp(GeneratorAdapter.GT, labelInfo3.label());
+				currentGenerator.ifICmp(GeneratorAdapter.GT, moreThanOne.label());
 				currentGenerator.loadLocal(atomizedVar);
 				// Read after the count check, so this sequence holds exactly one value when this
 				// runs. Note that a zero-length sequence also passes the check and its head is
 				// still taken.
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "head", new java.lang.Class[0]);
 				currentGenerator.storeLocal(resultVar);
-				currentGenerator.goTo(labelInfo4);
+				currentGenerator.goTo(loop);
 				currentMethod.releaseLocal(atomizedVar);
 			}
 			// Reached only by the jumps from the count checks. The raised error does not fall
 			// through into the labels below.
-			currentMethod.placeLabel(labelInfo3);
+			currentMethod.placeLabel(moreThanOne);
 			compiler.generateDynamicError("A sequence of more than one item is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
-			currentMethod.placeLabel(labelInfo2);
-			currentMethod.placeLabel(labelInfo);
+			currentMethod.placeLabel(isEmpty);
+			currentMethod.placeLabel(doneAtomizer);
 			// The count, not a null result, decides emptiness. An input made only of nodes with
 			// empty typed values therefore counts as empty too.
 			if (!allowEmpty)
 			{
-				LabelInfo labelInfo8 = currentMethod.newLabel("notEmpty");
+				LabelInfo notEmpty = currentMethod.newLabel("notEmpty");
 				currentGenerator.loadLocal(countVar);
-				currentGenerator.ifZCmp(GeneratorAdapter.NE, labelInfo8.label());
+				currentGenerator.ifZCmp(GeneratorAdapter.NE, notEmpty.label());
 				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
-				currentMethod.placeLabel(labelInfo8);
+				currentMethod.placeLabel(notEmpty);
 			}
 			// Holds null when no value was counted, which is the result when empty is allowed.
 			currentGenerator.loadLocal(resultVar);

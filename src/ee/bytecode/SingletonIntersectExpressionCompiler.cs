@@ -84,18 +84,18 @@ namespace com.weldelia.ee.bytecode
 			visitAnnotation(compiler, "SingletonIntersectionCompiler-Itr");
 			visitLineNumber(compiler, currentGenerator, expression);
 			compiler.compileToItem(singletonIntersectExpression.getLhsExpression());
-			LabelInfo labelInfo = currentMethod.newLabel("SIEend");
+			LabelInfo SIEend = currentMethod.newLabel("SIEend");
 			// When the left side may be empty, a null item gives an empty iterator at once, and
 			// the right side is never evaluated.
 			if (Cardinality.allowsZero(singletonIntersectExpression.getLhsExpression().getCardinality()))
 			{
-				LabelInfo labelInfo2 = currentMethod.newLabel("SIEnotNull");
+				LabelInfo SIEnotNull = currentMethod.newLabel("SIEnotNull");
 				currentGenerator.dup();
-				currentGenerator.ifNonNull(labelInfo2.label());
+				currentGenerator.ifNonNull(SIEnotNull.label());
 				currentGenerator.pop();
 				currentGenerator.invokeStaticMethod(ClassLiteral<EmptyIterator>.Value, "getInstance", new java.lang.Class[0]);
-				currentGenerator.goTo(labelInfo);
-				currentMethod.placeLabel(labelInfo2);
+				currentGenerator.goTo(SIEend);
+				currentMethod.placeLabel(SIEnotNull);
 			}
 			int newLocal = currentMethod.allocateLocal(ClassLiteral<NodeInfo>.Value);
 			// The cast is needed because the comparison below calls a NodeInfo method. An item
@@ -105,26 +105,26 @@ namespace com.weldelia.ee.bytecode
 			compiler.compileToIterator(singletonIntersectExpression.getRhsExpression());
 			int newLocal2 = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
 			currentGenerator.storeLocal(newLocal2);
-			LabelInfo labelInfo3 = currentMethod.placeNewLabel("SIEloop");
+			LabelInfo SIEloop = currentMethod.placeNewLabel("SIEloop");
 			currentGenerator.loadLocal(newLocal2);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
 			currentGenerator.dup();
-			LabelInfo labelInfo4 = currentMethod.newLabel("SIEnotNull2");
+			LabelInfo SIEnotNull2 = currentMethod.newLabel("SIEnotNull2");
 			// When the right side is exhausted without a match, the result is empty.
-			currentGenerator.ifNonNull(labelInfo4.label());
+			currentGenerator.ifNonNull(SIEnotNull2.label());
 			currentGenerator.pop();
 			currentGenerator.invokeStaticMethod(ClassLiteral<EmptyIterator>.Value, "getInstance", new java.lang.Class[0]);
-			currentGenerator.goTo(labelInfo);
-			currentMethod.placeLabel(labelInfo4);
+			currentGenerator.goTo(SIEend);
+			currentMethod.placeLabel(SIEnotNull2);
 			currentGenerator.loadLocal(newLocal);
 			// Identity, not value equality: only the same node matches. The scan stops at the
 			// first match, so duplicates on the right still give one result.
 			currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "isSameNodeInfo", ClassLiteral<NodeInfo>.Value);
-			currentGenerator.ifFalse(labelInfo3);
+			currentGenerator.ifFalse(SIEloop);
 			currentGenerator.loadLocal(newLocal);
 			currentGenerator.invokeStaticMethod(ClassLiteral<SingletonIterator>.Value, "makeIterator", ClassLiteral<Item>.Value);
 			// Every path reaches the end label with exactly one SequenceIterator on the stack.
-			currentMethod.placeLabel(labelInfo);
+			currentMethod.placeLabel(SIEend);
 			currentMethod.releaseLocal(newLocal);
 			currentMethod.releaseLocal(newLocal2);
 		}

@@ -260,8 +260,8 @@ namespace com.weldelia.ee.bytecode
 			// From here until the pop, compiled code reads its context from this local rather than
 			// the caller's context.
 			currentMethod.pushContextVariableInfo(contextVar, false);
-			LabelInfo labelInfo = currentMethod.newLabel("forEachDone");
-			LabelInfo labelInfo2 = currentMethod.placeNewLabel("forEachLoop");
+			LabelInfo forEachDone = currentMethod.newLabel("forEachDone");
+			LabelInfo forEachLoop = currentMethod.placeNewLabel("forEachLoop");
 			currentGenerator.loadLocal(iteratorVar);
 			currentGenerator.showObjectVariable(compiler, "forEachSelectIterator", iteratorVar);
 			// Advancing the focus iterator also moves the minor context's current item; the
@@ -269,11 +269,11 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.invokeInstanceMethod(typeof(SequenceIterator), "next", new Class[0]);
 			// A null result means the select sequence is exhausted, so an empty select runs the
 			// action zero times.
-			currentGenerator.ifNull(labelInfo.label());
+			currentGenerator.ifNull(forEachDone.label());
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - compileAction");
 			compiler.compileToPush(actionExpression);
-			currentGenerator.goTo(labelInfo2);
-			currentMethod.placeLabel(labelInfo);
+			currentGenerator.goTo(forEachLoop);
+			currentMethod.placeLabel(forEachDone);
 			// The context info is popped before the locals are released so no later code reads a
 			// freed slot.
 			currentMethod.popContextVariableInfo();

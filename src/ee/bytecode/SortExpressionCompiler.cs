@@ -45,8 +45,8 @@ public class SortExpressionCompiler : ToIteratorCompiler {
                 // The duplicate is tested and consumed by ifNonNull. A non-null final comparator
                 // stays on the stack for the store.
                 gen.dup();
-                com.weldelia.ee.bytecode.util.LabelInfo labelInfo = methodInfo.newLabel("nonNullComparator");
-                gen.ifNonNull(labelInfo.label());
+                com.weldelia.ee.bytecode.util.LabelInfo nonNullComparator = methodInfo.newLabel("nonNullComparator");
+                gen.ifNonNull(nonNullComparator.label());
                 // A null final comparator is dropped and replaced by one made from the definition
                 // with the current XPathContext. Both paths reach the label with the same stack
                 // shape.
@@ -54,7 +54,7 @@ public class SortExpressionCompiler : ToIteratorCompiler {
                 allocateStatic(compiler, def);
                 compiler.generateGetContext();
                 gen.invokeInstanceMethod(ClassLiteral<net.sf.saxon.expr.sort.SortKeyDefinition>.Value, "makeComparator", new Class[] {ClassLiteral<net.sf.saxon.expr.XPathContext>.Value});
-                methodInfo.placeLabel(labelInfo);
+                methodInfo.placeLabel(nonNullComparator);
                 gen.arrayStore(org.objectweb.asm.Type.getType(ClassLiteral<net.sf.saxon.expr.sort.AtomicComparer>.Value));
                 i++;
                 continue;

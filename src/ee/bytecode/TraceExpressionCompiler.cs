@@ -24,10 +24,10 @@ namespace com.weldelia.ee.bytecode
         public virtual void enterTrace(com.weldelia.ee.bytecode.util.CompilerService compiler, com.weldelia.ee.bytecode.util.Generator ga, int controllerVar, net.sf.saxon.trace.InstructionInfo instrInfo)
         {
             com.weldelia.ee.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-            com.weldelia.ee.bytecode.util.LabelInfo label = currentMethod.newLabel("notTracing1");
+            com.weldelia.ee.bytecode.util.LabelInfo notTracing1 = currentMethod.newLabel("notTracing1");
             ga.loadLocal(controllerVar);
             ga.invokeInstanceMethod(ClassLiteral<net.sf.saxon.Controller>.Value, "isTracing");
-            ga.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, label.label());
+            ga.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notTracing1.label());
             ga.loadLocal(controllerVar);
             ga.invokeInstanceMethod(ClassLiteral<net.sf.saxon.Controller>.Value, "getTraceListener");
             ExpressionCompiler.allocateStatic(compiler, instrInfo);
@@ -36,7 +36,7 @@ namespace com.weldelia.ee.bytecode
                 ClassLiteral<net.sf.saxon.trace.InstructionInfo>.Value, 
                 ClassLiteral<net.sf.saxon.expr.XPathContext>.Value
             });
-            currentMethod.placeLabel(label);
+            currentMethod.placeLabel(notTracing1);
         }
 
 
@@ -53,15 +53,15 @@ namespace com.weldelia.ee.bytecode
         public virtual void leaveTrace(com.weldelia.ee.bytecode.util.CompilerService compiler, com.weldelia.ee.bytecode.util.Generator ga, int controllerVar, net.sf.saxon.trace.InstructionInfo instrInfo)
         {
             com.weldelia.ee.bytecode.util.GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
-            com.weldelia.ee.bytecode.util.LabelInfo label = currentMethod.newLabel("notTracing2");
+            com.weldelia.ee.bytecode.util.LabelInfo notTracing2 = currentMethod.newLabel("notTracing2");
             ga.loadLocal(controllerVar);
             ga.invokeInstanceMethod(ClassLiteral<net.sf.saxon.Controller>.Value, "isTracing");
-            ga.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, label.label());
+            ga.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notTracing2.label());
             ga.loadLocal(controllerVar);
             ga.invokeInstanceMethod(ClassLiteral<net.sf.saxon.Controller>.Value, "getTraceListener");
             ExpressionCompiler.allocateStatic(compiler, instrInfo);
             ga.invokeInstanceMethod(ClassLiteral<net.sf.saxon.lib.TraceListener>.Value, "leave", ClassLiteral<net.sf.saxon.trace.InstructionInfo>.Value);
-            currentMethod.placeLabel(label);
+            currentMethod.placeLabel(notTracing2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -34,20 +34,20 @@ namespace com.weldelia.ee.bytecode.converter
 				ExpressionCompiler.visitAnnotation(compiler, "GenericConverterCompiler-Item");
 				ExpressionCompiler.visitLineNumber(compiler, generator, expression);
 				com.weldelia.ee.bytecode.util.LabelInfo lblEndCast = generatedMethodInfo.newLabel("endCast");
-				com.weldelia.ee.bytecode.util.LabelInfo labelInfo = generatedMethodInfo.newLabel("notNull");
+				com.weldelia.ee.bytecode.util.LabelInfo notNull = generatedMethodInfo.newLabel("notNull");
 				compiler.compileToItem(baseExpression);
 				generator.dup();
-				generator.ifNonNull(labelInfo.label());
+				generator.ifNonNull(notNull.label());
 				generator.pop();
 				generator.push((string)null);
 				generator.goTo(lblEndCast);
-				generatedMethodInfo.placeLabel(labelInfo);
+				generatedMethodInfo.placeLabel(notNull);
 				generator.checkClass(typeof(net.sf.saxon.value.AtomicValue));
 				int valueVar = generatedMethodInfo.allocateLocal(typeof(net.sf.saxon.value.AtomicValue));
 				generator.storeLocal(valueVar);
 				if (converter == null)
 				{
-					com.weldelia.ee.bytecode.util.LabelInfo labelInfo2 = generatedMethodInfo.newLabel("weHaveAConverter");
+					com.weldelia.ee.bytecode.util.LabelInfo weHaveAConverter = generatedMethodInfo.newLabel("weHaveAConverter");
 					net.sf.saxon.lib.ConversionRules conversionRules = compiler.getConfiguration().getConversionRules();
 					ExpressionCompiler.allocateStatic(compiler, conversionRules);
 					generator.loadLocal(valueVar);
@@ -55,11 +55,11 @@ namespace com.weldelia.ee.bytecode.converter
 					ExpressionCompiler.allocateStatic(compiler, atomicType);
 					generator.invokeInstanceMethod(typeof(net.sf.saxon.lib.ConversionRules), "getConverter", new global::java.lang.Class[] { typeof(net.sf.saxon.type.AtomicType), typeof(net.sf.saxon.type.AtomicType) });
 					generator.dup();
-					generator.ifNonNull(labelInfo2.label());
+					generator.ifNonNull(weHaveAConverter.label());
 					generator.pop();
 					global::System.String message = new global::java.lang.StringBuilder().append("Casting {$1} to ").append((object)atomicType).append(" is not permitted").toString();
 					compiler.generateParameterizedDynamicError(new com.weldelia.ee.bytecode.util.MessageTemplate(generator, message, valueVar), "XPTY0004", baseExpression.getLocation(), true);
-					generatedMethodInfo.placeLabel(labelInfo2);
+					generatedMethodInfo.placeLabel(weHaveAConverter);
 					if (castExpression.getNamespaceResolver() != null)
 					{
 						ExpressionCompiler.allocateStatic(compiler, castExpression.getNamespaceResolver());

@@ -46,21 +46,21 @@ namespace com.weldelia.ee.bytecode.converter
 			// elsewhere.
 			if (allowsEmpty != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
-				LabelInfo labelInfo = currentMethod.newLabel("exit_DoubleToStringPrim");
-				LabelInfo labelInfo2 = currentMethod.newLabel("empty_DoubleToStringPrim");
-				compiler.compileToPrimitive(baseExpression, java.lang.Double.TYPE, new OnEmpty.UnwindAndJump(labelInfo2));
+				LabelInfo exit_DoubleToStringPrim = currentMethod.newLabel("exit_DoubleToStringPrim");
+				LabelInfo empty_DoubleToStringPrim = currentMethod.newLabel("empty_DoubleToStringPrim");
+				compiler.compileToPrimitive(baseExpression, java.lang.Double.TYPE, new OnEmpty.UnwindAndJump(empty_DoubleToStringPrim));
 				currentGenerator.invokeStaticMethod(ClassLiteral<DoubleValue>.Value, "doubleToString", new Class[] { java.lang.Double.TYPE });
 				if (requiredClass == ClassLiteral<java.lang.String>.Value)
 				{
 					currentGenerator.invokeInstanceMethod(ClassLiteral<java.lang.CharSequence>.Value, "toString", new Class[0]);
 				}
-				currentGenerator.goTo(labelInfo);
-				currentMethod.placeLabel(labelInfo2);
+				currentGenerator.goTo(exit_DoubleToStringPrim);
+				currentMethod.placeLabel(empty_DoubleToStringPrim);
 				currentGenerator.pushNull();
 				// Reached only for an empty input; the empty case is settled by the caller's OnEmpty
 				// policy, and both paths then meet at the exit label.
-				ExpressionCompiler.handleEmptyStringResult(onEmpty, currentGenerator, currentMethod, labelInfo);
-				currentMethod.placeLabel(labelInfo);
+				ExpressionCompiler.handleEmptyStringResult(onEmpty, currentGenerator, currentMethod, exit_DoubleToStringPrim);
+				currentMethod.placeLabel(exit_DoubleToStringPrim);
 			}
 			else
 			{
@@ -103,16 +103,16 @@ namespace com.weldelia.ee.bytecode.converter
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToStringConverter-Item");
 			if (allowsEmpty != 0)
 			{
-				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
-				LabelInfo labelInfo2 = currentMethod.newLabel("end");
+				LabelInfo returnEmpty = currentMethod.newLabel("returnEmpty");
+				LabelInfo end = currentMethod.newLabel("end");
 				// The primitive code jumps to returnEmpty on an empty input, so no CharSequence is
 				// built and null becomes the item result.
-				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, new OnEmpty.UnwindAndJump(labelInfo));
+				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, new OnEmpty.UnwindAndJump(returnEmpty));
 				currentGenerator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", new Class[] { ClassLiteral<java.lang.CharSequence>.Value });
-				currentGenerator.goTo(labelInfo2);
-				currentMethod.placeLabel(labelInfo);
+				currentGenerator.goTo(end);
+				currentMethod.placeLabel(returnEmpty);
 				currentGenerator.pushNull();
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(end);
 			}
 			else
 			{

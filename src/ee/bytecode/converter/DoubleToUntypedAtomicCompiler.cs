@@ -88,26 +88,26 @@ namespace com.weldelia.ee.bytecode.converter
 			currentGenerator.dup();
 			if (allowsEmpty != 0)
 			{
-				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
+				LabelInfo returnEmpty = currentMethod.newLabel("returnEmpty");
 				// The two entries stand for the uninitialised object and its duplicate, so a jump
 				// on empty can pop both before reaching returnEmpty.
 				Stack unwindStack = new Stack();
 				unwindStack.push(ClassLiteral<UntypedAtomicValue>.Value);
 				unwindStack.push(ClassLiteral<UntypedAtomicValue>.Value);
-				OnEmpty.UnwindAndJump unwindAndJump = new OnEmpty.UnwindAndJump(unwindStack, labelInfo);
-				LabelInfo labelInfo2 = currentMethod.newLabel("end");
+				OnEmpty.UnwindAndJump unwindAndJump = new OnEmpty.UnwindAndJump(unwindStack, returnEmpty);
+				LabelInfo end = currentMethod.newLabel("end");
 				compileToPrimitive(compiler, expression, ClassLiteral<java.lang.CharSequence>.Value, unwindAndJump);
 				currentGenerator.invokeConstructor(ClassLiteral<UntypedAtomicValue>.Value, new Class[] { ClassLiteral<java.lang.CharSequence>.Value });
 				// After the constructor has consumed both entries they no longer need unwinding,
 				// so the record is trimmed to match the real stack.
 				unwindAndJump.getUnwindStack().pop();
 				unwindAndJump.getUnwindStack().pop();
-				currentGenerator.goTo(labelInfo2);
-				currentMethod.placeLabel(labelInfo);
+				currentGenerator.goTo(end);
+				currentMethod.placeLabel(returnEmpty);
 				// Only the empty path arrives here, with the two pending objects already unwound,
 				// and null stands for the empty result.
 				currentGenerator.pushNull();
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(end);
 			}
 			else
 			{

@@ -52,9 +52,9 @@ namespace com.weldelia.ee.bytecode.converter
 				throw new IllegalArgumentException();
 			}
 			compiler.compileToPrimitive(baseExpression, java.lang.Float.TYPE, onEmpty);
-			LabelInfo labelInfo = currentMethod.newLabel("checkForNaN");
-			LabelInfo labelInfo2 = currentMethod.newLabel("isTrue_cast");
-			LabelInfo labelInfo3 = currentMethod.newLabel("castEnd");
+			LabelInfo checkForNaN = currentMethod.newLabel("checkForNaN");
+			LabelInfo isTrue_cast = currentMethod.newLabel("isTrue_cast");
+			LabelInfo castEnd = currentMethod.newLabel("castEnd");
 			// The comparison consumes both the copy and the pushed 0, leaving the original float
 			// for the NaN test.
 			currentGenerator.dup();
@@ -62,22 +62,22 @@ namespace com.weldelia.ee.bytecode.converter
 			// The NE mode is passed to ifCmp unchanged; when the branch is not taken
 			// the value is treated as zero, including negative zero, which compares equal to 0.
 			// NaN compares unequal, so it too goes to the NaN test.
-			currentGenerator.ifCmp(org.objectweb.asm.Type.FLOAT_TYPE, org.objectweb.asm.commons.GeneratorAdapter.NE, labelInfo.label());
+			currentGenerator.ifCmp(org.objectweb.asm.Type.FLOAT_TYPE, org.objectweb.asm.commons.GeneratorAdapter.NE, checkForNaN.label());
 			// On the zero path the original float is still on the stack and must be dropped before
 			// the boolean result is pushed.
 			currentGenerator.pop();
 			currentGenerator.push(false);
-			currentGenerator.goTo(labelInfo3);
-			currentMethod.placeLabel(labelInfo);
+			currentGenerator.goTo(castEnd);
+			currentMethod.placeLabel(checkForNaN);
 			currentGenerator.invokeStaticMethod(ClassLiteral<java.lang.Float>.Value, "isNaN", new Class[] { java.lang.Float.TYPE });
 			// isNaN consumes the float; for example, 2.5 yields false here and goes on to push
 			// true.
-			currentGenerator.ifFalse(labelInfo2);
+			currentGenerator.ifFalse(isTrue_cast);
 			currentGenerator.push(false);
-			currentGenerator.goTo(labelInfo3);
-			currentMethod.placeLabel(labelInfo2);
+			currentGenerator.goTo(castEnd);
+			currentMethod.placeLabel(isTrue_cast);
 			currentGenerator.push(true);
-			currentMethod.placeLabel(labelInfo3);
+			currentMethod.placeLabel(castEnd);
 		}
 
 		[LineNumberTable(new byte[]
@@ -106,17 +106,17 @@ namespace com.weldelia.ee.bytecode.converter
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToBooleanConverter-Item");
 			if (allowsEmpty != 0)
 			{
-				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
-				LabelInfo labelInfo2 = currentMethod.newLabel("end");
+				LabelInfo returnEmpty = currentMethod.newLabel("returnEmpty");
+				LabelInfo end = currentMethod.newLabel("end");
 				// The float type is passed as the required class, which this class's
 				// compileToPrimitive does not read; its result is always a primitive boolean.
-				compileToPrimitive(compiler, expression, java.lang.Float.TYPE, new OnEmpty.UnwindAndJump(labelInfo));
+				compileToPrimitive(compiler, expression, java.lang.Float.TYPE, new OnEmpty.UnwindAndJump(returnEmpty));
 				// The primitive boolean is turned into the matching BooleanValue item.
 				currentGenerator.invokeStaticMethod(ClassLiteral<BooleanValue>.Value, "get", new Class[] { java.lang.Boolean.TYPE });
-				currentGenerator.goTo(labelInfo2);
-				currentMethod.placeLabel(labelInfo);
+				currentGenerator.goTo(end);
+				currentMethod.placeLabel(returnEmpty);
 				currentGenerator.pushNull();
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(end);
 			}
 			else
 			{

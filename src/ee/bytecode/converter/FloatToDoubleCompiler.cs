@@ -86,26 +86,26 @@ namespace com.weldelia.ee.bytecode.converter
 			currentGenerator.dup();
 			if (allowsEmpty != 0)
 			{
-				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
+				LabelInfo returnEmpty = currentMethod.newLabel("returnEmpty");
 				// Both stack entries are recorded so that a jump on empty can pop the
 				// uninitialised object and its copy before returnEmpty.
 				Stack unwindStack = new Stack();
 				unwindStack.push(ClassLiteral<DoubleValue>.Value);
 				unwindStack.push(ClassLiteral<DoubleValue>.Value);
-				OnEmpty.UnwindAndJump unwindAndJump = new OnEmpty.UnwindAndJump(unwindStack, labelInfo);
-				LabelInfo labelInfo2 = currentMethod.newLabel("end");
+				OnEmpty.UnwindAndJump unwindAndJump = new OnEmpty.UnwindAndJump(unwindStack, returnEmpty);
+				LabelInfo end = currentMethod.newLabel("end");
 				compileToPrimitive(compiler, expression, java.lang.Float.TYPE, unwindAndJump);
 				currentGenerator.invokeConstructor(ClassLiteral<DoubleValue>.Value, new Class[] { java.lang.Double.TYPE });
 				// The constructor has consumed both entries, so they are taken off the unwind
 				// record to keep it in line with the real stack.
 				unwindAndJump.getUnwindStack().pop();
 				unwindAndJump.getUnwindStack().pop();
-				currentGenerator.goTo(labelInfo2);
-				currentMethod.placeLabel(labelInfo);
+				currentGenerator.goTo(end);
+				currentMethod.placeLabel(returnEmpty);
 				// Only the empty path reaches this point, with an empty stack above the caller's
 				// values, and null stands for the empty result.
 				currentGenerator.pushNull();
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(end);
 			}
 			else
 			{

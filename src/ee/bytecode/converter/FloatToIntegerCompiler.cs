@@ -47,11 +47,11 @@ namespace com.weldelia.ee.bytecode.converter
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToIntegerConverter-Item");
 			if (allowsEmpty != 0)
 			{
-				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
-				LabelInfo labelInfo2 = currentMethod.newLabel("end");
+				LabelInfo returnEmpty = currentMethod.newLabel("returnEmpty");
+				LabelInfo end = currentMethod.newLabel("end");
 				// On an empty input the base code jumps straight to returnEmpty, which skips the
 				// conversion and yields null.
-				compiler.compileToPrimitive(baseExpression, java.lang.Float.TYPE, new OnEmpty.UnwindAndJump(labelInfo));
+				compiler.compileToPrimitive(baseExpression, java.lang.Float.TYPE, new OnEmpty.UnwindAndJump(returnEmpty));
 				// Widening first lets the double-based conversion be reused without loss, since
 				// every float is exactly representable as a double.
 				currentGenerator.cast(org.objectweb.asm.Type.FLOAT_TYPE, org.objectweb.asm.Type.DOUBLE_TYPE);
@@ -59,10 +59,10 @@ namespace com.weldelia.ee.bytecode.converter
 				// asAtomic unwraps the ConversionResult from makeIntegerValue into the atomic
 				// value, so a failed conversion is not left on the stack as a result.
 				currentGenerator.invokeInstanceMethod(ClassLiteral<ConversionResult>.Value, "asAtomic", new Class[0]);
-				currentGenerator.goTo(labelInfo2);
-				currentMethod.placeLabel(labelInfo);
+				currentGenerator.goTo(end);
+				currentMethod.placeLabel(returnEmpty);
 				currentGenerator.pushNull();
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(end);
 			}
 			else
 			{

@@ -161,7 +161,7 @@ namespace com.weldelia.ee.bytecode.simtype
 				}
 				// Every failing facet jumps to this one label with that facet on the stack, so
 				// there is a single place that builds the failure.
-				LabelInfo labelInfo = currentMethod.newLabel("fail");
+				LabelInfo fail = currentMethod.newLabel("fail");
 				java.util.Iterator iterator2 = type.getExtendedFacetList().iterator();
 				while (iterator2.hasNext())
 				{
@@ -173,11 +173,11 @@ namespace com.weldelia.ee.bytecode.simtype
 						int value = (int)((LengthRangeFacet)(LengthFacet)facet2).toLong();
 						generator.loadLocal(num2);
 						generator.push(value);
-						LabelInfo labelInfo2 = currentMethod.newLabel("lengthOK");
-						generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, labelInfo2.label());
+						LabelInfo lengthOK = currentMethod.newLabel("lengthOK");
+						generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, lengthOK.label());
 						ExpressionCompiler.allocateStatic(compiler, facet2);
-						generator.goTo(labelInfo);
-						currentMethod.placeLabel(labelInfo2);
+						generator.goTo(fail);
+						currentMethod.placeLabel(lengthOK);
 						continue;
 					}
 					else
@@ -187,11 +187,11 @@ namespace com.weldelia.ee.bytecode.simtype
 							int value2 = (int)((LengthRangeFacet)(MinLengthFacet)facet2).toLong();
 							generator.loadLocal(num2);
 							generator.push(value2);
-							LabelInfo labelInfo3 = currentMethod.newLabel("minLengthOK");
-							generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.GE, labelInfo3.label());
+							LabelInfo minLengthOK = currentMethod.newLabel("minLengthOK");
+							generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.GE, minLengthOK.label());
 							ExpressionCompiler.allocateStatic(compiler, facet2);
-							generator.goTo(labelInfo);
-							currentMethod.placeLabel(labelInfo3);
+							generator.goTo(fail);
+							currentMethod.placeLabel(minLengthOK);
 							continue;
 						}
 						else
@@ -201,11 +201,11 @@ namespace com.weldelia.ee.bytecode.simtype
 								int value3 = (int)((LengthRangeFacet)(MaxLengthFacet)facet2).toLong();
 								generator.loadLocal(num2);
 								generator.push(value3);
-								LabelInfo labelInfo4 = currentMethod.newLabel("maxLengthOK");
-								generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.LE, labelInfo4.label());
+								LabelInfo maxLengthOK = currentMethod.newLabel("maxLengthOK");
+								generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.LE, maxLengthOK.label());
 								ExpressionCompiler.allocateStatic(compiler, facet2);
-								generator.goTo(labelInfo);
-								currentMethod.placeLabel(labelInfo4);
+								generator.goTo(fail);
+								currentMethod.placeLabel(maxLengthOK);
 								continue;
 							}
 							else
@@ -217,11 +217,11 @@ namespace com.weldelia.ee.bytecode.simtype
 									generator.loadLocal(num);
 									generator.invokeInstanceMethod(ClassLiteral<RegularExpression>.Value, "matches"
 										, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
-									LabelInfo labelInfo5 = currentMethod.newLabel("patternOK");
-									generator.ifTrue(labelInfo5);
+									LabelInfo patternOK = currentMethod.newLabel("patternOK");
+									generator.ifTrue(patternOK);
 									ExpressionCompiler.allocateStatic(compiler, facet2);
-									generator.goTo(labelInfo);
-									currentMethod.placeLabel(labelInfo5);
+									generator.goTo(fail);
+									currentMethod.placeLabel(patternOK);
 									continue;
 								}
 								else
@@ -239,13 +239,13 @@ namespace com.weldelia.ee.bytecode.simtype
 											, new java.lang.Class[0]);
 										generator.invokeStaticMethod(ClassLiteral<java.util.Arrays>.Value, "binarySearch"
 											, new java.lang.Class[] { ClassLiteral<object[]>.Value, ClassLiteral<java.lang.Object>.Value });
-										LabelInfo labelInfo6 = currentMethod.newLabel("enumOK");
+										LabelInfo enumOK = currentMethod.newLabel("enumOK");
 										// binarySearch returns a non-negative index only when the
 										// text is exactly one of the enumeration strings.
-										generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.GE, labelInfo6.label());
+										generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.GE, enumOK.label());
 										ExpressionCompiler.allocateStatic(compiler, facet2);
-										generator.goTo(labelInfo);
-										currentMethod.placeLabel(labelInfo6);
+										generator.goTo(fail);
+										currentMethod.placeLabel(enumOK);
 										continue;
 									}
 									else
@@ -260,11 +260,11 @@ namespace com.weldelia.ee.bytecode.simtype
 											generator.invokeInstanceMethod(ClassLiteral<AssertionFacet>.Value, "testAtomicValue"
 												, new java.lang.Class[] { ClassLiteral<AtomicValue>.Value, ClassLiteral<ConversionRules>.Value
 												 });
-											LabelInfo labelInfo7 = currentMethod.newLabel("assertOK");
-											generator.ifTrue(labelInfo7);
+											LabelInfo assertOK = currentMethod.newLabel("assertOK");
+											generator.ifTrue(assertOK);
 											ExpressionCompiler.allocateStatic(compiler, facet2);
-											generator.goTo(labelInfo);
-											currentMethod.placeLabel(labelInfo7);
+											generator.goTo(fail);
+											currentMethod.placeLabel(assertOK);
 											continue;
 										}
 										else
@@ -286,12 +286,12 @@ namespace com.weldelia.ee.bytecode.simtype
 						}
 					}
 				}
-				LabelInfo labelInfo8 = currentMethod.newLabel("exit");
+				LabelInfo exit = currentMethod.newLabel("exit");
 				// Success leaves null on the stack, so both paths reach exit with exactly one
 				// value: null or a validation failure.
 				generator.pushNull();
-				generator.goTo(labelInfo8);
-				currentMethod.placeLabel(labelInfo);
+				generator.goTo(exit);
+				currentMethod.placeLabel(fail);
 				generator.loadArg(0);
 				generator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", 
 					new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
@@ -305,7 +305,7 @@ namespace com.weldelia.ee.bytecode.simtype
 				generator.invokeStaticMethod(ClassLiteral<UserSimpleType>.Value, "makeValidationFailure"
 					, new java.lang.Class[] { ClassLiteral<AtomicSequence>.Value, ClassLiteral<SimpleType>.Value
 					, ClassLiteral<Facet>.Value });
-				currentMethod.placeLabel(labelInfo8);
+				currentMethod.placeLabel(exit);
 			}
 			else
 			{
@@ -324,8 +324,8 @@ namespace com.weldelia.ee.bytecode.simtype
 				// One copy is used up by the instance test; the other stays on the stack for
 				// either the cast below or the failBasic branch.
 				generator.dup();
-				LabelInfo labelInfo10 = currentMethod.newLabel("failBasic");
-				generator.ifInstance(ClassLiteral<ValidationFailure>.Value, labelInfo10);
+				LabelInfo failBasic = currentMethod.newLabel("failBasic");
+				generator.ifInstance(ClassLiteral<ValidationFailure>.Value, failBasic);
 				generator.checkClass(ClassLiteral<AtomicValue>.Value);
 				generator.storeLocal(num3);
 				java.util.Iterator iterator3 = type.getExtendedFacetList().iterator();
@@ -361,11 +361,11 @@ namespace com.weldelia.ee.bytecode.simtype
 							generator.invokeInstanceMethod(ClassLiteral<AssertionFacet>.Value, "testAtomicValue"
 								, new java.lang.Class[] { ClassLiteral<AtomicValue>.Value, ClassLiteral<ConversionRules>.Value
 								 });
-							LabelInfo labelInfo12 = currentMethod.newLabel("valueOK");
-							generator.ifTrue(labelInfo12);
+							LabelInfo valueOK = currentMethod.newLabel("valueOK");
+							generator.ifTrue(valueOK);
 							ExpressionCompiler.allocateStatic(compiler, facet3);
 							generator.goTo(labelInfo9);
-							currentMethod.placeLabel(labelInfo12);
+							currentMethod.placeLabel(valueOK);
 						}
 						else
 						{
@@ -386,7 +386,7 @@ namespace com.weldelia.ee.bytecode.simtype
 				LabelInfo labelInfo14 = currentMethod.newLabel("exit");
 				generator.pushNull();
 				generator.goTo(labelInfo14);
-				currentMethod.placeLabel(labelInfo10);
+				currentMethod.placeLabel(failBasic);
 				// A conversion failure is returned as is, without going through
 				// makeValidationFailure, because no facet is on the stack at this point.
 				generator.checkClass(ClassLiteral<ValidationFailure>.Value);
