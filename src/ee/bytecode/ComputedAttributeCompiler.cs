@@ -53,16 +53,16 @@ namespace com.weldelia.ee.bytecode
 			ExpressionCompiler.visitLineNumber(compiler, generator, expression);
 			var options = ((ComputedAttribute) expression).getOptions();
 			var location = expression.getLocation();
-			var label = method.newLabel("notEqual");
+			var notEqual = method.newLabel("notEqual");
 			// The receiver is loaded first because it is the target of the final attribute call,
 			// and the arguments are stacked above it.
 			compiler.generateGetReceiver();
 			pushNodeName(compiler, expression);
 			// The name is kept in a local because it is needed three times: as an attribute
 			// argument, for validation, and for the fingerprint test.
-			var local = generator.newLocal(ClassLiteral<NodeName>.Value);
-			generator.storeLocal(local);
-			generator.loadLocal(local);
+			var nameVar = generator.newLocal(ClassLiteral<NodeName>.Value);
+			generator.storeLocal(nameVar);
+			generator.loadLocal(nameVar);
 			var schemaType = ((ComputedAttribute) expression).getSchemaType();
 			// Without a declared schema type, the attribute is annotated as untypedAtomic.
 			if (schemaType != null)
@@ -79,18 +79,18 @@ namespace com.weldelia.ee.bytecode
 			// value.
 			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
 			FixedAttributeCompiler.generateAttributeValidationPushCode(compiler, (ComputedAttribute) expression, null,
-				local);
-			generator.loadLocal(local);
-			// When the name's fingerprint equals 388, the value is whitespace-collapsed before
-			// being pushed. The 154 mode jumps past the collapse when the fingerprint differs.
+				nameVar);
+			generator.loadLocal(nameVar);
+			// When the name is xml:id, the value is whitespace-collapsed before
+			// being pushed. The NE mode jumps past the collapse when the fingerprint differs.
 			generator.invokeInstanceMethod(ClassLiteral<NodeName>.Value, "getFingerprint", new Class[0]);
-			generator.push(388);
-			generator.ifICmp(154, label.label());
+			generator.push(StandardNames.XML_ID);
+			generator.ifICmp(GeneratorAdapter.NE, notEqual.label());
 			generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "collapseWhitespace", new Class[]
 			                                                                                    {
 				                                                                                    ClassLiteral<CharSequence>.Value
 			                                                                                    });
-			method.placeLabel(label);
+			method.placeLabel(notEqual);
 			ExpressionCompiler.allocateStatic(compiler, location);
 			generator.push(options);
 			generator.invokeInstanceMethod(ClassLiteral<Receiver>.Value, "attribute", new Class[]
@@ -124,8 +124,8 @@ namespace com.weldelia.ee.bytecode
 			// The value is computed and stored in a local before the Orphan is created, so the
 			// constructor sequence works on a clean stack.
 			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
-			var local = method.allocateLocal(ClassLiteral<CharSequence>.Value);
-			generator.storeLocal(local);
+			var valueVar = method.allocateLocal(ClassLiteral<CharSequence>.Value);
+			generator.storeLocal(valueVar);
 			((GeneratorAdapter) generator).newInstance(Type.getType(ClassLiteral<Orphan>.Value));
 			generator.dup();
 			compiler.generateGetContext();
@@ -136,22 +136,22 @@ namespace com.weldelia.ee.bytecode
 			                                                        });
 			// The new Orphan is kept in a local and reloaded for each setter, because the setters
 			// consume their target.
-			var local2 = method.allocateLocal(ClassLiteral<Orphan>.Value);
-			generator.storeLocal(local2);
-			generator.loadLocal(local2);
-			// The node kind code 2 is pushed as the short argument to setNodeKind.
-			generator.push(2);
+			var orphanVar = method.allocateLocal(ClassLiteral<Orphan>.Value);
+			generator.storeLocal(orphanVar);
+			generator.loadLocal(orphanVar);
+			// The attribute node kind is pushed as the short argument to setNodeKind.
+			generator.push(net.sf.saxon.type.Type.ATTRIBUTE);
 			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setNodeKind", new Class[]
 			                                                                         {
 				                                                                         Short.TYPE
 			                                                                         });
-			generator.loadLocal(local2);
-			generator.loadLocal(local);
+			generator.loadLocal(orphanVar);
+			generator.loadLocal(valueVar);
 			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setStringValue", new Class[]
 			                                                                             {
 				                                                                             ClassLiteral<CharSequence>.Value
 			                                                                             });
-			generator.loadLocal(local2);
+			generator.loadLocal(orphanVar);
 			pushNodeName(compiler, expression);
 			generator.invokeInstanceMethod(ClassLiteral<Orphan>.Value, "setNodeName", new Class[]
 			                                                                          {
@@ -159,12 +159,12 @@ namespace com.weldelia.ee.bytecode
 			                                                                          });
 			// The Orphan is left on the stack for validateOrphanAttribute, which produces the item
 			// result.
-			generator.loadLocal(local2);
+			generator.loadLocal(orphanVar);
 			FixedAttributeCompiler.validateOrphanAttribute(compiler, computedAttribute);
 			// Both locals are released only after all uses, so that their slots are not reused
 			// while the values are still needed.
-			method.releaseLocal(local);
-			method.releaseLocal(local2);
+			method.releaseLocal(valueVar);
+			method.releaseLocal(orphanVar);
 		}
 
 		[IKVM.Attributes.Throws(new string[]
@@ -192,55 +192,55 @@ namespace com.weldelia.ee.bytecode
 		{
 			// Computes the attribute's NodeName from the name expression and the optional
 			// namespace expression, leaving a FingerprintedQName on the stack on success. Each
-			// failing check raises its dynamic error and jumps to endCompAttr. Local roles: local
-			// holds the local name, local2 the namespace URI, local3 the prefix, and local4 the
+			// failing check raises its dynamic error and jumps to endCompAttr. Local roles: localNameVar
+			// holds the local name, uriVar the namespace URI, prefixVar the prefix, and lexicalNameVar the
 			// trimmed lexical name used in error messages.
 			var computedAttribute = (ComputedAttribute) expression;
 			var nameExp = computedAttribute.getNameExp();
 			var namespaceExp = computedAttribute.getNamespaceExp();
 			var generator = compiler.getCurrentGenerator();
 			var method = compiler.getCurrentMethod();
-			var label = method.newLabel("notNull2");
-			var label2 = method.newLabel("notNull3");
-			var label3 = method.newLabel("uriNotNull");
-			var label4 = method.newLabel("notStrInstance");
-			var label5 = method.newLabel("notQNameInstance");
-			var label6 = method.newLabel("endCompAttr");
-			var label7 = method.newLabel("doneAtt");
-			var label8 = method.newLabel("done1");
-			var label9 = method.newLabel("qnameOK");
-			var label10 = method.newLabel("uriGTZero");
-			var label11 = method.newLabel("prefixOK");
-			var label12 = method.newLabel("test1");
-			var label13 = method.newLabel("test2");
-			var label14 = method.newLabel("notEqual");
-			var label15 = method.newLabel("notEqual2");
-			var label16 = method.newLabel("notEqual_rawName");
-			var label17 = method.newLabel("notEqual_prefix");
-			var local = method.allocateLocal(ClassLiteral<String>.Value);
-			var local2 = method.allocateLocal(ClassLiteral<String>.Value);
+			var notNull2 = method.newLabel("notNull2");
+			var notNull3 = method.newLabel("notNull3");
+			var uriNotNull = method.newLabel("uriNotNull");
+			var notStrInstance = method.newLabel("notStrInstance");
+			var notQNameInstance = method.newLabel("notQNameInstance");
+			var endCompAttr = method.newLabel("endCompAttr");
+			var doneAtt = method.newLabel("doneAtt");
+			var done1 = method.newLabel("done1");
+			var qnameOK = method.newLabel("qnameOK");
+			var uriGTZero = method.newLabel("uriGTZero");
+			var prefixOK = method.newLabel("prefixOK");
+			var test1 = method.newLabel("test1");
+			var test2 = method.newLabel("test2");
+			var notEqual = method.newLabel("notEqual");
+			var notEqual2 = method.newLabel("notEqual2");
+			var notEqual_rawName = method.newLabel("notEqual_rawName");
+			var notEqual_prefix = method.newLabel("notEqual_prefix");
+			var localNameVar = method.allocateLocal(ClassLiteral<String>.Value);
+			var uriVar = method.allocateLocal(ClassLiteral<String>.Value);
 			generator.pushNull();
-			generator.storeLocal(local2);
-			var local3 = method.allocateLocal(ClassLiteral<String>.Value);
+			generator.storeLocal(uriVar);
+			var prefixVar = method.allocateLocal(ClassLiteral<String>.Value);
 			generator.pushNull();
-			generator.storeLocal(local3);
+			generator.storeLocal(prefixVar);
 			compiler.compileToItem(nameExp);
 			// The name item is duplicated so that a copy stays on the stack for the notStrInstance
 			// branch. The instance test consumes the other copy, and in the string branch
 			// getStringValueCS consumes the original.
 			generator.dup();
-			generator.ifNotInstance(ClassLiteral<StringValue>.Value, label4);
+			generator.ifNotInstance(ClassLiteral<StringValue>.Value, notStrInstance);
 			generator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValueCS", new Class[0]);
 			generator.invokeStaticMethod(ClassLiteral<Whitespace>.Value, "trimWhitespace", new Class[]
 			                                                                               {
 				                                                                               ClassLiteral<CharSequence>.
 					                                                                               Value
 			                                                                               });
-			var local4 = method.allocateLocal(ClassLiteral<String>.Value);
-			generator.storeLocal(local4);
+			var lexicalNameVar = method.allocateLocal(ClassLiteral<String>.Value);
+			generator.storeLocal(lexicalNameVar);
 			// The trimmed name is reloaded so that it stays on the stack as the argument to
 			// getQNameParts after the xmlns test below.
-			generator.loadLocal(local4);
+			generator.loadLocal(lexicalNameVar);
 			if (namespaceExp == null)
 			{
 				// The name is duplicated because toString and equals consume their copy. The other
@@ -252,160 +252,160 @@ namespace com.weldelia.ee.bytecode
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifFalse(label16);
+				generator.ifFalse(notEqual_rawName);
 				// This pops the leftover copy of the name so that the error branch starts with the
 				// stack as it was before the name was pushed.
 				generator.pop();
 				compiler.generateParameterizedDynamicError(
-					new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+					new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 					!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0855", computedAttribute.getLocation(), false);
-				generator.goTo(label6);
-				method.placeLabel(label16);
+				generator.goTo(endCompAttr);
+				method.placeLabel(notEqual_rawName);
 			}
 
-			var label18 = method.newLabel("tryBegin");
-			var label19 = method.newLabel("tryEnd");
-			var label20 = method.newLabel("catchBegin");
+			var tryBegin = method.newLabel("tryBegin");
+			var tryEnd = method.newLabel("tryEnd");
+			var catchBegin = method.newLabel("catchBegin");
 			// Only the getQNameParts call lies inside the try range. A QNameException, which
 			// covers lexically invalid names, goes to catchBegin and raises XQDY0074 in XQuery or
 			// XTDE0850 in XSLT.
-			generator.visitTryCatchBlock(label18, label19, label20, "net/sf/saxon/om/QNameException");
-			method.placeLabel(label18);
+			generator.visitTryCatchBlock(tryBegin, tryEnd, catchBegin, "net/sf/saxon/om/QNameException");
+			method.placeLabel(tryBegin);
 			generator.invokeStaticMethod(ClassLiteral<NameChecker>.Value, "getQNameParts", new Class[]
 			                                                                                {
 				                                                                                ClassLiteral<CharSequence>.
 					                                                                                Value
 			                                                                                });
-			method.placeLabel(label19);
+			method.placeLabel(tryEnd);
 			// The parts array is duplicated so it can be indexed twice. Element 0 goes to the
 			// prefix and element 1 to the local name, so "a:b" gives prefix "a" and local name
 			// "b".
 			generator.dup();
 			generator.push(0);
 			generator.arrayLoad(Type.getType(ClassLiteral<String>.Value));
-			generator.storeLocal(local3);
+			generator.storeLocal(prefixVar);
 			generator.push(1);
 			generator.arrayLoad(Type.getType(ClassLiteral<String>.Value));
-			generator.storeLocal(local);
-			generator.loadLocal(local3);
+			generator.storeLocal(localNameVar);
+			generator.loadLocal(prefixVar);
 			generator.push("xmlns");
 			generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 			                                                                      {
 				                                                                      ClassLiteral<Object>.Value
 			                                                                      });
-			generator.ifFalse(label17);
+			generator.ifFalse(notEqual_prefix);
 			// An xmlns prefix is an error only when no namespace is supplied. When a namespace is
 			// supplied, the prefix is cleared instead, and a prefix may later be suggested for the
 			// URI.
 			if (namespaceExp == null)
 			{
 				compiler.generateParameterizedDynamicError(
-					new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+					new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 					!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0860", computedAttribute.getLocation(), false);
-				generator.goTo(label6);
+				generator.goTo(endCompAttr);
 			}
 			else
 			{
 				generator.push("");
-				generator.storeLocal(local3);
+				generator.storeLocal(prefixVar);
 			}
 
-			method.placeLabel(label17);
-			generator.goTo(label12);
-			method.placeLabel(label20);
-			compiler.generateParameterizedDynamicError(new MessageTemplate(generator, "Invalid attribute name: {$1}", local4),
+			method.placeLabel(notEqual_prefix);
+			generator.goTo(test1);
+			method.placeLabel(catchBegin);
+			compiler.generateParameterizedDynamicError(new MessageTemplate(generator, "Invalid attribute name: {$1}", lexicalNameVar),
 				!computedAttribute.isXSLT() ? "XQDY0074" : "XTDE0850", computedAttribute.getLocation(), false);
-			method.placeLabel(label4);
+			method.placeLabel(notStrInstance);
 			if (computedAttribute.isAllowNameAsQName())
 			{
 				generator.dup();
-				generator.ifNotInstance(ClassLiteral<QNameValue>.Value, label5);
+				generator.ifNotInstance(ClassLiteral<QNameValue>.Value, notQNameInstance);
 				generator.checkCast(Type.getType(ClassLiteral<QNameValue>.Value));
 				generator.dup();
 				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getLocalName", new Class[0]);
-				generator.storeLocal(local);
+				generator.storeLocal(localNameVar);
 				generator.dup();
 				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getNamespaceURI", new Class[0]);
-				// The QName's namespace URI goes into local2. This non-null value later makes the
+				// The QName's namespace URI goes into uriVar. This non-null value later makes the
 				// notNull3 test skip both the prefix resolution and the namespace expression.
-				generator.storeLocal(local2);
-				generator.loadLocal(local2);
-				generator.ifNonNull(label.label());
+				generator.storeLocal(uriVar);
+				generator.loadLocal(uriVar);
+				generator.ifNonNull(notNull2.label());
 				// A null namespace URI from the QName is normalised to the empty string, so later
 				// length and equals calls never see null.
 				generator.push("");
-				generator.storeLocal(local2);
-				method.placeLabel(label);
-				generator.loadLocal(local);
+				generator.storeLocal(uriVar);
+				method.placeLabel(notNull2);
+				generator.loadLocal(localNameVar);
 				generator.push("xmlns");
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifFalse(label9);
+				generator.ifFalse(qnameOK);
 				// A QName whose local name is xmlns is rejected only when it has no namespace. The
-				// value 154 is the ASM not-equal comparison mode, so a non-zero URI length skips
+				// NE mode, the ASM not-equal comparison, lets a non-zero URI length skips
 				// the error.
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(154, label9.label());
+				generator.ifICmp(GeneratorAdapter.NE, qnameOK.label());
 				compiler.generateDynamicError("Invalid attribute name: xmlns", "XQDY0044",
 					computedAttribute.getLocation(), false);
-				generator.goTo(label6);
-				method.placeLabel(label9);
-				generator.loadLocal(local2);
+				generator.goTo(endCompAttr);
+				method.placeLabel(qnameOK);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(154, label10.label());
+				generator.ifICmp(GeneratorAdapter.NE, uriGTZero.label());
 				// With an empty URI, the QNameValue still on the stack is popped and the prefix is
 				// forced to "", because an attribute in no namespace carries no prefix.
 				generator.pop();
 				generator.push("");
-				generator.storeLocal(local3);
-				generator.goTo(label13);
-				method.placeLabel(label10);
+				generator.storeLocal(prefixVar);
+				generator.goTo(test2);
+				method.placeLabel(uriGTZero);
 				generator.checkCast(Type.getType(ClassLiteral<QNameValue>.Value));
 				generator.invokeInstanceMethod(ClassLiteral<QNameValue>.Value, "getPrefix", new Class[0]);
-				generator.storeLocal(local3);
-				generator.loadLocal(local3);
+				generator.storeLocal(prefixVar);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(154, label11.label());
+				generator.ifICmp(GeneratorAdapter.NE, prefixOK.label());
 				// A QName with a URI but no prefix gets a prefix suggested by the name pool, with
 				// "ns0" as the fallback when the pool has none.
 				compiler.generateGetContext();
 				generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getNamePool", new Class[0]);
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<NamePool>.Value, "suggestPrefixForURI", new Class[]
 				                                                                                    {
 					                                                                                    ClassLiteral<String>.
 						                                                                                    Value
 				                                                                                    });
-				generator.storeLocal(local3);
-				generator.loadLocal(local3);
-				generator.ifNonNull(label11.label());
+				generator.storeLocal(prefixVar);
+				generator.loadLocal(prefixVar);
+				generator.ifNonNull(prefixOK.label());
 				generator.push("ns0");
-				generator.storeLocal(local3);
-				method.placeLabel(label11);
-				generator.loadLocal(local2);
+				generator.storeLocal(prefixVar);
+				method.placeLabel(prefixOK);
+				generator.loadLocal(uriVar);
 				generator.push("http://www.w3.org/XML/1998/namespace");
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				// The two equals results are compared with mode 153, the ASM equal mode. The check
+				// The two equals results are compared with the ASM equal mode. The check
 				// passes when "is the XML namespace" and "prefix is xml" agree, and any mismatch
 				// throws the exception built by makeXmlNamespaceException.
 				generator.push("xml");
-				generator.loadLocal(local3);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifCmp(Type.getType(Boolean.TYPE), 153, label13.label());
-				generator.loadLocal(local3);
-				generator.loadLocal(local2);
+				generator.ifCmp(Type.getType(Boolean.TYPE), GeneratorAdapter.EQ, test2.label());
+				generator.loadLocal(prefixVar);
+				generator.loadLocal(uriVar);
 				generator.push(computedAttribute.isXSLT());
 				generator.push(computedAttribute.getLocation().getSystemId());
 				generator.push(computedAttribute.getLocation().getLineNumber());
@@ -427,24 +427,24 @@ namespace com.weldelia.ee.bytecode
 					                                                                                        Integer.TYPE
 				                                                                                        });
 				generator.throwException();
-				method.placeLabel(label13);
+				method.placeLabel(test2);
 				// The prefix xmlns is never allowed on a QName-valued name. This branch reports
 				// XQDY0044 through the namespace message.
 				generator.push("xmlns");
-				generator.loadLocal(local3);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "equals", new Class[]
 				                                                                      {
 					                                                                      ClassLiteral<Object>.Value
 				                                                                      });
-				generator.ifFalse(label12);
+				generator.ifFalse(test1);
 				compiler.generateDynamicError(
 					"Invalid attribute namespace: http://www.w3.org/2000/xmlns/", "XQDY0044",
 					computedAttribute.getLocation(), false);
-				generator.goTo(label7);
-				method.placeLabel(label5);
+				generator.goTo(doneAtt);
+				method.placeLabel(notQNameInstance);
 				compiler.generateDynamicError("Attribute name must be either a string or a QName", "XQDY0004",
 					computedAttribute.getLocation(), false);
-				generator.goTo(label6);
+				generator.goTo(endCompAttr);
 			}
 			else
 			{
@@ -452,25 +452,25 @@ namespace com.weldelia.ee.bytecode
 				// here.
 				compiler.generateDynamicError("Attribute name must be either a string or a QName", "XQDY0004",
 					computedAttribute.getLocation(), false);
-				generator.goTo(label6);
+				generator.goTo(endCompAttr);
 			}
 
-			method.placeLabel(label12);
+			method.placeLabel(test1);
 			if (namespaceExp == null)
 			{
 				// A URI already taken from a QName skips resolution. Otherwise the prefix is
 				// resolved against the static namespace resolver.
-				generator.loadLocal(local2);
-				generator.ifNonNull(label3.label());
-				generator.loadLocal(local3);
+				generator.loadLocal(uriVar);
+				generator.ifNonNull(uriNotNull.label());
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
-				generator.ifICmp(154, label14.label());
+				generator.ifICmp(GeneratorAdapter.NE, notEqual.label());
 				generator.push("");
-				generator.storeLocal(local2);
-				method.placeLabel(label14);
+				generator.storeLocal(uriVar);
+				method.placeLabel(notEqual);
 				ExpressionCompiler.allocateStatic(compiler, computedAttribute.getNamespaceResolver());
-				generator.loadLocal(local3);
+				generator.loadLocal(prefixVar);
 				// The false argument is passed to getURIForPrefix together with the prefix. A null
 				// result means the prefix is undeclared, and raises XQDY0074 in XQuery or XTDE0860
 				// in XSLT.
@@ -484,84 +484,84 @@ namespace com.weldelia.ee.bytecode
 					                                                                                            Boolean.TYPE
 				                                                                                            });
 				generator.dup();
-				generator.ifNonNull(label2.label());
+				generator.ifNonNull(notNull3.label());
 				// The null result is popped before the error, so that nothing is left on the stack
 				// on the error path.
 				generator.pop();
 				compiler.generateParameterizedDynamicError(
-					new MessageTemplate(generator, "Undeclared prefix in attribute name: {$1}", local3),
+					new MessageTemplate(generator, "Undeclared prefix in attribute name: {$1}", prefixVar),
 					!computedAttribute.isXSLT() ? "XQDY0074" : "XTDE0860", computedAttribute.getLocation(), false);
-				generator.goTo(label6);
-				method.placeLabel(label2);
-				generator.storeLocal(local2);
-				method.placeLabel(label3);
+				generator.goTo(endCompAttr);
+				method.placeLabel(notNull3);
+				generator.storeLocal(uriVar);
+				method.placeLabel(uriNotNull);
 			}
 			else
 			{
-				generator.loadLocal(local2);
-				generator.ifNonNull(label3.label());
+				generator.loadLocal(uriVar);
+				generator.ifNonNull(uriNotNull.label());
 				// A string literal namespace is pushed as a constant without a URI check. A
 				// computed namespace is evaluated at run time and checked with StandardURIChecker,
 				// and an invalid URI raises XTDE0865.
 				if ((object) namespaceExp is StringLiteral)
 				{
 					generator.push(((StringLiteral) namespaceExp).getStringValue());
-					generator.storeLocal(local2);
+					generator.storeLocal(uriVar);
 				}
 				else
 				{
 					compiler.compileToPrimitive(namespaceExp, ClassLiteral<String>.Value, OnEmpty.UNREACHABLE);
-					generator.storeLocal(local2);
+					generator.storeLocal(uriVar);
 					generator.invokeStaticMethod(ClassLiteral<StandardURIChecker>.Value, "getInstance", new Class[0]);
-					generator.loadLocal(local2);
+					generator.loadLocal(uriVar);
 					generator.invokeInstanceMethod(ClassLiteral<StandardURIChecker>.Value, "isValidURI",
 						new Class[]
 						{
 							ClassLiteral<CharSequence>.Value
 						});
-					generator.ifTrue(label3);
+					generator.ifTrue(uriNotNull);
 					compiler.generateDynamicError(
 						"The value of the namespace attribute must be a valid URI", "XTDE0865",
 						computedAttribute.getLocation(), false);
-					generator.goTo(label6);
+					generator.goTo(endCompAttr);
 				}
 
-				method.placeLabel(label3);
-				generator.loadLocal(local2);
+				method.placeLabel(uriNotNull);
+				generator.loadLocal(uriVar);
 				generator.checkCast(Type.getType(ClassLiteral<String>.Value));
-				generator.storeLocal(local2);
-				generator.loadLocal(local2);
+				generator.storeLocal(uriVar);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				generator.push(0);
 				// An empty namespace URI forces an empty prefix, so that a prefix from the lexical
 				// name is dropped for a no-namespace attribute.
-				generator.ifCmp(Type.getType(Integer.TYPE), 154, label15.label());
+				generator.ifCmp(Type.getType(Integer.TYPE), GeneratorAdapter.NE, notEqual2.label());
 				generator.push("");
-				generator.storeLocal(local3);
-				generator.goTo(label7);
-				method.placeLabel(label15);
-				generator.loadLocal(local3);
+				generator.storeLocal(prefixVar);
+				generator.goTo(doneAtt);
+				method.placeLabel(notEqual2);
+				generator.loadLocal(prefixVar);
 				generator.invokeInstanceMethod(ClassLiteral<String>.Value, "length", new Class[0]);
 				// A non-zero prefix length, tested with the not-equal mode, keeps the existing
 				// prefix. Only an empty prefix with a non-empty URI takes a name-pool suggestion,
 				// falling back to "ns0".
-				generator.ifZCmp(154, label7.label());
+				generator.ifZCmp(GeneratorAdapter.NE, doneAtt.label());
 				ExpressionCompiler.allocateStatic(compiler, compiler.getConfiguration().getNamePool());
-				generator.loadLocal(local2);
+				generator.loadLocal(uriVar);
 				generator.invokeInstanceMethod(ClassLiteral<NamePool>.Value, "suggestPrefixForURI", new Class[]
 				                                                                                   {
 					                                                                                   ClassLiteral<String>.
 						                                                                                   Value
 				                                                                                   });
-				generator.storeLocal(local3);
-				generator.loadLocal(local3);
-				generator.ifNonNull(label7.label());
+				generator.storeLocal(prefixVar);
+				generator.loadLocal(prefixVar);
+				generator.ifNonNull(doneAtt.label());
 				generator.push("ns0");
-				generator.storeLocal(local3);
+				generator.storeLocal(prefixVar);
 			}
 
-			method.placeLabel(label7);
-			generator.loadLocal(local2);
+			method.placeLabel(doneAtt);
+			generator.loadLocal(uriVar);
 			// The xmlns namespace is reserved and rejected for every attribute, whichever path
 			// produced the URI.
 			generator.push("http://www.w3.org/2000/xmlns/");
@@ -569,19 +569,19 @@ namespace com.weldelia.ee.bytecode
 			                                                                      {
 				                                                                      ClassLiteral<Object>.Value
 			                                                                      });
-			generator.ifFalse(label8);
+			generator.ifFalse(done1);
 			compiler.generateParameterizedDynamicError(
-				new MessageTemplate(generator, "Cannot create attribute in namespace {$1}", local2),
+				new MessageTemplate(generator, "Cannot create attribute in namespace {$1}", uriVar),
 				!computedAttribute.isXSLT() ? "XQDY0044" : "XTDE0865", computedAttribute.getLocation(), false);
-			generator.goTo(label6);
-			method.placeLabel(label8);
+			generator.goTo(endCompAttr);
+			method.placeLabel(done1);
 			// The FingerprintedQName constructor takes its arguments in the order prefix, URI,
 			// local name, and that order must be kept when loading the locals.
 			generator.newInstance(ClassLiteral<FingerprintedQName>.Value);
 			generator.dup();
-			generator.loadLocal(local3);
-			generator.loadLocal(local2);
-			generator.loadLocal(local);
+			generator.loadLocal(prefixVar);
+			generator.loadLocal(uriVar);
+			generator.loadLocal(localNameVar);
 			generator.invokeConstructor(ClassLiteral<FingerprintedQName>.Value, new Class[]
 			                                                                    {
 				                                                                    ClassLiteral<String>.Value,
@@ -589,11 +589,11 @@ namespace com.weldelia.ee.bytecode
 				                                                                    ClassLiteral<String>.Value
 			                                                                    });
 			// All error branches jump here. The four String locals are released on every path.
-			method.placeLabel(label6);
-			method.releaseLocal(local);
-			method.releaseLocal(local2);
-			method.releaseLocal(local3);
-			method.releaseLocal(local4);
+			method.placeLabel(endCompAttr);
+			method.releaseLocal(localNameVar);
+			method.releaseLocal(uriVar);
+			method.releaseLocal(prefixVar);
+			method.releaseLocal(lexicalNameVar);
 		}
 	}
 }

@@ -27,9 +27,9 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.iter;using com
 			ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
 			// An empty base result comes back as null, which skips the type check, so an empty
 			// sequence is accepted here.
-			int num = Cardinality.allowsZero(baseExpression.getCardinality()) ? 1 : 0;
+			int allowsEmpty = Cardinality.allowsZero(baseExpression.getCardinality()) ? 1 : 0;
 			LabelInfo labelInfo = null;
-			if (num != 0)
+			if (allowsEmpty != 0)
 			{
 				labelInfo = currentMethod.newLabel("ok");
 				currentGenerator.dup();
@@ -116,10 +116,10 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.iter;using com
 				generator.swap();
 				generator.instanceOf(Type.getType(ClassLiteral<UntypedAtomicValue>.Value));
 				generator.not();
-				// Opcode 153 is IF_ICMPEQ: with both flags equal the item passes, so a
+				// With both flags equal the item passes, so a
 				// non-StringValue untypedAtomic (0, 0) would pass as well; other combinations go
 				// to the error.
-				generator.ifICmp(153, okLabel.label());
+				generator.ifICmp(GeneratorAdapter.EQ, okLabel.label());
 				generator.goTo(errorLabel);
 			}
 			else if (requiredType.Equals(NumericType.getInstance()))
@@ -196,16 +196,16 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.iter;using com
 			cv.visitSource(expression.getLocation().getSystemId(), null);
 			// Class-file version 49 is emitted, with the class extending OneToOneMappingIterator
 			// in package gen.
-			cv.visit(49, 1, new java.lang.StringBuilder().append("gen/").append(className).toString(), null, "com/weldelia/ee/bytecode/iter/OneToOneMappingIterator", new string[0]);
+			cv.visit(org.objectweb.asm.Opcodes.V1_5, org.objectweb.asm.Opcodes.ACC_PUBLIC, new java.lang.StringBuilder().append("gen/").append(className).toString(), null, "com/weldelia/ee/bytecode/iter/OneToOneMappingIterator", new string[0]);
 			compiler.pushNewClassInfo(new java.lang.StringBuilder().append("gen.").append(className).toString(), ClassLiteral<OneToOneMappingIterator>.Value, classWriter);
 			Method method = Method.getMethod("void <init> ()");
-			var generator = new Generator(1, method, false, cv);
+			var generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, cv);
 			generator.loadThis();
 			generator.invokeConstructor(Type.getType(ClassLiteral<OneToOneMappingIterator>.Value), method);
 			generator.returnValue();
 			generator.endMethod();
 			method = Method.getMethod("net.sf.saxon.om.Item map(net.sf.saxon.om.Item)");
-			generator = new Generator(1, method, true, cv);
+			generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, true, cv);
 			int contextIndex = generator.newLocal(ClassLiteral<XPathContext>.Value);
 			compiler.pushNewMethodInfo(generator, false, contextIndex);
 			ExpressionCompiler.visitLineNumber(compiler, generator, expression);

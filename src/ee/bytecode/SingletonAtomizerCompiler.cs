@@ -48,58 +48,58 @@ namespace com.weldelia.ee.bytecode
 			RoleDiagnostic role = singletonAtomizer.getRole();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			ItemType itemType = expression2.getItemType();
-			bool flag = singletonAtomizer.isAllowEmpty();
+			bool allowEmpty = singletonAtomizer.isAllowEmpty();
 			// A node or a function item may atomize to something other than exactly one value, so
 			// the length check is emitted only when the static type overlaps those types.
-			bool flag2 = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
+			bool mayBeNode = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
 			// A node is counted only when the package is schema-aware, since this path takes an
 			// atomized node to have exactly one value otherwise.
-			bool flag3 = flag2 && expression.getPackageData().isSchemaAware();
-			bool flag4 = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
-			LabelInfo labelInfo = currentMethod.newLabel("doneAtomizer");
-			LabelInfo labelInfo2 = currentMethod.newLabel("isEmpty");
+			bool countNodeValues = mayBeNode && expression.getPackageData().isSchemaAware();
+			bool mayBeFunction = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
+			LabelInfo doneAtomizer = currentMethod.newLabel("doneAtomizer");
+			LabelInfo isEmpty = currentMethod.newLabel("isEmpty");
 			compiler.compileToItem(expression2);
 			// The duplicate is consumed by the null test, so the item stays on the stack for
 			// atomize.
 			currentGenerator.dup();
-			currentGenerator.ifNull(labelInfo2.label());
+			currentGenerator.ifNull(isEmpty.label());
 			currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "atomize", new java.lang.Class[0]);
-			if (flag3 || flag4)
+			if (countNodeValues || mayBeFunction)
 			{
 				currentGenerator.dup();
 				currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "getLength", new java.lang.Class[0]);
-				if (!flag)
+				if (!allowEmpty)
 				{
-					LabelInfo labelInfo3 = currentMethod.newLabel("notEmpty");
+					LabelInfo notEmpty = currentMethod.newLabel("notEmpty");
 					currentGenerator.dup();
-					// Opcode 154 is IFNE, so a non-zero length goes on to the singleton check. A
+					// With NE a non-zero length goes on to the singleton check. A
 					// zero length drops the length and the sequence and jumps to the empty
 					// handling with null on the stack.
-					currentGenerator.ifZCmp(154, labelInfo3.label());
+					currentGenerator.ifZCmp(GeneratorAdapter.NE, notEmpty.label());
 					currentGenerator.pop();
 					currentGenerator.pop();
 					currentGenerator.pushNull();
-					currentGenerator.goTo(labelInfo2);
-					currentMethod.placeLabel(labelInfo3);
+					currentGenerator.goTo(isEmpty);
+					currentMethod.placeLabel(notEmpty);
 				}
 				currentGenerator.push(1);
-				LabelInfo labelInfo4 = currentMethod.newLabel("isSingleton");
-				// Opcode 158 is IFLE, so a length of 1 (or 0 when empty is allowed) passes. With
+				LabelInfo isSingleton = currentMethod.newLabel("isSingleton");
+				// With LE a length of 1 (or 0 when empty is allowed) passes. With
 				// empty allowed, head is then taken of an empty sequence.
-				currentGenerator.ifICmp(158, labelInfo4.label());
+				currentGenerator.ifICmp(GeneratorAdapter.LE, isSingleton.label());
 				compiler.generateDynamicError("A sequence of more than one item is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
-				currentMethod.placeLabel(labelInfo4);
+				currentMethod.placeLabel(isSingleton);
 			}
 			currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "head", new java.lang.Class[0]);
-			currentGenerator.goTo(labelInfo);
+			currentGenerator.goTo(doneAtomizer);
 			// Control reaches here with null on the stack. When empty is allowed, null is the
 			// result.
-			currentMethod.placeLabel(labelInfo2);
-			if (!flag)
+			currentMethod.placeLabel(isEmpty);
+			if (!allowEmpty)
 			{
 				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
 			}
-			currentMethod.placeLabel(labelInfo);
+			currentMethod.placeLabel(doneAtomizer);
 		}
 
 		[LineNumberTable(27)]
@@ -148,150 +148,150 @@ namespace com.weldelia.ee.bytecode
 			TypeHierarchy typeHierarchy = configuration.getTypeHierarchy();
 			ItemType itemType = expression2.getItemType();
 			bool allowEmpty = singletonAtomizer.isAllowEmpty();
-			bool flag = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
-			bool flag2 = typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != TypeHierarchy.DISJOINT;
-			bool flag3 = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
-			bool flag4 = typeHierarchy.relationship(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value)) != TypeHierarchy.DISJOINT;
-			bool flag5 = typeHierarchy.isSubType(itemType, AnyNodeTest.getInstance());
-			bool flag6 = typeHierarchy.isSubType(itemType, BuiltInAtomicType.ANY_ATOMIC);
-			bool flag7 = typeHierarchy.isSubType(itemType, AnyFunctionType.getInstance());
-			bool flag8 = typeHierarchy.isSubType(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value));
+			bool mayBeNode = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
+			bool mayBeAtomic = typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != TypeHierarchy.DISJOINT;
+			bool mayBeFunction = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
+			bool mayBeExternal = typeHierarchy.relationship(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value)) != TypeHierarchy.DISJOINT;
+			bool isNode = typeHierarchy.isSubType(itemType, AnyNodeTest.getInstance());
+			bool isAtomic = typeHierarchy.isSubType(itemType, BuiltInAtomicType.ANY_ATOMIC);
+			bool isFunction = typeHierarchy.isSubType(itemType, AnyFunctionType.getInstance());
+			bool isExternal = typeHierarchy.isSubType(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value));
 			compiler.compileToIterator(expression2);
 			visitLineNumber(compiler, currentGenerator, expression);
-			int newLocal = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
-			currentGenerator.storeLocal(newLocal);
+			int iteratorVar = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+			currentGenerator.storeLocal(iteratorVar);
 			// The count of atomic values seen so far is a plain int local. Each branch below adds
 			// to it and jumps to moreThanOne once it exceeds 1.
-			int num = ((LocalVariablesSorter)currentGenerator).newLocal(org.objectweb.asm.Type.INT_TYPE);
+			int countVar = ((LocalVariablesSorter)currentGenerator).newLocal(org.objectweb.asm.Type.INT_TYPE);
 			currentGenerator.push(0);
-			currentGenerator.storeLocal(num);
-			int newLocal2 = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
+			currentGenerator.storeLocal(countVar);
+			int resultVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
 			currentGenerator.pushNull();
-			currentGenerator.storeLocal(newLocal2);
-			LabelInfo labelInfo = currentMethod.newLabel("doneAtomizer");
-			LabelInfo labelInfo2 = currentMethod.newLabel("isEmpty");
-			LabelInfo labelInfo3 = currentMethod.newLabel("moreThanOne");
+			currentGenerator.storeLocal(resultVar);
+			LabelInfo doneAtomizer = currentMethod.newLabel("doneAtomizer");
+			LabelInfo isEmpty = currentMethod.newLabel("isEmpty");
+			LabelInfo moreThanOne = currentMethod.newLabel("moreThanOne");
 			// Loop head: reading null from next() means the input is finished, and control leaves
 			// through isEmpty.
-			LabelInfo labelInfo4 = currentMethod.placeNewLabel("loop");
-			currentGenerator.loadLocal(newLocal);
+			LabelInfo loop = currentMethod.placeNewLabel("loop");
+			currentGenerator.loadLocal(iteratorVar);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
-			int newLocal3 = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
-			currentGenerator.storeLocal(newLocal3);
-			currentGenerator.loadLocal(newLocal3);
-			currentGenerator.ifNull(labelInfo2.label());
-			if (flag2)
+			int itemVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);
+			currentGenerator.storeLocal(itemVar);
+			currentGenerator.loadLocal(itemVar);
+			currentGenerator.ifNull(isEmpty.label());
+			if (mayBeAtomic)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-atomic");
-				LabelInfo labelInfo5 = currentMethod.newLabel("notAtomicLab");
+				LabelInfo notAtomicLab = currentMethod.newLabel("notAtomicLab");
 				// The instanceof test is left out when the static type proves every item is
 				// atomic. The branch then always handles the item and never falls through.
-				if (!flag6)
+				if (!isAtomic)
 				{
-					currentGenerator.loadLocal(newLocal3);
-					currentGenerator.ifNotInstance(ClassLiteral<AtomicValue>.Value, labelInfo5);
+					currentGenerator.loadLocal(itemVar);
+					currentGenerator.ifNotInstance(ClassLiteral<AtomicValue>.Value, notAtomicLab);
 				}
-				currentGenerator.iinc(num, 1);
-				currentGenerator.loadLocal(num);
+				currentGenerator.iinc(countVar, 1);
+				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
-				// Opcode 157 is IF_ICMPGT, so a second atomic value raises the more-than-one
+				// With GT a second atomic value raises the more-than-one
 				// error.
-				currentGenerator.ifICmp(157, labelInfo3.label());
-				currentGenerator.loadLocal(newLocal3);
-				currentGenerator.storeLocal(newLocal2);
-				currentGenerator.goTo(labelInfo4);
-				currentMethod.placeLabel(labelInfo5);
+				currentGenerator.ifICmp(GeneratorAdapter.GT, moreThanOne.label());
+				currentGenerator.loadLocal(itemVar);
+				currentGenerator.storeLocal(resultVar);
+				currentGenerator.goTo(loop);
+				currentMethod.placeLabel(notAtomicLab);
 			}
-			if (flag4)
+			if (mayBeExternal)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-external");
-				LabelInfo labelInfo6 = currentMethod.newLabel("notExternalLab");
-				if (!flag8)
+				LabelInfo notExternalLab = currentMethod.newLabel("notExternalLab");
+				if (!isExternal)
 				{
-					currentGenerator.loadLocal(newLocal3);
-					currentGenerator.ifNotInstance(ClassLiteral<ObjectValue>.Value, labelInfo6);
+					currentGenerator.loadLocal(itemVar);
+					currentGenerator.ifNotInstance(ClassLiteral<ObjectValue>.Value, notExternalLab);
 				}
-				currentGenerator.iinc(num, 1);
-				currentGenerator.loadLocal(num);
+				currentGenerator.iinc(countVar, 1);
+				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
-				currentGenerator.ifICmp(157, labelInfo3.label());
-				currentGenerator.loadLocal(newLocal3);
+				currentGenerator.ifICmp(GeneratorAdapter.GT, moreThanOne.label());
+				currentGenerator.loadLocal(itemVar);
 				// An external object atomizes to the string value of its item, wrapped as a
 				// StringValue.
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Item>.Value, "getStringValue", new java.lang.Class[0]);
 				currentGenerator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", ClassLiteral<java.lang.CharSequence>.Value);
-				currentGenerator.storeLocal(newLocal2);
-				currentGenerator.goTo(labelInfo4);
-				currentMethod.placeLabel(labelInfo6);
+				currentGenerator.storeLocal(resultVar);
+				currentGenerator.goTo(loop);
+				currentMethod.placeLabel(notExternalLab);
 			}
-			if (flag3)
+			if (mayBeFunction)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-Function");
-				LabelInfo labelInfo7 = currentMethod.newLabel("notFnItemLab");
-				if (!flag7)
+				LabelInfo notFnItemLab = currentMethod.newLabel("notFnItemLab");
+				if (!isFunction)
 				{
-					currentGenerator.loadLocal(newLocal3);
-					currentGenerator.ifNotInstance(ClassLiteral<Function>.Value, labelInfo7);
+					currentGenerator.loadLocal(itemVar);
+					currentGenerator.ifNotInstance(ClassLiteral<Function>.Value, notFnItemLab);
 				}
 				// Any function item reaching here raises an error. No value is counted for it.
 				compiler.generateDynamicError("A function item cannot appear as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
-				currentMethod.placeLabel(labelInfo7);
+				currentMethod.placeLabel(notFnItemLab);
 			}
-			if (flag)
+			if (mayBeNode)
 			{
 				visitAnnotation(compiler, " SingletonAtomizerCompiler-Node");
-				if (!flag5)
+				if (!isNode)
 				{
-					currentGenerator.loadLocal(newLocal3);
+					currentGenerator.loadLocal(itemVar);
 					// An item that fails every test goes back to the loop without being counted.
-					currentGenerator.ifNotInstance(ClassLiteral<NodeInfo>.Value, labelInfo4);
+					currentGenerator.ifNotInstance(ClassLiteral<NodeInfo>.Value, loop);
 				}
-				currentGenerator.loadLocal(newLocal3);
+				currentGenerator.loadLocal(itemVar);
 				currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "atomize", new java.lang.Class[0]);
-				int num2 = currentMethod.allocateLocal(ClassLiteral<AtomicSequence>.Value);
-				currentGenerator.storeLocal(num2);
-				currentGenerator.loadLocal(num2);
+				int atomizedVar = currentMethod.allocateLocal(ClassLiteral<AtomicSequence>.Value);
+				currentGenerator.storeLocal(atomizedVar);
+				currentGenerator.loadLocal(atomizedVar);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicSequence>.Value, "getLength", new java.lang.Class[0]);
-				currentGenerator.loadLocal(num);
-				// Opcode 96 is IADD. A node can atomize to several values or none, so its whole
+				currentGenerator.loadLocal(countVar);
+				// A node can atomize to several values or none, so its whole
 				// length is added to the count. A node with an empty typed value adds 0 and leaves
 				// the result unchanged.
-				currentGenerator.math(96, org.objectweb.asm.Type.getType(java.lang.Integer.TYPE));
-				currentGenerator.storeLocal(num);
-				currentGenerator.loadLocal(num);
+				currentGenerator.math(GeneratorAdapter.ADD, org.objectweb.asm.Type.getType(java.lang.Integer.TYPE));
+				currentGenerator.storeLocal(countVar);
+				currentGenerator.loadLocal(countVar);
 				currentGenerator.push(1);
-				currentGenerator.ifICmp(157, labelInfo3.label());
-				currentGenerator.loadLocal(num2);
+				currentGenerator.ifICmp(GeneratorAdapter.GT, moreThanOne.label());
+				currentGenerator.loadLocal(atomizedVar);
 				// Read after the count check, so this sequence holds exactly one value when this
 				// runs. Note that a zero-length sequence also passes the check and its head is
 				// still taken.
 				currentGenerator.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "head", new java.lang.Class[0]);
-				currentGenerator.storeLocal(newLocal2);
-				currentGenerator.goTo(labelInfo4);
-				currentMethod.releaseLocal(num2);
+				currentGenerator.storeLocal(resultVar);
+				currentGenerator.goTo(loop);
+				currentMethod.releaseLocal(atomizedVar);
 			}
 			// Reached only by the jumps from the count checks. The raised error does not fall
 			// through into the labels below.
-			currentMethod.placeLabel(labelInfo3);
+			currentMethod.placeLabel(moreThanOne);
 			compiler.generateDynamicError("A sequence of more than one item is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
-			currentMethod.placeLabel(labelInfo2);
-			currentMethod.placeLabel(labelInfo);
+			currentMethod.placeLabel(isEmpty);
+			currentMethod.placeLabel(doneAtomizer);
 			// The count, not a null result, decides emptiness. An input made only of nodes with
 			// empty typed values therefore counts as empty too.
 			if (!allowEmpty)
 			{
-				LabelInfo labelInfo8 = currentMethod.newLabel("notEmpty");
-				currentGenerator.loadLocal(num);
-				currentGenerator.ifZCmp(154, labelInfo8.label());
+				LabelInfo notEmpty = currentMethod.newLabel("notEmpty");
+				currentGenerator.loadLocal(countVar);
+				currentGenerator.ifZCmp(GeneratorAdapter.NE, notEmpty.label());
 				compiler.generateDynamicError("An empty sequence is not allowed as the " + role.getMessage(), role.getErrorCode(), expression.getLocation(), true);
-				currentMethod.placeLabel(labelInfo8);
+				currentMethod.placeLabel(notEmpty);
 			}
 			// Holds null when no value was counted, which is the result when empty is allowed.
-			currentGenerator.loadLocal(newLocal2);
-			currentMethod.releaseLocal(newLocal);
-			currentMethod.releaseLocal(newLocal2);
-			currentMethod.releaseLocal(newLocal3);
+			currentGenerator.loadLocal(resultVar);
+			currentMethod.releaseLocal(iteratorVar);
+			currentMethod.releaseLocal(resultVar);
+			currentMethod.releaseLocal(itemVar);
 		}
 	}
 }

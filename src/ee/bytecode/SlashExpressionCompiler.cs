@@ -38,16 +38,16 @@ namespace com.weldelia.ee.bytecode
 			ClassWriter cv = classWriter;
 			// The unique number keeps each generated class name distinct, even when many steps are
 			// compiled.
-			string text = new StringBuilder().append("gen_SlashContextMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
-			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, text);
+			string className = new StringBuilder().append("gen_SlashContextMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
+			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, className);
 			classVisitor.visitSource(step.getLocation().getSystemId(), null);
 			// Class file format 49 with public access; the generated class extends
 			// CompiledContextMappingFunction.
-			classVisitor.visit(49, 1, text, null, "com/weldelia/ee/bytecode/map/CompiledContextMappingFunction", new string[0]);
-			compiler.pushNewClassInfo(text, typeof(CompiledContextMappingFunction), classWriter);
+			classVisitor.visit(org.objectweb.asm.Opcodes.V1_5, org.objectweb.asm.Opcodes.ACC_PUBLIC, className, null, "com/weldelia/ee/bytecode/map/CompiledContextMappingFunction", new string[0]);
+			compiler.pushNewClassInfo(className, typeof(CompiledContextMappingFunction), classWriter);
 
 			Method method = Method.getMethod("void <init> ()");
-			Generator cv2 = new Generator(1, method, false, classVisitor);
+			Generator cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, classVisitor);
 			// A JVM constructor has to call its superclass constructor before returning.
 			cv2.loadThis();
 			cv2.invokeConstructor(Type.getType(typeof(CompiledContextMappingFunction)), method);
@@ -55,7 +55,7 @@ namespace com.weldelia.ee.bytecode
 			cv2.endMethod();
 			Method method2 = Method.getMethod("net.sf.saxon.om.SequenceIterator map(net.sf.saxon.expr.XPathContext)");
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - map");
-			cv2 = new Generator(1, method2, true, classVisitor);
+			cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method2, true, classVisitor);
 			compiler.pushNewMethodInfo(cv2, true, 0);
 			ExpressionCompiler.visitLineNumber(compiler, cv2, step);
 			compiler.compileToIterator(step);
@@ -67,7 +67,7 @@ namespace com.weldelia.ee.bytecode
 			// back to the expression.
 			ExpressionCompiler.verify(classWriter, new StringBuilder().append("Step expression at line ").append(step.getLocation().getLineNumber()).toString(), compiler.isDebugByteCode());
 
-			Class cls = compiler.makeClass(classWriter, text);
+			Class cls = compiler.makeClass(classWriter, className);
 			CompiledContextMappingFunction result;
 			try
 			{
@@ -101,21 +101,21 @@ namespace com.weldelia.ee.bytecode
 
 			ClassWriter classWriter = new ClassWriter(compiler.getFlags());
 			ClassWriter cv = classWriter;
-			string text = new StringBuilder().append("gen_AxisMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
-			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, text);
+			string className = new StringBuilder().append("gen_AxisMappingFunction_").append(CompilerService.getUniqueNumber()).toString();
+			ClassVisitor classVisitor = compiler.makeAnnotatedTraceClassVisitor(cv, className);
 			classVisitor.visitSource(step.getLocation().getSystemId(), null);
-			classVisitor.visit(49, 1, text, null, "com/weldelia/ee/bytecode/map/CompiledAxisMappingFunction", new string[0]);
-			compiler.pushNewClassInfo(text, typeof(CompiledAxisMappingFunction), classWriter);
+			classVisitor.visit(org.objectweb.asm.Opcodes.V1_5, org.objectweb.asm.Opcodes.ACC_PUBLIC, className, null, "com/weldelia/ee/bytecode/map/CompiledAxisMappingFunction", new string[0]);
+			compiler.pushNewClassInfo(className, typeof(CompiledAxisMappingFunction), classWriter);
 
 			Method method = Method.getMethod("void <init> ()");
-			Generator cv2 = new Generator(1, method, false, classVisitor);
+			Generator cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, classVisitor);
 			cv2.loadThis();
 			cv2.invokeConstructor(Type.getType(typeof(CompiledAxisMappingFunction)), method);
 			cv2.returnValue();
 			cv2.endMethod();
 			Method method2 = Method.getMethod("net.sf.saxon.tree.iter.AxisIterator map(net.sf.saxon.om.NodeInfo)");
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - axisMap");
-			cv2 = new Generator(1, method2, true, classVisitor);
+			cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method2, true, classVisitor);
 			compiler.pushNewMethodInfo(cv2, false, 0);
 			ExpressionCompiler.visitLineNumber(compiler, cv2, step);
 			// Argument 0 is the NodeInfo to start from; the axis iterator is built on top of it.
@@ -129,7 +129,7 @@ namespace com.weldelia.ee.bytecode
 			classVisitor.visitEnd();
 			ExpressionCompiler.verify(classWriter, new StringBuilder().append("Step expression at line ").append(step.getLocation().getLineNumber()).toString(), compiler.isDebugByteCode());
 
-			Class cls = compiler.makeClass(classWriter, text);
+			Class cls = compiler.makeClass(classWriter, className);
 			CompiledAxisMappingFunction result;
 			try
 			{
@@ -237,10 +237,10 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.invokeInstanceMethod(typeof(XPathContext), "newMinorContext", new Class[0]);
 			// The minor context is kept in a local so the action can find it as its context on
 			// every pass of the loop.
-			int num = currentMethod.allocateLocal(typeof(XPathContext));
+			int contextVar = currentMethod.allocateLocal(typeof(XPathContext));
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - newMinorContext");
-			currentGenerator.storeLocal(num);
-			currentGenerator.loadLocal(num);
+			currentGenerator.storeLocal(contextVar);
+			currentGenerator.loadLocal(contextVar);
 			currentGenerator.newInstance(typeof(FocusTrackingIterator));
 			currentGenerator.dup();
 			compiler.compileToIterator(selectExpression);
@@ -248,37 +248,37 @@ namespace com.weldelia.ee.bytecode
 			{
 				typeof(SequenceIterator)
 			});
-			int num2 = currentMethod.allocateLocal(typeof(SequenceIterator));
+			int iteratorVar = currentMethod.allocateLocal(typeof(SequenceIterator));
 			// The focus iterator is duplicated because setCurrentIterator uses up one reference
 			// and the loop still needs to call next on it.
 			currentGenerator.dup();
-			currentGenerator.storeLocal(num2);
+			currentGenerator.storeLocal(iteratorVar);
 			currentGenerator.invokeInstanceMethod(typeof(XPathContext), "setCurrentIterator", new Class[]
 			{
 				typeof(FocusIterator)
 			});
 			// From here until the pop, compiled code reads its context from this local rather than
 			// the caller's context.
-			currentMethod.pushContextVariableInfo(num, false);
-			LabelInfo labelInfo = currentMethod.newLabel("forEachDone");
-			LabelInfo labelInfo2 = currentMethod.placeNewLabel("forEachLoop");
-			currentGenerator.loadLocal(num2);
-			currentGenerator.showObjectVariable(compiler, "forEachSelectIterator", num2);
+			currentMethod.pushContextVariableInfo(contextVar, false);
+			LabelInfo forEachDone = currentMethod.newLabel("forEachDone");
+			LabelInfo forEachLoop = currentMethod.placeNewLabel("forEachLoop");
+			currentGenerator.loadLocal(iteratorVar);
+			currentGenerator.showObjectVariable(compiler, "forEachSelectIterator", iteratorVar);
 			// Advancing the focus iterator also moves the minor context's current item; the
 			// returned item is used only for the null test.
 			currentGenerator.invokeInstanceMethod(typeof(SequenceIterator), "next", new Class[0]);
 			// A null result means the select sequence is exhausted, so an empty select runs the
 			// action zero times.
-			currentGenerator.ifNull(labelInfo.label());
+			currentGenerator.ifNull(forEachDone.label());
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - compileAction");
 			compiler.compileToPush(actionExpression);
-			currentGenerator.goTo(labelInfo2);
-			currentMethod.placeLabel(labelInfo);
+			currentGenerator.goTo(forEachLoop);
+			currentMethod.placeLabel(forEachDone);
 			// The context info is popped before the locals are released so no later code reads a
 			// freed slot.
 			currentMethod.popContextVariableInfo();
-			currentMethod.releaseLocal(num);
-			currentMethod.releaseLocal(num2);
+			currentMethod.releaseLocal(contextVar);
+			currentMethod.releaseLocal(iteratorVar);
 		}
 	}
 }

@@ -23,9 +23,9 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			net.sf.saxon.type.TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
-			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToBooleanConverter-Primitive");
-			if (flag && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
+			if (allowsEmpty && (!(onEmpty is com.weldelia.ee.bytecode.util.OnEmpty.UnwindAndJump)))
 			{
 				throw new global::java.lang.IllegalArgumentException();
 			}
@@ -35,7 +35,7 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.LabelInfo lblCastEnd_ = generatedMethodInfo.newLabel("castEnd");
 			generator.dup2();
 			generator.push(0.0);
-			generator.ifCmp(global::org.objectweb.asm.Type.DOUBLE_TYPE, 154, lblCheckForNaN.label());
+			generator.ifCmp(global::org.objectweb.asm.Type.DOUBLE_TYPE, global::org.objectweb.asm.commons.GeneratorAdapter.NE, lblCheckForNaN.label());
 			generator.pop2();
 			generator.push(false);
 			generator.goTo(lblCastEnd_);
@@ -61,9 +61,9 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			compiler.getConfiguration().getTypeHierarchy();
 			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
-			bool flag = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
+			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToBooleanConverter-Item");
-			if (flag)
+			if (allowsEmpty)
 			{
 				com.weldelia.ee.bytecode.util.LabelInfo returnEmpty = generatedMethodInfo.newLabel("returnEmpty");
 				com.weldelia.ee.bytecode.util.LabelInfo end = generatedMethodInfo.newLabel("end");

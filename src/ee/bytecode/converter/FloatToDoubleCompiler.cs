@@ -42,11 +42,11 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToDoubleConverter-Primitive");
 			// With an empty input allowed, only an UnwindAndJump can take the empty case; any
 			// other policy is rejected.
-			if (num != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
+			if (allowsEmpty != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				throw new IllegalArgumentException();
 			}
@@ -78,34 +78,34 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToDoubleConverter-Item");
 			// The object and its duplicate are pushed ahead of the argument so that the
 			// DoubleValue constructor finds them below the double.
 			currentGenerator.newInstance(ClassLiteral<DoubleValue>.Value);
 			currentGenerator.dup();
-			if (num != 0)
+			if (allowsEmpty != 0)
 			{
-				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
+				LabelInfo returnEmpty = currentMethod.newLabel("returnEmpty");
 				// Both stack entries are recorded so that a jump on empty can pop the
 				// uninitialised object and its copy before returnEmpty.
 				Stack unwindStack = new Stack();
 				unwindStack.push(ClassLiteral<DoubleValue>.Value);
 				unwindStack.push(ClassLiteral<DoubleValue>.Value);
-				OnEmpty.UnwindAndJump unwindAndJump = new OnEmpty.UnwindAndJump(unwindStack, labelInfo);
-				LabelInfo labelInfo2 = currentMethod.newLabel("end");
+				OnEmpty.UnwindAndJump unwindAndJump = new OnEmpty.UnwindAndJump(unwindStack, returnEmpty);
+				LabelInfo end = currentMethod.newLabel("end");
 				compileToPrimitive(compiler, expression, java.lang.Float.TYPE, unwindAndJump);
 				currentGenerator.invokeConstructor(ClassLiteral<DoubleValue>.Value, new Class[] { java.lang.Double.TYPE });
 				// The constructor has consumed both entries, so they are taken off the unwind
 				// record to keep it in line with the real stack.
 				unwindAndJump.getUnwindStack().pop();
 				unwindAndJump.getUnwindStack().pop();
-				currentGenerator.goTo(labelInfo2);
-				currentMethod.placeLabel(labelInfo);
+				currentGenerator.goTo(end);
+				currentMethod.placeLabel(returnEmpty);
 				// Only the empty path reaches this point, with an empty stack above the caller's
 				// values, and null stands for the empty result.
 				currentGenerator.pushNull();
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(end);
 			}
 			else
 			{

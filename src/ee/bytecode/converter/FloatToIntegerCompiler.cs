@@ -43,15 +43,15 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "FloatToIntegerConverter-Item");
-			if (num != 0)
+			if (allowsEmpty != 0)
 			{
-				LabelInfo labelInfo = currentMethod.newLabel("returnEmpty");
-				LabelInfo labelInfo2 = currentMethod.newLabel("end");
+				LabelInfo returnEmpty = currentMethod.newLabel("returnEmpty");
+				LabelInfo end = currentMethod.newLabel("end");
 				// On an empty input the base code jumps straight to returnEmpty, which skips the
 				// conversion and yields null.
-				compiler.compileToPrimitive(baseExpression, java.lang.Float.TYPE, new OnEmpty.UnwindAndJump(labelInfo));
+				compiler.compileToPrimitive(baseExpression, java.lang.Float.TYPE, new OnEmpty.UnwindAndJump(returnEmpty));
 				// Widening first lets the double-based conversion be reused without loss, since
 				// every float is exactly representable as a double.
 				currentGenerator.cast(org.objectweb.asm.Type.FLOAT_TYPE, org.objectweb.asm.Type.DOUBLE_TYPE);
@@ -59,10 +59,10 @@ namespace com.weldelia.ee.bytecode.converter
 				// asAtomic unwraps the ConversionResult from makeIntegerValue into the atomic
 				// value, so a failed conversion is not left on the stack as a result.
 				currentGenerator.invokeInstanceMethod(ClassLiteral<ConversionResult>.Value, "asAtomic", new Class[0]);
-				currentGenerator.goTo(labelInfo2);
-				currentMethod.placeLabel(labelInfo);
+				currentGenerator.goTo(end);
+				currentMethod.placeLabel(returnEmpty);
 				currentGenerator.pushNull();
-				currentMethod.placeLabel(labelInfo2);
+				currentMethod.placeLabel(end);
 			}
 			else
 			{
@@ -88,11 +88,11 @@ namespace com.weldelia.ee.bytecode.converter
 			CastExpression castExpression = (CastExpression)expression;
 			Expression baseExpression = castExpression.getBaseExpression();
 			Generator currentGenerator = compiler.getCurrentGenerator();
-			int num = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
+			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToIntegerConverter-Primitive");
 			// With an empty input allowed, only an UnwindAndJump can take the empty case; any
 			// other policy is rejected.
-			if (num != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
+			if (allowsEmpty != 0 && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				throw new IllegalArgumentException();
 			}
