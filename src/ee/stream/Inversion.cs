@@ -44,7 +44,6 @@ namespace com.weldelia.ee.stream
         ///           path expression</returns>
         /// <exception cref="Net.Sf.Saxon.Trans.XPathException"> </exception>
         static public Inversion invertExpression(Expression exp, bool forGrouping) {
-            int grouping = forGrouping ? 1 : 0;
             // The inversion is cached on the expression under "inversion" (stored at the end of
             // this method), so later calls return the same object and the same route list.
             var wp = (Inversion) exp.getExtraProperty("inversion");
@@ -115,7 +114,6 @@ namespace com.weldelia.ee.stream
         /// <returns></returns>
         /// <exception cref="Net.Sf.Saxon.Trans.XPathException"></exception>
         static private PushAction makePushAction(Expression exp,bool forGrouping) {
-            int grouping = forGrouping ? 1 : 0;
             var config = exp.getConfiguration();
             var wpOperand = Streamability.getConsumingOperand(exp);
             var wpAction = new PushAction();
@@ -135,12 +133,12 @@ namespace com.weldelia.ee.stream
                 var pathPattern = StreamingPatternMaker.makeStreamingPattern(exp, config, warnings);
                 if (pathPattern != null) {
                     // The implicit-copy warning is suppressed when inverting for grouping.
-                    if (grouping == 0) {
+                    if (!forGrouping) {
                         config.getLogger().warning("** Warning: implicit copy generated for " + exp.toShortString() + " at line " + exp.getLocation().getLineNumber() + " **");
                     }
                     // Matching the current group applies only to a current-group call that is
                     // being inverted for grouping.
-                    bool matchCurrent = exp is CurrentGroupCall && grouping != 0;
+                    bool matchCurrent = exp is CurrentGroupCall && forGrouping;
                     wpAction.watchMaker = new PatternWatchMaker(pathPattern, matchCurrent);
                     wpAction.pushMethod = WatchMethod;
                     return wpAction;
@@ -169,7 +167,6 @@ namespace com.weldelia.ee.stream
         /// <param name="forGrouping">true if invert for grouping</param>
         /// <exception cref="Net.Sf.Saxon.Trans.XPathException"></exception>
         static private void processChildExpressions(Expression exp, PushAction pushAction, Inversion push, bool forGrouping) {
-            int grouping = forGrouping ? 1 : 0;
             int sequence = 0;
             // The downward dependency describes how to inert the child expression that has to be
             // evaluated first to enable the lower-level nodes (higher sweep numbers) to be detected

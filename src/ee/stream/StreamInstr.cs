@@ -47,7 +47,6 @@ namespace com.weldelia.ee.stream
 		/// <exception cref="XPathException">where execution is attempted, not if it is just considered unstreamable)</exception>
 		public virtual Expression checkStreamability(java.util.List reasons, int streamability, bool strict)
 		{
-			int a = (strict ? 1 : 0);
 			Configuration b = getConfiguration();
 			int c;
 			// At level zero, the body is reported unstreamable without any analysis.
@@ -59,7 +58,7 @@ namespace com.weldelia.ee.stream
 			else
 			{
 				ContextItemStaticInfoEE d = new ContextItemStaticInfoEE((ItemType)(net.sf.saxon.type.AnyItemType.getInstance()), true, Posture.STRIDING);
-				d.setStrictStreamabilityRules(a != 0);
+				d.setStrictStreamabilityRules(strict);
 				PostureAndSweep e = Streamability.getStreamability(getBody(), d, reasons);
 				// Only the posture Posture.GROUNDED counts as streamable; every other posture leads to
 				// a warning with fallback, or to an error.

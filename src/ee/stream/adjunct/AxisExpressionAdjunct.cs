@@ -32,13 +32,12 @@ namespace com.weldelia.ee.stream.adjunct {
         }
 
         public override WatchMaker getWatchMaker(bool forGrouping) {
-            bool grouping = forGrouping;
             Configuration config = getConfiguration();
             var localBindings = new java.util.ArrayList();
             Pattern p =  StreamingPatternMaker.makeStreamingPattern(getExpression(), config, localBindings);
             // With no pattern there is no watch maker.
             if (p != null) {
-                return new WatchMakerAnonImpl(grouping, p);
+                return new WatchMakerAnonImpl(forGrouping, p);
             }
             else {
                 return null;

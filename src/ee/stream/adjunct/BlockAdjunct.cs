@@ -24,11 +24,10 @@ namespace com.weldelia.ee.stream.adjunct {
 		/// <throws>  XPathException if failure occurs making a watch maker</throws>
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
-			int sense = forGrouping ? 1 : 0;
 			// The consuming operand must be known before the base watch maker is built, since it
 			// decides where streamed items enter the block.
 			consumingArg = StreamingAdjunct.findConsumingArg(getExpression(), consumingArg);
-			return base.getWatchMaker(sense != 0);
+			return base.getWatchMaker(forGrouping);
 		}
 		
 		/// <summary>Make a Feed that represents this streamed expression </summary>

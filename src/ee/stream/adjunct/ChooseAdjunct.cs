@@ -52,13 +52,12 @@ namespace com.weldelia.ee.stream.adjunct
 
         public override WatchMaker getWatchMaker(bool forGrouping)
         {
-            bool flag = forGrouping;
             Choose choose = (Choose)this.getExpression();
             // Only a choose with no consuming condition gets a watch. Otherwise this returns null,
             // and makeTransmissionFlow then raises XTSE3430.
             if (this.getConsumingCondition() < 0)
             {
-                return new ChooseWatchMaker(this, choose, flag);
+                return new ChooseWatchMaker(this, choose, forGrouping);
             }
 
             return null;

@@ -41,11 +41,10 @@ namespace com.weldelia.ee.stream.adjunct
 		[Throws(new string[]{"net.sf.saxon.trans.XPathException"}), LineNumberTable(new byte[]{159, 131, 162, 119}), MethodImpl(MethodImplOptions.NoInlining)]
 		public override WatchMaker getWatchMaker( bool forGrouping)
 		{
-			int num = forGrouping ? 1 : 0;
 			// The index is recomputed here and again in makeItemFeed, passing the previous value,
 			// so whichever entry point runs first sets it.
 			this.consumingArg = StreamingAdjunct.findConsumingArg(this.getExpression(), this.consumingArg);
-			return base.getWatchMaker(num != 0);
+			return base.getWatchMaker(forGrouping);
 		}
 
 		[Throws(new string[]{"net.sf.saxon.trans.XPathException"}), LineNumberTable(new byte[]{160, 140, 119}), MethodImpl(MethodImplOptions.NoInlining)]

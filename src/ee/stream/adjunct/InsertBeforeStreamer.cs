@@ -35,11 +35,10 @@ namespace com.weldelia.ee.stream.adjunct {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override WatchMaker getWatchMaker(bool forGrouping)
         {
-            int grouping = forGrouping ? 1 : 0;
             // The consuming argument is resolved here too, so it is already set whichever of this
             // method or makeItemFeed runs first.
             this.consumingArg = StreamingAdjunct.findConsumingArg(this.getExpression(), this.consumingArg);
-            return base.getWatchMaker(grouping != 0);
+            return base.getWatchMaker(forGrouping);
         }
 
         [Throws(new string[]{"net.sf.saxon.trans.XPathException"})]

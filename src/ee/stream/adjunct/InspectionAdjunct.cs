@@ -28,7 +28,6 @@ namespace com.weldelia.ee.stream.adjunct
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected internal WatchMaker getInspectionWatchMaker(Expression parent, Expression select, bool forGrouping)
         {
-            int grouping = forGrouping ? 1 : 0;
             // Prefers a pattern-based watch when the select can be turned into a streaming
             // pattern. Otherwise it nests the watch of the select's own adjunct.
             Pattern fromExpression = Streamability.toStreamingPattern(select, this.getConfiguration());
@@ -36,7 +35,7 @@ namespace com.weldelia.ee.stream.adjunct
             if (fromExpression != null)
                 return new InspectionAdjunct.PatternWatchMaker(feedMaker, fromExpression);
             StreamingAdjunct streamingAdjunct = StreamingAdjunct.makeStreamingAdjunct(this.getConfiguration(), select);
-            WatchMaker watchMaker = streamingAdjunct.getWatchMaker(grouping != 0);
+            WatchMaker watchMaker = streamingAdjunct.getWatchMaker(forGrouping);
             // A select with neither a pattern nor a watch can't be streamed here, so this is
             // reported as an error instead of returning null.
             if (watchMaker == null)
@@ -71,7 +70,6 @@ namespace com.weldelia.ee.stream.adjunct
         [LineNumberTable(new byte[]{159, 137, 130, 98, 127, 6, 114, 98, 130, 98, 99, 144, 104, 110, 146})]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override WatchMaker getWatchMaker(bool forGrouping){
-            int grouping = forGrouping ? 1 : 0;
             Operand operand1 = null;
             java.util.Iterator iterator = this.getExpression().operands().iterator();
             Operand operand2;
@@ -96,7 +94,7 @@ namespace com.weldelia.ee.stream.adjunct
             // handle that.
             if (!Streamability.getPosture(childExpression).isIncremental())
                 return null;
-            return this.getInspectionWatchMaker(this.getExpression(), childExpression, grouping != 0);
+            return this.getInspectionWatchMaker(this.getExpression(), childExpression, forGrouping);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -77,7 +77,6 @@ namespace com.weldelia.ee.stream.adjunct
         [ThrowsAttribute(new string[] { "net.sf.saxon.trans.XPathException" })]
         public override WatchMaker getWatchMaker(bool forGrouping)
         {
-            bool flag = forGrouping;
             Expression selectExp = ((IterateInstr)(object)getExpression()).getSelectExpression();
             Expression action = ((IterateInstr)(object)getExpression()).getActionExpression();
             Configuration config = getConfiguration();
@@ -92,7 +91,7 @@ namespace com.weldelia.ee.stream.adjunct
             // and the action is given null.
             if (Streamability.getSweep(action) == Sweep.CONSUMING)
             {
-                inversion = Inversion.invertExpression(action, flag);
+                inversion = Inversion.invertExpression(action, forGrouping);
             }
             Inversion inv = inversion;
             // The select expression is tried as a pattern first. If no pattern results, makeWatch

@@ -71,11 +71,6 @@ namespace com.weldelia.ee.stream.adjunct
 
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
-			int g;
-			if (forGrouping)
-				g = 1;
-			else
-				g = 0;
 			net.sf.saxon.expr.Expression seq = ((LetExpression) getExpression()).getSequence();
 			net.sf.saxon.expr.Expression action = ((LetExpression) getExpression()).getAction();
 			// A consuming binding is inverted and its value captured, and the action runs when the
@@ -83,7 +78,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// this expression.
 			if (Streamability.getSweep(seq) == Sweep.CONSUMING)
 			{
-				Inversion i = Inversion.invertExpression(seq, g != 0);
+				Inversion i = Inversion.invertExpression(seq, forGrouping);
 				// Prepend works on the copy, so i is left unchanged.
 				Inversion rc = i.copy();
 				Inversion.PushAction push = new Inversion.PushAction();
@@ -98,7 +93,7 @@ namespace com.weldelia.ee.stream.adjunct
 			else
 			{
 				StreamingAdjunct sa = StreamingAdjunct.makeStreamingAdjunct(getConfiguration(), getExpression());
-				return sa.getWatchMaker(g != 0);
+				return sa.getWatchMaker(forGrouping);
 			}
 		}
 

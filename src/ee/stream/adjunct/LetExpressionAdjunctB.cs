@@ -39,15 +39,10 @@ namespace com.weldelia.ee.stream.adjunct
 
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
-			int g;
-			if (forGrouping)
-				g = 1;
-			else
-				g = 0;
 			net.sf.saxon.expr.Expression action = ((LetExpression) getExpression()).getAction();
 			// Here the action, not the binding, is inverted. The self feed is prepended so the
 			// variable is bound before any action items flow.
-			Inversion i = Inversion.invertExpression(action, g != 0);
+			Inversion i = Inversion.invertExpression(action, forGrouping);
 			Inversion j = i.copy();
 			Inversion.PushAction push = new Inversion.PushAction();
 			push.feedMaker = new LetExpressionAdjunctB.SelfFeedMaker(this);

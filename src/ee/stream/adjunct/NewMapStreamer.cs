@@ -69,14 +69,12 @@ namespace com.weldelia.ee.stream.adjunct
 		/// <exception cref="net.sf.saxon.trans.XPathException"></exception>
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
-			// The flag is kept as 0 or 1 and turned back into a bool where it is passed on.
-			int mode = (forGrouping ? 1 : 0);
 			SystemFunctionCall call = (SystemFunctionCall)getExpression();
 			net.sf.saxon.expr.Expression arg = call.getArg(0);
 			if (!(arg is Block)) {
 				// This expression was compiled on the assumption that it is a map constructor, but it is actually
 				// a SpreadExpression
-				return base.getWatchMaker(mode != 0);
+				return base.getWatchMaker(forGrouping);
 			}
 
 			net.sf.saxon.expr.Operand[] children = getChildren();
@@ -89,7 +87,7 @@ namespace com.weldelia.ee.stream.adjunct
 				for (int i = 0; i < children.Length; i++) {
 					net.sf.saxon.expr.Expression child = children[i].getChildExpression();
 					if (Streamability.getSweep(child) == Sweep.CONSUMING) {
-						actionInversions[i] = Inversion.invertExpression(child, mode != 0);
+						actionInversions[i] = Inversion.invertExpression(child, forGrouping);
 					} else {
 						actionInversions[i] = null;
 					}

@@ -71,13 +71,11 @@ namespace com.weldelia.ee.stream.adjunct
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
-			// The flag passes through as int and back to bool without change.
-			int num = forGrouping ? 1 : 0;
 			Expression baseExpression = ((SequenceInstr)getExpression()).getBaseExpression();
 			// This uses getConfiguration() because no Configuration is passed in here, unlike
 			// toStreamingPattern.
 			StreamingAdjunct streamingAdjunct = StreamingAdjunct.makeStreamingAdjunct(getConfiguration(), baseExpression);
-			return streamingAdjunct.getWatchMaker(num != 0);
+			return streamingAdjunct.getWatchMaker(forGrouping);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -31,11 +31,10 @@ namespace com.weldelia.ee.stream.adjunct
 		[LineNumberTable(new byte[] { 159, 131, 130, 172 })]
 		public override WatchMaker getWatchMaker(bool forGrouping)
 		{
-			bool flag = forGrouping;
 			// The adjunct's expression must be a SwitchExpression; any other kind makes this cast
 			// throw.
 			SwitchExpression se = (SwitchExpression)getExpression();
-			return new SwitchWatchMaker(this, se, flag);
+			return new SwitchWatchMaker(this, se, forGrouping);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
