@@ -24,7 +24,7 @@ namespace com.weldelia.ee.stream.adjunct
                 // Set to -1 before scanning so the value stays -1 when no condition turns out to
                 // be consuming.
                 this.consumingCondition = -1;
-                int num = 0;
+                int index = 0;
                 Iterator iterator = ((Choose)this.getExpression()).conditions().iterator();
                 while (true)
                 {
@@ -38,12 +38,12 @@ namespace com.weldelia.ee.stream.adjunct
                     // never checked here.
                     if (Streamability.getSweep(operand.getChildExpression()) == Sweep.CONSUMING)
                     {
-                        this.consumingCondition = num;
+                        this.consumingCondition = index;
                         this.invertedCondition = Inversion.invertExpression(operand.getChildExpression(), false);
                         break;
                     }
 
-                    ++num;
+                    ++index;
                 }
             }
 
@@ -179,8 +179,8 @@ namespace com.weldelia.ee.stream.adjunct
                             break;
                         }
 
-                        int num = this.maker.exp.getCondition(index).effectiveBooleanValue(this.getContext()) ? 1 : 0;
-                        if (num != 0)
+                        int satisfied = this.maker.exp.getCondition(index).effectiveBooleanValue(this.getContext()) ? 1 : 0;
+                        if (satisfied != 0)
                         {
                             SequenceIterator sequenceIterator = this.maker.exp.getAction(index).iterate(this.getContext());
                             ItemFeed.processItems(sequenceIterator, this.getResult());
@@ -211,21 +211,21 @@ namespace com.weldelia.ee.stream.adjunct
                         {
                             // When the streamed test is false, the first condition in this scan
                             // that is true picks the action. If none is true, there is no output.
-                            int num = this.maker.owner.consumingCondition + 1;
+                            int index = this.maker.owner.consumingCondition + 1;
                             while (true)
                             {
-                                if (num >= this.maker.exp.size())
+                                if (index >= this.maker.exp.size())
                                 {
                                     break;
                                 }
 
-                                if (this.maker.exp.getCondition(num).effectiveBooleanValue(this.getContext()))
+                                if (this.maker.exp.getCondition(index).effectiveBooleanValue(this.getContext()))
                                 {
-                                    expression = this.maker.exp.getAction(num);
+                                    expression = this.maker.exp.getAction(index);
                                     break;
                                 }
 
-                                ++num;
+                                ++index;
                             }
                         }
                     }

@@ -50,13 +50,13 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		}
 		UserFunctionCall expression = (UserFunctionCall)getExpression();
 		UserFunction targetFunction = expression.getFunction();
-		Operand[] array = expression.getOperanda().copy();
+		Operand[] argOperands = expression.getOperanda().copy();
 		// The first operand gets usage OperandUsage.TRANSMISSION; every later operand gets a usage derived
 		// from the declared type of the parameter at the same position.
-		array[0].setUsage(OperandUsage.TRANSMISSION);
-		for (int i = 1; i < array.Length; i++)
+		argOperands[0].setUsage(OperandUsage.TRANSMISSION);
+		for (int i = 1; i < argOperands.Length; i++)
 		{
-			array[i].setUsage(Operand.typeDeterminedUsage(targetFunction.getArgumentType(i).getPrimaryType()));
+			argOperands[i].setUsage(Operand.typeDeterminedUsage(targetFunction.getArgumentType(i).getPrimaryType()));
 		}
 		Expression arg = expression.getArg(0);
 		PostureAndSweep streamability = Streamability.getStreamability(arg, contextInfo, reasons);

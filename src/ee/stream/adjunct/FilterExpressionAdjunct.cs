@@ -133,8 +133,8 @@ public class FilterExpressionAdjunct : FilteringAdjunct
 		dependencies = filterExpression.getActionExpression().getDependencies();
 		// When bit 8 of the predicate's dependencies is set, the buffering feed is used. Otherwise
 		// the base class chooses the feed.
-		int num = ((dependencies & 8) != 0) ? 1 : 0;
-		if (num != 0)
+		int needsBuffering = ((dependencies & 8) != 0) ? 1 : 0;
+		if (needsBuffering != 0)
 		{
 			return new BufferingFeedMaker(this);
 		} 

@@ -35,10 +35,10 @@ namespace com.weldelia.ee.stream.adjunct
 				return ((!((BooleanValue)this.function.call(this.context, this.arguments).head()).getBooleanValue()) ? 0 : 1);
 			}
 			
-			internal FunctionFilter(FilterFnStreamer filterFnStreamer, Sequence[] array, Function function, XPathContext xpathContext)
+			internal FunctionFilter(FilterFnStreamer filterFnStreamer, Sequence[] arguments, Function function, XPathContext xpathContext)
 			{
 				this.streamer = filterFnStreamer;
-				this.arguments = array;
+				this.arguments = arguments;
 				this.function = function;
 				this.context = xpathContext;
 			}
@@ -52,9 +52,9 @@ namespace com.weldelia.ee.stream.adjunct
 			// The function comes from argument 1 of the call and is evaluated once per filter, not
 			// once per item.
 			function = (Function)((SystemFunctionCall)this.getExpression()).getArg(1).evaluateItem(context);
-			Sequence[] array;
-			array = SequenceTool.makeSequenceArray(1);
-			return new FilterFnStreamer.FunctionFilter(this, array, function, context);
+			Sequence[] arguments;
+			arguments = SequenceTool.makeSequenceArray(1);
+			return new FilterFnStreamer.FunctionFilter(this, arguments, function, context);
 		}
 		
 		public FilterFnStreamer()

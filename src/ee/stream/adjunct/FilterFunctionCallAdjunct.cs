@@ -25,19 +25,19 @@ public partial class FilterFunctionCallAdjunct : TransmissionAdjunct
 		}
 		UserFunctionCall userFunctionCall = (UserFunctionCall)this.getExpression();
 		UserFunction function = userFunctionCall.getFunction();
-		Operand[] array = userFunctionCall.getOperanda().copy();
+		Operand[] argOperands = userFunctionCall.getOperanda().copy();
 		// Argument 0 always gets usage OperandUsage.TRANSMISSION. Each later argument's usage follows the
 		// primary type of the function's declared type for that argument.
-		array[0].setUsage(OperandUsage.TRANSMISSION);
-		int num = 1;
-		while (num < array.Length)
+		argOperands[0].setUsage(OperandUsage.TRANSMISSION);
+		int argIndex = 1;
+		while (argIndex < argOperands.Length)
 		{
-			Operand operand = array[num];
-			net.sf.saxon.type.ItemType primaryType = function.getArgumentType(num).getPrimaryType();
+			Operand operand = argOperands[argIndex];
+			net.sf.saxon.type.ItemType primaryType = function.getArgumentType(argIndex).getPrimaryType();
 			operand.setUsage(Operand.typeDeterminedUsage(primaryType));
-			num++;
+			argIndex++;
 		}
-		List operands = Arrays.asList((object[])array);
+		List operands = Arrays.asList((object[])argOperands);
 		return Streamability.generalStreamabilityRules(userFunctionCall, operands, contextInfo, reasonList);
 	}
 	
@@ -49,16 +49,16 @@ public partial class FilterFunctionCallAdjunct : TransmissionAdjunct
 		targetComponent = userFunctionCall.getTargetComponent(context);
 		UserFunction targetFunction;
 		targetFunction = userFunctionCall.getTargetFunction(context);
-		Sequence[] array;
+		Sequence[] arguments;
 		// The array is sized to the target function's arity, and slot 0 is left unset here.
-		array = SequenceTool.makeSequenceArray(targetFunction.getArity());
+		arguments = SequenceTool.makeSequenceArray(targetFunction.getArity());
 		// Arguments from index 1 on are evaluated once, here, and held as materialized values for
 		// the whole feed.
-		for (int i = 1; i < array.Length; i++)
+		for (int i = 1; i < arguments.Length; i++)
 		{
-			array[i] = userFunctionCall.getArg(i).iterate(context).materialize();
+			arguments[i] = userFunctionCall.getArg(i).iterate(context).materialize();
 		}
-		return new FilterFunctionCallAdjunct.FilterFeed(this, @out, context, array, context, targetComponent, @out, targetFunction);
+		return new FilterFunctionCallAdjunct.FilterFeed(this, @out, context, arguments, context, targetComponent, @out, targetFunction);
 	}
 }
 }

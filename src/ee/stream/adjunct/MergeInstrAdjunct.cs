@@ -63,12 +63,12 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			string @string = (string)config.getConfigurationProperty(global::net.sf.saxon.lib.Feature.STREAMABILITY);
 			// The value 1 means streamable so far. Each failing check sets it to 0.
-			int num = 1;
+			int streamable = 1;
 			global::java.util.ArrayList arrayList = new global::java.util.ArrayList();
 			if (@string.Equals("off"))
 			{
 				arrayList.@add("Streaming is disabled at the Saxon Configuration level");
-				num = 0;
+				streamable = 0;
 			}
 			else
 			{
@@ -98,7 +98,7 @@ namespace com.weldelia.ee.stream.adjunct
 				// info.
 				if (streamability.getPosture() != global::com.weldelia.ee.stream.Posture.STRIDING)
 				{
-					num = 0;
+					streamable = 0;
 					arrayList.@add("The select expression for the merge source is not striding");
 				}
 				else
@@ -111,7 +111,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 			// Reasons are joined with ". ", for example "Executing without streaming. The select
 			// expression for the merge source is not striding. "
-			if (num == 0)
+			if (streamable == 0)
 			{
 				bool booleanProperty = config.getBooleanProperty(global::net.sf.saxon.lib.Feature.STREAMING_FALLBACK);
 				if (booleanProperty)
@@ -135,8 +135,8 @@ namespace com.weldelia.ee.stream.adjunct
 					global::java.util.Iterator iterator2 = arrayList.iterator();
 					while (iterator2.hasNext())
 					{
-						string text2 = (string)iterator2.next();
-						fastStringBuffer2.append(text2 + ". ");
+						string reason = (string)iterator2.next();
+						fastStringBuffer2.append(reason + ". ");
 					}
 					global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException(fastStringBuffer2.ToString(), "XTSE3430");
 					ex.setIsStaticError(true);
@@ -197,8 +197,8 @@ namespace com.weldelia.ee.stream.adjunct
 			global::net.sf.saxon.expr.sort.MergeInstr.MergeSource[] mergeSources = mergeInstr.getMergeSources();
 			global::net.sf.saxon.expr.sort.MergeInstr.MergeSource[] array = mergeSources;
 			int i = 0;
-			int num = array.Length;
-			while (i < num)
+			int count = array.Length;
+			while (i < count)
 			{
 				global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource = array[i];
 				// getStreamability may add its own reasons before the summary reason below.

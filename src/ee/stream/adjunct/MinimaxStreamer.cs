@@ -31,9 +31,9 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				SystemFunctionCall systemFunctionCall = (SystemFunctionCall)base.getExpression();
 				net.sf.saxon.functions.SystemFunction targetFunction = systemFunctionCall.getTargetFunction();
-				bool flag = targetFunction is net.sf.saxon.functions.Minimax && ((net.sf.saxon.functions.Minimax)systemFunctionCall.getTargetFunction()).isIgnoreNaN();
+				bool ignoreNaN = targetFunction is net.sf.saxon.functions.Minimax && ((net.sf.saxon.functions.Minimax)systemFunctionCall.getTargetFunction()).isIgnoreNaN();
 				// State is reset on every open so the feed can be reopened.
-				this.ignoreNaN = flag;
+				this.ignoreNaN = ignoreNaN;
 				this.min = null;
 				this.foundDouble = false;
 				this.foundFloat = false;
@@ -61,10 +61,10 @@ namespace com.weldelia.ee.stream.adjunct
 						}
 						catch (java.lang.NumberFormatException)
 						{
-							XPathException ex2 = new XPathException("Failure converting " + net.sf.saxon.trans.Err.wrap(atomicValue.getStringValueCS()) + " to a number");
-							ex2.setErrorCode("FORG0001");
-							ex2.setXPathContext(base.getContext());
-							this.dynamicError(ex2);
+							XPathException ex = new XPathException("Failure converting " + net.sf.saxon.trans.Err.wrap(atomicValue.getStringValueCS()) + " to a number");
+							ex.setErrorCode("FORG0001");
+							ex.setXPathContext(base.getContext());
+							this.dynamicError(ex);
 							return;
 						}
 					}
@@ -94,11 +94,11 @@ namespace com.weldelia.ee.stream.adjunct
 						// NaN skips this check because it always passes through as numeric.
 						if (!atomicValue.getPrimitiveType().isOrdered(false))
 						{
-							XPathException ex3 = new XPathException("Type " + atomicValue.getPrimitiveType() + " is not an ordered type");
-							ex3.setErrorCode("FORG0006");
-							ex3.setIsTypeError(true);
-							ex3.setXPathContext(base.getContext());
-							this.dynamicError(ex3);
+							XPathException ex = new XPathException("Type " + atomicValue.getPrimitiveType() + " is not an ordered type");
+							ex.setErrorCode("FORG0006");
+							ex.setIsTypeError(true);
+							ex.setXPathContext(base.getContext());
+							this.dynamicError(ex);
 							return;
 						}
 					}
@@ -115,28 +115,28 @@ namespace com.weldelia.ee.stream.adjunct
 						{
 							SystemFunctionCall systemFunctionCall = (SystemFunctionCall)base.getExpression();
 							net.sf.saxon.functions.SystemFunction targetFunction = systemFunctionCall.getTargetFunction();
-							int num;
+							int isMax;
 							if (targetFunction is net.sf.saxon.functions.Minimax)
 							{
 								this.atomicComparer = ((net.sf.saxon.functions.Minimax)targetFunction).getAtomicComparer(base.getContext());
-								num = ((targetFunction is net.sf.saxon.functions.Minimax.Max) ? 1 : 0);
+								isMax = ((targetFunction is net.sf.saxon.functions.Minimax.Max) ? 1 : 0);
 							}
 							else
 							{
 								System.Diagnostics.Debug.Assert(targetFunction is net.sf.saxon.functions.CollatingFunctionFree);
 								Expression collationArg = systemFunctionCall.getArg(systemFunctionCall.getArity() - 1);
-								string text = collationArg.evaluateAsString(base.getContext()).ToString();
-								net.sf.saxon.lib.StringCollator collation = base.getContext().getConfiguration().getCollation(text);
+								string collationName = collationArg.evaluateAsString(base.getContext()).ToString();
+								net.sf.saxon.lib.StringCollator collation = base.getContext().getConfiguration().getCollation(collationName);
 								if (collation == null)
 								{
-									this.dynamicError(new XPathException("Unknown collation " + text, "FOCH0002"));
+									this.dynamicError(new XPathException("Unknown collation " + collationName, "FOCH0002"));
 								}
 								this.atomicComparer = new net.sf.saxon.expr.sort.GenericAtomicComparer(collation, base.getContext());
 								// In the collating variant, max is recognised by the function's
 								// local name.
-								num = ((targetFunction.getFunctionName().getLocalPart() == "max") ? 1 : 0);
+								isMax = ((targetFunction.getFunctionName().getLocalPart() == "max") ? 1 : 0);
 							}
-							if (num != 0)
+							if (isMax != 0)
 							{
 								// Reversing the comparer for max lets the single "< 0" test below
 								// keep the largest value, so the field min holds the current
@@ -154,18 +154,18 @@ namespace com.weldelia.ee.stream.adjunct
 									this.min = atomicValue;
 								}
 							}
-							catch (XPathException ex5)
+							catch (XPathException ex)
 							{
-								this.dynamicError(ex5);
+								this.dynamicError(ex);
 							}
 						}
 						catch (InvalidCastException)
 						{
-							XPathException ex8 = new XPathException("Cannot compare " + this.min.getItemType() + " with " + atomicValue.getItemType());
-							ex8.setErrorCode("FORG0006");
-							ex8.setIsTypeError(true);
-							ex8.setXPathContext(base.getContext());
-							this.dynamicError(ex8);
+							XPathException ex = new XPathException("Cannot compare " + this.min.getItemType() + " with " + atomicValue.getItemType());
+							ex.setErrorCode("FORG0006");
+							ex.setIsTypeError(true);
+							ex.setXPathContext(base.getContext());
+							this.dynamicError(ex);
 						}
 					}
 				}

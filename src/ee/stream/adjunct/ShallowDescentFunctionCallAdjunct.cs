@@ -68,9 +68,9 @@ namespace com.weldelia.ee.stream.adjunct
 			if (userFunctionCall.getOperanda().getNumberOfOperands() > 1)
 			{
 				RebindingMap rebindingMap = new RebindingMap();
-				Expression[] array = new Expression[userFunctionCall.getOperanda().getNumberOfOperands() - 1];
+				Expression[] argCopies = new Expression[userFunctionCall.getOperanda().getNumberOfOperands() - 1];
 				bool needsGeneralRules = false;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < argCopies.Length; i++)
 				{
 					Expression arg = userFunctionCall.getArg(i + 1);
 					// If any extra argument is not exactly GROUNDED_AND_MOTIONLESS on its own, the general rules are
@@ -79,15 +79,15 @@ namespace com.weldelia.ee.stream.adjunct
 					{
 						needsGeneralRules = true;
 					}
-					array[i] = arg.copy(rebindingMap);
+					argCopies[i] = arg.copy(rebindingMap);
 				}
 				if (needsGeneralRules)
 				{
 					// The Block gives the argument copies one common parent, so the general rules
 					// can judge them as sibling operands.
-					Block parent = new Block(array);
-					java.util.ArrayList operands = new java.util.ArrayList(array.Length);
-					for (int j = 0; j < array.Length; j++)
+					Block parent = new Block(argCopies);
+					java.util.ArrayList operands = new java.util.ArrayList(argCopies.Length);
+					for (int j = 0; j < argCopies.Length; j++)
 					{
 						// Each operand keeps the properties of the call's own operand role. Its
 						// usage comes from the declared parameter type instead. The index is
@@ -96,7 +96,7 @@ namespace com.weldelia.ee.stream.adjunct
 						OperandUsage usage = Operand.typeDeterminedUsage(function.getArgumentType(j + 1).getPrimaryType());
 						OperandRole.dkm();
 						OperandRole operandRole2 = new OperandRole(operandRole.getProperties(), usage);
-						Operand operand = new Operand(array[j], parent, operandRole2);
+						Operand operand = new Operand(argCopies[j], parent, operandRole2);
 						operands.add(operand);
 					}
 					two = Streamability.generalStreamabilityRules(parent, operands, contextInfo, reasonList);
@@ -279,8 +279,8 @@ namespace com.weldelia.ee.stream.adjunct
 				this.localContext.setCurrentComponent(targetComponent);
 				// The arguments are evaluated once per open. Slot 0 of this frame is overwritten
 				// later for each node or item.
-				Sequence[] array = userFunctionCall.evaluateArguments(this.getContext(), true);
-				this.localContext.setStackFrame(this.targetFunction.getStackFrameMap(), array);
+				Sequence[] arguments = userFunctionCall.evaluateArguments(this.getContext(), true);
+				this.localContext.setStackFrame(this.targetFunction.getStackFrameMap(), arguments);
 				this.started = false;
 			}
 

@@ -159,10 +159,10 @@ namespace com.weldelia.ee.stream.adjunct
 						}
 						else if (!(atomicValue is NumericValue))
 						{
-							XPathException ex2 = new XPathException("Input to sum() contains a mix of numeric and non-numeric values");
-							ex2.setXPathContext(context);
-							ex2.setErrorCode("FORG0006");
-							this.dynamicError(ex2);
+							XPathException ex = new XPathException("Input to sum() contains a mix of numeric and non-numeric values");
+							ex.setXPathContext(context);
+							ex.setErrorCode("FORG0006");
+							this.dynamicError(ex);
 							return;
 						}
 						// Operator code 0 is handed to the arithmetic routine along with the
@@ -174,10 +174,10 @@ namespace com.weldelia.ee.stream.adjunct
 					{
 						if (!(atomicValue is DurationValue))
 						{
-							XPathException ex3 = new XPathException("Input to sum() contains a mix of duration and non-duration values");
-							ex3.setXPathContext(context);
-							ex3.setErrorCode("FORG0006");
-							this.dynamicError(ex3);
+							XPathException ex = new XPathException("Input to sum() contains a mix of duration and non-duration values");
+							ex.setXPathContext(context);
+							ex.setErrorCode("FORG0006");
+							this.dynamicError(ex);
 							return;
 						}
 						// A duration total only ever takes further durations.
@@ -186,10 +186,10 @@ namespace com.weldelia.ee.stream.adjunct
 					}
 					else
 					{
-						XPathException ex4 = new XPathException(new java.lang.StringBuilder().append("Input to sum() contains a value of type ").append(atomicValue.getPrimitiveType().getDisplayName()).append(" which is neither numeric, nor a duration").ToString());
-						ex4.setXPathContext(context);
-						ex4.setErrorCode("FORG0006");
-						this.dynamicError(ex4);
+						XPathException ex = new XPathException(new java.lang.StringBuilder().append("Input to sum() contains a value of type ").append(atomicValue.getPrimitiveType().getDisplayName()).append(" which is neither numeric, nor a duration").ToString());
+						ex.setXPathContext(context);
+						ex.setErrorCode("FORG0006");
+						this.dynamicError(ex);
 						return;
 					}
 				}

@@ -88,10 +88,10 @@ namespace com.weldelia.ee.stream.adjunct
 			net.sf.saxon.value.AtomicValue subject = (net.sf.saxon.value.AtomicValue)se.getSubjectExpression().evaluateItem(context);
 			if (subject != null)
 			{
-				java.lang.Integer num = (java.lang.Integer)se.getCaseMap().get(subject.getXPathComparable(false, se.getCollation(), context.getImplicitTimezone()));
-				if (num != null)
+				java.lang.Integer caseIndex = (java.lang.Integer)se.getCaseMap().get(subject.getXPathComparable(false, se.getCollation(), context.getImplicitTimezone()));
+				if (caseIndex != null)
 				{
-					action = se.getAction(num.intValue());
+					action = se.getAction(caseIndex.intValue());
 				}
 			}
 			Expression body = action.getChildExpression();

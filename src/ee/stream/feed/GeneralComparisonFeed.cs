@@ -150,10 +150,10 @@ namespace com.weldelia.ee.stream.feed {
                 ConversionRules rules = context.getConfiguration().getConversionRules();
                 // Ordered comparison keys are needed only for the ordering operators. For "=" and
                 // "!=", equality keys are enough.
-                int flag = this.@operator != 50 && this.@operator != 51 ? 1 : 0;
+                int ordered = this.@operator != 50 && this.@operator != 51 ? 1 : 0;
                 AtomicValue pulledValue = (AtomicValue) item;
                 AtomicMatchKey pulledKey =
-                    pulledValue.getXPathComparable(flag != 0, this.collator, this.implicitTimezone);
+                    pulledValue.getXPathComparable(ordered != 0, this.collator, this.implicitTimezone);
                 BuiltInAtomicType type1;
                 // All numeric types share one double bucket, so that for example an integer and a
                 // decimal find each other's keys.
@@ -199,7 +199,7 @@ namespace com.weldelia.ee.stream.feed {
                                     BuiltInAtomicType keyType =
                                         (BuiltInAtomicType) BuiltInType.getSchemaType(key);
                                     keySet.add(Converter.convert(untypedValue, keyType, rules).getXPathComparable(
-                                        flag != 0, this.collator, this.implicitTimezone));
+                                        ordered != 0, this.collator, this.implicitTimezone));
                                 }
                             }
                             break;
@@ -207,17 +207,17 @@ namespace com.weldelia.ee.stream.feed {
 
                         if (value is UntypedAtomicValue) {
                             this.untypedValues.add((UntypedAtomicValue) value);
-                            untypedSet.add(((StringValue) (UntypedAtomicValue) value).getXPathComparable(flag != 0,
+                            untypedSet.add(((StringValue) (UntypedAtomicValue) value).getXPathComparable(ordered != 0,
                                 this.collator, this.implicitTimezone));
                             if (typedSet != null) {
                                 AtomicValue convertedValue = Converter.convert(value, type1, rules);
                                 typedSet.add(
-                                    convertedValue.getXPathComparable(flag != 0, this.collator, this.implicitTimezone));
+                                    convertedValue.getXPathComparable(ordered != 0, this.collator, this.implicitTimezone));
                                 // Adds the untyped value's own key to the untyped set a second
                                 // time. For an untyped value the conversion above already yields
                                 // an equal key, and the set ignores the duplicate.
                                 if (type1 != BuiltInAtomicType.UNTYPED_ATOMIC) {
-                                    untypedSet.add(value.getXPathComparable(flag != 0, this.collator, this.implicitTimezone));
+                                    untypedSet.add(value.getXPathComparable(ordered != 0, this.collator, this.implicitTimezone));
                                 }
                             }
                         } else {
@@ -234,7 +234,7 @@ namespace com.weldelia.ee.stream.feed {
                                 this.lookupTable.put(valueType.getFingerprint(), valueSet);
                             }
 
-                            valueSet.add(value.getXPathComparable(flag != 0, this.collator, this.implicitTimezone));
+                            valueSet.add(value.getXPathComparable(ordered != 0, this.collator, this.implicitTimezone));
                         }
                     }
                 } else {
@@ -250,7 +250,7 @@ namespace com.weldelia.ee.stream.feed {
                         while (untypedIterator.hasNext()) {
                             UntypedAtomicValue untypedValue = (UntypedAtomicValue) untypedIterator.next();
                             AtomicValue convertedValue = Converter.convert(untypedValue, type1, rules);
-                            newSet.add(convertedValue.getXPathComparable(flag != 0, this.collator, this.implicitTimezone));
+                            newSet.add(convertedValue.getXPathComparable(ordered != 0, this.collator, this.implicitTimezone));
                         }
                     }
                 }
@@ -271,7 +271,7 @@ namespace com.weldelia.ee.stream.feed {
                         @set = (Set) this.lookupTable.get(fingerprint);
                         if (@set != null) {
                             this.testValue(@set,
-                                convertedValue.getXPathComparable(flag != 0, this.collator, this.implicitTimezone));
+                                convertedValue.getXPathComparable(ordered != 0, this.collator, this.implicitTimezone));
                         }
                     }
                 } else {
@@ -284,7 +284,7 @@ namespace com.weldelia.ee.stream.feed {
                         fingerprint = keyIterator.next();
                         if (fingerprint != UntypedAtomicFingerprint) {
                             BuiltInAtomicType schemaType = (BuiltInAtomicType) BuiltInType.getSchemaType(fingerprint);
-                            if (type1 != schemaType && !Type.isGuaranteedComparable(type1, schemaType, flag != 0)) {
+                            if (type1 != schemaType && !Type.isGuaranteedComparable(type1, schemaType, ordered != 0)) {
                                 string message = "Comparison between " + type1.getDisplayName() +
                                                " and " + schemaType.getDisplayName() + " is not allowed";
                                 string code = "XPTY0004";

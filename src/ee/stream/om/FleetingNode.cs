@@ -346,10 +346,10 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     {
         // The axis byte is sign-extended through sbyte. Axis numbers used here are small, so the
         // value does not change.
-        int num = (int) (sbyte) axisNumber;
-        if (AxisInfo.isAlwaysEmpty(num, getNodeKind()))
+        int axis = (int) (sbyte) axisNumber;
+        if (AxisInfo.isAlwaysEmpty(axis, getNodeKind()))
             return EmptyIterator.OfNodes.THE_INSTANCE;
-        switch (num)
+        switch (axis)
         {
             // Only upward and self axes are served: ancestor, ancestor-or-self, parent and self.
             // Axes 2 and 8 always give nothing, and every other axis throws SXST0061.
@@ -371,7 +371,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
             case 12:
                 return Navigator.filteredSingleton((NodeInfo) this, nodeTest);
             default:
-                XPathException exception = new XPathException("Navigation using " + AxisInfo.axisName[num] + " axis is not supported from a streamed input node", "SXST0061");
+                XPathException exception = new XPathException("Navigation using " + AxisInfo.axisName[axis] + " axis is not supported from a streamed input node", "SXST0061");
                 throw new UnsupportedOperationException(exception);
         }
     }

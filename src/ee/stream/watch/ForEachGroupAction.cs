@@ -35,26 +35,26 @@ namespace com.weldelia.ee.stream.watch
 			})]
 		private Activation startSelectedNode(com.weldelia.ee.stream.om.FleetingNode node)
 		{
-			net.sf.saxon.expr.XPathContext obj;
+			net.sf.saxon.expr.XPathContext actionContext;
 			
 			// The outermost activation writes directly to the body context's receiver; nested
 			// activations get their own sequence outputter and a placeholder slot in the values
 			// awaiting output.
 			if (((java.util.Stack)getActivationStack()).empty())
 			{
-				obj = getBodyContext();
+				actionContext = getBodyContext();
 			}
 			else
 			{
-				obj = getBodyContext().newMinorContext();
+				actionContext = getBodyContext().newMinorContext();
 				net.sf.saxon.@event.SequenceOutputter sequenceOutputter = new net.sf.saxon.@event.SequenceOutputter(getPipelineConfiguration());
-				obj.setReceiver(sequenceOutputter);
+				actionContext.setReceiver(sequenceOutputter);
 				getValuesAwaitingOutput().add(net.sf.saxon.value.StringValue.EMPTY_STRING);
 			}
 			// The activation records the index of its output slot; on the outermost path no slot
 			// is added, so this is the index of the last existing entry.
 			ForEachAction.Activation activation = new ForEachAction.Activation(getValuesAwaitingOutput().size() - 1);
-			activation.context = obj;
+			activation.context = actionContext;
 			activation.isDocumentNode = (node is com.weldelia.ee.stream.om.FleetingDocumentNode);
 			getActivationStack().push(activation);
 			return activation;
@@ -114,11 +114,11 @@ namespace com.weldelia.ee.stream.watch
 			net.sf.saxon.tree.iter.ManualIterator manualIterator = (net.sf.saxon.tree.iter.ManualIterator) populationContext.getCurrentIterator();
 			manualIterator.setContextItem(node);
 			manualIterator.incrementPosition();
-			int flag = boundaryTester.notifyItem() ? 1 : 0;
+			int startsGroup = boundaryTester.notifyItem() ? 1 : 0;
 			net.sf.saxon.tree.iter.ManualIterator manualIterator1;
 			if (isActionConsuming())
 			{
-				if (flag != 0)
+				if (startsGroup != 0)
 				{
 					// Null only before the first group has started; after that, the previous
 					// group's feed is closed and its activation popped before the next group
@@ -160,7 +160,7 @@ namespace com.weldelia.ee.stream.watch
 			}
 			// Without a consuming action, the body is evaluated once per group at its first item
 			// and the results go straight to the result feed; later members are ignored.
-			if (flag != 0)
+			if (startsGroup != 0)
 			{
 				manualIterator1 = (net.sf.saxon.tree.iter.ManualIterator) getBodyContext().getCurrentIterator();
 				manualIterator1.setContextItem(node);
@@ -191,10 +191,10 @@ namespace com.weldelia.ee.stream.watch
 			net.sf.saxon.tree.iter.ManualIterator manualIterator = (net.sf.saxon.tree.iter.ManualIterator) populationContext.getCurrentIterator();
 			manualIterator.setContextItem(node);
 			manualIterator.incrementPosition();
-			int flag = boundaryTester.notifyItem() ? 1 : 0;
+			int startsGroup = boundaryTester.notifyItem() ? 1 : 0;
 			if (isActionConsuming())
 			{
-				if (flag != 0)
+				if (startsGroup != 0)
 				{
 					if (currentGroupFeed != null)
 					{
@@ -220,7 +220,7 @@ namespace com.weldelia.ee.stream.watch
 					currentGroupFeed.processItem(node);
 				}
             }
-			else if (flag != 0)
+			else if (startsGroup != 0)
 			{
 				net.sf.saxon.tree.iter.ManualIterator manualIterator1 = (net.sf.saxon.tree.iter.ManualIterator) getBodyContext().getCurrentIterator();
 				manualIterator1.setContextItem(node);

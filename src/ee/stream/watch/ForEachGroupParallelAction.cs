@@ -150,7 +150,7 @@ namespace com.weldelia.ee.stream.watch
 				groupKeys = new java.util.ArrayList(matchKeys.size());
 				distinctKeyValues = new java.util.ArrayList();
 				java.util.HashSet hashSet = new java.util.HashSet(groupKeys.size());
-				int num = 0;
+				int keyIndex = 0;
 				java.util.Iterator iterator = matchKeys.iterator();
 				while (iterator.hasNext())
 				{
@@ -163,9 +163,9 @@ namespace com.weldelia.ee.stream.watch
 						java.util.List singleKey = new java.util.ArrayList(1);
 						singleKey.add(atomicMatchKey);
 						groupKeys.add(singleKey);
-						distinctKeyValues.add(atomicArray.itemAt(num));
+						distinctKeyValues.add(atomicArray.itemAt(keyIndex));
 					}
-					num++;
+					keyIndex++;
 				}
 			}
 			net.sf.saxon.@event.Receiver receiver = null;
