@@ -61,10 +61,10 @@ namespace com.weldelia.ee.stream
 			AccumulatorWatch accumulatorWatch = ((map != null) ? ((AccumulatorWatch)map.get(accumulator)) : null);
 			if (accumulatorWatch == null)
 			{
-				string message2 = new StringBuilder().append("The accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" is not in use for the current streamed document (check @use-accumulators)")
+				string message = new StringBuilder().append("The accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" is not in use for the current streamed document (check @use-accumulators)")
 					.ToString();
-				string errorCode2 = "XTDE3362";
-				throw new XPathException(message2, errorCode2);
+				string errorCode = "XTDE3362";
+				throw new XPathException(message, errorCode);
 			}
 			if (phase == AccumulatorFn.Phase.START)
 			{
@@ -72,10 +72,10 @@ namespace com.weldelia.ee.stream
 				// value, so this is an error in both phases.
 				if (accumulatorWatch.isBeingComputed())
 				{
-					string message3 = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
+					string message = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
 						.ToString();
-					string errorCode3 = "XTDE3400";
-					throw new XPathException(message3, errorCode3);
+					string errorCode = "XTDE3400";
+					throw new XPathException(message, errorCode);
 				}
 				// START gives the value from before the node's descendants are visited. Any other
 				// phase gives the value from after.
@@ -83,10 +83,10 @@ namespace com.weldelia.ee.stream
 			}
 			if (accumulatorWatch.isBeingComputed())
 			{
-				string message4 = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
+				string message = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
 					.ToString();
-				string errorCode4 = "XTDE3400";
-				throw new XPathException(message4, errorCode4);
+				string errorCode = "XTDE3400";
+				throw new XPathException(message, errorCode);
 			}
 			return accumulatorWatch.getPostDescentValue((FleetingNode)node);
 		}

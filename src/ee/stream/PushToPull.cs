@@ -51,13 +51,13 @@ namespace com.weldelia.ee.stream
 		/// <returns>a SequenceIterator</returns>
 		public virtual SequenceIterator getIterator()
 		{
-			EnterpriseConfiguration a = (EnterpriseConfiguration)(object)context.getConfiguration();
+			EnterpriseConfiguration config = (EnterpriseConfiguration)(object)context.getConfiguration();
 			// The consumer keeps a reference to this thread so that close() can interrupt it.
-			java.lang.Thread b = a.getMultithreadingFactory().makeThread(new PushToPull.Provider(this));
+			java.lang.Thread thread = config.getMultithreadingFactory().makeThread(new PushToPull.Provider(this));
 			// The thread starts before the iterator is returned, so production can run ahead of
 			// the first next() call by up to the queue capacity.
-			b.start();
-			return new PushToPull.QueueConsumer(this, b);
+			thread.start();
+			return new PushToPull.QueueConsumer(this, thread);
 		}
 
 		/// <summary>

@@ -47,65 +47,65 @@ namespace com.weldelia.ee.stream
 		/// <exception cref="XPathException">where execution is attempted, not if it is just considered unstreamable)</exception>
 		public virtual Expression checkStreamability(java.util.List reasons, int streamability, bool strict)
 		{
-			Configuration b = getConfiguration();
-			int c;
+			Configuration config = getConfiguration();
+			int streamable;
 			// At level zero, the body is reported unstreamable without any analysis.
 			if (streamability == 0)
 			{
 				reasons.add((object)"Streaming is disabled for this Saxon Configuration");
-				c = 0;
+				streamable = 0;
 			}
 			else
 			{
-				ContextItemStaticInfoEE d = new ContextItemStaticInfoEE((ItemType)(net.sf.saxon.type.AnyItemType.getInstance()), true, Posture.STRIDING);
-				d.setStrictStreamabilityRules(strict);
-				PostureAndSweep e = Streamability.getStreamability(getBody(), d, reasons);
+				ContextItemStaticInfoEE contextInfo = new ContextItemStaticInfoEE((ItemType)(net.sf.saxon.type.AnyItemType.getInstance()), true, Posture.STRIDING);
+				contextInfo.setStrictStreamabilityRules(strict);
+				PostureAndSweep postureAndSweep = Streamability.getStreamability(getBody(), contextInfo, reasons);
 				// Only the posture Posture.GROUNDED counts as streamable; every other posture leads to
 				// a warning with fallback, or to an error.
-				c = ((e.getPosture() != Posture.GROUNDED) ? 0 : 1);
+				streamable = ((postureAndSweep.getPosture() != Posture.GROUNDED) ? 0 : 1);
 				// This ensures the message carries at least one reason when the analysis gave
 				// none.
-				if (c == 0 && reasons.isEmpty() && e.getPosture().isIncremental())
+				if (streamable == 0 && reasons.isEmpty() && postureAndSweep.getPosture().isIncremental())
 				{
 					reasons.add((object)"The instruction returns nodes from the streamed input document.");
 				}
 			}
-			if (c == 0)
+			if (streamable == 0)
 			{
 				// When Feature.STREAMING_FALLBACK is set, the failure becomes a warning and an unstreamed
 				// instruction is returned; otherwise XTSE3430 is thrown.
-				int a2 = (b.getBooleanProperty(Feature.STREAMING_FALLBACK) ? 1 : 0);
-				if (a2 != 0)
+				int fallback = (config.getBooleanProperty(Feature.STREAMING_FALLBACK) ? 1 : 0);
+				if (fallback != 0)
 				{
 					reasons.add((object)"Falling back to non-streaming implementation");
 				}
 				// With two reasons, the message is the header followed by "\n  *  A" and "\n  *
 				// B", one reason per line.
-				java.lang.StringBuilder f = new java.lang.StringBuilder("The body of the xsl:source-document instruction is not streamable");
-				java.util.Iterator g = reasons.iterator();
+				java.lang.StringBuilder message = new java.lang.StringBuilder("The body of the xsl:source-document instruction is not streamable");
+				java.util.Iterator iterator = reasons.iterator();
 				while (true)
 				{
-					if (!g.hasNext())
+					if (!iterator.hasNext())
 					{
 						break;
 					}
-					string h = (string)(object)g.next();
-					f.append("\n  *  ").append(h);
+					string reason = (string)(object)iterator.next();
+					message.append("\n  *  ").append(reason);
 				}
-				XPathException i = new XPathException(f.toString(), "XTSE3430", getLocation());
+				XPathException err = new XPathException(message.toString(), "XTSE3430", getLocation());
 				// Marked static so the failure is reported as a compile-time error rather than at
 				// run time.
-				i.setIsStaticError(true);
-				if (a2 != 0)
+				err.setIsStaticError(true);
+				if (fallback != 0)
 				{
-					b.getErrorListener().warning(i);
+					config.getErrorListener().warning(err);
 					// The substitute keeps the same href, body and parse options but is a plain
 					// SourceDocument, so it runs without streaming.
 					return new global::net.sf.saxon.expr.instruct.SourceDocument(getHref(), getBody(), parseOptions);
 				}
 				else
 				{
-					throw i;
+					throw err;
 				}
 			}
 			return null;
@@ -137,15 +137,15 @@ namespace com.weldelia.ee.stream
 		{
 			// The body sees the streamed document through a striding context item, while href is
 			// optimized against the caller's context item.
-			ContextItemStaticInfo a = getConfiguration().makeContextItemStaticInfo((ItemType)(net.sf.saxon.pattern.NodeKindTest.DOCUMENT), false);
-			a.setContextPostureStriding();
+			ContextItemStaticInfo bodyContextInfo = getConfiguration().makeContextItemStaticInfo((ItemType)(net.sf.saxon.pattern.NodeKindTest.DOCUMENT), false);
+			bodyContextInfo.setContextPostureStriding();
 			hrefOp.optimize(visitor, contextItemType);
 			// The streaming flag is saved and restored so that it applies to the body only,
 			// leaving the visitor's state unchanged for surrounding expressions.
-			int b = (visitor.isOptimizeForStreaming() ? 1 : 0);
+			int wasOptimizingForStreaming = (visitor.isOptimizeForStreaming() ? 1 : 0);
 			visitor.setOptimizeForStreaming(true);
-			bodyOp.optimize(visitor, a);
-			visitor.setOptimizeForStreaming(b != 0);
+			bodyOp.optimize(visitor, bodyContextInfo);
+			visitor.setOptimizeForStreaming(wasOptimizingForStreaming != 0);
 			return (Expression)this;
 		}
 
@@ -176,16 +176,16 @@ namespace com.weldelia.ee.stream
 		/// to local variables declared within the body of the instruction.</summary>
 		public override int computeDependencies()
 		{
-			int a = 0;
-			a |= getHref().getDependencies();
-			a |= (getBody().getDependencies() & -31);
-			return a;
+			int dependencies = 0;
+			dependencies |= getHref().getDependencies();
+			dependencies |= (getBody().getDependencies() & -31);
+			return dependencies;
 		}
 
 		protected internal override int computeSpecialProperties()
 		{
-			Expression a = getBody();
-			if (a.hasSpecialProperty(4194304))
+			Expression body = getBody();
+			if (body.hasSpecialProperty(4194304))
 			{
 				return 655360;
 			}
@@ -204,23 +204,23 @@ namespace com.weldelia.ee.stream
 		/// </summary>
 		public override Expression copy(RebindingMap rebindings)
 		{
-			StreamInstr a = new StreamInstr(getHref().copy(rebindings), getBody().copy(rebindings), parseOptions);
-			a.setRetainedStaticContext(getRetainedStaticContext());
-			ExpressionTool.copyLocationInfo((Expression)this, (Expression)a);
+			StreamInstr result = new StreamInstr(getHref().copy(rebindings), getBody().copy(rebindings), parseOptions);
+			result.setRetainedStaticContext(getRetainedStaticContext());
+			ExpressionTool.copyLocationInfo((Expression)this, (Expression)result);
 			// A copy is prepared only if this instance already was; a failure at this point is
 			// raised as an assertion error rather than a static error.
 			if (action != null)
 			{
 				try
 				{
-					a.prepareForStreaming(getPackageData());
+					result.prepareForStreaming(getPackageData());
 				}
 				catch (XPathException)
 				{
 					throw new java.lang.AssertionError((object)"Failure while preparing copy of xsl:stream instruction for streaming");
 				}
 			}
-			return (Expression)a;
+			return (Expression)result;
 		}
 
 		/// <summary>
@@ -229,35 +229,35 @@ namespace com.weldelia.ee.stream
 		/// </summary>
 		public override void push(XPathContext context)
 		{
-			PackageData a = getPackageData();
+			PackageData packageData = getPackageData();
 			// With fallback enabled for the package, the inherited push handles everything and
 			// none of the streaming pipeline is built.
-			if (a is StylesheetPackage && ((StylesheetPackage)(object)a).isFallbackToNonStreaming())
+			if (packageData is StylesheetPackage && ((StylesheetPackage)(object)packageData).isFallbackToNonStreaming())
 			{
 				base.push(context);
 				return;
 			}
-			Controller b = context.getController();
-			XPathContextMajor c = context.newContext();
-			c.setCurrentTemplateRule(null);
-			PipelineConfiguration d = b.makePipelineConfiguration();
-			WatchManager e = new WatchManager(d);
-			e.setXPathContext(context);
-			AccumulatorRegistryEE f = (AccumulatorRegistryEE)(object)getRetainedStaticContext().getPackageData().getAccumulatorRegistry();
-			if (f != null && accumulators != null)
+			Controller controller = context.getController();
+			XPathContextMajor majorContext = context.newContext();
+			majorContext.setCurrentTemplateRule(null);
+			PipelineConfiguration pipe = controller.makePipelineConfiguration();
+			WatchManager watchManager = new WatchManager(pipe);
+			watchManager.setXPathContext(context);
+			AccumulatorRegistryEE registry = (AccumulatorRegistryEE)(object)getRetainedStaticContext().getPackageData().getAccumulatorRegistry();
+			if (registry != null && accumulators != null)
 			{
-				AccumulatorRegistryEE.registerSelectedAccumulators(e, accumulators);
+				AccumulatorRegistryEE.registerSelectedAccumulators(watchManager, accumulators);
 			}
 			// Events flow from the optional annotation stripper to ContentDetector, then to
 			// StartTagBuffer, then to WatchManager. The buffer must be registered with the manager
 			// before parsing starts.
-			StartTagBuffer g = new StartTagBuffer(e);
-			e.setStartTagBuffer(g);
-			g.setUnderlyingReceiver((Receiver)e);
-			Receiver h = (Receiver)(object)new ContentDetector(g);
+			StartTagBuffer startTagBuffer = new StartTagBuffer(watchManager);
+			watchManager.setStartTagBuffer(startTagBuffer);
+			startTagBuffer.setUnderlyingReceiver((Receiver)watchManager);
+			Receiver receiver = (Receiver)(object)new ContentDetector(startTagBuffer);
 			if (getPackageData() is StylesheetPackage && ((StylesheetPackage)(object)getPackageData()).isStripsTypeAnnotations())
 			{
-				h = getConfiguration().getAnnotationStripper((Receiver)h);
+				receiver = getConfiguration().getAnnotationStripper((Receiver)receiver);
 			}
 			// Compiled here if not already done at compile time, so the watch receives the action
 			// before parsing begins.
@@ -265,33 +265,33 @@ namespace com.weldelia.ee.stream
 			{
 				prepareForStreaming(getPackageData());
 			}
-			e.addWatch(new StreamWatch(action, e, c), true);
+			watchManager.addWatch(new StreamWatch(action, watchManager, majorContext), true);
 			// href is evaluated in the caller's context, not in the new major context.
-			AtomicValue i = (AtomicValue)(object)getHref().evaluateItem((XPathContext)context);
-			string j = i.getStringValue();
-			bool k = b.getConfiguration().isTiming();
-			if (k)
+			AtomicValue hrefValue = (AtomicValue)(object)getHref().evaluateItem((XPathContext)context);
+			string href = hrefValue.getStringValue();
+			bool timing = controller.getConfiguration().isTiming();
+			if (timing)
 			{
 				try
 				{
 					// The absolute URI is logged when it can be resolved; on URISyntaxException
 					// the raw href is logged instead.
-					b.getConfiguration().getLogger().info("Streaming " + ResolveURI.makeAbsolute(j, getStaticBaseURIString()));
+					controller.getConfiguration().getLogger().info("Streaming " + ResolveURI.makeAbsolute(href, getStaticBaseURIString()));
 				}
 				catch (java.net.URISyntaxException)
 				{
-					b.getConfiguration().getLogger().info("Streaming " + j);
+					controller.getConfiguration().getLogger().info("Streaming " + href);
 				}
 			}
 			try
 			{
-				DocumentFn.sendDoc(j, getStaticBaseURIString(), context, getLocation(), h, parseOptions);
+				DocumentFn.sendDoc(href, getStaticBaseURIString(), context, getLocation(), receiver, parseOptions);
 			}
 			catch (QuitParsingException t)
 			{
-				if (k)
+				if (timing)
 				{
-					b.getConfiguration().getLogger().info("Streaming " + j + " : early exit ");
+					controller.getConfiguration().getLogger().info("Streaming " + href + " : early exit ");
 				}
 				// Rethrown so that callers, including the PushToPull producer, can tell an early
 				// exit from a normal end.

@@ -61,11 +61,11 @@ namespace com.weldelia.ee.stream.adjunct
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static void checkStreamability(global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource, global::net.sf.saxon.Configuration config)
 		{
-			string @string = (string)config.getConfigurationProperty(global::net.sf.saxon.lib.Feature.STREAMABILITY);
+			string streamabilityLevel = (string)config.getConfigurationProperty(global::net.sf.saxon.lib.Feature.STREAMABILITY);
 			// The value 1 means streamable so far. Each failing check sets it to 0.
 			int streamable = 1;
 			global::java.util.ArrayList arrayList = new global::java.util.ArrayList();
-			if (@string.Equals("off"))
+			if (streamabilityLevel.Equals("off"))
 			{
 				arrayList.@add("Streaming is disabled at the Saxon Configuration level");
 				streamable = 0;
