@@ -25,7 +25,7 @@ public class ContentDetector : ProxyReceiver {
     [LineNumberTable(new byte[] { 159, 163, 233, 61, 199 })]
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ContentDetector(StartTagBuffer nextReceiver) : 
-            base((Receiver) nextReceiver) {
+            base(nextReceiver) {
         this.pending = false;
     }
     

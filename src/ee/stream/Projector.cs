@@ -128,7 +128,7 @@ namespace com.weldelia.ee.stream {
             }
             // This is pushed last because namespace and attribute events for this element arrive
             // after startElement and peek this entry to see whether it was kept.
-            isCopiedStack.push(wanted != 0 ? ((System.Object)java.lang.Boolean.valueOf(true)) : ((System.Object)java.lang.Boolean.valueOf(false)));
+            isCopiedStack.push(wanted != 0 ? java.lang.Boolean.valueOf(true) : java.lang.Boolean.valueOf(false));
         }
 
         public override void attribute(net.sf.saxon.om.NodeName nameCode, net.sf.saxon.type.SimpleType typeCode, java.lang.CharSequence value, net.sf.saxon.expr.parser.Location locationId, int properties) {
@@ -179,7 +179,7 @@ namespace com.weldelia.ee.stream {
                     // The binding array doubles when full, so there is no fixed limit on held-back
                     // namespaces.
                     if (this.nsStack.Length <= this.nsStackTop) {
-                        this.nsStack = (net.sf.saxon.om.NamespaceBinding[])java.util.Arrays.copyOf(this.nsStack, this.nsStack.Length * 2);
+                        this.nsStack = java.util.Arrays.copyOf(this.nsStack, this.nsStack.Length * 2);
                     }
 
                     this.nsStack[this.nsStackTop++] = ns;

@@ -96,10 +96,10 @@ namespace com.weldelia.ee.stream
 				// The queue writer is set as receiver on a new minor context rather than on
 				// owner.context itself.
 				XPathContextMinor c = owner.context.newMinorContext();
-				((XPathContext)c).setReceiver((Receiver)b);
+				c.setReceiver(b);
 				try
 				{
-					owner.expression.push((XPathContext)c);
+					owner.expression.push(c);
 					// The stopper is written only after a normal return. After an XPathException,
 					// the consumer's last entry is the exception outcome instead.
 					b.write(owner.stopper);
@@ -162,7 +162,7 @@ namespace com.weldelia.ee.stream
 				{
 					// put waits while 50 entries are queued; an interrupt during that wait also
 					// ends production.
-					owner.queue.put((object)new Outcome((object)a));
+					owner.queue.put(new Outcome(a));
 				}
 				catch (java.lang.InterruptedException)
 				{
@@ -178,8 +178,8 @@ namespace com.weldelia.ee.stream
 			{
 				try
 				{
-					((java.util.Collection)owner.queue).clear();
-					owner.queue.put((object)new Outcome((java.lang.Exception)a));
+					owner.queue.clear();
+					owner.queue.put(new Outcome(a));
 				}
 				catch (java.lang.InterruptedException)
 				{
@@ -213,11 +213,11 @@ namespace com.weldelia.ee.stream
 				{
 					// take blocks until the producer supplies an item, the stopper or an exception
 					// outcome.
-					com.weldelia.ee.trans.Outcome a = (com.weldelia.ee.trans.Outcome)(object)owner.queue.take();
+					com.weldelia.ee.trans.Outcome a = (com.weldelia.ee.trans.Outcome)owner.queue.take();
 					if (a.isSuccess())
 					{
 						Item b = (Item)a.getResult();
-						if ((object)b == (object)owner.stopper)
+						if (b == owner.stopper)
 						{
 							allDone = true;
 							return null;
@@ -253,17 +253,17 @@ namespace com.weldelia.ee.stream
 			/// <seealso cref="net.sf.saxon.om.SequenceIterator.PROPERTIES_UNKNOWN"/>
 			public virtual int getProperties()
 			{
-				return SequenceIterator.exl((net.sf.saxon.om.SequenceIterator)this);
+				return SequenceIterator.exl(this);
 			}
 
 			public virtual void forEachOrFail(ItemConsumer a)
 			{
-				net.sf.saxon.om.SequenceIterator.exj((net.sf.saxon.om.SequenceIterator)this, a);
+				net.sf.saxon.om.SequenceIterator.exj(this, a);
 			}
 
 			public virtual GroundedValue materialize()
 			{
-				return net.sf.saxon.om.SequenceIterator.exi((net.sf.saxon.om.SequenceIterator)this);
+				return net.sf.saxon.om.SequenceIterator.exi(this);
 			}
 
 			internal QueueConsumer(PushToPull a, java.lang.Thread b)

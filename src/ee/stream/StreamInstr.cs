@@ -52,12 +52,12 @@ namespace com.weldelia.ee.stream
 			// At level zero, the body is reported unstreamable without any analysis.
 			if (streamability == 0)
 			{
-				reasons.add((object)"Streaming is disabled for this Saxon Configuration");
+				reasons.add("Streaming is disabled for this Saxon Configuration");
 				streamable = 0;
 			}
 			else
 			{
-				ContextItemStaticInfoEE contextInfo = new ContextItemStaticInfoEE((ItemType)(net.sf.saxon.type.AnyItemType.getInstance()), true, Posture.STRIDING);
+				ContextItemStaticInfoEE contextInfo = new ContextItemStaticInfoEE(net.sf.saxon.type.AnyItemType.getInstance(), true, Posture.STRIDING);
 				contextInfo.setStrictStreamabilityRules(strict);
 				PostureAndSweep postureAndSweep = Streamability.getStreamability(getBody(), contextInfo, reasons);
 				// Only the posture Posture.GROUNDED counts as streamable; every other posture leads to
@@ -67,7 +67,7 @@ namespace com.weldelia.ee.stream
 				// none.
 				if (streamable == 0 && reasons.isEmpty() && postureAndSweep.getPosture().isIncremental())
 				{
-					reasons.add((object)"The instruction returns nodes from the streamed input document.");
+					reasons.add("The instruction returns nodes from the streamed input document.");
 				}
 			}
 			if (streamable == 0)
@@ -77,7 +77,7 @@ namespace com.weldelia.ee.stream
 				int fallback = (config.getBooleanProperty(Feature.STREAMING_FALLBACK) ? 1 : 0);
 				if (fallback != 0)
 				{
-					reasons.add((object)"Falling back to non-streaming implementation");
+					reasons.add("Falling back to non-streaming implementation");
 				}
 				// With two reasons, the message is the header followed by "\n  *  A" and "\n  *
 				// B", one reason per line.
@@ -89,7 +89,7 @@ namespace com.weldelia.ee.stream
 					{
 						break;
 					}
-					string reason = (string)(object)iterator.next();
+					string reason = (string)iterator.next();
 					message.append("\n  *  ").append(reason);
 				}
 				XPathException err = new XPathException(message.toString(), "XTSE3430", getLocation());
@@ -130,14 +130,14 @@ namespace com.weldelia.ee.stream
 			// The body is inverted only when the check returned null, so action is set only for an
 			// instruction that will stream.
 			action = Inversion.invertExpression(getBody(), false);
-			return (Expression)this;
+			return this;
 		}
 
 		public override Expression optimize(ExpressionVisitor visitor, ContextItemStaticInfo contextItemType)
 		{
 			// The body sees the streamed document through a striding context item, while href is
 			// optimized against the caller's context item.
-			ContextItemStaticInfo bodyContextInfo = getConfiguration().makeContextItemStaticInfo((ItemType)(net.sf.saxon.pattern.NodeKindTest.DOCUMENT), false);
+			ContextItemStaticInfo bodyContextInfo = getConfiguration().makeContextItemStaticInfo(net.sf.saxon.pattern.NodeKindTest.DOCUMENT, false);
 			bodyContextInfo.setContextPostureStriding();
 			hrefOp.optimize(visitor, contextItemType);
 			// The streaming flag is saved and restored so that it applies to the body only,
@@ -146,7 +146,7 @@ namespace com.weldelia.ee.stream
 			visitor.setOptimizeForStreaming(true);
 			bodyOp.optimize(visitor, bodyContextInfo);
 			visitor.setOptimizeForStreaming(wasOptimizingForStreaming != 0);
-			return (Expression)this;
+			return this;
 		}
 
 		/// <summary>
@@ -206,7 +206,7 @@ namespace com.weldelia.ee.stream
 		{
 			StreamInstr result = new StreamInstr(getHref().copy(rebindings), getBody().copy(rebindings), parseOptions);
 			result.setRetainedStaticContext(getRetainedStaticContext());
-			ExpressionTool.copyLocationInfo((Expression)this, (Expression)result);
+			ExpressionTool.copyLocationInfo(this, result);
 			// A copy is prepared only if this instance already was; a failure at this point is
 			// raised as an assertion error rather than a static error.
 			if (action != null)
@@ -220,7 +220,7 @@ namespace com.weldelia.ee.stream
 					throw new java.lang.AssertionError((object)"Failure while preparing copy of xsl:stream instruction for streaming");
 				}
 			}
-			return (Expression)result;
+			return result;
 		}
 
 		/// <summary>
@@ -253,11 +253,11 @@ namespace com.weldelia.ee.stream
 			// before parsing starts.
 			StartTagBuffer startTagBuffer = new StartTagBuffer(watchManager);
 			watchManager.setStartTagBuffer(startTagBuffer);
-			startTagBuffer.setUnderlyingReceiver((Receiver)watchManager);
+			startTagBuffer.setUnderlyingReceiver(watchManager);
 			Receiver receiver = (Receiver)(object)new ContentDetector(startTagBuffer);
 			if (getPackageData() is StylesheetPackage && ((StylesheetPackage)(object)getPackageData()).isStripsTypeAnnotations())
 			{
-				receiver = getConfiguration().getAnnotationStripper((Receiver)receiver);
+				receiver = getConfiguration().getAnnotationStripper(receiver);
 			}
 			// Compiled here if not already done at compile time, so the watch receives the action
 			// before parsing begins.
@@ -267,7 +267,7 @@ namespace com.weldelia.ee.stream
 			}
 			watchManager.addWatch(new StreamWatch(action, watchManager, majorContext), true);
 			// href is evaluated in the caller's context, not in the new major context.
-			AtomicValue hrefValue = (AtomicValue)(object)getHref().evaluateItem((XPathContext)context);
+			AtomicValue hrefValue = (AtomicValue)(object)getHref().evaluateItem(context);
 			string href = hrefValue.getStringValue();
 			bool timing = controller.getConfiguration().isTiming();
 			if (timing)
@@ -305,7 +305,7 @@ namespace com.weldelia.ee.stream
 		{
 			// Each call starts a new producer thread, which runs push and parses the document
 			// again.
-			return new PushToPull((PushToPull.Pusher)this, (XPathContext)context).getIterator();
+			return new PushToPull(this, context).getIterator();
 		}
 
 		/// <summary>To be overridden where necessary in subclasses, this is called when the containing package

@@ -92,7 +92,7 @@ namespace com.weldelia.ee.stream
 			action.computeActualParams(this.actualParams);
 			action.computeTunnelParams(this.tunnelParams);
 			Trigger trigger = new Trigger(this.selectPattern, action, context);
-			((PatternWatch)trigger).setAnchorNode((FleetingParentNode)watchManager.getDocumentNode());
+			trigger.setAnchorNode(watchManager.getDocumentNode());
 			trigger.setPipelineConfiguration(pipelineConfiguration);
 			watchManager.addWatch(trigger, true);
 			// This connects buffer to watch manager, closing the chain before any document is

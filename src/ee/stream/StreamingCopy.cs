@@ -225,7 +225,7 @@ namespace com.weldelia.ee.stream{
             pipe.setHostLanguage(getContainer().getHostLanguage());
             SequenceExchanger.EvaluationThread evaluationThread = new SequenceExchanger.EvaluationThread(this, pipe, context, conduit);
             SequenceExchanger.Consumer iter = new SequenceExchanger.Consumer(conduit, evaluationThread);
-            java.lang.Thread thread = new java.lang.Thread((java.lang.Runnable) evaluationThread);
+            java.lang.Thread thread = new java.lang.Thread(evaluationThread);
             // The thread starts before the iterator is returned; the consumer may block until the
             // producer writes to the conduit.
             thread.start();

@@ -30,14 +30,14 @@ namespace com.weldelia.ee.stream.adjunct {
                     function.getArgumentType(i).getPrimaryType()));
             }
 
-            PostureAndSweep pas = Streamability.generalStreamabilityRules(call, operanda, contextInfo, (java.util.List)reasons);
+            PostureAndSweep pas = Streamability.generalStreamabilityRules(call, operanda, contextInfo, reasons);
             // A call that moves over the input, or has a roaming posture, is free-ranging.
             if (pas.getSweep() != Sweep.MOTIONLESS) {
-                ((java.util.List) reasons).add("The sweep of the function is not motionless");
+                reasons.add("The sweep of the function is not motionless");
                 return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
             if (pas.getPosture() == Posture.ROAMING) {
-                ((java.util.List) reasons).add("The posture of the function is roaming");
+                reasons.add("The posture of the function is roaming");
                 return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
             if (pas.getPosture() == Posture.GROUNDED) {

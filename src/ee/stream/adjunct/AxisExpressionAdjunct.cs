@@ -47,7 +47,7 @@ namespace com.weldelia.ee.stream.adjunct {
         private static void addFreeRangingMessage(Expression expr, int axis, Posture posture, java.util.List reasons) {
             // When reasons is null, nothing is recorded.
             if (reasons != null) {
-                ((java.util.List)reasons).add("Cannot use the " + AxisInfo.axisName[axis] +
+                reasons.add("Cannot use the " + AxisInfo.axisName[axis] +
                     " axis when context posture is " + posture + " (line " + expr.getLocation().getLineNumber() + ")");
             }
         }
@@ -57,7 +57,7 @@ namespace com.weldelia.ee.stream.adjunct {
             if(grouping) {
                 output = new FilteringFeed(output, context, new FilterAnonImpl());
             }
-            return new Trigger(p, (Feed)output, context);
+            return new Trigger(p, output, context);
         }
 
         private static int groupingFilterMatches(Item item, int current) {

@@ -55,7 +55,7 @@ namespace com.weldelia.ee.stream.adjunct
 			})]
 			public override void close()
 			{
-				this.getResult().processItem((Item) Int64Value.makeIntegerValue(this.count));
+				this.getResult().processItem(Int64Value.makeIntegerValue(this.count));
 				this.count = 0L;
 				base.close();
 			}

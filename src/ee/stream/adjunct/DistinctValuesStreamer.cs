@@ -24,12 +24,12 @@ namespace com.weldelia.ee.stream.adjunct{
       else {
         a = this;
       }
-      return (com.weldelia.ee.stream.feed.FeedMaker)a;
+      return a;
     }
     
     [LineNumberTable(new byte[] {164, 110, 104})]
     public  virtual com.weldelia.ee.stream.feed.Feed makeItemFeed(com.weldelia.ee.stream.watch.WatchManager watchManager, com.weldelia.ee.stream.feed.Feed @out, net.sf.saxon.expr.XPathContext context) {
-      return (com.weldelia.ee.stream.feed.Feed)(new DistinctValuesStreamer.DistinctValuesFeed(getExpression(), @out, context));
+      return new DistinctValuesStreamer.DistinctValuesFeed(getExpression(), @out, context);
     }
     
     [InnerClass(null, Modifiers.Private | Modifiers.Static)]

@@ -138,7 +138,7 @@ namespace com.weldelia.ee.stream.adjunct {
 		[LineNumberTable(132)]
 		public override FeedMaker getFeedMaker(int arg) {
 			FeedMaker winner = arg == 0 ? this : base.getFeedMaker(arg);
-			return (FeedMaker) winner;
+			return winner;
 		}
 				
 		internal class AncestorArrangingFeed : ItemFeed {

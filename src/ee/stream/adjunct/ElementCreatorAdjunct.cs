@@ -24,7 +24,7 @@ namespace com.weldelia.ee.stream.adjunct {
 		public override FeedMaker getFeedMaker(int arg) 
 		{
 			ElementCreator creator = (ElementCreator) getExpression();
-			return Streamability.getConsumingOperand(creator).getChildExpression() == creator.getContentExpression() ? (FeedMaker) this : getDefaultFeedMaker(arg);
+			return Streamability.getConsumingOperand(creator).getChildExpression() == creator.getContentExpression() ? this : getDefaultFeedMaker(arg);
 		}
 
 		public virtual Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context) 

@@ -103,7 +103,7 @@ public class FilterExpressionAdjunct : FilteringAdjunct
 		filter = filterExpression.getFilter();
 		// The filter is checked against ContextItemStaticInfoEE.DEFAULT, and no reasons are collected.
 		// Any failed check below returns null, which means no streaming pattern is offered.
-		PostureAndSweep filterStreamability = Streamability.getStreamability(filter, ContextItemStaticInfoEE.DEFAULT, (List)null);
+		PostureAndSweep filterStreamability = Streamability.getStreamability(filter, ContextItemStaticInfoEE.DEFAULT, null);
 		if (filterStreamability.getSweep() != Sweep.MOTIONLESS)
 		{
 			return null;

@@ -37,7 +37,7 @@ public partial class FilterFunctionCallAdjunct : TransmissionAdjunct
 			operand.setUsage(Operand.typeDeterminedUsage(primaryType));
 			argIndex++;
 		}
-		List operands = Arrays.asList((object[])argOperands);
+		List operands = Arrays.asList(argOperands);
 		return Streamability.generalStreamabilityRules(userFunctionCall, operands, contextInfo, reasonList);
 	}
 	

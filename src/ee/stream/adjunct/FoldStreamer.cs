@@ -26,7 +26,7 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			// Only channel 0, the sequence being folded, is fed through this adjunct. All other
 			// argument channels use the default feed maker.
-			return channelNumber == 0 ? this : (FeedMaker) getDefaultFeedMaker(channelNumber);
+			return channelNumber == 0 ? this : getDefaultFeedMaker(channelNumber);
 		}
 
 

@@ -80,7 +80,7 @@ namespace com.weldelia.ee.stream.adjunct {
                     return;
                 // A false result is written right away, then the stream is ended so no more input
                 // is read. matchesSoFar is now false, so close writes nothing more.
-                this.getResult().processItem((Item) BooleanValue.FALSE);
+                this.getResult().processItem(BooleanValue.FALSE);
                 this.getResult().close();
                 this.getTerminator().terminate();
             }
@@ -96,7 +96,7 @@ namespace com.weldelia.ee.stream.adjunct {
                 // result is true.
                 if (this.count == 0 && !Cardinality.allowsZero(this.cardinality))
                     this.matchesSoFar = false;
-                this.getResult().processItem((Item) BooleanValue.@get(this.matchesSoFar));
+                this.getResult().processItem(BooleanValue.@get(this.matchesSoFar));
                 this.getResult().close();
             }
         }

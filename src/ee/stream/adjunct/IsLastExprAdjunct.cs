@@ -27,7 +27,7 @@ namespace com.weldelia.ee.stream.adjunct {
                 // reasons may be null when the caller only wants the verdict and not the
                 // explanation.
                 if (reasons != null)
-                    reasons.add((object)"Call to last() is not streamable when processing streamed nodes");
+                    reasons.add("Call to last() is not streamable when processing streamed nodes");
                 return PostureAndSweep.ROAMING_AND_FREE_RANGING;
             }
             return PostureAndSweep.GROUNDED_AND_MOTIONLESS;

@@ -29,7 +29,7 @@ namespace com.weldelia.ee.stream.adjunct {
             if (streamability.getPosture() != Posture.ROAMING && streamability.getSweep() != Sweep.FREE_RANGING && itemChecker.getRequiredType() is DocumentNodeTest)
             {
                 // Unlike IsLastExprAdjunct, reasons is used here without a null check.
-                reasons.add((object)("The node-test " + (object) itemChecker.getRequiredType() + " requires look-ahead"));
+                reasons.add("The node-test " + itemChecker.getRequiredType() + " requires look-ahead");
                 PostureAndSweep.bzl();
                 return new PostureAndSweep(Posture.ROAMING, Sweep.FREE_RANGING);
             }

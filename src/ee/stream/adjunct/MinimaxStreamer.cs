@@ -204,7 +204,7 @@ namespace com.weldelia.ee.stream.adjunct
 						// xs:decimal inputs give an xs:decimal result. The step is skipped when
 						// that type is the abstract numeric type, because the double/float
 						// promotion above has already fixed the result type.
-						if ((object)this.lowestCommonSuperType != net.sf.saxon.type.NumericType.getInstance())
+						if (this.lowestCommonSuperType != net.sf.saxon.type.NumericType.getInstance())
 						{
 							this.min = net.sf.saxon.type.Converter.convert(this.min, this.lowestCommonSuperType, conversionRules);
 						}

@@ -42,7 +42,7 @@ namespace com.weldelia.ee.stream.adjunct
 			return arg switch
 			{
 				0 => this, 
-				_ => (FeedMaker) this.getDefaultFeedMaker(arg)
+				_ => this.getDefaultFeedMaker(arg)
 			};
 		}
 

@@ -91,7 +91,7 @@ public class ResultDocumentAdjunct : ParentConstructorAdjunct
         })]
         protected internal override void processRight(XPathContext context)
         {
-            Receiver receiver = ((ComplexNodeEventFeed)this).getReceiver();
+            Receiver receiver = this.getReceiver();
             try
             {
                 // endDocument must come before close; if it fails, the error carries this context

@@ -296,7 +296,7 @@ namespace com.weldelia.ee.stream.adjunct
 				// Local variable 0 is set to the current node before the inner watch is created or
 				// anchored to it.
 				XPathContextMajor xpathContextMajor = this.localContext;
-				((XPathContext)xpathContextMajor).setLocalVariable(0, node);
+				xpathContextMajor.setLocalVariable(0, node);
 				this.start();
 				this.innerWatch.setAnchorNode(node);
 				// The inner watch is registered for each selected parent node and removed at
@@ -321,7 +321,7 @@ namespace com.weldelia.ee.stream.adjunct
 					// The item is passed to the inner watch's action, which assumes the inner
 					// watch is a Trigger.
 					XPathContextMajor xpathContextMajor = this.localContext;
-					((XPathContext)xpathContextMajor).setLocalVariable(0, item);
+					xpathContextMajor.setLocalVariable(0, item);
 					this.start();
 					((Trigger)this.innerWatch).getAction().processItem(item);
 				}

@@ -35,7 +35,7 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			// Only mode 0 gets the SimpleNodeConstructorFeed below; every other mode falls back to
 			// the default feed maker.
-			return (mode != 0) ? ((FeedMaker)getDefaultFeedMaker(mode)) : this;
+			return (mode != 0) ? getDefaultFeedMaker(mode) : this;
 		}
 
 		[LineNumberTable(20)]

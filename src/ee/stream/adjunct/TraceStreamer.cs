@@ -79,7 +79,7 @@ namespace com.weldelia.ee.stream.adjunct
 			})]
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public TraceFeed(SystemFunctionCall systemFunctionCall, Feed parent, XPathContext context)
-				: base((Expression)systemFunctionCall, parent, context)
+				: base(systemFunctionCall, parent, context)
 			{
 				// The static counter is post-incremented, so each new feed takes the current value
 				// and advances it for the next feed.
@@ -148,7 +148,7 @@ namespace com.weldelia.ee.stream.adjunct
 				}
 				// Each push must be matched by a pop in endSelectedParentNode. An end event with
 				// nothing open makes Stack.pop throw.
-				stack.push((object)node);
+				stack.push(node);
 				return getResult().startSelectedParentNode(node, location);
 			}
 

@@ -134,7 +134,7 @@ namespace com.weldelia.ee.stream.adjunct
 			[LineNumberTable(new byte[] { 35, 107, 127, 6, 108, 98, 104}), Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
 			public override void  close()
 			{
-				((SequenceWriter) collector).close();
+				collector.close();
 				if (done)
 				{
 					return;

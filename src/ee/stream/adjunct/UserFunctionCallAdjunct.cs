@@ -34,7 +34,7 @@ public class UserFunctionCallAdjunct : StreamingAdjunct, FeedMaker {
         throw new java.lang.AssertionError();
       } else if (declaredStreamability == FunctionStreamability.ASCENT) {
         args[0].setUsage(OperandUsage.INSPECTION);
-        PostureAndSweep raw = Streamability.generalStreamabilityRules(expression, java.util.Arrays.asList((object[])args), contextInfo, messages);
+        PostureAndSweep raw = Streamability.generalStreamabilityRules(expression, java.util.Arrays.asList(args), contextInfo, messages);
         // An ascent function may only look upward: any roaming posture or non-motionless sweep in
         // the call makes it free-ranging; otherwise the result is grounded or climbing, always
         // motionless.
@@ -46,10 +46,10 @@ public class UserFunctionCallAdjunct : StreamingAdjunct, FeedMaker {
         return new PostureAndSweep(Posture.CLIMBING, Sweep.MOTIONLESS);
       } else if (declaredStreamability == FunctionStreamability.FILTER) {
         args[0].setUsage(OperandUsage.TRANSMISSION);
-        return Streamability.generalStreamabilityRules(expression, java.util.Arrays.asList((object[])args), contextInfo, messages);
+        return Streamability.generalStreamabilityRules(expression, java.util.Arrays.asList(args), contextInfo, messages);
       } else if (declaredStreamability == FunctionStreamability.INSPECTION) {
         args[0].setUsage(OperandUsage.INSPECTION);
-        return Streamability.generalStreamabilityRules(expression, java.util.Arrays.asList((object[])args), contextInfo, messages);
+        return Streamability.generalStreamabilityRules(expression, java.util.Arrays.asList(args), contextInfo, messages);
       } else if (declaredStreamability == FunctionStreamability.SHALLOW_DESCENT) {
         throw new java.lang.AssertionError();
       } else {

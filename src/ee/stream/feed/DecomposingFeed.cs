@@ -63,7 +63,7 @@ namespace com.weldelia.ee.stream.feed
 				}
 				// Namespaces declared on this element only, sent after the attributes and before
 				// any child content.
-				foreach (global::net.sf.saxon.om.NamespaceBinding binding in element.getDeclaredNamespaces((global::net.sf.saxon.om.NamespaceBinding[])null))
+				foreach (global::net.sf.saxon.om.NamespaceBinding binding in element.getDeclaredNamespaces(null))
 				{
 					receiver.@namespace(binding, 0);
 				}

@@ -207,7 +207,7 @@ namespace com.weldelia.ee.stream.feed {
 
                         if (value is UntypedAtomicValue) {
                             this.untypedValues.add((UntypedAtomicValue) value);
-                            untypedSet.add(((StringValue) (UntypedAtomicValue) value).getXPathComparable(ordered != 0,
+                            untypedSet.add(((UntypedAtomicValue)value).getXPathComparable(ordered != 0,
                                 this.collator, this.implicitTimezone));
                             if (typedSet != null) {
                                 AtomicValue convertedValue = Converter.convert(value, type1, rules);

@@ -77,7 +77,7 @@ namespace com.weldelia.ee.stream.feed {
                 this.checkItemType(node);
                 return this.getResult().startSelectedParentNode(node, locationId);
             } else {
-                return (Receiver) null;
+                return null;
             }
         }
 

@@ -22,7 +22,7 @@ namespace com.weldelia.ee.stream.feed{
     {
         internal net.sf.saxon.trans.Mode mode;
 
-        public ShallowCopyEventFeed(net.sf.saxon.trans.Mode mode, Feed parentExpressionFeed, net.sf.saxon.expr.XPathContext context) : base((Expression) null, (Feed) parentExpressionFeed, context)
+        public ShallowCopyEventFeed(net.sf.saxon.trans.Mode mode, Feed parentExpressionFeed, net.sf.saxon.expr.XPathContext context) : base(null, parentExpressionFeed, context)
         {
             this.mode = mode;
         }
@@ -36,7 +36,7 @@ namespace com.weldelia.ee.stream.feed{
             int kind = contextNode.getNodeKind();
             // Anything that is not a document node is treated as an element here; the cast above
             // fails if the context item is not a node.
-            if (kind == (short)net.sf.saxon.type.Type.DOCUMENT)
+            if (kind == net.sf.saxon.type.Type.DOCUMENT)
             {
                 receiver.startDocument(0);
             }
@@ -76,7 +76,7 @@ namespace com.weldelia.ee.stream.feed{
             Receiver receiver = this.getResult().getReceiver();
             NodeInfo contextNode = (NodeInfo)context.getContextItem();
             int kind = contextNode.getNodeKind();
-            if (kind == (short)net.sf.saxon.type.Type.DOCUMENT)
+            if (kind == net.sf.saxon.type.Type.DOCUMENT)
             {
                 receiver.endDocument();
             }

@@ -14,7 +14,7 @@ namespace com.weldelia.ee.stream.feed{
     /// </summary>
     public class SimpleContentFeed : AbsorptionFeed
     {
-        public SimpleContentFeed(Feed result) : base(result, (net.sf.saxon.expr.XPathContext) null)
+        public SimpleContentFeed(Feed result) : base(result, null)
         {
         }
     
@@ -27,9 +27,9 @@ namespace com.weldelia.ee.stream.feed{
         {
             // Kind 3 is a text node; one with a zero-length string value yields an empty sequence
             // rather than an empty string.
-            if (item is NodeInfo && ((NodeInfo) item).getNodeKind() == (short) 3)
+            if (item is NodeInfo && ((NodeInfo) item).getNodeKind() == 3)
             {
-                if(item.getStringValueCS().length() == (int)0)
+                if(item.getStringValueCS().length() == 0)
                 {
                     return EmptySequence.getInstance();
                 }

@@ -173,7 +173,7 @@ namespace com.weldelia.ee.stream.feed
 		internal net.sf.saxon.expr.Component.M targetMode;
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ApplyTemplatesFeed(ApplyTemplates expr, Feed result, XPathContext context) : base((Expression) expr, result, context)
+		public ApplyTemplatesFeed(ApplyTemplates expr, Feed result, XPathContext context) : base(expr, result, context)
 		{
 			// One minor context with a manual iterator serves every item, so position() counts up
 			// across all items passed to this feed.
@@ -412,7 +412,7 @@ namespace com.weldelia.ee.stream.feed
 				if (Streamability.getSweep(arg) == Sweep.CONSUMING)
 				{
 					// raw args
-					args[n++] = (item == null ? (net.sf.saxon.om.Sequence) net.sf.saxon.value.EmptySequence.getInstance() : item);
+					args[n++] = (item == null ? net.sf.saxon.value.EmptySequence.getInstance() : item);
 				}
 				else
 				{

@@ -84,7 +84,7 @@ namespace com.weldelia.ee.stream.om
 		public net.sf.saxon.om.NodeInfo next()
 		{
 			// Once ckr is null, every later call returns null.
-			if ((object)ckr == null)
+			if (ckr == null)
 			{
 				return null;
 			}

@@ -49,7 +49,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
         }
 
     public virtual NamespaceBinding[] getDeclaredNamespaces(NamespaceBinding[] buffer) {
-            return (NamespaceBinding[]) null;
+            return null;
         }
         
         /**
@@ -107,7 +107,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     }
 
     public NodeInfo getParent() {
-        return (NodeInfo) parent;
+        return parent;
     }
 
     [LineNumberTable(372)]
@@ -181,7 +181,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     {
         // Each branch assumes the other node is in the same streamed document and still on the
         // current ancestor path or attached to it.
-        if (equals((object) other))
+        if (equals(other))
             return 0;
         switch (getNodeKind())
         {
@@ -193,15 +193,15 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
                 // comes before its own attributes.
                 if (other.getNodeKind() == Type.ATTRIBUTE || other.getNodeKind() == Type.NAMESPACE)
                 {
-                    if (equals((object) other.getParent()))
+                    if (equals(other.getParent()))
                         return -1;
                     return compareOrder(other.getParent());
                 }
                 // With only the current path retained, two elements can be ordered only when one
                 // is an ancestor of the other. Any other pair is treated as an illegal state.
-                if (Navigator.isAncestorOrSelf((NodeInfo) this, other))
+                if (Navigator.isAncestorOrSelf(this, other))
                     return -1;
-                if (Navigator.isAncestorOrSelf(other, (NodeInfo) this))
+                if (Navigator.isAncestorOrSelf(other, this))
                     return 1;
                 throw new IllegalStateException();
             case Type.TEXT:
@@ -295,7 +295,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     }
 
     public virtual Location saveLocation() {
-        return (Location) this;
+        return this;
     }
         
         /**
@@ -346,7 +346,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     {
         // The axis byte is sign-extended through sbyte. Axis numbers used here are small, so the
         // value does not change.
-        int axis = (int) (sbyte) axisNumber;
+        int axis = (sbyte)axisNumber;
         if (AxisInfo.isAlwaysEmpty(axis, getNodeKind()))
             return EmptyIterator.OfNodes.THE_INSTANCE;
         switch (axis)
@@ -358,18 +358,18 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
                 // just itself.
                 if (getNodeKind() == 9)
                     return EmptyIterator.OfNodes.THE_INSTANCE;
-                return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration((NodeInfo) this, false), nodeTest);
+                return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration(this, false), nodeTest);
             case 1:
                 if (getNodeKind() == 9)
-                    return Navigator.filteredSingleton((NodeInfo) this, nodeTest);
-                return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration((NodeInfo) this, true), nodeTest);
+                    return Navigator.filteredSingleton(this, nodeTest);
+                return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration(this, true), nodeTest);
             case 2:
             case 8:
                 return EmptyIterator.OfNodes.THE_INSTANCE;
             case 9:
                 return Navigator.filteredSingleton(getParent(), nodeTest);
             case 12:
-                return Navigator.filteredSingleton((NodeInfo) this, nodeTest);
+                return Navigator.filteredSingleton(this, nodeTest);
             default:
                 XPathException exception = new XPathException("Navigation using " + AxisInfo.axisName[axis] + " axis is not supported from a streamed input node", "SXST0061");
                 throw new UnsupportedOperationException(exception);
@@ -377,11 +377,11 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     }
 
     public virtual string getAttributeValue(string uri, string local) {
-        return (string) null;
+        return null;
     }
 
     public virtual NodeInfo getRoot() {
-        return (NodeInfo) root;
+        return root;
     }
         
         /**
@@ -448,22 +448,22 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Iterable asIterable() {
-        return GroundedValue.evh((GroundedValue) this);
+        return GroundedValue.evh(this);
     }
 
     [HideFromJava]
     public virtual GroundedValue materialize() {
-        return GroundedValue.evj((Sequence) this);
+        return GroundedValue.evj(this);
     }
 
     [HideFromJava]
     public virtual Sequence makeRepeatable() {
-        return Sequence.exh((Sequence) this);
+        return Sequence.exh(this);
     }
 
     [HideFromJava]
     public virtual Iterator iterator() {
-        return Item.evw((Item) this);
+        return Item.evw(this);
     }
 
     [HideFromJava]
@@ -478,62 +478,62 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Item itemAt(int i) {
-        return Item.evx((Item) this, i);
+        return Item.evx(this, i);
     }
 
     [HideFromJava]
     public virtual GroundedValue subsequence(int start, int length) {
-        return Item.evy((Item) this, start, length);
+        return Item.evy(this, start, length);
     }
 
     [HideFromJava]
     public virtual int getLength() {
-        return Item.evz((Item) this);
+        return Item.evz(this);
     }
 
     [HideFromJava]
     public virtual bool effectiveBooleanValue() {
-        return GroundedValue.evg((GroundedValue) this);
+        return GroundedValue.evg(this);
     }
 
     [HideFromJava]
     public virtual GroundedValue reduce() {
-        return Item.evt((Item) this);
+        return Item.evt(this);
     }
 
     [HideFromJava]
     public virtual string toShortString() {
-        return NodeInfo.exc((NodeInfo) this);
+        return NodeInfo.exc(this);
     }
 
     [HideFromJava]
     public virtual Genre getGenre() {
-        return NodeInfo.exd((NodeInfo) this);
+        return NodeInfo.exd(this);
     }
 
     [HideFromJava]
     public virtual string getPublicId() {
-        return NodeInfo.ewv((NodeInfo) this);
+        return NodeInfo.ewv(this);
     }
 
     [HideFromJava]
     public virtual int getLineNumber() {
-        return NodeInfo.eww((NodeInfo) this);
+        return NodeInfo.eww(this);
     }
 
     [HideFromJava]
     public virtual int getColumnNumber() {
-        return NodeInfo.ewx((NodeInfo) this);
+        return NodeInfo.ewx(this);
     }
 
     [HideFromJava]
     public virtual bool isSameNodeInfo(NodeInfo other) {
-        return NodeInfo.ewu((NodeInfo) this, other);
+        return NodeInfo.ewu(this, other);
     }
 
     [HideFromJava]
     public virtual AxisIterator iterateAxis(byte axisNumber) {
-        return NodeInfo.ewr((NodeInfo) this, axisNumber);
+        return NodeInfo.ewr(this, axisNumber);
     }
 
     [HideFromJava]
@@ -543,25 +543,25 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual bool isId() {
-        return NodeInfo.ewy((NodeInfo) this);
+        return NodeInfo.ewy(this);
     }
 
     [HideFromJava]
     public virtual bool isIdref() {
-        return NodeInfo.ewz((NodeInfo) this);
+        return NodeInfo.ewz(this);
     }
 
     [HideFromJava]
     public virtual bool isNilled() {
-        return NodeInfo.exa((NodeInfo) this);
+        return NodeInfo.exa(this);
     }
 
     [HideFromJava]
-    IEnumerator global::System.Collections.IEnumerable.GetEnumerator() => (IEnumerator) new ikvm.lang.IterableEnumerator((Iterable) this);
+    IEnumerator global::System.Collections.IEnumerable.GetEnumerator() => new ikvm.lang.IterableEnumerator(this);
 
     // The hash code uses object identity, while equals also matches distinct attribute or
     // namespace objects. Such equal pairs may therefore hash differently.
-    int NodeInfo.hashCode() => Object.instancehelper_hashCode((object) this);
+    int NodeInfo.hashCode() => Object.instancehelper_hashCode(this);
 
     Item Item.head() => head();
 

@@ -124,7 +124,7 @@ namespace com.weldelia.ee.stream.watch
 			// Entries are indexed by depth. A started parent node stores at node-stack size minus
 			// 1, while a leaf stores at node-stack size. With two nodes on the stack, a starting
 			// element uses index 1 and a text child uses index 2.
-			net.sf.saxon.om.Sequence value = (net.sf.saxon.om.Sequence)((java.util.Vector)preDescentStack).get(node.getDepth());
+			net.sf.saxon.om.Sequence value = (net.sf.saxon.om.Sequence)preDescentStack.get(node.getDepth());
 			detectErrorValue(value);
 			return value;
 		}
@@ -188,7 +188,7 @@ namespace com.weldelia.ee.stream.watch
 			})]
 		public virtual net.sf.saxon.om.Sequence getPreDescentValueAtDepth(int depth)
 		{
-			net.sf.saxon.om.Sequence value = (net.sf.saxon.om.Sequence)((java.util.Vector)preDescentStack).get(depth);
+			net.sf.saxon.om.Sequence value = (net.sf.saxon.om.Sequence)preDescentStack.get(depth);
 			if (value is ExternalObject && ((ExternalObject)value).getObject() is XPathException)
 			{
 				throw (XPathException)((ExternalObject)value).getObject();
@@ -294,13 +294,13 @@ namespace com.weldelia.ee.stream.watch
 			// A depth at or beyond the current size appends; otherwise the slot is overwritten.
 			// The stack never shrinks, and entries left by earlier deeper nodes are replaced when
 			// that depth is reached again.
-			if (depth >= ((java.util.Stack)stack).size())
+			if (depth >= stack.size())
 			{
-				((java.util.Stack)stack).push(value);
+				stack.push(value);
 			}
 			else
 			{
-				((java.util.Vector)stack).set(depth, value);
+				stack.set(depth, value);
 			}
 		}
 
@@ -369,7 +369,7 @@ namespace com.weldelia.ee.stream.watch
 				watchManager.addWatch(Livewatch, true);
 				captureStack.push(seq);
 			}
-			int depth = ((java.util.Vector)nodeStack).size();
+			int depth = nodeStack.size();
 			// Stored even when no rule matched, so every depth has the value in force at its node.
 			setAtDepth(preDescentStack, depth - 1, newValue);
 			return null;
@@ -421,7 +421,7 @@ namespace com.weldelia.ee.stream.watch
 						      ": " + net.sf.saxon.trans.Err.depictSequence(currentValue));
 				}
 			}
-			int depth = ((java.util.Vector)nodeStack).size();
+			int depth = nodeStack.size();
 			// The pre-descent value is saved before the post-descent rule below changes the
 			// current value.
 			setAtDepth(preDescentStack, depth, currentValue);

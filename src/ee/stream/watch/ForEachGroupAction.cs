@@ -40,7 +40,7 @@ namespace com.weldelia.ee.stream.watch
 			// The outermost activation writes directly to the body context's receiver; nested
 			// activations get their own sequence outputter and a placeholder slot in the values
 			// awaiting output.
-			if (((java.util.Stack)getActivationStack()).empty())
+			if (getActivationStack().empty())
 			{
 				actionContext = getBodyContext();
 			}

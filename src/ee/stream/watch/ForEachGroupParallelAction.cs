@@ -134,7 +134,7 @@ namespace com.weldelia.ee.stream.watch
 		public override net.sf.saxon.@event.Receiver startSelectedParentNode(com.weldelia.ee.stream.om.FleetingParentNode node, net.sf.saxon.expr.parser.Location locationId)
 		{
 			java.util.List matchKeys = new java.util.ArrayList();
-			AtomicArray atomicArray = getGroupingKey((Item)node, matchKeys);
+			AtomicArray atomicArray = getGroupingKey(node, matchKeys);
 			anchorNode = node;
 			java.util.List distinctKeyValues = null;
 			java.util.List groupKeys;
@@ -193,7 +193,7 @@ namespace com.weldelia.ee.stream.watch
 				getWatchManager().startCapturingGroupingWatches(groupingScope);
 				if (isNewGroup)
 				{
-					groupInfo = makeNewGroup((Item)node, groupKey, groupAtomicKey);
+					groupInfo = makeNewGroup(node, groupKey, groupAtomicKey);
 				}
 				else
 				{
@@ -243,7 +243,7 @@ namespace com.weldelia.ee.stream.watch
 							com.weldelia.ee.stream.watch.Watch watch = (Watch)iterator3.next();
 							// Watches captured when the group was created are re-anchored to the
 							// new member node before it is fed.
-							watch.setAnchorNode((com.weldelia.ee.stream.om.FleetingParentNode)node);
+							watch.setAnchorNode(node);
 						}
 					}
 					feeds.add(groupInfo.feed);

@@ -44,7 +44,7 @@ namespace com.weldelia.ee.stream.watch
 		private com.weldelia.ee.stream.watch.Watch thisGroupWatch;
 		private WatchManager.GroupingScope currentGroupingScope;
 
-		public ForEachGroupPartitionAction(WatchManager watchManager, ForEachGroup expression, Feed result, XPathContext context):base((Expression) expression, result, context)
+		public ForEachGroupPartitionAction(WatchManager watchManager, ForEachGroup expression, Feed result, XPathContext context):base(expression, result, context)
 		{
 			// Starts closed so close() before open() does nothing; open() clears the flag.
 			this.closed = true;

@@ -78,14 +78,14 @@ namespace com.weldelia.ee.stream.watch
 			com.weldelia.ee.stream.Inversion inversion = action;
 			// The node becomes the context item, exposed through a single-item iterator, so that
 			// the trigger built below evaluates against this document.
-			ManualIterator iterator = new ManualIterator((Item)node);
+			ManualIterator iterator = new ManualIterator(node);
 			context.setCurrentIterator(iterator);
 			// Output from the trigger goes through a decomposing feed layered on the context's
 			// current receiver.
 			com.weldelia.ee.stream.feed.DecomposingFeed receiver = new DecomposingFeed(context.getReceiver());
 			com.weldelia.ee.stream.watch.Trigger w = inversion.getWatch(watchManager, receiver, context);
 			((Watch)w).setAnchorNode(node);
-			watchManager.addWatch((com.weldelia.ee.stream.watch.Watch)w, true);
+			watchManager.addWatch(w, true);
 			// Returning null means this watch supplies no receiver of its own; matched items are
 			// delivered through the registered trigger instead.
 			return null;

@@ -255,7 +255,7 @@ namespace com.weldelia.ee.stream.watch
 				// Unparsed entities are copied before startDocument, because the receivers were
 				// opened after the entity events had already passed. Every active receiver is
 				// covered, and at this point those can only be the ones opened for the document.
-				java.util.Iterator i = ((java.util.Vector)activeReceiverStack).iterator();
+				java.util.Iterator i = activeReceiverStack.iterator();
 				for (; i.hasNext(); )
 				{
 					net.sf.saxon.@event.Receiver r = (net.sf.saxon.@event.Receiver)i.next();
@@ -276,7 +276,7 @@ namespace com.weldelia.ee.stream.watch
 			// Starting from 20, an overflow at top 20 grows them to 40.
 			if (elementStackTop + 1 > elementStack.Length)
 			{
-				elementStack = (global::com.weldelia.ee.stream.om.FleetingParentNode[])java.util.Arrays.copyOf(elementStack, elementStackTop * 2);
+				elementStack = java.util.Arrays.copyOf(elementStack, elementStackTop * 2);
 				receiverCountStack = java.util.Arrays.copyOf(receiverCountStack, elementStackTop * 2);
 				namespaceCountStack = java.util.Arrays.copyOf(namespaceCountStack, elementStackTop * 2);
 			}
@@ -293,7 +293,7 @@ namespace com.weldelia.ee.stream.watch
 		public override void endElement()
 		{
 			{
-				java.util.Iterator receivers = ((java.util.Vector)activeReceiverStack).iterator();
+				java.util.Iterator receivers = activeReceiverStack.iterator();
 				for (; receivers.hasNext(); )
 				{
 					net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)receivers.next();
@@ -387,7 +387,7 @@ namespace com.weldelia.ee.stream.watch
 			// loop ends once the stack is empty.
 			if (quit != null)
 			{
-				while (!((java.util.Vector)activeWatchStack).isEmpty())
+				while (!activeWatchStack.isEmpty())
 				{
 					this.endElement();
 				}
@@ -437,7 +437,7 @@ namespace com.weldelia.ee.stream.watch
 				net.sf.saxon.type.ValidationException deferredError = null;
 				this.ensureStackSpace();
 				global::com.weldelia.ee.stream.om.FleetingElementNode node = new global::com.weldelia.ee.stream.om.FleetingElementNode(elementName, typeCode);
-				global::com.weldelia.ee.stream.om.FleetingParentNode parent = elementStackTop <= 0 ? (global::com.weldelia.ee.stream.om.FleetingParentNode)documentNode : elementStack[elementStackTop - 1];
+				global::com.weldelia.ee.stream.om.FleetingParentNode parent = elementStackTop <= 0 ? documentNode : elementStack[elementStackTop - 1];
 				node.setParent(parent);
 				// Attributes are copied, so the fleeting node keeps its values after the start-tag
 				// buffer is reused for the next element. This needs setStartTagBuffer to have been
@@ -472,9 +472,9 @@ namespace com.weldelia.ee.stream.watch
 				}
 				// Receivers opened for this element were pushed last. With receiverCount 5 and 2
 				// new ones, indexes 3 and 4 are the new receivers.
-				int receiverCount = ((java.util.Vector)activeReceiverStack).size();
+				int receiverCount = activeReceiverStack.size();
 				{
-					java.util.Iterator receivers = ((java.util.Vector)activeReceiverStack).iterator();
+					java.util.Iterator receivers = activeReceiverStack.iterator();
 					for (; receivers.hasNext(); )
 					{
 						net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)receivers.next();
@@ -494,7 +494,7 @@ namespace com.weldelia.ee.stream.watch
 				// arrive later through namespace().
 				for (int i = receiverCount - newReceivers; i < receiverCount; i++)
 				{
-					net.sf.saxon.@event.Receiver receiver = (net.sf.saxon.@event.Receiver)((java.util.Vector)activeReceiverStack).get(i);
+					net.sf.saxon.@event.Receiver receiver = (net.sf.saxon.@event.Receiver)activeReceiverStack.get(i);
 					for (int n = 0; n < namespaceStackTop; n++)
 					{
 						receiver.@namespace(namespaceStack[n], 0);
@@ -510,7 +510,7 @@ namespace com.weldelia.ee.stream.watch
 			}
 			catch (net.sf.saxon.trans.QuitParsingException q)
 			{
-				while (!((java.util.Vector)activeWatchStack).isEmpty())
+				while (!activeWatchStack.isEmpty())
 				{
 					this.endElement();
 				}
@@ -556,7 +556,7 @@ namespace com.weldelia.ee.stream.watch
 					}
 				}
 				{
-					java.util.Iterator i = ((java.util.Vector)activeReceiverStack).iterator();
+					java.util.Iterator i = activeReceiverStack.iterator();
 					for (; i.hasNext(); )
 					{
 						net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)i.next();
@@ -567,7 +567,7 @@ namespace com.weldelia.ee.stream.watch
 			}
 			catch (net.sf.saxon.trans.QuitParsingException q)
 			{
-				while (!((java.util.Vector)activeWatchStack).isEmpty())
+				while (!activeWatchStack.isEmpty())
 				{
 					this.endElement();
 				}
@@ -594,13 +594,13 @@ namespace com.weldelia.ee.stream.watch
 					{
 						// The namespace stack doubles when it is full, for example from 20 to 40
 						// entries.
-						namespaceStack = (net.sf.saxon.om.NamespaceBinding[])java.util.Arrays.copyOf(namespaceStack, namespaceStackTop * 2);
+						namespaceStack = java.util.Arrays.copyOf(namespaceStack, namespaceStackTop * 2);
 					}
 					namespaceStack[namespaceStackTop++] = binding;
 				}
 			}
 			{
-				java.util.Iterator i = ((java.util.Vector)activeReceiverStack).iterator();
+				java.util.Iterator i = activeReceiverStack.iterator();
 				for (; i.hasNext(); )
 				{
 					net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)i.next();
@@ -618,7 +618,7 @@ namespace com.weldelia.ee.stream.watch
 			{
 				this.ensureStackSpace();
 				global::com.weldelia.ee.stream.om.FleetingNode node = null;
-				global::com.weldelia.ee.stream.om.FleetingParentNode parent = elementStackTop <= 0 ? (global::com.weldelia.ee.stream.om.FleetingParentNode)documentNode : elementStack[elementStackTop - 1];
+				global::com.weldelia.ee.stream.om.FleetingParentNode parent = elementStackTop <= 0 ? documentNode : elementStack[elementStackTop - 1];
 				{
 					java.util.Iterator i = watchList.iterator();
 					for (; i.hasNext(); )
@@ -644,7 +644,7 @@ namespace com.weldelia.ee.stream.watch
 					}
 				}
 				{
-					java.util.Iterator i = ((java.util.Vector)activeReceiverStack).iterator();
+					java.util.Iterator i = activeReceiverStack.iterator();
 					for (; i.hasNext(); )
 					{
 						net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)i.next();
@@ -655,7 +655,7 @@ namespace com.weldelia.ee.stream.watch
 			}
 			catch (net.sf.saxon.trans.QuitParsingException q)
 			{
-				while (!((java.util.Vector)activeWatchStack).isEmpty())
+				while (!activeWatchStack.isEmpty())
 				{
 					this.endElement();
 				}
@@ -670,7 +670,7 @@ namespace com.weldelia.ee.stream.watch
 		public override void endDocument()
 		{
 			{
-				java.util.Iterator i = ((java.util.Vector)activeReceiverStack).iterator();
+				java.util.Iterator i = activeReceiverStack.iterator();
 				for (; i.hasNext(); )
 				{
 					net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)i.next();
@@ -712,7 +712,7 @@ namespace com.weldelia.ee.stream.watch
 		{
 			this.ensureStackSpace();
 			global::com.weldelia.ee.stream.om.FleetingNode node = new global::com.weldelia.ee.stream.om.FleetingNode();
-			global::com.weldelia.ee.stream.om.FleetingParentNode parent = elementStackTop <= 0 ? (global::com.weldelia.ee.stream.om.FleetingParentNode)documentNode : elementStack[elementStackTop - 1];
+			global::com.weldelia.ee.stream.om.FleetingParentNode parent = elementStackTop <= 0 ? documentNode : elementStack[elementStackTop - 1];
 			node.setNodeKind(net.sf.saxon.type.Type.COMMENT);
 			node.setParent(parent);
 			node.setStringValue(chars.toString());
@@ -737,7 +737,7 @@ namespace com.weldelia.ee.stream.watch
 					}
 				}
 				{
-					java.util.Iterator i = ((java.util.Vector)activeReceiverStack).iterator();
+					java.util.Iterator i = activeReceiverStack.iterator();
 					for (; i.hasNext(); )
 					{
 						net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)i.next();
@@ -790,7 +790,7 @@ namespace com.weldelia.ee.stream.watch
 					}
 				}
 				{
-					java.util.Iterator i = ((java.util.Vector)activeReceiverStack).iterator();
+					java.util.Iterator i = activeReceiverStack.iterator();
 					for (; i.hasNext(); )
 					{
 						net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)i.next();
@@ -806,7 +806,7 @@ namespace com.weldelia.ee.stream.watch
 		[global::IKVM.Attributes.LineNumberTable(new byte[]{162, 15, 127, 1, 102, 130})]
 		public override void startContent()
 		{
-			java.util.Iterator i = ((java.util.Vector)activeReceiverStack).iterator();
+			java.util.Iterator i = activeReceiverStack.iterator();
 			for (; i.hasNext(); )
 			{
 				net.sf.saxon.@event.Receiver output = (net.sf.saxon.@event.Receiver)i.next();
