@@ -129,11 +129,11 @@ namespace com.weldelia.ee.stream
             {
                 Expression filt;
                 FilterExpression pred;
-                // Operator 32 yields exists(S[boolean(E(.))]), which is true when some item
+                // The operator Token.SOME yields exists(S[boolean(E(.))]), which is true when some item
                 // satisfies E. Any other operator yields empty(S[not(E(.))]), which is true when
                 // no item fails E. Wrapping in boolean() stops a numeric result of E from being
                 // read as a position predicate.
-                if (quant.getOperator() == 32)
+                if (quant.getOperator() == Token.SOME)
                 {
                     filt = SystemFunction.makeCall("boolean", env, new Expression[]{@return});
                     pred = new FilterExpression(@in, filt);

@@ -89,7 +89,7 @@ namespace com.weldelia.ee.stream.adjunct
 				if (this.prevText)
 				{
 					Orphan textNode = new Orphan(this.getPipelineConfiguration().getConfiguration());
-					textNode.setNodeKind(3);
+					textNode.setNodeKind(net.sf.saxon.type.Type.TEXT);
 					java.lang.CharSequence text = this.buffer.toString();
 					textNode.setStringValue(text);
 					this.getResult().processItem(textNode);

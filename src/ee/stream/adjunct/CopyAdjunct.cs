@@ -58,7 +58,7 @@ namespace com.weldelia.ee.stream.adjunct
 					nodeKind = nodeBeingCopied.getNodeKind();
 					switch (nodeKind)
 					{
-						case 1:
+						case net.sf.saxon.type.Type.ELEMENT:
 							NodeName nodeName = NameOfNode.makeName(nodeBeingCopied);
 							SchemaType schemaType;
 							if (copy1.getValidationAction() == 3)
@@ -104,7 +104,7 @@ namespace com.weldelia.ee.stream.adjunct
 							receiver.startElement(nodeName, schemaType, copy1.getLocation(), inheritanceFlags);
 							copy1.outputNamespaceNodes(xPathContext, receiver, nodeName, nodeBeingCopied);
 							break;
-						case 9:
+						case net.sf.saxon.type.Type.DOCUMENT:
 							receiver = getResult().getReceiver();
 							int options = 0;
 							if (!copy1.isPreservingTypes())
@@ -149,10 +149,10 @@ namespace com.weldelia.ee.stream.adjunct
 				{
 					switch (nodeKind)
 					{
-						case 9:
+						case net.sf.saxon.type.Type.DOCUMENT:
 							receiver.endDocument();
 							break;
-						case 1:
+						case net.sf.saxon.type.Type.ELEMENT:
 							receiver.endElement();
 							break;
 					}

@@ -137,8 +137,8 @@ namespace com.weldelia.ee.stream.adjunct
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public override Receiver startSelectedParentNode(FleetingParentNode node, Location location)
 			{
-				// Kind 9 is a document node; every other parent node is reported as an element.
-				if (node.getNodeKind() == 9)
+				// Only a document node is reported as a document; every other parent node is reported as an element.
+				if (node.getNodeKind() == net.sf.saxon.type.Type.DOCUMENT)
 				{
 					emit("startDocument", node);
 				}
@@ -161,7 +161,7 @@ namespace com.weldelia.ee.stream.adjunct
 			public override void endSelectedParentNode(Location location)
 			{
 				FleetingParentNode fleetingParentNode = (FleetingParentNode)stack.pop();
-				if (fleetingParentNode.getNodeKind() == 9)
+				if (fleetingParentNode.getNodeKind() == net.sf.saxon.type.Type.DOCUMENT)
 				{
 					emit("endDocument", fleetingParentNode);
 				}

@@ -55,12 +55,12 @@ public abstract class TransmissionAdjunct : StreamingAdjunct, FeedMaker {
           // Only the two axis codes shown yield a pattern; any other axis leaves the pattern null
           // and ends in SXST0067.
           switch (step.getAxis()) {
-            case 3: {
-              pattern = new AncestorQualifiedPattern(new NodeTestPattern(step.getNodeTest()), AnchorPattern.getInstance(), 9);
+            case AxisInfo.CHILD: {
+              pattern = new AncestorQualifiedPattern(new NodeTestPattern(step.getNodeTest()), AnchorPattern.getInstance(), AxisInfo.PARENT);
               break;
             }
-            case 4: {
-              pattern = new AncestorQualifiedPattern(new NodeTestPattern(step.getNodeTest()), AnchorPattern.getInstance(), 0);
+            case AxisInfo.DESCENDANT: {
+              pattern = new AncestorQualifiedPattern(new NodeTestPattern(step.getNodeTest()), AnchorPattern.getInstance(), AxisInfo.ANCESTOR);
               break;
             }
           }

@@ -63,9 +63,9 @@ namespace com.weldelia.ee.stream.feed
 			if (!hasFailed() && count <= 2)
 			{
 				count++;
-				// 8192 is compared against the required cardinality to mean that only an empty
+				// A required cardinality of StaticProperty.EMPTY means that only an empty
 				// sequence is allowed. The first item counted is therefore already an error.
-				if (count == 1 && requiredCardinality == 8192)
+				if (count == 1 && requiredCardinality == net.sf.saxon.expr.StaticProperty.EMPTY)
 				{
 					typeError(new java.lang.StringBuilder().append("The only value allowed for the ").append(role.getMessage()).append(" is an empty sequence").toString(), role.getErrorCode());
 				}

@@ -70,7 +70,7 @@ namespace com.weldelia.ee.stream.feed {
         [IKVM.Attributes.Signature("(Ljava/util/Set<Lnet/sf/saxon/expr/sort/AtomicMatchKey;>;Lnet/sf/saxon/expr/sort/AtomicMatchKey;)V")]
         private void testValue(Set @set, AtomicMatchKey key) {
             // For "=", one hash lookup is enough.
-            if (this.@operator == 50) {
+            if (this.@operator == Token.FEQ) {
                 if (@set.contains(key)) {
                     this.done = true;
                     this.getResult().processItem(BooleanValue.TRUE);
@@ -78,7 +78,7 @@ namespace com.weldelia.ee.stream.feed {
                     this.lookupTable = null;
                     this.getTerminator().terminate();
                 }
-            } else if (this.@operator == 51) {
+            } else if (this.@operator == Token.FNE) {
                 // For "!=", a match exists if the set holds any key other than the streamed one.
                 // That is the case when it has more than one entry, or when its single entry is a
                 // different key.
@@ -101,16 +101,16 @@ namespace com.weldelia.ee.stream.feed {
                     int comparison = ((System.IComparable) key).CompareTo(candidate);
                     bool matched;
                     switch (this.@operator) {
-                        case 55:
+                        case Token.FLE:
                             matched = comparison <= 0;
                             break;
-                        case 53:
+                        case Token.FLT:
                             matched = comparison < 0;
                             break;
-                        case 54:
+                        case Token.FGE:
                             matched = comparison >= 0;
                             break;
-                        case 52:
+                        case Token.FGT:
                             matched = comparison > 0;
                             break;
                         default:
@@ -150,7 +150,7 @@ namespace com.weldelia.ee.stream.feed {
                 ConversionRules rules = context.getConfiguration().getConversionRules();
                 // Ordered comparison keys are needed only for the ordering operators. For "=" and
                 // "!=", equality keys are enough.
-                int ordered = this.@operator != 50 && this.@operator != 51 ? 1 : 0;
+                int ordered = this.@operator != Token.FEQ && this.@operator != Token.FNE ? 1 : 0;
                 AtomicValue pulledValue = (AtomicValue) item;
                 AtomicMatchKey pulledKey =
                     pulledValue.getXPathComparable(ordered != 0, this.collator, this.implicitTimezone);

@@ -27,7 +27,7 @@ namespace com.weldelia.ee.stream.feed{
         {
             // Kind 3 is a text node; one with a zero-length string value yields an empty sequence
             // rather than an empty string.
-            if (item is NodeInfo && ((NodeInfo) item).getNodeKind() == 3)
+            if (item is NodeInfo && ((NodeInfo) item).getNodeKind() == net.sf.saxon.type.Type.TEXT)
             {
                 if(item.getStringValueCS().length() == 0)
                 {

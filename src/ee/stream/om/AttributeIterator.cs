@@ -36,7 +36,7 @@ namespace com.weldelia.ee.stream.om
 		{
 			FleetingNode node = new FleetingNode();
 			node.setParent(element);
-			node.setNodeKind(2);
+			node.setNodeKind(net.sf.saxon.type.Type.ATTRIBUTE);
 			node.setNodeName(atts.getNodeName(index));
 			node.setTypeAnnotation(atts.getTypeAnnotation(index));
 			node.setStringValue(global::java.lang.CharSequence.Cast(atts.getValue(index)));
@@ -126,7 +126,7 @@ namespace com.weldelia.ee.stream.om
 			this.nodeTest = test;
 			// When the node kind is not 1, no attributes are read and the iterator is empty from
 			// the start.
-			if (element.getNodeKind() == 1)
+			if (element.getNodeKind() == net.sf.saxon.type.Type.ELEMENT)
 			{
 				this.element = element;
 				attributes = atts;

@@ -352,23 +352,23 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
         switch (axis)
         {
             // Only upward and self axes are served: ancestor, ancestor-or-self, parent and self.
-            // Axes 2 and 8 always give nothing, and every other axis throws SXST0061.
-            case 0:
-                // Kind 9 is the document node. It has no ancestors, and its ancestor-or-self is
+            // The attribute and namespace axes always give nothing, and every other axis throws SXST0061.
+            case AxisInfo.ANCESTOR:
+                // The document node has no ancestors, and its ancestor-or-self is
                 // just itself.
-                if (getNodeKind() == 9)
+                if (getNodeKind() == Type.DOCUMENT)
                     return EmptyIterator.OfNodes.THE_INSTANCE;
                 return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration(this, false), nodeTest);
-            case 1:
-                if (getNodeKind() == 9)
+            case AxisInfo.ANCESTOR_OR_SELF:
+                if (getNodeKind() == Type.DOCUMENT)
                     return Navigator.filteredSingleton(this, nodeTest);
                 return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration(this, true), nodeTest);
-            case 2:
-            case 8:
+            case AxisInfo.ATTRIBUTE:
+            case AxisInfo.NAMESPACE:
                 return EmptyIterator.OfNodes.THE_INSTANCE;
-            case 9:
+            case AxisInfo.PARENT:
                 return Navigator.filteredSingleton(getParent(), nodeTest);
-            case 12:
+            case AxisInfo.SELF:
                 return Navigator.filteredSingleton(this, nodeTest);
             default:
                 XPathException exception = new XPathException("Navigation using " + AxisInfo.axisName[axis] + " axis is not supported from a streamed input node", "SXST0061");

@@ -42,7 +42,7 @@ namespace com.weldelia.ee.stream.watch
         /// <exception cref="net.sf.saxon.trans.XPathException"></exception>
         [LineNumberTable(41)]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool matchesNode(com.weldelia.ee.stream.om.FleetingNode node, net.sf.saxon.expr.XPathContext context) => node.getNodeKind() == 9;
+        public override bool matchesNode(com.weldelia.ee.stream.om.FleetingNode node, net.sf.saxon.expr.XPathContext context) => node.getNodeKind() == Type.DOCUMENT;
 
         /// <summary>
         /// Node kind 9 is the document node kind, so this watch claims only kinds that include

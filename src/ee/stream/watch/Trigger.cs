@@ -91,7 +91,7 @@ namespace com.weldelia.ee.stream.watch
 			// action has finished nothing else in the input is needed and parsing can stop early.
 			com.weldelia.ee.stream.om.FleetingParentNode node = getAnchorNode();
 
-			if (node != null && node.getNodeKind() == 9)
+			if (node != null && node.getNodeKind() == net.sf.saxon.type.Type.DOCUMENT)
 			{
 				// This replaces the caller's terminator only for this action; other watches keep
 				// the one they were given.
