@@ -15,7 +15,7 @@ namespace com.weldelia.ee.stream.om
 
 		private net.sf.saxon.pattern.NodeTest nodeTest;
 
-		private FleetingNode ckr;
+		private FleetingNode nextAttribute;
 
 		private int index;
 
@@ -56,20 +56,20 @@ namespace com.weldelia.ee.stream.om
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void advance()
 		{
-			// Leaves ckr on the next attribute that passes nodeTest, or null once index reaches
-			// length; index always ends one past the attribute held in ckr. A new node is built
+			// Leaves nextAttribute on the next attribute that passes nodeTest, or null once index reaches
+			// length; index always ends one past the attribute held in nextAttribute. A new node is built
 			// each time, so a node already returned by next() is not changed by advancing.
 			do
 			{
 				if (index >= length)
 				{
-					ckr = null;
+					nextAttribute = null;
 					break;
 				}
-				ckr = makeAttributeNode(element, attributes, index);
+				nextAttribute = makeAttributeNode(element, attributes, index);
 				index++;
 			}
-			while (!nodeTest.matchesNode(ckr));
+			while (!nodeTest.matchesNode(nextAttribute));
 		}
 
 		[LineNumberTable(new byte[]
@@ -83,13 +83,13 @@ namespace com.weldelia.ee.stream.om
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public net.sf.saxon.om.NodeInfo next()
 		{
-			// Once ckr is null, every later call returns null.
-			if (ckr == null)
+			// Once nextAttribute is null, every later call returns null.
+			if (nextAttribute == null)
 			{
 				return null;
 			}
-			// Keep the current item before advance() replaces ckr with the following match.
-			net.sf.saxon.om.NodeInfo nodeInfo = ckr;
+			// Keep the current item before advance() replaces nextAttribute with the following match.
+			net.sf.saxon.om.NodeInfo nodeInfo = nextAttribute;
 			advance();
 			return nodeInfo;
 		}
@@ -140,30 +140,30 @@ namespace com.weldelia.ee.stream.om
 					index = atts.getIndexByFingerprint(nameTest.getFingerprint());
 					if (index >= 0)
 					{
-						ckr = makeAttributeNode(element, atts, index);
+						nextAttribute = makeAttributeNode(element, atts, index);
 						// With index and length both zero, the advance() run by the first next()
-						// sets ckr to null, so the single match is returned once and iteration
+						// sets nextAttribute to null, so the single match is returned once and iteration
 						// ends.
 						index = 0;
 						length = 0;
 					}
 					else
 					{
-						ckr = null;
+						nextAttribute = null;
 					}
 				}
 				else
 				{
 					index = 0;
 					length = atts.getLength();
-					// Positions ckr on the first match, so hasNext() is correct before any call to
+					// Positions nextAttribute on the first match, so hasNext() is correct before any call to
 					// next().
 					advance();
 				}
 			}
 			else
 			{
-				ckr = null;
+				nextAttribute = null;
 				index = 0;
 				length = 0;
 			}
@@ -171,7 +171,7 @@ namespace com.weldelia.ee.stream.om
 
 		public bool hasNext()
 		{
-			return ckr != null;
+			return nextAttribute != null;
 		}
 
 		public int getProperties()
