@@ -55,8 +55,8 @@ namespace com.weldelia.ee.stream.adjunct
 
 		/// <summary>
 		/// Side effects: the row select is wrapped in snapshot(), and invertedAction is set on
-		/// success. On failure, with the elx feature on, a warning is issued and streamable is set
-		/// to false. With elx off, static error XTSE3430 is thrown.
+		/// success. On failure, with Feature.STREAMING_FALLBACK on, a warning is issued and streamable is set
+		/// to false. With it off, static error XTSE3430 is thrown.
 		/// </summary>
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static void checkStreamability(global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource, global::net.sf.saxon.Configuration config)
@@ -94,7 +94,7 @@ namespace com.weldelia.ee.stream.adjunct
 					mergeSource.setRowSelect(expression);
 				}
 				global::com.weldelia.ee.stream.PostureAndSweep streamability = global::com.weldelia.ee.stream.Streamability.getStreamability(rowSelect, contextItemStaticInfoEE, arrayList);
-				// The inner select must have posture bzd, the same posture given in the context
+				// The inner select must have posture STRIDING, the same posture given in the context
 				// info.
 				if (streamability.getPosture() != global::com.weldelia.ee.stream.Posture.STRIDING)
 				{
@@ -205,7 +205,7 @@ namespace com.weldelia.ee.stream.adjunct
 				if (mergeSource.getForEachItem() != null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getForEachItem(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS))
 				{
 					reasons.@add("The for-each-item expression, if present, must be grounded and motionless");
-					// The first failing source ends the check with bzi. Later sources are not
+					// The first failing source ends the check with ROAMING_AND_FREE_RANGING. Later sources are not
 					// examined.
 					return global::com.weldelia.ee.stream.PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}
