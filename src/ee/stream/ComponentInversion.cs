@@ -51,8 +51,8 @@ namespace com.weldelia.ee.stream
 			{
 				// The message states whether the body was judged streamable by W3C rules, so that
 				// a failure of a body W3C rules call streamable can be told apart.
-				string text = (isW3CStreamable ? "although it is" : "and is not");
-				XPathException streamingError = new XPathException(new StringBuilder().append("Component cannot be streamed, ").append(text).append(" guaranteed streamable according to W3C rules. ")
+				string verdict = (isW3CStreamable ? "although it is" : "and is not");
+				XPathException streamingError = new XPathException(new StringBuilder().append("Component cannot be streamed, ").append(verdict).append(" guaranteed streamable according to W3C rules. ")
 					.append(ex.getMessage())
 					.ToString(), "SXST0062");
 				// SXST0062 is then replaced with the inner error's code, so callers see the

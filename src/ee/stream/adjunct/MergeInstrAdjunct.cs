@@ -121,8 +121,8 @@ namespace com.weldelia.ee.stream.adjunct
 					global::java.util.Iterator iterator = arrayList.iterator();
 					while (iterator.hasNext())
 					{
-						string text = (string)iterator.next();
-						fastStringBuffer.append(text + ". ");
+						string reason = (string)iterator.next();
+						fastStringBuffer.append(reason + ". ");
 					}
 					config.getErrorListener().warning(new global::net.sf.saxon.trans.XPathException(fastStringBuffer.ToString()));
 					// streamable is set only here, to false. This method never sets it to true.

@@ -840,11 +840,11 @@ namespace com.weldelia.ee.stream.watch
 			{
 				// The stack is searched from the innermost binding outward, so the nearest
 				// declaration of a prefix wins.
-				for (int b = namespaceStackTop - 1; b >= 0; b += -1)
+				for (int i = namespaceStackTop - 1; i >= 0; i += -1)
 				{
-					if (namespaceStack[b].getPrefix().Equals(prefix))
+					if (namespaceStack[i].getPrefix().Equals(prefix))
 					{
-						string uri = namespaceStack[b].getURI();
+						string uri = namespaceStack[i].getURI();
 						// An empty URI is an undeclaration. For the default namespace it gives "",
 						// and for a named prefix it makes the prefix unbound, so the result is
 						// null.
