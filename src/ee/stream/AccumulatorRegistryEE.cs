@@ -52,8 +52,7 @@ namespace com.weldelia.ee.stream
 			if (!accumulator.isDeclaredStreamable())
 			{
 				string message = "Cannot get accumulator value for a streamed node unless the accumulator is declared streamable";
-				string errorCode = "XTDE3362";
-				throw new XPathException(message, errorCode);
+				throw new XPathException(message, "XTDE3362");
 			}
 			FleetingDocumentNode fleetingDocumentNode = (FleetingDocumentNode)node.getRoot();
 			Map map = fleetingDocumentNode.getMultiAccumulatorWatch().getAccumulatorMap();
@@ -63,8 +62,7 @@ namespace com.weldelia.ee.stream
 			{
 				string message = new StringBuilder().append("The accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" is not in use for the current streamed document (check @use-accumulators)")
 					.ToString();
-				string errorCode = "XTDE3362";
-				throw new XPathException(message, errorCode);
+				throw new XPathException(message, "XTDE3362");
 			}
 			if (phase == AccumulatorFn.Phase.START)
 			{
@@ -74,8 +72,7 @@ namespace com.weldelia.ee.stream
 				{
 					string message = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
 						.ToString();
-					string errorCode = "XTDE3400";
-					throw new XPathException(message, errorCode);
+					throw new XPathException(message, "XTDE3400");
 				}
 				// START gives the value from before the node's descendants are visited. Any other
 				// phase gives the value from after.
@@ -85,8 +82,7 @@ namespace com.weldelia.ee.stream
 			{
 				string message = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
 					.ToString();
-				string errorCode = "XTDE3400";
-				throw new XPathException(message, errorCode);
+				throw new XPathException(message, "XTDE3400");
 			}
 			return accumulatorWatch.getPostDescentValue((FleetingNode)node);
 		}

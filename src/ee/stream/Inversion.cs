@@ -274,8 +274,7 @@ namespace com.weldelia.ee.stream
                     }
                     return watchMaker.makeWatch(watchManager, parentFeed, context);
                 } else {
-                    string message = "unknown push method " + method;
-                    throw new IllegalStateException(message);
+                    throw new IllegalStateException("unknown push method " + method);
                 }
             }
             // This is reached only when the route holds no watch action, for example an empty

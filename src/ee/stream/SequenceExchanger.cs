@@ -256,8 +256,7 @@ namespace com.weldelia.ee.stream
 				// the producer from evaluating further.
 				if (this.conduit.isClosed())
 				{
-					string name = "Conduit is closed";
-					throw new XPathException(name);
+					throw new XPathException("Conduit is closed");
 				}
 			}
 

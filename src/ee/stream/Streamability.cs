@@ -433,8 +433,7 @@ namespace com.weldelia.ee.stream
             {
                 return getPosture(exp.getInterpretedExpression());
             }
-            string msg = "getPosture() called when streamability has not yet been computed";
-            throw new IllegalStateException(msg);
+            throw new IllegalStateException("getPosture() called when streamability has not yet been computed");
         }
         
         [LineNumberTable(31)]

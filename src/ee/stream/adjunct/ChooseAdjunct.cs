@@ -69,8 +69,7 @@ namespace com.weldelia.ee.stream.adjunct
             // consumes the stream.
             if (this.getConsumingCondition() < 0)
             {
-                string message = "Streaming xsl:choose: expecting a watch";
-                throw new XPathException(message);
+                throw new XPathException("Streaming xsl:choose: expecting a watch");
             }
 
             return new FeedMakerForConsumingCondition(this);
@@ -100,8 +99,7 @@ namespace com.weldelia.ee.stream.adjunct
             }
 
             string message = "Choose expression too complex for streaming";
-            string errorCode = "XTSE3430";
-            throw new XPathException(message, errorCode);
+            throw new XPathException(message, "XTSE3430");
         }
 
         public override Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)

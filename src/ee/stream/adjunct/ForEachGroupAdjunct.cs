@@ -183,8 +183,7 @@ namespace com.weldelia.ee.stream.adjunct
 			} else if (algorithm == ForEachGroup.GROUP_ENDING) {
 				return new GroupEndingTester(instruction, populationContext);
 			} else {
-				string message = "Unsupported grouping algorithm for partitioned streaming";
-				throw new AssertionError(message);
+				throw new AssertionError("Unsupported grouping algorithm for partitioned streaming");
 			}
 		}
 

@@ -40,8 +40,7 @@ namespace com.weldelia.ee.stream.adjunct
             // reported as an error instead of returning null.
             if (watchMaker == null)
             {
-                string str = "No watch found for " + select.toShortString();
-                throw new XPathException(str);
+                throw new XPathException("No watch found for " + select.toShortString());
             }
             return new InspectionAdjunct.NestedWatchMaker(feedMaker, watchMaker);
         }
@@ -86,8 +85,7 @@ namespace com.weldelia.ee.stream.adjunct
             }
             if (operand1 == null)
             {
-                string str = "No consuming operand found";
-                throw new XPathException(str);
+                throw new XPathException("No consuming operand found");
             }
             Expression childExpression = operand1.getChildExpression();
             // A non-incremental posture gets no watch at all; the null return leaves the caller to

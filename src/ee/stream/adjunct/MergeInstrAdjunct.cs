@@ -195,12 +195,11 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			global::net.sf.saxon.expr.sort.MergeInstr mergeInstr = (global::net.sf.saxon.expr.sort.MergeInstr)getExpression();
 			global::net.sf.saxon.expr.sort.MergeInstr.MergeSource[] mergeSources = mergeInstr.getMergeSources();
-			global::net.sf.saxon.expr.sort.MergeInstr.MergeSource[] array = mergeSources;
 			int i = 0;
-			int count = array.Length;
+			int count = mergeSources.Length;
 			while (i < count)
 			{
-				global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource = array[i];
+				global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource = mergeSources[i];
 				// getStreamability may add its own reasons before the summary reason below.
 				if (mergeSource.getForEachItem() != null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getForEachItem(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS))
 				{

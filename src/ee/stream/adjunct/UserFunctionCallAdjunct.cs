@@ -54,8 +54,7 @@ public class UserFunctionCallAdjunct : StreamingAdjunct, FeedMaker {
         throw new java.lang.AssertionError();
       } else {
         // Other categories are reported as a reason and made non-streamable rather than failing.
-        string s = "Saxon 9.8 does not implement streamability = " + declaredStreamability;
-        messages.add(s);
+        messages.add("Saxon 9.8 does not implement streamability = " + declaredStreamability);
         return PostureAndSweep.ROAMING_AND_FREE_RANGING;
       }
     }

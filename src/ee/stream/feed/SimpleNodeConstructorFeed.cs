@@ -58,8 +58,7 @@ namespace com.weldelia.ee.stream.feed{
                 }
                 catch (XPathException ex)
                 {
-                    XPathException errx = ex;
-                    this.dynamicError(errx);
+                    this.dynamicError(ex);
                     return;
                 }
                 Orphan keep = new Orphan(this.getContext().getConfiguration());

@@ -311,8 +311,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
         // it was set explicitly.
         if (stringValue == null)
         {
-            string str = "The string value of a streamed node is not available";
-            throw new UnsupportedOperationException(str);
+            throw new UnsupportedOperationException("The string value of a streamed node is not available");
         }
         return stringValue.toString();
     }
@@ -371,8 +370,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
             case AxisInfo.SELF:
                 return Navigator.filteredSingleton(this, nodeTest);
             default:
-                XPathException exception = new XPathException("Navigation using " + AxisInfo.axisName[axis] + " axis is not supported from a streamed input node", "SXST0061");
-                throw new UnsupportedOperationException(exception);
+                throw new UnsupportedOperationException(new XPathException("Navigation using " + AxisInfo.axisName[axis] + " axis is not supported from a streamed input node", "SXST0061"));
         }
     }
 

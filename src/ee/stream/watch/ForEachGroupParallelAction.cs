@@ -51,8 +51,7 @@ namespace com.weldelia.ee.stream.watch
 			// rather than forwarded to the same group feeds twice.
 			if (currentItemFeed != null)
 			{
-				string f = "xsl:for-each-group can't handle overlapping (crawling) nodes";
-				throw new XPathException(f);
+				throw new XPathException("xsl:for-each-group can't handle overlapping (crawling) nodes");
 			}
 			// The cast relies on open() having installed a ManualIterator, so open must run before
 			// any node arrives.

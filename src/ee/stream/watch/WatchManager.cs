@@ -404,8 +404,7 @@ namespace com.weldelia.ee.stream.watch
 		[global::IKVM.Attributes.LineNumberTable(148)]
 		public override void append(net.sf.saxon.om.Item item, net.sf.saxon.expr.parser.Location locationId, int copyNamespaces)
 		{
-			string message = "WatchManager does not implement append()";
-			throw new java.lang.UnsupportedOperationException(message);
+			throw new java.lang.UnsupportedOperationException("WatchManager does not implement append()");
 		}
 
 		[global::IKVM.Attributes.ThrowsAttribute(new string[]{ "net.sf.saxon.trans.XPathException" })]
