@@ -52,8 +52,7 @@ namespace com.weldelia.ee.stream
 			if (!accumulator.isDeclaredStreamable())
 			{
 				string message = "Cannot get accumulator value for a streamed node unless the accumulator is declared streamable";
-				string errorCode = "XTDE3362";
-				throw new XPathException(message, errorCode);
+				throw new XPathException(message, "XTDE3362");
 			}
 			FleetingDocumentNode fleetingDocumentNode = (FleetingDocumentNode)node.getRoot();
 			Map map = fleetingDocumentNode.getMultiAccumulatorWatch().getAccumulatorMap();
@@ -61,10 +60,9 @@ namespace com.weldelia.ee.stream
 			AccumulatorWatch accumulatorWatch = ((map != null) ? ((AccumulatorWatch)map.get(accumulator)) : null);
 			if (accumulatorWatch == null)
 			{
-				string message2 = new StringBuilder().append("The accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" is not in use for the current streamed document (check @use-accumulators)")
+				string message = new StringBuilder().append("The accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" is not in use for the current streamed document (check @use-accumulators)")
 					.ToString();
-				string errorCode2 = "XTDE3362";
-				throw new XPathException(message2, errorCode2);
+				throw new XPathException(message, "XTDE3362");
 			}
 			if (phase == AccumulatorFn.Phase.START)
 			{
@@ -72,10 +70,9 @@ namespace com.weldelia.ee.stream
 				// value, so this is an error in both phases.
 				if (accumulatorWatch.isBeingComputed())
 				{
-					string message3 = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
+					string message = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
 						.ToString();
-					string errorCode3 = "XTDE3400";
-					throw new XPathException(message3, errorCode3);
+					throw new XPathException(message, "XTDE3400");
 				}
 				// START gives the value from before the node's descendants are visited. Any other
 				// phase gives the value from after.
@@ -83,10 +80,9 @@ namespace com.weldelia.ee.stream
 			}
 			if (accumulatorWatch.isBeingComputed())
 			{
-				string message4 = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
+				string message = new StringBuilder().append("Evaluation of accumulator ").append(accumulator.getAccumulatorName().getDisplayName()).append(" requires access to its own value")
 					.ToString();
-				string errorCode4 = "XTDE3400";
-				throw new XPathException(message4, errorCode4);
+				throw new XPathException(message, "XTDE3400");
 			}
 			return accumulatorWatch.getPostDescentValue((FleetingNode)node);
 		}

@@ -32,13 +32,12 @@ namespace com.weldelia.ee.stream.adjunct {
         }
 
         public override WatchMaker getWatchMaker(bool forGrouping) {
-            bool grouping = forGrouping;
             Configuration config = getConfiguration();
             var localBindings = new java.util.ArrayList();
             Pattern p =  StreamingPatternMaker.makeStreamingPattern(getExpression(), config, localBindings);
             // With no pattern there is no watch maker.
             if (p != null) {
-                return new WatchMakerAnonImpl(grouping, p);
+                return new WatchMakerAnonImpl(forGrouping, p);
             }
             else {
                 return null;
@@ -48,7 +47,7 @@ namespace com.weldelia.ee.stream.adjunct {
         private static void addFreeRangingMessage(Expression expr, int axis, Posture posture, java.util.List reasons) {
             // When reasons is null, nothing is recorded.
             if (reasons != null) {
-                ((java.util.List)reasons).add("Cannot use the " + AxisInfo.axisName[axis] +
+                reasons.add("Cannot use the " + AxisInfo.axisName[axis] +
                     " axis when context posture is " + posture + " (line " + expr.getLocation().getLineNumber() + ")");
             }
         }
@@ -58,7 +57,7 @@ namespace com.weldelia.ee.stream.adjunct {
             if(grouping) {
                 output = new FilteringFeed(output, context, new FilterAnonImpl());
             }
-            return new Trigger(p, (Feed)output, context);
+            return new Trigger(p, output, context);
         }
 
         private static int groupingFilterMatches(Item item, int current) {

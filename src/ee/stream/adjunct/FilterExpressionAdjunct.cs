@@ -103,7 +103,7 @@ public class FilterExpressionAdjunct : FilteringAdjunct
 		filter = filterExpression.getFilter();
 		// The filter is checked against ContextItemStaticInfoEE.DEFAULT, and no reasons are collected.
 		// Any failed check below returns null, which means no streaming pattern is offered.
-		PostureAndSweep filterStreamability = Streamability.getStreamability(filter, ContextItemStaticInfoEE.DEFAULT, (List)null);
+		PostureAndSweep filterStreamability = Streamability.getStreamability(filter, ContextItemStaticInfoEE.DEFAULT, null);
 		if (filterStreamability.getSweep() != Sweep.MOTIONLESS)
 		{
 			return null;
@@ -133,8 +133,8 @@ public class FilterExpressionAdjunct : FilteringAdjunct
 		dependencies = filterExpression.getActionExpression().getDependencies();
 		// When bit 8 of the predicate's dependencies is set, the buffering feed is used. Otherwise
 		// the base class chooses the feed.
-		int num = ((dependencies & 8) != 0) ? 1 : 0;
-		if (num != 0)
+		int needsBuffering = ((dependencies & 8) != 0) ? 1 : 0;
+		if (needsBuffering != 0)
 		{
 			return new BufferingFeedMaker(this);
 		} 

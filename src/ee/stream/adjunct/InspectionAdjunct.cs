@@ -28,7 +28,6 @@ namespace com.weldelia.ee.stream.adjunct
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected internal WatchMaker getInspectionWatchMaker(Expression parent, Expression select, bool forGrouping)
         {
-            int grouping = forGrouping ? 1 : 0;
             // Prefers a pattern-based watch when the select can be turned into a streaming
             // pattern. Otherwise it nests the watch of the select's own adjunct.
             Pattern fromExpression = Streamability.toStreamingPattern(select, this.getConfiguration());
@@ -36,13 +35,12 @@ namespace com.weldelia.ee.stream.adjunct
             if (fromExpression != null)
                 return new InspectionAdjunct.PatternWatchMaker(feedMaker, fromExpression);
             StreamingAdjunct streamingAdjunct = StreamingAdjunct.makeStreamingAdjunct(this.getConfiguration(), select);
-            WatchMaker watchMaker = streamingAdjunct.getWatchMaker(grouping != 0);
+            WatchMaker watchMaker = streamingAdjunct.getWatchMaker(forGrouping);
             // A select with neither a pattern nor a watch can't be streamed here, so this is
             // reported as an error instead of returning null.
             if (watchMaker == null)
             {
-                string str = "No watch found for " + select.toShortString();
-                throw new XPathException(str);
+                throw new XPathException("No watch found for " + select.toShortString());
             }
             return new InspectionAdjunct.NestedWatchMaker(feedMaker, watchMaker);
         }
@@ -71,7 +69,6 @@ namespace com.weldelia.ee.stream.adjunct
         [LineNumberTable(new byte[]{159, 137, 130, 98, 127, 6, 114, 98, 130, 98, 99, 144, 104, 110, 146})]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override WatchMaker getWatchMaker(bool forGrouping){
-            int grouping = forGrouping ? 1 : 0;
             Operand operand1 = null;
             java.util.Iterator iterator = this.getExpression().operands().iterator();
             Operand operand2;
@@ -88,15 +85,14 @@ namespace com.weldelia.ee.stream.adjunct
             }
             if (operand1 == null)
             {
-                string str = "No consuming operand found";
-                throw new XPathException(str);
+                throw new XPathException("No consuming operand found");
             }
             Expression childExpression = operand1.getChildExpression();
             // A non-incremental posture gets no watch at all; the null return leaves the caller to
             // handle that.
             if (!Streamability.getPosture(childExpression).isIncremental())
                 return null;
-            return this.getInspectionWatchMaker(this.getExpression(), childExpression, grouping != 0);
+            return this.getInspectionWatchMaker(this.getExpression(), childExpression, forGrouping);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

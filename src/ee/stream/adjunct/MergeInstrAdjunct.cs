@@ -55,20 +55,20 @@ namespace com.weldelia.ee.stream.adjunct
 
 		/// <summary>
 		/// Side effects: the row select is wrapped in snapshot(), and invertedAction is set on
-		/// success. On failure, with the elx feature on, a warning is issued and streamable is set
-		/// to false. With elx off, static error XTSE3430 is thrown.
+		/// success. On failure, with Feature.STREAMING_FALLBACK on, a warning is issued and streamable is set
+		/// to false. With it off, static error XTSE3430 is thrown.
 		/// </summary>
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static void checkStreamability(global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource, global::net.sf.saxon.Configuration config)
 		{
-			string @string = (string)config.getConfigurationProperty(global::net.sf.saxon.lib.Feature.STREAMABILITY);
+			string streamabilityLevel = (string)config.getConfigurationProperty(global::net.sf.saxon.lib.Feature.STREAMABILITY);
 			// The value 1 means streamable so far. Each failing check sets it to 0.
-			int num = 1;
+			int streamable = 1;
 			global::java.util.ArrayList arrayList = new global::java.util.ArrayList();
-			if (@string.Equals("off"))
+			if (streamabilityLevel.Equals("off"))
 			{
 				arrayList.@add("Streaming is disabled at the Saxon Configuration level");
-				num = 0;
+				streamable = 0;
 			}
 			else
 			{
@@ -94,11 +94,11 @@ namespace com.weldelia.ee.stream.adjunct
 					mergeSource.setRowSelect(expression);
 				}
 				global::com.weldelia.ee.stream.PostureAndSweep streamability = global::com.weldelia.ee.stream.Streamability.getStreamability(rowSelect, contextItemStaticInfoEE, arrayList);
-				// The inner select must have posture bzd, the same posture given in the context
+				// The inner select must have posture STRIDING, the same posture given in the context
 				// info.
 				if (streamability.getPosture() != global::com.weldelia.ee.stream.Posture.STRIDING)
 				{
-					num = 0;
+					streamable = 0;
 					arrayList.@add("The select expression for the merge source is not striding");
 				}
 				else
@@ -111,7 +111,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 			// Reasons are joined with ". ", for example "Executing without streaming. The select
 			// expression for the merge source is not striding. "
-			if (num == 0)
+			if (streamable == 0)
 			{
 				bool booleanProperty = config.getBooleanProperty(global::net.sf.saxon.lib.Feature.STREAMING_FALLBACK);
 				if (booleanProperty)
@@ -121,8 +121,8 @@ namespace com.weldelia.ee.stream.adjunct
 					global::java.util.Iterator iterator = arrayList.iterator();
 					while (iterator.hasNext())
 					{
-						string text = (string)iterator.next();
-						fastStringBuffer.append(text + ". ");
+						string reason = (string)iterator.next();
+						fastStringBuffer.append(reason + ". ");
 					}
 					config.getErrorListener().warning(new global::net.sf.saxon.trans.XPathException(fastStringBuffer.ToString()));
 					// streamable is set only here, to false. This method never sets it to true.
@@ -135,8 +135,8 @@ namespace com.weldelia.ee.stream.adjunct
 					global::java.util.Iterator iterator2 = arrayList.iterator();
 					while (iterator2.hasNext())
 					{
-						string text2 = (string)iterator2.next();
-						fastStringBuffer2.append(text2 + ". ");
+						string reason = (string)iterator2.next();
+						fastStringBuffer2.append(reason + ". ");
 					}
 					global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException(fastStringBuffer2.ToString(), "XTSE3430");
 					ex.setIsStaticError(true);
@@ -195,17 +195,16 @@ namespace com.weldelia.ee.stream.adjunct
 		{
 			global::net.sf.saxon.expr.sort.MergeInstr mergeInstr = (global::net.sf.saxon.expr.sort.MergeInstr)getExpression();
 			global::net.sf.saxon.expr.sort.MergeInstr.MergeSource[] mergeSources = mergeInstr.getMergeSources();
-			global::net.sf.saxon.expr.sort.MergeInstr.MergeSource[] array = mergeSources;
 			int i = 0;
-			int num = array.Length;
-			while (i < num)
+			int count = mergeSources.Length;
+			while (i < count)
 			{
-				global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource = array[i];
+				global::net.sf.saxon.expr.sort.MergeInstr.MergeSource mergeSource = mergeSources[i];
 				// getStreamability may add its own reasons before the summary reason below.
 				if (mergeSource.getForEachItem() != null && !global::com.weldelia.ee.stream.Streamability.getStreamability(mergeSource.getForEachItem(), contextInfo, reasons).equals(global::com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS))
 				{
 					reasons.@add("The for-each-item expression, if present, must be grounded and motionless");
-					// The first failing source ends the check with bzi. Later sources are not
+					// The first failing source ends the check with ROAMING_AND_FREE_RANGING. Later sources are not
 					// examined.
 					return global::com.weldelia.ee.stream.PostureAndSweep.ROAMING_AND_FREE_RANGING;
 				}

@@ -49,7 +49,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
         }
 
     public virtual NamespaceBinding[] getDeclaredNamespaces(NamespaceBinding[] buffer) {
-            return (NamespaceBinding[]) null;
+            return null;
         }
         
         /**
@@ -107,7 +107,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     }
 
     public NodeInfo getParent() {
-        return (NodeInfo) parent;
+        return parent;
     }
 
     [LineNumberTable(372)]
@@ -181,7 +181,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     {
         // Each branch assumes the other node is in the same streamed document and still on the
         // current ancestor path or attached to it.
-        if (equals((object) other))
+        if (equals(other))
             return 0;
         switch (getNodeKind())
         {
@@ -193,15 +193,15 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
                 // comes before its own attributes.
                 if (other.getNodeKind() == Type.ATTRIBUTE || other.getNodeKind() == Type.NAMESPACE)
                 {
-                    if (equals((object) other.getParent()))
+                    if (equals(other.getParent()))
                         return -1;
                     return compareOrder(other.getParent());
                 }
                 // With only the current path retained, two elements can be ordered only when one
                 // is an ancestor of the other. Any other pair is treated as an illegal state.
-                if (Navigator.isAncestorOrSelf((NodeInfo) this, other))
+                if (Navigator.isAncestorOrSelf(this, other))
                     return -1;
-                if (Navigator.isAncestorOrSelf(other, (NodeInfo) this))
+                if (Navigator.isAncestorOrSelf(other, this))
                     return 1;
                 throw new IllegalStateException();
             case Type.TEXT:
@@ -295,7 +295,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     }
 
     public virtual Location saveLocation() {
-        return (Location) this;
+        return this;
     }
         
         /**
@@ -311,8 +311,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
         // it was set explicitly.
         if (stringValue == null)
         {
-            string str = "The string value of a streamed node is not available";
-            throw new UnsupportedOperationException(str);
+            throw new UnsupportedOperationException("The string value of a streamed node is not available");
         }
         return stringValue.toString();
     }
@@ -346,42 +345,41 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
     {
         // The axis byte is sign-extended through sbyte. Axis numbers used here are small, so the
         // value does not change.
-        int num = (int) (sbyte) axisNumber;
-        if (AxisInfo.isAlwaysEmpty(num, getNodeKind()))
+        int axis = (sbyte)axisNumber;
+        if (AxisInfo.isAlwaysEmpty(axis, getNodeKind()))
             return EmptyIterator.OfNodes.THE_INSTANCE;
-        switch (num)
+        switch (axis)
         {
             // Only upward and self axes are served: ancestor, ancestor-or-self, parent and self.
-            // Axes 2 and 8 always give nothing, and every other axis throws SXST0061.
-            case 0:
-                // Kind 9 is the document node. It has no ancestors, and its ancestor-or-self is
+            // The attribute and namespace axes always give nothing, and every other axis throws SXST0061.
+            case AxisInfo.ANCESTOR:
+                // The document node has no ancestors, and its ancestor-or-self is
                 // just itself.
-                if (getNodeKind() == 9)
+                if (getNodeKind() == Type.DOCUMENT)
                     return EmptyIterator.OfNodes.THE_INSTANCE;
-                return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration((NodeInfo) this, false), nodeTest);
-            case 1:
-                if (getNodeKind() == 9)
-                    return Navigator.filteredSingleton((NodeInfo) this, nodeTest);
-                return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration((NodeInfo) this, true), nodeTest);
-            case 2:
-            case 8:
+                return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration(this, false), nodeTest);
+            case AxisInfo.ANCESTOR_OR_SELF:
+                if (getNodeKind() == Type.DOCUMENT)
+                    return Navigator.filteredSingleton(this, nodeTest);
+                return (AxisIterator) new Navigator.AxisFilter((AxisIterator) new Navigator.AncestorEnumeration(this, true), nodeTest);
+            case AxisInfo.ATTRIBUTE:
+            case AxisInfo.NAMESPACE:
                 return EmptyIterator.OfNodes.THE_INSTANCE;
-            case 9:
+            case AxisInfo.PARENT:
                 return Navigator.filteredSingleton(getParent(), nodeTest);
-            case 12:
-                return Navigator.filteredSingleton((NodeInfo) this, nodeTest);
+            case AxisInfo.SELF:
+                return Navigator.filteredSingleton(this, nodeTest);
             default:
-                XPathException exception = new XPathException("Navigation using " + AxisInfo.axisName[num] + " axis is not supported from a streamed input node", "SXST0061");
-                throw new UnsupportedOperationException(exception);
+                throw new UnsupportedOperationException(new XPathException("Navigation using " + AxisInfo.axisName[axis] + " axis is not supported from a streamed input node", "SXST0061"));
         }
     }
 
     public virtual string getAttributeValue(string uri, string local) {
-        return (string) null;
+        return null;
     }
 
     public virtual NodeInfo getRoot() {
-        return (NodeInfo) root;
+        return root;
     }
         
         /**
@@ -448,22 +446,22 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Iterable asIterable() {
-        return GroundedValue.evh((GroundedValue) this);
+        return GroundedValue.evh(this);
     }
 
     [HideFromJava]
     public virtual GroundedValue materialize() {
-        return GroundedValue.evj((Sequence) this);
+        return GroundedValue.evj(this);
     }
 
     [HideFromJava]
     public virtual Sequence makeRepeatable() {
-        return Sequence.exh((Sequence) this);
+        return Sequence.exh(this);
     }
 
     [HideFromJava]
     public virtual Iterator iterator() {
-        return Item.evw((Item) this);
+        return Item.evw(this);
     }
 
     [HideFromJava]
@@ -478,62 +476,62 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Item itemAt(int i) {
-        return Item.evx((Item) this, i);
+        return Item.evx(this, i);
     }
 
     [HideFromJava]
     public virtual GroundedValue subsequence(int start, int length) {
-        return Item.evy((Item) this, start, length);
+        return Item.evy(this, start, length);
     }
 
     [HideFromJava]
     public virtual int getLength() {
-        return Item.evz((Item) this);
+        return Item.evz(this);
     }
 
     [HideFromJava]
     public virtual bool effectiveBooleanValue() {
-        return GroundedValue.evg((GroundedValue) this);
+        return GroundedValue.evg(this);
     }
 
     [HideFromJava]
     public virtual GroundedValue reduce() {
-        return Item.evt((Item) this);
+        return Item.evt(this);
     }
 
     [HideFromJava]
     public virtual string toShortString() {
-        return NodeInfo.exc((NodeInfo) this);
+        return NodeInfo.exc(this);
     }
 
     [HideFromJava]
     public virtual Genre getGenre() {
-        return NodeInfo.exd((NodeInfo) this);
+        return NodeInfo.exd(this);
     }
 
     [HideFromJava]
     public virtual string getPublicId() {
-        return NodeInfo.ewv((NodeInfo) this);
+        return NodeInfo.ewv(this);
     }
 
     [HideFromJava]
     public virtual int getLineNumber() {
-        return NodeInfo.eww((NodeInfo) this);
+        return NodeInfo.eww(this);
     }
 
     [HideFromJava]
     public virtual int getColumnNumber() {
-        return NodeInfo.ewx((NodeInfo) this);
+        return NodeInfo.ewx(this);
     }
 
     [HideFromJava]
     public virtual bool isSameNodeInfo(NodeInfo other) {
-        return NodeInfo.ewu((NodeInfo) this, other);
+        return NodeInfo.ewu(this, other);
     }
 
     [HideFromJava]
     public virtual AxisIterator iterateAxis(byte axisNumber) {
-        return NodeInfo.ewr((NodeInfo) this, axisNumber);
+        return NodeInfo.ewr(this, axisNumber);
     }
 
     [HideFromJava]
@@ -543,25 +541,25 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual bool isId() {
-        return NodeInfo.ewy((NodeInfo) this);
+        return NodeInfo.ewy(this);
     }
 
     [HideFromJava]
     public virtual bool isIdref() {
-        return NodeInfo.ewz((NodeInfo) this);
+        return NodeInfo.ewz(this);
     }
 
     [HideFromJava]
     public virtual bool isNilled() {
-        return NodeInfo.exa((NodeInfo) this);
+        return NodeInfo.exa(this);
     }
 
     [HideFromJava]
-    IEnumerator global::System.Collections.IEnumerable.GetEnumerator() => (IEnumerator) new ikvm.lang.IterableEnumerator((Iterable) this);
+    IEnumerator global::System.Collections.IEnumerable.GetEnumerator() => new ikvm.lang.IterableEnumerator(this);
 
     // The hash code uses object identity, while equals also matches distinct attribute or
     // namespace objects. Such equal pairs may therefore hash differently.
-    int NodeInfo.hashCode() => Object.instancehelper_hashCode((object) this);
+    int NodeInfo.hashCode() => Object.instancehelper_hashCode(this);
 
     Item Item.head() => head();
 

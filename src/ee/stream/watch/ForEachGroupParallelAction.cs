@@ -51,8 +51,7 @@ namespace com.weldelia.ee.stream.watch
 			// rather than forwarded to the same group feeds twice.
 			if (currentItemFeed != null)
 			{
-				string f = "xsl:for-each-group can't handle overlapping (crawling) nodes";
-				throw new XPathException(f);
+				throw new XPathException("xsl:for-each-group can't handle overlapping (crawling) nodes");
 			}
 			// The cast relies on open() having installed a ManualIterator, so open must run before
 			// any node arrives.
@@ -134,7 +133,7 @@ namespace com.weldelia.ee.stream.watch
 		public override net.sf.saxon.@event.Receiver startSelectedParentNode(com.weldelia.ee.stream.om.FleetingParentNode node, net.sf.saxon.expr.parser.Location locationId)
 		{
 			java.util.List matchKeys = new java.util.ArrayList();
-			AtomicArray atomicArray = getGroupingKey((Item)node, matchKeys);
+			AtomicArray atomicArray = getGroupingKey(node, matchKeys);
 			anchorNode = node;
 			java.util.List distinctKeyValues = null;
 			java.util.List groupKeys;
@@ -150,7 +149,7 @@ namespace com.weldelia.ee.stream.watch
 				groupKeys = new java.util.ArrayList(matchKeys.size());
 				distinctKeyValues = new java.util.ArrayList();
 				java.util.HashSet hashSet = new java.util.HashSet(groupKeys.size());
-				int num = 0;
+				int keyIndex = 0;
 				java.util.Iterator iterator = matchKeys.iterator();
 				while (iterator.hasNext())
 				{
@@ -163,9 +162,9 @@ namespace com.weldelia.ee.stream.watch
 						java.util.List singleKey = new java.util.ArrayList(1);
 						singleKey.add(atomicMatchKey);
 						groupKeys.add(singleKey);
-						distinctKeyValues.add(atomicArray.itemAt(num));
+						distinctKeyValues.add(atomicArray.itemAt(keyIndex));
 					}
-					num++;
+					keyIndex++;
 				}
 			}
 			net.sf.saxon.@event.Receiver receiver = null;
@@ -193,7 +192,7 @@ namespace com.weldelia.ee.stream.watch
 				getWatchManager().startCapturingGroupingWatches(groupingScope);
 				if (isNewGroup)
 				{
-					groupInfo = makeNewGroup((Item)node, groupKey, groupAtomicKey);
+					groupInfo = makeNewGroup(node, groupKey, groupAtomicKey);
 				}
 				else
 				{
@@ -243,7 +242,7 @@ namespace com.weldelia.ee.stream.watch
 							com.weldelia.ee.stream.watch.Watch watch = (Watch)iterator3.next();
 							// Watches captured when the group was created are re-anchored to the
 							// new member node before it is fed.
-							watch.setAnchorNode((com.weldelia.ee.stream.om.FleetingParentNode)node);
+							watch.setAnchorNode(node);
 						}
 					}
 					feeds.add(groupInfo.feed);
