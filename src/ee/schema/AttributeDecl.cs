@@ -31,7 +31,7 @@ namespace com.weldelia.ee.schema
 		public net.sf.saxon.om.Function getComponentAsFunction()
 		{
 			net.sf.saxon.expr.Callable callable = new ComponentPropertyCallable(this);
-			// The function takes one argument, the property name; see lambda_0.
+			// The function takes one argument, the property name; see getComponentProperty.
 			return new CallableFunction(1, callable, net.sf.saxon.type.SchemaComponent.COMPONENT_FUNCTION_TYPE);
 		}
 
@@ -90,7 +90,7 @@ namespace com.weldelia.ee.schema
 			return valueConstraint;
 		}
 
-		private net.sf.saxon.om.Sequence lambda_0(net.sf.saxon.expr.XPathContext _, net.sf.saxon.om.Sequence[] arguments)
+		private net.sf.saxon.om.Sequence getComponentProperty(net.sf.saxon.expr.XPathContext _, net.sf.saxon.om.Sequence[] arguments)
 		{
 			// This looks up a component property by name. Unknown names give an empty sequence
 			// rather than an error.
@@ -137,7 +137,7 @@ namespace com.weldelia.ee.schema
 			return attributeName.getLocalPart();
 		}
 
-		private net.sf.saxon.om.Sequence lambda_1(net.sf.saxon.expr.XPathContext _, net.sf.saxon.om.Sequence[] arguments)
+		private net.sf.saxon.om.Sequence getScopeProperty(net.sf.saxon.expr.XPathContext _, net.sf.saxon.om.Sequence[] arguments)
 		{
 			// This looks up properties of the Scope component, with the same empty-sequence rule
 			// for unknown names.
@@ -148,8 +148,8 @@ namespace com.weldelia.ee.schema
 				return new net.sf.saxon.value.StringValue("Scope");
 			case "variety":
 			{
-				string text2 = (!isGlobal()) ? "local" : "global";
-				return new net.sf.saxon.value.StringValue(text2);
+				string scopeVariety = (!isGlobal()) ? "local" : "global";
+				return new net.sf.saxon.value.StringValue(scopeVariety);
 			}
 			// A global declaration has no parent. A local one reports its complex type first, then
 			// its attribute group, and an empty sequence if neither is set.
@@ -305,7 +305,7 @@ namespace com.weldelia.ee.schema
 				setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 				return false;
 			}
-			int num = 1;
+			int valid = 1;
 			net.sf.saxon.type.SchemaType schemaType = (net.sf.saxon.type.SchemaType)PreparedSchema.validateReference(simpleTypeRef, compiler, false);
 			if (schemaType == null)
 			{
@@ -334,9 +334,9 @@ namespace com.weldelia.ee.schema
 			}
 			if (simpleType is UserSimpleType)
 			{
-				// num holds the type's own validation result. The value-constraint check on ID
+				// valid holds the type's own validation result. The value-constraint check on ID
 				// types below only runs when this is nonzero.
-				num = (((UserSimpleType)simpleType).validate(compiler) ? 1 : 0);
+				valid = (((UserSimpleType)simpleType).validate(compiler) ? 1 : 0);
 			}
 			// The declaration fingerprint and the required type fingerprint compared here are the
 			// pair named in the error message.
@@ -350,7 +350,7 @@ namespace com.weldelia.ee.schema
 			}
 			// This compares the built-in base type rather than the type itself, so types derived
 			// by restriction from the ID type are rejected as well.
-			if (num != 0 && compiler.getLanguageVersion() == 10 && getValueConstraint() != null)
+			if (valid != 0 && compiler.getLanguageVersion() == 10 && getValueConstraint() != null)
 			{
 				if (simpleType.getBuiltInBaseType().getFingerprint() == 560)
 				{
@@ -362,9 +362,9 @@ namespace com.weldelia.ee.schema
 			{
 				// The constraint's lexical form is turned into a typed value against the resolved
 				// simple type, using the namespace resolver stored on this declaration.
-				num = (valueConstraint.makeTypedValue(compiler, simpleType, getNamespaceResolver(), this) ? 1 : 0);
+				valid = (valueConstraint.makeTypedValue(compiler, simpleType, getNamespaceResolver(), this) ? 1 : 0);
 			}
-			return num != 0;
+			return valid != 0;
 		}
 
 		public bool isSameDeclaration(AttributeDecl other)
@@ -447,7 +447,7 @@ namespace com.weldelia.ee.schema
 
 			public net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
 			{
-				return declaration.lambda_0(context, arguments);
+				return declaration.getComponentProperty(context, arguments);
 			}
 		}
 
@@ -462,7 +462,7 @@ namespace com.weldelia.ee.schema
 
 			public net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
 			{
-				return declaration.lambda_1(context, arguments);
+				return declaration.getScopeProperty(context, arguments);
 			}
 		}
 	}
