@@ -342,7 +342,7 @@ namespace com.weldelia.ee.schema
 			// pair named in the error message.
 			if (getFingerprint() == 388)
 			{
-				if (simpleType.getFingerprint() != 560)
+				if (simpleType.getFingerprint() != net.sf.saxon.om.StandardNames.XS_ID)
 				{
 					compiler.error("If the xml:id attribute is used, it must be of type xs:ID", this);
 					return false;
@@ -352,7 +352,7 @@ namespace com.weldelia.ee.schema
 			// by restriction from the ID type are rejected as well.
 			if (valid != 0 && compiler.getLanguageVersion() == 10 && getValueConstraint() != null)
 			{
-				if (simpleType.getBuiltInBaseType().getFingerprint() == 560)
+				if (simpleType.getBuiltInBaseType().getFingerprint() == net.sf.saxon.om.StandardNames.XS_ID)
 				{
 					compiler.error("An attribute of type xs:ID must have no fixed or default value", this);
 					return false;

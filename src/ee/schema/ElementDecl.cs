@@ -1044,7 +1044,7 @@ namespace com.weldelia.ee.schema
 					}
 					// Applies only when the language version is 10 and the simple type itself has
 					// validated.
-					if (valid && compiler.getLanguageVersion() == 10 && getValueConstraint() != null && aclass.getBuiltInBaseType().getFingerprint() == 560)
+					if (valid && compiler.getLanguageVersion() == 10 && getValueConstraint() != null && aclass.getBuiltInBaseType().getFingerprint() == net.sf.saxon.om.StandardNames.XS_ID)
 					{
 						compiler.error("An element of type xs:ID must have no fixed or default value", this);
 						valid = false;
@@ -1145,7 +1145,7 @@ namespace com.weldelia.ee.schema
 				switch (constraintRef.getExpectedKindOfConstraint())
 				{
 					
-					case 599: 
+					case net.sf.saxon.om.StandardNames.XS_KEY: 
 						if (!(i is Key))
 						{
 							compiler.error("Target of xs:key reference must be an xs:key element", constraintRef);
@@ -1153,7 +1153,7 @@ namespace com.weldelia.ee.schema
 						}
 						break;
 					
-					case 600: 
+					case net.sf.saxon.om.StandardNames.XS_KEYREF: 
 						if (!(i is KeyRef))
 						{
 							compiler.error("Target of xs:keyref reference must be an xs:keyref element", constraintRef);
@@ -1161,7 +1161,7 @@ namespace com.weldelia.ee.schema
 						}
 						break;
 					
-					case 625: 
+					case net.sf.saxon.om.StandardNames.XS_UNIQUE: 
 						if (!(i is Unique))
 						{
 							compiler.error("Target of xs:unique reference must be an xs:unique element", constraintRef);

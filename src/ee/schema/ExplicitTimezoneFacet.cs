@@ -127,7 +127,7 @@ namespace com.weldelia.ee.schema
                         throw new SchemaException("The explicitTimezone is required in the base type so it must be required in the derived type");
                 }
             }
-            else if (((SimpleType)@base).getFingerprint() == 565 && this.facetValue != 1)
+            else if (((SimpleType)@base).getFingerprint() == StandardNames.XS_DATE_TIME_STAMP && this.facetValue != 1)
                 throw new SchemaException("The explicitTimezone is required in the base type so it must be required in the derived type");
         }
 

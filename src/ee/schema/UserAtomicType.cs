@@ -111,7 +111,7 @@ namespace com.weldelia.ee.schema
 			{
 				net.sf.saxon.type.AtomicType primitiveItemType = this.getPrimitiveItemType();
 				net.sf.saxon.type.StringConverter stringConverter;
-				bool flag2 = primitiveItemType.getFingerprint() == 513;
+				bool flag2 = primitiveItemType.getFingerprint() == StandardNames.XS_STRING;
 				if (flag2)
 				{
 					bool flag3 = this.getBuiltInBaseType() == net.sf.saxon.type.BuiltInAtomicType.STRING;

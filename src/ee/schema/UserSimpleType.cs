@@ -854,7 +854,7 @@ namespace com.weldelia.ee.schema
       global::java.util.ArrayList facets = new global::java.util.ArrayList(4);
       int prim = t.getPrimitiveType();
       int fp = t.getFingerprint();
-      if (prim == 533)
+      if (prim == StandardNames.XS_INTEGER)
       {
         net.sf.saxon.value.IntegerValue min = net.sf.saxon.value.IntegerValue.getMinInclusive(t);
         // Integer-family bounds are added only when a limit exists; a null bound means that side
@@ -875,7 +875,7 @@ namespace com.weldelia.ee.schema
       }
       else
       {
-        if (prim == 513)
+        if (prim == StandardNames.XS_STRING)
         {
           switch (fp)
           {
@@ -932,7 +932,7 @@ namespace com.weldelia.ee.schema
         }
         else
         {
-          if (fp == 634)
+          if (fp == StandardNames.XS_DAY_TIME_DURATION)
           {
             PatternFacet mmf = new PatternFacet(config);
             mmf.setValue("[^YM]*(T.*)?");
@@ -940,7 +940,7 @@ namespace com.weldelia.ee.schema
           }
           else
           {
-            if (fp == 633)
+            if (fp == StandardNames.XS_YEAR_MONTH_DURATION)
             {
               PatternFacet mmf = new PatternFacet(config);
               mmf.setValue("[^DT]*");
@@ -948,7 +948,7 @@ namespace com.weldelia.ee.schema
             }
             else
             {
-              if (fp == 565)
+              if (fp == StandardNames.XS_DATE_TIME_STAMP)
               {
                 ExplicitTimezoneFacet timezone = new ExplicitTimezoneFacet();
                 try

@@ -179,7 +179,7 @@ namespace com.weldelia.ee.validate
 				// Counts attributes whose built-in base type is the one the message treats as ID.
 				// Only the second one is reported, so a third adds no further error. The check
 				// applies only under XSD 1.0.
-				if (simpleType.getBuiltInBaseType().getFingerprint() == 560)
+				if (simpleType.getBuiltInBaseType().getFingerprint() == StandardNames.XS_ID)
 				{
 					idAttributes++;
 					if (idAttributes == 2 && ((ProxyReceiver)this).getConfiguration().getXsdVersion() == 10)

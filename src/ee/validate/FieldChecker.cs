@@ -197,7 +197,7 @@ namespace com.weldelia.ee.validate
 
 					Debug.Assert(eType != null);
 
-					if (eType.getFingerprint() == 513) {
+					if (eType.getFingerprint() == net.sf.saxon.om.StandardNames.XS_STRING) {
 						value = StringValue.makeStringValue(buffer.ToString());
 					} else if (((SimpleType) eType).isNamespaceSensitive()) {
 						value = ((SimpleType) eType).getTypedValue(buffer, namespaceResolver, getConfiguration().getConversionRules());

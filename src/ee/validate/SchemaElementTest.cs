@@ -81,7 +81,7 @@ namespace com.weldelia.ee.validate
 			int num = required.getFingerprint();
 			// The fixed fingerprint and the AnyType instance both mean any annotation is accepted,
 			// so the hierarchy lookup is skipped.
-			if (num == 572 || net.sf.saxon.type.AnyType.getInstance().equals(required))
+			if (num == net.sf.saxon.om.StandardNames.XS_ANY_TYPE || net.sf.saxon.type.AnyType.getInstance().equals(required))
 			{
 				return true;
 			}

@@ -50,7 +50,7 @@ namespace com.weldelia.ee.schema.sdoc
 			global::net.sf.saxon.tree.linked.NodeImpl obj = getParent();
 			// Only the parent's fingerprint is checked, so this element must sit directly inside
 			// the element with that fingerprint.
-			if (obj == null || ((NodeInfo)obj).getFingerprint() != 581)
+			if (obj == null || ((NodeInfo)obj).getFingerprint() != StandardNames.XS_APPINFO)
 			{
 				error("The saxon:param element is allowed only as a child of xs:appinfo");
 			}

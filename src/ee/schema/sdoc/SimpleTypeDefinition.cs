@@ -437,7 +437,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             // This is the same rule for fingerprint 632, reported as xs:anyAtomicType. It runs
             // after the base is unwrapped, so a base given as a SimpleTypeDefinition is checked by
             // its built type.
-            if (schemaType != null && schemaType.getFingerprint() == 632 && !this.getStructuredQName().hasURI("http://www.w3.org/2001/XMLSchema"))
+            if (schemaType != null && schemaType.getFingerprint() == StandardNames.XS_ANY_ATOMIC_TYPE && !this.getStructuredQName().hasURI("http://www.w3.org/2001/XMLSchema"))
             {
                 compiler.error("A simple type cannot be derived by restricting xs:anyAtomicType", (UserSchemaComponent)this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);

@@ -151,16 +151,16 @@ namespace com.weldelia.ee.schema.sdoc
 				kid = (NodeImpl)(object)next;
 				switch (kid.getFingerprint())
 				{
-					case 578:
+					case StandardNames.XS_ANNOTATION:
 						continue;
-					case 588:
+					case StandardNames.XS_COMPLEX_TYPE:
 						if (alternative.getTypeReference() != null)
 						{
 							mutuallyExclusiveElementAndAttribute("complexType", "type");
 						}
 
 						break;
-					case 621:
+					case StandardNames.XS_SIMPLE_TYPE:
 						if (alternative.getTypeReference() != null)
 						{
 							mutuallyExclusiveElementAndAttribute("simpleType", "type");
@@ -198,7 +198,7 @@ namespace com.weldelia.ee.schema.sdoc
 
 				int fingerprint = kid.getFingerprint();
 				int num = fingerprint;
-				if (num == 588)
+				if (num == StandardNames.XS_COMPLEX_TYPE)
 				{
 					UserComplexType type = ((XSDComplexType)kid).getComplexType();
 					TypeReference reference = new TypeReference(type.getFingerprint(), config, kid);
@@ -206,7 +206,7 @@ namespace com.weldelia.ee.schema.sdoc
 					alternative.setTypeReference(reference);
 					type.setContainingDeclaration(((XSDElement)getParent()).getElementDeclaration().getComponentName(), true);
 				}
-				else if (num == 621)
+				else if (num == StandardNames.XS_SIMPLE_TYPE)
 				{
 					SimpleTypeDefinition type2 = ((XSDSimpleType)kid).getSimpleTypeDefinition();
 					TypeReference reference2 = new TypeReference(type2.getFingerprint(), config, kid);
@@ -223,16 +223,16 @@ namespace com.weldelia.ee.schema.sdoc
 		}
 
 		/// <summary>
-		/// State table: in state 0, 578 moves to state 1 and 621 or 588 to state 2; state 1 accepts
-		/// only 621 or 588; state 2 accepts nothing, so at most one inline type follows an optional
-		/// 578.
+		/// State table: in state 0, an annotation moves to state 1 and a simpleType or complexType to
+		/// state 2; state 1 accepts only a simpleType or complexType; state 2 accepts nothing, so at
+		/// most one inline type follows an optional annotation.
 		/// </summary>
 		static XSDAlternative()
 		{
 			int[] array = new int[3];
-			array[0] = 578;
-			array[1] = 621;
-			array[2] = 588;
+			array[0] = StandardNames.XS_ANNOTATION;
+			array[1] = StandardNames.XS_SIMPLE_TYPE;
+			array[2] = StandardNames.XS_COMPLEX_TYPE;
 			XSDAlternative.state0terms = array;
 			XSDAlternative.state0targets = new int[]
 			{
@@ -241,8 +241,8 @@ namespace com.weldelia.ee.schema.sdoc
 				2
 			};
 			int[] array2 = new int[2];
-			array2[0] = 621;
-			array2[1] = 588;
+			array2[0] = StandardNames.XS_SIMPLE_TYPE;
+			array2[1] = StandardNames.XS_COMPLEX_TYPE;
 			XSDAlternative.state1terms = array2;
 			XSDAlternative.state1targets = new int[]
 			{

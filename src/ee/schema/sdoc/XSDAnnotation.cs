@@ -37,9 +37,9 @@ namespace com.weldelia.ee.schema.sdoc
 				kid = (NodeImpl)(object)next;
 
 				int num = kid.getFingerprint();
-				// Any child whose fingerprint is not 581 or 590 is reported; text children are not
-				// inspected here.
-				if (num != 581 && num != 590)
+				// Any child that is not an appinfo or documentation element is reported; text
+				// children are not inspected here.
+				if (num != StandardNames.XS_APPINFO && num != StandardNames.XS_DOCUMENTATION)
 				{
 					illegalElement(kid);
 				}

@@ -455,9 +455,9 @@ namespace com.weldelia.ee.schema.sdoc
 				int fingerprint = nodeImpl.getFingerprint();
 				// Allowed children are annotation (578) and simpleType (621); anything else is
 				// illegal.
-				if (fingerprint != 578)
+				if (fingerprint != StandardNames.XS_ANNOTATION)
 				{
-					if (fingerprint != 621)
+					if (fingerprint != StandardNames.XS_SIMPLE_TYPE)
 					{
 						this.illegalElement(nodeImpl);
 						continue;
@@ -511,7 +511,7 @@ namespace com.weldelia.ee.schema.sdoc
 					break;
 				}
 				int fingerprint = nodeImpl.getFingerprint();
-				if (fingerprint == 621 && this.attributeDecl != null)
+				if (fingerprint == StandardNames.XS_SIMPLE_TYPE && this.attributeDecl != null)
 				{
 					SimpleTypeDefinition simpleTypeDefinition = ((XSDSimpleType)(object)nodeImpl).getSimpleTypeDefinition();
 					TypeReference typeRef = new TypeReference(simpleTypeDefinition.getFingerprint(), ((PreparedSchema)this.getSchema()).getConfiguration(), this);

@@ -91,13 +91,13 @@ namespace com.weldelia.ee.schema.sdoc
                 }
                 // Certain base type fingerprints produce a warning and others an error. In both
                 // cases the base type reference is still set below.
-                if (baseTypeFingerprint == 634 ||
-                    baseTypeFingerprint == 633)
+                if (baseTypeFingerprint == StandardNames.XS_DAY_TIME_DURATION ||
+                    baseTypeFingerprint == StandardNames.XS_YEAR_MONTH_DURATION)
                 {
                     warning("Type " + baseTypeName + " is recognized by Saxon but is not interoperable");
                 }
-                else if (baseTypeFingerprint == 632 ||
-                    baseTypeFingerprint == 630)
+                else if (baseTypeFingerprint == StandardNames.XS_ANY_ATOMIC_TYPE ||
+                    baseTypeFingerprint == StandardNames.XS_UNTYPED)
                 {
                     error("Type " + baseTypeName + " cannot be used as a base type");
                 }

@@ -134,42 +134,42 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				switch (node.getFingerprint())
 				{
-					case 580:
+					case StandardNames.XS_ANY_ATTRIBUTE:
 					{
 						AttributeWildcard wildcard = ((XSDAnyAttribute)node).getWildcard();
 						complexType.setAnyAttribute(wildcard);
 						break;
 					}
 
-					case 584:
+					case StandardNames.XS_ATTRIBUTE:
 					{
 						AttributeUse @use = ((XSDAttribute)node).getAttributeUse();
 						complexType.addAttributeUse(@use);
 						break;
 					}
 
-					case 585:
+					case StandardNames.XS_ATTRIBUTE_GROUP:
 					{
 						AttributeGroupReference groupRef = ((XSDAttributeGroup)node).getAttributeGroupReference();
 						complexType.addAttributeGroupReference(groupRef);
 						break;
 					}
 
-					case 591:
+					case StandardNames.XS_ELEMENT:
 					{
 						ElementParticle particle = ((XSDElement)node).getElementParticle();
 						complexType.setParticle(particle);
 						break;
 					}
 
-					case 596:
+					case StandardNames.XS_GROUP:
 					{
 						ModelGroupParticle gref = ((XSDGroup)node).getGroupReference();
 						complexType.setParticle(gref);
 						break;
 					}
 
-					case 620:
+					case StandardNames.XS_SIMPLE_CONTENT:
 					{
 						break;
 					}
@@ -177,34 +177,34 @@ namespace com.weldelia.ee.schema.sdoc
 					// A 587 child does not set the wildcard itself. It takes back whatever the
 					// complex type already holds, so an open content wildcard set earlier is kept
 					// and reapplied below.
-					case 587:
+					case StandardNames.XS_COMPLEX_CONTENT:
 					{
 						openContent = complexType.getOpenContentWildcard();
 						baseMode = complexType.getOpenContentModeString();
 						break;
 					}
 
-					case 576:
-					case 586:
-					case 619:
+					case StandardNames.XS_ALL:
+					case StandardNames.XS_CHOICE:
+					case StandardNames.XS_SEQUENCE:
 					{
 						complexType.setParticle(((XSDCompositor)node).getModelGroupParticle());
 						break;
 					}
 
-					case 582:
+					case StandardNames.XS_ASSERT:
 					{
 						Assertion assertion = ((XSDAssert)node).getAssertion();
 						complexType.addAssertion(assertion);
 						break;
 					}
 
-					case 578:
+					case StandardNames.XS_ANNOTATION:
 					{
 						break;
 					}
 
-					case 612:
+					case StandardNames.XS_OPEN_CONTENT:
 					{
 						ElementWildcard er = ((XSDOpenContent)node).getElementWildcard();
 						// An open content child without an element wildcard leaves openContent
@@ -378,7 +378,7 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				switch (child.getFingerprint())
 				{
-					case 620:
+					case StandardNames.XS_SIMPLE_CONTENT:
 					{
 						simpleC = 1;
 						complexType.setVariety(1);
@@ -391,7 +391,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 
-					case 587:
+					case StandardNames.XS_COMPLEX_CONTENT:
 					{
 						complC = 1;
 						java.lang.Boolean complexMixed = ((XSDComplexContent)child).getMixedAttribute();
@@ -407,7 +407,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 
-					case 582:
+					case StandardNames.XS_ASSERT:
 					{
 						// Under language version 10, assertions (582) and open content (612) are
 						// rejected.
@@ -418,7 +418,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 
-					case 612:
+					case StandardNames.XS_OPEN_CONTENT:
 					{
 						if (compiler.getLanguageVersion() == 10)
 						{
@@ -520,7 +520,7 @@ namespace com.weldelia.ee.schema.sdoc
 					complexType.setBaseTypeReference(baseType);
 				}
 				// A type may name itself as its base only when it is fingerprint 572.
-				if (complexType.getBaseTypeFingerprint() == complexType.getFingerprint() && complexType.getFingerprint() != 572)
+				if (complexType.getBaseTypeFingerprint() == complexType.getFingerprint() && complexType.getFingerprint() != StandardNames.XS_ANY_TYPE)
 				{
 					error("A complex type must not be based on itself");
 				}

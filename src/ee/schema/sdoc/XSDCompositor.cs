@@ -53,10 +53,10 @@ namespace com.weldelia.ee.schema.sdoc
 		{
 			EnterpriseConfiguration config = (EnterpriseConfiguration) getConfiguration();
 			switch (getFingerprint()) {
-			case 576:
+			case StandardNames.XS_ALL:
 				modelGroup = new AllModelGroup();
 				break;
-			case 586:
+			case StandardNames.XS_CHOICE:
 				modelGroup = new ChoiceModelGroup();
 				break;
 			default:
@@ -88,7 +88,7 @@ namespace com.weldelia.ee.schema.sdoc
 
 		public override void validate(SchemaCompiler compiler)
 		{
-			if (getFingerprint() == 576) {
+			if (getFingerprint() == StandardNames.XS_ALL) {
 				checkContentModel(allTerms, allTargets, false);
 			} else {
 				checkContentModel(groupTerms, groupTargets, false);

@@ -93,7 +93,7 @@ namespace com.weldelia.ee.schema.sdoc
                     // Each child with fingerprint 579 is treated as an XSDAny. Its element
                     // wildcard, together with the mode and appliesToEmpty, becomes the schema's
                     // default open content.
-                    case 579:
+                    case net.sf.saxon.om.StandardNames.XS_ANY:
                         Wildcard w = ((XSDAny) child).getElementWildcard().getWildcard();
                         this.getXSDSchema().setDefaultOpenContent(w, this.mode, this.appliesToEmpty);
                         break;

@@ -44,7 +44,7 @@ namespace com.weldelia.ee.schema.sdoc {
         /// </summary>
         public override void processAllAttributes() {
             this.prepareAttributes();
-            if ((this.getFingerprint() == 581)) {
+            if ((this.getFingerprint() == net.sf.saxon.om.StandardNames.XS_APPINFO)) {
                 global::net.sf.saxon.tree.iter.AxisIterator kids = this.iterateAxis(global::net.sf.saxon.om.AxisInfo.CHILD);
                 while (true) {
                     global::net.sf.saxon.om.NodeInfo p = kids.next();

@@ -428,14 +428,14 @@ namespace com.weldelia.ee.schema.sdoc
                 switch (fingerprint) {
                     // Fingerprint 578 has no checks of its own. The content model only allows it
                     // as the first child.
-                    case 578:
+                    case StandardNames.XS_ANNOTATION:
                     
                     {
                         break;
                         
                     }
                     
-                    case 588:
+                    case StandardNames.XS_COMPLEX_TYPE:
                     
                     {
                         if (this.isReference) {
@@ -452,7 +452,7 @@ namespace com.weldelia.ee.schema.sdoc
                         
                     }
                     
-                    case 621:
+                    case StandardNames.XS_SIMPLE_TYPE:
                     
                     {
                         if (this.isReference) {
@@ -467,7 +467,7 @@ namespace com.weldelia.ee.schema.sdoc
                         
                     }
                     
-                    case 577:
+                    case StandardNames.XS_ALTERNATIVE:
                     
                     {
                         if (this.isReference) {
@@ -491,9 +491,9 @@ namespace com.weldelia.ee.schema.sdoc
                         
                     }
                     
-                    case 599:
-                    case 600:
-                    case 625:
+                    case StandardNames.XS_KEY:
+                    case StandardNames.XS_KEYREF:
+                    case StandardNames.XS_UNIQUE:
                     
                     {
                         // Identity constraint children may not appear on a reference. Each one
@@ -542,7 +542,7 @@ namespace com.weldelia.ee.schema.sdoc
             while ((node = (net.sf.saxon.tree.linked.NodeImpl)iter.next()) != null) {
                 int fingerprint = node.getFingerprint();
                 switch (fingerprint) {
-                    case 588:
+                    case StandardNames.XS_COMPLEX_TYPE:
                     
                     {
                         UserComplexType uct = ((com.weldelia.ee.schema.sdoc.XSDComplexType)node).getComplexType();
@@ -557,7 +557,7 @@ namespace com.weldelia.ee.schema.sdoc
                         
                     }
                     
-                    case 621:
+                    case StandardNames.XS_SIMPLE_TYPE:
                     
                     {
                         SimpleTypeDefinition ust = ((com.weldelia.ee.schema.sdoc.XSDSimpleType)node).getSimpleTypeDefinition();
@@ -570,7 +570,7 @@ namespace com.weldelia.ee.schema.sdoc
                         
                     }
                     
-                    case 577:
+                    case StandardNames.XS_ALTERNATIVE:
                     
                     {
                         determinator = ((com.weldelia.ee.schema.sdoc.XSDAlternative)node).getTypeAlternative();
@@ -581,9 +581,9 @@ namespace com.weldelia.ee.schema.sdoc
                         
                     }
                     
-                    case 599:
-                    case 600:
-                    case 625:
+                    case StandardNames.XS_KEY:
+                    case StandardNames.XS_KEYREF:
+                    case StandardNames.XS_UNIQUE:
                     
                     {
                         com.weldelia.ee.schema.IdentityConstraintReference icr = ((com.weldelia.ee.schema.sdoc.XSDIdentityConstraint)node).getIdentityConstraint();

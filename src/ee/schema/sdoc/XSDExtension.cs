@@ -133,10 +133,10 @@ namespace com.weldelia.ee.schema.sdoc
                     int f = d.getFingerprint();
                     switch (f)
                     {
-                        case 576:
-                        case 586:
-                        case 596:
-                        case 619:
+                        case StandardNames.XS_ALL:
+                        case StandardNames.XS_CHOICE:
+                        case StandardNames.XS_GROUP:
+                        case StandardNames.XS_SEQUENCE:
                             {
                                 string s = d.getLocalPart();
                                 // Chooses the article from the local name, for example "An all
@@ -152,7 +152,7 @@ namespace com.weldelia.ee.schema.sdoc
                                     .append(" model group cannot appear in simple content").toString());
                                 return;
                             }
-                        case 612:
+                        case StandardNames.XS_OPEN_CONTENT:
                             error("An <openContent> element cannot appear in simple content");
                             return;
                         default:
@@ -197,9 +197,9 @@ namespace com.weldelia.ee.schema.sdoc
                 int f = d.getFingerprint();
                 switch (f)
                 {
-                    case 576:
-                    case 586:
-                    case 619:
+                    case StandardNames.XS_ALL:
+                    case StandardNames.XS_CHOICE:
+                    case StandardNames.XS_SEQUENCE:
                         {
                             particle =
                                 ((XSDCompositor)d).getModelGroupParticle();
@@ -207,39 +207,39 @@ namespace com.weldelia.ee.schema.sdoc
                             break;
                         }
                     // Annotation-like children add nothing to the type and are skipped.
-                    case 578:
+                    case StandardNames.XS_ANNOTATION:
                         {
                             continue;
                         }
-                    case 580:
+                    case StandardNames.XS_ANY_ATTRIBUTE:
                         {
                             wildcard =
                                 ((XSDAnyAttribute)d).getWildcard();
                             complexType.setAnyAttribute(wildcard);
                             break;
                         }
-                    case 582:
+                    case StandardNames.XS_ASSERT:
                         {
                             Assertion assertion =
                                 ((XSDAssert)d).getAssertion();
                             complexType.addAssertion(assertion);
                             break;
                         }
-                    case 584:
+                    case StandardNames.XS_ATTRIBUTE:
                         {
                             attributeUse =
                                 ((XSDAttribute)d).getAttributeUse();
                             complexType.addAttributeUse(attributeUse);
                             break;
                         }
-                    case 585:
+                    case StandardNames.XS_ATTRIBUTE_GROUP:
                         {
                             agr =
                                 ((XSDAttributeGroup)d).getAttributeGroupReference();
                             complexType.addAttributeGroupReference(agr);
                             break;
                         }
-                    case 596:
+                    case StandardNames.XS_GROUP:
                         {
                             particle =
                                 ((XSDGroup)d).getGroupReference();
@@ -247,7 +247,7 @@ namespace com.weldelia.ee.schema.sdoc
                             break;
                         }
 
-                    case 612:
+                    case StandardNames.XS_OPEN_CONTENT:
                         {
                             ElementWildcard elementWildcard =
                                 ((XSDOpenContent)d).getElementWildcard();

@@ -201,12 +201,12 @@ namespace com.weldelia.ee.schema.sdoc{
 				default:
 					illegalElement(nodeImpl2);
 					break;
-				case 576:
-				case 586:
-				case 619:
+				case StandardNames.XS_ALL:
+				case StandardNames.XS_CHOICE:
+				case StandardNames.XS_SEQUENCE:
 					// The all compositor may not be combined with occurrence attributes on the
 					// same group element.
-					if (fingerprint == 576) {
+					if (fingerprint == StandardNames.XS_ALL) {
 						if (foundMinOccurs) {
 							mutuallyExclusiveElementAndAttribute("all", "minOccurs");
 						}
@@ -222,7 +222,7 @@ namespace com.weldelia.ee.schema.sdoc{
 					}
 					nodeImpl = nodeImpl2;
 					break;
-				case 578:
+				case StandardNames.XS_ANNOTATION:
 					if (result != 0) {
 						duplicateElement("annotation");
 					}
@@ -248,9 +248,9 @@ namespace com.weldelia.ee.schema.sdoc{
 				switch (fingerprint) {
 				default:
 					continue;
-				case 586:
-				case 619:
-				case 576:
+				case StandardNames.XS_CHOICE:
+				case StandardNames.XS_SEQUENCE:
+				case StandardNames.XS_ALL:
 					break;
 				}
 				ModelGroupParticle modelGroupParticle = ((XSDCompositor) nodeImpl).getModelGroupParticle();

@@ -53,7 +53,7 @@ namespace com.weldelia.ee.schema.sdoc{
 			AttributeCollection attList = getAttributeList();
 			// Fingerprint 600 is the element that allows refer; its name cannot be used as a
 			// constraint without it.
-			if (getFingerprint() == 600) {
+			if (getFingerprint() == StandardNames.XS_KEYREF) {
 				string[] array = new string[4] {"id", "name", "ref", "refer"};
 				allowAttributes(attList, array);
 			} else {
@@ -86,7 +86,7 @@ namespace com.weldelia.ee.schema.sdoc{
 				value2 = new j.lang.StringBuilder().append("saxon-error-").append(getLocalPart()).append("-name").toString();
 			}
 			name = getComponentName(value2, 1);
-			if (getFingerprint() == 600) {
+			if (getFingerprint() == StandardNames.XS_KEYREF) {
 				value = attList.getValue("", "refer");
 				if (value == null) {
 					missingAttribute("refer");
@@ -104,7 +104,7 @@ namespace com.weldelia.ee.schema.sdoc{
 				identityConstraint = new KeyRef((EnterpriseConfiguration) getConfiguration(), reference);
 			} else {
 				// Fingerprint 625 gives a Unique; any other non-600 fingerprint gives a Key.
-				identityConstraint = ((getFingerprint() != 625) ? ((IdentityConstraint) new Key()) : ((IdentityConstraint) new Unique()));
+				identityConstraint = ((getFingerprint() != StandardNames.XS_UNIQUE) ? ((IdentityConstraint) new Key()) : ((IdentityConstraint) new Unique()));
 			}
 			SingleNamespaceSchema schema = getSchema();
 			identityConstraint.setConfiguration((EnterpriseConfiguration) getConfiguration());
@@ -136,10 +136,10 @@ namespace com.weldelia.ee.schema.sdoc{
 				default:
 					illegalElement(nodeImpl);
 					break;
-				case 594:
+				case StandardNames.XS_FIELD:
 					result3 = 1;
 					break;
-				case 618:
+				case StandardNames.XS_SELECTOR:
 					if (result3 != 0) {
 						mustPrecede("selector", "field");
 					}
@@ -148,7 +148,7 @@ namespace com.weldelia.ee.schema.sdoc{
 					}
 					result2 = 1;
 					break;
-				case 578:
+				case StandardNames.XS_ANNOTATION:
 					if (result != 0) {
 						duplicateElement("annotation");
 					}
@@ -188,7 +188,7 @@ namespace com.weldelia.ee.schema.sdoc{
 				switch (nodeImpl.getFingerprint()) {
 				default:
 					continue;
-				case 618:
+				case StandardNames.XS_SELECTOR:
 				{
 					// Only one selector is allowed, so setting it replaces rather than adds;
 					// fields are added in document order.
@@ -196,7 +196,7 @@ namespace com.weldelia.ee.schema.sdoc{
 					identityConstraint.setSelector(identitySelector);
 					break;
 				}
-				case 594:
+				case StandardNames.XS_FIELD:
 				{
 					IdentityField identityField = ((XSDFieldOrSelector) nodeImpl).getIdentityField();
 					identityConstraint.addField(identityField);

@@ -63,7 +63,7 @@ namespace com.weldelia.ee.schema.sdoc {
 			}
 			// These fingerprints only give a warning, while the three in the switch are errors,
 			// yet a reference is still recorded for all of them.
-			if (itemTypeFP == 634 || itemTypeFP == 633)
+			if (itemTypeFP == StandardNames.XS_DAY_TIME_DURATION || itemTypeFP == StandardNames.XS_YEAR_MONTH_DURATION)
 			{
 				this.warning("Type " + type + " is recognized by Saxon but is not interoperable");
 			}
@@ -103,7 +103,7 @@ namespace com.weldelia.ee.schema.sdoc {
 					break;
 				}
 				int num = curr.getFingerprint();
-				if (num == 578)
+				if (num == net.sf.saxon.om.StandardNames.XS_ANNOTATION)
 				{
 					// An annotation found after the simpleType breaks the required order.
 					if (hasSimpleType != 0)
@@ -116,7 +116,7 @@ namespace com.weldelia.ee.schema.sdoc {
 					}
 					hasAnnotation = 1;
 				}
-				else if (num == 621)
+				else if (num == net.sf.saxon.om.StandardNames.XS_SIMPLE_TYPE)
 				{
 					if (this.foundItemType)
 					{
@@ -157,7 +157,7 @@ namespace com.weldelia.ee.schema.sdoc {
 				{
 					break;
 				}
-				if (curr.getFingerprint() == 621)
+				if (curr.getFingerprint() == StandardNames.XS_SIMPLE_TYPE)
 				{
 					SimpleTypeDefinition std = ((XSDSimpleType)curr).getSimpleTypeDefinition();
 					TypeReference itemTypeRef = new TypeReference(std.getFingerprint(), (EnterpriseConfiguration)this.getConfiguration(), (XSDSimpleType)curr);

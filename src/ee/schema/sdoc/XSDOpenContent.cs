@@ -112,7 +112,7 @@ namespace com.weldelia.ee.schema.sdoc
 				switch (child.getFingerprint())
 				{
 				
-					case 579: 
+					case net.sf.saxon.om.StandardNames.XS_ANY: 
 					{
 						// With mode none, a wildcard child is reported and never stored, so the
 						// wildcard stays null.

@@ -192,12 +192,12 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 				
 					// Children with this fingerprint are accepted without any checks.
-					case 578: 
+					case net.sf.saxon.om.StandardNames.XS_ANNOTATION: 
 					{
 						break;
 					}
 				
-					case 584: 
+					case net.sf.saxon.om.StandardNames.XS_ATTRIBUTE: 
 					{
 						name = child.getAttributeValue("", "name");
 						if ((name == null) || usedAttributeNames.@add(name))
@@ -210,7 +210,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 591: 
+					case net.sf.saxon.om.StandardNames.XS_ELEMENT: 
 					{
 						name = child.getAttributeValue("", "name");
 						if ((name == null) || usedElementNames.@add(name))
@@ -223,7 +223,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 585: 
+					case net.sf.saxon.om.StandardNames.XS_ATTRIBUTE_GROUP: 
 					{
 						name = child.getAttributeValue("", "name");
 						if ((name == null) || usedGroupNames.@add(name))
@@ -236,8 +236,8 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 588: 
-					case 621: 
+					case net.sf.saxon.om.StandardNames.XS_COMPLEX_TYPE: 
+					case net.sf.saxon.om.StandardNames.XS_SIMPLE_TYPE: 
 					{
 						name = child.getAttributeValue("", "name");
 						if ((name == null) || usedTypeNames.@add(name))
@@ -250,7 +250,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 596: 
+					case net.sf.saxon.om.StandardNames.XS_GROUP: 
 					{
 						name = child.getAttributeValue("", "name");
 						if ((name == null) || usedModelGroupNames.@add(name))
@@ -263,7 +263,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 611: 
+					case net.sf.saxon.om.StandardNames.XS_NOTATION: 
 					{
 						name = child.getAttributeValue("", "name");
 						if ((name == null) || usedNotationNames.@add(name))
@@ -304,7 +304,7 @@ namespace com.weldelia.ee.schema.sdoc
 				switch (child.getFingerprint())
 				{
 				
-					case 584: 
+					case net.sf.saxon.om.StandardNames.XS_ATTRIBUTE: 
 					{
 						AttributeDecl ad = ((XSDAttribute) child).getAttributeDeclaration();
 						if (ad == null)
@@ -323,7 +323,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 585: 
+					case net.sf.saxon.om.StandardNames.XS_ATTRIBUTE_GROUP: 
 					{
 						AttributeGroupDecl ga = ((XSDAttributeGroup) child).getAttributeGroupDecl();
 						if (ga == null)
@@ -339,7 +339,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 588: 
+					case net.sf.saxon.om.StandardNames.XS_COMPLEX_TYPE: 
 					{
 						UserComplexType ct = ((XSDComplexType) child).getComplexType();
 						if (ct == null)
@@ -355,7 +355,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 621: 
+					case net.sf.saxon.om.StandardNames.XS_SIMPLE_TYPE: 
 					{
 						SimpleTypeDefinition sd;
 						try
@@ -382,7 +382,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 591: 
+					case net.sf.saxon.om.StandardNames.XS_ELEMENT: 
 					{
 						ElementDecl ed = ((XSDElement) child).getElementDeclaration();
 						if (ed == null)
@@ -398,7 +398,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 596: 
+					case net.sf.saxon.om.StandardNames.XS_GROUP: 
 					{
 						ModelGroupDefinition gd = ((XSDGroup) child).getGroupDeclaration();
 						if (gd == null)
@@ -414,7 +414,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 611: 
+					case net.sf.saxon.om.StandardNames.XS_NOTATION: 
 					{
 						Notation ndef = ((XSDNotation) child).getNotation();
 						if (ndef == null)

@@ -124,12 +124,12 @@ namespace com.weldelia.ee.schema.sdoc
 				switch (child.getFingerprint())
 				{
 				
-					case 578: 
+					case net.sf.saxon.om.StandardNames.XS_ANNOTATION: 
 					{
 						break;
 					}
 				
-					case 585: 
+					case net.sf.saxon.om.StandardNames.XS_ATTRIBUTE_GROUP: 
 					{
 						string name = child.getAttributeValue("", "name");
 						if ((name == null) || usedGroupNames.@add(name))
@@ -142,8 +142,8 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 588: 
-					case 621: 
+					case net.sf.saxon.om.StandardNames.XS_COMPLEX_TYPE: 
+					case net.sf.saxon.om.StandardNames.XS_SIMPLE_TYPE: 
 					{
 						string name = child.getAttributeValue("", "name");
 						if ((name == null) || usedTypeNames.@add(name))
@@ -156,7 +156,7 @@ namespace com.weldelia.ee.schema.sdoc
 						break;
 					}
 				
-					case 596: 
+					case net.sf.saxon.om.StandardNames.XS_GROUP: 
 					{
 						string name = child.getAttributeValue("", "name");
 						if ((name == null) || usedModelGroupNames.@add(name))

@@ -456,7 +456,7 @@ namespace com.weldelia.ee.schema.sdoc
                 int fingerprint = child.getFingerprint();
                 switch (fingerprint)
                 {
-                    case 584:
+                    case StandardNames.XS_ATTRIBUTE:
                     {
                         AttributeDecl attributeDecl = ((XSDAttribute)child).getAttributeDeclaration();
                         if (attributeDecl == null)
@@ -472,7 +472,7 @@ namespace com.weldelia.ee.schema.sdoc
                         schema.addAttributeDecl(attributeDecl);
                         break;
                     }
-                    case 585:
+                    case StandardNames.XS_ATTRIBUTE_GROUP:
                     {
                         AttributeGroupDecl groupDecl = ((XSDAttributeGroup)child).getAttributeGroupDecl();
                         if (groupDecl == null)
@@ -489,7 +489,7 @@ namespace com.weldelia.ee.schema.sdoc
                         }
                         break;
                     }
-                    case 588:
+                    case StandardNames.XS_COMPLEX_TYPE:
                     {
                         UserComplexType complexType = ((XSDComplexType)child).getComplexType();
                         int typeFingerprint = complexType.getFingerprint();
@@ -506,9 +506,9 @@ namespace com.weldelia.ee.schema.sdoc
                         break;
                     }
                     // Fingerprint 589 is accepted and ignored.
-                    case 589:
+                    case StandardNames.XS_DEFAULT_OPEN_CONTENT:
                         break;
-                    case 621:
+                    case StandardNames.XS_SIMPLE_TYPE:
                     {
                         SimpleTypeDefinition simpleType;
                         try
@@ -533,7 +533,7 @@ namespace com.weldelia.ee.schema.sdoc
                         }
                         break;
                     }
-                    case 591:
+                    case StandardNames.XS_ELEMENT:
                     {
                         ElementDecl elementDecl = ((XSDElement)child).getElementDeclaration();
                         string elementName = elementDecl.getName();
@@ -546,7 +546,7 @@ namespace com.weldelia.ee.schema.sdoc
                         schema.addElementDecl(elementDecl);
                         break;
                     }
-                    case 596:
+                    case StandardNames.XS_GROUP:
                     {
                         ModelGroupDefinition groupDefinition = ((XSDGroup)child).getGroupDeclaration();
                         string groupName = groupDefinition.getName();
@@ -565,7 +565,7 @@ namespace com.weldelia.ee.schema.sdoc
                         }
                         break;
                     }
-                    case 611:
+                    case StandardNames.XS_NOTATION:
                     {
                         Notation notation = ((XSDNotation)child).getNotation();
                         if (schema.getNotation(notation.getNotationName()) != null)
@@ -578,7 +578,7 @@ namespace com.weldelia.ee.schema.sdoc
                         }
                         break;
                     }
-                    case 598:
+                    case StandardNames.XS_INCLUDE:
                     {
                         PreparedSchema included = ((XSDInclude)child).getIncludedSchema();
                         if (included == null)
@@ -603,7 +603,7 @@ namespace com.weldelia.ee.schema.sdoc
                         }
                         break;
                     }
-                    case 597:
+                    case StandardNames.XS_IMPORT:
                     {
                         PreparedSchema imported = ((XSDImport)child).getImportedSchema();
                         if (imported != null)
@@ -616,7 +616,7 @@ namespace com.weldelia.ee.schema.sdoc
                         }
                         break;
                     }
-                    case 615:
+                    case StandardNames.XS_REDEFINE:
                     {
                         SingleNamespaceSchema redefined = ((XSDRedefine)child).getRedefinedSchema();
                         if (redefined != null)

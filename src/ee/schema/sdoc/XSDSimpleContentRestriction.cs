@@ -203,25 +203,25 @@ namespace com.weldelia.ee.schema.sdoc
 				bool isFacet = false;
 				switch (fingerprint)
 				{
-				case 580:
+				case StandardNames.XS_ANY_ATTRIBUTE:
 				{
 					AttributeWildcard wildcard = ((XSDAnyAttribute)nodeImpl).getWildcard();
 					this.complexType.setAnyAttribute(wildcard);
 					break;
 				}
-				case 584:
+				case StandardNames.XS_ATTRIBUTE:
 				{
 					AttributeUse attributeUse = ((XSDAttribute)nodeImpl).getAttributeUse();
 					this.complexType.addAttributeUse(attributeUse);
 					break;
 				}
-				case 585:
+				case StandardNames.XS_ATTRIBUTE_GROUP:
 				{
 					AttributeGroupReference attributeGroupReference = ((XSDAttributeGroup)nodeImpl).getAttributeGroupReference();
 					this.complexType.addAttributeGroupReference(attributeGroupReference);
 					break;
 				}
-				case 621:
+				case StandardNames.XS_SIMPLE_TYPE:
 				{
 					// A local simpleType child replaces the base that validate would otherwise
 					// take from the complex type.
@@ -230,13 +230,13 @@ namespace com.weldelia.ee.schema.sdoc
 					this.simpleTypeDef.setBaseTypeReference(baseTypeReference);
 					break;
 				}
-				case 582:
+				case StandardNames.XS_ASSERT:
 				{
 					Assertion assertion = ((XSDAssert)nodeImpl).getAssertion();
 					this.complexType.addAssertion(assertion);
 					break;
 				}
-				case 583:
+				case StandardNames.XS_ASSERTION:
 				{
 					// The error text ties language version 10 to an xsdversion other than 1.1.
 					if (compiler.getLanguageVersion() == 10)
@@ -252,19 +252,19 @@ namespace com.weldelia.ee.schema.sdoc
 					}
 					break;
 				}
-				case 595:
-				case 601:
-				case 603:
-				case 604:
-				case 605:
-				case 606:
-				case 607:
-				case 608:
-				case 609:
-				case 610:
-				case 622:
-				case 623:
-				case 626:
+				case StandardNames.XS_FRACTION_DIGITS:
+				case StandardNames.XS_LENGTH:
+				case StandardNames.XS_MAX_EXCLUSIVE:
+				case StandardNames.XS_MAX_INCLUSIVE:
+				case StandardNames.XS_MAX_LENGTH:
+				case StandardNames.XS_MAX_SCALE:
+				case StandardNames.XS_MIN_EXCLUSIVE:
+				case StandardNames.XS_MIN_INCLUSIVE:
+				case StandardNames.XS_MIN_LENGTH:
+				case StandardNames.XS_MIN_SCALE:
+				case StandardNames.XS_TOTAL_DIGITS:
+				case StandardNames.XS_EXPLICIT_TIMEZONE:
+				case StandardNames.XS_WHITE_SPACE:
 					if (intHashSet.contains(fingerprint))
 					{
 						this.error("The " + nodeImpl.getDisplayName() + " facet must not appear more than once");
@@ -272,8 +272,8 @@ namespace com.weldelia.ee.schema.sdoc
 					intHashSet.add(fingerprint);
 					isFacet = true;
 					break;
-				case 592:
-				case 614:
+				case StandardNames.XS_ENUMERATION:
+				case StandardNames.XS_PATTERN:
 					isFacet = true;
 					break;
 				}

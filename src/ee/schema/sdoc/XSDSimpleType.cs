@@ -144,14 +144,14 @@ namespace com.weldelia.ee.schema.sdoc
 				// The derivation method follows the single derivation child: 8, 1 or 4.
 				switch (fingerprint)
 				{
-				case 602:
+				case StandardNames.XS_LIST:
 					this.simpleTypeDef.setDerivationMethod(8);
 					break;
-				case 616:
+				case StandardNames.XS_RESTRICTION:
 					this.foundRestriction = true;
 					this.simpleTypeDef.setDerivationMethod(1);
 					break;
-				case 624:
+				case StandardNames.XS_UNION:
 					this.simpleTypeDef.setDerivationMethod(4);
 					break;
 				}

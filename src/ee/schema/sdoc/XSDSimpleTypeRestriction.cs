@@ -106,7 +106,7 @@ namespace com.weldelia.ee.schema.sdoc
 			NodeImpl nodeImpl;
 			while ((nodeImpl = (NodeImpl)axisIterator.next()) != null)
 			{
-				if (nodeImpl.getFingerprint() != 621)
+				if (nodeImpl.getFingerprint() != StandardNames.XS_SIMPLE_TYPE)
 				{
 					continue;
 				}

@@ -117,7 +117,7 @@ namespace com.weldelia.ee.schema.sdoc
 			{
 				switch (nodeImpl.getFingerprint())
 				{
-				case 578:
+				case StandardNames.XS_ANNOTATION:
 					if (hasAnnotation)
 					{
 						duplicateElement("annotation");
@@ -129,7 +129,7 @@ namespace com.weldelia.ee.schema.sdoc
 					}
 					hasAnnotation = true;
 					break;
-				case 621:
+				case StandardNames.XS_SIMPLE_TYPE:
 					hasSimpleType = true;
 					numberOfMemberTypes++;
 					break;
@@ -157,7 +157,7 @@ namespace com.weldelia.ee.schema.sdoc
 			NodeImpl nodeImpl;
 			while ((nodeImpl = (NodeImpl)axisIterator.next()) != null)
 			{
-				if (nodeImpl.getFingerprint() != 621)
+				if (nodeImpl.getFingerprint() != StandardNames.XS_SIMPLE_TYPE)
 				{
 					continue;
 				}

@@ -654,7 +654,7 @@ namespace com.weldelia.ee.schema.sdoc
 		{
 			// These fixed numbers are name pool fingerprints for built-in types, as the inline
 			// comments name them; they must match the pool's constant allocation.
-			if (fp == 634 || fp == 633)
+			if (fp == net.sf.saxon.om.StandardNames.XS_DAY_TIME_DURATION || fp == net.sf.saxon.om.StandardNames.XS_YEAR_MONTH_DURATION)
 			{
 				// xs:dayTimeDuration, xs:yearMonthDuration
 				if (getConfiguration().getXsdVersion() == net.sf.saxon.Configuration.XSD10)
@@ -662,7 +662,7 @@ namespace com.weldelia.ee.schema.sdoc
 					warning("Type " + name + " is recognized by Saxon but is not interoperable");
 				}
 			}
-			else if (fp == 565)
+			else if (fp == net.sf.saxon.om.StandardNames.XS_DATE_TIME_STAMP)
 			{
 				// xs:dateTimeStamp
 				if (getConfiguration().getXsdVersion() == net.sf.saxon.Configuration.XSD10)
@@ -670,12 +670,12 @@ namespace com.weldelia.ee.schema.sdoc
 					error("Type xs:dateTimeStamp requires XSD 1.1 support to be enabled");
 				}
 			}
-			else if (fp == 631 || fp == 630)
+			else if (fp == net.sf.saxon.om.StandardNames.XS_UNTYPED_ATOMIC || fp == net.sf.saxon.om.StandardNames.XS_UNTYPED)
 			{
 				// xs:error, xs:untyped
 				error("Type " + name + " cannot be used as " + role);
 			}
-			else if (fp == 632 && getConfiguration().getXsdVersion() == net.sf.saxon.Configuration.XSD10)
+			else if (fp == net.sf.saxon.om.StandardNames.XS_ANY_ATOMIC_TYPE && getConfiguration().getXsdVersion() == net.sf.saxon.Configuration.XSD10)
 			{
 				// xs:anyAtomicType
 				error("Type xs:anyAtomicType requires XSD 1.1 support to be enabled");
@@ -717,7 +717,7 @@ namespace com.weldelia.ee.schema.sdoc
 			{
 				int fp = child.getFingerprint();
 				// 578 is the fingerprint for xs:annotation, as noted below.
-				if (fp == 578)
+				if (fp == net.sf.saxon.om.StandardNames.XS_ANNOTATION)
 				{
 					// xs:annotation
 					if (findings != 0)
@@ -1369,7 +1369,7 @@ namespace com.weldelia.ee.schema.sdoc
 			{
 				UserComplexType parentType = ((XSDComplexType) parent).getComplexType();
 				// 572: xs:anyType
-				if (parentType != null && parentType.getBaseTypeFingerprint() == 572)
+				if (parentType != null && parentType.getBaseTypeFingerprint() == net.sf.saxon.om.StandardNames.XS_ANY_TYPE)
 				{
 					error("A local targetNamespace is not allowed on an " + elementOrAttribute + " within a restriction of xs:anyType");
 				}
