@@ -28,7 +28,7 @@ namespace com.weldelia.ee.schema.sdoc
 		/// </summary>
 		public virtual Source[] resolve(string targetNamespace, string baseURI, string[] locations)
 		{
-			Source[] array = new Source[locations.Length];
+			Source[] sources = new Source[locations.Length];
 			for (int i = 0; i < locations.Length; i++)
 			{
 				LSInput lSInput = resourceResolver.resolveResource("http://www.w3.org/2001/XMLSchema", targetNamespace, null, locations[i], baseURI);
@@ -54,14 +54,14 @@ namespace com.weldelia.ee.schema.sdoc
 							streamSource.setSystemId(baseURI);
 						}
 					}
-					array[i] = streamSource;
+					sources[i] = streamSource;
 				}
 				else
 				{
-					array[i] = new StandardURIResolver(config).resolve(locations[i], baseURI);
+					sources[i] = new StandardURIResolver(config).resolve(locations[i], baseURI);
 				}
 			}
-			return array;
+			return sources;
 		}
 	}
 }

@@ -47,10 +47,10 @@ namespace com.weldelia.ee.schema.sdoc
 		public override void prepareAttributes()
 		{
 			Configuration configuration = getConfiguration();
-			global::net.sf.saxon.tree.linked.NodeImpl obj = getParent();
+			global::net.sf.saxon.tree.linked.NodeImpl parent = getParent();
 			// Only the parent's fingerprint is checked, so this element must sit directly inside
 			// the element with that fingerprint.
-			if (obj == null || ((NodeInfo)obj).getFingerprint() != StandardNames.XS_APPINFO)
+			if (parent == null || ((NodeInfo)parent).getFingerprint() != StandardNames.XS_APPINFO)
 			{
 				error("The saxon:param element is allowed only as a child of xs:appinfo");
 			}
@@ -67,30 +67,30 @@ namespace com.weldelia.ee.schema.sdoc
 			}
 			// A missing "as" accepts any sequence, and a missing "select" gives the empty
 			// sequence.
-			string text = attributeList.getValue("", "as");
-			if (text == null)
+			string asType = attributeList.getValue("", "as");
+			if (asType == null)
 			{
-				text = "item()*";
+				asType = "item()*";
 			}
-			string text2 = attributeList.getValue("", "select");
-			if (text2 == null)
+			string select = attributeList.getValue("", "select");
+			if (select == null)
 			{
-				text2 = "()";
+				select = "()";
 			}
 			SchemaElement.XPathStaticContext xPathStaticContext = new SchemaElement.XPathStaticContext(this, getConfiguration());
 			xPathStaticContext.setNamespaceResolver(makeNamespaceContext());
 			xPathStaticContext.setBaseURI(((ElementImpl)this).getBaseURI());
 			xPathStaticContext.setXPathLanguageLevel(31);
-			SequenceType sequenceType = makeSequenceType(text, xPathStaticContext);
+			SequenceType sequenceType = makeSequenceType(asType, xPathStaticContext);
 			// If evaluation fails, an error is reported and the parameter keeps this empty
 			// sequence as its value.
-			object obj2 = EmptySequence.getInstance();
+			object paramValue = EmptySequence.getInstance();
 			// The select expression is evaluated once, here at schema compile time, in a clean
 			// context with no context item. It is type-checked against the declared type, and the
 			// grounded result becomes a literal default.
 			try
 			{
-				Expression expression = ExpressionTool.make(text2, xPathStaticContext, 0, 0, null);
+				Expression expression = ExpressionTool.make(select, xPathStaticContext, 0, 0, null);
 				RoleDiagnostic roleDiagnostic = new RoleDiagnostic(8, value, 0);
 				ExpressionVisitor expressionVisitor = ExpressionVisitor.make(xPathStaticContext);
 				ItemType anyItemType = Type.getAnyItemType();
@@ -104,7 +104,7 @@ namespace com.weldelia.ee.schema.sdoc
 				XPathContextMajor xPathContextMajor = controller.newXPathContext();
 				xPathContextMajor = ((XPathContext)xPathContextMajor).newCleanContext();
 				xPathContextMajor.openStackFrame(slotManager);
-				obj2 = expression.iterate(xPathContextMajor).materialize();
+				paramValue = expression.iterate(xPathContextMajor).materialize();
 			}
 			catch (XPathException ex)
 			{
@@ -117,7 +117,7 @@ namespace com.weldelia.ee.schema.sdoc
 			globalParam.setPackageData(packageData);
 			globalParam.setVariableQName(structuredQName);
 			globalParam.setRequiredType(sequenceType);
-			GroundedValue groundedValue = (GroundedValue)obj2;
+			GroundedValue groundedValue = (GroundedValue)paramValue;
 			globalParam.setSelectExpression(Literal.makeLiteral(groundedValue));
 			getXSDSchema().addGlobalParam(globalParam);
 		}

@@ -29,33 +29,33 @@ namespace com.weldelia.ee.schema.sdoc
 			// When the attribute is absent, the schema-wide setting is used. The special tokens
 			// are then mapped to a real URI: the in-scope default namespace, the target namespace,
 			// or no namespace.
-			string text = attributeList.getValue("", "xpathDefaultNamespace");
-			if (text == null)
+			string defaultNamespace = attributeList.getValue("", "xpathDefaultNamespace");
+			if (defaultNamespace == null)
 			{
-				text = getXSDSchema().getXPathDefaultNamespace();
+				defaultNamespace = getXSDSchema().getXPathDefaultNamespace();
 			}
-			if (text == "##defaultNamespace")
+			if (defaultNamespace == "##defaultNamespace")
 			{
-				text = getURIForPrefix("", true);
+				defaultNamespace = getURIForPrefix("", true);
 			}
-			else if (text == NAMESPACE_TARGET)
+			else if (defaultNamespace == NAMESPACE_TARGET)
 			{
-				text = getXSDSchema().getTargetNamespace();
+				defaultNamespace = getXSDSchema().getTargetNamespace();
 			}
-			else if (text == NAMESPACE_LOCAL)
+			else if (defaultNamespace == NAMESPACE_LOCAL)
 			{
-				text = "";
+				defaultNamespace = "";
 			}
-			string text2 = attributeList.getValue("", "action");
+			string expressionText = attributeList.getValue("", "action");
 			// After reporting a missing action, an identity action is used so compilation can go
 			// on.
-			if (text2 == null)
+			if (expressionText == null)
 			{
 				missingAttribute("action");
-				text2 = ".";
+				expressionText = ".";
 			}
 			SchemaElement.XPathStaticContext xPathStaticContext = new SchemaElement.XPathStaticContext(this, getConfiguration());
-			((IndependentContext)xPathStaticContext).setDefaultElementNamespace(text);
+			((IndependentContext)xPathStaticContext).setDefaultElementNamespace(defaultNamespace);
 			xPathStaticContext.setNamespaceResolver(makeNamespaceContext());
 			xPathStaticContext.setBaseURI(((NodeImpl)this).getBaseURI());
 			XPathVariable xPathVariable = xPathStaticContext.declareVariable("", "value");
@@ -64,7 +64,7 @@ namespace com.weldelia.ee.schema.sdoc
 			try
 			{
 				xPathEvaluator.setStaticContext(xPathStaticContext);
-				expression = xPathEvaluator.createExpression(text2);
+				expression = xPathEvaluator.createExpression(expressionText);
 			}
 			catch (XPathException ex)
 			{
@@ -73,37 +73,37 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					expression = xPathEvaluator.createExpression("'*error*'");
 				}
-				catch (XPathException ex3)
+				catch (XPathException fallbackError)
 				{
-					string message = ex3.getMessage();
+					string message = fallbackError.getMessage();
 					throw new java.lang.AssertionError((object)message);
 				}
 			}
-			action = new Assertion(((PreparedSchema)getSchema()).getConfiguration(), expression, xPathVariable, null, text2);
+			action = new Assertion(((PreparedSchema)getSchema()).getConfiguration(), expression, xPathVariable, null, expressionText);
 			action.setStaticContext(xPathStaticContext);
 			// The reverse expression reuses the same static context and $value variable as the
 			// action.
-			text2 = attributeList.getValue("", "reverse");
-			if (text2 != null)
+			expressionText = attributeList.getValue("", "reverse");
+			if (expressionText != null)
 			{
 				try
 				{
-					expression = xPathEvaluator.createExpression(text2);
+					expression = xPathEvaluator.createExpression(expressionText);
 				}
-				catch (XPathException ex4)
+				catch (XPathException ex)
 				{
-					error(ex4.getMessage());
+					error(ex.getMessage());
 					try
 					{
 						expression = xPathEvaluator.createExpression("'*error*'");
 					}
-					catch (XPathException ex2)
+					catch (XPathException fallbackError)
 					{
-						string message2 = ex2.getMessage();
+						string message2 = fallbackError.getMessage();
 						throw new java.lang.AssertionError((object)message2);
 					}
 				}
-				reverseAction = new Assertion(((PreparedSchema)getSchema()).getConfiguration(), expression, xPathVariable, null, text2);
+				reverseAction = new Assertion(((PreparedSchema)getSchema()).getConfiguration(), expression, xPathVariable, null, expressionText);
 				reverseAction.setStaticContext(xPathStaticContext);
 			}
 			processId();

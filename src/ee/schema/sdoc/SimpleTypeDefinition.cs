@@ -96,8 +96,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             {
                 // A user-defined base is fixed up first, because its built simple type must exist
                 // before this type can copy its variety and facets.
-                int num = ((UserSchemaComponent)type).fixup(compiler) ? 1 : 0;
-                if (num == 0)
+                int baseFixedUp = ((UserSchemaComponent)type).fixup(compiler) ? 1 : 0;
+                if (baseFixedUp == 0)
                 {
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
@@ -166,8 +166,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             }
             if (type2 is UserSchemaComponent)
             {
-                int num2 = ((UserSchemaComponent)type2).fixup(compiler) ? 1 : 0;
-                if (num2 == 0)
+                int itemTypeFixedUp = ((UserSchemaComponent)type2).fixup(compiler) ? 1 : 0;
+                if (itemTypeFixedUp == 0)
                 {
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
@@ -205,8 +205,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 }
                 if (type3 is SimpleTypeDefinition)
                 {
-                    int num3 = ((SimpleTypeDefinition)type3).fixup(compiler) ? 1 : 0;
-                    if (num3 == 0)
+                    int memberFixedUp = ((SimpleTypeDefinition)type3).fixup(compiler) ? 1 : 0;
+                    if (memberFixedUp == 0)
                     {
                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
@@ -228,8 +228,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         }
         // The type object is built only after the base, item and member references have all been
         // resolved and fixed up, because makeSimpleTypeObject reads their targets.
-        int num4 = makeSimpleTypeObject(compiler) ? 1 : 0;
-        if (num4 != 0)
+        int created = makeSimpleTypeObject(compiler) ? 1 : 0;
+        if (created != 0)
         {
             this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
             return true;
@@ -296,8 +296,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
     {
         if (this.getDerivationMethod() == 8)
         {
-            int num = this.checkFacetsForListType(compiler) ? 1 : 0;
-            if (num == 0)
+            int listFacetsOk = this.checkFacetsForListType(compiler) ? 1 : 0;
+            if (listFacetsOk == 0)
             {
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
@@ -370,8 +370,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     return false;
                 }
             }
-            int num2 = this.checkFacetsForUnionType(compiler) ? 1 : 0;
-            if (num2 == 0)
+            int unionFacetsOk = this.checkFacetsForUnionType(compiler) ? 1 : 0;
+            if (unionFacetsOk == 0)
             {
                 // This path returns without setting the fixup status to INVALID, unlike the list path.
                 return false;
@@ -462,8 +462,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 // fingerprint.
                 if (schemaType is ListType || ((SimpleType)schemaType).isListType())
                 {
-                    int num3 = this.checkFacetsForListType(compiler) ? 1 : 0;
-                    if (num3 == 0)
+                    int listFacetsOk = this.checkFacetsForListType(compiler) ? 1 : 0;
+                    if (listFacetsOk == 0)
                     {
                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
@@ -494,8 +494,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 }
                 else if (schemaType is UserUnionType || ((SimpleType)schemaType).isUnionType())
                 {
-                    int num4 = this.checkFacetsForUnionType(compiler) ? 1 : 0;
-                    if (num4 == 0)
+                    int unionFacetsOk = this.checkFacetsForUnionType(compiler) ? 1 : 0;
+                    if (unionFacetsOk == 0)
                     {
                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
@@ -608,11 +608,11 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         java.util.Iterator iterator = localFacetList.iterator();
         while (iterator.hasNext())
         {
-            Facet obj = (Facet)iterator.next();
-            java.lang.Class clazz = java.lang.Object.instancehelper_getClass(obj);
+            Facet facet = (Facet)iterator.next();
+            java.lang.Class clazz = java.lang.Object.instancehelper_getClass(facet);
             if (!java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<PatternFacet>.Value) && !java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<EnumerationFacet>.Value) && !java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<AssertionFacet>.Value))
             {
-                compiler.error(new java.lang.StringBuilder().append("The ").append(obj.getName()).append(" facet is not allowed on the union type ").append(this.getDescription()).toString(), (UserSchemaComponent)this);
+                compiler.error(new java.lang.StringBuilder().append("The ").append(facet.getName()).append(" facet is not allowed on the union type ").append(this.getDescription()).toString(), (UserSchemaComponent)this);
                 return false;
             }
         }

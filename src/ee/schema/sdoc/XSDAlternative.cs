@@ -229,21 +229,21 @@ namespace com.weldelia.ee.schema.sdoc
 		/// </summary>
 		static XSDAlternative()
 		{
-			int[] array = new int[3];
-			array[0] = StandardNames.XS_ANNOTATION;
-			array[1] = StandardNames.XS_SIMPLE_TYPE;
-			array[2] = StandardNames.XS_COMPLEX_TYPE;
-			XSDAlternative.state0terms = array;
+			int[] terms0 = new int[3];
+			terms0[0] = StandardNames.XS_ANNOTATION;
+			terms0[1] = StandardNames.XS_SIMPLE_TYPE;
+			terms0[2] = StandardNames.XS_COMPLEX_TYPE;
+			XSDAlternative.state0terms = terms0;
 			XSDAlternative.state0targets = new int[]
 			{
 				1,
 				2,
 				2
 			};
-			int[] array2 = new int[2];
-			array2[0] = StandardNames.XS_SIMPLE_TYPE;
-			array2[1] = StandardNames.XS_COMPLEX_TYPE;
-			XSDAlternative.state1terms = array2;
+			int[] terms1 = new int[2];
+			terms1[0] = StandardNames.XS_SIMPLE_TYPE;
+			terms1[1] = StandardNames.XS_COMPLEX_TYPE;
+			XSDAlternative.state1terms = terms1;
 			XSDAlternative.state1targets = new int[]
 			{
 				2,

@@ -36,10 +36,10 @@ namespace com.weldelia.ee.schema.sdoc
 					break;
 				kid = (NodeImpl)(object)next;
 
-				int num = kid.getFingerprint();
+				int fingerprint = kid.getFingerprint();
 				// Any child that is not an appinfo or documentation element is reported; text
 				// children are not inspected here.
-				if (num != StandardNames.XS_APPINFO && num != StandardNames.XS_DOCUMENTATION)
+				if (fingerprint != StandardNames.XS_APPINFO && fingerprint != StandardNames.XS_DOCUMENTATION)
 				{
 					illegalElement(kid);
 				}

@@ -67,45 +67,45 @@ namespace com.weldelia.ee.schema.sdoc
 				"test",
 				"xpathDefaultNamespace"
 			}));
-			string text = attributeCollection.getValue("", "xpathDefaultNamespace");
-			if (text == null)
+			string defaultNamespace = attributeCollection.getValue("", "xpathDefaultNamespace");
+			if (defaultNamespace == null)
 			{
-				text = this.getXSDSchema().getXPathDefaultNamespace();
+				defaultNamespace = this.getXSDSchema().getXPathDefaultNamespace();
 			}
 			// Resolve the special xpathDefaultNamespace tokens to an actual URI before it becomes
 			// the default element namespace of the XPath context.
-			if (java.lang.String.instancehelper_equals(text, (object)"##defaultNamespace"))
+			if (java.lang.String.instancehelper_equals(defaultNamespace, (object)"##defaultNamespace"))
 			{
-				text = this.getURIForPrefix("", true);
+				defaultNamespace = this.getURIForPrefix("", true);
 			}
-			else if (java.lang.String.instancehelper_equals(text, (object)NAMESPACE_TARGET))
+			else if (java.lang.String.instancehelper_equals(defaultNamespace, (object)NAMESPACE_TARGET))
 			{
-				text = this.getXSDSchema().getTargetNamespace();
+				defaultNamespace = this.getXSDSchema().getTargetNamespace();
 			}
-			else if (java.lang.String.instancehelper_equals(text, (object)NAMESPACE_LOCAL))
+			else if (java.lang.String.instancehelper_equals(defaultNamespace, (object)NAMESPACE_LOCAL))
 			{
-				text = "";
+				defaultNamespace = "";
 			}
-			string text2 = attributeCollection.getValue("", "test");
-			if (text2 == null)
+			string test = attributeCollection.getValue("", "test");
+			if (test == null)
 			{
 				this.missingAttribute("test");
 				// Substituting "." keeps compilation going after the missing-attribute error so
 				// one problem does not hide others.
-				text2 = ".";
+				test = ".";
 			}
 			Configuration configuration = this.getConfiguration();
 			SchemaElement.XPathStaticContext xPathStaticContext = new SchemaElement.XPathStaticContext(this, configuration);
-			((IndependentContext)xPathStaticContext).setDefaultElementNamespace(text);
+			((IndependentContext)xPathStaticContext).setDefaultElementNamespace(defaultNamespace);
 			xPathStaticContext.setNamespaceResolver(this.makeNamespaceContext());
 			xPathStaticContext.setBaseURI(((ElementImpl)this).getBaseURI());
-			int num = (int)(((java.lang.Integer)configuration.getConfigurationProperty(Feature.enx)).intValue());
+			int languageLevel = (int)(((java.lang.Integer)configuration.getConfigurationProperty(Feature.enx)).intValue());
 			// The any-xpath-version extension overrides the configured language level with 31.
 			if (this.getXSDSchema().getAllowedExtensions().contains((object)"any-xpath-version"))
 			{
-				num = 31;
+				languageLevel = 31;
 			}
-			xPathStaticContext.setXPathLanguageLevel(num);
+			xPathStaticContext.setXPathLanguageLevel(languageLevel);
 			// Declares $value in no namespace; the Assertion receives this variable so it can be
 			// bound at evaluation time.
 			XPathVariable xPathVariable = xPathStaticContext.declareVariable("", "value");
@@ -128,14 +128,14 @@ namespace com.weldelia.ee.schema.sdoc
 			}
 			// Only a local name of "assert" gets the rewriting evaluator, which turns the test
 			// into an expression yielding the failing items.
-			int num2 = (java.lang.String.instancehelper_equals(this.getLocalPart(), (object)"assert") ? 1 : 0);
+			int isAssert = (java.lang.String.instancehelper_equals(this.getLocalPart(), (object)"assert") ? 1 : 0);
 
-			XPathEvaluator customizedXPath = ((num2 != 0) ? new XSDAssert.CustomizedXPath(this.getConfiguration()) : new XPathEvaluator(this.getConfiguration()));
+			XPathEvaluator customizedXPath = ((isAssert != 0) ? new XSDAssert.CustomizedXPath(this.getConfiguration()) : new XPathEvaluator(this.getConfiguration()));
 			XPathExpression xPathExpression;
 			try
 			{
 				((XPathEvaluator)customizedXPath).setStaticContext((IndependentContext)xPathStaticContext);
-				xPathExpression = ((XPathEvaluator)customizedXPath).createExpression(text2);
+				xPathExpression = ((XPathEvaluator)customizedXPath).createExpression(test);
 			}
 			catch (XPathException x)
 			{
@@ -159,7 +159,7 @@ namespace com.weldelia.ee.schema.sdoc
 					throw new java.lang.AssertionError((object)message);
 				}
 			}
-			this.assertion = new Assertion(((PreparedSchema)this.getSchema()).getConfiguration(), xPathExpression, xPathVariable, map, text2);
+			this.assertion = new Assertion(((PreparedSchema)this.getSchema()).getConfiguration(), xPathExpression, xPathVariable, map, test);
 			this.assertion.setStaticContext((IndependentContext)xPathStaticContext);
 			// Optional custom message taken from an attribute in the Saxon namespace; null when
 			// absent.

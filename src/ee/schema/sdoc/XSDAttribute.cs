@@ -68,12 +68,12 @@ namespace com.weldelia.ee.schema.sdoc
 		public override void prepareAttributes()
 		{
 			AttributeCollection attributeCollection = this.getAttributeList();
-			string[] array;
+			string[] allowedAttributes;
 			// Global declarations accept fewer attributes and always need @name; form, ref,
 			// targetNamespace and use are local-only.
 			if (this.isTopLevel())
 			{
-				array = (string[])(new string[6]
+				allowedAttributes = (string[])(new string[6]
 				{
 					"default",
 					"fixed",
@@ -82,12 +82,12 @@ namespace com.weldelia.ee.schema.sdoc
 					"name",
 					"type"
 				});
-				allowAttributes(attributeCollection, array);
+				allowAttributes(attributeCollection, allowedAttributes);
 				this.requireAttribute(attributeCollection, "name");
 			}
 			else
 			{
-				array = (string[])(new string[10]
+				allowedAttributes = (string[])(new string[10]
 				{
 					"default",
 					"fixed",
@@ -100,41 +100,41 @@ namespace com.weldelia.ee.schema.sdoc
 					"type",
 					"use"
 				});
-				allowAttributes(attributeCollection, array);
+				allowAttributes(attributeCollection, allowedAttributes);
 			}
 			this.isReference = attributeCollection.getValue("", "ref") != null;
-			string text = attributeCollection.getValue("", "form");
-			if (text != null)
+			string form = attributeCollection.getValue("", "form");
+			if (form != null)
 			{
 				if (this.isReference)
 				{
 					this.mutuallyExclusiveAttributes("form", "ref");
 				}
-				if (!java.lang.String.instancehelper_equals(text, (object)"qualified") && !java.lang.String.instancehelper_equals(text, (object)"unqualified"))
+				if (!java.lang.String.instancehelper_equals(form, (object)"qualified") && !java.lang.String.instancehelper_equals(form, (object)"unqualified"))
 				{
-					this.invalidAttributeValue("form", text, "Must be 'qualified' or 'unqualified'");
+					this.invalidAttributeValue("form", form, "Must be 'qualified' or 'unqualified'");
 					// After an invalid @form value, continue as if it were "qualified".
-					text = "qualified";
+					form = "qualified";
 				}
 			}
 			else if (this.isTopLevel())
 			{
 				// A top-level attribute is always in the target namespace, so no form default
 				// applies.
-				text = "qualified";
+				form = "qualified";
 			}
 			else
 			{
-				text = this.getXSDSchema().getAttributeFormDefault();
-				if (text == null)
+				form = this.getXSDSchema().getAttributeFormDefault();
+				if (form == null)
 				{
 					// With no attributeFormDefault on the schema, local attributes default to
 					// unqualified.
-					text = "unqualified";
+					form = "unqualified";
 				}
 			}
-			string text2 = attributeCollection.getValue("", "targetNamespace");
-			if (text2 != null)
+			string targetNamespace = attributeCollection.getValue("", "targetNamespace");
+			if (targetNamespace != null)
 			{
 				if (this.getXSDSchema().getSchemaCompiler().getLanguageVersion() == 10)
 				{
@@ -146,13 +146,13 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				this.checkMutuallyExclusiveAttributes("targetNamespace", "form");
 			}
-			string text3 = attributeCollection.getValue("", "name");
+			string attributeValue = attributeCollection.getValue("", "name");
 			StructuredQName structuredQName = (StructuredQName)null;
-			if (text3 != null)
+			if (attributeValue != null)
 			{
 				this.attributeDecl = new AttributeDecl((EnterpriseConfiguration)(object)this.getConfiguration(), this.isTopLevel());
 				this.attributeDecl.setLocator(this);
-				if (java.lang.String.instancehelper_equals(text3, (object)"xmlns"))
+				if (java.lang.String.instancehelper_equals(attributeValue, (object)"xmlns"))
 				{
 					this.error("The attribute name 'xmlns' is reserved");
 				}
@@ -169,17 +169,17 @@ namespace com.weldelia.ee.schema.sdoc
 					{
 						// A local @targetNamespace forces a namespace-qualified name, just as
 						// form="qualified" does.
-						if (text2 != null || java.lang.String.instancehelper_equals("qualified", (object)text))
+						if (targetNamespace != null || java.lang.String.instancehelper_equals("qualified", (object)form))
 						{
 							if (java.lang.String.instancehelper_equals(this.getXSDSchema().getTargetNamespace(), (object)"http://www.w3.org/2001/XMLSchema-instance"))
 							{
 								this.error("Attributes cannot be declared in the 'xsi:' namespace");
 							}
-							structuredQName = this.getComponentName(text3, 1);
+							structuredQName = this.getComponentName(attributeValue, 1);
 						}
 						else
 						{
-							structuredQName = this.getComponentName(text3, 2);
+							structuredQName = this.getComponentName(attributeValue, 2);
 						}
 						this.attributeDecl.setAttributeName(structuredQName);
 					}
@@ -208,8 +208,8 @@ namespace com.weldelia.ee.schema.sdoc
 			{
 				this.error("Either the @name or the @ref attribute must be supplied");
 			}
-			text3 = attributeCollection.getValue("", "ref");
-			if (text3 != null)
+			attributeValue = attributeCollection.getValue("", "ref");
+			if (attributeValue != null)
 			{
 				// A reference replaces any use made above; only the target name is known here and
 				// is resolved later.
@@ -217,7 +217,7 @@ namespace com.weldelia.ee.schema.sdoc
 				this.attributeUse.setLocator(this);
 				try
 				{
-					structuredQName = this.getComponentName(text3, 0);
+					structuredQName = this.getComponentName(attributeValue, 0);
 					if (structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance"))
 					{
 						// A reference into the xsi namespace makes sure the built-in schema for
@@ -235,12 +235,12 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				this.attributeUse.setTargetComponentName(structuredQName);
 			}
-			text3 = attributeCollection.getValue("", "default");
+			attributeValue = attributeCollection.getValue("", "default");
 			// structuredQName is null when neither @name nor @ref is present, and then there is
 			// nothing to attach the default to. Defaults on xsi attributes are ignored.
-			if (text3 != null && (structuredQName == null || !structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance")))
+			if (attributeValue != null && (structuredQName == null || !structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance")))
 			{
-				ValueConstraint valueConstraint = new ValueConstraint(ValueConstraint.Variety.DEFAULT, text3);
+				ValueConstraint valueConstraint = new ValueConstraint(ValueConstraint.Variety.DEFAULT, attributeValue);
 				if (this.attributeUse != null)
 				{
 					this.attributeUse.setValueConstraint(valueConstraint);
@@ -251,16 +251,16 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 			}
 			this.processId();
-			text3 = attributeCollection.getValue("", "fixed");
+			attributeValue = attributeCollection.getValue("", "fixed");
 			// When both are given, an error is reported and @fixed, applied second, overwrites the
 			// default constraint.
-			if (text3 != null)
+			if (attributeValue != null)
 			{
 				if (attributeCollection.getValue("", "default") != null && (structuredQName == null || !structuredQName.hasURI("http://www.w3.org/2001/XMLSchema-instance")))
 				{
 					this.mutuallyExclusiveAttributes("fixed", "default");
 				}
-				ValueConstraint valueConstraint2 = new ValueConstraint(ValueConstraint.Variety.FIXED, text3);
+				ValueConstraint valueConstraint2 = new ValueConstraint(ValueConstraint.Variety.FIXED, attributeValue);
 				if (this.attributeUse != null)
 				{
 					this.attributeUse.setValueConstraint(valueConstraint2);
@@ -270,9 +270,9 @@ namespace com.weldelia.ee.schema.sdoc
 					this.attributeDecl.setValueConstraint(valueConstraint2);
 				}
 			}
-			text3 = attributeCollection.getValue("", "type");
+			attributeValue = attributeCollection.getValue("", "type");
 			int fingerprint = -1;
-			if (text3 == null)
+			if (attributeValue == null)
 			{
 				if (this.attributeDecl != null)
 				{
@@ -290,7 +290,7 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				try
 				{
-					fingerprint = this.getFingerprint(text3, 0);
+					fingerprint = this.getFingerprint(attributeValue, 0);
 				}
 				catch (SchemaException x2)
 				{
@@ -300,71 +300,71 @@ namespace com.weldelia.ee.schema.sdoc
 					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex4));
 					return;
 				}
-				this.checkPermittedType(fingerprint, text3, "an attribute type");
+				this.checkPermittedType(fingerprint, attributeValue, "an attribute type");
 				if (this.attributeDecl != null)
 				{
 					this.attributeDecl.setTypeReference(new TypeReference(fingerprint, ((PreparedSchema)this.getSchema()).getConfiguration(), this));
 				}
 			}
-			text3 = attributeCollection.getValue("", "use");
-			if (text3 != null)
+			attributeValue = attributeCollection.getValue("", "use");
+			if (attributeValue != null)
 			{
 				// @default requires use="optional"; a different value is reported and then treated
 				// as optional.
-				int num = (attributeCollection.getValue("", "default") != null) ? 1 : 0;
-				if (num != 0 && !java.lang.String.instancehelper_equals(text3, (object)"optional"))
+				int hasDefault = (attributeCollection.getValue("", "default") != null) ? 1 : 0;
+				if (hasDefault != 0 && !java.lang.String.instancehelper_equals(attributeValue, (object)"optional"))
 				{
 					this.error("When @default is present, the @use attribute must have the value \"optional\"");
-					text3 = "optional";
+					attributeValue = "optional";
 				}
-				int num2 = (attributeCollection.getValue("", "fixed") != null) ? 1 : 0;
+				int hasFixed = (attributeCollection.getValue("", "fixed") != null) ? 1 : 0;
 				// The fixed-with-prohibited check only applies outside XSD 1.0.
-				if (num2 != 0 && java.lang.String.instancehelper_equals(text3, (object)"prohibited") && this.getXSDSchema().getSchemaCompiler().getLanguageVersion() != 10)
+				if (hasFixed != 0 && java.lang.String.instancehelper_equals(attributeValue, (object)"prohibited") && this.getXSDSchema().getSchemaCompiler().getLanguageVersion() != 10)
 				{
 					this.error("When @fixed is present, the @use attribute must not have the value \"prohibited\"");
-					text3 = "optional";
+					attributeValue = "optional";
 				}
-				int num5;
+				int use;
 				// Use codes: required 5, optional 3, prohibited 4; unknown values are reported and
 				// fall back to optional.
-				switch (text3)
+				switch (attributeValue)
 				{
 				case "required":
-					num5 = 5;
+					use = 5;
 					break;
 				case "optional":
-					num5 = 3;
+					use = 3;
 					break;
 				case "prohibited":
-					num5 = 4;
+					use = 4;
 					break;
 				default:
-					this.invalidAttributeValue("use", text3, "Must be required|optional|prohibited");
-					num5 = 3;
+					this.invalidAttributeValue("use", attributeValue, "Must be required|optional|prohibited");
+					use = 3;
 					break;
 				}
 				// A top-level declaration has no AttributeUse, so @use is only checked there and
 				// has no effect.
 				if (this.attributeUse != null)
 				{
-					this.attributeUse.setUse((short)num5);
+					this.attributeUse.setUse((short)use);
 				}
 			}
-			string text5 = attributeCollection.getValue("", "inheritable");
-			if (text5 != null)
+			string inheritableValue = attributeCollection.getValue("", "inheritable");
+			if (inheritableValue != null)
 			{
 				if (this.getXSDSchema().getSchemaCompiler().getLanguageVersion() == 10)
 				{
 					this.error("The inheritable attribute cannot be used unless XSD 1.1 is enabled");
 				}
-				bool flag = this.parseBooleanAttribute("inheritable", text5);
+				bool inheritable = this.parseBooleanAttribute("inheritable", inheritableValue);
 				if (this.attributeUse != null)
 				{
-					this.attributeUse.setInheritable(flag ? 1 : 0);
+					this.attributeUse.setInheritable(inheritable ? 1 : 0);
 				}
 				if (this.attributeDecl != null)
 				{
-					this.attributeDecl.setInheritable(flag);
+					this.attributeDecl.setInheritable(inheritable);
 				}
 			}
 			// A value constraint may contain prefixes (for QName-like types), so the in-scope
@@ -372,7 +372,7 @@ namespace com.weldelia.ee.schema.sdoc
 			// namespace-insensitive.
 			if (attributeCollection.getValue("", "fixed") != null || attributeCollection.getValue("", "default") != null)
 			{
-				int num6 = 1;
+				int keepNamespaces = 1;
 				// Fingerprints below 1024 are the ones checked with BuiltInType; user types and an
 				// absent @type keep the resolver.
 				if (this.typeSpecified && fingerprint < 1024)
@@ -380,10 +380,10 @@ namespace com.weldelia.ee.schema.sdoc
 					SchemaType schemaType = BuiltInType.getSchemaType(fingerprint);
 					if (schemaType is SimpleType && !((SimpleType)schemaType).isNamespaceSensitive())
 					{
-						num6 = 0;
+						keepNamespaces = 0;
 					}
 				}
-				if (num6 != 0)
+				if (keepNamespaces != 0)
 				{
 					NamespaceResolver namespaceResolver = this.makeNamespaceContext();
 					if (this.attributeDecl != null)

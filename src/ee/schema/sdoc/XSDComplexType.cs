@@ -311,8 +311,8 @@ namespace com.weldelia.ee.schema.sdoc
 			if (abstractVal != null)
 			{
 				// The abstract value is parsed as a boolean and turned into a flag.
-				int flag = (!parseBooleanAttribute("abstract", abstractVal)) ? 0 : 1;
-				complexType.setAbstract(flag != 0);
+				int isAbstract = (!parseBooleanAttribute("abstract", abstractVal)) ? 0 : 1;
+				complexType.setAbstract(isAbstract != 0);
 			}
 			string blockDerivations = atts.getValue(string.Empty, "block");
 			// When block or final is absent, the schema document's blockDefault or finalDefault is

@@ -109,16 +109,16 @@ namespace com.weldelia.ee.schema.sdoc{
 			if (isTopLevel()) {
 				groupDeclaration = new ModelGroupDefinition((EnterpriseConfiguration) getConfiguration(), this);
 				groupDeclaration.setSchemaDocumentURI(getParent().getSystemId());
-				string[] array = new string[2] {"id", "name"};
-				allowAttributes(attList, array);
+				string[] allowedAttributes = new string[2] {"id", "name"};
+				allowAttributes(attList, allowedAttributes);
 				requireAttribute(attList, "name");
 			} else {
 				modelGroupParticle = new ModelGroupParticle((EnterpriseConfiguration) getConfiguration(), this);
 				// Only references are registered here; a top-level definition is added to a schema
 				// in postValidate once its particles are known.
 				schema.addComponent(modelGroupParticle);
-				string[] array = new string[4] {"id", "maxOccurs", "minOccurs", "ref"};
-				allowAttributes(attList, array);
+				string[] allowedAttributes = new string[4] {"id", "maxOccurs", "minOccurs", "ref"};
+				allowAttributes(attList, allowedAttributes);
 				requireAttribute(attList, "ref");
 			}
 			string value = attList.getValue("", "name");
@@ -161,9 +161,9 @@ namespace com.weldelia.ee.schema.sdoc{
 				}
 			}
 			if (modelGroupParticle != null) {
-				int num = modelGroupParticle.getMaxOccurs();
+				int max = modelGroupParticle.getMaxOccurs();
 				// -1 stands for an unbounded maxOccurs, which is never below minOccurs.
-				if (num != -1 && modelGroupParticle.getMinOccurs() > num) {
+				if (max != -1 && modelGroupParticle.getMinOccurs() > max) {
 					error("maxOccurs must not be less than minOccurs");
 				}
 			}

@@ -54,11 +54,11 @@ namespace com.weldelia.ee.schema.sdoc{
 			// Fingerprint 600 is the element that allows refer; its name cannot be used as a
 			// constraint without it.
 			if (getFingerprint() == StandardNames.XS_KEYREF) {
-				string[] array = new string[4] {"id", "name", "ref", "refer"};
-				allowAttributes(attList, array);
+				string[] allowedAttributes = new string[4] {"id", "name", "ref", "refer"};
+				allowAttributes(attList, allowedAttributes);
 			} else {
-				string[] array = new string[3] {"id", "name", "ref"};
-				allowAttributes(attList, array);
+				string[] allowedAttributes = new string[3] {"id", "name", "ref"};
+				allowAttributes(attList, allowedAttributes);
 			}
 			processId();
 			checkMutuallyExclusiveAttributes("ref", "name");

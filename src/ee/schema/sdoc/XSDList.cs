@@ -102,8 +102,8 @@ namespace com.weldelia.ee.schema.sdoc {
 				{
 					break;
 				}
-				int num = curr.getFingerprint();
-				if (num == net.sf.saxon.om.StandardNames.XS_ANNOTATION)
+				int fingerprint = curr.getFingerprint();
+				if (fingerprint == net.sf.saxon.om.StandardNames.XS_ANNOTATION)
 				{
 					// An annotation found after the simpleType breaks the required order.
 					if (hasSimpleType != 0)
@@ -116,7 +116,7 @@ namespace com.weldelia.ee.schema.sdoc {
 					}
 					hasAnnotation = 1;
 				}
-				else if (num == net.sf.saxon.om.StandardNames.XS_SIMPLE_TYPE)
+				else if (fingerprint == net.sf.saxon.om.StandardNames.XS_SIMPLE_TYPE)
 				{
 					if (this.foundItemType)
 					{

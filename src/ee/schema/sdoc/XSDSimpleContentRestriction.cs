@@ -106,12 +106,12 @@ namespace com.weldelia.ee.schema.sdoc
 			this.complexType.setSimpleContentTypeReference(typeReference);
 			AttributeCollection attributeCollection = this.getAttributeList();
 			this.processId();
-			string[] array = new string[]
+			string[] allowedAttributes = new string[]
 			{
 				"base",
 				"id"
 			};
-			this.allowAttributes(attributeCollection, array);
+			this.allowAttributes(attributeCollection, allowedAttributes);
 			// The base attribute is read without a namespace. When it is absent, only an error is
 			// reported and no base type reference is set.
 			string value = attributeCollection.getValue("", "base");
@@ -145,7 +145,7 @@ namespace com.weldelia.ee.schema.sdoc
 		public override void validate(SchemaCompiler compiler)
 		{
 			this.checkContentModel(XSDSimpleContentRestriction.stateTerms, XSDSimpleContentRestriction.stateTargets, true);
-			int num = 0;
+			int hasSimpleType = 0;
 			AxisIterator axisIterator = this.iterateAxis(3);
 			while (true)
 			{
@@ -157,10 +157,10 @@ namespace com.weldelia.ee.schema.sdoc
 				string localPart = nodeInfo.getLocalPart();
 				if ("simpleType".Equals(localPart))
 				{
-					num = 1;
+					hasSimpleType = 1;
 				}
 			}
-			if (num == 0 && this.complexType != null && this.simpleTypeDef != null)
+			if (hasSimpleType == 0 && this.complexType != null && this.simpleTypeDef != null)
 			{
 				TypeReference baseTypeReference = new TypeReference(this.complexType.getBaseTypeFingerprint(), (EnterpriseConfiguration)this.getConfiguration(), this);
 				this.simpleTypeDef.setBaseTypeReference(baseTypeReference);

@@ -60,26 +60,26 @@ namespace com.weldelia.ee.schema.sdoc
 			SingleNamespaceSchema schema = this.getSchema();
 			this.isRedefinition = (this.getParent() is XSDRedefine);
 			AttributeCollection attributeCollection = this.getAttributeList();
-			string[] array;
+			string[] allowedAttributes;
 			// A top-level type must have a name and may carry final. A local type accepts only id.
 			if (this.isTopLevel())
 			{
-				array = new string[]
+				allowedAttributes = new string[]
 				{
 					"final",
 					"id",
 					"name"
 				};
-				this.allowAttributes(attributeCollection, array);
+				this.allowAttributes(attributeCollection, allowedAttributes);
 				this.requireAttribute(attributeCollection, "name");
 			}
 			else
 			{
-				array = new string[]
+				allowedAttributes = new string[]
 				{
 					"id"
 				};
-				this.allowAttributes(attributeCollection, array);
+				this.allowAttributes(attributeCollection, allowedAttributes);
 			}
 			string value = attributeCollection.getValue("", "name");
 			this.simpleTypeDef = new SimpleTypeDefinition((EnterpriseConfiguration)this.getConfiguration());
