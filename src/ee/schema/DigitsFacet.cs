@@ -25,15 +25,15 @@ public abstract class DigitsFacet:Facet
         this.requiredValue = value;
     }
 
-    public override void  checkFacetRestriction(UserSimpleType type, net.sf.saxon.type.SimpleType base_Renamed, SchemaCompiler compiler)
+    public override void  checkFacetRestriction(UserSimpleType type, net.sf.saxon.type.SimpleType @base, SchemaCompiler compiler)
     {
         // The base type must be atomic before it is cast to AtomicType below.
-        if (!base_Renamed.isAtomicType())
+        if (!@base.isAtomicType())
         {
             throw new SchemaException("The " + getName() + " facet is not available on the non-atomic type " + type.getDescription());
         }
         
-        net.sf.saxon.type.AtomicType b = (net.sf.saxon.type.AtomicType) base_Renamed;
+        net.sf.saxon.type.AtomicType b = (net.sf.saxon.type.AtomicType) @base;
         int primitiveType = b.getPrimitiveType();
         // Only these two primitive types are accepted. A type derived from any other primitive
         // type is rejected.
@@ -41,7 +41,7 @@ public abstract class DigitsFacet:Facet
         {
             if (primitiveType != 515)
             {
-                throw new SchemaException("The " + getName() + " facet is not allowed on a type derived from the type " + base_Renamed.getDescription());
+                throw new SchemaException("The " + getName() + " facet is not allowed on a type derived from the type " + @base.getDescription());
             }
         }
     }

@@ -188,7 +188,7 @@ namespace com.weldelia.ee.schema
 		public override bool fixup(SchemaCompiler compiler)
 		{
 			// Used as a boolean AND: each nested fixup that fails clears it to 0.
-			int flag = 1;
+			int fixedUp = 1;
 			// Only an UNVALIDATED component runs the checks. The status is set to VALIDATING
 			// first, so a call that reaches this element again through its heads or types skips
 			// the body and returns true.
@@ -208,7 +208,7 @@ namespace com.weldelia.ee.schema
 							setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
-						flag &= eltOwner.fixup(compiler) == true ? 1 : 0;
+						fixedUp &= eltOwner.fixup(compiler) == true ? 1 : 0;
 					}
 				}
 				if (typeReference != null && !typeReference.isDangling())
@@ -221,7 +221,7 @@ namespace com.weldelia.ee.schema
 					}
 					if (s is UserSchemaComponent)
 					{
-						flag &= ((UserSchemaComponent) s).fixup(compiler) == true ? 1 : 0;
+						fixedUp &= ((UserSchemaComponent) s).fixup(compiler) == true ? 1 : 0;
 					}
 				}
 				if (hasTypeAlternatives())
@@ -229,7 +229,7 @@ namespace com.weldelia.ee.schema
 					for (java.util.Iterator iter = getTypeAlternatives().iterator(); iter.hasNext(); )
 					{
 						TypeAlternative a = (TypeAlternative) iter.next();
-						flag &= a.fixup(compiler) == true ? 1 : 0;
+						fixedUp &= a.fixup(compiler) == true ? 1 : 0;
 					}
 				}
 				// Constraint references are only tried here. An unresolved one is reported later
@@ -244,9 +244,9 @@ namespace com.weldelia.ee.schema
 			{
 				return false;
 			}
-			// Also reached when the checks were skipped; flag is then still 1.
-			setFixupStatus(flag == 0?net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID:net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
-			return flag != 0;
+			// Also reached when the checks were skipped; fixedUp is then still 1.
+			setFixupStatus(fixedUp == 0?net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID:net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
+			return fixedUp != 0;
 		}
 		
 		/// <summary>Test if this element can be substituted for a given element<br></br></summary>

@@ -162,9 +162,9 @@ namespace com.weldelia.ee.schema
             Iterator iterator = ((List)this.stringValues).iterator();
             while (iterator.hasNext())
             {
-                string obj = (string)iterator.next();
-                if (obj.Equals(value, StringComparison.Ordinal))
-                    return obj;
+                string candidate = (string)iterator.next();
+                if (candidate.Equals(value, StringComparison.Ordinal))
+                    return candidate;
             }
             return value;
         }
@@ -193,7 +193,7 @@ namespace com.weldelia.ee.schema
             {
                 AtomicSequence atomicSequence = (AtomicSequence)iterator.next();
                 serializer.startElement("enumeration");
-                bool flag = false;
+                bool namespaceSensitive = false;
                 Iterator iterator1 = ((GroundedValue)atomicSequence).iterator();
                 while (iterator1.hasNext())
                 {
@@ -206,11 +206,11 @@ namespace com.weldelia.ee.schema
                         string prefix = ((QualifiedNameValue)atomicValue).getPrefix();
                         string namespaceURI = ((QualifiedNameValue)atomicValue).getNamespaceURI();
                         serializer.declareNamespace(prefix, namespaceURI);
-                        flag = true;
+                        namespaceSensitive = true;
                     }
                 }
                 serializer.emitAttribute("value", atomicSequence.getStringValue());
-                if (flag)
+                if (namespaceSensitive)
                     serializer.emitAttribute("namespaceSensitive", "true");
                 serializer.endElement();
             }

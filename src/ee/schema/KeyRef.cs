@@ -145,25 +145,25 @@ namespace com.weldelia.ee.schema
 		{
 			// The base checks run first and their result is kept. Each failing check below sets it
 			// to false, but only the first matching problem is reported.
-			bool flag = base.validate(schemaCompiler);
+			bool valid = base.validate(schemaCompiler);
 			tryToResolve(schemaCompiler);
 			if (Implementation == null)
 			{
 				schemaCompiler.error("Identity constraint " + net.sf.saxon.trans.Err.wrap(targetName.getDisplayName()) + " is referenced, but has not been declared", this);
-				flag = false;
+				valid = false;
 			}
 			else if (Implementation is com.weldelia.ee.schema.KeyRef)
 			{
 				schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(targetName.getDisplayName()) + " refers to a key reference, not to a key or unique constraint", this);
-				flag = false;
+				valid = false;
 			}
 			else if (getFields().size() != Implementation.getFields().size())
 			{
 				// Two fields here against one in the referenced key is rejected.
 				schemaCompiler.error("The key reference " + net.sf.saxon.trans.Err.wrap(targetName.getDisplayName()) + " has a different number of fields from the identity constraint that it references", this);
-				flag = false;
+				valid = false;
 			}
-			return flag;
+			return valid;
 		}
 
 		private net.sf.saxon.om.StructuredQName targetName;

@@ -28,17 +28,17 @@ namespace com.weldelia.ee.schema
 		/// </summary>
 		protected internal override bool testComparisonOK(int comparisonResult)
 		{
-			bool flag;
+			bool ok;
 			if (comparisonResult >= 0)
 			{
-				flag = false;
+				ok = false;
 			}
 			else
 			{
 				bool flag2 = true;
-				flag = flag2;
+				ok = flag2;
 			}
-			return flag;
+			return ok;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -110,17 +110,17 @@ namespace com.weldelia.ee.schema
 				// Stays 1 unless the value just below the maximum falls outside the built-in
 				// type's range; a value that is neither Int64Value nor BigIntegerValue always
 				// passes.
-				int num = 1;
+				int inRange = 1;
 				if (requiredValue is net.sf.saxon.value.Int64Value)
 				{
 					// The largest value allowed is the facet minus one, so that is what must fit
 					// the base type. For xs:nonNegativeInteger, a maxExclusive of 0 gives -1,
 					// which is out of range and rejected.
-					long num2 = ((net.sf.saxon.value.Int64Value)requiredValue).longValue() - 1L;
-					if (!net.sf.saxon.value.IntegerValue.checkRange(num2, builtInAtomicType))
+					long largestAllowed = ((net.sf.saxon.value.Int64Value)requiredValue).longValue() - 1L;
+					if (!net.sf.saxon.value.IntegerValue.checkRange(largestAllowed, builtInAtomicType))
 					{
 						bool flag = false;
-						num = (flag ? 1 : 0);
+						inRange = (flag ? 1 : 0);
 					}
 				}
 				else if (requiredValue is net.sf.saxon.value.BigIntegerValue)
@@ -130,10 +130,10 @@ namespace com.weldelia.ee.schema
 					if (!net.sf.saxon.value.IntegerValue.checkBigRange(value, builtInAtomicType))
 					{
 						bool flag2 = false;
-						num = (flag2 ? 1 : 0);
+						inRange = (flag2 ? 1 : 0);
 					}
 				}
-				if (num == 0)
+				if (inRange == 0)
 				{
 					string message5 = "The value of the maxExclusive facet is less than or equal to the minInclusive of the built-in base type";
 					throw new net.sf.saxon.type.SchemaException(message5);

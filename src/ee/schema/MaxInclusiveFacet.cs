@@ -28,17 +28,17 @@ namespace com.weldelia.ee.schema
 		/// </summary>
 		protected internal override bool testComparisonOK(int comparisonResult)
 		{
-			bool flag;
+			bool ok;
 			if (comparisonResult > 0)
 			{
-				flag = false;
+				ok = false;
 			}
 			else
 			{
 				bool flag2 = true;
-				flag = flag2;
+				ok = flag2;
 			}
-			return flag;
+			return ok;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

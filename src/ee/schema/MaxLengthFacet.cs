@@ -62,22 +62,22 @@ namespace com.weldelia.ee.schema
 				{
 					throw new SchemaException("In a type derived by restriction, the maxLength facet conflicts with the length of the base type");
 				}
-				object obj = @base;
-				bool flag = false;
+				object ancestor = @base;
+				bool found = false;
 				// Walks up the base chain until the first type that is not a UserSimpleType. A
 				// length facet on the base is accepted only if some ancestor has this same
 				// maxLength and no length facet of its own.
-				while (obj is UserSimpleType)
+				while (ancestor is UserSimpleType)
 				{
-					Facet facet2 = ((UserSimpleType)obj).getFacet(ClassLiteral<MaxLengthFacet>.Value);
-					if (facet2 != null && facet2.toLong() == requiredLength && ((UserSimpleType)obj).getFacet(ClassLiteral<LengthFacet>.Value) == null)
+					Facet facet2 = ((UserSimpleType)ancestor).getFacet(ClassLiteral<MaxLengthFacet>.Value);
+					if (facet2 != null && facet2.toLong() == requiredLength && ((UserSimpleType)ancestor).getFacet(ClassLiteral<LengthFacet>.Value) == null)
 					{
-						flag = true;
+						found = true;
 						break;
 					}
-					obj = ((SchemaType)obj).getBaseType();
+					ancestor = ((SchemaType)ancestor).getBaseType();
 				}
-				if (!flag)
+				if (!found)
 				{
 					throw new SchemaException("A type cannot have both a length and a maxLength facet unless it is derived from a type having the same maxLength and no length facet");
 				}

@@ -75,22 +75,22 @@ namespace com.weldelia.ee.schema
 			return;
 		}
 		BuiltInAtomicType builtInAtomicType = (BuiltInAtomicType)@base;
-		bool flag = true;
+		bool inRange = true;
 		// Against a built-in base, the smallest value this facet allows is one above
 		// requiredValue, so that value must still lie in the base type's range. Example:
 		// minExclusive 127 on a byte-range type needs 128, which is out of range. Only integer
-		// values are checked; any other kind leaves flag true.
+		// values are checked; any other kind leaves inRange true.
 		if (requiredValue is Int64Value)
 		{
-			long num = ((Int64Value)requiredValue).longValue() + 1L;
-			flag = IntegerValue.checkRange(num, builtInAtomicType);
+			long smallestAllowed = ((Int64Value)requiredValue).longValue() + 1L;
+			inRange = IntegerValue.checkRange(smallestAllowed, builtInAtomicType);
 		}
 		else if (requiredValue is BigIntegerValue)
 		{
 			BigInteger bigInteger = ((BigIntegerValue)requiredValue).asBigInteger().add(BigInteger.ONE);
-			flag = IntegerValue.checkBigRange(bigInteger, builtInAtomicType);
+			inRange = IntegerValue.checkBigRange(bigInteger, builtInAtomicType);
 		}
-		if (!flag)
+		if (!inRange)
 		{
 			throw new SchemaException("The value of the minExclusive facet is greater than or equal to the maxInclusive of the built-in base type");
 		}

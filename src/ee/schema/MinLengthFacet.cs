@@ -62,21 +62,21 @@ namespace com.weldelia.ee.schema
 				{
 					throw new SchemaException("In a type derived by restriction, the minLength facet conflicts with the length of the base type");
 				}
-				object obj = @base;
-				bool flag = false;
+				object ancestor = @base;
+				bool found = false;
 				// The same ancestor walk as in MaxLengthFacet: a length facet on the base is
 				// accepted only if an ancestor has this same minLength and no length facet.
-				while (obj is UserSimpleType)
+				while (ancestor is UserSimpleType)
 				{
-					Facet facet3 = ((UserSimpleType)obj).getFacet(ClassLiteral<MinLengthFacet>.Value);
-					if (facet3 != null && facet3.toLong() == requiredLength && ((UserSimpleType)obj).getFacet(ClassLiteral<LengthFacet>.Value) == null)
+					Facet facet3 = ((UserSimpleType)ancestor).getFacet(ClassLiteral<MinLengthFacet>.Value);
+					if (facet3 != null && facet3.toLong() == requiredLength && ((UserSimpleType)ancestor).getFacet(ClassLiteral<LengthFacet>.Value) == null)
 					{
-						flag = true;
+						found = true;
 						break;
 					}
-					obj = ((SchemaType)obj).getBaseType();
+					ancestor = ((SchemaType)ancestor).getBaseType();
 				}
-				if (!flag)
+				if (!found)
 				{
 					throw new SchemaException("A type cannot have both a length and a minLength facet unless it is derived from a type having the same minLength and no length facet");
 				}

@@ -151,46 +151,46 @@ namespace com.weldelia.ee.schema
 				// Only the first item of the argument is read, as a string.
 				string stringValue = arguments[0].head().getStringValue();
 				string text = stringValue;
-				int num = -1;
+				int propertyIndex = -1;
 				// The case labels must equal the Java String.hashCode of each property name. The
 				// equals check inside each case guards against hash collisions, and any
-				// unrecognised name leaves num at -1.
+				// unrecognised name leaves propertyIndex at -1.
 				switch (java.lang.String.instancehelper_hashCode(text))
 				{
 				case -706008171:
 					if (java.lang.String.instancehelper_equals(text, "min occurs"))
 					{
-						num = 2;
+						propertyIndex = 2;
 					}
 					break;
 				case 3556460:
 					if (java.lang.String.instancehelper_equals(text, "term"))
 					{
-						num = 4;
+						propertyIndex = 4;
 					}
 					break;
 				case 94742904:
 					if (java.lang.String.instancehelper_equals(text, "class"))
 					{
-						num = 0;
+						propertyIndex = 0;
 					}
 					break;
 				case 1116959811:
 					if (java.lang.String.instancehelper_equals(text, "max occurs"))
 					{
-						num = 3;
+						propertyIndex = 3;
 					}
 					break;
 				case 1683336114:
 					if (java.lang.String.instancehelper_equals(text, "implementation"))
 					{
-						num = 1;
+						propertyIndex = 1;
 					}
 					break;
 				}
 				object obj;
 				java.lang.CharSequence charSequence;
-				switch (num)
+				switch (propertyIndex)
 				{
 				case 0:
 					obj = "Particle";

@@ -501,16 +501,16 @@ namespace com.weldelia.ee.schema
         /// <summary>
         /// Add a schema component (of any kind) to the components index
         /// </summary>
-        /// <param name="obj">the component to be indexed</param>
+        /// <param name="component">the component to be indexed</param>
 
-        public virtual void addComponent(UserSchemaComponent obj)
+        public virtual void addComponent(UserSchemaComponent component)
         {
             // There is no duplicate check here, so callers add only objects not already present.
             if (components == null)
             {
                 components = new java.util.ArrayList(20);
             }
-            components.add(obj);
+            components.add(component);
         }
 
         /// <summary>

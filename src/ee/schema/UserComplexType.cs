@@ -448,23 +448,23 @@ namespace com.weldelia.ee.schema
 			}
 			else
 			{
-				bool flag = true;
+				bool validlyDerived = true;
 				string text = null;
 				if (type2.isSimpleType())
 				{
 					text = UserSimpleType.isTypeDerivationOK((SimpleType)type2, type, 0);
-					flag = (text == null);
+					validlyDerived = (text == null);
 				}
 				else
 				{
 					// For a complex sub type, walk its base chain through restriction steps only.
 					// Any extension step breaks the chain and the check fails.
-					flag = false;
+					validlyDerived = false;
 					while (type2 != null)
 					{
 						if (type.isSameType((SchemaType)type2))
 						{
-							flag = true;
+							validlyDerived = true;
 							break;
 						}
 						if (type2.getDerivationMethod() != 1)
@@ -474,7 +474,7 @@ namespace com.weldelia.ee.schema
 						type2 = type2.getBaseType();
 					}
 				}
-				if (!flag)
+				if (!validlyDerived)
 				{
 					string text3 = (text != null) ? new StringBuilder().append(". ").append(text).toString() : "";
 					result = new StringBuilder().append("The type of element ").append(eName(sub)).append(" in the restricted content model is not validly derived from the type of the corresponding element ").append(eName(sub)).append(" in the base content model").append(text3).toString();
@@ -592,7 +592,7 @@ namespace com.weldelia.ee.schema
 			// 1 while every step so far has succeeded, and 0 after the first failure. Some steps
 			// are combined with &= so that they still run and report errors after an earlier
 			// failure.
-			int num = 1;
+			int valid = 1;
 			if (getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
 			{
 				return false;
@@ -609,8 +609,8 @@ namespace com.weldelia.ee.schema
 			xsdVersion = compiler.getLanguageVersion();
 			if (particle != null)
 			{
-				num = (particle.validate(compiler) ? 1 : 0);
-				if (num == 0)
+				valid = (particle.validate(compiler) ? 1 : 0);
+				if (valid == 0)
 				{
 					setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 					return false;
@@ -631,7 +631,7 @@ namespace com.weldelia.ee.schema
 				// The cycle check runs before validating the base type. A circular base chain
 				// would otherwise recurse without end through validate().
 				lookForCycles(new Stack(), compiler);
-				num = (((UserComplexType)baseType).validate(compiler) ? 1 : 0);
+				valid = (((UserComplexType)baseType).validate(compiler) ? 1 : 0);
 				Iterator iterator = ((UserComplexType)baseType).getAssertions().iterator();
 				while (iterator.hasNext())
 				{
@@ -641,37 +641,37 @@ namespace com.weldelia.ee.schema
 					addAssertion(assertion);
 				}
 			}
-			if (num != 0 && isSimpleContent())
+			if (valid != 0 && isSimpleContent())
 			{
-				num &= (validateSimpleContent(compiler, baseType) ? 1 : 0);
+				valid &= (validateSimpleContent(compiler, baseType) ? 1 : 0);
 			}
-			if (num != 0)
+			if (valid != 0)
 			{
-				num = (makeCombinedAttributeGroup(compiler) ? 1 : 0);
+				valid = (makeCombinedAttributeGroup(compiler) ? 1 : 0);
 			}
-			if (num != 0)
+			if (valid != 0)
 			{
-				num = (this.extendedAttributes.validate(compiler) ? 1 : 0);
+				valid = (this.extendedAttributes.validate(compiler) ? 1 : 0);
 			}
 			// The extension and restriction checks run even when earlier steps failed, so that
 			// their errors are still reported. They cannot turn a failure back into a success.
 			if (getDerivationMethod() == 2)
 			{
-				num &= (validateExtension(compiler, baseType) ? 1 : 0);
+				valid &= (validateExtension(compiler, baseType) ? 1 : 0);
 			}
 			if (getDerivationMethod() == 1)
 			{
-				num &= (validateRestriction(compiler, baseType) ? 1 : 0);
+				valid &= (validateRestriction(compiler, baseType) ? 1 : 0);
 			}
 			// Must be computed after validateExtension/validateRestriction, since those may clear
 			// `particle` or change `variety`.
 			allContent = computeIsAllContent();
-			if (num != 0)
+			if (valid != 0)
 			{
 				compile(compiler);
 			}
-			setValidationStatus((num == 0) ? net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID : net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
-			return num != 0;
+			setValidationStatus((valid == 0) ? net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID : net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATED);
+			return valid != 0;
 		}
 
 		[Throws(new string[]
@@ -1494,8 +1494,8 @@ namespace com.weldelia.ee.schema
 					Particle extended = makeExtendedParticle(compiler);
 					// A null extended particle (empty content) passes. Only a non-null particle
 					// that fails validation is an error.
-					int num3 = (extended != null && !extended.validate(compiler)) ? 0 : 1;
-					if (num3 == 0)
+					int extendedValid = (extended != null && !extended.validate(compiler)) ? 0 : 1;
+					if (extendedValid == 0)
 					{
 						setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 						return false;
@@ -1647,35 +1647,35 @@ namespace com.weldelia.ee.schema
 				// Set to 1 when the simple content is checked directly against a base with simple
 				// content. It stays 0 when the base is a mixed, emptiable type, which must then
 				// give an explicit simpleType.
-				int num = 0;
+				int checkedAgainstBase = 0;
 				if (isSimpleContent())
 				{
 					if (complexType.isSimpleContent())
 					{
 						SimpleType simpleContentType = getSimpleContentType();
 						SimpleType other = complexType.getSimpleContentType();
-						string text3;
+						string derivationError;
 						if (simpleContentType == null || other == null)
 						{
-							text3 = "Cannot establish the simple content type";
+							derivationError = "Cannot establish the simple content type";
 						}
 						else
 						{
-							text3 = UserSimpleType.isTypeDerivationOK(simpleContentType, other, 0);
+							derivationError = UserSimpleType.isTypeDerivationOK(simpleContentType, other, 0);
 						}
-						if (text3 == null)
+						if (derivationError == null)
 						{
-							num = 1;
+							checkedAgainstBase = 1;
 						}
 						else
 						{
-							string text4 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content of a type that is not validly derived from that of the base type. ").append(text3).toString();
+							string text4 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content of a type that is not validly derived from that of the base type. ").append(derivationError).toString();
 							compiler.error(text4, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
 					}
-					if (num == 0)
+					if (checkedAgainstBase == 0)
 					{
 						if (!complexType.isMixedContent())
 						{
@@ -2142,17 +2142,17 @@ namespace com.weldelia.ee.schema
 				// Cardinalities of extension types are OR-ed together. 0 means none of them
 				// declares the attribute, and the wildcard then decides: 24576 if it matches, 8192
 				// if not.
-				int num = 0;
+				int cardinality = 0;
 				Iterator iterator = getExtensionTypes().iterator();
 				while (iterator.hasNext())
 				{
 					UserComplexType userComplexType = (UserComplexType)iterator.next();
 					int attributeUseCardinality = userComplexType.getAttributeUseCardinality(attributeName);
-					num |= attributeUseCardinality;
+					cardinality |= attributeUseCardinality;
 				}
-				if (num != 0)
+				if (cardinality != 0)
 				{
-					result = num;
+					result = cardinality;
 				}
 				else
 				{
@@ -2491,14 +2491,14 @@ namespace com.weldelia.ee.schema
 					// its maximum unless that maximum is unbounded (negative). Example: members
 					// (1,1) and (0,2) give totals of 1 and 3. A base wildcard with maxOccurs 2
 					// rejects this, because 3 > 2.
-					int num = 0;
-					int num2 = 0;
+					int minTotal = 0;
+					int maxTotal = 0;
 					Iterator iterator = allModelGroup.getParticles().iterator();
 					while (iterator.hasNext())
 					{
 						Particle particle3 = (Particle)iterator.next();
-						num += particle3.getMinOccurs();
-						num2 += particle3.getMaxOccurs();
+						minTotal += particle3.getMinOccurs();
+						maxTotal += particle3.getMaxOccurs();
 						if (!((ElementWildcard)particle2).getWildcard().matches(particle3.getTargetComponentName(), true, configuration, this))
 						{
 							string uRI = particle3.getTargetComponentName().getURI();
@@ -2506,11 +2506,11 @@ namespace com.weldelia.ee.schema
 							return result;
 						}
 					}
-					if (num < particle2.getMinOccurs())
+					if (minTotal < particle2.getMinOccurs())
 					{
 						result = "The derived type allows fewer elements to appear than the base type requires in its @minOccurs";
 					}
-					else if (particle2.getMaxOccurs() >= 0 && num2 > particle2.getMaxOccurs())
+					else if (particle2.getMaxOccurs() >= 0 && maxTotal > particle2.getMaxOccurs())
 					{
 						result = "The derived type allows more elements to appear than the base type permits in its @maxOccurs";
 					}
@@ -2692,8 +2692,8 @@ namespace com.weldelia.ee.schema
 				setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.VALIDATING);
 				if (attributes != null)
 				{
-					int num = attributes.fixup(compiler) ? 1 : 0;
-					if (num == 0)
+					int attributesFixedUp = attributes.fixup(compiler) ? 1 : 0;
+					if (attributesFixedUp == 0)
 					{
 						setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 						return false;
@@ -2709,8 +2709,8 @@ namespace com.weldelia.ee.schema
 					}
 					if (schemaType is UserSchemaComponent)
 					{
-						int num2 = ((UserSchemaComponent)schemaType).fixup(compiler) ? 1 : 0;
-						if (num2 == 0)
+						int typeFixedUp = ((UserSchemaComponent)schemaType).fixup(compiler) ? 1 : 0;
+						if (typeFixedUp == 0)
 						{
 							setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
@@ -2822,7 +2822,7 @@ namespace com.weldelia.ee.schema
 		})]
 		public virtual int getDescendantElementCardinality(int elementFingerprint)
 		{
-			int num = 8192;
+			int cardinality = 8192;
 			IntHashSet intHashSet = new IntHashSet();
 			gatherAllPermittedChildren(intHashSet, false);
 			int result;
@@ -2839,10 +2839,10 @@ namespace com.weldelia.ee.schema
 					int elementParticleCardinality = getElementParticleCardinality(child, true);
 					if (child == elementFingerprint)
 					{
-						num = Cardinality.sum(num, elementParticleCardinality);
-						if (Cardinality.allowsMany(num))
+						cardinality = Cardinality.sum(cardinality, elementParticleCardinality);
+						if (Cardinality.allowsMany(cardinality))
 						{
-							result = num;
+							result = cardinality;
 							return result;
 						}
 					}
@@ -2858,16 +2858,16 @@ namespace com.weldelia.ee.schema
 						}
 						if (intHashSet2.contains(elementFingerprint))
 						{
-							num = Cardinality.sum(num, Cardinality.multiply(elementParticleCardinality, ((ComplexType)elementParticleType).getDescendantElementCardinality(elementFingerprint)));
-							if (num == 57344)
+							cardinality = Cardinality.sum(cardinality, Cardinality.multiply(elementParticleCardinality, ((ComplexType)elementParticleType).getDescendantElementCardinality(elementFingerprint)));
+							if (cardinality == 57344)
 							{
-								result = num;
+								result = cardinality;
 								return result;
 							}
 						}
 					}
 				}
-				result = num;
+				result = cardinality;
 			}
 			return result;
 		}

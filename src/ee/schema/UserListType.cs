@@ -282,7 +282,7 @@ namespace com.weldelia.ee.schema
 			// failing token is returned. Only when all tokens pass does num hold the item count
 			// for the length facets.
 			Whitespace.Tokenizer tokenizer = new Whitespace.Tokenizer(value);
-			int num = 0;
+			int itemCount = 0;
 			StringValue stringValue;
 			while ((stringValue = tokenizer.next()) != null)
 			{
@@ -291,9 +291,9 @@ namespace com.weldelia.ee.schema
 				{
 					return result;
 				}
-				num++;
+				itemCount++;
 			}
-			return checkAgainstListFacets(value, nsResolver, rules, num);
+			return checkAgainstListFacets(value, nsResolver, rules, itemCount);
 		}
 
 		[LineNumberTable(new byte[]

@@ -482,7 +482,7 @@ namespace com.weldelia.ee.schema
 		// throwing. A base-type mismatch is also turned into a failure here.
 		public override net.sf.saxon.type.ValidationFailure validateContent(java.lang.CharSequence value, net.sf.saxon.om.NamespaceResolver nsResolver, net.sf.saxon.lib.ConversionRules rules)
 		{
-			bool flag = false;
+			bool matched = false;
 			java.util.Iterator iterator = this.getMemberTypeReferences().iterator();
 	
 			while (true)
@@ -496,12 +496,12 @@ namespace com.weldelia.ee.schema
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
 				if ((object)simpleType.validateContent(value, nsResolver, rules) == null)
 				{
-					flag = true;
+					matched = true;
 					break;
 				}
 			}
 			net.sf.saxon.type.ValidationFailure validationFailure;
-			if (flag)
+			if (matched)
 			{
 				net.sf.saxon.type.SchemaType schemaType = this.getBaseType();
 				if (schemaType is UserUnionType)

@@ -24,21 +24,21 @@ public class CountingState
 
   public virtual State incrementCounter()
   {
-    int num = automatonState.getMaxOccurs();
+    int maxOccurs = automatonState.getMaxOccurs();
     // A maxOccurs of -1 means unbounded and skips both checks. Reaching the limit leaves by the
     // max transition when one exists; with maxOccurs 3 and counter 2, the third occurrence moves
     // on.
-    if (num != -1 && counter + 1 == num)
+    if (maxOccurs != -1 && counter + 1 == maxOccurs)
     {
       Edge maxTransition = automatonState.getMaxTransition();
       if ((object) maxTransition != null)
         return maxTransition.getTargetState();
     }
-    else if (num != -1 && counter == num)
+    else if (maxOccurs != -1 && counter == maxOccurs)
     {
       // Reached only when the counter already equals maxOccurs, so the next occurrence would
       // exceed it.
-      ValidationFailure validationFailure = new ValidationFailure(new java.lang.StringBuilder().append("Too many occurrences of repeating element: found ").append(counter + 1).append(" occurrences but maxOccurs is ").append(num).toString());
+      ValidationFailure validationFailure = new ValidationFailure(new java.lang.StringBuilder().append("Too many occurrences of repeating element: found ").append(counter + 1).append(" occurrences but maxOccurs is ").append(maxOccurs).toString());
       validationFailure.setConstraintReference(1, "cvc-particle", "2.2");
       throw validationFailure.makeException();
     }
@@ -76,40 +76,40 @@ public class CountingState
     // array is returned when every edge loops.
     if (this.counter < this.automatonState.getMinOccurs())
     {
-      int num = 0;
+      int count = 0;
       foreach (Edge edge1 in wildcardEdges)
       {
         if ((object) edge1.getTargetState() == (object) this.automatonState)
-          ++num;
+          ++count;
       }
-      if (num == wildcardEdges.Length)
+      if (count == wildcardEdges.Length)
         return wildcardEdges;
-      Edge[] edgeArray = new Edge[num];
-      int num1 = 0;
+      Edge[] edgeArray = new Edge[count];
+      int next = 0;
       foreach (Edge edge2 in wildcardEdges)
       {
         if ((object) edge2.getTargetState() == (object) this.automatonState)
-          edgeArray[num1++] = edge2;
+          edgeArray[next++] = edge2;
       }
       return edgeArray;
     }
     // At or above a bounded maxOccurs, looping wildcard edges are dropped.
     if (this.automatonState.getMaxOccurs() != -1 && this.counter >= this.automatonState.getMaxOccurs())
     {
-      int num = 0;
+      int count = 0;
       foreach (Edge edge1 in wildcardEdges)
       {
         if ((object) edge1.getTargetState() != (object) this.automatonState)
-          ++num;
+          ++count;
       }
-      if (num == wildcardEdges.Length)
+      if (count == wildcardEdges.Length)
         return wildcardEdges;
-      Edge[] edgeArray = new Edge[num];
-      int num1 = 0;
+      Edge[] edgeArray = new Edge[count];
+      int next = 0;
       foreach (Edge edge2 in wildcardEdges)
       {
         if ((object) edge2.getTargetState() != (object) this.automatonState)
-          edgeArray[num1++] = edge2;
+          edgeArray[next++] = edge2;
       }
       return edgeArray;
     }
