@@ -244,36 +244,36 @@ namespace com.weldelia.ee.validate
 				{
 					List list = this.allGroup.getWildcards();
 					int[] minima = this.allGroup.getMinima();
-					int num = list.size();
+					int index = list.size();
 					// Declared-element slots start after the wildcard slots, at index list.size().
-					while (num < this.counters.Length)
+					while (index < this.counters.Length)
 					{
-						int i = this.counters[num];
+						int i = this.counters[index];
 						// Negative counts belong to slots already reported for excess and are not
 						// reported again.
-						if (i < minima[num] && i >= 0)
+						if (i < minima[index] && i >= 0)
 						{
-							string displayName = this.allGroup.getNameCodes()[num].getDisplayName();
+							string displayName = this.allGroup.getNameCodes()[index].getDisplayName();
 							// With no containing element, an anonymous type is named after its
 							// containing declaration; otherwise the type description is used.
 							string text = ((getContainingElement() == null) ? (this.type.isAnonymousType() ? new StringBuilder().append("element ").append(this.type.getContainingDeclarationName().getDisplayName()).toString() : new StringBuilder().append("element of type ").append(this.type.getDescription()).toString()) : getContainingElementName());
-							ValidationFailure exception = new ValidationFailure(new StringBuilder().append("In content of ").append(text).append(": element ").append(Err.wrap((CharSequence)displayName, 1)).append((i != 0) ? new StringBuilder().append(" has ").append(i).append(" occurrence").append((i != 1) ? "s" : "").append(" but minOccurs is ").append(this.allGroup.getMinima()[num]).toString() : " is not present")
+							ValidationFailure exception = new ValidationFailure(new StringBuilder().append("In content of ").append(text).append(": element ").append(Err.wrap((CharSequence)displayName, 1)).append((i != 0) ? new StringBuilder().append(" has ").append(i).append(" occurrence").append((i != 1) ? "s" : "").append(" but minOccurs is ").append(this.allGroup.getMinima()[index]).toString() : " is not present")
 								.toString());
 							exception.setConstraintReference(1, "cvc-model-group", "3");
 							exception.setSchemaType(this.type);
                             reportValidationError(exception, true, getContainingElementLocationId());
 						}
-						num++;
+						index++;
 					}
 					// Wildcard slots are checked separately because their minOccurs comes from the
 					// wildcard particle rather than from the group's minima.
-					num = 0;
+					index = 0;
 					Iterator iterator = list.iterator();
 					while (iterator.hasNext())
 					{
 						ElementWildcard elementWildcard = (ElementWildcard)iterator.next();
-						int j = this.counters[num];
-						num++;
+						int j = this.counters[index];
+						index++;
 						int minOccurs = elementWildcard.getMinOccurs();
 						if (j < minOccurs && j >= 0)
 						{

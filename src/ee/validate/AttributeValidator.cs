@@ -61,11 +61,11 @@ namespace com.weldelia.ee.validate
 
 		public override void attribute(NodeName attName, SimpleType typeCode, java.lang.CharSequence value, Location location, int properties)
 		{
-			int num = attName.obtainFingerprint(((ProxyReceiver)this).getNamePool());
+			int fingerprint = attName.obtainFingerprint(((ProxyReceiver)this).getNamePool());
 			string text;
 			// This branch handles the fingerprint the message names as xsi:nil. The attribute is
 			// still passed on below like any other attribute.
-			if (num == 642)
+			if (fingerprint == 642)
 			{
 				if (getNillability() == ContentValidator.Nillability.DISALLOWED)
 				{
@@ -84,17 +84,17 @@ namespace com.weldelia.ee.validate
 				}
 			}
 			SimpleType typeCode2 = typeCode;
-			AttributeUse attributeUse = ((declaredAttributes != null) ? ((AttributeUse)declaredAttributes.get(num)) : null);
+			AttributeUse attributeUse = ((declaredAttributes != null) ? ((AttributeUse)declaredAttributes.get(fingerprint)) : null);
 			AttributeDecl attributeDecl = null;
 			if (attributeUse != null && !attributeUse.isProhibited())
 			{
 				attributeDecl = (AttributeDecl)attributeUse.getTarget();
 				// The counter map gives each declared attribute a slot in found. Names that map to
 				// the default value have no slot and are not tracked.
-				int num2 = attributeCounterMap.get(num);
-				if (num2 != attributeCounterMap.getDefaultValue())
+				int slot = attributeCounterMap.get(fingerprint);
+				if (slot != attributeCounterMap.getDefaultValue())
 				{
-					found[num2] = true;
+					found[slot] = true;
 				}
 			}
 			else
@@ -103,7 +103,7 @@ namespace com.weldelia.ee.validate
 				string uRI = attName.getURI();
 				// These xsi attributes are allowed on any element. They need neither a declaration
 				// nor a wildcard match.
-				if (uRI == "http://www.w3.org/2001/XMLSchema-instance" && (num == 641 || num == 642 || num == 643 || num == 644))
+				if (uRI == "http://www.w3.org/2001/XMLSchema-instance" && (fingerprint == 641 || fingerprint == 642 || fingerprint == 643 || fingerprint == 644))
 				{
 					isXsiAttribute = true;
 				}
@@ -300,14 +300,14 @@ namespace com.weldelia.ee.validate
 			{
 				IntIterator intIterator = declaredAttributes.keyIterator();
 				// Precondition: every key of declaredAttributes must have a slot in
-				// attributeCounterMap. Otherwise num may fall outside found.
+				// attributeCounterMap. Otherwise slot may fall outside found.
 				while (intIterator.hasNext())
 				{
 					int next = intIterator.next();
-					int num = attributeCounterMap.get(next);
+					int slot = attributeCounterMap.get(next);
 					// A declared attribute whose counter slot was not set by attribute() was
 					// absent from the start tag.
-					if (!found[num])
+					if (!found[slot])
 					{
 						AttributeUse attributeUse = (AttributeUse)declaredAttributes.get(next);
 						string text;
@@ -351,12 +351,12 @@ namespace com.weldelia.ee.validate
 								}
 								NamePool namePool = ((ProxyReceiver)this).getNamePool();
 								string uri = attributeUse.getTargetComponentName().getURI();
-								string text3 = null;
+								string prefix = null;
 								// An attribute in no namespace needs no prefix and no namespace
 								// declaration.
 								if (uri.Length == 0)
 								{
-									text3 = "";
+									prefix = "";
 								}
 								else
 								{
@@ -364,26 +364,26 @@ namespace com.weldelia.ee.validate
 									java.util.Iterator iterator = resolver.iteratePrefixes();
 									while (iterator.hasNext())
 									{
-										string text5 = (string)iterator.next();
+										string candidate = (string)iterator.next();
 										// Only a non-empty prefix is accepted, because an
 										// unprefixed attribute name is in no namespace and cannot
 										// carry this URI.
-										if (text5.Length != 0 && uri == resolver.getURIForPrefix(text5, false))
+										if (candidate.Length != 0 && uri == resolver.getURIForPrefix(candidate, false))
 										{
-											text3 = text5;
+											prefix = candidate;
 											break;
 										}
 									}
-									if (text3 == null)
+									if (prefix == null)
 									{
-										text3 = attributeUse.getTargetComponentName().getPrefix();
-										if (text3.Length == 0)
+										prefix = attributeUse.getTargetComponentName().getPrefix();
+										if (prefix.Length == 0)
 										{
-											text3 = namePool.suggestPrefixForURI(uri);
+											prefix = namePool.suggestPrefixForURI(uri);
 										}
-										if (text3 == null)
+										if (prefix == null)
 										{
-											text3 = "ns";
+											prefix = "ns";
 										}
 										// Appends "1" until the prefix is unbound or already bound
 										// to this URI, so the declaration emitted below never
@@ -391,7 +391,7 @@ namespace com.weldelia.ee.validate
 										// "ns1", then "ns11".
 										while (true)
 										{
-											string uRIForPrefix = getNamespaceResolver().getURIForPrefix(text3, false);
+											string uRIForPrefix = getNamespaceResolver().getURIForPrefix(prefix, false);
 											if (uRIForPrefix == null)
 											{
 												break;
@@ -400,14 +400,14 @@ namespace com.weldelia.ee.validate
 											{
 												break;
 											}
-											text3 = text3 + "1";
+											prefix = prefix + "1";
 										}
 										// The binding is emitted before the attribute so that the
 										// defaulted attribute's prefix is declared downstream.
-										nextReceiver.@namespace(new NamespaceBinding(text3, uri), 0);
+										nextReceiver.@namespace(new NamespaceBinding(prefix, uri), 0);
 									}
 								}
-								CodedName nameCode = new CodedName(next, text3, ((ProxyReceiver)this).getNamePool());
+								CodedName nameCode = new CodedName(next, prefix, ((ProxyReceiver)this).getNamePool());
 								SimpleType simpleType2 = attributeUse.getAttributeDeclaration().getSimpleType();
 								// Defaulted attributes have no source position, so they get an
 								// unknown location.
@@ -440,7 +440,7 @@ namespace com.weldelia.ee.validate
 		protected internal virtual SchemaType processWildcardTerm(Wildcard card, NodeName elementName, Location locationId)
 		{
 			StructuredQName structuredQName = elementName.getStructuredQName();
-			int num = elementName.getFingerprint();
+			int fingerprint = elementName.getFingerprint();
 			Configuration configuration = getConfiguration();
 			PipelineConfiguration pipelineConfiguration = getPipelineConfiguration();
 			string processContents = card.getProcessContents();
@@ -450,7 +450,7 @@ namespace com.weldelia.ee.validate
 			{
 				// Under "strict", a missing declaration is tolerated only if an xsi:type is
 				// present. Otherwise the child is reported and typed as xs:anyType.
-				ElementDecl elementDecl = (ElementDecl)getConfiguration().getElementDeclaration(num);
+				ElementDecl elementDecl = (ElementDecl)getConfiguration().getElementDeclaration(fingerprint);
 				if (elementDecl == null)
 				{
 					if (xSIType == null)
@@ -478,7 +478,7 @@ namespace com.weldelia.ee.validate
 			}
 			else if (processContents == "lax")
 			{
-				ElementDecl elementDecl = (ElementDecl)getConfiguration().getElementDeclaration(num);
+				ElementDecl elementDecl = (ElementDecl)getConfiguration().getElementDeclaration(fingerprint);
 				if (elementDecl == null)
 				{
 					if (xSIType != null)

@@ -368,10 +368,10 @@ namespace com.weldelia.ee.validate
 		{
 			if (!this.unresolvedRefs.isEmpty())
 			{
-				int num = this.unresolvedRefs.size();
+				int unresolvedCount = this.unresolvedRefs.size();
 				string text;
 				string value;
-				if (num == 1)
+				if (unresolvedCount == 1)
 				{
 					text = " is one";
 					value = "value";
@@ -382,13 +382,13 @@ namespace com.weldelia.ee.validate
 					// counts such as 25. A single value uses the fixed singular wording instead.
 					Numberer_en numberer = new Numberer_en();
 					numberer.setTensUnitsSeparatorCardinal("-");
-					text = " are " + numberer.toWords((long)num, 1);
+					text = " are " + numberer.toWords((long)unresolvedCount, 1);
 					value = "values";
 				}
 				StringBuilder stringBuilder = new StringBuilder("There" + text + " IDREF " + value + " with no corresponding ID");
 				// The "First ten:" heading appears only when more than ten values exist. For
 				// exactly ten, a plain colon is used and all ten are listed.
-				if (num > 10)
+				if (unresolvedCount > 10)
 				{
 					stringBuilder.append(". First ten:");
 				}
@@ -398,12 +398,12 @@ namespace com.weldelia.ee.validate
 				}
 				int num2 = 0;
 				Iterator iterator = this.unresolvedRefs.iterator();
-				string text2;
+				string idref;
 				while (iterator.hasNext())
 				{
-					text2 = (string)iterator.next();
+					idref = (string)iterator.next();
 					stringBuilder.append("\n    ");
-					stringBuilder.append(text2);
+					stringBuilder.append(idref);
 					int num3 = num2;
 					num2 = num3 + 1;
 					// num3 is the count before incrementing, so the loop stops after the tenth
@@ -802,10 +802,10 @@ namespace com.weldelia.ee.validate
 				StringTokenizer stringTokenizer = new StringTokenizer(text, " \t\n\r", false);
 				while (stringTokenizer.hasMoreTokens())
 				{
-					string text2 = stringTokenizer.nextToken();
-					if (!IdValidator.accessIdValues(this.outer).contains(text2))
+					string idref = stringTokenizer.nextToken();
+					if (!IdValidator.accessIdValues(this.outer).contains(idref))
 					{
-						IdValidator.accessUnresolvedRefs(this.outer).add(text2);
+						IdValidator.accessUnresolvedRefs(this.outer).add(idref);
 					}
 				}
 			}

@@ -29,7 +29,7 @@ namespace com.weldelia.ee.validate
 		public override void startElement(NodeName nameCode, SchemaType type, Location location, int properties)
 		{
 			nextReceiver.startElement(nameCode, type, location, properties);
-			int flag = 0;
+			int strip = 0;
 			if (!object.ReferenceEquals(type, Untyped.getInstance()))
 			{
 				if (type.isComplexType())
@@ -38,7 +38,7 @@ namespace com.weldelia.ee.validate
 					{
 						if (!((ComplexType)type).isMixedContent())
 						{
-							flag = 1;
+							strip = 1;
 						}
 					}
 				}
@@ -47,11 +47,11 @@ namespace com.weldelia.ee.validate
 			// Doubles the stack before writing at index top, so nesting depth has no fixed limit.
 			if (top >= stripStack.Length)
 			{
-				bool[] array = new bool[top * 2];
-				System.Array.Copy(stripStack, 0, array, 0, top);
-				stripStack = array;
+				bool[] grown = new bool[top * 2];
+				System.Array.Copy(stripStack, 0, grown, 0, top);
+				stripStack = grown;
 			}
-			stripStack[top] = flag != 0;
+			stripStack[top] = strip != 0;
 		}
 
 		public override void endElement()

@@ -38,8 +38,8 @@ namespace com.weldelia.ee.validate
       // Elements with a global declaration get a child validator built from it; with no
       // declaration the lookup gives null and the child is still made, so unknown elements pass
       // under lax rules.
-      int num = nodeName.obtainFingerprint(getNamePool());
-      global::com.weldelia.ee.schema.ElementDecl elementDecl = (global::com.weldelia.ee.schema.ElementDecl)getConfiguration().getElementDeclaration(num);
+      int fingerprint = nodeName.obtainFingerprint(getNamePool());
+      global::com.weldelia.ee.schema.ElementDecl elementDecl = (global::com.weldelia.ee.schema.ElementDecl)getConfiguration().getElementDeclaration(fingerprint);
       makeChildValidator(elementDecl, nodeName.getStructuredQName(), location, 2);
       // This runs after the child validator is made and before the start event goes on, so an
       // element inside a parent already marked nil is reported at once.
@@ -65,10 +65,10 @@ namespace com.weldelia.ee.validate
 127, 34 })]
     public override void attribute(global::net.sf.saxon.om.NodeName attName, global::net.sf.saxon.type.SimpleType typeCode, global::java.lang.CharSequence value, global::net.sf.saxon.expr.parser.Location locationId, int properties)
     {
-      int num = attName.obtainFingerprint(getNamePool());
+      int fingerprint = attName.obtainFingerprint(getNamePool());
       // Fingerprint 642 is treated here as xsi:nil; every other attribute skips straight to the
       // declaration lookup.
-      if (num == 642)
+      if (fingerprint == 642)
       {
         // The error is reported but processing goes on, so the attribute still reaches the next
         // receiver.

@@ -41,22 +41,22 @@ namespace com.weldelia.ee.validate
     public override void close()
     {
       // Counts errors reported so far, to cap how many one close() can produce.
-      int num = 0;
+      int errorCount = 0;
       global::java.util.Iterator iterator = table.entrySet().iterator();
       while (iterator.hasNext())
       {
         global::java.util.Map.Entry entry = (global::java.util.Map.Entry)iterator.next();
         global::com.weldelia.ee.validate.SelectorWatch.ValueEntry valueEntry = (global::com.weldelia.ee.validate.SelectorWatch.ValueEntry)entry.getKey();
-        int num2 = ((global::java.lang.Integer)entry.getValue()).intValue();
+        int entryBits = ((global::java.lang.Integer)entry.getValue()).intValue();
         // Bit 0 marks a value seen as a keyref; entries with only key bits set raise nothing.
-        if ((num2 & 1) != 0)
+        if ((entryBits & 1) != 0)
         {
           // The upper 16 bits hold the match count; for example 0x00020001 is a keyref with two
           // matches and gives "More than one".
-          int num3 = (num2 >> 16) & 65535;
-          if (num3 != 1)
+          int matchCount = (entryBits >> 16) & 65535;
+          if (matchCount != 1)
           {
-            string prefix = (num3 == 0) ? "No" : "More than one";
+            string prefix = (matchCount == 0) ? "No" : "More than one";
             string message = prefix + " referenced value found for keyRef " + global::net.sf.saxon.trans.Err.wrap(identityConstraint.getName()) + ": " + valueEntry;
             global::net.sf.saxon.type.ValidationFailure validationFailure = new global::net.sf.saxon.type.ValidationFailure(message);
             validationFailure.setConstraintReference(1, "cvc-identity-constraint", "4.3");
@@ -72,10 +72,10 @@ namespace com.weldelia.ee.validate
               validationFailure.setErrorCode("XQDY0027");
             }
             reportValidationError(validationFailure, lastLocation);
-            int num4 = num;
-            num++;
-            // num4 is the count before the increment, so the loop stops after the 102nd error.
-            if (num4 > 100)
+            int countBefore = errorCount;
+            errorCount++;
+            // countBefore is the count before the increment, so the loop stops after the 102nd error.
+            if (countBefore > 100)
             {
               break;
             }

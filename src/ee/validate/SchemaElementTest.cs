@@ -78,17 +78,17 @@ namespace com.weldelia.ee.validate
 		})]
 		public static bool matchesAnnotation(net.sf.saxon.type.SchemaType required, net.sf.saxon.type.SchemaType actual, net.sf.saxon.type.TypeHierarchy th)
 		{
-			int num = required.getFingerprint();
+			int fingerprint = required.getFingerprint();
 			// The fixed fingerprint and the AnyType instance both mean any annotation is accepted,
 			// so the hierarchy lookup is skipped.
-			if (num == net.sf.saxon.om.StandardNames.XS_ANY_TYPE || net.sf.saxon.type.AnyType.getInstance().equals(required))
+			if (fingerprint == net.sf.saxon.om.StandardNames.XS_ANY_TYPE || net.sf.saxon.type.AnyType.getInstance().equals(required))
 			{
 				return true;
 			}
-			int num2 = th.schemaTypeRelationship(required, actual);
+			int relationship = th.schemaTypeRelationship(required, actual);
 			// Relationship codes 0 and 1 are accepted, so the actual annotation may equal or be
 			// derived from the required type; any other relationship is a mismatch.
-			return num2 == 0 || num2 == 1;
+			return relationship == 0 || relationship == 1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -111,21 +111,21 @@ namespace com.weldelia.ee.validate
         /// </summary>
         public virtual void gatherInheritedAttributes(AttributeCollectionImpl atts)
         {
-            int num = ((Vector)stack).size() - 1;
-            while (num >= 0)
+            int level = ((Vector)stack).size() - 1;
+            while (level >= 0)
             {
-                AttributeCollection attributeCollection = (AttributeCollection)((Vector)stack).get(num);
-                int num2 = 0;
-                while (num2 < attributeCollection.getLength())
+                AttributeCollection attributeCollection = (AttributeCollection)((Vector)stack).get(level);
+                int index = 0;
+                while (index < attributeCollection.getLength())
                 {
-                    NodeName nodeName = attributeCollection.getNodeName(num2);
+                    NodeName nodeName = attributeCollection.getNodeName(index);
                     if (atts.findByNodeName(nodeName) == -1)
                     {
-                        atts.addAttribute(nodeName, BuiltInAtomicType.UNTYPED_ATOMIC, attributeCollection.getValue(num2), attributeCollection.getLocation(num2), attributeCollection.getProperties(num2));
+                        atts.addAttribute(nodeName, BuiltInAtomicType.UNTYPED_ATOMIC, attributeCollection.getValue(index), attributeCollection.getLocation(index), attributeCollection.getProperties(index));
                     }
-                    num2++;
+                    index++;
                 }
-                num += -1;
+                level += -1;
             }
         }
 
