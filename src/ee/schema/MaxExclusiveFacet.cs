@@ -35,8 +35,7 @@ namespace com.weldelia.ee.schema
 			}
 			else
 			{
-				bool flag2 = true;
-				ok = flag2;
+				ok = true;
 			}
 			return ok;
 		}
@@ -119,8 +118,7 @@ namespace com.weldelia.ee.schema
 					long largestAllowed = ((net.sf.saxon.value.Int64Value)requiredValue).longValue() - 1L;
 					if (!net.sf.saxon.value.IntegerValue.checkRange(largestAllowed, builtInAtomicType))
 					{
-						bool flag = false;
-						inRange = (flag ? 1 : 0);
+						inRange = 0;
 					}
 				}
 				else if (requiredValue is net.sf.saxon.value.BigIntegerValue)
@@ -129,8 +127,7 @@ namespace com.weldelia.ee.schema
 					java.math.BigInteger value = ((net.sf.saxon.value.BigIntegerValue)requiredValue).asBigInteger().subtract(java.math.BigInteger.ONE);
 					if (!net.sf.saxon.value.IntegerValue.checkBigRange(value, builtInAtomicType))
 					{
-						bool flag2 = false;
-						inRange = (flag2 ? 1 : 0);
+						inRange = 0;
 					}
 				}
 				if (inRange == 0)

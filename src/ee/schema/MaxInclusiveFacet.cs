@@ -35,8 +35,7 @@ namespace com.weldelia.ee.schema
 			}
 			else
 			{
-				bool flag2 = true;
-				ok = flag2;
+				ok = true;
 			}
 			return ok;
 		}

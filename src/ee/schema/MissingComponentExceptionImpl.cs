@@ -40,8 +40,7 @@ namespace com.weldelia.ee.schema
                 if (systemId.EndsWith("override.xsl"))
                 {
                 }
-                string text2 = new StringBuilder().append("The schema contains an unresolved reference to ").append(text).append(' ').append(eQName).append(" at line ").append(this.reference.getLineNumber()).append(" in ").append(this.reference.getSystemId()).toString();
-                result = text2;
+                result = new StringBuilder().append("The schema contains an unresolved reference to ").append(text).append(' ').append(eQName).append(" at line ").append(this.reference.getLineNumber()).append(" in ").append(this.reference.getSystemId()).toString();
                 return result;
             }
             catch (System.Exception ex)

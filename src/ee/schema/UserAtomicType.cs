@@ -24,14 +24,12 @@ namespace com.weldelia.ee.schema
 				java.util.Iterator iterator = this.getExtendedFacetList().iterator();
 				while (true)
 				{
-					bool flag = !iterator.hasNext();
-					if (flag)
+					if (!iterator.hasNext())
 					{
 						break;
 					}
 					Facet facet = (Facet)iterator.next();
-					bool flag2 = facet is PreprocessFacet;
-					if (flag2)
+					if (facet is PreprocessFacet)
 					{
 						result = false;
 						return result;
@@ -111,11 +109,9 @@ namespace com.weldelia.ee.schema
 			{
 				net.sf.saxon.type.AtomicType primitiveItemType = this.getPrimitiveItemType();
 				net.sf.saxon.type.StringConverter stringConverter;
-				bool flag2 = primitiveItemType.getFingerprint() == StandardNames.XS_STRING;
-				if (flag2)
+				if (primitiveItemType.getFingerprint() == StandardNames.XS_STRING)
 				{
-					bool flag3 = this.getBuiltInBaseType() == net.sf.saxon.type.BuiltInAtomicType.STRING;
-					if (flag3)
+					if (this.getBuiltInBaseType() == net.sf.saxon.type.BuiltInAtomicType.STRING)
 					{
 						stringConverter = new net.sf.saxon.type.StringConverter.StringToStringSubtype(rules, this);
 					}
@@ -133,8 +129,7 @@ namespace com.weldelia.ee.schema
 				// A converter built for a ValidationContext that has validation params is returned
 				// without being stored, so later callers never receive it. Otherwise the first
 				// converter is cached, and later calls return it whatever rules they pass.
-				bool flag4 = rules is com.weldelia.ee.validate.ValidationContext && ((com.weldelia.ee.validate.ValidationContext)rules).hasValidationParams();
-				if (flag4)
+				if (rules is com.weldelia.ee.validate.ValidationContext && ((com.weldelia.ee.validate.ValidationContext)rules).hasValidationParams())
 				{
 					result = stringConverter;
 					return result;

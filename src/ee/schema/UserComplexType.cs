@@ -1375,8 +1375,7 @@ namespace com.weldelia.ee.schema
 							return false;
 						}
 						Particle extended = makeExtendedParticle(compiler);
-						bool flag = extended.validate(compiler);
-						if (!flag)
+						if (!extended.validate(compiler))
 						{
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;

@@ -128,8 +128,7 @@ namespace com.weldelia.ee.validate
 					this.writer.writeStartDocument();
 					this.writer.setDefaultNamespace(REPORT_NS);
 					this.writer.writeStartElement(REPORT_NS, "validation-report");
-					bool flag = this.systemId != null;
-					if (flag)
+					if (this.systemId != null)
 					{
 						this.writer.writeAttribute("system-id", this.systemId);
 					}
@@ -180,8 +179,7 @@ namespace com.weldelia.ee.validate
 				javax.xml.stream.XMLStreamException e = ByteCodeHelper.MapException<javax.xml.stream.XMLStreamException>(ex, ByteCodeHelper.MapFlags.NoRemapping);
 				throw new net.sf.saxon.trans.XPathException(e);
 			}
-			bool flag = this.builder != null;
-			if (flag)
+			if (this.builder != null)
 			{
 				return this.builder.getCurrentRoot();
 			}
@@ -212,8 +210,7 @@ namespace com.weldelia.ee.validate
 				this.writer.writeAttribute("warnings", new java.lang.StringBuilder().append("").append(this.warningCount).toString());
 				this.writer.writeEndElement();
 				this.writer.writeStartElement(REPORT_NS, "schema");
-				bool flag = this.schemaName != null;
-				if (flag)
+				if (this.schemaName != null)
 				{
 					this.writer.writeAttribute("file", this.schemaName);
 				}
@@ -275,8 +272,7 @@ namespace com.weldelia.ee.validate
 			this.started = false;
 			// A receiver that is not a Builder is still written to, but endReporting then falls
 			// back to base.endReporting().
-			bool flag = receiver is net.sf.saxon.@event.Builder;
-			if (flag)
+			if (receiver is net.sf.saxon.@event.Builder)
 			{
 				this.builder = (net.sf.saxon.@event.Builder)receiver;
 			}
@@ -293,8 +289,7 @@ namespace com.weldelia.ee.validate
 		{
 			// Replacing the receiver also replaces the writer. Call it before startReporting, or
 			// the root element and the later output go to different receivers.
-			bool flag = receiver is net.sf.saxon.@event.Builder;
-			if (flag)
+			if (receiver is net.sf.saxon.@event.Builder)
 			{
 				this.builder = (net.sf.saxon.@event.Builder)receiver;
 			}
@@ -350,42 +345,35 @@ namespace com.weldelia.ee.validate
 				this.writer.writeStartElement(REPORT_NS, "error");
 				// Lines are left out only for -1, while columns need to be above -1; other
 				// negative line values are written.
-				bool flag = failure.getLineNumber() != -1;
-				if (flag)
+				if (failure.getLineNumber() != -1)
 				{
 					this.writer.writeAttribute("line", java.lang.String.valueOf(failure.getLineNumber()));
 				}
-				bool flag2 = failure.getColumnNumber() > -1;
-				if (flag2)
+				if (failure.getColumnNumber() > -1)
 				{
 					this.writer.writeAttribute("column", java.lang.String.valueOf(failure.getColumnNumber()));
 				}
-				bool flag3 = failure.getPath() != null;
-				if (flag3)
+				if (failure.getPath() != null)
 				{
 					this.writer.writeAttribute("path", failure.getPath().toString());
 				}
 				// A system id is written only when it differs from the report's own. Errors in the
 				// main document therefore carry no system-id attribute.
-				bool flag4 = failure.getSystemId() != null && !(failure.getSystemId() == this.systemId);
-				if (flag4)
+				if (failure.getSystemId() != null && !(failure.getSystemId() == this.systemId))
 				{
 					this.writer.writeAttribute("system-id", failure.getSystemId());
 				}
-				bool flag5 = failure.getSchemaPart() != -1;
-				if (flag5)
+				if (failure.getSchemaPart() != -1)
 				{
 					this.writer.writeAttribute("xsd-part", java.lang.String.valueOf(failure.getSchemaPart()));
 				}
 				// The test is on the constraint name, but the written value is the constraint
 				// reference.
-				bool flag6 = failure.getConstraintName() != null;
-				if (flag6)
+				if (failure.getConstraintName() != null)
 				{
 					this.writer.writeAttribute("constraint", failure.getConstraintReference());
 				}
-				bool flag7 = failure.getContextPath() != null;
-				if (flag7)
+				if (failure.getContextPath() != null)
 				{
 					this.writer.writeAttribute("context-path", failure.getContextPath().toString());
 				}
@@ -393,8 +381,7 @@ namespace com.weldelia.ee.validate
 				this.writer.writeEndElement();
 				// Contributing nodes are written as siblings that follow the error element, not as
 				// its children. A reader has to pair them by their position.
-				bool flag8 = failure is net.sf.saxon.type.ValidationFailure;
-				if (flag8)
+				if (failure is net.sf.saxon.type.ValidationFailure)
 				{
 					java.util.List offendingNodes = ((net.sf.saxon.type.ValidationFailure)failure).getOffendingNodes();
 					java.util.Iterator enumerator = offendingNodes.iterator();
@@ -406,24 +393,20 @@ namespace com.weldelia.ee.validate
 						// Text content is copied only for node kind 3 with fewer than 200
 						// characters. For example, a 199-character text node gets a content
 						// attribute, but one of 200 characters does not.
-						bool flag9 = node.getNodeKind() == 3 && java.lang.String.instancehelper_length(node.getStringValue()) < 200;
-						if (flag9)
+						if (node.getNodeKind() == 3 && java.lang.String.instancehelper_length(node.getStringValue()) < 200)
 						{
 							this.writer.writeAttribute("content", node.getStringValue());
 						}
-						bool flag10 = node.getLineNumber() != -1;
-						if (flag10)
+						if (node.getLineNumber() != -1)
 						{
 							this.writer.writeAttribute("line", java.lang.String.valueOf(node.getLineNumber()));
 						}
-						bool flag11 = node.getColumnNumber() > -1;
-						if (flag11)
+						if (node.getColumnNumber() > -1)
 						{
 							this.writer.writeAttribute("column", java.lang.String.valueOf(node.getColumnNumber()));
 						}
 						this.writer.writeAttribute("path", net.sf.saxon.tree.util.Navigator.getPath(node));
-						bool flag12 = node.getSystemId() != null && !(node.getSystemId() == this.systemId);
-						if (flag12)
+						if (node.getSystemId() != null && !(node.getSystemId() == this.systemId))
 						{
 							this.writer.writeAttribute("system-id", node.getSystemId());
 						}

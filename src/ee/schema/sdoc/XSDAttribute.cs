@@ -229,9 +229,8 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					SchemaException ex = ByteCodeHelper.MapException<SchemaException>(z, (ByteCodeHelper.MapFlags)1);
 				
-					SchemaException ex2 = ex;
 					structuredQName = StandardNames.exq;
-					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex2));
+					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex));
 				}
 				this.attributeUse.setTargetComponentName(structuredQName);
 			}
@@ -296,8 +295,7 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					SchemaException ex3 = ByteCodeHelper.MapException<SchemaException>(x2, (ByteCodeHelper.MapFlags)1);
 				
-					SchemaException ex4 = ex3;
-					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex4));
+					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex3));
 					return;
 				}
 				this.checkPermittedType(fingerprint, attributeValue, "an attribute type");
