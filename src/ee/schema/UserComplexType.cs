@@ -1997,14 +1997,14 @@ namespace com.weldelia.ee.schema
 		public virtual int getElementParticleCardinality(int elementName, bool considerExtensions)
 		{
 			Particle particle = getParticle();
-			// 8192 is the cardinality used when the element is not declared. A matching open
-			// content wildcard gives 57344, the union of 8192 with 24576. Extension types are
-			// combined with Cardinality.union, stopping early at 57344 since nothing wider can
-			// result.
-			int cardinality = (particle != null) ? particle.getElementParticleCardinality(elementName) : 8192;
+			// EMPTY is the cardinality used when the element is not declared. A matching open
+			// content wildcard gives ALLOWS_ZERO_OR_MORE, the union of EMPTY with ALLOWS_ZERO_OR_ONE.
+			// Extension types are combined with Cardinality.union, stopping early at
+			// ALLOWS_ZERO_OR_MORE since nothing wider can result.
+			int cardinality = (particle != null) ? particle.getElementParticleCardinality(elementName) : StaticProperty.EMPTY;
 			if (openContentWildcard != null && openContentWildcard.matches(elementName, true, getConfiguration(), this))
 			{
-				return 57344;
+				return StaticProperty.ALLOWS_ZERO_OR_MORE;
 			}
 			if (considerExtensions)
 			{
@@ -2012,7 +2012,7 @@ namespace com.weldelia.ee.schema
 				while (iterator.hasNext())
 				{
 					UserComplexType userComplexType = (UserComplexType)iterator.next();
-					if (cardinality == 57344)
+					if (cardinality == StaticProperty.ALLOWS_ZERO_OR_MORE)
 					{
 						return cardinality;
 					}
@@ -2139,8 +2139,8 @@ namespace com.weldelia.ee.schema
 			else
 			{
 				// Cardinalities of extension types are OR-ed together. 0 means none of them
-				// declares the attribute, and the wildcard then decides: 24576 if it matches, 8192
-				// if not.
+				// declares the attribute, and the wildcard then decides: ALLOWS_ZERO_OR_ONE if it
+				// matches, EMPTY if not.
 				int cardinality = 0;
 				Iterator iterator = getExtensionTypes().iterator();
 				while (iterator.hasNext())
@@ -2158,18 +2158,18 @@ namespace com.weldelia.ee.schema
 					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard((SchemaCompiler)null);
 					if (attributeWildcard == null)
 					{
-						result = 8192;
+						result = StaticProperty.EMPTY;
 					}
 					else
 					{
 						Wildcard wildcard = attributeWildcard.getWildcard();
 						if (wildcard.matches(attributeName, false, getConfiguration(), (UserComplexType)null))
 						{
-							result = 24576;
+							result = StaticProperty.ALLOWS_ZERO_OR_ONE;
 						}
 						else
 						{
-							result = 8192;
+							result = StaticProperty.EMPTY;
 						}
 					}
 				}
@@ -2821,13 +2821,13 @@ namespace com.weldelia.ee.schema
 		})]
 		public virtual int getDescendantElementCardinality(int elementFingerprint)
 		{
-			int cardinality = 8192;
+			int cardinality = StaticProperty.EMPTY;
 			IntHashSet intHashSet = new IntHashSet();
 			gatherAllPermittedChildren(intHashSet, false);
 			int result;
 			if (intHashSet.contains(-1))
 			{
-				result = 57344;
+				result = StaticProperty.ALLOWS_ZERO_OR_MORE;
 			}
 			else
 			{
@@ -2852,13 +2852,13 @@ namespace com.weldelia.ee.schema
 						((ComplexType)elementParticleType).gatherAllPermittedDescendants(intHashSet2);
 						if (intHashSet2.contains(-1))
 						{
-							result = 57344;
+							result = StaticProperty.ALLOWS_ZERO_OR_MORE;
 							return result;
 						}
 						if (intHashSet2.contains(elementFingerprint))
 						{
 							cardinality = Cardinality.sum(cardinality, Cardinality.multiply(elementParticleCardinality, ((ComplexType)elementParticleType).getDescendantElementCardinality(elementFingerprint)));
-							if (cardinality == 57344)
+							if (cardinality == StaticProperty.ALLOWS_ZERO_OR_MORE)
 							{
 								result = cardinality;
 								return result;

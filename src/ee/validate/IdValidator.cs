@@ -140,11 +140,11 @@ namespace com.weldelia.ee.validate
 			{
 				ValidationFailure validationFailure = new ValidationFailure("An element of type xs:ID must have a parent element within the tree being validated");
 				int hostLanguage = this.getPipelineConfiguration().getHostLanguage();
-				if (hostLanguage == 50)
+				if (hostLanguage == Configuration.XSLT)
 				{
 					validationFailure.setErrorCode("XTTE1555");
 				}
-				else if (hostLanguage == 51)
+				else if (hostLanguage == Configuration.XQUERY)
 				{
 					validationFailure.setErrorCode("XQDY0027");
 				}
@@ -416,11 +416,11 @@ namespace com.weldelia.ee.validate
 				}
 				ValidationFailure validationFailure = new ValidationFailure(stringBuilder.ToString());
 				int hostLanguage = this.getPipelineConfiguration().getHostLanguage();
-				if (hostLanguage == 50)
+				if (hostLanguage == Configuration.XSLT)
 				{
 					validationFailure.setErrorCode("XTTE1555");
 				}
-				else if (hostLanguage == 51)
+				else if (hostLanguage == Configuration.XQUERY)
 				{
 					validationFailure.setErrorCode("XQDY0027");
 				}
@@ -460,11 +460,11 @@ namespace com.weldelia.ee.validate
 			if (err.getErrorCodeQName() == null)
 			{
 				int hostLanguage = pipelineConfiguration.getHostLanguage();
-				if (hostLanguage == 50)
+				if (hostLanguage == Configuration.XSLT)
 				{
 					err.setErrorCode("XTTE1555");
 				}
-				else if (hostLanguage == 51)
+				else if (hostLanguage == Configuration.XQUERY)
 				{
 					err.setErrorCode("XQDY0027");
 				}

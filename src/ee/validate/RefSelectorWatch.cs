@@ -63,11 +63,11 @@ namespace com.weldelia.ee.validate
             int hostLanguage = getPipelineConfiguration().getHostLanguage();
             // Host language 50 gets the XSLT error code and 51 the XQuery code; any other host
             // keeps the code the failure already has.
-            if (hostLanguage == 50)
+            if (hostLanguage == global::net.sf.saxon.Configuration.XSLT)
             {
               validationFailure.setErrorCode("XTTE1555");
             }
-            else if (hostLanguage == 51)
+            else if (hostLanguage == global::net.sf.saxon.Configuration.XQUERY)
             {
               validationFailure.setErrorCode("XQDY0027");
             }

@@ -25,7 +25,7 @@ namespace com.weldelia.ee.validate
             base.setPipelineConfiguration(pipe);
             // Host language 51 switches on stripping of the ID and IDREF property bits from
             // attributes.
-            stripIdProperty = pipe.getHostLanguage() == 51;
+            stripIdProperty = pipe.getHostLanguage() == net.sf.saxon.Configuration.XQUERY;
             typeHierarchy = pipe.getConfiguration().getTypeHierarchy();
         }
 

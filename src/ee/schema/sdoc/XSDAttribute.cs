@@ -328,17 +328,17 @@ namespace com.weldelia.ee.schema.sdoc
 				switch (attributeValue)
 				{
 				case "required":
-					use = 5;
+					use = AttributeUse.REQUIRED;
 					break;
 				case "optional":
-					use = 3;
+					use = AttributeUse.OPTIONAL;
 					break;
 				case "prohibited":
-					use = 4;
+					use = AttributeUse.PROHIBITED;
 					break;
 				default:
 					this.invalidAttributeValue("use", attributeValue, "Must be required|optional|prohibited");
-					use = 3;
+					use = AttributeUse.OPTIONAL;
 					break;
 				}
 				// A top-level declaration has no AttributeUse, so @use is only checked there and
