@@ -36,10 +36,10 @@ namespace com.weldelia.ee.schema.sdoc
 					break;
 				kid = (NodeImpl)(object)next;
 
-				int num = kid.getFingerprint();
-				// Any child whose fingerprint is not 581 or 590 is reported; text children are not
-				// inspected here.
-				if (num != 581 && num != 590)
+				int fingerprint = kid.getFingerprint();
+				// Any child that is not an appinfo or documentation element is reported; text
+				// children are not inspected here.
+				if (fingerprint != StandardNames.XS_APPINFO && fingerprint != StandardNames.XS_DOCUMENTATION)
 				{
 					illegalElement(kid);
 				}

@@ -109,16 +109,16 @@ namespace com.weldelia.ee.schema.sdoc{
 			if (isTopLevel()) {
 				groupDeclaration = new ModelGroupDefinition((EnterpriseConfiguration) getConfiguration(), this);
 				groupDeclaration.setSchemaDocumentURI(getParent().getSystemId());
-				string[] array = new string[2] {"id", "name"};
-				allowAttributes(attList, array);
+				string[] allowedAttributes = new string[2] {"id", "name"};
+				allowAttributes(attList, allowedAttributes);
 				requireAttribute(attList, "name");
 			} else {
 				modelGroupParticle = new ModelGroupParticle((EnterpriseConfiguration) getConfiguration(), this);
 				// Only references are registered here; a top-level definition is added to a schema
 				// in postValidate once its particles are known.
 				schema.addComponent(modelGroupParticle);
-				string[] array = new string[4] {"id", "maxOccurs", "minOccurs", "ref"};
-				allowAttributes(attList, array);
+				string[] allowedAttributes = new string[4] {"id", "maxOccurs", "minOccurs", "ref"};
+				allowAttributes(attList, allowedAttributes);
 				requireAttribute(attList, "ref");
 			}
 			string value = attList.getValue("", "name");
@@ -161,9 +161,9 @@ namespace com.weldelia.ee.schema.sdoc{
 				}
 			}
 			if (modelGroupParticle != null) {
-				int num = modelGroupParticle.getMaxOccurs();
+				int max = modelGroupParticle.getMaxOccurs();
 				// -1 stands for an unbounded maxOccurs, which is never below minOccurs.
-				if (num != -1 && modelGroupParticle.getMinOccurs() > num) {
+				if (max != -1 && modelGroupParticle.getMinOccurs() > max) {
 					error("maxOccurs must not be less than minOccurs");
 				}
 			}
@@ -201,12 +201,12 @@ namespace com.weldelia.ee.schema.sdoc{
 				default:
 					illegalElement(nodeImpl2);
 					break;
-				case 576:
-				case 586:
-				case 619:
+				case StandardNames.XS_ALL:
+				case StandardNames.XS_CHOICE:
+				case StandardNames.XS_SEQUENCE:
 					// The all compositor may not be combined with occurrence attributes on the
 					// same group element.
-					if (fingerprint == 576) {
+					if (fingerprint == StandardNames.XS_ALL) {
 						if (foundMinOccurs) {
 							mutuallyExclusiveElementAndAttribute("all", "minOccurs");
 						}
@@ -222,7 +222,7 @@ namespace com.weldelia.ee.schema.sdoc{
 					}
 					nodeImpl = nodeImpl2;
 					break;
-				case 578:
+				case StandardNames.XS_ANNOTATION:
 					if (result != 0) {
 						duplicateElement("annotation");
 					}
@@ -248,9 +248,9 @@ namespace com.weldelia.ee.schema.sdoc{
 				switch (fingerprint) {
 				default:
 					continue;
-				case 586:
-				case 619:
-				case 576:
+				case StandardNames.XS_CHOICE:
+				case StandardNames.XS_SEQUENCE:
+				case StandardNames.XS_ALL:
 					break;
 				}
 				ModelGroupParticle modelGroupParticle = ((XSDCompositor) nodeImpl).getModelGroupParticle();

@@ -60,26 +60,26 @@ namespace com.weldelia.ee.schema.sdoc
 			SingleNamespaceSchema schema = this.getSchema();
 			this.isRedefinition = (this.getParent() is XSDRedefine);
 			AttributeCollection attributeCollection = this.getAttributeList();
-			string[] array;
+			string[] allowedAttributes;
 			// A top-level type must have a name and may carry final. A local type accepts only id.
 			if (this.isTopLevel())
 			{
-				array = new string[]
+				allowedAttributes = new string[]
 				{
 					"final",
 					"id",
 					"name"
 				};
-				this.allowAttributes(attributeCollection, array);
+				this.allowAttributes(attributeCollection, allowedAttributes);
 				this.requireAttribute(attributeCollection, "name");
 			}
 			else
 			{
-				array = new string[]
+				allowedAttributes = new string[]
 				{
 					"id"
 				};
-				this.allowAttributes(attributeCollection, array);
+				this.allowAttributes(attributeCollection, allowedAttributes);
 			}
 			string value = attributeCollection.getValue("", "name");
 			this.simpleTypeDef = new SimpleTypeDefinition((EnterpriseConfiguration)this.getConfiguration());
@@ -144,14 +144,14 @@ namespace com.weldelia.ee.schema.sdoc
 				// The derivation method follows the single derivation child: 8, 1 or 4.
 				switch (fingerprint)
 				{
-				case 602:
+				case StandardNames.XS_LIST:
 					this.simpleTypeDef.setDerivationMethod(8);
 					break;
-				case 616:
+				case StandardNames.XS_RESTRICTION:
 					this.foundRestriction = true;
 					this.simpleTypeDef.setDerivationMethod(1);
 					break;
-				case 624:
+				case StandardNames.XS_UNION:
 					this.simpleTypeDef.setDerivationMethod(4);
 					break;
 				}
