@@ -349,12 +349,12 @@ namespace com.weldelia.expr
 				ExternalObjectModel externalObjectModel = (ExternalObjectModel)iterator.next();
 				if (externalObjectModel is DotNetObjectModel)
 				{
-					object obj = ((DotNetObjectModel)externalObjectModel).convertXPathValueToObject(value, targetType);
-					if (obj == null)
+					object converted = ((DotNetObjectModel)externalObjectModel).convertXPathValueToObject(value, targetType);
+					if (converted == null)
 					{
 						break;
 					}
-					return obj;
+					return converted;
 				}
 			}
 			if (targetType == CLI_OBJECT)
@@ -515,7 +515,7 @@ namespace com.weldelia.expr
 				bool convertItems = !(elementType.IsAssignableFrom(CLI_ITEM) || elementType.IsAssignableFrom(CLI_NODEINFO) || elementType.IsAssignableFrom(CLI_DOCUMENTINFO));
 				GroundedValue groundedValue = value.materialize();
 				int length = groundedValue.getLength();
-				Array array = Array.CreateInstance(elementType, length);
+				Array cliArray = Array.CreateInstance(elementType, length);
 				for (int i = 0; i < length; i++)
 				{
 					Item member = groundedValue.itemAt(i);
@@ -533,7 +533,7 @@ namespace com.weldelia.expr
 								converted = ((VirtualNode)member).getRealNode();
 							}
 						}
-						array.SetValue(converted, i);
+						cliArray.SetValue(converted, i);
 					}
 					catch (Exception ex) when (ex is java.lang.IllegalArgumentException || ex is InvalidCastException)
 					{
@@ -542,7 +542,7 @@ namespace com.weldelia.expr
 						throw error;
 					}
 				}
-				return array;
+				return cliArray;
 			}
 			if (CLI_ICOLLECTION.IsAssignableFrom(targetType))
 			{
@@ -635,10 +635,10 @@ namespace com.weldelia.expr
 
 		protected internal virtual object getProperty(PropertyInfo property, object instance)
 		{
-			object[] array = new object[0];
+			object[] noArguments = new object[0];
 			try
 			{
-				return property.GetGetMethod().Invoke(instance, array);
+				return property.GetGetMethod().Invoke(instance, noArguments);
 			}
 			catch (TargetException ex)
 			{
@@ -1017,7 +1017,7 @@ namespace com.weldelia.expr
 				// collections, arrays, sequences and XdmValue allow any number of items.
 				return 57344;
 			}
-			string text = returnType.FullName;
+			string typeName = returnType.FullName;
 			if (CLI_SEQUENCE.IsAssignableFrom(returnType) || CLI_SEQUENCEITERATOR.IsAssignableFrom(returnType) || CLI_ICOLLECTION.IsAssignableFrom(returnType) || returnType.IsArray)
 			{
 				return 57344;
@@ -1032,7 +1032,7 @@ namespace com.weldelia.expr
 				// one, since a null reference maps to the empty sequence.
 				return 16384;
 			}
-			if (text == "Saxon.Api.XdmValue")
+			if (typeName == "Saxon.Api.XdmValue")
 			{
 				return 57344;
 			}

@@ -79,9 +79,9 @@ namespace com.weldelia.expr
 		{
 			// The argument array is sized to the method's arity, but only slot 0 is filled with
 			// the target object; the remaining slots stay open in the curried result.
-			Sequence[] array = new Sequence[this.reflexiveFunction.getArity()];
-			array[0] = contextItem;
-			return new CurriedFunction(this.reflexiveFunction, array);
+			Sequence[] arguments = new Sequence[this.reflexiveFunction.getArity()];
+			arguments[0] = contextItem;
+			return new CurriedFunction(this.reflexiveFunction, arguments);
 		}
 
 		[LineNumberTable((ushort)143)]

@@ -204,7 +204,7 @@ namespace com.weldelia.expr {
 		}
 
 		[HideFromJava]
-		protected OuterForExpression(SerializationInfo info, StreamingContext A_2) : base(info, A_2)
+		protected OuterForExpression(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 

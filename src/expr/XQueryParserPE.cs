@@ -95,8 +95,8 @@ public override net.sf.saxon.expr.Expression parseFunctionArgument(){
 if (t.currentToken == 213)
 {
 checkLanguageVersion30();
-int num = t.peekAhead();
-if (num == 7 || num == 204)
+int following = t.peekAhead();
+if (following == 7 || following == 204)
 {
 // Only the placeholder token is consumed; the following token stays current for the caller.
 nextToken();
@@ -111,13 +111,13 @@ return base.parseFunctionArgument();
  75, 108, 104, 105, 114
 })]
 protected internal override net.sf.saxon.expr.Expression createDynamicCurriedFunction(net.sf.saxon.expr.Expression functionItem, java.util.ArrayList args, net.sf.saxon.z.IntSet placeMarkers){
-net.sf.saxon.expr.Expression[] array;
+net.sf.saxon.expr.Expression[] argumentArray;
 net.sf.saxon.expr.Expression expression;
 // The list is copied into an array of exactly its size, so the argument order and count are kept
 // as given.
-array = new net.sf.saxon.expr.Expression[args.size()];
-args.toArray((object[]) array);
-expression = XPathParserPE.curryFunction(functionItem, array, placeMarkers);
+argumentArray = new net.sf.saxon.expr.Expression[args.size()];
+args.toArray((object[]) argumentArray);
+expression = XPathParserPE.curryFunction(functionItem, argumentArray, placeMarkers);
 // The location is taken from the current token offset, meaning the token where parsing now stands.
 setLocation(expression, t.currentTokenStartOffset);
 return expression;

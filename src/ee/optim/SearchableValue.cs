@@ -31,18 +31,18 @@ namespace com.weldelia.ee.optim
 		[Signature("<T::Lnet/sf/saxon/om/Item<*>;>(Lnet/sf/saxon/om/SequenceIterator<+TT;>;)Lcom/weldelia/ee/optim/SearchableValue<TT;>;")]
 		public static global::com.weldelia.ee.optim.SearchableValue makeSearchableValue(global::net.sf.saxon.om.SequenceIterator iter)
 		{
-			int num = 0;
-			global::net.sf.saxon.om.Item[] array;
+			int count = 0;
+			global::net.sf.saxon.om.Item[] items;
 			int length;
 			// When this property bit is set, the iterator is treated as a LastPositionFinder, so
 			// its length is known up front and the array can be sized exactly; otherwise it grows
 			// as items arrive.
 			if ((iter.getProperties() & 2) == 0)
 			{
-				num = 0;
+				count = 0;
 				// Starting capacity for an unknown-length input; it doubles whenever only one free
 				// slot is left.
-				array = new global::net.sf.saxon.om.Item[20];
+				items = new global::net.sf.saxon.om.Item[20];
 				while (true)
 				{
 					global::net.sf.saxon.om.Item item;
@@ -51,35 +51,35 @@ namespace com.weldelia.ee.optim
 						break;
 					}
 					// Growth happens one slot early, so the array always keeps at least one spare
-					// slot. The first growth comes at 19 items (20 to 38), so num * 2 is never
+					// slot. The first growth comes at 19 items (20 to 38), so count * 2 is never
 					// zero here.
-					if (num >= array.Length - 1)
+					if (count >= items.Length - 1)
 					{
-						array = (global::net.sf.saxon.om.Item[])(object)(object[])global::java.util.Arrays.copyOf((object[])array, num * 2);
+						items = (global::net.sf.saxon.om.Item[])(object)(object[])global::java.util.Arrays.copyOf((object[])items, count * 2);
 					}
-					global::net.sf.saxon.om.Item[] target = array;
-					int index = num;
-					num = index + 1;
+					global::net.sf.saxon.om.Item[] target = items;
+					int index = count;
+					count = index + 1;
 					target[index] = item;
 				}
 				// Trims only when more than 100 slots would be wasted, e.g. 150 items in a
 				// 304-slot array becomes 150 slots. Smaller slack is kept to avoid another copy,
 				// so the array may be longer than the item count.
-				if (array.Length - num > 100)
+				if (items.Length - count > 100)
 				{
-					array = (global::net.sf.saxon.om.Item[])(object)(object[])global::java.util.Arrays.copyOf((object[])array, num);
+					items = (global::net.sf.saxon.om.Item[])(object)(object[])global::java.util.Arrays.copyOf((object[])items, count);
 				}
 				// The logical length comes from the count read, not from array.Length, which may
 				// include unused trailing slots.
-				length = num;
+				length = count;
 			}
 			else
 			{
 				// The reported length sets the array size, so the iterator must return no more
 				// items than getLength() said, or the store below overflows.
 				length = ((global::net.sf.saxon.expr.LastPositionFinder)(object)iter).getLength();
-				array = new global::net.sf.saxon.om.Item[length];
-				num = 0;
+				items = new global::net.sf.saxon.om.Item[length];
+				count = 0;
 				while (true)
 				{
 					global::net.sf.saxon.om.Item item2;
@@ -87,9 +87,9 @@ namespace com.weldelia.ee.optim
 					{
 						break;
 					}
-					global::net.sf.saxon.om.Item[] target2 = array;
-					int index2 = num;
-					num = index2 + 1;
+					global::net.sf.saxon.om.Item[] target2 = items;
+					int index2 = count;
+					count = index2 + 1;
 					target2[index2] = item2;
 				}
 			}
@@ -97,9 +97,9 @@ namespace com.weldelia.ee.optim
 			// the same array and count.
 			if (length < 8)
 			{
-				return new global::com.weldelia.ee.optim.SmallSearchableValue(array, length);
+				return new global::com.weldelia.ee.optim.SmallSearchableValue(items, length);
 			}
-			return new global::com.weldelia.ee.optim.IndexedValue(array, length);
+			return new global::com.weldelia.ee.optim.IndexedValue(items, length);
 		}
 
 		// Counts only the filled slots, which can be fewer than value.Length when the build array
@@ -183,8 +183,8 @@ namespace com.weldelia.ee.optim
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual global::java.lang.CharSequence getStringValueCS()
 		{
-			object obj = SequenceTool.getStringValue((global::net.sf.saxon.om.GroundedValue)this);
-			return global::java.lang.CharSequence.Cast(obj);
+			object stringValue = SequenceTool.getStringValue((global::net.sf.saxon.om.GroundedValue)this);
+			return global::java.lang.CharSequence.Cast(stringValue);
 		}
 
 		[Signature("()TT;")]

@@ -155,13 +155,13 @@ namespace com.weldelia.ee.optim
 		{
 			// Reads the whole source into memory in 4096-character chunks before compiling. A read
 			// result of zero or less ends the loop.
-			int num = 4096;
-			char[] buffer = new char[num];
-			global::java.lang.StringBuffer stringBuffer = new global::java.lang.StringBuffer(num);
-			int num2;
-			while (0 < (num2 = source.read(buffer)))
+			int chunkSize = 4096;
+			char[] buffer = new char[chunkSize];
+			global::java.lang.StringBuffer stringBuffer = new global::java.lang.StringBuffer(chunkSize);
+			int charsRead;
+			while (0 < (charsRead = source.read(buffer)))
 			{
-				stringBuffer.append(buffer, 0, num2);
+				stringBuffer.append(buffer, 0, charsRead);
 			}
 			((global::net.sf.saxon.query.StaticQueryContext)this).compileLibrary(stringBuffer.toString());
 		}

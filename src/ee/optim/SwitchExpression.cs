@@ -78,17 +78,17 @@ namespace com.weldelia.ee.optim
 						// exists at compile time. At run time the subject is keyed with the
 						// context's implicit timezone, so both sides must key the same way for a
 						// lookup to hit.
-						AtomicMatchKey obj = atomicValue.getXPathComparable(false, collation, int.MaxValue);
-						if (obj == null)
+						AtomicMatchKey matchKey = atomicValue.getXPathComparable(false, collation, int.MaxValue);
+						if (matchKey == null)
 						{
 							return false;
 						}
 						// With duplicate case values the first one listed wins, and later
 						// duplicates are dropped without error.
-						if (index.get(obj) == null)
+						if (index.get(matchKey) == null)
 						{
-							index.put(obj, expression);
-							originalValues.put(obj, atomicValue);
+							index.put(matchKey, expression);
+							originalValues.put(matchKey, atomicValue);
 						}
 					}
 					catch (NoDynamicContextException)
@@ -184,17 +184,17 @@ namespace com.weldelia.ee.optim
 				Map.Entry entry2 = (Map.Entry)iterator.next();
 				Expression expression = (Expression)entry2.getValue();
 				int i = -1;
-				int num = 0;
+				int position = 0;
 				// The scan does not stop at the first match, so the last matching position is the
 				// one used. Because each action is added only once, at most one position can
 				// match.
-				while (num < actions.size())
+				while (position < actions.size())
 				{
-					if (((Operand)actions.get(num)).getChildExpression() == expression)
+					if (((Operand)actions.get(position)).getChildExpression() == expression)
 					{
-						i = num;
+						i = position;
 					}
-					num++;
+					position++;
 				}
 				if (i == -1)
 				{
@@ -289,18 +289,18 @@ namespace com.weldelia.ee.optim
 			// Starts from the default branch, so an empty action list yields the default's
 			// cardinality. Each branch widens the union, and the loop stops early once the union
 			// reaches 57344, since no further branch can widen it.
-			int num = this.getOtherwiseExpression().getCardinality();
+			int cardinality = this.getOtherwiseExpression().getCardinality();
 			Iterator iterator = actions.iterator();
 			while (iterator.hasNext())
 			{
 				Operand operand = (Operand)iterator.next();
-				num = Cardinality.union(num, operand.getChildExpression().getCardinality());
-				if (num == 57344)
+				cardinality = Cardinality.union(cardinality, operand.getChildExpression().getCardinality());
+				if (cardinality == 57344)
 				{
-					return num;
+					return cardinality;
 				}
 			}
-			return num;
+			return cardinality;
 		}
 
 		// Only one branch runs, so hoisting a subexpression shared between branches could evaluate
@@ -429,12 +429,12 @@ namespace com.weldelia.ee.optim
 			// The key is built with the same settings as makeIndex, apart from the runtime
 			// timezone, so equal values hash to the same entry.
 			AtomicMatchKey xPathComparable = atomicValue.getXPathComparable(false, collation, context.getImplicitTimezone());
-			Integer num = (Integer)map.get(xPathComparable);
-			if (num == null)
+			Integer actionIndex = (Integer)map.get(xPathComparable);
+			if (actionIndex == null)
 			{
 				return getOtherwiseExpression().evaluateItem(context);
 			}
-			return (Item)((Operand)actions.get(num.intValue())).getChildExpression().evaluateItem(context);
+			return (Item)((Operand)actions.get(actionIndex.intValue())).getChildExpression().evaluateItem(context);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -452,12 +452,12 @@ namespace com.weldelia.ee.optim
 				return this.getOtherwiseExpression().iterate(context);
 			}
 			AtomicMatchKey xPathComparable = atomicValue.getXPathComparable(false, collation, context.getImplicitTimezone());
-			Integer num = (Integer)map.get(xPathComparable);
-			if (num == null)
+			Integer actionIndex = (Integer)map.get(xPathComparable);
+			if (actionIndex == null)
 			{
 				return this.getOtherwiseExpression().iterate(context);
 			}
-			return ((Operand)actions.get(num.intValue())).getChildExpression().iterate(context);
+			return ((Operand)actions.get(actionIndex.intValue())).getChildExpression().iterate(context);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -478,13 +478,13 @@ namespace com.weldelia.ee.optim
 				return;
 			}
 			AtomicMatchKey xPathComparable = atomicValue.getXPathComparable(false, collation, context.getImplicitTimezone());
-			Integer num = (Integer)map.get(xPathComparable);
-			if (num == null)
+			Integer actionIndex = (Integer)map.get(xPathComparable);
+			if (actionIndex == null)
 			{
 				this.getOtherwiseExpression().process(context);
 				return;
 			}
-			((Operand)actions.get(num.intValue())).getChildExpression().process(context);
+			((Operand)actions.get(actionIndex.intValue())).getChildExpression().process(context);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -503,12 +503,12 @@ namespace com.weldelia.ee.optim
 				return doTailCall(getOtherwiseExpression(), context);
 			}
 			AtomicMatchKey xPathComparable = atomicValue.getXPathComparable(false, collation, context.getImplicitTimezone());
-			Integer num = (Integer)map.get(xPathComparable);
-			if (num == null)
+			Integer actionIndex = (Integer)map.get(xPathComparable);
+			if (actionIndex == null)
 			{
 				return doTailCall(getOtherwiseExpression(), context);
 			}
-			return doTailCall(((Operand)actions.get(num.intValue())).getChildExpression(), context);
+			return doTailCall(((Operand)actions.get(actionIndex.intValue())).getChildExpression(), context);
 		}
 
 		public override int getImplementationMethod()

@@ -256,7 +256,7 @@ namespace com.weldelia.ee.optim
 			xPathContextMajor.openStackFrame(stackFrameMap);
 			// The flag is read before parsing. It records whether the result had no output stream
 			// at first, so that only a stream opened here is closed afterwards.
-			bool flag = result is StreamResult && ((StreamResult)result).getOutputStream() == null;
+			bool hadNoOutputStream = result is StreamResult && ((StreamResult)result).getOutputStream() == null;
 			try
 			{
 				Sender.send(source, contentDetector, controller.getConfiguration().getParseOptions());
@@ -281,7 +281,7 @@ namespace com.weldelia.ee.optim
 			receiver.close();
 			if (result is StreamResult)
 			{
-				closeStreamIfNecessary((StreamResult)result, flag);
+				closeStreamIfNecessary((StreamResult)result, hadNoOutputStream);
 			}
 		}
 

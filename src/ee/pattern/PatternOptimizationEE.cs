@@ -432,8 +432,8 @@ namespace com.weldelia.ee.pattern
 						break;
 					}
 					// Each entry must be a UnifyingDefn; any other type fails the cast.
-					object obj = iterator.next();
-					((com.weldelia.ee.pattern.preconditions.UnifyingDefn)obj).export(presenter);
+					object defn = iterator.next();
+					((com.weldelia.ee.pattern.preconditions.UnifyingDefn)defn).export(presenter);
 				}
 				presenter.endElement();
 			}
@@ -555,8 +555,8 @@ namespace com.weldelia.ee.pattern
 				{
 					break;
 				}
-				object obj = iterator.next();
-				((com.weldelia.ee.pattern.preconditions.UnifyingDefn)obj).write(writer);
+				object defn = iterator.next();
+				((com.weldelia.ee.pattern.preconditions.UnifyingDefn)defn).write(writer);
 			}
 		}
 

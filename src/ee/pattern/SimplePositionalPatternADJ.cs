@@ -34,8 +34,8 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		public override Pattern optimizeForName(int i)
 		{
-			Object obj = nodeTestADJ.optimizeForName(i);
-			if (obj == null)
+			Object optimized = nodeTestADJ.optimizeForName(i);
+			if (optimized == null)
 			{
 				return null;
 			}
@@ -44,8 +44,8 @@ namespace com.weldelia.ee.pattern
 
 		public override Pattern optimizeForType(int i)
 		{
-			Object obj = nodeTestADJ.optimizeForType(i);
-			if (obj == null)
+			Object optimized = nodeTestADJ.optimizeForType(i);
+			if (optimized == null)
 			{
 				return null;
 			}

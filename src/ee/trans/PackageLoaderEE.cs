@@ -144,9 +144,9 @@ namespace com.weldelia.ee.trans
                 string attributeValue = element.getAttributeValue("", "comp");
                 AtomicComparer atomicComparer = loader.makeAtomicComparer(attributeValue, element);
                 string attributeValue2 = element.getAttributeValue("", "flags");
-                // The "u" flag is the only one read here; a missing flags attribute means false.
-                bool flag = attributeValue2 != null && attributeValue2.Contains("u");
-                return new IndexedFilterExpression(expressionWithRole, expressionWithRole2, expressionWithRole3, atomicComparer, flag);
+                // The "u" convertUntypedToOther is the only one read here; a missing flags attribute means false.
+                bool convertUntypedToOther = attributeValue2 != null && attributeValue2.Contains("u");
+                return new IndexedFilterExpression(expressionWithRole, expressionWithRole2, expressionWithRole3, atomicComparer, convertUntypedToOther);
             }
         }
 
@@ -177,7 +177,7 @@ namespace com.weldelia.ee.trans
                 var validation = loader.getIntegerAttribute(element, "validation");
                 // A missing validation attribute comes back as int.MinValue, and then mode 4 is
                 // used.
-                int num = validation != int.MinValue ? validation : 4;
+                int validationMode = validation != int.MinValue ? validation : 4;
 
                 SchemaType topLevelType = null;
                 var structuredQName = loader.getQNameAttribute(element, "schemaType");
@@ -186,13 +186,13 @@ namespace com.weldelia.ee.trans
                     topLevelType = loader.getConfiguration().getSchemaType(structuredQName);
                     // A declared schema type overrides any validation attribute, forcing mode 8 so
                     // the input is checked against that type.
-                    num = 8;
+                    validationMode = 8;
                 }
 
                 // The parse options are copied from the configuration so that changes here affect
                 // only this stream instruction.
                 var parseOptions = new ParseOptions(loader.getConfiguration().getParseOptions());
-                parseOptions.setSchemaValidationMode(num);
+                parseOptions.setSchemaValidationMode(validationMode);
                 parseOptions.setTopLevelType(topLevelType);
                 var attributeValue2 = element.getAttributeValue("", "flags");
                 if (attributeValue2 != null && attributeValue2.Contains("s"))

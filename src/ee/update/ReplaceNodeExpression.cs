@@ -99,7 +99,7 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
 
   public override void evaluatePendingUpdates(global::net.sf.saxon.expr.XPathContext context, global::net.sf.saxon.expr.PendingUpdateList pul)
   {
-    global::java.util.ArrayList arrayList = new global::java.util.ArrayList();
+    global::java.util.ArrayList replacements = new global::java.util.ArrayList();
     // The static check has already limited the target to at most one node, so evaluateItem gives
     // that node or null.
     global::net.sf.saxon.om.NodeInfo nodeInfo = (global::net.sf.saxon.om.NodeInfo)getTargetExp().evaluateItem(context);
@@ -115,15 +115,15 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
       // Node kind 13 (namespace) and 9 (document) are never allowed as targets.
       case 13:
       {
-        global::net.sf.saxon.trans.XPathException ex2 = new global::net.sf.saxon.trans.XPathException("Target of replace expression must not be a namespace node", "XUTY0008");
-        ex2.setLocation(getLocation());
-        throw ex2;
+        global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("Target of replace expression must not be a namespace node", "XUTY0008");
+        ex.setLocation(getLocation());
+        throw ex;
       }
       case 9:
       {
-        global::net.sf.saxon.trans.XPathException ex3 = new global::net.sf.saxon.trans.XPathException("Target of replace expression must not be a document node", "XUTY0008");
-        ex3.setLocation(getLocation());
-        throw ex3;
+        global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("Target of replace expression must not be a document node", "XUTY0008");
+        ex.setLocation(getLocation());
+        throw ex;
       }
     }
     global::net.sf.saxon.om.NodeInfo parent = nodeInfo.getParent();
@@ -131,17 +131,17 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
     // replacement is looked at.
     if (parent == null)
     {
-      global::net.sf.saxon.trans.XPathException ex4 = new global::net.sf.saxon.trans.XPathException("Target node of replace expression has no parent", "XUDY0009");
-      ex4.setLocation(getLocation());
-      throw ex4;
+      global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("Target node of replace expression has no parent", "XUDY0009");
+      ex.setLocation(getLocation());
+      throw ex;
     }
     // The actions below change the parent, so it must be mutable; SXUP0081 covers trees that
     // cannot be updated.
     if (!(parent is MutableNodeInfo))
     {
-      global::net.sf.saxon.trans.XPathException ex5 = new global::net.sf.saxon.trans.XPathException("Target node of replace expression is not updateable", "SXUP0081");
-      ex5.setLocation(getLocation());
-      throw ex5;
+      global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("Target node of replace expression is not updateable", "SXUP0081");
+      ex.setLocation(getLocation());
+      throw ex;
     }
     // An attribute target (kind 2) may only be replaced by attributes, gathered into one
     // collection for a single action.
@@ -152,14 +152,14 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
       global::net.sf.saxon.om.Item item;
       while ((item = sequenceIterator.next()) != null)
       {
-        bool flag = item is NodeInfo && ((NodeInfo)item).getNodeKind() == 2;
-        if (!flag)
+        bool isAttribute = item is NodeInfo && ((NodeInfo)item).getNodeKind() == 2;
+        if (!isAttribute)
         {
-          global::net.sf.saxon.trans.XPathException ex6 = new global::net.sf.saxon.trans.XPathException("The replacement nodes for an attribute must all be attributes", "XUTY0011");
-          ex6.setLocation(getLocation());
-          throw ex6;
+          global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("The replacement nodes for an attribute must all be attributes", "XUTY0011");
+          ex.setLocation(getLocation());
+          throw ex;
         }
-        NodeInfo nodeInfo2 = (NodeInfo)item;
+        NodeInfo attribute = (NodeInfo)item;
         int properties = 0;
         global::net.sf.saxon.type.SimpleType schemaType;
         // Under construction mode 4, or when the parent is untyped, the attributes lose their
@@ -171,20 +171,20 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         }
         else
         {
-          schemaType = (global::net.sf.saxon.type.SimpleType)nodeInfo2.getSchemaType();
+          schemaType = (global::net.sf.saxon.type.SimpleType)attribute.getSchemaType();
           // xml:id is flagged as an ID even when the source node is not marked isId.
-          if (nodeInfo2.isId() || (nodeInfo2.getLocalPart() == "id" && nodeInfo2.getURI() == "http://www.w3.org/XML/1998/namespace"))
+          if (attribute.isId() || (attribute.getLocalPart() == "id" && attribute.getURI() == "http://www.w3.org/XML/1998/namespace"))
           {
             properties |= 2048;
           }
-          if (nodeInfo2.isIdref())
+          if (attribute.isIdref())
           {
             properties |= 4096;
           }
         }
         // Only the name, type, string value and flags are kept, so the new attribute is a copy
         // with no tie to the source node.
-        attributeCollectionImpl.addAttribute(NameOfNode.makeName(nodeInfo2), schemaType, nodeInfo2.getStringValue(), global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, properties);
+        attributeCollectionImpl.addAttribute(NameOfNode.makeName(attribute), schemaType, attribute.getStringValue(), global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, properties);
       }
       ReplaceAttributeAction replaceAttributeAction = new ReplaceAttributeAction(parent, nodeInfo, attributeCollectionImpl);
       replaceAttributeAction.setOriginator(this);
@@ -200,14 +200,14 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
       {
         if (item2 is NodeInfo && ((NodeInfo)item2).getNodeKind() == 2)
         {
-          global::net.sf.saxon.trans.XPathException ex7 = new global::net.sf.saxon.trans.XPathException("An attribute node cannot replace a node that is not itself an attribute", "XUTY0010");
-          ex7.setLocation(getLocation());
-          throw ex7;
+          global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("An attribute node cannot replace a node that is not itself an attribute", "XUTY0010");
+          ex.setLocation(getLocation());
+          throw ex;
         }
-        arrayList.add(item2);
+        replacements.add(item2);
       }
       // An empty replacement still queues an action with no nodes, which deletes the target.
-      if (arrayList.isEmpty())
+      if (replacements.isEmpty())
       {
         try
         {
@@ -215,10 +215,10 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
           replaceNodeAction.setOriginator(this);
           ((PendingUpdateListImpl)pul).add(replaceNodeAction);
         }
-        catch (global::net.sf.saxon.trans.XPathException ex8)
+        catch (global::net.sf.saxon.trans.XPathException ex)
         {
-          ex8.maybeSetLocation(getLocation());
-          ex8.maybeSetContext(context);
+          ex.maybeSetLocation(getLocation());
+          ex.maybeSetContext(context);
           throw;
         }
       }
@@ -247,7 +247,7 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         // replacement nodes, so adjacent atomic values merge into text as in normal content
         // construction.
         treeReceiver.startDocument(0);
-        global::java.util.Iterator iterator = arrayList.iterator();
+        global::java.util.Iterator iterator = replacements.iterator();
         while (iterator.hasNext())
         {
           global::net.sf.saxon.om.Item item3 = (global::net.sf.saxon.om.Item)iterator.next();
@@ -262,21 +262,21 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         global::net.sf.saxon.tree.iter.AxisIterator axisIterator = currentRoot.iterateAxis(3);
         global::net.sf.saxon.value.SequenceExtent sequenceExtent = new global::net.sf.saxon.value.SequenceExtent(axisIterator);
         int length = sequenceExtent.getLength();
-        global::net.sf.saxon.om.NodeInfo[] array = new global::net.sf.saxon.om.NodeInfo[length];
+        global::net.sf.saxon.om.NodeInfo[] replacementNodes = new global::net.sf.saxon.om.NodeInfo[length];
         for (int i = 0; i < length; i++)
         {
-          array[i] = (global::net.sf.saxon.om.NodeInfo)sequenceExtent.itemAt(i);
+          replacementNodes[i] = (global::net.sf.saxon.om.NodeInfo)sequenceExtent.itemAt(i);
         }
         try
         {
-          ReplaceNodeAction replaceNodeAction2 = new ReplaceNodeAction(array, (MutableNodeInfo)nodeInfo);
+          ReplaceNodeAction replaceNodeAction2 = new ReplaceNodeAction(replacementNodes, (MutableNodeInfo)nodeInfo);
           replaceNodeAction2.setOriginator(this);
           ((PendingUpdateListImpl)pul).add(replaceNodeAction2);
         }
-        catch (global::net.sf.saxon.trans.XPathException ex10)
+        catch (global::net.sf.saxon.trans.XPathException ex)
         {
-          ex10.maybeSetLocation(getLocation());
-          ex10.maybeSetContext(context);
+          ex.maybeSetLocation(getLocation());
+          ex.maybeSetContext(context);
           throw;
         }
       }

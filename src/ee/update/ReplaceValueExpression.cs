@@ -138,9 +138,9 @@ public class ReplaceValueExpression : BasicUpdatingExpression
     // even on a tree that cannot be updated.
     if (!(nodeInfo is MutableNodeInfo))
     {
-      global::net.sf.saxon.trans.XPathException ex2 = new global::net.sf.saxon.trans.XPathException("Target node of replace expression is not updateable", "SXUP0081");
-      ex2.setLocation(getLocation());
-      throw ex2;
+      global::net.sf.saxon.trans.XPathException err = new global::net.sf.saxon.trans.XPathException("Target node of replace expression is not updateable", "SXUP0081");
+      err.setLocation(getLocation());
+      throw err;
     }
     try
     {
@@ -148,12 +148,12 @@ public class ReplaceValueExpression : BasicUpdatingExpression
       replaceValueAction.setOriginator(this);
       ((PendingUpdateListImpl)pul).add(replaceValueAction);
     }
-    catch (global::net.sf.saxon.trans.XPathException ex3)
+    catch (global::net.sf.saxon.trans.XPathException err)
     {
       // Errors from adding to the list only receive location and context when they do not already
       // carry them.
-      ex3.maybeSetLocation(getLocation());
-      ex3.maybeSetContext(context);
+      err.maybeSetLocation(getLocation());
+      err.maybeSetContext(context);
       throw;
     }
   }

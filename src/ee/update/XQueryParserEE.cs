@@ -62,20 +62,20 @@ namespace com.weldelia.ee.update
 		{
 			// Bits are OR-ed together; for example an updating 3.1 query gives 1 | 16 | 128 | 8 =
 			// 153.
-			int num = 1;
+			int permitted = 1;
 			if (allowXPath30Syntax)
 			{
-				num |= 16;
+				permitted |= 16;
 			}
 			if (allowXPath31Syntax)
 			{
-				num |= 128;
+				permitted |= 128;
 			}
 			if (acceptUpdateSyntax)
 			{
-				num |= 8;
+				permitted |= 8;
 			}
-			return num;
+			return permitted;
 		}
 
 		protected internal override void parseRevalidationDeclaration()

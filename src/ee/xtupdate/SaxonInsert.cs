@@ -57,27 +57,27 @@ namespace com.weldelia.ee.xtupdate
 
 		protected internal override void prepareAttributes()
 		{
-			string text = null;
+			string selectAtt = null;
 			AttributeCollection attributeList = getAttributeList();
 			for (int i = 0; i < attributeList.getLength(); i++)
 			{
 				string qName = attributeList.getQName(i);
 				if (qName == "select")
 				{
-					text = attributeList.getValue(i);
-					select = makeExpression(text, i);
+					selectAtt = attributeList.getValue(i);
+					select = makeExpression(selectAtt, i);
 				}
 				else if (qName == "position")
 				{
 					object value = attributeList.getValue(i);
-					string text2 = Whitespace.trim(CharSequence.Cast(value));
+					string position = Whitespace.trim(CharSequence.Cast(value));
 					// The trimmed value must be one of four keywords; anything else is reported as
 					// an invalid attribute.
-					if (text2 != "after" && text2 != "before" && text2 != "first" && text2 != "last")
+					if (position != "after" && position != "before" && position != "first" && position != "last")
 					{
 						invalidAttribute("position", "after|before|first|last");
 					}
-					positionAtt = text2;
+					positionAtt = position;
 				}
 				else
 				{
@@ -85,7 +85,7 @@ namespace com.weldelia.ee.xtupdate
 				}
 			}
 			// With no select attribute, the insertion target is the context item.
-			if (text == null)
+			if (selectAtt == null)
 			{
 				select = new ContextItemExpression();
 				select.setLocation(allocateLocation());

@@ -34,34 +34,34 @@ namespace com.weldelia.ee.xtupdate
 
 		protected internal override void prepareAttributes()
 		{
-			string text = null;
-			string text2 = null;
+			string selectAtt = null;
+			string toAtt = null;
 			AttributeCollection attributeList = getAttributeList();
 			for (int i = 0; i < attributeList.getLength(); i++)
 			{
 				string qName = attributeList.getQName(i);
 				if (qName == "select")
 				{
-					text = attributeList.getValue(i);
-					select = makeExpression(text, i);
+					selectAtt = attributeList.getValue(i);
+					select = makeExpression(selectAtt, i);
 				}
 				else if (qName == "to")
 				{
-					text2 = attributeList.getValue(i);
-					newName = makeExpression(text2, i);
+					toAtt = attributeList.getValue(i);
+					newName = makeExpression(toAtt, i);
 				}
 				else
 				{
 					checkUnknownAttribute(attributeList.getNodeName(i));
 				}
 			}
-			if (text == null)
+			if (selectAtt == null)
 			{
 				select = new ContextItemExpression();
 				select.setLocation(allocateLocation());
 			}
 			// Unlike select, the to attribute has no default and must be present.
-			if (text2 == null)
+			if (toAtt == null)
 			{
 				reportAbsence("to");
 			}

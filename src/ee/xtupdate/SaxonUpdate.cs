@@ -27,16 +27,16 @@ namespace com.weldelia.ee.xtupdate
 		/// </summary>
 		public static void checkContainment(StyleElement child)
 		{
-			object obj = child;
+			object ancestor = child;
 			do
 			{
-				obj = ((NodeInfo)obj).getParent();
-				if (obj is SaxonUpdate)
+				ancestor = ((NodeInfo)ancestor).getParent();
+				if (ancestor is SaxonUpdate)
 				{
 					return;
 				}
 			}
-			while (obj is XSLIf || obj is XSLChoose || obj is XSLWhen || obj is XSLOtherwise || obj is XSLForEach);
+			while (ancestor is XSLIf || ancestor is XSLChoose || ancestor is XSLWhen || ancestor is XSLOtherwise || ancestor is XSLForEach);
 			child.compileError("The " + child.getDisplayName() + " instruction must be contained within saxon:update; only xsl:if, xsl:choose, and xsl:for-each may intervene");
 		}
 
@@ -52,22 +52,22 @@ namespace com.weldelia.ee.xtupdate
 
 		protected internal override void prepareAttributes()
 		{
-			string text = null;
+			string selectAtt = null;
 			AttributeCollection attributeList = getAttributeList();
 			for (int i = 0; i < attributeList.getLength(); i++)
 			{
 				string qName = attributeList.getQName(i);
 				if (qName == "select")
 				{
-					text = attributeList.getValue(i);
-					select = makeExpression(text, i);
+					selectAtt = attributeList.getValue(i);
+					select = makeExpression(selectAtt, i);
 				}
 				else
 				{
 					checkUnknownAttribute(attributeList.getNodeName(i));
 				}
 			}
-			if (text == null)
+			if (selectAtt == null)
 			{
 				select = new ContextItemExpression();
 				select.setLocation(allocateLocation());

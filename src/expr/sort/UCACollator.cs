@@ -38,8 +38,8 @@ namespace com.weldelia.expr.sort{
             {
                 // With alternate=blanked, characters up to the variable top are ignorable at the
                 // first four levels, and none are at the fifth.
-                int num = uca.getVariableTop();
-                icuSubstringMatcher.setMaxIgnorable(new int[5] { num, num, num, num, 0 });
+                int variableTop = uca.getVariableTop();
+                icuSubstringMatcher.setMaxIgnorable(new int[5] { variableTop, variableTop, variableTop, variableTop, 0 });
             }
             return icuSubstringMatcher;
         }
@@ -59,38 +59,38 @@ namespace com.weldelia.expr.sort{
             {
                 throw new net.sf.saxon.trans.XPathException(ex);
             }
-            java.util.ArrayList arrayList = new java.util.ArrayList();
+            java.util.ArrayList unknownKeys = new java.util.ArrayList();
             java.util.Properties properties = new java.util.Properties();
             // Decoding happens before the split, so an encoded ";" or "=" inside a value acts as a
             // separator.
             string rawQuery = net.sf.saxon.value.AnyURIValue.decode(uRI.getRawQuery());
             if (rawQuery != null && java.lang.String.instancehelper_length(rawQuery) > 0)
             {
-                string[] array = java.lang.String.instancehelper_split(rawQuery, ";");
-                int num = array.Length;
-                for (int i = 0; i < num; i++)
+                string[] pairs = java.lang.String.instancehelper_split(rawQuery, ";");
+                int length = pairs.Length;
+                for (int i = 0; i < length; i++)
                 {
-                    string text = array[i];
-                    string[] array2 = java.lang.String.instancehelper_split(text, "=");
-                    if (array2.Length < 2)
+                    string text = pairs[i];
+                    string[] keyValue = java.lang.String.instancehelper_split(text, "=");
+                    if (keyValue.Length < 2)
                     {
                         error("parameter without a value: " + text);
                     }
                     // Membership in the static key set is the only test for an unknown parameter.
                     // The pair is still stored.
-                    if (!keys.contains(array2[0]))
-                        arrayList.add(array2[0]);
+                    if (!keys.contains(keyValue[0]))
+                        unknownKeys.add(keyValue[0]);
                     // If a key appears twice, the later value wins.
-                    properties.setProperty(array2[0], array2[1]);
+                    properties.setProperty(keyValue[0], keyValue[1]);
                 }
             }
-            string property = properties.getProperty("fallback");
-            if (property != null && java.lang.String.instancehelper_equals(property, "no") && !arrayList.isEmpty())
+            string fallback = properties.getProperty("fallback");
+            if (fallback != null && java.lang.String.instancehelper_equals(fallback, "no") && !unknownKeys.isEmpty())
             {
                 // For "lang=de;fallback=no;colour=red" the message is "unknown parameter:colour ",
                 // and each name is followed by a space.
-                string text = ((arrayList.size() <= 1) ? ("unknown parameter:") : ("unknown parameters:"));
-                for (java.util.Iterator iterator = arrayList.iterator(); iterator.hasNext(); text = new java.lang.StringBuilder().append(text).append((string)iterator.next()).append(" ").toString())
+                string text = ((unknownKeys.size() <= 1) ? ("unknown parameter:") : ("unknown parameters:"));
+                for (java.util.Iterator iterator = unknownKeys.iterator(); iterator.hasNext(); text = new java.lang.StringBuilder().append(text).append((string)iterator.next()).append(" ").toString())
                 {
                 }
                 error(text);
@@ -106,24 +106,24 @@ namespace com.weldelia.expr.sort{
         {
             // A value of 1 means strict mode (fallback=no). Most bad values raise errors only in
             // that mode and are silently skipped otherwise.
-            int num = 0;
-            string property = props.getProperty("fallback");
-            if (property != null)
+            int strict = 0;
+            string fallback = props.getProperty("fallback");
+            if (fallback != null)
             {
                 // A fallback value other than yes or no is an error even in lenient mode.
-                if (!java.lang.String.instancehelper_equals(property, "yes"))
+                if (!java.lang.String.instancehelper_equals(fallback, "yes"))
                 {
-                    if (java.lang.String.instancehelper_equals(property, "no"))
-                        num = 1;
+                    if (java.lang.String.instancehelper_equals(fallback, "no"))
+                        strict = 1;
                     else
                         error("fallback", "yes|no");
                 }
             }
-            string property2 = props.getProperty("lang");
-            if (property2 != null && java.lang.String.instancehelper_length(property2) != 0)
+            string lang = props.getProperty("lang");
+            if (lang != null && java.lang.String.instancehelper_length(lang) != 0)
             {
                 net.sf.saxon.type.StringConverter.StringToLanguage stringConverter = net.sf.saxon.type.StringConverter.hpb;
-                object o = property2;
+                object o = lang;
                 net.sf.saxon.type.ValidationFailure validationFailure = stringConverter.validate(java.lang.CharSequence.Cast(o));
                 // An invalid language code is an error whatever fallback says.
                 if (validationFailure != null)
@@ -131,64 +131,64 @@ namespace com.weldelia.expr.sort{
                 string country = "";
                 string variant = "";
                 // "de-CH" gives Locale("de","CH",""). Any segment after the third is ignored.
-                string[] array = java.lang.String.instancehelper_split(property2, "-");
-                string language = array[0];
-                if (array.Length > 1)
-                    country = array[1];
-                if (array.Length > 2)
-                    variant = array[2];
+                string[] subtags = java.lang.String.instancehelper_split(lang, "-");
+                string language = subtags[0];
+                if (subtags.Length > 1)
+                    country = subtags[1];
+                if (subtags.Length > 2)
+                    variant = subtags[2];
                 java.util.Locale locale = new java.util.Locale(language, country, variant);
                 uca = (com.ibm.icu.text.RuleBasedCollator)((object)com.ibm.icu.text.Collator.getInstance(locale));
             }
-            string property3 = props.getProperty("version");
-            if (property3 != null)
+            string version = props.getProperty("version");
+            if (version != null)
             {
                 try
                 {
-                    com.ibm.icu.util.VersionInfo instance = com.ibm.icu.util.VersionInfo.getInstance(property3);
+                    com.ibm.icu.util.VersionInfo instance = com.ibm.icu.util.VersionInfo.getInstance(version);
                     com.ibm.icu.util.VersionInfo uCAVersion = uca.getUCAVersion();
                     // Only a request for a newer UCA version than the one supported fails, and
                     // only in strict mode. Older or equal versions are accepted.
-                    if (instance.compareTo(uCAVersion) > 0 && num != 0)
+                    if (instance.compareTo(uCAVersion) > 0 && strict != 0)
                         error(new java.lang.StringBuilder().append("requesting UCA version ").append(instance.toString()).append(", implementation supports UCA version ").append(uCAVersion.toString()).toString());
                 }
                 catch (java.lang.IllegalArgumentException)
                 {
                     // In lenient mode an unparseable version is ignored.
-                    if (num != 0)
-                        error(new java.lang.StringBuilder().append("version number format incorrect:").append(property3).toString());
+                    if (strict != 0)
+                        error(new java.lang.StringBuilder().append("version number format incorrect:").append(version).toString());
                 }
             }
-            string property4 = props.getProperty("strength");
-            if (property4 != null)
+            string strength = props.getProperty("strength");
+            if (strength != null)
             {
                 // Each strength accepts either its name or its digit, so "primary" and "1" are the
                 // same. identical maps to 15.
-                if (java.lang.String.instancehelper_equals(property4, "primary") || java.lang.String.instancehelper_equals(property4, "1"))
+                if (java.lang.String.instancehelper_equals(strength, "primary") || java.lang.String.instancehelper_equals(strength, "1"))
                     setStrength(0);
-                else if (java.lang.String.instancehelper_equals(property4, "secondary") || java.lang.String.instancehelper_equals(property4, "2"))
+                else if (java.lang.String.instancehelper_equals(strength, "secondary") || java.lang.String.instancehelper_equals(strength, "2"))
                     setStrength(1);
-                else if (java.lang.String.instancehelper_equals(property4, "tertiary") || java.lang.String.instancehelper_equals(property4, "3"))
+                else if (java.lang.String.instancehelper_equals(strength, "tertiary") || java.lang.String.instancehelper_equals(strength, "3"))
                     setStrength(2);
-                else if (java.lang.String.instancehelper_equals(property4, "quaternary") || java.lang.String.instancehelper_equals(property4, "4"))
+                else if (java.lang.String.instancehelper_equals(strength, "quaternary") || java.lang.String.instancehelper_equals(strength, "4"))
                     setStrength(3);
-                else if (java.lang.String.instancehelper_equals(property4, "identical") || java.lang.String.instancehelper_equals(property4, "5"))
+                else if (java.lang.String.instancehelper_equals(strength, "identical") || java.lang.String.instancehelper_equals(strength, "5"))
                     setStrength(15);
-                else if (num != 0)
-                    error("strength", "primary|secondary|tertiary|quaternary|identical|1|2|3|4|5", property4);
+                else if (strict != 0)
+                    error("strength", "primary|secondary|tertiary|quaternary|identical|1|2|3|4|5", strength);
             }
-            string property5 = props.getProperty("maxVariable");
-            if (property5 != null)
+            string maxVariable = props.getProperty("maxVariable");
+            if (maxVariable != null)
             {
-                if (java.lang.String.instancehelper_equals(property5, "space"))
+                if (java.lang.String.instancehelper_equals(maxVariable, "space"))
                     uca.setMaxVariable(4096);
-                else if (java.lang.String.instancehelper_equals(property5, "punct"))
+                else if (java.lang.String.instancehelper_equals(maxVariable, "punct"))
                     uca.setMaxVariable(4097);
-                else if (java.lang.String.instancehelper_equals(property5, "symbol"))
+                else if (java.lang.String.instancehelper_equals(maxVariable, "symbol"))
                     uca.setMaxVariable(4098);
-                else if (java.lang.String.instancehelper_equals(property5, "currency"))
+                else if (java.lang.String.instancehelper_equals(maxVariable, "currency"))
                     uca.setMaxVariable(4099);
-                else if (num != 0)
+                else if (strict != 0)
                     error("maxVariable", "space|punct|symbol|currency");
             }
             else
@@ -197,14 +197,14 @@ namespace com.weldelia.expr.sort{
                 // maxVariable=punct.
                 uca.setMaxVariable(4097);
             }
-            string property6 = props.getProperty("alternate");
-            if (property6 != null)
+            string alternate = props.getProperty("alternate");
+            if (alternate != null)
             {
-                if (java.lang.String.instancehelper_equals(property6, "non-ignorable"))
+                if (java.lang.String.instancehelper_equals(alternate, "non-ignorable"))
                     uca.setAlternateHandlingShifted(false);
-                else if (java.lang.String.instancehelper_equals(property6, "shifted"))
+                else if (java.lang.String.instancehelper_equals(alternate, "shifted"))
                     uca.setAlternateHandlingShifted(true);
-                else if (java.lang.String.instancehelper_equals(property6, "blanked"))
+                else if (java.lang.String.instancehelper_equals(alternate, "blanked"))
                 {
                     uca.setAlternateHandlingShifted(true);
                     // Blanked and quaternary strength are not combined: strength falls back to
@@ -212,70 +212,70 @@ namespace com.weldelia.expr.sort{
                     if (java.lang.String.instancehelper_equals("quaternary", props.getProperty("strength")))
                         setStrength(2);
                 }
-                else if (num != 0)
-                    error("alternate", "non-ignorable|shifted|blanked", property6);
+                else if (strict != 0)
+                    error("alternate", "non-ignorable|shifted|blanked", alternate);
             }
-            string property7 = props.getProperty("backwards");
-            if (property7 != null)
+            string backwards = props.getProperty("backwards");
+            if (backwards != null)
             {
-                if (java.lang.String.instancehelper_equals(property7, "yes"))
+                if (java.lang.String.instancehelper_equals(backwards, "yes"))
                     uca.setFrenchCollation(true);
-                else if (java.lang.String.instancehelper_equals(property7, "no"))
+                else if (java.lang.String.instancehelper_equals(backwards, "no"))
                     uca.setFrenchCollation(false);
-                else if (num != 0)
+                else if (strict != 0)
                     error("backwards", "yes|no");
             }
-            string property8 = props.getProperty("normalization");
-            if (property8 != null)
+            string normalization = props.getProperty("normalization");
+            if (normalization != null)
             {
-                if (java.lang.String.instancehelper_equals(property8, "yes"))
+                if (java.lang.String.instancehelper_equals(normalization, "yes"))
                     uca.setDecomposition(17);
-                else if (java.lang.String.instancehelper_equals(property8, "no"))
+                else if (java.lang.String.instancehelper_equals(normalization, "no"))
                     uca.setDecomposition(16);
-                else if (num != 0)
+                else if (strict != 0)
                     error("normalization", "yes|no");
             }
-            string property9 = props.getProperty("caseLevel");
-            if (property9 != null)
+            string caseLevel = props.getProperty("caseLevel");
+            if (caseLevel != null)
             {
-                if (java.lang.String.instancehelper_equals(property9, "yes"))
+                if (java.lang.String.instancehelper_equals(caseLevel, "yes"))
                     uca.setCaseLevel(true);
-                else if (java.lang.String.instancehelper_equals(property9, "no"))
+                else if (java.lang.String.instancehelper_equals(caseLevel, "no"))
                     uca.setCaseLevel(false);
-                else if (num != 0)
+                else if (strict != 0)
                     error("caseLevel", "yes|no");
             }
-            string property10 = props.getProperty("caseFirst");
-            if (property10 != null)
+            string caseFirst = props.getProperty("caseFirst");
+            if (caseFirst != null)
             {
                 // Only the chosen side is switched on. The other case-first setting is left as the
                 // collator had it.
-                if (java.lang.String.instancehelper_equals(property10, "upper"))
+                if (java.lang.String.instancehelper_equals(caseFirst, "upper"))
                     uca.setUpperCaseFirst(true);
-                else if (java.lang.String.instancehelper_equals(property10, "lower"))
+                else if (java.lang.String.instancehelper_equals(caseFirst, "lower"))
                     uca.setLowerCaseFirst(true);
-                else if (num != 0)
+                else if (strict != 0)
                     error("caseFirst", "upper|lower");
             }
-            string property11 = props.getProperty("numeric");
-            if (property11 != null)
+            string numeric = props.getProperty("numeric");
+            if (numeric != null)
             {
-                if (java.lang.String.instancehelper_equals(property11, "yes"))
+                if (java.lang.String.instancehelper_equals(numeric, "yes"))
                     uca.setNumericCollation(true);
-                else if (java.lang.String.instancehelper_equals(property11, "no"))
+                else if (java.lang.String.instancehelper_equals(numeric, "no"))
                     uca.setNumericCollation(false);
-                else if (num != 0)
+                else if (strict != 0)
                     error("numeric", "yes|no");
             }
-            string property12 = props.getProperty("reorder");
-            if (property12 != null)
+            string reorder = props.getProperty("reorder");
+            if (reorder != null)
             {
                 java.util.ArrayList arrayList = new java.util.ArrayList();
-                string[] array2 = java.lang.String.instancehelper_split(property12, ",");
-                int num2 = array2.Length;
+                string[] codeNames = java.lang.String.instancehelper_split(reorder, ",");
+                int num2 = codeNames.Length;
                 for (int i = 0; i < num2; i++)
                 {
-                    string text = array2[i];
+                    string text = codeNames[i];
                     if (java.lang.String.instancehelper_equals(text, "space"))
                         arrayList.add(java.lang.Integer.valueOf(4096));
                     else if (java.lang.String.instancehelper_equals(text, "punct"))
@@ -291,20 +291,20 @@ namespace com.weldelia.expr.sort{
                         int[] code;
                         if ((code = com.ibm.icu.lang.UScript.getCode(text)) != null)
                             arrayList.add(java.lang.Integer.valueOf(code[0]));
-                        else if (num != 0)
+                        else if (strict != 0)
                             error("reorder-code", "space|punct|symbol|currency|digit or 4-character script");
                     }
-                    else if (num != 0)
+                    else if (strict != 0)
                         error("reorder-code", "space|punct|symbol|currency|digit or 4-character script");
                 }
                 // The codes keep the order they had in the list. Entries skipped in lenient mode
                 // are simply absent, so the array can be empty.
-                int[] array3 = new int[arrayList.size()];
+                int[] reorderCodes = new int[arrayList.size()];
                 num2 = 0;
-                for (java.util.Iterator iterator = arrayList.iterator(); iterator.hasNext(); array3[num2++] = ((java.lang.Integer)iterator.next()).intValue())
+                for (java.util.Iterator iterator = arrayList.iterator(); iterator.hasNext(); reorderCodes[num2++] = ((java.lang.Integer)iterator.next()).intValue())
                 {
                 }
-                uca.setReorderCodes(array3);
+                uca.setReorderCodes(reorderCodes);
             }
         }
 
@@ -340,13 +340,13 @@ namespace com.weldelia.expr.sort{
             // In the fallback, "en_US_POSIX" becomes "en-US", "en_US" becomes "en-US" and "en"
             // stays "en". Anything after the second underscore is dropped.
             string text = loc.toString();
-            int num = java.lang.String.instancehelper_indexOf(text, '_');
-            if (num < 0)
+            int firstUnderscore = java.lang.String.instancehelper_indexOf(text, '_');
+            if (firstUnderscore < 0)
                 return text;
-            int num2 = java.lang.String.instancehelper_indexOf(text, '_', num + 1);
-            if (num2 < 0)
+            int secondUnderscore = java.lang.String.instancehelper_indexOf(text, '_', firstUnderscore + 1);
+            if (secondUnderscore < 0)
                 return java.lang.String.instancehelper_replace(text, '_', '-');
-            return java.lang.String.instancehelper_replace(java.lang.String.instancehelper_substring(text, 0, num2), '_', '-');
+            return java.lang.String.instancehelper_replace(java.lang.String.instancehelper_substring(text, 0, secondUnderscore), '_', '-');
         }
         
         private void error(string msg)
@@ -412,8 +412,8 @@ namespace com.weldelia.expr.sort{
         {
             java.util.ArrayList list = new java.util.ArrayList();
             java.util.Locale[] availableLocales = com.ibm.icu.text.Collator.getAvailableLocales();
-            int num = availableLocales.Length;
-            for (int i = 0; i < num; ++i)
+            int length = availableLocales.Length;
+            for (int i = 0; i < length; ++i)
             {
                 java.util.Locale locale = availableLocales[i];
                 list.add(new java.lang.StringBuilder().append(getLanguageTag(locale)).append(";").append(locale.getDisplayName()).toString());
