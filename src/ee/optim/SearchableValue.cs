@@ -57,10 +57,7 @@ namespace com.weldelia.ee.optim
 					{
 						items = (global::net.sf.saxon.om.Item[])(object)(object[])global::java.util.Arrays.copyOf((object[])items, count * 2);
 					}
-					global::net.sf.saxon.om.Item[] target = items;
-					int index = count;
-					count = index + 1;
-					target[index] = item;
+					items[count++] = item;
 				}
 				// Trims only when more than 100 slots would be wasted, e.g. 150 items in a
 				// 304-slot array becomes 150 slots. Smaller slack is kept to avoid another copy,
@@ -87,10 +84,7 @@ namespace com.weldelia.ee.optim
 					{
 						break;
 					}
-					global::net.sf.saxon.om.Item[] target2 = items;
-					int index2 = count;
-					count = index2 + 1;
-					target2[index2] = item2;
+					items[count++] = item2;
 				}
 			}
 			// Fewer than 8 items use the small form; 8 or more use the indexed form. Both receive

@@ -117,8 +117,7 @@ namespace com.weldelia.ee.optim
 
 		public override void setAllowDocumentProjection(bool allowed)
 		{
-			int num = allowed ? 1 : 0;
-			allowDocumentProjection = num != 0;
+			allowDocumentProjection = allowed;
 		}
 
 		public override bool isDocumentProjectionAllowed()

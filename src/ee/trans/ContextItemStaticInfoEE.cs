@@ -66,8 +66,7 @@ namespace com.weldelia.ee.trans
 
 		public virtual void setStrictStreamabilityRules(bool strictStreamabilityRules)
 		{
-			int num = strictStreamabilityRules ? 1 : 0;
-			this.strictStreamabilityRules = (num != 0);
+			this.strictStreamabilityRules = strictStreamabilityRules;
 		}
 
 		[LineNumberTable(new byte[] { 5, 107 })]

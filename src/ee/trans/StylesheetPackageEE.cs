@@ -333,8 +333,7 @@ namespace com.weldelia.ee.trans
 
 		public override void setJustInTimeCompilation(bool justInTimeCompilation)
 		{
-            int jitc = justInTimeCompilation ? 1 : 0;
-            this.justInTimeCompilation = jitc != 0;
+            this.justInTimeCompilation = justInTimeCompilation;
         }
 
 		[LineNumberTable(new byte[] { 34, 110, 144, 107, 108, 107, 107, 115, 104, 104 })]

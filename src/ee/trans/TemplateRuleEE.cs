@@ -147,8 +147,7 @@ namespace com.weldelia.ee.trans
 
 		public override void setDeclaredStreamable(bool streamable)
 		{
-            int str = streamable ? 1 : 0;
-            declaredStreamable = str != 0;
+            declaredStreamable = streamable;
         }
 
 		[LineNumberTable(new byte[] { 22, 104, 144 })]

@@ -169,10 +169,7 @@ namespace com.weldelia.ee.update
 				{
 					text = text + ". " + (string)arrayList.get(0);
 				}
-				string text2 = text;
-				string text3 = "XTSE3430";
-				XPathException ex = new XPathException(text2, text3);
-				throw ex;
+				throw new XPathException(text, "XTSE3430");
 			}
 		}
 	}

@@ -26,13 +26,11 @@ namespace com.weldelia.ee.update
         [MethodImpl(MethodImplOptions.NoInlining)]
         public XQueryParserExtensionEE(bool updating)
 		{
-			int updating_int = updating ? 1 : 0;
-			XQueryParserExtensionEE enclosing_this = this;
 			acceptUpdateSyntax = false;
 			foundRevalidationDeclaration = false;
 			// Set once in the constructor and never changed, so this value decides for the whole
 			// parse whether update expressions are allowed.
-			acceptUpdateSyntax = updating_int != 0;
+			acceptUpdateSyntax = updating;
 		}
 
         [LineNumberTable(new byte[]{ 70, 104, 141 })]

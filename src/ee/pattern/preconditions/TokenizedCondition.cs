@@ -98,11 +98,7 @@ public class TokenizedCondition : global::java.lang.Object
     while (iterator.hasNext())
     {
       global::net.sf.saxon.expr.Expression key = (global::net.sf.saxon.expr.Expression) iterator.next();
-      global::java.util.Map map = this.indicies;
-      global::net.sf.saxon.expr.Expression expression = key;
-      int num = i;
-      i = num + 1;
-      map.put((global::java.lang.Object)expression, (global::java.lang.Object)global::java.lang.Integer.valueOf(num));
+      this.indicies.put((global::java.lang.Object)key, (global::java.lang.Object)global::java.lang.Integer.valueOf(i++));
     }
     // Returns the next free index so several conditions can number their tokens in one run;
     // starting at 5 with three tokens gives 5, 6 and 7 and returns 8.
