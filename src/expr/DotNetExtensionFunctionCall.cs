@@ -1015,28 +1015,28 @@ namespace com.weldelia.expr
 			{
 				// These cardinality values are Saxon's cardinality bit masks. A null return type,
 				// collections, arrays, sequences and XdmValue allow any number of items.
-				return 57344;
+				return StaticProperty.ALLOWS_ZERO_OR_MORE;
 			}
 			string typeName = returnType.FullName;
 			if (CLI_SEQUENCE.IsAssignableFrom(returnType) || CLI_SEQUENCEITERATOR.IsAssignableFrom(returnType) || CLI_ICOLLECTION.IsAssignableFrom(returnType) || returnType.IsArray)
 			{
-				return 57344;
+				return StaticProperty.ALLOWS_ZERO_OR_MORE;
 			}
 			if (returnType.IsPrimitive)
 			{
 				if (returnType.Equals(java.lang.Void.TYPE))
 				{
-					return 24576;
+					return StaticProperty.ALLOWS_ZERO_OR_ONE;
 				}
 				// A primitive return gives exactly one item. Other object returns allow zero or
 				// one, since a null reference maps to the empty sequence.
-				return 16384;
+				return StaticProperty.EXACTLY_ONE;
 			}
 			if (typeName == "Saxon.Api.XdmValue")
 			{
-				return 57344;
+				return StaticProperty.ALLOWS_ZERO_OR_MORE;
 			}
-			return 24576;
+			return StaticProperty.ALLOWS_ZERO_OR_ONE;
 		}
 
 		static DotNetExtensionFunctionCall()

@@ -121,7 +121,7 @@ namespace com.weldelia.expr
 			int extensible = 0;
 			for (; ; )
 			{
-				p.expect(201);
+				p.expect(net.sf.saxon.expr.parser.Token.NAME);
 				string tokenValue = t.currentTokenValue;
 				if (!NameChecker.isValidNCName(java.lang.CharSequence.Cast(tokenValue)))
 				{
@@ -129,7 +129,7 @@ namespace com.weldelia.expr
 				}
 				names.add(tokenValue);
 				p.nextToken();
-				if (t.currentToken == 213)
+				if (t.currentToken == net.sf.saxon.expr.parser.Token.QMARK)
 				{
 					p.nextToken();
 					requiredNames.add(tokenValue);
@@ -141,24 +141,24 @@ namespace com.weldelia.expr
 					type = p.parseSequenceType();
 				}
 				types.add(type);
-				if (t.currentToken == 204)
+				if (t.currentToken == net.sf.saxon.expr.parser.Token.RPAR)
 				{
 					break;
 				}
-				if (t.currentToken != 7)
+				if (t.currentToken != net.sf.saxon.expr.parser.Token.COMMA)
 				{
 					p.grumble(new StringBuilder().append("Expected ',' or ')' after field in tuple type, found '").append(net.sf.saxon.expr.parser.Token.debugNames[t.currentToken]).append('\'').toString());
 				}
 				else
 				{
 					p.nextToken();
-					if (t.currentToken != 207 && t.currentToken != 17)
+					if (t.currentToken != net.sf.saxon.expr.parser.Token.STAR && t.currentToken != net.sf.saxon.expr.parser.Token.MULT)
 					{
 						continue;
 					}
 					extensible = 1;
 					p.nextToken();
-					p.expect(204);
+					p.expect(net.sf.saxon.expr.parser.Token.RPAR);
 					break;
 				}
 			}
@@ -213,7 +213,7 @@ namespace com.weldelia.expr
 			net.sf.saxon.type.ItemType type;
 			for (; ; )
 			{
-				p.expect(201);
+				p.expect(net.sf.saxon.expr.parser.Token.NAME);
 				net.sf.saxon.om.QNameParser qp = p.getQNameParser();
 				names = t.currentTokenValue;
 				name = qp.parse(java.lang.CharSequence.Cast(names));
@@ -227,11 +227,11 @@ namespace com.weldelia.expr
 					p.grumble(new StringBuilder().append("Type ").append(t.currentTokenValue).append(" exists, but is not atomic").toString());
 				}
 				p.nextToken();
-				if (t.currentToken == 204)
+				if (t.currentToken == net.sf.saxon.expr.parser.Token.RPAR)
 				{
 					break;
 				}
-				if (t.currentToken != 7)
+				if (t.currentToken != net.sf.saxon.expr.parser.Token.COMMA)
 				{
 					p.grumble(new StringBuilder().append("Expected ',' or ')' after member name in union type, found '").append(net.sf.saxon.expr.parser.Token.debugNames[t.currentToken]).append('\'').toString());
 				}
@@ -281,7 +281,7 @@ namespace com.weldelia.expr
 			{
 				p.checkSyntaxExtensions("type alias");
 				p.nextToken();
-				p.expect(201);
+				p.expect(net.sf.saxon.expr.parser.Token.NAME);
 				net.sf.saxon.om.QNameParser qp = p.getQNameParser();
 				object tokenValue = t.currentTokenValue;
 				net.sf.saxon.om.StructuredQName name = qp.parse(java.lang.CharSequence.Cast(tokenValue));
@@ -848,7 +848,7 @@ namespace com.weldelia.expr
 			int startOffset = t.currentTokenStartOffset;
 			net.sf.saxon.expr.StaticContext env = p.getStaticContext();
 			p.nextToken();
-			p.expect(209);
+			p.expect(net.sf.saxon.expr.parser.Token.NUMBER);
 			net.sf.saxon.value.NumericValue numberPartOfName = net.sf.saxon.value.NumericValue.parseNumber(t.currentTokenValue);
 			if (!(numberPartOfName is net.sf.saxon.value.IntegerValue))
 			{
@@ -964,10 +964,10 @@ namespace com.weldelia.expr
 			net.sf.saxon.expr.parser.Tokenizer t = p.getTokenizer();
 			p.nextToken();
 			ArrayList argTypes = new ArrayList(3);
-			if (t.currentToken == 207 || t.currentToken == 17)
+			if (t.currentToken == net.sf.saxon.expr.parser.Token.STAR || t.currentToken == net.sf.saxon.expr.parser.Token.MULT)
 			{
 				p.nextToken();
-				p.expect(204);
+				p.expect(net.sf.saxon.expr.parser.Token.RPAR);
 				p.nextToken();
 				if (annotations.isEmpty())
 				{
@@ -980,15 +980,15 @@ namespace com.weldelia.expr
 				// Argument types are comma-separated sequence types. A result type must follow
 				// whenever the list is given, so function(xs:string) as xs:integer is accepted and
 				// function(xs:string) alone is reported.
-				while (t.currentToken != 204)
+				while (t.currentToken != net.sf.saxon.expr.parser.Token.RPAR)
 				{
 					net.sf.saxon.value.SequenceType st = p.parseSequenceType();
 					argTypes.add(st);
-					if (t.currentToken == 204)
+					if (t.currentToken == net.sf.saxon.expr.parser.Token.RPAR)
 					{
 						break;
 					}
-					if (t.currentToken != 7)
+					if (t.currentToken != net.sf.saxon.expr.parser.Token.COMMA)
 					{
 						p.grumble(new StringBuilder().append("Expected ',' or ')' after function argument type, found '").append(net.sf.saxon.expr.parser.Token.debugNames[t.currentToken]).append('\'').toString());
 					}
@@ -998,7 +998,7 @@ namespace com.weldelia.expr
 					}
 				}
 				p.nextToken();
-				if (t.currentToken == 71)
+				if (t.currentToken == net.sf.saxon.expr.parser.Token.AS)
 				{
 					p.nextToken();
 					net.sf.saxon.value.SequenceType resultType = p.parseSequenceType();
@@ -1034,7 +1034,7 @@ namespace com.weldelia.expr
 			// parsed extended item type.
 			p.getTokenizer();
 			net.sf.saxon.type.ItemType childType = this.parseExtendedItemType(p);
-			net.sf.saxon.expr.InstanceOfExpression instanceOfChild = new net.sf.saxon.expr.InstanceOfExpression(new net.sf.saxon.expr.ContextItemExpression(), net.sf.saxon.value.SequenceType.makeSequenceType(childType, 16384));
+			net.sf.saxon.expr.InstanceOfExpression instanceOfChild = new net.sf.saxon.expr.InstanceOfExpression(new net.sf.saxon.expr.ContextItemExpression(), net.sf.saxon.value.SequenceType.makeSequenceType(childType, net.sf.saxon.expr.StaticProperty.EXACTLY_ONE));
 			net.sf.saxon.expr.FilterExpression filterExpression = new net.sf.saxon.expr.FilterExpression(new net.sf.saxon.expr.ContextItemExpression(), instanceOfChild);
 			return filterExpression;
 		}
@@ -1148,11 +1148,11 @@ namespace com.weldelia.expr
 			ArrayList paramList = new ArrayList(8);
 			net.sf.saxon.value.SequenceType resultType = net.sf.saxon.value.SequenceType.ANY_SEQUENCE;
 			int slotNumber = 0;
-			while (t.currentToken != 204)
+			while (t.currentToken != net.sf.saxon.expr.parser.Token.RPAR)
 			{
-				p.expect(21);
+				p.expect(net.sf.saxon.expr.parser.Token.DOLLAR);
 				p.nextToken();
-				p.expect(201);
+				p.expect(net.sf.saxon.expr.parser.Token.NAME);
 				string vname = t.currentTokenValue;
 			    // Parameter names are in no namespace. A repeated name is reported as XQST0039.
 			    net.sf.saxon.om.StructuredQName argName = p.makeStructuredQName(vname, "");
@@ -1163,7 +1163,7 @@ namespace com.weldelia.expr
 				paramNames.add(argName);
 				net.sf.saxon.value.SequenceType paramType = net.sf.saxon.value.SequenceType.ANY_SEQUENCE;
 				p.nextToken();
-				if (t.currentToken == 71)
+				if (t.currentToken == net.sf.saxon.expr.parser.Token.AS)
 				{
 					p.nextToken();
 					paramType = p.parseSequenceType();
@@ -1175,11 +1175,11 @@ namespace com.weldelia.expr
 				param.setSlotNumber(slotNumber++);
 				paramList.add(param);
 				p.declareRangeVariable(param);
-				if (t.currentToken == 204)
+				if (t.currentToken == net.sf.saxon.expr.parser.Token.RPAR)
 				{
 					break;
 				}
-				if (t.currentToken != 7)
+				if (t.currentToken != net.sf.saxon.expr.parser.Token.COMMA)
 				{
 					p.grumble(new StringBuilder().append("Expected ',' or ')' after function argument, found '").append(net.sf.saxon.expr.parser.Token.debugNames[t.currentToken]).append('\'').toString());
 				}
@@ -1190,7 +1190,7 @@ namespace com.weldelia.expr
 			}
 			t.setState(1);
 			p.nextToken();
-			if (t.currentToken == 71)
+			if (t.currentToken == net.sf.saxon.expr.parser.Token.AS)
 			{
 				t.setState(2);
 				p.nextToken();
@@ -1202,7 +1202,7 @@ namespace com.weldelia.expr
 			net.sf.saxon.expr.Expression body;
 			// When the closing token follows at once and XPath 3.1 syntax is allowed, the body is
 			// the empty sequence.
-			if (t.currentToken == 215 && p.isAllowXPath31Syntax())
+			if (t.currentToken == net.sf.saxon.expr.parser.Token.RCURLY && p.isAllowXPath31Syntax())
 			{
 				t.lookAhead();
 				p.nextToken();
@@ -1211,7 +1211,7 @@ namespace com.weldelia.expr
 			else
 			{
 				body = p.parseExpression();
-				p.expect(215);
+				p.expect(net.sf.saxon.expr.parser.Token.RCURLY);
 				t.lookAhead();
 				p.nextToken();
 			}
@@ -1305,7 +1305,7 @@ namespace com.weldelia.expr
 			paramList.add(dotParam);
 
 			net.sf.saxon.expr.Expression body = p.parseExpression();
-			p.expect(215);
+			p.expect(net.sf.saxon.expr.parser.Token.RCURLY);
 			t.lookAhead();
 			p.nextToken();
 			body.setRetainedStaticContext(p.getStaticContext().makeRetainedStaticContext());

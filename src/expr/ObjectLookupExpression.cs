@@ -214,7 +214,7 @@ namespace com.weldelia.expr
 			this.getLhs().typeCheck(visitor, contextInfo);
 			// 16384 is the exactly-one cardinality code, so isSingleContainer holds only when the
 			// left side yields a single object.
-			this.isSingleContainer = (this.getLhsExpression().getCardinality() == 16384);
+			this.isSingleContainer = (this.getLhsExpression().getCardinality() == StaticProperty.EXACTLY_ONE);
 			this.getRhs().typeCheck(visitor, contextInfo);
 			RoleDiagnostic roleDiag = new RoleDiagnostic(1, "?", 1);
 			TypeChecker typeChecker = configuration.getTypeChecker(false);
@@ -222,7 +222,7 @@ namespace com.weldelia.expr
 			// The step is coerced to one or more strings; anything else fails here, before the
 			// literal check below.
 			this.setRhsExpression(typeChecker.staticTypeCheck(this.getRhsExpression(), requiredType, roleDiag, visitor));
-			this.isSingleEntry = (this.getRhsExpression().getCardinality() == 16384);
+			this.isSingleEntry = (this.getRhsExpression().getCardinality() == StaticProperty.EXACTLY_ONE);
 			// Only a literal step name can be resolved to a method at compile time; computed names
 			// are looked up as properties on each item when iterate runs.
 			if (this.getRhsExpression() is StringLiteral)
@@ -263,9 +263,9 @@ namespace com.weldelia.expr
 		{
 			if (this.isSingleContainer && this.isSingleEntry)
 			{
-				return 24576;
+				return StaticProperty.ALLOWS_ZERO_OR_ONE;
 			}
-			return 57344;
+			return StaticProperty.ALLOWS_ZERO_OR_MORE;
 		}
 
 		[Throws(new string[]

@@ -90,13 +90,13 @@ return XPathParserPE.parseFunctionItemType((net.sf.saxon.expr.parser.XPathParser
  62, 114, 102, 108, 108, 102, 162
 })]
 public override net.sf.saxon.expr.Expression parseFunctionArgument(){
-// A token followed by 7 or 204 marks an argument placeholder; null stands for it, and the caller
+// A QMARK token followed by COMMA or RPAR marks an argument placeholder; null stands for it, and the caller
 // treats it as a place for partial application.
-if (t.currentToken == 213)
+if (t.currentToken == net.sf.saxon.expr.parser.Token.QMARK)
 {
 checkLanguageVersion30();
 int following = t.peekAhead();
-if (following == 7 || following == 204)
+if (following == net.sf.saxon.expr.parser.Token.COMMA || following == net.sf.saxon.expr.parser.Token.RPAR)
 {
 // Only the placeholder token is consumed; the following token stays current for the caller.
 nextToken();

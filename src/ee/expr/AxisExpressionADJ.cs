@@ -37,7 +37,7 @@ namespace com.weldelia.ee.expr
 			java.util.HashSet preconditions = new java.util.HashSet();
 			// Only axis code 9 adds the expression itself as a precondition; every other axis
 			// yields an empty set.
-			if (this.getAxis() == 9)
+			if (this.getAxis() == net.sf.saxon.om.AxisInfo.PARENT)
 			{
 				preconditions.add(this.expr);
 			}

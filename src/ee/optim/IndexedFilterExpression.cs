@@ -202,7 +202,7 @@ namespace com.weldelia.ee.optim
 		protected internal override int computeCardinality()
 		{
 			// A fixed cardinality code; filtering can yield any number of items, including none.
-			return 57344;
+			return net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_MORE;
 		}
 
 		[LineNumberTable((ushort)254), MethodImpl(MethodImplOptions.NoInlining)]

@@ -165,7 +165,7 @@ namespace com.weldelia.ee.optim
 			{
 				return false;
 			}
-			else if (((ComparisonExpression) condition).getSingletonOperator() != 50)
+			else if (((ComparisonExpression) condition).getSingletonOperator() != net.sf.saxon.expr.parser.Token.FEQ)
 			{
 				return false;
 			}
@@ -249,7 +249,7 @@ namespace com.weldelia.ee.optim
 			{
 				return gc;
 			}
-			if (gc.getOperator() == 6)
+			if (gc.getOperator() == net.sf.saxon.expr.parser.Token.EQUALS)
 			{
 				Expression[] operands = gc.getOperands();
 				Expression op0 = operands[0];
@@ -433,7 +433,7 @@ namespace com.weldelia.ee.optim
 		// flatten unions
 		private static void gatherUnionOperands(Expression exp, java.util.List list)
 		{
-			if (exp is VennExpression && ((VennExpression) exp).getOperator() == 1)
+			if (exp is VennExpression && ((VennExpression) exp).getOperator() == net.sf.saxon.expr.parser.Token.UNION)
 			{
 				Expression[] ops = ((VennExpression) exp).getOperands();
 				gatherUnionOperands(ops[0], list);
@@ -862,7 +862,7 @@ namespace com.weldelia.ee.optim
 			// Unless start has cardinality 16384, the key is called once per item of start, bound
 			// to a generated variable. Start is put in document order first unless it already
 			// carries bit 131072.
-			if (start.getCardinality() != 16384)
+			if (start.getCardinality() != net.sf.saxon.expr.StaticProperty.EXACTLY_ONE)
 			{
 				ForExpression forExp = new ForExpression();
 				forExp.setRequiredType(SequenceType.makeSequenceType(start.getItemType(th), start.getCardinality()));
@@ -979,7 +979,7 @@ namespace com.weldelia.ee.optim
 			if (filter is ComparisonExpression)
 			{
 				ComparisonExpression fc = (ComparisonExpression) filter;
-				if (fc.getSingletonOperator() == 50)
+				if (fc.getSingletonOperator() == net.sf.saxon.expr.parser.Token.FEQ)
 				{
 					return isIndexableComparison(fc);
 				}

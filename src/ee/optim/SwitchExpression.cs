@@ -295,7 +295,7 @@ namespace com.weldelia.ee.optim
 			{
 				Operand operand = (Operand)iterator.next();
 				cardinality = Cardinality.union(cardinality, operand.getChildExpression().getCardinality());
-				if (cardinality == 57344)
+				if (cardinality == StaticProperty.ALLOWS_ZERO_OR_MORE)
 				{
 					return cardinality;
 				}

@@ -198,11 +198,11 @@ namespace com.weldelia.ee.trans {
             // null.
             if (node.hasFingerprint()) {
                 switch (node.getNodeKind()) {
-                    case 1: {
+                    case net.sf.saxon.type.Type.ELEMENT: {
                         return (RuleChain) namedElementRuleChains.get(node.getFingerprint());
                     }
 
-                    case 2: {
+                    case net.sf.saxon.type.Type.ATTRIBUTE: {
                         return (RuleChain) namedAttributeRuleChains.get(node.getFingerprint());
                     }
 
@@ -210,8 +210,8 @@ namespace com.weldelia.ee.trans {
             }
             else {
 				switch (node.getNodeKind()) {
-					case 1:
-					case 2: {
+					case net.sf.saxon.type.Type.ELEMENT:
+					case net.sf.saxon.type.Type.ATTRIBUTE: {
 						return getNamedRuleChain(context, node.getNodeKind(), node.getURI(), node.getLocalPart());
 					}
 				}
@@ -224,31 +224,31 @@ namespace com.weldelia.ee.trans {
         /// </summary>
         public virtual net.sf.saxon.trans.rules.RuleChain getUnnamedNodeChain(net.sf.saxon.om.NodeInfo node) {
             switch (node.getNodeKind()) {
-                case 9: {
+                case net.sf.saxon.type.Type.DOCUMENT: {
                     return documentRuleChain;
                 }
 
-                case 1: {
+                case net.sf.saxon.type.Type.ELEMENT: {
                     return unnamedElementRuleChain;
                 }
 
-                case 2: {
+                case net.sf.saxon.type.Type.ATTRIBUTE: {
                     return unnamedAttributeRuleChain;
                 }
 
-                case 3: {
+                case net.sf.saxon.type.Type.TEXT: {
                     return textRuleChain;
                 }
 
-                case 8: {
+                case net.sf.saxon.type.Type.COMMENT: {
                     return commentRuleChain;
                 }
 
-                case 7: {
+                case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION: {
                     return processingInstructionRuleChain;
                 }
 
-                case 13: {
+                case net.sf.saxon.type.Type.NAMESPACE: {
                     return namespaceRuleChain;
                 }
 
@@ -407,31 +407,31 @@ namespace com.weldelia.ee.trans {
         /// </summary>
         public static string typeName(int type) {
             switch (type) {
-                case 9: {
+                case net.sf.saxon.type.Type.DOCUMENT: {
                     return "document-node()";
                 }
 
-                case 1: {
+                case net.sf.saxon.type.Type.ELEMENT: {
                     return "element()";
                 }
 
-                case 2: {
+                case net.sf.saxon.type.Type.ATTRIBUTE: {
                     return "attribute()";
                 }
 
-                case 3: {
+                case net.sf.saxon.type.Type.TEXT: {
                     return "text()";
                 }
 
-                case 8: {
+                case net.sf.saxon.type.Type.COMMENT: {
                     return "comment()";
                 }
 
-                case 7: {
+                case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION: {
                     return "processing-instruction()";
                 }
 
-                case 13: {
+                case net.sf.saxon.type.Type.NAMESPACE: {
                     return "namespace-node()";
                 }
 

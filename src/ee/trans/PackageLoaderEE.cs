@@ -177,7 +177,7 @@ namespace com.weldelia.ee.trans
                 var validation = loader.getIntegerAttribute(element, "validation");
                 // A missing validation attribute comes back as int.MinValue, and then mode 4 is
                 // used.
-                int validationMode = validation != int.MinValue ? validation : 4;
+                int validationMode = validation != int.MinValue ? validation : Validation.STRIP;
 
                 SchemaType topLevelType = null;
                 var structuredQName = loader.getQNameAttribute(element, "schemaType");
@@ -186,7 +186,7 @@ namespace com.weldelia.ee.trans
                     topLevelType = loader.getConfiguration().getSchemaType(structuredQName);
                     // A declared schema type overrides any validation attribute, forcing mode 8 so
                     // the input is checked against that type.
-                    validationMode = 8;
+                    validationMode = Validation.BY_TYPE;
                 }
 
                 // The parse options are copied from the configuration so that changes here affect
@@ -262,7 +262,7 @@ namespace com.weldelia.ee.trans
                 switchCaseInfo.defaultAction = loader.getExpressionWithRole(element, "default");
                 // Only child elements named case in the export namespace are taken, in document
                 // order.
-                var axisIterator = element.iterateAxis(3, new NameTest(1, "http://ns.weldelia.com/xslt/export", "case", loader.getConfiguration().getNamePool()));
+                var axisIterator = element.iterateAxis(AxisInfo.CHILD, new NameTest(net.sf.saxon.type.Type.ELEMENT, "http://ns.weldelia.com/xslt/export", "case", loader.getConfiguration().getNamePool()));
                 ((SequenceIterator)axisIterator).forEachOrFail(new PackageLoaderEE.CaseConsumer(loader, switchCaseInfo));
                 // The index is built only after every case has been added.
                 switchCaseInfo.makeIndex();

@@ -27,7 +27,7 @@ namespace com.weldelia.ee.update
         protected internal override int computeCardinality()
         {
             // Fixed cardinality flag, independent of any operand.
-            return 16384;
+            return StaticProperty.EXACTLY_ONE;
         }
 
         [LineNumberTable(57)]

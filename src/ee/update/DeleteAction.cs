@@ -51,7 +51,7 @@ namespace com.weldelia.ee.update
 
                 ((MutableNodeInfo)targetNode).delete();
                 // Node kinds 1, 2 and 3 drop the parent's type annotation after the deletion.
-                if (nodeKind == 1 || nodeKind == 2 || nodeKind == 3)
+                if (nodeKind == net.sf.saxon.type.Type.ELEMENT || nodeKind == net.sf.saxon.type.Type.ATTRIBUTE || nodeKind == net.sf.saxon.type.Type.TEXT)
                 {
                     mutableNodeInfo.removeTypeAnnotation();
                 }

@@ -113,13 +113,13 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
     switch (nodeKind)
     {
       // Node kind 13 (namespace) and 9 (document) are never allowed as targets.
-      case 13:
+      case global::net.sf.saxon.type.Type.NAMESPACE:
       {
         global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("Target of replace expression must not be a namespace node", "XUTY0008");
         ex.setLocation(getLocation());
         throw ex;
       }
-      case 9:
+      case global::net.sf.saxon.type.Type.DOCUMENT:
       {
         global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("Target of replace expression must not be a document node", "XUTY0008");
         ex.setLocation(getLocation());
@@ -145,14 +145,14 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
     }
     // An attribute target (kind 2) may only be replaced by attributes, gathered into one
     // collection for a single action.
-    if (nodeKind == 2)
+    if (nodeKind == global::net.sf.saxon.type.Type.ATTRIBUTE)
     {
       global::net.sf.saxon.om.SequenceIterator sequenceIterator = getReplacementExp().iterate(context);
       global::net.sf.saxon.tree.util.AttributeCollectionImpl attributeCollectionImpl = new global::net.sf.saxon.tree.util.AttributeCollectionImpl(context.getConfiguration());
       global::net.sf.saxon.om.Item item;
       while ((item = sequenceIterator.next()) != null)
       {
-        bool isAttribute = item is NodeInfo && ((NodeInfo)item).getNodeKind() == 2;
+        bool isAttribute = item is NodeInfo && ((NodeInfo)item).getNodeKind() == global::net.sf.saxon.type.Type.ATTRIBUTE;
         if (!isAttribute)
         {
           global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("The replacement nodes for an attribute must all be attributes", "XUTY0011");
@@ -165,7 +165,7 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         // Under construction mode 4, or when the parent is untyped, the attributes lose their
         // types so the tree stays untyped; otherwise the type is kept and the ID and IDREF flags
         // are copied.
-        if (this.constructionMode == 4 || Untyped.getInstance().Equals(parent.getSchemaType()))
+        if (this.constructionMode == global::net.sf.saxon.lib.Validation.STRIP || Untyped.getInstance().Equals(parent.getSchemaType()))
         {
           schemaType = BuiltInAtomicType.UNTYPED_ATOMIC;
         }
@@ -198,7 +198,7 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
       global::net.sf.saxon.om.Item item2;
       while ((item2 = sequenceIterator2.next()) != null)
       {
-        if (item2 is NodeInfo && ((NodeInfo)item2).getNodeKind() == 2)
+        if (item2 is NodeInfo && ((NodeInfo)item2).getNodeKind() == global::net.sf.saxon.type.Type.ATTRIBUTE)
         {
           global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("An attribute node cannot replace a node that is not itself an attribute", "XUTY0010");
           ex.setLocation(getLocation());
@@ -236,7 +236,7 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         global::net.sf.saxon.@event.Receiver receiver = builder;
         // Same untyped rule as for attributes: validation is skipped, so the copies arrive without
         // types.
-        if (this.constructionMode == 4 || Untyped.getInstance().Equals(parent.getSchemaType()))
+        if (this.constructionMode == global::net.sf.saxon.lib.Validation.STRIP || Untyped.getInstance().Equals(parent.getSchemaType()))
         {
           receiver = new SkipValidator(builder);
         }
@@ -259,7 +259,7 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         global::net.sf.saxon.om.NodeInfo currentRoot = builder.getCurrentRoot();
         // Nodes are copied into an array because the action takes a fixed NodeInfo array; their
         // document order matches the input order.
-        global::net.sf.saxon.tree.iter.AxisIterator axisIterator = currentRoot.iterateAxis(3);
+        global::net.sf.saxon.tree.iter.AxisIterator axisIterator = currentRoot.iterateAxis(global::net.sf.saxon.om.AxisInfo.CHILD);
         global::net.sf.saxon.value.SequenceExtent sequenceExtent = new global::net.sf.saxon.value.SequenceExtent(axisIterator);
         int length = sequenceExtent.getLength();
         global::net.sf.saxon.om.NodeInfo[] replacementNodes = new global::net.sf.saxon.om.NodeInfo[length];

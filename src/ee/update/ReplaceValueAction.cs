@@ -29,9 +29,9 @@ public class ReplaceValueAction : PendingUpdateAction
     {
       // Elements, text and attributes lose their type annotation because the new value was never
       // validated.
-      case 1:
-      case 3:
-      case 2:
+      case net.sf.saxon.type.Type.ELEMENT:
+      case net.sf.saxon.type.Type.TEXT:
+      case net.sf.saxon.type.Type.ATTRIBUTE:
         targetNode.removeTypeAnnotation();
         break;
     }
@@ -47,7 +47,7 @@ public class ReplaceValueAction : PendingUpdateAction
   {
     // Elements use phase 4 and all other kinds phase 1, so element content is replaced in a later
     // pass than the other value changes.
-    return (((NodeInfo)targetNode).getNodeKind() != 1) ? 1 : 4;
+    return (((NodeInfo)targetNode).getNodeKind() != net.sf.saxon.type.Type.ELEMENT) ? 1 : 4;
   }
 }
 }

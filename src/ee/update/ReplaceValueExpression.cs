@@ -103,7 +103,7 @@ public class ReplaceValueExpression : BasicUpdatingExpression
     {
       // A comment value may not contain "--" or end with "-"; for "a-" the second check raises
       // XQDY0072.
-      case 8:
+      case global::net.sf.saxon.type.Type.COMMENT:
         if (stringValue.Contains("--"))
         {
           ex = new global::net.sf.saxon.trans.XPathException("Replacement comment value cannot contain two adjacent hyphens", "XQDY0072");
@@ -114,16 +114,16 @@ public class ReplaceValueExpression : BasicUpdatingExpression
         }
         break;
       // A processing instruction value may not contain "?>", otherwise XQDY0026 is raised.
-      case 7:
+      case global::net.sf.saxon.type.Type.PROCESSING_INSTRUCTION:
         if (stringValue.Contains("?>"))
         {
           ex = new global::net.sf.saxon.trans.XPathException("Replacement processing instruction value cannot contain '?>'", "XQDY0026");
         }
         break;
-      case 9:
+      case global::net.sf.saxon.type.Type.DOCUMENT:
         ex = new global::net.sf.saxon.trans.XPathException("Cannot replace the value of a document node", "XUTY0008");
         break;
-      case 13:
+      case global::net.sf.saxon.type.Type.NAMESPACE:
         ex = new global::net.sf.saxon.trans.XPathException("Cannot replace the value of a namespace node", "XUTY0008");
         break;
     }

@@ -189,7 +189,7 @@ namespace com.weldelia.ee.update
 			p.nextToken();
 			Expression target = p.parseExprSingle();
 			
-			p.expect(71);
+			p.expect(Token.AS);
 			p.nextToken();
 			Expression newNameExpr = p.parseExprSingle();
 			RenameExpression.cmt();
@@ -225,9 +225,9 @@ namespace com.weldelia.ee.update
 				else{
 					clause.offset = t.currentTokenStartOffset;
 				}
-				p.expect(21);
+				p.expect(Token.DOLLAR);
 				p.nextToken();
-				p.expect(201);
+				p.expect(Token.NAME);
 				String name = t.currentTokenValue;
 				LetExpression let = new LetExpression();
 				// The empty string is passed as the default namespace, so an unprefixed variable
@@ -246,7 +246,7 @@ namespace com.weldelia.ee.update
 				role.setErrorCode("XUTY0013");
 				ItemChecker.dgq();
 				ItemChecker check = new ItemChecker(select, AnyNodeTest.getInstance(), role);
-				select = CardinalityChecker.makeCardinalityChecker(check, 16384, role);
+				select = CardinalityChecker.makeCardinalityChecker(check, StaticProperty.EXACTLY_ONE, role);
 				QueryModule env0 = (QueryModule) p.getStaticContext();
 				bool preserveNamespaces = env0.isPreserveNamespaces();
 				// The bound value is a copy made for update, so the modify clause changes the copy
@@ -258,7 +258,7 @@ namespace com.weldelia.ee.update
 				// variable, while later clauses and the modify clause can.
 				p.declareRangeVariable(let);
 			}
-			while (t.currentToken == 7);
+			while (t.currentToken == Token.COMMA);
 		}
 		
 		[InnerClass(null, Modifiers.Private | Modifiers.Static)]

@@ -90,30 +90,30 @@ namespace com.weldelia.ee.update
 			// it.
 			foundRevalidationDeclaration = true;
 			nextToken();
-			expect(201);
+			expect(Token.NAME);
 			int revalidationMode;
 			if ("strict".Equals(t.currentTokenValue))
 			{
-				revalidationMode = 1;
+				revalidationMode = net.sf.saxon.lib.Validation.STRICT;
 			}
 			else
 			{
 				if ("lax".Equals(t.currentTokenValue))
 				{
-					revalidationMode = 2;
+					revalidationMode = net.sf.saxon.lib.Validation.LAX;
 				}
 				else
 				{
 					if ("skip".Equals(t.currentTokenValue))
 					{
-						revalidationMode = 4;
+						revalidationMode = net.sf.saxon.lib.Validation.SKIP;
 					}
 					else
 					{
 						// A mode other than strict, lax or skip is reported, and skip (4) is still
 						// stored so parsing can go on.
 						grumble("revalidation mode must be 'strict', 'lax', or 'skip'");
-						revalidationMode = 4;
+						revalidationMode = net.sf.saxon.lib.Validation.SKIP;
 					}
 				}
 			}

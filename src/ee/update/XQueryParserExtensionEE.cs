@@ -58,29 +58,29 @@ namespace com.weldelia.ee.update
 			}
 			foundRevalidationDeclaration = true;
 			p.nextToken();
-			p.expect(201);
+			p.expect(Token.NAME);
 			Tokenizer @in = p.getTokenizer();
 			int mode;
 			// The mode name must match exactly, case included; strict maps to 1, lax to 2 and skip
 			// to 4.
 			bool temp_bool_1 = java.lang.String.instancehelper_equals("strict", @in.currentTokenValue);
 			if (temp_bool_1){
-				mode = 1;
+				mode = net.sf.saxon.lib.Validation.STRICT;
 			}
 			else{
 				bool temp_bool_2 = java.lang.String.instancehelper_equals("lax", @in.currentTokenValue);
 				if (temp_bool_2){
-					mode = 2;
+					mode = net.sf.saxon.lib.Validation.LAX;
 				}
 				else{
 					bool temp_bool_3 = java.lang.String.instancehelper_equals("skip", @in.currentTokenValue);
 					if (temp_bool_3){
-						mode = 4;
+						mode = net.sf.saxon.lib.Validation.SKIP;
 					}
 					else{
 						p.grumble("revalidation mode must be 'strict', 'lax', or 'skip'");
 						// Falls back to skip if grumble returns, so the mode is always set.
-						mode = 4;
+						mode = net.sf.saxon.lib.Validation.SKIP;
 					}
 				}
 			}

@@ -165,15 +165,15 @@ namespace com.weldelia.expr.sort{
                 // Each strength accepts either its name or its digit, so "primary" and "1" are the
                 // same. identical maps to 15.
                 if (java.lang.String.instancehelper_equals(strength, "primary") || java.lang.String.instancehelper_equals(strength, "1"))
-                    setStrength(0);
+                    setStrength(com.ibm.icu.text.Collator.PRIMARY);
                 else if (java.lang.String.instancehelper_equals(strength, "secondary") || java.lang.String.instancehelper_equals(strength, "2"))
-                    setStrength(1);
+                    setStrength(com.ibm.icu.text.Collator.SECONDARY);
                 else if (java.lang.String.instancehelper_equals(strength, "tertiary") || java.lang.String.instancehelper_equals(strength, "3"))
-                    setStrength(2);
+                    setStrength(com.ibm.icu.text.Collator.TERTIARY);
                 else if (java.lang.String.instancehelper_equals(strength, "quaternary") || java.lang.String.instancehelper_equals(strength, "4"))
-                    setStrength(3);
+                    setStrength(com.ibm.icu.text.Collator.QUATERNARY);
                 else if (java.lang.String.instancehelper_equals(strength, "identical") || java.lang.String.instancehelper_equals(strength, "5"))
-                    setStrength(15);
+                    setStrength(com.ibm.icu.text.Collator.IDENTICAL);
                 else if (strict != 0)
                     error("strength", "primary|secondary|tertiary|quaternary|identical|1|2|3|4|5", strength);
             }
@@ -210,7 +210,7 @@ namespace com.weldelia.expr.sort{
                     // Blanked and quaternary strength are not combined: strength falls back to
                     // tertiary. This only happens when strength is spelled "quaternary", not "4".
                     if (java.lang.String.instancehelper_equals("quaternary", props.getProperty("strength")))
-                        setStrength(2);
+                        setStrength(com.ibm.icu.text.Collator.TERTIARY);
                 }
                 else if (strict != 0)
                     error("alternate", "non-ignorable|shifted|blanked", alternate);
@@ -229,9 +229,9 @@ namespace com.weldelia.expr.sort{
             if (normalization != null)
             {
                 if (java.lang.String.instancehelper_equals(normalization, "yes"))
-                    uca.setDecomposition(17);
+                    uca.setDecomposition(com.ibm.icu.text.Collator.CANONICAL_DECOMPOSITION);
                 else if (java.lang.String.instancehelper_equals(normalization, "no"))
-                    uca.setDecomposition(16);
+                    uca.setDecomposition(com.ibm.icu.text.Collator.NO_DECOMPOSITION);
                 else if (strict != 0)
                     error("normalization", "yes|no");
             }

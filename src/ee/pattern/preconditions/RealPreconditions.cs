@@ -329,7 +329,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			// test for an equal whitespace-delimited token. This is only equivalent when the
 			// needle is a single word.
 			global::net.sf.saxon.expr.Expression newExp = global::net.sf.saxon.functions.SystemFunction.makeCall("tokenize", f.getRetainedStaticContext(), (global::net.sf.saxon.expr.Expression[])args);
-			global::net.sf.saxon.expr.GeneralComparison gc = new global::net.sf.saxon.expr.GeneralComparison(newExp, 50, pattern);
+			global::net.sf.saxon.expr.GeneralComparison gc = new global::net.sf.saxon.expr.GeneralComparison(newExp, global::net.sf.saxon.expr.parser.Token.FEQ, pattern);
 			gc.setRetainedStaticContext(f.getRetainedStaticContext());
 			// Tokens are compared by codepoint, so the match is exact and case-sensitive.
 			gc.setAtomicComparer(global::net.sf.saxon.expr.sort.AtomicSortComparer.makeSortComparer(global::net.sf.saxon.expr.sort.CodepointCollator.getInstance(), 513, null));
