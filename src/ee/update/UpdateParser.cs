@@ -207,8 +207,7 @@ namespace com.weldelia.ee.update
         private static void parseCopyClause(XPathParser p, java.util.List list)
 		{
 			Tokenizer t = p.getTokenizer();
-			int temp_int_0 = 1;
-			bool first = temp_int_0 != 0;
+			bool first = true;
 			do 
 			{
 				UpdateParser.CopyClause clause = (UpdateParser.CopyClause) new UpdateParser.CopyClause(null);

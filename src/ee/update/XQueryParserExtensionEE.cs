@@ -37,8 +37,7 @@ namespace com.weldelia.ee.update
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void checkXQueryUpdate(XPathParser p)
 		{
-			bool temp_bool_0 = acceptUpdateSyntax;
-			if (!temp_bool_0)
+			if (!acceptUpdateSyntax)
 			{
 				p.grumble("XQuery update syntax encountered in a non-updating query");
 			}
@@ -50,10 +49,9 @@ namespace com.weldelia.ee.update
 		{
 			// Rejected in a non-updating query before the duplicate check.
 			checkXQueryUpdate(p);
-			bool temp_bool_0 = foundRevalidationDeclaration;
 			// A second declaration in the same module raises XUST0003; the flag lives on this
 			// extension instance, so it is per parser.
-			if (temp_bool_0){
+			if (foundRevalidationDeclaration){
 				p.grumble("declare revalidation appears more than once", "XUST0003");
 			}
 			foundRevalidationDeclaration = true;
@@ -63,18 +61,15 @@ namespace com.weldelia.ee.update
 			int mode;
 			// The mode name must match exactly, case included; strict maps to 1, lax to 2 and skip
 			// to 4.
-			bool temp_bool_1 = java.lang.String.instancehelper_equals("strict", @in.currentTokenValue);
-			if (temp_bool_1){
+			if (java.lang.String.instancehelper_equals("strict", @in.currentTokenValue)){
 				mode = net.sf.saxon.lib.Validation.STRICT;
 			}
 			else{
-				bool temp_bool_2 = java.lang.String.instancehelper_equals("lax", @in.currentTokenValue);
-				if (temp_bool_2){
+				if (java.lang.String.instancehelper_equals("lax", @in.currentTokenValue)){
 					mode = net.sf.saxon.lib.Validation.LAX;
 				}
 				else{
-					bool temp_bool_3 = java.lang.String.instancehelper_equals("skip", @in.currentTokenValue);
-					if (temp_bool_3){
+					if (java.lang.String.instancehelper_equals("skip", @in.currentTokenValue)){
 						mode = net.sf.saxon.lib.Validation.SKIP;
 					}
 					else{

@@ -102,9 +102,6 @@ namespace com.weldelia.ee.pattern.preconditions
 		public static global::java.util.Set applyAxis(byte axis, global::java.util.Set exps)
 		{
 			
-			// The byte is widened and narrowed back for each element. The value passes through
-			// unchanged.
-			int axis_1 = ((int) axis);
 			if (((global::java.util.Set) exps) != null)
 			{
 				global::java.util.HashSet newExps = new global::java.util.HashSet();
@@ -112,7 +109,7 @@ namespace com.weldelia.ee.pattern.preconditions
 				while (it.hasNext())
 				{
 					global::net.sf.saxon.expr.Expression e = ((global::net.sf.saxon.expr.Expression) it.next());
-					newExps.add(applyAxis(((byte) axis_1), e));
+					newExps.add(applyAxis(axis, e));
 				}
 				// Elements that map to equal filter expressions collapse into one entry in the new
 				// set.
@@ -287,13 +284,12 @@ namespace com.weldelia.ee.pattern.preconditions
 		public static global::net.sf.saxon.expr.Expression applyAxis(byte axis, global::net.sf.saxon.expr.Expression e)
 		{
 			
-			int axis_1 = ((int) axis);
 			// This only rules out null, because the parameter is already an Expression.
 			if (((object)e) is global::net.sf.saxon.expr.Expression)
 			{
 				// The condition is wrapped as a filter on an axis step, roughly axis::node()[e],
 				// so it is tested on nodes reached along that axis.
-				global::net.sf.saxon.expr.AxisExpression ae = new global::net.sf.saxon.expr.AxisExpression(((byte) axis_1), global::net.sf.saxon.pattern.NodeKindTest.glc);
+				global::net.sf.saxon.expr.AxisExpression ae = new global::net.sf.saxon.expr.AxisExpression(axis, global::net.sf.saxon.pattern.NodeKindTest.glc);
 				global::net.sf.saxon.expr.FilterExpression filterExpression = new global::net.sf.saxon.expr.FilterExpression(ae, e);
 				return ((global::net.sf.saxon.expr.Expression) filterExpression);
 			}
