@@ -25,8 +25,7 @@ namespace com.weldelia.ee.pattern
 			{
 				return null;
 			}
-			var this2 = this;
-			return this2.copyLocationInfo(new NodeTestPattern((NodeTest)temp)
+			return copyLocationInfo(new NodeTestPattern((NodeTest)temp)
 			);
 		}
 
@@ -43,8 +42,7 @@ namespace com.weldelia.ee.pattern
 		public override global::net.sf.saxon.pattern.Pattern optimizePattern()
 		{
             if ( this.nodeTest is LocalNameTest || this.nodeTest is CombinedNodeTest || this.nodeTest is ContentTypeTest) {
-                NodeTestPatternADJ nodeTestPatternADJ2 = this;
-                return nodeTestPatternADJ2.copyLocationInfo(new BooleanExpressionPattern(new AxisExpression(AxisInfo.SELF, this.nodeTest)));
+                return copyLocationInfo(new BooleanExpressionPattern(new AxisExpression(AxisInfo.SELF, this.nodeTest)));
          
             }
             return copyLocationInfo(new UniversalPattern());

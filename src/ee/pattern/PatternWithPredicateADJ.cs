@@ -40,13 +40,10 @@ namespace com.weldelia.ee.pattern
 			{
 				return null;
 			}
-			PatternWithPredicateADJ patternWithPredicateADJ = this;
-			ExpressionADJ expressionADJ = predicateADJ;
 			// Reassigns the predicate field on this adjunct, so later calls such as applyAxis or
 			// updated see the retyped predicate.
-			patternWithPredicateADJ.predicate = expressionADJ.optimizeForContextType(new ContextItemStaticInfo(net.sf.saxon.type.Type.ITEM_TYPE, false));
-			PatternWithPredicateADJ patternWithPredicateADJ2 = this;
-			return patternWithPredicateADJ2.copyLocationInfo(new PatternWithPredicate(pattern, predicate));
+			predicate = predicateADJ.optimizeForContextType(new ContextItemStaticInfo(net.sf.saxon.type.Type.ITEM_TYPE, false));
+			return copyLocationInfo(new PatternWithPredicate(pattern, predicate));
 		}
 
 		public override Pattern optimizeForType(int i)
@@ -56,11 +53,8 @@ namespace com.weldelia.ee.pattern
 			{
 				return null;
 			}
-			PatternWithPredicateADJ patternWithPredicateADJ = this;
-			ExpressionADJ expressionADJ = predicateADJ;
-			patternWithPredicateADJ.predicate = expressionADJ.optimizeForContextType(new ContextItemStaticInfo(net.sf.saxon.type.Type.ITEM_TYPE, false));
-			PatternWithPredicateADJ patternWithPredicateADJ2 = this;
-			return patternWithPredicateADJ2.copyLocationInfo(new PatternWithPredicate(pattern, predicate));
+			predicate = predicateADJ.optimizeForContextType(new ContextItemStaticInfo(net.sf.saxon.type.Type.ITEM_TYPE, false));
+			return copyLocationInfo(new PatternWithPredicate(pattern, predicate));
 		}
 
 		/// <summary>
@@ -95,8 +89,7 @@ namespace com.weldelia.ee.pattern
 		{
 			if (basePattern is NodeTestPattern)
 			{
-				PatternWithPredicateADJ patternWithPredicateADJ = this;
-				return patternWithPredicateADJ.copyLocationInfo(new BooleanExpressionPattern(new FilterExpression(new AxisExpression(axis, ((NodeTestPattern)basePattern).getNodeTest()), predicate)));
+				return copyLocationInfo(new BooleanExpressionPattern(new FilterExpression(new AxisExpression(axis, ((NodeTestPattern)basePattern).getNodeTest()), predicate)));
 			}
 			return this.pattern;
 		}

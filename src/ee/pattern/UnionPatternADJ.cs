@@ -58,8 +58,7 @@ namespace com.weldelia.ee.pattern
 			// Two boolean tests join into one OR test; mixed kinds stay a union.
 			if (pattern is BooleanExpressionPattern && pattern2 is BooleanExpressionPattern)
 			{
-				UnionPatternADJ unionPatternADJ = this;
-				return unionPatternADJ.copyLocationInfo(new BooleanExpressionPattern(new OrExpression(((BooleanExpressionPattern)pattern).getExpression(), ((BooleanExpressionPattern)pattern2).getExpression())));
+				return copyLocationInfo(new BooleanExpressionPattern(new OrExpression(((BooleanExpressionPattern)pattern).getExpression(), ((BooleanExpressionPattern)pattern2).getExpression())));
 			}
 			return copyLocationInfo(new UnionPattern(pattern, pattern2));
 		}

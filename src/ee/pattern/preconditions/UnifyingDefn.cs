@@ -280,12 +280,12 @@ public class UnifyingDefn : Object
     while (index < atts.getLength())
     {
       string localName = atts.getLocalName(index);
-      string str = atts.getValue(index);
+      string value = atts.getValue(index);
       string uri = atts.getURI(index);
       // Empty values and attributes in any namespace are skipped; only no-namespace attributes set
       // properties.
-      if (str.Length != 0 && "".Equals((object) uri))
-        this.setProperty(localName, str);
+      if (value.Length != 0 && "".Equals((object) uri))
+        this.setProperty(localName, value);
       checked { ++index; }
     }
   }
@@ -300,9 +300,9 @@ public class UnifyingDefn : Object
     while (iterator.hasNext())
     {
       string propertyName = (string) iterator.next();
-      string str = (string) props.get(propertyName);
-      if (str.Length != 0)
-        this.setProperty(propertyName, str);
+      string value = (string) props.get(propertyName);
+      if (value.Length != 0)
+        this.setProperty(propertyName, value);
     }
   }
   
@@ -315,35 +315,32 @@ public class UnifyingDefn : Object
     {
       if ("pattern".Equals((object) name))
       {
-        string str = value;
-        if ((str != null ? str.Length : 0) > 0)
+        if ((value != null ? value.Length : 0) > 0)
           this.patternS = value;
       }
       if ("when".Equals((object) name))
       {
-        string str = value;
-        if ((str != null ? str.Length : 0) > 0)
+        if ((value != null ? value.Length : 0) > 0)
           this.whenS = value;
       }
       if (!"mode".Equals((object) name))
         return;
-      string str1 = value;
-      if ((str1 != null ? str1.Length : 0) <= 0)
+      if ((value != null ? value.Length : 0) <= 0)
         return;
       this.allModes = false;
       this.modes = (global::java.util.List) new global::java.util.ArrayList();
-      string[] strArray1 = global::java.lang.String.instancehelper_split(value, "\\s+");
-      int length = strArray1.Length;
+      string[] modeNames = global::java.lang.String.instancehelper_split(value, "\\s+");
+      int length = modeNames.Length;
       for (int index = 0; index < length; ++index)
       {
-        string str2 = strArray1[index];
+        string modeName = modeNames[index];
         StructuredQName structuredQname;
-        if ("#all".Equals((object) str2))
+        if ("#all".Equals((object) modeName))
         {
           this.allModes = true;
           break;
         }
-        if ("#default".Equals((object) str2))
+        if ("#default".Equals((object) modeName))
         {
           structuredQname = global::net.sf.saxon.trans.Mode.DEFAULT_MODE_NAME;
         }
@@ -351,7 +348,7 @@ public class UnifyingDefn : Object
         {
           // A name that is not a valid EQName throws IllegalArgumentException, which becomes a
           // configuration error naming the property.
-          structuredQname = StructuredQName.fromEQName(global::java.lang.CharSequence.Cast(str2));
+          structuredQname = StructuredQName.fromEQName(global::java.lang.CharSequence.Cast(modeName));
         }
         this.modes.add((Object) structuredQname);
       }
@@ -409,31 +406,31 @@ public class UnifyingDefn : Object
       xmlStreamWriter.writeAttribute("mode", "#all");
     else if (this.modes != null)
     {
-      string str1 = "";
+      string modeList = "";
       global::java.util.Iterator iterator = this.modes.iterator();
       while (iterator.hasNext())
       {
         StructuredQName structuredQname = (StructuredQName) iterator.next();
-        string str2;
+        string modeName;
         // Reference comparison, so only the shared default-mode name object is written as
         // "#default".
         if (structuredQname == global::net.sf.saxon.trans.Mode.DEFAULT_MODE_NAME)
         {
-          str2 = "#default";
+          modeName = "#default";
         }
         else
         {
           string uri = structuredQname.getURI();
           if ("".Equals((object) uri))
-            str2 = structuredQname.getLocalPart();
+            modeName = structuredQname.getLocalPart();
           else
-            str2 = structuredQname.getEQName();
+            modeName = structuredQname.getEQName();
         }
         // Each name gets a leading space, which Substring(1) removes; "a" and "b" become "a b".
         // The modes list must be non-empty or Substring throws.
-        str1 = str1 + " " + str2;
+        modeList = modeList + " " + modeName;
       }
-      xmlStreamWriter.writeAttribute("mode", str1.Substring(1));
+      xmlStreamWriter.writeAttribute("mode", modeList.Substring(1));
     }
   }
   
