@@ -61,9 +61,9 @@ namespace com.weldelia.ee.optim
 		}
 		
 		[LineNumberTable(new byte[]{159, 187, 104, 114, 114, 117, 108, 103, 127, 0, 146})]
-		public IndexedLookupExpression(VariableReference base_Renamed, Expression lookup, AtomicComparer comparer)
+		public IndexedLookupExpression(VariableReference @base, Expression lookup, AtomicComparer comparer)
 		{
-			baseOp = new Operand(this, base_Renamed, OperandRole.cps);
+			baseOp = new Operand(this, @base, OperandRole.cps);
 			lookupOp = new Operand(this, lookup, OperandRole.cps);
 			
 			// The index key for each item of the base sequence is its atomized value, so the
@@ -76,9 +76,9 @@ namespace com.weldelia.ee.optim
 			// Marks the global variable as indexed, which the variable reference's evaluation can
 			// then hand back as an IndexedValue. This runs again on every copy, so it is guarded
 			// to set the flag only once.
-			if (base_Renamed.getBinding() is GlobalVariable && !((GlobalVariable) base_Renamed.getBinding()).isIndexedVariable())
+			if (@base.getBinding() is GlobalVariable && !((GlobalVariable) @base.getBinding()).isIndexedVariable())
 			{
-				((GlobalVariable) base_Renamed.getBinding()).setIndexedVariable();
+				((GlobalVariable) @base.getBinding()).setIndexedVariable();
 			}
 		}
 		
@@ -111,9 +111,9 @@ namespace com.weldelia.ee.optim
 				if (binding is UserFunctionParameter)
 				{
 					// Save the value of the variable for next time
-					IndexedValue value_Renamed = new IndexedValue(baseValue.iterate());
-					context.setLocalVariable(((UserFunctionParameter) binding).getLocalSlotNumber(), value_Renamed);
-					baseValue = value_Renamed;
+					IndexedValue indexedValue = new IndexedValue(baseValue.iterate());
+					context.setLocalVariable(((UserFunctionParameter) binding).getLocalSlotNumber(), indexedValue);
+					baseValue = indexedValue;
 				}
 				else
 				{
@@ -137,9 +137,9 @@ namespace com.weldelia.ee.optim
 		}
 		
 		[LineNumberTable(new byte[]{16, 110})]
-		public void  setBase(VariableReference base_Renamed)
+		public void  setBase(VariableReference @base)
 		{
-			this.baseOp.setChildExpression(base_Renamed);
+			this.baseOp.setChildExpression(@base);
 		}
 		
 		[LineNumberTable(new byte[]{20, 110})]

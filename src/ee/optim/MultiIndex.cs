@@ -144,15 +144,15 @@ namespace com.weldelia.ee.optim
 					{
 						// Untyped values from the indexed items are converted to this index's
 						// target type, so they meet typed keys in the same map.
-						ConversionResult obj = stringConverter.convert(key);
-						if (obj is ValidationFailure)
+						ConversionResult conversion = stringConverter.convert(key);
+						if (conversion is ValidationFailure)
 						{
-							XPathException xpe = new XPathException(new java.lang.StringBuilder().append("Failure converting untypedAtomic value to ").append(untypedType.getDisplayName()).append(" during comparison operation. ").append(((ValidationFailure) obj).getMessage()).toString());
+							XPathException xpe = new XPathException(new java.lang.StringBuilder().append("Failure converting untypedAtomic value to ").append(untypedType.getDisplayName()).append(" during comparison operation. ").append(((ValidationFailure) conversion).getMessage()).toString());
 							xpe.setErrorCode("FORG0001");
 							xpe.setXPathContext(context);
 							throw xpe;
 						}
-						convertedKey = (AtomicValue) obj;
+						convertedKey = (AtomicValue) conversion;
 					}
 					// The set's add reports a fingerprint as new only on first sight, so the
 					// tester runs once per distinct converted primitive type, not once per key. It
@@ -260,8 +260,8 @@ namespace com.weldelia.ee.optim
 						BuiltInAtomicType seen = (BuiltInAtomicType) net.sf.saxon.type.BuiltInType.getSchemaType(seenType);
 						if (!net.sf.saxon.type.Type.isGuaranteedComparable(keyType, seen, false))
 						{
-							string text = new java.lang.StringBuilder().append("Cannot compare ").append(seen).append(" to ").append(keyType).toString();
-							XPathException xpe = new XPathException(text);
+							string message = new java.lang.StringBuilder().append("Cannot compare ").append(seen).append(" to ").append(keyType).toString();
+							XPathException xpe = new XPathException(message);
 							xpe.setErrorCode("XPTY0004");
 							xpe.setIsTypeError(true);
 							throw xpe;
@@ -284,8 +284,8 @@ namespace com.weldelia.ee.optim
 						ConversionResult convertedKey = net.sf.saxon.type.Converter.convert(key, itemType, conversionRules);
 						if (convertedKey is net.sf.saxon.type.ValidationFailure)
 						{
-							string text2 = new java.lang.StringBuilder().append("Failure converting untypedAtomic value to ").append(itemType.getDisplayName()).append(" during comparison operation. ").append(((ValidationFailure) convertedKey).getMessage()).toString();
-							XPathException xpe = new XPathException(text2);
+							string message = new java.lang.StringBuilder().append("Failure converting untypedAtomic value to ").append(itemType.getDisplayName()).append(" during comparison operation. ").append(((ValidationFailure) convertedKey).getMessage()).toString();
+							XPathException xpe = new XPathException(message);
 							xpe.setErrorCode("FORG0001");
 							xpe.setXPathContext(context);
 							throw xpe;

@@ -81,15 +81,15 @@ namespace com.weldelia.ee.optim
 		/// <exception cref="net.sf.saxon.trans.XPathException"/>
 		private void getResultsForOneItem(global::java.util.Queue queue, SequenceReceiver output)
 		{
-			SequenceIterator temp;
+			SequenceIterator results;
 			// Takes the oldest pending item; iterating its consumer blocks until that item's
 			// thread has pushed its results.
-			temp = (SequenceIterator)queue.poll();
-			if (temp == null)
+			results = (SequenceIterator)queue.poll();
+			if (results == null)
 			{
 				return;
 			}
-			for (Item item = temp.next(); item != null; item = temp.next())
+			for (Item item = results.next(); item != null; item = results.next())
 			{
 				output.append(item);
 			}

@@ -96,14 +96,14 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
 		{
-			var temp = this.nodeTestADJ.optimizeForName(i);
-			return temp == null ? null : this.optimizePosition();
+			var optimized = this.nodeTestADJ.optimizeForName(i);
+			return optimized == null ? null : this.optimizePosition();
 		}
 
 		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int i)
 		{
-			var temp = this.nodeTestADJ.optimizeForType(i);
-			return temp == null ? null : this.optimizePosition();
+			var optimized = this.nodeTestADJ.optimizeForType(i);
+			return optimized == null ? null : this.optimizePosition();
 		}
 
 		/// <summary>
@@ -112,9 +112,8 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		public override global::net.sf.saxon.pattern.Pattern applyAxis(byte axis)
 		{
-			var temp = (int)axis;
 			var expr = makePosition(this.positionExpr, this.nodeTest);
-			var filter = new FilterExpression(new AxisExpression((byte)temp, this.nodeTest), expr);
+			var filter = new FilterExpression(new AxisExpression(axis, this.nodeTest), expr);
 			var binexp = new BooleanExpressionPattern(filter);
 			this.copyLocationInfo(binexp);
 			return binexp;

@@ -15,16 +15,16 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
 		{
-			var temp = this.p1ADJ.optimizeForName(i);
-			var temp2 = this.p2ADJ.optimizeForName(i);
-			return temp == null || temp2 == null ? null : this.copyLocationInfo(new IntersectPattern(temp, temp2));
+			var optimized1 = this.p1ADJ.optimizeForName(i);
+			var optimized2 = this.p2ADJ.optimizeForName(i);
+			return optimized1 == null || optimized2 == null ? null : this.copyLocationInfo(new IntersectPattern(optimized1, optimized2));
 		}
 
 		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int i)
 		{
-			var temp = this.p1ADJ.optimizeForType(i);
-			var temp2 = this.p2ADJ.optimizeForType(i);
-			return temp == null || temp2 == null ? null : this.copyLocationInfo(new IntersectPattern(temp, temp2));
+			var optimized1 = this.p1ADJ.optimizeForType(i);
+			var optimized2 = this.p2ADJ.optimizeForType(i);
+			return optimized1 == null || optimized2 == null ? null : this.copyLocationInfo(new IntersectPattern(optimized1, optimized2));
 		}
 
 		/// <summary>

@@ -23,8 +23,8 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		public override object optimizeForName(int i)
 		{
-			var temp = this.namePool.getLocalName(i);
-			return String.Equals(temp, this.localName) ? this.nodeTest : null;
+			var name = this.namePool.getLocalName(i);
+			return String.Equals(name, this.localName) ? this.nodeTest : null;
 		}
 
 		/// <summary>

@@ -20,12 +20,12 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
 		{
-			var temp = this.nodeTestADJ.optimizeForName(i);
-			if (temp == null)
+			var optimized = this.nodeTestADJ.optimizeForName(i);
+			if (optimized == null)
 			{
 				return null;
 			}
-			return copyLocationInfo(new NodeTestPattern((NodeTest)temp)
+			return copyLocationInfo(new NodeTestPattern((NodeTest)optimized)
 			);
 		}
 

@@ -93,14 +93,14 @@ namespace com.weldelia.ee.pattern
 
 		public static global::net.sf.saxon.pattern.Pattern optimizePattern(global::net.sf.saxon.pattern.Pattern p)
 		{
-			var temp = getPatternAdjunct(p);
-			return temp.optimizePattern();
+			var adjunct = getPatternAdjunct(p);
+			return adjunct.optimizePattern();
 		}
 
 		public static global::java.util.Set getPatternPreconditions(global::com.weldelia.ee.pattern.PatternOptimizationEE patternOptimization, global::net.sf.saxon.pattern.Pattern p)
 		{
-			var temp = getPatternAdjunct(p);
-			return temp.getPreconditions(patternOptimization);
+			var adjunct = getPatternAdjunct(p);
+			return adjunct.getPreconditions(patternOptimization);
 		}
 
 		public virtual global::net.sf.saxon.pattern.Pattern unify(global::com.weldelia.ee.pattern.PatternADJ source, global::com.weldelia.ee.optim.RewriteContext rc)

@@ -35,10 +35,10 @@ namespace com.weldelia.ee.trans
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void process(RuleEE rule, Pattern pattern, Map preconditions, Map characteristics)
 		{
-			Pattern pattern2 = ((AncestorQualifiedPattern)pattern).getUpperPattern();
+			Pattern upperPattern = ((AncestorQualifiedPattern)pattern).getUpperPattern();
 			// The flag passed on is true only when the upwards axis code is 9; any other axis
 			// gives false.
-			AncestorCharacteristic characteristic = new AncestorCharacteristic(pattern2, ((AncestorQualifiedPattern)pattern).getUpwardsAxis() == net.sf.saxon.om.AxisInfo.PARENT);
+			AncestorCharacteristic characteristic = new AncestorCharacteristic(upperPattern, ((AncestorQualifiedPattern)pattern).getUpwardsAxis() == net.sf.saxon.om.AxisInfo.PARENT);
 			// Keep the instance returned from the characteristics map rather than the new one, so
 			// rules with an equal characteristic refer to one object.
 			AncestorCharacteristic ancestorCharacteristic = (AncestorCharacteristic)allocateCharacteristic(characteristics, characteristic);

@@ -138,15 +138,15 @@ namespace com.weldelia.ee.trans
             [MethodImpl(MethodImplOptions.NoInlining)]
             public Expression loadFrom(PackageLoaderHE loader, NodeInfo element)
             {
-                Expression expressionWithRole = loader.getExpressionWithRole(element, "base");
-                Expression expressionWithRole2 = loader.getExpressionWithRole(element, "use");
-                Expression expressionWithRole3 = loader.getExpressionWithRole(element, "search");
-                string attributeValue = element.getAttributeValue("", "comp");
-                AtomicComparer atomicComparer = loader.makeAtomicComparer(attributeValue, element);
-                string attributeValue2 = element.getAttributeValue("", "flags");
-                // The "u" convertUntypedToOther is the only one read here; a missing flags attribute means false.
-                bool convertUntypedToOther = attributeValue2 != null && attributeValue2.Contains("u");
-                return new IndexedFilterExpression(expressionWithRole, expressionWithRole2, expressionWithRole3, atomicComparer, convertUntypedToOther);
+                Expression @base = loader.getExpressionWithRole(element, "base");
+                Expression use = loader.getExpressionWithRole(element, "use");
+                Expression search = loader.getExpressionWithRole(element, "search");
+                string comp = element.getAttributeValue("", "comp");
+                AtomicComparer atomicComparer = loader.makeAtomicComparer(comp, element);
+                string flags = element.getAttributeValue("", "flags");
+                // The "u" flag is the only one read here; a missing flags attribute means false.
+                bool convertUntypedToOther = flags != null && flags.Contains("u");
+                return new IndexedFilterExpression(@base, use, search, atomicComparer, convertUntypedToOther);
             }
         }
 
@@ -194,19 +194,19 @@ namespace com.weldelia.ee.trans
                 var parseOptions = new ParseOptions(loader.getConfiguration().getParseOptions());
                 parseOptions.setSchemaValidationMode(validationMode);
                 parseOptions.setTopLevelType(topLevelType);
-                var attributeValue2 = element.getAttributeValue("", "flags");
-                if (attributeValue2 != null && attributeValue2.Contains("s"))
+                var flags = element.getAttributeValue("", "flags");
+                if (flags != null && flags.Contains("s"))
                 {
                     // Space stripping waits until loading completes, because the package's
                     // stripping rule may not be known yet.
                     loader.addCompletionAction(new PackageLoaderEE.SpaceStrippingAction(parseOptions, loader));
                 }
 
-                var expressionWithRole = loader.getExpressionWithRole(element, "body");
-                var expressionWithRole2 = loader.getExpressionWithRole(element, "href");
-                var streamInstr = new StreamInstr(expressionWithRole2, expressionWithRole, parseOptions);
-                var attributeValue3 = element.getAttributeValue("", "accum");
-                PackageLoaderHE.processAccumulatorList(loader, streamInstr, attributeValue3);
+                var body = loader.getExpressionWithRole(element, "body");
+                var href = loader.getExpressionWithRole(element, "href");
+                var streamInstr = new StreamInstr(href, body, parseOptions);
+                var accumulatorNames = element.getAttributeValue("", "accum");
+                PackageLoaderHE.processAccumulatorList(loader, streamInstr, accumulatorNames);
                 // The instruction is wrapped in a one-item block so the completion action has a
                 // stable slot in which to swap in the prepared expression.
                 Expression[] operanda = new Expression[] { streamInstr };

@@ -25,7 +25,7 @@ namespace com.weldelia.expr.ee
 	public sealed class MultithreadedContextMappingIterator
 	: java.lang.Object, SequenceIterator
 	{
-		private SequenceIterator base_Renamed;
+		private SequenceIterator baseIterator;
 		
 		private Expression action;
 		
@@ -33,9 +33,9 @@ namespace com.weldelia.expr.ee
 		
 		private SequenceIterator stepIterator = null;
 		
-		private Item current_Renamed = null;
+		private Item currentItem = null;
 		
-		private int position_Renamed = 0;
+		private int currentPosition = 0;
 		
 		private int threads;
 		
@@ -49,7 +49,7 @@ namespace com.weldelia.expr.ee
 		})]
 		public MultithreadedContextMappingIterator(Expression action, XPathContextMinor context, int threads)
 		{
-			base_Renamed = context.getCurrentIterator();
+			baseIterator = context.getCurrentIterator();
 			this.action = action;
 			this.context = context;
 			this.threads = threads;
@@ -65,7 +65,7 @@ namespace com.weldelia.expr.ee
 				{
 					break;
 				}
-				Item item = base_Renamed.next();
+				Item item = baseIterator.next();
 				if (item == null)
 				{
 					break;
@@ -120,16 +120,16 @@ namespace com.weldelia.expr.ee
 				stepIterator = (net.sf.saxon.om.SequenceIterator) 
 						queue.poll();
 				if (stepIterator == null) {
-					current_Renamed = null;
-					position_Renamed = - 1;
+					currentItem = null;
+					currentPosition = - 1;
 					return null;
 				}
 
 				// A null current() means the base iterator has already ended, so it is not
 				// advanced again.
-				if (base_Renamed.current() != null) {
-					Item temp = base_Renamed.next();
-					if (temp != null) {
+				if (baseIterator.current() != null) {
+					Item item = baseIterator.next();
+					if (item != null) {
 						net.sf.saxon.om.SequenceIterator another2 = mapOneItem(context);
 						queue.add(another2);
 					}
@@ -140,25 +140,25 @@ namespace com.weldelia.expr.ee
 				}
 				stepIterator = null;
 			}
-			this.current_Renamed = nextItem;
-			position_Renamed++;
+			this.currentItem = nextItem;
+			currentPosition++;
 			return nextItem;
 		}
 		
 		public Item current() 
 		{
-			return current_Renamed;
+			return currentItem;
 		}
 		
 		public int position() 
 		{
-			return position_Renamed;
+			return currentPosition;
 		}
 		
 		// Only the base iterator is closed. Threads already started keep running.
 		public void close() 
 		{
-			base_Renamed.close();
+			baseIterator.close();
 		}
 		
 		[Throws(new string[] {
@@ -166,7 +166,7 @@ namespace com.weldelia.expr.ee
 		})]
 		public net.sf.saxon.om.SequenceIterator getAnother() 
 		{
-			net.sf.saxon.om.SequenceIterator b = base_Renamed.getAnother();
+			net.sf.saxon.om.SequenceIterator b = baseIterator.getAnother();
 			XPathContextMinor context = this.context.newMinorContext();
 			context.setCurrentIterator(b);
 			// Restarts from a fresh copy of the base iterator with the same thread count.
