@@ -138,9 +138,9 @@ namespace com.weldelia.ee.pattern
 					net.sf.saxon.expr.Expression base_ = new AxisExpression(a, gpp.getNodeTest());
 					// The position expression is kept as a subscript on the axis step, so the
 					// positional meaning of the base survives the rewrite.
-					net.sf.saxon.expr.Expression subscripted = new SubscriptExpression((net.sf.saxon.expr.Expression) base_, ((GeneralPositionalPattern)basePattern).getPositionExpr());
+					net.sf.saxon.expr.Expression subscripted = new SubscriptExpression(base_, ((GeneralPositionalPattern)basePattern).getPositionExpr());
 					net.sf.saxon.expr.Expression step = new AxisExpression(upwardsAxis, ((NodeTestPattern)upperPattern).getNodeTest());
-					FilterExpression fe = new FilterExpression((net.sf.saxon.expr.Expression) subscripted, (net.sf.saxon.expr.Expression) step);
+					FilterExpression fe = new FilterExpression(subscripted, step);
 					basePatternPlus = new BooleanExpressionPattern((net.sf.saxon.expr.Expression) fe);
 				}
 			}

@@ -82,7 +82,7 @@ namespace com.weldelia.ee.pattern
 							if (baseExpr is FilterExpression)
 							{
 								FilterExpression fExpr = (FilterExpression)baseExpr;
-								((FilterExpression)fExpr).setBase(new AxisExpression(AxisInfo.PRECEDING_SIBLING, ((AxisExpression)fExpr.getBase()).getNodeTest()));
+								fExpr.setBase(new AxisExpression(AxisInfo.PRECEDING_SIBLING, ((AxisExpression)fExpr.getBase()).getNodeTest()));
 								arguments[0] = fExpr;
 							}
 							else
@@ -91,7 +91,7 @@ namespace com.weldelia.ee.pattern
 								{
 									TailExpression te = (TailExpression)baseExpr;
 									FilterExpression fe = (FilterExpression)te.getBaseExpression();
-									((FilterExpression)fe).setBase(new AxisExpression(AxisInfo.PRECEDING_SIBLING, ((AxisExpression)fe.getBase()).getNodeTest()));
+									fe.setBase(new AxisExpression(AxisInfo.PRECEDING_SIBLING, ((AxisExpression)fe.getBase()).getNodeTest()));
 									arguments[0] = te;
 								}
 								else
@@ -133,7 +133,7 @@ namespace com.weldelia.ee.pattern
 							TailExpression te = (TailExpression)equivalentExpr;
 							FilterExpression fe = (FilterExpression)te.getBaseExpression();
 							net.sf.saxon.expr.Expression[] arguments = new net.sf.saxon.expr.Expression[1];
-							((FilterExpression)fe).setBase(new AxisExpression(AxisInfo.PRECEDING_SIBLING, ((AxisExpression)fe.getBase()).getNodeTest()));
+							fe.setBase(new AxisExpression(AxisInfo.PRECEDING_SIBLING, ((AxisExpression)fe.getBase()).getNodeTest()));
 							arguments[0] = fe;
 							net.sf.saxon.expr.Expression count = SystemFunction.makeCall("count", getRetainedStaticContext(), arguments);
 							// te.getStart() minus one gives the number of preceding siblings

@@ -42,14 +42,14 @@ namespace com.weldelia.ee.trans {
                 // Optimization data is attached only when more than 4 preconditions survive
                 // filtering or more than 4 characteristics were found. Otherwise the chain is left
                 // as it was.
-                if (preconditions.size() > 4 || ((HashMap) candidateCharacteristics).size() > 4) {
+                if (preconditions.size() > 4 || candidateCharacteristics.size() > 4) {
                     allocatePreconditionSlots(preconditions);
                     // Every candidate characteristic gets a slot here. Only preconditions pass
                     // through the sharing filter.
                     allocateCharacteristicSlots(candidateCharacteristics);
                     RuleChainOptimizationData optimizationData = new RuleChainOptimizationData();
                     optimizationData.preconditions = preconditions;
-                    optimizationData.characteristics = ((HashMap) candidateCharacteristics).keySet();
+                    optimizationData.characteristics = candidateCharacteristics.keySet();
                     chain.optimizationData = optimizationData;
                 }
             }
@@ -71,7 +71,7 @@ namespace com.weldelia.ee.trans {
                 // at least 3. For a chain of 10 rules that means 3 to 7 matching rules. A test
                 // true for almost all or almost none of the rules saves little.
                 if (matchCount >= 3 && matchCount <= totalCount - 3) {
-                    ((HashMap) result).put(entry.getKey(), entry.getValue());
+                    result.put(entry.getKey(), entry.getValue());
                 }
             }
             return result;
@@ -269,7 +269,7 @@ namespace com.weldelia.ee.trans {
             // preconditions are checked before the pattern, so a failed precondition skips the
             // pattern match. The search state must be the PreconditionMatcher built by
             // makeRuleSearchState.
-            return !r.isAlwaysMatches() && (!((RuleEE) r).checkPreconditions((PreconditionMatcher) ruleSearchState) || !r.matches(item, (net.sf.saxon.expr.XPathContext)context)) ? false : true;
+            return !r.isAlwaysMatches() && (!((RuleEE) r).checkPreconditions((PreconditionMatcher) ruleSearchState) || !r.matches(item, context)) ? false : true;
         }
         
         public override void computeStreamability() {

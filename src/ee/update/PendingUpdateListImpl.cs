@@ -389,7 +389,7 @@ namespace com.weldelia.ee.update
 		private void checkAttributeActions(MutableNodeInfo node, java.util.List actions)
 		{
 			java.util.HashMap names = new java.util.HashMap();
-			AxisIterator iter = ((NodeInfo)node).iterateAxis(net.sf.saxon.om.AxisInfo.ATTRIBUTE);
+			AxisIterator iter = node.iterateAxis(net.sf.saxon.om.AxisInfo.ATTRIBUTE);
 			NodeInfo att;
 			while ((att = iter.next()) != null)
 			{
@@ -485,7 +485,7 @@ namespace com.weldelia.ee.update
 				checkAttributeActions(key, (java.util.List)entry.getValue());
 				// The root is recorded at check time so the tree is counted as affected even if
 				// the element is later deleted.
-				affectedTrees.add((MutableNodeInfo)((NodeInfo)key).getRoot());
+				affectedTrees.add((MutableNodeInfo)(key).getRoot());
 			}
 		}
 
@@ -543,7 +543,7 @@ namespace com.weldelia.ee.update
 					// A rename may target a name still held by another attribute that a later
 					// rename in this list will move away. Such a rename first goes to a temporary
 					// free name, and the second pass below completes it.
-					if (((NodeInfo)node).getAttributeValue(newName.getURI(), newName.getLocalPart()) != null)
+					if (node.getAttributeValue(newName.getURI(), newName.getLocalPart()) != null)
 					{
 						// The loop tries localPart+1, localPart+2 and so on until the
 						// URI/local-name pair is unused. For example, if "a" and "a1" are taken,
@@ -552,7 +552,7 @@ namespace com.weldelia.ee.update
 						for (int count = 1; ; count++)
 						{
 							string s = newName.getLocalPart() + count;
-							if (((NodeInfo)node).getAttributeValue(newName.getURI(), s) == null)
+							if (node.getAttributeValue(newName.getURI(), s) == null)
 							{
 								FingerprintedQName f = new FingerprintedQName(newName.getPrefix(), newName.getURI(), s);
 								// Remember the intended name so that the rename can be completed later
@@ -687,7 +687,7 @@ namespace com.weldelia.ee.update
 				if (!node.isDeleted())
 				{
 					applyAttributeActions(node, (java.util.List)entry.getValue());
-					affectedTrees.add((MutableNodeInfo)((NodeInfo)node).getRoot());
+					affectedTrees.add((MutableNodeInfo)(node).getRoot());
 				}
 			}
 

@@ -241,7 +241,7 @@ namespace com.weldelia.ee.pattern.preconditions
         public override void otherProperties(net.sf.saxon.trace.ExpressionPresenter d)
         {
             // Writes the number of index lists that passed in full since the last resetBasic.
-            d.emitAttribute("allTrue", new java.lang.StringBuilder().append((object)"").append((int)allTrue).toString());
+            d.emitAttribute("allTrue", new java.lang.StringBuilder().append((object)"").append(allTrue).toString());
         }
 
         [InnerClass(null, Modifiers.Private)]

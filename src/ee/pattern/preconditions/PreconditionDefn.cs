@@ -86,7 +86,7 @@ namespace com.weldelia.ee.pattern.preconditions
             try
             {
                 // Only a non-empty @to is stored. An empty value leaves toS as it was.
-                if ("to".Equals((object)name) && ((string)value).Length > 0)
+                if ("to".Equals((object)name) && value.Length > 0)
                 {
                     toS = value;
                 }

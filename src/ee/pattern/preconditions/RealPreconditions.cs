@@ -50,7 +50,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			// A null on either side gives an empty set rather than null, so callers can chain the
 			// result.
 			global::java.util.HashSet s = new global::java.util.HashSet();
-			if (((global::java.util.Set) eList1) != null && ((global::java.util.Collection) eList2) != null)
+			if (eList1 != null && eList2 != null)
 			{
 				// The result is a copy, so retainAll never changes the caller's first set.
 				s = new global::java.util.HashSet(((global::java.util.Collection) eList1));
@@ -69,12 +69,12 @@ namespace com.weldelia.ee.pattern.preconditions
 			// A null first set gives an empty result. A null second set leaves the first set
 			// unchanged.
 			global::java.util.HashSet s = new global::java.util.HashSet();
-			if (((global::java.util.Set) eList1) != null)
+			if (eList1 != null)
 			{
 				s.addAll(((global::java.util.Collection) eList1));
 				if (((global::java.util.Set) eList2) != null)
 				{
-					s.removeAll(((global::java.util.Collection) eList2));
+					s.removeAll(eList2);
 				}
 			}
 			return s;
@@ -102,7 +102,7 @@ namespace com.weldelia.ee.pattern.preconditions
 		public static global::java.util.Set applyAxis(byte axis, global::java.util.Set exps)
 		{
 			
-			if (((global::java.util.Set) exps) != null)
+			if (exps != null)
 			{
 				global::java.util.HashSet newExps = new global::java.util.HashSet();
 				global::java.util.Iterator it = exps.iterator();
@@ -216,7 +216,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			
 			// The sorted list is built once and cached. Later changes to conditions are not
 			// reflected in it.
-			if (((global::java.util.List) sorted) == null)
+			if (sorted == null)
 			{
 				sorted = new global::java.util.ArrayList();
 				global::java.util.Iterator it = conditions.keySet().iterator();
@@ -268,13 +268,13 @@ namespace com.weldelia.ee.pattern.preconditions
 			
 			// Null inputs are treated as empty sets. The result is always a new set.
 			global::java.util.HashSet s = new global::java.util.HashSet();
-			if (((global::java.util.Set) eList1) != null)
+			if (eList1 != null)
 			{
 				s.addAll(((global::java.util.Collection) eList1));
 			}
 			if (((global::java.util.Set) eList2) != null)
 			{
-				s.addAll(((global::java.util.Collection) eList2));
+				s.addAll(eList2);
 			}
 			return s;
 		}
@@ -363,11 +363,11 @@ namespace com.weldelia.ee.pattern.preconditions
 		public virtual void addAll(global::java.util.Collection expressions)
 		{
 			
-			if (((global::java.util.Collection) expressions) != null)
+			if (expressions != null)
 			{
 				// Duplicates collapse in the raw set, while occurrences below still counts every
 				// repeat.
-				rawConditions.addAll(((global::java.util.Collection) expressions));
+				rawConditions.addAll(expressions);
 				global::java.util.Iterator it = expressions.iterator();
 				while (it.hasNext())
 				{
