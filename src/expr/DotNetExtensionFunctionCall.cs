@@ -349,12 +349,12 @@ namespace com.weldelia.expr
 				ExternalObjectModel externalObjectModel = (ExternalObjectModel)iterator.next();
 				if (externalObjectModel is DotNetObjectModel)
 				{
-					object obj = ((DotNetObjectModel)externalObjectModel).convertXPathValueToObject(value, targetType);
-					if (obj == null)
+					object converted = ((DotNetObjectModel)externalObjectModel).convertXPathValueToObject(value, targetType);
+					if (converted == null)
 					{
 						break;
 					}
-					return obj;
+					return converted;
 				}
 			}
 			if (targetType == CLI_OBJECT)
@@ -515,7 +515,7 @@ namespace com.weldelia.expr
 				bool convertItems = !(elementType.IsAssignableFrom(CLI_ITEM) || elementType.IsAssignableFrom(CLI_NODEINFO) || elementType.IsAssignableFrom(CLI_DOCUMENTINFO));
 				GroundedValue groundedValue = value.materialize();
 				int length = groundedValue.getLength();
-				Array array = Array.CreateInstance(elementType, length);
+				Array cliArray = Array.CreateInstance(elementType, length);
 				for (int i = 0; i < length; i++)
 				{
 					Item member = groundedValue.itemAt(i);
@@ -533,7 +533,7 @@ namespace com.weldelia.expr
 								converted = ((VirtualNode)member).getRealNode();
 							}
 						}
-						array.SetValue(converted, i);
+						cliArray.SetValue(converted, i);
 					}
 					catch (Exception ex) when (ex is java.lang.IllegalArgumentException || ex is InvalidCastException)
 					{
@@ -542,7 +542,7 @@ namespace com.weldelia.expr
 						throw error;
 					}
 				}
-				return array;
+				return cliArray;
 			}
 			if (CLI_ICOLLECTION.IsAssignableFrom(targetType))
 			{
@@ -635,10 +635,10 @@ namespace com.weldelia.expr
 
 		protected internal virtual object getProperty(PropertyInfo property, object instance)
 		{
-			object[] array = new object[0];
+			object[] noArguments = new object[0];
 			try
 			{
-				return property.GetGetMethod().Invoke(instance, array);
+				return property.GetGetMethod().Invoke(instance, noArguments);
 			}
 			catch (TargetException ex)
 			{
@@ -1015,28 +1015,28 @@ namespace com.weldelia.expr
 			{
 				// These cardinality values are Saxon's cardinality bit masks. A null return type,
 				// collections, arrays, sequences and XdmValue allow any number of items.
-				return 57344;
+				return StaticProperty.ALLOWS_ZERO_OR_MORE;
 			}
-			string text = returnType.FullName;
+			string typeName = returnType.FullName;
 			if (CLI_SEQUENCE.IsAssignableFrom(returnType) || CLI_SEQUENCEITERATOR.IsAssignableFrom(returnType) || CLI_ICOLLECTION.IsAssignableFrom(returnType) || returnType.IsArray)
 			{
-				return 57344;
+				return StaticProperty.ALLOWS_ZERO_OR_MORE;
 			}
 			if (returnType.IsPrimitive)
 			{
 				if (returnType.Equals(java.lang.Void.TYPE))
 				{
-					return 24576;
+					return StaticProperty.ALLOWS_ZERO_OR_ONE;
 				}
 				// A primitive return gives exactly one item. Other object returns allow zero or
 				// one, since a null reference maps to the empty sequence.
-				return 16384;
+				return StaticProperty.EXACTLY_ONE;
 			}
-			if (text == "Saxon.Api.XdmValue")
+			if (typeName == "Saxon.Api.XdmValue")
 			{
-				return 57344;
+				return StaticProperty.ALLOWS_ZERO_OR_MORE;
 			}
-			return 24576;
+			return StaticProperty.ALLOWS_ZERO_OR_ONE;
 		}
 
 		static DotNetExtensionFunctionCall()

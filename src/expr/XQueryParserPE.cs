@@ -90,13 +90,13 @@ return XPathParserPE.parseFunctionItemType((net.sf.saxon.expr.parser.XPathParser
  62, 114, 102, 108, 108, 102, 162
 })]
 public override net.sf.saxon.expr.Expression parseFunctionArgument(){
-// A token followed by 7 or 204 marks an argument placeholder; null stands for it, and the caller
+// A QMARK token followed by COMMA or RPAR marks an argument placeholder; null stands for it, and the caller
 // treats it as a place for partial application.
-if (t.currentToken == 213)
+if (t.currentToken == net.sf.saxon.expr.parser.Token.QMARK)
 {
 checkLanguageVersion30();
-int num = t.peekAhead();
-if (num == 7 || num == 204)
+int following = t.peekAhead();
+if (following == net.sf.saxon.expr.parser.Token.COMMA || following == net.sf.saxon.expr.parser.Token.RPAR)
 {
 // Only the placeholder token is consumed; the following token stays current for the caller.
 nextToken();
@@ -111,13 +111,13 @@ return base.parseFunctionArgument();
  75, 108, 104, 105, 114
 })]
 protected internal override net.sf.saxon.expr.Expression createDynamicCurriedFunction(net.sf.saxon.expr.Expression functionItem, java.util.ArrayList args, net.sf.saxon.z.IntSet placeMarkers){
-net.sf.saxon.expr.Expression[] array;
+net.sf.saxon.expr.Expression[] argumentArray;
 net.sf.saxon.expr.Expression expression;
 // The list is copied into an array of exactly its size, so the argument order and count are kept
 // as given.
-array = new net.sf.saxon.expr.Expression[args.size()];
-args.toArray((object[]) array);
-expression = XPathParserPE.curryFunction(functionItem, array, placeMarkers);
+argumentArray = new net.sf.saxon.expr.Expression[args.size()];
+args.toArray((object[]) argumentArray);
+expression = XPathParserPE.curryFunction(functionItem, argumentArray, placeMarkers);
 // The location is taken from the current token offset, meaning the token where parsing now stands.
 setLocation(expression, t.currentTokenStartOffset);
 return expression;

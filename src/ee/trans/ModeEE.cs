@@ -42,14 +42,14 @@ namespace com.weldelia.ee.trans {
                 // Optimization data is attached only when more than 4 preconditions survive
                 // filtering or more than 4 characteristics were found. Otherwise the chain is left
                 // as it was.
-                if (preconditions.size() > 4 || ((HashMap) candidateCharacteristics).size() > 4) {
+                if (preconditions.size() > 4 || candidateCharacteristics.size() > 4) {
                     allocatePreconditionSlots(preconditions);
                     // Every candidate characteristic gets a slot here. Only preconditions pass
                     // through the sharing filter.
                     allocateCharacteristicSlots(candidateCharacteristics);
                     RuleChainOptimizationData optimizationData = new RuleChainOptimizationData();
                     optimizationData.preconditions = preconditions;
-                    optimizationData.characteristics = ((HashMap) candidateCharacteristics).keySet();
+                    optimizationData.characteristics = candidateCharacteristics.keySet();
                     chain.optimizationData = optimizationData;
                 }
             }
@@ -71,7 +71,7 @@ namespace com.weldelia.ee.trans {
                 // at least 3. For a chain of 10 rules that means 3 to 7 matching rules. A test
                 // true for almost all or almost none of the rules saves little.
                 if (matchCount >= 3 && matchCount <= totalCount - 3) {
-                    ((HashMap) result).put(entry.getKey(), entry.getValue());
+                    result.put(entry.getKey(), entry.getValue());
                 }
             }
             return result;
@@ -198,11 +198,11 @@ namespace com.weldelia.ee.trans {
             // null.
             if (node.hasFingerprint()) {
                 switch (node.getNodeKind()) {
-                    case 1: {
+                    case net.sf.saxon.type.Type.ELEMENT: {
                         return (RuleChain) namedElementRuleChains.get(node.getFingerprint());
                     }
 
-                    case 2: {
+                    case net.sf.saxon.type.Type.ATTRIBUTE: {
                         return (RuleChain) namedAttributeRuleChains.get(node.getFingerprint());
                     }
 
@@ -210,8 +210,8 @@ namespace com.weldelia.ee.trans {
             }
             else {
 				switch (node.getNodeKind()) {
-					case 1:
-					case 2: {
+					case net.sf.saxon.type.Type.ELEMENT:
+					case net.sf.saxon.type.Type.ATTRIBUTE: {
 						return getNamedRuleChain(context, node.getNodeKind(), node.getURI(), node.getLocalPart());
 					}
 				}
@@ -224,31 +224,31 @@ namespace com.weldelia.ee.trans {
         /// </summary>
         public virtual net.sf.saxon.trans.rules.RuleChain getUnnamedNodeChain(net.sf.saxon.om.NodeInfo node) {
             switch (node.getNodeKind()) {
-                case 9: {
+                case net.sf.saxon.type.Type.DOCUMENT: {
                     return documentRuleChain;
                 }
 
-                case 1: {
+                case net.sf.saxon.type.Type.ELEMENT: {
                     return unnamedElementRuleChain;
                 }
 
-                case 2: {
+                case net.sf.saxon.type.Type.ATTRIBUTE: {
                     return unnamedAttributeRuleChain;
                 }
 
-                case 3: {
+                case net.sf.saxon.type.Type.TEXT: {
                     return textRuleChain;
                 }
 
-                case 8: {
+                case net.sf.saxon.type.Type.COMMENT: {
                     return commentRuleChain;
                 }
 
-                case 7: {
+                case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION: {
                     return processingInstructionRuleChain;
                 }
 
-                case 13: {
+                case net.sf.saxon.type.Type.NAMESPACE: {
                     return namespaceRuleChain;
                 }
 
@@ -269,7 +269,7 @@ namespace com.weldelia.ee.trans {
             // preconditions are checked before the pattern, so a failed precondition skips the
             // pattern match. The search state must be the PreconditionMatcher built by
             // makeRuleSearchState.
-            return !r.isAlwaysMatches() && (!((RuleEE) r).checkPreconditions((PreconditionMatcher) ruleSearchState) || !r.matches(item, (net.sf.saxon.expr.XPathContext)context)) ? false : true;
+            return !r.isAlwaysMatches() && (!((RuleEE) r).checkPreconditions((PreconditionMatcher) ruleSearchState) || !r.matches(item, context)) ? false : true;
         }
         
         public override void computeStreamability() {
@@ -407,31 +407,31 @@ namespace com.weldelia.ee.trans {
         /// </summary>
         public static string typeName(int type) {
             switch (type) {
-                case 9: {
+                case net.sf.saxon.type.Type.DOCUMENT: {
                     return "document-node()";
                 }
 
-                case 1: {
+                case net.sf.saxon.type.Type.ELEMENT: {
                     return "element()";
                 }
 
-                case 2: {
+                case net.sf.saxon.type.Type.ATTRIBUTE: {
                     return "attribute()";
                 }
 
-                case 3: {
+                case net.sf.saxon.type.Type.TEXT: {
                     return "text()";
                 }
 
-                case 8: {
+                case net.sf.saxon.type.Type.COMMENT: {
                     return "comment()";
                 }
 
-                case 7: {
+                case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION: {
                     return "processing-instruction()";
                 }
 
-                case 13: {
+                case net.sf.saxon.type.Type.NAMESPACE: {
                     return "namespace-node()";
                 }
 

@@ -138,15 +138,15 @@ namespace com.weldelia.ee.trans
             [MethodImpl(MethodImplOptions.NoInlining)]
             public Expression loadFrom(PackageLoaderHE loader, NodeInfo element)
             {
-                Expression expressionWithRole = loader.getExpressionWithRole(element, "base");
-                Expression expressionWithRole2 = loader.getExpressionWithRole(element, "use");
-                Expression expressionWithRole3 = loader.getExpressionWithRole(element, "search");
-                string attributeValue = element.getAttributeValue("", "comp");
-                AtomicComparer atomicComparer = loader.makeAtomicComparer(attributeValue, element);
-                string attributeValue2 = element.getAttributeValue("", "flags");
+                Expression @base = loader.getExpressionWithRole(element, "base");
+                Expression use = loader.getExpressionWithRole(element, "use");
+                Expression search = loader.getExpressionWithRole(element, "search");
+                string comp = element.getAttributeValue("", "comp");
+                AtomicComparer atomicComparer = loader.makeAtomicComparer(comp, element);
+                string flags = element.getAttributeValue("", "flags");
                 // The "u" flag is the only one read here; a missing flags attribute means false.
-                bool flag = attributeValue2 != null && attributeValue2.Contains("u");
-                return new IndexedFilterExpression(expressionWithRole, expressionWithRole2, expressionWithRole3, atomicComparer, flag);
+                bool convertUntypedToOther = flags != null && flags.Contains("u");
+                return new IndexedFilterExpression(@base, use, search, atomicComparer, convertUntypedToOther);
             }
         }
 
@@ -177,7 +177,7 @@ namespace com.weldelia.ee.trans
                 var validation = loader.getIntegerAttribute(element, "validation");
                 // A missing validation attribute comes back as int.MinValue, and then mode 4 is
                 // used.
-                int num = validation != int.MinValue ? validation : 4;
+                int validationMode = validation != int.MinValue ? validation : Validation.STRIP;
 
                 SchemaType topLevelType = null;
                 var structuredQName = loader.getQNameAttribute(element, "schemaType");
@@ -186,27 +186,27 @@ namespace com.weldelia.ee.trans
                     topLevelType = loader.getConfiguration().getSchemaType(structuredQName);
                     // A declared schema type overrides any validation attribute, forcing mode 8 so
                     // the input is checked against that type.
-                    num = 8;
+                    validationMode = Validation.BY_TYPE;
                 }
 
                 // The parse options are copied from the configuration so that changes here affect
                 // only this stream instruction.
                 var parseOptions = new ParseOptions(loader.getConfiguration().getParseOptions());
-                parseOptions.setSchemaValidationMode(num);
+                parseOptions.setSchemaValidationMode(validationMode);
                 parseOptions.setTopLevelType(topLevelType);
-                var attributeValue2 = element.getAttributeValue("", "flags");
-                if (attributeValue2 != null && attributeValue2.Contains("s"))
+                var flags = element.getAttributeValue("", "flags");
+                if (flags != null && flags.Contains("s"))
                 {
                     // Space stripping waits until loading completes, because the package's
                     // stripping rule may not be known yet.
                     loader.addCompletionAction(new PackageLoaderEE.SpaceStrippingAction(parseOptions, loader));
                 }
 
-                var expressionWithRole = loader.getExpressionWithRole(element, "body");
-                var expressionWithRole2 = loader.getExpressionWithRole(element, "href");
-                var streamInstr = new StreamInstr(expressionWithRole2, expressionWithRole, parseOptions);
-                var attributeValue3 = element.getAttributeValue("", "accum");
-                PackageLoaderHE.processAccumulatorList(loader, streamInstr, attributeValue3);
+                var body = loader.getExpressionWithRole(element, "body");
+                var href = loader.getExpressionWithRole(element, "href");
+                var streamInstr = new StreamInstr(href, body, parseOptions);
+                var accumulatorNames = element.getAttributeValue("", "accum");
+                PackageLoaderHE.processAccumulatorList(loader, streamInstr, accumulatorNames);
                 // The instruction is wrapped in a one-item block so the completion action has a
                 // stable slot in which to swap in the prepared expression.
                 Expression[] operanda = new Expression[] { streamInstr };
@@ -262,7 +262,7 @@ namespace com.weldelia.ee.trans
                 switchCaseInfo.defaultAction = loader.getExpressionWithRole(element, "default");
                 // Only child elements named case in the export namespace are taken, in document
                 // order.
-                var axisIterator = element.iterateAxis(3, new NameTest(1, "http://ns.weldelia.com/xslt/export", "case", loader.getConfiguration().getNamePool()));
+                var axisIterator = element.iterateAxis(AxisInfo.CHILD, new NameTest(net.sf.saxon.type.Type.ELEMENT, "http://ns.weldelia.com/xslt/export", "case", loader.getConfiguration().getNamePool()));
                 ((SequenceIterator)axisIterator).forEachOrFail(new PackageLoaderEE.CaseConsumer(loader, switchCaseInfo));
                 // The index is built only after every case has been added.
                 switchCaseInfo.makeIndex();

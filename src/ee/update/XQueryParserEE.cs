@@ -62,20 +62,20 @@ namespace com.weldelia.ee.update
 		{
 			// Bits are OR-ed together; for example an updating 3.1 query gives 1 | 16 | 128 | 8 =
 			// 153.
-			int num = 1;
+			int permitted = 1;
 			if (allowXPath30Syntax)
 			{
-				num |= 16;
+				permitted |= 16;
 			}
 			if (allowXPath31Syntax)
 			{
-				num |= 128;
+				permitted |= 128;
 			}
 			if (acceptUpdateSyntax)
 			{
-				num |= 8;
+				permitted |= 8;
 			}
-			return num;
+			return permitted;
 		}
 
 		protected internal override void parseRevalidationDeclaration()
@@ -90,30 +90,30 @@ namespace com.weldelia.ee.update
 			// it.
 			foundRevalidationDeclaration = true;
 			nextToken();
-			expect(201);
+			expect(Token.NAME);
 			int revalidationMode;
 			if ("strict".Equals(t.currentTokenValue))
 			{
-				revalidationMode = 1;
+				revalidationMode = net.sf.saxon.lib.Validation.STRICT;
 			}
 			else
 			{
 				if ("lax".Equals(t.currentTokenValue))
 				{
-					revalidationMode = 2;
+					revalidationMode = net.sf.saxon.lib.Validation.LAX;
 				}
 				else
 				{
 					if ("skip".Equals(t.currentTokenValue))
 					{
-						revalidationMode = 4;
+						revalidationMode = net.sf.saxon.lib.Validation.SKIP;
 					}
 					else
 					{
 						// A mode other than strict, lax or skip is reported, and skip (4) is still
 						// stored so parsing can go on.
 						grumble("revalidation mode must be 'strict', 'lax', or 'skip'");
-						revalidationMode = 4;
+						revalidationMode = net.sf.saxon.lib.Validation.SKIP;
 					}
 				}
 			}
@@ -169,10 +169,7 @@ namespace com.weldelia.ee.update
 				{
 					text = text + ". " + (string)arrayList.get(0);
 				}
-				string text2 = text;
-				string text3 = "XTSE3430";
-				XPathException ex = new XPathException(text2, text3);
-				throw ex;
+				throw new XPathException(text, "XTSE3430");
 			}
 		}
 	}

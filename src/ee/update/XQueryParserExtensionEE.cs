@@ -26,21 +26,18 @@ namespace com.weldelia.ee.update
         [MethodImpl(MethodImplOptions.NoInlining)]
         public XQueryParserExtensionEE(bool updating)
 		{
-			int updating_int = updating ? 1 : 0;
-			XQueryParserExtensionEE enclosing_this = this;
 			acceptUpdateSyntax = false;
 			foundRevalidationDeclaration = false;
 			// Set once in the constructor and never changed, so this value decides for the whole
 			// parse whether update expressions are allowed.
-			acceptUpdateSyntax = updating_int != 0;
+			acceptUpdateSyntax = updating;
 		}
 
         [LineNumberTable(new byte[]{ 70, 104, 141 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void checkXQueryUpdate(XPathParser p)
 		{
-			bool temp_bool_0 = acceptUpdateSyntax;
-			if (!temp_bool_0)
+			if (!acceptUpdateSyntax)
 			{
 				p.grumble("XQuery update syntax encountered in a non-updating query");
 			}
@@ -52,37 +49,33 @@ namespace com.weldelia.ee.update
 		{
 			// Rejected in a non-updating query before the duplicate check.
 			checkXQueryUpdate(p);
-			bool temp_bool_0 = foundRevalidationDeclaration;
 			// A second declaration in the same module raises XUST0003; the flag lives on this
 			// extension instance, so it is per parser.
-			if (temp_bool_0){
+			if (foundRevalidationDeclaration){
 				p.grumble("declare revalidation appears more than once", "XUST0003");
 			}
 			foundRevalidationDeclaration = true;
 			p.nextToken();
-			p.expect(201);
+			p.expect(Token.NAME);
 			Tokenizer @in = p.getTokenizer();
 			int mode;
 			// The mode name must match exactly, case included; strict maps to 1, lax to 2 and skip
 			// to 4.
-			bool temp_bool_1 = java.lang.String.instancehelper_equals("strict", @in.currentTokenValue);
-			if (temp_bool_1){
-				mode = 1;
+			if (java.lang.String.instancehelper_equals("strict", @in.currentTokenValue)){
+				mode = net.sf.saxon.lib.Validation.STRICT;
 			}
 			else{
-				bool temp_bool_2 = java.lang.String.instancehelper_equals("lax", @in.currentTokenValue);
-				if (temp_bool_2){
-					mode = 2;
+				if (java.lang.String.instancehelper_equals("lax", @in.currentTokenValue)){
+					mode = net.sf.saxon.lib.Validation.LAX;
 				}
 				else{
-					bool temp_bool_3 = java.lang.String.instancehelper_equals("skip", @in.currentTokenValue);
-					if (temp_bool_3){
-						mode = 4;
+					if (java.lang.String.instancehelper_equals("skip", @in.currentTokenValue)){
+						mode = net.sf.saxon.lib.Validation.SKIP;
 					}
 					else{
 						p.grumble("revalidation mode must be 'strict', 'lax', or 'skip'");
 						// Falls back to skip if grumble returns, so the mode is always set.
-						mode = 4;
+						mode = net.sf.saxon.lib.Validation.SKIP;
 					}
 				}
 			}

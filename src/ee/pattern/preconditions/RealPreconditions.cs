@@ -50,7 +50,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			// A null on either side gives an empty set rather than null, so callers can chain the
 			// result.
 			global::java.util.HashSet s = new global::java.util.HashSet();
-			if (((global::java.util.Set) eList1) != null && ((global::java.util.Collection) eList2) != null)
+			if (eList1 != null && eList2 != null)
 			{
 				// The result is a copy, so retainAll never changes the caller's first set.
 				s = new global::java.util.HashSet(((global::java.util.Collection) eList1));
@@ -69,12 +69,12 @@ namespace com.weldelia.ee.pattern.preconditions
 			// A null first set gives an empty result. A null second set leaves the first set
 			// unchanged.
 			global::java.util.HashSet s = new global::java.util.HashSet();
-			if (((global::java.util.Set) eList1) != null)
+			if (eList1 != null)
 			{
 				s.addAll(((global::java.util.Collection) eList1));
 				if (((global::java.util.Set) eList2) != null)
 				{
-					s.removeAll(((global::java.util.Collection) eList2));
+					s.removeAll(eList2);
 				}
 			}
 			return s;
@@ -102,17 +102,14 @@ namespace com.weldelia.ee.pattern.preconditions
 		public static global::java.util.Set applyAxis(byte axis, global::java.util.Set exps)
 		{
 			
-			// The byte is widened and narrowed back for each element. The value passes through
-			// unchanged.
-			int axis_1 = ((int) axis);
-			if (((global::java.util.Set) exps) != null)
+			if (exps != null)
 			{
 				global::java.util.HashSet newExps = new global::java.util.HashSet();
 				global::java.util.Iterator it = exps.iterator();
 				while (it.hasNext())
 				{
 					global::net.sf.saxon.expr.Expression e = ((global::net.sf.saxon.expr.Expression) it.next());
-					newExps.add(applyAxis(((byte) axis_1), e));
+					newExps.add(applyAxis(axis, e));
 				}
 				// Elements that map to equal filter expressions collapse into one entry in the new
 				// set.
@@ -219,7 +216,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			
 			// The sorted list is built once and cached. Later changes to conditions are not
 			// reflected in it.
-			if (((global::java.util.List) sorted) == null)
+			if (sorted == null)
 			{
 				sorted = new global::java.util.ArrayList();
 				global::java.util.Iterator it = conditions.keySet().iterator();
@@ -271,13 +268,13 @@ namespace com.weldelia.ee.pattern.preconditions
 			
 			// Null inputs are treated as empty sets. The result is always a new set.
 			global::java.util.HashSet s = new global::java.util.HashSet();
-			if (((global::java.util.Set) eList1) != null)
+			if (eList1 != null)
 			{
 				s.addAll(((global::java.util.Collection) eList1));
 			}
 			if (((global::java.util.Set) eList2) != null)
 			{
-				s.addAll(((global::java.util.Collection) eList2));
+				s.addAll(eList2);
 			}
 			return s;
 		}
@@ -287,13 +284,12 @@ namespace com.weldelia.ee.pattern.preconditions
 		public static global::net.sf.saxon.expr.Expression applyAxis(byte axis, global::net.sf.saxon.expr.Expression e)
 		{
 			
-			int axis_1 = ((int) axis);
 			// This only rules out null, because the parameter is already an Expression.
 			if (((object)e) is global::net.sf.saxon.expr.Expression)
 			{
 				// The condition is wrapped as a filter on an axis step, roughly axis::node()[e],
 				// so it is tested on nodes reached along that axis.
-				global::net.sf.saxon.expr.AxisExpression ae = new global::net.sf.saxon.expr.AxisExpression(((byte) axis_1), global::net.sf.saxon.pattern.NodeKindTest.glc);
+				global::net.sf.saxon.expr.AxisExpression ae = new global::net.sf.saxon.expr.AxisExpression(axis, global::net.sf.saxon.pattern.NodeKindTest.glc);
 				global::net.sf.saxon.expr.FilterExpression filterExpression = new global::net.sf.saxon.expr.FilterExpression(ae, e);
 				return ((global::net.sf.saxon.expr.Expression) filterExpression);
 			}
@@ -329,7 +325,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			// test for an equal whitespace-delimited token. This is only equivalent when the
 			// needle is a single word.
 			global::net.sf.saxon.expr.Expression newExp = global::net.sf.saxon.functions.SystemFunction.makeCall("tokenize", f.getRetainedStaticContext(), (global::net.sf.saxon.expr.Expression[])args);
-			global::net.sf.saxon.expr.GeneralComparison gc = new global::net.sf.saxon.expr.GeneralComparison(newExp, 50, pattern);
+			global::net.sf.saxon.expr.GeneralComparison gc = new global::net.sf.saxon.expr.GeneralComparison(newExp, global::net.sf.saxon.expr.parser.Token.FEQ, pattern);
 			gc.setRetainedStaticContext(f.getRetainedStaticContext());
 			// Tokens are compared by codepoint, so the match is exact and case-sensitive.
 			gc.setAtomicComparer(global::net.sf.saxon.expr.sort.AtomicSortComparer.makeSortComparer(global::net.sf.saxon.expr.sort.CodepointCollator.getInstance(), 513, null));
@@ -367,11 +363,11 @@ namespace com.weldelia.ee.pattern.preconditions
 		public virtual void addAll(global::java.util.Collection expressions)
 		{
 			
-			if (((global::java.util.Collection) expressions) != null)
+			if (expressions != null)
 			{
 				// Duplicates collapse in the raw set, while occurrences below still counts every
 				// repeat.
-				rawConditions.addAll(((global::java.util.Collection) expressions));
+				rawConditions.addAll(expressions);
 				global::java.util.Iterator it = expressions.iterator();
 				while (it.hasNext())
 				{
