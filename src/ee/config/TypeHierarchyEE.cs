@@ -62,9 +62,9 @@ namespace com.weldelia.ee.config
 			130, 226, 69 }), IKVM.Attributes.Signature("(Lnet/sf/saxon/type/ItemType;Lnet/sf/saxon/type/ItemType;Ljava/util/Optional<Lnet/sf/sa" +
 			"xon/z/IntSet;>;Ljava/util/Optional<Lnet/sf/saxon/z/IntSet;>;)I")]
 		protected internal override int computeContentRelationship(ItemType t1, ItemType t2, Optional on1, Optional on2) {
-			bool flag = true;
-			bool flag2 = true;
-			int num;
+			bool nillable1 = true;
+			bool nillable2 = true;
+			int relation;
 			if (t1 is DocumentNodeTest)
 			{
 				if (t2 is DocumentNodeTest)
@@ -106,8 +106,8 @@ namespace com.weldelia.ee.config
 				if (t2 is SchemaElementTest && on1.isPresent() && ((IntSet) on1.get()).size() == 1)
 				{
 					IntIterator iterator2 = ((IntSet) on1.get()).iterator();
-					int num2 = iterator2.hasNext() ? iterator2.next() : -1;
-					SchemaDeclaration declaration2 = this.config.getElementDeclaration(num2);
+					int fingerprint2 = iterator2.hasNext() ? iterator2.next() : -1;
+					SchemaDeclaration declaration2 = this.config.getElementDeclaration(fingerprint2);
 					if (declaration2 != null)
 					{
 						type2 = declaration2.getType();
@@ -118,32 +118,32 @@ namespace com.weldelia.ee.config
 			{
 				return 3;
 			}
-			num = schemaTypeRelationship(contentType, type2);
-			flag = ((NodeTest) t1).isNillable();
+			relation = schemaTypeRelationship(contentType, type2);
+			nillable1 = ((NodeTest) t1).isNillable();
 			// Per-name nillability is checked only for fewer than 1000 names, to bound the cost;
 			// any non-nillable name makes the test non-nillable.
-			if (flag && t1 is SchemaElementTest && (on2.isPresent() && (((IntSet) on2.get()).size() < 0x3e8)))
+			if (nillable1 && t1 is SchemaElementTest && (on2.isPresent() && (((IntSet) on2.get()).size() < 0x3e8)))
 			{
 				IntIterator iterator = ((IntSet) on2.get()).iterator();
 				while (iterator.hasNext())
 				{
-					int num3 = iterator.next();
-					flag = ((SchemaElementTest) t1).isNillable(num3);
-					if (!flag)
+					int fingerprint = iterator.next();
+					nillable1 = ((SchemaElementTest) t1).isNillable(fingerprint);
+					if (!nillable1)
 					{
 						break;
 					}
 				}
 			}
-			flag2 = ((NodeTest) t2).isNillable();
-			if (flag2 && t2 is SchemaElementTest && (on1.isPresent() && (((IntSet) on1.get()).size() < 0x3e8)))
+			nillable2 = ((NodeTest) t2).isNillable();
+			if (nillable2 && t2 is SchemaElementTest && (on1.isPresent() && (((IntSet) on1.get()).size() < 0x3e8)))
 			{
 				IntIterator iterator3 = ((IntSet) on1.get()).iterator();
 				while (iterator3.hasNext())
 				{
-					int num4 = iterator3.next();
-					flag2 = ((SchemaElementTest) t2).isNillable(num4);
-					if (!flag2)
+					int fingerprint = iterator3.next();
+					nillable2 = ((SchemaElementTest) t2).isNillable(fingerprint);
+					if (!nillable2)
 					{
 						break;
 					}
@@ -151,30 +151,30 @@ namespace com.weldelia.ee.config
 			}
 			// When nillability differs, the more nillable side is wider: equal types become a
 			// subsumption, and a subsumption against nillability becomes 3.
-			if (flag != flag2)
+			if (nillable1 != nillable2)
 			{
-				switch (num)
+				switch (relation)
 				{
 					case 1:
-						if (flag2)
+						if (nillable2)
 						{
-							num = 3;
+							relation = 3;
 						}
 						break;
 
 					case 0:
-						num = flag ? 1 : 2;
+						relation = nillable1 ? 1 : 2;
 						break;
 
 					case 2:
-						if (flag)
+						if (nillable1)
 						{
-							num = 3;
+							relation = 3;
 						}
 						break;
 				}
 			}
-			return num;
+			return relation;
 		}
 		
 		[LineNumberTable(25), MethodImpl(MethodImplOptions.NoInlining)]
