@@ -26,30 +26,30 @@ namespace com.weldelia.ee.config
 		[LineNumberTable(new byte[] { 79, 105, 130, 104, 130, 104, 130, 120, 130, 120, 130, 130, 103, 99, 130, 105, 162, 130, 103, 99, 130, 105, 162 }), MethodImpl(MethodImplOptions.NoInlining)]
 		public override int schemaTypeRelationship(SchemaType s1, SchemaType s2) {
 			if (s1.isSameType(s2))
-				return 0;
+				return Affinity.SAME_TYPE;
 			if (s1 is AnyType)
-				return 1;
+				return Affinity.SUBSUMES;
 			if (s2 is AnyType)
-				return 2;
+				return Affinity.SUBSUMED_BY;
 			// Untyped has no derivation link to these atomic types but shares instances with them,
 			// so they overlap.
 			if (s1 is Untyped && (s2 == BuiltInAtomicType.ANY_ATOMIC || s2 == BuiltInAtomicType.UNTYPED_ATOMIC))
-				return 3;
+				return Affinity.OVERLAPS;
 			if (s2 is Untyped && (s1 == BuiltInAtomicType.ANY_ATOMIC || s1 == BuiltInAtomicType.UNTYPED_ATOMIC))
-				return 3;
+				return Affinity.OVERLAPS;
 			// s2 among the strict ancestors of s1 means s1 derives from s2, and the reverse.
 			for (SchemaType t1 = s1.getBaseType(); t1 != null; t1 = t1.getBaseType())
 			{
 				if (t1.isSameType(s2))
-					return 2;
+					return Affinity.SUBSUMED_BY;
 			}
 			for (SchemaType t2 = s2.getBaseType(); t2 != null; t2 = t2.getBaseType())
 			{
 				if (t2.isSameType(s1))
-					return 1;
+					return Affinity.SUBSUMES;
 			}
 			// With no derivation link either way, the types are reported as disjoint.
-			return 4;
+			return Affinity.DISJOINT;
 		}
 		
 		/// <summary>
@@ -73,11 +73,11 @@ namespace com.weldelia.ee.config
 				}
 				// A document test against a non-document test gives 2, and the reverse case gives
 				// 1.
-				return 2;
+				return Affinity.SUBSUMED_BY;
 			}
 			if (t2 is DocumentNodeTest)
 			{
-				return 1;
+				return Affinity.SUBSUMES;
 			}
 			SchemaType contentType = ((NodeTest) t1).getContentType();
 			SchemaType type2 = ((NodeTest) t2).getContentType();
@@ -99,7 +99,7 @@ namespace com.weldelia.ee.config
 			catch (MissingComponentException)
 			{
 				// A declaration whose components cannot be found yields 3.
-				return 3;
+				return Affinity.OVERLAPS;
 			}
 			try
 			{
@@ -116,7 +116,7 @@ namespace com.weldelia.ee.config
 			}
 			catch (MissingComponentException)
 			{
-				return 3;
+				return Affinity.OVERLAPS;
 			}
 			relation = schemaTypeRelationship(contentType, type2);
 			nillable1 = ((NodeTest) t1).isNillable();
@@ -155,21 +155,21 @@ namespace com.weldelia.ee.config
 			{
 				switch (relation)
 				{
-					case 1:
+					case Affinity.SUBSUMES:
 						if (nillable2)
 						{
-							relation = 3;
+							relation = Affinity.OVERLAPS;
 						}
 						break;
 
-					case 0:
-						relation = nillable1 ? 1 : 2;
+					case Affinity.SAME_TYPE:
+						relation = nillable1 ? Affinity.SUBSUMES : Affinity.SUBSUMED_BY;
 						break;
 
-					case 2:
+					case Affinity.SUBSUMED_BY:
 						if (nillable1)
 						{
-							relation = 3;
+							relation = Affinity.OVERLAPS;
 						}
 						break;
 				}
