@@ -43,9 +43,9 @@ namespace com.weldelia.config
                 // the underlying message.
                 throw new java.lang.IllegalArgumentException(ex.getMessage());
             }
-            catch (java.lang.IllegalAccessException ex2)
+            catch (java.lang.IllegalAccessException ex)
             {
-                throw new java.lang.IllegalArgumentException(ex2.getMessage());
+                throw new java.lang.IllegalArgumentException(ex.getMessage());
             }
             dotNetExtensionFunctionCall.init(functionName, theClass, method, this.config);
             dotNetExtensionFunctionCall.setArguments(arguments);

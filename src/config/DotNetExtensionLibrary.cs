@@ -46,9 +46,9 @@ namespace com.weldelia.config
             // Placeholder arguments with slot -1 let bind run without a real call site.
             // Arrays.fill puts the same placeholder instance in every slot.
             int arity = functionName.getArity();
-            SuppliedParameterReference[] array = new SuppliedParameterReference[arity];
-            Arrays.fill(array, new SuppliedParameterReference(-1));
-            Expression expression = bind(functionName, array, staticContext, new ArrayList());
+            SuppliedParameterReference[] placeholders = new SuppliedParameterReference[arity];
+            Arrays.fill(placeholders, new SuppliedParameterReference(-1));
+            Expression expression = bind(functionName, placeholders, staticContext, new ArrayList());
             // Only calls that bind to a DotNetExtensionFunctionCall produce a function item. Every
             // argument and the result are typed as a single item.
             if (expression is DotNetExtensionFunctionCall)
@@ -65,10 +65,10 @@ namespace com.weldelia.config
         {
             // Availability is decided by a full bind with placeholder arguments, so it may load
             // assemblies. Any non-null expression counts as available.
-            SuppliedParameterReference[] array = new SuppliedParameterReference[functionName.getArity()];
-            Arrays.fill(array, new SuppliedParameterReference(-1));
+            SuppliedParameterReference[] placeholders = new SuppliedParameterReference[functionName.getArity()];
+            Arrays.fill(placeholders, new SuppliedParameterReference(-1));
             IndependentContext independentContext = new IndependentContext((Configuration)config);
-            return bind(functionName, array, independentContext, new ArrayList()) != null;
+            return bind(functionName, placeholders, independentContext, new ArrayList()) != null;
         }
 
         public virtual Expression bind(SymbolicName.F functionName, Expression[] staticArgs, StaticContext env, List reasons)
@@ -945,9 +945,9 @@ namespace com.weldelia.config
                             return null;
                         }
                     }
-                    catch (System.TypeLoadException ex2)
+                    catch (System.TypeLoadException ex)
                     {
-                        java.lang.System.err.println("Failed to load type " + typeName + ": " + ex2.Message);
+                        java.lang.System.err.println("Failed to load type " + typeName + ": " + ex.Message);
                         return null;
                     }
                     java.lang.System.err.println("Failed to load type " + typeName);

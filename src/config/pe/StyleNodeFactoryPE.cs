@@ -67,7 +67,7 @@ namespace com.weldelia.config.pe
 					var systemId = location.getSystemId();
 					var lineNumber = location.getLineNumber();
 					var columnNumber = location.getColumnNumber();
-					var text1 = elementName.getLocalPart();
+					var localName = elementName.getLocalPart();
 					java.lang.Class extensionClass = classLiteral;
 					net.sf.saxon.style.StyleElement element;
 					if (allowExtensions)
@@ -109,8 +109,8 @@ namespace com.weldelia.config.pe
 						// result element.
 						if (isStylesheet == 0 && !element.isExtensionNamespace(net.sf.saxon.lib.NamespaceConstant.SAXON))
 						{
-							var ex4 = new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append("saxon:").append(text1).append(" is not being treated as an extension instruction because the namespace  http://saxon.sf.net/ has not been declared in extension-element-prefixes").toString(), "SXWN9008", (net.sf.saxon.expr.parser.Location)element);
-							pipe.getErrorListener().warning(ex4);
+							var warning = new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append("saxon:").append(localName).append(" is not being treated as an extension instruction because the namespace  http://saxon.sf.net/ has not been declared in extension-element-prefixes").toString(), "SXWN9008", (net.sf.saxon.expr.parser.Location)element);
+							pipe.getErrorListener().warning(warning);
 							extensionClass = ClassLiteral<net.sf.saxon.style.LiteralResultElement>.Value;
 						}
 					}

@@ -79,7 +79,7 @@ namespace com.weldelia.ee.config
 					if (stackFrameMap.getNumberOfVariables() > 0)
 					{
 						logger.info("     Local variables");
-						int flag = 0;
+						int foundNonNull = 0;
 						// Only slots below the variable count are read, so extra frame values are
 						// ignored.
 						for (int i = 0; i < stackFrameMap.getNumberOfVariables(); i++)
@@ -87,12 +87,12 @@ namespace com.weldelia.ee.config
 							if (stackFrameValues[i] != null)
 							{
 								logger.info(new StringBuilder().append("        $").append(((StructuredQName) stackFrameMap.getVariableMap().get(i)).getDisplayName()).append(" = ").append(Err.depictSequence(stackFrameValues[i]).toString()).toString());
-								flag = 1;
+								foundNonNull = 1;
 							}
 						}
 						// A heading was already printed, so this line says why no variables follow
 						// it.
-						if (flag == 0)
+						if (foundNonNull == 0)
 						{
 							logger.info("        (All variables are null)");
 						}

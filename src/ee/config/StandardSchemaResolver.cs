@@ -77,8 +77,8 @@ namespace com.weldelia.ee.config
 			}
 			if ("http://www.w3.org/2005/xpath-functions".Equals(targetNamespace))
 			{
-				InputSource obj2 = StandardEntityResolver.fetch("xpath-functions.xsd", this.config);
-				return new Source[] { new SAXSource(obj2) };
+				InputSource source = StandardEntityResolver.fetch("xpath-functions.xsd", this.config);
+				return new Source[] { new SAXSource(source) };
 			}
 			try
 			{
