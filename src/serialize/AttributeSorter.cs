@@ -42,9 +42,9 @@ namespace com.weldelia.serialize {
           // Keys carry an empty prefix, so lookups match on URI and local name alone.
           net.sf.saxon.om.FingerprintedQName m = new net.sf.saxon.om.FingerprintedQName("", att.getURI(), att.getLocalPart());
           // Listed names get ranks 0, 1, 2... in order; a name listed twice keeps its later rank.
-          int num = balance;
-          balance = num + 1;
-          object value = global::java.lang.Integer.valueOf(num);
+          int rank = balance;
+          balance = rank + 1;
+          object value = global::java.lang.Integer.valueOf(rank);
           map.put((object)m, (object)value);
         }
       }
@@ -95,10 +95,10 @@ namespace com.weldelia.serialize {
         // Ties, including two unlisted names, fall back to ordinal URI then local-name order.
         string uri1 = nodeName1.getURI();
         string uri2 = nodeName2.getURI();
-        int num = System.String.CompareOrdinal(uri1, uri2);
-        if (num == 0)
-            num = System.String.CompareOrdinal(nodeName1.getLocalPart(), nodeName2.getLocalPart());
-        return num;
+        int result = System.String.CompareOrdinal(uri1, uri2);
+        if (result == 0)
+            result = System.String.CompareOrdinal(nodeName1.getLocalPart(), nodeName2.getLocalPart());
+        return result;
     }
 
     public virtual void swap(int a, int b)

@@ -45,11 +45,11 @@ namespace com.weldelia.serialize
                 return;
             // The value is either "X" or "X;Y", split at the first semicolon only. With no
             // semicolon, both halves take the same value.
-            var num = value.IndexOf(';');
+            var semicolon = value.IndexOf(';');
             object charSequence;
             CharSequence charSequence1;
             string str1, str2;
-            if (num < 0)
+            if (semicolon < 0)
             {
                 charSequence = value;
                 charSequence1 = CharSequence.Cast(charSequence);
@@ -58,10 +58,10 @@ namespace com.weldelia.serialize
             }
             else
             {
-                charSequence = value.Substring(0, num);
+                charSequence = value.Substring(0, semicolon);
                 charSequence1 = CharSequence.Cast(charSequence);
                 str1 = Whitespace.trim(charSequence1);
-                charSequence = value.Substring(num + 1);
+                charSequence = value.Substring(semicolon + 1);
                 charSequence1 = CharSequence.Cast(charSequence);
                 str2 = Whitespace.trim(charSequence1);
             }
@@ -424,22 +424,22 @@ namespace com.weldelia.serialize
             // name. A repeated name keeps its last rank. An empty string gives an empty map, so
             // only the ordinal string comparison applies.
             var map = (Map)new HashMap();
-            var num = 0;
+            var rank = 0;
             var stringTokenizer = new StringTokenizer(propertyOrder, " \t\n\r", false);
             while (stringTokenizer.hasMoreTokens())
             {
                 var str = stringTokenizer.nextToken();
                 if ("*".Equals(str))
                 {
-                    num += 10000000 + 1;
+                    rank += 10000000 + 1;
                 }
                 else
                 {
                     var hashMap = (map);
                     var key = str;
-                    var num1 = num;
-                    num = num1 + 1;
-                    int val = num1;
+                    var nameRank = rank;
+                    rank = nameRank + 1;
+                    int val = nameRank;
                     var integer = Integer.valueOf(val);
                     hashMap.put((object)key, (object)integer);
                 }
