@@ -38,11 +38,11 @@ namespace com.weldelia.ptree
                 ((GenericTreeInfo) tree).setSystemId(systemId);
                 return tree;
             }
-            catch (java.io.IOException ex1)
+            catch (java.io.IOException ex)
             {
                 // Read failures, including a malformed URL, surface as XPathException so callers
                 // handle one exception type.
-                net.sf.saxon.trans.XPathException err = new net.sf.saxon.trans.XPathException(ex1);
+                net.sf.saxon.trans.XPathException err = new net.sf.saxon.trans.XPathException(ex);
                 throw err;
             }
 

@@ -188,9 +188,9 @@ namespace com.weldelia.pull
 				Sequence[] stackFrameValues = stackFrame.getStackFrameValues();
 				if (stackFrameValues != null)
 				{
-					Sequence[] array = new Sequence[stackFrameValues.Length];
-					ByteCodeHelper.arraycopy(stackFrameValues, 0, array, 0, stackFrameValues.Length);
-					this.savedXPathContext.setStackFrame(stackFrame.getStackFrameMap(), array);
+					Sequence[] savedValues = new Sequence[stackFrameValues.Length];
+					ByteCodeHelper.arraycopy(stackFrameValues, 0, savedValues, 0, stackFrameValues.Length);
+					this.savedXPathContext.setStackFrame(stackFrame.getStackFrameMap(), savedValues);
 				}
 			}
 			// The focus is frozen on the item that is current now. A ManualIterator over that

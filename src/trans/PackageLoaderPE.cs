@@ -185,10 +185,10 @@ namespace com.weldelia.trans
 		string schNS = expr.getAttributeValue("", "schNS");
 		if (schNS != null)
 		{
-			string[] array = String.instancehelper_split(schNS, " ");
-			for (int i = 0; i < array.Length; i++)
+			string[] namespaces = String.instancehelper_split(schNS, " ");
+			for (int i = 0; i < namespaces.Length; i++)
 			{
-				string ns2 = array[i];
+				string ns2 = namespaces[i];
 				if (String.instancehelper_equals(ns2, "##"))
 				{
 					ns2 = "";
