@@ -324,8 +324,8 @@ namespace com.weldelia.config
 			}
 			try
 			{
-				com.weldelia.xsltextn.ExtensionElementFactory obj = (com.weldelia.xsltextn.ExtensionElementFactory) getInstance(className, null);
-				xsltExtensionElementNamespaceMap.put(@namespace, obj);
+				com.weldelia.xsltextn.ExtensionElementFactory factory = (com.weldelia.xsltextn.ExtensionElementFactory) getInstance(className, null);
+				xsltExtensionElementNamespaceMap.put(@namespace, factory);
 			}
 			catch (System.InvalidCastException)
 			{

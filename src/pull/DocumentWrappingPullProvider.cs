@@ -26,7 +26,7 @@ namespace com.weldelia.pull
 				159, 160, 233, 60, 103, 199
 			})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public DocumentWrappingPullProvider(net.sf.saxon.pull.PullProvider base_Renamed):base(base_Renamed)
+		public DocumentWrappingPullProvider(net.sf.saxon.pull.PullProvider @base):base(@base)
 		{
 			
 			this.atStart = true;

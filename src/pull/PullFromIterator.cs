@@ -23,7 +23,7 @@ namespace com.weldelia.pull
 	{
 		// A FocusIterator so that current() can give back the last item after next() has moved
 		// past it.
-		private net.sf.saxon.om.FocusIterator base_Renamed;
+		private net.sf.saxon.om.FocusIterator baseIterator;
 
 		// Non-null only while an element or document node is being walked; every other item yields
 		// one event.
@@ -50,7 +50,7 @@ namespace com.weldelia.pull
 		{
 			if (this.treeWalker == null)
 			{
-				Item node = (Item) this.base_Renamed.next();
+				Item node = (Item) this.baseIterator.next();
 				if (node == null)
 				{
 					// End of the item sequence; -1 is also what the tree walker uses for its own
@@ -122,7 +122,7 @@ namespace com.weldelia.pull
 			this.treeWalker = null;
 			this.currentEvent = 0;
 			// A plain iterator is wrapped so that current() is available for the accessors below.
-			this.base_Renamed = @base is net.sf.saxon.om.FocusIterator?(net.sf.saxon.om.FocusIterator) @base:new net.sf.saxon.om.FocusTrackingIterator(@base);
+			this.baseIterator = @base is net.sf.saxon.om.FocusIterator?(net.sf.saxon.om.FocusIterator) @base:new net.sf.saxon.om.FocusTrackingIterator(@base);
 		}
 		
 		public virtual void  setPipelineConfiguration(net.sf.saxon.@event.PipelineConfiguration pipe)
@@ -232,7 +232,7 @@ namespace com.weldelia.pull
             {
                 // Outside a walker the name comes from the current item; this works for attributes
                 // and other lone nodes but not for atomic values.
-                Item node = (Item) this.base_Renamed.current();
+                Item node = (Item) this.baseIterator.current();
                 if (node is NodeInfo)
                 {
                     return NameOfNode.makeName((NodeInfo) node);
@@ -261,7 +261,7 @@ namespace com.weldelia.pull
             }
             else
             {
-                Item node = (Item) this.base_Renamed.current();
+                Item node = (Item) this.baseIterator.current();
                 // This works for both nodes and atomic values, since every item has a string
                 // value.
                 return (CharSequence)  node.getStringValueCS();
@@ -278,7 +278,7 @@ namespace com.weldelia.pull
             // Valid only while the current event is an atomic value.
             if (this.currentEvent == 1)
             {
-                return (AtomicValue) (Item) this.base_Renamed.current();
+                return (AtomicValue) (Item) this.baseIterator.current();
             }
             else
             {
@@ -299,7 +299,7 @@ namespace com.weldelia.pull
 			}
 			else
 			{
-				Item node = (Item) this.base_Renamed.current();
+				Item node = (Item) this.baseIterator.current();
 				if (node is NodeInfo)
 				{
 					return ((NodeInfo) node).getSchemaType();
