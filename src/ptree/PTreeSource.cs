@@ -31,10 +31,10 @@ namespace com.weldelia.ptree
                 // The system identifier must be an absolute URL string, since it is opened
                 // directly as a java.net.URL.
                 java.io.InputStream s = new java.net.URL(systemId).openStream();
-                java.io.DataInputStream in_Renamed = new java.io.DataInputStream(new java.io.BufferedInputStream(s));
+                java.io.DataInputStream input = new java.io.DataInputStream(new java.io.BufferedInputStream(s));
                 // The cast on the next line assumes the reader returns a GenericTreeInfo; any
                 // other TreeInfo would fail with a cast exception.
-                TreeInfo tree = new PTreeReader().readTree(in_Renamed, systemId, config);
+                TreeInfo tree = new PTreeReader().readTree(input, systemId, config);
                 ((GenericTreeInfo) tree).setSystemId(systemId);
                 return tree;
             }

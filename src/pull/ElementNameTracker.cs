@@ -49,7 +49,7 @@ namespace com.weldelia.pull
 				159, 163, 233, 59, 109, 103, 199
 			})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ElementNameTracker(net.sf.saxon.pull.PullProvider base_Renamed):base(base_Renamed)
+		public ElementNameTracker(net.sf.saxon.pull.PullProvider @base):base(@base)
 		{
 			
 			this.namestack = new NodeName[20];
