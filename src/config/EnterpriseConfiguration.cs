@@ -716,8 +716,8 @@ namespace com.weldelia.config
 			while (iterator.hasNext())
 			{
 				global::net.sf.saxon.type.AtomicType atomicType = (global::net.sf.saxon.type.AtomicType)iterator.next();
-				global::com.weldelia.ee.schema.TypeReference obj2 = new global::com.weldelia.ee.schema.TypeReference(atomicType.getFingerprint(), this, global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION);
-				arrayList.add(obj2);
+				global::com.weldelia.ee.schema.TypeReference reference = new global::com.weldelia.ee.schema.TypeReference(atomicType.getFingerprint(), this, global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION);
+				arrayList.add(reference);
 			}
 
 			global::com.weldelia.ee.schema.UserUnionType userUnionType = new global::com.weldelia.ee.schema.UserUnionType(this);
@@ -948,20 +948,20 @@ namespace com.weldelia.config
 				break;
 			case 47:
 			{
-				string text2 = global::java.lang.Object.instancehelper_toString(value);
+				string limits = global::java.lang.Object.instancehelper_toString(value);
 				// Expects "min,max", for example "50,200" giving setOccurrenceLimits(50, 200). A
 				// value with no comma, or one starting with a comma such as ",5", gives an index
 				// below 1 and is rejected. Non-numeric parts throw NumberFormatException from
 				// parseInt.
-				int num2 = global::java.lang.String.instancehelper_indexOf(text2, 44);
-				if (num2 < 1)
+				int comma = global::java.lang.String.instancehelper_indexOf(limits, 44);
+				if (comma < 1)
 				{
 					string text3 = "Value of http://saxon.sf.net/feature/occurrenceLimits must be two integers, comma-separated";
 					throw new global::java.lang.IllegalArgumentException(text3);
 				}
-				int limit = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(text2, 0, num2));
-				int limit2 = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(text2, num2 + 1));
-				this.setOccurrenceLimits(limit, limit2);
+				int minimum = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(limits, 0, comma));
+				int maximum = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(limits, comma + 1));
+				this.setOccurrenceLimits(minimum, maximum);
 				break;
 			}
 
@@ -986,10 +986,10 @@ namespace com.weldelia.config
 				break;
 			case 68:
 			{
-				string text5 = this.requireString(feature.name, value);
+				string mode = this.requireString(feature.name, value);
 				// Only "off" and "standard" reach the break below. "extended" is rejected with its
 				// own message and anything else with the generic one.
-				switch (text5)
+				switch (mode)
 				{
 				case "off":
 					this.setStreamability(0);
