@@ -46,8 +46,7 @@ namespace com.weldelia.config
 			base.initialize(config);
 			// Only professional configurations (and subclasses) get extension libraries and
 			// localization; any other configuration keeps just the base setup.
-			bool flag = config is ProfessionalConfiguration;
-			if (flag)
+			if (config is ProfessionalConfiguration)
 			{
 				JavaExtensionLibrary.bke();
 				JavaExtensionLibrary javaExtensionLibrary = new JavaExtensionLibrary((ProfessionalConfiguration)config);

@@ -113,8 +113,7 @@ namespace com.weldelia.config
 			// 5).
 			if (minimum < 1 || minimum >= maximum)
 			{
-				string text = "Invalid occurrence limits: min<1 or max<min";
-				throw new global::java.lang.IllegalArgumentException(text);
+				throw new global::java.lang.IllegalArgumentException("Invalid occurrence limits: min<1 or max<min");
 			}
 			// The array is replaced rather than written into, so arrays handed out earlier by
 			// getOccurrenceLimits keep the old pair.
@@ -151,8 +150,7 @@ namespace com.weldelia.config
 			// this method.
 			if (streamability != 1 && streamability != 0)
 			{
-				string text = "The optional streamability='extended' is no longer recognized";
-				throw new global::java.lang.IllegalArgumentException(text);
+				throw new global::java.lang.IllegalArgumentException("The optional streamability='extended' is no longer recognized");
 			}
 			this.streamability = streamability;
 		}
@@ -204,8 +202,7 @@ namespace com.weldelia.config
 			{
 				return global::java.lang.Boolean.valueOf(this.getBooleanProperty(feature));
 			}
-			int num = feature.code;
-			switch (num)
+			switch (feature.code)
 			{
 			case 16:
 				return this.debugByteCodeDirectory;
@@ -899,9 +896,8 @@ namespace com.weldelia.config
 		{
 			// Each case handles one property code. Codes not listed here fall through to the base
 			// configuration.
-			int num = feature.code;
 			
-			switch (num)
+			switch (feature.code)
 			{
 			case 16:
 				this.debugByteCodeDirectory = global::java.lang.Object.instancehelper_toString(value);
@@ -938,8 +934,7 @@ namespace com.weldelia.config
 					}
 					catch (global::java.lang.NumberFormatException)
 					{
-						string text = "Value of " + feature.name + " must be a boolean or an integer";
-						throw new global::java.lang.IllegalArgumentException(text);
+						throw new global::java.lang.IllegalArgumentException("Value of " + feature.name + " must be a boolean or an integer");
 					}
 				}
 				break;
@@ -956,8 +951,7 @@ namespace com.weldelia.config
 				int comma = global::java.lang.String.instancehelper_indexOf(limits, 44);
 				if (comma < 1)
 				{
-					string text3 = "Value of http://saxon.sf.net/feature/occurrenceLimits must be two integers, comma-separated";
-					throw new global::java.lang.IllegalArgumentException(text3);
+					throw new global::java.lang.IllegalArgumentException("Value of http://saxon.sf.net/feature/occurrenceLimits must be two integers, comma-separated");
 				}
 				int minimum = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(limits, 0, comma));
 				int maximum = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(limits, comma + 1));
@@ -972,8 +966,7 @@ namespace com.weldelia.config
 			{
 				if (!(value is global::net.sf.saxon.lib.SchemaURIResolver))
 				{
-					string text4 = "SCHEMA_URI_RESOLVER value must be an instance of net.sf.saxon.lib.SchemaURIResolver";
-					throw new global::java.lang.IllegalArgumentException(text4);
+					throw new global::java.lang.IllegalArgumentException("SCHEMA_URI_RESOLVER value must be an instance of net.sf.saxon.lib.SchemaURIResolver");
 				}
 				this.setSchemaURIResolver((global::net.sf.saxon.lib.SchemaURIResolver)value);
 				break;
@@ -999,13 +992,11 @@ namespace com.weldelia.config
 					break;
 				case "extended":
 				{
-					string text7 = "The value STREAMABILITY = 'extended' is no longer recognized";
-					throw new global::java.lang.IllegalArgumentException(text7);
+					throw new global::java.lang.IllegalArgumentException("The value STREAMABILITY = 'extended' is no longer recognized");
 				}
 				default:
 				{
-					string text6 = "Unrecognized value STREAMABILITY = '" + value + "': must be 'off' or 'standard'";
-					throw new global::java.lang.IllegalArgumentException(text6);
+					throw new global::java.lang.IllegalArgumentException("Unrecognized value STREAMABILITY = '" + value + "': must be 'off' or 'standard'");
 				}
 				}
 				break;
@@ -1315,8 +1306,7 @@ namespace com.weldelia.config
 					// IllegalStateException.
 					if (inputSource == null)
 					{
-						string text4 = "Failed to read internal copy of xpath-functions.scm";
-						throw new global::java.lang.IllegalStateException(text4);
+						throw new global::java.lang.IllegalStateException("Failed to read internal copy of xpath-functions.scm");
 					}
 					try
 					{
@@ -1324,8 +1314,7 @@ namespace com.weldelia.config
 					}
 					catch (global::net.sf.saxon.type.SchemaException)
 					{
-						string text5 = "Failed to load internal copy of xpath-functions.scm";
-						throw new global::java.lang.IllegalStateException(text5);
+						throw new global::java.lang.IllegalStateException("Failed to load internal copy of xpath-functions.scm");
 					}
 					break;
 				}
@@ -1333,8 +1322,7 @@ namespace com.weldelia.config
 				{
 					// Any namespace other than the three handled ones is rejected, with the
 					// namespace itself as the message.
-					string text3 = @namespace;
-					throw new global::java.lang.IllegalArgumentException(text3);
+					throw new global::java.lang.IllegalArgumentException(@namespace);
 				}
 				}
 			}
@@ -1514,8 +1502,7 @@ namespace com.weldelia.config
 			}
 			default:
 			{
-				string text2 = "Unknown component kind " + kind;
-				throw new global::net.sf.saxon.trans.XPathException(text2);
+				throw new global::net.sf.saxon.trans.XPathException("Unknown component kind " + kind);
 			}
 			}
 		}
@@ -1560,8 +1547,7 @@ namespace com.weldelia.config
 				string text = global::com.weldelia.ee.schema.UserSimpleType.isTypeDerivationOK((global::net.sf.saxon.type.SimpleType)derived, @base, block);
 				if (text != null)
 				{
-					string text2 = text;
-					throw new global::net.sf.saxon.type.SchemaException(text2);
+					throw new global::net.sf.saxon.type.SchemaException(text);
 				}
 			}
 			else
@@ -1798,8 +1784,7 @@ namespace com.weldelia.config
 				// except 8 and 4 require topLevelElement.
 				if (topLevelElement == null)
 				{
-					string text = "When validating an element, either a type or an element name must be supplied";
-					throw new global::java.lang.IllegalArgumentException(text);
+					throw new global::java.lang.IllegalArgumentException("When validating an element, either a type or an element name must be supplied");
 				}
 				global::com.weldelia.ee.schema.ElementDecl elementDecl = (global::com.weldelia.ee.schema.ElementDecl)this.getElementDeclaration(topLevelElement);
 				// When an element declaration has type alternatives, no initial validator is built
@@ -2474,8 +2459,7 @@ namespace com.weldelia.config
 			catch (global::net.sf.saxon.trans.XPathException ex)
 			{
 				// Keeps only the message, not the original exception.
-				string text = ex.getMessage();
-				throw new global::java.lang.IllegalStateException(text);
+				throw new global::java.lang.IllegalStateException(ex.getMessage());
 			}
 		}
 		

@@ -42,8 +42,7 @@ namespace com.weldelia.ptree
             {
                 // Read failures, including a malformed URL, surface as XPathException so callers
                 // handle one exception type.
-                net.sf.saxon.trans.XPathException err = new net.sf.saxon.trans.XPathException(ex);
-                throw err;
+                throw new net.sf.saxon.trans.XPathException(ex);
             }
 
         }

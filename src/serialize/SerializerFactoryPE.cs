@@ -222,13 +222,11 @@ namespace com.weldelia.serialize
         {
             var xmlEmitter = new XMLEmitter();
             var charSequence = properties.getProperty("{http://saxon.sf.net/}character-representation");
-            object obj1 = charSequence;
-            CharSequence charSequence1 = CharSequence.Cast(obj1);
+            CharSequence charSequence1 = CharSequence.Cast(charSequence);
             // XML output recognises only the whole value "decimal". A two-part value such as
             // "decimal;hex" doesn't match, and the emitter keeps its default references.
             var str1 = Whitespace.trim(charSequence1);
-            var str2 = str1;
-            if ("decimal".Equals(str2))
+            if ("decimal".Equals(str1))
                 xmlEmitter.setCharacterReferenceGenerator(DecimalCharacterReferenceGenerator.instance);
             return xmlEmitter;
         }

@@ -109,8 +109,7 @@ namespace com.weldelia.serialize {
             // prefix.
             if (this.isSpecial(nameCode.getURI())) {
                 NamespaceBinding namespaceBinding = nameCode.getNamespaceBinding();
-                int num = properties;
-                base.@namespace(namespaceBinding, num);
+                base.@namespace(namespaceBinding, properties);
             }
             base.attribute(nameCode, typeCode, value, locationId, properties);
         }
