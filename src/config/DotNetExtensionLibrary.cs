@@ -55,7 +55,7 @@ namespace com.weldelia.config
             {
                 SequenceType[] argTypes = new SequenceType[arity];
                 Arrays.fill(argTypes, SequenceType.SINGLE_ITEM);
-                SpecificFunctionType specificFunctionType = new SpecificFunctionType((SequenceType[])argTypes, SequenceType.SINGLE_ITEM);
+                SpecificFunctionType specificFunctionType = new SpecificFunctionType(argTypes, SequenceType.SINGLE_ITEM);
                 return new CallableFunction(functionName, (Callable)expression, specificFunctionType);
             }
             return null;

@@ -50,7 +50,7 @@ namespace com.weldelia.pull
 		{
 			if (this.treeWalker == null)
 			{
-				Item node = (Item) this.baseIterator.next();
+				Item node = this.baseIterator.next();
 				if (node == null)
 				{
 					// End of the item sequence; -1 is also what the tree walker uses for its own
@@ -232,7 +232,7 @@ namespace com.weldelia.pull
             {
                 // Outside a walker the name comes from the current item; this works for attributes
                 // and other lone nodes but not for atomic values.
-                Item node = (Item) this.baseIterator.current();
+                Item node = this.baseIterator.current();
                 if (node is NodeInfo)
                 {
                     return NameOfNode.makeName((NodeInfo) node);
@@ -261,7 +261,7 @@ namespace com.weldelia.pull
             }
             else
             {
-                Item node = (Item) this.baseIterator.current();
+                Item node = this.baseIterator.current();
                 // This works for both nodes and atomic values, since every item has a string
                 // value.
                 return (CharSequence)  node.getStringValueCS();
@@ -278,7 +278,7 @@ namespace com.weldelia.pull
             // Valid only while the current event is an atomic value.
             if (this.currentEvent == 1)
             {
-                return (AtomicValue) (Item) this.baseIterator.current();
+                return (AtomicValue) this.baseIterator.current();
             }
             else
             {
@@ -299,7 +299,7 @@ namespace com.weldelia.pull
 			}
 			else
 			{
-				Item node = (Item) this.baseIterator.current();
+				Item node = this.baseIterator.current();
 				if (node is NodeInfo)
 				{
 					return ((NodeInfo) node).getSchemaType();
