@@ -40,7 +40,7 @@ namespace com.weldelia.ptree
 			for (int i = 0; i < nodes.size(); i++)
 			{
 				NodeInfo node = (NodeInfo)nodes.get(i);
-				if (node.getNodeKind() == 1)
+				if (node.getNodeKind() == net.sf.saxon.type.Type.ELEMENT)
 				{
 					elementCodes.add(java.lang.Integer.valueOf(this.codeOf(prefixPool, node)));
 					AxisIterator atts = node.iterateAxis(AxisInfo.ATTRIBUTE);
@@ -52,7 +52,7 @@ namespace com.weldelia.ptree
 					}
 					namespaceCount += declaredNamespaces(node).Length;
 				}
-				else if (node.getNodeKind() == 3)
+				else if (node.getNodeKind() == net.sf.saxon.type.Type.TEXT)
 				{
 					charCount += node.getStringValue().Length;
 				}
@@ -92,19 +92,19 @@ namespace com.weldelia.ptree
 					data.writeInt(newDepth);
 				}
 				depth = newDepth;
-				if (kind == 1)
+				if (kind == net.sf.saxon.type.Type.ELEMENT)
 				{
 					this.writeElement(prefixPool, node, data);
 				}
-				else if (kind == 3)
+				else if (kind == net.sf.saxon.type.Type.TEXT)
 				{
 					this.writeString(this.mangle(node.getStringValue()), data, "");
 				}
-				else if (kind == 8)
+				else if (kind == net.sf.saxon.type.Type.COMMENT)
 				{
 					this.writeString(this.mangle(node.getStringValue()), data, "--");
 				}
-				else if (kind == 7)
+				else if (kind == net.sf.saxon.type.Type.PROCESSING_INSTRUCTION)
 				{
 					data.writeUTF(node.getLocalPart());
 					this.writeString(this.mangle(node.getStringValue()), data, "?>");

@@ -70,18 +70,18 @@ namespace com.weldelia.pull
 					switch (((NodeInfo) node).getNodeKind())
 					{
 						
-						case 3:  return this.currentEvent = 8;
+						case net.sf.saxon.type.Type.TEXT:  return this.currentEvent = 8;
 						
-						case 8:  return this.currentEvent = 9;
+						case net.sf.saxon.type.Type.COMMENT:  return this.currentEvent = 9;
 						
-						case 7:  return this.currentEvent = 10;
+						case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION:  return this.currentEvent = 10;
 						
-						case 2:  return this.currentEvent = 6;
+						case net.sf.saxon.type.Type.ATTRIBUTE:  return this.currentEvent = 6;
 						
-						case 13:  return this.currentEvent = 7;
+						case net.sf.saxon.type.Type.NAMESPACE:  return this.currentEvent = 7;
 
-                        case 1:
-                        case 9:
+                        case net.sf.saxon.type.Type.ELEMENT:
+                        case net.sf.saxon.type.Type.DOCUMENT:
 						{
 							// Element and document nodes are expanded into a full event stream by
 							// a tree walker, which needs the pipeline configuration.

@@ -47,8 +47,8 @@ namespace com.weldelia.pull
 				switch (startNode.getNodeKind())
 				{
 					
-					case 1:
-					case 9:  {
+					case net.sf.saxon.type.Type.ELEMENT:
+					case net.sf.saxon.type.Type.DOCUMENT:  {
 						return new TinyTreeWalker(
 							(net.sf.saxon.tree.tiny.TinyNodeImpl)startNode);
 					}
@@ -131,31 +131,31 @@ namespace com.weldelia.pull
 					switch (currentNode.getNodeKind())
 					{
 						
-						case 9: 
+						case net.sf.saxon.type.Type.DOCUMENT: 
 							currentEvent = START_DOCUMENT;
 							break;
 						
-						case 1: 
+						case net.sf.saxon.type.Type.ELEMENT: 
 							currentEvent = START_ELEMENT;
 							break;
 						
-						case 3: 
+						case net.sf.saxon.type.Type.TEXT: 
 							currentEvent = TEXT;
 							break;
 						
-						case 8: 
+						case net.sf.saxon.type.Type.COMMENT: 
 							currentEvent = COMMENT;
 							break;
 						
-						case 7: 
+						case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION: 
 							currentEvent = PROCESSING_INSTRUCTION;
 							break;
 						
-						case 2: 
+						case net.sf.saxon.type.Type.ATTRIBUTE: 
 							currentEvent = ATTRIBUTE;
 							break;
 						
-						case 13: 
+						case net.sf.saxon.type.Type.NAMESPACE: 
 							currentEvent = NAMESPACE;
 							break;
 						
@@ -180,19 +180,19 @@ namespace com.weldelia.pull
 						// child.
 						switch (currentNode.getNodeKind())
 						{
-							case 1:  {
+							case net.sf.saxon.type.Type.ELEMENT:  {
 								currentEvent = START_ELEMENT;
 								break;
 							}
-							case 3:  {
+							case net.sf.saxon.type.Type.TEXT:  {
 								currentEvent = TEXT;
 								break;
 							}
-							case 8:  {
+							case net.sf.saxon.type.Type.COMMENT:  {
 								currentEvent = COMMENT;
 								break;
 							}
-							case 7:  {
+							case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION:  {
 								currentEvent = PROCESSING_INSTRUCTION;
 								break;
 							}
@@ -277,19 +277,19 @@ namespace com.weldelia.pull
 					switch (currentNode.getNodeKind())
 					{
 						
-						case 1: 
+						case net.sf.saxon.type.Type.ELEMENT: 
 							currentEvent = START_ELEMENT;
 							break;
 						
-						case 3: 
+						case net.sf.saxon.type.Type.TEXT: 
 							currentEvent = TEXT;
 							break;
 						
-						case 8: 
+						case net.sf.saxon.type.Type.COMMENT: 
 							currentEvent = COMMENT;
 							break;
 						
-						case 7: 
+						case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION: 
 							currentEvent = PROCESSING_INSTRUCTION;
 							break;
 						

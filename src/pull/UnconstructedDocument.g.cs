@@ -40,7 +40,7 @@ namespace com.weldelia.pull
 
         public override int getNodeKind()
         {
-            return 9;
+            return net.sf.saxon.type.Type.DOCUMENT;
         }
 
         public virtual bool isTyped()

@@ -81,7 +81,7 @@ namespace com.weldelia.pull
 
         public override int getNodeKind()
         {
-            return 1;
+            return net.sf.saxon.type.Type.ELEMENT;
         }
 
         [LineNumberTable(new byte[] {93, 136, 134})]

@@ -82,7 +82,7 @@ namespace com.weldelia.pull
                 if (this.currentEvent == 0)
                 {
                     this.constructorStack.push(this.instruction);
-                    if (this.stripDepth < 0 && this.instruction.getValidationAction() == 4)
+                    if (this.stripDepth < 0 && this.instruction.getValidationAction() == net.sf.saxon.lib.Validation.STRIP)
                     {
                         // Recorded after the push, so the depth equals the stack size seen when
                         // this constructor's content runs out (see processItem).
@@ -125,7 +125,7 @@ namespace com.weldelia.pull
                         net.sf.saxon.om.SequenceIterator iter = this.instruction.getContentExpression().iterate(this.context);
 
                         this.constructorStack.push(this.instruction);
-                        if (this.stripDepth < 0 && this.instruction.getValidationAction() == 4)
+                        if (this.stripDepth < 0 && this.instruction.getValidationAction() == net.sf.saxon.lib.Validation.STRIP)
                         {
                             this.stripDepth = this.constructorStack.size();
                         }
@@ -207,7 +207,7 @@ namespace com.weldelia.pull
 
                 net.sf.saxon.om.NodeInfo node = (net.sf.saxon.om.NodeInfo)item;
                 int nodeKind = node.getNodeKind();
-                if (nodeKind == 2)
+                if (nodeKind == net.sf.saxon.type.Type.ATTRIBUTE)
                 {
                     if (!this.foundAttributes)
                     {
@@ -235,7 +235,7 @@ namespace com.weldelia.pull
                     {
                         // With host language 50, a later attribute of the same name replaces the
                         // earlier one in place. Any other host language raises XQDY0025.
-                        if (this.context.getController().getExecutable().getHostLanguage() == 50)
+                        if (this.context.getController().getExecutable().getHostLanguage() == net.sf.saxon.Configuration.XSLT)
                         {
                             this.attributes.setAttribute(index, net.sf.saxon.om.NameOfNode.makeName(node), (checkValidity == 0) ? net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC : (net.sf.saxon.type.SimpleType)node.getSchemaType(), node.getStringValue(), this.getSourceLocator(), 0);
                         }
@@ -254,7 +254,7 @@ namespace com.weldelia.pull
                         this.attributes.addAttribute(net.sf.saxon.om.NameOfNode.makeName(node), (checkValidity == 0) ? net.sf.saxon.type.BuiltInAtomicType.UNTYPED_ATOMIC : (net.sf.saxon.type.SimpleType)node.getSchemaType(), node.getStringValue(), this.getSourceLocator(), 0);
                     }
                 }
-                else if (nodeKind == 13)
+                else if (nodeKind == net.sf.saxon.type.Type.NAMESPACE)
                 {
                     this.additionalNamespaces.add(node);
                 }
@@ -262,7 +262,7 @@ namespace com.weldelia.pull
                 {
                     // Zero-length text nodes are skipped so that they do not end the attribute
                     // phase. Attributes that follow them are still accepted.
-                    if (nodeKind == 3 && java.lang.String.instancehelper_isEmpty(node.getStringValue()))
+                    if (nodeKind == net.sf.saxon.type.Type.TEXT && java.lang.String.instancehelper_isEmpty(node.getStringValue()))
                     {
                         continue;
                     }
@@ -339,7 +339,7 @@ namespace com.weldelia.pull
                     UnconstructedParent parent = (UnconstructedParent)item;
                     net.sf.saxon.expr.instruct.ParentNodeConstructor instruction = parent.getInstruction();
                     this.constructorStack.push(instruction);
-                    if (this.stripDepth < 0 && instruction.getValidationAction() == 4)
+                    if (this.stripDepth < 0 && instruction.getValidationAction() == net.sf.saxon.lib.Validation.STRIP)
                     {
                         this.stripDepth = this.constructorStack.size();
                     }
@@ -401,20 +401,20 @@ namespace com.weldelia.pull
                     switch (((net.sf.saxon.om.NodeInfo)item).getNodeKind())
                     {
 
-                        case 3: 
+                        case net.sf.saxon.type.Type.TEXT: 
                             this.currentEvent = 8;
                             this.currentTextValue = item.getStringValueCS();
                             return this.currentEvent;
 
-                        case 8: 
+                        case net.sf.saxon.type.Type.COMMENT: 
                             this.currentEvent = 9;
                             return this.currentEvent;
 
-                        case 7: 
+                        case net.sf.saxon.type.Type.PROCESSING_INSTRUCTION: 
                             this.currentEvent = 10;
                             return this.currentEvent;
 
-                        case 2: 
+                        case net.sf.saxon.type.Type.ATTRIBUTE: 
                             // allowAttributes is cleared again before next() returns the
                             // start-element event. An attribute item arriving here therefore
                             // follows child content, or sits directly under a document node.
@@ -426,7 +426,7 @@ namespace com.weldelia.pull
                                     err = new net.sf.saxon.trans.XPathException("Attributes cannot be attached to a document node");
                                     // Host language 51 selects the XQ error codes. Any other value
                                     // selects the XT codes.
-                                    if (this.pipe.getHostLanguage() == 51)
+                                    if (this.pipe.getHostLanguage() == net.sf.saxon.Configuration.XQUERY)
                                     {
                                         err.setErrorCode("XQTY0004");
                                     }
@@ -439,7 +439,7 @@ namespace com.weldelia.pull
                                 else
                                 {
                                     err = new net.sf.saxon.trans.XPathException("Attributes in the content of an element must come before the child nodes");
-                                    if (this.pipe.getHostLanguage() == 51)
+                                    if (this.pipe.getHostLanguage() == net.sf.saxon.Configuration.XQUERY)
                                     {
                                         err.setErrorCode("XQDY0024");
                                     }
@@ -461,7 +461,7 @@ namespace com.weldelia.pull
                                 return this.currentEvent;
                             }
 
-                        case 13: 
+                        case net.sf.saxon.type.Type.NAMESPACE: 
                             {
                                 if (!this.allowAttributes)
                                 {
@@ -477,7 +477,7 @@ namespace com.weldelia.pull
 
                             }
 
-                        case 1: 
+                        case net.sf.saxon.type.Type.ELEMENT: 
                             // An existing element node is replayed by a TreeWalker. Its first
                             // event is returned now, and later events come through the delegation
                             // at the top of next().
@@ -487,7 +487,7 @@ namespace com.weldelia.pull
                             this.nodeName = this.subordinateTreeWalker.getNodeName();
                             return this.currentEvent;
 
-                        case 9: 
+                        case net.sf.saxon.type.Type.DOCUMENT: 
                             this.subordinateTreeWalker = TreeWalker.makeTreeWalker((net.sf.saxon.om.NodeInfo)item);
                             this.subordinateTreeWalker.setPipelineConfiguration(this.pipe);
                             // A copied document node is wrapped in DocumentEventIgnorer before its
@@ -536,9 +536,9 @@ namespace com.weldelia.pull
                 switch (node.getNodeKind())
                 {
 
-                    case 1: 
-                    case 3: 
-                    case 9: 
+                    case net.sf.saxon.type.Type.ELEMENT: 
+                    case net.sf.saxon.type.Type.TEXT: 
+                    case net.sf.saxon.type.Type.DOCUMENT: 
                         buffer.append(item.getStringValueCS());
                         break;
                 }
