@@ -1590,7 +1590,7 @@ namespace com.weldelia.config
 			
 			// Modes 1 and 2, or any supplied top-level type, get the full validation chain. Mode 4
 			// gets only annotation stripping. Every other mode returns the receiver untouched.
-			if (schemaValidationMode == 1 || schemaValidationMode == 2 || topLevelType != null)
+			if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRICT || schemaValidationMode == global::net.sf.saxon.lib.Validation.LAX || topLevelType != null)
 			{
 				global::net.sf.saxon.@event.Receiver next = receiver;
 				// A rule supplied in the options takes precedence. Otherwise the configuration's
@@ -1652,12 +1652,12 @@ namespace com.weldelia.config
 				// hosts leave the context's code as it was.
 				switch (hostLanguage)
 				{
-				case 50:
+				case global::net.sf.saxon.Configuration.XSLT:
 					if (topLevelType != null)
 					{
 						context.setErrorCode("XTTE1540");
 					}
-					else if (schemaValidationMode == 1)
+					else if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRICT)
 					{
 						context.setErrorCode("XTTE1510");
 					}
@@ -1666,10 +1666,10 @@ namespace com.weldelia.config
 						context.setErrorCode("XTTE1515");
 					}
 					break;
-				case 51:
+				case global::net.sf.saxon.Configuration.XQUERY:
 					context.setErrorCode("XQDY0027");
 					break;
-				case 52:
+				case global::net.sf.saxon.Configuration.XML_SCHEMA:
 					context.setErrorCode(null);
 					break;
 				}
@@ -1685,7 +1685,7 @@ namespace com.weldelia.config
 				pipe.setComponent(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.@event.PathMaintainer>.Value.getName(), pathMaintainer);
 				// The document-level error code is XTTE1550 for host 50 and XQDY0061 for every
 				// other host.
-				global::net.sf.saxon.@event.DocumentValidator result = new global::net.sf.saxon.@event.DocumentValidator(pathMaintainer, (hostLanguage == 50) ? "XTTE1550" : "XQDY0061");
+				global::net.sf.saxon.@event.DocumentValidator result = new global::net.sf.saxon.@event.DocumentValidator(pathMaintainer, (hostLanguage == global::net.sf.saxon.Configuration.XSLT) ? "XTTE1550" : "XQDY0061");
 				global::net.sf.saxon.@event.LocationCopier locationCopier = new global::net.sf.saxon.@event.LocationCopier(true);
 				pipe.setComponent(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.@event.CopyInformee>.Value.getName(), locationCopier);
 				// Validation starts before the chain is returned, so events sent right away are
@@ -1693,7 +1693,7 @@ namespace com.weldelia.config
 				context.startValidation(systemId);
 				return result;
 			}
-			if (schemaValidationMode == 4)
+			if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRIP)
 			{
 				global::com.weldelia.ee.validate.SkipValidator skipValidator = new global::com.weldelia.ee.validate.SkipValidator(receiver);
 				// Skip validation still gets its own context, built from the conversion rules
@@ -1728,7 +1728,7 @@ namespace com.weldelia.config
 			int schemaValidationMode = options.getSchemaValidationMode();
 			global::net.sf.saxon.type.SchemaType topLevelType = options.getTopLevelType();
 			global::net.sf.saxon.om.StructuredQName topLevelElement = options.getTopLevelElement();
-			if (schemaValidationMode == 4)
+			if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRIP)
 			{
 				// Skip mode wraps the receiver only when it uses type annotations. Otherwise there
 				// are no annotations to strip and the receiver is returned as is.
@@ -1761,7 +1761,7 @@ namespace com.weldelia.config
 			global::com.weldelia.ee.validate.ContentValidator contentValidator = null;
 			// Mode 8 validates against topLevelType alone. Failures found while building the
 			// validator are collected in the list and only the first one is thrown.
-			if (schemaValidationMode == 8)
+			if (schemaValidationMode == global::net.sf.saxon.lib.Validation.BY_TYPE)
 			{
 				global::java.util.ArrayList arrayList = new global::java.util.ArrayList(1);
 				contentValidator = global::com.weldelia.ee.validate.ContentValidator.makeValidatorForType(null, topLevelType, pipelineConfiguration, receiver2, arrayList);
@@ -1778,7 +1778,7 @@ namespace com.weldelia.config
 				contentValidator.setContainingElement(options.getTopLevelElement(), location);
 				contentValidator.setValidationContext(context);
 			}
-			else if (schemaValidationMode != 3)
+			else if (schemaValidationMode != global::net.sf.saxon.lib.Validation.PRESERVE)
 			{
 				// Mode 3 needs no element name and builds no initial validator. All other modes
 				// except 8 and 4 require topLevelElement.
@@ -1802,18 +1802,18 @@ namespace com.weldelia.config
 			}
 			// The stack is always created with mode 1 and no type. Any stricter choice comes
 			// through the initial validator set below.
-			global::com.weldelia.ee.validate.ValidationStack validationStack = new global::com.weldelia.ee.validate.ValidationStack(receiver2, 1, null);
+			global::com.weldelia.ee.validate.ValidationStack validationStack = new global::com.weldelia.ee.validate.ValidationStack(receiver2, global::net.sf.saxon.lib.Validation.STRICT, null);
 			validationStack.setValidationContext(context);
 			validationStack.setPipelineConfiguration(pipelineConfiguration);
 			int hostLanguage = pipelineConfiguration.getHostLanguage();
 			switch (hostLanguage)
 			{
-			case 50:
-				if (schemaValidationMode == 8)
+			case global::net.sf.saxon.Configuration.XSLT:
+				if (schemaValidationMode == global::net.sf.saxon.lib.Validation.BY_TYPE)
 				{
 					context.setErrorCode("XTTE1540");
 				}
-				else if (schemaValidationMode == 1)
+				else if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRICT)
 				{
 					context.setErrorCode("XTTE1510");
 				}
@@ -1822,10 +1822,10 @@ namespace com.weldelia.config
 					context.setErrorCode("XTTE1515");
 				}
 				break;
-			case 51:
+			case global::net.sf.saxon.Configuration.XQUERY:
 				context.setErrorCode("XQDY0027");
 				break;
-			case 52:
+			case global::net.sf.saxon.Configuration.XML_SCHEMA:
 				context.setErrorCode(null);
 				break;
 			}
