@@ -433,13 +433,9 @@ namespace com.weldelia.serialize
                 }
                 else
                 {
-                    var hashMap = (map);
-                    var key = str;
                     var nameRank = rank;
                     rank = nameRank + 1;
-                    int val = nameRank;
-                    var integer = Integer.valueOf(val);
-                    hashMap.put((object)key, (object)integer);
+                    map.put((object)str, (object)Integer.valueOf(nameRank));
                 }
             }
 
