@@ -305,7 +305,7 @@ namespace com.weldelia.serialize
                     throw XPathException.makeXPathException(transformerException);
                 }
                 var compilerInfo = new CompilerInfo(configuration.getDefaultXsltCompilerInfo());
-                compilerInfo.setGenerateByteCode(configuration.isGenerateByteCode(50));
+                compilerInfo.setGenerateByteCode(configuration.isGenerateByteCode(net.sf.saxon.Configuration.XSLT));
                 compilerInfo.setTargetEdition(configuration.getEditionCode());
                 compilerInfo.setJustInTimeCompilation(configuration.isJITEnabled());
                 cachedStylesheet = Compilation.compileSingletonPackage(configuration, compilerInfo, source1);
