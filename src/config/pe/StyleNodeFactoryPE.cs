@@ -32,7 +32,6 @@ namespace com.weldelia.config.pe
 		})]
 		public override net.sf.saxon.tree.linked.ElementImpl makeElementNode(net.sf.saxon.om.NodeInfo parent, net.sf.saxon.om.NodeName elementName, net.sf.saxon.type.SchemaType elementType, bool isNilled, net.sf.saxon.tree.util.AttributeCollectionImpl attlist, net.sf.saxon.om.NamespaceBinding[] namespaces, int namespacesUsed, net.sf.saxon.@event.PipelineConfiguration pipe, net.sf.saxon.expr.parser.Location location, int sequence)
 		{
-			bool isNilled2 = isNilled;
 			// 1 when the element is the outermost element of a stylesheet module.
 			int isStylesheet = parent is net.sf.saxon.style.XSLModuleRoot ? 1 : 0;
 			// Only non-XSLT elements outside a DataElement, and only when extensions are allowed,
@@ -54,7 +53,7 @@ namespace com.weldelia.config.pe
 				// current compilation.
 				if (classLiteral == null)
 				{
-					var elementImpl = base.makeElementNode(parent, elementName, elementType, isNilled2, attlist, namespaces, namespacesUsed, pipe, location, sequence);
+					var elementImpl = base.makeElementNode(parent, elementName, elementType, isNilled, attlist, namespaces, namespacesUsed, pipe, location, sequence);
 					if (elementImpl is net.sf.saxon.style.StyleElement styleElement)
 					{
 						styleElement.setCompilation(getCompilation());
@@ -147,7 +146,7 @@ namespace com.weldelia.config.pe
 			}
 			else
 			{
-				return base.makeElementNode(parent, elementName, elementType, isNilled2, attlist, namespaces, namespacesUsed, pipe, location, sequence);
+				return base.makeElementNode(parent, elementName, elementType, isNilled, attlist, namespaces, namespacesUsed, pipe, location, sequence);
 			}
 		}
 
@@ -157,10 +156,9 @@ namespace com.weldelia.config.pe
 		})]
 		public override bool isElementAvailable(string? uri, string? localName, bool instructionsOnly)
 		{
-			bool instructionsOnly2 = instructionsOnly;
 			// Extension factories are consulted only when the base check fails and extensions are
 			// allowed.
-			bool isElementAvailable = base.isElementAvailable(uri, localName, instructionsOnly2);
+			bool isElementAvailable = base.isElementAvailable(uri, localName, instructionsOnly);
 			if (isElementAvailable)
 			{
 				return true;
@@ -183,7 +181,7 @@ namespace com.weldelia.config.pe
 			{
 				var extensionClass = extensionElementFactory.getExtensionClass(localName);
 				var element = (net.sf.saxon.style.StyleElement)(object)extensionClass.newInstance(getCallerID());
-				if (instructionsOnly2 && !element.isInstruction())
+				if (instructionsOnly && !element.isInstruction())
 				{
 					return false;
 				}
