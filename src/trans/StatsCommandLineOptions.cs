@@ -25,15 +25,15 @@ namespace com.weldelia.trans {
             string attributeValue = node.getAttributeValue("", "xsl");
             if (attributeValue != null && this.getOptionValue("xsl") == null)
                 this.setOptionValue("xsl", attributeValue);
-            string str1 = node.getAttributeValue("", "s");
-            if (str1 != null && this.getOptionValue("s") == null)
-                this.setOptionValue("s", str1);
-            string str2 = node.getAttributeValue("", "o");
-            if (str2 != null && this.getOptionValue("o") == null)
-                this.setOptionValue("o", str2);
-            string str3 = node.getAttributeValue("", "repeat");
-            if (str3 != null && this.getOptionValue("repeat") == null)
-                this.setOptionValue("repeat", str3);
+            string source = node.getAttributeValue("", "s");
+            if (source != null && this.getOptionValue("s") == null)
+                this.setOptionValue("s", source);
+            string output = node.getAttributeValue("", "o");
+            if (output != null && this.getOptionValue("o") == null)
+                this.setOptionValue("o", output);
+            string repeat = node.getAttributeValue("", "repeat");
+            if (repeat != null && this.getOptionValue("repeat") == null)
+                this.setOptionValue("repeat", repeat);
         }
         
         [LineNumberTable(new byte[] {
