@@ -56,17 +56,17 @@ namespace com.weldelia.trans {
                 AccumulatorData index = new AccumulatorData(acc);
                 // A clean context with the accumulator's declaring component, so the rules are
                 // evaluated without the caller's focus or variables.
-                XPathContextMajor context1 = context.newCleanContext();
-                context1.setCurrentComponent(acc.getDeclaringComponent());
-                index.buildIndex(doc.getRootNode(), context1);
+                XPathContextMajor cleanContext = context.newCleanContext();
+                cleanContext.setCurrentComponent(acc.getDeclaringComponent());
+                index.buildIndex(doc.getRootNode(), cleanContext);
                 map.put((object)acc, (object)index);
                 return index;
             }
             // A copy that shares accumulators reuses the data of the original tree, computed
             // through a recursive call on that tree's TreeInfo and cached under the original too.
             NodeInfo rootNode = ((VirtualCopy)doc.getRootNode()).getOriginalNode();
-            IAccumulatorData accumulatorData3 = this.getAccumulatorData(rootNode.getTreeInfo(), acc, context);
-            VirtualAccumulatorData virtualAccumulatorData = new VirtualAccumulatorData(accumulatorData3);
+            IAccumulatorData originalData = this.getAccumulatorData(rootNode.getTreeInfo(), acc, context);
+            VirtualAccumulatorData virtualAccumulatorData = new VirtualAccumulatorData(originalData);
             map.put((object)acc, (object)virtualAccumulatorData);
             return virtualAccumulatorData;
         }

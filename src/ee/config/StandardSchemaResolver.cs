@@ -84,7 +84,7 @@ namespace com.weldelia.ee.config
 			{
 				// The result has one entry per location, in the same order; an empty locations
 				// array gives an empty result.
-				Source[] sourceArray2 = new Source[locations.Length];
+				Source[] sources = new Source[locations.Length];
 				for (int i = 0; i < locations.Length; i++)
 				{
 					if (this.uriResolver == null)
@@ -95,16 +95,16 @@ namespace com.weldelia.ee.config
 					}
 					if (this.uriResolver != null)
 					{
-						sourceArray2[i] = this.uriResolver.resolve(locations[i], baseURI);
+						sources[i] = this.uriResolver.resolve(locations[i], baseURI);
 					}
 					// When the user resolver is absent or returns null, the system resolver is
 					// used for that location.
-					if (sourceArray2[i] == null)
+					if (sources[i] == null)
 					{
-						sourceArray2[i] = this.config.getSystemURIResolver().resolve(locations[i], baseURI);
+						sources[i] = this.config.getSystemURIResolver().resolve(locations[i], baseURI);
 					}
 				}
-				return sourceArray2;
+				return sources;
 			}
 			catch (TransformerException exception)
 			{
