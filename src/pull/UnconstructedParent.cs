@@ -200,8 +200,7 @@ namespace com.weldelia.pull
 			if (currentIterator != null)
 			{
 				Item item = currentIterator.current();
-				ManualIterator currentIterator2 = new ManualIterator(item);
-				this.savedXPathContext.setCurrentIterator(currentIterator2);
+				this.savedXPathContext.setCurrentIterator(new ManualIterator(item));
 			}
 			// Evaluating the instruction writes its result into this fresh SequenceOutputter
 			// rather than into the caller's receiver.
