@@ -113,8 +113,7 @@ namespace com.weldelia.config
 			// 5).
 			if (minimum < 1 || minimum >= maximum)
 			{
-				string text = "Invalid occurrence limits: min<1 or max<min";
-				throw new global::java.lang.IllegalArgumentException(text);
+				throw new global::java.lang.IllegalArgumentException("Invalid occurrence limits: min<1 or max<min");
 			}
 			// The array is replaced rather than written into, so arrays handed out earlier by
 			// getOccurrenceLimits keep the old pair.
@@ -151,8 +150,7 @@ namespace com.weldelia.config
 			// this method.
 			if (streamability != 1 && streamability != 0)
 			{
-				string text = "The optional streamability='extended' is no longer recognized";
-				throw new global::java.lang.IllegalArgumentException(text);
+				throw new global::java.lang.IllegalArgumentException("The optional streamability='extended' is no longer recognized");
 			}
 			this.streamability = streamability;
 		}
@@ -204,8 +202,7 @@ namespace com.weldelia.config
 			{
 				return global::java.lang.Boolean.valueOf(this.getBooleanProperty(feature));
 			}
-			int num = feature.code;
-			switch (num)
+			switch (feature.code)
 			{
 			case 16:
 				return this.debugByteCodeDirectory;
@@ -716,8 +713,8 @@ namespace com.weldelia.config
 			while (iterator.hasNext())
 			{
 				global::net.sf.saxon.type.AtomicType atomicType = (global::net.sf.saxon.type.AtomicType)iterator.next();
-				global::com.weldelia.ee.schema.TypeReference obj2 = new global::com.weldelia.ee.schema.TypeReference(atomicType.getFingerprint(), this, global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION);
-				arrayList.add(obj2);
+				global::com.weldelia.ee.schema.TypeReference reference = new global::com.weldelia.ee.schema.TypeReference(atomicType.getFingerprint(), this, global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION);
+				arrayList.add(reference);
 			}
 
 			global::com.weldelia.ee.schema.UserUnionType userUnionType = new global::com.weldelia.ee.schema.UserUnionType(this);
@@ -899,9 +896,8 @@ namespace com.weldelia.config
 		{
 			// Each case handles one property code. Codes not listed here fall through to the base
 			// configuration.
-			int num = feature.code;
 			
-			switch (num)
+			switch (feature.code)
 			{
 			case 16:
 				this.debugByteCodeDirectory = global::java.lang.Object.instancehelper_toString(value);
@@ -938,8 +934,7 @@ namespace com.weldelia.config
 					}
 					catch (global::java.lang.NumberFormatException)
 					{
-						string text = "Value of " + feature.name + " must be a boolean or an integer";
-						throw new global::java.lang.IllegalArgumentException(text);
+						throw new global::java.lang.IllegalArgumentException("Value of " + feature.name + " must be a boolean or an integer");
 					}
 				}
 				break;
@@ -948,20 +943,19 @@ namespace com.weldelia.config
 				break;
 			case 47:
 			{
-				string text2 = global::java.lang.Object.instancehelper_toString(value);
+				string limits = global::java.lang.Object.instancehelper_toString(value);
 				// Expects "min,max", for example "50,200" giving setOccurrenceLimits(50, 200). A
 				// value with no comma, or one starting with a comma such as ",5", gives an index
 				// below 1 and is rejected. Non-numeric parts throw NumberFormatException from
 				// parseInt.
-				int num2 = global::java.lang.String.instancehelper_indexOf(text2, 44);
-				if (num2 < 1)
+				int comma = global::java.lang.String.instancehelper_indexOf(limits, 44);
+				if (comma < 1)
 				{
-					string text3 = "Value of http://saxon.sf.net/feature/occurrenceLimits must be two integers, comma-separated";
-					throw new global::java.lang.IllegalArgumentException(text3);
+					throw new global::java.lang.IllegalArgumentException("Value of http://saxon.sf.net/feature/occurrenceLimits must be two integers, comma-separated");
 				}
-				int limit = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(text2, 0, num2));
-				int limit2 = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(text2, num2 + 1));
-				this.setOccurrenceLimits(limit, limit2);
+				int minimum = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(limits, 0, comma));
+				int maximum = global::java.lang.Integer.parseInt(global::java.lang.String.instancehelper_substring(limits, comma + 1));
+				this.setOccurrenceLimits(minimum, maximum);
 				break;
 			}
 
@@ -972,8 +966,7 @@ namespace com.weldelia.config
 			{
 				if (!(value is global::net.sf.saxon.lib.SchemaURIResolver))
 				{
-					string text4 = "SCHEMA_URI_RESOLVER value must be an instance of net.sf.saxon.lib.SchemaURIResolver";
-					throw new global::java.lang.IllegalArgumentException(text4);
+					throw new global::java.lang.IllegalArgumentException("SCHEMA_URI_RESOLVER value must be an instance of net.sf.saxon.lib.SchemaURIResolver");
 				}
 				this.setSchemaURIResolver((global::net.sf.saxon.lib.SchemaURIResolver)value);
 				break;
@@ -986,10 +979,10 @@ namespace com.weldelia.config
 				break;
 			case 68:
 			{
-				string text5 = this.requireString(feature.name, value);
+				string mode = this.requireString(feature.name, value);
 				// Only "off" and "standard" reach the break below. "extended" is rejected with its
 				// own message and anything else with the generic one.
-				switch (text5)
+				switch (mode)
 				{
 				case "off":
 					this.setStreamability(0);
@@ -999,13 +992,11 @@ namespace com.weldelia.config
 					break;
 				case "extended":
 				{
-					string text7 = "The value STREAMABILITY = 'extended' is no longer recognized";
-					throw new global::java.lang.IllegalArgumentException(text7);
+					throw new global::java.lang.IllegalArgumentException("The value STREAMABILITY = 'extended' is no longer recognized");
 				}
 				default:
 				{
-					string text6 = "Unrecognized value STREAMABILITY = '" + value + "': must be 'off' or 'standard'";
-					throw new global::java.lang.IllegalArgumentException(text6);
+					throw new global::java.lang.IllegalArgumentException("Unrecognized value STREAMABILITY = '" + value + "': must be 'off' or 'standard'");
 				}
 				}
 				break;
@@ -1315,8 +1306,7 @@ namespace com.weldelia.config
 					// IllegalStateException.
 					if (inputSource == null)
 					{
-						string text4 = "Failed to read internal copy of xpath-functions.scm";
-						throw new global::java.lang.IllegalStateException(text4);
+						throw new global::java.lang.IllegalStateException("Failed to read internal copy of xpath-functions.scm");
 					}
 					try
 					{
@@ -1324,8 +1314,7 @@ namespace com.weldelia.config
 					}
 					catch (global::net.sf.saxon.type.SchemaException)
 					{
-						string text5 = "Failed to load internal copy of xpath-functions.scm";
-						throw new global::java.lang.IllegalStateException(text5);
+						throw new global::java.lang.IllegalStateException("Failed to load internal copy of xpath-functions.scm");
 					}
 					break;
 				}
@@ -1333,8 +1322,7 @@ namespace com.weldelia.config
 				{
 					// Any namespace other than the three handled ones is rejected, with the
 					// namespace itself as the message.
-					string text3 = @namespace;
-					throw new global::java.lang.IllegalArgumentException(text3);
+					throw new global::java.lang.IllegalArgumentException(@namespace);
 				}
 				}
 			}
@@ -1514,8 +1502,7 @@ namespace com.weldelia.config
 			}
 			default:
 			{
-				string text2 = "Unknown component kind " + kind;
-				throw new global::net.sf.saxon.trans.XPathException(text2);
+				throw new global::net.sf.saxon.trans.XPathException("Unknown component kind " + kind);
 			}
 			}
 		}
@@ -1560,8 +1547,7 @@ namespace com.weldelia.config
 				string text = global::com.weldelia.ee.schema.UserSimpleType.isTypeDerivationOK((global::net.sf.saxon.type.SimpleType)derived, @base, block);
 				if (text != null)
 				{
-					string text2 = text;
-					throw new global::net.sf.saxon.type.SchemaException(text2);
+					throw new global::net.sf.saxon.type.SchemaException(text);
 				}
 			}
 			else
@@ -1604,7 +1590,7 @@ namespace com.weldelia.config
 			
 			// Modes 1 and 2, or any supplied top-level type, get the full validation chain. Mode 4
 			// gets only annotation stripping. Every other mode returns the receiver untouched.
-			if (schemaValidationMode == 1 || schemaValidationMode == 2 || topLevelType != null)
+			if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRICT || schemaValidationMode == global::net.sf.saxon.lib.Validation.LAX || topLevelType != null)
 			{
 				global::net.sf.saxon.@event.Receiver next = receiver;
 				// A rule supplied in the options takes precedence. Otherwise the configuration's
@@ -1666,12 +1652,12 @@ namespace com.weldelia.config
 				// hosts leave the context's code as it was.
 				switch (hostLanguage)
 				{
-				case 50:
+				case global::net.sf.saxon.Configuration.XSLT:
 					if (topLevelType != null)
 					{
 						context.setErrorCode("XTTE1540");
 					}
-					else if (schemaValidationMode == 1)
+					else if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRICT)
 					{
 						context.setErrorCode("XTTE1510");
 					}
@@ -1680,10 +1666,10 @@ namespace com.weldelia.config
 						context.setErrorCode("XTTE1515");
 					}
 					break;
-				case 51:
+				case global::net.sf.saxon.Configuration.XQUERY:
 					context.setErrorCode("XQDY0027");
 					break;
-				case 52:
+				case global::net.sf.saxon.Configuration.XML_SCHEMA:
 					context.setErrorCode(null);
 					break;
 				}
@@ -1699,7 +1685,7 @@ namespace com.weldelia.config
 				pipe.setComponent(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.@event.PathMaintainer>.Value.getName(), pathMaintainer);
 				// The document-level error code is XTTE1550 for host 50 and XQDY0061 for every
 				// other host.
-				global::net.sf.saxon.@event.DocumentValidator result = new global::net.sf.saxon.@event.DocumentValidator(pathMaintainer, (hostLanguage == 50) ? "XTTE1550" : "XQDY0061");
+				global::net.sf.saxon.@event.DocumentValidator result = new global::net.sf.saxon.@event.DocumentValidator(pathMaintainer, (hostLanguage == global::net.sf.saxon.Configuration.XSLT) ? "XTTE1550" : "XQDY0061");
 				global::net.sf.saxon.@event.LocationCopier locationCopier = new global::net.sf.saxon.@event.LocationCopier(true);
 				pipe.setComponent(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.@event.CopyInformee>.Value.getName(), locationCopier);
 				// Validation starts before the chain is returned, so events sent right away are
@@ -1707,7 +1693,7 @@ namespace com.weldelia.config
 				context.startValidation(systemId);
 				return result;
 			}
-			if (schemaValidationMode == 4)
+			if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRIP)
 			{
 				global::com.weldelia.ee.validate.SkipValidator skipValidator = new global::com.weldelia.ee.validate.SkipValidator(receiver);
 				// Skip validation still gets its own context, built from the conversion rules
@@ -1742,7 +1728,7 @@ namespace com.weldelia.config
 			int schemaValidationMode = options.getSchemaValidationMode();
 			global::net.sf.saxon.type.SchemaType topLevelType = options.getTopLevelType();
 			global::net.sf.saxon.om.StructuredQName topLevelElement = options.getTopLevelElement();
-			if (schemaValidationMode == 4)
+			if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRIP)
 			{
 				// Skip mode wraps the receiver only when it uses type annotations. Otherwise there
 				// are no annotations to strip and the receiver is returned as is.
@@ -1775,7 +1761,7 @@ namespace com.weldelia.config
 			global::com.weldelia.ee.validate.ContentValidator contentValidator = null;
 			// Mode 8 validates against topLevelType alone. Failures found while building the
 			// validator are collected in the list and only the first one is thrown.
-			if (schemaValidationMode == 8)
+			if (schemaValidationMode == global::net.sf.saxon.lib.Validation.BY_TYPE)
 			{
 				global::java.util.ArrayList arrayList = new global::java.util.ArrayList(1);
 				contentValidator = global::com.weldelia.ee.validate.ContentValidator.makeValidatorForType(null, topLevelType, pipelineConfiguration, receiver2, arrayList);
@@ -1792,14 +1778,13 @@ namespace com.weldelia.config
 				contentValidator.setContainingElement(options.getTopLevelElement(), location);
 				contentValidator.setValidationContext(context);
 			}
-			else if (schemaValidationMode != 3)
+			else if (schemaValidationMode != global::net.sf.saxon.lib.Validation.PRESERVE)
 			{
 				// Mode 3 needs no element name and builds no initial validator. All other modes
 				// except 8 and 4 require topLevelElement.
 				if (topLevelElement == null)
 				{
-					string text = "When validating an element, either a type or an element name must be supplied";
-					throw new global::java.lang.IllegalArgumentException(text);
+					throw new global::java.lang.IllegalArgumentException("When validating an element, either a type or an element name must be supplied");
 				}
 				global::com.weldelia.ee.schema.ElementDecl elementDecl = (global::com.weldelia.ee.schema.ElementDecl)this.getElementDeclaration(topLevelElement);
 				// When an element declaration has type alternatives, no initial validator is built
@@ -1817,18 +1802,18 @@ namespace com.weldelia.config
 			}
 			// The stack is always created with mode 1 and no type. Any stricter choice comes
 			// through the initial validator set below.
-			global::com.weldelia.ee.validate.ValidationStack validationStack = new global::com.weldelia.ee.validate.ValidationStack(receiver2, 1, null);
+			global::com.weldelia.ee.validate.ValidationStack validationStack = new global::com.weldelia.ee.validate.ValidationStack(receiver2, global::net.sf.saxon.lib.Validation.STRICT, null);
 			validationStack.setValidationContext(context);
 			validationStack.setPipelineConfiguration(pipelineConfiguration);
 			int hostLanguage = pipelineConfiguration.getHostLanguage();
 			switch (hostLanguage)
 			{
-			case 50:
-				if (schemaValidationMode == 8)
+			case global::net.sf.saxon.Configuration.XSLT:
+				if (schemaValidationMode == global::net.sf.saxon.lib.Validation.BY_TYPE)
 				{
 					context.setErrorCode("XTTE1540");
 				}
-				else if (schemaValidationMode == 1)
+				else if (schemaValidationMode == global::net.sf.saxon.lib.Validation.STRICT)
 				{
 					context.setErrorCode("XTTE1510");
 				}
@@ -1837,10 +1822,10 @@ namespace com.weldelia.config
 					context.setErrorCode("XTTE1515");
 				}
 				break;
-			case 51:
+			case global::net.sf.saxon.Configuration.XQUERY:
 				context.setErrorCode("XQDY0027");
 				break;
-			case 52:
+			case global::net.sf.saxon.Configuration.XML_SCHEMA:
 				context.setErrorCode(null);
 				break;
 			}
@@ -2474,8 +2459,7 @@ namespace com.weldelia.config
 			catch (global::net.sf.saxon.trans.XPathException ex)
 			{
 				// Keeps only the message, not the original exception.
-				string text = ex.getMessage();
-				throw new global::java.lang.IllegalStateException(text);
+				throw new global::java.lang.IllegalStateException(ex.getMessage());
 			}
 		}
 		

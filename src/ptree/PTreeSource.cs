@@ -31,19 +31,18 @@ namespace com.weldelia.ptree
                 // The system identifier must be an absolute URL string, since it is opened
                 // directly as a java.net.URL.
                 java.io.InputStream s = new java.net.URL(systemId).openStream();
-                java.io.DataInputStream in_Renamed = new java.io.DataInputStream(new java.io.BufferedInputStream(s));
+                java.io.DataInputStream input = new java.io.DataInputStream(new java.io.BufferedInputStream(s));
                 // The cast on the next line assumes the reader returns a GenericTreeInfo; any
                 // other TreeInfo would fail with a cast exception.
-                TreeInfo tree = new PTreeReader().readTree(in_Renamed, systemId, config);
+                TreeInfo tree = new PTreeReader().readTree(input, systemId, config);
                 ((GenericTreeInfo) tree).setSystemId(systemId);
                 return tree;
             }
-            catch (java.io.IOException ex1)
+            catch (java.io.IOException ex)
             {
                 // Read failures, including a malformed URL, surface as XPathException so callers
                 // handle one exception type.
-                net.sf.saxon.trans.XPathException err = new net.sf.saxon.trans.XPathException(ex1);
-                throw err;
+                throw new net.sf.saxon.trans.XPathException(ex);
             }
 
         }

@@ -188,9 +188,9 @@ namespace com.weldelia.pull
 				Sequence[] stackFrameValues = stackFrame.getStackFrameValues();
 				if (stackFrameValues != null)
 				{
-					Sequence[] array = new Sequence[stackFrameValues.Length];
-					ByteCodeHelper.arraycopy(stackFrameValues, 0, array, 0, stackFrameValues.Length);
-					this.savedXPathContext.setStackFrame(stackFrame.getStackFrameMap(), array);
+					Sequence[] savedValues = new Sequence[stackFrameValues.Length];
+					ByteCodeHelper.arraycopy(stackFrameValues, 0, savedValues, 0, stackFrameValues.Length);
+					this.savedXPathContext.setStackFrame(stackFrame.getStackFrameMap(), savedValues);
 				}
 			}
 			// The focus is frozen on the item that is current now. A ManualIterator over that
@@ -200,8 +200,7 @@ namespace com.weldelia.pull
 			if (currentIterator != null)
 			{
 				Item item = currentIterator.current();
-				ManualIterator currentIterator2 = new ManualIterator(item);
-				this.savedXPathContext.setCurrentIterator(currentIterator2);
+				this.savedXPathContext.setCurrentIterator(new ManualIterator(item));
 			}
 			// Evaluating the instruction writes its result into this fresh SequenceOutputter
 			// rather than into the caller's receiver.

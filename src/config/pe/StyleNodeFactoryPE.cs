@@ -32,7 +32,6 @@ namespace com.weldelia.config.pe
 		})]
 		public override net.sf.saxon.tree.linked.ElementImpl makeElementNode(net.sf.saxon.om.NodeInfo parent, net.sf.saxon.om.NodeName elementName, net.sf.saxon.type.SchemaType elementType, bool isNilled, net.sf.saxon.tree.util.AttributeCollectionImpl attlist, net.sf.saxon.om.NamespaceBinding[] namespaces, int namespacesUsed, net.sf.saxon.@event.PipelineConfiguration pipe, net.sf.saxon.expr.parser.Location location, int sequence)
 		{
-			bool isNilled2 = isNilled;
 			// 1 when the element is the outermost element of a stylesheet module.
 			int isStylesheet = parent is net.sf.saxon.style.XSLModuleRoot ? 1 : 0;
 			// Only non-XSLT elements outside a DataElement, and only when extensions are allowed,
@@ -54,7 +53,7 @@ namespace com.weldelia.config.pe
 				// current compilation.
 				if (classLiteral == null)
 				{
-					var elementImpl = base.makeElementNode(parent, elementName, elementType, isNilled2, attlist, namespaces, namespacesUsed, pipe, location, sequence);
+					var elementImpl = base.makeElementNode(parent, elementName, elementType, isNilled, attlist, namespaces, namespacesUsed, pipe, location, sequence);
 					if (elementImpl is net.sf.saxon.style.StyleElement styleElement)
 					{
 						styleElement.setCompilation(getCompilation());
@@ -67,7 +66,7 @@ namespace com.weldelia.config.pe
 					var systemId = location.getSystemId();
 					var lineNumber = location.getLineNumber();
 					var columnNumber = location.getColumnNumber();
-					var text1 = elementName.getLocalPart();
+					var localName = elementName.getLocalPart();
 					java.lang.Class extensionClass = classLiteral;
 					net.sf.saxon.style.StyleElement element;
 					if (allowExtensions)
@@ -109,8 +108,8 @@ namespace com.weldelia.config.pe
 						// result element.
 						if (isStylesheet == 0 && !element.isExtensionNamespace(net.sf.saxon.lib.NamespaceConstant.SAXON))
 						{
-							var ex4 = new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append("saxon:").append(text1).append(" is not being treated as an extension instruction because the namespace  http://saxon.sf.net/ has not been declared in extension-element-prefixes").toString(), "SXWN9008", (net.sf.saxon.expr.parser.Location)element);
-							pipe.getErrorListener().warning(ex4);
+							var warning = new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append("saxon:").append(localName).append(" is not being treated as an extension instruction because the namespace  http://saxon.sf.net/ has not been declared in extension-element-prefixes").toString(), "SXWN9008", (net.sf.saxon.expr.parser.Location)element);
+							pipe.getErrorListener().warning(warning);
 							extensionClass = ClassLiteral<net.sf.saxon.style.LiteralResultElement>.Value;
 						}
 					}
@@ -147,7 +146,7 @@ namespace com.weldelia.config.pe
 			}
 			else
 			{
-				return base.makeElementNode(parent, elementName, elementType, isNilled2, attlist, namespaces, namespacesUsed, pipe, location, sequence);
+				return base.makeElementNode(parent, elementName, elementType, isNilled, attlist, namespaces, namespacesUsed, pipe, location, sequence);
 			}
 		}
 
@@ -157,10 +156,9 @@ namespace com.weldelia.config.pe
 		})]
 		public override bool isElementAvailable(string? uri, string? localName, bool instructionsOnly)
 		{
-			bool instructionsOnly2 = instructionsOnly;
 			// Extension factories are consulted only when the base check fails and extensions are
 			// allowed.
-			bool isElementAvailable = base.isElementAvailable(uri, localName, instructionsOnly2);
+			bool isElementAvailable = base.isElementAvailable(uri, localName, instructionsOnly);
 			if (isElementAvailable)
 			{
 				return true;
@@ -183,7 +181,7 @@ namespace com.weldelia.config.pe
 			{
 				var extensionClass = extensionElementFactory.getExtensionClass(localName);
 				var element = (net.sf.saxon.style.StyleElement)(object)extensionClass.newInstance(getCallerID());
-				if (instructionsOnly2 && !element.isInstruction())
+				if (instructionsOnly && !element.isInstruction())
 				{
 					return false;
 				}

@@ -26,30 +26,30 @@ namespace com.weldelia.ee.config
 		[LineNumberTable(new byte[] { 79, 105, 130, 104, 130, 104, 130, 120, 130, 120, 130, 130, 103, 99, 130, 105, 162, 130, 103, 99, 130, 105, 162 }), MethodImpl(MethodImplOptions.NoInlining)]
 		public override int schemaTypeRelationship(SchemaType s1, SchemaType s2) {
 			if (s1.isSameType(s2))
-				return 0;
+				return Affinity.SAME_TYPE;
 			if (s1 is AnyType)
-				return 1;
+				return Affinity.SUBSUMES;
 			if (s2 is AnyType)
-				return 2;
+				return Affinity.SUBSUMED_BY;
 			// Untyped has no derivation link to these atomic types but shares instances with them,
 			// so they overlap.
 			if (s1 is Untyped && (s2 == BuiltInAtomicType.ANY_ATOMIC || s2 == BuiltInAtomicType.UNTYPED_ATOMIC))
-				return 3;
+				return Affinity.OVERLAPS;
 			if (s2 is Untyped && (s1 == BuiltInAtomicType.ANY_ATOMIC || s1 == BuiltInAtomicType.UNTYPED_ATOMIC))
-				return 3;
+				return Affinity.OVERLAPS;
 			// s2 among the strict ancestors of s1 means s1 derives from s2, and the reverse.
 			for (SchemaType t1 = s1.getBaseType(); t1 != null; t1 = t1.getBaseType())
 			{
 				if (t1.isSameType(s2))
-					return 2;
+					return Affinity.SUBSUMED_BY;
 			}
 			for (SchemaType t2 = s2.getBaseType(); t2 != null; t2 = t2.getBaseType())
 			{
 				if (t2.isSameType(s1))
-					return 1;
+					return Affinity.SUBSUMES;
 			}
 			// With no derivation link either way, the types are reported as disjoint.
-			return 4;
+			return Affinity.DISJOINT;
 		}
 		
 		/// <summary>
@@ -62,9 +62,9 @@ namespace com.weldelia.ee.config
 			130, 226, 69 }), IKVM.Attributes.Signature("(Lnet/sf/saxon/type/ItemType;Lnet/sf/saxon/type/ItemType;Ljava/util/Optional<Lnet/sf/sa" +
 			"xon/z/IntSet;>;Ljava/util/Optional<Lnet/sf/saxon/z/IntSet;>;)I")]
 		protected internal override int computeContentRelationship(ItemType t1, ItemType t2, Optional on1, Optional on2) {
-			bool flag = true;
-			bool flag2 = true;
-			int num;
+			bool nillable1 = true;
+			bool nillable2 = true;
+			int relation;
 			if (t1 is DocumentNodeTest)
 			{
 				if (t2 is DocumentNodeTest)
@@ -73,11 +73,11 @@ namespace com.weldelia.ee.config
 				}
 				// A document test against a non-document test gives 2, and the reverse case gives
 				// 1.
-				return 2;
+				return Affinity.SUBSUMED_BY;
 			}
 			if (t2 is DocumentNodeTest)
 			{
-				return 1;
+				return Affinity.SUBSUMES;
 			}
 			SchemaType contentType = ((NodeTest) t1).getContentType();
 			SchemaType type2 = ((NodeTest) t2).getContentType();
@@ -99,15 +99,15 @@ namespace com.weldelia.ee.config
 			catch (MissingComponentException)
 			{
 				// A declaration whose components cannot be found yields 3.
-				return 3;
+				return Affinity.OVERLAPS;
 			}
 			try
 			{
 				if (t2 is SchemaElementTest && on1.isPresent() && ((IntSet) on1.get()).size() == 1)
 				{
 					IntIterator iterator2 = ((IntSet) on1.get()).iterator();
-					int num2 = iterator2.hasNext() ? iterator2.next() : -1;
-					SchemaDeclaration declaration2 = this.config.getElementDeclaration(num2);
+					int fingerprint2 = iterator2.hasNext() ? iterator2.next() : -1;
+					SchemaDeclaration declaration2 = this.config.getElementDeclaration(fingerprint2);
 					if (declaration2 != null)
 					{
 						type2 = declaration2.getType();
@@ -116,34 +116,34 @@ namespace com.weldelia.ee.config
 			}
 			catch (MissingComponentException)
 			{
-				return 3;
+				return Affinity.OVERLAPS;
 			}
-			num = schemaTypeRelationship(contentType, type2);
-			flag = ((NodeTest) t1).isNillable();
+			relation = schemaTypeRelationship(contentType, type2);
+			nillable1 = ((NodeTest) t1).isNillable();
 			// Per-name nillability is checked only for fewer than 1000 names, to bound the cost;
 			// any non-nillable name makes the test non-nillable.
-			if (flag && t1 is SchemaElementTest && (on2.isPresent() && (((IntSet) on2.get()).size() < 0x3e8)))
+			if (nillable1 && t1 is SchemaElementTest && (on2.isPresent() && (((IntSet) on2.get()).size() < 0x3e8)))
 			{
 				IntIterator iterator = ((IntSet) on2.get()).iterator();
 				while (iterator.hasNext())
 				{
-					int num3 = iterator.next();
-					flag = ((SchemaElementTest) t1).isNillable(num3);
-					if (!flag)
+					int fingerprint = iterator.next();
+					nillable1 = ((SchemaElementTest) t1).isNillable(fingerprint);
+					if (!nillable1)
 					{
 						break;
 					}
 				}
 			}
-			flag2 = ((NodeTest) t2).isNillable();
-			if (flag2 && t2 is SchemaElementTest && (on1.isPresent() && (((IntSet) on1.get()).size() < 0x3e8)))
+			nillable2 = ((NodeTest) t2).isNillable();
+			if (nillable2 && t2 is SchemaElementTest && (on1.isPresent() && (((IntSet) on1.get()).size() < 0x3e8)))
 			{
 				IntIterator iterator3 = ((IntSet) on1.get()).iterator();
 				while (iterator3.hasNext())
 				{
-					int num4 = iterator3.next();
-					flag2 = ((SchemaElementTest) t2).isNillable(num4);
-					if (!flag2)
+					int fingerprint = iterator3.next();
+					nillable2 = ((SchemaElementTest) t2).isNillable(fingerprint);
+					if (!nillable2)
 					{
 						break;
 					}
@@ -151,30 +151,30 @@ namespace com.weldelia.ee.config
 			}
 			// When nillability differs, the more nillable side is wider: equal types become a
 			// subsumption, and a subsumption against nillability becomes 3.
-			if (flag != flag2)
+			if (nillable1 != nillable2)
 			{
-				switch (num)
+				switch (relation)
 				{
-					case 1:
-						if (flag2)
+					case Affinity.SUBSUMES:
+						if (nillable2)
 						{
-							num = 3;
+							relation = Affinity.OVERLAPS;
 						}
 						break;
 
-					case 0:
-						num = flag ? 1 : 2;
+					case Affinity.SAME_TYPE:
+						relation = nillable1 ? Affinity.SUBSUMES : Affinity.SUBSUMED_BY;
 						break;
 
-					case 2:
-						if (flag)
+					case Affinity.SUBSUMED_BY:
+						if (nillable1)
 						{
-							num = 3;
+							relation = Affinity.OVERLAPS;
 						}
 						break;
 				}
 			}
-			return num;
+			return relation;
 		}
 		
 		[LineNumberTable(25), MethodImpl(MethodImplOptions.NoInlining)]
