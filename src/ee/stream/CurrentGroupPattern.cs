@@ -27,7 +27,7 @@ public class CurrentGroupPattern : AnchorPattern {
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     [System.Runtime.CompilerServices.SpecialName]
-    public static void byw() {
+    public static void __clinit() {
     }
     
     /// <summary>

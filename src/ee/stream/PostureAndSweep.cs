@@ -5,7 +5,7 @@ using net.sf.saxon.expr.parser;
 namespace com.weldelia.ee.stream {
 public class PostureAndSweep : java.lang.Object {
 
-    internal static void bzl() {
+    internal static void __clinit() {
     }
 
     internal static void invalidArg() {

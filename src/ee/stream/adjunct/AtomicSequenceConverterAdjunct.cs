@@ -51,7 +51,7 @@ namespace com.weldelia.ee.stream.adjunct
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [SpecialName]
-        public static void cba()
+        public static void __clinit()
         {
         }
 
@@ -60,7 +60,7 @@ namespace com.weldelia.ee.stream.adjunct
         {
             // The static initializer calls the base class hook first, so base static setup has run
             // before this adjunct is used.
-            StreamingAdjunct.cig();
+            StreamingAdjunct.__clinit();
         }
 
     }

@@ -57,7 +57,7 @@ namespace com.weldelia.ee.stream.adjunct
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [SpecialName]
-        public static void cbb()
+        public static void __clinit()
         {
         }
 
@@ -65,7 +65,7 @@ namespace com.weldelia.ee.stream.adjunct
         static AtomizerAdjunct()
         {
             // The base class static hook runs before this class is used.
-            StreamingAdjunct.cig();
+            StreamingAdjunct.__clinit();
         }
 
     }

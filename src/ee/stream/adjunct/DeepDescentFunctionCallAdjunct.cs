@@ -20,7 +20,7 @@ using Sequence = net.sf.saxon.om.Sequence;
 namespace com.weldelia.ee.stream.adjunct{
 public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 {
-	public static void ccm()
+	public static void __clinit()
 	{
 	}
 	[LineNumberTable(30)]
@@ -83,7 +83,7 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		// that posture and the first argument's sweep.
 		if (firstArgPosture == Posture.GROUNDED)
 		{
-			PostureAndSweep.bzl();
+			PostureAndSweep.__clinit();
 			return new PostureAndSweep(Posture.GROUNDED, streamability.getSweep());
 		}
 		Expression body = targetFunction.getBody();
@@ -109,7 +109,7 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		bool actualTypeQualifies = typeHierarchy.relationship(itemType, NodeKindTest.DOCUMENT) != 4 || typeHierarchy.relationship(itemType, NodeKindTest.ELEMENT) != 4;
 		if (declaredTypeQualifies && actualTypeQualifies)
 		{
-			PostureAndSweep.bzl();
+			PostureAndSweep.__clinit();
 			return new PostureAndSweep(firstArgPosture, Sweep.CONSUMING);
 		}
 		// When either type fails that test, the first argument's posture and sweep are returned
@@ -157,7 +157,7 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 	[HideFromJava]
 	static DeepDescentFunctionCallAdjunct()
 	{
-		StreamingAdjunct.cig();
+		StreamingAdjunct.__clinit();
 	}
 
 	[EnclosingMethod(null, "getWatchMaker", "(Z)Lcom.weldelia.ee.stream.watch.WatchMaker;")]

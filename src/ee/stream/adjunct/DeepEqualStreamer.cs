@@ -27,7 +27,7 @@ public class DeepEqualStreamer : StreamingAdjunct, FeedMaker
 {
 	private int consumingArg;
 
-	public static void ccp()
+	public static void __clinit()
 	{
 	}
 	[LineNumberTable(new byte[]
@@ -90,7 +90,7 @@ public class DeepEqualStreamer : StreamingAdjunct, FeedMaker
 	[HideFromJava]
 	static DeepEqualStreamer()
 	{
-		StreamingAdjunct.cig();
+		StreamingAdjunct.__clinit();
 	}
 
 	[InnerClass(null, Modifiers.Private | Modifiers.Static)]

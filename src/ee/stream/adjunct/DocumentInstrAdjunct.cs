@@ -25,7 +25,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[HideFromJava]
 		static DocumentInstrAdjunct()
 		{
-			StreamingAdjunct.cig();
+			StreamingAdjunct.__clinit();
 		}
 
 		// Builds a document node from streamed content. processLeft opens a tree builder before

@@ -30,7 +30,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[HideFromJava]
 		static EmptyStreamer()
 		{
-			InspectionAdjunct.cfe();
+			InspectionAdjunct.__clinit();
 		}
 
 		[SpecialName, EnclosingMethod(null, "makeItemFeed", "(Lcom.weldelia.ee.stream.watch.WatchManager;Lcom.weldelia.ee.stream.feed.Feed;Lnet.sf.saxon.expr.XPathContext;)Lcom.weldelia.ee.stream.feed.Feed;")]

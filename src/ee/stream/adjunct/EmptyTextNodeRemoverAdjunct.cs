@@ -55,14 +55,14 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 
 		[SpecialName, MethodImpl(MethodImplOptions.NoInlining)]
-		public static void ccy()
+		public static void __clinit()
 		{
 		}
 
 		[HideFromJava]
 		static EmptyTextNodeRemoverAdjunct()
 		{
-			StreamingAdjunct.cig();
+			StreamingAdjunct.__clinit();
 		}
 
 		[SpecialName, EnclosingMethod(null, "getWatchMaker", "(Z)Lcom.weldelia.ee.stream.watch.WatchMaker;")]

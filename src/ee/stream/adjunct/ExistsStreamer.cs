@@ -31,14 +31,14 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 
 		[SpecialName, MethodImpl(MethodImplOptions.NoInlining)]
-		public static void cdc()
+		public static void __clinit()
 		{
 		}
 
 		[HideFromJava]
 		static ExistsStreamer()
 		{
-			InspectionAdjunct.cfe();
+			InspectionAdjunct.__clinit();
 		}
 
 		[SpecialName, EnclosingMethod(null, "makeItemFeed", "(Lcom.weldelia.ee.stream.watch.WatchManager;Lcom.weldelia.ee.stream.feed.Feed;Lnet.sf.saxon.expr.XPathContext;)Lcom.weldelia.ee.stream.feed.Feed;")]

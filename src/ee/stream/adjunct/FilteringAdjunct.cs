@@ -33,14 +33,14 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 
 		[SpecialName, MethodImpl(MethodImplOptions.NoInlining)]
-		protected internal static void cdu()
+		protected internal static void __clinit()
 		{
 		}
 
 		[HideFromJava]
 		static FilteringAdjunct()
 		{
-			StreamingAdjunct.cig();
+			StreamingAdjunct.__clinit();
 		}
 	}
 }

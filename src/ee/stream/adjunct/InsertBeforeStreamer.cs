@@ -63,13 +63,13 @@ namespace com.weldelia.ee.stream.adjunct {
         [Modifiers(Modifiers.Synthetic | Modifiers.Static)]
         [LineNumberTable(new byte[]{159, 166, 136})]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void cfd()
+        public static void __clinit()
         {
         }
 
         [HideFromJava]
         static InsertBeforeStreamer(){
-            StreamingAdjunct.cig();
+            StreamingAdjunct.__clinit();
         }
 
         [InnerClass(null, Modifiers.Private | Modifiers.Static)]

@@ -96,12 +96,12 @@ namespace com.weldelia.ee.stream.adjunct
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected internal static void cfe()
+        protected internal static void __clinit()
         {}
 
         [HideFromJava]
         static InspectionAdjunct(){
-            StreamingAdjunct.cig();
+            StreamingAdjunct.__clinit();
         }
 
         [SpecialName]

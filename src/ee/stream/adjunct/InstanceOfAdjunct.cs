@@ -27,13 +27,13 @@ namespace com.weldelia.ee.stream.adjunct {
         [Modifiers(Modifiers.Synthetic | Modifiers.Static)]
         [LineNumberTable(11)]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void cfh()
+        public static void __clinit()
         {
         }
 
         [HideFromJava]
         static InstanceOfAdjunct(){
-            InspectionAdjunct.cfe();
+            InspectionAdjunct.__clinit();
         }
 
         [InnerClass(null, Modifiers.Private | Modifiers.Static)]

@@ -43,12 +43,12 @@ namespace com.weldelia.ee.stream.adjunct {
         [Modifiers(Modifiers.Synthetic | Modifiers.Static)]
         [LineNumberTable((ushort) 12)]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void cfi()
+        public static void __clinit()
         {}
 
         [HideFromJava]
         static IsLastExprAdjunct(){
-            StreamingAdjunct.cig();
+            StreamingAdjunct.__clinit();
         }
     }
 }

@@ -30,7 +30,7 @@ namespace com.weldelia.ee.stream.adjunct {
             {
                 // Unlike IsLastExprAdjunct, reasons is used here without a null check.
                 reasons.add("The node-test " + itemChecker.getRequiredType() + " requires look-ahead");
-                PostureAndSweep.bzl();
+                PostureAndSweep.__clinit();
                 return new PostureAndSweep(Posture.ROAMING, Sweep.FREE_RANGING);
             }
             return streamability;
@@ -47,12 +47,12 @@ namespace com.weldelia.ee.stream.adjunct {
         [Modifiers(Modifiers.Synthetic | Modifiers.Static)]
         [LineNumberTable((ushort) 22)]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void cfj()
+        public static void __clinit()
         {}
 
         [HideFromJava]
         static ItemCheckerAdjunct(){
-            StreamingAdjunct.cig();
+            StreamingAdjunct.__clinit();
         }
     }
 }

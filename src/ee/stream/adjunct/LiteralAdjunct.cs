@@ -40,12 +40,12 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 		static LiteralAdjunct()
 		{
-			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.cig();
+			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.__clinit();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::System.Runtime.CompilerServices.SpecialName]
-		public static void cge()
+		public static void __clinit()
 		{
 		}
 

@@ -27,12 +27,12 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 		static MapEntryStreamer()
 		{
-			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.cig();
+			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.__clinit();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::System.Runtime.CompilerServices.SpecialName]
-		public static void cgg()
+		public static void __clinit()
 		{
 		}
 

@@ -185,7 +185,7 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 		static MergeInstrAdjunct()
 		{
-			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.cig();
+			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.__clinit();
 		}
 
 		[global::IKVM.Attributes.Signature("(Lcom/weldelia/ee/trans/ContextItemStaticInfoEE;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]

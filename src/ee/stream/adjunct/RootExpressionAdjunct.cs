@@ -18,7 +18,7 @@ namespace com.weldelia.ee.stream.adjunct
 	public class RootExpressionAdjunct : StreamingAdjunct
 	{
 		[HideFromJava]
-		static RootExpressionAdjunct() => StreamingAdjunct.cig();
+		static RootExpressionAdjunct() => StreamingAdjunct.__clinit();
 
 		[LineNumberTable(22)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -62,7 +62,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// posture as the context item.
 			if (contextInfo.getItemType().getUType().equals(UType.DOCUMENT))
 			{
-				PostureAndSweep.bzl();
+				PostureAndSweep.__clinit();
 				return new PostureAndSweep(contextItemPosture, Sweep.MOTIONLESS);
 			}
 			// Any other context makes the root free-ranging; a reason is recorded only when the
@@ -99,7 +99,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(66)]
-		public static void cho()
+		public static void __clinit()
 		{
 		}
 	}

@@ -45,14 +45,14 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				return streamability;
 			}
-			PostureAndSweep.bzl();
+			PostureAndSweep.__clinit();
 			return new PostureAndSweep(Posture.CLIMBING, streamability.getSweep());
 		}
 
 		[IKVM.Attributes.HideFromJava]
 		static RootStreamer()
 		{
-			StreamingAdjunct.cig();
+			StreamingAdjunct.__clinit();
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace com.weldelia.ee.stream.adjunct
 	public class SequenceInstrAdjunct : StreamingAdjunct
 	{
 		[HideFromJava]
-		static SequenceInstrAdjunct() => StreamingAdjunct.cig();
+		static SequenceInstrAdjunct() => StreamingAdjunct.__clinit();
 
 		[LineNumberTable(16)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -80,7 +80,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(57)]
-		public static void chs()
+		public static void __clinit()
 		{
 		}
 	}

@@ -123,20 +123,20 @@ namespace com.weldelia.ee.stream.adjunct
 			// For a GROUNDED first argument, the result takes the wider of the two sweeps.
 			if (posture == Posture.GROUNDED)
 			{
-				PostureAndSweep.bzl();
+				PostureAndSweep.__clinit();
 				return new PostureAndSweep(Posture.GROUNDED, Sweep.wider(streamability.getSweep(), two.getSweep()));
 			}
 			if (function.getArgumentType(0).getPrimaryType().getUType().intersection(UType.DOCUMENT.union(UType.ELEMENT)).equals(UType.VOID))
 			{
-				PostureAndSweep.bzl();
+				PostureAndSweep.__clinit();
 				return new PostureAndSweep(posture, streamability.getSweep());
 			}
 			if (userFunctionCall.getArg(0).getItemType().getUType().intersection(UType.DOCUMENT.union(UType.ELEMENT)).equals(UType.VOID))
 			{
-				PostureAndSweep.bzl();
+				PostureAndSweep.__clinit();
 				return new PostureAndSweep(posture, streamability.getSweep());
 			}
-			PostureAndSweep.bzl();
+			PostureAndSweep.__clinit();
 			return new PostureAndSweep(posture, Sweep.CONSUMING);
 		}
 
@@ -179,7 +179,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[IKVM.Attributes.HideFromJava]
 		static ShallowDescentFunctionCallAdjunct()
 		{
-			StreamingAdjunct.cig();
+			StreamingAdjunct.__clinit();
 		}
 
 		[IKVM.Attributes.EnclosingMethod(null, "getWatchMaker", "(Z)Lcom.weldelia.ee.stream.watch.WatchMaker;")]

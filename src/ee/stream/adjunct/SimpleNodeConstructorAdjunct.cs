@@ -17,7 +17,7 @@ namespace com.weldelia.ee.stream.adjunct
 	public class SimpleNodeConstructorAdjunct : StreamingAdjunct, FeedMaker
 	{
 		[HideFromJava]
-		static SimpleNodeConstructorAdjunct() => StreamingAdjunct.cig();
+		static SimpleNodeConstructorAdjunct() => StreamingAdjunct.__clinit();
 
 		[LineNumberTable(13)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,7 +53,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(47)]
-		public static void chw()
+		public static void __clinit()
 		{
 		}
 	}

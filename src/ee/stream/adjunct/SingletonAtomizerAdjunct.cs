@@ -39,7 +39,7 @@ namespace com.weldelia.ee.stream.adjunct
         }
 
         [HideFromJava]
-        static SingletonAtomizerAdjunct() => StreamingAdjunct.cig();
+        static SingletonAtomizerAdjunct() => StreamingAdjunct.__clinit();
 
         [SpecialName]
         [EnclosingMethod(null, "getWatchMaker", "(Z)Lcom.weldelia.ee.stream.watch.WatchMaker;")]

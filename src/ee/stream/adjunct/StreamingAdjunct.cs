@@ -84,7 +84,7 @@ namespace com.weldelia.ee.stream.adjunct
 			return -1;
 		}
 		
-		public static void cig()
+		public static void __clinit()
 		{
 		}
 		

@@ -39,7 +39,7 @@ namespace com.weldelia.ee.stream.adjunct
 		/// </summary>
 		static StringFnStreamer()
 		{
-			StreamingAdjunct.cig();
+			StreamingAdjunct.__clinit();
 		}
 	}
 }

@@ -34,7 +34,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[HideFromJava]
 		static TryCatchAdjunct()
 		{
-			StreamingAdjunct.cig();
+			StreamingAdjunct.__clinit();
 		}
 		
 		public class TryCatchFeed : ItemFeed
@@ -157,7 +157,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 		}
 		
-		public static void cja()
+		public static void __clinit()
 		{
 		}
 	}
