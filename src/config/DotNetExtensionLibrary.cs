@@ -30,7 +30,7 @@ namespace com.weldelia.config
 
         private static ParameterInfo[] NO_PARAMS;
 
-        public static void bjo()
+        public static void __clinit()
         {
         }
 

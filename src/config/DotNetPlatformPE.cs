@@ -14,7 +14,7 @@ namespace com.weldelia.config
 {
 	public class DotNetPlatformPE : net.sf.saxon.dotnet.DotNetPlatform
 	{
-		public static void bjr()
+		public static void __clinit()
 		{
 		}
 
@@ -48,7 +48,7 @@ namespace com.weldelia.config
 			// localization; any other configuration keeps just the base setup.
 			if (config is ProfessionalConfiguration)
 			{
-				JavaExtensionLibrary.bke();
+				JavaExtensionLibrary.__clinit();
 				JavaExtensionLibrary javaExtensionLibrary = new JavaExtensionLibrary((ProfessionalConfiguration)config);
 				javaExtensionLibrary.declareJavaClass("http://saxon.sf.net/", ClassLiteral<Extensions>.Value);
 				javaExtensionLibrary.declareJavaClass("http://exslt.org/sets", ClassLiteral<Sets>.Value);
@@ -59,7 +59,7 @@ namespace com.weldelia.config
 				javaExtensionLibrary.declareJavaClass("http://expath.org/ns/binary", ClassLiteral<EXPathBinary>.Value);
 				javaExtensionLibrary.declareJavaClass("http://expath.org/ns/archive", ClassLiteral<com.weldelia.functions.extfn.EXPathArchive.Archive>.Value);
 				((ProfessionalConfiguration)config).setExtensionBinder("java", javaExtensionLibrary);
-				DotNetExtensionLibrary.bjo();
+				DotNetExtensionLibrary.__clinit();
 				DotNetExtensionLibrary extensionFunctionLibrary = new DotNetExtensionLibrary((ProfessionalConfiguration)config);
 				((ProfessionalConfiguration)config).setExtensionBinder("clitype", extensionFunctionLibrary);
 				config.setLocalizerFactory(new DotNetLocalizerFactory(config));

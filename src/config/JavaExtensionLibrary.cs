@@ -26,7 +26,7 @@ namespace com.weldelia.config
 
         private bool strictJavaUriFormat;
 
-        public static void bke()
+        public static void __clinit()
         {
         }
 

@@ -8,7 +8,7 @@ namespace com.weldelia.expr
     public class XQueryParserExtensionPE : HofParserExtension
     {
         // Class initialisation hook that compiled callers invoke before the first use of the class.
-        internal static void cpl()
+        internal static void __clinit()
         {
         }
 

@@ -11,7 +11,7 @@ namespace com.weldelia.trans
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void cxq()
+		public static void __clinit()
 		{
 		}
 

@@ -12,7 +12,7 @@ namespace com.weldelia.xsltextn
     {
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Runtime.CompilerServices.SpecialName]
-        public static void afq()
+        public static void __clinit()
         {
         }
 

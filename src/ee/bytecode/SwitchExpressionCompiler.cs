@@ -127,7 +127,7 @@ public class SwitchExpressionCompiler : ToIteratorCompiler {
             CompiledExpression action = compiler.compileToByteCode(((Operand) actions.@get(i)).getChildExpression(), ("case" + i), mode);
             // If any action cannot be compiled the whole switch is refused, not compiled partly.
             if ((action == null)) {
-                CannotCompileException.bmi();
+                CannotCompileException.__clinit();
                 Expression @ref = ((Operand) actions.@get(i)).getChildExpression();
                 throw new com.weldelia.ee.bytecode.util.CannotCompileException(@ref);
             }

@@ -15,7 +15,7 @@ namespace com.weldelia.ee.pattern
 	public class PatternADJ:global::com.weldelia.ee.pattern.Adjunct
 	{
 		// Class initialisation hook that compiled callers invoke before the first use of the class.
-		internal static void dts()
+		internal static void __clinit()
 		{
 		}
 

@@ -99,16 +99,16 @@ namespace com.weldelia.ee.pattern
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void dtt()
+		public static void __clinit()
 		{
 		}
 		/// <summary>
-		/// Calls PatternADJ.dts() before this type is first used.
+		/// Calls PatternADJ.__clinit() before this type is first used.
 		/// </summary>
 		[HideFromJava]
 		static PatternThatSetsCurrentADJ()
 		{
-			PatternADJ.dts();
+			PatternADJ.__clinit();
 		}
 		
 		private net.sf.saxon.pattern.Pattern wrappedPattern;

@@ -23,7 +23,7 @@ namespace com.weldelia.ee.schema
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void bwb()
+		public static void __clinit()
 		{
 		}
 		private TypeReference itemType;

@@ -13,7 +13,7 @@ namespace com.weldelia.ee.trans
 {
 	public partial class ContextItemStaticInfoEE : ContextItemStaticInfo
 	{
-		internal static void cll()
+		internal static void __clinit()
 		{
 		}
 

@@ -39,7 +39,7 @@ using com.weldelia.ee.bytecode;
     public class RenameExpression : com.weldelia.ee.update.BasicUpdatingExpression
     {
         // Class initialisation hook that compiled callers invoke before the first use of the class.
-        internal static void cmt()
+        internal static void __clinit()
         {
         }
 

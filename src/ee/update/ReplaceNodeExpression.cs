@@ -16,7 +16,7 @@ namespace com.weldelia.ee.update
 public class ReplaceNodeExpression : BasicUpdatingExpression
 {
 	// Class initialisation hook that compiled callers invoke before the first use of the class.
-	internal static void cmu()
+	internal static void __clinit()
 	{
 	}
 

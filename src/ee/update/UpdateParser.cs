@@ -160,7 +160,7 @@ namespace com.weldelia.ee.update
 			p.nextToken();
 			Expression source = p.parseExprSingle();
 			// Called before the constructor, as in parseRenameExpression.
-			ReplaceNodeExpression.cmu();
+			ReplaceNodeExpression.__clinit();
 			ReplaceNodeExpression instruction = new ReplaceNodeExpression(target, source, ((QueryModule) p.getStaticContext()).getConstructionMode());
 			return p.makeTracer(startToken, instruction, 2029, (StructuredQName) null);
 		}
@@ -192,7 +192,7 @@ namespace com.weldelia.ee.update
 			p.expect(Token.AS);
 			p.nextToken();
 			Expression newNameExpr = p.parseExprSingle();
-			RenameExpression.cmt();
+			RenameExpression.__clinit();
 			RenameExpression instruction = new RenameExpression(target, newNameExpr, env.getNamespaceResolver(), env.getDefaultElementNamespace());
 			return p.makeTracer(startToken, instruction, 2031, (StructuredQName) null);
 		}

@@ -125,7 +125,7 @@ namespace com.weldelia.ee.update
 		[HideFromJava]
 		static XQueryParserExtensionEE()
 		{
-			XQueryParserExtensionPE.cpl();
+			XQueryParserExtensionPE.__clinit();
 		}
 		
 		private bool acceptUpdateSyntax;

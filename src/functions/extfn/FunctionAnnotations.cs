@@ -31,7 +31,7 @@ namespace com.weldelia.functions.extfn
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void cqm()
+		public static void __clinit()
 		{
 		}
 

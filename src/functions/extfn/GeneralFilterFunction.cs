@@ -22,7 +22,7 @@ namespace com.weldelia.functions.extfn {
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         [SpecialName]
-        protected internal static void eno() {
+        protected internal static void __clinit() {
         }
         
         [LineNumberTable(27)]

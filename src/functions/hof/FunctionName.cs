@@ -14,7 +14,7 @@ namespace com.weldelia.functions.hof
 		
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::System.Runtime.CompilerServices.SpecialName]
-		public static void crr()
+		public static void __clinit()
 		{
 		}
 		

@@ -14,7 +14,7 @@ namespace com.weldelia.functions.registry
 		private static XPath30HOFunctionSet THE_INSTANCE;
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public static void csc()
+		public static void __clinit()
 		{
 		}
 

@@ -14,7 +14,7 @@ namespace com.weldelia.functions.registry
 		private static XPath31HOFunctionSet THE_INSTANCE;
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public static void csd()
+		public static void __clinit()
 		{
 		}
 

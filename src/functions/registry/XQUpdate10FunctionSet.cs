@@ -9,7 +9,7 @@ namespace com.weldelia.functions.registry
 		public static XQUpdate10FunctionSet THE_INSTANCE;
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public static void cse()
+		public static void __clinit()
 		{
 		}
 

@@ -8,7 +8,7 @@ namespace com.weldelia.functions.registry
 		private static XSLT30HOFunctionSet THE_INSTANCE;
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public static void csf()
+		public static void __clinit()
 		{
 		}
 

@@ -28,7 +28,7 @@ namespace com.weldelia.xslt3.instruct
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void esa()
+		public static void __clinit()
 		{
 		}
 		

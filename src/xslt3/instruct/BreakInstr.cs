@@ -25,7 +25,7 @@ namespace com.weldelia.xslt3.instruct
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void esb()
+		public static void __clinit()
 		{
 		}
 		

@@ -169,7 +169,7 @@ namespace com.weldelia.xslt3.instruct
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void etk()
+		public static void __clinit()
 		{
 		}
 		

@@ -21,7 +21,7 @@ namespace com.weldelia.ee.bytecode.util
 
 		internal static bool assertionsDisabled;
 
-		internal static void bmi()
+		internal static void __clinit()
 		{
 		}
 

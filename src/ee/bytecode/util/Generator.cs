@@ -363,11 +363,11 @@ namespace com.weldelia.ee.bytecode.util {
             }
         }
         
-        private static void hfg() {
+        private static void __clinit() {
         }
 
         static Generator() {
-            hfg();
+            __clinit();
             exceptionList = new string[] { "net/sf/saxon/trans/XPathException" };
             EMPTY_CLASS_ARRAY = new java.lang.Class[0];
         }

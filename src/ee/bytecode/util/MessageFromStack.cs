@@ -11,7 +11,7 @@ namespace com.weldelia.ee.bytecode.util
 		
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::System.Runtime.CompilerServices.SpecialName]
-		public static void bmt()
+		public static void __clinit()
 		{
 		}
 		/// <summary>

@@ -31,7 +31,7 @@ namespace com.weldelia.ee.schema.sdoc
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void bxt()
+		public static void __clinit()
 		{
 		}
 

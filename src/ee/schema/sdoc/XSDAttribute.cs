@@ -30,7 +30,7 @@ namespace com.weldelia.ee.schema.sdoc
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void bxu()
+		public static void __clinit()
 		{
 		}
 		

@@ -82,7 +82,7 @@ namespace com.weldelia.ee.schema.sdoc
 		private static readonly int[][] stateTargets;
 
 		[HideFromJava]
-		public static void bxy()
+		public static void __clinit()
 		{
 		}
 

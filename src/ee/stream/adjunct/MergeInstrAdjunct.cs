@@ -72,7 +72,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 			else
 			{
-				global::com.weldelia.ee.trans.ContextItemStaticInfoEE.cll();
+				global::com.weldelia.ee.trans.ContextItemStaticInfoEE.__clinit();
 				global::com.weldelia.ee.trans.ContextItemStaticInfoEE contextItemStaticInfoEE = new global::com.weldelia.ee.trans.ContextItemStaticInfoEE(global::net.sf.saxon.pattern.NodeKindTest.DOCUMENT, false, global::com.weldelia.ee.stream.Posture.STRIDING);
 				global::net.sf.saxon.expr.Expression rowSelect = mergeSource.getRowSelect();
 				global::net.sf.saxon.expr.Expression expression;

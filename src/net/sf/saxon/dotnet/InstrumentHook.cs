@@ -8,7 +8,7 @@ namespace net.sf.saxon.dotnet
 		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Private | global::IKVM.Attributes.Modifiers.Static | global::IKVM.Attributes.Modifiers.Final)]
 		private static object INSTRUMENTATION_KEY;
 		[global::System.Runtime.CompilerServices.SpecialName]
-		public static void cny()
+		public static void __clinit()
 		{
 		}
 		[global::IKVM.Attributes.LineNumberTable(5)]
