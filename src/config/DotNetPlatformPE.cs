@@ -93,7 +93,7 @@ namespace com.weldelia.config
 		[HideFromJava]
 		static DotNetPlatformPE()
 		{
-			DotNetPlatform.dan();
+			DotNetPlatform.__clinit();
 		}
 	}
 }

@@ -47,7 +47,7 @@ namespace com.weldelia.expr
 		[HideFromJava]
 		static Annotation30()
 		{
-			bfx();
+			__clinit();
 		}
 
 		private StructuredQName qName;

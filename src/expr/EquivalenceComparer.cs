@@ -32,7 +32,7 @@ namespace com.weldelia.expr
 		[HideFromJava]
 		static EquivalenceComparer()
 		{
-			amz();
+			__clinit();
 		}
 
 		[HideFromJava]

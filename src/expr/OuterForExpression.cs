@@ -200,7 +200,7 @@ namespace com.weldelia.expr {
 
 		[HideFromJava]
 		static OuterForExpression() {
-			ForExpression.aoc();
+			ForExpression.__clinit();
 		}
 
 		[HideFromJava]

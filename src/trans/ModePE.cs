@@ -48,7 +48,7 @@ namespace com.weldelia.trans
 		[HideFromJava]
 		static ModePE()
 		{
-			net.sf.saxon.trans.SimpleMode.geu();
+			net.sf.saxon.trans.SimpleMode.__clinit();
 		}
 	}
 }

@@ -143,7 +143,7 @@ namespace com.weldelia.xsltextn
         [global::IKVM.Attributes.HideFromJava]
         static SaxonMode()
         {
-            global::net.sf.saxon.style.StyleElement.vm();
+            global::net.sf.saxon.style.StyleElement.__clinit();
         }
 
         [global::IKVM.Attributes.HideFromJava]

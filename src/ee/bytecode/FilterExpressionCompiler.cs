@@ -646,7 +646,7 @@ namespace com.weldelia.ee.bytecode
             // The class limit is checked before any class state is pushed, so a failure leaves the
             // compiler's class stack untouched.
             compiler.checkMaxClassesLimit();
-            ClassWriter.hcw();
+            ClassWriter.__clinit();
             ClassWriter cw = new ClassWriter(compiler.getFlags());
             ClassWriter cv = cw;
             string className = "gen_CompiledFilterIterator_" + CompilerService.getUniqueNumber();

@@ -35,7 +35,7 @@ namespace com.weldelia.ee.bytecode
             // Each generated class counts against the compiler's class limit, so the check comes
             // before any bytecode is written.
             compiler.checkMaxClassesLimit();
-            ClassWriter.hcw();
+            ClassWriter.__clinit();
             ClassWriter outerClassWriter = new ClassWriter(compiler.getFlags());
             ClassWriter cw = outerClassWriter;
             // The line number and a process-wide unique number together keep class names distinct
@@ -108,7 +108,7 @@ namespace com.weldelia.ee.bytecode
         private java.lang.Class generateItemMappingAction(CompilerService compiler,
                                            ForExpression expression, Expression action, int slotNumber) {
             compiler.checkMaxClassesLimit();
-            ClassWriter.hcw();
+            ClassWriter.__clinit();
             ClassWriter outerClassWriter = new ClassWriter(compiler.getFlags());
             ClassWriter cw = outerClassWriter;
             // A missing or negative line number is written as 0, so the class name never contains

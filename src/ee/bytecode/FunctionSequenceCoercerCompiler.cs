@@ -39,7 +39,7 @@ namespace com.weldelia.ee.bytecode
         private java.lang.Class generateMappingFunction(CompilerService compiler, Expression expression) {
 
             compiler.checkMaxClassesLimit();
-            ClassWriter.hcw();
+            ClassWriter.__clinit();
             ClassWriter outerClassWriter = new ClassWriter(compiler.getFlags());
             ClassWriter cw = outerClassWriter;
             // Unlike the for-expression classes, this name carries no line number, only the unique

@@ -531,8 +531,8 @@ namespace com.weldelia.ee.optim
 		[LineNumberTable(43)]
 		static SwitchExpression()
 		{
-			Expression.dfx();
-			OperandRole.dkm();
+			Expression.__clinit();
+			OperandRole.__clinit();
 			// Role shared by every switch for its subject operand. It is set once in the static
 			// constructor, after the helper initialisers have run.
 			subjectRole = new OperandRole(0, OperandUsage.dkp, SequenceType.gyd);

@@ -322,7 +322,7 @@ namespace com.weldelia.ee.schema
 			mappingFunction.rules = rules;
 			try
 			{
-				AtomicArray.euc();
+				AtomicArray.__clinit();
 				// The AtomicArray reads the mapping iterator to the end, so a token that fails
 				// conversion raises XPathException here, which is rewrapped.
 				return new AtomicArray(new MappingIterator(tokenizer, mappingFunction));

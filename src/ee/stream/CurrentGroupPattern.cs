@@ -68,7 +68,7 @@ public class CurrentGroupPattern : AnchorPattern {
     [LineNumberTable(23)]
     static CurrentGroupPattern() {
         // Called before the instance is built, so the base class setup runs first.
-        AnchorPattern.eyo();
+        AnchorPattern.__clinit();
         CurrentGroupPattern.THE_INSTANCE = new CurrentGroupPattern();
     }
 }

@@ -243,7 +243,7 @@ namespace com.weldelia.ee.update
 				// the XUTY0013 role, so either failure reports that code.
 				RoleDiagnostic role = new RoleDiagnostic(10, "copyModify", 0);
 				role.setErrorCode("XUTY0013");
-				ItemChecker.dgq();
+				ItemChecker.__clinit();
 				ItemChecker check = new ItemChecker(select, AnyNodeTest.getInstance(), role);
 				select = CardinalityChecker.makeCardinalityChecker(check, StaticProperty.EXACTLY_ONE, role);
 				QueryModule env0 = (QueryModule) p.getStaticContext();

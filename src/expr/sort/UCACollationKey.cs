@@ -15,7 +15,7 @@ public class UCACollationKey : java.text.CollationKey
     
 [MethodImpl(MethodImplOptions.NoInlining)]
 internal UCACollationKey(string source, string keyText): base(source) {
-        com.ibm.icu.text.CollationKey.caw();
+        com.ibm.icu.text.CollationKey.__clinit();
         ucaKey = new com.ibm.icu.text.CollationKey(source, java.lang.String.instancehelper_getBytes(keyText));
     }
     

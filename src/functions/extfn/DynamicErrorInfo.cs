@@ -192,7 +192,7 @@ namespace com.weldelia.functions.extfn
                 bool isDescription = j.lang.String.instancehelper_equals(stringValue, "description");
                 if (isDescription)
                 {
-                    net.sf.saxon.value.StringValue.abo();
+                    net.sf.saxon.value.StringValue.__clinit();
                     // "description" returns the exception message as a string.
                     string message = j.lang.Throwable.instancehelper_getMessage(currentException);
                     return new net.sf.saxon.value.StringValue(j.lang.CharSequence.Cast(message));

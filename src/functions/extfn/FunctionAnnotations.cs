@@ -62,7 +62,7 @@ namespace com.weldelia.functions.extfn
 				dictionaryMap.initialPut("name", new global::net.sf.saxon.value.QNameValue(annotation.getAnnotationQName(), net.sf.saxon.type.BuiltInAtomicType.QNAME));
 				global::net.sf.saxon.ma.map.DictionaryMap dictionaryMap2 = dictionaryMap;
 				string key = "params";
-				global::net.sf.saxon.om.AtomicArray.euc();
+				global::net.sf.saxon.om.AtomicArray.__clinit();
 				// The parameters are wrapped as an array rather than a sequence, so an annotation
 				// with no parameters still has a "params" entry.
 				dictionaryMap2.initialPut(key, new global::net.sf.saxon.om.AtomicArray(annotation.getAnnotationParameters()));
@@ -89,7 +89,7 @@ namespace com.weldelia.functions.extfn
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.gzj);
 			returnTypeNames.add((object)"params");
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE);
-			global::net.sf.saxon.ma.map.TupleItemType.esz();
+			global::net.sf.saxon.ma.map.TupleItemType.__clinit();
 			// Built only after both lists are filled, since the tuple type takes its field names
 			// and types from them.
 			cql = new global::net.sf.saxon.ma.map.TupleItemType(returnTypeNames, returnTypeTypes);

@@ -89,7 +89,7 @@ namespace com.weldelia.functions.extfn
 				if (key is UntypedAtomicValue)
 				{
 					global::net.sf.saxon.type.StringToDouble stringToDoubleConverter = context.getConfiguration().getConversionRules().getStringToDoubleConverter();
-					global::net.sf.saxon.value.DoubleValue.gwq();
+					global::net.sf.saxon.value.DoubleValue.__clinit();
 					key = new DoubleValue(stringToDoubleConverter.stringToNumber(key.getStringValueCS()));
 				}
 				// NaN keys are skipped, since they do not compare in order with any value.

@@ -62,7 +62,7 @@ namespace com.weldelia.functions.hof
 			// The resolver must be attached before convert runs, since conversions that resolve
 			// prefixes depend on it.
 			converter = converter.setNamespaceResolver(nsResolver);
-			net.sf.saxon.om.ZeroOrOne.eyc();
+			net.sf.saxon.om.ZeroOrOne.__clinit();
 			// asAtomic() turns the conversion outcome into a value; a failed conversion is
 			// expected to surface as an exception here.
 			return new net.sf.saxon.om.ZeroOrOne(converter.convert(arg).asAtomic());
@@ -73,7 +73,7 @@ namespace com.weldelia.functions.hof
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override net.sf.saxon.type.FunctionItemType getFunctionItemType()
 		{
-			net.sf.saxon.type.SpecificFunctionType.gqz();
+			net.sf.saxon.type.SpecificFunctionType.__clinit();
 			// One argument of the type given by gye; the result is the target type with occurrence
 			// flags 24576.
 			return new net.sf.saxon.type.SpecificFunctionType(new net.sf.saxon.value.SequenceType[]{net.sf.saxon.value.SequenceType.OPTIONAL_ATOMIC}, net.sf.saxon.value.SequenceType.makeSequenceType(targetType, net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE));

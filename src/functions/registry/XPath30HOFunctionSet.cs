@@ -32,33 +32,33 @@ namespace com.weldelia.functions.registry
 				.arg(0, AnyFunctionType.getInstance(), ONE, null)
 				.arg(1, ArrayItemType.ANY_ARRAY_TYPE, ONE, null);
 
-			SpecificFunctionType.gqz();
+			SpecificFunctionType.__clinit();
 			SpecificFunctionType functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.SINGLE_ITEM }, SequenceType.SINGLE_BOOLEAN);
 			register("filter", 2, ikvm.@internal.ClassLiteral<FilterFn>.Value, AnyItemType.getInstance(), STAR, 256, 513)
 				.arg(0, AnyItemType.getInstance(), STAR, BuiltInFunctionSet.EMPTY)
 				.arg(1, functionType, ONE, null);
 
-			SpecificFunctionType.gqz();
+			SpecificFunctionType.__clinit();
 			functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.ANY_SEQUENCE, SequenceType.SINGLE_ITEM }, SequenceType.ANY_SEQUENCE);
 			register("fold-left", 3, ikvm.@internal.ClassLiteral<FoldLeftFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
 				.arg(0, AnyItemType.getInstance(), STAR, null)
 				.arg(1, AnyItemType.getInstance(), STAR, null)
 				.arg(2, functionType, ONE, null);
 
-			SpecificFunctionType.gqz();
+			SpecificFunctionType.__clinit();
 			functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.SINGLE_ITEM, SequenceType.ANY_SEQUENCE }, SequenceType.ANY_SEQUENCE);
 			register("fold-right", 3, ikvm.@internal.ClassLiteral<FoldRightFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
 				.arg(0, AnyItemType.getInstance(), STAR, null)
 				.arg(1, AnyItemType.getInstance(), STAR, null)
 				.arg(2, functionType, ONE, null);
 
-			SpecificFunctionType.gqz();
+			SpecificFunctionType.__clinit();
 			functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.SINGLE_ITEM }, SequenceType.ANY_SEQUENCE);
 			register("for-each", 2, ikvm.@internal.ClassLiteral<ForEachFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
 				.arg(0, AnyItemType.getInstance(), STAR, BuiltInFunctionSet.EMPTY)
 				.arg(1, functionType, ONE, null);
 
-			SpecificFunctionType.gqz();
+			SpecificFunctionType.__clinit();
 			functionType = new SpecificFunctionType(new SequenceType[] { SequenceType.SINGLE_ITEM, SequenceType.SINGLE_ITEM }, SequenceType.ANY_SEQUENCE);
 			register("for-each-pair", 3, ikvm.@internal.ClassLiteral<ForEachPairFn>.Value, AnyItemType.getInstance(), STAR, 256, LATE)
 				.arg(0, AnyItemType.getInstance(), STAR, BuiltInFunctionSet.EMPTY)
@@ -83,7 +83,7 @@ namespace com.weldelia.functions.registry
 
 		static XPath30HOFunctionSet()
 		{
-			BuiltInFunctionSet.eiq();
+			BuiltInFunctionSet.__clinit();
 			THE_INSTANCE = new XPath30HOFunctionSet();
 		}
 	}

@@ -41,7 +41,7 @@ namespace com.weldelia.functions.registry
 			register("random-number-generator", 1, ikvm.@internal.ClassLiteral<RandomNumberGenerator>.Value, RandomNumberGenerator.RETURN_TYPE, ONE, 256, LATE)
 				.arg(0, BuiltInAtomicType.ANY_ATOMIC, OPT, null);
 
-			SpecificFunctionType.gqz();
+			SpecificFunctionType.__clinit();
 			SpecificFunctionType keyFunctionType = new SpecificFunctionType(new SequenceType[] { SequenceType.SINGLE_ITEM }, SequenceType.ATOMIC_SEQUENCE);
 			register("sort", 3, ikvm.@internal.ClassLiteral<Sort_3>.Value, AnyItemType.getInstance(), STAR, 256, 0)
 				.arg(0, AnyItemType.getInstance(), STAR, null)
@@ -56,7 +56,7 @@ namespace com.weldelia.functions.registry
 
 		static XPath31HOFunctionSet()
 		{
-			BuiltInFunctionSet.eiq();
+			BuiltInFunctionSet.__clinit();
 			THE_INSTANCE = new XPath31HOFunctionSet();
 		}
 	}

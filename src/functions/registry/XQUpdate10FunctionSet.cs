@@ -33,7 +33,7 @@ namespace com.weldelia.functions.registry
 
 		static XQUpdate10FunctionSet()
 		{
-			BuiltInFunctionSet.eiq();
+			BuiltInFunctionSet.__clinit();
 			THE_INSTANCE = new XQUpdate10FunctionSet();
 		}
 	}

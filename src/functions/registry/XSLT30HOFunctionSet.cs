@@ -30,7 +30,7 @@ namespace com.weldelia.functions.registry
 
 		static XSLT30HOFunctionSet()
 		{
-			BuiltInFunctionSet.eiq();
+			BuiltInFunctionSet.__clinit();
 			THE_INSTANCE = new XSLT30HOFunctionSet();
 		}
 	}

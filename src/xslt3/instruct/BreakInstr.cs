@@ -105,7 +105,7 @@ namespace com.weldelia.xslt3.instruct
 		[HideFromJava]
 		static BreakInstr()
 		{
-			Instruction.fns();
+			Instruction.__clinit();
 		}
 	}
 }

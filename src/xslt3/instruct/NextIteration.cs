@@ -15,7 +15,7 @@ namespace com.weldelia.xslt3.instruct
         [HideFromJava]
 		static NextIteration()
 		{
-			net.sf.saxon.expr.instruct.Instruction.fns();
+			net.sf.saxon.expr.instruct.Instruction.__clinit();
 		}
         
         [LineNumberTable(new byte[] { 159, 168, 8, 167 })]

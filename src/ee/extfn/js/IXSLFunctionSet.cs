@@ -12,7 +12,7 @@ namespace com.weldelia.ee.extfn.js {
         {
             // The base-class call comes first, before the constructor that runs init() builds the
             // single instance.
-            net.sf.saxon.functions.registry.BuiltInFunctionSet.eiq();
+            net.sf.saxon.functions.registry.BuiltInFunctionSet.__clinit();
             THE_INSTANCE = new IXSLFunctionSet();
         }
 

@@ -272,7 +272,7 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					exp
 				}));
-				FilterExpression.dga();
+				FilterExpression.__clinit();
 				return (Expression)new FilterExpression((Expression)new ContextItemExpression(), expression2);
 			}
 		}

@@ -27,7 +27,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// pattern. Non-empty literals defer to the base class.
 			if (net.sf.saxon.expr.Literal.isEmptySequence(literal))
 			{
-				net.sf.saxon.pattern.NodeTestPattern.ezy();
+				net.sf.saxon.pattern.NodeTestPattern.__clinit();
 				return new global::net.sf.saxon.pattern.NodeTestPattern(global::net.sf.saxon.type.ErrorType.getInstance());
 			}
 			return base.toStreamingPattern(config);

@@ -30,7 +30,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[LineNumberTable(34)]
 		public override Pattern toStreamingPattern(Configuration config)
 		{
-			NodeTestPattern.ezy();
+			NodeTestPattern.__clinit();
 			return new NodeTestPattern(NodeKindTest.DOCUMENT);
 		}
 

@@ -94,7 +94,7 @@ namespace com.weldelia.ee.stream.adjunct
 						// offset by one because parameter 0 was handled above.
 						OperandRole operandRole = userFunctionCall.getOperanda().getOperand(j + 1).getOperandRole();
 						OperandUsage usage = Operand.typeDeterminedUsage(function.getArgumentType(j + 1).getPrimaryType());
-						OperandRole.dkm();
+						OperandRole.__clinit();
 						OperandRole operandRole2 = new OperandRole(operandRole.getProperties(), usage);
 						Operand operand = new Operand(argCopies[j], parent, operandRole2);
 						operands.add(operand);

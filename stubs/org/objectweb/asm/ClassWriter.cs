@@ -36,7 +36,7 @@ namespace org.objectweb.asm
 
 		private readonly List<MethodWriter> methods = new List<MethodWriter>();
 
-		public static void hcw()
+		public static void __clinit()
 		{
 		}
 

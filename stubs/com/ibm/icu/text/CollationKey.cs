@@ -16,7 +16,7 @@ namespace com.ibm.icu.text
 		}
 
 		// Class initialisation hook that the compiled callers invoke before first use.
-		public static void caw()
+		public static void __clinit()
 		{
 		}
 

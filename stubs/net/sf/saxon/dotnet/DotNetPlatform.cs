@@ -3,7 +3,7 @@ namespace net.sf.saxon.dotnet
 {
 	public class DotNetPlatform : net.sf.saxon.Platform
 	{
-		public static void dan()
+		public static void __clinit()
 		{
 		}
 

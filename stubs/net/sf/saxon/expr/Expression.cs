@@ -168,7 +168,7 @@ namespace net.sf.saxon.expr
 			throw new net.sf.saxon.trans.XPathException("Expression.copy is not available in the engine stand-in");
 		}
 
-		public static void dfx()
+		public static void __clinit()
 		{
 		}
 

@@ -19,7 +19,7 @@ namespace net.sf.saxon.expr
 
 		public static net.sf.saxon.expr.OperandRole FOCUS_CHILD_CAN_BE_REPEATED;
 
-		public static void dga()
+		public static void __clinit()
 		{
 		}
 

@@ -30,7 +30,7 @@ namespace net.sf.saxon.expr
 		{
 		}
 
-		public static void aoc()
+		public static void __clinit()
 		{
 		}
 

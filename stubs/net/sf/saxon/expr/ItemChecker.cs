@@ -17,7 +17,7 @@ namespace net.sf.saxon.expr
 			this.roleLocator = roleDiagnostic2;
 		}
 
-		public static void dgq()
+		public static void __clinit()
 		{
 		}
 

@@ -87,7 +87,7 @@ namespace net.sf.saxon.expr
 		public static net.sf.saxon.expr.OperandRole SINGLE_ATOMIC;
 
 
-		public static void dkm()
+		public static void __clinit()
 		{
 		}
 

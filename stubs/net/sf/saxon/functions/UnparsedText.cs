@@ -11,7 +11,7 @@ namespace net.sf.saxon.functions
 		{
 		}
 
-		public static void blx()
+		public static void __clinit()
 		{
 		}
 

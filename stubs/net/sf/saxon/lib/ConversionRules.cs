@@ -44,7 +44,7 @@ namespace net.sf.saxon.lib
 			this.notationSet = arg0;
 		}
 
-		public static void zx()
+		public static void __clinit()
 		{
 		}
 	}

@@ -57,7 +57,7 @@ namespace net.sf.saxon.om
 			throw new net.sf.saxon.trans.XPathException("AtomicArray.getSchemaComparable is not available in the engine stand-in");
 		}
 
-		public static void euc()
+		public static void __clinit()
 		{
 		}
 

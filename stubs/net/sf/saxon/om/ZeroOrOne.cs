@@ -21,7 +21,7 @@ namespace net.sf.saxon.om
 			return EMPTY;
 		}
 
-		public static void eyc()
+		public static void __clinit()
 		{
 		}
 

@@ -5,7 +5,7 @@ namespace net.sf.saxon.pattern
 	{
 		public static net.sf.saxon.pattern.Pattern Instance;
 
-		public static void eyo()
+		public static void __clinit()
 		{
 		}
 

@@ -14,7 +14,7 @@ namespace net.sf.saxon.pattern
 			this.nodeTest = nodeTest0;
 		}
 
-		public static void ezy()
+		public static void __clinit()
 		{
 		}
 

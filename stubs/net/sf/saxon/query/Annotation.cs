@@ -31,7 +31,7 @@ namespace net.sf.saxon.query
 			parameters.add(value);
 		}
 
-		public static void bfx()
+		public static void __clinit()
 		{
 		}
 

@@ -223,7 +223,7 @@ namespace net.sf.saxon.style
 		{
 		}
 
-		public static void vm()
+		public static void __clinit()
 		{
 		}
 

@@ -104,7 +104,7 @@ namespace net.sf.saxon.trans
 			throw new net.sf.saxon.trans.XPathException("SimpleMode.getRule is not available in the engine stand-in");
 		}
 
-		public static void geu()
+		public static void __clinit()
 		{
 		}
 

@@ -47,7 +47,7 @@ namespace net.sf.saxon.type
 			return annotations;
 		}
 
-		public static void gqz()
+		public static void __clinit()
 		{
 		}
 

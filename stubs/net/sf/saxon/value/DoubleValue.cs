@@ -53,7 +53,7 @@ namespace net.sf.saxon.value
 			return value.GetHashCode();
 		}
 
-		public static void gwq()
+		public static void __clinit()
 		{
 		}
 

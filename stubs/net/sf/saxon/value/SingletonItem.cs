@@ -14,7 +14,7 @@ namespace net.sf.saxon.value
 
 		private net.sf.saxon.om.Item item;
 
-		public static void wi()
+		public static void __clinit()
 		{
 		}
 	}

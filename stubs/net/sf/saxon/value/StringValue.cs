@@ -21,7 +21,7 @@ namespace net.sf.saxon.value
 
 		public static object hdg;
 
-		public static void abo()
+		public static void __clinit()
 		{
 		}
 

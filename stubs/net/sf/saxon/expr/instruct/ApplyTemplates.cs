@@ -42,7 +42,7 @@ namespace net.sf.saxon.expr.instruct
 			this.threads = threads;
 		}
 
-		public static void adf()
+		public static void __clinit()
 		{
 		}
 

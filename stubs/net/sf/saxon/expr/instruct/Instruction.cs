@@ -31,7 +31,7 @@ namespace net.sf.saxon.expr.instruct
 			throw new net.sf.saxon.trans.XPathException("Instruction.doPromotion is not available in the engine stand-in");
 		}
 
-		public static void fns()
+		public static void __clinit()
 		{
 		}
 

@@ -17,7 +17,7 @@ namespace net.sf.saxon.expr.sort
 
 		public static net.sf.saxon.expr.sort.AtomicMatchKey COLLATION_KEY_NaN;
 
-		public static void amz()
+		public static void __clinit()
 		{
 		}
 

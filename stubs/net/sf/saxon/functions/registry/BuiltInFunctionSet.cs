@@ -23,7 +23,7 @@ namespace net.sf.saxon.functions.registry
 
 		private net.sf.saxon.Configuration configuration;
 
-		public static void eiq()
+		public static void __clinit()
 		{
 		}
 

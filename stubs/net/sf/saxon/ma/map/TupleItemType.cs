@@ -46,7 +46,7 @@ namespace net.sf.saxon.ma.map
 			return extensible;
 		}
 
-		public static void esz()
+		public static void __clinit()
 		{
 		}
 	}
