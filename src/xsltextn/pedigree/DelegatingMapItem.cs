@@ -146,13 +146,13 @@ namespace com.weldelia.xsltextn.pedigree
 		[HideFromJava]
 		public virtual Item head()
 		{
-			return Item.evs(this);
+			return Item.defaultHead(this);
 		}
 
 		[HideFromJava]
 		SequenceIterator Sequence.iterate()
 		{
-			return Item.ewb(this);
+			return Item.defaultIterateBridge(this);
 		}
 
 		[HideFromJava]
@@ -176,7 +176,7 @@ namespace com.weldelia.xsltextn.pedigree
 		[HideFromJava]
 		public virtual java.util.Iterator iterator()
 		{
-			return Item.evw(this);
+			return Item.defaultIterator(this);
 		}
 
 		[HideFromJava]
@@ -194,7 +194,7 @@ namespace com.weldelia.xsltextn.pedigree
 		[HideFromJava]
 		public virtual UnfailingIterator iterate()
 		{
-			return Item.evu(this);
+			return Item.defaultIterate(this);
 		}
 
 		// Explicit GroundedValue implementation. It routes positional access through the MapItem
@@ -202,157 +202,157 @@ namespace com.weldelia.xsltextn.pedigree
 		[HideFromJava]
 		Item GroundedValue.itemAt(int param_0)
 		{
-			return MapItem.esk(this, param_0);
+			return MapItem.defaultItemAtBridge(this, param_0);
 		}
 
 		[HideFromJava]
 		public virtual GroundedValue subsequence(int param_0, int param_1)
 		{
-			return Item.evy(this, param_0, param_1);
+			return Item.defaultSubsequence(this, param_0, param_1);
 		}
 
 		[HideFromJava]
 		public virtual int getLength()
 		{
-			return Item.evz(this);
+			return Item.defaultGetLength(this);
 		}
 
 		[HideFromJava]
 		public virtual bool effectiveBooleanValue()
 		{
-			return MapItem.esh(this);
+			return MapItem.defaultEffectiveBooleanValue(this);
 		}
 
 		[HideFromJava]
 		public virtual string getStringValue()
 		{
-			return MapItem.esd(this);
+			return MapItem.defaultGetStringValue(this);
 		}
 
 		[HideFromJava]
 		public virtual CharSequence getStringValueCS()
 		{
-			return MapItem.ese(this);
+			return MapItem.defaultGetStringValueCS(this);
 		}
 
 		[HideFromJava]
 		public virtual GroundedValue reduce()
 		{
-			return Item.evt(this);
+			return Item.defaultReduce(this);
 		}
 
 		[HideFromJava]
 		public virtual string toShortString()
 		{
-			return MapItem.ero(this);
+			return MapItem.defaultToShortString(this);
 		}
 
 		[HideFromJava]
 		public virtual Genre getGenre()
 		{
-			return MapItem.erq(this);
+			return MapItem.defaultGetGenre(this);
 		}
 
 		[HideFromJava]
 		public virtual AtomicSequence atomize()
 		{
-			return MapItem.erv(this);
+			return MapItem.defaultAtomize(this);
 		}
 
 		[HideFromJava]
 		public virtual bool isStreamed()
 		{
-			return Item.ewa(this);
+			return Item.defaultIsStreamed(this);
 		}
 
 		[HideFromJava]
 		public virtual Sequence call(XPathContext param_0, Sequence[] param_1)
 		{
-			return MapItem.esc(this, param_0, param_1);
+			return MapItem.defaultCall(this, param_0, param_1);
 		}
 
 		[HideFromJava]
 		public virtual bool isMap()
 		{
-			return MapItem.ert(this);
+			return MapItem.defaultIsMap(this);
 		}
 
 		[HideFromJava]
 		public virtual bool isArray()
 		{
-			return MapItem.ers(this);
+			return MapItem.defaultIsArray(this);
 		}
 
 		[HideFromJava]
 		public virtual FunctionItemType getFunctionItemType()
 		{
-			return MapItem.erx(this);
+			return MapItem.defaultGetFunctionItemType(this);
 		}
 
 		[HideFromJava]
 		public virtual StructuredQName getFunctionName()
 		{
-			return MapItem.ery(this);
+			return MapItem.defaultGetFunctionName(this);
 		}
 
 		[HideFromJava]
 		public virtual int getArity()
 		{
-			return MapItem.esa(this);
+			return MapItem.defaultGetArity(this);
 		}
 
 		[HideFromJava]
 		public virtual OperandRole[] getOperandRoles()
 		{
-			return MapItem.erw(this);
+			return MapItem.defaultGetOperandRoles(this);
 		}
 
 		[HideFromJava]
 		public virtual AnnotationList getAnnotations()
 		{
-			return MapItem.eru(this);
+			return MapItem.defaultGetAnnotations(this);
 		}
 
 		[HideFromJava]
 		public virtual XPathContext makeNewContext(XPathContext param_0, ContextOriginator param_1)
 		{
-			return MapItem.esb(this, param_0, param_1);
+			return MapItem.defaultMakeNewContext(this, param_0, param_1);
 		}
 
 		[HideFromJava]
 		public virtual bool deepEquals(net.sf.saxon.om.Function param_0, XPathContext param_1, AtomicComparer param_2, int param_3)
 		{
-			return MapItem.esg(this, param_0, param_1, param_2, param_3);
+			return MapItem.defaultDeepEquals(this, param_0, param_1, param_2, param_3);
 		}
 
 		[HideFromJava]
 		public virtual string getDescription()
 		{
-			return MapItem.erz(this);
+			return MapItem.defaultGetDescription(this);
 		}
 
 		[HideFromJava]
 		public virtual void export(ExpressionPresenter param_0)
 		{
-			MapItem.esi(this, param_0);
+			MapItem.defaultExport(this, param_0);
 		}
 
 		[HideFromJava]
 		public virtual bool isTrustedResultType()
 		{
-			return MapItem.esj(this);
+			return MapItem.defaultIsTrustedResultType(this);
 		}
 
 		[HideFromJava]
 		public virtual SequenceIterator getTypedValue()
 		{
-			return MapItem.esf(this);
+			return MapItem.defaultGetTypedValue(this);
 		}
 
 		[HideFromJava]
 		public virtual MapItem itemAt(int param_0)
 		{
-			return MapItem.erp(this, param_0);
+			return MapItem.defaultItemAt(this, param_0);
 		}
 
 		// Lets .NET foreach iterate this item through its Java Iterable implementation.

@@ -461,7 +461,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Iterator iterator() {
-        return Item.evw(this);
+        return Item.defaultIterator(this);
     }
 
     [HideFromJava]
@@ -476,17 +476,17 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Item itemAt(int i) {
-        return Item.evx(this, i);
+        return Item.defaultItemAt(this, i);
     }
 
     [HideFromJava]
     public virtual GroundedValue subsequence(int start, int length) {
-        return Item.evy(this, start, length);
+        return Item.defaultSubsequence(this, start, length);
     }
 
     [HideFromJava]
     public virtual int getLength() {
-        return Item.evz(this);
+        return Item.defaultGetLength(this);
     }
 
     [HideFromJava]
@@ -496,7 +496,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual GroundedValue reduce() {
-        return Item.evt(this);
+        return Item.defaultReduce(this);
     }
 
     [HideFromJava]

@@ -77,49 +77,49 @@ namespace net.sf.saxon.om
 
 		net.sf.saxon.om.AtomicSequence atomize();
 
-		public static net.sf.saxon.om.Item evs(net.sf.saxon.om.Item item)
+		public static net.sf.saxon.om.Item defaultHead(net.sf.saxon.om.Item item)
 		{
 			return item;
 		}
 
-		public static net.sf.saxon.om.GroundedValue evt(net.sf.saxon.om.Item item0)
+		public static net.sf.saxon.om.GroundedValue defaultReduce(net.sf.saxon.om.Item item0)
 		{
 			return item0;
 		}
 
-		public static net.sf.saxon.tree.iter.UnfailingIterator evu(net.sf.saxon.om.Item item)
+		public static net.sf.saxon.tree.iter.UnfailingIterator defaultIterate(net.sf.saxon.om.Item item)
 		{
 			return new net.sf.saxon.tree.iter.SingletonIterator(item);
 		}
 
-		public static global::java.util.Iterator evw(net.sf.saxon.om.Item item0)
+		public static global::java.util.Iterator defaultIterator(net.sf.saxon.om.Item item0)
 		{
 			global::java.util.List list = new global::java.util.ArrayList();
 			list.add(item0);
 			return list.iterator();
 		}
 
-		public static net.sf.saxon.om.Item evx(net.sf.saxon.om.Item item0, int arg1)
+		public static net.sf.saxon.om.Item defaultItemAt(net.sf.saxon.om.Item item0, int arg1)
 		{
 			return arg1 == 0 ? item0 : null;
 		}
 
-		public static net.sf.saxon.om.GroundedValue evy(net.sf.saxon.om.Item item0, int arg1, int arg2)
+		public static net.sf.saxon.om.GroundedValue defaultSubsequence(net.sf.saxon.om.Item item0, int arg1, int arg2)
 		{
 			return arg1 <= 0 && arg1 + arg2 > 0 ? item0 : (net.sf.saxon.om.GroundedValue)net.sf.saxon.value.EmptySequence.getInstance();
 		}
 
-		public static int evz(net.sf.saxon.om.Item item0)
+		public static int defaultGetLength(net.sf.saxon.om.Item item0)
 		{
 			return 1;
 		}
 
-		public static bool ewa(net.sf.saxon.om.Item item)
+		public static bool defaultIsStreamed(net.sf.saxon.om.Item item)
 		{
 			return false;
 		}
 
-		public static net.sf.saxon.om.SequenceIterator ewb(net.sf.saxon.om.Item item)
+		public static net.sf.saxon.om.SequenceIterator defaultIterateBridge(net.sf.saxon.om.Item item)
 		{
 			return new net.sf.saxon.tree.iter.SingletonIterator(item);
 		}

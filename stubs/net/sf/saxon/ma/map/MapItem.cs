@@ -54,112 +54,112 @@ namespace net.sf.saxon.ma.map
 
 		bool conforms(net.sf.saxon.type.AtomicType atomicType0, net.sf.saxon.value.SequenceType sequenceType1, net.sf.saxon.type.TypeHierarchy typeHierarchy2);
 
-		public static string ero(net.sf.saxon.ma.map.MapItem map)
+		public static string defaultToShortString(net.sf.saxon.ma.map.MapItem map)
 		{
 			return "map(size " + map.size() + ")";
 		}
 
-		public static net.sf.saxon.ma.map.MapItem erp(net.sf.saxon.ma.map.MapItem map, int arg1)
+		public static net.sf.saxon.ma.map.MapItem defaultItemAt(net.sf.saxon.ma.map.MapItem map, int arg1)
 		{
 			return arg1 == 0 ? map : null;
 		}
 
-		public static net.sf.saxon.om.Genre erq(net.sf.saxon.ma.map.MapItem map)
+		public static net.sf.saxon.om.Genre defaultGetGenre(net.sf.saxon.ma.map.MapItem map)
 		{
 			return net.sf.saxon.om.Genre.MAP;
 		}
 
-		public static bool ers(net.sf.saxon.ma.map.MapItem map)
+		public static bool defaultIsArray(net.sf.saxon.ma.map.MapItem map)
 		{
 			return false;
 		}
 
-		public static bool ert(net.sf.saxon.ma.map.MapItem map)
+		public static bool defaultIsMap(net.sf.saxon.ma.map.MapItem map)
 		{
 			return true;
 		}
 
-		public static net.sf.saxon.query.AnnotationList eru(net.sf.saxon.ma.map.MapItem map)
+		public static net.sf.saxon.query.AnnotationList defaultGetAnnotations(net.sf.saxon.ma.map.MapItem map)
 		{
 			return net.sf.saxon.query.AnnotationList.EMPTY;
 		}
 
-		public static net.sf.saxon.om.AtomicSequence erv(net.sf.saxon.ma.map.MapItem map)
+		public static net.sf.saxon.om.AtomicSequence defaultAtomize(net.sf.saxon.ma.map.MapItem map)
 		{
 			throw new net.sf.saxon.trans.XPathException("Cannot atomize a map", "FOTY0013");
 		}
 
-		public static net.sf.saxon.expr.OperandRole[] erw(net.sf.saxon.ma.map.MapItem map)
+		public static net.sf.saxon.expr.OperandRole[] defaultGetOperandRoles(net.sf.saxon.ma.map.MapItem map)
 		{
 			return new net.sf.saxon.expr.OperandRole[] { net.sf.saxon.expr.OperandRole.ATOMIC_SEQUENCE };
 		}
 
-		public static net.sf.saxon.type.FunctionItemType erx(net.sf.saxon.ma.map.MapItem map)
+		public static net.sf.saxon.type.FunctionItemType defaultGetFunctionItemType(net.sf.saxon.ma.map.MapItem map)
 		{
 			return (net.sf.saxon.type.FunctionItemType)net.sf.saxon.ma.map.MapType.ANY_MAP_TYPE;
 		}
 
-		public static net.sf.saxon.om.StructuredQName ery(net.sf.saxon.ma.map.MapItem map)
+		public static net.sf.saxon.om.StructuredQName defaultGetFunctionName(net.sf.saxon.ma.map.MapItem map)
 		{
 			return null;
 		}
 
-		public static string erz(net.sf.saxon.ma.map.MapItem map)
+		public static string defaultGetDescription(net.sf.saxon.ma.map.MapItem map)
 		{
 			return "map";
 		}
 
-		public static int esa(net.sf.saxon.ma.map.MapItem map)
+		public static int defaultGetArity(net.sf.saxon.ma.map.MapItem map)
 		{
 			return 1;
 		}
 
-		public static net.sf.saxon.expr.XPathContext esb(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.expr.XPathContext xPathContext1, net.sf.saxon.expr.ContextOriginator contextOriginator2)
+		public static net.sf.saxon.expr.XPathContext defaultMakeNewContext(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.expr.XPathContext xPathContext1, net.sf.saxon.expr.ContextOriginator contextOriginator2)
 		{
 			return xPathContext1;
 		}
 
-		public static net.sf.saxon.om.Sequence esc(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.expr.XPathContext xPathContext1, net.sf.saxon.om.Sequence[] sequences2)
+		public static net.sf.saxon.om.Sequence defaultCall(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.expr.XPathContext xPathContext1, net.sf.saxon.om.Sequence[] sequences2)
 		{
 			net.sf.saxon.om.GroundedValue value = map.get((net.sf.saxon.value.AtomicValue)sequences2[0].head());
 			return value == null ? (net.sf.saxon.om.Sequence)net.sf.saxon.value.EmptySequence.getInstance() : value;
 		}
 
-		public static string esd(net.sf.saxon.ma.map.MapItem map)
+		public static string defaultGetStringValue(net.sf.saxon.ma.map.MapItem map)
 		{
 			throw new global::java.lang.UnsupportedOperationException("A map has no string value");
 		}
 
-		public static global::java.lang.CharSequence ese(net.sf.saxon.ma.map.MapItem map)
+		public static global::java.lang.CharSequence defaultGetStringValueCS(net.sf.saxon.ma.map.MapItem map)
 		{
 			throw new global::java.lang.UnsupportedOperationException("A map has no string value");
 		}
 
-		public static net.sf.saxon.om.SequenceIterator esf(net.sf.saxon.ma.map.MapItem map)
+		public static net.sf.saxon.om.SequenceIterator defaultGetTypedValue(net.sf.saxon.ma.map.MapItem map)
 		{
 			throw new net.sf.saxon.trans.XPathException("Cannot atomize a map", "FOTY0013");
 		}
 
-		public static bool esg(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.om.Function function1, net.sf.saxon.expr.XPathContext xPathContext2, net.sf.saxon.expr.sort.AtomicComparer atomicComparer3, int arg4)
+		public static bool defaultDeepEquals(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.om.Function function1, net.sf.saxon.expr.XPathContext xPathContext2, net.sf.saxon.expr.sort.AtomicComparer atomicComparer3, int arg4)
 		{
 			throw new net.sf.saxon.trans.XPathException("MapItem.esg is not available in the engine stand-in");
 		}
 
-		public static bool esh(net.sf.saxon.ma.map.MapItem map)
+		public static bool defaultEffectiveBooleanValue(net.sf.saxon.ma.map.MapItem map)
 		{
 			throw new net.sf.saxon.trans.XPathException("Effective boolean value is not defined for a map", "FORG0006");
 		}
 
-		public static void esi(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.trace.ExpressionPresenter expressionPresenter1)
+		public static void defaultExport(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.trace.ExpressionPresenter expressionPresenter1)
 		{
 		}
 
-		public static bool esj(net.sf.saxon.ma.map.MapItem map)
+		public static bool defaultIsTrustedResultType(net.sf.saxon.ma.map.MapItem map)
 		{
 			return false;
 		}
 
-		public static net.sf.saxon.om.Item esk(net.sf.saxon.ma.map.MapItem map, int arg1)
+		public static net.sf.saxon.om.Item defaultItemAtBridge(net.sf.saxon.ma.map.MapItem map, int arg1)
 		{
 			return arg1 == 0 ? map : null;
 		}
