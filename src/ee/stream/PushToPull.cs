@@ -253,17 +253,17 @@ namespace com.weldelia.ee.stream
 			/// <seealso cref="net.sf.saxon.om.SequenceIterator.PROPERTIES_UNKNOWN"/>
 			public virtual int getProperties()
 			{
-				return SequenceIterator.exl(this);
+				return SequenceIterator.defaultGetProperties(this);
 			}
 
 			public virtual void forEachOrFail(ItemConsumer a)
 			{
-				net.sf.saxon.om.SequenceIterator.exj(this, a);
+				net.sf.saxon.om.SequenceIterator.defaultForEachOrFail(this, a);
 			}
 
 			public virtual GroundedValue materialize()
 			{
-				return net.sf.saxon.om.SequenceIterator.exi(this);
+				return net.sf.saxon.om.SequenceIterator.defaultMaterialize(this);
 			}
 
 			internal QueueConsumer(PushToPull a, java.lang.Thread b)

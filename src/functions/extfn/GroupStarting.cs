@@ -161,13 +161,13 @@ namespace com.weldelia.functions.extfn
 			[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 			public virtual void forEachOrFail(ItemConsumer consumer)
 			{
-				SequenceIterator.exj(this, consumer);
+				SequenceIterator.defaultForEachOrFail(this, consumer);
 			}
 
 			[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 			public virtual GroundedValue materialize()
 			{
-				return SequenceIterator.exi(this);
+				return SequenceIterator.defaultMaterialize(this);
 			}
 
 			void System.IDisposable.Dispose()

@@ -158,19 +158,19 @@ namespace com.weldelia.xsltextn.pedigree
 		[HideFromJava]
 		public virtual java.lang.Iterable asIterable()
 		{
-			return GroundedValue.evh(this);
+			return GroundedValue.defaultAsIterable(this);
 		}
 
 		[HideFromJava]
 		public virtual GroundedValue materialize()
 		{
-			return GroundedValue.evj(this);
+			return GroundedValue.defaultMaterialize(this);
 		}
 
 		[HideFromJava]
 		public virtual Sequence makeRepeatable()
 		{
-			return Sequence.exh(this);
+			return Sequence.defaultMakeRepeatable(this);
 		}
 
 		[HideFromJava]

@@ -195,43 +195,43 @@ namespace com.weldelia.ee.stream.om
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public void close()
 		{
-			net.sf.saxon.om.SequenceIterator.exk(this);
+			net.sf.saxon.om.SequenceIterator.defaultClose(this);
 		}
 
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public void forEachOrFail(net.sf.saxon.om.ItemConsumer consumer)
 		{
-			net.sf.saxon.om.SequenceIterator.exj(this, consumer);
+			net.sf.saxon.om.SequenceIterator.defaultForEachOrFail(this, consumer);
 		}
 
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public net.sf.saxon.om.GroundedValue materialize()
 		{
-			return net.sf.saxon.om.SequenceIterator.exi(this);
+			return net.sf.saxon.om.SequenceIterator.defaultMaterialize(this);
 		}
 
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public void forEach(global::java.util.function.Consumer consumer)
 		{
-			net.sf.saxon.tree.iter.UnfailingIterator.ghf(this, consumer);
+			net.sf.saxon.tree.iter.UnfailingIterator.defaultForEach(this, consumer);
 		}
 
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public global::java.util.Optional firstWith(global::java.util.function.Predicate condition)
 		{
-			return net.sf.saxon.tree.iter.UnfailingIterator.ghe(this, condition);
+			return net.sf.saxon.tree.iter.UnfailingIterator.defaultFirstWith(this, condition);
 		}
 
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public global::java.util.List toList()
 		{
-			return net.sf.saxon.tree.iter.UnfailingIterator.ghg(this);
+			return net.sf.saxon.tree.iter.UnfailingIterator.defaultToList(this);
 		}
 
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public net.sf.saxon.om.GroundedValue toGroundedValue()
 		{
-			return net.sf.saxon.tree.iter.UnfailingIterator.ghh(this);
+			return net.sf.saxon.tree.iter.UnfailingIterator.defaultToGroundedValue(this);
 		}
 
 		net.sf.saxon.om.Item net.sf.saxon.tree.iter.AxisIterator.nextBridge()

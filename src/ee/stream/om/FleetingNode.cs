@@ -446,17 +446,17 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Iterable asIterable() {
-        return GroundedValue.evh(this);
+        return GroundedValue.defaultAsIterable(this);
     }
 
     [HideFromJava]
     public virtual GroundedValue materialize() {
-        return GroundedValue.evj(this);
+        return GroundedValue.defaultMaterialize(this);
     }
 
     [HideFromJava]
     public virtual Sequence makeRepeatable() {
-        return Sequence.exh(this);
+        return Sequence.defaultMakeRepeatable(this);
     }
 
     [HideFromJava]
@@ -491,7 +491,7 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual bool effectiveBooleanValue() {
-        return GroundedValue.evg(this);
+        return GroundedValue.defaultEffectiveBooleanValue(this);
     }
 
     [HideFromJava]
@@ -501,57 +501,57 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual string toShortString() {
-        return NodeInfo.exc(this);
+        return NodeInfo.defaultToShortString(this);
     }
 
     [HideFromJava]
     public virtual Genre getGenre() {
-        return NodeInfo.exd(this);
+        return NodeInfo.defaultGetGenre(this);
     }
 
     [HideFromJava]
     public virtual string getPublicId() {
-        return NodeInfo.ewv(this);
+        return NodeInfo.defaultGetPublicId(this);
     }
 
     [HideFromJava]
     public virtual int getLineNumber() {
-        return NodeInfo.eww(this);
+        return NodeInfo.defaultGetLineNumber(this);
     }
 
     [HideFromJava]
     public virtual int getColumnNumber() {
-        return NodeInfo.ewx(this);
+        return NodeInfo.defaultGetColumnNumber(this);
     }
 
     [HideFromJava]
     public virtual bool isSameNodeInfo(NodeInfo other) {
-        return NodeInfo.ewu(this, other);
+        return NodeInfo.defaultIsSameNodeInfo(this, other);
     }
 
     [HideFromJava]
     public virtual AxisIterator iterateAxis(byte axisNumber) {
-        return NodeInfo.ewr(this, axisNumber);
+        return NodeInfo.defaultIterateAxis(this, axisNumber);
     }
 
     [HideFromJava]
     public virtual void copy(Receiver output, int copyOptions, Location location) {
-        NodeInfo.ewt(this, output, copyOptions, location);
+        NodeInfo.defaultCopy(this, output, copyOptions, location);
     }
 
     [HideFromJava]
     public virtual bool isId() {
-        return NodeInfo.ewy(this);
+        return NodeInfo.defaultIsId(this);
     }
 
     [HideFromJava]
     public virtual bool isIdref() {
-        return NodeInfo.ewz(this);
+        return NodeInfo.defaultIsIdref(this);
     }
 
     [HideFromJava]
     public virtual bool isNilled() {
-        return NodeInfo.exa(this);
+        return NodeInfo.defaultIsNilled(this);
     }
 
     [HideFromJava]

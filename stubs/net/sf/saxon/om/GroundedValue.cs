@@ -33,7 +33,7 @@ namespace net.sf.saxon.om
 
 		bool effectiveBooleanValue();
 
-		public static bool evg(net.sf.saxon.om.GroundedValue groundedValue0)
+		public static bool defaultEffectiveBooleanValue(net.sf.saxon.om.GroundedValue groundedValue0)
 		{
 			net.sf.saxon.om.Item first = groundedValue0.head();
 			if (first == null)
@@ -51,7 +51,7 @@ namespace net.sf.saxon.om
 			throw new net.sf.saxon.trans.XPathException("Effective boolean value is not defined for this sequence", "FORG0006");
 		}
 
-		public static global::java.lang.Iterable evh(net.sf.saxon.om.GroundedValue groundedValue0)
+		public static global::java.lang.Iterable defaultAsIterable(net.sf.saxon.om.GroundedValue groundedValue0)
 		{
 			global::java.util.ArrayList list = new global::java.util.ArrayList();
 			for (global::java.util.Iterator it = groundedValue0.iterator(); it.hasNext();)
@@ -61,7 +61,7 @@ namespace net.sf.saxon.om
 			return list;
 		}
 
-		public static net.sf.saxon.om.GroundedValue evj(net.sf.saxon.om.Sequence sequence0)
+		public static net.sf.saxon.om.GroundedValue defaultMaterialize(net.sf.saxon.om.Sequence sequence0)
 		{
 			return sequence0 as net.sf.saxon.om.GroundedValue ?? net.sf.saxon.value.SequenceExtent.makeSequenceExtent(sequence0.iterate());
 		}

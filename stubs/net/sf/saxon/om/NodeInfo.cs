@@ -26,56 +26,56 @@ namespace net.sf.saxon.om
 			return equals((object)nodeInfo0);
 		}
 
-		public static net.sf.saxon.tree.iter.AxisIterator ewr(net.sf.saxon.om.NodeInfo nodeInfo0, byte arg1)
+		public static net.sf.saxon.tree.iter.AxisIterator defaultIterateAxis(net.sf.saxon.om.NodeInfo nodeInfo0, byte arg1)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewr is not available in the engine stand-in");
 		}
 
-		public static void ewt(net.sf.saxon.om.NodeInfo fleetingNode0, net.sf.saxon.@event.Receiver receiver1, int arg2, net.sf.saxon.expr.parser.Location location3)
+		public static void defaultCopy(net.sf.saxon.om.NodeInfo fleetingNode0, net.sf.saxon.@event.Receiver receiver1, int arg2, net.sf.saxon.expr.parser.Location location3)
 		{
 		}
 
-		public static bool ewu(net.sf.saxon.om.NodeInfo nodeInfo0, net.sf.saxon.om.NodeInfo nodeInfo1)
+		public static bool defaultIsSameNodeInfo(net.sf.saxon.om.NodeInfo nodeInfo0, net.sf.saxon.om.NodeInfo nodeInfo1)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewu is not available in the engine stand-in");
 		}
 
-		public static string ewv(net.sf.saxon.om.NodeInfo nodeInfo0)
+		public static string defaultGetPublicId(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewv is not available in the engine stand-in");
 		}
 
-		public static int eww(net.sf.saxon.om.NodeInfo nodeInfo0)
+		public static int defaultGetLineNumber(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.eww is not available in the engine stand-in");
 		}
 
-		public static int ewx(net.sf.saxon.om.NodeInfo nodeInfo0)
+		public static int defaultGetColumnNumber(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewx is not available in the engine stand-in");
 		}
 
-		public static bool ewy(net.sf.saxon.om.NodeInfo nodeInfo0)
+		public static bool defaultIsId(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewy is not available in the engine stand-in");
 		}
 
-		public static bool ewz(net.sf.saxon.om.NodeInfo nodeInfo0)
+		public static bool defaultIsIdref(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewz is not available in the engine stand-in");
 		}
 
-		public static bool exa(net.sf.saxon.om.NodeInfo nodeInfo0)
+		public static bool defaultIsNilled(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.exa is not available in the engine stand-in");
 		}
 
-		public static string exc(net.sf.saxon.om.NodeInfo nodeInfo0)
+		public static string defaultToShortString(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.exc is not available in the engine stand-in");
 		}
 
-		public static net.sf.saxon.om.Genre exd(net.sf.saxon.om.NodeInfo nodeInfo0)
+		public static net.sf.saxon.om.Genre defaultGetGenre(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
 			throw new net.sf.saxon.trans.XPathException("NodeInfo.exd is not available in the engine stand-in");
 		}

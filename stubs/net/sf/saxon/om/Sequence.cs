@@ -11,7 +11,7 @@ namespace net.sf.saxon.om
 			}
 		}
 
-		public static net.sf.saxon.om.Sequence exh(net.sf.saxon.om.Sequence sequence0)
+		public static net.sf.saxon.om.Sequence defaultMakeRepeatable(net.sf.saxon.om.Sequence sequence0)
 		{
 			return sequence0 as net.sf.saxon.om.GroundedValue ?? net.sf.saxon.value.SequenceExtent.makeSequenceExtent(sequence0.iterate());
 		}

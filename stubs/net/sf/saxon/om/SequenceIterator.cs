@@ -33,20 +33,20 @@ namespace net.sf.saxon.om
 			throw new net.sf.saxon.trans.XPathException("SequenceIterator.current is not available in the engine stand-in");
 		}
 
-		public static net.sf.saxon.om.GroundedValue exi(net.sf.saxon.om.SequenceIterator sequenceIterator0)
+		public static net.sf.saxon.om.GroundedValue defaultMaterialize(net.sf.saxon.om.SequenceIterator sequenceIterator0)
 		{
 			throw new net.sf.saxon.trans.XPathException("SequenceIterator.exi is not available in the engine stand-in");
 		}
 
-		public static void exj(net.sf.saxon.om.SequenceIterator sequenceIterator0, net.sf.saxon.om.ItemConsumer itemConsumer1)
+		public static void defaultForEachOrFail(net.sf.saxon.om.SequenceIterator sequenceIterator0, net.sf.saxon.om.ItemConsumer itemConsumer1)
 		{
 		}
 
-		public static void exk(net.sf.saxon.om.SequenceIterator sequenceIterator0)
+		public static void defaultClose(net.sf.saxon.om.SequenceIterator sequenceIterator0)
 		{
 		}
 
-		public static int exl(net.sf.saxon.om.SequenceIterator sequenceIterator0)
+		public static int defaultGetProperties(net.sf.saxon.om.SequenceIterator sequenceIterator0)
 		{
 			throw new net.sf.saxon.trans.XPathException("SequenceIterator.exl is not available in the engine stand-in");
 		}

@@ -8,21 +8,21 @@ namespace net.sf.saxon.tree.iter
 			throw new net.sf.saxon.trans.XPathException("UnfailingIterator.getAnother is not available in the engine stand-in");
 		}
 
-		public static global::java.util.Optional ghe(net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator0, global::java.util.function.Predicate predicate1)
+		public static global::java.util.Optional defaultFirstWith(net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator0, global::java.util.function.Predicate predicate1)
 		{
 			throw new net.sf.saxon.trans.XPathException("UnfailingIterator.ghe is not available in the engine stand-in");
 		}
 
-		public static void ghf(net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator0, global::java.util.function.Consumer consumer1)
+		public static void defaultForEach(net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator0, global::java.util.function.Consumer consumer1)
 		{
 		}
 
-		public static global::java.util.List ghg(net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator0)
+		public static global::java.util.List defaultToList(net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator0)
 		{
 			throw new net.sf.saxon.trans.XPathException("UnfailingIterator.ghg is not available in the engine stand-in");
 		}
 
-		public static net.sf.saxon.om.GroundedValue ghh(net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator0)
+		public static net.sf.saxon.om.GroundedValue defaultToGroundedValue(net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator0)
 		{
 			throw new net.sf.saxon.trans.XPathException("UnfailingIterator.ghh is not available in the engine stand-in");
 		}
