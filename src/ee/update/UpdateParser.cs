@@ -266,7 +266,7 @@ namespace com.weldelia.ee.update
 			[Modifiers(Modifiers.Synthetic)]
 			[LineNumberTable(145)]
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal CopyClause(UpdateParser.gs x) : this()
+			internal CopyClause(UpdateParser.CopyClauseAccess x) : this()
 			{
 			}
 			
@@ -285,10 +285,10 @@ namespace com.weldelia.ee.update
 		[InnerClass(null, Modifiers.Synthetic | Modifiers.Static)]
 		[EnclosingMethod(null, null, null)]
 		[Modifiers(Modifiers.Synthetic | Modifiers.Super)]
-		internal class gs : java.lang.Object
+		internal class CopyClauseAccess : java.lang.Object
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal gs()
+			internal CopyClauseAccess()
 			{
 			}
 		}

@@ -227,7 +227,7 @@ namespace com.weldelia.ee.pattern.preconditions
 				}
 				// Conditions are sorted by occurrence count, most frequent first, so the most
 				// shared conditions get the lowest indexes.
-				global::java.util.Collections.sort(sorted, new compareOccurrences(this, ((jb) null)));
+				global::java.util.Collections.sort(sorted, new compareOccurrences(this, ((CompareOccurrencesAccess) null)));
 			}
 			return sorted;
 		}
@@ -509,7 +509,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			[global::IKVM.Attributes.ModifiersAttribute(global::IKVM.Attributes.Modifiers.Synthetic)]
 			[global::IKVM.Attributes.LineNumberTable(149)]
-			internal compareOccurrences(global::com.weldelia.ee.pattern.preconditions.RealPreconditions owner, jb unused) : this(owner)
+			internal compareOccurrences(global::com.weldelia.ee.pattern.preconditions.RealPreconditions owner, CompareOccurrencesAccess unused) : this(owner)
 			{
 			}
 			

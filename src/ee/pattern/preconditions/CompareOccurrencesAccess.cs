@@ -4,7 +4,7 @@ namespace com.weldelia.ee.pattern.preconditions
 	/// Marks the compiler-made constructor by which RealPreconditions reaches the private
 	/// constructor of its nested comparator.
 	/// </summary>
-	internal sealed class jb : java.lang.Object
+	internal sealed class CompareOccurrencesAccess : java.lang.Object
 	{
 	}
 }
