@@ -51,7 +51,7 @@ namespace com.weldelia.functions.hof
 			SequenceIterator @base = base.operand.iterate(context);
 			// Items are mapped one at a time as the result is read, with the dynamic context
 			// handed to the mapping object.
-			return new ItemMappingIterator(@base, new bt(this), true);
+			return new ItemMappingIterator(@base, new CoercingMapper(this), true);
 		}
 		
 		private RoleDiagnostic role;
@@ -163,11 +163,11 @@ namespace com.weldelia.functions.hof
 		}
 		
 		// The mapping object of iterate: coerces each function item of the operand.
-		internal sealed class bt : java.lang.Object, ItemMappingFunction
+		internal sealed class CoercingMapper : java.lang.Object, ItemMappingFunction
 		{
 			private readonly FunctionSequenceCoercer outer;
 			
-			internal bt(FunctionSequenceCoercer outer)
+			internal CoercingMapper(FunctionSequenceCoercer outer)
 			{
 				this.outer = outer;
 			}
