@@ -150,7 +150,7 @@ namespace com.weldelia.xsltextn.pedigree
 		public virtual PedigreeValue getOrigin()
 		{
 			// Uses the PedigreeValue default implementation.
-			return PedigreeValue.cza(this);
+			return PedigreeValue.defaultGetOrigin(this);
 		}
 
 		internal Pedigree pedigree;

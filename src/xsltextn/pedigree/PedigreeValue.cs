@@ -8,7 +8,7 @@ namespace com.weldelia.xsltextn.pedigree
 		Pedigree getPedigree();
 
 		// The getOrigin default: the outermost container reached through the pedigrees.
-		static PedigreeValue cza(PedigreeValue value)
+		static PedigreeValue defaultGetOrigin(PedigreeValue value)
 		{
 			PedigreeValue origin = value;
 			while (origin.getPedigree() != null && origin.getPedigree().getContainer() != null)

@@ -225,7 +225,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::System.Runtime.CompilerServices.SpecialName]
-		public static void cgi()
+		public static void __clinit()
 		{
 		}
 
