@@ -32,7 +32,7 @@ namespace com.weldelia.ee.bytecode
 
 		private NamespaceResolver namespaceResolver = null;
 
-		private Expression blm = null;
+		private Expression compiledExpression = null;
 
 		private int id;
 
@@ -50,7 +50,7 @@ namespace com.weldelia.ee.bytecode
 		// The namespaces known statically by the stylesheet/query
 		// The byte code expression that we will use instead of the static expression,
 		// only if compilation succeeds.
-		// This is used to identify the expression when we want to replace it; we want to wait until the blm expression is
+		// This is used to identify the expression when we want to replace it; we want to wait until the compiledExpression expression is
 		// compiled before we replace it.
 		// A possible ByteCodeMonitor
 		// Used to generate unique ids
@@ -74,13 +74,13 @@ namespace com.weldelia.ee.bytecode
 		}
 
 		/// <summary>
-		/// Returns blm if it is set, and otherwise the child. It may compile blm first.
+		/// Returns compiledExpression if it is set, and otherwise the child. It may compile compiledExpression first.
 		/// </summary>
 		private Expression targetExpression(XPathContext context, int evaluationMode)
 		{
-			if (blm != null)
+			if (compiledExpression != null)
 			{
-				return blm;
+				return compiledExpression;
 			}
 			// Early evaluation neither compiles nor uses up the countdown.
 			if (context is EarlyEvaluationContext)
@@ -96,11 +96,11 @@ namespace com.weldelia.ee.bytecode
 			{
 				lock (this)
 				{
-					// This re-checks blm under the lock because another thread may have finished
+					// This re-checks compiledExpression under the lock because another thread may have finished
 					// compiling while this one waited, so the expression is compiled only once.
-					if (blm != null)
+					if (compiledExpression != null)
 					{
-						return blm;
+						return compiledExpression;
 					}
 					// The compiled code covers both the mode of this call and the modes required
 					// at construction. For example, 4 | 2 compiles for PROC and ITER.
@@ -125,17 +125,17 @@ namespace com.weldelia.ee.bytecode
 					}
 					if (targetExpr != null)
 					{
-						blm = targetExpr;
+						compiledExpression = targetExpr;
 					}
 					else
 					{
-						// If compilation returns null, blm holds the interpreted expression. Later
+						// If compilation returns null, compiledExpression holds the interpreted expression. Later
 						// calls then return it at the top of the method and compilation is never
 						// retried.
-						blm = baseExpression;
+						compiledExpression = baseExpression;
 					}
 				}
-				return blm;
+				return compiledExpression;
 			}
 			return getBaseExpression();
 		}
@@ -257,7 +257,7 @@ namespace com.weldelia.ee.bytecode
 
 		public override Expression copy(RebindingMap rebindings)
 		{
-			// The copy gets a new id, starts countDown at 100 again, and has no compiled blm.
+			// The copy gets a new id, starts countDown at 100 again, and has no compiled compiledExpression.
 			ByteCodeCandidate ret = new ByteCodeCandidate(owner, getBaseExpression().copy(rebindings), objectName, requiredEvaluationModes);
 			ExpressionTool.copyLocationInfo(this, ret);
 			ret.namespaceResolver = namespaceResolver;

@@ -23,7 +23,7 @@ namespace com.weldelia.functions.extfn
 		/// <summary>
 		/// Set once by the static constructor and shared by every instance.
 		/// </summary>
-		internal static StructuredQName enh;
+		internal static StructuredQName functionName;
 		/// <summary>
 		/// The name of the function
 		/// </summary>
@@ -33,7 +33,7 @@ namespace com.weldelia.functions.extfn
 			[HideFromJava]
 			get
 			{
-				return enh;
+				return functionName;
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace com.weldelia.functions.extfn
 		{
 			// An empty prefix is used; the namespace URI alone identifies the function, so the
 			// prefix a query binds does not matter.
-			EXPathFileBaseDir.enh = new StructuredQName("", "http://expath.org/ns/file", "base-dir");
+			EXPathFileBaseDir.functionName = new StructuredQName("", "http://expath.org/ns/file", "base-dir");
 		}
 
 		/*

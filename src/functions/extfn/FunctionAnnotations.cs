@@ -17,7 +17,7 @@ namespace com.weldelia.functions.extfn
 		[Signature("Ljava/util/List<Lnet/sf/saxon/value/SequenceType;>;")]
 		private static global::java.util.List returnTypeTypes;
 
-		internal static global::net.sf.saxon.ma.map.TupleItemType cql;
+		internal static global::net.sf.saxon.ma.map.TupleItemType returnType;
 
 		[Modifiers(Modifiers.Public | Modifiers.Static | Modifiers.Final)]
 		public static global::net.sf.saxon.ma.map.TupleItemType RETURN_TYPE
@@ -25,7 +25,7 @@ namespace com.weldelia.functions.extfn
 			[HideFromJava]
 			get
 			{
-				return cql;
+				return returnType;
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace com.weldelia.functions.extfn
 			global::net.sf.saxon.ma.map.TupleItemType.__clinit();
 			// Built only after both lists are filled, since the tuple type takes its field names
 			// and types from them.
-			cql = new global::net.sf.saxon.ma.map.TupleItemType(returnTypeNames, returnTypeTypes);
+			returnType = new global::net.sf.saxon.ma.map.TupleItemType(returnTypeNames, returnTypeTypes);
 		}
 	}
 }

@@ -7,9 +7,9 @@ namespace com.weldelia.functions.hof
 		[global::IKVM.Attributes.LineNumberTable(18)]
 		static FunctionName()
 		{
-			// crq is true when assertions are off for this class, which turns the null check in
+			// assertionsDisabled is true when assertions are off for this class, which turns the null check in
 			// call into a no-op.
-			crq = !global::ikvm.@internal.ClassLiteral<FunctionName>.Value.desiredAssertionStatus();
+			assertionsDisabled = !global::ikvm.@internal.ClassLiteral<FunctionName>.Value.desiredAssertionStatus();
 		}
 		
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -30,7 +30,7 @@ namespace com.weldelia.functions.hof
 			net.sf.saxon.om.Function f = (net.sf.saxon.om.Function) arguments[0].head();
 			// The null check throws only when assertions are enabled; otherwise a null item fails
 			// on the next line.
-			if (!crq && f == null)
+			if (!assertionsDisabled && f == null)
 			{
 				throw new global::java.lang.AssertionError();
 			}

@@ -254,7 +254,7 @@ namespace com.weldelia.ee.pattern.preconditions
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal ExpressionConditionState(Matcher __dummy, net.sf.saxon.expr.Expression expression)
             {
-                this.dul = __dummy;
+                this.outer = __dummy;
                 this.expression = expression;
             }
             
@@ -293,7 +293,7 @@ namespace com.weldelia.ee.pattern.preconditions
             internal net.sf.saxon.expr.Expression expression;
             
             [Modifiers(Modifiers.Synthetic | Modifiers.Final)]
-            internal Matcher dul;
+            internal Matcher outer;
         }
 
         [InnerClass(null, Modifiers.Private)]
@@ -310,7 +310,7 @@ namespace com.weldelia.ee.pattern.preconditions
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal TokenizedValues(Matcher __dummy)
             {
-                this.dum = __dummy;
+                this.outer = __dummy;
                 processed = false;
                 reset();
             }
@@ -333,7 +333,7 @@ namespace com.weldelia.ee.pattern.preconditions
             }
             
             [Modifiers(Modifiers.Synthetic | Modifiers.Final)]
-            internal Matcher dum;
+            internal Matcher outer;
         }
 
         [InnerClass(null, Modifiers.Private)]
@@ -346,7 +346,7 @@ namespace com.weldelia.ee.pattern.preconditions
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal TokenizingConditionState(Matcher __dummy, net.sf.saxon.expr.Expression tokenizer, Matcher.TokenizedValues values, string token)
             {
-                this.dun = __dummy;
+                this.outer = __dummy;
                 this.tokenizer = tokenizer;
                 this.values = values;
                 this.token = token;
@@ -402,7 +402,7 @@ namespace com.weldelia.ee.pattern.preconditions
             internal Matcher.TokenizedValues values;
             
             [Modifiers(Modifiers.Synthetic | Modifiers.Final)]
-            internal Matcher dun;
+            internal Matcher outer;
         }
         
         internal bool debug;

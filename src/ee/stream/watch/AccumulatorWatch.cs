@@ -237,9 +237,9 @@ namespace com.weldelia.ee.stream.watch
 			// context untouched.
 			XPathContextMajor c2 = context.newCleanContext();
 			Controller controller = c2.getController();
-			// cks is true when assertions are disabled, so this check runs only with assertions
+			// assertionsDisabled is true when assertions are disabled, so this check runs only with assertions
 			// on.
-			if (!AccumulatorWatch.cks && controller == null)
+			if (!AccumulatorWatch.assertionsDisabled && controller == null)
 			{
 				throw new java.lang.AssertionError();
 			}
@@ -555,6 +555,6 @@ namespace com.weldelia.ee.stream.watch
 		/// True when assertions are disabled for this class.
 		/// </summary>
 		[Modifiers(Modifiers.Static | Modifiers.Synthetic)]
-		internal static bool cks = !ikvm.@internal.ClassLiteral<AccumulatorWatch>.Value.desiredAssertionStatus();
+		internal static bool assertionsDisabled = !ikvm.@internal.ClassLiteral<AccumulatorWatch>.Value.desiredAssertionStatus();
 	}
 }

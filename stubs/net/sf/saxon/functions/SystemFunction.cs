@@ -44,7 +44,7 @@ namespace net.sf.saxon.functions
 			return new net.sf.saxon.type.SpecificFunctionType(args, net.sf.saxon.value.SequenceType.makeSequenceType(details.itemType, details.cardinality));
 		}
 
-		public static bool crq;
+		public static bool assertionsDisabled;
 
 		public static net.sf.saxon.om.Sequence dynamicCall(net.sf.saxon.om.Function function, net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] args)
 		{
