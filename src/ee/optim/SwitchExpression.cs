@@ -199,11 +199,11 @@ namespace com.weldelia.ee.optim
 				if (i == -1)
 				{
 					i = actions.size();
-					actions.add(new Operand(this, expression, Choose.drk));
+					actions.add(new Operand(this, expression, Choose.ACTION_ROLE));
 				}
 				map.put(entry2.getKey(), Integer.valueOf(i));
 			}
-			defaultActionOp = new Operand(this, switchCaseInfo.defaultAction, Choose.drk);
+			defaultActionOp = new Operand(this, switchCaseInfo.defaultAction, Choose.ACTION_ROLE);
 			collation = switchCaseInfo.collation;
 		}
 
@@ -323,7 +323,7 @@ namespace com.weldelia.ee.optim
 			while (iterator.hasNext())
 			{
 				Operand operand = (Operand)iterator.next();
-				((List)arrayList).add(new Operand(this, operand.getChildExpression().copy(rebindings), Choose.drk));
+				((List)arrayList).add(new Operand(this, operand.getChildExpression().copy(rebindings), Choose.ACTION_ROLE));
 			}
 			SwitchExpression switchExpression = new SwitchExpression(getSubjectExpression().copy(rebindings), map, (List)arrayList, this.getOtherwiseExpression().copy(rebindings), collation);
 			// originalValues is shared, not copied, between the original and the copy. This relies

@@ -17,7 +17,7 @@ namespace net.sf.saxon.expr.instruct
 			this.actions = expressions1;
 		}
 
-		public static net.sf.saxon.expr.OperandRole drk;
+		public static net.sf.saxon.expr.OperandRole ACTION_ROLE;
 
 		public virtual net.sf.saxon.expr.Expression getAction(int arg0)
 		{
