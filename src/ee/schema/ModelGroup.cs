@@ -579,7 +579,7 @@ namespace com.weldelia.ee.schema {
 
                     case "compositor":
                     {
-                        net.sf.saxon.value.StringValue.hai();
+                        net.sf.saxon.value.StringValue.__clinit();
                         string compositor = owner.getCompositorName();
                         return new net.sf.saxon.value.StringValue(java.lang.CharSequence.Cast(compositor));
                     }

@@ -87,7 +87,7 @@ namespace com.weldelia.ee.update
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void parseUpdatingFunctionDeclaration(XQueryParser p)
 		{
-			net.sf.saxon.query.Annotation.fbb();
+			net.sf.saxon.query.Annotation.__clinit();
 			// An updating function is parsed as an ordinary function declaration carrying a single
 			// annotation.
 			p.parseFunctionDeclaration(AnnotationList.singleton(new net.sf.saxon.query.Annotation(net.sf.saxon.query.Annotation.fax)));

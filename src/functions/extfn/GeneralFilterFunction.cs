@@ -58,7 +58,7 @@ namespace com.weldelia.functions.extfn {
             types[0] = net.sf.saxon.value.SequenceType.hxe;
             net.sf.saxon.value.SequenceType[] target = types;
             int index = 1;
-            net.sf.saxon.type.SpecificFunctionType.hoz();
+            net.sf.saxon.type.SpecificFunctionType.__clinit();
             target[index] = net.sf.saxon.value.SequenceType.makeSequenceType(new net.sf.saxon.type.SpecificFunctionType(new net.sf.saxon.value.SequenceType[] {
                         net.sf.saxon.value.SequenceType.hxf}, (net.sf.saxon.value.SequenceType)net.sf.saxon.value.SequenceType.hxh), net.sf.saxon.expr.StaticProperty.EXACTLY_ONE);
             argumentTypes = types;
