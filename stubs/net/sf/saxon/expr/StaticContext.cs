@@ -5,7 +5,7 @@ namespace net.sf.saxon.expr
 	{
 		net.sf.saxon.expr.Expression bindVariable(net.sf.saxon.om.StructuredQName structuredQName0);
 
-		public static net.sf.saxon.expr.parser.OptimizerOptions dov(net.sf.saxon.expr.StaticContext staticContext0)
+		public static net.sf.saxon.expr.parser.OptimizerOptions defaultGetOptimizerOptions(net.sf.saxon.expr.StaticContext staticContext0)
 		{
 			throw new net.sf.saxon.trans.XPathException("StaticContext.dov is not available in the engine stand-in");
 		}

@@ -23,7 +23,7 @@ namespace net.sf.saxon.functions
 			}
 		}
 
-		public static void eff(net.sf.saxon.functions.FunctionLibrary functionLibrary0, net.sf.saxon.Configuration configuration1)
+		public static void defaultSetConfiguration(net.sf.saxon.functions.FunctionLibrary functionLibrary0, net.sf.saxon.Configuration configuration1)
 		{
 		}
 
