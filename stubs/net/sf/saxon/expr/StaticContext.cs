@@ -7,7 +7,7 @@ namespace net.sf.saxon.expr
 
 		public static net.sf.saxon.expr.parser.OptimizerOptions defaultGetOptimizerOptions(net.sf.saxon.expr.StaticContext staticContext0)
 		{
-			throw new net.sf.saxon.trans.XPathException("StaticContext.dov is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("StaticContext.defaultGetOptimizerOptions is not available in the engine stand-in");
 		}
 
 		net.sf.saxon.functions.BaseURI getBaseURI();

@@ -28,7 +28,7 @@ namespace net.sf.saxon.om
 
 		public static net.sf.saxon.tree.iter.AxisIterator defaultIterateAxis(net.sf.saxon.om.NodeInfo nodeInfo0, byte arg1)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewr is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultIterateAxis is not available in the engine stand-in");
 		}
 
 		public static void defaultCopy(net.sf.saxon.om.NodeInfo fleetingNode0, net.sf.saxon.@event.Receiver receiver1, int arg2, net.sf.saxon.expr.parser.Location location3)
@@ -37,47 +37,47 @@ namespace net.sf.saxon.om
 
 		public static bool defaultIsSameNodeInfo(net.sf.saxon.om.NodeInfo nodeInfo0, net.sf.saxon.om.NodeInfo nodeInfo1)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewu is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultIsSameNodeInfo is not available in the engine stand-in");
 		}
 
 		public static string defaultGetPublicId(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewv is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultGetPublicId is not available in the engine stand-in");
 		}
 
 		public static int defaultGetLineNumber(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.eww is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultGetLineNumber is not available in the engine stand-in");
 		}
 
 		public static int defaultGetColumnNumber(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewx is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultGetColumnNumber is not available in the engine stand-in");
 		}
 
 		public static bool defaultIsId(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewy is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultIsId is not available in the engine stand-in");
 		}
 
 		public static bool defaultIsIdref(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.ewz is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultIsIdref is not available in the engine stand-in");
 		}
 
 		public static bool defaultIsNilled(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.exa is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultIsNilled is not available in the engine stand-in");
 		}
 
 		public static string defaultToShortString(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.exc is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultToShortString is not available in the engine stand-in");
 		}
 
 		public static net.sf.saxon.om.Genre defaultGetGenre(net.sf.saxon.om.NodeInfo nodeInfo0)
 		{
-			throw new net.sf.saxon.trans.XPathException("NodeInfo.exd is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("NodeInfo.defaultGetGenre is not available in the engine stand-in");
 		}
 
 		void generateId(net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer0);

@@ -35,7 +35,7 @@ namespace net.sf.saxon.om
 
 		public static net.sf.saxon.om.GroundedValue defaultMaterialize(net.sf.saxon.om.SequenceIterator sequenceIterator0)
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceIterator.exi is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("SequenceIterator.defaultMaterialize is not available in the engine stand-in");
 		}
 
 		public static void defaultForEachOrFail(net.sf.saxon.om.SequenceIterator sequenceIterator0, net.sf.saxon.om.ItemConsumer itemConsumer1)
@@ -48,7 +48,7 @@ namespace net.sf.saxon.om
 
 		public static int defaultGetProperties(net.sf.saxon.om.SequenceIterator sequenceIterator0)
 		{
-			throw new net.sf.saxon.trans.XPathException("SequenceIterator.exl is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("SequenceIterator.defaultGetProperties is not available in the engine stand-in");
 		}
 
 		void forEachOrFail(object arg0)

@@ -142,7 +142,7 @@ namespace net.sf.saxon.ma.map
 
 		public static bool defaultDeepEquals(net.sf.saxon.ma.map.MapItem map, net.sf.saxon.om.Function function1, net.sf.saxon.expr.XPathContext xPathContext2, net.sf.saxon.expr.sort.AtomicComparer atomicComparer3, int arg4)
 		{
-			throw new net.sf.saxon.trans.XPathException("MapItem.esg is not available in the engine stand-in");
+			throw new net.sf.saxon.trans.XPathException("MapItem.defaultDeepEquals is not available in the engine stand-in");
 		}
 
 		public static bool defaultEffectiveBooleanValue(net.sf.saxon.ma.map.MapItem map)
