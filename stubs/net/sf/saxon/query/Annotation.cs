@@ -35,10 +35,6 @@ namespace net.sf.saxon.query
 		{
 		}
 
-		public static void fbb()
-		{
-		}
-
 		public virtual global::java.util.List getAnnotationParameters()
 		{
 			return parameters;

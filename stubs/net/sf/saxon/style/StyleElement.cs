@@ -77,10 +77,6 @@ namespace net.sf.saxon.style
 			throw new net.sf.saxon.trans.XPathException("StyleElement.compileSequenceConstructor is not available in the engine stand-in");
 		}
 
-		public static void gec()
-		{
-		}
-
 		public override net.sf.saxon.om.AttributeCollection getAttributeList()
 		{
 			return base.getAttributeList();

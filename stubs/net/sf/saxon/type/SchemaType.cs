@@ -65,11 +65,6 @@ namespace net.sf.saxon.type
 
 		public const int DERIVATION_UNION = 4;
 
-		public static net.sf.saxon.type.SchemaType gqy(net.sf.saxon.expr.parser.Location userSimpleType0)
-		{
-			throw new net.sf.saxon.trans.XPathException("SchemaType.gqy is not available in the engine stand-in");
-		}
-
 		bool isExternalType();
 
 		public static net.sf.saxon.type.SchemaType makeUserDefinedComplexType(net.sf.saxon.expr.parser.Location userDefinedType0)

@@ -51,10 +51,6 @@ namespace net.sf.saxon.type
 		{
 		}
 
-		public static void hoz()
-		{
-		}
-
 		public virtual net.sf.saxon.expr.Expression makeFunctionSequenceCoercer(net.sf.saxon.expr.Expression expression0, net.sf.saxon.expr.parser.RoleLocator roleLocator1, object arg2)
 		{
 			throw new net.sf.saxon.trans.XPathException("SpecificFunctionType.makeFunctionSequenceCoercer is not available in the engine stand-in");

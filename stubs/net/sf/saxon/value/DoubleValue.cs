@@ -56,9 +56,5 @@ namespace net.sf.saxon.value
 		public static void __clinit()
 		{
 		}
-
-		public static void gyx()
-		{
-		}
 	}
 }

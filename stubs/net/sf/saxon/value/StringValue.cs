@@ -35,10 +35,6 @@ namespace net.sf.saxon.value
 			throw new net.sf.saxon.trans.XPathException("StringValue.expand is not available in the engine stand-in");
 		}
 
-		public static void fzp()
-		{
-		}
-
 		public override string getStringValue()
 		{
 			return stringValueCS == null ? "" : stringValueCS.ToString();
@@ -47,14 +43,6 @@ namespace net.sf.saxon.value
 		public override global::java.lang.CharSequence getStringValueCS()
 		{
 			return global::java.lang.CharSequence.Cast(getStringValue());
-		}
-
-		public static void hai()
-		{
-		}
-
-		public static void hdk()
-		{
 		}
 
 		public static net.sf.saxon.value.StringValue makeStringValue(object charSequence0)

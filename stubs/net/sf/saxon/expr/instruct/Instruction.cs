@@ -80,9 +80,5 @@ namespace net.sf.saxon.expr.instruct
 		protected internal virtual void promoteInst(net.sf.saxon.expr.parser.PromotionOffer offer)
 		{
 		}
-
-		public static void xz()
-		{
-		}
 	}
 }
