@@ -11,7 +11,7 @@ namespace com.weldelia.trans
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void cxq()
+		public static void __clinit()
 		{
 		}
 
@@ -48,7 +48,7 @@ namespace com.weldelia.trans
 		[HideFromJava]
 		static ModePE()
 		{
-			net.sf.saxon.trans.SimpleMode.geu();
+			net.sf.saxon.trans.SimpleMode.__clinit();
 		}
 	}
 }

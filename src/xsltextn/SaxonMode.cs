@@ -12,7 +12,7 @@ namespace com.weldelia.xsltextn
     {
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         [System.Runtime.CompilerServices.SpecialName]
-        public static void afq()
+        public static void __clinit()
         {
         }
 
@@ -143,7 +143,7 @@ namespace com.weldelia.xsltextn
         [global::IKVM.Attributes.HideFromJava]
         static SaxonMode()
         {
-            global::net.sf.saxon.style.StyleElement.vm();
+            global::net.sf.saxon.style.StyleElement.__clinit();
         }
 
         [global::IKVM.Attributes.HideFromJava]

@@ -160,7 +160,7 @@ namespace com.weldelia.ee.update
 			p.nextToken();
 			Expression source = p.parseExprSingle();
 			// Called before the constructor, as in parseRenameExpression.
-			ReplaceNodeExpression.cmu();
+			ReplaceNodeExpression.__clinit();
 			ReplaceNodeExpression instruction = new ReplaceNodeExpression(target, source, ((QueryModule) p.getStaticContext()).getConstructionMode());
 			return p.makeTracer(startToken, instruction, 2029, (StructuredQName) null);
 		}
@@ -192,7 +192,7 @@ namespace com.weldelia.ee.update
 			p.expect(Token.AS);
 			p.nextToken();
 			Expression newNameExpr = p.parseExprSingle();
-			RenameExpression.cmt();
+			RenameExpression.__clinit();
 			RenameExpression instruction = new RenameExpression(target, newNameExpr, env.getNamespaceResolver(), env.getDefaultElementNamespace());
 			return p.makeTracer(startToken, instruction, 2031, (StructuredQName) null);
 		}
@@ -243,7 +243,7 @@ namespace com.weldelia.ee.update
 				// the XUTY0013 role, so either failure reports that code.
 				RoleDiagnostic role = new RoleDiagnostic(10, "copyModify", 0);
 				role.setErrorCode("XUTY0013");
-				ItemChecker.dgq();
+				ItemChecker.__clinit();
 				ItemChecker check = new ItemChecker(select, AnyNodeTest.getInstance(), role);
 				select = CardinalityChecker.makeCardinalityChecker(check, StaticProperty.EXACTLY_ONE, role);
 				QueryModule env0 = (QueryModule) p.getStaticContext();
@@ -266,7 +266,7 @@ namespace com.weldelia.ee.update
 			[Modifiers(Modifiers.Synthetic)]
 			[LineNumberTable(145)]
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal CopyClause(UpdateParser.gs x) : this()
+			internal CopyClause(UpdateParser.CopyClauseAccess x) : this()
 			{
 			}
 			
@@ -285,10 +285,10 @@ namespace com.weldelia.ee.update
 		[InnerClass(null, Modifiers.Synthetic | Modifiers.Static)]
 		[EnclosingMethod(null, null, null)]
 		[Modifiers(Modifiers.Synthetic | Modifiers.Super)]
-		internal class gs : java.lang.Object
+		internal class CopyClauseAccess : java.lang.Object
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal gs()
+			internal CopyClauseAccess()
 			{
 			}
 		}

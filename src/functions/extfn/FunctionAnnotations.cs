@@ -17,7 +17,7 @@ namespace com.weldelia.functions.extfn
 		[Signature("Ljava/util/List<Lnet/sf/saxon/value/SequenceType;>;")]
 		private static global::java.util.List returnTypeTypes;
 
-		internal static global::net.sf.saxon.ma.map.TupleItemType cql;
+		internal static global::net.sf.saxon.ma.map.TupleItemType returnType;
 
 		[Modifiers(Modifiers.Public | Modifiers.Static | Modifiers.Final)]
 		public static global::net.sf.saxon.ma.map.TupleItemType RETURN_TYPE
@@ -25,13 +25,13 @@ namespace com.weldelia.functions.extfn
 			[HideFromJava]
 			get
 			{
-				return cql;
+				return returnType;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void cqm()
+		public static void __clinit()
 		{
 		}
 
@@ -62,7 +62,7 @@ namespace com.weldelia.functions.extfn
 				dictionaryMap.initialPut("name", new global::net.sf.saxon.value.QNameValue(annotation.getAnnotationQName(), net.sf.saxon.type.BuiltInAtomicType.QNAME));
 				global::net.sf.saxon.ma.map.DictionaryMap dictionaryMap2 = dictionaryMap;
 				string key = "params";
-				global::net.sf.saxon.om.AtomicArray.euc();
+				global::net.sf.saxon.om.AtomicArray.__clinit();
 				// The parameters are wrapped as an array rather than a sequence, so an annotation
 				// with no parameters still has a "params" entry.
 				dictionaryMap2.initialPut(key, new global::net.sf.saxon.om.AtomicArray(annotation.getAnnotationParameters()));
@@ -89,10 +89,10 @@ namespace com.weldelia.functions.extfn
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.gzj);
 			returnTypeNames.add((object)"params");
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE);
-			global::net.sf.saxon.ma.map.TupleItemType.esz();
+			global::net.sf.saxon.ma.map.TupleItemType.__clinit();
 			// Built only after both lists are filled, since the tuple type takes its field names
 			// and types from them.
-			cql = new global::net.sf.saxon.ma.map.TupleItemType(returnTypeNames, returnTypeTypes);
+			returnType = new global::net.sf.saxon.ma.map.TupleItemType(returnTypeNames, returnTypeTypes);
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace com.weldelia.functions.registry
 		private static XSLT30HOFunctionSet THE_INSTANCE;
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public static void csf()
+		public static void __clinit()
 		{
 		}
 
@@ -30,7 +30,7 @@ namespace com.weldelia.functions.registry
 
 		static XSLT30HOFunctionSet()
 		{
-			BuiltInFunctionSet.eiq();
+			BuiltInFunctionSet.__clinit();
 			THE_INSTANCE = new XSLT30HOFunctionSet();
 		}
 	}

@@ -15,7 +15,7 @@ namespace com.weldelia.xslt3.instruct
         [HideFromJava]
 		static NextIteration()
 		{
-			net.sf.saxon.expr.instruct.Instruction.fns();
+			net.sf.saxon.expr.instruct.Instruction.__clinit();
 		}
         
         [LineNumberTable(new byte[] { 159, 168, 8, 167 })]
@@ -169,7 +169,7 @@ namespace com.weldelia.xslt3.instruct
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void etk()
+		public static void __clinit()
 		{
 		}
 		

@@ -31,7 +31,7 @@ namespace com.weldelia.ee.schema.sdoc
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[SpecialName]
-		public static void bxt()
+		public static void __clinit()
 		{
 		}
 
@@ -272,7 +272,7 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					exp
 				}));
-				FilterExpression.dga();
+				FilterExpression.__clinit();
 				return (Expression)new FilterExpression((Expression)new ContextItemExpression(), expression2);
 			}
 		}

@@ -27,7 +27,7 @@ namespace com.weldelia.ee.stream.adjunct
 			// pattern. Non-empty literals defer to the base class.
 			if (net.sf.saxon.expr.Literal.isEmptySequence(literal))
 			{
-				net.sf.saxon.pattern.NodeTestPattern.ezy();
+				net.sf.saxon.pattern.NodeTestPattern.__clinit();
 				return new global::net.sf.saxon.pattern.NodeTestPattern(global::net.sf.saxon.type.ErrorType.getInstance());
 			}
 			return base.toStreamingPattern(config);
@@ -40,12 +40,12 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 		static LiteralAdjunct()
 		{
-			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.cig();
+			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.__clinit();
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::System.Runtime.CompilerServices.SpecialName]
-		public static void cge()
+		public static void __clinit()
 		{
 		}
 

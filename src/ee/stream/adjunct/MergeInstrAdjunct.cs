@@ -72,7 +72,7 @@ namespace com.weldelia.ee.stream.adjunct
 			}
 			else
 			{
-				global::com.weldelia.ee.trans.ContextItemStaticInfoEE.cll();
+				global::com.weldelia.ee.trans.ContextItemStaticInfoEE.__clinit();
 				global::com.weldelia.ee.trans.ContextItemStaticInfoEE contextItemStaticInfoEE = new global::com.weldelia.ee.trans.ContextItemStaticInfoEE(global::net.sf.saxon.pattern.NodeKindTest.DOCUMENT, false, global::com.weldelia.ee.stream.Posture.STRIDING);
 				global::net.sf.saxon.expr.Expression rowSelect = mergeSource.getRowSelect();
 				global::net.sf.saxon.expr.Expression expression;
@@ -185,7 +185,7 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 		static MergeInstrAdjunct()
 		{
-			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.cig();
+			global::com.weldelia.ee.stream.adjunct.StreamingAdjunct.__clinit();
 		}
 
 		[global::IKVM.Attributes.Signature("(Lcom/weldelia/ee/trans/ContextItemStaticInfoEE;Ljava/util/List<Ljava/lang/String;>;)Lcom/weldelia/ee/stream/PostureAndSweep;")]
@@ -225,7 +225,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::System.Runtime.CompilerServices.SpecialName]
-		public static void cgi()
+		public static void __clinit()
 		{
 		}
 

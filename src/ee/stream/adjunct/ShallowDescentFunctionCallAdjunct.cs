@@ -94,7 +94,7 @@ namespace com.weldelia.ee.stream.adjunct
 						// offset by one because parameter 0 was handled above.
 						OperandRole operandRole = userFunctionCall.getOperanda().getOperand(j + 1).getOperandRole();
 						OperandUsage usage = Operand.typeDeterminedUsage(function.getArgumentType(j + 1).getPrimaryType());
-						OperandRole.dkm();
+						OperandRole.__clinit();
 						OperandRole operandRole2 = new OperandRole(operandRole.getProperties(), usage);
 						Operand operand = new Operand(argCopies[j], parent, operandRole2);
 						operands.add(operand);
@@ -123,20 +123,20 @@ namespace com.weldelia.ee.stream.adjunct
 			// For a GROUNDED first argument, the result takes the wider of the two sweeps.
 			if (posture == Posture.GROUNDED)
 			{
-				PostureAndSweep.bzl();
+				PostureAndSweep.__clinit();
 				return new PostureAndSweep(Posture.GROUNDED, Sweep.wider(streamability.getSweep(), two.getSweep()));
 			}
 			if (function.getArgumentType(0).getPrimaryType().getUType().intersection(UType.DOCUMENT.union(UType.ELEMENT)).equals(UType.VOID))
 			{
-				PostureAndSweep.bzl();
+				PostureAndSweep.__clinit();
 				return new PostureAndSweep(posture, streamability.getSweep());
 			}
 			if (userFunctionCall.getArg(0).getItemType().getUType().intersection(UType.DOCUMENT.union(UType.ELEMENT)).equals(UType.VOID))
 			{
-				PostureAndSweep.bzl();
+				PostureAndSweep.__clinit();
 				return new PostureAndSweep(posture, streamability.getSweep());
 			}
-			PostureAndSweep.bzl();
+			PostureAndSweep.__clinit();
 			return new PostureAndSweep(posture, Sweep.CONSUMING);
 		}
 
@@ -179,7 +179,7 @@ namespace com.weldelia.ee.stream.adjunct
 		[IKVM.Attributes.HideFromJava]
 		static ShallowDescentFunctionCallAdjunct()
 		{
-			StreamingAdjunct.cig();
+			StreamingAdjunct.__clinit();
 		}
 
 		[IKVM.Attributes.EnclosingMethod(null, "getWatchMaker", "(Z)Lcom.weldelia.ee.stream.watch.WatchMaker;")]

@@ -446,22 +446,22 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Iterable asIterable() {
-        return GroundedValue.evh(this);
+        return GroundedValue.defaultAsIterable(this);
     }
 
     [HideFromJava]
     public virtual GroundedValue materialize() {
-        return GroundedValue.evj(this);
+        return GroundedValue.defaultMaterialize(this);
     }
 
     [HideFromJava]
     public virtual Sequence makeRepeatable() {
-        return Sequence.exh(this);
+        return Sequence.defaultMakeRepeatable(this);
     }
 
     [HideFromJava]
     public virtual Iterator iterator() {
-        return Item.evw(this);
+        return Item.defaultIterator(this);
     }
 
     [HideFromJava]
@@ -476,82 +476,82 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual Item itemAt(int i) {
-        return Item.evx(this, i);
+        return Item.defaultItemAt(this, i);
     }
 
     [HideFromJava]
     public virtual GroundedValue subsequence(int start, int length) {
-        return Item.evy(this, start, length);
+        return Item.defaultSubsequence(this, start, length);
     }
 
     [HideFromJava]
     public virtual int getLength() {
-        return Item.evz(this);
+        return Item.defaultGetLength(this);
     }
 
     [HideFromJava]
     public virtual bool effectiveBooleanValue() {
-        return GroundedValue.evg(this);
+        return GroundedValue.defaultEffectiveBooleanValue(this);
     }
 
     [HideFromJava]
     public virtual GroundedValue reduce() {
-        return Item.evt(this);
+        return Item.defaultReduce(this);
     }
 
     [HideFromJava]
     public virtual string toShortString() {
-        return NodeInfo.exc(this);
+        return NodeInfo.defaultToShortString(this);
     }
 
     [HideFromJava]
     public virtual Genre getGenre() {
-        return NodeInfo.exd(this);
+        return NodeInfo.defaultGetGenre(this);
     }
 
     [HideFromJava]
     public virtual string getPublicId() {
-        return NodeInfo.ewv(this);
+        return NodeInfo.defaultGetPublicId(this);
     }
 
     [HideFromJava]
     public virtual int getLineNumber() {
-        return NodeInfo.eww(this);
+        return NodeInfo.defaultGetLineNumber(this);
     }
 
     [HideFromJava]
     public virtual int getColumnNumber() {
-        return NodeInfo.ewx(this);
+        return NodeInfo.defaultGetColumnNumber(this);
     }
 
     [HideFromJava]
     public virtual bool isSameNodeInfo(NodeInfo other) {
-        return NodeInfo.ewu(this, other);
+        return NodeInfo.defaultIsSameNodeInfo(this, other);
     }
 
     [HideFromJava]
     public virtual AxisIterator iterateAxis(byte axisNumber) {
-        return NodeInfo.ewr(this, axisNumber);
+        return NodeInfo.defaultIterateAxis(this, axisNumber);
     }
 
     [HideFromJava]
     public virtual void copy(Receiver output, int copyOptions, Location location) {
-        NodeInfo.ewt(this, output, copyOptions, location);
+        NodeInfo.defaultCopy(this, output, copyOptions, location);
     }
 
     [HideFromJava]
     public virtual bool isId() {
-        return NodeInfo.ewy(this);
+        return NodeInfo.defaultIsId(this);
     }
 
     [HideFromJava]
     public virtual bool isIdref() {
-        return NodeInfo.ewz(this);
+        return NodeInfo.defaultIsIdref(this);
     }
 
     [HideFromJava]
     public virtual bool isNilled() {
-        return NodeInfo.exa(this);
+        return NodeInfo.defaultIsNilled(this);
     }
 
     [HideFromJava]

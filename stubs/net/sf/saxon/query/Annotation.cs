@@ -31,11 +31,7 @@ namespace net.sf.saxon.query
 			parameters.add(value);
 		}
 
-		public static void bfx()
-		{
-		}
-
-		public static void fbb()
+		public static void __clinit()
 		{
 		}
 
