@@ -26,13 +26,13 @@ namespace com.weldelia.ee.expr
 			{
 				// The comparison is first specialised for a node context item, so definitions are
 				// matched against that form rather than the raw expression.
-				Expression e0 = ((BinaryExpressionADJ) this).optimizeForContextType(ci);
+				Expression e0 = this.optimizeForContextType(ci);
 				ExpressionADJ a0 = getExpressionAdjunct(e0);
 				java.util.Iterator itr = list1.iterator();
 				while (itr.hasNext())
 				{
 					PreconditionDefn d = (PreconditionDefn) itr.next();
-					Expression p = ((UnifyingDefn) d).unify(a0);
+					Expression p = d.unify(a0);
 					if (p != null)
 					{
 						ExpressionVisitor ev = ExpressionVisitor.make(d.context);

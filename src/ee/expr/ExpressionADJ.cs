@@ -133,7 +133,7 @@ namespace com.weldelia.ee.expr
 		/// </summary>
 		public virtual Expression applyAxis(byte axis)
 		{
-			int ba = (int) axis;
+			int ba = axis;
 			AxisExpression ae = new AxisExpression((byte) ba, NodeKindTest.ELEMENT);
 			FilterExpression result = new FilterExpression(ae, expr);
 			return result;

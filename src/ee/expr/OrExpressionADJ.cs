@@ -20,11 +20,11 @@ namespace com.weldelia.ee.expr
             net.sf.saxon.expr.Expression expression2 = net.sf.saxon.expr.AndExpression.distribute(com.weldelia.ee.pattern.preconditions.RealPreconditions.except(set2, definiteConditions));
 
             java.util.Set result = new java.util.HashSet();
-            result.addAll((java.util.Collection) definiteConditions);
+            result.addAll(definiteConditions);
             // If either branch has no leftover conditions (distribute returns null), the
             // disjunction would be always true and is omitted.
             if (expression1 != null && expression2 != null)
-                result.add((object) new net.sf.saxon.expr.OrExpression(expression1, expression2));
+                result.add(new net.sf.saxon.expr.OrExpression(expression1, expression2));
             return result;
         }
         /**
@@ -43,9 +43,9 @@ namespace com.weldelia.ee.expr
             java.util.Set diSet2 = this.rhsADJ.index(idfl);
 
             if (diSet1 != null)
-                result.addAll((java.util.Collection) diSet1);
+                result.addAll(diSet1);
             if (diSet2 != null)
-                result.addAll((java.util.Collection) diSet2);
+                result.addAll(diSet2);
             return result;
         }
         /**
@@ -73,9 +73,9 @@ namespace com.weldelia.ee.expr
                 // It doesn't match - so there are no bindings
                 return null;
             if (lhsBindings != null)
-                result.addAll((java.util.Collection) lhsBindings);
+                result.addAll(lhsBindings);
             if (rhsBindings != null)
-                result.addAll((java.util.Collection) rhsBindings);
+                result.addAll(rhsBindings);
             return result;
         }
     }

@@ -20,7 +20,7 @@ namespace com.weldelia.ee.expr
             // The rebuilt step keeps the source location so diagnostics still point at the
             // original pattern.
             this.copyLocationInfo(expression2);
-            return (net.sf.saxon.expr.Expression)expression2;
+            return expression2;
         }
 
         /**
@@ -34,7 +34,7 @@ namespace com.weldelia.ee.expr
             // itself is what matters.
             if (this.lhs is net.sf.saxon.expr.ItemChecker)
                 return this.rhsADJ;
-            return (ExpressionADJ) this;
+            return this;
         }
     }
 }

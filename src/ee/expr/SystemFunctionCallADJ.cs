@@ -51,14 +51,14 @@ namespace com.weldelia.ee.expr
             }
             else if (source.isCallOn(typeof(net.sf.saxon.functions.String_1)))
                 return this.unify(((SystemFunctionCallADJ)source).getArg(0), rc);
-            return (net.sf.saxon.expr.Expression)null;
+            return null;
         }
         public override net.sf.saxon.expr.Expression optimizeForContextType(net.sf.saxon.expr.parser.ContextItemStaticInfo contextItemType)
         {
             java.util.Collection optimized = this.optimizeOperandsForContextType(contextItemType);
             // Operands are specialised first and the call is rebuilt by name, leaving the original
             // expression unchanged.
-            net.sf.saxon.expr.Expression[] arguments = (net.sf.saxon.expr.Expression[])(object[])optimized.toArray((object[])new net.sf.saxon.expr.Expression[0]);
+            net.sf.saxon.expr.Expression[] arguments = (net.sf.saxon.expr.Expression[])(object[])optimized.toArray(new net.sf.saxon.expr.Expression[0]);
             return (net.sf.saxon.expr.Expression)net.sf.saxon.functions.SystemFunction.makeCall(this.sfc.getFunctionName().getLocalPart(), this.expr.getRetainedStaticContext(), arguments);
         }
         public override net.sf.saxon.expr.Expression evaluateAgainstBoolean(net.sf.saxon.expr.Expression t, com.weldelia.ee.pattern.PatternOptimizationEE patternOptimization)
@@ -112,7 +112,7 @@ namespace com.weldelia.ee.expr
                 if (unified != null)
                 {
                     ExpressionADJ expressionAdjunct2 = (ExpressionADJ)com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(unified);
-                    return (com.weldelia.ee.pattern.Adjunct)expressionAdjunct2;
+                    return expressionAdjunct2;
                 }
             }
             return null;
@@ -123,7 +123,7 @@ namespace com.weldelia.ee.expr
             // A string() wrapper is transparent; its single argument decides the result.
             if (this.isCallOn(typeof(net.sf.saxon.functions.String_1)))
                 return this.getArg(0).important();
-            return (ExpressionADJ) this;
+            return this;
         }
     }
 }

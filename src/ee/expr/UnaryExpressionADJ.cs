@@ -23,9 +23,9 @@ namespace com.weldelia.ee.expr
         {
             // The expression is copied before its operand is replaced so the original tree is
             // never mutated.
-            net.sf.saxon.expr.UnaryExpression unaryExpression = (net.sf.saxon.expr.UnaryExpression)this.expr.copy((net.sf.saxon.expr.parser.RebindingMap)new net.sf.saxon.expr.parser.RebindingMap());
+            net.sf.saxon.expr.UnaryExpression unaryExpression = (net.sf.saxon.expr.UnaryExpression)this.expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
             unaryExpression.setBaseExpression(this.baseADJ.optimizeForContextType(contextItemType));
-            return (net.sf.saxon.expr.Expression)unaryExpression;
+            return unaryExpression;
         }
         public override net.sf.saxon.expr.Expression unify(ExpressionADJ source, com.weldelia.ee.optim.RewriteContext rc)
         {
@@ -38,20 +38,20 @@ namespace com.weldelia.ee.expr
                 {
                     // A copy of this node receives the unified operand, preserving its own kind
                     // and properties.
-                    net.sf.saxon.expr.UnaryExpression unaryExpression = (net.sf.saxon.expr.UnaryExpression)this.expr.copy((net.sf.saxon.expr.parser.RebindingMap)new net.sf.saxon.expr.parser.RebindingMap());
+                    net.sf.saxon.expr.UnaryExpression unaryExpression = (net.sf.saxon.expr.UnaryExpression)this.expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
                     unaryExpression.setBaseExpression(expression);
-                    return (net.sf.saxon.expr.Expression)unaryExpression;
+                    return unaryExpression;
                 }
             }
-            return (net.sf.saxon.expr.Expression)null;
+            return null;
         }
         public override net.sf.saxon.expr.Expression interpolateVariables(com.weldelia.ee.optim.RewriteContext rc)
         {
             // Each interpolation yields a new tree, so one pattern can be instantiated with
             // several bindings.
-            net.sf.saxon.expr.UnaryExpression unaryExpression = (net.sf.saxon.expr.UnaryExpression)this.expr.copy((net.sf.saxon.expr.parser.RebindingMap)new net.sf.saxon.expr.parser.RebindingMap());
+            net.sf.saxon.expr.UnaryExpression unaryExpression = (net.sf.saxon.expr.UnaryExpression)this.expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
             unaryExpression.setBaseExpression(this.baseADJ.interpolateVariables(rc));
-            return (net.sf.saxon.expr.Expression)unaryExpression;
+            return unaryExpression;
         }
     }
 }

@@ -34,7 +34,7 @@ namespace com.weldelia.ee.expr
         {
             // A fresh copy is returned each time so the bound expression can appear in several
             // places; the slot must already be bound.
-            return (net.sf.saxon.expr.Expression)rc.slots[this.slotNo].copy((net.sf.saxon.expr.parser.RebindingMap)new net.sf.saxon.expr.parser.RebindingMap());
+            return (net.sf.saxon.expr.Expression)rc.slots[this.slotNo].copy(new net.sf.saxon.expr.parser.RebindingMap());
         }
     }
 }

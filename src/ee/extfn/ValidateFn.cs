@@ -104,7 +104,7 @@ namespace com.weldelia.ee.extfn
 						schemaType = configuration.getSchemaType(((QNameValue)groundedValue).getStructuredQName());
 						if (schemaType == null)
 						{
-							string str = new StringBuilder().append("Unknown type ").append((object)groundedValue).toString();
+							string str = new StringBuilder().append("Unknown type ").append(groundedValue).toString();
 							throw new XPathException(str, "XPTY0004");
 						}
 					}
@@ -383,7 +383,7 @@ namespace com.weldelia.ee.extfn
 			// Keeps only the latest element, so errors are attributed to the element most recently
 			// copied.
 			reportedNodes.clear();
-			reportedNodes.add((object)n);
+			reportedNodes.add(n);
 			return null;
 		}
 
@@ -424,7 +424,7 @@ namespace com.weldelia.ee.extfn
 					failure.setPath(AbsolutePath.pathToNode((NodeInfo)this.reportedNodes.get(0)));
 					failure.setInvalidNode((NodeInfo)this.reportedNodes.get(0));
 				}
-				this.errors.add((object)invalidity);
+				this.errors.add(invalidity);
 			}
 
 			[Signature("()Lnet/sf/saxon/om/Sequence<*>;")]

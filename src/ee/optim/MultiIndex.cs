@@ -243,7 +243,7 @@ namespace com.weldelia.ee.optim
 				{
 					// The checker is tied to the key type that triggered the build. It runs
 					// against each primitive type found while building.
-					PrimitiveTypeTester checker = convertUntypedToOther ? (MultiIndex.PrimitiveTypeTester) new MultiIndex.CheckGeneralComparable(keyType) : new MultiIndex.CheckValueComparable(keyType);
+					PrimitiveTypeTester checker = convertUntypedToOther ? new MultiIndex.CheckGeneralComparable(keyType) : new MultiIndex.CheckValueComparable(keyType);
 					valueIndex = this.buildIndex(use, untypedType, checker, context, collator);
 					this.indexList.@add(valueIndex);
 				}
@@ -354,7 +354,7 @@ namespace com.weldelia.ee.optim
 			// The item at a zero-based index position is used as a value in its own right and
 			// iterated.
 			Item item = SequenceTool.itemAt(this.indexedValue, pos);
-			return ((GroundedValue) item).iterate();
+			return item.iterate();
 		}
 
 		[LineNumberTable(new byte[]

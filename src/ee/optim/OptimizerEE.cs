@@ -790,7 +790,7 @@ namespace com.weldelia.ee.optim
 							{
 								bt = BuiltInAtomicType.DOUBLE;
 							}
-							other = new AtomicSequenceConverter(other, (PlainType) bt);
+							other = new AtomicSequenceConverter(other, bt);
 							((AtomicSequenceConverter) other).allocateConverter(getConfiguration(), false);
 							otherConverted = true;
 						}
@@ -804,7 +804,7 @@ namespace com.weldelia.ee.optim
 							{
 								bt = BuiltInAtomicType.DOUBLE;
 							}
-							comparand = new AtomicSequenceConverter(comparand, (PlainType) bt);
+							comparand = new AtomicSequenceConverter(comparand, bt);
 							((AtomicSequenceConverter) comparand).allocateConverter(getConfiguration(), false);
 						}
 					}

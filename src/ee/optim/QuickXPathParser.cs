@@ -823,7 +823,7 @@ namespace com.weldelia.ee.optim
 				// Each token takes eight bits, so the key is only unique while every token code
 				// stays below 256. For example, key(21, 201) is 21*256 + 201 = 5577. A leading
 				// zero code would not change the key, so no pattern may start with code 0.
-				k = (k << 8) + (long)t;
+				k = (k << 8) + t;
 			}
 			return k;
 		}
@@ -838,7 +838,7 @@ namespace com.weldelia.ee.optim
 			{
 				// This must match the list overload bit for bit. The table is built with this
 				// overload, and lookups use the other one.
-				k = (k << 8) + (long)t;
+				k = (k << 8) + t;
 			}
 			return k;
 		}

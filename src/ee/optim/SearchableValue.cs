@@ -55,7 +55,7 @@ namespace com.weldelia.ee.optim
 					// zero here.
 					if (count >= items.Length - 1)
 					{
-						items = (global::net.sf.saxon.om.Item[])(object)(object[])global::java.util.Arrays.copyOf((object[])items, count * 2);
+						items = (global::net.sf.saxon.om.Item[])(object)global::java.util.Arrays.copyOf((object[])items, count * 2);
 					}
 					items[count++] = item;
 				}
@@ -64,7 +64,7 @@ namespace com.weldelia.ee.optim
 				// so the array may be longer than the item count.
 				if (items.Length - count > 100)
 				{
-					items = (global::net.sf.saxon.om.Item[])(object)(object[])global::java.util.Arrays.copyOf((object[])items, count);
+					items = (global::net.sf.saxon.om.Item[])(object)global::java.util.Arrays.copyOf((object[])items, count);
 				}
 				// The logical length comes from the count read, not from array.Length, which may
 				// include unused trailing slots.
@@ -129,7 +129,7 @@ namespace com.weldelia.ee.optim
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SearchableValue()
 		{
-			((global::com.weldelia.ee.optim.SearchableValue)this).value = null;
+			this.value = null;
 		}
 
 		[Signature("(II)Lnet/sf/saxon/om/GroundedValue<TT;>;")]
@@ -153,7 +153,7 @@ namespace com.weldelia.ee.optim
 			}
 			// The result is a view over the backing array. A negative start is not range-checked,
 			// so it fails in subList.
-			return new global::net.sf.saxon.value.SequenceExtent((global::java.util.List)global::java.util.Arrays.asList((object[])(object)value).subList(start, start + length));
+			return new global::net.sf.saxon.value.SequenceExtent(global::java.util.Arrays.asList((object[])(object)value).subList(start, start + length));
 		}
 
 		[LineNumberTable(142)]
@@ -169,7 +169,7 @@ namespace com.weldelia.ee.optim
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual string getStringValue()
 		{
-			return SequenceTool.getStringValue((global::net.sf.saxon.om.GroundedValue)this);
+			return SequenceTool.getStringValue(this);
 		}
 
 		[LineNumberTable(150)]
@@ -177,7 +177,7 @@ namespace com.weldelia.ee.optim
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual global::java.lang.CharSequence getStringValueCS()
 		{
-			object stringValue = SequenceTool.getStringValue((global::net.sf.saxon.om.GroundedValue)this);
+			object stringValue = SequenceTool.getStringValue(this);
 			return global::java.lang.CharSequence.Cast(stringValue);
 		}
 
@@ -261,7 +261,7 @@ namespace com.weldelia.ee.optim
 		[HideFromJava(HideFromJavaFlags.Reflection | HideFromJavaFlags.StackWalk | HideFromJavaFlags.StackTrace)]
 		public virtual string toShortString()
 		{
-			return global::net.sf.saxon.om.GroundedValue.__DefaultMethods.toShortString((global::net.sf.saxon.om.GroundedValue)this);
+			return global::net.sf.saxon.om.GroundedValue.__DefaultMethods.toShortString(this);
 		}
 
 		[SpecialName]

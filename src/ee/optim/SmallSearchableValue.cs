@@ -19,7 +19,7 @@ namespace com.weldelia.ee.optim
 		{
 			java.util.List keys = new java.util.ArrayList();
 			values.forEachOrFail(new AtomicValueCollector(keys));
-			SmallSearchableValue.EqualityComparer equality = convertUntypedToOther ? (SmallSearchableValue.EqualityComparer)new GeneralEqualityComparer(comparer, context, use) : new ValueEqualityComparer(comparer);
+			SmallSearchableValue.EqualityComparer equality = convertUntypedToOther ? new GeneralEqualityComparer(comparer, context, use) : new ValueEqualityComparer(comparer);
 			java.util.List found = new java.util.ArrayList();
 			net.sf.saxon.expr.XPathContextMajor context2 = context.newContext();
 			net.sf.saxon.om.FocusIterator iterator = context2.trackFocus(iterate());

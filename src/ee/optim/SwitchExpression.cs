@@ -325,7 +325,7 @@ namespace com.weldelia.ee.optim
 				Operand operand = (Operand)iterator.next();
 				((List)arrayList).add(new Operand(this, operand.getChildExpression().copy(rebindings), Choose.drk));
 			}
-			SwitchExpression switchExpression = new SwitchExpression(getSubjectExpression().copy(rebindings), map, (List)arrayList, this.getOtherwiseExpression().copy(rebindings), collation);
+			SwitchExpression switchExpression = new SwitchExpression(getSubjectExpression().copy(rebindings), map, arrayList, this.getOtherwiseExpression().copy(rebindings), collation);
 			// originalValues is shared, not copied, between the original and the copy. This relies
 			// on neither of them changing the map after construction.
 			switchExpression.originalValues = originalValues;

@@ -56,7 +56,7 @@ namespace com.weldelia.ee.pattern
 		{
 			if (analysis == null)
 			{
-				return (net.sf.saxon.pattern.Pattern)null;
+				return null;
 			}
 			AncestorQualifiedPattern q = new AncestorQualifiedPattern((net.sf.saxon.pattern.Pattern)analysis, upperPattern, upwardsAxis);
 			return copyLocationInfo(q);
@@ -71,7 +71,7 @@ namespace com.weldelia.ee.pattern
 		{
 			AncestorQualifiedPattern q = new AncestorQualifiedPattern(basePatternADJ.pattern, upperPatternADJ.pattern, upwardsAxis);
 			q.setRetainedStaticContext(getRetainedStaticContext());
-			return Adjunct.getPatternAdjunct((net.sf.saxon.pattern.Pattern)q);
+			return Adjunct.getPatternAdjunct(q);
 		}
 
 		public override net.sf.saxon.pattern.Pattern optimizeForName(int fingerprint)
@@ -99,9 +99,9 @@ namespace com.weldelia.ee.pattern
 				// A plain node test above becomes a predicate along the upward axis, so a pattern
 				// like a/b turns into b[parent::a].
 				AxisExpression selectExpression = new AxisExpression(upwardsAxis, ((NodeTestPattern)upperPattern).getNodeTest());
-				PatternWithPredicate pwp = new PatternWithPredicate(basePatternPlus, (net.sf.saxon.expr.Expression) selectExpression);
+				PatternWithPredicate pwp = new PatternWithPredicate(basePatternPlus, selectExpression);
 				copyLocationInfo(pwp);
-				return PatternADJ.optimizePattern((net.sf.saxon.pattern.Pattern)pwp);
+				return PatternADJ.optimizePattern(pwp);
 			}
 			if (upperPattern is PatternWithPredicate || upperPattern is GeneralPositionalPattern || upperPattern is SimplePositionalPattern || upperPattern is AncestorQualifiedPattern || upperPattern is GeneralNodePattern)
 			{
@@ -110,7 +110,7 @@ namespace com.weldelia.ee.pattern
 				net.sf.saxon.pattern.Pattern upperPatternPlus = upperPatternADJ.applyAxis(upwardsAxis);
 				IntersectPattern upperIntersect = new IntersectPattern(basePatternPlus, upperPatternPlus);
 				copyLocationInfo(upperIntersect);
-				return PatternADJ.optimizePattern((net.sf.saxon.pattern.Pattern)upperIntersect);
+				return PatternADJ.optimizePattern(upperIntersect);
 			}
 			return pattern;
 		}
@@ -128,7 +128,7 @@ namespace com.weldelia.ee.pattern
 				net.sf.saxon.expr.Expression base_ = new AxisExpression(a, ((NodeTestPattern)basePattern).getNodeTest());
 				net.sf.saxon.expr.Expression step = new AxisExpression(upwardsAxis, ((NodeTestPattern)upperPattern).getNodeTest());
 				FilterExpression fe = new FilterExpression(base_, step);
-				basePatternPlus = new BooleanExpressionPattern((net.sf.saxon.expr.Expression) fe);
+				basePatternPlus = new BooleanExpressionPattern(fe);
 			}
 			else
 			{
@@ -141,7 +141,7 @@ namespace com.weldelia.ee.pattern
 					net.sf.saxon.expr.Expression subscripted = new SubscriptExpression(base_, ((GeneralPositionalPattern)basePattern).getPositionExpr());
 					net.sf.saxon.expr.Expression step = new AxisExpression(upwardsAxis, ((NodeTestPattern)upperPattern).getNodeTest());
 					FilterExpression fe = new FilterExpression(subscripted, step);
-					basePatternPlus = new BooleanExpressionPattern((net.sf.saxon.expr.Expression) fe);
+					basePatternPlus = new BooleanExpressionPattern(fe);
 				}
 			}
 			copyLocationInfo(basePatternPlus);
@@ -179,7 +179,7 @@ namespace com.weldelia.ee.pattern
 				NodeTest nt = ((NodeTestPattern)upperPattern).getNodeTest();
 				AxisExpression axisExpr = new AxisExpression(upwardsAxis, nt);
 				axisExpr.setRetainedStaticContext(getRetainedStaticContext());
-				upstreamPreconditions.add((object)axisExpr);
+				upstreamPreconditions.add(axisExpr);
 			}
 			else
 			{
@@ -202,7 +202,7 @@ namespace com.weldelia.ee.pattern
 							// since it will be evaluated in this pattern's setting.
 							precondition.setRetainedStaticContext(getRetainedStaticContext());
 					    }
-						upstreamPreconditions.addAll((java.util.Collection)upperPatternPreconditions);
+						upstreamPreconditions.addAll(upperPatternPreconditions);
 					}
 					return upstreamPreconditions;
 				}
@@ -243,9 +243,9 @@ namespace com.weldelia.ee.pattern
 			java.util.Set someIndexations = basePatternADJ.index(idfl);
 			if (someIndexations != null)
 			{
-				indexations.addAll((java.util.Collection)someIndexations);
+				indexations.addAll(someIndexations);
 			}
-			return (java.util.Set)indexations;
+			return indexations;
 		}
 
 		#endregion

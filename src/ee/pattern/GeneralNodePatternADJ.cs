@@ -166,14 +166,14 @@ namespace com.weldelia.ee.pattern
 			// giving one boolean pattern.
 			AxisExpression itemTypeAxis = new AxisExpression(a, itemType);
 			FilterExpression fe = new FilterExpression(itemTypeAxis, equivalentExpr);
-			BooleanExpressionPattern bep = new BooleanExpressionPattern((net.sf.saxon.expr.Expression) fe);
+			BooleanExpressionPattern bep = new BooleanExpressionPattern(fe);
 			copyLocationInfo(bep);
 			return bep;
 		}
 
 		public virtual java.util.Set getPreconditions()
 		{
-			return (java.util.Set)new java.util.HashSet();
+			return new java.util.HashSet();
 		}
 
 		#endregion

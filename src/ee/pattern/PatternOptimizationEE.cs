@@ -112,7 +112,7 @@ namespace com.weldelia.ee.pattern
 				hashtable.put("index.expr", "tokenize(@class)");
 				hashtable.put("index.value", "replace($s,'^\\s+|\\s+$','')");
 				hashtable.put("mode", "#default");
-				PatternOptimizationEE.readPatternIndex(config, (java.util.Map) hashtable);
+				PatternOptimizationEE.readPatternIndex(config, hashtable);
 			}
 		}
 		

@@ -24,7 +24,7 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		private Pattern optimizePosition()
 		{
-			Expression expression = GeneralPositionalPatternADJ.makePosition(Literal.makeLiteral(new Int64Value((long)position)), nodeTest);
+			Expression expression = GeneralPositionalPatternADJ.makePosition(Literal.makeLiteral(new Int64Value(position)), nodeTest);
 			return copyLocationInfo(new BooleanExpressionPattern(expression));
 		}
 
@@ -58,7 +58,7 @@ namespace com.weldelia.ee.pattern
 		/// </summary>
 		public override Pattern applyAxis(byte axis)
 		{
-			Expression expression = GeneralPositionalPatternADJ.makePosition(Literal.makeLiteral(new Int64Value((long)position)), nodeTest);
+			Expression expression = GeneralPositionalPatternADJ.makePosition(Literal.makeLiteral(new Int64Value(position)), nodeTest);
 			FilterExpression filterExpression = new FilterExpression(new AxisExpression(axis, nodeTest), expression);
 			return copyLocationInfo(new BooleanExpressionPattern(filterExpression));
 		}

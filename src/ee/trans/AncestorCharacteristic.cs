@@ -86,7 +86,7 @@ public override  int hashCode()
 {
     // The different constants keep the parent and ancestor forms of one pattern apart, for example
     // pattern hash 10 gives 10^8484 for parent and 10^7373 for ancestor.
-    return ((Expression) this.pattern).hashCode() ^ (!this.isParent ? 7373 : 8484);
+    return this.pattern.hashCode() ^ (!this.isParent ? 7373 : 8484);
 }
 
 [LineNumberTable(new byte[] {21, 121, 62})]

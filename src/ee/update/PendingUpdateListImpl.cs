@@ -707,7 +707,7 @@ namespace com.weldelia.ee.update
 				if (tree is MutableDocumentInfo)
 				{
                     foreach (PackageData pack in packages) {
-    					pack.getKeyManager().clearDocumentIndexes(((NodeInfo)tree).getTreeInfo());
+    					pack.getKeyManager().clearDocumentIndexes(tree.getTreeInfo());
                     }
 
 					((MutableDocumentInfo)tree).resetIndexes();

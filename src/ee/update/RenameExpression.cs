@@ -68,8 +68,8 @@ using com.weldelia.ee.bytecode;
             : base()
         {
             {
-                this.nameOp = new net.sf.saxon.expr.Operand((net.sf.saxon.expr.Expression) this, name, net.sf.saxon.expr.OperandRole.SINGLE_ATOMIC);
-                this.targetOp = new net.sf.saxon.expr.Operand((net.sf.saxon.expr.Expression) this, target, net.sf.saxon.expr.OperandRole.INSPECT);
+                this.nameOp = new net.sf.saxon.expr.Operand(this, name, net.sf.saxon.expr.OperandRole.SINGLE_ATOMIC);
+                this.targetOp = new net.sf.saxon.expr.Operand(this, target, net.sf.saxon.expr.OperandRole.INSPECT);
                 this.nsContext = nsContext;
                 // A null default namespace is stored as an empty string, so later code can compare
                 // and measure it without a null check.
@@ -127,7 +127,7 @@ using com.weldelia.ee.bytecode;
         X(typeof(net.sf.saxon.trans.XPathException))]
         public override void export(net.sf.saxon.trace.ExpressionPresenter @out)
         {
-            @out.startElement("rename", (net.sf.saxon.expr.Expression) this);
+            @out.startElement("rename", this);
             this.getTargetExp().export(@out);
             this.getNameExp().export(@out);
             @out.endElement();

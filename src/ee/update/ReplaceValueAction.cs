@@ -25,7 +25,7 @@ public class ReplaceValueAction : PendingUpdateAction
     // as it stood.
     NodeInfo root = (targetNode).getRoot();
     targetNode.replaceStringValue(content );
-    switch (((NodeInfo)targetNode).getNodeKind())
+    switch (targetNode.getNodeKind())
     {
       // Elements, text and attributes lose their type annotation because the new value was never
       // validated.
@@ -47,7 +47,7 @@ public class ReplaceValueAction : PendingUpdateAction
   {
     // Elements use phase 4 and all other kinds phase 1, so element content is replaced in a later
     // pass than the other value changes.
-    return (((NodeInfo)targetNode).getNodeKind() != net.sf.saxon.type.Type.ELEMENT) ? 1 : 4;
+    return (targetNode.getNodeKind() != net.sf.saxon.type.Type.ELEMENT) ? 1 : 4;
   }
 }
 }

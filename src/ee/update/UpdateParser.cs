@@ -35,7 +35,7 @@ namespace com.weldelia.ee.update
 			// while the current token is still 219.
 			while (t.currentToken == 219)
 			{
-				parseCopyClause(p, (java.util.List) list);
+				parseCopyClause(p, list);
 			}
 			
 			int modifyToken = t.currentTokenStartOffset;
@@ -44,7 +44,7 @@ namespace com.weldelia.ee.update
 			t.setState(0);
 			p.nextToken();
 			Expression target = p.parseExprSingle();
-			target = p.makeTracer(modifyToken, target, 2027, (StructuredQName) null);
+			target = p.makeTracer(modifyToken, target, 2027, null);
 			
 			int returnToken = t.currentTokenStartOffset;
 			p.expect(25);
@@ -52,7 +52,7 @@ namespace com.weldelia.ee.update
 			p.nextToken();
 			
 			Expression returnExpr = p.parseExprSingle();
-			returnExpr = p.makeTracer(returnToken, returnExpr, 2014, (StructuredQName) null);
+			returnExpr = p.makeTracer(returnToken, returnExpr, 2014, null);
 			
 			// The revalidation mode is read at parse time, so a revalidation declaration has to
 			// appear before this expression to affect it.
@@ -67,7 +67,7 @@ namespace com.weldelia.ee.update
 			for (int i = list.size() - 1; i >= 0; i--){
 				UpdateParser.CopyClause clause = (UpdateParser.CopyClause) list.get(i);
 				LetExpression let = clause.binding;
-				LocalVariableReference var = new LocalVariableReference((LocalBinding) let);
+				LocalVariableReference var = new LocalVariableReference(let);
 				bindings.add(var);
 				let.setAction(action);
 				action = let;
@@ -75,7 +75,7 @@ namespace com.weldelia.ee.update
 			
 			// The copy-modify node keeps references to every copied variable as well as being
 			// nested inside their lets.
-			copyModify.setCopyBindings(Block.makeBlock((java.util.List) bindings));
+			copyModify.setCopyBindings(Block.makeBlock(bindings));
 			// Each copy clause declared one range variable, so exactly that many are popped here,
 			// after both the modify and return expressions have been parsed with them in scope.
 			for (int i = list.size() - 1; i >= 0; i--){
@@ -83,7 +83,7 @@ namespace com.weldelia.ee.update
 			}
 			
 			p.setLocation(action, startToken);
-			return p.makeTracer(startToken, action, 2027, (StructuredQName) null);
+			return p.makeTracer(startToken, action, 2027, null);
 		}
 
         [LineNumberTable(new byte[]{ 159, 169, 104 })]
@@ -134,7 +134,7 @@ namespace com.weldelia.ee.update
 			bool inheritNamespacesFromDestination = env.isInheritNamespaces();
 			bool preserveTypeOfSource = env.isPreserveNamespaces();
 			InsertExpression instruction = new InsertExpression(sourceExpr, target, token, constructionMode, inheritNamespacesFromDestination, preserveTypeOfSource);
-			return p.makeTracer(startToken, instruction, 2028, (StructuredQName) null);
+			return p.makeTracer(startToken, instruction, 2028, null);
 		}
 
         [LineNumberTable(new byte[]{ 160, 88, 108, 102, 103, 103 })]
@@ -145,7 +145,7 @@ namespace com.weldelia.ee.update
 			p.nextToken();
 			Expression target = p.parseExprSingle();
 			DeleteExpression instruction = new DeleteExpression(target);
-			return p.makeTracer(startToken, instruction, 2030, (StructuredQName) null);
+			return p.makeTracer(startToken, instruction, 2030, null);
 		}
 
         [LineNumberTable(new byte[]{ 160, 105, 108, 102, 103, 104, 102, 103, 125 })]
@@ -162,7 +162,7 @@ namespace com.weldelia.ee.update
 			// Called before the constructor, as in parseRenameExpression.
 			ReplaceNodeExpression.cmu();
 			ReplaceNodeExpression instruction = new ReplaceNodeExpression(target, source, ((QueryModule) p.getStaticContext()).getConstructionMode());
-			return p.makeTracer(startToken, instruction, 2029, (StructuredQName) null);
+			return p.makeTracer(startToken, instruction, 2029, null);
 		}
 
         [LineNumberTable(new byte[]{ 160, 125, 108, 134, 103, 104, 102, 103, 104 })]
@@ -177,7 +177,7 @@ namespace com.weldelia.ee.update
 			p.nextToken();
 			Expression sourceExpr = p.parseExprSingle();
 			ReplaceValueExpression instruction = new ReplaceValueExpression(target, sourceExpr);
-			return p.makeTracer(startToken, instruction, 2029, (StructuredQName) null);
+			return p.makeTracer(startToken, instruction, 2029, null);
 		}
 
         [LineNumberTable(new byte[]{ 160, 146, 108, 103, 102, 103, 104, 102, 103, 122 })]
@@ -194,7 +194,7 @@ namespace com.weldelia.ee.update
 			Expression newNameExpr = p.parseExprSingle();
 			RenameExpression.cmt();
 			RenameExpression instruction = new RenameExpression(target, newNameExpr, env.getNamespaceResolver(), env.getDefaultElementNamespace());
-			return p.makeTracer(startToken, instruction, 2031, (StructuredQName) null);
+			return p.makeTracer(startToken, instruction, 2031, null);
 		}
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace com.weldelia.ee.update
 			bool first = true;
 			do 
 			{
-				UpdateParser.CopyClause clause = (UpdateParser.CopyClause) new UpdateParser.CopyClause(null);
+				UpdateParser.CopyClause clause = new UpdateParser.CopyClause(null);
 				// The first clause gets the offset of the opening keyword; later clauses get the
 				// offset of the token after the comma, which is recorded below.
 				if (first){
@@ -250,7 +250,7 @@ namespace com.weldelia.ee.update
 				bool preserveNamespaces = env0.isPreserveNamespaces();
 				// The bound value is a copy made for update, so the modify clause changes the copy
 				// and never the source nodes.
-				CopyOf copy = new CopyOf(select, preserveNamespaces, (int) 4, null, true);
+				CopyOf copy = new CopyOf(select, preserveNamespaces, 4, null, true);
 				copy.setCopyForUpdate(true);
 				let.setSequence(copy);
 				// Declared after the select is parsed, so a clause's own expression cannot see its

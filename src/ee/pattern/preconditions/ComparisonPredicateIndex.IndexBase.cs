@@ -25,9 +25,9 @@ namespace com.weldelia.ee.pattern.preconditions
 			{
 				XPathContextMinor ctx = context.newMinorContext();
 				FocusIterator fi = new ManualIterator(item);
-				((XPathContext)ctx).setCurrentIterator(fi);
+				ctx.setCurrentIterator(fi);
 				return comparisonLHS.iterate(
-					(XPathContext)ctx);
+					ctx);
 			}
 
 			/// <summary>

@@ -40,13 +40,13 @@ namespace com.weldelia.ee.pattern.preconditions {
     [LineNumberTable(23)]
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual List getSortedConditions() =>
-        (List) new ArrayList();
+        new ArrayList();
     
     [LineNumberTable(28)]
     [MethodImpl(MethodImplOptions.NoInlining)]
     [Signature("()Ljava/util/Map<Lnet/sf/saxon/expr/Expression;Ljava/lang/Integer;>;")]
     public virtual Map getIndexes() =>
-        (Map) new HashMap();
+        new HashMap();
     
     // With no preconditions there is nothing to index, so a plain Matcher over the mode is
     // returned.

@@ -64,7 +64,7 @@ namespace com.weldelia.ee.pattern.preconditions
     public virtual List getConditionExpressions()
     {
       ArrayList list = new ArrayList();
-        ((List)list).add((object)expression);
+        ((List)list).add(expression);
       return list;
     }
     
@@ -74,7 +74,7 @@ namespace com.weldelia.ee.pattern.preconditions
     public virtual Map getIndexes()
     {
       HashMap map = new HashMap();
-        ((Map)map).put((object)expression, (object)Integer.valueOf(index));
+        ((Map)map).put(expression, (object)Integer.valueOf(index));
       return map;
     }
   }

@@ -48,7 +48,7 @@ namespace com.weldelia.ee.pattern.preconditions
                     // tokenizerIndex. The value is split once, and each token's state then tests
                     // membership in that shared set. The map is keyed by the expressions, each
                     // cast to StringLiteral for the token text.
-                    conditions[((java.lang.Integer)tokC.indicies.get((object)tok)).intValue()] = new TokenizingConditionState(this, tokC.collect, tokenizedValues[tokC.tokenizerIndex], ((net.sf.saxon.expr.StringLiteral)tok).getStringValue());
+                    conditions[((java.lang.Integer)tokC.indicies.get(tok)).intValue()] = new TokenizingConditionState(this, tokC.collect, tokenizedValues[tokC.tokenizerIndex], ((net.sf.saxon.expr.StringLiteral)tok).getStringValue());
                 }
             }
         }
@@ -277,7 +277,7 @@ namespace com.weldelia.ee.pattern.preconditions
                     net.sf.saxon.expr.XPathContextMinor minor = context.newMinorContext();
                     net.sf.saxon.tree.iter.ManualIterator manualItem = new net.sf.saxon.tree.iter.ManualIterator(item);
                     minor.setCurrentIterator(manualItem);
-                    return expression.effectiveBooleanValue((net.sf.saxon.expr.XPathContext)minor);
+                    return expression.effectiveBooleanValue(minor);
                 }
 
                 return true;
@@ -329,7 +329,7 @@ namespace com.weldelia.ee.pattern.preconditions
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void add(string strValue)
             {
-                values.add((object)strValue);
+                values.add(strValue);
             }
             
             [Modifiers(Modifiers.Synthetic | Modifiers.Final)]
@@ -364,7 +364,7 @@ namespace com.weldelia.ee.pattern.preconditions
                     net.sf.saxon.expr.XPathContextMinor minor = context.newMinorContext();
                     net.sf.saxon.tree.iter.ManualIterator manualItem = new net.sf.saxon.tree.iter.ManualIterator(item);
                     minor.setCurrentIterator(manualItem);
-                    net.sf.saxon.om.SequenceIterator tokens = tokenizer.iterate((net.sf.saxon.expr.XPathContext)minor);
+                    net.sf.saxon.om.SequenceIterator tokens = tokenizer.iterate(minor);
 
                     if (tokens != null && !(tokens is net.sf.saxon.tree.iter.EmptyIterator))
                     {
@@ -387,7 +387,7 @@ namespace com.weldelia.ee.pattern.preconditions
                     values.processed = true;
                 }
 
-                return values.values.contains((object)token);
+                return values.values.contains(token);
             }
             
             public string show()

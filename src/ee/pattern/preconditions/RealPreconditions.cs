@@ -53,7 +53,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			if (eList1 != null && eList2 != null)
 			{
 				// The result is a copy, so retainAll never changes the caller's first set.
-				s = new global::java.util.HashSet(((global::java.util.Collection) eList1));
+				s = new global::java.util.HashSet(eList1);
 				s.retainAll(eList2);
 			}
 			return s;
@@ -71,8 +71,8 @@ namespace com.weldelia.ee.pattern.preconditions
 			global::java.util.HashSet s = new global::java.util.HashSet();
 			if (eList1 != null)
 			{
-				s.addAll(((global::java.util.Collection) eList1));
-				if (((global::java.util.Set) eList2) != null)
+				s.addAll(eList1);
+				if (eList2 != null)
 				{
 					s.removeAll(eList2);
 				}
@@ -88,7 +88,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			// The rewrite happens only when tokenization is on, the call is contains() with a
 			// literal needle, and its tokenizing form is equal to isTrue. Otherwise e is returned
 			// unchanged.
-			if (patternOptimization.isUseTokenization() && isContainsLiteral(e) && global::java.lang.Object.instancehelper_equals(((global::java.lang.Object) makeTokenizingComparison(((global::net.sf.saxon.expr.FunctionCall) e))), ((global::java.lang.Object) isTrue)))
+			if (patternOptimization.isUseTokenization() && isContainsLiteral(e) && global::java.lang.Object.instancehelper_equals(((global::java.lang.Object) makeTokenizingComparison(((global::net.sf.saxon.expr.FunctionCall) e))), isTrue))
 			{
 				return global::net.sf.saxon.expr.Literal.makeLiteral(global::net.sf.saxon.value.BooleanValue.huc);
 			}
@@ -113,10 +113,10 @@ namespace com.weldelia.ee.pattern.preconditions
 				}
 				// Elements that map to equal filter expressions collapse into one entry in the new
 				// set.
-				return ((global::java.util.Set) newExps);
+				return newExps;
 			}
 			// A null input returns null, which is unlike union, intersect and except.
-			return ((global::java.util.Set) null);
+			return null;
 		}
 		
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -244,7 +244,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			{
 				global::net.sf.saxon.expr.Expression pre = ((global::net.sf.saxon.expr.Expression) it.next());
 				global::com.weldelia.ee.pattern.preconditions.Condition cond = ((global::com.weldelia.ee.pattern.preconditions.Condition) conditions.get(pre));
-				if (((object)cond) is global::com.weldelia.ee.pattern.preconditions.TokenizedCondition)
+				if (cond is global::com.weldelia.ee.pattern.preconditions.TokenizedCondition)
 				{
 					global::com.weldelia.ee.pattern.preconditions.TokenizedCondition tokenCond = (global::com.weldelia.ee.pattern.preconditions.TokenizedCondition) cond;
 					// Tokenized conditions get their own dense counter, 0, 1, 2 and so on, that is
@@ -270,9 +270,9 @@ namespace com.weldelia.ee.pattern.preconditions
 			global::java.util.HashSet s = new global::java.util.HashSet();
 			if (eList1 != null)
 			{
-				s.addAll(((global::java.util.Collection) eList1));
+				s.addAll(eList1);
 			}
-			if (((global::java.util.Set) eList2) != null)
+			if (eList2 != null)
 			{
 				s.addAll(eList2);
 			}
@@ -285,15 +285,15 @@ namespace com.weldelia.ee.pattern.preconditions
 		{
 			
 			// This only rules out null, because the parameter is already an Expression.
-			if (((object)e) is global::net.sf.saxon.expr.Expression)
+			if (e is global::net.sf.saxon.expr.Expression)
 			{
 				// The condition is wrapped as a filter on an axis step, roughly axis::node()[e],
 				// so it is tested on nodes reached along that axis.
 				global::net.sf.saxon.expr.AxisExpression ae = new global::net.sf.saxon.expr.AxisExpression(axis, global::net.sf.saxon.pattern.NodeKindTest.glc);
 				global::net.sf.saxon.expr.FilterExpression filterExpression = new global::net.sf.saxon.expr.FilterExpression(ae, e);
-				return ((global::net.sf.saxon.expr.Expression) filterExpression);
+				return filterExpression;
 			}
-			return ((global::net.sf.saxon.expr.Expression) null);
+			return null;
 		}
 		
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -324,12 +324,12 @@ namespace com.weldelia.ee.pattern.preconditions
 			// The haystack is split on runs of whitespace, which turns the substring test into a
 			// test for an equal whitespace-delimited token. This is only equivalent when the
 			// needle is a single word.
-			global::net.sf.saxon.expr.Expression newExp = global::net.sf.saxon.functions.SystemFunction.makeCall("tokenize", f.getRetainedStaticContext(), (global::net.sf.saxon.expr.Expression[])args);
+			global::net.sf.saxon.expr.Expression newExp = global::net.sf.saxon.functions.SystemFunction.makeCall("tokenize", f.getRetainedStaticContext(), args);
 			global::net.sf.saxon.expr.GeneralComparison gc = new global::net.sf.saxon.expr.GeneralComparison(newExp, global::net.sf.saxon.expr.parser.Token.FEQ, pattern);
 			gc.setRetainedStaticContext(f.getRetainedStaticContext());
 			// Tokens are compared by codepoint, so the match is exact and case-sensitive.
 			gc.setAtomicComparer(global::net.sf.saxon.expr.sort.AtomicSortComparer.makeSortComparer(global::net.sf.saxon.expr.sort.CodepointCollator.getInstance(), 513, null));
-			return ((global::net.sf.saxon.expr.Expression) gc);
+			return gc;
 		}
 		
 		public virtual void setPatternOptimization(global::com.weldelia.ee.pattern.PatternOptimizationEE p)
@@ -373,7 +373,7 @@ namespace com.weldelia.ee.pattern.preconditions
 				{
 					global::net.sf.saxon.expr.Expression exp = ((global::net.sf.saxon.expr.Expression) it.next());
 					global::java.lang.Integer count = ((global::java.lang.Integer) occurrences.get(exp));
-					if (((global::java.lang.Integer) count) == null)
+					if (count == null)
 					{
 						count = new global::java.lang.Integer(1);
 					}
@@ -381,7 +381,7 @@ namespace com.weldelia.ee.pattern.preconditions
 					{
 						count = global::java.lang.Integer.valueOf(count.intValue() + 1);
 					}
-					occurrences.put(exp, ((global::java.lang.Integer) count));
+					occurrences.put(exp, count);
 				}
 			}
 		}
@@ -428,7 +428,7 @@ namespace com.weldelia.ee.pattern.preconditions
 				global::com.weldelia.ee.pattern.preconditions.Condition cond = ((global::com.weldelia.ee.pattern.preconditions.Condition) it.next());
 				map.putAll(cond.getIndexes());
 			}
-			return ((global::java.util.Map) map);
+			return map;
 		}
 		
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -441,7 +441,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			if (!conditions.isEmpty())
 			{
 				@out.startElement("c.pre");
-				if (((global::java.util.Map) conditions) != null)
+				if (conditions != null)
 				{
 					global::java.util.Iterator it = conditions.values().iterator();
 					while (it.hasNext())

@@ -34,7 +34,7 @@ public class RewriteDefn : com.weldelia.ee.pattern.preconditions.UnifyingDefn
                 }
                 return result;
             }
-            return (net.sf.saxon.expr.Expression)null;
+            return null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

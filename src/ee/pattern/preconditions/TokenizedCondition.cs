@@ -36,8 +36,8 @@ public class TokenizedCondition : global::java.lang.Object
   [global::IKVM.Attributes.LineNumberTableAttribute(new byte[] {159, 163, 232, 58, 107, 235, 70, 103})]
   internal TokenizedCondition(global::net.sf.saxon.expr.Expression exp)
   {
-    this.uses = ((global::java.util.List)new global::java.util.ArrayList());
-    this.tokens = ((global::java.util.Set)new global::java.util.HashSet());
+    this.uses = new global::java.util.ArrayList();
+    this.tokens = new global::java.util.HashSet();
     this.collect = exp;
   }
   
@@ -60,7 +60,7 @@ public class TokenizedCondition : global::java.lang.Object
     // the condition list nor in the token set.
     if (e is global::net.sf.saxon.expr.GeneralComparison)
     {
-      this.uses.add((global::java.lang.Object)e);
+      this.uses.add(e);
       // The token set holds right-hand operands, so two comparisons whose operands are equal under
       // the set's equality share one token and one index.
       this.tokens.add((global::java.lang.Object)((global::net.sf.saxon.expr.GeneralComparison)e).getRhsExpression());
@@ -79,7 +79,7 @@ public class TokenizedCondition : global::java.lang.Object
     while (iterator.hasNext())
     {
       global::net.sf.saxon.expr.Expression expression = (global::net.sf.saxon.expr.Expression) iterator.next();
-      ((global::java.util.Map)hashMap).put((global::java.lang.Object)expression, (global::java.lang.Object)this.indicies.get((global::java.lang.Object)((global::net.sf.saxon.expr.GeneralComparison)expression).getRhsExpression()));
+      ((global::java.util.Map)hashMap).put(expression, (global::java.lang.Object)this.indicies.get((global::java.lang.Object)((global::net.sf.saxon.expr.GeneralComparison)expression).getRhsExpression()));
     }
     return hashMap;
   }
@@ -98,7 +98,7 @@ public class TokenizedCondition : global::java.lang.Object
     while (iterator.hasNext())
     {
       global::net.sf.saxon.expr.Expression key = (global::net.sf.saxon.expr.Expression) iterator.next();
-      this.indicies.put((global::java.lang.Object)key, (global::java.lang.Object)global::java.lang.Integer.valueOf(i++));
+      this.indicies.put(key, global::java.lang.Integer.valueOf(i++));
     }
     // Returns the next free index so several conditions can number their tokens in one run;
     // starting at 5 with three tokens gives 5, 6 and 7 and returns 8.
@@ -113,8 +113,8 @@ public class TokenizedCondition : global::java.lang.Object
     if (e is global::net.sf.saxon.expr.GeneralComparison)
     {
       global::net.sf.saxon.expr.Expression rhs = ((global::net.sf.saxon.expr.GeneralComparison)e).getRhsExpression();
-      if (this.uses.contains((global::java.lang.Object)e) && this.indicies != null)
-        return ((global::java.lang.Integer)this.indicies.get((global::java.lang.Object)rhs)).intValue();
+      if (this.uses.contains(e) && this.indicies != null)
+        return ((global::java.lang.Integer)this.indicies.get(rhs)).intValue();
     }
     return -1;
   }
@@ -136,7 +136,7 @@ public class TokenizedCondition : global::java.lang.Object
       expressionPresenter.startSubsidiaryElement("value");
       // The index is looked up by expression, as setIndex keys it; a missing entry, or a map not
       // yet built by setIndex, is written as the text "null".
-      expressionPresenter.emitAttribute("index", "" + global::java.lang.String.valueOf(this.indicies == null ? (global::java.lang.Object)null : this.indicies.get((global::java.lang.Object)expression)));
+      expressionPresenter.emitAttribute("index", "" + global::java.lang.String.valueOf(this.indicies == null ? null : this.indicies.get(expression)));
       expression.export(expressionPresenter);
       expressionPresenter.endElement();
     }

@@ -94,11 +94,11 @@ public class UnifyingDefn : Object
   internal UnifyingDefn(global::net.sf.saxon.Configuration cfg)
   {
     // allModes starts true, so a rule with no mode property applies in every mode.
-    this.context = (RewriteContext) null;
-    this.patternADJ = (PatternADJ) null;
-    this.expressionADJ = (global::com.weldelia.ee.expr.ExpressionADJ) null;
-    this.whenADJ = (global::com.weldelia.ee.expr.ExpressionADJ) null;
-    this.toADJ = (global::com.weldelia.ee.expr.ExpressionADJ) null;
+    this.context = null;
+    this.patternADJ = null;
+    this.expressionADJ = null;
+    this.whenADJ = null;
+    this.toADJ = null;
     this.allModes = true;
     this.config = cfg;
     this.pd = new PackageData(cfg);
@@ -107,7 +107,7 @@ public class UnifyingDefn : Object
     this.pd.setXPathVersion(30);
     this.context = new RewriteContext(cfg);
     this.ev = ExpressionVisitor.make(this.context);
-    this.xpe = (XPathParser) new XPathParserPE();
+    this.xpe = new XPathParserPE();
     this.xpe.setLanguage(0, 31);
   }
   
@@ -142,7 +142,7 @@ public class UnifyingDefn : Object
     catch (global::net.sf.saxon.trans.XPathException ex)
     {
       this.propertyError(propertyName, expr, ex);
-      return (PatternADJ) null;
+      return null;
     }
     return result;
   }
@@ -160,7 +160,7 @@ public class UnifyingDefn : Object
     catch (global::net.sf.saxon.trans.XPathException ex)
     {
       this.propertyError(propertyName, expr, ex);
-      return (global::com.weldelia.ee.expr.ExpressionADJ) null;
+      return null;
     }
     return result;
   }
@@ -178,7 +178,7 @@ public class UnifyingDefn : Object
     catch (global::net.sf.saxon.trans.XPathException ex)
     {
       this.propertyError(propertyName, expr, ex);
-      return (global::com.weldelia.ee.expr.ExpressionADJ) null;
+      return null;
     }
     return result;
   }
@@ -228,7 +228,7 @@ public class UnifyingDefn : Object
       }
       return expression3;
     }
-    return (global::net.sf.saxon.expr.Expression) null;
+    return null;
   }
   
   [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -328,7 +328,7 @@ public class UnifyingDefn : Object
       if ((value != null ? value.Length : 0) <= 0)
         return;
       this.allModes = false;
-      this.modes = (global::java.util.List) new global::java.util.ArrayList();
+      this.modes = new global::java.util.ArrayList();
       string[] modeNames = global::java.lang.String.instancehelper_split(value, "\\s+");
       int length = modeNames.Length;
       for (int index = 0; index < length; ++index)
@@ -350,7 +350,7 @@ public class UnifyingDefn : Object
           // configuration error naming the property.
           structuredQname = StructuredQName.fromEQName(global::java.lang.CharSequence.Cast(modeName));
         }
-        this.modes.add((Object) structuredQname);
+        this.modes.add(structuredQname);
       }
     }
     catch (global::java.lang.IllegalArgumentException ex)

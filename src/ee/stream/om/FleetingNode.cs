@@ -466,12 +466,12 @@ public class FleetingNode : Object, NodeInfo, Source, Item, GroundedValue, Seque
 
     [HideFromJava]
     public virtual void forEach(Consumer action) {
-        Iterable.defaultForEach((Iterable) this, action);
+        Iterable.defaultForEach(this, action);
     }
 
     [HideFromJava]
     public virtual Spliterator spliterator() {
-        return Iterable.defaultSpliterator((Iterable) this);
+        return Iterable.defaultSpliterator(this);
     }
 
     [HideFromJava]
