@@ -54,7 +54,7 @@ public class PathFinder : l.Object, ISerializable, j.Serializable.__Interface, n
         // SingleNodeIterator starts before its item, so this advance puts the document node in
         // place as the current item; without it the path would be evaluated with no context item.
         iter.next();
-        newContext.setCurrentIterator((SequenceIterator)iter);
+        newContext.setCurrentIterator(iter);
         // The path is evaluated relative to the document root, so relative steps start from the
         // document node.
         return path.iterate(newContext);

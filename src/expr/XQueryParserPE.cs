@@ -20,9 +20,9 @@ public XQueryParserPE (string queryVersion){
 inlineFunctionStack = new java.util.Stack();
 this.queryVersion = queryVersion;
 // A version string that matches neither constant leaves both 3.0 and 3.1 syntax switched off.
-if (java.lang.String.instancehelper_equals(queryVersion, (object) XQUERY30))
+if (java.lang.String.instancehelper_equals(queryVersion, XQUERY30))
 allowXPath30Syntax = true;
-if (java.lang.String.instancehelper_equals(queryVersion, (object) XQUERY31))
+if (java.lang.String.instancehelper_equals(queryVersion, XQUERY31))
 {
 // 3.1 implies 3.0, so both flags are set together.
 allowXPath30Syntax = true;
@@ -52,9 +52,9 @@ return i;
 })]
 protected internal override bool isReservedInQuery(string uri){
 // The 3.1 check comes first so each version uses its own reserved-namespace list.
-if (java.lang.String.instancehelper_equals(queryVersion, (object) XQUERY31))
+if (java.lang.String.instancehelper_equals(queryVersion, XQUERY31))
 return net.sf.saxon.lib.NamespaceConstant.isReservedInQuery31(uri);
-if (java.lang.String.instancehelper_equals(queryVersion, (object) XQUERY30))
+if (java.lang.String.instancehelper_equals(queryVersion, XQUERY30))
 return net.sf.saxon.lib.NamespaceConstant.isReservedInQuery30(uri);
 return base.isReservedInQuery(uri);
 }
@@ -68,7 +68,7 @@ return base.isReservedInQuery(uri);
 protected internal override net.sf.saxon.expr.Expression parseNamedFunctionReference(){
 checkLanguageVersion30();
 checkHofFeature();
-return XPathParserPE.parseNamedFunctionReference((net.sf.saxon.expr.parser.XPathParser) this);
+return XPathParserPE.parseNamedFunctionReference(this);
 }
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 [Throws(new string[] {
@@ -80,7 +80,7 @@ return XPathParserPE.parseNamedFunctionReference((net.sf.saxon.expr.parser.XPath
 protected internal override net.sf.saxon.type.ItemType parseFunctionItemType(){
 checkLanguageVersion30();
 checkHofFeature();
-return XPathParserPE.parseFunctionItemType((net.sf.saxon.expr.parser.XPathParser) this);
+return XPathParserPE.parseFunctionItemType(this);
 }
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 [Throws(new string[] {
@@ -116,7 +116,7 @@ net.sf.saxon.expr.Expression expression;
 // The list is copied into an array of exactly its size, so the argument order and count are kept
 // as given.
 argumentArray = new net.sf.saxon.expr.Expression[args.size()];
-args.toArray((object[]) argumentArray);
+args.toArray(argumentArray);
 expression = XPathParserPE.curryFunction(functionItem, argumentArray, placeMarkers);
 // The location is taken from the current token offset, meaning the token where parsing now stands.
 setLocation(expression, t.currentTokenStartOffset);
@@ -135,7 +135,7 @@ checkLanguageVersion30();
 checkHofFeature();
 // The shared stack is passed so the nested body can push its details and later look up variables
 // from enclosing inline functions.
-return XPathParserPE.parseInlineFunction((net.sf.saxon.expr.parser.XPathParser) this, inlineFunctionStack, annotations);
+return XPathParserPE.parseInlineFunction(this, inlineFunctionStack, annotations);
 }
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 [Throws(new string[] {
@@ -146,7 +146,7 @@ return XPathParserPE.parseInlineFunction((net.sf.saxon.expr.parser.XPathParser) 
 })]
 protected internal override net.sf.saxon.expr.Expression makeCurriedFunction(int offset, net.sf.saxon.om.StructuredQName name, net.sf.saxon.expr.Expression[] args, net.sf.saxon.z.IntSet placeMarkers){
 checkHofFeature();
-return XPathParserPE.makeCurriedFunction((net.sf.saxon.expr.parser.XPathParser) this, env, offset, name, args, placeMarkers);
+return XPathParserPE.makeCurriedFunction(this, env, offset, name, args, placeMarkers);
 }
 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 [LineNumberTable(new byte[] {

@@ -7,7 +7,7 @@ namespace com.weldelia.ptree {
      */
   
   public class PTreeURIResolver : net.sf.saxon.lib.StandardURIResolver {
-    public PTreeURIResolver() : this((net.sf.saxon.Configuration)null) {
+    public PTreeURIResolver() : this(null) {
       // Query parameters in the URI are recognized by both constructors.
       this.recognizeQueryParameters = true;
     }

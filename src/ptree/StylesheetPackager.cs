@@ -43,25 +43,25 @@ this.config = new com.weldelia.config.ProfessionalConfiguration();
 outstream = new java.util.zip.ZipOutputStream(new java.io.FileOutputStream(outputfile));
 uri = new java.io.File(inputfile).toURI();
 // The root is always index 0, so it always lands in "0.pxsl" and later references start at 1.
-this.uriMap.put((object)uri, (object)java.lang.Integer.valueOf(0));
-this.queue.add((object)uri);
+this.uriMap.put(uri, (object)java.lang.Integer.valueOf(0));
+this.queue.add(uri);
 // Breadth-first walk: the filter appends newly seen URIs to the queue while the current file is
 // parsed, so the loop ends only once no parse has found a new reference.
-while (!((java.util.Collection)this.queue).isEmpty()) {
+while (!this.queue.isEmpty()) {
 uri = (java.net.URI) this.queue.remove();
 // Every queued URI was put in the map before being queued, so this lookup never misses.
-index = ((java.lang.Integer) this.uriMap.get((object)uri)).intValue();
+index = ((java.lang.Integer) this.uriMap.get(uri)).intValue();
 outstream.putNextEntry(new java.util.zip.ZipEntry(new java.lang.StringBuilder().append(index).append(".pxsl").toString()));
 // Wraps the zip stream itself; closing this wrapper would close the whole archive, so it is only
 // flushed.
-os = new java.io.DataOutputStream((java.io.OutputStream)outstream);
+os = new java.io.DataOutputStream(outstream);
 currentURI = uri;
 options = new net.sf.saxon.lib.ParseOptions(this.config.getParseOptions());
 // Each file gets its own filter carrying that file's URI, so relative hrefs resolve against the
 // file that holds them.
 filter = new com.weldelia.ptree.ImportIncludeFilterFactory(this, currentURI);
 options.addFilter(filter);
-doc = this.config.buildDocument((javax.xml.transform.Source)new javax.xml.transform.stream.StreamSource(uri.toString()), options);
+doc = this.config.buildDocument(new javax.xml.transform.stream.StreamSource(uri.toString()), options);
 tree = ((net.sf.saxon.tree.tiny.TinyDocumentImpl) doc).getTree();
 writer = new com.weldelia.ptree.PTreeWriter(this.config);
 // Obscures text in every entry with the one shared mangler, so a reader needs the same mask to
@@ -114,15 +114,15 @@ int  nextIndex;
 // Keys are resolved absolute URIs, so two different relative spellings of one file share an index
 // and the file is packed once.
 uri = this.baseURI.resolve(file);
-index = (java.lang.Integer) this.packager.uriMap.get((object)uri);
+index = (java.lang.Integer) this.packager.uriMap.get(uri);
 if (index != null) {
 return new java.lang.StringBuilder().append(index.intValue()).append(".pxsl").toString();
 } else {
 // The next index equals the map size, so indexes stay dense: with 0 and 1 taken, a new file
 // becomes "2.pxsl".
 nextIndex = this.packager.uriMap.size();
-this.packager.uriMap.put((object)uri, (object)java.lang.Integer.valueOf(nextIndex));
-this.packager.queue.add((object)uri);
+this.packager.uriMap.put(uri, (object)java.lang.Integer.valueOf(nextIndex));
+this.packager.queue.add(uri);
 return new java.lang.StringBuilder().append(nextIndex).append(".pxsl").toString();
 }
 }

@@ -6,7 +6,7 @@ namespace com.weldelia.pull
 	/// </summary>
 	public class TinyTreeWalker : TreeWalker
 	{
-		public TinyTreeWalker(net.sf.saxon.tree.tiny.TinyNodeImpl startNode) : base((net.sf.saxon.om.NodeInfo)startNode)
+		public TinyTreeWalker(net.sf.saxon.tree.tiny.TinyNodeImpl startNode) : base(startNode)
 		{
 		}
 	}

@@ -30,7 +30,7 @@ namespace com.weldelia.pull
 
         public virtual NodeInfo getRootNode()
         {
-            return (NodeInfo) this;
+            return this;
         }
 
         private int getNameCode()
@@ -92,7 +92,7 @@ namespace com.weldelia.pull
 
         public virtual string[] getUnparsedEntity(string name)
         {
-            return (string[]) null;
+            return null;
         }
 
         [LineNumberTable(new byte[] {160, 81, 104, 140, 99, 143, 142})]
@@ -102,9 +102,9 @@ namespace com.weldelia.pull
             if (this.userData == null)
                 this.userData = new HashMap(4);
             if (value == null)
-                this.userData.remove((object) key);
+                this.userData.remove(key);
             else
-                this.userData.put((object) key, value);
+                this.userData.put(key, value);
         }
 
         [LineNumberTable(new byte[] {160, 101, 104, 130})]
@@ -112,8 +112,8 @@ namespace com.weldelia.pull
         public virtual object getUserData(string key)
         {
             if (this.userData == null)
-                return (object) null;
-            return this.userData.get((object) key);
+                return null;
+            return this.userData.get(key);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace com.weldelia.serialize {
       string order;
       // When canonical is "yes", any configured attribute-order is ignored and all attributes fall
       // back to URI then local-name order.
-      if ("yes".Equals(((java.util.Hashtable)details).get("{http://saxon.sf.net/}canonical"))) {
+      if ("yes".Equals(details.get("{http://saxon.sf.net/}canonical"))) {
         order = "";
       }
       else {
@@ -26,7 +26,7 @@ namespace com.weldelia.serialize {
           order = "";
         }
       }
-      this.knownAttributes = (global::java.util.Map)new global::java.util.HashMap();
+      this.knownAttributes = new global::java.util.HashMap();
       int balance = 0;
       global::java.util.StringTokenizer tok = new global::java.util.StringTokenizer(order, " \t\n\r", false);
       while (tok.hasMoreTokens()) {
@@ -45,7 +45,7 @@ namespace com.weldelia.serialize {
           int rank = balance;
           balance = rank + 1;
           object value = global::java.lang.Integer.valueOf(rank);
-          map.put((object)m, (object)value);
+          map.put(m, value);
         }
       }
     }

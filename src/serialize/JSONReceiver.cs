@@ -79,7 +79,7 @@ public virtual void startElement(net.sf.saxon.om.NodeName elemName, net.sf.saxon
 // it sees the parent.
 bool afterMap = !this.stack.empty() &&
  global::java.lang.String.instancehelper_equals(((net.sf.saxon.om.NodeName) this.stack.peek()).getLocalPart(), (object)"map");
-this.stack.push((object)elemName);
+this.stack.push(elemName);
 if (!elemName.hasURI("http://www.w3.org/2013/XSL/json")) {
 throw new net.sf.saxon.trans.XPathException("xml-to-json: element found in wrong namespace: " +
  elemName.getStructuredQName().getEQName());

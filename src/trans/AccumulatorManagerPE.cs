@@ -42,13 +42,13 @@ namespace com.weldelia.trans {
         public virtual IAccumulatorData getAccumulatorData(TreeInfo doc, Accumulator acc, XPathContext context) {
             Map map = (Map)this.accumulatorDataIndex.get(doc);
             if (map != null) {
-                IAccumulatorData accumulatorData = (IAccumulatorData)map.get((object)acc);
+                IAccumulatorData accumulatorData = (IAccumulatorData)map.get(acc);
                 if (accumulatorData != null)
                     return accumulatorData;
             }
             else {
                 map = new HashMap();
-                this.accumulatorDataIndex.put((object)doc, (object)map);
+                this.accumulatorDataIndex.put(doc, map);
             }
             // Documents that are not copies, or copies that do not share accumulators, get their
             // own index built from the root.
@@ -59,7 +59,7 @@ namespace com.weldelia.trans {
                 XPathContextMajor cleanContext = context.newCleanContext();
                 cleanContext.setCurrentComponent(acc.getDeclaringComponent());
                 index.buildIndex(doc.getRootNode(), cleanContext);
-                map.put((object)acc, (object)index);
+                map.put(acc, index);
                 return index;
             }
             // A copy that shares accumulators reuses the data of the original tree, computed
@@ -67,7 +67,7 @@ namespace com.weldelia.trans {
             NodeInfo rootNode = ((VirtualCopy)doc.getRootNode()).getOriginalNode();
             IAccumulatorData originalData = this.getAccumulatorData(rootNode.getTreeInfo(), acc, context);
             VirtualAccumulatorData virtualAccumulatorData = new VirtualAccumulatorData(originalData);
-            map.put((object)acc, (object)virtualAccumulatorData);
+            map.put(acc, virtualAccumulatorData);
             return virtualAccumulatorData;
         }
         
@@ -81,15 +81,15 @@ namespace com.weldelia.trans {
         public virtual void addAccumulatorData(TreeInfo doc, Accumulator acc, IAccumulatorData accData) {
             Map map = (Map)this.accumulatorDataIndex.get(doc);
             if (map != null) {
-                IAccumulatorData accumulatorData = (IAccumulatorData)map.get((object)acc);
+                IAccumulatorData accumulatorData = (IAccumulatorData)map.get(acc);
                 if (accumulatorData != null)
                     return;
             }
             else {
                 map = new HashMap();
-                this.accumulatorDataIndex.put((object)doc, (object)map);
+                this.accumulatorDataIndex.put(doc, map);
             }
-            map.put((object)acc, (object)accData);
+            map.put(acc, accData);
         }
         
         [LineNumberTable(new byte[] {
@@ -101,7 +101,7 @@ namespace com.weldelia.trans {
         })]
         public virtual void copyAccumulatorData(NodeInfo item, VirtualCopy vc) {
             TreeInfo treeInfo = item.getTreeInfo();
-            Map map = (Map)this.accumulatorDataIndex.get((object)treeInfo);
+            Map map = (Map)this.accumulatorDataIndex.get(treeInfo);
             // Nothing is copied when no data has been cached for the item's tree.
             if (map == null)
                 return;

@@ -43,7 +43,7 @@ namespace com.weldelia.trans {
         private void setOptionValue(string name, string value) {
             // Writes straight into the options map, skipping whatever checks the public setters
             // apply.
-            this.namedOptions.put((object)name, (object)value);
+            this.namedOptions.put(name, value);
         }
     }
 }

@@ -498,7 +498,7 @@ namespace com.weldelia.expr.sort{
             };
             // The keyword set that parseProps uses to spot unknown parameters. A new option must
             // be added here as well as in setProps.
-            keys = new java.util.HashSet((java.util.Collection)java.util.Arrays.asList((object[])keywords));
+            keys = new java.util.HashSet((java.util.Collection)java.util.Arrays.asList(keywords));
         }
 
         private static ikvm.@internal.CallerID getCallerId()

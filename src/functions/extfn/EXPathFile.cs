@@ -517,7 +517,7 @@ namespace com.weldelia.functions.extfn
 				arrayList.add(new StringValue(CharSequence.Cast(text)));
 				i++;
 			}
-			return new ZeroOrMore((List)arrayList);
+			return new ZeroOrMore(arrayList);
 		}
 
 		public static One pathToNative(One path)

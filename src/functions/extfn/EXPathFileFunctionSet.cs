@@ -62,7 +62,7 @@ namespace com.weldelia.functions.extfn
         }
         catch (XPathException ex)
         {
-          return (Expression) new ErrorExpression(ex);
+          return new ErrorExpression(ex);
         }
       }
 

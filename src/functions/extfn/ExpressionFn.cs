@@ -34,7 +34,7 @@ namespace com.weldelia.functions.extfn
 			com.weldelia.functions.extfn.Evaluate.PreparedExpression preparedExpression = prepareExpression(stringValue, nodeInfo, getStaticBaseUriString(), "saxon:expression", xPathContextMajor);
 			// Only compilation happens here; the wrapped PreparedExpression carries its own stack
 			// frame map for later evaluation.
-			return new net.sf.saxon.value.ObjectValue((object)preparedExpression);
+			return new net.sf.saxon.value.ObjectValue(preparedExpression);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

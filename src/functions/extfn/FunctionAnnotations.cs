@@ -66,9 +66,9 @@ namespace com.weldelia.functions.extfn
 				// The parameters are wrapped as an array rather than a sequence, so an annotation
 				// with no parameters still has a "params" entry.
 				dictionaryMap2.initialPut(key, new global::net.sf.saxon.om.AtomicArray(annotation.getAnnotationParameters()));
-				arrayList.add((object)dictionaryMap);
+				arrayList.add(dictionaryMap);
 			}
-			return global::net.sf.saxon.value.SequenceExtent.makeSequenceExtent((global::java.util.List)arrayList);
+			return global::net.sf.saxon.value.SequenceExtent.makeSequenceExtent(arrayList);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -79,7 +79,7 @@ namespace com.weldelia.functions.extfn
 					java.lang.Throwable.suppressFillInStackTrace();
 					// An error while building the array is raised as an assertion failure rather
 					// than an XPath error.
-					throw new global::java.lang.AssertionError((object)mappedException);
+					throw new global::java.lang.AssertionError(mappedException);
 				}
 			}
 
@@ -132,7 +132,7 @@ namespace com.weldelia.functions.extfn
 				global::java.util.ArrayList arrayList = new global::java.util.ArrayList();
 				if (pending != null)
 				{
-					arrayList.add((object)pending);
+					arrayList.add(pending);
 				}
 				Item item;
 				while ((item = baseIterator.next()) != null)
@@ -149,7 +149,7 @@ namespace com.weldelia.functions.extfn
 						// empty array is returned.
 						return makeSimpleArray(arrayList);
 					}
-					arrayList.add((object)item);
+					arrayList.add(item);
 				}
 				// An empty input still yields one empty array, because the final return happens
 				// even when nothing was read.

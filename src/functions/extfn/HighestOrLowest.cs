@@ -109,7 +109,7 @@ namespace com.weldelia.functions.extfn
 				// best key so far.
 				if (bestKey == null)
 				{
-					arrayList.add((object)item);
+					arrayList.add(item);
 					bestKey = key;
 				}
 				else
@@ -137,12 +137,12 @@ namespace com.weldelia.functions.extfn
 						// A strictly better key discards every item kept so far. For keys 3, 5, 5,
 						// 2 with "highest", this leaves the two items with key 5.
 						arrayList.clear();
-						arrayList.add((object)item);
+						arrayList.add(item);
 						bestKey = key;
 					}
 					else if (comparison == 0)
 					{
-						arrayList.add((object)item);
+						arrayList.add(item);
 					}
 				}
 			}

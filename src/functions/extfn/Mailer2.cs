@@ -71,7 +71,7 @@ namespace com.weldelia.functions.extfn
             properties.setProperty("mail.debug", "false");
             // Session.getInstance builds a separate session for each Mailer2, with its own
             // properties and authenticator.
-            session = Session.getInstance(properties, (Authenticator)new MyAuthenticator(this));
+            session = Session.getInstance(properties, new MyAuthenticator(this));
             session.setDebug(false);
             message = new MimeMessage(session);
             multipart = new MimeMultipart();
@@ -88,7 +88,7 @@ namespace com.weldelia.functions.extfn
             // after this constructor returns.
             props.setProperty("mail.smtp.auth", "true");
             props.setProperty("mail.debug", "false");
-            session = Session.getInstance(props, (Authenticator)new MyAuthenticator(this));
+            session = Session.getInstance(props, new MyAuthenticator(this));
             session.setDebug(false);
             message = new MimeMessage(session);
             multipart = new MimeMultipart();

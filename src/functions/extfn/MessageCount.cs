@@ -63,7 +63,7 @@ namespace com.weldelia.functions.extfn
 					while (iterator.hasNext())
 					{
 						int val = ((Integer)iterator.next()).intValue();
-						total += (long)val;
+						total += val;
 					}
 					result = new Int64Value(total);
 				}
@@ -72,7 +72,7 @@ namespace com.weldelia.functions.extfn
 					// A code that was never reported has no entry and counts as zero.
 					Integer integer = (Integer)messageCounters.get(qNameValue.getStructuredQName());
 					int first = integer == null ? 0 : integer.intValue();
-					result = new Int64Value((long)first);
+					result = new Int64Value(first);
 				}
 			}
 			return result;

@@ -51,7 +51,7 @@ namespace com.weldelia.functions.extfn
 				{
 					dictionaryMap.initialPut("key", pedigree.getKey());
 				}
-				return new ZeroOrOne((Item)dictionaryMap);
+				return new ZeroOrOne(dictionaryMap);
 			}
 			return ZeroOrOne.empty();
 		}

@@ -61,7 +61,7 @@ namespace com.weldelia.functions.extfn {
         public override net.sf.saxon.lib.ExtensionFunctionCall makeCallExpression() {
             // The token is passed as null. It only selects this constructor, and no token object
             // is created here.
-            return new Ref.RefCall((Ref.RefCallToken)null);
+            return new Ref.RefCall(null);
         }
 
         [LineNumberTable(new byte[] { 159, 165, 249, 107 })]

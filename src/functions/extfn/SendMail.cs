@@ -177,7 +177,7 @@ namespace com.weldelia.functions.@extfn{
 				if (tempPath != null)
 				{
 					FileDataSource source = new FileDataSource(tempPath);
-					((MimeBodyPart) part).setDataHandler(new DataHandler(source));
+					part.setDataHandler(new DataHandler(source));
 					if (fileName == null)
 					{
 						part.setFileName(source.getName());				

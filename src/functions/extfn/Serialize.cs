@@ -103,8 +103,8 @@ namespace com.weldelia.functions.extfn
 			SerializerFactory serializerFactory = context.getConfiguration().getSerializerFactory();
 			PipelineConfiguration pipelineConfiguration = context.getController().makePipelineConfiguration();
 			pipelineConfiguration.setXPathContext(context);
-			Receiver receiver = serializerFactory.getReceiver((Result)new StreamResult((Writer)sw), properties, pipelineConfiguration);
-			((XPathContext)xPathContextMinor).setReceiver(receiver);
+			Receiver receiver = serializerFactory.getReceiver(new StreamResult(sw), properties, pipelineConfiguration);
+			xPathContextMinor.setReceiver(receiver);
 			receiver.open();
 			// The whole node is copied between open and close so the serializer flushes fully into
 			// the writer before its text is read.

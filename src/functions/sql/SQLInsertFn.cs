@@ -196,7 +196,7 @@ namespace com.weldelia.functions.sql
 				throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("sql:insert() failed: ").append(SQLInsertFn.Method_java_sql_SQLException_getMessage(sqlException)).toString(), "SXSQ0004", context);
 			}
 			// The function always yields the empty sequence when it succeeds.
-			return (global::net.sf.saxon.om.Sequence)global::net.sf.saxon.value.EmptySequence.getInstance();
+			return global::net.sf.saxon.value.EmptySequence.getInstance();
 		}
 
 		private static void checkIdentifier(string name, net.sf.saxon.expr.XPathContext context)

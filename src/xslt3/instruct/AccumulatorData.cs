@@ -79,13 +79,13 @@ namespace com.weldelia.xslt3.instruct
 			// rather than using the caller's frame.
 			xPathContextMajor.setStackFrame(slotManagerForInitialValueExpression, new Sequence[slotManagerForInitialValueExpression.getNumberOfVariables()]);
 			GroundedValue val = SequenceExtent.makeSequenceExtent(initial.iterate(xPathContextMajor));
-			values.add((object)new DataPoint(new Visit(doc, false), val));
+			values.add(new DataPoint(new Visit(doc, false), val));
 			// Walks the whole tree and threads the value through every rule. Each rule that
 			// matches appends its own entry in visit order.
 			Sequence f = visit(doc, val, context);
 			// Closes the list, so a lookup that falls after the document's last rule still finds a
 			// value.
-			values.add((object)new DataPoint(new Visit(doc, true), f));
+			values.add(new DataPoint(new Visit(doc, true), f));
 			((java.util.ArrayList)values).trimToSize();
 		}
 
@@ -104,7 +104,7 @@ namespace com.weldelia.xslt3.instruct
 			// The pre-descent rule fires before the children are walked and the post-descent rule
 			// fires after them, so entries land in visit order. A node with no matching rule adds
 			// nothing and takes the preceding value.
-			Rule rule = accumulator.getPreDescentRules().getRule((Item)elem, context);
+			Rule rule = accumulator.getPreDescentRules().getRule(elem, context);
 			if (rule != null)
 			{
 				f = processRule(rule, elem, false, f, context);
@@ -120,7 +120,7 @@ namespace com.weldelia.xslt3.instruct
 				// Recursion depth follows tree depth.
 				f = visit(child, f, context);
 			}
-			rule = accumulator.getPostDescentRules().getRule((Item)elem, context);
+			rule = accumulator.getPostDescentRules().getRule(elem, context);
 			if (rule != null)
 			{
 				f = processRule(rule, elem, true, f, context);
@@ -150,7 +150,7 @@ namespace com.weldelia.xslt3.instruct
 			{
 				throw new java.lang.AssertionError();
 			}
-			ManualIterator val = new ManualIterator((Item)node);
+			ManualIterator val = new ManualIterator(node);
 			c2.setCurrentIterator(val);
 			c2.openStackFrame(accumulatorRule.getStackFrameMap());
 			// Slot 0 carries the previous accumulator value into the rule.
@@ -160,7 +160,7 @@ namespace com.weldelia.xslt3.instruct
 			f = ExpressionTool.evaluate(compiledAction, 8, c2, 100);
 			// Appending here keeps the values sorted only because visit() reaches nodes in
 			// document order.
-			values.add((object)new DataPoint(new Visit(node, isPostDescent), f));
+			values.add(new DataPoint(new Visit(node, isPostDescent), f));
 			return f;
 		}
 		

@@ -98,7 +98,7 @@ namespace com.weldelia.xslt3.instruct
 		})]
 		public override void export(ExpressionPresenter @out)
 		{
-			@out.startElement("break", (Expression)this);
+			@out.startElement("break", this);
 			@out.endElement();
 		}
 		

@@ -22,7 +22,7 @@ namespace com.weldelia.xslt3.instruct
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NextIteration() : base()
         {
-            actualParams = (net.sf.saxon.expr.instruct.WithParam[])null;
+            actualParams = null;
         }
         
         public virtual net.sf.saxon.expr.instruct.WithParam[] getParameters()
@@ -102,7 +102,7 @@ namespace com.weldelia.xslt3.instruct
             
             while (true)
             {
-                if ((object)xPathContext is net.sf.saxon.expr.XPathContextMajor)
+                if (xPathContext is net.sf.saxon.expr.XPathContextMajor)
                 {
                     break;
                 }
@@ -127,7 +127,7 @@ namespace com.weldelia.xslt3.instruct
                 global::net.sf.saxon.om.Sequence[] newValues = new global::net.sf.saxon.om.Sequence[oldValues.Length];
                 // Copying the whole frame keeps the slots of variables that are not named here
                 // unchanged.
-                IKVM.Runtime.ByteCodeHelper.arraycopy((object)oldValues, 0, (object)newValues, 0, oldValues.Length);
+                IKVM.Runtime.ByteCodeHelper.arraycopy(oldValues, 0, newValues, 0, oldValues.Length);
                 net.sf.saxon.expr.instruct.WithParam[] parameters = actualParams;
                 int count = parameters.Length;
                 
@@ -158,7 +158,7 @@ namespace com.weldelia.xslt3.instruct
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void export(net.sf.saxon.trace.ExpressionPresenter @out)
         {
-            @out.startElement("nextIteration", (net.sf.saxon.expr.Expression)this);
+            @out.startElement("nextIteration", this);
             // The parameter list is left out of the export when there are no parameters.
             if (actualParams != null && actualParams.Length > 0)
             {

@@ -75,7 +75,7 @@ namespace com.weldelia.xsltextn.instruct
 				throw new XPathException("The root of deep-update must be a map or array", "XPTY0004");
 			}
 			XPathContext c2 = context.newMinorContext();
-			c2.setCurrentIterator(new ManualIterator(Pedigree.PEDIGREE_ROOT.makePedigreeValue((GroundedValue)root).head()));
+			c2.setCurrentIterator(new ManualIterator(Pedigree.PEDIGREE_ROOT.makePedigreeValue(root).head()));
 			// All paths are taken from the original root before any replacement is made.
 			java.util.List paths = new java.util.ArrayList();
 			SequenceIterator selected = getSelectExpression().iterate(c2);

@@ -21,7 +21,7 @@ namespace com.weldelia.xsltextn.pedigree
 		[LineNumberTable(37)]
 		static Pedigree()
 		{
-			Pedigree.pedigreeRoot = new Pedigree((PedigreeValue)null, (net.sf.saxon.value.AtomicValue)null);
+			Pedigree.pedigreeRoot = new Pedigree(null, null);
 		}
 
 		[LineNumberTable(new byte[]
@@ -62,19 +62,19 @@ namespace com.weldelia.xsltextn.pedigree
 			// ArrayItem and MapItem tests, or an already wrapped value could gain a second layer.
 			if (value is PedigreeArrayItem)
 			{
-				return (GroundedValue)new PedigreeArrayItem(((DelegatingArrayItem)(PedigreeArrayItem)value).getBaseItem(), this);
+				return new PedigreeArrayItem(((DelegatingArrayItem)(PedigreeArrayItem)value).getBaseItem(), this);
 			}
 			if (value is PedigreeMapItem)
 			{
-				return (GroundedValue)new PedigreeMapItem(((DelegatingMapItem)(PedigreeMapItem)value).getBaseItem(), this);
+				return new PedigreeMapItem(((DelegatingMapItem)(PedigreeMapItem)value).getBaseItem(), this);
 			}
 			if (value is net.sf.saxon.ma.arrays.ArrayItem)
 			{
-				return (GroundedValue)new PedigreeArrayItem((net.sf.saxon.ma.arrays.ArrayItem)value, this);
+				return new PedigreeArrayItem((net.sf.saxon.ma.arrays.ArrayItem)value, this);
 			}
 			if (value is net.sf.saxon.ma.map.MapItem)
 			{
-				return (GroundedValue)new PedigreeMapItem((net.sf.saxon.ma.map.MapItem)value, this);
+				return new PedigreeMapItem((net.sf.saxon.ma.map.MapItem)value, this);
 			}
 			// Values that are neither maps nor arrays, such as atomic values and nodes, come back
 			// unchanged and carry no pedigree.

@@ -200,13 +200,13 @@ namespace com.weldelia.xsltextn.pedigree
 			[HideFromJava]
 			public virtual void remove()
 			{
-				java.util.Iterator.defaultRemove((java.util.Iterator)this);
+				java.util.Iterator.defaultRemove(this);
 			}
 
 			[HideFromJava]
 			public virtual void forEachRemaining(Consumer consumer)
 			{
-				java.util.Iterator.defaultForEachRemaining((java.util.Iterator)this, consumer);
+				java.util.Iterator.defaultForEachRemaining(this, consumer);
 			}
 
 			internal int index;
@@ -236,13 +236,13 @@ namespace com.weldelia.xsltextn.pedigree
 			[System.Runtime.CompilerServices.SpecialName]
 			public void forEach(Consumer consumer)
 			{
-				java.lang.Iterable.defaultForEach((java.lang.Iterable)this, consumer);
+				java.lang.Iterable.defaultForEach(this, consumer);
 			}
 
 			[System.Runtime.CompilerServices.SpecialName]
 			public java.util.Spliterator spliterator()
 			{
-				return java.lang.Iterable.defaultSpliterator((java.lang.Iterable)this);
+				return java.lang.Iterable.defaultSpliterator(this);
 			}
 
 			private readonly PedigreeArrayItem array;

@@ -103,7 +103,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			// All entries are walked without reading their data, and the stream is closed before
 			// returning, so callers get only metadata.
 			while ((object) (entry = inputStream.getNextEntry()) != null) {
-				entries.add((object) entry);
+				entries.add(entry);
 				inputStream.closeEntry();
 			}
 			inputStream.close();
@@ -180,7 +180,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			// counter rises even for entries whose content is not read.
 			while ((object) (entry = attList.getNextEntry()) != null) {
 				global::net.sf.saxon.ma.map.HashTrieMap entryMap = new global::net.sf.saxon.ma.map.HashTrieMap();
-				entryMap = add(entryMap, "position", (long) position++);
+				entryMap = add(entryMap, "position", position++);
 				long attribute;
 				// ZipEntry returns -1 for a size, compressed size or time it does not know, such
 				// as sizes of an entry written with a trailing data descriptor. Such keys are left
@@ -204,7 +204,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 					while ((len = attList.read(buf)) > 0) {
 						baos.write(buf, 0, len);
 					}
-					entryMap = add(entryMap, "content", (global::net.sf.saxon.value.AtomicValue) new global::net.sf.saxon.value.Base64BinaryValue(baos.toByteArray()));
+					entryMap = add(entryMap, "content", new global::net.sf.saxon.value.Base64BinaryValue(baos.toByteArray()));
 					// The buffer is reused across entries, so it must be reset or each content
 					// would include the previous one.
 					baos.reset();
@@ -224,7 +224,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 		[global::IKVM.Attributes.LineNumberTable(347)]
 		public static global::net.sf.saxon.ma.map.HashTrieMap add(global::net.sf.saxon.ma.map.HashTrieMap map,
 		                                                          string key, long val) {
-			return add(map, key, (global::net.sf.saxon.value.AtomicValue) new global::net.sf.saxon.value.Int64Value(val));
+			return add(map, key, new global::net.sf.saxon.value.Int64Value(val));
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -233,7 +233,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 		public static global::net.sf.saxon.ma.map.HashTrieMap add(global::net.sf.saxon.ma.map.HashTrieMap map,
 		                                                          string key,
 		                                                          string val) {
-			return add(map, key, (global::net.sf.saxon.value.AtomicValue) new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) val));
+			return add(map, key, new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) val));
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -257,10 +257,10 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			// The four-byte ZIP signature is checked before the two-byte GZIP one. Input whose
 			// leading bytes match neither gives UNKNOWN.
 			if (EXPathBinary.part(new global::net.sf.saxon.om.One(@in),
-				global::net.sf.saxon.om.One.integer(0L), global::net.sf.saxon.om.One.integer(4L)).head().Equals((object) ZIP_MAGIC_NUM)) {
+				global::net.sf.saxon.om.One.integer(0L), global::net.sf.saxon.om.One.integer(4L)).head().Equals(ZIP_MAGIC_NUM)) {
 				return global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.ZIP;
 			} else if (EXPathBinary.part(new global::net.sf.saxon.om.One(@in),
-				global::net.sf.saxon.om.One.integer(0L), global::net.sf.saxon.om.One.integer(2L)).head().Equals((object) GZIP_MAGIC_NUM)) {
+				global::net.sf.saxon.om.One.integer(0L), global::net.sf.saxon.om.One.integer(2L)).head().Equals(GZIP_MAGIC_NUM)) {
 				return global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.GZIP;
 			} else {
 				return global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.UNKNOWN;
@@ -329,7 +329,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 		[global::IKVM.Attributes.LineNumberTable(220)]
 		private static global::java.util.ArrayList toExtractionEntries(global::net.sf.saxon.om.Sequence seq) {
 			return toExtractionEntries(seq,
-				(global::com.weldelia.functions.extfn.EXPathArchive.Entry) null);
+				null);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -358,7 +358,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				// The archive entry is wrapped in an Entry built from its name alone, so matching
 				// relies on contains and indexOf comparing that bare Entry with the requested
 				// ones.
-				if (extEntries.contains((object) entryEntry)) {
+				if (extEntries.contains(entryEntry)) {
 					int len;
 					while ((len = attList.read(buf)) > 0) {
 						baos.write(buf, 0, len);
@@ -367,10 +367,10 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 					// over, and gets the entry's bytes as content. It is keyed by file name, so if
 					// the archive repeats a name, the later entry is not read because its request
 					// is already gone.
-					found.put((object) fileName, (object) new global::com.weldelia.functions.extfn.EXPathArchive.Entry((global::com.weldelia.functions.extfn.EXPathArchive.Entry) extEntries.get(extEntries.indexOf((object) entryEntry)), new global::net.sf.saxon.value.Base64BinaryValue(baos.toByteArray())));
+					found.put(fileName, new global::com.weldelia.functions.extfn.EXPathArchive.Entry((global::com.weldelia.functions.extfn.EXPathArchive.Entry) extEntries.get(extEntries.indexOf(entryEntry)), new global::net.sf.saxon.value.Base64BinaryValue(baos.toByteArray())));
 					baos.reset();
 					// Make sure not to extract duplicates
-					while (extEntries.remove((object) entryEntry)) {
+					while (extEntries.remove(entryEntry)) {
 					}
 				}
 				attList.closeEntry();
@@ -457,10 +457,10 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				char[] cc = new char[CB.position()];
 				global::System.Array.Copy(c, 0, cc, 0,
 					CB.position());
-				decodedEntries.add((object) new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) new string(cc)));
+				decodedEntries.add(new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) new string(cc)));
 			}
 			
-			return new global::net.sf.saxon.om.ZeroOrMore((global::java.util.List) decodedEntries);
+			return new global::net.sf.saxon.om.ZeroOrMore(decodedEntries);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -502,7 +502,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 					char[] cc = new char[CB.position()];
 					global::System.Array.Copy(c, 0, cc, 0,
 						CB.position());
-					vals.add((object) new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) new string(cc)));
+					vals.add(new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) new string(cc)));
 				} else {
 					vals.add((object) entry.content);
 				}
@@ -524,7 +524,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			// As in extractText, the encoding is upper-cased to match the decoder keys, and every
 			// entry shares this template's encoding.
 			template.setEncoding(((global::net.sf.saxon.value.StringValue) encoding.head()).getStringValue().ToUpper());
-			return extractText((global::net.sf.saxon.value.Base64BinaryValue) @in.head(), toExtractionEntries((global::net.sf.saxon.om.Sequence) entries, template));
+			return extractText((global::net.sf.saxon.value.Base64BinaryValue) @in.head(), toExtractionEntries(entries, template));
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -548,7 +548,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 					fileName);
 				// Kept entries are fully decompressed and then written again, so each one passes
 				// through the output stream's own compression.
-				if (!extractionEntries.contains((object) entryEntry)) {
+				if (!extractionEntries.contains(entryEntry)) {
 					int len;
 					while ((len = inStream.read(buf)) > 0) {
 						baos.write(buf, 0, len);
@@ -569,7 +569,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				} else {
 					// Only one matching request is removed here. Requests still left after the
 					// scan are names not in the archive and are reported by checkUnfound.
-					extractionEntries.remove((object) entryEntry);
+					extractionEntries.remove(entryEntry);
 				}
 				inStream.closeEntry();
 			}
@@ -624,7 +624,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				if ((object) fileName == null) {
 					break;
 				}
-				entries.add((object) new global::com.weldelia.functions.extfn.EXPathArchive.Entry(fileName.getStringValue(), content));
+				entries.add(new global::com.weldelia.functions.extfn.EXPathArchive.Entry(fileName.getStringValue(), content));
 			}
 			return entries;
 		}
@@ -655,8 +655,8 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				new_entry.setMethod(entry.getMethod());
 				// A replaced entry gets a fresh size and CRC from the new bytes so a STORED entry
 				// can be written. Its timestamp is not copied, so the output stream stamps it.
-				if (entries.contains((object) entryEntry)) {
-					global::net.sf.saxon.value.Base64BinaryValue item = ((global::com.weldelia.functions.extfn.EXPathArchive.Entry) entries.get(entries.indexOf((object) entryEntry))).content;
+				if (entries.contains(entryEntry)) {
+					global::net.sf.saxon.value.Base64BinaryValue item = ((global::com.weldelia.functions.extfn.EXPathArchive.Entry) entries.get(entries.indexOf(entryEntry))).content;
 					new_entry.setSize((long) item.getLengthInOctets());
 					crc.reset();
 					crc.update(item.getBinaryValue());
@@ -666,7 +666,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 					outStream.closeEntry();
 					// Removing the matched Entry leaves only names not present in the archive, and
 					// those are appended at the end by the loop below.
-					entries.remove((object) entryEntry);
+					entries.remove(entryEntry);
 				} else {
 					int len;
 					// Unchanged entries are read through decompression and written again, copying
@@ -753,14 +753,14 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 					}
 					posEntry = entry;
 				} else {
-					entries.add((object) entry);
+					entries.add(entry);
 				}
 			}
 			
 			// Inserting at index 0 puts the positioned entry first; the rest keep the map's key
 			// order.
 			if ((object) posEntry != null) {
-				entries.add(0, (object) posEntry);
+				entries.add(0, posEntry);
 			}
 			return entries;
 		}
@@ -828,12 +828,12 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			// against.
 			global::java.nio.charset.CharsetDecoder UTF8 = global::java.nio.charset.Charset.forName("UTF-8").newDecoder();
 			UTF8.onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT);
-			decoders.put("UTF-8", (object) UTF8);
-			decoders.put("UTF-16", (object) global::java.nio.charset.Charset.forName("UTF-16").newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT));
-			decoders.put("US-ASCII", (object) global::java.nio.charset.Charset.forName("US-ASCII").newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT));
+			decoders.put("UTF-8", UTF8);
+			decoders.put("UTF-16", global::java.nio.charset.Charset.forName("UTF-16").newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT));
+			decoders.put("US-ASCII", global::java.nio.charset.Charset.forName("US-ASCII").newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT));
 			// "ASCII" and "US-ASCII" are both registered so either name is accepted.
-			decoders.put("ASCII", (object) global::java.nio.charset.Charset.forName("ASCII").newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT));
-			decoders.put("ISO-8859-1", (object) global::java.nio.charset.Charset.forName("ISO-8859-1").newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT));
+			decoders.put("ASCII", global::java.nio.charset.Charset.forName("ASCII").newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT));
+			decoders.put("ISO-8859-1", global::java.nio.charset.Charset.forName("ISO-8859-1").newDecoder().onMalformedInput(global::java.nio.charset.CodingErrorAction.REPORT));
 		}
 
 		[global::IKVM.Attributes.Modifiers(global::IKVM.Attributes.Modifiers.Public | global::IKVM.Attributes.Modifiers.Static | global::IKVM.Attributes.Modifiers.Final)]
@@ -854,9 +854,9 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			global::java.util.zip.ZipInputStream attList = new global::java.util.zip.ZipInputStream(new global::java.io.ByteArrayInputStream(@in.getBinaryValue()));
 			for (global::java.util.Iterator iter = getEntries(attList).iterator(); iter.hasNext();) {
 				global::java.util.zip.ZipEntry entry = (global::java.util.zip.ZipEntry) iter.next();
-				ret.add((object) new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) entry.getName()));
+				ret.add(new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) entry.getName()));
 			}
-			return new global::net.sf.saxon.om.ZeroOrMore((global::java.util.List) ret);
+			return new global::net.sf.saxon.om.ZeroOrMore(ret);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -883,23 +883,23 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				// Directory entries become dir elements and all others entry elements, both in the
 				// archive namespace. The name is the text content, and the other details are
 				// attributes with no namespace.
-				startElement((global::net.sf.saxon.@event.Receiver) builder,
+				startElement(builder,
 					entry.isDirectory() ? QNAME_DIRECTORY : QNAME_ENTRY);
 				long value;
 				// A value of -1 means the size or time is unknown, so the attribute is left out.
 				if ((value = entry.getSize()) != -1L) {
-					attribute((global::net.sf.saxon.@event.Receiver) builder, QNAME_SIZE,
+					attribute(builder, QNAME_SIZE,
 						value);
 				}
 				if ((value = entry.getCompressedSize()) != -1L) {
-					attribute((global::net.sf.saxon.@event.Receiver) builder, QNAME_CSIZE,
+					attribute(builder, QNAME_CSIZE,
 						value);
 				}
 				if ((value = entry.getTime()) != -1L) {
-					attribute((global::net.sf.saxon.@event.Receiver) builder, QNAME_LASTMOD,
+					attribute(builder, QNAME_LASTMOD,
 						global::net.sf.saxon.value.DateTimeValue.fromJavaTime(value).getStringValue());
 				}
-				attribute((global::net.sf.saxon.@event.Receiver) builder,
+				attribute(builder,
 					qname("compression"), (string) compressionTypes.get(zipCompressions(entry.getMethod())));
 				builder.startContent();
 				builder.characters((global::java.lang.CharSequence) entry.getName(), global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 0);
@@ -939,11 +939,11 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			global::net.sf.saxon.om.NodeName QNAME_VALUE = qname("value");
 			global::net.sf.saxon.tree.tiny.TinyBuilder builder = (global::net.sf.saxon.tree.tiny.TinyBuilder) context.getController().makeBuilder();
 			builder.open();
-			startElement((global::net.sf.saxon.@event.Receiver) builder, qnameNS("options"));
-			attribute((global::net.sf.saxon.@event.Receiver) builder, qname("format"), (string) archiveTypes.get(archiveType(@in)));
+			startElement(builder, qnameNS("options"));
+			attribute(builder, qname("format"), (string) archiveTypes.get(archiveType(@in)));
 			// compressionType always returns UNKNOWN, so this attribute is always "unknown";
 			// optionsMap is the variant that scans the entries.
-			attribute((global::net.sf.saxon.@event.Receiver) builder, qname("compression"), (string) compressionTypes.get(compressionType(@in)));
+			attribute(builder, qname("compression"), (string) compressionTypes.get(compressionType(@in)));
 			builder.endElement();
 			builder.close();
 			return builder.getCurrentRoot();
@@ -966,7 +966,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				// duplicates included.
 				decodedEntries.add((object) entry.content);
 			}
-			return new global::net.sf.saxon.om.ZeroOrMore((global::java.util.List) decodedEntries);
+			return new global::net.sf.saxon.om.ZeroOrMore(decodedEntries);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -984,7 +984,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				global::com.weldelia.functions.extfn.EXPathArchive.Entry entry = (global::com.weldelia.functions.extfn.EXPathArchive.Entry) iter.next();
 				decodedEntries.add((object) entry.content);
 			}
-			return new global::net.sf.saxon.om.ZeroOrMore((global::java.util.List) decodedEntries);
+			return new global::net.sf.saxon.om.ZeroOrMore(decodedEntries);
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1047,7 +1047,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			if (entries.head() == null) {
 				return @in;
 			}
-			return delete(@in, toExtractionEntries((global::net.sf.saxon.om.Sequence) entries));
+			return delete(@in, toExtractionEntries(entries));
 		}
 
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1125,9 +1125,9 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			[global::IKVM.Attributes.LineNumberTable(new byte[] {32, 136, 113, 113, 113})]
 			internal ArchiveTypeNames() : base() {
 				// These names are the "format" values reported by options and optionsMap.
-				this.put((object) global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.ZIP, (object) "zip");
-				this.put((object) global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.GZIP, (object) "gzip");
-				this.put((object) global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.UNKNOWN, (object) "unknown");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.ZIP, (object) "zip");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.GZIP, (object) "gzip");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.UNKNOWN, (object) "unknown");
 			}
 
 		}
@@ -1143,10 +1143,10 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				// Every CompressionType has a name here, so lookups by type never return null; the
 				// names are the strings reported to callers and parsed back by
 				// stringToCompressionType.
-				this.put((object) global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.STORED, (object) "stored");
-				this.put((object) global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.DEFLATE, (object) "deflate");
-				this.put((object) global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.UNKNOWN, (object) "unknown");
-				this.put((object) global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.MIXED, (object) "mixed");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.STORED, (object) "stored");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.DEFLATE, (object) "deflate");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.UNKNOWN, (object) "unknown");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.MIXED, (object) "mixed");
 			}
 
 		}

@@ -124,7 +124,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive
 			// only the name.
 			if (!ReferenceEquals(this.content, null))
 			{
-				hashTrieMap = Archive.add(hashTrieMap, "content", (AtomicValue)this.content);
+				hashTrieMap = Archive.add(hashTrieMap, "content", this.content);
 			}
 			return hashTrieMap;
 		}

@@ -27,7 +27,7 @@ namespace net.sf.saxon.dotnet
 			if (agentArgs != null)
 			{
 				java.util.Properties p = global::java.lang.System.getProperties();
-				p.put(AGENT_ARGS_KEY, (object)agentArgs);
+				p.put(AGENT_ARGS_KEY, agentArgs);
 			}
 			java.util.Properties p_1 = global::java.lang.System.getProperties();
 			// Stored under a UUID key rather than a string, so getProperty and property listings
@@ -39,7 +39,7 @@ namespace net.sf.saxon.dotnet
 		public virtual object getInstrumentation()
 		{
 			// Returns null if premain never ran in this process.
-			return global::IKVM.Runtime.ByteCodeHelper.DynamicCast((object)global::java.lang.System.getProperties().get(INSTRUMENTATION_KEY), typeof(global::net.sf.saxon.dotnet.InstrumentHook).TypeHandle, "java.lang.instrument.Instrumentation");
+			return global::IKVM.Runtime.ByteCodeHelper.DynamicCast(global::java.lang.System.getProperties().get(INSTRUMENTATION_KEY), typeof(global::net.sf.saxon.dotnet.InstrumentHook).TypeHandle, "java.lang.instrument.Instrumentation");
 		}
 		[global::IKVM.Attributes.LineNumberTable(new byte[] { 159, 162, 175 })]
 		static InstrumentHook()
