@@ -79,12 +79,12 @@ namespace com.weldelia.ee.optim
 				count = 0;
 				while (true)
 				{
-					global::net.sf.saxon.om.Item item2;
-					if ((item2 = iter.next()) == null)
+					global::net.sf.saxon.om.Item item;
+					if ((item = iter.next()) == null)
 					{
 						break;
 					}
-					items[count++] = item2;
+					items[count++] = item;
 				}
 			}
 			// Fewer than 8 items use the small form; 8 or more use the indexed form. Both receive

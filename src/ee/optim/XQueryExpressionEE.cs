@@ -74,10 +74,10 @@ namespace com.weldelia.ee.optim
 			while (iterator.hasNext())
 			{
 				PackageData packageData = (PackageData)iterator.next();
-				Iterator iterator2 = packageData.getGlobalVariableList().iterator();
-				while (iterator2.hasNext())
+				Iterator variableIterator = packageData.getGlobalVariableList().iterator();
+				while (variableIterator.hasNext())
 				{
-					GlobalVariable globalVariable = (GlobalVariable)iterator2.next();
+					GlobalVariable globalVariable = (GlobalVariable)variableIterator.next();
 					if (!globalVariable.isUnused())
 					{
 						Expression selectExpression = globalVariable.getSelectExpression();

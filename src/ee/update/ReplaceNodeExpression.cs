@@ -194,17 +194,17 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
     {
       // Non-attribute targets take any mix of items except attributes; they are collected first so
       // XUTY0010 is raised before anything is built.
-      global::net.sf.saxon.om.SequenceIterator sequenceIterator2 = getReplacementExp().iterate(context);
-      global::net.sf.saxon.om.Item item2;
-      while ((item2 = sequenceIterator2.next()) != null)
+      global::net.sf.saxon.om.SequenceIterator sequenceIterator = getReplacementExp().iterate(context);
+      global::net.sf.saxon.om.Item item;
+      while ((item = sequenceIterator.next()) != null)
       {
-        if (item2 is NodeInfo && ((NodeInfo)item2).getNodeKind() == global::net.sf.saxon.type.Type.ATTRIBUTE)
+        if (item is NodeInfo && ((NodeInfo)item).getNodeKind() == global::net.sf.saxon.type.Type.ATTRIBUTE)
         {
           global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException("An attribute node cannot replace a node that is not itself an attribute", "XUTY0010");
           ex.setLocation(getLocation());
           throw ex;
         }
-        replacements.add(item2);
+        replacements.add(item);
       }
       // An empty replacement still queues an action with no nodes, which deletes the target.
       if (replacements.isEmpty())
@@ -250,9 +250,9 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         global::java.util.Iterator iterator = replacements.iterator();
         while (iterator.hasNext())
         {
-          global::net.sf.saxon.om.Item item3 = (global::net.sf.saxon.om.Item)iterator.next();
+          global::net.sf.saxon.om.Item replacement = (global::net.sf.saxon.om.Item)iterator.next();
           // 524288 is passed as the copy option for every appended item.
-          treeReceiver.append(item3, global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 524288);
+          treeReceiver.append(replacement, global::net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 524288);
         }
         treeReceiver.endDocument();
         treeReceiver.close();

@@ -95,9 +95,9 @@ namespace com.weldelia.ee.pattern.preconditions
             // 0 5 ", including a trailing space.
             string @string = "";
             int[] array = counts;
-            int num = array.Length;
+            int length = array.Length;
 
-            for (int index = 0; index < num; index++)
+            for (int index = 0; index < length; index++)
             {
                 int count = array[index];
                 @string = new java.lang.StringBuilder().append((object)@string).append(count).append(" ").toString();

@@ -64,13 +64,13 @@ namespace com.weldelia.ee.stream.adjunct {
 			{
 				base.open(terminator);
 				Block block = (Block) getExpression();
-				Feed out_Renamed = getResult();
+				Feed @out = getResult();
 				// Operands before the consuming one are evaluated in full at open, so their items
 				// reach the output ahead of any streamed item; with -1 this loop does nothing.
 				for (int i = 0; i<consumingArg; i++)
 				{
 					Expression ei = block.getOperanda()[i].getChildExpression();
-					ItemFeed.processItems(ei.iterate(getContext()), out_Renamed);
+					ItemFeed.processItems(ei.iterate(getContext()), @out);
 				}
 			}
 			
@@ -78,16 +78,16 @@ namespace com.weldelia.ee.stream.adjunct {
 			public override void  close()
 			{
 				Block block = (Block) getExpression();
-				Feed out_Renamed = getResult();
+				Feed @out = getResult();
 				// Operands after the consuming one run only at close, keeping document order; with
 				// -1 every operand runs here instead.
 				for (int i = consumingArg + 1; i<block.getOperanda().Length; i++)
 				{
 					Expression ei = block.getOperanda()[i].getChildExpression();
-					ItemFeed.processItems(ei.iterate(getContext()), out_Renamed);
+					ItemFeed.processItems(ei.iterate(getContext()), @out);
 				}
 				// The result feed is closed only after the trailing operands have written to it.
-				out_Renamed.close();
+				@out.close();
 			}
 			
 			/// <throws>  XPathException </throws>

@@ -136,14 +136,14 @@ namespace com.weldelia.ee.stream.adjunct
 					this.tentativeContent = null;
 					this.empty = false;
 				}
-				Iterator iterator2 = this.nonEmptyPendingList.iterator();
+				Iterator pendingIterator = this.nonEmptyPendingList.iterator();
 				while (true)
 				{
-					if (!iterator2.hasNext())
+					if (!pendingIterator.hasNext())
 					{
 						break;
 					}
-					Expression expression = (Expression)iterator2.next();
+					Expression expression = (Expression)pendingIterator.next();
 					SequenceIterator iterator3 = expression.iterate(this.getContext());
 					ItemFeed.processItems(iterator3, this.getResult());
 				}

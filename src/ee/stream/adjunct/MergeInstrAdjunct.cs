@@ -130,15 +130,15 @@ namespace com.weldelia.ee.stream.adjunct
 				}
 				else
 				{
-					global::net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer2 = new global::net.sf.saxon.tree.util.FastStringBuffer(120);
-					fastStringBuffer2.append("Streaming requested for xsl:merge, but the construct is not streamable. ");
-					global::java.util.Iterator iterator2 = arrayList.iterator();
-					while (iterator2.hasNext())
+					global::net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer = new global::net.sf.saxon.tree.util.FastStringBuffer(120);
+					fastStringBuffer.append("Streaming requested for xsl:merge, but the construct is not streamable. ");
+					global::java.util.Iterator iterator = arrayList.iterator();
+					while (iterator.hasNext())
 					{
-						string reason = (string)iterator2.next();
-						fastStringBuffer2.append(reason + ". ");
+						string reason = (string)iterator.next();
+						fastStringBuffer.append(reason + ". ");
 					}
-					global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException(fastStringBuffer2.ToString(), "XTSE3430");
+					global::net.sf.saxon.trans.XPathException ex = new global::net.sf.saxon.trans.XPathException(fastStringBuffer.ToString(), "XTSE3430");
 					ex.setIsStaticError(true);
 					throw ex;
 				}

@@ -26,9 +26,9 @@ namespace com.weldelia.ee.stream.adjunct
 		}
 		
 		[LineNumberTable(26), Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
-		public override Feed makeItemFeed(WatchManager watchManager, Feed out_Renamed, XPathContext context)
+		public override Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
 		{
-			return new TryCatchAdjunct.TryCatchFeed(getExpression(), out_Renamed, context);
+			return new TryCatchAdjunct.TryCatchFeed(getExpression(), @out, context);
 		}
 		
 		[HideFromJava]
@@ -40,7 +40,7 @@ namespace com.weldelia.ee.stream.adjunct
 		public class TryCatchFeed : ItemFeed
 		{
 		    [LineNumberTable(new byte[] { 159, 178, 235, 60, 103, 199})]
-		    public TryCatchFeed(Expression exp, Feed out_Renamed, XPathContext context) : base(exp, out_Renamed, context)
+		    public TryCatchFeed(Expression exp, Feed @out, XPathContext context) : base(exp, @out, context)
 		    {
 		        done = false;
 		        opened = false;

@@ -191,13 +191,13 @@ namespace com.weldelia.ee.stream.feed
 			this.manual.incrementPosition();
 			ApplyTemplates call = (ApplyTemplates) getExpression();
 			// Parameters are assembled again for each item, in the focus of that item.
-			ParameterSet params_Renamed = Instruction.assembleParams(this.localContext, call.getActualParams());
+			ParameterSet localParams = Instruction.assembleParams(this.localContext, call.getActualParams());
 			ParameterSet tunnelParams = Instruction.assembleTunnelParams(this.localContext, call.getTunnelParams());
 			XPathContextMajor c2 = this.localContext.newContext();
 			c2.setCurrentIterator(this.manual);
 			c2.setCurrentMode(this.targetMode);
 			c2.setCurrentComponent(this.targetMode);
-			c2.setLocalParameters(params_Renamed);
+			c2.setLocalParameters(localParams);
 			c2.setTunnelParameters(tunnelParams);
 			c2.setCurrentMergeGroupIterator(null);
 			// Template output goes to a new writer over the result for each item.
@@ -209,7 +209,7 @@ namespace com.weldelia.ee.stream.feed
 			// With no matching rule, the mode's built-in rule set handles the item.
 			if (rule == null)
 			{
-				m.getBuiltInRuleSet().process(item, params_Renamed, tunnelParams, c2, net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION);
+				m.getBuiltInRuleSet().process(item, localParams, tunnelParams, c2, net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION);
 			}
 			else
 			{

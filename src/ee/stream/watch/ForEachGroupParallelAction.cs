@@ -170,10 +170,10 @@ namespace com.weldelia.ee.stream.watch
 			net.sf.saxon.@event.Receiver receiver = null;
 			java.util.List feeds = new java.util.ArrayList();
 			int index = 0;
-			java.util.Iterator iterator2 = groupKeys.iterator();
-			while (iterator2.hasNext())
+			java.util.Iterator groupKeyIterator = groupKeys.iterator();
+			while (groupKeyIterator.hasNext())
 			{
-				java.util.List groupKey = (java.util.List)iterator2.next();
+				java.util.List groupKey = (java.util.List)groupKeyIterator.next();
 				AtomicSequence groupAtomicKey;
 				if (compositeKeys)
 				{
@@ -236,10 +236,10 @@ namespace com.weldelia.ee.stream.watch
 					}
 					else if (groupInfo.watchList != null)
 					{
-						java.util.Iterator iterator3 = groupInfo.watchList.iterator();
-						while (iterator3.hasNext())
+						java.util.Iterator watchIterator = groupInfo.watchList.iterator();
+						while (watchIterator.hasNext())
 						{
-							com.weldelia.ee.stream.watch.Watch watch = (Watch)iterator3.next();
+							com.weldelia.ee.stream.watch.Watch watch = (Watch)watchIterator.next();
 							// Watches captured when the group was created are re-anchored to the
 							// new member node before it is fed.
 							watch.setAnchorNode(node);
@@ -311,10 +311,10 @@ namespace com.weldelia.ee.stream.watch
 				GroupInfo groupInfo = (GroupInfo)iterator.next();
 				if (groupInfo.watchList != null)
 				{
-					java.util.Iterator iterator2 = groupInfo.watchList.iterator();
-					while (iterator2.hasNext())
+					java.util.Iterator watchIterator = groupInfo.watchList.iterator();
+					while (watchIterator.hasNext())
 					{
-						Watch watch = (Watch)iterator2.next();
+						Watch watch = (Watch)watchIterator.next();
 						// Watches and the feed are closed before replay, so anything they flush
 						// reaches the buffer and is replayed with it.
 						watch.close();
