@@ -48,10 +48,10 @@ namespace com.weldelia.functions.extfn
 				HashTrieMap hashTrieMap = new HashTrieMap();
 				global::net.sf.saxon.om.Sequence[] args = SequenceTool.makeSequenceArray(1);
 				global::net.sf.saxon.om.SequenceIterator sequenceIterator = arguments[0].iterate();
-				global::net.sf.saxon.om.Item item2;
-				while ((item2 = sequenceIterator.next()) != null)
+				global::net.sf.saxon.om.Item indexedItem;
+				while ((indexedItem = sequenceIterator.next()) != null)
 				{
-					args[0] = item2;
+					args[0] = indexedItem;
 					global::net.sf.saxon.om.Sequence sequence = SystemFunction.dynamicCall(function, context, args);
 					AtomizingIterator atomizingIterator = new AtomizingIterator(sequence.iterate());
 					global::net.sf.saxon.value.AtomicValue key;
@@ -64,17 +64,17 @@ namespace com.weldelia.functions.extfn
 						// into a Chain, and later items are appended to that Chain.
 						if (existing == null)
 						{
-							hashTrieMap.initialPut(key, item2);
+							hashTrieMap.initialPut(key, indexedItem);
 						}
 						else if (existing is Chain)
 						{
-							((Chain)(object)existing).append(item2);
+							((Chain)(object)existing).append(indexedItem);
 						}
 						else
 						{
 							ArrayList arrayList = new ArrayList();
 							arrayList.add((object)((global::net.sf.saxon.om.Sequence)existing).materialize());
-							arrayList.add((object)((GroundedValue)(object)item2).materialize());
+							arrayList.add((object)((GroundedValue)(object)indexedItem).materialize());
 							// This second put replaces the single-item entry for the key.
 							hashTrieMap.initialPut(key, new Chain(arrayList));
 						}

@@ -76,10 +76,10 @@ namespace com.weldelia.functions.extfn
 					}
 					// The search continues into every value of a matching map too, so a key nested
 					// under the same key is also found; results come in depth-first order.
-					java.util.Iterator iterator2 = mapItem.keyValuePairs().iterator();
-					while (iterator2.hasNext())
+					java.util.Iterator iterator = mapItem.keyValuePairs().iterator();
+					while (iterator.hasNext())
 					{
-						net.sf.saxon.ma.map.KeyValuePair keyValuePair = (net.sf.saxon.ma.map.KeyValuePair)iterator2.next();
+						net.sf.saxon.ma.map.KeyValuePair keyValuePair = (net.sf.saxon.ma.map.KeyValuePair)iterator.next();
 						this.processSequence(keyValuePair.value, key, fn, context, results);
 					}
 				}

@@ -74,16 +74,16 @@ namespace com.weldelia.functions.extfn
 								net.sf.saxon.value.AtomicValue key = entry.key;
 								// The value is materialized so the parameter holds a grounded
 								// sequence rather than a lazy one.
-								net.sf.saxon.om.GroundedValue value_Renamed = ((net.sf.saxon.om.Sequence) entry.value).materialize();
+								net.sf.saxon.om.GroundedValue value = ((net.sf.saxon.om.Sequence) entry.value).materialize();
 								// Keys that are neither strings nor QNames are skipped without
 								// error. A string key becomes a name with no namespace.
 								if (key is net.sf.saxon.value.StringValue)
 								{
-									transformerParams.put(new net.sf.saxon.om.StructuredQName("", "", key.getStringValue()), value_Renamed);
+									transformerParams.put(new net.sf.saxon.om.StructuredQName("", "", key.getStringValue()), value);
 								}
 								else if (key is net.sf.saxon.value.QNameValue)
 								{
-									transformerParams.put(((net.sf.saxon.value.QNameValue) key).getStructuredQName(), value_Renamed);
+									transformerParams.put(((net.sf.saxon.value.QNameValue) key).getStructuredQName(), value);
 								}
 							}
 						}

@@ -70,24 +70,24 @@ namespace com.weldelia.functions.hof
             {
                 // seq0 is read first, so once it is exhausted seq1 is never advanced. With lengths
                 // 3 and 5, three pairs are produced.
-                Item item = this.seq0.next();
-                if (item == null)
+                Item first = this.seq0.next();
+                if (first == null)
                 {
                     // When either sequence runs out, both are closed, even though the other may
                     // still hold unread items.
                     this.close();
                     return null;
                 }
-                Item item2 = this.seq1.next();
-                if (item2 == null)
+                Item second = this.seq1.next();
+                if (second == null)
                 {
                     this.close();
                     return null;
                 }
                 // The same array is reused for every pair. Each returned ObjectValue wraps it, so
                 // its contents are replaced on the next call.
-                this.args[0] = item;
-                this.args[1] = item2;
+                this.args[0] = first;
+                this.args[1] = second;
                 return new ObjectValue(this.args);
             }
 

@@ -91,10 +91,10 @@ namespace com.weldelia.functions.sql
 					object parameterMetaData = SQLInsertFn.Method_java_sql_PreparedStatement_getParameterMetaData(statement);
 					// JDBC parameter indexes start at 1.
 					int parameterIndex = 1;
-					global::java.util.Iterator iterator2 = values.iterator();
-					while (iterator2.hasNext())
+					global::java.util.Iterator valueIterator = values.iterator();
+					while (valueIterator.hasNext())
 					{
-						net.sf.saxon.value.AtomicValue atomicValue = (net.sf.saxon.value.AtomicValue)iterator2.next();
+						net.sf.saxon.value.AtomicValue atomicValue = (net.sf.saxon.value.AtomicValue)valueIterator.next();
 						string className;
 						try
 						{
