@@ -111,8 +111,7 @@ namespace com.weldelia.ee.expr
                 net.sf.saxon.expr.Expression unified = rewrite.unify(expressionAdjunct);
                 if (unified != null)
                 {
-                    ExpressionADJ expressionAdjunct2 = (ExpressionADJ)com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(unified);
-                    return expressionAdjunct2;
+                    return (ExpressionADJ)com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(unified);
                 }
             }
             return null;

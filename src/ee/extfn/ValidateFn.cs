@@ -104,8 +104,7 @@ namespace com.weldelia.ee.extfn
 						schemaType = configuration.getSchemaType(((QNameValue)groundedValue).getStructuredQName());
 						if (schemaType == null)
 						{
-							string str = new StringBuilder().append("Unknown type ").append(groundedValue).toString();
-							throw new XPathException(str, "XPTY0004");
+							throw new XPathException(new StringBuilder().append("Unknown type ").append(groundedValue).toString(), "XPTY0004");
 						}
 					}
 					else

@@ -398,8 +398,7 @@ namespace com.weldelia.ee.optim
 				return null;
 			}
 			
-			StreamingCopy select2 = new StreamingCopy(doc, matchingPattern, conditions);
-			return select2;
+			return new StreamingCopy(doc, matchingPattern, conditions);
 		}
 
 		private static Expression promoteUnion(SlashExpression path)
@@ -1293,8 +1292,7 @@ namespace com.weldelia.ee.optim
 					{
 						return null;
 					}
-					StreamingApplyTemplates pathAT = new StreamingApplyTemplates(inst, doc, matchingPattern);
-					return pathAT;
+					return new StreamingApplyTemplates(inst, doc, matchingPattern);
 				}
 				else if (select is DocumentSorter)
 				{

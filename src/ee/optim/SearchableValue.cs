@@ -177,8 +177,7 @@ namespace com.weldelia.ee.optim
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual global::java.lang.CharSequence getStringValueCS()
 		{
-			object stringValue = SequenceTool.getStringValue(this);
-			return global::java.lang.CharSequence.Cast(stringValue);
+			return global::java.lang.CharSequence.Cast(SequenceTool.getStringValue(this));
 		}
 
 		[Signature("()TT;")]

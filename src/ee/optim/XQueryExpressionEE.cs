@@ -150,8 +150,7 @@ namespace com.weldelia.ee.optim
 				// Updates are collected in full and then applied together, so no update sees the
 				// effect of another one from the same query.
 				pendingUpdateList.apply(xPathContextMajor, mainModule.getRevalidationMode());
-				Set affectedTrees = pendingUpdateList.getAffectedTrees();
-				return affectedTrees;
+				return pendingUpdateList.getAffectedTrees();
 			}
 			catch (XPathException ex)
 			{

@@ -86,8 +86,7 @@ namespace com.weldelia.ee.pattern
 						java.lang.IllegalArgumentException mapped = ByteCodeHelper.MapException<java.lang.IllegalArgumentException>(exception, ByteCodeHelper.MapFlags.NoRemapping);
 						if (mapped != null)
 						{
-							java.lang.IllegalArgumentException illegalArgument = mapped;
-							throw new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append("Invalid configuration property patternOptimization/@").append(localName).append(". Supplied value '").append(value).append("'. ").append(java.lang.Throwable.instancehelper_getMessage(illegalArgument)).toString());
+							throw new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append("Invalid configuration property patternOptimization/@").append(localName).append(". Supplied value '").append(value).append("'. ").append(java.lang.Throwable.instancehelper_getMessage(mapped)).toString());
 						}
 						else
 						{
@@ -273,8 +272,7 @@ namespace com.weldelia.ee.pattern
 						java.lang.NumberFormatException mapped2 = ByteCodeHelper.MapException<java.lang.NumberFormatException>(exception2, ByteCodeHelper.MapFlags.NoRemapping);
 						if (mapped2 != null)
 						{
-							java.lang.NumberFormatException numberFormat2 = mapped2;
-							throw new java.lang.IllegalArgumentException("Non-integer for minimum index uses", numberFormat2);
+							throw new java.lang.IllegalArgumentException("Non-integer for minimum index uses", mapped2);
 						}
 						else
 						{

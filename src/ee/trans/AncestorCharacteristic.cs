@@ -112,8 +112,7 @@ public override  bool equals(object obj)
 public override  string toString()
 {
     // The suffix shows the mode: "/" for the parent test and "//" for the ancestor test.
-    java.lang.StringBuilder stringBuilder = (new java.lang.StringBuilder()).append((object) this.pattern).append(!this.isParent ? "//" : "/");
- return stringBuilder.toString();
+ return (new java.lang.StringBuilder()).append((object) this.pattern).append(!this.isParent ? "//" : "/").toString();
 }
  }
 }

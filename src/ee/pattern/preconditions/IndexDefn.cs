@@ -59,8 +59,7 @@ namespace com.weldelia.ee.pattern.preconditions
         // empty attribute counts as missing.
         if (patternS == null || exprS == null || valueS == null)
         {
-          string s = new StringBuilder().append(exportName).append(" must have @pattern,@index.expr,@index.value attributes").toString();
-          throw new XPathException(s);
+          throw new XPathException(new StringBuilder().append(exportName).append(" must have @pattern,@index.expr,@index.value attributes").toString());
         }
         // The base initialisation runs before the two index expressions are parsed.
         init(true);

@@ -68,8 +68,7 @@ namespace com.weldelia.ee.pattern.preconditions
             // counts as missing.
             if (patternS == null || toS == null)
             {
-                string mess = new java.lang.StringBuilder().append(exportName).append(" must have @pattern,@to attributes").toString();
-                throw new net.sf.saxon.trans.XPathException(mess);
+                throw new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append(exportName).append(" must have @pattern,@to attributes").toString());
             }
 
             base.init(true);

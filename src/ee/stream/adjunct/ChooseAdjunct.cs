@@ -98,8 +98,7 @@ namespace com.weldelia.ee.stream.adjunct
                 return watchMaker.makeWatch(watchManager, @out, context);
             }
 
-            string message = "Choose expression too complex for streaming";
-            throw new XPathException(message, "XTSE3430");
+            throw new XPathException("Choose expression too complex for streaming", "XTSE3430");
         }
 
         public override Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)

@@ -144,8 +144,7 @@ namespace com.weldelia.ee.stream.adjunct
 						break;
 					}
 					Expression expression = (Expression)pendingIterator.next();
-					SequenceIterator iterator3 = expression.iterate(this.getContext());
-					ItemFeed.processItems(iterator3, this.getResult());
+					ItemFeed.processItems(expression.iterate(this.getContext()), this.getResult());
 				}
 			}
 
@@ -169,8 +168,7 @@ namespace com.weldelia.ee.stream.adjunct
 							break;
 						}
 						OnNonEmptyExpr onNonEmptyExpression = (OnNonEmptyExpr)iterator.next();
-						SequenceIterator iterator2 = onNonEmptyExpression.iterate(this.getContext());
-						ItemFeed.processItems(iterator2, feed);
+						ItemFeed.processItems(onNonEmptyExpression.iterate(this.getContext()), feed);
 					}
 				}
 				feed.processItem(item);
@@ -296,8 +294,7 @@ namespace com.weldelia.ee.stream.adjunct
 							break;
 						}
 						OnEmptyExpr expression = (OnEmptyExpr)iterator.next();
-						SequenceIterator iterator2 = expression.iterate(this.getContext());
-						ItemFeed.processItems(iterator2, result);
+						ItemFeed.processItems(expression.iterate(this.getContext()), result);
 					}
 				}
 				result.close();
@@ -319,8 +316,7 @@ namespace com.weldelia.ee.stream.adjunct
 							break;
 						}
 						OnNonEmptyExpr onNonEmptyExpression = (OnNonEmptyExpr)iterator.next();
-						SequenceIterator iterator2 = onNonEmptyExpression.iterate(this.getContext());
-						ItemFeed.processItems(iterator2, this.getResult());
+						ItemFeed.processItems(onNonEmptyExpression.iterate(this.getContext()), this.getResult());
 					}
 				}
 				this.getResult().processItem(item);
@@ -343,8 +339,7 @@ namespace com.weldelia.ee.stream.adjunct
 							break;
 						}
 						OnNonEmptyExpr onNonEmptyExpression = (OnNonEmptyExpr)iterator.next();
-						SequenceIterator iterator2 = onNonEmptyExpression.iterate(this.getContext());
-						ItemFeed.processItems(iterator2, this.getResult());
+						ItemFeed.processItems(onNonEmptyExpression.iterate(this.getContext()), this.getResult());
 					}
 				}
 				return this.getResult().startSelectedParentNode(node, locationId);

@@ -137,8 +137,7 @@ namespace com.weldelia.ee.stream.adjunct {
 
 		[LineNumberTable(132)]
 		public override FeedMaker getFeedMaker(int arg) {
-			FeedMaker winner = arg == 0 ? this : base.getFeedMaker(arg);
-			return winner;
+			return arg == 0 ? this : base.getFeedMaker(arg);
 		}
 				
 		internal class AncestorArrangingFeed : ItemFeed {

@@ -222,8 +222,7 @@ namespace com.weldelia.ee.stream.adjunct
 		public override com.weldelia.ee.stream.feed.FeedMaker getFeedMaker(int arg)
 		{
 			// Only argument 0 is consumed by this feed.
-			com.weldelia.ee.stream.feed.FeedMaker feedMaker = (arg == 0) ? this : base.getDefaultFeedMaker(arg);
-			return feedMaker;
+			return (arg == 0) ? this : base.getDefaultFeedMaker(arg);
 		}
 
 		public virtual com.weldelia.ee.stream.feed.Feed makeItemFeed(com.weldelia.ee.stream.watch.WatchManager watchManager, com.weldelia.ee.stream.feed.Feed @out, XPathContext context)

@@ -212,8 +212,7 @@ namespace com.weldelia.ee.stream.watch
 			{
 				// Only one branch may receive the subtree's events. Two or more non-null receivers
 				// for the same node are rejected rather than merged.
-				System.String message = "Saxon restriction in xsl:fork: cannot pass the same data to more than one branch of the fork";
-				throw new net.sf.saxon.trans.XPathException(message);
+				throw new net.sf.saxon.trans.XPathException("Saxon restriction in xsl:fork: cannot pass the same data to more than one branch of the fork");
 			}
 		}
 		
