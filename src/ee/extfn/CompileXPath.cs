@@ -363,7 +363,7 @@ public partial class CompileXPath : SystemFunction
             // Create a stylesheet package
             NameTest exportTest = new NameTest(net.sf.saxon.type.Type.ELEMENT, this.exportURI, "arg", config.getNamePool());
             // This package owns the components of every user function declared below.
-            StylesheetPackage pkg2 = new StylesheetPackage(config);
+            StylesheetPackage pkg = new StylesheetPackage(config);
             
             AtomicIterator fkeys = user_functions.keys();
             AtomicValue fkey;
@@ -390,7 +390,7 @@ public partial class CompileXPath : SystemFunction
                 UserFunction function = new UserFunction();
                 function.setFunctionName( symbolicName.getComponentName() );
                 NodeInfo parsed = fnode.getParent();
-                net.sf.saxon.expr.Component component = net.sf.saxon.expr.Component.makeComponent(function, net.sf.saxon.trans.Visibility.PUBLIC, net.sf.saxon.trans.VisibilityProvenance.DEFAULTED, pkg2, pkg2);
+                net.sf.saxon.expr.Component component = net.sf.saxon.expr.Component.makeComponent(function, net.sf.saxon.trans.Visibility.PUBLIC, net.sf.saxon.trans.VisibilityProvenance.DEFAULTED, pkg, pkg);
                 function.setDeclaringComponent(component);
 
                 function.setResultType(resultType);

@@ -152,8 +152,8 @@ namespace com.weldelia.ee.extfn
 			ValidationParams validationParams = new ValidationParams();
 			if (arguments.Length >= 3)
 			{
-				MapItem mapItem2 = (MapItem)arguments[2].head();
-				Iterator iterator = mapItem2.keyValuePairs().iterator();
+				MapItem options = (MapItem)arguments[2].head();
+				Iterator iterator = options.keyValuePairs().iterator();
 				while (iterator.hasNext())
 				{
 					KeyValuePair keyValuePair = (KeyValuePair)iterator.next();

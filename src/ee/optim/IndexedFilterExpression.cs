@@ -167,8 +167,7 @@ namespace com.weldelia.ee.optim
 					
 					GeneralComparisonEE comparison = new GeneralComparisonEE(getUseExpression(), 6, new LocalVariableReference(letExpression));
 					Expression expression = comparison.typeCheck(visitor, visitor.getConfiguration().makeContextItemStaticInfo(getBaseExpression().getItemType(), false));
-					LetExpression letExpression2 = letExpression;
-					letExpression2.setAction(new FilterExpression(getBaseExpression(), expression));
+					letExpression.setAction(new FilterExpression(getBaseExpression(), expression));
 					ExpressionTool.copyLocationInfo(this, letExpression);
 					return letExpression.optimize(visitor, contextItemType);
 				}

@@ -82,10 +82,10 @@ namespace com.weldelia.ee.optim
 				{
 					for (int j = 0; j < this.indexedExpressions.size(); j++)
 					{
-						Expression expression2 = (Expression)this.indexedExpressions.get(j);
+						Expression indexedExpression = (Expression)this.indexedExpressions.get(j);
 						// A structurally equal expression reuses the existing index, and the new
 						// instance is also recorded so that later calls hit the identity match.
-						if (expression2.isEqual(use))
+						if (indexedExpression.isEqual(use))
 						{
 							multiIndex = (MultiIndex)this.indexes.get(j);
 							this.indexedExpressions.add(use);

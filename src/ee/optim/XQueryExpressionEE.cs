@@ -229,10 +229,10 @@ namespace com.weldelia.ee.optim
 			PipelineConfiguration pipelineConfiguration = controller.makePipelineConfiguration();
 			pipelineConfiguration.setHostLanguage(Configuration.XQUERY);
 			SerializerFactory serializerFactory = xPathContextMajor.getConfiguration().getSerializerFactory();
-			Properties outputProperties2 = validateOutputProperties(controller, outputProperties);
-			Receiver receiver = serializerFactory.getReceiver(result, new SerializationProperties(outputProperties2), pipelineConfiguration);
+			Properties validatedProperties = validateOutputProperties(controller, outputProperties);
+			Receiver receiver = serializerFactory.getReceiver(result, new SerializationProperties(validatedProperties), pipelineConfiguration);
 			xPathContextMajor.setReceiver(receiver);
-			string property = outputProperties2.getProperty("item-separator");
+			string property = validatedProperties.getProperty("item-separator");
 			// A non-absent item separator needs a normalizer that places it between top-level
 			// items before they reach the outputter.
 			if (receiver is ComplexContentOutputter && property != null && !"#absent".Equals(property))

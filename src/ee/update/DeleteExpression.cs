@@ -196,10 +196,9 @@ namespace com.weldelia.ee.update
                         }
                         catch (XPathException err)
                         {
-                            XPathException err2 = err;
-                            err2.maybeSetLocation(getLocation());
-                            err2.maybeSetContext(context);
-                            throw err2;
+                            err.maybeSetLocation(getLocation());
+                            err.maybeSetContext(context);
+                            throw err;
                         }
 
                     }

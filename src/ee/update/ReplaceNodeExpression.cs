@@ -269,9 +269,9 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         }
         try
         {
-          ReplaceNodeAction replaceNodeAction2 = new ReplaceNodeAction(replacementNodes, (MutableNodeInfo)nodeInfo);
-          replaceNodeAction2.setOriginator(this);
-          ((PendingUpdateListImpl)pul).add(replaceNodeAction2);
+          ReplaceNodeAction replaceNodeAction = new ReplaceNodeAction(replacementNodes, (MutableNodeInfo)nodeInfo);
+          replaceNodeAction.setOriginator(this);
+          ((PendingUpdateListImpl)pul).add(replaceNodeAction);
         }
         catch (global::net.sf.saxon.trans.XPathException ex)
         {

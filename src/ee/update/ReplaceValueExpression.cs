@@ -57,8 +57,7 @@ public class ReplaceValueExpression : BasicUpdatingExpression
     // The replacement is first atomized and joined into a string, then wrapped in ValueOf so that
     // at run time it gives one item or none.
     setReplacementExp(global::net.sf.saxon.query.XQueryParser.stringify(replacementExp, true, visitor.getStaticContext()));
-    global::net.sf.saxon.expr.Expression replacementExp2 = getReplacementExp();
-    setReplacementExp(new global::net.sf.saxon.expr.instruct.ValueOf(replacementExp2, false, true));
+    setReplacementExp(new global::net.sf.saxon.expr.instruct.ValueOf(getReplacementExp(), false, true));
     global::net.sf.saxon.expr.parser.TypeChecker typeChecker = visitor.getConfiguration().getTypeChecker(false);
     // The target is checked twice so an empty or multi-item target gives XUDY0027 and a non-node
     // target gives XUTY0008.
