@@ -947,8 +947,7 @@ namespace com.weldelia.functions.extfn
 
 		public static ZeroOrMore list(One dir)
 		{
-			One dir2 = dir;
-			return EXPathFile.list(dir2, new One(BooleanValue.FALSE));
+			return EXPathFile.list(dir, new One(BooleanValue.FALSE));
 		}
 
 		private static void deleteTempFile(XPathContext context, File x)

@@ -81,7 +81,7 @@ namespace com.weldelia.functions.extfn
 				independentContext.setDefaultElementNamespace(retainedStaticContext.getDefaultElementNamespace());
 			}
 			net.sf.saxon.functions.FunctionLibraryList functionLibraryList = context.getController().getExecutable().getFunctionLibrary();
-			net.sf.saxon.functions.FunctionLibraryList functionLibraryList2 = new net.sf.saxon.functions.FunctionLibraryList();
+			net.sf.saxon.functions.FunctionLibraryList hofLibraryList = new net.sf.saxon.functions.FunctionLibraryList();
 			// Copies the executable's library list in order. The built-in set for the standard
 			// functions namespace is swapped for XPath31HOFunctionSet, and every other library is
 			// kept as it is.
@@ -95,14 +95,14 @@ namespace com.weldelia.functions.extfn
 				net.sf.saxon.functions.FunctionLibrary functionLibrary = (net.sf.saxon.functions.FunctionLibrary)iterator.next();
 				if (functionLibrary is net.sf.saxon.functions.registry.BuiltInFunctionSet && java.lang.String.instancehelper_equals(((net.sf.saxon.functions.registry.BuiltInFunctionSet)functionLibrary).getNamespace(), "http://www.w3.org/2005/xpath-functions"))
 				{
-					functionLibraryList2.addFunctionLibrary(com.weldelia.functions.registry.XPath31HOFunctionSet.getInstance());
+					hofLibraryList.addFunctionLibrary(com.weldelia.functions.registry.XPath31HOFunctionSet.getInstance());
 				}
 				else
 				{
-					functionLibraryList2.addFunctionLibrary(functionLibrary);
+					hofLibraryList.addFunctionLibrary(functionLibrary);
 				}
 			}
-			independentContext.setFunctionLibrary(functionLibraryList2);
+			independentContext.setFunctionLibrary(hofLibraryList);
 			independentContext.setDecimalFormatManager(getRetainedStaticContext().getDecimalFormatManager());
 			return independentContext;
 		}

@@ -99,11 +99,11 @@ namespace com.weldelia.functions.extfn
 				}
 				if (!key.getPrimitiveType().isOrdered(false))
 				{
-					XPathException exception2 = new XPathException("Type " + key.getPrimitiveType() + " is not an ordered type");
-					exception2.setErrorCode("FORG0006");
-					exception2.setIsTypeError(true);
-					exception2.setXPathContext(context);
-					throw ByteCodeHelper.MapException<XPathException>(exception2, ByteCodeHelper.MapFlags.NoRemap);
+					XPathException exception = new XPathException("Type " + key.getPrimitiveType() + " is not an ordered type");
+					exception.setErrorCode("FORG0006");
+					exception.setIsTypeError(true);
+					exception.setXPathContext(context);
+					throw ByteCodeHelper.MapException<XPathException>(exception, ByteCodeHelper.MapFlags.NoRemap);
 				}
 				// The first usable key starts the result; every later key is compared against the
 				// best key so far.

@@ -44,8 +44,8 @@ namespace com.weldelia.functions.extfn
 					java.util.Iterator iterator = arrayItem.members().iterator();
 					while (iterator.hasNext())
 					{
-						net.sf.saxon.om.GroundedValue seq2 = (net.sf.saxon.om.GroundedValue)iterator.next();
-						this.processSequence(seq2, key, fn, context, results);
+						net.sf.saxon.om.GroundedValue member = (net.sf.saxon.om.GroundedValue)iterator.next();
+						this.processSequence(member, key, fn, context, results);
 					}
 				}
 				else if (item is net.sf.saxon.ma.map.MapItem)
@@ -55,21 +55,21 @@ namespace com.weldelia.functions.extfn
 					{
 						mapItem = new PedigreeMapItem(mapItem);
 					}
-					net.sf.saxon.om.GroundedValue groundedValue2 = mapItem.get(key);
-					if (groundedValue2 != null)
+					net.sf.saxon.om.GroundedValue value = mapItem.get(key);
+					if (value != null)
 					{
 						// With no filter function every entry holding the key matches; with one,
 						// only the first item of its result is read as a boolean, so a non-boolean
 						// result fails the cast.
-						net.sf.saxon.om.Sequence seq3 = (fn != null) ? fn.call(context, new net.sf.saxon.om.Sequence[]
+						net.sf.saxon.om.Sequence filterResult = (fn != null) ? fn.call(context, new net.sf.saxon.om.Sequence[]
 						{
-							groundedValue2
+							value
 						}) : net.sf.saxon.value.BooleanValue.TRUE;
-						if (((net.sf.saxon.value.BooleanValue)seq3.head()).getBooleanValue())
+						if (((net.sf.saxon.value.BooleanValue)filterResult.head()).getBooleanValue())
 						{
 							net.sf.saxon.ma.map.DictionaryMap dictionaryMap = new net.sf.saxon.ma.map.DictionaryMap();
 							dictionaryMap.initialPut("key", key);
-							dictionaryMap.initialPut("value", groundedValue2);
+							dictionaryMap.initialPut("value", value);
 							dictionaryMap.initialPut("map", mapItem);
 							results.add(dictionaryMap);
 						}

@@ -77,8 +77,8 @@ namespace com.weldelia.functions.extfn
 					// with the atomized node as its value.
 					if (nodeKind == net.sf.saxon.type.Type.ELEMENT || nodeKind == net.sf.saxon.type.Type.ATTRIBUTE)
 					{
-						AtomicSequence atomicSequence2 = param.atomize();
-						dynamicQueryContext.setParameter(NameOfNode.makeName((NodeInfo)param).getStructuredQName(), atomicSequence2);
+						AtomicSequence typedValue = param.atomize();
+						dynamicQueryContext.setParameter(NameOfNode.makeName((NodeInfo)param).getStructuredQName(), typedValue);
 					}
 					else if (nodeKind == net.sf.saxon.type.Type.DOCUMENT)
 					{

@@ -145,14 +145,14 @@ namespace com.weldelia.functions.extfn
 				}
 				// Fully evaluated before storing, so the cached value no longer depends on the
 				// lazy iterator or on the context it was evaluated in.
-				GroundedValue result2 = SequenceTool.toGroundedValue(arguments[1].iterate());
+				GroundedValue evaluated = SequenceTool.toGroundedValue(arguments[1].iterate());
 				if (initialItem != null)
 				{
 					// Stored only after evaluation succeeds. If the second argument throws,
 					// nothing is cached and the next call evaluates it again.
-					controller.setUserData(initialItem, "remember-memo", result2);
+					controller.setUserData(initialItem, "remember-memo", evaluated);
 				}
-				return result2;
+				return evaluated;
 			}
 		}
 	}

@@ -92,9 +92,9 @@ namespace com.weldelia.functions.extfn
 				{
 					throw new XPathException("The second argument of saxon:serialize must either be a string literal, or an xsl:output element");
 				}
-				Properties properties2 = new Properties();
-				ResultDocument.processXslOutputElement((NodeInfo)(object)item, properties2, context);
-				properties = new SerializationProperties(properties2);
+				Properties outputProperties = new Properties();
+				ResultDocument.processXslOutputElement((NodeInfo)(object)item, outputProperties, context);
+				properties = new SerializationProperties(outputProperties);
 			}
 			StringWriter sw = new StringWriter();
 			// The receiver is attached to a fresh minor context so the caller's context keeps its

@@ -44,8 +44,7 @@ namespace com.weldelia.xsltextn.pedigree
 			}
 			if (groundedValue is MapItem)
 			{
-				Pedigree pedigree2 = new Pedigree(this, key);
-				return new PedigreeMapItem((MapItem)groundedValue, pedigree2);
+				return new PedigreeMapItem((MapItem)groundedValue, new Pedigree(this, key));
 			}
 			return groundedValue;
 		}
