@@ -141,8 +141,7 @@ namespace com.weldelia.ee.trans
                 }
                 catch (java.lang.InterruptedException e)
                 {
-                    java.lang.InterruptedException ex = e;
-                    java.lang.Throwable.instancehelper_printStackTrace(ex);
+                    java.lang.Throwable.instancehelper_printStackTrace(e);
                 }
             }
         }

@@ -276,10 +276,9 @@ using com.weldelia.ee.bytecode;
             }
             catch (net.sf.saxon.trans.XPathException err)
             {
-                net.sf.saxon.trans.XPathException e = err;
-                e.maybeSetLocation(this.getLocation());
-                e.maybeSetContext(context);
-                throw e;
+                err.maybeSetLocation(this.getLocation());
+                err.maybeSetContext(context);
+                throw err;
             }
         }
         public override string getExpressionName()

@@ -123,15 +123,15 @@ namespace com.weldelia.ee.pattern.preconditions
 						Expression arg1 = sf.getArg(1);
 						if (arg1 is StringLiteral)
 						{
-							string str = ((StringLiteral)arg1).getStringValue();
+							string token = ((StringLiteral)arg1).getStringValue();
 							// A token lacking either padding space is not indexed, because a plain
 							// substring test can match part of a longer token.
-							if (str.StartsWith(" ", StringComparison.Ordinal) &&
-								str.EndsWith(" ", StringComparison.Ordinal))
+							if (token.StartsWith(" ", StringComparison.Ordinal) &&
+								token.EndsWith(" ", StringComparison.Ordinal))
 							{
 								/*  The index RHS value*/
 								StringLiteral rhs = new
-									StringLiteral(java.lang.String.instancehelper_replaceAll(str, "^\\s+|\\s++$", ""));
+									StringLiteral(java.lang.String.instancehelper_replaceAll(token, "^\\s+|\\s++$", ""));
 								/*  The index la promise for the for the LHS value - will be a sequence of
 								tokens the list of which we build the index against*/
 								Expression lhs = SystemFunction.makeCall(

@@ -38,8 +38,7 @@ namespace com.weldelia.ee.pattern.preconditions
                 }
                 catch (net.sf.saxon.trans.XPathException e)
                 {
-                    net.sf.saxon.trans.XPathException ex = e;
-                    ex.printStackTrace();
+                    e.printStackTrace();
                 }
 
                 return to;
@@ -92,8 +91,7 @@ namespace com.weldelia.ee.pattern.preconditions
             }
             catch (java.lang.IllegalArgumentException e)
             {
-                java.lang.IllegalArgumentException ex = e;
-                propertyError(name, value, ex);
+                propertyError(name, value, e);
             }
         }
 
