@@ -63,8 +63,7 @@ namespace com.weldelia.ptree
 			{
 				// I/O failures are rethrown as XPathException, naming the path and the base when
 				// one is given.
-				string s = new global::java.lang.StringBuilder().append("Error opening packaged stylesheet file ").append(href).append((@base != null) ? new global::java.lang.StringBuilder().append(" in ").append(@base).toString() : "").toString();
-				throw new net.sf.saxon.trans.XPathException(s, ex);
+				throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("Error opening packaged stylesheet file ").append(href).append((@base != null) ? new global::java.lang.StringBuilder().append(" in ").append(@base).toString() : "").toString(), ex);
 			}
 			return base.resolve(href, @base);
 		}

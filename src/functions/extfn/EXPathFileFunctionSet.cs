@@ -40,8 +40,8 @@ namespace com.weldelia.functions.extfn
         // Having no static base URI, or no parent, yields the empty sequence.
         if (baseUri == null)
           return ZeroOrOne.empty();
-        string str = EXPathFile._parent(baseUri);
-        return str == null ? ZeroOrOne.empty() : new ZeroOrOne((Item) StringValue.makeStringValue((CharSequence) str));
+        string parent = EXPathFile._parent(baseUri);
+        return parent == null ? ZeroOrOne.empty() : new ZeroOrOne((Item) StringValue.makeStringValue((CharSequence) parent));
       }
 
       public BaseDir()

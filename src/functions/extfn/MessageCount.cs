@@ -62,8 +62,7 @@ namespace com.weldelia.functions.extfn
 					Iterator iterator = messageCounters.values().iterator();
 					while (iterator.hasNext())
 					{
-						int val = ((Integer)iterator.next()).intValue();
-						total += val;
+						total += ((Integer)iterator.next()).intValue();
 					}
 					result = new Int64Value(total);
 				}

@@ -27,8 +27,7 @@ namespace com.weldelia.functions.extfn
 			object instance = config.getInstance("org.ccil.cowan.tagsoup.Parser", null);
 			if (!(instance is XMLReader))
 			{
-				string text = "Loaded org.ccil.cowan.tagsoup.Parser, but it is not an XMLReader";
-				throw new XPathException(text);
+				throw new XPathException("Loaded org.ccil.cowan.tagsoup.Parser, but it is not an XMLReader");
 			}
 			options.setXMLReader((XMLReader)instance);
 			// Turns off DTD and schema validation, and whitespace stripping is cleared, overriding

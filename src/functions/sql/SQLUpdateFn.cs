@@ -34,8 +34,7 @@ namespace com.weldelia.functions.sql
 				AtomicSequence newValue = Atomizer.atomize(pair.value);
 				if (newValue.getLength() != 1)
 				{
-					string str = new java.lang.StringBuilder().append("sql:update - new value must be a singleton - actual length = ").append(newValue.getLength()).toString();
-					throw new XPathException(str);
+					throw new XPathException(new java.lang.StringBuilder().append("sql:update - new value must be a singleton - actual length = ").append(newValue.getLength()).toString());
 				}
 				newValues.add(newValue.head());
 			}

@@ -109,8 +109,7 @@ namespace com.weldelia.functions.trie
 			{
 				// Callers must check isDefined or use getOrElse before calling get on an Option
 				// that might be None.
-				string s = "get() called on None";
-				throw new global::java.util.NoSuchElementException(s);
+				throw new global::java.util.NoSuchElementException("get() called on None");
 			}
 
 			public override string toString()
