@@ -32,7 +32,7 @@ namespace com.weldelia.ee.expr
         }
         public override ExpressionADJ important()
         {
-            return (ExpressionADJ)this.baseADJ.important();
+            return this.baseADJ.important();
         }
     }
 }

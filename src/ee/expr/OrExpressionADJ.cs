@@ -64,8 +64,8 @@ namespace com.weldelia.ee.expr
             java.util.HashSet result = new java.util.HashSet();
             // Each branch gets its own copy of the context so bindings made while matching one
             // branch cannot leak into the other.
-            java.util.Set lhsBindings = this.lhsADJ.unifyingBindings(source, (com.weldelia.ee.optim.RewriteContext)rc.copy());
-            java.util.Set rhsBindings = this.rhsADJ.unifyingBindings(source, (com.weldelia.ee.optim.RewriteContext)rc.copy());
+            java.util.Set lhsBindings = this.lhsADJ.unifyingBindings(source, rc.copy());
+            java.util.Set rhsBindings = this.rhsADJ.unifyingBindings(source, rc.copy());
 
             // Null means no match, distinct from an empty set; the "or" fails only if neither
             // branch matches.

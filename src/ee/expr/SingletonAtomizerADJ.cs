@@ -11,7 +11,7 @@ namespace com.weldelia.ee.expr
         /// </summary>
         public override ExpressionADJ important()
         {
-            return (ExpressionADJ)this.baseADJ.important();
+            return this.baseADJ.important();
         }
     }
 }

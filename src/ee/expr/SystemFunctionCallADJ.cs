@@ -101,7 +101,7 @@ namespace com.weldelia.ee.expr
             if (rewrites.isEmpty())
                 return null;
             net.sf.saxon.expr.Expression expression = this.optimizeForContextType(ci);
-            ExpressionADJ expressionAdjunct = (ExpressionADJ)com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(expression);
+            ExpressionADJ expressionAdjunct = com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(expression);
             java.util.Iterator iterator = rewrites.iterator();
             // Definitions are tried in list order and the first one that unifies wins, so list
             // order sets priority.
@@ -111,7 +111,7 @@ namespace com.weldelia.ee.expr
                 net.sf.saxon.expr.Expression unified = rewrite.unify(expressionAdjunct);
                 if (unified != null)
                 {
-                    return (ExpressionADJ)com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(unified);
+                    return com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(unified);
                 }
             }
             return null;

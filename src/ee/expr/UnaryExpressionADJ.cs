@@ -13,7 +13,7 @@ namespace com.weldelia.ee.expr
         {
             net.sf.saxon.expr.UnaryExpression unaryExpression = (net.sf.saxon.expr.UnaryExpression)e;
             this.@base = unaryExpression.getBaseExpression();
-            this.baseADJ = (ExpressionADJ)com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(this.@base);
+            this.baseADJ = com.weldelia.ee.pattern.Adjunct.getExpressionAdjunct(this.@base);
         }
         public override java.util.Set getPreconditions(com.weldelia.ee.pattern.PatternOptimizationEE patternOptimization)
         {

@@ -185,7 +185,7 @@ namespace com.weldelia.ee.optim
 			// set1 holds the match keys of left items that are already in the common type, and
 			// set2 the same for right items. list1 and list2 hold items of another type that must
 			// be compared one pair at a time.
-			java.util.HashSet set1 = new java.util.HashSet((int) (20));
+			java.util.HashSet set1 = new java.util.HashSet(20);
 			java.util.HashSet /*<AtomicMatchKey>*/ set2 = null;
 			java.util.ArrayList list1 = null;
 			java.util.ArrayList list2 = null;
@@ -357,7 +357,7 @@ namespace com.weldelia.ee.optim
 							// remember the value for comparison against subsequent values from the other input
 							if (set2 == null)
 							{
-								set2 = new java.util.HashSet((int) (20));
+								set2 = new java.util.HashSet(20);
 							}
 							set2.add(m);
 						}

@@ -74,7 +74,7 @@ namespace com.weldelia.ee.pattern.preconditions
     public virtual Map getIndexes()
     {
       HashMap map = new HashMap();
-        ((Map)map).put(expression, (object)Integer.valueOf(index));
+        ((Map)map).put(expression, Integer.valueOf(index));
       return map;
     }
   }
