@@ -43,7 +43,7 @@ this.config = new com.weldelia.config.ProfessionalConfiguration();
 outstream = new java.util.zip.ZipOutputStream(new java.io.FileOutputStream(outputfile));
 uri = new java.io.File(inputfile).toURI();
 // The root is always index 0, so it always lands in "0.pxsl" and later references start at 1.
-this.uriMap.put(uri, (object)java.lang.Integer.valueOf(0));
+this.uriMap.put(uri, java.lang.Integer.valueOf(0));
 this.queue.add(uri);
 // Breadth-first walk: the filter appends newly seen URIs to the queue while the current file is
 // parsed, so the loop ends only once no parse has found a new reference.
@@ -121,7 +121,7 @@ return new java.lang.StringBuilder().append(index.intValue()).append(".pxsl").to
 // The next index equals the map size, so indexes stay dense: with 0 and 1 taken, a new file
 // becomes "2.pxsl".
 nextIndex = this.packager.uriMap.size();
-this.packager.uriMap.put(uri, (object)java.lang.Integer.valueOf(nextIndex));
+this.packager.uriMap.put(uri, java.lang.Integer.valueOf(nextIndex));
 this.packager.queue.add(uri);
 return new java.lang.StringBuilder().append(nextIndex).append(".pxsl").toString();
 }

@@ -78,7 +78,7 @@ public virtual void startElement(net.sf.saxon.om.NodeName elemName, net.sf.saxon
 // Only children of a map write a key, read from their "key" attribute; checked before the push so
 // it sees the parent.
 bool afterMap = !this.stack.empty() &&
- global::java.lang.String.instancehelper_equals(((net.sf.saxon.om.NodeName) this.stack.peek()).getLocalPart(), (object)"map");
+ global::java.lang.String.instancehelper_equals(((net.sf.saxon.om.NodeName) this.stack.peek()).getLocalPart(), "map");
 this.stack.push(elemName);
 if (!elemName.hasURI("http://www.w3.org/2013/XSL/json")) {
 throw new net.sf.saxon.trans.XPathException("xml-to-json: element found in wrong namespace: " +
@@ -104,7 +104,7 @@ this.buffer.append('\"');
 this.buffer.append(this.indenting ? " : " : ":");
 }
 string local = elemName.getLocalPart();
-if (global::java.lang.String.instancehelper_equals(local, (object)"array")) {
+if (global::java.lang.String.instancehelper_equals(local, "array")) {
 if (this.indenting) {
 this.indent(this.stack.size());
 this.buffer.append("[ ");
@@ -112,7 +112,7 @@ this.buffer.append("[ ");
 this.buffer.append('[');
 }
 this.atStart = true;
-} else if (global::java.lang.String.instancehelper_equals(local, (object)"map")) {
+} else if (global::java.lang.String.instancehelper_equals(local, "map")) {
 if (this.indenting) {
 this.indent(this.stack.size());
 this.buffer.append("{ ");
@@ -120,10 +120,10 @@ this.buffer.append("{ ");
 this.buffer.append('{');
 }
 this.atStart = true;
-} else if (global::java.lang.String.instancehelper_equals(local, (object)"null")) {
+} else if (global::java.lang.String.instancehelper_equals(local, "null")) {
 this.buffer.append("null");
 this.atStart = false;
-} else if (global::java.lang.String.instancehelper_equals(local, (object)"string")) {
+} else if (global::java.lang.String.instancehelper_equals(local, "string")) {
 this.buffer.append('"');
 this.atStart = false;
 } else {
@@ -148,11 +148,11 @@ public virtual void endElement()
 {
 net.sf.saxon.om.NodeName name = (net.sf.saxon.om.NodeName) this.stack.pop();
 string local = name.getLocalPart();
-if (global::java.lang.String.instancehelper_equals(local, (object)"array")) {
+if (global::java.lang.String.instancehelper_equals(local, "array")) {
 this.buffer.append(this.indenting ? " ]" : "]");
-} else if (global::java.lang.String.instancehelper_equals(local, (object)"map")) {
+} else if (global::java.lang.String.instancehelper_equals(local, "map")) {
 this.buffer.append(this.indenting ? " }" : "}");
-} else if (global::java.lang.String.instancehelper_equals(local, (object)"string")) {
+} else if (global::java.lang.String.instancehelper_equals(local, "string")) {
 // The opening quote was written by startElement, so the closing quote is written here.
 this.buffer.append('"');
 }
@@ -164,9 +164,9 @@ public virtual void characters(java.lang.CharSequence chars, net.sf.saxon.expr.p
 // Text is written only inside boolean, number and string; whitespace between map or array members
 // is dropped.
 string local = ((net.sf.saxon.om.NodeName) this.stack.peek()).getLocalPart();
-if (global::java.lang.String.instancehelper_equals(local, (object)"boolean") || global::java.lang.String.instancehelper_equals(local, (object)"number")) {
+if (global::java.lang.String.instancehelper_equals(local, "boolean") || global::java.lang.String.instancehelper_equals(local, "number")) {
 this.buffer.append(chars);
-} else if (global::java.lang.String.instancehelper_equals(local, (object)"string")) {
+} else if (global::java.lang.String.instancehelper_equals(local, "string")) {
 this.appendJsonEscaped(chars.toString());
 }
 }

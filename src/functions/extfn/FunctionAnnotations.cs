@@ -85,9 +85,9 @@ namespace com.weldelia.functions.extfn
 			// lists in step.
 			returnTypeNames = new global::java.util.ArrayList();
 			returnTypeTypes = new global::java.util.ArrayList();
-			returnTypeNames.add((object)"name");
+			returnTypeNames.add("name");
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.gzj);
-			returnTypeNames.add((object)"params");
+			returnTypeNames.add("params");
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE);
 			global::net.sf.saxon.ma.map.TupleItemType.esz();
 			// Built only after both lists are filled, since the tuple type takes its field names

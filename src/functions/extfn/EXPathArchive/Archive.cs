@@ -1125,9 +1125,9 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 			[global::IKVM.Attributes.LineNumberTable(new byte[] {32, 136, 113, 113, 113})]
 			internal ArchiveTypeNames() : base() {
 				// These names are the "format" values reported by options and optionsMap.
-				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.ZIP, (object) "zip");
-				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.GZIP, (object) "gzip");
-				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.UNKNOWN, (object) "unknown");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.ZIP, "zip");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.GZIP, "gzip");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.ArchiveType.UNKNOWN, "unknown");
 			}
 
 		}
@@ -1143,10 +1143,10 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				// Every CompressionType has a name here, so lookups by type never return null; the
 				// names are the strings reported to callers and parsed back by
 				// stringToCompressionType.
-				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.STORED, (object) "stored");
-				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.DEFLATE, (object) "deflate");
-				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.UNKNOWN, (object) "unknown");
-				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.MIXED, (object) "mixed");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.STORED, "stored");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.DEFLATE, "deflate");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.UNKNOWN, "unknown");
+				this.put(global::com.weldelia.functions.extfn.EXPathArchive.Archive.CompressionType.MIXED, "mixed");
 			}
 
 		}
