@@ -165,14 +165,14 @@ namespace com.weldelia.ee.optim
 					letExpression.setSequence(getSearchExpression());
 					letExpression.setRequiredType(getSearchExpression().getStaticType());
 					
-					GeneralComparisonEE comparison = new GeneralComparisonEE(getUseExpression(), 6, new LocalVariableReference(letExpression));
+					GeneralComparisonEE comparison = new GeneralComparisonEE(getUseExpression(), net.sf.saxon.expr.parser.Token.EQUALS, new LocalVariableReference(letExpression));
 					Expression expression = comparison.typeCheck(visitor, visitor.getConfiguration().makeContextItemStaticInfo(getBaseExpression().getItemType(), false));
 					letExpression.setAction(new FilterExpression(getBaseExpression(), expression));
 					ExpressionTool.copyLocationInfo(this, letExpression);
 					return letExpression.optimize(visitor, contextItemType);
 				}
 				
-				GeneralComparisonEE comparison2 = new GeneralComparisonEE(getUseExpression(), 6, getSearchExpression());
+				GeneralComparisonEE comparison2 = new GeneralComparisonEE(getUseExpression(), net.sf.saxon.expr.parser.Token.EQUALS, getSearchExpression());
 				net.sf.saxon.type.ItemType itemType = getBaseExpression().getItemType();
 				ContextItemStaticInfo info2 = visitor.getConfiguration().makeContextItemStaticInfo(itemType, false);
 				Expression expression2 = comparison2.typeCheck(visitor, info2);

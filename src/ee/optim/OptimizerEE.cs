@@ -509,7 +509,7 @@ namespace com.weldelia.ee.optim
 			bool childrenCopied = ((child.getSpecialProperties() & 1048576) != 0);
 			if (childrenCopied)
 			{
-				CopyOf copy = new CopyOf(child, true, 3, null, false);
+				CopyOf copy = new CopyOf(child, true, net.sf.saxon.@lib.Validation.PRESERVE, null, false);
 				parent.replaceSubExpression(child, copy);
 				return;
 			}

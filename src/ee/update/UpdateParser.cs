@@ -250,7 +250,7 @@ namespace com.weldelia.ee.update
 				bool preserveNamespaces = env0.isPreserveNamespaces();
 				// The bound value is a copy made for update, so the modify clause changes the copy
 				// and never the source nodes.
-				CopyOf copy = new CopyOf(select, preserveNamespaces, 4, null, true);
+				CopyOf copy = new CopyOf(select, preserveNamespaces, net.sf.saxon.@lib.Validation.STRIP, null, true);
 				copy.setCopyForUpdate(true);
 				let.setSequence(copy);
 				// Declared after the select is parsed, so a clause's own expression cannot see its

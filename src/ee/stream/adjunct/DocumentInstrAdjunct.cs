@@ -71,7 +71,7 @@ namespace com.weldelia.ee.stream.adjunct
 
 					pipe = controller.makePipelineConfiguration();
 					pipe.setXPathContext(context);
-					pipe.setHostLanguage(50);
+					pipe.setHostLanguage(Configuration.XSLT);
 					builder.setPipelineConfiguration(pipe);
 					// Content goes through this receiver so the instruction's validation options
 					// apply. Setting it on the context makes nested instructions write into the
