@@ -402,8 +402,7 @@ namespace com.weldelia.ee.pattern
 				javax.xml.stream.XMLStreamException exception2 = ByteCodeHelper.MapException<javax.xml.stream.XMLStreamException>(exception, ByteCodeHelper.MapFlags.NoRemapping);
 				if (exception2 != null)
 				{
-					javax.xml.stream.XMLStreamException xMLStreamException = exception2;
-					java.lang.Throwable.instancehelper_printStackTrace(xMLStreamException);
+					java.lang.Throwable.instancehelper_printStackTrace(exception2);
 				}
 				else
 				{

@@ -32,8 +32,7 @@ namespace com.weldelia.ee.stream
 				accumulatorWatch.setWatchManager(watchManager);
 				hashMap.put(accumulator, accumulatorWatch);
 			}
-			MultiAccumulatorWatch multiAccumulatorWatch = new MultiAccumulatorWatch(hashMap);
-			watchManager.watchAccumulators(multiAccumulatorWatch);
+			watchManager.watchAccumulators(new MultiAccumulatorWatch(hashMap));
 		}
 
 		[LineNumberTable(new byte[]

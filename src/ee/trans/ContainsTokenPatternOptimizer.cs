@@ -79,8 +79,7 @@ namespace com.weldelia.ee.trans
 			// Same collator as the one the precondition is given, so keys built here and at match
 			// time can be compared.
 			AtomicMatchKey collationKey = instance.getCollationKey(charSequence);
-			Precondition.StringHashPrecondition stringHashPrecondition = new Precondition.StringHashPrecondition(tokenMatchOperand, collationKey, instance);
-			addPrecondition(rule, preconditions, stringHashPrecondition);
+			addPrecondition(rule, preconditions, new Precondition.StringHashPrecondition(tokenMatchOperand, collationKey, instance));
 		}
 
 		[LineNumberTable(26)]

@@ -259,8 +259,7 @@ public class ReplaceNodeExpression : BasicUpdatingExpression
         global::net.sf.saxon.om.NodeInfo currentRoot = builder.getCurrentRoot();
         // Nodes are copied into an array because the action takes a fixed NodeInfo array; their
         // document order matches the input order.
-        global::net.sf.saxon.tree.iter.AxisIterator axisIterator = currentRoot.iterateAxis(global::net.sf.saxon.om.AxisInfo.CHILD);
-        global::net.sf.saxon.value.SequenceExtent sequenceExtent = new global::net.sf.saxon.value.SequenceExtent(axisIterator);
+        global::net.sf.saxon.value.SequenceExtent sequenceExtent = new global::net.sf.saxon.value.SequenceExtent(currentRoot.iterateAxis(global::net.sf.saxon.om.AxisInfo.CHILD));
         int length = sequenceExtent.getLength();
         global::net.sf.saxon.om.NodeInfo[] replacementNodes = new global::net.sf.saxon.om.NodeInfo[length];
         for (int i = 0; i < length; i++)

@@ -124,8 +124,7 @@ namespace com.weldelia.ee.update
 		protected internal override void parseUpdatingFunctionDeclaration()
 		{
 			ArrayList arrayList = new ArrayList();
-			Annotation annotation = new Annotation(Annotation.UPDATING);
-			arrayList.add(annotation);
+			arrayList.add(new Annotation(Annotation.UPDATING));
 			parseFunctionDeclaration(arrayList);
 		}
 

@@ -179,8 +179,7 @@ namespace com.weldelia.ee.stream.adjunct
                         int satisfied = this.maker.exp.getCondition(index).effectiveBooleanValue(this.getContext()) ? 1 : 0;
                         if (satisfied != 0)
                         {
-                            SequenceIterator sequenceIterator = this.maker.exp.getAction(index).iterate(this.getContext());
-                            ItemFeed.processItems(sequenceIterator, this.getResult());
+                            ItemFeed.processItems(this.maker.exp.getAction(index).iterate(this.getContext()), this.getResult());
                             this.matched = true;
                             break;
                         }

@@ -126,8 +126,7 @@ public class DeepEqualStreamer : StreamingAdjunct, FeedMaker
 			if (systemFunctionCall.isCallOn(ClassLiteral<CollatingFunctionFree>.Value))
 			{
 				CollatingFunctionFree collatingFunctionFree = (CollatingFunctionFree)systemFunctionCall.getTargetFunction();
-				java.lang.CharSequence charSequence = systemFunctionCall.getArg(2).evaluateAsString(context);
-				string collationName = charSequence.toString();
+				string collationName = systemFunctionCall.getArg(2).evaluateAsString(context).toString();
 				try
 				{
 					deepEqual = (DeepEqual)collatingFunctionFree.bindCollation(collationName);

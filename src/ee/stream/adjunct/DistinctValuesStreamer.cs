@@ -60,8 +60,7 @@ namespace com.weldelia.ee.stream.adjunct{
         if (this.collator == null) {
           var call = (net.sf.saxon.expr.SystemFunctionCall)getExpression();
           net.sf.saxon.expr.Expression arg = call.getArg(call.getArity() - 1);
-          java.lang.CharSequence charSequence = arg.evaluateAsString(getContext());
-          string cName = charSequence.toString();
+          string cName = arg.evaluateAsString(getContext()).toString();
           this.collator = getContext().getConfiguration().getCollation(cName);
           if (this.collator == null) {
             dynamicError(new XPathException("Unknown collation " + cName, "FOCH0002"));

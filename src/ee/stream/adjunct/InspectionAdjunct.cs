@@ -34,8 +34,7 @@ namespace com.weldelia.ee.stream.adjunct
             FeedMaker feedMaker = this.getFeedMaker(0);
             if (fromExpression != null)
                 return new InspectionAdjunct.PatternWatchMaker(feedMaker, fromExpression);
-            StreamingAdjunct streamingAdjunct = StreamingAdjunct.makeStreamingAdjunct(this.getConfiguration(), select);
-            WatchMaker watchMaker = streamingAdjunct.getWatchMaker(forGrouping);
+            WatchMaker watchMaker = StreamingAdjunct.makeStreamingAdjunct(this.getConfiguration(), select).getWatchMaker(forGrouping);
             // A select with neither a pattern nor a watch can't be streamed here, so this is
             // reported as an error instead of returning null.
             if (watchMaker == null)

@@ -76,8 +76,7 @@ namespace com.weldelia.ee.stream.adjunct
 					}
 					else
 					{
-						global::net.sf.saxon.tree.iter.UnfailingIterator unfailingIterator = groundedValue.iterate();
-						com.weldelia.ee.stream.feed.ItemFeed.processItems(unfailingIterator, feed);
+						com.weldelia.ee.stream.feed.ItemFeed.processItems(groundedValue.iterate(), feed);
 					}
 				}
 			}

@@ -75,8 +75,7 @@ namespace com.weldelia.ee.stream.adjunct
 				// key "k" and items a, b, c give the map {"k": (a, b, c)}. With no items, the
 				// value is an empty sequence.
 				global::net.sf.saxon.value.AtomicValue atomicValue = (global::net.sf.saxon.value.AtomicValue)((global::net.sf.saxon.expr.SystemFunctionCall)getExpression()).getArg(0).evaluateItem(getContext());
-				global::net.sf.saxon.om.GroundedValue groundedValue = global::net.sf.saxon.value.SequenceExtent.makeSequenceExtent(value);
-				global::net.sf.saxon.ma.map.HashTrieMap hashTrieMap = global::net.sf.saxon.ma.map.HashTrieMap.singleton(atomicValue, groundedValue);
+				global::net.sf.saxon.ma.map.HashTrieMap hashTrieMap = global::net.sf.saxon.ma.map.HashTrieMap.singleton(atomicValue, global::net.sf.saxon.value.SequenceExtent.makeSequenceExtent(value));
 				// Exactly one map is emitted per open/close, then the result feed is closed.
 				getResult().processItem(hashTrieMap);
 				getResult().close();

@@ -109,8 +109,7 @@ internal class NonEmptyFeed : ItemFeed
                 return builder;
             }
             TinyBuilder tinyBuilder = new TinyBuilder(getPipelineConfiguration());
-            TreeReceiver treeReceiver = new TreeReceiver(tinyBuilder);
-            builder = new TentativeContentReceiver(this, treeReceiver, tinyBuilder);
+            builder = new TentativeContentReceiver(this, new TreeReceiver(tinyBuilder), tinyBuilder);
             try
             {
                 builder.open();

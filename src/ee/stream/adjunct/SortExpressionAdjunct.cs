@@ -54,8 +54,7 @@ namespace com.weldelia.ee.stream.adjunct
 				java.util.Iterator keys = skdef.iterator();
 				while (keys.hasNext())
 				{
-					net.sf.saxon.expr.sort.SortKeyDefinition sortKeyDefinition = (net.sf.saxon.expr.sort.SortKeyDefinition)keys.next();
-					Streamability.setPostureAndSweep(sortKeyDefinition, PostureAndSweep.GROUNDED_AND_MOTIONLESS);
+					Streamability.setPostureAndSweep((net.sf.saxon.expr.sort.SortKeyDefinition)keys.next(), PostureAndSweep.GROUNDED_AND_MOTIONLESS);
 				}
 			}
 			return streamability;

@@ -364,8 +364,7 @@ namespace com.weldelia.ee.stream.watch
 				SequenceOutputter seq = new SequenceOutputter(getPipelineConfiguration());
 				DecomposingFeed feed = new DecomposingFeed(seq);
 				Trigger Livewatch = SnapshotFeed.getWatch(feed, AnchorPattern.getInstance(), watchManager, context);
-				SnapshotFeed snapshotFeed = (SnapshotFeed)Livewatch.getAction();
-				snapshotFeed.setCopyAccumulators(false);
+				((SnapshotFeed)Livewatch.getAction()).setCopyAccumulators(false);
 				watchManager.addWatch(Livewatch, true);
 				captureStack.push(seq);
 			}

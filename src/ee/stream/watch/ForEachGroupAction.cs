@@ -47,8 +47,7 @@ namespace com.weldelia.ee.stream.watch
 			else
 			{
 				actionContext = getBodyContext().newMinorContext();
-				net.sf.saxon.@event.SequenceOutputter sequenceOutputter = new net.sf.saxon.@event.SequenceOutputter(getPipelineConfiguration());
-				actionContext.setReceiver(sequenceOutputter);
+				actionContext.setReceiver(new net.sf.saxon.@event.SequenceOutputter(getPipelineConfiguration()));
 				getValuesAwaitingOutput().add(net.sf.saxon.value.StringValue.EMPTY_STRING);
 			}
 			// The activation records the index of its output slot; on the outermost path no slot

@@ -61,8 +61,7 @@ namespace com.weldelia.ee.stream.watch
 			// 3... in document order.
 			manualIterator.incrementPosition();
 			net.sf.saxon.expr.Expression groupingKey = ((ForEachGroup)getExpression()).getGroupingKey();
-			SequenceIterator sequenceIterator = groupingKey.iterate(populationContext);
-			AtomicArray atomicArray = new AtomicArray(sequenceIterator);
+			AtomicArray atomicArray = new AtomicArray(groupingKey.iterate(populationContext));
 			java.util.Iterator iterator = atomicArray.iterator();
 			while (iterator.hasNext())
 			{
