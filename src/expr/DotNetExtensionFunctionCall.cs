@@ -401,8 +401,7 @@ namespace com.weldelia.expr
 				}
 				// For an Object target, a multi-item or empty sequence becomes an ArrayList with
 				// one element per item.
-				ArrayList arrayList = new ArrayList(20);
-				return convertToDotNetList(value, arrayList, context);
+				return convertToDotNetList(value, new ArrayList(20), context);
 			}
 			if (targetType == CLI_STRING)
 			{

@@ -18,8 +18,7 @@ namespace com.weldelia.expr
 		/// </summary>
 		public override void  link(QueryModule importer)
 		{
-			XQueryFunctionLibrary xqueryFunctionLibrary = getGlobalFunctionLibrary();
-			java.util.Iterator functions = xqueryFunctionLibrary.getFunctionDefinitions();
+			java.util.Iterator functions = getGlobalFunctionLibrary().getFunctionDefinitions();
 			while (functions.hasNext())
 			{
 				XQueryFunction function = (XQueryFunction) functions.next();

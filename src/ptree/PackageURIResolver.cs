@@ -50,8 +50,7 @@ namespace com.weldelia.ptree
 				}
 				if (zipEntry != null)
 				{
-					global::java.io.InputStream inputStream = this.zipFile.getInputStream(zipEntry);
-					global::java.io.DataInputStream dataInputStream = new global::java.io.DataInputStream(new global::java.io.BufferedInputStream(inputStream));
+					global::java.io.DataInputStream dataInputStream = new global::java.io.DataInputStream(new global::java.io.BufferedInputStream(this.zipFile.getInputStream(zipEntry)));
 					PTreeReader ptreeReader = new PTreeReader();
 					// The tree is read with the stylesheet base URI and this resolver's
 					// configuration.

@@ -10,8 +10,7 @@ namespace com.weldelia.serialize {
     protected internal override byte[] textNodeToBinary(java.lang.CharSequence chars)  {
       // Whitespace is normalized before decoding so line breaks and indentation in the text do not
       // reach the base64 decoder.
-      java.lang.CharSequence charSequence = net.sf.saxon.value.Whitespace.normalizeWhitespace(chars);
-      return new net.sf.saxon.value.Base64BinaryValue(charSequence).getBinaryValue();
+      return new net.sf.saxon.value.Base64BinaryValue(net.sf.saxon.value.Whitespace.normalizeWhitespace(chars)).getBinaryValue();
     }
   }
 }

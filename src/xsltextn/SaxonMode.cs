@@ -87,13 +87,11 @@ namespace com.weldelia.xsltextn
                         {
                             // A name whose prefix cannot be resolved is reported as XTSE0280
                             // rather than passed on.
-                            global::net.sf.saxon.om.NamespaceException namespaceException = e;
-                            compileError(namespaceException.getMessage(), "XTSE0280");
+                            compileError(e.getMessage(), "XTSE0280");
                         }
                         catch (global::net.sf.saxon.trans.XPathException e)
                         {
-                            global::net.sf.saxon.trans.XPathException xpathException = e;
-                            compileError(xpathException);
+                            compileError(e);
                         }
                     }
                 }

@@ -45,8 +45,7 @@ namespace com.weldelia.functions.extfn
 			// resolver, so they report and resolve as the caller does.
 			info.setErrorListener(context.getErrorListener());
 			info.setURIResolver(context.getURIResolver());
-			PreparedStylesheet preparedStylesheet = Compilation.compileSingletonPackage(configuration, info, sourceNode);
-			return new ObjectValue(preparedStylesheet);
+			return new ObjectValue(Compilation.compileSingletonPackage(configuration, info, sourceNode));
 		}
 
 		[LineNumberTable((ushort)20)]

@@ -1087,8 +1087,7 @@ namespace com.weldelia.functions.extfn
 				string property = java.lang.System.getProperty("expath.base.directory");
 				if (property != null)
 				{
-					File file5 = new File(property, name);
-					return file5.getCanonicalFile();
+					return new File(property, name).getCanonicalFile();
 				}
 				return file.getCanonicalFile();
 			}

@@ -153,8 +153,7 @@ namespace com.weldelia.functions.extfn
 			// The language level and function library set by makeStaticContext are the ones the
 			// expression is compiled with.
 			net.sf.saxon.sxpath.IndependentContext independentContext = makeStaticContext(context, namespaceOrigin, baseUri);
-			net.sf.saxon.expr.instruct.Executable executable = context.getController().getExecutable();
-			independentContext.setExecutable(executable);
+			independentContext.setExecutable(context.getController().getExecutable());
 			// Lets a name other than $p1 to $p9 get past the parser rather than fail as
 			// undeclared.
 			independentContext.setAllowUndeclaredVariables(true);

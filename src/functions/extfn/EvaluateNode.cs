@@ -40,8 +40,7 @@ namespace com.weldelia.functions.extfn
 			// No parameters are bound here, so $p1 to $p9 stay unset in the opened frame.
 			xPathContextMajor.openStackFrame(preparedExpression.stackFrameMap);
 			// A single-item iterator makes the supplied node the context item, at position 1 of 1.
-			net.sf.saxon.tree.iter.ManualIterator manualIterator = new net.sf.saxon.tree.iter.ManualIterator(nodeInfo);
-			xPathContextMajor.setCurrentIterator(manualIterator);
+			xPathContextMajor.setCurrentIterator(new net.sf.saxon.tree.iter.ManualIterator(nodeInfo));
 			return net.sf.saxon.om.SequenceTool.toLazySequence(preparedExpression.expression.iterate(xPathContextMajor));
 		}
 	}

@@ -52,8 +52,7 @@ namespace com.weldelia.functions.extfn
 				while ((indexedItem = sequenceIterator.next()) != null)
 				{
 					args[0] = indexedItem;
-					global::net.sf.saxon.om.Sequence sequence = SystemFunction.dynamicCall(function, context, args);
-					AtomizingIterator atomizingIterator = new AtomizingIterator(sequence.iterate());
+					AtomizingIterator atomizingIterator = new AtomizingIterator(SystemFunction.dynamicCall(function, context, args).iterate());
 					global::net.sf.saxon.value.AtomicValue key;
 					// A function result with several atomic values indexes the same item under
 					// each key; an empty result leaves the item out of the map.

@@ -180,8 +180,7 @@ namespace com.weldelia.functions.sql
 							// Any other class name is loaded by name, and Saxon's converter
 							// produces an instance of that class from the atomic value.
 							java.lang.Class requiredClass = java.lang.Class.forName(parameterClassName, getCallerId());
-							PJConverter pJConverter = PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), StaticProperty.EXACTLY_ONE, requiredClass);
-							converted = pJConverter.convert(atomicValue, requiredClass, context);
+							converted = PJConverter.allocate(context.getConfiguration(), atomicValue.getPrimitiveType(), StaticProperty.EXACTLY_ONE, requiredClass).convert(atomicValue, requiredClass, context);
 						} catch (java.lang.ClassNotFoundException) {
 							throw new XPathException("Cannot convert value to required class " + parameterClassName);
 						}

@@ -120,8 +120,7 @@ namespace com.weldelia.functions.sql
 				}
 				string message = new java.lang.StringBuilder().append("sql:update() failed: ").append(getMessage(sqlException)).toString();
 				string errorCode = "SXSQ0004";
-				XPathContext xPathContext = context;
-				throw new XPathException(message, errorCode, xPathContext);
+				throw new XPathException(message, errorCode, context);
 			}
 			return EmptySequence.getInstance();
 		}
