@@ -16,11 +16,11 @@ namespace com.weldelia.ee.expr
             // context, so the right side alone is equivalent.
             if (expression1 is net.sf.saxon.expr.ContextItemExpression)
                 return this.rhs;
-            net.sf.saxon.expr.SimpleStepExpression expression2 = new net.sf.saxon.expr.SimpleStepExpression(expression1, this.rhs);
+            net.sf.saxon.expr.SimpleStepExpression step = new net.sf.saxon.expr.SimpleStepExpression(expression1, this.rhs);
             // The rebuilt step keeps the source location so diagnostics still point at the
             // original pattern.
-            this.copyLocationInfo(expression2);
-            return expression2;
+            this.copyLocationInfo(step);
+            return step;
         }
 
         /**

@@ -181,8 +181,8 @@ namespace com.weldelia.ee.optim
 			Iterator iterator = switchCaseInfo.index.entrySet().iterator();
 			while (iterator.hasNext())
 			{
-				Map.Entry entry2 = (Map.Entry)iterator.next();
-				Expression expression = (Expression)entry2.getValue();
+				Map.Entry entry = (Map.Entry)iterator.next();
+				Expression expression = (Expression)entry.getValue();
 				int i = -1;
 				int position = 0;
 				// The scan does not stop at the first match, so the last matching position is the
@@ -201,7 +201,7 @@ namespace com.weldelia.ee.optim
 					i = actions.size();
 					actions.add(new Operand(this, expression, Choose.drk));
 				}
-				map.put(entry2.getKey(), Integer.valueOf(i));
+				map.put(entry.getKey(), Integer.valueOf(i));
 			}
 			defaultActionOp = new Operand(this, switchCaseInfo.defaultAction, Choose.drk);
 			collation = switchCaseInfo.collation;

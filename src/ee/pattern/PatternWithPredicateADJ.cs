@@ -165,19 +165,19 @@ namespace com.weldelia.ee.pattern
 		{
 			if (source is PatternWithPredicateADJ)
 			{
-				PatternWithPredicateADJ source2 = (PatternWithPredicateADJ)source;
-				java.util.Set sets = basePatternADJ.unifyingBindings(source2.basePatternADJ, rc);
-				if (sets == null)
+				PatternWithPredicateADJ sourcePattern = (PatternWithPredicateADJ)source;
+				java.util.Set bindings = basePatternADJ.unifyingBindings(sourcePattern.basePatternADJ, rc);
+				if (bindings == null)
 				{
 					return null;
 				}
-				java.util.Set sets2 = predicateADJ.unifyingBindings(source2.predicateADJ, rc);
-				if (sets2 == null)
+				java.util.Set predicateBindings = predicateADJ.unifyingBindings(sourcePattern.predicateADJ, rc);
+				if (predicateBindings == null)
 				{
 					return null;
 				}
-				sets.addAll(sets2);
-				return sets;
+				bindings.addAll(predicateBindings);
+				return bindings;
 			}
 			return null;
 		}

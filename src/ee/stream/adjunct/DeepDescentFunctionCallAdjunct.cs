@@ -87,14 +87,14 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 			return new PostureAndSweep(Posture.GROUNDED, streamability.getSweep());
 		}
 		Expression body = targetFunction.getBody();
-		PostureAndSweep streamability2 = Streamability.getStreamability(body, contextInfo, reasons);
+		PostureAndSweep bodyStreamability = Streamability.getStreamability(body, contextInfo, reasons);
 		// Analysing the body is reached only when the first argument has posture Posture.STRIDING.
-		if (streamability2.getPosture() != Posture.CRAWLING)
+		if (bodyStreamability.getPosture() != Posture.CRAWLING)
 		{
 			reasons.add(("The body of the deep-descent function must have crawling posture"));
 			return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 		}
-		if (streamability2.getSweep() == Sweep.FREE_RANGING)
+		if (bodyStreamability.getSweep() == Sweep.FREE_RANGING)
 		{
 			reasons.add(("The body of the deep-descent function must have motionless or consuming sweep"));
 			return PostureAndSweep.ROAMING_AND_FREE_RANGING;
