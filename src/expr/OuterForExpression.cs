@@ -89,10 +89,10 @@ namespace com.weldelia.expr {
 		[LineNumberTable(50)]
 		[ThrowsAttribute(new string[]{"net.sf.saxon.trans.XPathException"})]
 		public override SequenceIterator iterate(XPathContext context) {
-			SequenceIterator base_ = sequence.iterate(context);
+			SequenceIterator @base = sequence.iterate(context);
 			// The lookahead lets the code test for an empty input without consuming the first
 			// item, so the mapping iterator still sees every item.
-			LookaheadIterator lookaheadIterator = LookaheadIteratorImpl.makeLookaheadIterator(base_);
+			LookaheadIterator lookaheadIterator = LookaheadIteratorImpl.makeLookaheadIterator(@base);
 			if (lookaheadIterator.hasNext()) {
 				int positionSlot = positionVariable != null ? positionVariable.getLocalSlotNumber() : -1;
 				ForExpression.MappingAction mappingAction = new ForExpression.MappingAction(context, getLocalSlotNumber(), positionSlot, action);
@@ -110,8 +110,8 @@ namespace com.weldelia.expr {
 		[LineNumberTable(81)]
 		[ThrowsAttribute(new string[]{"net.sf.saxon.trans.XPathException"})]		
 		public override EventIterator iterateEvents(XPathContext context) {
-			SequenceIterator base_ = sequence.iterate(context);
-			LookaheadIterator lookaheadIterator = LookaheadIteratorImpl.makeLookaheadIterator(base_);
+			SequenceIterator @base = sequence.iterate(context);
+			LookaheadIterator lookaheadIterator = LookaheadIteratorImpl.makeLookaheadIterator(@base);
 			if (lookaheadIterator.hasNext()) {
 				ForExpression.EventMappingAction eventMappingAction = new ForExpression.EventMappingAction(context, getLocalSlotNumber(), positionVariable, action);
 				return new EventMappingIterator(lookaheadIterator, eventMappingAction);
@@ -126,7 +126,7 @@ namespace com.weldelia.expr {
 		[LineNumberTable(new byte[] {101, 109, 98, 103, 98, 104, 140, 104, 137, 105, 105, 105, 100, 146, 108, 130, 113, 104, 150, 140})]
 		[ThrowsAttribute(new string[]{"net.sf.saxon.trans.XPathException"})]
 		public override void process(XPathContext context) {
-			SequenceIterator base_ = sequence.iterate(context);
+			SequenceIterator @base = sequence.iterate(context);
 			// Positions are 1-based, so the first item gets 1, the second 2, and so on. Zero is
 			// used only for the empty case.
 			int positionVar = 1;
@@ -135,7 +135,7 @@ namespace com.weldelia.expr {
 			if (positionVariable != null) {
 				positionSlot = positionVariable.getLocalSlotNumber();
 			}
-			LookaheadIterator lookaheadIterator = LookaheadIteratorImpl.makeLookaheadIterator(base_);
+			LookaheadIterator lookaheadIterator = LookaheadIteratorImpl.makeLookaheadIterator(@base);
 			if (lookaheadIterator.hasNext()) {
 				Item item;
 				while ((item = lookaheadIterator.next()) != null) {

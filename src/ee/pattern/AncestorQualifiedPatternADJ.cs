@@ -125,9 +125,9 @@ namespace com.weldelia.ee.pattern
 			net.sf.saxon.pattern.Pattern basePatternPlus = pattern;
 			if (basePattern is NodeTestPattern && upperPattern is NodeTestPattern)
 			{
-				net.sf.saxon.expr.Expression base_ = new AxisExpression(a, ((NodeTestPattern)basePattern).getNodeTest());
+				net.sf.saxon.expr.Expression @base = new AxisExpression(a, ((NodeTestPattern)basePattern).getNodeTest());
 				net.sf.saxon.expr.Expression step = new AxisExpression(upwardsAxis, ((NodeTestPattern)upperPattern).getNodeTest());
-				FilterExpression fe = new FilterExpression(base_, step);
+				FilterExpression fe = new FilterExpression(@base, step);
 				basePatternPlus = new BooleanExpressionPattern(fe);
 			}
 			else
@@ -135,10 +135,10 @@ namespace com.weldelia.ee.pattern
 				if (basePattern is GeneralPositionalPattern && upperPattern is NodeTestPattern)
 				{
 					GeneralPositionalPattern gpp = (GeneralPositionalPattern)basePattern;
-					net.sf.saxon.expr.Expression base_ = new AxisExpression(a, gpp.getNodeTest());
+					net.sf.saxon.expr.Expression @base = new AxisExpression(a, gpp.getNodeTest());
 					// The position expression is kept as a subscript on the axis step, so the
 					// positional meaning of the base survives the rewrite.
-					net.sf.saxon.expr.Expression subscripted = new SubscriptExpression(base_, ((GeneralPositionalPattern)basePattern).getPositionExpr());
+					net.sf.saxon.expr.Expression subscripted = new SubscriptExpression(@base, ((GeneralPositionalPattern)basePattern).getPositionExpr());
 					net.sf.saxon.expr.Expression step = new AxisExpression(upwardsAxis, ((NodeTestPattern)upperPattern).getNodeTest());
 					FilterExpression fe = new FilterExpression(subscripted, step);
 					basePatternPlus = new BooleanExpressionPattern(fe);

@@ -1139,7 +1139,7 @@ namespace com.weldelia.functions.extfn
 			throw ex;
 		}
 
-		private static void serialize(XPathContext context, string path, bool append, ZeroOrMore contents, SerializationProperties params_)
+		private static void serialize(XPathContext context, string path, bool append, ZeroOrMore contents, SerializationProperties @params)
 		{
 			SerializerFactory serializerFactory = context.getConfiguration().getSerializerFactory();
 			PipelineConfiguration pipelineConfiguration = context.getController().makePipelineConfiguration();
@@ -1159,7 +1159,7 @@ namespace com.weldelia.functions.extfn
 				EXPathFile.error("Failed to write to file " + path, ex, "unknown-encoding");
 			}
 			StreamResult streamResult = new StreamResult(fileOutputStream);
-			Receiver receiver = serializerFactory.getReceiver(streamResult, params_, pipelineConfiguration);
+			Receiver receiver = serializerFactory.getReceiver(streamResult, @params, pipelineConfiguration);
 			// All items are appended between one startDocument and endDocument. The whole sequence
 			// therefore goes out as a single serialized document.
 			receiver.open();

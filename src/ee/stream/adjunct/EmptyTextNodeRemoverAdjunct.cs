@@ -79,12 +79,12 @@ namespace com.weldelia.ee.stream.adjunct
 				159, 179, 103,
 				110, 108
 			}), MethodImpl(MethodImplOptions.NoInlining)]
-			public virtual Trigger makeWatch(WatchManager watchManager, Feed out_, XPathContext context)
+			public virtual Trigger makeWatch(WatchManager watchManager, Feed @out, XPathContext context)
 			{
 				// Matches of the pattern pass through a SimpleContentFeed before reaching the
 				// downstream feed, and the trigger takes the pipeline configuration of the watch
 				// manager.
-				SimpleContentFeed simpleContentFeed = new SimpleContentFeed(out_);
+				SimpleContentFeed simpleContentFeed = new SimpleContentFeed(@out);
 				Trigger result = new Trigger(_p, simpleContentFeed, context);
 				result.setPipelineConfiguration(watchManager.getPipelineConfiguration());
 				return result;
