@@ -50,8 +50,7 @@ namespace com.weldelia.ptree
 				}
 				if (zipEntry != null)
 				{
-					global::java.io.InputStream inputStream = this.zipFile.getInputStream(zipEntry);
-					global::java.io.DataInputStream dataInputStream = new global::java.io.DataInputStream(new global::java.io.BufferedInputStream(inputStream));
+					global::java.io.DataInputStream dataInputStream = new global::java.io.DataInputStream(new global::java.io.BufferedInputStream(this.zipFile.getInputStream(zipEntry)));
 					PTreeReader ptreeReader = new PTreeReader();
 					// The tree is read with the stylesheet base URI and this resolver's
 					// configuration.
@@ -63,8 +62,7 @@ namespace com.weldelia.ptree
 			{
 				// I/O failures are rethrown as XPathException, naming the path and the base when
 				// one is given.
-				string s = new global::java.lang.StringBuilder().append("Error opening packaged stylesheet file ").append(href).append((@base != null) ? new global::java.lang.StringBuilder().append(" in ").append(@base).toString() : "").toString();
-				throw new net.sf.saxon.trans.XPathException(s, ex);
+				throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("Error opening packaged stylesheet file ").append(href).append((@base != null) ? new global::java.lang.StringBuilder().append(" in ").append(@base).toString() : "").toString(), ex);
 			}
 			return base.resolve(href, @base);
 		}

@@ -104,8 +104,7 @@ namespace com.weldelia.ee.extfn
 						schemaType = configuration.getSchemaType(((QNameValue)groundedValue).getStructuredQName());
 						if (schemaType == null)
 						{
-							string str = new StringBuilder().append("Unknown type ").append((object)groundedValue).toString();
-							throw new XPathException(str, "XPTY0004");
+							throw new XPathException(new StringBuilder().append("Unknown type ").append(groundedValue).toString(), "XPTY0004");
 						}
 					}
 					else
@@ -153,8 +152,8 @@ namespace com.weldelia.ee.extfn
 			ValidationParams validationParams = new ValidationParams();
 			if (arguments.Length >= 3)
 			{
-				MapItem mapItem2 = (MapItem)arguments[2].head();
-				Iterator iterator = mapItem2.keyValuePairs().iterator();
+				MapItem options = (MapItem)arguments[2].head();
+				Iterator iterator = options.keyValuePairs().iterator();
 				while (iterator.hasNext())
 				{
 					KeyValuePair keyValuePair = (KeyValuePair)iterator.next();
@@ -383,7 +382,7 @@ namespace com.weldelia.ee.extfn
 			// Keeps only the latest element, so errors are attributed to the element most recently
 			// copied.
 			reportedNodes.clear();
-			reportedNodes.add((object)n);
+			reportedNodes.add(n);
 			return null;
 		}
 
@@ -424,7 +423,7 @@ namespace com.weldelia.ee.extfn
 					failure.setPath(AbsolutePath.pathToNode((NodeInfo)this.reportedNodes.get(0)));
 					failure.setInvalidNode((NodeInfo)this.reportedNodes.get(0));
 				}
-				this.errors.add((object)invalidity);
+				this.errors.add(invalidity);
 			}
 
 			[Signature("()Lnet/sf/saxon/om/Sequence<*>;")]

@@ -398,8 +398,7 @@ namespace com.weldelia.ee.optim
 				return null;
 			}
 			
-			StreamingCopy select2 = new StreamingCopy(doc, matchingPattern, conditions);
-			return select2;
+			return new StreamingCopy(doc, matchingPattern, conditions);
 		}
 
 		private static Expression promoteUnion(SlashExpression path)
@@ -510,7 +509,7 @@ namespace com.weldelia.ee.optim
 			bool childrenCopied = ((child.getSpecialProperties() & 1048576) != 0);
 			if (childrenCopied)
 			{
-				CopyOf copy = new CopyOf(child, true, 3, null, false);
+				CopyOf copy = new CopyOf(child, true, net.sf.saxon.@lib.Validation.PRESERVE, null, false);
 				parent.replaceSubExpression(child, copy);
 				return;
 			}
@@ -790,7 +789,7 @@ namespace com.weldelia.ee.optim
 							{
 								bt = BuiltInAtomicType.DOUBLE;
 							}
-							other = new AtomicSequenceConverter(other, (PlainType) bt);
+							other = new AtomicSequenceConverter(other, bt);
 							((AtomicSequenceConverter) other).allocateConverter(getConfiguration(), false);
 							otherConverted = true;
 						}
@@ -804,7 +803,7 @@ namespace com.weldelia.ee.optim
 							{
 								bt = BuiltInAtomicType.DOUBLE;
 							}
-							comparand = new AtomicSequenceConverter(comparand, (PlainType) bt);
+							comparand = new AtomicSequenceConverter(comparand, bt);
 							((AtomicSequenceConverter) comparand).allocateConverter(getConfiguration(), false);
 						}
 					}
@@ -1293,8 +1292,7 @@ namespace com.weldelia.ee.optim
 					{
 						return null;
 					}
-					StreamingApplyTemplates pathAT = new StreamingApplyTemplates(inst, doc, matchingPattern);
-					return pathAT;
+					return new StreamingApplyTemplates(inst, doc, matchingPattern);
 				}
 				else if (select is DocumentSorter)
 				{

@@ -181,8 +181,8 @@ namespace com.weldelia.ee.optim
 			Iterator iterator = switchCaseInfo.index.entrySet().iterator();
 			while (iterator.hasNext())
 			{
-				Map.Entry entry2 = (Map.Entry)iterator.next();
-				Expression expression = (Expression)entry2.getValue();
+				Map.Entry entry = (Map.Entry)iterator.next();
+				Expression expression = (Expression)entry.getValue();
 				int i = -1;
 				int position = 0;
 				// The scan does not stop at the first match, so the last matching position is the
@@ -201,7 +201,7 @@ namespace com.weldelia.ee.optim
 					i = actions.size();
 					actions.add(new Operand(this, expression, Choose.ACTION_ROLE));
 				}
-				map.put(entry2.getKey(), Integer.valueOf(i));
+				map.put(entry.getKey(), Integer.valueOf(i));
 			}
 			defaultActionOp = new Operand(this, switchCaseInfo.defaultAction, Choose.ACTION_ROLE);
 			collation = switchCaseInfo.collation;
@@ -325,7 +325,7 @@ namespace com.weldelia.ee.optim
 				Operand operand = (Operand)iterator.next();
 				((List)arrayList).add(new Operand(this, operand.getChildExpression().copy(rebindings), Choose.ACTION_ROLE));
 			}
-			SwitchExpression switchExpression = new SwitchExpression(getSubjectExpression().copy(rebindings), map, (List)arrayList, this.getOtherwiseExpression().copy(rebindings), collation);
+			SwitchExpression switchExpression = new SwitchExpression(getSubjectExpression().copy(rebindings), map, arrayList, this.getOtherwiseExpression().copy(rebindings), collation);
 			// originalValues is shared, not copied, between the original and the copy. This relies
 			// on neither of them changing the map after construction.
 			switchExpression.originalValues = originalValues;

@@ -74,10 +74,10 @@ namespace com.weldelia.ee.optim
 			while (iterator.hasNext())
 			{
 				PackageData packageData = (PackageData)iterator.next();
-				Iterator iterator2 = packageData.getGlobalVariableList().iterator();
-				while (iterator2.hasNext())
+				Iterator variableIterator = packageData.getGlobalVariableList().iterator();
+				while (variableIterator.hasNext())
 				{
-					GlobalVariable globalVariable = (GlobalVariable)iterator2.next();
+					GlobalVariable globalVariable = (GlobalVariable)variableIterator.next();
 					if (!globalVariable.isUnused())
 					{
 						Expression selectExpression = globalVariable.getSelectExpression();
@@ -150,8 +150,7 @@ namespace com.weldelia.ee.optim
 				// Updates are collected in full and then applied together, so no update sees the
 				// effect of another one from the same query.
 				pendingUpdateList.apply(xPathContextMajor, mainModule.getRevalidationMode());
-				Set affectedTrees = pendingUpdateList.getAffectedTrees();
-				return affectedTrees;
+				return pendingUpdateList.getAffectedTrees();
 			}
 			catch (XPathException ex)
 			{
@@ -230,10 +229,10 @@ namespace com.weldelia.ee.optim
 			PipelineConfiguration pipelineConfiguration = controller.makePipelineConfiguration();
 			pipelineConfiguration.setHostLanguage(Configuration.XQUERY);
 			SerializerFactory serializerFactory = xPathContextMajor.getConfiguration().getSerializerFactory();
-			Properties outputProperties2 = validateOutputProperties(controller, outputProperties);
-			Receiver receiver = serializerFactory.getReceiver(result, new SerializationProperties(outputProperties2), pipelineConfiguration);
+			Properties validatedProperties = validateOutputProperties(controller, outputProperties);
+			Receiver receiver = serializerFactory.getReceiver(result, new SerializationProperties(validatedProperties), pipelineConfiguration);
 			xPathContextMajor.setReceiver(receiver);
-			string property = outputProperties2.getProperty("item-separator");
+			string property = validatedProperties.getProperty("item-separator");
 			// A non-absent item separator needs a normalizer that places it between top-level
 			// items before they reach the outputter.
 			if (receiver is ComplexContentOutputter && property != null && !"#absent".Equals(property))

@@ -86,8 +86,7 @@ namespace com.weldelia.ee.pattern
 						java.lang.IllegalArgumentException mapped = ByteCodeHelper.MapException<java.lang.IllegalArgumentException>(exception, ByteCodeHelper.MapFlags.NoRemapping);
 						if (mapped != null)
 						{
-							java.lang.IllegalArgumentException illegalArgument = mapped;
-							throw new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append("Invalid configuration property patternOptimization/@").append(localName).append(". Supplied value '").append(value).append("'. ").append(java.lang.Throwable.instancehelper_getMessage(illegalArgument)).toString());
+							throw new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append("Invalid configuration property patternOptimization/@").append(localName).append(". Supplied value '").append(value).append("'. ").append(java.lang.Throwable.instancehelper_getMessage(mapped)).toString());
 						}
 						else
 						{
@@ -112,7 +111,7 @@ namespace com.weldelia.ee.pattern
 				hashtable.put("index.expr", "tokenize(@class)");
 				hashtable.put("index.value", "replace($s,'^\\s+|\\s+$','')");
 				hashtable.put("mode", "#default");
-				PatternOptimizationEE.readPatternIndex(config, (java.util.Map) hashtable);
+				PatternOptimizationEE.readPatternIndex(config, hashtable);
 			}
 		}
 		
@@ -273,8 +272,7 @@ namespace com.weldelia.ee.pattern
 						java.lang.NumberFormatException mapped2 = ByteCodeHelper.MapException<java.lang.NumberFormatException>(exception2, ByteCodeHelper.MapFlags.NoRemapping);
 						if (mapped2 != null)
 						{
-							java.lang.NumberFormatException numberFormat2 = mapped2;
-							throw new java.lang.IllegalArgumentException("Non-integer for minimum index uses", numberFormat2);
+							throw new java.lang.IllegalArgumentException("Non-integer for minimum index uses", mapped2);
 						}
 						else
 						{
@@ -404,8 +402,7 @@ namespace com.weldelia.ee.pattern
 				javax.xml.stream.XMLStreamException exception2 = ByteCodeHelper.MapException<javax.xml.stream.XMLStreamException>(exception, ByteCodeHelper.MapFlags.NoRemapping);
 				if (exception2 != null)
 				{
-					javax.xml.stream.XMLStreamException xMLStreamException = exception2;
-					java.lang.Throwable.instancehelper_printStackTrace(xMLStreamException);
+					java.lang.Throwable.instancehelper_printStackTrace(exception2);
 				}
 				else
 				{

@@ -86,7 +86,7 @@ public override  int hashCode()
 {
     // The different constants keep the parent and ancestor forms of one pattern apart, for example
     // pattern hash 10 gives 10^8484 for parent and 10^7373 for ancestor.
-    return ((Expression) this.pattern).hashCode() ^ (!this.isParent ? 7373 : 8484);
+    return this.pattern.hashCode() ^ (!this.isParent ? 7373 : 8484);
 }
 
 [LineNumberTable(new byte[] {21, 121, 62})]
@@ -112,8 +112,7 @@ public override  bool equals(object obj)
 public override  string toString()
 {
     // The suffix shows the mode: "/" for the parent test and "//" for the ancestor test.
-    java.lang.StringBuilder stringBuilder = (new java.lang.StringBuilder()).append((object) this.pattern).append(!this.isParent ? "//" : "/");
- return stringBuilder.toString();
+ return (new java.lang.StringBuilder()).append((object) this.pattern).append(!this.isParent ? "//" : "/").toString();
 }
  }
 }

@@ -517,7 +517,7 @@ namespace com.weldelia.functions.extfn
 				arrayList.add(new StringValue(CharSequence.Cast(text)));
 				i++;
 			}
-			return new ZeroOrMore((List)arrayList);
+			return new ZeroOrMore(arrayList);
 		}
 
 		public static One pathToNative(One path)
@@ -947,8 +947,7 @@ namespace com.weldelia.functions.extfn
 
 		public static ZeroOrMore list(One dir)
 		{
-			One dir2 = dir;
-			return EXPathFile.list(dir2, new One(BooleanValue.FALSE));
+			return EXPathFile.list(dir, new One(BooleanValue.FALSE));
 		}
 
 		private static void deleteTempFile(XPathContext context, File x)
@@ -1088,8 +1087,7 @@ namespace com.weldelia.functions.extfn
 				string property = java.lang.System.getProperty("expath.base.directory");
 				if (property != null)
 				{
-					File file5 = new File(property, name);
-					return file5.getCanonicalFile();
+					return new File(property, name).getCanonicalFile();
 				}
 				return file.getCanonicalFile();
 			}
@@ -1141,7 +1139,7 @@ namespace com.weldelia.functions.extfn
 			throw ex;
 		}
 
-		private static void serialize(XPathContext context, string path, bool append, ZeroOrMore contents, SerializationProperties params_)
+		private static void serialize(XPathContext context, string path, bool append, ZeroOrMore contents, SerializationProperties @params)
 		{
 			SerializerFactory serializerFactory = context.getConfiguration().getSerializerFactory();
 			PipelineConfiguration pipelineConfiguration = context.getController().makePipelineConfiguration();
@@ -1161,7 +1159,7 @@ namespace com.weldelia.functions.extfn
 				EXPathFile.error("Failed to write to file " + path, ex, "unknown-encoding");
 			}
 			StreamResult streamResult = new StreamResult(fileOutputStream);
-			Receiver receiver = serializerFactory.getReceiver(streamResult, params_, pipelineConfiguration);
+			Receiver receiver = serializerFactory.getReceiver(streamResult, @params, pipelineConfiguration);
 			// All items are appended between one startDocument and endDocument. The whole sequence
 			// therefore goes out as a single serialized document.
 			receiver.open();

@@ -40,8 +40,8 @@ namespace com.weldelia.functions.extfn
         // Having no static base URI, or no parent, yields the empty sequence.
         if (baseUri == null)
           return ZeroOrOne.empty();
-        string str = EXPathFile._parent(baseUri);
-        return str == null ? ZeroOrOne.empty() : new ZeroOrOne((Item) StringValue.makeStringValue((CharSequence) str));
+        string parent = EXPathFile._parent(baseUri);
+        return parent == null ? ZeroOrOne.empty() : new ZeroOrOne((Item) StringValue.makeStringValue((CharSequence) parent));
       }
 
       public BaseDir()
@@ -62,7 +62,7 @@ namespace com.weldelia.functions.extfn
         }
         catch (XPathException ex)
         {
-          return (Expression) new ErrorExpression(ex);
+          return new ErrorExpression(ex);
         }
       }
 

@@ -66,9 +66,9 @@ namespace com.weldelia.functions.extfn
 				// The parameters are wrapped as an array rather than a sequence, so an annotation
 				// with no parameters still has a "params" entry.
 				dictionaryMap2.initialPut(key, new global::net.sf.saxon.om.AtomicArray(annotation.getAnnotationParameters()));
-				arrayList.add((object)dictionaryMap);
+				arrayList.add(dictionaryMap);
 			}
-			return global::net.sf.saxon.value.SequenceExtent.makeSequenceExtent((global::java.util.List)arrayList);
+			return global::net.sf.saxon.value.SequenceExtent.makeSequenceExtent(arrayList);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -85,9 +85,9 @@ namespace com.weldelia.functions.extfn
 			// lists in step.
 			returnTypeNames = new global::java.util.ArrayList();
 			returnTypeTypes = new global::java.util.ArrayList();
-			returnTypeNames.add((object)"name");
+			returnTypeNames.add("name");
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.gzj);
-			returnTypeNames.add((object)"params");
+			returnTypeNames.add("params");
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE);
 			global::net.sf.saxon.ma.map.TupleItemType.__clinit();
 			// Built only after both lists are filled, since the tuple type takes its field names

@@ -92,9 +92,9 @@ namespace com.weldelia.functions.extfn
 				{
 					throw new XPathException("The second argument of saxon:serialize must either be a string literal, or an xsl:output element");
 				}
-				Properties properties2 = new Properties();
-				ResultDocument.processXslOutputElement((NodeInfo)(object)item, properties2, context);
-				properties = new SerializationProperties(properties2);
+				Properties outputProperties = new Properties();
+				ResultDocument.processXslOutputElement((NodeInfo)(object)item, outputProperties, context);
+				properties = new SerializationProperties(outputProperties);
 			}
 			StringWriter sw = new StringWriter();
 			// The receiver is attached to a fresh minor context so the caller's context keeps its
@@ -103,8 +103,8 @@ namespace com.weldelia.functions.extfn
 			SerializerFactory serializerFactory = context.getConfiguration().getSerializerFactory();
 			PipelineConfiguration pipelineConfiguration = context.getController().makePipelineConfiguration();
 			pipelineConfiguration.setXPathContext(context);
-			Receiver receiver = serializerFactory.getReceiver((Result)new StreamResult((Writer)sw), properties, pipelineConfiguration);
-			((XPathContext)xPathContextMinor).setReceiver(receiver);
+			Receiver receiver = serializerFactory.getReceiver(new StreamResult(sw), properties, pipelineConfiguration);
+			xPathContextMinor.setReceiver(receiver);
 			receiver.open();
 			// The whole node is copied between open and close so the serializer flushes fully into
 			// the writer before its text is read.

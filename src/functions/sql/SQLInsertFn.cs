@@ -91,10 +91,10 @@ namespace com.weldelia.functions.sql
 					object parameterMetaData = SQLInsertFn.Method_java_sql_PreparedStatement_getParameterMetaData(statement);
 					// JDBC parameter indexes start at 1.
 					int parameterIndex = 1;
-					global::java.util.Iterator iterator2 = values.iterator();
-					while (iterator2.hasNext())
+					global::java.util.Iterator valueIterator = values.iterator();
+					while (valueIterator.hasNext())
 					{
-						net.sf.saxon.value.AtomicValue atomicValue = (net.sf.saxon.value.AtomicValue)iterator2.next();
+						net.sf.saxon.value.AtomicValue atomicValue = (net.sf.saxon.value.AtomicValue)valueIterator.next();
 						string className;
 						try
 						{
@@ -196,7 +196,7 @@ namespace com.weldelia.functions.sql
 				throw new net.sf.saxon.trans.XPathException(new global::java.lang.StringBuilder().append("sql:insert() failed: ").append(SQLInsertFn.Method_java_sql_SQLException_getMessage(sqlException)).toString(), "SXSQ0004", context);
 			}
 			// The function always yields the empty sequence when it succeeds.
-			return (global::net.sf.saxon.om.Sequence)global::net.sf.saxon.value.EmptySequence.getInstance();
+			return global::net.sf.saxon.value.EmptySequence.getInstance();
 		}
 
 		private static void checkIdentifier(string name, net.sf.saxon.expr.XPathContext context)

@@ -38,8 +38,7 @@ namespace com.weldelia.ee.pattern.preconditions
                 }
                 catch (net.sf.saxon.trans.XPathException e)
                 {
-                    net.sf.saxon.trans.XPathException ex = e;
-                    ex.printStackTrace();
+                    e.printStackTrace();
                 }
 
                 return to;
@@ -68,8 +67,7 @@ namespace com.weldelia.ee.pattern.preconditions
             // counts as missing.
             if (patternS == null || toS == null)
             {
-                string mess = new java.lang.StringBuilder().append(exportName).append(" must have @pattern,@to attributes").toString();
-                throw new net.sf.saxon.trans.XPathException(mess);
+                throw new net.sf.saxon.trans.XPathException(new java.lang.StringBuilder().append(exportName).append(" must have @pattern,@to attributes").toString());
             }
 
             base.init(true);
@@ -93,8 +91,7 @@ namespace com.weldelia.ee.pattern.preconditions
             }
             catch (java.lang.IllegalArgumentException e)
             {
-                java.lang.IllegalArgumentException ex = e;
-                propertyError(name, value, ex);
+                propertyError(name, value, e);
             }
         }
 

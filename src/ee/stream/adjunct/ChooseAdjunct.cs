@@ -98,8 +98,7 @@ namespace com.weldelia.ee.stream.adjunct
                 return watchMaker.makeWatch(watchManager, @out, context);
             }
 
-            string message = "Choose expression too complex for streaming";
-            throw new XPathException(message, "XTSE3430");
+            throw new XPathException("Choose expression too complex for streaming", "XTSE3430");
         }
 
         public override Feed makeItemFeed(WatchManager watchManager, Feed @out, XPathContext context)
@@ -180,8 +179,7 @@ namespace com.weldelia.ee.stream.adjunct
                         int satisfied = this.maker.exp.getCondition(index).effectiveBooleanValue(this.getContext()) ? 1 : 0;
                         if (satisfied != 0)
                         {
-                            SequenceIterator sequenceIterator = this.maker.exp.getAction(index).iterate(this.getContext());
-                            ItemFeed.processItems(sequenceIterator, this.getResult());
+                            ItemFeed.processItems(this.maker.exp.getAction(index).iterate(this.getContext()), this.getResult());
                             this.matched = true;
                             break;
                         }

@@ -136,16 +136,15 @@ namespace com.weldelia.ee.stream.adjunct
 					this.tentativeContent = null;
 					this.empty = false;
 				}
-				Iterator iterator2 = this.nonEmptyPendingList.iterator();
+				Iterator pendingIterator = this.nonEmptyPendingList.iterator();
 				while (true)
 				{
-					if (!iterator2.hasNext())
+					if (!pendingIterator.hasNext())
 					{
 						break;
 					}
-					Expression expression = (Expression)iterator2.next();
-					SequenceIterator iterator3 = expression.iterate(this.getContext());
-					ItemFeed.processItems(iterator3, this.getResult());
+					Expression expression = (Expression)pendingIterator.next();
+					ItemFeed.processItems(expression.iterate(this.getContext()), this.getResult());
 				}
 			}
 
@@ -169,8 +168,7 @@ namespace com.weldelia.ee.stream.adjunct
 							break;
 						}
 						OnNonEmptyExpr onNonEmptyExpression = (OnNonEmptyExpr)iterator.next();
-						SequenceIterator iterator2 = onNonEmptyExpression.iterate(this.getContext());
-						ItemFeed.processItems(iterator2, feed);
+						ItemFeed.processItems(onNonEmptyExpression.iterate(this.getContext()), feed);
 					}
 				}
 				feed.processItem(item);
@@ -296,8 +294,7 @@ namespace com.weldelia.ee.stream.adjunct
 							break;
 						}
 						OnEmptyExpr expression = (OnEmptyExpr)iterator.next();
-						SequenceIterator iterator2 = expression.iterate(this.getContext());
-						ItemFeed.processItems(iterator2, result);
+						ItemFeed.processItems(expression.iterate(this.getContext()), result);
 					}
 				}
 				result.close();
@@ -319,8 +316,7 @@ namespace com.weldelia.ee.stream.adjunct
 							break;
 						}
 						OnNonEmptyExpr onNonEmptyExpression = (OnNonEmptyExpr)iterator.next();
-						SequenceIterator iterator2 = onNonEmptyExpression.iterate(this.getContext());
-						ItemFeed.processItems(iterator2, this.getResult());
+						ItemFeed.processItems(onNonEmptyExpression.iterate(this.getContext()), this.getResult());
 					}
 				}
 				this.getResult().processItem(item);
@@ -343,8 +339,7 @@ namespace com.weldelia.ee.stream.adjunct
 							break;
 						}
 						OnNonEmptyExpr onNonEmptyExpression = (OnNonEmptyExpr)iterator.next();
-						SequenceIterator iterator2 = onNonEmptyExpression.iterate(this.getContext());
-						ItemFeed.processItems(iterator2, this.getResult());
+						ItemFeed.processItems(onNonEmptyExpression.iterate(this.getContext()), this.getResult());
 					}
 				}
 				return this.getResult().startSelectedParentNode(node, locationId);
