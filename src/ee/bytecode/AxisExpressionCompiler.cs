@@ -105,7 +105,7 @@ namespace com.weldelia.ee.bytecode
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void compileToIterator(CompilerService compiler, Expression expression)
     {
-      byte num = ((AxisExpression)expression).getAxis();
+      byte axis = ((AxisExpression)expression).getAxis();
       NodeTest nodeTest = ((AxisExpression)expression).getNodeTest();
       Generator generator = compiler.getCurrentGenerator();
       GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
@@ -145,7 +145,7 @@ namespace com.weldelia.ee.bytecode
         // The cast sits inside the try range, so a cast failure lands in the catch handler; the
         // iterator is built there too.
         generator.checkClass(ClassLiteral<NodeInfo>.Value);
-        iterate(compiler, num, nodeTest);
+        iterate(compiler, axis, nodeTest);
         generatedMethodInfo.placeLabel(L1);
         ((GeneratorAdapter)generator).goTo(endTryAxisExpr.label());
         generatedMethodInfo.placeLabel(L2);
@@ -161,7 +161,7 @@ namespace com.weldelia.ee.bytecode
       {
         // The context is known to be a node, so the cast is left unguarded.
         generator.checkClass(ClassLiteral<NodeInfo>.Value);
-        iterate(compiler, num, nodeTest);
+        iterate(compiler, axis, nodeTest);
       }
       if (labelInfo != null)
       {

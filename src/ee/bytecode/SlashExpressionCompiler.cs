@@ -47,20 +47,20 @@ namespace com.weldelia.ee.bytecode
 			compiler.pushNewClassInfo(className, typeof(CompiledContextMappingFunction), classWriter);
 
 			Method method = Method.getMethod("void <init> ()");
-			Generator cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, classVisitor);
+			Generator generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, classVisitor);
 			// A JVM constructor has to call its superclass constructor before returning.
-			cv2.loadThis();
-			cv2.invokeConstructor(Type.getType(typeof(CompiledContextMappingFunction)), method);
-			cv2.returnValue();
-			cv2.endMethod();
-			Method method2 = Method.getMethod("net.sf.saxon.om.SequenceIterator map(net.sf.saxon.expr.XPathContext)");
+			generator.loadThis();
+			generator.invokeConstructor(Type.getType(typeof(CompiledContextMappingFunction)), method);
+			generator.returnValue();
+			generator.endMethod();
+			Method mapMethod = Method.getMethod("net.sf.saxon.om.SequenceIterator map(net.sf.saxon.expr.XPathContext)");
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - map");
-			cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method2, true, classVisitor);
-			compiler.pushNewMethodInfo(cv2, true, 0);
-			ExpressionCompiler.visitLineNumber(compiler, cv2, step);
+			generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, mapMethod, true, classVisitor);
+			compiler.pushNewMethodInfo(generator, true, 0);
+			ExpressionCompiler.visitLineNumber(compiler, generator, step);
 			compiler.compileToIterator(step);
-			cv2.returnValue();
-			cv2.endMethod();
+			generator.returnValue();
+			generator.endMethod();
 			compiler.popCurrentMethodInfo();
 			classVisitor.visitEnd();
 			// The description carries the step's source line, so a verification failure points
@@ -76,9 +76,9 @@ namespace com.weldelia.ee.bytecode
 
 			catch (System.Exception ex) when(ByteCodeHelper.MapException<Exception>(ex, ByteCodeHelper.MapFlags.None) != null)
 			{
-				Exception ex2 = ByteCodeHelper.MapException<Exception>(ex, ByteCodeHelper.MapFlags.None);
-				ex2.printStackTrace();
-				throw new CannotCompileException(step, ex2.getMessage());
+				Exception exception = ByteCodeHelper.MapException<Exception>(ex, ByteCodeHelper.MapFlags.None);
+				exception.printStackTrace();
+				throw new CannotCompileException(step, exception.getMessage());
 			}
 
 			
@@ -108,23 +108,23 @@ namespace com.weldelia.ee.bytecode
 			compiler.pushNewClassInfo(className, typeof(CompiledAxisMappingFunction), classWriter);
 
 			Method method = Method.getMethod("void <init> ()");
-			Generator cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, classVisitor);
-			cv2.loadThis();
-			cv2.invokeConstructor(Type.getType(typeof(CompiledAxisMappingFunction)), method);
-			cv2.returnValue();
-			cv2.endMethod();
-			Method method2 = Method.getMethod("net.sf.saxon.tree.iter.AxisIterator map(net.sf.saxon.om.NodeInfo)");
+			Generator generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method, false, classVisitor);
+			generator.loadThis();
+			generator.invokeConstructor(Type.getType(typeof(CompiledAxisMappingFunction)), method);
+			generator.returnValue();
+			generator.endMethod();
+			Method mapMethod = Method.getMethod("net.sf.saxon.tree.iter.AxisIterator map(net.sf.saxon.om.NodeInfo)");
 			ExpressionCompiler.visitAnnotation(compiler, "SlashExpressionCompiler - axisMap");
-			cv2 = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, method2, true, classVisitor);
-			compiler.pushNewMethodInfo(cv2, false, 0);
-			ExpressionCompiler.visitLineNumber(compiler, cv2, step);
+			generator = new Generator(org.objectweb.asm.Opcodes.ACC_PUBLIC, mapMethod, true, classVisitor);
+			compiler.pushNewMethodInfo(generator, false, 0);
+			ExpressionCompiler.visitLineNumber(compiler, generator, step);
 			// Argument 0 is the NodeInfo to start from; the axis iterator is built on top of it.
-			cv2.loadArg(0);
+			generator.loadArg(0);
 			AxisExpressionCompiler.iterate(compiler, (sbyte)step.getAxis(), step.getNodeTest());
 			// The result is cast because map is declared to return AxisIterator.
-			cv2.checkClass(typeof(AxisIterator));
-			cv2.returnValue();
-			cv2.endMethod();
+			generator.checkClass(typeof(AxisIterator));
+			generator.returnValue();
+			generator.endMethod();
 			compiler.popCurrentMethodInfo();
 			classVisitor.visitEnd();
 			ExpressionCompiler.verify(classWriter, new StringBuilder().append("Step expression at line ").append(step.getLocation().getLineNumber()).toString(), compiler.isDebugByteCode());
@@ -138,9 +138,9 @@ namespace com.weldelia.ee.bytecode
 
 			catch (System.Exception ex) when(ByteCodeHelper.MapException<Exception>(ex, ByteCodeHelper.MapFlags.None) != null)
 			{
-				Exception ex2 = ByteCodeHelper.MapException<Exception>(ex, ByteCodeHelper.MapFlags.None);
-				ex2.printStackTrace();
-				throw new CannotCompileException(step, ex2.getMessage());
+				Exception exception = ByteCodeHelper.MapException<Exception>(ex, ByteCodeHelper.MapFlags.None);
+				exception.printStackTrace();
+				throw new CannotCompileException(step, exception.getMessage());
 			}
 
 			
@@ -188,8 +188,8 @@ namespace com.weldelia.ee.bytecode
 			// function, then the context, matching the constructor's arguments.
 			currentGenerator.newInstance(typeof(ContextMappingIterator));
 			currentGenerator.dup();
-			CompiledContextMappingFunction constant2 = SlashExpressionCompiler.generateMappingFunction(compiler, ((ContextSwitchingExpression)expression).getActionExpression());
-			ExpressionCompiler.allocateStatic(compiler, constant2);
+			CompiledContextMappingFunction mappingFunction = SlashExpressionCompiler.generateMappingFunction(compiler, ((ContextSwitchingExpression)expression).getActionExpression());
+			ExpressionCompiler.allocateStatic(compiler, mappingFunction);
 			compiler.generateGetContext();
 			currentGenerator.invokeInstanceMethod(typeof(XPathContext), "newMinorContext", new Class[0]);
 			// One copy of the minor context is used by setCurrentIterator, the other is passed to

@@ -106,8 +106,8 @@ namespace com.weldelia.ee.bytecode.simtype
 			{
 				int whitespaceAction = type.getWhitespaceAction();
 				compileWhitespaceProcessing(generator, whitespaceAction);
-				bool flag = false;
-				bool flag2 = false;
+				bool hasPatternFacet = false;
+				bool hasLengthFacet = false;
 				// The first pass only records which locals the checks will need, so each is
 				// created once before any check runs. When a flag stays false its local stays -1,
 				// and the second pass never reads it.
@@ -117,37 +117,37 @@ namespace com.weldelia.ee.bytecode.simtype
 					Facet facet = (Facet)iterator.next();
 					if (facet is LengthRangeFacet)
 					{
-						flag2 = true;
+						hasLengthFacet = true;
 					}
 					else
 					{
 						if (facet is PatternFacet)
 						{
-							flag = true;
+							hasPatternFacet = true;
 						}
 					}
 				}
-				int num = -1;
-				int num2 = -1;
-				if (flag)
+				int unicodeStringSlot = -1;
+				int lengthSlot = -1;
+				if (hasPatternFacet)
 				{
 					// The pattern check and the length count share this one UnicodeString, so the
 					// text is converted only once.
-					num = generator.newLocal(ClassLiteral<UnicodeString>.Value);
+					unicodeStringSlot = generator.newLocal(ClassLiteral<UnicodeString>.Value);
 					generator.loadArg(0);
 					generator.invokeStaticMethod(ClassLiteral<UnicodeString>.Value, "makeUnicodeString"
 						, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
-					generator.storeLocal(num);
+					generator.storeLocal(unicodeStringSlot);
 				}
-				if (flag2)
+				if (hasLengthFacet)
 				{
-					num2 = generator.newLocal(java.lang.Integer.TYPE);
-					if (flag)
+					lengthSlot = generator.newLocal(java.lang.Integer.TYPE);
+					if (hasPatternFacet)
 					{
-						generator.loadLocal(num);
+						generator.loadLocal(unicodeStringSlot);
 						generator.invokeInstanceMethod(ClassLiteral<UnicodeString>.Value, "uLength", new java.lang.Class
 							[0]);
-						generator.storeLocal(num2);
+						generator.storeLocal(lengthSlot);
 					}
 					else
 					{
@@ -156,7 +156,7 @@ namespace com.weldelia.ee.bytecode.simtype
 						generator.loadArg(0);
 						generator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "getStringLength", 
 							new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
-						generator.storeLocal(num2);
+						generator.storeLocal(lengthSlot);
 					}
 				}
 				// Every failing facet jumps to this one label with that facet on the stack, so
@@ -170,9 +170,9 @@ namespace com.weldelia.ee.bytecode.simtype
 					{
 						// The narrowing cast keeps only the low 32 bits of the facet value, to
 						// match the int length held in the local.
-						int value = (int)((LengthRangeFacet)(LengthFacet)facet2).toLong();
-						generator.loadLocal(num2);
-						generator.push(value);
+						int length = (int)((LengthRangeFacet)(LengthFacet)facet2).toLong();
+						generator.loadLocal(lengthSlot);
+						generator.push(length);
 						LabelInfo lengthOK = currentMethod.newLabel("lengthOK");
 						generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, lengthOK.label());
 						ExpressionCompiler.allocateStatic(compiler, facet2);
@@ -184,9 +184,9 @@ namespace com.weldelia.ee.bytecode.simtype
 					{
 						if (facet2 is MinLengthFacet)
 						{
-							int value2 = (int)((LengthRangeFacet)(MinLengthFacet)facet2).toLong();
-							generator.loadLocal(num2);
-							generator.push(value2);
+							int minLength = (int)((LengthRangeFacet)(MinLengthFacet)facet2).toLong();
+							generator.loadLocal(lengthSlot);
+							generator.push(minLength);
 							LabelInfo minLengthOK = currentMethod.newLabel("minLengthOK");
 							generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.GE, minLengthOK.label());
 							ExpressionCompiler.allocateStatic(compiler, facet2);
@@ -198,9 +198,9 @@ namespace com.weldelia.ee.bytecode.simtype
 						{
 							if (facet2 is MaxLengthFacet)
 							{
-								int value3 = (int)((LengthRangeFacet)(MaxLengthFacet)facet2).toLong();
-								generator.loadLocal(num2);
-								generator.push(value3);
+								int maxLength = (int)((LengthRangeFacet)(MaxLengthFacet)facet2).toLong();
+								generator.loadLocal(lengthSlot);
+								generator.push(maxLength);
 								LabelInfo maxLengthOK = currentMethod.newLabel("maxLengthOK");
 								generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.LE, maxLengthOK.label());
 								ExpressionCompiler.allocateStatic(compiler, facet2);
@@ -212,9 +212,9 @@ namespace com.weldelia.ee.bytecode.simtype
 							{
 								if (facet2 is PatternFacet)
 								{
-									RegularExpression value4 = ((PatternFacet)facet2).getRegularExpression();
-									ExpressionCompiler.allocateStatic(compiler, value4);
-									generator.loadLocal(num);
+									RegularExpression regex = ((PatternFacet)facet2).getRegularExpression();
+									ExpressionCompiler.allocateStatic(compiler, regex);
+									generator.loadLocal(unicodeStringSlot);
 									generator.invokeInstanceMethod(ClassLiteral<RegularExpression>.Value, "matches"
 										, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
 									LabelInfo patternOK = currentMethod.newLabel("patternOK");
@@ -228,12 +228,12 @@ namespace com.weldelia.ee.bytecode.simtype
 								{
 									if (facet2 is EnumerationFacetSet)
 									{
-										java.util.List value5 = ((EnumerationFacetSet)facet2).getStringValues();
-										string[] array = (string[])value5.toArray(new string[0]);
+										java.util.List stringValues = ((EnumerationFacetSet)facet2).getStringValues();
+										string[] sortedValues = (string[])stringValues.toArray(new string[0]);
 										// Arrays.binarySearch assumes a sorted array; without this
 										// sort the search could miss values that are present.
-										java.util.Arrays.sort(array);
-										ExpressionCompiler.allocateStatic(compiler, array);
+										java.util.Arrays.sort(sortedValues);
+										ExpressionCompiler.allocateStatic(compiler, sortedValues);
 										generator.loadArg(0);
 										generator.invokeInstanceMethod(ClassLiteral<java.lang.CharSequence>.Value, "toString"
 											, new java.lang.Class[0]);
@@ -309,15 +309,15 @@ namespace com.weldelia.ee.bytecode.simtype
 			}
 			else
 			{
-				LabelInfo labelInfo9 = currentMethod.newLabel("fail");
-				int whitespaceAction2 = type.getWhitespaceAction();
-				compileWhitespaceProcessing(generator, whitespaceAction2);
-				int num3 = generator.newLocal(ClassLiteral<AtomicValue>.Value);
+				LabelInfo fail = currentMethod.newLabel("fail");
+				int whitespaceAction = type.getWhitespaceAction();
+				compileWhitespaceProcessing(generator, whitespaceAction);
+				int valueSlot = generator.newLocal(ClassLiteral<AtomicValue>.Value);
 				BuiltInAtomicType primitiveType = (BuiltInAtomicType)type.getBuiltInBaseType();
 				// The converter goes from gkq to the built-in base type. It is placed in a static,
 				// so the generated code reuses this one instance.
-				StringConverter value6 = (StringConverter)rules.getConverter(BuiltInAtomicType.gkq, primitiveType);
-				ExpressionCompiler.allocateStatic(compiler, value6);
+				StringConverter converter = (StringConverter)rules.getConverter(BuiltInAtomicType.gkq, primitiveType);
+				ExpressionCompiler.allocateStatic(compiler, converter);
 				generator.loadArg(0);
 				generator.invokeInstanceMethod(ClassLiteral<StringConverter>.Value, "convertString"
 					, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
@@ -327,81 +327,81 @@ namespace com.weldelia.ee.bytecode.simtype
 				LabelInfo failBasic = currentMethod.newLabel("failBasic");
 				generator.ifInstance(ClassLiteral<ValidationFailure>.Value, failBasic);
 				generator.checkClass(ClassLiteral<AtomicValue>.Value);
-				generator.storeLocal(num3);
-				java.util.Iterator iterator3 = type.getExtendedFacetList().iterator();
-				while (iterator3.hasNext())
+				generator.storeLocal(valueSlot);
+				java.util.Iterator iterator = type.getExtendedFacetList().iterator();
+				while (iterator.hasNext())
 				{
-					Facet facet3 = (Facet)iterator3.next();
-					if (facet3 is WhitespaceFacet)
+					Facet facet = (Facet)iterator.next();
+					if (facet is WhitespaceFacet)
 					{
 						continue;
 					}
-					if (facet3 is PatternFacet)
+					if (facet is PatternFacet)
 					{
-						RegularExpression value7 = ((PatternFacet)facet3).getRegularExpression();
-						ExpressionCompiler.allocateStatic(compiler, value7);
+						RegularExpression regex = ((PatternFacet)facet).getRegularExpression();
+						ExpressionCompiler.allocateStatic(compiler, regex);
 						// Patterns are matched against the whitespace-processed text, not against
 						// the converted value.
 						generator.loadArg(0);
 						generator.invokeInstanceMethod(ClassLiteral<RegularExpression>.Value, "matches"
 							, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
-						LabelInfo labelInfo11 = currentMethod.newLabel("patternOK");
-						generator.ifTrue(labelInfo11);
-						ExpressionCompiler.allocateStatic(compiler, facet3);
-						generator.goTo(labelInfo9);
-						currentMethod.placeLabel(labelInfo11);
+						LabelInfo patternOK = currentMethod.newLabel("patternOK");
+						generator.ifTrue(patternOK);
+						ExpressionCompiler.allocateStatic(compiler, facet);
+						generator.goTo(fail);
+						currentMethod.placeLabel(patternOK);
 					}
 					else
 					{
-						if (facet3 is AssertionFacet)
+						if (facet is AssertionFacet)
 						{
-							ExpressionCompiler.allocateStatic(compiler, facet3);
-							generator.loadLocal(num3);
+							ExpressionCompiler.allocateStatic(compiler, facet);
+							generator.loadLocal(valueSlot);
 							ExpressionCompiler.allocateStatic(compiler, rules);
 							generator.invokeInstanceMethod(ClassLiteral<AssertionFacet>.Value, "testAtomicValue"
 								, new java.lang.Class[] { ClassLiteral<AtomicValue>.Value, ClassLiteral<ConversionRules>.Value
 								 });
 							LabelInfo valueOK = currentMethod.newLabel("valueOK");
 							generator.ifTrue(valueOK);
-							ExpressionCompiler.allocateStatic(compiler, facet3);
-							generator.goTo(labelInfo9);
+							ExpressionCompiler.allocateStatic(compiler, facet);
+							generator.goTo(fail);
 							currentMethod.placeLabel(valueOK);
 						}
 						else
 						{
 							// All remaining facets test the converted value through the generic
 							// Facet.testAtomicValue.
-							ExpressionCompiler.allocateStatic(compiler, facet3);
-							generator.loadLocal(num3);
+							ExpressionCompiler.allocateStatic(compiler, facet);
+							generator.loadLocal(valueSlot);
 							generator.invokeInstanceMethod(ClassLiteral<Facet>.Value, "testAtomicValue", new 
 								java.lang.Class[] { ClassLiteral<AtomicValue>.Value });
-							LabelInfo labelInfo13 = currentMethod.newLabel("valueOK");
-							generator.ifTrue(labelInfo13);
-							ExpressionCompiler.allocateStatic(compiler, facet3);
-							generator.goTo(labelInfo9);
-							currentMethod.placeLabel(labelInfo13);
+							LabelInfo valueOK = currentMethod.newLabel("valueOK");
+							generator.ifTrue(valueOK);
+							ExpressionCompiler.allocateStatic(compiler, facet);
+							generator.goTo(fail);
+							currentMethod.placeLabel(valueOK);
 						}
 					}
 				}
-				LabelInfo labelInfo14 = currentMethod.newLabel("exit");
+				LabelInfo exit = currentMethod.newLabel("exit");
 				generator.pushNull();
-				generator.goTo(labelInfo14);
+				generator.goTo(exit);
 				currentMethod.placeLabel(failBasic);
 				// A conversion failure is returned as is, without going through
 				// makeValidationFailure, because no facet is on the stack at this point.
 				generator.checkClass(ClassLiteral<ValidationFailure>.Value);
-				generator.goTo(labelInfo14);
-				currentMethod.placeLabel(labelInfo9);
+				generator.goTo(exit);
+				currentMethod.placeLabel(fail);
 				// The failure here wraps the converted value rather than the text, since the
 				// conversion has already succeeded.
-				generator.loadLocal(num3);
+				generator.loadLocal(valueSlot);
 				generator.swap();
 				ExpressionCompiler.allocateStatic(compiler, type);
 				generator.swap();
 				generator.invokeStaticMethod(ClassLiteral<UserSimpleType>.Value, "makeValidationFailure"
 					, new java.lang.Class[] { ClassLiteral<AtomicSequence>.Value, ClassLiteral<SimpleType>.Value
 					, ClassLiteral<Facet>.Value });
-				currentMethod.placeLabel(labelInfo14);
+				currentMethod.placeLabel(exit);
 			}
 		}
 
