@@ -326,8 +326,7 @@ namespace com.weldelia.ee.bytecode
 		{
 			try
 			{
-				bool flag = byteCode.effectiveBooleanValue(context);
-				return flag;
+				return byteCode.effectiveBooleanValue(context);
 			}
 			catch (XPathException x)
 			{

@@ -708,8 +708,7 @@ namespace com.weldelia.ee.bytecode
             // The class is verified before it is loaded so that faulty generated code is reported
             // against the filter's source line.
             ExpressionCompiler.verify(cw, "Filter expression at line " + expression.getLocation().getLineNumber(), compiler.isDebugByteCode());
-            java.lang.Class ret = compiler.makeClass(cw, className);
-            return ret;
+            return compiler.makeClass(cw, className);
         }
 
         /// <summary>

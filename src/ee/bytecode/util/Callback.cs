@@ -45,8 +45,7 @@ namespace com.weldelia.ee.bytecode.util
 			// number is known.
 			XPathException xPathException = new XPathException(new StringBuilder().append("Cannot compare ").append(Type.displayTypeName(av0)).append(" to ").append(Type.displayTypeName(av1)).toString(), "XPTY0004", new ExplicitLocation(systemId, lineNumber, -1));
 			xPathException.setIsTypeError(true);
-			XPathException result = xPathException;
-			return result;
+			return xPathException;
 		}
 
 		[LineNumberTable(new byte[]
@@ -63,7 +62,6 @@ namespace com.weldelia.ee.bytecode.util
 		public static XPathException makeXmlNamespaceException(string prefix, string @namespace, bool isXSLT, string systemId, int lineNumber)
 		{
 			// The same rule gives XTDE0835 in a stylesheet and XQDY0096 in a query.
-			int num = isXSLT ? 1 : 0;
 			string text;
 			// Either the prefix is "xml" with the wrong URI, or the XML namespace URI is bound to
 			// another prefix, and each case gets its own message.
@@ -75,7 +73,7 @@ namespace com.weldelia.ee.bytecode.util
 			{
 				text = "When the namespace URI is http://www.w3.org/XML/1998/namespace, the prefix must be 'xml'";
 			}
-			string errorCode = ((num == 0) ? "XQDY0096" : "XTDE0835");
+			string errorCode = (!isXSLT ? "XQDY0096" : "XTDE0835");
 			string description = text;
 			ExplicitLocation location = new ExplicitLocation(systemId, lineNumber, -1);
 			return new XPathException(description, errorCode, location);
@@ -157,11 +155,9 @@ namespace com.weldelia.ee.bytecode.util
 		}), MethodImpl(MethodImplOptions.NoInlining)]
 		public static XPathException makeXPathException(string message, string errorCode, string systemId, int lineNumber, bool isTypeError)
 		{
-			int num = isTypeError ? 1 : 0;
 			XPathException xPathException = new XPathException(message, errorCode, new ExplicitLocation(systemId, lineNumber, -1));
-			xPathException.setIsTypeError(num != 0);
-			XPathException result = xPathException;
-			return result;
+			xPathException.setIsTypeError(isTypeError);
+			return xPathException;
 		}
 
 		[LineNumberTable(new byte[]
