@@ -742,11 +742,11 @@ namespace com.weldelia.ee.schema
 				case "disallowed substitutions":
 				{
 					java.util.ArrayList disallowedSubstitutions = new java.util.ArrayList();
-					if ((getBlock() & 2) != 0)
+					if ((getBlock() & net.sf.saxon.type.SchemaType.DERIVATION_EXTENSION) != 0)
 					{
 						disallowedSubstitutions.add(new net.sf.saxon.value.StringValue("extension"));
 					}
-					if ((getBlock() & 1) != 0)
+					if ((getBlock() & net.sf.saxon.type.SchemaType.DERIVATION_RESTRICTION) != 0)
 					{
 						disallowedSubstitutions.add(new net.sf.saxon.value.StringValue("restriction"));
 					}
@@ -1235,11 +1235,11 @@ namespace com.weldelia.ee.schema
 				// Keywords are space-separated in the order extension, restriction, substitution.
 				// Example: block 19 (16 + 2 + 1) gives "extension restriction substitution".
 				string features = "";
-				if ((finalProhibitions & 2) != 0)
+				if ((finalProhibitions & net.sf.saxon.type.SchemaType.DERIVATION_EXTENSION) != 0)
 				{
 					features = "extension";
 				}
-				if ((finalProhibitions & 1) != 0)
+				if ((finalProhibitions & net.sf.saxon.type.SchemaType.DERIVATION_RESTRICTION) != 0)
 				{
 					features = new java.lang.StringBuilder().append(features).append(!java.lang.String.instancehelper_isEmpty(features)?" ":"").append("restriction").toString();
 				}
@@ -1248,11 +1248,11 @@ namespace com.weldelia.ee.schema
 			if (block != 0)
 			{
 				string features = "";
-				if ((block & 2) != 0)
+				if ((block & net.sf.saxon.type.SchemaType.DERIVATION_EXTENSION) != 0)
 				{
 					features = "extension";
 				}
-				if ((block & 1) != 0)
+				if ((block & net.sf.saxon.type.SchemaType.DERIVATION_RESTRICTION) != 0)
 				{
 					features = new java.lang.StringBuilder().append(features).append(!java.lang.String.instancehelper_isEmpty(features)?" ":"").append("restriction").toString();
 				}

@@ -202,7 +202,7 @@ namespace com.weldelia.ee.schema
 				return result;
 			}
 			// An extension with no particle of its own takes on the base type's xs:all compositor.
-			if (extendedParticle == null && getDerivationMethod() == 2)
+			if (extendedParticle == null && getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 			{
 				SchemaType baseType = getBaseType();
 				SchemaType schemaType = baseType;
@@ -234,7 +234,7 @@ namespace com.weldelia.ee.schema
 					// or a circular base chain would recurse without end.
 					lookForCycles(new Stack(), compiler);
 				}
-				if (getDerivationMethod() == 2)
+				if (getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 				{
 					ComplexType complexType = (ComplexType)getBaseType();
 					// Extensions that involve xs:all are built as one merged xs:all group, not as
@@ -467,7 +467,7 @@ namespace com.weldelia.ee.schema
 							validlyDerived = true;
 							break;
 						}
-						if (type2.getDerivationMethod() != 1)
+						if (type2.getDerivationMethod() != SchemaType.DERIVATION_RESTRICTION)
 						{
 							break;
 						}
@@ -655,11 +655,11 @@ namespace com.weldelia.ee.schema
 			}
 			// The extension and restriction checks run even when earlier steps failed, so that
 			// their errors are still reported. They cannot turn a failure back into a success.
-			if (getDerivationMethod() == 2)
+			if (getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 			{
 				valid &= (validateExtension(compiler, baseType) ? 1 : 0);
 			}
-			if (getDerivationMethod() == 1)
+			if (getDerivationMethod() == SchemaType.DERIVATION_RESTRICTION)
 			{
 				valid &= (validateRestriction(compiler, baseType) ? 1 : 0);
 			}
@@ -1005,7 +1005,7 @@ namespace com.weldelia.ee.schema
 			{
 				return true;
 			}
-			if (getDerivationMethod() == 2)
+			if (getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 			{
 				if (compiler != null && !attributes.validate(compiler))
 				{
@@ -1311,7 +1311,7 @@ namespace com.weldelia.ee.schema
 				setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 				return false;
 			}
-			if (!@base.allowsDerivation(2))
+			if (!@base.allowsDerivation(SchemaType.DERIVATION_EXTENSION))
 			{
 				text = new StringBuilder().append("The complex type ").append(getDescription()).append(" is derived by extension, but the base type prohibits extension").toString();
 				compiler.error(text, this);
@@ -1515,7 +1515,7 @@ namespace com.weldelia.ee.schema
 						{
 							int derivationMethod = schemaType.getDerivationMethod();
 							SchemaType baseType = schemaType.getBaseType();
-							if (baseType is UserComplexType && derivationMethod == 1)
+							if (baseType is UserComplexType && derivationMethod == SchemaType.DERIVATION_RESTRICTION)
 							{
 								AttributeUse attributeUse2 = ((UserComplexType)baseType).getCombinedAttributeGroup().getAttributeUse(targetComponentName);
 								if (attributeUse2 != null)
@@ -1559,7 +1559,7 @@ namespace com.weldelia.ee.schema
 							{
 								int derivationMethod2 = schemaType2.getDerivationMethod();
 								SchemaType baseType2 = schemaType2.getBaseType();
-								if (baseType2 is UserComplexType && derivationMethod2 == 1)
+								if (baseType2 is UserComplexType && derivationMethod2 == SchemaType.DERIVATION_RESTRICTION)
 								{
 									SchemaType elementParticleType = ((UserComplexType)baseType2).getElementParticleType(elementName, false);
 									if (elementParticleType != null)
@@ -1617,7 +1617,7 @@ namespace com.weldelia.ee.schema
 		})]
 		private bool validateRestriction(SchemaCompiler compiler, SchemaType @base)
 		{
-			if (!@base.allowsDerivation(1))
+			if (!@base.allowsDerivation(SchemaType.DERIVATION_RESTRICTION))
 			{
 				string text = new StringBuilder().append("The complex type ").append(getDescription()).append(" is derived by restriction, but the base type prohibits restriction").toString();
 				compiler.error(text, this);
@@ -1761,7 +1761,7 @@ namespace com.weldelia.ee.schema
 				allContent = true;
 				return true;
 			}
-			if (particle == null && getDerivationMethod() == 2)
+			if (particle == null && getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 			{
 				SchemaType schemaType = getBaseType();
 				if (schemaType is ComplexType && ((ComplexType)schemaType).isAllContent())
@@ -3112,11 +3112,11 @@ namespace com.weldelia.ee.schema
 			if (finalProhibitions != 0)
 			{
 				string text = "";
-				if ((finalProhibitions & 2) != 0)
+				if ((finalProhibitions & SchemaType.DERIVATION_EXTENSION) != 0)
 				{
 					text = new StringBuilder().append((text.Length == 0) ? "" : " ").append("extension").toString();
 				}
-				if ((finalProhibitions & 1) != 0)
+				if ((finalProhibitions & SchemaType.DERIVATION_RESTRICTION) != 0)
 				{
 					text = new StringBuilder().append(text).append((text.Length == 0) ? "" : " ").append("restriction").toString();
 				}
@@ -3125,18 +3125,18 @@ namespace com.weldelia.ee.schema
 			if (block != 0)
 			{
 				string text = "";
-				if ((block & 2) != 0)
+				if ((block & SchemaType.DERIVATION_EXTENSION) != 0)
 				{
 					text = "extension";
 				}
-				if ((block & 1) != 0)
+				if ((block & SchemaType.DERIVATION_RESTRICTION) != 0)
 				{
 					text = new StringBuilder().append(text).append((text.Length == 0) ? "" : " ").append("restriction").toString();
 				}
 				serializer.emitAttribute("block", text);
 			}
 			// Any derivation method other than 2 is written out as restriction.
-			serializer.emitAttribute("derivationMethod", (getDerivationMethod() != 2) ? "restriction" : "extension");
+			serializer.emitAttribute("derivationMethod", (getDerivationMethod() != SchemaType.DERIVATION_EXTENSION) ? "restriction" : "extension");
 			serializer.emitAttribute("abstract", (!isAbstract()) ? "false" : "true");
 			string value;
 			if (variety == 0)
@@ -3267,7 +3267,7 @@ namespace com.weldelia.ee.schema
 					return EmptySequence.getInstance();
 				case "derivation method":
 					// Any derivation method other than 1 is reported as extension.
-					return new StringValue(java.lang.CharSequence.Cast((complexType.getDerivationMethod() != 1) ? "extension" : "restriction"));
+					return new StringValue(java.lang.CharSequence.Cast((complexType.getDerivationMethod() != SchemaType.DERIVATION_RESTRICTION) ? "extension" : "restriction"));
 				case "abstract":
 					return BooleanValue.get(complexType.isAbstract());
 				case "attribute uses":

@@ -79,12 +79,12 @@ namespace com.weldelia.ee.schema
       {
         return null;
       }
-      if ((derivation & 1) != 0)
+      if ((derivation & SchemaType.DERIVATION_RESTRICTION) != 0)
       {
         return "Simple type derivation is not OK: \'restriction\' is in the set of disallowed derivations";
       }
       net.sf.saxon.type.SchemaType a = d.getBaseType();
-      if (a != null && !a.allowsDerivation(1))
+      if (a != null && !a.allowsDerivation(SchemaType.DERIVATION_RESTRICTION))
       {
         return new global::java.lang.StringBuilder().append("Simple type derivation is not OK: the base type of type ").append(d.getDescription()).append(" does not allow derivation by restriction").toString();
       }
@@ -748,15 +748,15 @@ namespace com.weldelia.ee.schema
       if (finalProhibitions != 0)
       {
         string finalValue = "";
-        if ((finalProhibitions & 1) != 0)
+        if ((finalProhibitions & SchemaType.DERIVATION_RESTRICTION) != 0)
         {
           finalValue = (finalValue.Length != 0 ? " " : "") + "restriction";
         }
-        if ((finalProhibitions & 8) != 0)
+        if ((finalProhibitions & SchemaType.DERIVATION_LIST) != 0)
         {
           finalValue = finalValue + (finalValue.Length != 0 ? " " : "") + "list";
         }
-        if ((finalProhibitions & 4) != 0)
+        if ((finalProhibitions & SchemaType.DERIVATION_UNION) != 0)
         {
           finalValue = finalValue + (finalValue.Length != 0 ? " " : "") + "union";
         }

@@ -248,7 +248,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
     {
         // A type counts as a list if it names an item type, or if it restricts (method 1) a base
         // that is a list. A restriction of a list is still a list.
-        return this.itemTypeReference != null || (this.getDerivationMethod() == 1 && this.getBaseTypeReference() != null && ((SimpleType)this.getBaseType()).isListType());
+        return this.itemTypeReference != null || (this.getDerivationMethod() == SchemaType.DERIVATION_RESTRICTION && this.getBaseTypeReference() != null && ((SimpleType)this.getBaseType()).isListType());
     }
 
     [LineNumberTable(new byte[] {
@@ -259,7 +259,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
     {
         // This uses the same rule as isListType: the type has its own members, or it restricts a
         // union base.
-        return this.members != null || (this.getDerivationMethod() == 1 && this.getBaseTypeReference() != null && ((SimpleType)this.getBaseType()).isUnionType());
+        return this.members != null || (this.getDerivationMethod() == SchemaType.DERIVATION_RESTRICTION && this.getBaseTypeReference() != null && ((SimpleType)this.getBaseType()).isUnionType());
     }
 
     [LineNumberTable(new byte[] {
@@ -294,7 +294,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         "net.sf.saxon.type.SchemaException"})]
     private bool makeSimpleTypeObject(SchemaCompiler compiler)
     {
-        if (this.getDerivationMethod() == 8)
+        if (this.getDerivationMethod() == SchemaType.DERIVATION_LIST)
         {
             int listFacetsOk = this.checkFacetsForListType(compiler) ? 1 : 0;
             if (listFacetsOk == 0)
@@ -305,7 +305,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             // The item type was resolved in fixup, so its target is the built simple type, not the
             // definition.
             SimpleType simpleType = (SimpleType)this.itemTypeReference.getTarget();
-            if (!simpleType.allowsDerivation(8))
+            if (!simpleType.allowsDerivation(SchemaType.DERIVATION_LIST))
             {
                 compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" disallows derivation by list").toString(), (UserSchemaComponent)this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -342,7 +342,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             userListType.setSchemaDocumentURI(this.getSchemaDocumentURI());
             this.simpleType = userListType;
         }
-        else if (this.getDerivationMethod() == 4)
+        else if (this.getDerivationMethod() == SchemaType.DERIVATION_UNION)
         {
             // A union with no member references is given an empty list so that the isEmpty test
             // reports it with a single error message.
@@ -363,7 +363,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 // Every member target was set in fixup. Each member must permit derivation by
                 // union.
                 SimpleType simpleType2 = (SimpleType)val.getTarget();
-                if (!simpleType2.allowsDerivation(4))
+                if (!simpleType2.allowsDerivation(SchemaType.DERIVATION_UNION))
                 {
                     compiler.error(new java.lang.StringBuilder().append("The member type ").append(simpleType2.getDescription()).append(" of the type ").append(this.getDescription()).append(" disallows derivation by union").toString(), (UserSchemaComponent)this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -396,7 +396,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         else
         {
             SchemaType schemaType = (SchemaType)this.getBaseType();
-            if (!((SchemaType)schemaType).allowsDerivation(1))
+            if (!((SchemaType)schemaType).allowsDerivation(SchemaType.DERIVATION_RESTRICTION))
             {
                 compiler.error(new java.lang.StringBuilder().append("The base type of the type ").append(this.getDescription()).append(" disallows derivation by restriction").toString(), (UserSchemaComponent)this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);

@@ -92,7 +92,7 @@ namespace com.weldelia.ee.schema.sdoc
 			this.simpleTypeDef = new SimpleTypeDefinition((EnterpriseConfiguration)this.getConfiguration());
 			this.simpleTypeDef.setLocator(this);
 			this.simpleTypeDef.setIsSimpleContent(true);
-			this.simpleTypeDef.setDerivationMethod(1);
+			this.simpleTypeDef.setDerivationMethod(SchemaType.DERIVATION_RESTRICTION);
 			this.simpleTypeDef.setContextComponent(this.complexType);
 			NodeName nodeName = this.allocateAnonymousTypeCode();
 			this.simpleTypeDef.setTypeName(nodeName.getStructuredQName(), nodeName.getFingerprint());

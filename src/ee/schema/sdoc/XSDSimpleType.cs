@@ -141,18 +141,18 @@ namespace com.weldelia.ee.schema.sdoc
 					break;
 				}
 				int fingerprint = nodeImpl.getFingerprint();
-				// The derivation method follows the single derivation child: 8, 1 or 4.
+				// The derivation method follows the single derivation child: list, restriction or union.
 				switch (fingerprint)
 				{
 				case StandardNames.XS_LIST:
-					this.simpleTypeDef.setDerivationMethod(8);
+					this.simpleTypeDef.setDerivationMethod(SchemaType.DERIVATION_LIST);
 					break;
 				case StandardNames.XS_RESTRICTION:
 					this.foundRestriction = true;
-					this.simpleTypeDef.setDerivationMethod(1);
+					this.simpleTypeDef.setDerivationMethod(SchemaType.DERIVATION_RESTRICTION);
 					break;
 				case StandardNames.XS_UNION:
-					this.simpleTypeDef.setDerivationMethod(4);
+					this.simpleTypeDef.setDerivationMethod(SchemaType.DERIVATION_UNION);
 					break;
 				}
 			}
