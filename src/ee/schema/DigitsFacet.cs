@@ -46,15 +46,15 @@ public abstract class DigitsFacet:Facet
         }
     }
     
-    public override bool testAtomicValue(AtomicValue value_Renamed)
+    public override bool testAtomicValue(AtomicValue value)
     {
         // A value that is not a DecimalValue never satisfies the facet.
-        if (!(value_Renamed is net.sf.saxon.value.DecimalValue))
+        if (!(value is net.sf.saxon.value.DecimalValue))
         {
             return false;
         }
 
-        String str = value_Renamed.getStringValue();
+        String str = value.getStringValue();
         // The sign is removed so that it is not counted as a digit.
         if (str[0] == '-')
         {

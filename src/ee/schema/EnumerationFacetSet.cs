@@ -194,10 +194,10 @@ namespace com.weldelia.ee.schema
                 AtomicSequence atomicSequence = (AtomicSequence)iterator.next();
                 serializer.startElement("enumeration");
                 bool namespaceSensitive = false;
-                Iterator iterator1 = ((GroundedValue)atomicSequence).iterator();
-                while (iterator1.hasNext())
+                Iterator valueIterator = ((GroundedValue)atomicSequence).iterator();
+                while (valueIterator.hasNext())
                 {
-                    AtomicValue atomicValue = (AtomicValue)iterator1.next();
+                    AtomicValue atomicValue = (AtomicValue)valueIterator.next();
                     // Each QName item has its prefix bound on the element just started, so its
                     // lexical value can be resolved when the model is read back. The flag then
                     // marks the value as namespace sensitive.

@@ -476,8 +476,8 @@ namespace com.weldelia.ee.schema
 				}
 				if (!validlyDerived)
 				{
-					string text3 = (text != null) ? new StringBuilder().append(". ").append(text).toString() : "";
-					result = new StringBuilder().append("The type of element ").append(eName(sub)).append(" in the restricted content model is not validly derived from the type of the corresponding element ").append(eName(sub)).append(" in the base content model").append(text3).toString();
+					string detail = (text != null) ? new StringBuilder().append(". ").append(text).toString() : "";
+					result = new StringBuilder().append("The type of element ").append(eName(sub)).append(" in the restricted content model is not validly derived from the type of the corresponding element ").append(eName(sub)).append(" in the base content model").append(detail).toString();
 				}
 				else if (@base.getFixedValue() != null && !@base.getFixedValue().getSchemaComparable().Equals(sub.getFixedValue().getSchemaComparable()))
 				{
@@ -485,9 +485,9 @@ namespace com.weldelia.ee.schema
 				}
 				else
 				{
-					HashSet hashSet = new HashSet(4);
-					HashSet hashSet2 = new HashSet(4);
-					HashSet hashSet3 = new HashSet(4);
+					HashSet baseUniques = new HashSet(4);
+					HashSet baseKeys = new HashSet(4);
+					HashSet baseKeyRefs = new HashSet(4);
 					Iterator iterator = @base.getIdentityConstraints().iterator();
 					while (iterator.hasNext())
 					{
@@ -495,56 +495,56 @@ namespace com.weldelia.ee.schema
 						IdentityConstraint target = identityConstraintReference.getTarget();
 						if (target is Unique)
 						{
-							hashSet.add(target);
+							baseUniques.add(target);
 						}
 						else if (target is Key)
 						{
-							hashSet2.add(target);
+							baseKeys.add(target);
 						}
 						else if (target is KeyRef)
 						{
-							hashSet3.add(target);
+							baseKeyRefs.add(target);
 						}
 					}
-					HashSet hashSet4 = new HashSet(4);
-					HashSet hashSet5 = new HashSet(4);
-					HashSet hashSet6 = new HashSet(4);
-					Iterator iterator2 = sub.getIdentityConstraints().iterator();
-					while (iterator2.hasNext())
+					HashSet subUniques = new HashSet(4);
+					HashSet subKeys = new HashSet(4);
+					HashSet subKeyRefs = new HashSet(4);
+					Iterator subIterator = sub.getIdentityConstraints().iterator();
+					while (subIterator.hasNext())
 					{
-						IdentityConstraintReference identityConstraintReference2 = (IdentityConstraintReference)iterator2.next();
-						IdentityConstraint target2 = identityConstraintReference2.getTarget();
-						if (target2 is Unique)
+						IdentityConstraintReference subReference = (IdentityConstraintReference)subIterator.next();
+						IdentityConstraint subTarget = subReference.getTarget();
+						if (subTarget is Unique)
 						{
-							hashSet4.add(target2);
+							subUniques.add(subTarget);
 						}
-						else if (target2 is Key)
+						else if (subTarget is Key)
 						{
-							hashSet5.add(target2);
+							subKeys.add(subTarget);
 						}
-						else if (target2 is KeyRef)
+						else if (subTarget is KeyRef)
 						{
-							hashSet6.add(target2);
+							subKeyRefs.add(subTarget);
 						}
 					}
 					// Identity constraints are compared by count of each kind, not by content. So
 					// a restricted element with at least as many unique/key/keyref constraints
 					// passes, and a warning says the content itself was not checked.
-					if (hashSet.size() > hashSet4.size())
+					if (baseUniques.size() > subUniques.size())
 					{
 						result = new StringBuilder().append("Element ").append(eName(@base)).append("in the base type has an xs:unique constraint that is not present in the restricted type").toString();
 					}
-					else if (hashSet2.size() > hashSet5.size())
+					else if (baseKeys.size() > subKeys.size())
 					{
 						result = new StringBuilder().append("Element ").append(eName(sub)).append(" in the base type has an xs:key constraint that is not present in the restricted type").toString();
 					}
-					else if (hashSet3.size() > hashSet6.size())
+					else if (baseKeyRefs.size() > subKeyRefs.size())
 					{
 						result = new StringBuilder().append("Element ").append(eName(sub)).append(" in the base type has an xs:keyref constraint that is not present in the restricted type").toString();
 					}
 					else
 					{
-						if (hashSet.size() + hashSet2.size() + hashSet3.size() > 0)
+						if (baseUniques.size() + baseKeys.size() + baseKeyRefs.size() > 0)
 						{
 							compiler.warning(new StringBuilder().append("Saxon is not able to verify that the identity constraints in element ").append(eName(sub)).append(" are compatible with those in the the base type").toString(), sub);
 						}
@@ -745,9 +745,9 @@ namespace com.weldelia.ee.schema
 							}
 							machine.setOpenContentWildcard(openContentWildcard, openContentMode == 2);
 						}
-						catch (SchemaException ex2)
+						catch (SchemaException ex)
 						{
-							compiler.error(new StringBuilder().append("Error in complex type ").append(getDescription()).append(": ").append(ex2.getMessage()).toString(), this);
+							compiler.error(new StringBuilder().append("Error in complex type ").append(getDescription()).append(": ").append(ex.getMessage()).toString(), this);
 							// The error is reported and also rethrown, so callers see the failure
 							// after the message has been recorded.
 							throw;
@@ -853,9 +853,9 @@ namespace com.weldelia.ee.schema
 					}
 					if (!isLocallyEmpty())
 					{
-						bool flag = userComplexType.getOpenContentMode() == 2;
-						bool flag2 = getOpenContentMode() == 2;
-						if (flag2 && !flag)
+						bool baseInterleaved = userComplexType.getOpenContentMode() == 2;
+						bool interleaved = getOpenContentMode() == 2;
+						if (interleaved && !baseInterleaved)
 						{
 							result = "Restricted type allows interleaved open content, but base type only allows suffixed open content";
 							return result;
@@ -1528,9 +1528,9 @@ namespace com.weldelia.ee.schema
 										{
 											type2.checkTypeDerivationIsOK(type, 0);
 										}
-										catch (SchemaException ex4)
+										catch (SchemaException ex)
 										{
-											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces attribute ").append(targetComponentName.getStructuredQName().getEQName()).append(" which was defined in the content model of the ancestor type ").append(baseType.getDescription()).append(" with an incompatible type. ").append(ex4.getMessage()).toString();
+											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces attribute ").append(targetComponentName.getStructuredQName().getEQName()).append(" which was defined in the content model of the ancestor type ").append(baseType.getDescription()).append(" with an incompatible type. ").append(ex.getMessage()).toString();
 											compiler.error(text, this);
 											setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 											return false;
@@ -1569,9 +1569,9 @@ namespace com.weldelia.ee.schema
 										{
 											elementParticleType2.checkTypeDerivationIsOK(elementParticleType, 0);
 										}
-										catch (SchemaException ex7)
+										catch (SchemaException ex)
 										{
-											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces element ").append(getNamePool().getClarkName(elementName)).append(" which was defined in the content model of the ancestor type ").append(baseType2.getDescription()).append(" with an incompatible type. ").append(ex7.getMessage()).toString();
+											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces element ").append(getNamePool().getClarkName(elementName)).append(" which was defined in the content model of the ancestor type ").append(baseType2.getDescription()).append(" with an incompatible type. ").append(ex.getMessage()).toString();
 											compiler.error(text, this);
 											setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 											return false;
@@ -1633,10 +1633,10 @@ namespace com.weldelia.ee.schema
 			}
 			if ((@base.isSimpleType()))
 			{
-				string text2 = new StringBuilder().append("The complex type ").append(getDescription()).toString();
-				text2 = new StringBuilder().append(text2).append(" is defined as a restriction of the simple type ").toString();
-				text2 = new StringBuilder().append(text2).append(@base.getDescription()).toString();
-				compiler.error(text2, this);
+				string message = new StringBuilder().append("The complex type ").append(getDescription()).toString();
+				message = new StringBuilder().append(message).append(" is defined as a restriction of the simple type ").toString();
+				message = new StringBuilder().append(message).append(@base.getDescription()).toString();
+				compiler.error(message, this);
 				setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 				return false;
 			}
@@ -1668,8 +1668,8 @@ namespace com.weldelia.ee.schema
 						}
 						else
 						{
-							string text4 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content of a type that is not validly derived from that of the base type. ").append(derivationError).toString();
-							compiler.error(text4, this);
+							string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content of a type that is not validly derived from that of the base type. ").append(derivationError).toString();
+							compiler.error(message, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
@@ -1678,16 +1678,16 @@ namespace com.weldelia.ee.schema
 					{
 						if (!complexType.isMixedContent())
 						{
-							string text5 = new StringBuilder().append("The complex type ").append(getDescription()).toString();
-							text5 = new StringBuilder().append(text5).append(" has simple content so its base type, if complex, must have mixed content").toString();
-							compiler.error(text5, this);
+							string message = new StringBuilder().append("The complex type ").append(getDescription()).toString();
+							message = new StringBuilder().append(message).append(" has simple content so its base type, if complex, must have mixed content").toString();
+							compiler.error(message, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
 						if (!((ComplexType)@base).isEmptiable())
 						{
-							string text6 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content so its base type, if complex, must allow empty content").toString();
-							compiler.error(text6, this);
+							string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content so its base type, if complex, must allow empty content").toString();
+							compiler.error(message, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
@@ -1696,8 +1696,8 @@ namespace com.weldelia.ee.schema
 						// no simpleType was given.
 						if (baseType == null || (baseType is AnySimpleType))
 						{
-							string text7 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content and its base type is a mixed complex type, so it must specify a simpleType").toString();
-							compiler.error(text7, this);
+							string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content and its base type is a mixed complex type, so it must specify a simpleType").toString();
+							compiler.error(message, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
@@ -1705,15 +1705,15 @@ namespace com.weldelia.ee.schema
 				}
 				else if (complexType.isSimpleContent())
 				{
-					string text8 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has complex content, but is derived by restriction from a base type that has simple content").toString();
-					compiler.error(text8, this);
+					string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has complex content, but is derived by restriction from a base type that has simple content").toString();
+					compiler.error(message, this);
 					setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 					return false;
 				}
 				if (isMixedContent() && !((ComplexType)@base).isMixedContent())
 				{
-					string text9 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has mixed content so its base type must also have mixed content").toString();
-					compiler.error(text9, this);
+					string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has mixed content so its base type must also have mixed content").toString();
+					compiler.error(message, this);
 					setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 					return false;
 				}
@@ -2920,10 +2920,10 @@ namespace com.weldelia.ee.schema
 						}
 						if (!found)
 						{
-							XPathException ex2 = new XPathException(new StringBuilder().append("Type ").append(getDescription()).append(" defines a mandatory attribute ").append(attributeUse.getTargetComponentName().getDisplayName()).append(", but there is no instruction to create such an attribute").toString());
-							ex2.setLocation(expression.getLocation());
-							ex2.setIsStaticError(true);
-							throw ex2;
+							XPathException exception = new XPathException(new StringBuilder().append("Type ").append(getDescription()).append(" defines a mandatory attribute ").append(attributeUse.getTargetComponentName().getDisplayName()).append(", but there is no instruction to create such an attribute").toString());
+							exception.setLocation(expression.getLocation());
+							exception.setIsStaticError(true);
+							throw exception;
 						}
 					}
 				}
@@ -2958,12 +2958,12 @@ namespace com.weldelia.ee.schema
 								{
 									state = (State)transition.makeTransition(state);
 								}
-								catch (ValidationException ex5)
+								catch (ValidationException ex)
 								{
-									XPathException ex3 = new XPathException(ex5.getMessage());
-									ex3.setErrorCode("XPTY0004");
-									ex3.setLocation(expression.getLocation());
-									throw ex3;
+									XPathException exception = new XPathException(ex.getMessage());
+									exception.setErrorCode("XPTY0004");
+									exception.setLocation(expression.getLocation());
+									throw exception;
 								}
 							}
 							else
@@ -3002,10 +3002,10 @@ namespace com.weldelia.ee.schema
 								{
 									text = new StringBuilder().append("The content model does not allow element ").append(Err.wrap(java.lang.CharSequence.Cast(nodeName.getStructuredQName().getEQName()), 1)).append(" to appear here").append((openContentWildcard != null) ? " (it does not match the open content wildcard)" : "").append(". ").append(allowedElements).toString();
 								}
-								XPathException ex6 = new XPathException(text);
-								ex6.setErrorCode("XPTY0004");
-								ex6.setLocation(childExpression.getLocation());
-								throw ex6;
+								XPathException exception = new XPathException(text);
+								exception.setErrorCode("XPTY0004");
+								exception.setLocation(childExpression.getLocation());
+								throw exception;
 							}
 						}
 						else
@@ -3025,15 +3025,15 @@ namespace com.weldelia.ee.schema
 						int count = operanda2.Length;
 						if (count == 0)
 						{
-							XPathException ex7 = new XPathException("The generated content is empty: the schema requires at least one child element");
-							ex7.setErrorCode("XPTY0004");
-							ex7.setLocation(expression.getLocation());
-							throw ex7;
+							XPathException emptyError = new XPathException("The generated content is empty: the schema requires at least one child element");
+							emptyError.setErrorCode("XPTY0004");
+							emptyError.setLocation(expression.getLocation());
+							throw emptyError;
 						}
-						XPathException ex8 = new XPathException("The generated content is incomplete: the schema requires further child elements");
-						ex8.setErrorCode("XPTY0004");
-						ex8.setLocation(operanda2[count - 1].getChildExpression().getLocation());
-						throw ex8;
+						XPathException incompleteError = new XPathException("The generated content is incomplete: the schema requires further child elements");
+						incompleteError.setErrorCode("XPTY0004");
+						incompleteError.setLocation(operanda2[count - 1].getChildExpression().getLocation());
+						throw incompleteError;
 					}
 				}
 			}

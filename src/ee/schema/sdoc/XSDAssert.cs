@@ -150,9 +150,9 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				catch (XPathException x2)
 				{
-					XPathException ex2 = ByteCodeHelper.MapException<XPathException>(x2, (ByteCodeHelper.MapFlags)1);
+					XPathException mapped = ByteCodeHelper.MapException<XPathException>(x2, (ByteCodeHelper.MapFlags)1);
 				
-					string message = java.lang.Throwable.instancehelper_getMessage((Exception)ex2);
+					string message = java.lang.Throwable.instancehelper_getMessage((Exception)mapped);
 					java.lang.Throwable.suppressFillInStackTrace();
 					// Compiling the literal false() is not expected to fail; if it does, this is
 					// treated as an internal error.

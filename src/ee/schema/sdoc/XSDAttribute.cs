@@ -293,9 +293,9 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				catch (SchemaException x2)
 				{
-					SchemaException ex3 = ByteCodeHelper.MapException<SchemaException>(x2, (ByteCodeHelper.MapFlags)1);
+					SchemaException mapped = ByteCodeHelper.MapException<SchemaException>(x2, (ByteCodeHelper.MapFlags)1);
 				
-					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex3));
+					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)mapped));
 					return;
 				}
 				this.checkPermittedType(fingerprint, attributeValue, "an attribute type");
