@@ -101,8 +101,7 @@ namespace com.weldelia.ee.schema
                 val = (AtomicSequence)new CompactStringValue(((StringValue)val).getStringValue());
             ((AbstractMap)this.typedValues).put((object)((AtomicSequence)val).getSchemaComparable(), (object)val);
             List list = this.stringValues;
-            string obj = stringValue;
-            list.add((object)obj);
+            list.add((object)stringValue);
         }
 
         [LineNumberTable(new byte[] { 28, 104, 127, 6, 108, 107, 98, 110 })]

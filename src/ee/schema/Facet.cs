@@ -83,8 +83,7 @@ namespace com.weldelia.ee.schema
         /// 
         public virtual void setFixed(bool @fixed)
         {
-            int num = @fixed ? 1 : 0;
-            this.@fixed = num != 0;
+            this.@fixed = @fixed;
         }
 
         ///

@@ -41,9 +41,8 @@ namespace com.weldelia.ee.schema
 		public virtual void setBuiltInBaseType(BuiltInAtomicType builtInBaseType, bool listValued)
 		{
 			// The type and the list flag are always set together, so they cannot disagree.
-			bool listValued_Renamed = listValued ? true : false;
 			this.builtInBaseType = builtInBaseType;
-			this.listValued = listValued_Renamed;
+			this.listValued = listValued;
 		}
 
 		/// <summary>

@@ -47,8 +47,7 @@ namespace com.weldelia.ee.schema
             {
                 // Only exceptions that map to java.lang.Exception are handled; anything else, such
                 // as an Error, is rethrown unchanged.
-                java.lang.Exception ex2 = global::IKVM.Runtime.ByteCodeHelper.MapException<java.lang.Exception>(ex, global::IKVM.Runtime.ByteCodeHelper.MapFlags.Unused);
-                if (ex2 == null)
+                if (global::IKVM.Runtime.ByteCodeHelper.MapException<java.lang.Exception>(ex, global::IKVM.Runtime.ByteCodeHelper.MapFlags.Unused) == null)
                 {
                     throw;
                 }

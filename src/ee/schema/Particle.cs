@@ -188,13 +188,11 @@ namespace com.weldelia.ee.schema
 					}
 					break;
 				}
-				object obj;
 				java.lang.CharSequence charSequence;
 				switch (propertyIndex)
 				{
 				case 0:
-					obj = "Particle";
-					charSequence = java.lang.CharSequence.Cast(obj);
+					charSequence = java.lang.CharSequence.Cast("Particle");
 					return new net.sf.saxon.value.StringValue(charSequence);
 				case 1:
 					return new net.sf.saxon.value.ObjectValue(particle);
@@ -205,8 +203,7 @@ namespace com.weldelia.ee.schema
 					// so this is broader than computeParticleCardinality.
 					if (particle.getMaxOccurs() < 0)
 					{
-						obj = "unbounded";
-						charSequence = java.lang.CharSequence.Cast(obj);
+						charSequence = java.lang.CharSequence.Cast("unbounded");
 						return new net.sf.saxon.value.StringValue(charSequence);
 					}
 					return new net.sf.saxon.value.Int64Value((long)particle.getMaxOccurs(), net.sf.saxon.type.BuiltInAtomicType.INTEGER, false);

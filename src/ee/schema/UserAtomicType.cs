@@ -103,9 +103,8 @@ namespace com.weldelia.ee.schema
 
 		public virtual net.sf.saxon.type.StringConverter getStringConverter(ConversionRules rules)
 		{
-			bool flag = this.stringConverter == null;
 			net.sf.saxon.type.StringConverter result;
-			if (flag)
+			if (this.stringConverter == null)
 			{
 				net.sf.saxon.type.AtomicType primitiveItemType = this.getPrimitiveItemType();
 				net.sf.saxon.type.StringConverter stringConverter;

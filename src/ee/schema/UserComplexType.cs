@@ -85,8 +85,7 @@ namespace com.weldelia.ee.schema
 		})]
 		public static void checkTypeDerivation(ComplexType derived, SchemaType @base, int block)
 		{
-			bool flag = derived.isSameType(@base);
-			if (!flag)
+			if (!derived.isSameType(@base))
 			{
 				// A derivation method whose bit is set in the block mask makes the substitution
 				// fail at once, however the types are otherwise related.
@@ -3058,8 +3057,7 @@ namespace com.weldelia.ee.schema
 				}
 				try
 				{
-					AtomicSequence result = getSimpleContentType().atomize(node);
-					return result;
+					return getSimpleContentType().atomize(node);
 				}
 				catch (MissingComponentException)
 				{

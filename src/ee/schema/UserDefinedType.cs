@@ -393,9 +393,8 @@ namespace com.weldelia.ee.schema
 		public virtual void setContainingDeclaration(net.sf.saxon.om.StructuredQName declarationName, bool isElement)
 		{
 			// The flag decides whether getDescription says "element" or "attribute".
-			int isElement2 = isElement ? 1 : 0;
 			containingDeclarationName = declarationName;
-			containingDeclarationIsAnElement = isElement2 != 0;
+			containingDeclarationIsAnElement = isElement;
 		}
 
 		[Modifiers(Modifiers.Public)]

@@ -49,8 +49,7 @@ namespace com.weldelia.ee.schema.fsa
 
 		public override void displayLambdaTransitions()
 		{
-			object obj = lambdaTransitions;
-			if (obj == null)
+			if (lambdaTransitions == null)
 			{
 				return;
 			}

@@ -37,8 +37,7 @@ namespace com.weldelia.ee.schema.fsa
 		/// </summary>
 		public virtual java.lang.CharSequence listAllowedElements()
 		{
-			object obj = "";
-			return java.lang.CharSequence.Cast(obj);
+			return java.lang.CharSequence.Cast("");
 		}
 
 		public virtual Edge[] getWildcardEdges()

@@ -680,8 +680,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void setIsSimpleContent(bool b)
     {
-        int num = b ? 1 : 0;
-        this.isSimpleContent = num != 0;
+        this.isSimpleContent = b;
     }
 
     [LineNumberTable(new byte[] {

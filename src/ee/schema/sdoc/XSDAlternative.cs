@@ -197,8 +197,7 @@ namespace com.weldelia.ee.schema.sdoc
 				kid = (NodeImpl)(object)next;
 
 				int fingerprint = kid.getFingerprint();
-				int num = fingerprint;
-				if (num == StandardNames.XS_COMPLEX_TYPE)
+				if (fingerprint == StandardNames.XS_COMPLEX_TYPE)
 				{
 					UserComplexType type = ((XSDComplexType)kid).getComplexType();
 					TypeReference reference = new TypeReference(type.getFingerprint(), config, kid);
@@ -206,7 +205,7 @@ namespace com.weldelia.ee.schema.sdoc
 					alternative.setTypeReference(reference);
 					type.setContainingDeclaration(((XSDElement)getParent()).getElementDeclaration().getComponentName(), true);
 				}
-				else if (num == StandardNames.XS_SIMPLE_TYPE)
+				else if (fingerprint == StandardNames.XS_SIMPLE_TYPE)
 				{
 					SimpleTypeDefinition type2 = ((XSDSimpleType)kid).getSimpleTypeDefinition();
 					TypeReference reference2 = new TypeReference(type2.getFingerprint(), config, kid);
