@@ -114,8 +114,8 @@ namespace com.weldelia.ee.validate
 						if (!attributeWildcard.getWildcard().matches(attName, false, ((ProxyReceiver)this).getConfiguration(), (UserComplexType)null))
 						{
 							text = attributeWildcard.getWildcard().reasonForNonMatch(attName, false, ((ProxyReceiver)this).getConfiguration(), null);
-							string text2 = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + ". " + text;
-							ValidationFailure validationFailure2 = new ValidationFailure(text2);
+							string message = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + ". " + text;
+							ValidationFailure validationFailure2 = new ValidationFailure(message);
 							validationFailure2.setConstraintReference(1, "cvc-complex-type", "3.2.1");
 							validationFailure2.setSchemaType(getSchemaType());
 							reportValidationError(validationFailure2, false, makeAttributeLocation(attName, location));
@@ -131,8 +131,8 @@ namespace com.weldelia.ee.validate
 							// value is passed on unvalidated.
 							if (attributeDecl == null && text == "strict")
 							{
-								string text2 = "The <xs:anyAttribute> that matches attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " requires strict validation, but no attribute declaration is available";
-								ValidationFailure validationFailure2 = new ValidationFailure(text2);
+								string message = "The <xs:anyAttribute> that matches attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " requires strict validation, but no attribute declaration is available";
+								ValidationFailure validationFailure2 = new ValidationFailure(message);
 								validationFailure2.setConstraintReference(1, "cvc-wildcard", "2");
 								validationFailure2.setSchemaType(getSchemaType());
 								reportValidationError(validationFailure2, false, makeAttributeLocation(attName, location));
@@ -164,8 +164,8 @@ namespace com.weldelia.ee.validate
 								}
 							}
 						}
-						string text2 = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + text;
-						ValidationFailure validationFailure2 = new ValidationFailure(text2);
+						string message = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + text;
+						ValidationFailure validationFailure2 = new ValidationFailure(message);
 						validationFailure2.setConstraintReference(1, "cvc-complex-type", "3");
 						validationFailure2.setSchemaType(getSchemaType());
 						reportValidationError(validationFailure2, true, makeAttributeLocation(attName, location));
@@ -184,8 +184,8 @@ namespace com.weldelia.ee.validate
 					idAttributes++;
 					if (idAttributes == 2 && ((ProxyReceiver)this).getConfiguration().getXsdVersion() == 10)
 					{
-						string text3 = "Element has more than one ID attribute";
-						ValidationFailure validationFailure = new ValidationFailure(text3);
+						string message = "Element has more than one ID attribute";
+						ValidationFailure validationFailure = new ValidationFailure(message);
 						validationFailure.setConstraintReference(1, "cvc-complex-type", "5");
 						validationFailure.setSchemaType(getSchemaType());
 						reportValidationError(validationFailure, false, makeAttributeLocation(attName, location));
@@ -193,8 +193,8 @@ namespace com.weldelia.ee.validate
 				}
 				if (simpleType.getFingerprint() == 531)
 				{
-					string text3 = "Cannot validate against type xs:NOTATION (only against a subtype defining an enumeration of values)";
-					ValidationFailure validationFailure = new ValidationFailure(text3);
+					string message = "Cannot validate against type xs:NOTATION (only against a subtype defining an enumeration of values)";
+					ValidationFailure validationFailure = new ValidationFailure(message);
 					validationFailure.setConstraintReference(1, "enumeration-required-notation", "0");
 					validationFailure.setSchemaType(getSchemaType());
 					reportValidationError(validationFailure, false, location);
@@ -252,16 +252,16 @@ namespace com.weldelia.ee.validate
 						{
 							value2 = attributeDecl.getFixedValue();
 						}
-						string text4;
+						string requiredValue;
 						if (value2 is AtomicValue)
 						{
-							text4 = Err.wrap(java.lang.CharSequence.Cast(value2.getStringValue()), 4);
+							requiredValue = Err.wrap(java.lang.CharSequence.Cast(value2.getStringValue()), 4);
 						}
 						else
 						{
-							text4 = "";
+							requiredValue = "";
 						}
-						text = "The actual value " + Err.wrap(value, 4) + " of attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " does not match the required fixed value " + text4;
+						text = "The actual value " + Err.wrap(value, 4) + " of attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " does not match the required fixed value " + requiredValue;
 						ValidationFailure validationFailure4 = new ValidationFailure(text);
 						validationFailure4.setConstraintReference(1, "cvc-au", "0");
 						validationFailure4.setSchemaType(getSchemaType());
@@ -314,8 +314,8 @@ namespace com.weldelia.ee.validate
 						if (attributeUse.isRequired())
 						{
 							text = attributeUse.getTargetComponentName().getEQName();
-							string text2 = "Required attribute " + Err.wrap(java.lang.CharSequence.Cast(text), 2) + " is missing on " + getContainingElementName();
-							ValidationFailure validationFailure = new ValidationFailure(text2);
+							string message = "Required attribute " + Err.wrap(java.lang.CharSequence.Cast(text), 2) + " is missing on " + getContainingElementName();
+							ValidationFailure validationFailure = new ValidationFailure(message);
 							validationFailure.setConstraintReference(1, "cvc-complex-type", "4");
 							validationFailure.setSchemaType(getSchemaType());
 							reportValidationError(validationFailure, true, getContainingElementLocationId());
@@ -343,8 +343,8 @@ namespace com.weldelia.ee.validate
 									ValidationFailure validationFailure2 = simpleType.validateContent(java.lang.CharSequence.Cast(text), namespaceResolver, conversionRules);
 									if (validationFailure2 != null)
 									{
-										string text4 = "The namespace-sensitive default value is invalid in the namespace context where it is being used";
-										ValidationFailure validationFailure3 = new ValidationFailure(text4);
+										string message = "The namespace-sensitive default value is invalid in the namespace context where it is being used";
+										ValidationFailure validationFailure3 = new ValidationFailure(message);
 										validationFailure3.setSchemaType(getSchemaType());
 										reportValidationError(validationFailure3, true, getContainingElementLocationId());
 									}
@@ -455,17 +455,16 @@ namespace com.weldelia.ee.validate
 				{
 					if (xSIType == null)
 					{
-						string text2 = "No element declaration found for element " + Err.wrap(java.lang.CharSequence.Cast(elementName.getDisplayName()), 1);
+						string message = "No element declaration found for element " + Err.wrap(java.lang.CharSequence.Cast(elementName.getDisplayName()), 1);
 						if (getContainingElement() != null)
 						{
-							text2 = "In content of " + getContainingElementName() + ": " + text2;
+							message = "In content of " + getContainingElementName() + ": " + message;
 						}
-						ValidationFailure validationFailure = new ValidationFailure(text2);
+						ValidationFailure validationFailure = new ValidationFailure(message);
 						validationFailure.setConstraintReference(1, "cvc-wildcard", "2");
 						validationFailure.setSchemaType(getSchemaType());
 						reportValidationError(validationFailure, true, locationId);
-						SchemaType anyType = AnyType.getInstance();
-						return anyType;
+						return AnyType.getInstance();
 					}
 					makeChildValidator(null, structuredQName, locationId, 0);
 				}
@@ -541,11 +540,11 @@ namespace com.weldelia.ee.validate
 						}
 						catch (SchemaException ex)
 						{
-							string text3 = "The governing type (" + schemaType.getDescription() + ") of the " + Err.wrap(java.lang.CharSequence.Cast(elementName.getDisplayName()), 1)
+							string message = "The governing type (" + schemaType.getDescription() + ") of the " + Err.wrap(java.lang.CharSequence.Cast(elementName.getDisplayName()), 1)
 								+ " element which matches against a wildcard is not substitutable for the context-determined type of the element particle named " + elementName.getDisplayName()
 								+ " within the content model of type " + userComplexType.getDescription()
 								+ ". " + ex.getMessage();
-							ValidationFailure validationFailure3 = new ValidationFailure(text3);
+							ValidationFailure validationFailure3 = new ValidationFailure(message);
 							validationFailure3.setConstraintReference(1, "cvc-complex-type", "5");
 							validationFailure3.setSchemaType(getSchemaType());
 							reportValidationError(validationFailure3, true, locationId);

@@ -396,7 +396,7 @@ namespace com.weldelia.ee.validate
 				{
 					stringBuilder.append(':');
 				}
-				int num2 = 0;
+				int listed = 0;
 				Iterator iterator = this.unresolvedRefs.iterator();
 				string idref;
 				while (iterator.hasNext())
@@ -404,12 +404,12 @@ namespace com.weldelia.ee.validate
 					idref = (string)iterator.next();
 					stringBuilder.append("\n    ");
 					stringBuilder.append(idref);
-					int num3 = num2;
-					num2 = num3 + 1;
-					// num3 is the count before incrementing, so the loop stops after the tenth
+					int listedBefore = listed;
+					listed = listedBefore + 1;
+					// listedBefore is the count before incrementing, so the loop stops after the tenth
 					// value. For 25 unresolved values, the message says "First ten:" and lists 10
 					// of them, in HashSet iteration order, which is unspecified.
-					if (num3 >= 9)
+					if (listedBefore >= 9)
 					{
 						break;
 					}
