@@ -51,7 +51,6 @@ decompose(item, locationId, copyNamespaces);
 }
 
 protected internal virtual void reportValidationError(net.sf.saxon.type.ValidationFailure err, bool issueComment, net.sf.saxon.expr.parser.Location locationId) {
-bool flag = issueComment;
 // A failure is reported only once, even if it reaches more than one filter.
 if (err.hasBeenReported()) {
 return;
@@ -128,13 +127,12 @@ builder.markAncestorNodesUntyped();
 // The error is counted after it has been reported, so the error that reaches the limit is still
 // delivered before the exception.
 if (validationContext.incrementErrorCount(err)) {
-net.sf.saxon.trans.XPathException de = new net.sf.saxon.trans.XPathException("Validation terminated - too many errors");
-throw de;
+throw new net.sf.saxon.trans.XPathException("Validation terminated - too many errors");
 }
 
 // The comment is written only if the limit was not reached, because reaching the limit throws
 // above.
-if (flag && pipe.getParseOptions().isAddCommentsAfterValidationErrors()) {
+if (issueComment && pipe.getParseOptions().isAddCommentsAfterValidationErrors()) {
 comment(new java.lang.StringBuilder().append("\nVALIDATION ERROR: ").append(err.getMessage()).append('\n').toString(), locationId, 0);
 }
 }

@@ -139,8 +139,7 @@ public virtual net.sf.saxon.om.Sequence getValidationErrorObject() {
 if (invalidityHandler != null) {
 try {
 // Errors from the handler are swallowed and an empty sequence is returned instead.
-net.sf.saxon.om.Sequence seq = invalidityHandler.endReporting();
-return seq;
+return invalidityHandler.endReporting();
 }
 catch (net.sf.saxon.trans.XPathException) {
 }
