@@ -291,11 +291,11 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					fingerprint = this.getFingerprint(attributeValue, 0);
 				}
-				catch (SchemaException x2)
+				catch (SchemaException x)
 				{
-					SchemaException mapped = ByteCodeHelper.MapException<SchemaException>(x2, (ByteCodeHelper.MapFlags)1);
+					SchemaException ex = ByteCodeHelper.MapException<SchemaException>(x, (ByteCodeHelper.MapFlags)1);
 				
-					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)mapped));
+					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex));
 					return;
 				}
 				this.checkPermittedType(fingerprint, attributeValue, "an attribute type");
