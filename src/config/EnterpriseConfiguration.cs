@@ -719,16 +719,16 @@ namespace com.weldelia.config
 
 			global::com.weldelia.ee.schema.UserUnionType userUnionType = new global::com.weldelia.ee.schema.UserUnionType(this);
 			global::net.sf.saxon.tree.util.FastStringBuffer fastStringBuffer = new global::net.sf.saxon.tree.util.FastStringBuffer(256);
-			string text = "";
+			string separator = "";
 			// Member names are joined with "-". For example, members named A and B give the local
 			// name "A-B", and the same members in the same order map to the same name.
-			global::java.util.Iterator iterator2 = memberTypes.iterator();
-			while (iterator2.hasNext())
+			global::java.util.Iterator memberIterator = memberTypes.iterator();
+			while (memberIterator.hasNext())
 			{
-				global::net.sf.saxon.type.AtomicType atomicType2 = (global::net.sf.saxon.type.AtomicType)iterator2.next();
-				fastStringBuffer.append(text);
-				text = "-";
-				fastStringBuffer.append(atomicType2.getName());
+				global::net.sf.saxon.type.AtomicType memberType = (global::net.sf.saxon.type.AtomicType)memberIterator.next();
+				fastStringBuffer.append(separator);
+				separator = "-";
+				fastStringBuffer.append(memberType.getName());
 			}
 			global::net.sf.saxon.om.StructuredQName structuredQName = new global::net.sf.saxon.om.StructuredQName("anon", "http://ns.weldelia.com/anonymous-type", fastStringBuffer.toString());
 			// The fingerprint is allocated in the name pool, so identical member lists share one

@@ -138,10 +138,10 @@ namespace com.weldelia.ee.config
 			nillable2 = ((NodeTest) t2).isNillable();
 			if (nillable2 && t2 is SchemaElementTest && (on1.isPresent() && (((IntSet) on1.get()).size() < 0x3e8)))
 			{
-				IntIterator iterator3 = ((IntSet) on1.get()).iterator();
-				while (iterator3.hasNext())
+				IntIterator iterator = ((IntSet) on1.get()).iterator();
+				while (iterator.hasNext())
 				{
-					int fingerprint = iterator3.next();
+					int fingerprint = iterator.next();
 					nillable2 = ((SchemaElementTest) t2).isNillable(fingerprint);
 					if (!nillable2)
 					{

@@ -104,9 +104,9 @@ namespace com.weldelia.ee.s9api
 			{
 				processor.getUnderlyingConfiguration().importComponents(source);
 			}
-			catch (XPathException ex2)
+			catch (XPathException ex)
 			{
-				throw new SaxonApiException(ex2);
+				throw new SaxonApiException(ex);
 			}
 		}
 
@@ -120,9 +120,9 @@ namespace com.weldelia.ee.s9api
 				Receiver receiver = destination.getReceiver(underlyingConfiguration.makePipelineConfiguration(), underlyingConfiguration.obtainDefaultSerializationProperties());
 				underlyingConfiguration.exportComponents(receiver);
 			}
-			catch (XPathException ex2)
+			catch (XPathException ex)
 			{
-				throw new SaxonApiException(ex2);
+				throw new SaxonApiException(ex);
 			}
 		}
 
