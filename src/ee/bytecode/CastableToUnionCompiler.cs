@@ -39,8 +39,8 @@ namespace com.weldelia.ee.bytecode {
             ItemType opItem = operand.getItemType();
             // Relationship code 4 is taken to mean the operand type cannot overlap; only then is
             // the node or atomic branch left out of the generated code.
-            bool checkNodes = th.relationship(opItem, AnyNodeTest.getInstance()) != 4;
-            bool checkAtomics = th.relationship(opItem, BuiltInAtomicType.ANY_ATOMIC) != 4;
+            bool checkNodes = th.relationship(opItem, AnyNodeTest.getInstance()) != Affinity.DISJOINT;
+            bool checkAtomics = th.relationship(opItem, BuiltInAtomicType.ANY_ATOMIC) != Affinity.DISJOINT;
             LabelInfo end = code.newLabel("endCastable");
             LabelInfo done = code.newLabel("doneCastable");
             LabelInfo zeroLab = code.newLabel("zeroLab");

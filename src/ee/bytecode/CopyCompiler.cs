@@ -79,7 +79,7 @@ namespace com.weldelia.ee.bytecode
 				// When the static type overlaps atomic or function types, a runtime instanceof
 				// test routes non-nodes to append and nodes to the node-kind switch; otherwise the
 				// item is assumed to be a node.
-				if (typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != 4 || typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != 4)
+				if (typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != Affinity.DISJOINT || typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != Affinity.DISJOINT)
 				{
 					LabelInfo copyNode = currentMethod.newLabel("copyNode");
 					currentGenerator.loadLocal(selectedItemVar);

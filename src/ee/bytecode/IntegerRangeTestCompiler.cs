@@ -83,7 +83,7 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			// Relationship code 4 is treated as "unrelated to xs:untypedAtomic"; only otherwise is
 			// the run-time untypedAtomic conversion path generated.
-			bool mayBeUntyped = typeHierarchy.relationship(value.getItemType(), BuiltInAtomicType.UNTYPED_ATOMIC) != 4;
+			bool mayBeUntyped = typeHierarchy.relationship(value.getItemType(), BuiltInAtomicType.UNTYPED_ATOMIC) != net.sf.saxon.type.Affinity.DISJOINT;
 			Generator currentGenerator = compiler.getCurrentGenerator();
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, "IntegerRangeTestCompiler");

@@ -2886,7 +2886,7 @@ namespace com.weldelia.ee.schema
 				{
 					// Relationship code 4 means the expression's item type cannot include
 					// attributes at all, so a required attribute is never produced.
-					if (typeHierarchy.relationship(expression.getItemType(), NodeKindTest.ATTRIBUTE) == 4)
+					if (typeHierarchy.relationship(expression.getItemType(), NodeKindTest.ATTRIBUTE) == Affinity.DISJOINT)
 					{
 						XPathException ex = new XPathException(new StringBuilder().append("Type ").append(getDescription()).append(" defines a mandatory attribute ").append(attributeUse.getTargetComponentName().getDisplayName()).append(", but there is no instruction to create such an attribute").toString());
 						ex.setLocation(expression.getLocation());
@@ -2910,7 +2910,7 @@ namespace com.weldelia.ee.schema
 										break;
 									}
 								}
-								else if (typeHierarchy.relationship(e.getItemType(), NodeKindTest.ATTRIBUTE) != 4)
+								else if (typeHierarchy.relationship(e.getItemType(), NodeKindTest.ATTRIBUTE) != Affinity.DISJOINT)
 								{
 									found = true;
 									break;
@@ -3010,7 +3010,7 @@ namespace com.weldelia.ee.schema
 						else
 						{
 							net.sf.saxon.type.ItemType itemType = childExpression.getItemType();
-							if (typeHierarchy.relationship(itemType, NodeKindTest.ELEMENT) != 4)
+							if (typeHierarchy.relationship(itemType, NodeKindTest.ELEMENT) != Affinity.DISJOINT)
 							{
 								// An operand that may produce elements of unknown name makes
 								// further checking impossible, so the method returns without
