@@ -198,9 +198,9 @@ namespace com.weldelia.ee.bytecode {
 
             // Only these relationship results take the fast path; any other result sends the
             // expression through the general route below.
-            bool isNode = (r == 0 || r == 2);
-            bool isSame = (r == 4);
-            bool maybeNode = ! (isNode || isSame);
+            bool isNode = (r == Affinity.SAME_TYPE || r == Affinity.SUBSUMED_BY);
+            bool isDisjoint = (r == Affinity.DISJOINT);
+            bool maybeNode = ! (isNode || isDisjoint);
 
             // The fast path handles at most one item; a value that may hold several goes through
             // the inherited code.
