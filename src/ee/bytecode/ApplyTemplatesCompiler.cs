@@ -29,7 +29,7 @@ namespace com.weldelia.ee.bytecode
 		{
 			Generator gen = compiler.getCurrentGenerator();
 			ExpressionCompiler.visitAnnotation(compiler, "compileParameterSet");
-			GeneratedMethodInfo currentMethod = (GeneratedMethodInfo) compiler.getCurrentMethod();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			// A missing or empty list compiles to a null ParameterSet instead of an empty object;
 			// callers must accept null.
 			if ((@params == null) || (@params.Length == 0))
@@ -90,7 +90,7 @@ namespace com.weldelia.ee.bytecode
 		public static void  compileTunnelParameterSet(CompilerService compiler, ExpressionCompiler ec, WithParam[] @params) // tunnel parameters 
 		{
 			Generator gen = compiler.getCurrentGenerator();
-			GeneratedMethodInfo currentMethod = (GeneratedMethodInfo) compiler.getCurrentMethod();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			int existingParamSet = currentMethod.allocateLocal(ClassLiteral<ParameterSet>.Value);
 			LabelInfo endTunnel = currentMethod.newLabel("endTunnel");
 			compiler.generateGetContext();
@@ -153,7 +153,7 @@ namespace com.weldelia.ee.bytecode
 			
 			compiler.getConfiguration();
 			Generator gen = compiler.getCurrentGenerator();
-			GeneratedMethodInfo currentMethod = (GeneratedMethodInfo) compiler.getCurrentMethod();
+			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, "ApplyTemplates-push");
 			ExpressionCompiler.visitLineNumber(compiler, gen, expression);
 			ApplyTemplates inst = (ApplyTemplates) expression;

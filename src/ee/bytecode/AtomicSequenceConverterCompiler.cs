@@ -273,7 +273,7 @@ namespace com.weldelia.ee.bytecode
 				ExpressionCompiler.visitAnnotation(compiler, "AtomicSequenceConverterCompiler-string");
 				
 				
-				((GeneratorAdapter) generator).newInstance(Type.getType(ClassLiteral<ItemMappingIterator>.Value));
+				generator.newInstance(Type.getType(ClassLiteral<ItemMappingIterator>.Value));
 				
 				// Initialising the iterator needs both the new reference and a copy. The copy is
 				// consumed by the constructor, leaving the initialised iterator on the stack.
@@ -295,7 +295,7 @@ namespace com.weldelia.ee.bytecode
 				// stored as a static of the generated class.
 				AtomicSequenceMappingFunction asmf = new AtomicSequenceConverter.AtomicSequenceMappingFunction();
 				asmf.setConverter(converter);
-				((GeneratorAdapter) generator).newInstance(Type.getType(ClassLiteral<ItemMappingIterator>.Value));
+				generator.newInstance(Type.getType(ClassLiteral<ItemMappingIterator>.Value));
 				generator.dup();
 				compiler.compileToIterator(baseExp);
 				ExpressionCompiler.allocateStatic(compiler, asmf);

@@ -147,7 +147,7 @@ namespace com.weldelia.ee.bytecode
         generator.checkClass(ClassLiteral<NodeInfo>.Value);
         iterate(compiler, axis, nodeTest);
         generatedMethodInfo.placeLabel(L1);
-        ((GeneratorAdapter)generator).goTo(endTryAxisExpr.label());
+        generator.goTo(endTryAxisExpr.label());
         generatedMethodInfo.placeLabel(L2);
         ExpressionCompiler.visitAnnotation(compiler, "Catch");
         compiler.generateDynamicError(

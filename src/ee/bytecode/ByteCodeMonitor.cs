@@ -38,7 +38,7 @@ double d2 = d.timeInInterpreter / d.interpretedExecutions;
 // 2000 prints 0.250.
 double d3 = (double)(d1 / d2);
 // A null locale means no localisation, so the decimal separator is always a point.
-att(sb, "ratio", java.lang.String.format((java.util.Locale)null, "%.3f", new object[]{
+att(sb, "ratio", java.lang.String.format(null, "%.3f", new object[]{
 java.lang.Double.valueOf(d3)
 }));
 }

@@ -298,7 +298,7 @@ namespace com.weldelia.ee.bytecode
       // Default case: wrap the input in a CardinalityCheckingIterator to do
       // run-time checks
 
-      ((GeneratorAdapter)ga).newInstance(org.objectweb.asm.Type.getType(ClassLiteral<
+      ga.newInstance(org.objectweb.asm.Type.getType(ClassLiteral<
                      net.sf.saxon.expr.CardinalityCheckingIterator>.Value));
       // After new and swap, the stack holds the iterator over the uninitialised wrapper; dup2
       // copies both, so the constructor consumes one pair.

@@ -126,7 +126,7 @@ namespace com.weldelia.ee.bytecode
 			compiler.compileToPrimitive(select, ClassLiteral<CharSequence>.Value, OnEmpty.RETURN_EMPTY_STRING);
 			var valueVar = method.allocateLocal(ClassLiteral<CharSequence>.Value);
 			generator.storeLocal(valueVar);
-			((GeneratorAdapter) generator).newInstance(Type.getType(ClassLiteral<Orphan>.Value));
+			generator.newInstance(Type.getType(ClassLiteral<Orphan>.Value));
 			generator.dup();
 			compiler.generateGetContext();
 			generator.invokeInstanceMethod(ClassLiteral<XPathContext>.Value, "getConfiguration", new Class[0]);

@@ -38,7 +38,7 @@ namespace com.weldelia.ee.bytecode
 			ExpressionCompiler.visitAnnotation(compiler, "Concat-item");
 			int itemVar = methodInfo.allocateLocal(ClassLiteral<AtomicValue>.Value);
 			int bufferVar = methodInfo.allocateLocal(ClassLiteral<FastStringBuffer>.Value);
-			((org.objectweb.asm.commons.GeneratorAdapter) gen).newInstance(org.objectweb.asm.Type.getType(ClassLiteral<FastStringBuffer>.Value));
+			gen.newInstance(org.objectweb.asm.Type.getType(ClassLiteral<FastStringBuffer>.Value));
 			gen.dup();
 			// 64 is only the starting capacity; the buffer grows as needed.
 			gen.push(64);

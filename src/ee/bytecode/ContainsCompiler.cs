@@ -26,7 +26,7 @@ namespace com.weldelia.ee.bytecode
 			Contains containsFn = (Contains) fc.getTargetFunction();
 			Expression arg0 = fc.getArg(0);
 			Expression arg1 = fc.getArg(1);
-			SubstringMatcher collator = (SubstringMatcher) containsFn.getStringCollator();
+			SubstringMatcher collator = containsFn.getStringCollator();
 			com.weldelia.ee.bytecode.util.Generator generator = compiler.getCurrentGenerator();
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo methodInfo = compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, "ContainsCompiler");

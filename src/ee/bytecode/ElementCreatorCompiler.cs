@@ -44,7 +44,7 @@ namespace com.weldelia.ee.bytecode
 			ElementCreator e = (ElementCreator) expression;
 			// Annotation used for the start tag: PRESERVE keeps whatever annotations arrive, so
 			// the element is announced as anyType; every other mode announces it as untyped.
-			SchemaType type = e.getValidationAction() == Validation.PRESERVE ? (SchemaType) AnyType.getInstance() : Untyped.getInstance();
+			SchemaType type = e.getValidationAction() == Validation.PRESERVE ? AnyType.getInstance() : Untyped.getInstance();
 
 			// For each receiver class (e.g. validator and/or type stripper) we push an instance
 			// on the stack to act as receiver for the following events
@@ -95,7 +95,7 @@ namespace com.weldelia.ee.bytecode
 					// events go through it.
 					g.ifSameObject(sameReceiver);
 					// create a new receiver, different from the current provider
-					((GeneratorAdapter)g).newInstance(org.objectweb.asm.Type.getType(typeof(TreeReceiver)));
+					g.newInstance(org.objectweb.asm.Type.getType(typeof(TreeReceiver)));
 					g.dup();
 					g.loadLocal(receiver);
 					g.invokeConstructor(typeof(TreeReceiver), typeof(Receiver));

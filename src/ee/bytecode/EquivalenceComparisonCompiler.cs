@@ -66,7 +66,7 @@ namespace com.weldelia.ee.bytecode
 				g.loadLocal(op1);
 				// Both operands empty: the result is true without consulting the comparer.
 				g.ifNull(trueResult.label());
-				((GeneratorAdapter)g).goTo(falseResult.label());
+				g.goTo(falseResult.label());
 				meth.placeLabel(doneNullCheck);
 			}
 

@@ -294,7 +294,7 @@ namespace com.weldelia.ee.bytecode
 			// reads onEmpty only when the cardinality allows it, so the null is never
 			// dereferenced.
 			compileToPrimitive(compiler, expression, java.lang.Long.TYPE, onEmpty);
-			((GeneratorAdapter)ga).newInstance(Type.getType(typeof(net.sf.saxon.value.Int64Value)));
+			ga.newInstance(Type.getType(typeof(net.sf.saxon.value.Int64Value)));
 			// The Int64Value reference sits above the two-slot long. Two dupX2 and a pop reorder
 			// it: [long, ref] becomes [ref, long, ref], then [ref, ref, long, ref], then [ref,
 			// ref, long]. The constructor then consumes ref and long and leaves one initialised

@@ -74,7 +74,7 @@ namespace com.weldelia.ee.bytecode
 				LabelInfo valFail = methodInfo.newLabel("valFail");
 				LabelInfo valSuccess = methodInfo.newLabel("valSuccess");
 				generator.ifNonNull(valFail.label());
-				((GeneratorAdapter) generator).goTo(valSuccess.label());
+				generator.goTo(valSuccess.label());
 				methodInfo.placeLabel(valFail);
 				compiler.generateDynamicError("Invalid attribute", "XTTE1540", ((Expression) instr).getLocation(), true);
 				methodInfo.placeLabel(valSuccess);
@@ -192,7 +192,7 @@ namespace com.weldelia.ee.bytecode
                     LabelInfo valSuccess = methodInfo.newLabel("valSuccess");
                     generator.ifNonNull(valFail.label());
                     // stack: orphan
-                    ((GeneratorAdapter) generator).goTo(valSuccess.label());
+                    generator.goTo(valSuccess.label());
                     methodInfo.placeLabel(valFail);
                     compiler.generateDynamicError("Invalid attribute", "XTTE1540", instr.getLocation(), true);
                     methodInfo.placeLabel(valSuccess);

@@ -91,7 +91,7 @@ namespace com.weldelia.ee.bytecode
 				if (!subsumesCardinality) {
 					// The counter starts at -1, so after one increment it reads 0 for the first
 					// item, and after n items it reads n-1.
-					itemCounter = ((LocalVariablesSorter) gen).newLocal(Type.INT_TYPE);
+					itemCounter = gen.newLocal(Type.INT_TYPE);
 					gen.push(-1);
 					gen.storeLocal(itemCounter);
 				}

@@ -45,14 +45,14 @@ namespace com.weldelia.ee.bytecode {
                 // Doubles and floats are rebuilt inline with new, dup, push and constructor; the
                 // dup keeps one reference on the stack after the constructor consumes the other.
                 case net.sf.saxon.om.StandardNames.XS_DOUBLE: {
-                    ((org.objectweb.asm.commons.GeneratorAdapter)generator).newInstance(org.objectweb.asm.Type.getType(ikvm.@internal.ClassLiteral<net.sf.saxon.value.DoubleValue>.Value));
+                    generator.newInstance(org.objectweb.asm.Type.getType(ikvm.@internal.ClassLiteral<net.sf.saxon.value.DoubleValue>.Value));
                     generator.dup();
                     generator.push(((net.sf.saxon.value.DoubleValue)item).getDoubleValue());
                     generator.invokeConstructor(ikvm.@internal.ClassLiteral<net.sf.saxon.value.DoubleValue>.Value, java.lang.Double.TYPE);
                     break;
                 }
                 case net.sf.saxon.om.StandardNames.XS_FLOAT: {
-                    ((org.objectweb.asm.commons.GeneratorAdapter)generator).newInstance(org.objectweb.asm.Type.getType(ikvm.@internal.ClassLiteral<net.sf.saxon.value.FloatValue>.Value));
+                    generator.newInstance(org.objectweb.asm.Type.getType(ikvm.@internal.ClassLiteral<net.sf.saxon.value.FloatValue>.Value));
                     generator.dup();
                     generator.push(((net.sf.saxon.value.FloatValue)item).getFloatValue());
                     generator.invokeConstructor(ikvm.@internal.ClassLiteral<net.sf.saxon.value.FloatValue>.Value, java.lang.Float.TYPE);

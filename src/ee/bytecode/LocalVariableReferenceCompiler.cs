@@ -61,7 +61,7 @@ namespace com.weldelia.ee.bytecode
 			// instanceof yields 0 for a non-node and for null, so only a node takes the wrapping
 			// branch.
 			gen.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, notInstance.label());
-			((org.objectweb.asm.commons.GeneratorAdapter)gen).newInstance(org.objectweb.asm.Type.getType(typeof(net.sf.saxon.om.ZeroOrOne)));
+			gen.newInstance(org.objectweb.asm.Type.getType(typeof(net.sf.saxon.om.ZeroOrOne)));
 			gen.dup();
 			gen.loadLocal(sequenceStore);
 			gen.checkClass(typeof(net.sf.saxon.om.NodeInfo));

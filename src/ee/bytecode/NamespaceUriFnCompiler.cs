@@ -42,7 +42,7 @@ namespace com.weldelia.ee.bytecode
 			// argument. For example, with the URI on top, the stack must become new, new, URI.
 			stringStore = methodInfo.allocateLocal(typeof(string));
 			gen.storeLocal(stringStore);
-			((org.objectweb.asm.commons.GeneratorAdapter)gen).newInstance(org.objectweb.asm.Type.getType(typeof(net.sf.saxon.value.AnyURIValue)));
+			gen.newInstance(org.objectweb.asm.Type.getType(typeof(net.sf.saxon.value.AnyURIValue)));
 			gen.dup();
 			gen.loadLocal(stringStore);
 			gen.invokeConstructor(typeof(net.sf.saxon.value.AnyURIValue), new java.lang.Class[]{typeof(java.lang.CharSequence)});

@@ -304,7 +304,7 @@ namespace com.weldelia.ee.bytecode {
 				currentGenerator.goTo(returnLabel);
 				currentMethod.placeLabel(nodeIsNamed);
 			}
-			((GeneratorAdapter)currentGenerator).newInstance(Type.getType(ClassLiteral<QNameValue>.Value));
+			currentGenerator.newInstance(Type.getType(ClassLiteral<QNameValue>.Value));
 			currentGenerator.dup();
 			currentGenerator.loadLocal(nodeSlot);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "getPrefix", new Class[0]);

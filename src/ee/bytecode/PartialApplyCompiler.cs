@@ -89,7 +89,7 @@ namespace com.weldelia.ee.bytecode
 
             currentMethod.placeLabel(endTry);
 
-            ((GeneratorAdapter)generator).goTo(endPA.label());
+            generator.goTo(endPA.label());
 
             // An XPathException from the constructor gets this expression's location and the
             // current context if those are not already set, and is then rethrown.

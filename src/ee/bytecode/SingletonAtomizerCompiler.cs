@@ -162,7 +162,7 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.storeLocal(iteratorVar);
 			// The count of atomic values seen so far is a plain int local. Each branch below adds
 			// to it and jumps to moreThanOne once it exceeds 1.
-			int countVar = ((LocalVariablesSorter)currentGenerator).newLocal(org.objectweb.asm.Type.INT_TYPE);
+			int countVar = currentGenerator.newLocal(org.objectweb.asm.Type.INT_TYPE);
 			currentGenerator.push(0);
 			currentGenerator.storeLocal(countVar);
 			int resultVar = currentMethod.allocateLocal(ClassLiteral<Item>.Value);

@@ -34,7 +34,7 @@ namespace com.weldelia.ee.bytecode
 			bool starts = fn is global::net.sf.saxon.functions.StartsWith;
 			global::net.sf.saxon.expr.Expression arg0 = ((net.sf.saxon.expr.SystemFunctionCall)expression).getArg(0);
 			global::net.sf.saxon.expr.Expression arg1 = ((net.sf.saxon.expr.SystemFunctionCall)expression).getArg(1);
-			global::net.sf.saxon.lib.SubstringMatcher coll = (global::net.sf.saxon.lib.SubstringMatcher)fn.getStringCollator();
+			global::net.sf.saxon.lib.SubstringMatcher coll = fn.getStringCollator();
 			global::com.weldelia.ee.bytecode.util.Generator gen = compiler.getCurrentGenerator();
 			global::com.weldelia.ee.bytecode.util.GeneratedMethodInfo info = compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, (starts ? "StartsWithCompiler" : "EndsWithCompiler"));

@@ -25,7 +25,7 @@ namespace com.weldelia.ee.bytecode
 			ExpressionCompiler.visitAnnotation(compiler, "SubstringAfter-str");
 			com.weldelia.ee.bytecode.util.LabelInfo end = mi.newLabel("substringReturn");
 			com.weldelia.ee.bytecode.util.LabelInfo found = mi.newLabel("found");
-			net.sf.saxon.lib.SubstringMatcher coll = (net.sf.saxon.lib.SubstringMatcher) func.getStringCollator();
+			net.sf.saxon.lib.SubstringMatcher coll = func.getStringCollator();
 			// With the codepoint collation, matching is plain character comparison, so
 			// String.indexOf replaces the collator call.
 			if (coll is net.sf.saxon.expr.sort.CodepointCollator)

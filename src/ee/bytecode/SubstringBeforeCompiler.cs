@@ -24,7 +24,7 @@ namespace com.weldelia.ee.bytecode
 			ExpressionCompiler.visitAnnotation(compiler, "SubstringBefore-str");
 			com.weldelia.ee.bytecode.util.LabelInfo end = mi.newLabel("substringReturn");
 			com.weldelia.ee.bytecode.util.LabelInfo found = mi.newLabel("found");
-			net.sf.saxon.lib.SubstringMatcher coll = (net.sf.saxon.lib.SubstringMatcher)func.getStringCollator();
+			net.sf.saxon.lib.SubstringMatcher coll = func.getStringCollator();
 			if (coll is net.sf.saxon.expr.sort.CodepointCollator)
 			{
 				compiler.compileToPrimitive(sfc.getArg(0), ikvm.@internal.ClassLiteral<string>.Value, com.weldelia.ee.bytecode.util.OnEmpty.RETURN_EMPTY_STRING);

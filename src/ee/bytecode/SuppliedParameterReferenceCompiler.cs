@@ -31,7 +31,7 @@ public class SuppliedParameterReferenceCompiler : ToIteratorCompiler {
         // A slot number of -1 means no slot was allocated, so there is nothing to read and
         // compilation is refused.
         if ((@ref.getSlotNumber() == -1)) {
-            throw new com.weldelia.ee.bytecode.util.CannotCompileException((Expression) @ref);
+            throw new com.weldelia.ee.bytecode.util.CannotCompileException(@ref);
         }
         Generator gen = compiler.getCurrentGenerator();
         ExpressionCompiler.visitLineNumber(compiler, gen, expression);

@@ -83,7 +83,7 @@ namespace com.weldelia.ee.bytecode
 				g.storeLocal(stringRoot);
 				gmi.placeLabel(doneValOf);
 			}
-			((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.tree.util.Orphan>.Value));
+			g.newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.tree.util.Orphan>.Value));
 			g.dup();
 			compiler.generateGetContext();
 			g.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.XPathContext>.Value, "getConfiguration", new global::java.lang.Class[]{

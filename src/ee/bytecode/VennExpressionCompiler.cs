@@ -39,7 +39,7 @@ namespace com.weldelia.ee.bytecode
 			// DocumentOrderIterator, since the merge enumerations need sorted input.
 			if ((po1.getSpecialProperties() & 131072) == 0)
 			{
-				((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.sort.DocumentOrderIterator>.Value));
+				g.newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.sort.DocumentOrderIterator>.Value));
 				g.dup();
 				g.loadLocal(lCSILocal);
 				g.invokeStaticMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.sort.GlobalOrderComparer>.Value, "getInstance", new global::java.lang.Class[]{
@@ -57,7 +57,7 @@ namespace com.weldelia.ee.bytecode
 			g.storeLocal(rCSILocal);
 			if ((po2.getSpecialProperties() & 131072) == 0)
 			{
-				((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.sort.DocumentOrderIterator>.Value));
+				g.newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.sort.DocumentOrderIterator>.Value));
 				g.dup();
 				g.loadLocal(rCSILocal);
 				g.invokeStaticMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.sort.GlobalOrderComparer>.Value, "getInstance", new global::java.lang.Class[]{
@@ -74,7 +74,7 @@ namespace com.weldelia.ee.bytecode
 			{
 				case global::net.sf.saxon.expr.parser.Token.UNION:
 				{
-					((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.UnionEnumeration>.Value));
+					g.newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.UnionEnumeration>.Value));
 					g.dup();
 					g.loadLocal(lCSILocal);
 					g.loadLocal(rCSILocal);
@@ -90,7 +90,7 @@ namespace com.weldelia.ee.bytecode
 				
 				case global::net.sf.saxon.expr.parser.Token.INTERSECT:
 				{
-					((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.IntersectionEnumeration>.Value));
+					g.newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.IntersectionEnumeration>.Value));
 					g.dup();
 					g.loadLocal(lCSILocal);
 					g.loadLocal(rCSILocal);
@@ -106,7 +106,7 @@ namespace com.weldelia.ee.bytecode
 				
 				case global::net.sf.saxon.expr.parser.Token.EXCEPT:
 				{
-					((org.objectweb.asm.commons.GeneratorAdapter) g).newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.DifferenceEnumeration>.Value));
+					g.newInstance(org.objectweb.asm.Type.getType(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.expr.DifferenceEnumeration>.Value));
 					g.dup();
 					g.loadLocal(lCSILocal);
 					g.loadLocal(rCSILocal);

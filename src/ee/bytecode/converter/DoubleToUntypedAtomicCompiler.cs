@@ -84,7 +84,7 @@ namespace com.weldelia.ee.bytecode.converter
 			AtomicType atomicType = (AtomicType)baseExpression.getItemType();
 			int allowsEmpty = ((!Cardinality.allowsZero(castExpression.getCardinality())) ? 0 : 1);
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToUntypedAtomicConverter-Item");
-			((GeneratorAdapter)currentGenerator).newInstance(org.objectweb.asm.Type.getType(ClassLiteral<UntypedAtomicValue>.Value));
+			currentGenerator.newInstance(org.objectweb.asm.Type.getType(ClassLiteral<UntypedAtomicValue>.Value));
 			currentGenerator.dup();
 			if (allowsEmpty != 0)
 			{

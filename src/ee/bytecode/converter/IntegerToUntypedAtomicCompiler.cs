@@ -56,7 +56,7 @@ namespace com.weldelia.ee.bytecode.converter
 			GeneratedMethodInfo method = compiler.getCurrentMethod();
 			bool allowsEmpty = Cardinality.allowsZero(cast.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "IntegerToUntypedAtomicConverter-Item");
-			((org.objectweb.asm.commons.GeneratorAdapter)generator).newInstance(org.objectweb.asm.Type.getType(ClassLiteral<UntypedAtomicValue>.Value));
+			generator.newInstance(org.objectweb.asm.Type.getType(ClassLiteral<UntypedAtomicValue>.Value));
 			generator.dup();
 			if (allowsEmpty)
 			{

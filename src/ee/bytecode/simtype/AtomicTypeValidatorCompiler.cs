@@ -170,7 +170,7 @@ namespace com.weldelia.ee.bytecode.simtype
 					{
 						// The narrowing cast keeps only the low 32 bits of the facet value, to
 						// match the int length held in the local.
-						int length = (int)((LengthRangeFacet)(LengthFacet)facet2).toLong();
+						int length = (int)((LengthFacet)facet2).toLong();
 						generator.loadLocal(lengthSlot);
 						generator.push(length);
 						LabelInfo lengthOK = currentMethod.newLabel("lengthOK");
@@ -184,7 +184,7 @@ namespace com.weldelia.ee.bytecode.simtype
 					{
 						if (facet2 is MinLengthFacet)
 						{
-							int minLength = (int)((LengthRangeFacet)(MinLengthFacet)facet2).toLong();
+							int minLength = (int)((MinLengthFacet)facet2).toLong();
 							generator.loadLocal(lengthSlot);
 							generator.push(minLength);
 							LabelInfo minLengthOK = currentMethod.newLabel("minLengthOK");
@@ -198,7 +198,7 @@ namespace com.weldelia.ee.bytecode.simtype
 						{
 							if (facet2 is MaxLengthFacet)
 							{
-								int maxLength = (int)((LengthRangeFacet)(MaxLengthFacet)facet2).toLong();
+								int maxLength = (int)((MaxLengthFacet)facet2).toLong();
 								generator.loadLocal(lengthSlot);
 								generator.push(maxLength);
 								LabelInfo maxLengthOK = currentMethod.newLabel("maxLengthOK");
