@@ -396,7 +396,7 @@ namespace com.weldelia.ee.schema {
                                 " in the base type", this);
                         ok = false;
                     } else if (!wildcard.getWildcard().matches(npg.getTargetComponentName(), false,
-                            getConfiguration(), (UserComplexType)null)) {
+                            getConfiguration(), null)) {
                         compiler.error("Invalid restriction: attribute " +
                                 Err.wrap(npg.getDisplayName(), Err.ATTRIBUTE) +
                                 " is " + (baseUse == null ? "not defined" : "prohibited") +
@@ -562,8 +562,8 @@ namespace com.weldelia.ee.schema {
             }
             // No compiler is passed here. The combined wildcard is computed a second time just to
             // be written out.
-            if (getAttributeWildcard((SchemaCompiler)null) != null) {
-                getAttributeWildcard((SchemaCompiler)null).serialize(serializer);
+            if (getAttributeWildcard(null) != null) {
+                getAttributeWildcard(null).serialize(serializer);
             }
         }
 

@@ -44,9 +44,9 @@ public class ChoiceModelGroup : ModelGroup
 		public override bool isEmptiable()
 		{
 			Iterator particles = (base.contentModel).iterator();
-			while (((Iterator)particles).hasNext())
+			while (particles.hasNext())
 			{
-				Particle particle = (Particle)((Iterator)particles).next();
+				Particle particle = (Particle)particles.next();
 				if (particle.isEmptiable())
 				{
 					// One emptiable alternative makes the whole choice emptiable; with no
@@ -99,9 +99,9 @@ public class ChoiceModelGroup : ModelGroup
 			if (isRepeatable)
 			{
 				Iterator iterator = base.contentModel.iterator();
-				while (((Iterator)iterator).hasNext())
+				while (iterator.hasNext())
 				{
-					Particle particle = (Particle)((Iterator)iterator).next();
+					Particle particle = (Particle)iterator.next();
 					particle.setVulnerable(true);
 				}
 			}
@@ -109,9 +109,9 @@ public class ChoiceModelGroup : ModelGroup
 			// This pass runs even when the group does not repeat, so nested groups still mark
 			// their own sub-particles.
 			Iterator iterator2 = base.contentModel.iterator();
-			while (((Iterator)iterator2).hasNext())
+			while (iterator2.hasNext())
 			{
-				Particle particle = (Particle)((Iterator)iterator2).next();
+				Particle particle = (Particle)iterator2.next();
 				if (particle is ModelGroupParticle)
 				{
 					particle.markVulnerableSubParticles();

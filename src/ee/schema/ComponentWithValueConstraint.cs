@@ -68,7 +68,7 @@ namespace com.weldelia.ee.schema
 			public static Sequence getValueConstraintAsFunction(ComponentWithValueConstraint c, ComponentWithValueConstraint component)
 			{
 				ValueConstraint vc = component.getValueConstraint();
-				return vc != null ? vc.asFunction() : (Sequence)EmptySequence.getInstance();
+				return vc != null ? vc.asFunction() : EmptySequence.getInstance();
 			}
 		}
 	}

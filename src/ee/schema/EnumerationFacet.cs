@@ -100,7 +100,7 @@ namespace com.weldelia.ee.schema
 			net.sf.saxon.lib.ConversionRules rules = type.getConfiguration().getConversionRules();
 			// The rules are copied before the notation set is attached, so the configuration's
 			// shared conversion rules are left unchanged by this schema's notations.
-			rules = (net.sf.saxon.lib.ConversionRules) rules.copy();
+			rules = rules.copy();
 			rules.setNotationSet(compiler.getPreparedSchema());
 			// User atomic bases go through getTypedValue, which also fills the cache; other bases
 			// are only validated and leave the cache empty.

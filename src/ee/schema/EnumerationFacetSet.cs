@@ -61,9 +61,9 @@ namespace com.weldelia.ee.schema
             switch (property)
             {
                 case "class":
-                    return (Sequence)new StringValue(java.lang.CharSequence.Cast(this.getName()));
+                    return new StringValue(java.lang.CharSequence.Cast(this.getName()));
                 case "implementation":
-                    return (Sequence)new ObjectValue(this);
+                    return new ObjectValue(this);
                 // Built from stringValues, so this gives the lexical forms in declaration order,
                 // one string each, duplicates included.
                 case "value":
@@ -74,13 +74,13 @@ namespace com.weldelia.ee.schema
                         string str = (string)iterator.next();
                         values.add((object)new StringValue(java.lang.CharSequence.Cast(str)));
                     }
-                    return (Sequence)SequenceExtent.makeSequenceExtent(values);
+                    return SequenceExtent.makeSequenceExtent(values);
                 // An array with one member per distinct typed value, each member itself a
                 // sequence, in map order.
                 case "typed-value":
-                    return (Sequence)new SimpleArrayItem(new ArrayList(this.typedValues.values()));
+                    return new SimpleArrayItem(new ArrayList(this.typedValues.values()));
                 default:
-                    return (Sequence)EmptySequence.getInstance();
+                    return EmptySequence.getInstance();
             }
         }
 
@@ -98,8 +98,8 @@ namespace com.weldelia.ee.schema
         {
             // Strings are stored in compact form before being keyed and kept.
             if (val is StringValue)
-                val = (AtomicSequence)new CompactStringValue(((StringValue)val).getStringValue());
-            ((AbstractMap)this.typedValues).put((object)((AtomicSequence)val).getSchemaComparable(), (object)val);
+                val = new CompactStringValue(((StringValue)val).getStringValue());
+            this.typedValues.put((object)val.getSchemaComparable(), (object)val);
             List list = this.stringValues;
             list.add((object)stringValue);
         }
@@ -114,11 +114,11 @@ namespace com.weldelia.ee.schema
             while (iterator.hasNext())
             {
                 AtomicSequence atomicSequence = (AtomicSequence)iterator.next();
-                ((FastStringBuffer)fastStringBuffer).append(((AtomicSequence)atomicSequence).getStringValue());
-                ((FastStringBuffer)fastStringBuffer).append(", ");
+                fastStringBuffer.append(atomicSequence.getStringValue());
+                fastStringBuffer.append(", ");
             }
-            ((FastStringBuffer)fastStringBuffer).setLength(((FastStringBuffer)fastStringBuffer).length() - 2);
-            return ((FastStringBuffer)fastStringBuffer).toString();
+            fastStringBuffer.setLength(fastStringBuffer.length() - 2);
+            return fastStringBuffer.toString();
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace com.weldelia.ee.schema
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool testAtomicValue(AtomicValue value)
         {
-            return ((HashMap)this.typedValues).containsKey((object)((AtomicValue)value).getSchemaComparable());
+            return this.typedValues.containsKey((object)value.getSchemaComparable());
         }
 
         /// <summary>
@@ -147,7 +147,7 @@ namespace com.weldelia.ee.schema
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool testListValue(AtomicSequence value)
         {
-            return ((HashMap)this.typedValues).containsKey((object)((AtomicSequence)value).getSchemaComparable());
+            return this.typedValues.containsKey((object)value.getSchemaComparable());
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace com.weldelia.ee.schema
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual string getSharedInstance(string value)
         {
-            Iterator iterator = ((List)this.stringValues).iterator();
+            Iterator iterator = this.stringValues.iterator();
             while (iterator.hasNext())
             {
                 string candidate = (string)iterator.next();
@@ -175,7 +175,7 @@ namespace com.weldelia.ee.schema
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual AtomicSequence getSharedInstance(AtomicSequence value)
         {
-            return (AtomicSequence)((AbstractMap)this.typedValues).get((object)((AtomicSequence)value).getSchemaComparable());
+            return (AtomicSequence)this.typedValues.get((object)value.getSchemaComparable());
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace com.weldelia.ee.schema
                 AtomicSequence atomicSequence = (AtomicSequence)iterator.next();
                 serializer.startElement("enumeration");
                 bool namespaceSensitive = false;
-                Iterator valueIterator = ((GroundedValue)atomicSequence).iterator();
+                Iterator valueIterator = atomicSequence.iterator();
                 while (valueIterator.hasNext())
                 {
                     AtomicValue atomicValue = (AtomicValue)valueIterator.next();
@@ -223,7 +223,7 @@ namespace com.weldelia.ee.schema
         public override Function getFacetAsFunctionItem()
         {
             Callable c = new FacetPropertyCallable(this);
-            return (Function)new CallableFunction(1, c, SchemaComponent.COMPONENT_FUNCTION_TYPE);
+            return new CallableFunction(1, c, SchemaComponent.COMPONENT_FUNCTION_TYPE);
         }
 
         [SpecialName]

@@ -90,15 +90,15 @@ namespace com.weldelia.ee.schema
             switch (property)
             {
                 case "class":
-                    return (Sequence)new StringValue(java.lang.CharSequence.Cast(this.getName()));
+                    return new StringValue(java.lang.CharSequence.Cast(this.getName()));
                 case "implementation":
-                    return (Sequence)new ObjectValue(this);
+                    return new ObjectValue(this);
                 case "value":
-                    return (Sequence)new StringValue(java.lang.CharSequence.Cast(this.getValue()));
+                    return new StringValue(java.lang.CharSequence.Cast(this.getValue()));
                 case "fixed":
-                    return (Sequence)BooleanValue.get(this.isFixed());
+                    return BooleanValue.get(this.isFixed());
                 default:
-                    return (Sequence)EmptySequence.getInstance();
+                    return EmptySequence.getInstance();
             }
         }
 
@@ -127,7 +127,7 @@ namespace com.weldelia.ee.schema
                         throw new SchemaException("The explicitTimezone is required in the base type so it must be required in the derived type");
                 }
             }
-            else if (((SimpleType)@base).getFingerprint() == StandardNames.XS_DATE_TIME_STAMP && this.facetValue != 1)
+            else if (@base.getFingerprint() == StandardNames.XS_DATE_TIME_STAMP && this.facetValue != 1)
                 throw new SchemaException("The explicitTimezone is required in the base type so it must be required in the derived type");
         }
 
@@ -148,7 +148,7 @@ namespace com.weldelia.ee.schema
         public override Function getFacetAsFunctionItem()
         {
             Callable c = new FacetPropertyCallable(this);
-            return (Function)new CallableFunction(1, c, SchemaComponent.COMPONENT_FUNCTION_TYPE);
+            return new CallableFunction(1, c, SchemaComponent.COMPONENT_FUNCTION_TYPE);
         }
 
         [SpecialName]

@@ -259,58 +259,58 @@ namespace com.weldelia.ee.schema
                 case "pattern":
                     PatternFacet patternFacet = new PatternFacet(config);
                     patternFacet.setValue(value);
-                    return (Facet)patternFacet;
+                    return patternFacet;
                 // Only enumeration facets receive the namespace resolver. Each call makes a facet
                 // for one value.
                 case "enumeration":
                     EnumerationFacet enumerationFacet = new EnumerationFacet();
                     enumerationFacet.setValue(value);
                     enumerationFacet.setNamespaceContext(resolver);
-                    return (Facet)enumerationFacet;
+                    return enumerationFacet;
                 case "length":
                     LengthFacet lengthFacet = new LengthFacet();
                     lengthFacet.setValue(value);
-                    return (Facet)lengthFacet;
+                    return lengthFacet;
                 case "minLength":
                     MinLengthFacet minLengthFacet = new MinLengthFacet();
                     minLengthFacet.setValue(value);
-                    return (Facet)minLengthFacet;
+                    return minLengthFacet;
                 case "maxLength":
                     MaxLengthFacet maxLengthFacet = new MaxLengthFacet();
                     maxLengthFacet.setValue(value);
-                    return (Facet)maxLengthFacet;
+                    return maxLengthFacet;
                 case "minInclusive":
                     MinInclusiveFacet minInclusiveFacet = new MinInclusiveFacet();
                     minInclusiveFacet.setValue(value);
-                    return (Facet)minInclusiveFacet;
+                    return minInclusiveFacet;
                 case "maxInclusive":
                     MaxInclusiveFacet maxInclusiveFacet = new MaxInclusiveFacet();
                     maxInclusiveFacet.setValue(value);
-                    return (Facet)maxInclusiveFacet;
+                    return maxInclusiveFacet;
                 case "minExclusive":
                     MinExclusiveFacet minExclusiveFacet = new MinExclusiveFacet();
                     minExclusiveFacet.setValue(value);
-                    return (Facet)minExclusiveFacet;
+                    return minExclusiveFacet;
                 case "maxExclusive":
                     MaxExclusiveFacet maxExclusiveFacet = new MaxExclusiveFacet();
                     maxExclusiveFacet.setValue(value);
-                    return (Facet)maxExclusiveFacet;
+                    return maxExclusiveFacet;
                 case "totalDigits":
                     TotalDigitsFacet totalDigitsFacet = new TotalDigitsFacet();
                     totalDigitsFacet.setValue(value);
-                    return (Facet)totalDigitsFacet;
+                    return totalDigitsFacet;
                 case "fractionDigits":
                     FractionDigitsFacet fractionDigitsFacet = new FractionDigitsFacet();
                     fractionDigitsFacet.setValue(value);
-                    return (Facet)fractionDigitsFacet;
+                    return fractionDigitsFacet;
                 case "explicitTimezone":
                     ExplicitTimezoneFacet timezoneFacet = new ExplicitTimezoneFacet();
                     timezoneFacet.setValue(value);
-                    return (Facet)timezoneFacet;
+                    return timezoneFacet;
                 case "whiteSpace":
                     WhitespaceFacet whitespaceFacet = new WhitespaceFacet();
                     whitespaceFacet.setValue(value);
-                    return (Facet)whitespaceFacet;
+                    return whitespaceFacet;
                 default:
                     string msg = "Unknown facet: " + name;
                     throw new SchemaException(msg);

@@ -119,7 +119,7 @@ namespace com.weldelia.ee.schema
 			{
 				// Only a keyref has a referenced key. Its getTarget throws
 				// MissingComponentException while the reference is unresolved.
-				return this is KeyRef ? (((KeyRef) this).getTarget().getComponentAsFunction()) : (Sequence) EmptySequence.getInstance();
+				return this is KeyRef ? (((KeyRef) this).getTarget().getComponentAsFunction()) : EmptySequence.getInstance();
 			}
 			else
 			{
@@ -366,7 +366,7 @@ namespace com.weldelia.ee.schema
 					{
 						// The recorded type is the field type's built-in ancestor, so comparisons
 						// can use that type directly.
-						field.setBuiltInBaseType(((BuiltInAtomicType) ((AtomicType) fieldType).getBuiltInBaseType()), listValued);
+						field.setBuiltInBaseType(((BuiltInAtomicType) fieldType.getBuiltInBaseType()), listValued);
 					}
 				}
 			}

@@ -137,7 +137,7 @@ namespace com.weldelia.ee.schema
                 if (this.redefinedModelGroupDefinition != null)
                 {
                     TypeReference typeReference1 = new TypeReference(572, this.getConfiguration(), this);
-                    typeReference1.setTarget((net.sf.saxon.type.SchemaType)net.sf.saxon.type.AnyType.getInstance());
+                    typeReference1.setTarget(net.sf.saxon.type.AnyType.getInstance());
                     UserComplexType userComplexType1 = new UserComplexType(schemaCompiler1.getConfiguration(), this);
                     ModelGroupParticle modelGroupParticle1 = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
                     modelGroupParticle1.setTarget(this);

@@ -146,7 +146,7 @@ namespace com.weldelia.ee.schema
 			{
 				try
 				{
-					getConfiguration().importComponents((Source)doc.getDocument().getRootNode());
+					getConfiguration().importComponents(doc.getDocument().getRootNode());
 					return expected;
 				}
 				catch (XPathException e)
@@ -438,7 +438,7 @@ namespace com.weldelia.ee.schema
 				warnLocation = new ExplicitLocation("schema_document_resulting_from_override_processing"
 					, -1, -1);
 			}
-			SchemaException se = new SchemaException(message, (Location)warnLocation);
+			SchemaException se = new SchemaException(message, warnLocation);
 			// A listener that rejects a warning is ignored, so a warning never stops compilation.
 			try
 			{

@@ -454,7 +454,7 @@ namespace com.weldelia.ee.schema
                 // The test expression is compiled now, against the bindings in scope at this
                 // element, its defaultNamespace and its xml:base.
                 XPathEvaluator xpe = new XPathEvaluator(loader.config);
-                IndependentContext ic = (IndependentContext)xpe.getStaticContext();
+                IndependentContext ic = xpe.getStaticContext();
                 ic.setNamespaceResolver(loader.namespaceResolver);
                 ic.setDefaultElementNamespace(ns);
                 ic.setBaseURI(baseURI);
@@ -2298,7 +2298,7 @@ namespace com.weldelia.ee.schema
                 }
                 else
                 {
-                    value = new AtomicArray((List)atomicValues);
+                    value = new AtomicArray(atomicValues);
                 }
 
                 // A container that does not implement ComponentWithValueConstraint keeps no

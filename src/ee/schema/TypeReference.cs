@@ -56,7 +56,7 @@ namespace com.weldelia.ee.schema {
 			}
 			// A SimpleTypeDefinition is swapped for its UserSimpleType once that exists, and the
 			// swap is kept for later calls. Until then the definition itself is returned.
-			if ((SchemaComponent)target is com.weldelia.ee.schema.sdoc.SimpleTypeDefinition) {
+			if (target is com.weldelia.ee.schema.sdoc.SimpleTypeDefinition) {
 				UserSimpleType type = ((com.weldelia.ee.schema.sdoc.SimpleTypeDefinition)target).getSimpleType();
 				if (type != null)
 				{

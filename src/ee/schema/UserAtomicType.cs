@@ -194,7 +194,7 @@ namespace com.weldelia.ee.schema
 			System.Diagnostics.Debug.Assert(stringConverter != null);
 			if (this.isNamespaceSensitive())
 			{
-				stringConverter = (net.sf.saxon.type.StringConverter)stringConverter.setNamespaceResolver(resolver);
+				stringConverter = stringConverter.setNamespaceResolver(resolver);
 			}
 			return stringConverter.convertString(value).asAtomic();
 		}

@@ -101,7 +101,7 @@ namespace com.weldelia.ee.schema
 					// ends there.
 					schemaType = AnyType.getInstance();
 				}
-				if ((!@base.isSameType((SchemaType)schemaType)))
+				if ((!@base.isSameType(schemaType)))
 				{
 					// Reaching xs:anyType without meeting `base` means `base` is not an ancestor
 					// at all.
@@ -461,7 +461,7 @@ namespace com.weldelia.ee.schema
 					validlyDerived = false;
 					while (type2 != null)
 					{
-						if (type.isSameType((SchemaType)type2))
+						if (type.isSameType(type2))
 						{
 							validlyDerived = true;
 							break;
@@ -1179,7 +1179,7 @@ namespace com.weldelia.ee.schema
 				if (simpleType is SimpleTypeDefinition)
 				{
 					// Unwraps a definition wrapper so that callers receive the actual simple type.
-					simpleType = (SimpleType)((SimpleTypeDefinition)simpleType).getSimpleType();
+					simpleType = ((SimpleTypeDefinition)simpleType).getSimpleType();
 				}
 				result = simpleType;
 			}
@@ -1249,14 +1249,14 @@ namespace com.weldelia.ee.schema
 			// prepared schema, and the reference is repointed to the unwrapped simple type.
 			if (simpleType is SimpleTypeDefinition)
 			{
-				SchemaType schemaType = (SchemaType)compiler.getPreparedSchema().getSchemaType(simpleType.getStructuredQName());
+				SchemaType schemaType = compiler.getPreparedSchema().getSchemaType(simpleType.getStructuredQName());
 				if (schemaType != null)
 				{
 					if (schemaType.isSimpleType())
 					{
 						if (schemaType is SimpleTypeDefinition)
 						{
-							schemaType = (SchemaType)((SimpleTypeDefinition)schemaType).getSimpleType();
+							schemaType = ((SimpleTypeDefinition)schemaType).getSimpleType();
 						}
 						TypeReference typeReference = getSimpleContentTypeReference();
 						typeReference.setTarget(schemaType);
@@ -1592,7 +1592,7 @@ namespace com.weldelia.ee.schema
 				{
 					if (schemaType3 is SimpleTypeDefinition)
 					{
-						schemaType3 = (SchemaType)((SimpleTypeDefinition)schemaType3).getSimpleType();
+						schemaType3 = ((SimpleTypeDefinition)schemaType3).getSimpleType();
 					}
 					((UserDefinedType)schemaType3).registerExtensionType(this);
 					schemaType3 = schemaType3.getBaseType();
@@ -2065,7 +2065,7 @@ namespace com.weldelia.ee.schema
 				}
 				else
 				{
-					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard((SchemaCompiler)null);
+					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard(null);
 					if (attributeWildcard == null)
 					{
 						result = null;
@@ -2073,7 +2073,7 @@ namespace com.weldelia.ee.schema
 					else
 					{
 						Wildcard wildcard = attributeWildcard.getWildcard();
-						if (wildcard.matches(attributeName, false, getConfiguration(), (UserComplexType)null))
+						if (wildcard.matches(attributeName, false, getConfiguration(), null))
 						{
 							// For a wildcard match: skip gives anySimpleType. strict needs a
 							// global declaration and returns null without one. Otherwise (lax) the
@@ -2154,7 +2154,7 @@ namespace com.weldelia.ee.schema
 				}
 				else
 				{
-					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard((SchemaCompiler)null);
+					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard(null);
 					if (attributeWildcard == null)
 					{
 						result = StaticProperty.EMPTY;
@@ -2162,7 +2162,7 @@ namespace com.weldelia.ee.schema
 					else
 					{
 						Wildcard wildcard = attributeWildcard.getWildcard();
-						if (wildcard.matches(attributeName, false, getConfiguration(), (UserComplexType)null))
+						if (wildcard.matches(attributeName, false, getConfiguration(), null))
 						{
 							result = StaticProperty.ALLOWS_ZERO_OR_ONE;
 						}
@@ -2188,7 +2188,7 @@ namespace com.weldelia.ee.schema
 			{
 				result = true;
 			}
-			else if (combinedAttributeGroup.getAttributeWildcard((SchemaCompiler)null) != null)
+			else if (combinedAttributeGroup.getAttributeWildcard(null) != null)
 			{
 				result = true;
 			}
@@ -2717,7 +2717,7 @@ namespace com.weldelia.ee.schema
 				}
 				if (getBaseTypeReference() != null)
 				{
-					SchemaType schemaType2 = (SchemaType)PreparedSchema.validateReference(getBaseTypeReference(), (SchemaCompiler)compiler, true);
+					SchemaType schemaType2 = (SchemaType)PreparedSchema.validateReference(getBaseTypeReference(), compiler, true);
 					if (schemaType2 == null)
 					{
 						setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -2955,7 +2955,7 @@ namespace com.weldelia.ee.schema
 							{
 								try
 								{
-									state = (State)transition.makeTransition(state);
+									state = transition.makeTransition(state);
 								}
 								catch (ValidationException ex)
 								{
@@ -2981,7 +2981,7 @@ namespace com.weldelia.ee.schema
 									}
 									if (state.isFinalState())
 									{
-										state = (State)SuffixState.getInstance();
+										state = SuffixState.getInstance();
 										continue;
 									}
 								}

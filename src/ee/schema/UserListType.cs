@@ -308,7 +308,7 @@ namespace com.weldelia.ee.schema
 			Whitespace.Tokenizer tokenizer = new Whitespace.Tokenizer(value);
 			// The mapping function turns each token into its typed item values; its fields must
 			// all be set before the iterator is built below.
-			UserListMappingFunction mappingFunction = new UserListMappingFunction((SyntheticAccess)null);
+			UserListMappingFunction mappingFunction = new UserListMappingFunction(null);
 			mappingFunction.resolver = resolver;
 			try
 			{

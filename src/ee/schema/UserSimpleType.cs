@@ -344,7 +344,7 @@ namespace com.weldelia.ee.schema
           // null only when every facet passes; an empty list always passes.
           if (!f.testAtomicValue(preppedLexicalValue))
           {
-            return UserSimpleType.makeValidationFailure((AtomicSequence) primitiveValue, this, (Facet) f);
+            return UserSimpleType.makeValidationFailure(primitiveValue, this, f);
           }
         }
         else
@@ -357,14 +357,14 @@ namespace com.weldelia.ee.schema
               // Assertions receive the conversion rules; other facets are tested without them.
               if (!((AssertionFacet) f).testAtomicValue(av, rules))
               {
-                return UserSimpleType.makeValidationFailure((AtomicSequence) av, this, (Facet) f);
+                return UserSimpleType.makeValidationFailure(av, this, f);
               }
             }
             else
             {
-              if (!((AssertionFacet) f).testListValue((AtomicSequence) primitiveValue, rules))
+              if (!((AssertionFacet) f).testListValue(primitiveValue, rules))
               {
-                return UserSimpleType.makeValidationFailure((AtomicSequence) primitiveValue, this, (Facet) f);
+                return UserSimpleType.makeValidationFailure(primitiveValue, this, f);
               }
             }
           }
@@ -375,14 +375,14 @@ namespace com.weldelia.ee.schema
               AtomicValue av = (AtomicValue) primitiveValue;
               if (!f.testAtomicValue(av))
               {
-                return UserSimpleType.makeValidationFailure((AtomicSequence) av, this, (Facet) f);
+                return UserSimpleType.makeValidationFailure(av, this, f);
               }
             }
             else
             {
-              if (!f.testListValue((AtomicSequence) primitiveValue))
+              if (!f.testListValue(primitiveValue))
               {
-                return UserSimpleType.makeValidationFailure((AtomicSequence) primitiveValue, this, (Facet) f);
+                return UserSimpleType.makeValidationFailure(primitiveValue, this, f);
               }
             }
           }
@@ -639,7 +639,7 @@ namespace com.weldelia.ee.schema
     "net.sf.saxon.trans.XPathException"})]
     public override void analyzeContentExpression(Expression expression, int kind)
     {
-      BuiltInAtomicType.analyzeContentExpression((net.sf.saxon.type.SimpleType) this, expression, kind);
+      BuiltInAtomicType.analyzeContentExpression(this, expression, kind);
     }
     
     [global::IKVM.Attributes.ThrowsAttribute(new string[] {
@@ -835,7 +835,7 @@ namespace com.weldelia.ee.schema
     
     public override net.sf.saxon.om.Function getComponentAsFunction()
     {
-      return getComponentAsFunction((net.sf.saxon.type.SimpleType) this);
+      return getComponentAsFunction(this);
     }
     
     public virtual net.sf.saxon.type.SchemaComponent getContextComponent()
@@ -1026,7 +1026,7 @@ namespace com.weldelia.ee.schema
           {
             items.add((object) new StringValue(global::java.lang.CharSequence.Cast("union")));
           }
-          return SequenceExtent.makeSequenceExtent((global::java.util.List) items);
+          return SequenceExtent.makeSequenceExtent(items);
         }
         case "context":
         {
@@ -1059,7 +1059,7 @@ namespace com.weldelia.ee.schema
               Facet f = (Facet) iterator.next();
               items.add((object) f.getFacetAsFunctionItem());
             }
-            return SequenceExtent.makeSequenceExtent((global::java.util.List) items);
+            return SequenceExtent.makeSequenceExtent(items);
           }
           if (type is BuiltInAtomicType)
           {
@@ -1071,7 +1071,7 @@ namespace com.weldelia.ee.schema
               Facet f = (Facet) iterator.next();
               items.add((object) f.getFacetAsFunctionItem());
             }
-            return SequenceExtent.makeSequenceExtent((global::java.util.List) items);
+            return SequenceExtent.makeSequenceExtent(items);
           }
           return EmptySequence.getInstance();
         }
@@ -1124,7 +1124,7 @@ namespace com.weldelia.ee.schema
               TypeReference tr = (TypeReference) iterator.next();
               items.add((object) tr.getTarget().getComponentAsFunction());
             }
-            return SequenceExtent.makeSequenceExtent((global::java.util.List) items);
+            return SequenceExtent.makeSequenceExtent(items);
           }
           return EmptySequence.getInstance();
         }

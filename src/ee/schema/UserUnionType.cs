@@ -120,7 +120,7 @@ namespace com.weldelia.ee.schema
 		{
 			if (this.isPlainType())
 			{
-				return net.sf.saxon.value.SequenceType.makeSequenceType((net.sf.saxon.type.SchemaType)this, 24576);
+				return net.sf.saxon.value.SequenceType.makeSequenceType(this, 24576);
 			}
 			if (this.containsListType())
 			{
@@ -130,7 +130,7 @@ namespace com.weldelia.ee.schema
 			{
 				return ((UserUnionType)(object)this.getBaseType()).getResultTypeOfCast();
 			}
-			return net.sf.saxon.value.SequenceType.makeSequenceType((net.sf.saxon.type.ItemType)net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, 24576);
+			return net.sf.saxon.value.SequenceType.makeSequenceType(net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, 24576);
 	
 		}
 
@@ -145,7 +145,7 @@ namespace com.weldelia.ee.schema
 			while (iterator.hasNext())
 			{
 				object reference = iterator.next();
-				if (((net.sf.saxon.type.SchemaType)reference).isSameType((net.sf.saxon.type.SchemaType)this))
+				if (((net.sf.saxon.type.SchemaType)reference).isSameType(this))
 				{
 					compiler.error("The definition of the union type " + this.getDescription() + " is circular", this);
 					throw new net.sf.saxon.type.SchemaException("Circular definition found");
@@ -195,7 +195,7 @@ namespace com.weldelia.ee.schema
 						}
 						// A list whose item type is this union is circular even though the item
 						// type never reaches the stack.
-						if (((net.sf.saxon.type.SchemaType)itemType).isSameType((net.sf.saxon.type.SchemaType)this))
+						if (itemType.isSameType(this))
 						{
 							compiler.error("The definition of the union type " + this.getDescription() + " is circular", this);
 							throw new net.sf.saxon.type.SchemaException("Circular definition found");
@@ -205,7 +205,7 @@ namespace com.weldelia.ee.schema
 							((UserUnionType)itemType).lookForCycles(references, compiler);
 							while (true)
 							{
-								net.sf.saxon.type.SchemaType baseType = ((net.sf.saxon.type.SchemaType)itemType).getBaseType();
+								net.sf.saxon.type.SchemaType baseType = itemType.getBaseType();
 								if (!(baseType is UserUnionType))
 								{
 									break;
@@ -226,7 +226,7 @@ namespace com.weldelia.ee.schema
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.type.ValidationException" })]
 		public override net.sf.saxon.om.AtomicSequence getTypedValue(java.lang.CharSequence value, net.sf.saxon.om.NamespaceResolver resolver, net.sf.saxon.lib.ConversionRules rules)
 		{
-			net.sf.saxon.om.AtomicSequence atomicSequence = (net.sf.saxon.om.AtomicSequence)null;
+			net.sf.saxon.om.AtomicSequence atomicSequence = null;
 			java.util.Iterator iterator = this.getMemberTypeReferences().iterator();
 	
 			while (iterator.hasNext())
@@ -265,7 +265,7 @@ namespace com.weldelia.ee.schema
 				return atomicSequence;
 			}
 			net.sf.saxon.type.ValidationException validationException = new net.sf.saxon.type.ValidationException("Value " + net.sf.saxon.trans.Err.wrap(value, 4) + " does not match any member of union type " + this.getName());
-			validationException.setSchemaType((net.sf.saxon.type.SchemaType)this);
+			validationException.setSchemaType(this);
 			throw validationException;
 	
 		}
@@ -320,7 +320,7 @@ namespace com.weldelia.ee.schema
 				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.PlainType plainType = (net.sf.saxon.type.PlainType)typeReference.getTarget();
-				if (((net.sf.saxon.type.ItemType)plainType).matches(item, th))
+				if (plainType.matches(item, th))
 				{
 					return true;
 				}
@@ -553,7 +553,7 @@ namespace com.weldelia.ee.schema
 				{
 					fastStringBuffer.append(" ");
 				}
-				fastStringBuffer.append(serializer.getTypeLink((net.sf.saxon.type.SchemaType)simpleType));
+				fastStringBuffer.append(serializer.getTypeLink(simpleType));
 			}
 			serializer.emitAttribute("memberTypes", fastStringBuffer.toString());
 		}
@@ -596,7 +596,7 @@ namespace com.weldelia.ee.schema
 		[IKVM.Attributes.Throws(new string[] { "net.sf.saxon.trans.XPathException" })]
 		public virtual void visitNamedSchemaComponents(net.sf.saxon.type.SchemaComponentVisitor visitor)
 		{
-			visitor.visitSchemaComponent((net.sf.saxon.type.SchemaComponent)this);
+			visitor.visitSchemaComponent(this);
 			java.util.Iterator iterator = this.getMemberTypeReferences().iterator();
 	
 			while (true)
@@ -608,7 +608,7 @@ namespace com.weldelia.ee.schema
 				com.weldelia.ee.schema.TypeReference typeReference = (com.weldelia.ee.schema.TypeReference)iterator.next();
 	
 				net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)(object)typeReference.getTarget();
-				visitor.visitSchemaComponent((net.sf.saxon.type.SchemaComponent)simpleType);
+				visitor.visitSchemaComponent(simpleType);
 			}
 	
 		}

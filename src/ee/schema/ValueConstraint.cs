@@ -112,7 +112,7 @@ namespace com.weldelia.ee.schema
 				}
 				else if (type.isAtomicType())
 				{
-					setValue((AtomicSequence)Converter.convert(new StringValue(lexicalForm), (AtomicType)type, rules));
+					setValue(Converter.convert(new StringValue(lexicalForm), (AtomicType)type, rules));
 				}
 				else if (type is AnySimpleType)
 				{
@@ -197,7 +197,7 @@ namespace com.weldelia.ee.schema
 			case "value":
 				// If there is no typed value, the lexical form is returned as a string.
 				AtomicSequence value = getValue() == null ? new StringValue(getLexicalForm()) : getValue();
-				return (Sequence) value;
+				return value;
 			case "lexical form":
 				return new StringValue(getLexicalForm());
 			default:

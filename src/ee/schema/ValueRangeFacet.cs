@@ -161,7 +161,7 @@ namespace com.weldelia.ee.schema
 				}
 				// The typed limit must satisfy every facet of the base type, including those
 				// inherited from further up the chain.
-				ValidationFailure failure = sBase.checkAgainstFacets(requiredValue, default(global::java.lang.CharSequence), sBase.getExtendedFacetList(), (ConversionRules)null);
+				ValidationFailure failure = sBase.checkAgainstFacets(requiredValue, default(global::java.lang.CharSequence), sBase.getExtendedFacetList(), null);
 				if (failure != null)
 				{
 					if (getName().EndsWith("Exclusive"))
@@ -274,7 +274,7 @@ namespace com.weldelia.ee.schema
 				throw new java.lang.AssertionError("Value used in facet has not been converted to required type");
 			}
 			System.IComparable count1 = value.getSchemaComparable();
-			System.IComparable count2 = (System.IComparable) requiredValue.getSchemaComparable();
+			System.IComparable count2 = requiredValue.getSchemaComparable();
 			// A value without a schema comparable never satisfies the facet.
 			if (count1 == null || count2 == null)
 			{

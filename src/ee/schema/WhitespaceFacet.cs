@@ -20,15 +20,15 @@ namespace com.weldelia.ee.schema
 		{
 			// Only the three exact lowercase values are accepted; any other value, including null,
 			// throws SchemaException.
-			if (java.lang.String.instancehelper_equals(value, (System.Object) "preserve"))
+			if (java.lang.String.instancehelper_equals(value, "preserve"))
 			{
 				action = PRESERVE;
 			}
-			else if (java.lang.String.instancehelper_equals(value, (System.Object) "replace"))
+			else if (java.lang.String.instancehelper_equals(value, "replace"))
 			{
 				action = REPLACE;
 			}
-			else if (java.lang.String.instancehelper_equals(value, (System.Object) "collapse"))
+			else if (java.lang.String.instancehelper_equals(value, "collapse"))
 			{
 				action = COLLAPSE;
 			}

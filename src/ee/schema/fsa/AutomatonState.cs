@@ -140,7 +140,7 @@ namespace com.weldelia.ee.schema.fsa
 
 			// A new, longer array replaces the old one on every add. Callers of getWildcardEdges
 			// that already hold the old array do not see the new edge.
-			wildcardEdges = (Edge[])Arrays.copyOf(wildcardEdges, wildcardEdges.Length + 1);
+			wildcardEdges = Arrays.copyOf(wildcardEdges, wildcardEdges.Length + 1);
 			wildcardEdges[wildcardEdges.Length - 1] = transition;
 		}
 

@@ -397,7 +397,7 @@ namespace com.weldelia.ee.schema.fsa
                 // Grow the vector. If another thread reads the old vector, it still sees valid data.
                 // We multiply by 2 as a performance hack: the objective is to get to the point where
                 // no further array copying is needed.
-                states = (AutomatonState[])java.util.Arrays.copyOf(states, statesUsed * 2);
+                states = java.util.Arrays.copyOf(states, statesUsed * 2);
             }
             states[statesUsed] = state;
             state.stateNumber = statesUsed++;

@@ -79,7 +79,7 @@ namespace com.weldelia.ee.schema.sdoc
 			}
 			SchemaElement.XPathStaticContext xPathStaticContext = new SchemaElement.XPathStaticContext(this, getConfiguration());
 			xPathStaticContext.setNamespaceResolver(makeNamespaceContext());
-			xPathStaticContext.setBaseURI(((ElementImpl)this).getBaseURI());
+			xPathStaticContext.setBaseURI(this.getBaseURI());
 			xPathStaticContext.setXPathLanguageLevel(31);
 			SequenceType sequenceType = makeSequenceType(asType, xPathStaticContext);
 			// If evaluation fails, an error is reported and the parameter keeps this empty
@@ -102,7 +102,7 @@ namespace com.weldelia.ee.schema.sdoc
 				ExpressionTool.allocateSlots(expression, slotManager.getNumberOfVariables(), slotManager);
 				Controller controller = new Controller(configuration);
 				XPathContextMajor xPathContextMajor = controller.newXPathContext();
-				xPathContextMajor = ((XPathContext)xPathContextMajor).newCleanContext();
+				xPathContextMajor = xPathContextMajor.newCleanContext();
 				xPathContextMajor.openStackFrame(slotManager);
 				paramValue = expression.iterate(xPathContextMajor).materialize();
 			}

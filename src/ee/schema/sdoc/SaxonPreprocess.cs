@@ -55,11 +55,11 @@ namespace com.weldelia.ee.schema.sdoc
 				expressionText = ".";
 			}
 			SchemaElement.XPathStaticContext xPathStaticContext = new SchemaElement.XPathStaticContext(this, getConfiguration());
-			((IndependentContext)xPathStaticContext).setDefaultElementNamespace(defaultNamespace);
+			xPathStaticContext.setDefaultElementNamespace(defaultNamespace);
 			xPathStaticContext.setNamespaceResolver(makeNamespaceContext());
-			xPathStaticContext.setBaseURI(((NodeImpl)this).getBaseURI());
+			xPathStaticContext.setBaseURI(this.getBaseURI());
 			XPathVariable xPathVariable = xPathStaticContext.declareVariable("", "value");
-			XPathEvaluator xPathEvaluator = new XPathEvaluator((Configuration)((PreparedSchema)getSchema()).getConfiguration());
+			XPathEvaluator xPathEvaluator = new XPathEvaluator(getSchema().getConfiguration());
 			XPathExpression expression;
 			try
 			{
@@ -79,7 +79,7 @@ namespace com.weldelia.ee.schema.sdoc
 					throw new java.lang.AssertionError((object)message);
 				}
 			}
-			action = new Assertion(((PreparedSchema)getSchema()).getConfiguration(), expression, xPathVariable, null, expressionText);
+			action = new Assertion(getSchema().getConfiguration(), expression, xPathVariable, null, expressionText);
 			action.setStaticContext(xPathStaticContext);
 			// The reverse expression reuses the same static context and $value variable as the
 			// action.
@@ -103,7 +103,7 @@ namespace com.weldelia.ee.schema.sdoc
 						throw new java.lang.AssertionError((object)message2);
 					}
 				}
-				reverseAction = new Assertion(((PreparedSchema)getSchema()).getConfiguration(), expression, xPathVariable, null, expressionText);
+				reverseAction = new Assertion(getSchema().getConfiguration(), expression, xPathVariable, null, expressionText);
 				reverseAction.setStaticContext(xPathStaticContext);
 			}
 			processId();

@@ -922,7 +922,7 @@ namespace com.weldelia.ee.schema.sdoc
 			// "dir".
 			while (true)
 			{
-				i = moduleName.IndexOf((System.Char) '/');
+				i = moduleName.IndexOf('/');
 				// A slash at position 0 also ends the loop, so a system ID that starts with a
 				// slash is kept whole and is then usually replaced by the hash form below.
 				if (i > 0)

@@ -77,8 +77,8 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         {
             // A definition with no base defaults to xs:anySimpleType. The reference is given its
             // target directly, so it counts as resolved and no lookup is needed.
-            TypeReference val = new TypeReference(AnySimpleType.getInstance().getFingerprint(), compiler.getConfiguration(), (UserSchemaComponent)this);
-            val.setTarget((SchemaType)AnySimpleType.getInstance());
+            TypeReference val = new TypeReference(AnySimpleType.getInstance().getFingerprint(), compiler.getConfiguration(), this);
+            val.setTarget(AnySimpleType.getInstance());
             this.setBaseTypeReference(val);
         }
         TypeReference val2 = this.getBaseTypeReference();
@@ -86,7 +86,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         {
             // The base is resolved with the flag true, while item and member types pass false. A
             // null result means the reference could not be resolved and fixup stops as failed.
-            SchemaType type = (SchemaType)PreparedSchema.validateReference((ComponentReference)val2, compiler, true);
+            SchemaType type = (SchemaType)PreparedSchema.validateReference(val2, compiler, true);
             if (type == null)
             {
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -110,7 +110,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     UserSimpleType userSimpleType = ((SimpleTypeDefinition)type).getSimpleType();
                     if (userSimpleType != null)
                     {
-                        val2.setTarget((SchemaType)userSimpleType);
+                        val2.setTarget(userSimpleType);
                     }
                 }
                 else if (type.isComplexType())
@@ -127,7 +127,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                                 TypeReference val3 = ((UserComplexType)type).getSimpleContentTypeReference();
                                 if (val3 != null)
                                 {
-                                    PreparedSchema.validateReference((ComponentReference)val3, compiler, false);
+                                    PreparedSchema.validateReference(val3, compiler, false);
                                     if (!val3.isResolved())
                                     {
                                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -142,14 +142,14 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                         }
                         else
                         {
-                            compiler.error(new java.lang.StringBuilder().append("A complex type with simple content ").append(Err.wrap(java.lang.CharSequence.Cast(type.getDescription()))).append(" cannot have a type with complex content as its base type").toString(), (UserSchemaComponent)this);
+                            compiler.error(new java.lang.StringBuilder().append("A complex type with simple content ").append(Err.wrap(java.lang.CharSequence.Cast(type.getDescription()))).append(" cannot have a type with complex content as its base type").toString(), this);
                             this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                             return false;
                         }
                     }
                     else
                     {
-                        compiler.error(new java.lang.StringBuilder().append("A simple type cannot have a complex type ").append(Err.wrap(java.lang.CharSequence.Cast(type.getDescription()))).append(" as its base type").toString(), (UserSchemaComponent)this);
+                        compiler.error(new java.lang.StringBuilder().append("A simple type cannot have a complex type ").append(Err.wrap(java.lang.CharSequence.Cast(type.getDescription()))).append(" as its base type").toString(), this);
                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
@@ -158,7 +158,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         }
         if (this.itemTypeReference != null)
         {
-            SchemaType type2 = (SchemaType)PreparedSchema.validateReference((ComponentReference)this.itemTypeReference, compiler, false);
+            SchemaType type2 = (SchemaType)PreparedSchema.validateReference(this.itemTypeReference, compiler, false);
             if (type2 == null)
             {
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -177,12 +177,12 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     UserSimpleType userSimpleType2 = ((SimpleTypeDefinition)type2).getSimpleType();
                     if (userSimpleType2 != null)
                     {
-                        this.itemTypeReference.setTarget((SchemaType)userSimpleType2);
+                        this.itemTypeReference.setTarget(userSimpleType2);
                     }
                 }
                 else if (type2.isComplexType())
                 {
-                    compiler.error(new java.lang.StringBuilder().append("A list type cannot have a complex type ").append(Err.wrap(java.lang.CharSequence.Cast(type2.getDescription()))).append(" as its item type").toString(), (UserSchemaComponent)this);
+                    compiler.error(new java.lang.StringBuilder().append("A list type cannot have a complex type ").append(Err.wrap(java.lang.CharSequence.Cast(type2.getDescription()))).append(" as its item type").toString(), this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -197,7 +197,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 // Each member must resolve and, when it is a SimpleTypeDefinition, be fixed up.
                 // The first failing member stops the loop, so later members are never fixed up in
                 // this pass.
-                SchemaType type3 = (SchemaType)PreparedSchema.validateReference((ComponentReference)val4, compiler, false);
+                SchemaType type3 = (SchemaType)PreparedSchema.validateReference(val4, compiler, false);
                 if (type3 == null)
                 {
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -214,13 +214,13 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     UserSimpleType userSimpleType3 = ((SimpleTypeDefinition)type3).getSimpleType();
                     if (userSimpleType3 != null)
                     {
-                        val4.setTarget((SchemaType)userSimpleType3);
+                        val4.setTarget(userSimpleType3);
                     }
                 }
                 else if (type3.isComplexType())
                 {
                     string sc = new java.lang.StringBuilder().append("A member of a union type cannot be a complex type ").append(type3.getDescription()).toString();
-                    compiler.error(sc, (UserSchemaComponent)this);
+                    compiler.error(sc, this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -307,7 +307,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             SimpleType simpleType = (SimpleType)this.itemTypeReference.getTarget();
             if (!simpleType.allowsDerivation(SchemaType.DERIVATION_LIST))
             {
-                compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" disallows derivation by list").toString(), (UserSchemaComponent)this);
+                compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" disallows derivation by list").toString(), this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
@@ -315,13 +315,13 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             // xs:anyAtomicType.
             if (simpleType is ListType)
             {
-                compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" is itself a list type").toString(), (UserSchemaComponent)this);
+                compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" is itself a list type").toString(), this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
             if (simpleType == BuiltInAtomicType.ANY_ATOMIC || simpleType == AnySimpleType.getInstance())
             {
-                compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" must not be xs:anySimpleType or xs:anyAtomicType").toString(), (UserSchemaComponent)this);
+                compiler.error(new java.lang.StringBuilder().append("The item type of the list type ").append(this.getDescription()).append(" must not be xs:anySimpleType or xs:anyAtomicType").toString(), this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
@@ -352,7 +352,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             }
             if (this.members.isEmpty())
             {
-                compiler.error(new java.lang.StringBuilder().append("The union type ").append(this.getDescription()).append(" has no members").toString(), (UserSchemaComponent)this);
+                compiler.error(new java.lang.StringBuilder().append("The union type ").append(this.getDescription()).append(" has no members").toString(), this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
@@ -365,7 +365,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 SimpleType simpleType2 = (SimpleType)val.getTarget();
                 if (!simpleType2.allowsDerivation(SchemaType.DERIVATION_UNION))
                 {
-                    compiler.error(new java.lang.StringBuilder().append("The member type ").append(simpleType2.getDescription()).append(" of the type ").append(this.getDescription()).append(" disallows derivation by union").toString(), (UserSchemaComponent)this);
+                    compiler.error(new java.lang.StringBuilder().append("The member type ").append(simpleType2.getDescription()).append(" of the type ").append(this.getDescription()).append(" disallows derivation by union").toString(), this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -395,10 +395,10 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         }
         else
         {
-            SchemaType schemaType = (SchemaType)this.getBaseType();
-            if (!((SchemaType)schemaType).allowsDerivation(SchemaType.DERIVATION_RESTRICTION))
+            SchemaType schemaType = this.getBaseType();
+            if (!schemaType.allowsDerivation(SchemaType.DERIVATION_RESTRICTION))
             {
-                compiler.error(new java.lang.StringBuilder().append("The base type of the type ").append(this.getDescription()).append(" disallows derivation by restriction").toString(), (UserSchemaComponent)this);
+                compiler.error(new java.lang.StringBuilder().append("The base type of the type ").append(this.getDescription()).append(" disallows derivation by restriction").toString(), this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
@@ -407,22 +407,22 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 // A base that is itself a SimpleTypeDefinition is replaced by the list, union or
                 // atomic type it built. The facet checks and the list or union tests below then
                 // see the real variety.
-                if (((SimpleTypeDefinition)(SchemaType)schemaType).simpleType != null)
+                if (((SimpleTypeDefinition)schemaType).simpleType != null)
                 {
-                    schemaType = (SchemaType)((SimpleTypeDefinition)(SchemaType)schemaType).simpleType;
+                    schemaType = ((SimpleTypeDefinition)schemaType).simpleType;
                 }
                 else
                 {
                     // If the base definition has already failed, this one fails too and no error
                     // is reported again. Building the base here covers the case where it has not
                     // been fixed up yet.
-                    if (((SchemaType)schemaType).getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID || ((SimpleTypeDefinition)(SchemaType)schemaType).getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
+                    if (schemaType.getValidationStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID || ((SimpleTypeDefinition)schemaType).getFixupStatus() == net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID)
                     {
                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
-                    ((SimpleTypeDefinition)(SchemaType)schemaType).makeSimpleTypeObject(compiler);
-                    schemaType = (SchemaType)((SimpleTypeDefinition)(SchemaType)schemaType).simpleType;
+                    ((SimpleTypeDefinition)schemaType).makeSimpleTypeObject(compiler);
+                    schemaType = ((SimpleTypeDefinition)schemaType).simpleType;
                 }
             }
             // Restricting the type with fingerprint 573 is allowed only for types in the XML
@@ -430,7 +430,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             // xs:anySimpleType.
             if (schemaType != null && schemaType.getFingerprint() == 573 && !this.getStructuredQName().hasURI("http://www.w3.org/2001/XMLSchema"))
             {
-                compiler.error("A simple type cannot be derived by restricting xs:anySimpleType", (UserSchemaComponent)this);
+                compiler.error("A simple type cannot be derived by restricting xs:anySimpleType", this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
@@ -439,7 +439,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             // its built type.
             if (schemaType != null && schemaType.getFingerprint() == StandardNames.XS_ANY_ATOMIC_TYPE && !this.getStructuredQName().hasURI("http://www.w3.org/2001/XMLSchema"))
             {
-                compiler.error("A simple type cannot be derived by restricting xs:anyAtomicType", (UserSchemaComponent)this);
+                compiler.error("A simple type cannot be derived by restricting xs:anyAtomicType", this);
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
@@ -453,7 +453,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 }
                 catch (XPathException val2) when (val2 is SchemaException || val2 is ValidationException)
                 {
-                    compiler.error(val2.getMessage(), (UserSchemaComponent)this);
+                    compiler.error(val2.getMessage(), this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -476,7 +476,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     }
                     else
                     {
-                        userListType2.setItemTypeReference(new TypeReference(((ListType)schemaType).getItemType().getFingerprint(), compiler.getConfiguration(), (UserSchemaComponent)this));
+                        userListType2.setItemTypeReference(new TypeReference(((ListType)schemaType).getItemType().getFingerprint(), compiler.getConfiguration(), this));
                     }
                     userListType2.setDerivationMethod(this.getDerivationMethod());
                     userListType2.setTypeName(this.getStructuredQName(), this.getFingerprint());
@@ -563,7 +563,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         // lookup can reach them.
         if (this.getName() == null)
         {
-            this.getConfiguration().getSuperSchema().addAnonymousType((SimpleType)this.simpleType);
+            this.getConfiguration().getSuperSchema().addAnonymousType(this.simpleType);
         }
         return true;
     }
@@ -588,7 +588,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             // here.
             if (java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<MaxExclusiveFacet>.Value) || java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<MaxInclusiveFacet>.Value) || java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<MinExclusiveFacet>.Value) || java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<MinInclusiveFacet>.Value) || java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<TotalDigitsFacet>.Value) || java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<FractionDigitsFacet>.Value))
             {
-                compiler.error(new java.lang.StringBuilder().append("The ").append(val.getName()).append(" facet is not allowed on the list type ").append(this.getDescription()).toString(), (UserSchemaComponent)this);
+                compiler.error(new java.lang.StringBuilder().append("The ").append(val.getName()).append(" facet is not allowed on the list type ").append(this.getDescription()).toString(), this);
                 return false;
             }
         }
@@ -612,7 +612,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             java.lang.Class clazz = java.lang.Object.instancehelper_getClass(facet);
             if (!java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<PatternFacet>.Value) && !java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<EnumerationFacet>.Value) && !java.lang.Object.instancehelper_equals(clazz, ikvm.@internal.ClassLiteral<AssertionFacet>.Value))
             {
-                compiler.error(new java.lang.StringBuilder().append("The ").append(facet.getName()).append(" facet is not allowed on the union type ").append(this.getDescription()).toString(), (UserSchemaComponent)this);
+                compiler.error(new java.lang.StringBuilder().append("The ").append(facet.getName()).append(" facet is not allowed on the union type ").append(this.getDescription()).toString(), this);
                 return false;
             }
         }

@@ -83,7 +83,7 @@ namespace com.weldelia.ee.schema.sdoc
 
 				XPathEvaluator evaluator
 					= new XPathEvaluator(
-						((PreparedSchema)getSchema()).getConfiguration());
+						getSchema().getConfiguration());
 				try
 				{
 					evaluator.setStaticContext(env);
@@ -105,7 +105,7 @@ namespace com.weldelia.ee.schema.sdoc
 			}
 			// The alternative is built even when test is absent, leaving the expression null; such
 			// an alternative carries no condition.
-			EnterpriseConfiguration config = ((PreparedSchema)getSchema()).getConfiguration();
+			EnterpriseConfiguration config = getSchema().getConfiguration();
 			alternative = new TypeAlternative(config, expression, test);
 			alternative.setLocator(this);
 			alternative.setNamespaceContext(makeNamespaceContext());

@@ -39,7 +39,7 @@ namespace com.weldelia.ee.schema.sdoc
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public XSDAssert() : base()
 		{
-			this.assertion = (Assertion)null;
+			this.assertion = null;
 		}
 
 		[LineNumberTable(new byte[]
@@ -226,31 +226,31 @@ namespace com.weldelia.ee.schema.sdoc
 						Expression childExpression = actionOp.getChildExpression();
 						// Builds "if (condition) then () else $var": each node for which the
 						// quantifier's condition is false is returned.
-						Expression[] conditions = (Expression[])(new Expression[2]
+						Expression[] conditions = (new Expression[2]
 						{
 							childExpression,
-							(Expression)Literal.makeLiteral((GroundedValue)BooleanValue.gvq)
+							Literal.makeLiteral((GroundedValue)BooleanValue.gvq)
 						});
-						Expression[] actions = (Expression[])(new Expression[2]
+						Expression[] actions = (new Expression[2]
 						{
-							(Expression)Literal.makeEmptySequence(),
-							(Expression)new LocalVariableReference((LocalBinding)quantifiedExpression)
+							Literal.makeEmptySequence(),
+							new LocalVariableReference((LocalBinding)quantifiedExpression)
 						});
-						Instruction action = (Instruction)new Choose(conditions, actions);
+						Instruction action = new Choose(conditions, actions);
 						ForExpression forExpression = new ForExpression();
 						forExpression.setSequence(sequenceOp.getChildExpression());
 						forExpression.setVariableQName(quantifiedExpression.getVariableQName());
-						forExpression.setAction((Expression)action);
+						forExpression.setAction(action);
 						// References bound to the quantifier variable must point at the new
 						// for-expression, otherwise the action would refer to a binding that no
 						// longer exists.
-						ExpressionTool.rebindVariableReferences((Expression)action, (Binding)quantifiedExpression, (Binding)forExpression);
+						ExpressionTool.rebindVariableReferences(action, quantifiedExpression, forExpression);
 						if (operand != null)
 						{
-							operand.setChildExpression((Expression)forExpression);
+							operand.setChildExpression(forExpression);
 							return exp.optimize(visitor, cit);
 						}
-						return ((Expression)forExpression).optimize(visitor, cit);
+						return forExpression.optimize(visitor, cit);
 					}
 				}
 				else if (expression.isCallOn(ClassLiteral<Empty>.Value))
@@ -268,12 +268,12 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				// Fallback for every other shape: yields the context item when the original test
 				// is false, and empty when it is true.
-				Expression expression2 = SystemFunction.makeCall("not", exp.getRetainedStaticContext(), (Expression[])(new Expression[1]
+				Expression expression2 = SystemFunction.makeCall("not", exp.getRetainedStaticContext(), (new Expression[1]
 				{
 					exp
 				}));
 				FilterExpression.dga();
-				return (Expression)new FilterExpression((Expression)new ContextItemExpression(), expression2);
+				return new FilterExpression(new ContextItemExpression(), expression2);
 			}
 		}
 	}

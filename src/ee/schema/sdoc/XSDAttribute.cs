@@ -42,8 +42,8 @@ namespace com.weldelia.ee.schema.sdoc
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public XSDAttribute() : base()
 		{
-			this.attributeDecl = (AttributeDecl)null;
-			this.attributeUse = (AttributeUse)null;
+			this.attributeDecl = null;
+			this.attributeUse = null;
 			this.foundAnnotation = false;
 			this.foundSimpleType = false;
 			this.typeSpecified = false;
@@ -73,7 +73,7 @@ namespace com.weldelia.ee.schema.sdoc
 			// targetNamespace and use are local-only.
 			if (this.isTopLevel())
 			{
-				allowedAttributes = (string[])(new string[6]
+				allowedAttributes = (new string[6]
 				{
 					"default",
 					"fixed",
@@ -87,7 +87,7 @@ namespace com.weldelia.ee.schema.sdoc
 			}
 			else
 			{
-				allowedAttributes = (string[])(new string[10]
+				allowedAttributes = (new string[10]
 				{
 					"default",
 					"fixed",
@@ -147,7 +147,7 @@ namespace com.weldelia.ee.schema.sdoc
 				this.checkMutuallyExclusiveAttributes("targetNamespace", "form");
 			}
 			string attributeValue = attributeCollection.getValue("", "name");
-			StructuredQName structuredQName = (StructuredQName)null;
+			StructuredQName structuredQName = null;
 			if (attributeValue != null)
 			{
 				this.attributeDecl = new AttributeDecl((EnterpriseConfiguration)(object)this.getConfiguration(), this.isTopLevel());
@@ -187,7 +187,7 @@ namespace com.weldelia.ee.schema.sdoc
 					{
 						SchemaException ex = ByteCodeHelper.MapException<SchemaException>(x, (ByteCodeHelper.MapFlags)1);
 					
-						this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex));
+						this.error(java.lang.Throwable.instancehelper_getMessage(ex));
 						structuredQName = StandardNames.exq;
 					}
 				}
@@ -230,7 +230,7 @@ namespace com.weldelia.ee.schema.sdoc
 					SchemaException ex = ByteCodeHelper.MapException<SchemaException>(z, (ByteCodeHelper.MapFlags)1);
 				
 					structuredQName = StandardNames.exq;
-					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex));
+					this.error(java.lang.Throwable.instancehelper_getMessage(ex));
 				}
 				this.attributeUse.setTargetComponentName(structuredQName);
 			}
@@ -295,13 +295,13 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					SchemaException ex = ByteCodeHelper.MapException<SchemaException>(x, (ByteCodeHelper.MapFlags)1);
 				
-					this.error(java.lang.Throwable.instancehelper_getMessage((Exception)ex));
+					this.error(java.lang.Throwable.instancehelper_getMessage(ex));
 					return;
 				}
 				this.checkPermittedType(fingerprint, attributeValue, "an attribute type");
 				if (this.attributeDecl != null)
 				{
-					this.attributeDecl.setTypeReference(new TypeReference(fingerprint, ((PreparedSchema)this.getSchema()).getConfiguration(), this));
+					this.attributeDecl.setTypeReference(new TypeReference(fingerprint, this.getSchema().getConfiguration(), this));
 				}
 			}
 			attributeValue = attributeCollection.getValue("", "use");
@@ -416,7 +416,7 @@ namespace com.weldelia.ee.schema.sdoc
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void validate(SchemaCompiler compiler)
 		{
-			string attributeValue = ((ElementImpl)this).getAttributeValue("", "targetNamespace");
+			string attributeValue = this.getAttributeValue("", "targetNamespace");
 			// A local targetNamespace differing from the schema's needs the extra restriction
 			// checks in checkLocalTargetNamespace.
 			if (attributeValue != null && !java.lang.String.instancehelper_equals(attributeValue, (object)this.getXSDSchema().getTargetNamespace()))
@@ -512,7 +512,7 @@ namespace com.weldelia.ee.schema.sdoc
 				if (fingerprint == StandardNames.XS_SIMPLE_TYPE && this.attributeDecl != null)
 				{
 					SimpleTypeDefinition simpleTypeDefinition = ((XSDSimpleType)(object)nodeImpl).getSimpleTypeDefinition();
-					TypeReference typeRef = new TypeReference(simpleTypeDefinition.getFingerprint(), ((PreparedSchema)this.getSchema()).getConfiguration(), this);
+					TypeReference typeRef = new TypeReference(simpleTypeDefinition.getFingerprint(), this.getSchema().getConfiguration(), this);
 					this.attributeDecl.setTypeReference(typeRef);
 					simpleTypeDefinition.setContainingDeclaration(this.attributeDecl.getComponentName(), false);
 					simpleTypeDefinition.setContextComponent(this.attributeDecl);

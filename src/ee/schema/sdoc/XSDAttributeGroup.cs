@@ -333,7 +333,7 @@ namespace com.weldelia.ee.schema.sdoc
                     return;
                 }
 
-                com.weldelia.config.EnterpriseConfiguration config = (com.weldelia.config.EnterpriseConfiguration)getSchema().getConfiguration();
+                com.weldelia.config.EnterpriseConfiguration config = getSchema().getConfiguration();
                 // Components in a sealed namespace have already been used, so redefining them now
                 // is refused.
                 if (config.isSealedNamespace(schema.getTargetNamespace()))

@@ -235,7 +235,7 @@ namespace com.weldelia.ee.schema.sdoc
 		public override void prepareAttributes()
 		{
 			SingleNamespaceSchema schema = getSchema();
-			complexType = new UserComplexType(((PreparedSchema)schema).getConfiguration(), this);
+			complexType = new UserComplexType(schema.getConfiguration(), this);
 			complexType.setSchemaDocumentURI(getParent().getSystemId());
 			isRedefinition = getParent() is XSDRedefine;
 			net.sf.saxon.om.AttributeCollection atts = getAttributeList();

@@ -565,7 +565,7 @@ namespace com.weldelia.ee.schema.sdoc
                         typeRef.setTarget(ust);
                         this.element.setTypeReference(typeRef);
                         ust.setContainingDeclaration(this.elementName, true);
-                        ((com.weldelia.ee.schema.UserSimpleType)ust).setContextComponent(this.element);
+                        ust.setContextComponent(this.element);
                         break;
                         
                     }

@@ -47,7 +47,7 @@ namespace com.weldelia.ee.schema.sdoc
             }
             catch (SchemaException err)
             {
-                err.setLocator((javax.xml.transform.SourceLocator)this);
+                err.setLocator(this);
                 error(err);
                 return;
             }

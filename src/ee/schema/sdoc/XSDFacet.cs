@@ -58,7 +58,7 @@ namespace com.weldelia.ee.schema.sdoc
 
             try
             {
-                facet = Facet.makeFacet(getLocalPart(), value, ((PreparedSchema)getSchema()).getConfiguration(), makeNamespaceContext(), getXSDSchema().getSchemaCompiler());
+                facet = Facet.makeFacet(getLocalPart(), value, getSchema().getConfiguration(), makeNamespaceContext(), getXSDSchema().getSchemaCompiler());
             }
             catch (SchemaException x)
             {

@@ -99,7 +99,7 @@ namespace com.weldelia.ee.schema.sdoc
                 // result is then replaced by the selection parser's optimized expression.
                 selectExpression =
                     schemaParser.parse(pathString, 0,
-                        0, (StaticContext)env);
+                        0, env);
 
                 int allowStreamableSelectors =
                     getXSDSchema().getAllowedExtensions()
@@ -136,7 +136,7 @@ namespace com.weldelia.ee.schema.sdoc
 
                 pattern1.setLocation(env.getContainingLocation());
                 pattern1.setRetainedStaticContext(
-                    ((IndependentContext)env).makeRetainedStaticContext());
+                    env.makeRetainedStaticContext());
             }
             catch (XPathException err)
             {

@@ -36,7 +36,7 @@ namespace com.weldelia.ee.schema.sdoc{
 			}
 			IdentityConstraintReference identityConstraintReference = 
 				new IdentityConstraintReference(constraintName, getFingerprint(), 
-				                                (EnterpriseConfiguration) getConfiguration(), (SourceLocator) this);
+				                                (EnterpriseConfiguration) getConfiguration(), this);
 			if (isRef) {
 				return identityConstraintReference;
 			}
@@ -104,7 +104,7 @@ namespace com.weldelia.ee.schema.sdoc{
 				identityConstraint = new KeyRef((EnterpriseConfiguration) getConfiguration(), reference);
 			} else {
 				// Fingerprint 625 gives a Unique; any other non-600 fingerprint gives a Key.
-				identityConstraint = ((getFingerprint() != StandardNames.XS_UNIQUE) ? ((IdentityConstraint) new Key()) : ((IdentityConstraint) new Unique()));
+				identityConstraint = ((getFingerprint() != StandardNames.XS_UNIQUE) ? (new Key()) : (new Unique()));
 			}
 			SingleNamespaceSchema schema = getSchema();
 			identityConstraint.setConfiguration((EnterpriseConfiguration) getConfiguration());

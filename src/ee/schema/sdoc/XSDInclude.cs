@@ -58,7 +58,7 @@ namespace com.weldelia.ee.schema.sdoc {
 			{
 				// A location that cannot be resolved is reported at this element and replaced with
 				// an empty no-namespace schema.
-				err.setLocator((SourceLocator)this);
+				err.setLocator(this);
 				this.error(err);
 				this.includedSchema = new SingleNamespaceSchema((EnterpriseConfiguration)this.getConfiguration(), "");
 				return;
