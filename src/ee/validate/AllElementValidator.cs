@@ -151,13 +151,13 @@ namespace com.weldelia.ee.validate
 				}
 				if (actualType == null)
 				{
-					Wildcard openContentWildcard = ((UserComplexType)this.type).getOpenContentWildcard();
+					Wildcard openContentWildcard = this.type.getOpenContentWildcard();
 					if (openContentWildcard != null && openContentWildcard.matches(elemName, true, config, this.type))
 					{
 						actualType = this.processWildcardTerm(openContentWildcard, elemName, location);
 						// Open content mode 3 is treated as suffix mode, which forbids any later
 						// group member.
-						this.inOpenSuffix = ((UserComplexType)this.type).getOpenContentMode() == 3;
+						this.inOpenSuffix = this.type.getOpenContentMode() == 3;
 					}
 				}
 				if (actualType == null)

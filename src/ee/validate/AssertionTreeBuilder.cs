@@ -47,7 +47,7 @@ namespace com.weldelia.ee.validate
 		{
 			this.builder = builder;
 			// Comments are removed from the assertion tree unless retainComments is set.
-			Receiver receiver = this.retainComments ? (Receiver)builder : new CommentStripper(builder);
+			Receiver receiver = this.retainComments ? builder : new CommentStripper(builder);
             this.setSecondDestination(receiver);
 		}
 

@@ -50,7 +50,7 @@ namespace com.weldelia.ee.validate
 		{
 			if (attributeGroup != null)
 			{
-				attributeWildcard = attributeGroup.getAttributeWildcard((SchemaCompiler)null);
+				attributeWildcard = attributeGroup.getAttributeWildcard(null);
 				declaredAttributes = attributeGroup.getDeclaredAttributes();
 				attributeCounterMap = attributeGroup.getCounterMap();
 				// found is sized from the counter map. It is allocated once per attribute group,
@@ -61,7 +61,7 @@ namespace com.weldelia.ee.validate
 
 		public override void attribute(NodeName attName, SimpleType typeCode, java.lang.CharSequence value, Location location, int properties)
 		{
-			int fingerprint = attName.obtainFingerprint(((ProxyReceiver)this).getNamePool());
+			int fingerprint = attName.obtainFingerprint(this.getNamePool());
 			string text;
 			// This branch handles the fingerprint the message names as xsi:nil. The attribute is
 			// still passed on below like any other attribute.
@@ -111,9 +111,9 @@ namespace com.weldelia.ee.validate
 				{
 					if (attributeWildcard != null)
 					{
-						if (!attributeWildcard.getWildcard().matches(attName, false, ((ProxyReceiver)this).getConfiguration(), (UserComplexType)null))
+						if (!attributeWildcard.getWildcard().matches(attName, false, this.getConfiguration(), null))
 						{
-							text = attributeWildcard.getWildcard().reasonForNonMatch(attName, false, ((ProxyReceiver)this).getConfiguration(), null);
+							text = attributeWildcard.getWildcard().reasonForNonMatch(attName, false, this.getConfiguration(), null);
 							string message = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + ". " + text;
 							ValidationFailure validationFailure2 = new ValidationFailure(message);
 							validationFailure2.setConstraintReference(1, "cvc-complex-type", "3.2.1");
@@ -126,7 +126,7 @@ namespace com.weldelia.ee.validate
 						text = attributeWildcard.getWildcard().getProcessContents();
 						if (text != "skip")
 						{
-							attributeDecl = (AttributeDecl)((ProxyReceiver)this).getConfiguration().getAttributeDeclaration(attName.getStructuredQName());
+							attributeDecl = (AttributeDecl)this.getConfiguration().getAttributeDeclaration(attName.getStructuredQName());
 							// Under "lax", a missing global declaration is not an error, and the
 							// value is passed on unvalidated.
 							if (attributeDecl == null && text == "strict")
@@ -182,7 +182,7 @@ namespace com.weldelia.ee.validate
 				if (simpleType.getBuiltInBaseType().getFingerprint() == StandardNames.XS_ID)
 				{
 					idAttributes++;
-					if (idAttributes == 2 && ((ProxyReceiver)this).getConfiguration().getXsdVersion() == 10)
+					if (idAttributes == 2 && this.getConfiguration().getXsdVersion() == 10)
 					{
 						string message = "Element has more than one ID attribute";
 						ValidationFailure validationFailure = new ValidationFailure(message);
@@ -200,7 +200,7 @@ namespace com.weldelia.ee.validate
 					reportValidationError(validationFailure, false, location);
 				}
 				NamespaceResolver namespaceResolver = getNamespaceResolver();
-				ConversionRules conversionRules = ((ProxyReceiver)this).getConfiguration().getConversionRules();
+				ConversionRules conversionRules = this.getConfiguration().getConversionRules();
 				ValidationFailure validationFailure3 = simpleType.validateContent(value, namespaceResolver, conversionRules);
 				if (validationFailure3 != null)
 				{
@@ -227,14 +227,14 @@ namespace com.weldelia.ee.validate
 					if (attributeUse != null && attributeUse.getFixedValueConstraint() != null)
 					{
 						ValueConstraint fixedValueConstraint = attributeUse.getFixedValueConstraint();
-						Configuration configuration = ((ProxyReceiver)this).getConfiguration();
+						Configuration configuration = this.getConfiguration();
 						namespaceResolver = getNamespaceResolver();
 						fixedValueMatches = fixedValueConstraint.testFixedValue(configuration, value, simpleType, namespaceResolver);
 					}
 					if (attributeDecl.getFixedValueConstraint() != null && fixedValueMatches)
 					{
 						ValueConstraint fixedValueConstraint = attributeDecl.getFixedValueConstraint();
-						Configuration configuration = ((ProxyReceiver)this).getConfiguration();
+						Configuration configuration = this.getConfiguration();
 						namespaceResolver = getNamespaceResolver();
 						fixedValueMatches = fixedValueConstraint.testFixedValue(configuration, value, simpleType, namespaceResolver);
 					}
@@ -339,7 +339,7 @@ namespace com.weldelia.ee.validate
 								{
 									SimpleType simpleType = attributeUse.getAttributeDeclaration().getSimpleType();
 									NamespaceResolver namespaceResolver = getNamespaceResolver();
-									ConversionRules conversionRules = ((ProxyReceiver)this).getConfiguration().getConversionRules();
+									ConversionRules conversionRules = this.getConfiguration().getConversionRules();
 									ValidationFailure validationFailure2 = simpleType.validateContent(java.lang.CharSequence.Cast(text), namespaceResolver, conversionRules);
 									if (validationFailure2 != null)
 									{
@@ -349,7 +349,7 @@ namespace com.weldelia.ee.validate
 										reportValidationError(validationFailure3, true, getContainingElementLocationId());
 									}
 								}
-								NamePool namePool = ((ProxyReceiver)this).getNamePool();
+								NamePool namePool = this.getNamePool();
 								string uri = attributeUse.getTargetComponentName().getURI();
 								string prefix = null;
 								// An attribute in no namespace needs no prefix and no namespace
@@ -407,7 +407,7 @@ namespace com.weldelia.ee.validate
 										nextReceiver.@namespace(new NamespaceBinding(prefix, uri), 0);
 									}
 								}
-								CodedName nameCode = new CodedName(next, prefix, ((ProxyReceiver)this).getNamePool());
+								CodedName nameCode = new CodedName(next, prefix, this.getNamePool());
 								SimpleType simpleType2 = attributeUse.getAttributeDeclaration().getSimpleType();
 								// Defaulted attributes have no source position, so they get an
 								// unknown location.

@@ -38,7 +38,7 @@ namespace com.weldelia.ee.validate
 			FieldChecker c = new FieldChecker(this.parentWatch, this.getSelection(), this.currentRow, this.column);
 			c.setPipelineConfiguration(this.getPipelineConfiguration());
 			c.setNamespaceResolver(this.getNamespaceResolver());
-			return (Receiver)c;
+			return c;
 		}
 
 		/// <summary>

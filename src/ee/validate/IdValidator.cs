@@ -975,12 +975,12 @@ namespace com.weldelia.ee.validate
 			{
 				CharSequence charSequence = value;
 				TypeHierarchy typeHierarchy = this.outer.getConfiguration().getTypeHierarchy();
-				SimpleType simpleType = (SimpleType)this.type;
+				SimpleType simpleType = this.type;
 				// The lexical value is parsed against the union type, and each resulting atomic
 				// item is then handled by its own type. Items that are neither ID nor IDREF are
 				// ignored. A value that does not parse throws here.
 				GroundedValue groundedValue = simpleType.getTypedValue(charSequence, DummyNamespaceResolver.getInstance(), this.outer.getConfiguration().getConversionRules());
-				Iterator iterator = ((GroundedValue)groundedValue).iterator();
+				Iterator iterator = groundedValue.iterator();
 				while (iterator.hasNext())
 				{
 					AtomicValue atomicValue = (AtomicValue)iterator.next();

@@ -42,27 +42,27 @@ namespace com.weldelia.ee.validate
         [ThrowsAttribute(new string[] {"net.sf.saxon.trans.XPathException"})]
         public virtual void validate()
         {
-          Configuration configuration = ((NodeInfo) this.root).getConfiguration();
+          Configuration configuration = this.root.getConfiguration();
           PipelineConfiguration makePipelineConfiguration = configuration.makePipelineConfiguration();
           makePipelineConfiguration.setHostLanguage(52);
           InSituValidator.NodeUpdater nodeUpdater = new InSituValidator.NodeUpdater(this, makePipelineConfiguration);
           ParseOptions parseOptions = new ParseOptions();
           parseOptions.setSchemaValidationMode(this.validationMode);
           // No space stripping, so the validator sees text exactly as it is stored in the tree.
-          parseOptions.setSpaceStrippingRule((SpaceStrippingRule) null);
+          parseOptions.setSpaceStrippingRule(null);
           Receiver receiver;
           // A document root gets a document validator. Any other root is validated as a top-level
           // element, whose name must be supplied.
-          if (((NodeInfo) this.root).getNodeKind() == 9)
-            receiver = configuration.getDocumentValidator((Receiver) nodeUpdater, ((NodeInfo) this.root).getSystemId(), parseOptions, (Location) null);
+          if (this.root.getNodeKind() == 9)
+            receiver = configuration.getDocumentValidator(nodeUpdater, this.root.getSystemId(), parseOptions, null);
           else {
-            parseOptions.setTopLevelElement(NameOfNode.makeName((NodeInfo) this.root).getStructuredQName());
-            receiver = configuration.getElementValidator((Receiver) nodeUpdater, parseOptions, ExplicitLocation.UNKNOWN_LOCATION);
+            parseOptions.setTopLevelElement(NameOfNode.makeName(this.root).getStructuredQName());
+            receiver = configuration.getElementValidator(nodeUpdater, parseOptions, ExplicitLocation.UNKNOWN_LOCATION);
           }
           // Must be registered before the copy starts, since the copy asks it for each element's
           // location. That location carries the element's sequence number to NodeUpdater.
           makePipelineConfiguration.setComponent(ClassLiteral<CopyInformee>.Value.getName(), (object) new InSituValidator.NodeCounter(this, receiver));
-          ((NodeInfo) this.root).copy(receiver, 2, ExplicitLocation.UNKNOWN_LOCATION);
+          this.root.copy(receiver, 2, ExplicitLocation.UNKNOWN_LOCATION);
         }
 
         [LineNumberTable(26)]

@@ -39,7 +39,7 @@ namespace com.weldelia.ee.validate
               // more elements are copied.
               nodeInfoArray[this.counter % 16] = (MutableNodeInfo) e;
               // The counter increments after use, so the first element gets line number 0.
-              return (Location) new ExplicitLocation(e.getSystemId(), this.counter++, 998877);
+              return new ExplicitLocation(e.getSystemId(), this.counter++, 998877);
             }
 
             [LineNumberTable(new byte[] {35, 15, 199})]

@@ -71,7 +71,7 @@ namespace com.weldelia.ee.validate
                   if (NameOfNode.makeName(nodeInfo).Equals((object) attName))
                   {
                     ((MutableNodeInfo) nodeInfo).setTypeAnnotation(typeCode);
-                    ((SequenceIterator) iterateAxis).close();
+                    iterateAxis.close();
                     break;
                   }
                 }
@@ -92,7 +92,7 @@ namespace com.weldelia.ee.validate
                 orphan.setStringValue(chars.toString());
                 this.currentElement.insertChildren(new NodeInfo[1]
                 {
-                  (NodeInfo) orphan
+                  orphan
                 } , true, true);
               }
               // Forwarded in both cases so later stages still receive the text.

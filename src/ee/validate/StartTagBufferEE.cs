@@ -53,7 +53,7 @@ namespace com.weldelia.ee.validate
                 int i = 0;
                 while (i < namespacesSize)
                 {
-                    tinyBuilder.@namespace((NamespaceBindingSet)namespaces[i], 0);
+                    tinyBuilder.@namespace(namespaces[i], 0);
                     i++;
                 }
                 AttributeCollectionImpl attributeCollectionImpl = bufferedAttributes;
@@ -111,10 +111,10 @@ namespace com.weldelia.ee.validate
         /// </summary>
         public virtual void gatherInheritedAttributes(AttributeCollectionImpl atts)
         {
-            int level = ((Vector)stack).size() - 1;
+            int level = stack.size() - 1;
             while (level >= 0)
             {
-                AttributeCollection attributeCollection = (AttributeCollection)((Vector)stack).get(level);
+                AttributeCollection attributeCollection = (AttributeCollection)stack.get(level);
                 int index = 0;
                 while (index < attributeCollection.getLength())
                 {

@@ -70,7 +70,7 @@ if (err.getErrorCodeQName() == null) {
 err.setErrorCode(validationContext.getErrorCode());
 }
 
-net.sf.saxon.@event.PathMaintainer pm = (net.sf.saxon.@event.PathMaintainer)pipe.getComponent(ikvm.@internal.ClassLiteral<net.sf.saxon.@event.PathMaintainer>.Value.getName());
+net.sf.saxon.@event.PathMaintainer pm = pipe.getComponent(ikvm.@internal.ClassLiteral<net.sf.saxon.@event.PathMaintainer>.Value.getName());
 if (pm != null) {
 net.sf.saxon.om.AbsolutePath path = pm.getAbsolutePath();
 // For attribute errors the attribute name is added to the element path.
