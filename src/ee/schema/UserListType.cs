@@ -279,7 +279,7 @@ namespace com.weldelia.ee.schema
 				return new ValidationFailure(ex.getMessage());
 			}
 			// Each whitespace-separated token is validated against the item type, and the first
-			// failing token is returned. Only when all tokens pass does num hold the item count
+			// failing token is returned. Only when all tokens pass does itemCount hold the item count
 			// for the length facets.
 			Whitespace.Tokenizer tokenizer = new Whitespace.Tokenizer(value);
 			int itemCount = 0;
