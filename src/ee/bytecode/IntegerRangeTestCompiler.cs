@@ -76,10 +76,10 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 		{
 			// Range test emitted as a loop over the value sequence: true as soon as any item is a
 			// whole number within [min, max], false when the sequence is exhausted.
-			var expression2 = (IntegerRangeTest) expression;
-			Expression value = expression2.getValue();
-			Expression min = expression2.getMin();
-			Expression max = expression2.getMax();
+			var rangeTest = (IntegerRangeTest) expression;
+			Expression value = rangeTest.getValue();
+			Expression min = rangeTest.getMin();
+			Expression max = rangeTest.getMax();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
 			// Relationship code 4 is treated as "unrelated to xs:untypedAtomic"; only otherwise is
 			// the run-time untypedAtomic conversion path generated.
@@ -89,14 +89,14 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			ExpressionCompiler.visitAnnotation(compiler, "IntegerRangeTestCompiler");
 			ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
 			LabelInfo labelDone = currentMethod.newLabel("IRTdone");
-			int localVariableIndex = currentMethod.allocateLocal(ClassLiteral<NumericValue>.Value);
+			int numericSlot = currentMethod.allocateLocal(ClassLiteral<NumericValue>.Value);
 			compiler.compileToIterator(value);
-			int localVariableIndex2 = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
-			currentGenerator.storeLocal(localVariableIndex2);
+			int iteratorSlot = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+			currentGenerator.storeLocal(iteratorSlot);
 			LabelInfo intRange_loop = currentMethod.newLabel("intRange_loop");
 			LabelInfo intRange_FalseLabel = currentMethod.newLabel("intRange_FalseLabel");
 			compiler.compileToItem(min);
-			int localVariableIndex3 = currentMethod.allocateLocal(ClassLiteral<IntegerValue>.Value);
+			int minSlot = currentMethod.allocateLocal(ClassLiteral<IntegerValue>.Value);
 			currentGenerator.checkClass(ClassLiteral<IntegerValue>.Value);
 			// An empty min makes the whole test false; the value is duplicated so the false label
 			// can pop one copy, keeping its stack shape equal to the end-of-iteration case.
@@ -105,9 +105,9 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 				currentGenerator.dup();
 				currentGenerator.ifNull(intRange_FalseLabel.label());
 			}
-			currentGenerator.storeLocal(localVariableIndex3);
+			currentGenerator.storeLocal(minSlot);
 			compiler.compileToItem(max);
-			int localVariableIndex4 = currentMethod.allocateLocal(ClassLiteral<IntegerValue>.Value);
+			int maxSlot = currentMethod.allocateLocal(ClassLiteral<IntegerValue>.Value);
 			currentGenerator.checkClass(ClassLiteral<IntegerValue>.Value);
 			// Same treatment for an empty max: jump to the false label with one value left on the
 			// stack for it to pop.
@@ -116,24 +116,24 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 				currentGenerator.dup();
 				currentGenerator.ifNull(intRange_FalseLabel.label());
 			}
-			currentGenerator.storeLocal(localVariableIndex4);
+			currentGenerator.storeLocal(maxSlot);
 			Configuration configuration = compiler.getConfiguration();
 			StringConverter stringConverter = BuiltInAtomicType.DOUBLE.getStringConverter(configuration.getConversionRules());
-			int localVariableIndex5 = currentMethod.allocateLocal(ClassLiteral<StringConverter>.Value);
+			int converterSlot = currentMethod.allocateLocal(ClassLiteral<StringConverter>.Value);
 			// The double converter is built at compile time and loaded as a static, so each
 			// evaluation does not look it up again.
 			ExpressionCompiler.allocateStatic(compiler, stringConverter);
-			currentGenerator.storeLocal(localVariableIndex5);
+			currentGenerator.storeLocal(converterSlot);
 			currentMethod.placeLabel(intRange_loop);
-			currentGenerator.loadLocal(localVariableIndex2);
+			currentGenerator.loadLocal(iteratorSlot);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 			// A null from next() means the sequence is exhausted; the duplicate becomes the value
 			// popped at the false label.
 			currentGenerator.dup();
 			currentGenerator.ifNull(intRange_FalseLabel.label());
 			currentGenerator.checkClass(ClassLiteral<AtomicValue>.Value);
-			int localVariableIndex6 = currentMethod.allocateLocal(ClassLiteral<AtomicValue>.Value);
-			currentGenerator.storeLocal(localVariableIndex6);
+			int itemSlot = currentMethod.allocateLocal(ClassLiteral<AtomicValue>.Value);
+			currentGenerator.storeLocal(itemSlot);
 			LabelInfo untypedAtomicType_label = currentMethod.newLabel("untypedAtomicType_label");
 			LabelInfo numericInstance_label = currentMethod.newLabel("numericInstance_label");
 			LabelInfo checkWholeNumber_lb = currentMethod.newLabel("checkWholeNumber_lb");
@@ -142,25 +142,25 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			// XPTY0004.
 			if (mayBeUntyped)
 			{
-				currentGenerator.loadLocal(localVariableIndex6);
+				currentGenerator.loadLocal(itemSlot);
 				currentGenerator.ifNotInstance(ClassLiteral<UntypedAtomicValue>.Value, untypedAtomicType_label);
-				untypedAtomicChecker(expression2, currentGenerator, currentMethod, localVariableIndex, localVariableIndex5, localVariableIndex6, checkWholeNumber_lb);
+				untypedAtomicChecker(rangeTest, currentGenerator, currentMethod, numericSlot, converterSlot, itemSlot, checkWholeNumber_lb);
 				currentMethod.placeLabel(untypedAtomicType_label);
 			}
 			// Any item that is neither untypedAtomic (when allowed) nor numeric raises XPTY0004
 			// naming its type.
-			currentGenerator.loadLocal(localVariableIndex6);
+			currentGenerator.loadLocal(itemSlot);
 			currentGenerator.ifInstance(ClassLiteral<NumericValue>.Value, numericInstance_label);
 			currentGenerator.push("Cannot compare value of type ");
-			currentGenerator.loadLocal(localVariableIndex6);
+			currentGenerator.loadLocal(itemSlot);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<AtomicValue>.Value, "getUType", new Class[0]);
 			
 			currentGenerator.invokeInstanceMethod(ClassLiteral<UType>.Value, "toString", new Class[0]);
 			currentGenerator.push(" to xs:integer");
 			currentGenerator.concatenateStrings(3);
 			currentGenerator.push("XPTY0004");
-			currentGenerator.push(expression2.getLocation().getSystemId());
-			currentGenerator.push(expression2.getLocation().getLineNumber());
+			currentGenerator.push(rangeTest.getLocation().getSystemId());
+			currentGenerator.push(rangeTest.getLocation().getLineNumber());
 			currentGenerator.push(true);
 			currentGenerator.invokeStaticMethod(ClassLiteral<Callback>.Value, "makeXPathException", new Class[]
 			{
@@ -172,20 +172,20 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			});
 			currentGenerator.throwException();
 			currentMethod.placeLabel(numericInstance_label);
-			currentGenerator.loadLocal(localVariableIndex6);
+			currentGenerator.loadLocal(itemSlot);
 			currentGenerator.checkClass(ClassLiteral<NumericValue>.Value);
-			currentGenerator.storeLocal(localVariableIndex);
+			currentGenerator.storeLocal(numericSlot);
 			currentMethod.placeLabel(checkWholeNumber_lb);
 			// Values statically known to be xs:integer skip this check; otherwise a non-whole
 			// number such as 2.5 cannot match and the loop moves to the next item.
 			if (!Type.isSubType((AtomicType) value.getItemType(), BuiltInAtomicType.INTEGER))
 			{
-				currentGenerator.loadLocal(localVariableIndex);
+				currentGenerator.loadLocal(numericSlot);
 				currentGenerator.invokeInstanceMethod(ClassLiteral<NumericValue>.Value, "isWholeNumber", new Class[0]);
 				currentGenerator.ifFalse(intRange_loop);
 			}
-			currentGenerator.loadLocal(localVariableIndex);
-			currentGenerator.loadLocal(localVariableIndex3);
+			currentGenerator.loadLocal(numericSlot);
+			currentGenerator.loadLocal(minSlot);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<NumericValue>.Value, "compareTo", new Class[]
 			{
 				ClassLiteral<object>.Value
@@ -195,7 +195,7 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			currentGenerator.ifZCmp(GeneratorAdapter.GE, IRTgeMin.label());
 			currentGenerator.goTo(intRange_loop);
 			currentMethod.placeLabel(IRTgeMin);
-			currentGenerator.loadLocal(localVariableIndex);
+			currentGenerator.loadLocal(numericSlot);
 			// max is evaluated again here rather than read from its stored local, so the
 			// expression runs once per item examined.
 			compiler.compileToItem(max);
@@ -218,12 +218,12 @@ namespace com.weldelia.ee.bytecode{using com.weldelia.ee.bytecode.util;using net
 			currentGenerator.pop();
 			currentGenerator.push(false);
 			currentMethod.placeLabel(labelDone);
-			currentMethod.releaseLocal(localVariableIndex);
-			currentMethod.releaseLocal(localVariableIndex2);
-			currentMethod.releaseLocal(localVariableIndex3);
-			currentMethod.releaseLocal(localVariableIndex4);
-			currentMethod.releaseLocal(localVariableIndex5);
-			currentMethod.releaseLocal(localVariableIndex6);
+			currentMethod.releaseLocal(numericSlot);
+			currentMethod.releaseLocal(iteratorSlot);
+			currentMethod.releaseLocal(minSlot);
+			currentMethod.releaseLocal(maxSlot);
+			currentMethod.releaseLocal(converterSlot);
+			currentMethod.releaseLocal(itemSlot);
 		}
 	}
 }
