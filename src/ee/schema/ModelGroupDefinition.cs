@@ -136,7 +136,7 @@ namespace com.weldelia.ee.schema
                 // types share one base type reference.
                 if (this.redefinedModelGroupDefinition != null)
                 {
-                    TypeReference typeReference1 = new TypeReference(572, this.getConfiguration(), this);
+                    TypeReference typeReference1 = new TypeReference(net.sf.saxon.om.StandardNames.XS_ANY_TYPE, this.getConfiguration(), this);
                     typeReference1.setTarget(net.sf.saxon.type.AnyType.getInstance());
                     UserComplexType userComplexType1 = new UserComplexType(schemaCompiler1.getConfiguration(), this);
                     ModelGroupParticle modelGroupParticle1 = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);

@@ -28,7 +28,7 @@ namespace com.weldelia.ee.schema.sdoc
 			// xml:lang is a union of the member type added above and a string of length zero, so
 			// an empty value such as xml:lang="" is valid.
 			UserAtomicType zeroLengthString = new UserAtomicType(config);
-			zeroLengthString.setBaseTypeReference(new TypeReference(513, config, null));
+			zeroLengthString.setBaseTypeReference(new TypeReference(StandardNames.XS_STRING, config, null));
 			zeroLengthString.setTypeName(new StructuredQName("saxon", NamespaceConstant.SAXON, "zero-length-string"), 
 				config.getNamePool().allocateFingerprint(NamespaceConstant.SAXON, "zero-length-string"));
 			// The zero-length type is added to the schema before it is referenced by fingerprint

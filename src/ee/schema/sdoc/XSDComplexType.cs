@@ -515,7 +515,7 @@ namespace com.weldelia.ee.schema.sdoc
 				// directly to AnyType.
 				if (complexType.getBaseTypeReference() == null)
 				{
-					TypeReference baseType = new TypeReference(572, complexType.getConfiguration(), this);
+					TypeReference baseType = new TypeReference(StandardNames.XS_ANY_TYPE, complexType.getConfiguration(), this);
 					baseType.setTarget(net.sf.saxon.type.AnyType.getInstance());
 					complexType.setBaseTypeReference(baseType);
 				}
