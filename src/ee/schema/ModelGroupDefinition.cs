@@ -68,11 +68,11 @@ namespace com.weldelia.ee.schema
         /// </summary>
         public override bool isEmptiable()
         {
-            java.util.Iterator iterator1 = this.getParticles().iterator();
-            while (iterator1.hasNext())
+            java.util.Iterator iterator = this.getParticles().iterator();
+            while (iterator.hasNext())
             {
-                Particle particle1 = (Particle)iterator1.next();
-                if (!particle1.isEmptiable())
+                Particle particle = (Particle)iterator.next();
+                if (!particle.isEmptiable())
                 {
                     return false;
                 }
@@ -125,8 +125,8 @@ namespace com.weldelia.ee.schema
                 this.setValidationStatus(SchemaComponent.ValidationStatus.VALIDATING);
                 if (this.contentModel == null || this.contentModel.isEmpty())
                 {
-                    string string1 = "The group should contain 'all' or 'sequence' or 'choice'";
-                    schemaCompiler1.error(string1, this);
+                    string message = "The group should contain 'all' or 'sequence' or 'choice'";
+                    schemaCompiler1.error(message, this);
                     this.setValidationStatus(SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -136,28 +136,28 @@ namespace com.weldelia.ee.schema
                 // types share one base type reference.
                 if (this.redefinedModelGroupDefinition != null)
                 {
-                    TypeReference typeReference1 = new TypeReference(net.sf.saxon.om.StandardNames.XS_ANY_TYPE, this.getConfiguration(), this);
-                    typeReference1.setTarget(net.sf.saxon.type.AnyType.getInstance());
-                    UserComplexType userComplexType1 = new UserComplexType(schemaCompiler1.getConfiguration(), this);
-                    ModelGroupParticle modelGroupParticle1 = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
-                    modelGroupParticle1.setTarget(this);
-                    userComplexType1.setParticle(modelGroupParticle1);
-                    userComplexType1.setVariety(2);
-                    userComplexType1.setBaseTypeReference(typeReference1);
-                    userComplexType1.validate(schemaCompiler1);
-                    UserComplexType userComplexType2 = new UserComplexType(schemaCompiler1.getConfiguration(), this.redefinedModelGroupDefinition);
-                    ModelGroupParticle modelGroupParticle2 = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
-                    modelGroupParticle2.setTarget(this.redefinedModelGroupDefinition);
-                    userComplexType2.setParticle(modelGroupParticle2);
-                    userComplexType2.setVariety(2);
-                    userComplexType2.setBaseTypeReference(typeReference1);
-                    userComplexType2.validate(schemaCompiler1);
+                    TypeReference anyTypeReference = new TypeReference(net.sf.saxon.om.StandardNames.XS_ANY_TYPE, this.getConfiguration(), this);
+                    anyTypeReference.setTarget(net.sf.saxon.type.AnyType.getInstance());
+                    UserComplexType groupType = new UserComplexType(schemaCompiler1.getConfiguration(), this);
+                    ModelGroupParticle groupParticle = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
+                    groupParticle.setTarget(this);
+                    groupType.setParticle(groupParticle);
+                    groupType.setVariety(2);
+                    groupType.setBaseTypeReference(anyTypeReference);
+                    groupType.validate(schemaCompiler1);
+                    UserComplexType redefinedType = new UserComplexType(schemaCompiler1.getConfiguration(), this.redefinedModelGroupDefinition);
+                    ModelGroupParticle redefinedParticle = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
+                    redefinedParticle.setTarget(this.redefinedModelGroupDefinition);
+                    redefinedType.setParticle(redefinedParticle);
+                    redefinedType.setVariety(2);
+                    redefinedType.setBaseTypeReference(anyTypeReference);
+                    redefinedType.validate(schemaCompiler1);
                     // A non-null result explains why subsumption fails and is appended to the
                     // error.
-                    string string2 = userComplexType1.isSubsumedBy(userComplexType2, schemaCompiler1);
-                    if (string2 != null)
+                    string reason = groupType.isSubsumedBy(redefinedType, schemaCompiler1);
+                    if (reason != null)
                     {
-                        schemaCompiler1.error("Group " + this.getName() + " is not a valid restriction of the group that it redefines. " + string2, this);
+                        schemaCompiler1.error("Group " + this.getName() + " is not a valid restriction of the group that it redefines. " + reason, this);
                         result = false;
                     }
                 }
@@ -181,9 +181,9 @@ namespace com.weldelia.ee.schema
         {
             checked
             {
-                string string1 = schemaModelSerializer1.getId(this, true);
+                string id = schemaModelSerializer1.getId(this, true);
                 schemaModelSerializer1.startElement("modelGroupDefinition");
-                schemaModelSerializer1.emitAttribute("id", string1);
+                schemaModelSerializer1.emitAttribute("id", id);
                 schemaModelSerializer1.emitAttribute("name", this.getName());
                 // The targetNamespace attribute is omitted when the namespace is null or empty.
                 if (this.getTargetNamespace() != null && !string.IsNullOrEmpty(this.getTargetNamespace()))
@@ -192,11 +192,11 @@ namespace com.weldelia.ee.schema
                 }
 
                 // Particles are written as children in content-model order.
-                java.util.Iterator iterator1 = this.getParticles().iterator();
-                while (iterator1.hasNext())
+                java.util.Iterator iterator = this.getParticles().iterator();
+                while (iterator.hasNext())
                 {
-                    Particle particle1 = (Particle)iterator1.next();
-                    particle1.serializeParticle(schemaModelSerializer1);
+                    Particle particle = (Particle)iterator.next();
+                    particle.serializeParticle(schemaModelSerializer1);
                 }
 
                 schemaModelSerializer1.endElement();
@@ -230,8 +230,8 @@ namespace com.weldelia.ee.schema
             {
                 // The property name is the string value of the first item of the first argument; a
                 // name not listed yields an empty sequence.
-                string string1 = sequenceArray1[0].head().getStringValue();
-                switch (string1)
+                string propertyName = sequenceArray1[0].head().getStringValue();
+                switch (propertyName)
                 {
                     case "class":
                         return new net.sf.saxon.value.StringValue("Model Group Definition");
