@@ -103,9 +103,8 @@ namespace com.weldelia.ee.schema
 
 		public virtual net.sf.saxon.type.StringConverter getStringConverter(ConversionRules rules)
 		{
-			bool flag = this.stringConverter == null;
 			net.sf.saxon.type.StringConverter result;
-			if (flag)
+			if (this.stringConverter == null)
 			{
 				net.sf.saxon.type.AtomicType primitiveItemType = this.getPrimitiveItemType();
 				net.sf.saxon.type.StringConverter stringConverter;
@@ -195,7 +194,7 @@ namespace com.weldelia.ee.schema
 			System.Diagnostics.Debug.Assert(stringConverter != null);
 			if (this.isNamespaceSensitive())
 			{
-				stringConverter = (net.sf.saxon.type.StringConverter)stringConverter.setNamespaceResolver(resolver);
+				stringConverter = stringConverter.setNamespaceResolver(resolver);
 			}
 			return stringConverter.convertString(value).asAtomic();
 		}

@@ -85,8 +85,7 @@ namespace com.weldelia.ee.schema
 		})]
 		public static void checkTypeDerivation(ComplexType derived, SchemaType @base, int block)
 		{
-			bool flag = derived.isSameType(@base);
-			if (!flag)
+			if (!derived.isSameType(@base))
 			{
 				// A derivation method whose bit is set in the block mask makes the substitution
 				// fail at once, however the types are otherwise related.
@@ -102,7 +101,7 @@ namespace com.weldelia.ee.schema
 					// ends there.
 					schemaType = AnyType.getInstance();
 				}
-				if ((!@base.isSameType((SchemaType)schemaType)))
+				if ((!@base.isSameType(schemaType)))
 				{
 					// Reaching xs:anyType without meeting `base` means `base` is not an ancestor
 					// at all.
@@ -202,7 +201,7 @@ namespace com.weldelia.ee.schema
 				return result;
 			}
 			// An extension with no particle of its own takes on the base type's xs:all compositor.
-			if (extendedParticle == null && getDerivationMethod() == 2)
+			if (extendedParticle == null && getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 			{
 				SchemaType baseType = getBaseType();
 				SchemaType schemaType = baseType;
@@ -234,7 +233,7 @@ namespace com.weldelia.ee.schema
 					// or a circular base chain would recurse without end.
 					lookForCycles(new Stack(), compiler);
 				}
-				if (getDerivationMethod() == 2)
+				if (getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 				{
 					ComplexType complexType = (ComplexType)getBaseType();
 					// Extensions that involve xs:all are built as one merged xs:all group, not as
@@ -462,12 +461,12 @@ namespace com.weldelia.ee.schema
 					validlyDerived = false;
 					while (type2 != null)
 					{
-						if (type.isSameType((SchemaType)type2))
+						if (type.isSameType(type2))
 						{
 							validlyDerived = true;
 							break;
 						}
-						if (type2.getDerivationMethod() != 1)
+						if (type2.getDerivationMethod() != SchemaType.DERIVATION_RESTRICTION)
 						{
 							break;
 						}
@@ -476,8 +475,8 @@ namespace com.weldelia.ee.schema
 				}
 				if (!validlyDerived)
 				{
-					string text3 = (text != null) ? new StringBuilder().append(". ").append(text).toString() : "";
-					result = new StringBuilder().append("The type of element ").append(eName(sub)).append(" in the restricted content model is not validly derived from the type of the corresponding element ").append(eName(sub)).append(" in the base content model").append(text3).toString();
+					string detail = (text != null) ? new StringBuilder().append(". ").append(text).toString() : "";
+					result = new StringBuilder().append("The type of element ").append(eName(sub)).append(" in the restricted content model is not validly derived from the type of the corresponding element ").append(eName(sub)).append(" in the base content model").append(detail).toString();
 				}
 				else if (@base.getFixedValue() != null && !@base.getFixedValue().getSchemaComparable().Equals(sub.getFixedValue().getSchemaComparable()))
 				{
@@ -485,9 +484,9 @@ namespace com.weldelia.ee.schema
 				}
 				else
 				{
-					HashSet hashSet = new HashSet(4);
-					HashSet hashSet2 = new HashSet(4);
-					HashSet hashSet3 = new HashSet(4);
+					HashSet baseUniques = new HashSet(4);
+					HashSet baseKeys = new HashSet(4);
+					HashSet baseKeyRefs = new HashSet(4);
 					Iterator iterator = @base.getIdentityConstraints().iterator();
 					while (iterator.hasNext())
 					{
@@ -495,56 +494,56 @@ namespace com.weldelia.ee.schema
 						IdentityConstraint target = identityConstraintReference.getTarget();
 						if (target is Unique)
 						{
-							hashSet.add(target);
+							baseUniques.add(target);
 						}
 						else if (target is Key)
 						{
-							hashSet2.add(target);
+							baseKeys.add(target);
 						}
 						else if (target is KeyRef)
 						{
-							hashSet3.add(target);
+							baseKeyRefs.add(target);
 						}
 					}
-					HashSet hashSet4 = new HashSet(4);
-					HashSet hashSet5 = new HashSet(4);
-					HashSet hashSet6 = new HashSet(4);
-					Iterator iterator2 = sub.getIdentityConstraints().iterator();
-					while (iterator2.hasNext())
+					HashSet subUniques = new HashSet(4);
+					HashSet subKeys = new HashSet(4);
+					HashSet subKeyRefs = new HashSet(4);
+					Iterator subIterator = sub.getIdentityConstraints().iterator();
+					while (subIterator.hasNext())
 					{
-						IdentityConstraintReference identityConstraintReference2 = (IdentityConstraintReference)iterator2.next();
-						IdentityConstraint target2 = identityConstraintReference2.getTarget();
-						if (target2 is Unique)
+						IdentityConstraintReference subReference = (IdentityConstraintReference)subIterator.next();
+						IdentityConstraint subTarget = subReference.getTarget();
+						if (subTarget is Unique)
 						{
-							hashSet4.add(target2);
+							subUniques.add(subTarget);
 						}
-						else if (target2 is Key)
+						else if (subTarget is Key)
 						{
-							hashSet5.add(target2);
+							subKeys.add(subTarget);
 						}
-						else if (target2 is KeyRef)
+						else if (subTarget is KeyRef)
 						{
-							hashSet6.add(target2);
+							subKeyRefs.add(subTarget);
 						}
 					}
 					// Identity constraints are compared by count of each kind, not by content. So
 					// a restricted element with at least as many unique/key/keyref constraints
 					// passes, and a warning says the content itself was not checked.
-					if (hashSet.size() > hashSet4.size())
+					if (baseUniques.size() > subUniques.size())
 					{
 						result = new StringBuilder().append("Element ").append(eName(@base)).append("in the base type has an xs:unique constraint that is not present in the restricted type").toString();
 					}
-					else if (hashSet2.size() > hashSet5.size())
+					else if (baseKeys.size() > subKeys.size())
 					{
 						result = new StringBuilder().append("Element ").append(eName(sub)).append(" in the base type has an xs:key constraint that is not present in the restricted type").toString();
 					}
-					else if (hashSet3.size() > hashSet6.size())
+					else if (baseKeyRefs.size() > subKeyRefs.size())
 					{
 						result = new StringBuilder().append("Element ").append(eName(sub)).append(" in the base type has an xs:keyref constraint that is not present in the restricted type").toString();
 					}
 					else
 					{
-						if (hashSet.size() + hashSet2.size() + hashSet3.size() > 0)
+						if (baseUniques.size() + baseKeys.size() + baseKeyRefs.size() > 0)
 						{
 							compiler.warning(new StringBuilder().append("Saxon is not able to verify that the identity constraints in element ").append(eName(sub)).append(" are compatible with those in the the base type").toString(), sub);
 						}
@@ -655,11 +654,11 @@ namespace com.weldelia.ee.schema
 			}
 			// The extension and restriction checks run even when earlier steps failed, so that
 			// their errors are still reported. They cannot turn a failure back into a success.
-			if (getDerivationMethod() == 2)
+			if (getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 			{
 				valid &= (validateExtension(compiler, baseType) ? 1 : 0);
 			}
-			if (getDerivationMethod() == 1)
+			if (getDerivationMethod() == SchemaType.DERIVATION_RESTRICTION)
 			{
 				valid &= (validateRestriction(compiler, baseType) ? 1 : 0);
 			}
@@ -745,9 +744,9 @@ namespace com.weldelia.ee.schema
 							}
 							machine.setOpenContentWildcard(openContentWildcard, openContentMode == 2);
 						}
-						catch (SchemaException ex2)
+						catch (SchemaException ex)
 						{
-							compiler.error(new StringBuilder().append("Error in complex type ").append(getDescription()).append(": ").append(ex2.getMessage()).toString(), this);
+							compiler.error(new StringBuilder().append("Error in complex type ").append(getDescription()).append(": ").append(ex.getMessage()).toString(), this);
 							// The error is reported and also rethrown, so callers see the failure
 							// after the message has been recorded.
 							throw;
@@ -853,9 +852,9 @@ namespace com.weldelia.ee.schema
 					}
 					if (!isLocallyEmpty())
 					{
-						bool flag = userComplexType.getOpenContentMode() == 2;
-						bool flag2 = getOpenContentMode() == 2;
-						if (flag2 && !flag)
+						bool baseInterleaved = userComplexType.getOpenContentMode() == 2;
+						bool interleaved = getOpenContentMode() == 2;
+						if (interleaved && !baseInterleaved)
 						{
 							result = "Restricted type allows interleaved open content, but base type only allows suffixed open content";
 							return result;
@@ -1005,7 +1004,7 @@ namespace com.weldelia.ee.schema
 			{
 				return true;
 			}
-			if (getDerivationMethod() == 2)
+			if (getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 			{
 				if (compiler != null && !attributes.validate(compiler))
 				{
@@ -1180,7 +1179,7 @@ namespace com.weldelia.ee.schema
 				if (simpleType is SimpleTypeDefinition)
 				{
 					// Unwraps a definition wrapper so that callers receive the actual simple type.
-					simpleType = (SimpleType)((SimpleTypeDefinition)simpleType).getSimpleType();
+					simpleType = ((SimpleTypeDefinition)simpleType).getSimpleType();
 				}
 				result = simpleType;
 			}
@@ -1250,14 +1249,14 @@ namespace com.weldelia.ee.schema
 			// prepared schema, and the reference is repointed to the unwrapped simple type.
 			if (simpleType is SimpleTypeDefinition)
 			{
-				SchemaType schemaType = (SchemaType)compiler.getPreparedSchema().getSchemaType(simpleType.getStructuredQName());
+				SchemaType schemaType = compiler.getPreparedSchema().getSchemaType(simpleType.getStructuredQName());
 				if (schemaType != null)
 				{
 					if (schemaType.isSimpleType())
 					{
 						if (schemaType is SimpleTypeDefinition)
 						{
-							schemaType = (SchemaType)((SimpleTypeDefinition)schemaType).getSimpleType();
+							schemaType = ((SimpleTypeDefinition)schemaType).getSimpleType();
 						}
 						TypeReference typeReference = getSimpleContentTypeReference();
 						typeReference.setTarget(schemaType);
@@ -1311,7 +1310,7 @@ namespace com.weldelia.ee.schema
 				setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 				return false;
 			}
-			if (!@base.allowsDerivation(2))
+			if (!@base.allowsDerivation(SchemaType.DERIVATION_EXTENSION))
 			{
 				text = new StringBuilder().append("The complex type ").append(getDescription()).append(" is derived by extension, but the base type prohibits extension").toString();
 				compiler.error(text, this);
@@ -1515,7 +1514,7 @@ namespace com.weldelia.ee.schema
 						{
 							int derivationMethod = schemaType.getDerivationMethod();
 							SchemaType baseType = schemaType.getBaseType();
-							if (baseType is UserComplexType && derivationMethod == 1)
+							if (baseType is UserComplexType && derivationMethod == SchemaType.DERIVATION_RESTRICTION)
 							{
 								AttributeUse attributeUse2 = ((UserComplexType)baseType).getCombinedAttributeGroup().getAttributeUse(targetComponentName);
 								if (attributeUse2 != null)
@@ -1528,9 +1527,9 @@ namespace com.weldelia.ee.schema
 										{
 											type2.checkTypeDerivationIsOK(type, 0);
 										}
-										catch (SchemaException ex4)
+										catch (SchemaException ex)
 										{
-											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces attribute ").append(targetComponentName.getStructuredQName().getEQName()).append(" which was defined in the content model of the ancestor type ").append(baseType.getDescription()).append(" with an incompatible type. ").append(ex4.getMessage()).toString();
+											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces attribute ").append(targetComponentName.getStructuredQName().getEQName()).append(" which was defined in the content model of the ancestor type ").append(baseType.getDescription()).append(" with an incompatible type. ").append(ex.getMessage()).toString();
 											compiler.error(text, this);
 											setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 											return false;
@@ -1559,7 +1558,7 @@ namespace com.weldelia.ee.schema
 							{
 								int derivationMethod2 = schemaType2.getDerivationMethod();
 								SchemaType baseType2 = schemaType2.getBaseType();
-								if (baseType2 is UserComplexType && derivationMethod2 == 1)
+								if (baseType2 is UserComplexType && derivationMethod2 == SchemaType.DERIVATION_RESTRICTION)
 								{
 									SchemaType elementParticleType = ((UserComplexType)baseType2).getElementParticleType(elementName, false);
 									if (elementParticleType != null)
@@ -1569,9 +1568,9 @@ namespace com.weldelia.ee.schema
 										{
 											elementParticleType2.checkTypeDerivationIsOK(elementParticleType, 0);
 										}
-										catch (SchemaException ex7)
+										catch (SchemaException ex)
 										{
-											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces element ").append(getNamePool().getClarkName(elementName)).append(" which was defined in the content model of the ancestor type ").append(baseType2.getDescription()).append(" with an incompatible type. ").append(ex7.getMessage()).toString();
+											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces element ").append(getNamePool().getClarkName(elementName)).append(" which was defined in the content model of the ancestor type ").append(baseType2.getDescription()).append(" with an incompatible type. ").append(ex.getMessage()).toString();
 											compiler.error(text, this);
 											setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 											return false;
@@ -1593,7 +1592,7 @@ namespace com.weldelia.ee.schema
 				{
 					if (schemaType3 is SimpleTypeDefinition)
 					{
-						schemaType3 = (SchemaType)((SimpleTypeDefinition)schemaType3).getSimpleType();
+						schemaType3 = ((SimpleTypeDefinition)schemaType3).getSimpleType();
 					}
 					((UserDefinedType)schemaType3).registerExtensionType(this);
 					schemaType3 = schemaType3.getBaseType();
@@ -1617,7 +1616,7 @@ namespace com.weldelia.ee.schema
 		})]
 		private bool validateRestriction(SchemaCompiler compiler, SchemaType @base)
 		{
-			if (!@base.allowsDerivation(1))
+			if (!@base.allowsDerivation(SchemaType.DERIVATION_RESTRICTION))
 			{
 				string text = new StringBuilder().append("The complex type ").append(getDescription()).append(" is derived by restriction, but the base type prohibits restriction").toString();
 				compiler.error(text, this);
@@ -1633,10 +1632,10 @@ namespace com.weldelia.ee.schema
 			}
 			if ((@base.isSimpleType()))
 			{
-				string text2 = new StringBuilder().append("The complex type ").append(getDescription()).toString();
-				text2 = new StringBuilder().append(text2).append(" is defined as a restriction of the simple type ").toString();
-				text2 = new StringBuilder().append(text2).append(@base.getDescription()).toString();
-				compiler.error(text2, this);
+				string message = new StringBuilder().append("The complex type ").append(getDescription()).toString();
+				message = new StringBuilder().append(message).append(" is defined as a restriction of the simple type ").toString();
+				message = new StringBuilder().append(message).append(@base.getDescription()).toString();
+				compiler.error(message, this);
 				setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 				return false;
 			}
@@ -1668,8 +1667,8 @@ namespace com.weldelia.ee.schema
 						}
 						else
 						{
-							string text4 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content of a type that is not validly derived from that of the base type. ").append(derivationError).toString();
-							compiler.error(text4, this);
+							string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content of a type that is not validly derived from that of the base type. ").append(derivationError).toString();
+							compiler.error(message, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
@@ -1678,16 +1677,16 @@ namespace com.weldelia.ee.schema
 					{
 						if (!complexType.isMixedContent())
 						{
-							string text5 = new StringBuilder().append("The complex type ").append(getDescription()).toString();
-							text5 = new StringBuilder().append(text5).append(" has simple content so its base type, if complex, must have mixed content").toString();
-							compiler.error(text5, this);
+							string message = new StringBuilder().append("The complex type ").append(getDescription()).toString();
+							message = new StringBuilder().append(message).append(" has simple content so its base type, if complex, must have mixed content").toString();
+							compiler.error(message, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
 						if (!((ComplexType)@base).isEmptiable())
 						{
-							string text6 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content so its base type, if complex, must allow empty content").toString();
-							compiler.error(text6, this);
+							string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content so its base type, if complex, must allow empty content").toString();
+							compiler.error(message, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
@@ -1696,8 +1695,8 @@ namespace com.weldelia.ee.schema
 						// no simpleType was given.
 						if (baseType == null || (baseType is AnySimpleType))
 						{
-							string text7 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content and its base type is a mixed complex type, so it must specify a simpleType").toString();
-							compiler.error(text7, this);
+							string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has simple content and its base type is a mixed complex type, so it must specify a simpleType").toString();
+							compiler.error(message, this);
 							setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 							return false;
 						}
@@ -1705,15 +1704,15 @@ namespace com.weldelia.ee.schema
 				}
 				else if (complexType.isSimpleContent())
 				{
-					string text8 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has complex content, but is derived by restriction from a base type that has simple content").toString();
-					compiler.error(text8, this);
+					string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has complex content, but is derived by restriction from a base type that has simple content").toString();
+					compiler.error(message, this);
 					setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 					return false;
 				}
 				if (isMixedContent() && !((ComplexType)@base).isMixedContent())
 				{
-					string text9 = new StringBuilder().append("The complex type ").append(getDescription()).append(" has mixed content so its base type must also have mixed content").toString();
-					compiler.error(text9, this);
+					string message = new StringBuilder().append("The complex type ").append(getDescription()).append(" has mixed content so its base type must also have mixed content").toString();
+					compiler.error(message, this);
 					setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 					return false;
 				}
@@ -1761,7 +1760,7 @@ namespace com.weldelia.ee.schema
 				allContent = true;
 				return true;
 			}
-			if (particle == null && getDerivationMethod() == 2)
+			if (particle == null && getDerivationMethod() == SchemaType.DERIVATION_EXTENSION)
 			{
 				SchemaType schemaType = getBaseType();
 				if (schemaType is ComplexType && ((ComplexType)schemaType).isAllContent())
@@ -2066,7 +2065,7 @@ namespace com.weldelia.ee.schema
 				}
 				else
 				{
-					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard((SchemaCompiler)null);
+					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard(null);
 					if (attributeWildcard == null)
 					{
 						result = null;
@@ -2074,7 +2073,7 @@ namespace com.weldelia.ee.schema
 					else
 					{
 						Wildcard wildcard = attributeWildcard.getWildcard();
-						if (wildcard.matches(attributeName, false, getConfiguration(), (UserComplexType)null))
+						if (wildcard.matches(attributeName, false, getConfiguration(), null))
 						{
 							// For a wildcard match: skip gives anySimpleType. strict needs a
 							// global declaration and returns null without one. Otherwise (lax) the
@@ -2155,7 +2154,7 @@ namespace com.weldelia.ee.schema
 				}
 				else
 				{
-					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard((SchemaCompiler)null);
+					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard(null);
 					if (attributeWildcard == null)
 					{
 						result = StaticProperty.EMPTY;
@@ -2163,7 +2162,7 @@ namespace com.weldelia.ee.schema
 					else
 					{
 						Wildcard wildcard = attributeWildcard.getWildcard();
-						if (wildcard.matches(attributeName, false, getConfiguration(), (UserComplexType)null))
+						if (wildcard.matches(attributeName, false, getConfiguration(), null))
 						{
 							result = StaticProperty.ALLOWS_ZERO_OR_ONE;
 						}
@@ -2189,7 +2188,7 @@ namespace com.weldelia.ee.schema
 			{
 				result = true;
 			}
-			else if (combinedAttributeGroup.getAttributeWildcard((SchemaCompiler)null) != null)
+			else if (combinedAttributeGroup.getAttributeWildcard(null) != null)
 			{
 				result = true;
 			}
@@ -2718,7 +2717,7 @@ namespace com.weldelia.ee.schema
 				}
 				if (getBaseTypeReference() != null)
 				{
-					SchemaType schemaType2 = (SchemaType)PreparedSchema.validateReference(getBaseTypeReference(), (SchemaCompiler)compiler, true);
+					SchemaType schemaType2 = (SchemaType)PreparedSchema.validateReference(getBaseTypeReference(), compiler, true);
 					if (schemaType2 == null)
 					{
 						setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -2887,7 +2886,7 @@ namespace com.weldelia.ee.schema
 				{
 					// Relationship code 4 means the expression's item type cannot include
 					// attributes at all, so a required attribute is never produced.
-					if (typeHierarchy.relationship(expression.getItemType(), NodeKindTest.ATTRIBUTE) == 4)
+					if (typeHierarchy.relationship(expression.getItemType(), NodeKindTest.ATTRIBUTE) == Affinity.DISJOINT)
 					{
 						XPathException ex = new XPathException(new StringBuilder().append("Type ").append(getDescription()).append(" defines a mandatory attribute ").append(attributeUse.getTargetComponentName().getDisplayName()).append(", but there is no instruction to create such an attribute").toString());
 						ex.setLocation(expression.getLocation());
@@ -2911,7 +2910,7 @@ namespace com.weldelia.ee.schema
 										break;
 									}
 								}
-								else if (typeHierarchy.relationship(e.getItemType(), NodeKindTest.ATTRIBUTE) != 4)
+								else if (typeHierarchy.relationship(e.getItemType(), NodeKindTest.ATTRIBUTE) != Affinity.DISJOINT)
 								{
 									found = true;
 									break;
@@ -2920,10 +2919,10 @@ namespace com.weldelia.ee.schema
 						}
 						if (!found)
 						{
-							XPathException ex2 = new XPathException(new StringBuilder().append("Type ").append(getDescription()).append(" defines a mandatory attribute ").append(attributeUse.getTargetComponentName().getDisplayName()).append(", but there is no instruction to create such an attribute").toString());
-							ex2.setLocation(expression.getLocation());
-							ex2.setIsStaticError(true);
-							throw ex2;
+							XPathException exception = new XPathException(new StringBuilder().append("Type ").append(getDescription()).append(" defines a mandatory attribute ").append(attributeUse.getTargetComponentName().getDisplayName()).append(", but there is no instruction to create such an attribute").toString());
+							exception.setLocation(expression.getLocation());
+							exception.setIsStaticError(true);
+							throw exception;
 						}
 					}
 				}
@@ -2956,14 +2955,14 @@ namespace com.weldelia.ee.schema
 							{
 								try
 								{
-									state = (State)transition.makeTransition(state);
+									state = transition.makeTransition(state);
 								}
-								catch (ValidationException ex5)
+								catch (ValidationException ex)
 								{
-									XPathException ex3 = new XPathException(ex5.getMessage());
-									ex3.setErrorCode("XPTY0004");
-									ex3.setLocation(expression.getLocation());
-									throw ex3;
+									XPathException exception = new XPathException(ex.getMessage());
+									exception.setErrorCode("XPTY0004");
+									exception.setLocation(expression.getLocation());
+									throw exception;
 								}
 							}
 							else
@@ -2982,7 +2981,7 @@ namespace com.weldelia.ee.schema
 									}
 									if (state.isFinalState())
 									{
-										state = (State)SuffixState.getInstance();
+										state = SuffixState.getInstance();
 										continue;
 									}
 								}
@@ -3002,16 +3001,16 @@ namespace com.weldelia.ee.schema
 								{
 									text = new StringBuilder().append("The content model does not allow element ").append(Err.wrap(java.lang.CharSequence.Cast(nodeName.getStructuredQName().getEQName()), 1)).append(" to appear here").append((openContentWildcard != null) ? " (it does not match the open content wildcard)" : "").append(". ").append(allowedElements).toString();
 								}
-								XPathException ex6 = new XPathException(text);
-								ex6.setErrorCode("XPTY0004");
-								ex6.setLocation(childExpression.getLocation());
-								throw ex6;
+								XPathException exception = new XPathException(text);
+								exception.setErrorCode("XPTY0004");
+								exception.setLocation(childExpression.getLocation());
+								throw exception;
 							}
 						}
 						else
 						{
 							net.sf.saxon.type.ItemType itemType = childExpression.getItemType();
-							if (typeHierarchy.relationship(itemType, NodeKindTest.ELEMENT) != 4)
+							if (typeHierarchy.relationship(itemType, NodeKindTest.ELEMENT) != Affinity.DISJOINT)
 							{
 								// An operand that may produce elements of unknown name makes
 								// further checking impossible, so the method returns without
@@ -3025,15 +3024,15 @@ namespace com.weldelia.ee.schema
 						int count = operanda2.Length;
 						if (count == 0)
 						{
-							XPathException ex7 = new XPathException("The generated content is empty: the schema requires at least one child element");
-							ex7.setErrorCode("XPTY0004");
-							ex7.setLocation(expression.getLocation());
-							throw ex7;
+							XPathException emptyError = new XPathException("The generated content is empty: the schema requires at least one child element");
+							emptyError.setErrorCode("XPTY0004");
+							emptyError.setLocation(expression.getLocation());
+							throw emptyError;
 						}
-						XPathException ex8 = new XPathException("The generated content is incomplete: the schema requires further child elements");
-						ex8.setErrorCode("XPTY0004");
-						ex8.setLocation(operanda2[count - 1].getChildExpression().getLocation());
-						throw ex8;
+						XPathException incompleteError = new XPathException("The generated content is incomplete: the schema requires further child elements");
+						incompleteError.setErrorCode("XPTY0004");
+						incompleteError.setLocation(operanda2[count - 1].getChildExpression().getLocation());
+						throw incompleteError;
 					}
 				}
 			}
@@ -3058,8 +3057,7 @@ namespace com.weldelia.ee.schema
 				}
 				try
 				{
-					AtomicSequence result = getSimpleContentType().atomize(node);
-					return result;
+					return getSimpleContentType().atomize(node);
 				}
 				catch (MissingComponentException)
 				{
@@ -3112,11 +3110,11 @@ namespace com.weldelia.ee.schema
 			if (finalProhibitions != 0)
 			{
 				string text = "";
-				if ((finalProhibitions & 2) != 0)
+				if ((finalProhibitions & SchemaType.DERIVATION_EXTENSION) != 0)
 				{
 					text = new StringBuilder().append((text.Length == 0) ? "" : " ").append("extension").toString();
 				}
-				if ((finalProhibitions & 1) != 0)
+				if ((finalProhibitions & SchemaType.DERIVATION_RESTRICTION) != 0)
 				{
 					text = new StringBuilder().append(text).append((text.Length == 0) ? "" : " ").append("restriction").toString();
 				}
@@ -3125,18 +3123,18 @@ namespace com.weldelia.ee.schema
 			if (block != 0)
 			{
 				string text = "";
-				if ((block & 2) != 0)
+				if ((block & SchemaType.DERIVATION_EXTENSION) != 0)
 				{
 					text = "extension";
 				}
-				if ((block & 1) != 0)
+				if ((block & SchemaType.DERIVATION_RESTRICTION) != 0)
 				{
 					text = new StringBuilder().append(text).append((text.Length == 0) ? "" : " ").append("restriction").toString();
 				}
 				serializer.emitAttribute("block", text);
 			}
 			// Any derivation method other than 2 is written out as restriction.
-			serializer.emitAttribute("derivationMethod", (getDerivationMethod() != 2) ? "restriction" : "extension");
+			serializer.emitAttribute("derivationMethod", (getDerivationMethod() != SchemaType.DERIVATION_EXTENSION) ? "restriction" : "extension");
 			serializer.emitAttribute("abstract", (!isAbstract()) ? "false" : "true");
 			string value;
 			if (variety == 0)
@@ -3267,7 +3265,7 @@ namespace com.weldelia.ee.schema
 					return EmptySequence.getInstance();
 				case "derivation method":
 					// Any derivation method other than 1 is reported as extension.
-					return new StringValue(java.lang.CharSequence.Cast((complexType.getDerivationMethod() != 1) ? "extension" : "restriction"));
+					return new StringValue(java.lang.CharSequence.Cast((complexType.getDerivationMethod() != SchemaType.DERIVATION_RESTRICTION) ? "extension" : "restriction"));
 				case "abstract":
 					return BooleanValue.get(complexType.isAbstract());
 				case "attribute uses":

@@ -279,7 +279,7 @@ namespace com.weldelia.ee.schema
 				return new ValidationFailure(ex.getMessage());
 			}
 			// Each whitespace-separated token is validated against the item type, and the first
-			// failing token is returned. Only when all tokens pass does num hold the item count
+			// failing token is returned. Only when all tokens pass does itemCount hold the item count
 			// for the length facets.
 			Whitespace.Tokenizer tokenizer = new Whitespace.Tokenizer(value);
 			int itemCount = 0;
@@ -308,7 +308,7 @@ namespace com.weldelia.ee.schema
 			Whitespace.Tokenizer tokenizer = new Whitespace.Tokenizer(value);
 			// The mapping function turns each token into its typed item values; its fields must
 			// all be set before the iterator is built below.
-			UserListMappingFunction mappingFunction = new UserListMappingFunction((SyntheticAccess)null);
+			UserListMappingFunction mappingFunction = new UserListMappingFunction(null);
 			mappingFunction.resolver = resolver;
 			try
 			{

@@ -50,7 +50,7 @@ namespace com.weldelia.ee.validate
 		{
 			if (attributeGroup != null)
 			{
-				attributeWildcard = attributeGroup.getAttributeWildcard((SchemaCompiler)null);
+				attributeWildcard = attributeGroup.getAttributeWildcard(null);
 				declaredAttributes = attributeGroup.getDeclaredAttributes();
 				attributeCounterMap = attributeGroup.getCounterMap();
 				// found is sized from the counter map. It is allocated once per attribute group,
@@ -61,7 +61,7 @@ namespace com.weldelia.ee.validate
 
 		public override void attribute(NodeName attName, SimpleType typeCode, java.lang.CharSequence value, Location location, int properties)
 		{
-			int fingerprint = attName.obtainFingerprint(((ProxyReceiver)this).getNamePool());
+			int fingerprint = attName.obtainFingerprint(this.getNamePool());
 			string text;
 			// This branch handles the fingerprint the message names as xsi:nil. The attribute is
 			// still passed on below like any other attribute.
@@ -111,11 +111,11 @@ namespace com.weldelia.ee.validate
 				{
 					if (attributeWildcard != null)
 					{
-						if (!attributeWildcard.getWildcard().matches(attName, false, ((ProxyReceiver)this).getConfiguration(), (UserComplexType)null))
+						if (!attributeWildcard.getWildcard().matches(attName, false, this.getConfiguration(), null))
 						{
-							text = attributeWildcard.getWildcard().reasonForNonMatch(attName, false, ((ProxyReceiver)this).getConfiguration(), null);
-							string text2 = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + ". " + text;
-							ValidationFailure validationFailure2 = new ValidationFailure(text2);
+							text = attributeWildcard.getWildcard().reasonForNonMatch(attName, false, this.getConfiguration(), null);
+							string message = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + ". " + text;
+							ValidationFailure validationFailure2 = new ValidationFailure(message);
 							validationFailure2.setConstraintReference(1, "cvc-complex-type", "3.2.1");
 							validationFailure2.setSchemaType(getSchemaType());
 							reportValidationError(validationFailure2, false, makeAttributeLocation(attName, location));
@@ -126,13 +126,13 @@ namespace com.weldelia.ee.validate
 						text = attributeWildcard.getWildcard().getProcessContents();
 						if (text != "skip")
 						{
-							attributeDecl = (AttributeDecl)((ProxyReceiver)this).getConfiguration().getAttributeDeclaration(attName.getStructuredQName());
+							attributeDecl = (AttributeDecl)this.getConfiguration().getAttributeDeclaration(attName.getStructuredQName());
 							// Under "lax", a missing global declaration is not an error, and the
 							// value is passed on unvalidated.
 							if (attributeDecl == null && text == "strict")
 							{
-								string text2 = "The <xs:anyAttribute> that matches attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " requires strict validation, but no attribute declaration is available";
-								ValidationFailure validationFailure2 = new ValidationFailure(text2);
+								string message = "The <xs:anyAttribute> that matches attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " requires strict validation, but no attribute declaration is available";
+								ValidationFailure validationFailure2 = new ValidationFailure(message);
 								validationFailure2.setConstraintReference(1, "cvc-wildcard", "2");
 								validationFailure2.setSchemaType(getSchemaType());
 								reportValidationError(validationFailure2, false, makeAttributeLocation(attName, location));
@@ -164,8 +164,8 @@ namespace com.weldelia.ee.validate
 								}
 							}
 						}
-						string text2 = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + text;
-						ValidationFailure validationFailure2 = new ValidationFailure(text2);
+						string message = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + text;
+						ValidationFailure validationFailure2 = new ValidationFailure(message);
 						validationFailure2.setConstraintReference(1, "cvc-complex-type", "3");
 						validationFailure2.setSchemaType(getSchemaType());
 						reportValidationError(validationFailure2, true, makeAttributeLocation(attName, location));
@@ -182,10 +182,10 @@ namespace com.weldelia.ee.validate
 				if (simpleType.getBuiltInBaseType().getFingerprint() == StandardNames.XS_ID)
 				{
 					idAttributes++;
-					if (idAttributes == 2 && ((ProxyReceiver)this).getConfiguration().getXsdVersion() == 10)
+					if (idAttributes == 2 && this.getConfiguration().getXsdVersion() == 10)
 					{
-						string text3 = "Element has more than one ID attribute";
-						ValidationFailure validationFailure = new ValidationFailure(text3);
+						string message = "Element has more than one ID attribute";
+						ValidationFailure validationFailure = new ValidationFailure(message);
 						validationFailure.setConstraintReference(1, "cvc-complex-type", "5");
 						validationFailure.setSchemaType(getSchemaType());
 						reportValidationError(validationFailure, false, makeAttributeLocation(attName, location));
@@ -193,14 +193,14 @@ namespace com.weldelia.ee.validate
 				}
 				if (simpleType.getFingerprint() == 531)
 				{
-					string text3 = "Cannot validate against type xs:NOTATION (only against a subtype defining an enumeration of values)";
-					ValidationFailure validationFailure = new ValidationFailure(text3);
+					string message = "Cannot validate against type xs:NOTATION (only against a subtype defining an enumeration of values)";
+					ValidationFailure validationFailure = new ValidationFailure(message);
 					validationFailure.setConstraintReference(1, "enumeration-required-notation", "0");
 					validationFailure.setSchemaType(getSchemaType());
 					reportValidationError(validationFailure, false, location);
 				}
 				NamespaceResolver namespaceResolver = getNamespaceResolver();
-				ConversionRules conversionRules = ((ProxyReceiver)this).getConfiguration().getConversionRules();
+				ConversionRules conversionRules = this.getConfiguration().getConversionRules();
 				ValidationFailure validationFailure3 = simpleType.validateContent(value, namespaceResolver, conversionRules);
 				if (validationFailure3 != null)
 				{
@@ -227,14 +227,14 @@ namespace com.weldelia.ee.validate
 					if (attributeUse != null && attributeUse.getFixedValueConstraint() != null)
 					{
 						ValueConstraint fixedValueConstraint = attributeUse.getFixedValueConstraint();
-						Configuration configuration = ((ProxyReceiver)this).getConfiguration();
+						Configuration configuration = this.getConfiguration();
 						namespaceResolver = getNamespaceResolver();
 						fixedValueMatches = fixedValueConstraint.testFixedValue(configuration, value, simpleType, namespaceResolver);
 					}
 					if (attributeDecl.getFixedValueConstraint() != null && fixedValueMatches)
 					{
 						ValueConstraint fixedValueConstraint = attributeDecl.getFixedValueConstraint();
-						Configuration configuration = ((ProxyReceiver)this).getConfiguration();
+						Configuration configuration = this.getConfiguration();
 						namespaceResolver = getNamespaceResolver();
 						fixedValueMatches = fixedValueConstraint.testFixedValue(configuration, value, simpleType, namespaceResolver);
 					}
@@ -252,16 +252,16 @@ namespace com.weldelia.ee.validate
 						{
 							value2 = attributeDecl.getFixedValue();
 						}
-						string text4;
+						string requiredValue;
 						if (value2 is AtomicValue)
 						{
-							text4 = Err.wrap(java.lang.CharSequence.Cast(value2.getStringValue()), 4);
+							requiredValue = Err.wrap(java.lang.CharSequence.Cast(value2.getStringValue()), 4);
 						}
 						else
 						{
-							text4 = "";
+							requiredValue = "";
 						}
-						text = "The actual value " + Err.wrap(value, 4) + " of attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " does not match the required fixed value " + text4;
+						text = "The actual value " + Err.wrap(value, 4) + " of attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " does not match the required fixed value " + requiredValue;
 						ValidationFailure validationFailure4 = new ValidationFailure(text);
 						validationFailure4.setConstraintReference(1, "cvc-au", "0");
 						validationFailure4.setSchemaType(getSchemaType());
@@ -314,8 +314,8 @@ namespace com.weldelia.ee.validate
 						if (attributeUse.isRequired())
 						{
 							text = attributeUse.getTargetComponentName().getEQName();
-							string text2 = "Required attribute " + Err.wrap(java.lang.CharSequence.Cast(text), 2) + " is missing on " + getContainingElementName();
-							ValidationFailure validationFailure = new ValidationFailure(text2);
+							string message = "Required attribute " + Err.wrap(java.lang.CharSequence.Cast(text), 2) + " is missing on " + getContainingElementName();
+							ValidationFailure validationFailure = new ValidationFailure(message);
 							validationFailure.setConstraintReference(1, "cvc-complex-type", "4");
 							validationFailure.setSchemaType(getSchemaType());
 							reportValidationError(validationFailure, true, getContainingElementLocationId());
@@ -339,17 +339,17 @@ namespace com.weldelia.ee.validate
 								{
 									SimpleType simpleType = attributeUse.getAttributeDeclaration().getSimpleType();
 									NamespaceResolver namespaceResolver = getNamespaceResolver();
-									ConversionRules conversionRules = ((ProxyReceiver)this).getConfiguration().getConversionRules();
+									ConversionRules conversionRules = this.getConfiguration().getConversionRules();
 									ValidationFailure validationFailure2 = simpleType.validateContent(java.lang.CharSequence.Cast(text), namespaceResolver, conversionRules);
 									if (validationFailure2 != null)
 									{
-										string text4 = "The namespace-sensitive default value is invalid in the namespace context where it is being used";
-										ValidationFailure validationFailure3 = new ValidationFailure(text4);
+										string message = "The namespace-sensitive default value is invalid in the namespace context where it is being used";
+										ValidationFailure validationFailure3 = new ValidationFailure(message);
 										validationFailure3.setSchemaType(getSchemaType());
 										reportValidationError(validationFailure3, true, getContainingElementLocationId());
 									}
 								}
-								NamePool namePool = ((ProxyReceiver)this).getNamePool();
+								NamePool namePool = this.getNamePool();
 								string uri = attributeUse.getTargetComponentName().getURI();
 								string prefix = null;
 								// An attribute in no namespace needs no prefix and no namespace
@@ -407,7 +407,7 @@ namespace com.weldelia.ee.validate
 										nextReceiver.@namespace(new NamespaceBinding(prefix, uri), 0);
 									}
 								}
-								CodedName nameCode = new CodedName(next, prefix, ((ProxyReceiver)this).getNamePool());
+								CodedName nameCode = new CodedName(next, prefix, this.getNamePool());
 								SimpleType simpleType2 = attributeUse.getAttributeDeclaration().getSimpleType();
 								// Defaulted attributes have no source position, so they get an
 								// unknown location.
@@ -455,17 +455,16 @@ namespace com.weldelia.ee.validate
 				{
 					if (xSIType == null)
 					{
-						string text2 = "No element declaration found for element " + Err.wrap(java.lang.CharSequence.Cast(elementName.getDisplayName()), 1);
+						string message = "No element declaration found for element " + Err.wrap(java.lang.CharSequence.Cast(elementName.getDisplayName()), 1);
 						if (getContainingElement() != null)
 						{
-							text2 = "In content of " + getContainingElementName() + ": " + text2;
+							message = "In content of " + getContainingElementName() + ": " + message;
 						}
-						ValidationFailure validationFailure = new ValidationFailure(text2);
+						ValidationFailure validationFailure = new ValidationFailure(message);
 						validationFailure.setConstraintReference(1, "cvc-wildcard", "2");
 						validationFailure.setSchemaType(getSchemaType());
 						reportValidationError(validationFailure, true, locationId);
-						SchemaType anyType = AnyType.getInstance();
-						return anyType;
+						return AnyType.getInstance();
 					}
 					makeChildValidator(null, structuredQName, locationId, 0);
 				}
@@ -541,11 +540,11 @@ namespace com.weldelia.ee.validate
 						}
 						catch (SchemaException ex)
 						{
-							string text3 = "The governing type (" + schemaType.getDescription() + ") of the " + Err.wrap(java.lang.CharSequence.Cast(elementName.getDisplayName()), 1)
+							string message = "The governing type (" + schemaType.getDescription() + ") of the " + Err.wrap(java.lang.CharSequence.Cast(elementName.getDisplayName()), 1)
 								+ " element which matches against a wildcard is not substitutable for the context-determined type of the element particle named " + elementName.getDisplayName()
 								+ " within the content model of type " + userComplexType.getDescription()
 								+ ". " + ex.getMessage();
-							ValidationFailure validationFailure3 = new ValidationFailure(text3);
+							ValidationFailure validationFailure3 = new ValidationFailure(message);
 							validationFailure3.setConstraintReference(1, "cvc-complex-type", "5");
 							validationFailure3.setSchemaType(getSchemaType());
 							reportValidationError(validationFailure3, true, locationId);

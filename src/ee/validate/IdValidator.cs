@@ -396,7 +396,7 @@ namespace com.weldelia.ee.validate
 				{
 					stringBuilder.append(':');
 				}
-				int num2 = 0;
+				int listed = 0;
 				Iterator iterator = this.unresolvedRefs.iterator();
 				string idref;
 				while (iterator.hasNext())
@@ -404,12 +404,12 @@ namespace com.weldelia.ee.validate
 					idref = (string)iterator.next();
 					stringBuilder.append("\n    ");
 					stringBuilder.append(idref);
-					int num3 = num2;
-					num2 = num3 + 1;
-					// num3 is the count before incrementing, so the loop stops after the tenth
+					int listedBefore = listed;
+					listed = listedBefore + 1;
+					// listedBefore is the count before incrementing, so the loop stops after the tenth
 					// value. For 25 unresolved values, the message says "First ten:" and lists 10
 					// of them, in HashSet iteration order, which is unspecified.
-					if (num3 >= 9)
+					if (listedBefore >= 9)
 					{
 						break;
 					}
@@ -975,12 +975,12 @@ namespace com.weldelia.ee.validate
 			{
 				CharSequence charSequence = value;
 				TypeHierarchy typeHierarchy = this.outer.getConfiguration().getTypeHierarchy();
-				SimpleType simpleType = (SimpleType)this.type;
+				SimpleType simpleType = this.type;
 				// The lexical value is parsed against the union type, and each resulting atomic
 				// item is then handled by its own type. Items that are neither ID nor IDREF are
 				// ignored. A value that does not parse throws here.
 				GroundedValue groundedValue = simpleType.getTypedValue(charSequence, DummyNamespaceResolver.getInstance(), this.outer.getConfiguration().getConversionRules());
-				Iterator iterator = ((GroundedValue)groundedValue).iterator();
+				Iterator iterator = groundedValue.iterator();
 				while (iterator.hasNext())
 				{
 					AtomicValue atomicValue = (AtomicValue)iterator.next();

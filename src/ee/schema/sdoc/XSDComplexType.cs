@@ -235,7 +235,7 @@ namespace com.weldelia.ee.schema.sdoc
 		public override void prepareAttributes()
 		{
 			SingleNamespaceSchema schema = getSchema();
-			complexType = new UserComplexType(((PreparedSchema)schema).getConfiguration(), this);
+			complexType = new UserComplexType(schema.getConfiguration(), this);
 			complexType.setSchemaDocumentURI(getParent().getSystemId());
 			isRedefinition = getParent() is XSDRedefine;
 			net.sf.saxon.om.AttributeCollection atts = getAttributeList();
@@ -515,7 +515,7 @@ namespace com.weldelia.ee.schema.sdoc
 				// directly to AnyType.
 				if (complexType.getBaseTypeReference() == null)
 				{
-					TypeReference baseType = new TypeReference(572, complexType.getConfiguration(), this);
+					TypeReference baseType = new TypeReference(StandardNames.XS_ANY_TYPE, complexType.getConfiguration(), this);
 					baseType.setTarget(net.sf.saxon.type.AnyType.getInstance());
 					complexType.setBaseTypeReference(baseType);
 				}
