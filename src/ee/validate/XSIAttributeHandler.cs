@@ -205,7 +205,7 @@ namespace com.weldelia.ee.validate
 			{
 				xsiValidationErrors.add(new ValidationFailure("The value of xsi:nil must be a boolean"));
 			}
-			return result == BooleanValue.gvq;
+			return result == BooleanValue.TRUE;
 		}
 
 		/// <exception cref="net.sf.saxon.trans.XPathException"/>

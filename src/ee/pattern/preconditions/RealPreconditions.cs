@@ -90,7 +90,7 @@ namespace com.weldelia.ee.pattern.preconditions
 			// unchanged.
 			if (patternOptimization.isUseTokenization() && isContainsLiteral(e) && global::java.lang.Object.instancehelper_equals(((global::java.lang.Object) makeTokenizingComparison(((global::net.sf.saxon.expr.FunctionCall) e))), ((global::java.lang.Object) isTrue)))
 			{
-				return global::net.sf.saxon.expr.Literal.makeLiteral(global::net.sf.saxon.value.BooleanValue.huc);
+				return global::net.sf.saxon.expr.Literal.makeLiteral(global::net.sf.saxon.value.BooleanValue.TRUE);
 			}
 			return e;
 		}

@@ -229,7 +229,7 @@ namespace com.weldelia.ee.schema.sdoc
 						Expression[] conditions = (Expression[])(new Expression[2]
 						{
 							childExpression,
-							(Expression)Literal.makeLiteral((GroundedValue)BooleanValue.gvq)
+							(Expression)Literal.makeLiteral((GroundedValue)BooleanValue.TRUE)
 						});
 						Expression[] actions = (Expression[])(new Expression[2]
 						{

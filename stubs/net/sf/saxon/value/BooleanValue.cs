@@ -12,12 +12,6 @@ namespace net.sf.saxon.value
 
 		public static net.sf.saxon.value.BooleanValue FALSE = new BooleanValue(false);
 
-		public static net.sf.saxon.type.ConversionResult gvq;
-
-		public static net.sf.saxon.om.Item gvr;
-
-		public static object huc;
-
 		public static readonly net.sf.saxon.value.BooleanValue TRUE = new BooleanValue(true);
 
 		public static net.sf.saxon.value.BooleanValue get(bool value)
