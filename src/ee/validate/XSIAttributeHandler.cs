@@ -200,7 +200,7 @@ namespace com.weldelia.ee.validate
 		{
 			// Returns true only for a value that converts to the boolean true; an invalid value
 			// records an error and counts as not nilled.
-			ConversionResult result = StringConverter.StringToBoolean.grc.convertString((CharSequence) nilVal);
+			ConversionResult result = StringConverter.StringToBoolean.INSTANCE.convertString((CharSequence) nilVal);
 			if (result is ValidationFailure)
 			{
 				xsiValidationErrors.add(new ValidationFailure("The value of xsi:nil must be a boolean"));

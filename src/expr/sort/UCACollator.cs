@@ -122,7 +122,7 @@ namespace com.weldelia.expr.sort{
             string lang = props.getProperty("lang");
             if (lang != null && java.lang.String.instancehelper_length(lang) != 0)
             {
-                net.sf.saxon.type.StringConverter.StringToLanguage stringConverter = net.sf.saxon.type.StringConverter.hpb;
+                net.sf.saxon.type.StringConverter.StringToLanguage stringConverter = net.sf.saxon.type.StringConverter.STRING_TO_LANGUAGE;
                 object o = lang;
                 net.sf.saxon.type.ValidationFailure validationFailure = stringConverter.validate(java.lang.CharSequence.Cast(o));
                 // An invalid language code is an error whatever fallback says.

@@ -3,8 +3,6 @@ namespace net.sf.saxon.type
 {
 	public class StringConverter : net.sf.saxon.type.Converter
 	{
-		public static net.sf.saxon.type.StringConverter.StringToLanguage hpb;
-
 		public static readonly net.sf.saxon.type.StringConverter.StringToBoolean STRING_TO_BOOLEAN = StringToBoolean.INSTANCE;
 
 		public static readonly net.sf.saxon.type.StringConverter.StringToLanguage STRING_TO_LANGUAGE = StringToLanguage.INSTANCE;
@@ -26,8 +24,6 @@ namespace net.sf.saxon.type
 
 		public class StringToBoolean : net.sf.saxon.type.StringConverter
 		{
-			public static net.sf.saxon.type.StringConverter grc;
-
 			public static readonly net.sf.saxon.type.StringConverter.StringToBoolean INSTANCE = new net.sf.saxon.type.StringConverter.StringToBoolean();
 		}
 
