@@ -265,9 +265,9 @@ namespace com.weldelia.ee.bytecode
 			GeneratedMethodInfo methodInfo = compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, "AtomicSequenceConverterCompiler-Itr");
 			
-			// Unlike compileToItem, this compares with the shared ToStringConverter.gov instance
+			// Unlike compileToItem, this compares with the shared ToStringConverter.INSTANCE
 			// by identity, not by type.
-			if (converter == ToStringConverter.gov)
+			if (converter == ToStringConverter.INSTANCE)
 			{
 				
 				ExpressionCompiler.visitAnnotation(compiler, "AtomicSequenceConverterCompiler-string");

@@ -827,7 +827,7 @@ namespace com.weldelia.ee.bytecode
 				});
 				// Pushes the shared float-to-integer converter, then swaps so that converter is
 				// the receiver and the FloatValue quotient is the argument.
-				global::com.weldelia.ee.bytecode.ExpressionCompiler.allocateStatic(this.compiler, global::net.sf.saxon.type.Converter.FloatToInteger.gnz);
+				global::com.weldelia.ee.bytecode.ExpressionCompiler.allocateStatic(this.compiler, global::net.sf.saxon.type.Converter.FloatToInteger.INSTANCE);
 				ga.swap();
 				ga.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.type.Converter.FloatToInteger>.Value, "convert", new global::java.lang.Class[]
 				{

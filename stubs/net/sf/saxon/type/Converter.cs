@@ -40,12 +40,12 @@ namespace net.sf.saxon.type
 
 		public class FloatToInteger : java.lang.Object
 		{
-			public static object gnz;
+			public static object INSTANCE;
 		}
 
 		public class ToStringConverter : java.lang.Object
 		{
-			public static net.sf.saxon.type.Converter gov;
+			public static net.sf.saxon.type.Converter INSTANCE;
 		}
 	}
 }
