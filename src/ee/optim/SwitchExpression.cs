@@ -535,7 +535,7 @@ namespace com.weldelia.ee.optim
 			OperandRole.__clinit();
 			// Role shared by every switch for its subject operand. It is set once in the static
 			// constructor, after the helper initialisers have run.
-			subjectRole = new OperandRole(0, OperandUsage.dkp, SequenceType.gyd);
+			subjectRole = new OperandRole(0, OperandUsage.dkp, SequenceType.OPTIONAL_ATOMIC);
 		}
 
 		public static OperandRole SUBJECT

@@ -232,7 +232,7 @@ namespace com.weldelia.ee.update
 				// The empty string is passed as the default namespace, so an unprefixed variable
 				// name is in no namespace.
 				StructuredQName var = p.makeStructuredQName(name, "");
-				let.setRequiredType(SequenceType.gzr);
+				let.setRequiredType(SequenceType.SINGLE_NODE);
 				let.setVariableQName(var);
 				clause.binding = let;
 				p.nextToken();

@@ -86,7 +86,7 @@ namespace com.weldelia.functions.extfn
 			returnTypeNames = new global::java.util.ArrayList();
 			returnTypeTypes = new global::java.util.ArrayList();
 			returnTypeNames.add((object)"name");
-			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.gzj);
+			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.SINGLE_QNAME);
 			returnTypeNames.add((object)"params");
 			returnTypeTypes.add((object)net.sf.saxon.value.SequenceType.ATOMIC_SEQUENCE);
 			global::net.sf.saxon.ma.map.TupleItemType.__clinit();

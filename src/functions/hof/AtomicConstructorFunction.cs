@@ -74,7 +74,7 @@ namespace com.weldelia.functions.hof
 		public override net.sf.saxon.type.FunctionItemType getFunctionItemType()
 		{
 			net.sf.saxon.type.SpecificFunctionType.__clinit();
-			// One argument of the type given by gye; the result is the target type with occurrence
+			// One argument of type OPTIONAL_ATOMIC; the result is the target type with occurrence
 			// flags 24576.
 			return new net.sf.saxon.type.SpecificFunctionType(new net.sf.saxon.value.SequenceType[]{net.sf.saxon.value.SequenceType.OPTIONAL_ATOMIC}, net.sf.saxon.value.SequenceType.makeSequenceType(targetType, net.sf.saxon.expr.StaticProperty.ALLOWS_ZERO_OR_ONE));
 		}

@@ -227,21 +227,21 @@ namespace com.weldelia.functions.sql
 					case "java.lang.Long":
 					case "java.lang.Short":
 					case "java.lang.Byte":
-						parameterTypes[i] = SequenceType.gyl;
+						parameterTypes[i] = SequenceType.SINGLE_INTEGER;
 						break;
 					case "java.lang.Double":
-						parameterTypes[i] = SequenceType.gys;
+						parameterTypes[i] = SequenceType.SINGLE_DOUBLE;
 						break;
 					case "java.lang.Float":
-						parameterTypes[i] = SequenceType.gyu;
+						parameterTypes[i] = SequenceType.SINGLE_FLOAT;
 						break;
 					case "java.math.BigDecimal":
-						parameterTypes[i] = SequenceType.gym;
+						parameterTypes[i] = SequenceType.SINGLE_DECIMAL;
 						break;
 					// Unrecognised class names, including java.lang.String and java.sql.Date, fall
 					// through to this default.
 					default:
-						parameterTypes[i] = SequenceType.gyg;
+						parameterTypes[i] = SequenceType.SINGLE_STRING;
 						break;
 				}
 			}

@@ -60,61 +60,15 @@ namespace net.sf.saxon.value
 
 		public static net.sf.saxon.value.SequenceType EMPTY_SEQUENCE;
 
-		public static net.sf.saxon.value.SequenceType fwz;
+		public static net.sf.saxon.value.SequenceType SINGLE_DECIMAL;
 
-		public static net.sf.saxon.value.SequenceType fxc;
-
-		public static net.sf.saxon.value.SequenceType fxe;
-
-		public static net.sf.saxon.value.SequenceType fza;
-
-		public static net.sf.saxon.value.SequenceType gya;
-
-		public static net.sf.saxon.value.SequenceType gyb;
-
-		public static object gyc;
-
-		public static object gyd;
-
-		public static net.sf.saxon.value.SequenceType gye;
-
-		public static object gyf;
-
-		public static net.sf.saxon.value.SequenceType gyg;
-
-		public static net.sf.saxon.value.SequenceType gyj;
-
-		public static net.sf.saxon.value.SequenceType gyl;
-
-		public static net.sf.saxon.value.SequenceType gym;
-
-		public static net.sf.saxon.value.SequenceType gys;
-
-		public static net.sf.saxon.value.SequenceType gyu;
-
-		public static object gzj;
-
-		public static net.sf.saxon.value.SequenceType gzr;
-
-		public static net.sf.saxon.value.SequenceType hav;
-
-		public static net.sf.saxon.value.SequenceType haw;
-
-		public static net.sf.saxon.value.SequenceType hax;
-
-		public static net.sf.saxon.value.SequenceType hbb;
-
-		public static net.sf.saxon.value.SequenceType hbd;
-
-		public static net.sf.saxon.value.SequenceType hbg;
+		public static net.sf.saxon.value.SequenceType SINGLE_FLOAT;
 
 		public static net.sf.saxon.value.SequenceType hxe;
 
 		public static net.sf.saxon.value.SequenceType hxf;
 
 		public static object hxh;
-
-		public static net.sf.saxon.value.SequenceType hxm;
 
 		public static net.sf.saxon.value.SequenceType NODE_SEQUENCE;
 
