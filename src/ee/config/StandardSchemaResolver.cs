@@ -64,7 +64,7 @@ namespace com.weldelia.ee.config
 			}
 			// A namespace that is already loaded returns no sources, so it is not loaded again,
 			// unless the configuration property asks for reloading.
-			if (this.config.isSchemaAvailable(targetNamespace) && !((java.lang.Boolean) this.config.getConfigurationProperty(Feature.eky)).booleanValue())
+			if (this.config.isSchemaAvailable(targetNamespace) && !((java.lang.Boolean) this.config.getConfigurationProperty(Feature.MULTIPLE_SCHEMA_IMPORTS)).booleanValue())
 			{
 				return EMPTY_SOURCE_ARRAY;
 			}

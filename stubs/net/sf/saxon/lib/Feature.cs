@@ -82,12 +82,6 @@ namespace net.sf.saxon.lib
 
 		public static net.sf.saxon.lib.Feature ejg;
 
-		public static net.sf.saxon.lib.Feature eky;
-
-		public static net.sf.saxon.lib.Feature elv;
-
-		public static net.sf.saxon.lib.Feature elx;
-
 		public static net.sf.saxon.lib.Feature ema;
 
 		public static net.sf.saxon.lib.Feature enx;
