@@ -155,7 +155,7 @@ public class CommonSubexpressionPromoter
                 int card = 0;
                 // Starts from the empty union so the loop's first operand sets the type; card
                 // starts at 0 for the same reason.
-                UType type = UType.gtd;
+                UType type = UType.VOID;
                 Iterator ops = list.iterator();
                 while (ops.hasNext()) {
                     Operand op = (Operand)ops.next();

@@ -137,7 +137,7 @@ namespace com.weldelia.ee.validate
 		[LineNumberTable(77)]
 		public override net.sf.saxon.type.UType getUType()
 		{
-			return net.sf.saxon.type.UType.gtf;
+			return net.sf.saxon.type.UType.ELEMENT;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

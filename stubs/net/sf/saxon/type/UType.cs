@@ -27,12 +27,6 @@ namespace net.sf.saxon.type
 
 		public static net.sf.saxon.type.UType VOID = new UType(0);
 
-		public static net.sf.saxon.type.UType gtd;
-
-		public static net.sf.saxon.type.UType gte;
-
-		public static net.sf.saxon.type.UType gtf;
-
 		public static net.sf.saxon.type.UType NUMERIC = new UType(7 << 9);
 
 		public static readonly net.sf.saxon.type.UType UNTYPED_ATOMIC = new UType(1 << 8);
