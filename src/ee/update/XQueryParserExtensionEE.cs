@@ -90,7 +90,7 @@ namespace com.weldelia.ee.update
 			net.sf.saxon.query.Annotation.__clinit();
 			// An updating function is parsed as an ordinary function declaration carrying a single
 			// annotation.
-			p.parseFunctionDeclaration(AnnotationList.singleton(new net.sf.saxon.query.Annotation(net.sf.saxon.query.Annotation.fax)));
+			p.parseFunctionDeclaration(AnnotationList.singleton(new net.sf.saxon.query.Annotation(net.sf.saxon.query.Annotation.UPDATING)));
 		}
 
         [LineNumberTable(new byte[]{ 47, 107, 103, 159, 29, 137, 137, 137, 137, 137, 233, 69 })]

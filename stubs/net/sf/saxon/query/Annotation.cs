@@ -16,8 +16,6 @@ namespace net.sf.saxon.query
 			this.qName = arg0 as net.sf.saxon.om.StructuredQName;
 		}
 
-		public static object fax;
-
 		public static readonly net.sf.saxon.query.Annotation PRIVATE;
 
 		public static readonly net.sf.saxon.query.Annotation PUBLIC;
