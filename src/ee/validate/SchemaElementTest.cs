@@ -191,7 +191,7 @@ namespace com.weldelia.ee.validate
 			// predicate is returned instead of building a matcher.
 			if (!tree.isTyped())
 			{
-				return net.sf.saxon.z.IntSetPredicate.hbx;
+				return net.sf.saxon.z.IntSetPredicate.ALWAYS_FALSE;
 			}
 			byte[] nodeKinds = tree.getNodeKindArray();
 			int[] nameCodes = tree.getNameCodeArray();

@@ -4,7 +4,5 @@ namespace net.sf.saxon.z
 	public class IntSetPredicate : java.lang.Object
 	{
 		public static global::java.util.function.IntPredicate ALWAYS_FALSE;
-
-		public static global::java.util.function.IntPredicate hbx;
 	}
 }
