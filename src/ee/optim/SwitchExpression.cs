@@ -221,9 +221,9 @@ namespace com.weldelia.ee.optim
 				Operand operand = (Operand)iterator.next();
 				// Action expressions are copied again here with a fresh RebindingMap, on top of
 				// the copy that copy already made.
-				actions.add(new Operand(this, operand.getChildExpression().copy(new RebindingMap()), OperandRole.djz));
+				actions.add(new Operand(this, operand.getChildExpression().copy(new RebindingMap()), Choose.ACTION_ROLE));
 			}
-			defaultActionOp = new Operand(this, defaultAction, OperandRole.djz);
+			defaultActionOp = new Operand(this, defaultAction, Choose.ACTION_ROLE);
 			collation = stringCollator;
 		}
 

@@ -71,11 +71,7 @@ namespace net.sf.saxon.expr
 
 		public static net.sf.saxon.expr.OperandRole cps;
 
-		public static net.sf.saxon.expr.OperandRole djz;
-
 		public static net.sf.saxon.expr.OperandRole dkc;
-
-		public static net.sf.saxon.expr.OperandRole dkf;
 
 		public static net.sf.saxon.expr.OperandRole dki;
 

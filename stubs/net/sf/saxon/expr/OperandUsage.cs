@@ -19,8 +19,6 @@ namespace net.sf.saxon.expr
 
 		public static object dkp;
 
-		public static object dkr;
-
 		public static net.sf.saxon.expr.OperandUsage INSPECTION = new net.sf.saxon.expr.OperandUsage("INSPECTION");
 
 		public static net.sf.saxon.expr.OperandUsage NAVIGATION = new net.sf.saxon.expr.OperandUsage("NAVIGATION");
