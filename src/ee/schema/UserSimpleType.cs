@@ -993,7 +993,7 @@ namespace com.weldelia.ee.schema
           {
             return EmptySequence.getInstance();
           }
-          // The name is returned with the gme annotation rather than as a plain string. Anonymous
+          // The name is returned with the NCNAME annotation rather than as a plain string. Anonymous
           // types have no name or namespace and give an empty sequence.
           return new StringValue(global::java.lang.CharSequence.Cast(type.getName()), BuiltInAtomicType.NCNAME);
         }

@@ -46,7 +46,7 @@ namespace com.weldelia.functions.hof
 			{
 				return net.sf.saxon.om.ZeroOrOne.empty();
 			}
-			// The name is wrapped as a QName value of the built-in type given by gle.
+			// The name is wrapped as a QName value of the built-in type QNAME.
 			net.sf.saxon.value.QNameValue value = new net.sf.saxon.value.QNameValue(qName, net.sf.saxon.type.BuiltInAtomicType.QNAME);
 			return new net.sf.saxon.om.ZeroOrOne(value);
 		}

@@ -23,25 +23,7 @@ namespace net.sf.saxon.type
 
 		public static net.sf.saxon.type.BuiltInAtomicType FLOAT;
 
-		public static net.sf.saxon.type.BuiltInAtomicType gkp;
-
 		public static net.sf.saxon.type.BuiltInAtomicType gkq;
-
-		public static net.sf.saxon.type.BuiltInAtomicType gkr;
-
-		public static net.sf.saxon.type.BuiltInAtomicType gld;
-
-		public static net.sf.saxon.type.BuiltInAtomicType gle;
-
-		public static net.sf.saxon.type.BuiltInAtomicType glg;
-
-		public static net.sf.saxon.type.BuiltInAtomicType glk;
-
-		public static net.sf.saxon.type.BuiltInAtomicType glz;
-
-		public static net.sf.saxon.type.BuiltInAtomicType gma;
-
-		public static net.sf.saxon.type.BuiltInAtomicType gme;
 
 		public static net.sf.saxon.type.BuiltInAtomicType ID;
 
