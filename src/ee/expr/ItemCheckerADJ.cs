@@ -20,7 +20,7 @@ namespace com.weldelia.ee.expr
                 net.sf.saxon.type.ItemType target = contextItemType.getItemType();
                 // Either the types are equal, or the checker requires any node and the context
                 // type is some node type.
-                if (object.Equals(source, target) || object.Equals(source, net.sf.saxon.type.Type.hri) && net.sf.saxon.type.Type.isNodeType(target))
+                if (object.Equals(source, target) || object.Equals(source, net.sf.saxon.type.Type.NODE_TYPE) && net.sf.saxon.type.Type.isNodeType(target))
                     return this.@base;
             }
             return this.expr;

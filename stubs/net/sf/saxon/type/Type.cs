@@ -11,9 +11,7 @@ namespace net.sf.saxon.type
 
 		public const int ELEMENT = 1;
 
-		public static net.sf.saxon.type.ItemType gsu;
-
-		public static object hri;
+		public static object NODE_TYPE;
 
 		public static net.sf.saxon.type.ItemType ITEM_TYPE;
 
