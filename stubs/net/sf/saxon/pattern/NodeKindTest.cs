@@ -20,10 +20,6 @@ namespace net.sf.saxon.pattern
 
 		public static net.sf.saxon.type.ItemType ezk;
 
-		public static object ezl;
-
-		public static object fop;
-
 		public static object glc;
 
 		public static readonly net.sf.saxon.pattern.NodeKindTest NAMESPACE = new NodeKindTest(net.sf.saxon.type.Type.NAMESPACE);
