@@ -16,8 +16,6 @@ namespace net.sf.saxon.value
 
 		public const int FIVE = 1;
 
-		public static int fvb;
-
 		public const int THREE = 2;
 
 		public const int TWO = 3;

@@ -19,8 +19,6 @@ namespace net.sf.saxon.value
 			this.value = value;
 		}
 
-		public static net.sf.saxon.value.IntegerValue gxn;
-
 		public static new net.sf.saxon.value.IntegerValue ZERO = new Int64Value(0);
 
 		public override long longValue()

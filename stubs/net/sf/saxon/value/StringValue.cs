@@ -19,8 +19,6 @@ namespace net.sf.saxon.value
 
 		public static readonly net.sf.saxon.value.StringValue EMPTY_STRING = new StringValue("");
 
-		public static object hdg;
-
 		public static void __clinit()
 		{
 		}
