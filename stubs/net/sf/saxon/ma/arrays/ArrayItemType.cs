@@ -12,8 +12,6 @@ namespace net.sf.saxon.ma.arrays
 
 		public static readonly ArrayItemType ANY_ARRAY_TYPE = new ArrayItemType(net.sf.saxon.value.SequenceType.ANY_SEQUENCE);
 
-		public static net.sf.saxon.type.ItemType eqc;
-
 		public virtual net.sf.saxon.value.SequenceType getMemberType()
 		{
 			return memberType;

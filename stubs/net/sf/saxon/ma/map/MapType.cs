@@ -20,12 +20,6 @@ namespace net.sf.saxon.ma.map
 
 		public static net.sf.saxon.type.ItemType ANY_MAP_TYPE = new MapType(net.sf.saxon.type.BuiltInAtomicType.ANY_ATOMIC, net.sf.saxon.value.SequenceType.ANY_SEQUENCE);
 
-		public static net.sf.saxon.type.ItemType esl;
-
-		public static object esp;
-
-		public static object fkm;
-
 		public static net.sf.saxon.value.SequenceType SEQUENCE_OF_MAPS;
 
 		public virtual net.sf.saxon.type.AtomicType getKeyType()
