@@ -41,8 +41,6 @@ namespace net.sf.saxon.expr.parser
 			this.contextSettingExpression = expression;
 		}
 
-		public static net.sf.saxon.expr.parser.ContextItemStaticInfo cye;
-
 		public virtual global::com.weldelia.ee.stream.Posture getContextItemPosture()
 		{
 			throw new net.sf.saxon.trans.XPathException("ContextItemStaticInfo.getContextItemPosture is not available in the engine stand-in");

@@ -15,8 +15,6 @@ namespace net.sf.saxon.tree.iter
 
 		public class OfNodes : java.lang.Object
 		{
-			public static net.sf.saxon.tree.iter.AxisIterator ggx;
-
 			public static net.sf.saxon.tree.iter.AxisIterator THE_INSTANCE;
 		}
 	}
