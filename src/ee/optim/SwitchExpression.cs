@@ -221,9 +221,9 @@ namespace com.weldelia.ee.optim
 				Operand operand = (Operand)iterator.next();
 				// Action expressions are copied again here with a fresh RebindingMap, on top of
 				// the copy that copy already made.
-				actions.add(new Operand(this, operand.getChildExpression().copy(new RebindingMap()), OperandRole.djz));
+				actions.add(new Operand(this, operand.getChildExpression().copy(new RebindingMap()), Choose.ACTION_ROLE));
 			}
-			defaultActionOp = new Operand(this, defaultAction, OperandRole.djz);
+			defaultActionOp = new Operand(this, defaultAction, Choose.ACTION_ROLE);
 			collation = stringCollator;
 		}
 
@@ -535,7 +535,7 @@ namespace com.weldelia.ee.optim
 			OperandRole.__clinit();
 			// Role shared by every switch for its subject operand. It is set once in the static
 			// constructor, after the helper initialisers have run.
-			subjectRole = new OperandRole(0, OperandUsage.dkp, SequenceType.gyd);
+			subjectRole = new OperandRole(0, OperandUsage.dkp, SequenceType.OPTIONAL_ATOMIC);
 		}
 
 		public static OperandRole SUBJECT

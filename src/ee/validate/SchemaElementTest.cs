@@ -137,7 +137,7 @@ namespace com.weldelia.ee.validate
 		[LineNumberTable(77)]
 		public override net.sf.saxon.type.UType getUType()
 		{
-			return net.sf.saxon.type.UType.gtf;
+			return net.sf.saxon.type.UType.ELEMENT;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -191,7 +191,7 @@ namespace com.weldelia.ee.validate
 			// predicate is returned instead of building a matcher.
 			if (!tree.isTyped())
 			{
-				return net.sf.saxon.z.IntSetPredicate.hbx;
+				return net.sf.saxon.z.IntSetPredicate.ALWAYS_FALSE;
 			}
 			byte[] nodeKinds = tree.getNodeKindArray();
 			int[] nameCodes = tree.getNameCodeArray();

@@ -229,7 +229,7 @@ namespace com.weldelia.ee.schema.sdoc
 						Expression[] conditions = (new Expression[2]
 						{
 							childExpression,
-							Literal.makeLiteral((GroundedValue)BooleanValue.gvq)
+							Literal.makeLiteral((GroundedValue)BooleanValue.TRUE)
 						});
 						Expression[] actions = (new Expression[2]
 						{
