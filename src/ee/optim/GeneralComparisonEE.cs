@@ -13,18 +13,18 @@ namespace com.weldelia.ee.optim
 		/// <summary>Try to convert the comparison into an indexed use of the filter predicate.
 		/// If this is possible, return an expression that does the conversion, otherwise
 		/// return null.</summary>
-		private net.sf.saxon.expr.Expression tryIndexedComparison(net.sf.saxon.expr.Expression a, net.sf.saxon.expr.Expression b)
+		private net.sf.saxon.expr.Expression tryIndexedComparison(net.sf.saxon.expr.Expression operand, net.sf.saxon.expr.Expression otherOperand)
 		{
 			// Rewrites "$v = expr" as "exists($v[. = expr])" so the filter can be evaluated by
 			// index. The variable must allow several items, since a singleton gains nothing from
 			// this. The other operand must not depend on the focus, because inside the predicate
 			// the context item becomes each item of the variable.
-			if (a is net.sf.saxon.expr.VariableReference && net.sf.saxon.value.Cardinality.allowsMany(a.getCardinality()) && (b.getDependencies() & net.sf.saxon.expr.StaticProperty.DEPENDS_ON_FOCUS) == 0)
+			if (operand is net.sf.saxon.expr.VariableReference && net.sf.saxon.value.Cardinality.allowsMany(operand.getCardinality()) && (otherOperand.getDependencies() & net.sf.saxon.expr.StaticProperty.DEPENDS_ON_FOCUS) == 0)
 			{
 				// Inside the predicate "." stands for each item of the variable in turn.
 				net.sf.saxon.expr.ContextItemExpression dot = new net.sf.saxon.expr.ContextItemExpression();
-				GeneralComparisonEE comparison = new GeneralComparisonEE(dot, net.sf.saxon.expr.parser.Token.EQUALS, b);
-				FilterExpression expr2 = new FilterExpression(a, comparison);
+				GeneralComparisonEE comparison = new GeneralComparisonEE(dot, net.sf.saxon.expr.parser.Token.EQUALS, otherOperand);
+				FilterExpression expr2 = new FilterExpression(operand, comparison);
 				// The comparison is true exactly when the filtered sequence is non-empty.
 				return net.sf.saxon.functions.SystemFunction.makeCall("exists", getRetainedStaticContext(), new net.sf.saxon.expr.Expression[]{expr2});
 			}
@@ -41,45 +41,45 @@ namespace com.weldelia.ee.optim
 		
 		/// <summary>Test if a pair of atomic values are equal. This function takes account of the possibility that one
 		/// or other of the operands is untyped atomic, in which case the type of the other operand is used.</summary>
-		/// <param name="a">the first value</param>
-		/// <param name="b">the second value</param>
-		/// <param name="c">the XPath evaluation context</param>
+		/// <param name="value1">the first value</param>
+		/// <param name="value2">the second value</param>
+		/// <param name="context">the XPath evaluation context</param>
 		/// <returns>true if the values are equal according to the rules of XPath general comparison</returns>
 		/// <throws>XPathException if the types are such that the items cannot be compared</throws>
 
-		private bool compareOneToOne(net.sf.saxon.value.AtomicValue a, net.sf.saxon.value.AtomicValue b, net.sf.saxon.expr.XPathContext c)
+		private bool compareOneToOne(net.sf.saxon.value.AtomicValue value1, net.sf.saxon.value.AtomicValue value2, net.sf.saxon.expr.XPathContext context)
 		{
 			// Operands whose types were not proven comparable at compile time are checked here.
 			// Incomparable types raise XPTY0004 instead of returning false.
-			if (needsRuntimeCheck() && !net.sf.saxon.type.UType.isGenerallyComparable(a.getUType(), b.getUType()))
+			if (needsRuntimeCheck() && !net.sf.saxon.type.UType.isGenerallyComparable(value1.getUType(), value2.getUType()))
 			{
-				net.sf.saxon.trans.XPathException x = new net.sf.saxon.trans.XPathException("Cannot compare " + net.sf.saxon.type.Type.displayTypeName(a) + " to " + net.sf.saxon.type.Type.displayTypeName(b));
+				net.sf.saxon.trans.XPathException x = new net.sf.saxon.trans.XPathException("Cannot compare " + net.sf.saxon.type.Type.displayTypeName(value1) + " to " + net.sf.saxon.type.Type.displayTypeName(value2));
 				x.setErrorCode("XPTY0004");
 				x.setLocation(getLocation());
 				x.setIsTypeError(true);
 				throw x;
 			}
-			return net.sf.saxon.expr.GeneralComparison.compare(a, singletonOperator, b, comparer.provideContext(c), false, c, getRetainedStaticContext());
+			return net.sf.saxon.expr.GeneralComparison.compare(value1, singletonOperator, value2, comparer.provideContext(context), false, context, getRetainedStaticContext());
 		}
 
 		/// <summary>Compare a general comparison operation (using "=" or "!=") where
 		/// the first operand is a sequence of length >1 and the second operand is
 		/// a singleton</summary>
-		/// <param name="a">the first operand</param>
-		/// <param name="b">the second operand</param>
-		/// <param name="c">the XPath evaluation context</param>
+		/// <param name="sequence">the first operand</param>
+		/// <param name="singleton">the second operand</param>
+		/// <param name="context">the XPath evaluation context</param>
 		/// <returns>true if the result of the general comparison is true, that is, if there
 		/// is some pair of values that are equal</returns>
 		/// <throws>XPathException if the items in the sequences cannot be atomized; or are not comparable</throws>
 
-		private bool compareManyToOne(net.sf.saxon.om.SequenceIterator a, net.sf.saxon.value.AtomicValue b, net.sf.saxon.expr.XPathContext c)
+		private bool compareManyToOne(net.sf.saxon.om.SequenceIterator sequence, net.sf.saxon.value.AtomicValue singleton, net.sf.saxon.expr.XPathContext context)
 		{
 			net.sf.saxon.value.AtomicValue x;
-			while ((x = (net.sf.saxon.value.AtomicValue) a.next()) != null)
+			while ((x = (net.sf.saxon.value.AtomicValue) sequence.next()) != null)
 			{
-				if (compareOneToOne(x, b, c))
+				if (compareOneToOne(x, singleton, context))
 				{
-					a.close();
+					sequence.close();
 					return true;
 				}
 			}
@@ -88,21 +88,21 @@ namespace com.weldelia.ee.optim
 		
 		/// <summary>Compare a general comparison operation (using "=" or "!=") where
 		/// the first operand is a singleton and the second is a sequence of length >1</summary>
-		/// <param name="b">the first operand</param>
-		/// <param name="a">the second operand</param>
-		/// <param name="c">the XPath evaluation context</param>
+		/// <param name="singleton">the first operand</param>
+		/// <param name="sequence">the second operand</param>
+		/// <param name="context">the XPath evaluation context</param>
 		/// <returns>true if the result of the general comparison is true, that is, if there
 		/// is some pair of values that are equal</returns>
 		/// <throws>XPathException if the items in the sequences cannot be atomized; or are not comparable</throws>
 
-		private bool compareOneToMany(net.sf.saxon.value.AtomicValue b, net.sf.saxon.om.SequenceIterator a, net.sf.saxon.expr.XPathContext c)
+		private bool compareOneToMany(net.sf.saxon.value.AtomicValue singleton, net.sf.saxon.om.SequenceIterator sequence, net.sf.saxon.expr.XPathContext context)
 		{
 			net.sf.saxon.value.AtomicValue x;
-			while ((x = (net.sf.saxon.value.AtomicValue) a.next()) != null)
+			while ((x = (net.sf.saxon.value.AtomicValue) sequence.next()) != null)
 			{
-				if (compareOneToOne(b, x, c))
+				if (compareOneToOne(singleton, x, context))
 				{
-					a.close();
+					sequence.close();
 					return true;
 				}
 			}
@@ -110,36 +110,36 @@ namespace com.weldelia.ee.optim
 		}
 		
 		/// <summary>
-		/// Rebuilds a sequence as a, b followed by the rest of c, inserting before position 1.
+		/// Rebuilds a sequence as first, second followed by the rest, inserting before position 1.
 		/// </summary>
-		private static net.sf.saxon.om.SequenceIterator prependTwo(net.sf.saxon.om.Item a, net.sf.saxon.om.Item b, net.sf.saxon.om.SequenceIterator c)
+		private static net.sf.saxon.om.SequenceIterator prependTwo(net.sf.saxon.om.Item first, net.sf.saxon.om.Item second, net.sf.saxon.om.SequenceIterator rest)
 		{
-			net.sf.saxon.om.Item[] args = new net.sf.saxon.om.Item[]{a, b};
-			return new net.sf.saxon.functions.InsertBefore.InsertIterator(c, new net.sf.saxon.tree.iter.ArrayIterator(args), 1);
+			net.sf.saxon.om.Item[] args = new net.sf.saxon.om.Item[]{first, second};
+			return new net.sf.saxon.functions.InsertBefore.InsertIterator(rest, new net.sf.saxon.tree.iter.ArrayIterator(args), 1);
 		}
 		
 		/// <summary>
-		/// Tests whether some pair of items from a and b is equal, pulling one item from each side
+		/// Tests whether some pair of items from left and right is equal, pulling one item from each side
 		/// per round. An empty side gives false and closes the other side. The common type is fixed
 		/// by the first item of each side.
 		/// </summary>
-		private bool hashJoin(net.sf.saxon.om.SequenceIterator a, net.sf.saxon.om.SequenceIterator b, net.sf.saxon.expr.XPathContext c, net.sf.saxon.expr.sort.AtomicComparer d)
+		private bool hashJoin(net.sf.saxon.om.SequenceIterator left, net.sf.saxon.om.SequenceIterator right, net.sf.saxon.expr.XPathContext context, net.sf.saxon.expr.sort.AtomicComparer atomicComparer)
 		{
-			net.sf.saxon.value.AtomicValue ao = (net.sf.saxon.value.AtomicValue) a.next();
+			net.sf.saxon.value.AtomicValue ao = (net.sf.saxon.value.AtomicValue) left.next();
 			if (ao == null)
 			{
-				b.close();
+				right.close();
 				return false;
 			}
-			net.sf.saxon.value.AtomicValue bo = (net.sf.saxon.value.AtomicValue) b.next();
+			net.sf.saxon.value.AtomicValue bo = (net.sf.saxon.value.AtomicValue) right.next();
 			if (bo == null)
 			{
-				a.close();
+				left.close();
 				return false;
 			}
 
-			net.sf.saxon.lib.ConversionRules rules = c.getConfiguration().getConversionRules();
-			net.sf.saxon.expr.sort.AtomicComparer comparer = d.provideContext(c);
+			net.sf.saxon.lib.ConversionRules rules = context.getConfiguration().getConversionRules();
+			net.sf.saxon.expr.sort.AtomicComparer comparer = atomicComparer.provideContext(context);
 
 			// All numeric subtypes are collapsed to NUMERIC, so that for example an xs:integer and
 			// an xs:double fall into one key space.
@@ -180,8 +180,8 @@ namespace com.weldelia.ee.optim
 				// The cast assumes the common type is a built-in atomic type.
 				converter = ((net.sf.saxon.type.BuiltInAtomicType) commonType.toItemType()).getStringConverter(rules);
 			}
-			net.sf.saxon.lib.StringCollator stringComparer = d.getCollator();
-			int implicitzone = c.getImplicitTimezone();
+			net.sf.saxon.lib.StringCollator stringComparer = atomicComparer.getCollator();
+			int implicitzone = context.getImplicitTimezone();
 			// set1 holds the match keys of left items that are already in the common type, and
 			// set2 the same for right items. list1 and list2 hold items of another type that must
 			// be compared one pair at a time.
@@ -209,7 +209,7 @@ namespace com.weldelia.ee.optim
 						if (convResult is net.sf.saxon.type.ValidationFailure)
 						{
 							string message = "Failure converting untypedAtomic value to " + commonType + " during comparison operation. " + ((net.sf.saxon.type.ValidationFailure) convResult).getMessage();
-							net.sf.saxon.trans.XPathException err000 = new net.sf.saxon.trans.XPathException(message, "FORG0001", c);
+							net.sf.saxon.trans.XPathException err000 = new net.sf.saxon.trans.XPathException(message, "FORG0001", context);
 							err000.setLocation(getLocation());
 							throw err000;
 							
@@ -224,8 +224,8 @@ namespace com.weldelia.ee.optim
 						if (set2 != null && set2.contains(amk))
 						{
 							// match found: finish
-							a.close();
-							b.close();
+							left.close();
+							right.close();
 							return true;
 						}
 						else if (exhausted2 == 0)
@@ -238,7 +238,7 @@ namespace com.weldelia.ee.optim
 					{
 						// the types can never be compared: report an error
 						string message = "Cannot compare " + t1 + " to " + commonType;
-						net.sf.saxon.trans.XPathException err00 = new net.sf.saxon.trans.XPathException(message, "XPTY0004", c);
+						net.sf.saxon.trans.XPathException err00 = new net.sf.saxon.trans.XPathException(message, "XPTY0004", context);
 						err00.setLocation(getLocation());
 						throw err00;
 					}
@@ -252,7 +252,7 @@ namespace com.weldelia.ee.optim
 							// Compare the two atomic values directly
 							try
 							{
-							    if (net.sf.saxon.expr.GeneralComparison.compare(ao, net.sf.saxon.expr.parser.Token.FEQ, m2, comparer, false, c, getRetainedStaticContext()))
+							    if (net.sf.saxon.expr.GeneralComparison.compare(ao, net.sf.saxon.expr.parser.Token.FEQ, m2, comparer, false, context, getRetainedStaticContext()))
 							    {
 							        return true;
 							    }
@@ -279,7 +279,7 @@ namespace com.weldelia.ee.optim
 							        err0 = new net.sf.saxon.trans.XPathException("Cannot compare " + t01 + " to " + t2);
 							        err0.setErrorCode("XPTY0004");
 							    }
-							    err0.setXPathContext(c);
+							    err0.setXPathContext(context);
 							    err0.setLocation(getLocation());
 							    throw err0;
 							}
@@ -303,7 +303,7 @@ namespace com.weldelia.ee.optim
 
 					// The type of the next item is recomputed, so items after the first may differ
 					// from the common type.
-					ao = (net.sf.saxon.value.AtomicValue) a.next();
+					ao = (net.sf.saxon.value.AtomicValue) left.next();
 					if (ao == null)
 					{
 						exhausted1 = 1;
@@ -334,7 +334,7 @@ namespace com.weldelia.ee.optim
 						if (convResult is net.sf.saxon.type.ValidationFailure)
 						{
 							string message = "Failure converting untypedAtomic value to " + commonType + " during comparison operation. " + ((net.sf.saxon.type.ValidationFailure) convResult).getMessage();
-							net.sf.saxon.trans.XPathException err00 = new net.sf.saxon.trans.XPathException(message, "FORG0001", c);
+							net.sf.saxon.trans.XPathException err00 = new net.sf.saxon.trans.XPathException(message, "FORG0001", context);
 							err00.setLocation(getLocation());
 							throw err00;
 						}
@@ -348,8 +348,8 @@ namespace com.weldelia.ee.optim
 						if (set1.contains(m))
 						{
 							// match found: finish
-							a.close();
-							b.close();
+							left.close();
+							right.close();
 							return true;
 						}
 						else if (exhausted1 == 0)
@@ -374,7 +374,7 @@ namespace com.weldelia.ee.optim
 							int c1;
 							try
 							{
-							    c1 = net.sf.saxon.expr.GeneralComparison.compare(bo, net.sf.saxon.expr.parser.Token.FEQ, m1, comparer, false, c, getRetainedStaticContext()) ? 1 : 0;
+							    c1 = net.sf.saxon.expr.GeneralComparison.compare(bo, net.sf.saxon.expr.parser.Token.FEQ, m1, comparer, false, context, getRetainedStaticContext()) ? 1 : 0;
 							}
 							catch (net.sf.saxon.trans.XPathException)
 							{
@@ -398,7 +398,7 @@ namespace com.weldelia.ee.optim
 							        err0 = new net.sf.saxon.trans.XPathException("Cannot compare " + t1 + " to " + t02);
 							        err0.setErrorCode("XPTY0004");
 							    }
-							    err0.setXPathContext(c);
+							    err0.setXPathContext(context);
 							    err0.setLocation(getLocation());
 							    throw err0;
 							}
@@ -424,7 +424,7 @@ namespace com.weldelia.ee.optim
 						}
 					}
 
-					bo = (net.sf.saxon.value.AtomicValue) b.next();
+					bo = (net.sf.saxon.value.AtomicValue) right.next();
 					if (bo == null)
 					{
 						exhausted2 = 1;

@@ -90,42 +90,42 @@ namespace com.weldelia.ee.stream
 			/// </summary>
 			public virtual void run()
 			{
-				PipelineConfiguration a = owner.context.getController().makePipelineConfiguration();
-				a.setXPathContext(owner.context);
-				PushToPull.QueueWriter b = new PushToPull.QueueWriter(owner, a);
+				PipelineConfiguration pipe = owner.context.getController().makePipelineConfiguration();
+				pipe.setXPathContext(owner.context);
+				PushToPull.QueueWriter writer = new PushToPull.QueueWriter(owner, pipe);
 				// The queue writer is set as receiver on a new minor context rather than on
 				// owner.context itself.
-				XPathContextMinor c = owner.context.newMinorContext();
-				c.setReceiver(b);
+				XPathContextMinor minorContext = owner.context.newMinorContext();
+				minorContext.setReceiver(writer);
 				try
 				{
-					owner.expression.push(c);
+					owner.expression.push(minorContext);
 					// The stopper is written only after a normal return. After an XPathException,
 					// the consumer's last entry is the exception outcome instead.
-					b.write(owner.stopper);
+					writer.write(owner.stopper);
 				}
-				catch (QuitParsingException f)
+				catch (QuitParsingException quit)
 				{
 					// write throws QuitParsingException(true) when this thread is interrupted,
 					// which is what close() does; no stopper is needed then. For any other quit,
 					// the stopper is still sent so that next() ends instead of waiting in take().
-					if (!f.isNotifiedByConsumer())
+					if (!quit.isNotifiedByConsumer())
 					{
 						try
 						{
-							b.write(owner.stopper);
+							writer.write(owner.stopper);
 						}
-						catch (XPathException h)
+						catch (XPathException e)
 						{
-							h.printStackTrace();
+							e.printStackTrace();
 						}
 					}
 				}
-				catch (XPathException i)
+				catch (XPathException e)
 				{
 					// notify discards any queued items, so the consumer sees the error at its next
 					// take.
-					b.notify(i);
+					writer.notify(e);
 				}
 			}
 
@@ -138,10 +138,10 @@ namespace com.weldelia.ee.stream
 		/// </summary>
 		internal class QueueWriter : SequenceWriter
 		{
-			public QueueWriter(PushToPull a, PipelineConfiguration b)
-				: base(b)
+			public QueueWriter(PushToPull pushToPull, PipelineConfiguration pipe)
+				: base(pipe)
 			{
-				owner = a;
+				owner = pushToPull;
 			}
 
 			/// <summary>
@@ -150,7 +150,7 @@ namespace com.weldelia.ee.stream
 			/// <param name="item">This item should be immutable, since the same item will be written to the queue
 			/// and used by the consumer thread. This is ensured by making a sequence normalizer
 			/// the final stage in the push pipeline</param>
-			public override void write(Item a)
+			public override void write(Item item)
 			{
 				// This check stops production after close() even when the queue has room and put
 				// would not block.
@@ -162,7 +162,7 @@ namespace com.weldelia.ee.stream
 				{
 					// put waits while 50 entries are queued; an interrupt during that wait also
 					// ends production.
-					owner.queue.put(new Outcome(a));
+					owner.queue.put(new Outcome(item));
 				}
 				catch (java.lang.InterruptedException)
 				{
@@ -174,12 +174,12 @@ namespace com.weldelia.ee.stream
 			/// Notify an exception to the consumer
 			/// </summary>
 			/// <param name="exception">the exception to be notified</param>
-			public virtual void notify(XPathException a)
+			public virtual void notify(XPathException exception)
 			{
 				try
 				{
 					owner.queue.clear();
-					owner.queue.put(new Outcome(a));
+					owner.queue.put(new Outcome(exception));
 				}
 				catch (java.lang.InterruptedException)
 				{
@@ -213,19 +213,19 @@ namespace com.weldelia.ee.stream
 				{
 					// take blocks until the producer supplies an item, the stopper or an exception
 					// outcome.
-					com.weldelia.ee.trans.Outcome a = (com.weldelia.ee.trans.Outcome)owner.queue.take();
-					if (a.isSuccess())
+					com.weldelia.ee.trans.Outcome outcome = (com.weldelia.ee.trans.Outcome)owner.queue.take();
+					if (outcome.isSuccess())
 					{
-						Item b = (Item)a.getResult();
-						if (b == owner.stopper)
+						Item item = (Item)outcome.getResult();
+						if (item == owner.stopper)
 						{
 							allDone = true;
 							return null;
 						}
-						return b;
+						return item;
 					}
 					// A producer failure is rethrown here in the consumer's thread.
-					throw XPathException.makeXPathException(a.getException());
+					throw XPathException.makeXPathException(outcome.getException());
 				}
 				catch (java.lang.InterruptedException e)
 				{
@@ -256,9 +256,9 @@ namespace com.weldelia.ee.stream
 				return SequenceIterator.defaultGetProperties(this);
 			}
 
-			public virtual void forEachOrFail(ItemConsumer a)
+			public virtual void forEachOrFail(ItemConsumer consumer)
 			{
-				net.sf.saxon.om.SequenceIterator.defaultForEachOrFail(this, a);
+				net.sf.saxon.om.SequenceIterator.defaultForEachOrFail(this, consumer);
 			}
 
 			public virtual GroundedValue materialize()
@@ -266,11 +266,11 @@ namespace com.weldelia.ee.stream
 				return net.sf.saxon.om.SequenceIterator.defaultMaterialize(this);
 			}
 
-			internal QueueConsumer(PushToPull a, java.lang.Thread b)
+			internal QueueConsumer(PushToPull pushToPull, java.lang.Thread producerThread)
 				: base()
 			{
-				owner = a;
-				thread = b;
+				owner = pushToPull;
+				thread = producerThread;
 				allDone = false;
 			}
 
