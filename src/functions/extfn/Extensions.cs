@@ -102,40 +102,40 @@ namespace com.weldelia.functions.extfn
 		/// <summary>
 		/// Turn off output monitoring/tracing for a section of code
 		/// </summary>
-		/// <param name="c">the XPath dynamic context</param>
+		/// <param name="context">the XPath dynamic context</param>
 		/// <since>9.2.1.3</since>
-		public static void pauseTracing(XPathContext c)
+		public static void pauseTracing(XPathContext context)
 		{
-			c.getController().pauseTracing(true);
+			context.getController().pauseTracing(true);
 		}
 
 		/// <summary>
 		/// Turn on output monitoring/tracing for a section of code
 		/// </summary>
-		/// <param name="c">the XPath dynamic context</param>
+		/// <param name="context">the XPath dynamic context</param>
 		/// <since>9.2.1.3</since>
-		public static void resumeTracing(XPathContext c)
+		public static void resumeTracing(XPathContext context)
 		{
-			c.getController().pauseTracing(false);
+			context.getController().pauseTracing(false);
 		}
 
 		/**
      * Internal implementation of the saxon:systemId() function.
-     * @param c the context in which the function is to be evaluated (supplied
+     * @param context the context in which the function is to be evaluated (supplied
      * automatically by the run-time system)
      * @return the systemID of the node that is the context item, or a zero-length string
      * if the context item is not a node
      * @throws net.sf.saxon.trans.XPathException if the context item is absent
      */
-		public static One systemId(XPathContext c)
+		public static One systemId(XPathContext context)
 		{
-			Item item = c.getContextItem();
+			Item item = context.getContextItem();
 			// An absent context item is an error here, whereas a non-node context item just yields
 			// a zero-length string below.
 			if (item == null)
 			{
 				XPathException err = new XPathException("The context item for saxon:systemId() is absent");
-				err.setXPathContext(c);
+				err.setXPathContext(context);
 				throw err;
 			}
 			if (item is NodeInfo)
@@ -151,11 +151,11 @@ namespace com.weldelia.functions.extfn
 		/// <summary>
 		/// Internal implementation of the Saxon line-number() function.
 		/// </summary>
-		/// <param name="c">the dynamic context of the XPath evaluation</param>
+		/// <param name="context">the dynamic context of the XPath evaluation</param>
 		/// <returns> the line number of the context item if it is a node; or -1 otherwise</returns>
-		public static One lineNumber(XPathContext c)
+		public static One lineNumber(XPathContext context)
 		{
-			Item item = c.getContextItem();
+			Item item = context.getContextItem();
 			// No error is raised for an absent context item in this overload: anything that is not
 			// a node, including null, gives -1.
 			if (item is NodeInfo)
@@ -187,11 +187,11 @@ namespace com.weldelia.functions.extfn
 			}
 		}
 
-		public static One columnNumber(XPathContext c)
+		public static One columnNumber(XPathContext context)
 		{
 			// The item is taken from the current iterator, not from getContextItem as in
 			// lineNumber; non-node items give -1.
-			Item item = c.getCurrentIterator().current();
+			Item item = context.getCurrentIterator().current();
 			if (item is NodeInfo)
 			{
 				return One.integer(((NodeInfo)item).getColumnNumber());
@@ -298,21 +298,21 @@ namespace com.weldelia.functions.extfn
 		/// node test for each node in the ancestor chain, separated by "/" characters. The prefix of
 		/// each element name is chosen arbitrarily.
 		/// </summary>
-		/// <param name="c">the XPath evaluation context</param>
+		/// <param name="context">the XPath evaluation context</param>
 		/// <returns> the path to the context node. Returns a zero-length string in the case of a parentless node
 		/// other than an element node</returns>
-		public static One path(XPathContext c)
+		public static One path(XPathContext context)
 		{
-			Item item = c.getContextItem();
+			Item item = context.getContextItem();
 			if (item == null)
 			{
 				XPathException err = new XPathException("The context item for saxon:path() is not set");
-				err.setXPathContext(c);
+				err.setXPathContext(context);
 				throw err;
 			}
 			if (item is NodeInfo)
 			{
-				return One.@string(Navigator.getPath((NodeInfo)item, c));
+				return One.@string(Navigator.getPath((NodeInfo)item, context));
 			}
 			else
 			{
@@ -423,48 +423,48 @@ namespace com.weldelia.functions.extfn
 		/// Return the dynamic context of the function call. This method is for internal use, allowing
 		/// saxon-ee functions defined in this module to access the evaluation context
 		/// </summary>
-		/// <param name="c">the evaluation context for the query or stylesheet</param>
+		/// <param name="context">the evaluation context for the query or stylesheet</param>
 		/// <returns> the evaluation context for the function call</returns>
-		public static XPathContext getContext(XPathContext c)
+		public static XPathContext getContext(XPathContext context)
 		{
-			return c;
+			return context;
 		}
 
 		/// <summary>
 		/// Get the controller associated with the current transformation or query
 		/// </summary>
-		/// <param name="c">the evaluation context for the query or stylesheet</param>
+		/// <param name="context">the evaluation context for the query or stylesheet</param>
 		/// <returns> the controller. Note: Saxon's Controller class also implements net.sf.saxon.query.DynamicQueryContext.
 		/// For an XSLT transformation, if the user connects to Saxon through this interface, so far as I
 		/// know the only method that can be used is newDocument, to create a new tree.</returns>
-		public static Controller getController(XPathContext c)
+		public static Controller getController(XPathContext context)
 		{
-			return c.getController();
+			return context.getController();
 		}
 
 		/// <summary>
 		/// Get the Saxon Configuration object, which can be used to find out details of the
 		/// static environment
 		/// </summary>
-		/// <param name="c">the evaluation context for the query or stylesheet</param>
+		/// <param name="context">the evaluation context for the query or stylesheet</param>
 		/// <returns> the active Configuration</returns>
-		public static Configuration getConfiguration(XPathContext c)
+		public static Configuration getConfiguration(XPathContext context)
 		{
-			return c.getConfiguration();
+			return context.getConfiguration();
 		}
 
 		/// <summary>
 		/// Internal function used in Saxon implementation (to help with debugging problems in Saxon itself)
 		/// </summary>
-		/// <param name="c">the XPath dynamic evaluation context</param>
+		/// <param name="context">the XPath dynamic evaluation context</param>
 		/// <returns> a string containing a representation of the stack trace</returns>
-		public static One printStack(XPathContext c)
+		public static One printStack(XPathContext context)
 		{
 			ByteArrayOutputStream buffer = new ByteArrayOutputStream(1000);
 			StandardLogger logger = new StandardLogger();
 			logger.setPrintStream(new PrintStream(buffer));
 			// The final argument, 2, sets how much of the stack is printed.
-			StandardErrorListener.printStackTrace(c, logger, 2);
+			StandardErrorListener.printStackTrace(context, logger, 2);
 			string trace = buffer.toString();
 			// Carriage returns are stripped so that the trace uses only line feeds whatever the
 			// platform line separator.
@@ -478,13 +478,13 @@ namespace com.weldelia.functions.extfn
 			return value;
 		}
 
-		public static ZeroOrOne getPseudoAttribute(XPathContext c, One name)
+		public static ZeroOrOne getPseudoAttribute(XPathContext context, One name)
 		{
-			Item item = c.getContextItem();
+			Item item = context.getContextItem();
 			if (item == null)
 			{
 				XPathException err = new XPathException("The context item for saxon:getPseudoAttribute() is not set");
-				err.setXPathContext(c);
+				err.setXPathContext(context);
 				throw err;
 			}
 			// The context item's string value is parsed as processing-instruction data; a
@@ -715,12 +715,12 @@ namespace com.weldelia.functions.extfn
 		/// <summary>
 		/// Test whether a codepoint is a valid XML character under the rules of the active configuration.
 		/// </summary>
-		/// <param name="c">the XPath evaluation context</param>
+		/// <param name="context">the XPath evaluation context</param>
 		/// <param name="in">the input integer</param>
 		/// <returns> true if this is a character that is allowed in an XML document, else false.</returns>
-		public static bool validCharacter(XPathContext c, int @in)
+		public static bool validCharacter(XPathContext context, int @in)
 		{
-			return c.getConfiguration().getValidCharacterChecker().test(@in);
+			return context.getConfiguration().getValidCharacterChecker().test(@in);
 		}
 
 		public static One namespaceNode(XPathContext context, One prefix, One uri)
