@@ -293,10 +293,10 @@ namespace com.weldelia.config.pe
         }
     }
 
-    /// <param name="a"> </param>
-    private void setScheme(string a) {
-        useCardinal = a;
-        useOrdinal = a;
+    /// <param name="scheme"> </param>
+    private void setScheme(string scheme) {
+        useCardinal = scheme;
+        useOrdinal = scheme;
     }
 
 
@@ -319,28 +319,28 @@ namespace com.weldelia.config.pe
   }
 
 
-  /// <param name="a"> </param>
-	/// <param name="b"> </param>
+  /// <param name="words"> </param>
+	/// <param name="wordCase"> </param>
 	/// <returns> </returns>
 
-  private string wordCase(string a, int b) {
-    if (b == UPPER_CASE) {
-      return a.ToUpper();
-    } else if (b == LOWER_CASE) {
-      return a.ToLower();
-    } else if (b == TITLE_CASE) {
+  private string wordCase(string words, int wordCase) {
+    if (wordCase == UPPER_CASE) {
+      return words.ToUpper();
+    } else if (wordCase == LOWER_CASE) {
+      return words.ToLower();
+    } else if (wordCase == TITLE_CASE) {
       // check first whether this number has a mixed case
       // number (this indicates case is already handled for us)
       // were assuming words
-      if (a.Length > 1 &&
-          Character.isUpperCase(a[0]) &&
-          Character.isLowerCase(a[1])) {
-        return a;
+      if (words.Length > 1 &&
+          Character.isUpperCase(words[0]) &&
+          Character.isLowerCase(words[1])) {
+        return words;
       }
 
       var sb = "";
 	    bool capitalizeNext = true; //determines whether word should be capitalized
-      foreach (char c in a.ToCharArray()) {
+      foreach (char c in words.ToCharArray()) {
         bool isLetter = Character.isLetter(c);
         sb += "" + (isLetter ?
           (capitalizeNext ? Character.toUpperCase(c) :
@@ -381,7 +381,7 @@ namespace com.weldelia.config.pe
       return sb;
     } else {
 	    // Case values other than upper, lower and title leave the text as is.
-	    return a;
+	    return words;
     }
   }
 
@@ -485,19 +485,19 @@ namespace com.weldelia.config.pe
   /// <returns> the name of the month </returns>
   public override string monthName(int month, int minWidth, int maxWidth) {
 
-    GregorianCalendar c = new GregorianCalendar(locale);
+    GregorianCalendar calendar = new GregorianCalendar(locale);
     // month is 1-based while the calendar's month field is 0-based, so month 3 becomes index 2,
     // which is March.
-    c.set(1900, month-1, 1);
-    var d = c.getTime();
-    string s = getDateFormat(MONTH_FULL).format(d);
+    calendar.set(1900, month-1, 1);
+    var date = calendar.getTime();
+    string s = getDateFormat(MONTH_FULL).format(date);
     // The forms get shorter step by step; the narrowest one is returned even if it is still wider
     // than maxWidth.
     if (s.Length > maxWidth) {
-      s = getDateFormat(MONTH_SHORT).format(d);
+      s = getDateFormat(MONTH_SHORT).format(date);
     }
     if (s.Length > maxWidth) {
-      s = getDateFormat(MONTH_NARROW).format(d);
+      s = getDateFormat(MONTH_NARROW).format(date);
     }
     return wordCase(s, TITLE_CASE);
   }
@@ -511,22 +511,22 @@ namespace com.weldelia.config.pe
   /// <param name="maxWidth"> </param>
   /// <returns> the name of the day </returns>
   public override string dayName(int day, int minWidth, int maxWidth) {
-    GregorianCalendar c = new GregorianCalendar(locale);
+    GregorianCalendar calendar = new GregorianCalendar(locale);
     // Day n is the weekday of January n, 1900. That year began on a Monday, so 1 gives Monday and
     // 7 gives Sunday.
-    c.set(1900, 0, day);
-    var d = c.getTime();
-    string s = getDateFormat(DAY_FULL).format(d);
+    calendar.set(1900, 0, day);
+    var date = calendar.getTime();
+    string s = getDateFormat(DAY_FULL).format(date);
     if (s.Length > maxWidth) {
-      s = getDateFormat(DAY_SHORT).format(d);
+      s = getDateFormat(DAY_SHORT).format(date);
     }
     if (s.Length > maxWidth) {
       // The six-letter pattern is tried before the single-letter narrow one because it is usually
       // longer.
-      s = getDateFormat(DAY_SHORT2).format(d);
+      s = getDateFormat(DAY_SHORT2).format(date);
     }
     if (s.Length > maxWidth) {
-      s = getDateFormat(DAY_NARROW).format(d);
+      s = getDateFormat(DAY_NARROW).format(date);
     }
     return wordCase(s, TITLE_CASE);
   }
@@ -538,11 +538,11 @@ namespace com.weldelia.config.pe
     /// exist. The formats are held in a thread local map, because SimpleDateFormat
     /// (the underlying ICU class) is not thread-safe.
     /// </summary>
-    /// <param name="a"> </param>
+    /// <param name="pattern"> </param>
     /// <returns> the date format </returns>
 
 
-    private DateFormat getDateFormat(string a) {
+    private DateFormat getDateFormat(string pattern) {
         lock (this) {
             // @see <a href="http://userguide.icu-project.org/datetime/dateformat">http://userguide.icu-project.org/datetime/dateformat</a>
 
@@ -554,10 +554,10 @@ namespace com.weldelia.config.pe
                 sdf_jht = new HashMap();
                 simpleDateFormats.set((Object)sdf_jht);
             }
-            SimpleDateFormat df = (SimpleDateFormat)sdf_jht.get(a);
+            SimpleDateFormat df = (SimpleDateFormat)sdf_jht.get(pattern);
             if (df == null) {
-                df = new SimpleDateFormat(a, locale);
-                sdf_jht.put(a, df);
+                df = new SimpleDateFormat(pattern, locale);
+                sdf_jht.put(pattern, df);
             }
             return df;
         }
