@@ -1138,26 +1138,26 @@ namespace com.weldelia.ee.bytecode.util
 		}
 
 		// Copy clean characters into new buffer
-		private void appendJavaName(string a, net.sf.saxon.tree.util.FastStringBuffer b)
+		private void appendJavaName(string name, net.sf.saxon.tree.util.FastStringBuffer buffer)
 		{
-			for (int i = 0; i < a.Length; i++)
+			for (int i = 0; i < name.Length; i++)
 			{
-				int c = a[i];
+				int c = name[i];
 				if (!Character.isJavaIdentifierPart((char)c))
 				{
 					// For example, "a/b" becomes "a_Slash_b" and "a b" becomes "a_b".
 					if (c == '/')
 					{
-						b.append("_Slash_");
+						buffer.append("_Slash_");
 					}
 					else
 					{
-						b.append('_');
+						buffer.append('_');
 					}
 				}
 				else
 				{
-					b.append((char)c);
+					buffer.append((char)c);
 				}
 			}
 		}
@@ -1218,12 +1218,12 @@ namespace com.weldelia.ee.bytecode.util
 				}
 			}
 
-			public override bool equals(object a)
+			public override bool equals(object other)
 			{
-				if (a is CompilerService.ObjectIdentityWrapper)
+				if (other is CompilerService.ObjectIdentityWrapper)
 				{
 					CompilerService.ObjectIdentityWrapper vw = (CompilerService.ObjectIdentityWrapper
-						)a;
+						)other;
 					// Objects of different runtime types never match, even when equals would
 					// accept them.
 					if (vw.theObject.GetType() == theObject.GetType())
