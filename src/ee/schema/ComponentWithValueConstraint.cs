@@ -29,43 +29,43 @@ namespace com.weldelia.ee.schema
 
 		public static class __DefaultMethods
 		{
-			public static ValueConstraint getFixedValueConstraint(ComponentWithValueConstraint c)
+			public static ValueConstraint getFixedValueConstraint(ComponentWithValueConstraint self)
 			{
-				ValueConstraint vc = c.getValueConstraint();
+				ValueConstraint vc = self.getValueConstraint();
 				return vc != null && vc.getVariety() == ValueConstraint.Variety.FIXED ? vc : null;
 			}
 
-			public static ValueConstraint getDefaultValueConstraint(ComponentWithValueConstraint c)
+			public static ValueConstraint getDefaultValueConstraint(ComponentWithValueConstraint self)
 			{
-				ValueConstraint vc = c.getValueConstraint();
+				ValueConstraint vc = self.getValueConstraint();
 				return vc != null && vc.getVariety() == ValueConstraint.Variety.DEFAULT ? vc : null;
 			}
 
-			public static string getFixedValueLexicalForm(ComponentWithValueConstraint c)
+			public static string getFixedValueLexicalForm(ComponentWithValueConstraint self)
 			{
-				ValueConstraint vc = c.getFixedValueConstraint();
+				ValueConstraint vc = self.getFixedValueConstraint();
 				return vc != null ? vc.getLexicalForm() : null;
 			}
 
-			public static string getDefaultValueLexicalForm(ComponentWithValueConstraint c)
+			public static string getDefaultValueLexicalForm(ComponentWithValueConstraint self)
 			{
-				ValueConstraint vc = c.getDefaultValueConstraint();
+				ValueConstraint vc = self.getDefaultValueConstraint();
 				return vc != null ? vc.getLexicalForm() : null;
 			}
 
-			public static AtomicSequence getFixedValue(ComponentWithValueConstraint c)
+			public static AtomicSequence getFixedValue(ComponentWithValueConstraint self)
 			{
-				ValueConstraint vc = c.getFixedValueConstraint();
+				ValueConstraint vc = self.getFixedValueConstraint();
 				return vc != null ? vc.getValue() : null;
 			}
 
-			public static AtomicSequence getDefaultValue(ComponentWithValueConstraint c)
+			public static AtomicSequence getDefaultValue(ComponentWithValueConstraint self)
 			{
-				ValueConstraint vc = c.getDefaultValueConstraint();
+				ValueConstraint vc = self.getDefaultValueConstraint();
 				return vc != null ? vc.getValue() : null;
 			}
 
-			public static Sequence getValueConstraintAsFunction(ComponentWithValueConstraint c, ComponentWithValueConstraint component)
+			public static Sequence getValueConstraintAsFunction(ComponentWithValueConstraint self, ComponentWithValueConstraint component)
 			{
 				ValueConstraint vc = component.getValueConstraint();
 				return vc != null ? vc.asFunction() : EmptySequence.getInstance();

@@ -67,15 +67,15 @@ namespace com.weldelia.ee.schema
     161, 138, 104, 198, 100, 162, 101, 230, 69, 103, 108, 112, 57, 225, 70, 146, 194, 98, 104, 104, 
     110, 99, 194, 109, 119, 97, 231, 70, 112, 104, 226, 72, 159, 10, 108, 127, 10, 110, 
     106, 99, 130, 162, 127, 25, 63, 37})]
-    public static string isTypeDerivationOK(net.sf.saxon.type.SimpleType d, net.sf.saxon.type.SchemaType b, int derivation)
+    public static string isTypeDerivationOK(net.sf.saxon.type.SimpleType derived, net.sf.saxon.type.SchemaType baseType, int derivation)
     {
-      // Returns null when d is validly derived from b; otherwise it returns the reason as a
+      // Returns null when derived is validly derived from baseType; otherwise it returns the reason as a
       // message. Bit 1 of derivation blocks restriction.
-      if (d.isExternalType())
+      if (derived.isExternalType())
       {
         return "External types cannot be used in schema validation";
       }
-      if (d == b)
+      if (derived == baseType)
       {
         return null;
       }
@@ -83,25 +83,25 @@ namespace com.weldelia.ee.schema
       {
         return "Simple type derivation is not OK: \'restriction\' is in the set of disallowed derivations";
       }
-      net.sf.saxon.type.SchemaType a = d.getBaseType();
-      if (a != null && !a.allowsDerivation(SchemaType.DERIVATION_RESTRICTION))
+      net.sf.saxon.type.SchemaType immediateBase = derived.getBaseType();
+      if (immediateBase != null && !immediateBase.allowsDerivation(SchemaType.DERIVATION_RESTRICTION))
       {
-        return new global::java.lang.StringBuilder().append("Simple type derivation is not OK: the base type of type ").append(d.getDescription()).append(" does not allow derivation by restriction").toString();
+        return new global::java.lang.StringBuilder().append("Simple type derivation is not OK: the base type of type ").append(derived.getDescription()).append(" does not allow derivation by restriction").toString();
       }
       // The fingerprint comparison matches distinct objects that describe the same named type.
-      if (a == b || a.getFingerprint() == b.getFingerprint())
+      if (immediateBase == baseType || immediateBase.getFingerprint() == baseType.getFingerprint())
       {
         return null;
       }
-      string c = null;
-      if (a != net.sf.saxon.type.AnyType.getInstance())
+      string reason = null;
+      if (immediateBase != net.sf.saxon.type.AnyType.getInstance())
       {
-        if (a is net.sf.saxon.type.SimpleType)
+        if (immediateBase is net.sf.saxon.type.SimpleType)
         {
-          // Walks up the base chain. A failure partway up is kept in c so it can be appended to
+          // Walks up the base chain. A failure partway up is kept in reason so it can be appended to
           // the final message.
-          c = isTypeDerivationOK((net.sf.saxon.type.SimpleType) a, b, derivation);
-          if (c == null)
+          reason = isTypeDerivationOK((net.sf.saxon.type.SimpleType) immediateBase, baseType, derivation);
+          if (reason == null)
           {
             return null;
           }
@@ -112,36 +112,36 @@ namespace com.weldelia.ee.schema
           {
             // A complex base reports failure by throwing; the message is captured instead of
             // propagated.
-            UserComplexType.checkTypeDerivation((net.sf.saxon.type.ComplexType) a, b, derivation);
+            UserComplexType.checkTypeDerivation((net.sf.saxon.type.ComplexType) immediateBase, baseType, derivation);
             return null;
           }
           catch (net.sf.saxon.type.SchemaException e)
           {
-            c = e.getMessage();
+            reason = e.getMessage();
           }
         }
       }
       // List and union types derive directly from anySimpleType, whatever their base chain gave.
-      if (d.isListType() || d.isUnionType())
+      if (derived.isListType() || derived.isUnionType())
       {
-        if (b == net.sf.saxon.type.AnySimpleType.getInstance())
+        if (baseType == net.sf.saxon.type.AnySimpleType.getInstance())
         {
           return null;
         }
       }
-      if (b.isSimpleType() && ((net.sf.saxon.type.SimpleType)b).isUnionType() && b != ErrorType.getInstance())
+      if (baseType.isSimpleType() && ((net.sf.saxon.type.SimpleType)baseType).isUnionType() && baseType != ErrorType.getInstance())
       {
         // A union target is tried member by member only when it has no facets of its own. Facets
         // on the union could reject values that a member accepts.
-        if (((UserUnionType)b).getExtendedFacetList().isEmpty())
+        if (((UserUnionType)baseType).getExtendedFacetList().isEmpty())
         {
-          global::java.util.Iterator iterator = ((UserUnionType)b).getMemberTypeReferences().iterator();
+          global::java.util.Iterator iterator = ((UserUnionType)baseType).getMemberTypeReferences().iterator();
           while (iterator.hasNext())
           {
             TypeReference tr = (TypeReference) iterator.next();
             net.sf.saxon.type.SimpleType st = (net.sf.saxon.type.SimpleType) tr.getTarget();
-            c = isTypeDerivationOK(d, st, derivation);
-            if (c == null)
+            reason = isTypeDerivationOK(derived, st, derivation);
+            if (reason == null)
             {
               return null;
             }
@@ -150,7 +150,7 @@ namespace com.weldelia.ee.schema
       }
       // The nested reason is appended only when it adds something. A recursive "not validly
       // derived" message would otherwise repeat the same phrase at every level.
-      return new global::java.lang.StringBuilder().append("The type ").append(d.getDescription()).append(" is not validly derived from the type ").append(b.getDescription()).append(c == null || c.Contains(" is not validly derived from the type ") ? "" : new global::java.lang.StringBuilder().append(". ").append(c).toString()).toString();
+      return new global::java.lang.StringBuilder().append("The type ").append(derived.getDescription()).append(" is not validly derived from the type ").append(baseType.getDescription()).append(reason == null || reason.Contains(" is not validly derived from the type ") ? "" : new global::java.lang.StringBuilder().append(". ").append(reason).toString()).toString();
     }
     
     [global::IKVM.Attributes.ThrowsAttribute(new string[] {
@@ -811,9 +811,9 @@ namespace com.weldelia.ee.schema
     
     [global::IKVM.Attributes.LineNumberTableAttribute(new byte[] {
     162, 87, 103, 106, 159, 4})]
-    private static string displayValue(AtomicSequence a)
+    private static string displayValue(AtomicSequence value)
     {
-      string str = a.getStringValue();
+      string str = value.getStringValue();
       // Example: a 40-character value shows as its first 30 characters followed by "...".
       if (str.Length > 30)
       {
