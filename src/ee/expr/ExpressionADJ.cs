@@ -101,7 +101,7 @@ namespace com.weldelia.ee.expr
 			return expr.getRetainedStaticContext();
 		}
 		
-		public virtual Expression optimizeForName(int i)
+		public virtual Expression optimizeForName(int fingerprint)
 		{
 			return expr;
 		}

@@ -44,10 +44,10 @@ namespace com.weldelia.ee.pattern
 
 		#region Methods
 
-		public override object optimizeForName(int i)
+		public override object optimizeForName(int fingerprint)
 		{
-			object analysis1 = nodetestADJ1.optimizeForName(i);
-			object analysis2 = nodetestADJ2.optimizeForName(i);
+			object analysis1 = nodetestADJ1.optimizeForName(fingerprint);
+			object analysis2 = nodetestADJ2.optimizeForName(fingerprint);
 			switch (@operator)
 			{
 			   // Under operator 1, a side that cannot match drops out and the other side's
@@ -86,7 +86,7 @@ namespace com.weldelia.ee.pattern
 			return nodeTest;
 		}
 
-		public override object optimizeForType(int i)
+		public override object optimizeForType(int type)
 		{
 			switch (@operator)
 			{
@@ -94,7 +94,7 @@ namespace com.weldelia.ee.pattern
 			   {
 				   // Operator 23 returns null when either side fails for the type; otherwise the
 				   // whole test is kept.
-				   if (nodetestADJ1.optimizeForType(i) == null || nodetestADJ2.optimizeForType(i) == null)
+				   if (nodetestADJ1.optimizeForType(type) == null || nodetestADJ2.optimizeForType(type) == null)
 				   {
 					   return null;
 				   }

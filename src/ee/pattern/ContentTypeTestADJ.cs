@@ -22,7 +22,7 @@ namespace com.weldelia.ee.pattern
 
 		#region Methods
 
-		public override object optimizeForName(int i)
+		public override object optimizeForName(int fingerprint)
 		{
 			return nodeTest;
 		}

@@ -147,15 +147,15 @@ namespace com.weldelia.ee.pattern
 			return bep;
 		}
 
-		public override net.sf.saxon.pattern.Pattern optimizeForName(int i)
+		public override net.sf.saxon.pattern.Pattern optimizeForName(int fingerprint)
 		{
-			object analysis = nodeTestADJ.optimizeForName(i);
+			object analysis = nodeTestADJ.optimizeForName(fingerprint);
 			return optimizeReduce(analysis);
 		}
 
-		public override net.sf.saxon.pattern.Pattern optimizeForType(int i)
+		public override net.sf.saxon.pattern.Pattern optimizeForType(int type)
 		{
-			object analysis = nodeTestADJ.optimizeForType(i);
+			object analysis = nodeTestADJ.optimizeForType(type);
 			return optimizeReduce(analysis);
 		}
 

@@ -94,15 +94,15 @@ namespace com.weldelia.ee.pattern
 		/// A null from the node test means the name can never match, so null is returned; otherwise
 		/// the position rewrite stands in for the pattern.
 		/// </summary>
-		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
+		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int fingerprint)
 		{
-			var optimized = this.nodeTestADJ.optimizeForName(i);
+			var optimized = this.nodeTestADJ.optimizeForName(fingerprint);
 			return optimized == null ? null : this.optimizePosition();
 		}
 
-		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int i)
+		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int type)
 		{
-			var optimized = this.nodeTestADJ.optimizeForType(i);
+			var optimized = this.nodeTestADJ.optimizeForType(type);
 			return optimized == null ? null : this.optimizePosition();
 		}
 

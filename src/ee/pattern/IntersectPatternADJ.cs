@@ -13,17 +13,17 @@ namespace com.weldelia.ee.pattern
 		/// A null side makes the result null, as nothing can then match; the intersection is rebuilt only
 		/// when both sides survive.
 		/// </summary>
-		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
+		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int fingerprint)
 		{
-			var optimized1 = this.p1ADJ.optimizeForName(i);
-			var optimized2 = this.p2ADJ.optimizeForName(i);
+			var optimized1 = this.p1ADJ.optimizeForName(fingerprint);
+			var optimized2 = this.p2ADJ.optimizeForName(fingerprint);
 			return optimized1 == null || optimized2 == null ? null : this.copyLocationInfo(new IntersectPattern(optimized1, optimized2));
 		}
 
-		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int i)
+		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int type)
 		{
-			var optimized1 = this.p1ADJ.optimizeForType(i);
-			var optimized2 = this.p2ADJ.optimizeForType(i);
+			var optimized1 = this.p1ADJ.optimizeForType(type);
+			var optimized2 = this.p2ADJ.optimizeForType(type);
 			return optimized1 == null || optimized2 == null ? null : this.copyLocationInfo(new IntersectPattern(optimized1, optimized2));
 		}
 

@@ -21,18 +21,18 @@ namespace com.weldelia.ee.pattern
 		/// Matches when the local name of name code i equals the tested local name; the namespace
 		/// is not compared.
 		/// </summary>
-		public override object optimizeForName(int i)
+		public override object optimizeForName(int fingerprint)
 		{
-			var name = this.namePool.getLocalName(i);
+			var name = this.namePool.getLocalName(fingerprint);
 			return String.Equals(name, this.localName) ? this.nodeTest : null;
 		}
 
 		/// <summary>
 		/// Only the node kind is checked; the name is left to optimizeForName.
 		/// </summary>
-		public override object optimizeForType(int i)
+		public override object optimizeForType(int type)
 		{
-			return i == this.nodeKind ? this.nodeTest : null;
+			return type == this.nodeKind ? this.nodeTest : null;
 		}
 	}
 }

@@ -16,9 +16,9 @@ namespace com.weldelia.ee.pattern
 		/// Once the fingerprint is known to match, the name test has nothing left to check, so any
 		/// node passes.
 		/// </summary>
-		public override object optimizeForName(int i)
+		public override object optimizeForName(int fingerprint)
 		{
-			return this.fingerprint != i ? null : AnyNodeTest.getInstance();
+			return this.fingerprint != fingerprint ? null : AnyNodeTest.getInstance();
 		}
 	}
 }

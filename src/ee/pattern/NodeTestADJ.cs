@@ -15,12 +15,12 @@ namespace com.weldelia.ee.pattern
 			this.nodeTest = n;
 		}
 
-		public virtual object optimizeForName(int i)
+		public virtual object optimizeForName(int fingerprint)
 		{
 			return null;
 		}
 
-		public virtual object optimizeForType(int i)
+		public virtual object optimizeForType(int type)
 		{
 			return null;
 		}

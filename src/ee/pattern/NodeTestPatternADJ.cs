@@ -18,9 +18,9 @@ namespace com.weldelia.ee.pattern
 		/// <summary>
 		/// The rewritten test is wrapped in a new pattern carrying the original location.
 		/// </summary>
-		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
+		public override global::net.sf.saxon.pattern.Pattern optimizeForName(int fingerprint)
 		{
-			var optimized = this.nodeTestADJ.optimizeForName(i);
+			var optimized = this.nodeTestADJ.optimizeForName(fingerprint);
 			if (optimized == null)
 			{
 				return null;
@@ -29,10 +29,10 @@ namespace com.weldelia.ee.pattern
 			);
 		}
 
-		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int i)
+		public override global::net.sf.saxon.pattern.Pattern optimizeForType(int type)
 		{
 			// Unlike optimizeForName, a match keeps the whole original pattern.
-			return this.nodeTestADJ.optimizeForType(i) != null ? this.pattern : null;
+			return this.nodeTestADJ.optimizeForType(type) != null ? this.pattern : null;
 		}
 
 		/// <summary>

@@ -56,7 +56,7 @@ namespace com.weldelia.ee.pattern
 		/// The base case keeps the pattern unchanged, whereas node-test subclasses return null when
 		/// the name rules a match out.
 		/// </summary>
-		public virtual global::net.sf.saxon.pattern.Pattern optimizeForName(int i)
+		public virtual global::net.sf.saxon.pattern.Pattern optimizeForName(int fingerprint)
 		{
 			return this.pattern;
 		}

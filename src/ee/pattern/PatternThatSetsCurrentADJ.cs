@@ -29,10 +29,10 @@ namespace com.weldelia.ee.pattern
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(new byte[] {159, 166, 109, 99, 130})]
-		public override net.sf.saxon.pattern.Pattern optimizeForName(int i)
+		public override net.sf.saxon.pattern.Pattern optimizeForName(int fingerprint)
 		{
 			net.sf.saxon.pattern.Pattern result;
-			result = this.wrappedPatternADJ.optimizeForName(i);
+			result = this.wrappedPatternADJ.optimizeForName(fingerprint);
 			// Null means the wrapped pattern has no form specialized for this name, and that
 			// answer is passed on.
 			if (result == null)
@@ -46,10 +46,10 @@ namespace com.weldelia.ee.pattern
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(new byte[] {159, 175, 109, 99, 130})]
-		public override net.sf.saxon.pattern.Pattern optimizeForType(int i)
+		public override net.sf.saxon.pattern.Pattern optimizeForType(int type)
 		{
 			net.sf.saxon.pattern.Pattern result;
-			result = this.wrappedPatternADJ.optimizeForType(i);
+			result = this.wrappedPatternADJ.optimizeForType(type);
 			if (result == null)
 			{
 				return null;

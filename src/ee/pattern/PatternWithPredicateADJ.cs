@@ -33,9 +33,9 @@ namespace com.weldelia.ee.pattern
 		/// Returns null when the base pattern cannot match name i; the predicate is then never
 		/// examined.
 		/// </summary>
-		public override Pattern optimizeForName(int i)
+		public override Pattern optimizeForName(int fingerprint)
 		{
-			Pattern pattern = basePatternADJ.optimizeForName(i);
+			Pattern pattern = basePatternADJ.optimizeForName(fingerprint);
 			if (pattern == null)
 			{
 				return null;
@@ -46,9 +46,9 @@ namespace com.weldelia.ee.pattern
 			return copyLocationInfo(new PatternWithPredicate(pattern, predicate));
 		}
 
-		public override Pattern optimizeForType(int i)
+		public override Pattern optimizeForType(int type)
 		{
-			Pattern pattern = basePatternADJ.optimizeForType(i);
+			Pattern pattern = basePatternADJ.optimizeForType(type);
 			if (pattern == null)
 			{
 				return null;

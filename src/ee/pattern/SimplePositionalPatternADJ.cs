@@ -32,9 +32,9 @@ namespace com.weldelia.ee.pattern
 		/// Null from the node test means name i cannot match; otherwise the result is the position
 		/// test, whatever the name.
 		/// </summary>
-		public override Pattern optimizeForName(int i)
+		public override Pattern optimizeForName(int fingerprint)
 		{
-			Object optimized = nodeTestADJ.optimizeForName(i);
+			Object optimized = nodeTestADJ.optimizeForName(fingerprint);
 			if (optimized == null)
 			{
 				return null;
@@ -42,9 +42,9 @@ namespace com.weldelia.ee.pattern
 			return optimizePosition();
 		}
 
-		public override Pattern optimizeForType(int i)
+		public override Pattern optimizeForType(int type)
 		{
-			Object optimized = nodeTestADJ.optimizeForType(i);
+			Object optimized = nodeTestADJ.optimizeForType(type);
 			if (optimized == null)
 			{
 				return null;

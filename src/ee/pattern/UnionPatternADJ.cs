@@ -15,10 +15,10 @@ namespace com.weldelia.ee.pattern
 		/// <summary>
 		/// A branch that cannot match is dropped; when both are null the result is null.
 		/// </summary>
-		public override Pattern optimizeForName(int i)
+		public override Pattern optimizeForName(int fingerprint)
 		{
-			Pattern pattern = p1ADJ.optimizeForName(i);
-			Pattern pattern2 = p2ADJ.optimizeForName(i);
+			Pattern pattern = p1ADJ.optimizeForName(fingerprint);
+			Pattern pattern2 = p2ADJ.optimizeForName(fingerprint);
 			if (pattern == null)
 			{
 				return pattern2;
@@ -30,10 +30,10 @@ namespace com.weldelia.ee.pattern
 			return copyLocationInfo(new UnionPattern(pattern, pattern2));
 		}
 
-		public override Pattern optimizeForType(int i)
+		public override Pattern optimizeForType(int type)
 		{
-			Pattern pattern = p1ADJ.optimizeForType(i);
-			Pattern pattern2 = p2ADJ.optimizeForType(i);
+			Pattern pattern = p1ADJ.optimizeForType(type);
+			Pattern pattern2 = p2ADJ.optimizeForType(type);
 			if (pattern == null)
 			{
 				return pattern2;

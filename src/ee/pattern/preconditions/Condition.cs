@@ -6,7 +6,7 @@ namespace com.weldelia.ee.pattern.preconditions
 	{
 		void add(net.sf.saxon.expr.Expression e);
 
-		int setIndex(int i);
+		int setIndex(int nextIndex);
 
 		[Signature("()Ljava/util/Map<Lnet/sf/saxon/expr/Expression;Ljava/lang/Integer;>;")]
 		java.util.Map getIndexes();

@@ -40,12 +40,12 @@ namespace com.weldelia.ee.pattern.preconditions
     
     // Assigns the given number as this condition's index and returns the next free number, so
     // calls can be chained across conditions: passing 4 stores 4 and returns 5.
-    public virtual int setIndex(int i)
+    public virtual int setIndex(int nextIndex)
     {
-      int current = i;
-      i++;
+      int current = nextIndex;
+      nextIndex++;
       index = current;
-      return i;
+      return nextIndex;
     }
     
     // The argument is ignored; a single-expression condition has only one index.

@@ -222,8 +222,8 @@ namespace com.weldelia.ee.pattern.preconditions
 				global::java.util.Iterator it = conditions.keySet().iterator();
 				while (it.hasNext())
 				{
-					global::net.sf.saxon.expr.Expression c = ((global::net.sf.saxon.expr.Expression) it.next());
-					sorted.add(c);
+					global::net.sf.saxon.expr.Expression condition = ((global::net.sf.saxon.expr.Expression) it.next());
+					sorted.add(condition);
 				}
 				// Conditions are sorted by occurrence count, most frequent first, so the most
 				// shared conditions get the lowest indexes.

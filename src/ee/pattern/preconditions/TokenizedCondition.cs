@@ -41,9 +41,9 @@ public class TokenizedCondition : global::java.lang.Object
     this.collect = exp;
   }
   
-  public virtual void setTokenizerIndex(int i)
+  public virtual void setTokenizerIndex(int tokenizerIndex)
   {
-    this.tokenizerIndex = i;
+    this.tokenizerIndex = tokenizerIndex;
   }
   
   [global::IKVM.Attributes.SignatureAttribute(@"()Ljava/util/List<Lnet/sf/saxon/expr/Expression;>;")]
@@ -86,7 +86,7 @@ public class TokenizedCondition : global::java.lang.Object
   
   [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
   [global::IKVM.Attributes.LineNumberTableAttribute(new byte[] {159, 184, 104, 139, 127, 1, 120, 98})]
-  public virtual int setIndex(int i)
+  public virtual int setIndex(int nextIndex)
   {
     // The map is created on first use and kept, so a second call adds to the earlier indexes
     // rather than replacing them.
@@ -98,11 +98,11 @@ public class TokenizedCondition : global::java.lang.Object
     while (iterator.hasNext())
     {
       global::net.sf.saxon.expr.Expression key = (global::net.sf.saxon.expr.Expression) iterator.next();
-      this.indicies.put(key, global::java.lang.Integer.valueOf(i++));
+      this.indicies.put(key, global::java.lang.Integer.valueOf(nextIndex++));
     }
     // Returns the next free index so several conditions can number their tokens in one run;
     // starting at 5 with three tokens gives 5, 6 and 7 and returns 8.
-    return i;
+    return nextIndex;
   }
   
   [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
