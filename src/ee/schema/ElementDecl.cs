@@ -228,8 +228,8 @@ namespace com.weldelia.ee.schema
 				{
 					for (java.util.Iterator iter = getTypeAlternatives().iterator(); iter.hasNext(); )
 					{
-						TypeAlternative a = (TypeAlternative) iter.next();
-						fixedUp &= a.fixup(compiler) == true ? 1 : 0;
+						TypeAlternative alternative = (TypeAlternative) iter.next();
+						fixedUp &= alternative.fixup(compiler) == true ? 1 : 0;
 					}
 				}
 				// Constraint references are only tried here. An unresolved one is reported later

@@ -34,8 +34,8 @@ namespace com.weldelia.ee.schema
 			}
 			else
 			{
-				System.String a = new java.lang.StringBuilder().append("Invalid whiteSpace facet value: ").append(value).toString();
-				throw new net.sf.saxon.type.SchemaException(a);
+				System.String message = new java.lang.StringBuilder().append("Invalid whiteSpace facet value: ").append(value).toString();
+				throw new net.sf.saxon.type.SchemaException(message);
 			}
 		}
 		
@@ -92,14 +92,14 @@ namespace com.weldelia.ee.schema
 			{
 				if (action != COLLAPSE)
 				{
-					System.String b = "The whiteSpace facet on a list type must be {collapse}";
-					throw new net.sf.saxon.type.SchemaException(b);
+					System.String message = "The whiteSpace facet on a list type must be {collapse}";
+					throw new net.sf.saxon.type.SchemaException(message);
 				}
 			}
 			else if (@base.isUnionType())
 			{
-				System.String c = "The whiteSpace facet is not applicable to a union type";
-				throw new net.sf.saxon.type.SchemaException(c);
+				System.String message = "The whiteSpace facet is not applicable to a union type";
+				throw new net.sf.saxon.type.SchemaException(message);
 			}
 			else if (!(@base is net.sf.saxon.type.AnySimpleType))
 			{
@@ -118,14 +118,14 @@ namespace com.weldelia.ee.schema
 					// rejected.
 					if (action < @base.getWhitespaceAction())
 					{
-						System.String d = "The whiteSpace normalization must not be weaker than that of the base type";
-						throw new net.sf.saxon.type.SchemaException(d);
+						System.String message = "The whiteSpace normalization must not be weaker than that of the base type";
+						throw new net.sf.saxon.type.SchemaException(message);
 					}
 				}
 				else if (action != COLLAPSE)
 				{
-					System.String e = "The whiteSpace facet must be {collapse} unless the type is derived from string";
-					throw new net.sf.saxon.type.SchemaException(e);
+					System.String message = "The whiteSpace facet must be {collapse} unless the type is derived from string";
+					throw new net.sf.saxon.type.SchemaException(message);
 				}
 			}
 		}

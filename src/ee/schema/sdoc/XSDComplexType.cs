@@ -333,8 +333,8 @@ namespace com.weldelia.ee.schema.sdoc
 			}
 			else
 			{
-				int f = parseFinalOrBlock("final", derivations, 3);
-				complexType.setFinalProhibitions(f);
+				int finalProhibitions = parseFinalOrBlock("final", derivations, 3);
+				complexType.setFinalProhibitions(finalProhibitions);
 			}
 			string da = atts.getValue(string.Empty, "defaultAttributesApply");
 			da = Whitespace.trim(da);
@@ -402,8 +402,8 @@ namespace com.weldelia.ee.schema.sdoc
 						{
 							error("If mixed is specified on both <complexType> and <complexContent>, they must agree");
 						}
-						int k = ((mixedC != 0 || (complexMixed != null && complexMixed.booleanValue())) ? 1 : 0);
-						complexType.setVariety((k == 0) ? 2 : 3);
+						int contentIsMixed = ((mixedC != 0 || (complexMixed != null && complexMixed.booleanValue())) ? 1 : 0);
+						complexType.setVariety((contentIsMixed == 0) ? 2 : 3);
 						break;
 					}
 

@@ -270,8 +270,8 @@ namespace com.weldelia.ee.schema.sdoc
             if (this.element != null) {
                 att = atts.getValue(NamespaceConstant.NULL, "abstract");
                 if (att != null) {
-                    bool a = this.parseBooleanAttribute("abstract", att);
-                    this.element.setAbstract(a);
+                    bool isAbstract = this.parseBooleanAttribute("abstract", att);
+                    this.element.setAbstract(isAbstract);
                 }
                 att = atts.getValue(NamespaceConstant.NULL, "block");
                 if (att == null) {
