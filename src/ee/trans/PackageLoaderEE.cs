@@ -110,14 +110,14 @@ namespace com.weldelia.ee.trans
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void addSwitchCase(PackageLoaderHE loader, SwitchExpression.SwitchCaseInfo info, NodeInfo caseElement)
         {
-            Expression d = loader.getFirstChildExpression(caseElement);
+            Expression valueExpression = loader.getFirstChildExpression(caseElement);
             // Each case's first child must be a literal holding one atomic value, or the cast
             // throws.
-            AtomicValue e = (AtomicValue)((Literal)d).getValue();
-            java.util.List f = info.values;
+            AtomicValue value = (AtomicValue)((Literal)valueExpression).getValue();
+            java.util.List values = info.values;
             // Values and actions are appended in pairs, so one index matches each case value to
             // its action.
-            f.add((object)e);
+            values.add((object)value);
             info.actions.add((object)loader.getSecondChildExpression(caseElement));
         }
 
