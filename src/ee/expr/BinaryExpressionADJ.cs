@@ -32,10 +32,10 @@ namespace com.weldelia.ee.expr
 		{
 			// Works on a copy so the wrapped expression is left untouched; the copy then takes the
 			// current operand adjuncts' expressions.
-			net.sf.saxon.expr.BinaryExpression a = (net.sf.saxon.expr.BinaryExpression) expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
-			a.setLhsExpression(lhsADJ.expr);
-			a.setRhsExpression(rhsADJ.expr);
-			return getExpressionAdjunct(a);
+			net.sf.saxon.expr.BinaryExpression copy = (net.sf.saxon.expr.BinaryExpression) expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
+			copy.setLhsExpression(lhsADJ.expr);
+			copy.setRhsExpression(rhsADJ.expr);
+			return getExpressionAdjunct(copy);
 		}
 		
 		public override java.util.Set getPreconditions(PatternOptimizationEE patternOptimization)
@@ -48,10 +48,10 @@ namespace com.weldelia.ee.expr
 			// The returned list follows the order of expr.operands(), so index 0 is taken as the
 			// left operand and index 1 as the right.
 			java.util.List operands = optimizeOperandsForContextType(contextItemType);
-			net.sf.saxon.expr.BinaryExpression e = (net.sf.saxon.expr.BinaryExpression) expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
-			e.setLhsExpression((Expression) operands.get(0));
-			e.setRhsExpression((Expression) operands.get(1));
-			return e;
+			net.sf.saxon.expr.BinaryExpression copy = (net.sf.saxon.expr.BinaryExpression) expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
+			copy.setLhsExpression((Expression) operands.get(0));
+			copy.setRhsExpression((Expression) operands.get(1));
+			return copy;
 		}
 		
 		public override Expression unify(ExpressionADJ source, com.weldelia.ee.optim.RewriteContext rc)
@@ -92,10 +92,10 @@ namespace com.weldelia.ee.expr
 		
 		public override Expression interpolateVariables(com.weldelia.ee.optim.RewriteContext rc)
 		{
-			net.sf.saxon.expr.BinaryExpression e = (net.sf.saxon.expr.BinaryExpression) expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
-			e.setLhsExpression(lhsADJ.interpolateVariables(rc));
-			e.setRhsExpression(rhsADJ.interpolateVariables(rc));
-			return e;
+			net.sf.saxon.expr.BinaryExpression copy = (net.sf.saxon.expr.BinaryExpression) expr.copy(new net.sf.saxon.expr.parser.RebindingMap());
+			copy.setLhsExpression(lhsADJ.interpolateVariables(rc));
+			copy.setRhsExpression(rhsADJ.interpolateVariables(rc));
+			return copy;
 		}
 		
 		public override Adjunct processRewrites(PatternOptimizationEE patternOptimization)

@@ -41,8 +41,8 @@ namespace com.weldelia.ee.expr
 		
 		public static java.util.Set getPreconditions(PatternOptimizationEE patternOptimization, Expression e)
 		{
-			ExpressionADJ a = getExpressionAdjunct(e);
-			return a.getPreconditions(patternOptimization);
+			ExpressionADJ adjunct = getExpressionAdjunct(e);
+			return adjunct.getPreconditions(patternOptimization);
 		}
 		
 		/// <summary>

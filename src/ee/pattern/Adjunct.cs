@@ -109,10 +109,10 @@ namespace com.weldelia.ee.pattern
             // The lookup uses the exact runtime class, not its supertypes. A subclass of a
             // registered pattern class that is not itself registered finds no entry and gets the
             // generic PatternADJ.
-            java.lang.Class a = (java.lang.Class)adjuncts.get(java.lang.Object.instancehelper_getClass(p));
+            java.lang.Class adjunctClass = (java.lang.Class)adjuncts.get(java.lang.Object.instancehelper_getClass(p));
             c.PatternADJ result = null;
 
-            if (a != null)
+            if (adjunctClass != null)
             {
                 try
                 {
@@ -120,7 +120,7 @@ namespace com.weldelia.ee.pattern
                     // class needs a public constructor declared as taking Pattern. A constructor
                     // taking a narrower pattern type is not found, and the pattern gets the
                     // generic adjunct.
-                    java.lang.reflect.Constructor ctor = a.getConstructor(new java.lang.Class[]{ikvm.@internal.ClassLiteral<net.sf.saxon.pattern.Pattern>.Value}, getCallerId());
+                    java.lang.reflect.Constructor ctor = adjunctClass.getConstructor(new java.lang.Class[]{ikvm.@internal.ClassLiteral<net.sf.saxon.pattern.Pattern>.Value}, getCallerId());
                     result = (c.PatternADJ)ctor.newInstance(new object[]{p}, getCallerId());
                 }
                 catch (System.Exception e)
@@ -156,17 +156,17 @@ namespace com.weldelia.ee.pattern
         {
             // Exact-class lookup, as for patterns. The NodeTest entry matches only objects whose
             // runtime class is NodeTest itself, not its subclasses.
-            java.lang.Class a = (java.lang.Class)adjunctsNodeTest.get(java.lang.Object.instancehelper_getClass(nt));
+            java.lang.Class adjunctClass = (java.lang.Class)adjunctsNodeTest.get(java.lang.Object.instancehelper_getClass(nt));
             c.NodeTestADJ result = null;
 
-            if (a != null)
+            if (adjunctClass != null)
             {
                 try
                 {
                     // Each registered node-test adjunct needs a public constructor declared as
                     // taking NodeTest. This is why one adjunct class can serve several node-test
                     // types.
-                    java.lang.reflect.Constructor ctor = a.getConstructor(new java.lang.Class[]{ikvm.@internal.ClassLiteral<net.sf.saxon.pattern.NodeTest>.Value}, getCallerId());
+                    java.lang.reflect.Constructor ctor = adjunctClass.getConstructor(new java.lang.Class[]{ikvm.@internal.ClassLiteral<net.sf.saxon.pattern.NodeTest>.Value}, getCallerId());
                     result = (c.NodeTestADJ)ctor.newInstance(new object[]{nt}, getCallerId());
                 }
                 catch (System.Exception e)
@@ -199,16 +199,16 @@ namespace com.weldelia.ee.pattern
         {
             // Exact-class lookup. GeneralComparison, GeneralComparison20 and ValueComparison need
             // separate entries even though they share ComparisonADJ.
-            java.lang.Class a = (java.lang.Class)adjunctsExpression.get(java.lang.Object.instancehelper_getClass(expr));
+            java.lang.Class adjunctClass = (java.lang.Class)adjunctsExpression.get(java.lang.Object.instancehelper_getClass(expr));
             com.weldelia.ee.expr.ExpressionADJ result = null;
 
-            if (a != null)
+            if (adjunctClass != null)
             {
                 try
                 {
                     // Each registered expression adjunct needs a public constructor declared as
                     // taking Expression.
-                    java.lang.reflect.Constructor ctor = a.getConstructor(new java.lang.Class[]{ikvm.@internal.ClassLiteral<net.sf.saxon.expr.Expression>.Value}, getCallerId());
+                    java.lang.reflect.Constructor ctor = adjunctClass.getConstructor(new java.lang.Class[]{ikvm.@internal.ClassLiteral<net.sf.saxon.expr.Expression>.Value}, getCallerId());
                     result = (com.weldelia.ee.expr.ExpressionADJ)ctor.newInstance(new object[]{expr}, getCallerId());
                 }
                 catch (System.Exception e)

@@ -158,12 +158,12 @@ namespace com.weldelia.ee.pattern.preconditions
 			return null;
 		}
 		/* @Nullable*/
-		private ComparisonPredicateIndex.IndexAndRHS maybeIndexable(PatternWithPredicate a)
+		private ComparisonPredicateIndex.IndexAndRHS maybeIndexable(PatternWithPredicate pattern)
 		{
-			Expression ce = a.getPredicate();
+			Expression ce = pattern.getPredicate();
 			if (ce is ComparisonExpression)
 			{
-				ComparisonExpression comp = (ComparisonExpression)a.getPredicate();
+				ComparisonExpression comp = (ComparisonExpression)pattern.getPredicate();
 				// Only value equality is indexed; other operators return null and the rule is left
 				// to normal matching.
 				if (comp.getSingletonOperator() == Token.FEQ)
@@ -176,14 +176,14 @@ namespace com.weldelia.ee.pattern.preconditions
 							GeneralComparison.MANY_TO_ONE)
 					{
 						return new ComparisonPredicateIndex.IndexAndRHS(this,
-							new ComparisonPredicateIndex.IndexBasePP(this, a.getBasePattern(),
+							new ComparisonPredicateIndex.IndexBasePP(this, pattern.getBasePattern(),
 								comp.getRhsExpression(), comp.getAtomicComparer()),
 							comp.getLhsExpression());
 					}
 					else
 					{
 						return new ComparisonPredicateIndex.IndexAndRHS(this,
-							new ComparisonPredicateIndex.IndexBasePP(this, a.getBasePattern(),
+							new ComparisonPredicateIndex.IndexBasePP(this, pattern.getBasePattern(),
 								comp.getLhsExpression(), comp.getAtomicComparer()),
 							comp.getRhsExpression());
 					}

@@ -238,10 +238,10 @@ namespace com.weldelia.ee.pattern.preconditions
         
         [LineNumberTable(new byte[] { 160, 153, 255, 13, 71 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void otherProperties(net.sf.saxon.trace.ExpressionPresenter d)
+        public override void otherProperties(net.sf.saxon.trace.ExpressionPresenter @out)
         {
             // Writes the number of index lists that passed in full since the last resetBasic.
-            d.emitAttribute("allTrue", new java.lang.StringBuilder().append((object)"").append(allTrue).toString());
+            @out.emitAttribute("allTrue", new java.lang.StringBuilder().append((object)"").append(allTrue).toString());
         }
 
         [InnerClass(null, Modifiers.Private)]
