@@ -30,14 +30,14 @@ namespace com.weldelia.serialize {
       int balance = 0;
       global::java.util.StringTokenizer tok = new global::java.util.StringTokenizer(order, " \t\n\r", false);
       while (tok.hasMoreTokens()) {
-        string c = tok.nextToken();
-        if ("*".Equals(c)) {
+        string token = tok.nextToken();
+        if ("*".Equals(token)) {
           // A "*" token adds MIDDLE_GROUND + 1 to every later rank, so names listed after it sort
           // after unlisted attributes. Example: "a * b" gives a=0, b=10000002.
           balance += AttributeSorter.MIDDLE_GROUND + 1;
         }
         else {
-          net.sf.saxon.om.StructuredQName att = net.sf.saxon.om.StructuredQName.fromClarkName(c);
+          net.sf.saxon.om.StructuredQName att = net.sf.saxon.om.StructuredQName.fromClarkName(token);
           global::java.util.Map map = this.knownAttributes;
           // Keys carry an empty prefix, so lookups match on URI and local name alone.
           net.sf.saxon.om.FingerprintedQName m = new net.sf.saxon.om.FingerprintedQName("", att.getURI(), att.getLocalPart());
