@@ -46,13 +46,13 @@ namespace com.weldelia.ee.xtupdate
 				{
 					break;
 				}
-				string f = attributes.getQName(i);
-				if ("select" == f)
+				string attName = attributes.getQName(i);
+				if ("select" == attName)
 				{
 					selectAtt = attributes.getValue(i);
 					select = makeExpression(selectAtt, i);
 				}
-				else if ("to" == f)
+				else if ("to" == attName)
 				{
 					toAtt = attributes.getValue(i);
 					newValue = makeExpression(toAtt, i);

@@ -42,8 +42,8 @@ namespace com.weldelia.ee.xtupdate
 				{
 					break;
 				}
-				string f = attributes.getQName(i);
-				if ("select" == f)
+				string attName = attributes.getQName(i);
+				if ("select" == attName)
 				{
 					selectAtt = attributes.getValue(i);
 					select = makeExpression(selectAtt, i);

@@ -79,8 +79,8 @@ namespace com.weldelia.xsltextn.style
 
             for (int a = 0; a < atts.getLength(); a++)
             {
-                string f = atts.getQName(a);
-                switch (f)
+                string attName = atts.getQName(a);
+                switch (attName)
                 {
                     case "name":
                         typeAlias = makeQName(atts.getValue(a));

@@ -131,29 +131,29 @@ namespace com.weldelia.ee.extfn.js {
         /// become Double, so xs:integer 3 arrives as 3.0. Other atomic values become their string
         /// value.
         /// </summary>
-        private static object convertToJavaScript(net.sf.saxon.om.Sequence a)
+        private static object convertToJavaScript(net.sf.saxon.om.Sequence value)
         {
-            if (a is net.sf.saxon.value.NumericValue)
+            if (value is net.sf.saxon.value.NumericValue)
             {
-                return java.lang.Double.valueOf(((net.sf.saxon.value.NumericValue)a).getDoubleValue());
+                return java.lang.Double.valueOf(((net.sf.saxon.value.NumericValue)value).getDoubleValue());
             }
-            if (a is net.sf.saxon.value.BooleanValue)
+            if (value is net.sf.saxon.value.BooleanValue)
             {
-                return java.lang.Boolean.valueOf(((net.sf.saxon.value.BooleanValue)a).getBooleanValue());
+                return java.lang.Boolean.valueOf(((net.sf.saxon.value.BooleanValue)value).getBooleanValue());
             }
-            if (a is net.sf.saxon.value.AtomicValue)
+            if (value is net.sf.saxon.value.AtomicValue)
             {
-                return ((net.sf.saxon.value.AtomicValue)a).getStringValue();
+                return ((net.sf.saxon.value.AtomicValue)value).getStringValue();
             }
-            if (a is net.sf.saxon.om.Item)
+            if (value is net.sf.saxon.om.Item)
             {
-                return a;
+                return value;
             }
             // For other sequences, each item is converted in turn. An empty sequence gives null, a
             // single item gives the item itself, and more than one item gives a list. For example,
             // (1, 2) becomes a list of 1.0 and 2.0.
             java.util.ArrayList arrayList = new java.util.ArrayList();
-            a.iterate().forEachOrFail(new ConvertingConsumer(arrayList));
+            value.iterate().forEachOrFail(new ConvertingConsumer(arrayList));
             if (((java.util.List)arrayList).isEmpty())
             {
                 return null;

@@ -37,8 +37,8 @@ namespace com.weldelia.ee.extfn.js
             AttributeCollection atts = getAttributeList();
             for (int a = 0; a < atts.getLength(); a++)
             {
-                string f = atts.getQName(a);
-                if ("name".Equals(f))
+                string attName = atts.getQName(a);
+                if ("name".Equals(attName))
                 {
                     object av = atts.getValue(a);
                     string an = Whitespace.trim(av);
@@ -46,7 +46,7 @@ namespace com.weldelia.ee.extfn.js
                     // surrounding whitespace in the stylesheet is ignored.
                     name = makeAttributeValueTemplate(an, a);
                 }
-                else if ("namespace".Equals(f))
+                else if ("namespace".Equals(attName))
                 {
                     object av = atts.getValue(a);
                     string an = Whitespace.trim(av);

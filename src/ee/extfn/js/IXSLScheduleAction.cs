@@ -42,13 +42,13 @@ namespace com.weldelia.ee.extfn.js
             int wrong = 0;
             for (int a = 0; a < atts.getLength(); a++)
             {
-                String f = atts.getQName(a);
-                if ("wait".Equals(f))
+                String attName = atts.getQName(a);
+                if ("wait".Equals(attName))
                 {
                     wait = makeExpression(atts.getValue(a), a);
                     attCount++;
                 }
-                else if ("document".Equals(f))
+                else if ("document".Equals(attName))
                 {
                     document = makeAttributeValueTemplate(atts.getValue(a), a);
                     attCount++;
@@ -56,7 +56,7 @@ namespace com.weldelia.ee.extfn.js
                     // below; wait may combine with either.
                     wrong++;
                 }
-                else if ("http-request".Equals(f))
+                else if ("http-request".Equals(attName))
                 {
                     httpRequest = makeExpression(atts.getValue(a), a);
                     attCount++;

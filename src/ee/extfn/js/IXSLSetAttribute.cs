@@ -36,8 +36,8 @@ namespace com.weldelia.ee.extfn.js
             AttributeCollection atts = getAttributeList();
             for (int a = 0; a < atts.getLength(); a++)
             {
-                String f = atts.getQName(a);
-                if ("name".Equals(f))
+                String attName = atts.getQName(a);
+                if ("name".Equals(attName))
                 {
                     object av = atts.getValue(a);
                     string an = Whitespace.trim(av);
@@ -45,7 +45,7 @@ namespace com.weldelia.ee.extfn.js
                     // computed at run time.
                     name = makeAttributeValueTemplate(an, a);
                 }
-                else if ("select".Equals(f))
+                else if ("select".Equals(attName))
                 {
                     string av = atts.getValue(a);
                     // select is parsed as an expression, not trimmed, unlike the name.

@@ -36,19 +36,19 @@ namespace com.weldelia.ee.extfn.js
             AttributeCollection atts = getAttributeList();
             for (int a = 0; a < atts.getLength(); a++)
             {
-                String f = atts.getQName(a);
-                if ("name".Equals(f))
+                String attName = atts.getQName(a);
+                if ("name".Equals(attName))
                 {
                     object av = atts.getValue(a);
                     string an = Whitespace.trim(av);
                     name = makeAttributeValueTemplate(an, a);
                 }
-                else if ("select".Equals(f))
+                else if ("select".Equals(attName))
                 {
                     string av = atts.getValue(a);
                     select = makeExpression(av, a);
                 }
-                else if ("object".Equals(f))
+                else if ("object".Equals(attName))
                 {
                     string av = atts.getValue(a);
                     // The object attribute is held in the field called value; it gives the target,
