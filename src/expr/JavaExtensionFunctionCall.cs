@@ -1129,14 +1129,14 @@ namespace com.weldelia.expr
 			// Argument types are exported as attributes arg0type, arg1type and so on, in operand
 			// order, before any argument expression is written. Reading the export back depends on
 			// this order.
-			int a = 0;
+			int argNumber = 0;
 			global::java.util.Iterator iter = operands().iterator();
 			while (iter.hasNext())
 			{
 				Operand o = (Operand)iter.next();
 				Expression arg = o.getChildExpression();
 				SequenceType argType = SequenceType.makeSequenceType(arg.getItemType(), arg.getCardinality());
-				@out.emitAttribute("arg" + a++ + "type", argType.toExportString());
+				@out.emitAttribute("arg" + argNumber++ + "type", argType.toExportString());
 			}
 			iter = operands().iterator();
 			while (iter.hasNext())

@@ -523,10 +523,10 @@ namespace com.weldelia.expr
 		{
 			// we are within at least one inline function. Search for a function that has this
 			// variable within its scope
-			int d = inlineFunctionStack.size() - 1;
-			while (d >= 0)
+			int level = inlineFunctionStack.size() - 1;
+			while (level >= 0)
 			{
-				InlineFunctionDetails details = (InlineFunctionDetails)inlineFunctionStack.elementAt(d);
+				InlineFunctionDetails details = (InlineFunctionDetails)inlineFunctionStack.elementAt(level);
 				Stack outerBindings = details.outerVariables;
 				for (int v = outerBindings.size() - 1; v >= 0; v--)
 				{
@@ -537,7 +537,7 @@ namespace com.weldelia.expr
 					{
 						// we need to allocate slots in every inline function between this one and the
 						// one that bound the variable
-						int j = d;
+						int j = level;
 						// Every inline function from the level that sees the variable up to the
 						// innermost one needs its own implicit parameter, because each closure can
 						// only pass on values it has itself received as arguments.
@@ -586,12 +586,12 @@ namespace com.weldelia.expr
 				// The variable may not be an outer variable at this level but already an implicit
 				// parameter of it, captured earlier for another reference; if so it is threaded
 				// inward from here.
-				net.sf.saxon.expr.LocalBinding newBinding = bindParametersInNestedFunctions(qName, inlineFunctionStack, d);
+				net.sf.saxon.expr.LocalBinding newBinding = bindParametersInNestedFunctions(qName, inlineFunctionStack, level);
 				if (newBinding != null)
 				{
 					return newBinding;
 				}
-				d--;
+				level--;
 			}
 			return null;
 		}
@@ -641,11 +641,11 @@ namespace com.weldelia.expr
 		/// <summary>Take an outer parameter and copy it to all inline functions nested within</summary>
 		/// <param name="qName">the name of the parameter</param>
 		/// <param name="inlineFunctionStack">the stack of nested inline functions</param>
-		/// <param name="d">the level in the stack containing the parameter in scope</param>
-		/// <returns>the rebound parameter in the innermost function nested within level d</returns>
-		private static net.sf.saxon.expr.LocalBinding bindParametersInNestedFunctions(net.sf.saxon.om.StructuredQName qName, Stack inlineFunctionStack, int d)
+		/// <param name="level">the level in the stack containing the parameter in scope</param>
+		/// <returns>the rebound parameter in the innermost function nested within the given level</returns>
+		private static net.sf.saxon.expr.LocalBinding bindParametersInNestedFunctions(net.sf.saxon.om.StructuredQName qName, Stack inlineFunctionStack, int level)
 		{
-			InlineFunctionDetails details = (InlineFunctionDetails)inlineFunctionStack.get(d);
+			InlineFunctionDetails details = (InlineFunctionDetails)inlineFunctionStack.get(level);
 			List parameters = details.implicitParams;
 			for (java.util.Iterator iter2 = parameters.iterator(); iter2.hasNext(); )
 			{
@@ -654,9 +654,9 @@ namespace com.weldelia.expr
 				{
 					// This variable is implicitly declared in this function; rebind the variable in all the nested functions
 					object outer = up;
-					// Starts one level below d, since level d already holds the parameter; each
+					// Starts one level below the given level, since that level already holds the parameter; each
 					// deeper level receives a parameter bound to the one above it.
-					for (int j = d + 1; j <= inlineFunctionStack.size() - 1; j++)
+					for (int j = level + 1; j <= inlineFunctionStack.size() - 1; j++)
 					{
 						details = (InlineFunctionDetails)inlineFunctionStack.get(j);
 						bool duplicate = false;

@@ -166,9 +166,9 @@ namespace com.weldelia.expr.ee
 		})]
 		public net.sf.saxon.om.SequenceIterator getAnother() 
 		{
-			net.sf.saxon.om.SequenceIterator b = baseIterator.getAnother();
+			net.sf.saxon.om.SequenceIterator baseCopy = baseIterator.getAnother();
 			XPathContextMinor context = this.context.newMinorContext();
-			context.setCurrentIterator(b);
+			context.setCurrentIterator(baseCopy);
 			// Restarts from a fresh copy of the base iterator with the same thread count.
 			return new MultithreadedContextMappingIterator(action, context, threads);
 		}

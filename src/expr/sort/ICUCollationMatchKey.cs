@@ -48,8 +48,8 @@ public virtual net.sf.saxon.value.AtomicValue asAtomic(){
 return new net.sf.saxon.value.Base64BinaryValue(key.toByteArray());
 }
 [HideFromJava]
-int System.IComparable.CompareTo(object a){
-return this.compareTo(a);
+int System.IComparable.CompareTo(object other){
+return this.compareTo(other);
 }
 }
 }

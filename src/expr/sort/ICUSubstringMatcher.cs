@@ -124,9 +124,9 @@ namespace com.weldelia.expr.sort
 		/// <summary>
 		/// Formats an element as primary/secondary/tertiary weights.
 		/// </summary>
-		private string  show(int a)
+		private string  show(int element)
 		{
-			return new StringBuilder().append("").append(CollationElementIterator.primaryOrder(a)).append("/").append(CollationElementIterator.secondaryOrder(a)).append("/").append(CollationElementIterator.tertiaryOrder(a)).ToString();
+			return new StringBuilder().append("").append(CollationElementIterator.primaryOrder(element)).append("/").append(CollationElementIterator.secondaryOrder(element)).append("/").append(CollationElementIterator.tertiaryOrder(element)).ToString();
 		}
 		
 		/// <summary>
