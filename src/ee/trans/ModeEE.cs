@@ -397,8 +397,8 @@ namespace com.weldelia.ee.trans {
         /// <summary>
         /// @throws XPathException
         /// </summary>
-        protected internal override void reportAmbiguity(net.sf.saxon.om.Item item, net.sf.saxon.trans.rules.Rule r1, net.sf.saxon.trans.rules.Rule r2, net.sf.saxon.expr.XPathContext c) {
-            base.reportAmbiguity(item, r1, r2, c);
+        protected internal override void reportAmbiguity(net.sf.saxon.om.Item item, net.sf.saxon.trans.rules.Rule r1, net.sf.saxon.trans.rules.Rule r2, net.sf.saxon.expr.XPathContext context) {
+            base.reportAmbiguity(item, r1, r2, context);
         }
         
         /// <summary>

@@ -133,8 +133,8 @@ namespace com.weldelia.ee.trans
                 {
                     // Waits at most 10 seconds; threads still running after that are reported, not
                     // stopped.
-                    bool b = this.executorService.awaitTermination(10L, TimeUnit.SECONDS);
-                    if (!b)
+                    bool terminated = this.executorService.awaitTermination(10L, TimeUnit.SECONDS);
+                    if (!terminated)
                     {
                         java.lang.System.err.println("Some child xsl:result-document threads have not finished");
                     }

@@ -16,15 +16,15 @@ namespace com.weldelia.ee.stream.adjunct{
     
     [LineNumberTable(new byte[] {162, 53, 104})]
     public  override com.weldelia.ee.stream.feed.FeedMaker getFeedMaker(int arg) {
-      com.weldelia.ee.stream.feed.FeedMaker a;
+      com.weldelia.ee.stream.feed.FeedMaker feedMaker;
       // Only argument 0 is streamed through this feed. Other arguments use the default feed maker.
       if (arg != 0) {
-        a = getDefaultFeedMaker(arg);
+        feedMaker = getDefaultFeedMaker(arg);
       }
       else {
-        a = this;
+        feedMaker = this;
       }
-      return a;
+      return feedMaker;
     }
     
     [LineNumberTable(new byte[] {164, 110, 104})]

@@ -60,8 +60,8 @@ namespace com.weldelia.ee.stream.adjunct
 			// compared against.
 			IList<AtomicMatchKey> newKey = new List<AtomicMatchKey>(10);
 			SequenceIterator iter = groupKeyExp.iterate(LocalContext);
-			AtomicArray a = new AtomicArray(iter);
-			foreach (AtomicValue val in a)
+			AtomicArray keyValues = new AtomicArray(iter);
+			foreach (AtomicValue val in keyValues)
 			{
 				// Values are turned into comparable keys under the instruction's collation and the
 				// implicit timezone, so values that compare equal in XPath, such as 1 and 1.0,
@@ -78,7 +78,7 @@ namespace com.weldelia.ee.stream.adjunct
 			{
 				// if this function is called, we have a new value, so remember it
 				// otherwise, use the previous value
-				currentGroupingKey = a;
+				currentGroupingKey = keyValues;
 			}
 			// A sequence key compares element by element in order, so (1,2) and (2,1) are
 			// different groups.
