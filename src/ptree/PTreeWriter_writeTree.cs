@@ -196,8 +196,8 @@ namespace com.weldelia.ptree
 				data.writeShort(atts.size());
 				for (int i = 0; i < atts.size(); i++)
 				{
-					NodeInfo a = (NodeInfo)atts.get(i);
-					this.writeAttribute(data, this.allocateNameCode(prefixPool, this.codeOf(prefixPool, a)), -1, false, false, this.mangle(a.getStringValue()));
+					NodeInfo attribute = (NodeInfo)atts.get(i);
+					this.writeAttribute(data, this.allocateNameCode(prefixPool, this.codeOf(prefixPool, attribute)), -1, false, false, this.mangle(attribute.getStringValue()));
 				}
 			}
 		}

@@ -82,10 +82,10 @@ namespace com.weldelia.xslt3.instruct
 			values.add(new DataPoint(new Visit(doc, false), val));
 			// Walks the whole tree and threads the value through every rule. Each rule that
 			// matches appends its own entry in visit order.
-			Sequence f = visit(doc, val, context);
+			Sequence value = visit(doc, val, context);
 			// Closes the list, so a lookup that falls after the document's last rule still finds a
 			// value.
-			values.add(new DataPoint(new Visit(doc, true), f));
+			values.add(new DataPoint(new Visit(doc, true), value));
 			((java.util.ArrayList)values).trimToSize();
 		}
 
@@ -99,7 +99,7 @@ namespace com.weldelia.xslt3.instruct
 			"net.sf.saxon.trans.XPathException"
 		})]
 		private Sequence visit(NodeInfo elem, 
-			Sequence f, XPathContext context)
+			Sequence value, XPathContext context)
 		{
 			// The pre-descent rule fires before the children are walked and the post-descent rule
 			// fires after them, so entries land in visit order. A node with no matching rule adds
@@ -107,7 +107,7 @@ namespace com.weldelia.xslt3.instruct
 			Rule rule = accumulator.getPreDescentRules().getRule(elem, context);
 			if (rule != null)
 			{
-				f = processRule(rule, elem, false, f, context);
+				value = processRule(rule, elem, false, value, context);
 			}
 			AxisIterator children = elem.iterateAxis((byte)3);
 			while (true)
@@ -118,14 +118,14 @@ namespace com.weldelia.xslt3.instruct
 					break;
 				}
 				// Recursion depth follows tree depth.
-				f = visit(child, f, context);
+				value = visit(child, value, context);
 			}
 			rule = accumulator.getPostDescentRules().getRule(elem, context);
 			if (rule != null)
 			{
-				f = processRule(rule, elem, true, f, context);
+				value = processRule(rule, elem, true, value, context);
 			}
-			return f;
+			return value;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -139,7 +139,7 @@ namespace com.weldelia.xslt3.instruct
 			"net.sf.saxon.trans.XPathException"
 		})]
 		private Sequence processRule(Rule rule, NodeInfo node, 
-			bool isPostDescent, Sequence f, XPathContext context)
+			bool isPostDescent, Sequence value, XPathContext context)
 		{
 			AccumulatorRule accumulatorRule = (AccumulatorRule)rule.getAction();
 			Expression compiledAction = accumulatorRule.getNewValueExpression();
@@ -154,14 +154,14 @@ namespace com.weldelia.xslt3.instruct
 			c2.setCurrentIterator(val);
 			c2.openStackFrame(accumulatorRule.getStackFrameMap());
 			// Slot 0 carries the previous accumulator value into the rule.
-			c2.setLocalVariable(0, f);
+			c2.setLocalVariable(0, value);
 			c2.setCurrentComponent(accumulator.getDeclaringComponent());
 			c2.setTemporaryOutputState(130);
-			f = ExpressionTool.evaluate(compiledAction, 8, c2, 100);
+			value = ExpressionTool.evaluate(compiledAction, 8, c2, 100);
 			// Appending here keeps the values sorted only because visit() reaches nodes in
 			// document order.
-			values.add(new DataPoint(new Visit(node, isPostDescent), f));
-			return f;
+			values.add(new DataPoint(new Visit(node, isPostDescent), value));
+			return value;
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

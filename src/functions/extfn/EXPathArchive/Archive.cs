@@ -435,8 +435,8 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				// One char per input byte is enough for these decoders, since no supported charset
 				// yields more chars than bytes. For example, "héllo" in UTF-8 is 6 bytes and
 				// decodes to 5 chars.
-				char[] c = new char[bytes.Length];
-				global::java.nio.CharBuffer CB = global::java.nio.CharBuffer.wrap(c);
+				char[] chars = new char[bytes.Length];
+				global::java.nio.CharBuffer CB = global::java.nio.CharBuffer.wrap(chars);
 				// Passing true marks this as the whole input, so a truncated multi-byte sequence
 				// at the end counts as malformed rather than pending.
 				global::java.nio.charset.CoderResult result = decoder.decode(BB,
@@ -455,7 +455,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 				// Only the chars actually written are copied, so the unused tail of the oversized
 				// buffer is dropped.
 				char[] cc = new char[CB.position()];
-				global::System.Array.Copy(c, 0, cc, 0,
+				global::System.Array.Copy(chars, 0, cc, 0,
 					CB.position());
 				decodedEntries.add(new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) new string(cc)));
 			}
@@ -486,8 +486,8 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 					
 					byte[] bytes = entry.content.getBinaryValue();
 					global::java.nio.ByteBuffer BB = global::java.nio.ByteBuffer.wrap(bytes);
-					char[] c = new char[bytes.Length];
-					global::java.nio.CharBuffer CB = global::java.nio.CharBuffer.wrap(c);
+					char[] chars = new char[bytes.Length];
+					global::java.nio.CharBuffer CB = global::java.nio.CharBuffer.wrap(chars);
 					global::java.nio.charset.CoderResult result = decoder.decode(BB,
 						CB, true);
 					if (result.isError()) {
@@ -500,7 +500,7 @@ namespace com.weldelia.functions.extfn.EXPathArchive {
 						error("Other error in decoding", ERROR_DECODING);
 					}
 					char[] cc = new char[CB.position()];
-					global::System.Array.Copy(c, 0, cc, 0,
+					global::System.Array.Copy(chars, 0, cc, 0,
 						CB.position());
 					vals.add(new global::net.sf.saxon.value.StringValue((global::java.lang.CharSequence) new string(cc)));
 				} else {
