@@ -28,7 +28,7 @@ namespace com.weldelia.ee.schema
 		/// </summary>
 		internal int requiredLength;
 
-		public abstract override bool testLength(int i);
+		public abstract override bool testLength(int actualLength);
 
 		[LineNumberTable(new byte[] { 1, 215, 226, 61, 97, 191, 61, 105, 191, 61 })]
 		[MethodImpl(MethodImplOptions.NoInlining)]

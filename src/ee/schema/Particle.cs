@@ -16,16 +16,16 @@ namespace com.weldelia.ee.schema
 		public abstract bool validate(SchemaCompiler sc);
 
 		[Throws(new string[] { "net.sf.saxon.type.MissingComponentException" })]
-		public abstract net.sf.saxon.type.SchemaType getElementParticleType(int i);
+		public abstract net.sf.saxon.type.SchemaType getElementParticleType(int elementName);
 
 		[Throws(new string[] { "net.sf.saxon.type.MissingComponentException" })]
-		public abstract int getElementParticleCardinality(int i);
+		public abstract int getElementParticleCardinality(int elementName);
 
 		[Throws(new string[] { "net.sf.saxon.type.MissingComponentException" })]
 		public abstract bool containsElementWildcard();
 
 		[Throws(new string[] { "net.sf.saxon.type.SchemaException" })]
-		public abstract void gatherAllPermittedElements(net.sf.saxon.z.IntHashSet ihs, bool b);
+		public abstract void gatherAllPermittedElements(net.sf.saxon.z.IntHashSet ihs, bool ignoreWildcards);
 
 		[Throws(new string[] { "net.sf.saxon.type.SchemaException" })]
 		public abstract void compile(SchemaCompiler sc);

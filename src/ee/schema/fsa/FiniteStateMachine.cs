@@ -213,8 +213,8 @@ namespace com.weldelia.ee.schema.fsa
                     return "The derived type permits empty content, but the base type does not";
                 }
             }
-            State[] k = {@base.getInitialState(), sub.getInitialState()};
-            unmarkedPairs.Add(k);
+            State[] initialPair = {@base.getInitialState(), sub.getInitialState()};
+            unmarkedPairs.Add(initialPair);
 
             while (unmarkedPairs.Count != 0) {
                 State[] stateSet = unmarkedPairs[0];

@@ -678,9 +678,9 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
     [LineNumberTable(new byte[] {
         122, 147, 130, 99})]
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public virtual void setIsSimpleContent(bool b)
+    public virtual void setIsSimpleContent(bool isSimpleContent)
     {
-        this.isSimpleContent = b;
+        this.isSimpleContent = isSimpleContent;
     }
 
     [LineNumberTable(new byte[] {

@@ -88,9 +88,9 @@ namespace com.weldelia.ee.schema.sdoc
 
 		private bool isAutomaticallyKnownTypeName(StructuredQName qname)
 		{
-			int f = StandardNames.getFingerprint(qname.getURI(), qname.getLocalPart());
+			int fingerprint = StandardNames.getFingerprint(qname.getURI(), qname.getLocalPart());
 			// Fingerprint 575 names a type that counts as known only when compiling as XSD 1.1.
-			return f != -1 && BuiltInType.getSchemaType(f) != null && !(!isXSD11 && f == 575);
+			return fingerprint != -1 && BuiltInType.getSchemaType(fingerprint) != null && !(!isXSD11 && fingerprint == 575);
 		}
 
 		private bool isKnownFacetName(StructuredQName qname)

@@ -125,20 +125,20 @@ namespace com.weldelia.ee.schema.sdoc
 
                 for (; ; )
                 {
-                    NodeImpl d = (NodeImpl)prec.next();
+                    NodeImpl child = (NodeImpl)prec.next();
 
-                    if (d == null)
+                    if (child == null)
                         break;
 
-                    int f = d.getFingerprint();
-                    switch (f)
+                    int fingerprint = child.getFingerprint();
+                    switch (fingerprint)
                     {
                         case StandardNames.XS_ALL:
                         case StandardNames.XS_CHOICE:
                         case StandardNames.XS_GROUP:
                         case StandardNames.XS_SEQUENCE:
                             {
-                                string s = d.getLocalPart();
+                                string s = child.getLocalPart();
                                 // Chooses the article from the local name, for example "An all
                                 // model group..." but "A sequence model group...".
                                 java.lang.StringBuilder stringBuilder =
@@ -184,9 +184,9 @@ namespace com.weldelia.ee.schema.sdoc
             // value, while assertions, attribute uses and attribute group references accumulate.
             for (; ; )
             {
-                NodeImpl d = (NodeImpl)prec.next();
+                NodeImpl child = (NodeImpl)prec.next();
 
-                if (d == null)
+                if (child == null)
                     break;
 
                 AttributeWildcard wildcard;
@@ -194,15 +194,15 @@ namespace com.weldelia.ee.schema.sdoc
                 AttributeGroupReference agr;
                 ModelGroupParticle particle;
 
-                int f = d.getFingerprint();
-                switch (f)
+                int fingerprint = child.getFingerprint();
+                switch (fingerprint)
                 {
                     case StandardNames.XS_ALL:
                     case StandardNames.XS_CHOICE:
                     case StandardNames.XS_SEQUENCE:
                         {
                             particle =
-                                ((XSDCompositor)d).getModelGroupParticle();
+                                ((XSDCompositor)child).getModelGroupParticle();
                             complexType.setParticle(particle);
                             break;
                         }
@@ -214,35 +214,35 @@ namespace com.weldelia.ee.schema.sdoc
                     case StandardNames.XS_ANY_ATTRIBUTE:
                         {
                             wildcard =
-                                ((XSDAnyAttribute)d).getWildcard();
+                                ((XSDAnyAttribute)child).getWildcard();
                             complexType.setAnyAttribute(wildcard);
                             break;
                         }
                     case StandardNames.XS_ASSERT:
                         {
                             Assertion assertion =
-                                ((XSDAssert)d).getAssertion();
+                                ((XSDAssert)child).getAssertion();
                             complexType.addAssertion(assertion);
                             break;
                         }
                     case StandardNames.XS_ATTRIBUTE:
                         {
                             attributeUse =
-                                ((XSDAttribute)d).getAttributeUse();
+                                ((XSDAttribute)child).getAttributeUse();
                             complexType.addAttributeUse(attributeUse);
                             break;
                         }
                     case StandardNames.XS_ATTRIBUTE_GROUP:
                         {
                             agr =
-                                ((XSDAttributeGroup)d).getAttributeGroupReference();
+                                ((XSDAttributeGroup)child).getAttributeGroupReference();
                             complexType.addAttributeGroupReference(agr);
                             break;
                         }
                     case StandardNames.XS_GROUP:
                         {
                             particle =
-                                ((XSDGroup)d).getGroupReference();
+                                ((XSDGroup)child).getGroupReference();
                             complexType.setParticle(particle);
                             break;
                         }
@@ -250,7 +250,7 @@ namespace com.weldelia.ee.schema.sdoc
                     case StandardNames.XS_OPEN_CONTENT:
                         {
                             ElementWildcard elementWildcard =
-                                ((XSDOpenContent)d).getElementWildcard();
+                                ((XSDOpenContent)child).getElementWildcard();
 
                             // An openContent element may have no element wildcard; null is passed
                             // on in that case rather than treated as an error.
@@ -258,7 +258,7 @@ namespace com.weldelia.ee.schema.sdoc
                                 ? elementWildcard.getWildcard()
                                 : null;
 
-                            string mode = ((XSDOpenContent)d).getMode();
+                            string mode = ((XSDOpenContent)child).getMode();
 
                             complexType.setOpenContentWildcard(wildcard2,
                                 mode, true);
