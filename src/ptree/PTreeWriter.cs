@@ -136,29 +136,29 @@ namespace com.weldelia.ptree
 			return result;
 		}
 
-		private int integerLength(int i)
+		private int integerLength(int value)
 		{
 			int result;
 			// Negative values always take the full 4 bytes. Example: 300 needs 2 bytes.
-			if (i < 0)
+			if (value < 0)
 			{
 				result = 4;
 			}
 			else
 			{
-				if (i < 255)
+				if (value < 255)
 				{
 					result = 1;
 				}
 				else
 				{
-					if (i < 65535)
+					if (value < 65535)
 					{
 						result = 2;
 					}
 					else
 					{
-						if (i < 16777216)
+						if (value < 16777216)
 						{
 							result = 3;
 						}
@@ -176,11 +176,11 @@ namespace com.weldelia.ptree
 		{
 			"java.io.IOException"
 		})]
-		private void writeVariableInt(DataOutputStream data, int i, int byteLength)
+		private void writeVariableInt(DataOutputStream data, int value, int byteLength)
 		{
 			if (byteLength == 4)
 			{
-				data.writeInt(i);
+				data.writeInt(value);
 			}
 			else
 			{
@@ -188,22 +188,22 @@ namespace com.weldelia.ptree
 				{
 					// Big-endian; writeByte keeps only the low 8 bits. Example: 300 in 2 bytes
 					// writes 0x01 then 0x2C.
-					data.writeByte(i >> 16);
-					data.writeByte(i >> 8);
-					data.writeByte(i);
+					data.writeByte(value >> 16);
+					data.writeByte(value >> 8);
+					data.writeByte(value);
 				}
 				else
 				{
 					if (byteLength == 2)
 					{
-						data.writeByte(i >> 8);
-						data.writeByte(i);
+						data.writeByte(value >> 8);
+						data.writeByte(value);
 					}
 					else
 					{
 						if (byteLength == 1)
 						{
-							data.writeByte(i);
+							data.writeByte(value);
 						}
 					}
 				}
