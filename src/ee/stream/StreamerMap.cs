@@ -61,10 +61,10 @@ public class StreamerMap : Object
     {
         try
         {
-            java.lang.Class c = (java.lang.Class)map.get(name);
+            java.lang.Class adjunctClass = (java.lang.Class)map.get(name);
             // The CallerID is handed to newInstance so that the reflective call is made on behalf
             // of this class.
-            return c == null ? null : (StreamingAdjunct)c.newInstance(getCallerID());
+            return adjunctClass == null ? null : (StreamingAdjunct)adjunctClass.newInstance(getCallerID());
         }
         catch (java.lang.InstantiationException e)
         {

@@ -186,11 +186,11 @@ namespace com.weldelia.ee.stream.adjunct {
 			///         the root element is 1, and so on </returns>
 			[LineNumberTable(new byte[]{160, 74, 98, 107, 134})]
 			private int depthOfNode(NodeInfo node) {
-				int d = 0;
+				int depth = 0;
 				while ((node = node.getParent()) != null) {
-					d++;
+					depth++;
 				}
-				return d;
+				return depth;
 			}
 
 			/// <summary>

@@ -42,14 +42,14 @@ namespace com.weldelia.ee.stream.adjunct
 			net.sf.saxon.expr.Expression action = ((LetExpression) getExpression()).getAction();
 			// Here the action, not the binding, is inverted. The self feed is prepended so the
 			// variable is bound before any action items flow.
-			Inversion i = Inversion.invertExpression(action, forGrouping);
-			Inversion j = i.copy();
+			Inversion inversion = Inversion.invertExpression(action, forGrouping);
+			Inversion prepended = inversion.copy();
 			Inversion.PushAction push = new Inversion.PushAction();
 			push.feedMaker = new LetExpressionAdjunctB.SelfFeedMaker(this);
 			push.pushMethod = 16;
 			push.streamingChildSequence = 0;
-			j.prepend(push);
-			return new LetExpressionAdjunctB.InvertedWatchMaker(this, j);
+			prepended.prepend(push);
+			return new LetExpressionAdjunctB.InvertedWatchMaker(this, prepended);
 		}
 
 		internal class SelfFeedMaker : Object, FeedMaker

@@ -44,14 +44,14 @@ namespace com.weldelia.ee.stream.watch
 		
 		private void  checkForBreakInstruction()
 		{
-			XPathContext c = this.getContext();
+			XPathContext context = this.getContext();
 			// Tail-call info lives on a major context, so minor contexts are skipped by walking up
 			// callers; this assumes one exists.
-			while (!(c is XPathContextMajor))
+			while (!(context is XPathContextMajor))
 			{
-				c = c.getCaller();
+				context = context.getCaller();
 			}
-			XPathContextMajor majorContext = (XPathContextMajor) c;
+			XPathContextMajor majorContext = (XPathContextMajor) context;
 			TailCallLoop.TailCallInfo tc = majorContext.getTailCallInfo();
 			// A break records itself as pending tail-call info after the body runs, so this is
 			// checked after each item or element end.
