@@ -131,10 +131,10 @@ namespace com.weldelia.ee.expr
 			var limit = Math.Min(conditions.Length, end + 1);
 			for (var i = start; i < limit; i++)
 			{
-				bool b;
+				bool isTrue;
 				try
 				{
-					b = conditions[i].effectiveBooleanValue(context);
+					isTrue = conditions[i].effectiveBooleanValue(context);
 				}
 				catch (XPathException e)
 				{
@@ -143,7 +143,7 @@ namespace com.weldelia.ee.expr
 					e.maybeSetLocation(conditions[i].getLocation());
 					throw;
 				}
-				if (b == true)
+				if (isTrue == true)
 				{
 					return i;
 				}

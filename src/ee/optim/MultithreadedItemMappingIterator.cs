@@ -118,10 +118,10 @@ namespace com.weldelia.ee.optim
 				}
 				try
 				{
-					Future b = (Future) resultQueue.poll();
+					Future future = (Future) resultQueue.poll();
 					// The queue is empty only once the base sequence is exhausted and every
 					// submitted result has been taken, so this is the end of the mapped sequence.
-					if (b == null)
+					if (future == null)
 					{
 						service.shutdown();
 						return null;
@@ -129,7 +129,7 @@ namespace com.weldelia.ee.optim
 					// get() blocks until this particular task finishes, and futures are taken in
 					// the order they were submitted, so results come back in input order even when
 					// later items finish first.
-					object nextMappedValue = b.get();
+					object nextMappedValue = future.get();
 					// A NullItem marks an item the mapping function dropped, so the loop moves on
 					// to the next future rather than ending the sequence; only an empty queue
 					// means the end.
