@@ -554,7 +554,7 @@ namespace com.weldelia.ee.update
 							string s = newName.getLocalPart() + count;
 							if (node.getAttributeValue(newName.getURI(), s) == null)
 							{
-								FingerprintedQName f = new FingerprintedQName(newName.getPrefix(), newName.getURI(), s);
+								FingerprintedQName temporaryName = new FingerprintedQName(newName.getPrefix(), newName.getURI(), s);
 								// Remember the intended name so that the rename can be completed later
 								if (unique == null)
 								{
@@ -564,7 +564,7 @@ namespace com.weldelia.ee.update
 								// final name, which is applied after all first-pass renames have
 								// run.
 								unique.put((MutableNodeInfo)action.getTargetNode(), newName);
-								newName = f;
+								newName = temporaryName;
 								break;
 							}
 						}

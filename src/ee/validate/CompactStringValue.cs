@@ -240,8 +240,8 @@ public class CompactStringValue : java.lang.Object, net.sf.saxon.om.AtomicSequen
 	public virtual net.sf.saxon.value.AtomicValue head() {
         // A new string and a new StringValue are made on each call, so two calls return equal but
         // distinct items.
-        java.lang.CharSequence b = new string(value);
-        return new net.sf.saxon.value.StringValue(b);
+        java.lang.CharSequence text = new string(value);
+        return new net.sf.saxon.value.StringValue(text);
     }
 
 	// The text is kept only as a char array. Every read that needs an item builds a fresh

@@ -34,11 +34,11 @@ namespace com.weldelia.ee.schema.sdoc
 			// The zero-length type is added to the schema before it is referenced by fingerprint
 			// as a union member.
 			schema.addType(zeroLengthString);
-			ArrayList f = new ArrayList(1);
+			ArrayList facets = new ArrayList(1);
 			LengthFacet lf = new LengthFacet();
 			lf.setNumericValue(0);
-			f.add(lf);
-			zeroLengthString.setFacetList(f);
+			facets.add(lf);
+			zeroLengthString.setFacetList(facets);
 			memberTypes.add(new TypeReference(zeroLengthString.getFingerprint(), config, null));
 			UserUnionType lang = new UserUnionType(config);
 			lang.setMemberTypeReferences(memberTypes);
@@ -53,15 +53,15 @@ namespace com.weldelia.ee.schema.sdoc
 			UserAtomicType spaceType = new UserAtomicType(config);
 			spaceType.setBaseTypeReference(new TypeReference(559, config, null));
 			spaceType.setTypeName(StandardNames.getStructuredQName(6), 6);
-			f = new ArrayList(1);
+			facets = new ArrayList(1);
 			EnumerationFacet ef1 = new EnumerationFacet();
 			// Only "default" and "preserve" are allowed values for the space attribute.
 			ef1.setValue("default");
 			EnumerationFacet ef2 = new EnumerationFacet();
 			ef2.setValue("preserve");
-			f.add(ef1);
-			f.add(ef2);
-			spaceType.setFacetList(f);
+			facets.add(ef1);
+			facets.add(ef2);
+			spaceType.setFacetList(facets);
 			try
 			{
 				// The facet list is fixed here, so a merge failure can only mean an internal error
