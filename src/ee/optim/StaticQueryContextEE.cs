@@ -85,15 +85,15 @@ namespace com.weldelia.ee.optim
 			5, 103, 104, 113, 145
 		})]
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void copyFrom(net.sf.saxon.query.StaticQueryContext source)
+		public override void copyFrom(net.sf.saxon.query.StaticQueryContext c)
 		{
-			base.copyFrom(source);
+			base.copyFrom(c);
 			// The EE options are copied only from another EE context; any other source leaves them
 			// as they are.
-			if ((object)source is com.weldelia.ee.optim.StaticQueryContextEE)
+			if ((object)c is com.weldelia.ee.optim.StaticQueryContextEE)
 			{
-				schemaAware = ((global::com.weldelia.ee.optim.StaticQueryContextEE)(object)source).schemaAware;
-				streaming = ((global::com.weldelia.ee.optim.StaticQueryContextEE)(object)source).streaming;
+				schemaAware = ((global::com.weldelia.ee.optim.StaticQueryContextEE)(object)c).schemaAware;
+				streaming = ((global::com.weldelia.ee.optim.StaticQueryContextEE)(object)c).streaming;
 			}
 		}
 
