@@ -107,11 +107,10 @@ namespace com.weldelia.ee.schema
 					// at all.
 					if (schemaType == AnyType.getInstance())
 					{
-						string message2 = new StringBuilder().append("The requested type ").append(derived.getDescription()).append(" is not derived from the declared type ").append(@base.getDescription()).toString();
-						throw new SchemaException(message2);
+						string message = new StringBuilder().append("The requested type ").append(derived.getDescription()).append(" is not derived from the declared type ").append(@base.getDescription()).toString();
+						throw new SchemaException(message);
 					}
-					SchemaType schemaType2 = schemaType;
-					if ((schemaType2.isComplexType()))
+					if ((schemaType.isComplexType()))
 					{
 						try
 						{
@@ -122,8 +121,8 @@ namespace com.weldelia.ee.schema
 						}
 						catch (SchemaException)
 						{
-							string message4 = new StringBuilder().append("The requested type ").append(derived.getDescription()).append(" is not validly derived from the declared type ").append(@base.getDescription()).toString();
-							throw new SchemaException(message4);
+							string message = new StringBuilder().append("The requested type ").append(derived.getDescription()).append(" is not validly derived from the declared type ").append(@base.getDescription()).toString();
+							throw new SchemaException(message);
 						}
 					}
 					else
@@ -133,8 +132,8 @@ namespace com.weldelia.ee.schema
 						string text = UserSimpleType.isTypeDerivationOK((SimpleType)schemaType, @base, block);
 						if (text != null)
 						{
-							string message3 = new StringBuilder().append("The requested type ").append(derived.getDescription()).append(" is not validly derived from the declared type ").append(@base.getDescription()).append(". ").append(text).toString();
-							throw new SchemaException(message3);
+							string message = new StringBuilder().append("The requested type ").append(derived.getDescription()).append(" is not validly derived from the declared type ").append(@base.getDescription()).append(". ").append(text).toString();
+							throw new SchemaException(message);
 						}
 					}
 				}
@@ -165,28 +164,28 @@ namespace com.weldelia.ee.schema
 					for (;;)
 					{
 						Iterator iterator = group.getParticles().iterator();
-						Particle particle2;
+						Particle firstMember;
 						if (iterator.hasNext())
 						{
-							particle2 = (Particle)iterator.next();
+							firstMember = (Particle)iterator.next();
 						}
 						else
 						{
 							string message = "Empty group";
 							throw new java.lang.IllegalStateException(message);
 						}
-						if (!(particle2 is ModelGroupParticle))
+						if (!(firstMember is ModelGroupParticle))
 						{
 							// The first member is not a group, so the xs:all group cannot be found
 							// by this path, and the code after the loop throws.
 							break;
 						}
-						if (particle2 == particle)
+						if (firstMember == particle)
 						{
-							string message2 = "Circular group";
-							throw new java.lang.IllegalStateException(message2);
+							string message = "Circular group";
+							throw new java.lang.IllegalStateException(message);
 						}
-						particle = (ModelGroupParticle)particle2;
+						particle = (ModelGroupParticle)firstMember;
 						group = particle.getGroup();
 						if (group is AllModelGroup)
 						{
@@ -267,14 +266,14 @@ namespace com.weldelia.ee.schema
 							iterator = ((ModelGroupParticle)particle).getGroup().getParticles().iterator();
 							while (iterator.hasNext())
 							{
-								Particle newMember2 = (Particle)iterator.next();
-								allModelGroup.addParticle(newMember2);
+								Particle newMember = (Particle)iterator.next();
+								allModelGroup.addParticle(newMember);
 							}
 							allModelGroup.elaborate(compiler);
-							ModelGroupParticle modelGroupParticle2 = new ModelGroupParticle(getConfiguration(), this);
-							modelGroupParticle2.setTarget(allModelGroup);
-							modelGroupParticle2.setLocator(this);
-							this.extendedParticle = modelGroupParticle2;
+							ModelGroupParticle mergedParticle = new ModelGroupParticle(getConfiguration(), this);
+							mergedParticle.setTarget(allModelGroup);
+							mergedParticle.setLocator(this);
+							this.extendedParticle = mergedParticle;
 							extendedParticle.setMinOccurs(particle.getMinOccurs());
 							// Keeps the type mixed (3) when it was mixed; otherwise it becomes
 							// element-only (2), even if it was empty before.
@@ -316,16 +315,16 @@ namespace com.weldelia.ee.schema
 							}
 							else
 							{
-								ModelGroupParticle modelGroupParticle3 = new ModelGroupParticle(getConfiguration(), this);
-								modelGroupParticle3.setTarget(sequenceModelGroup);
-								extendedParticle = modelGroupParticle3;
+								ModelGroupParticle sequenceParticle = new ModelGroupParticle(getConfiguration(), this);
+								sequenceParticle.setTarget(sequenceModelGroup);
+								extendedParticle = sequenceParticle;
 							}
 						}
 						else
 						{
-							ModelGroupParticle modelGroupParticle2 = new ModelGroupParticle(getConfiguration(), this);
-							modelGroupParticle2.setTarget(sequenceModelGroup);
-							extendedParticle = modelGroupParticle2;
+							ModelGroupParticle sequenceParticle = new ModelGroupParticle(getConfiguration(), this);
+							sequenceParticle.setTarget(sequenceModelGroup);
+							extendedParticle = sequenceParticle;
 						}
 						if (extendedParticle != null)
 						{
@@ -351,12 +350,12 @@ namespace com.weldelia.ee.schema
 							return result;
 						}
 						setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
-						string message2 = "xs:anyType cannot be extended, because any non-empty extension creates an ambiguity";
+						string message = "xs:anyType cannot be extended, because any non-empty extension creates an ambiguity";
 						if (compiler == null)
 						{
-							throw new java.lang.IllegalStateException(message2);
+							throw new java.lang.IllegalStateException(message);
 						}
-						compiler.error(message2, this);
+						compiler.error(message, this);
 						// After reporting the error, the local particle is used so that
 						// compilation can continue.
 						extendedParticle = particle;
@@ -376,43 +375,43 @@ namespace com.weldelia.ee.schema
 						result = extendedParticle;
 						return result;
 					}
-					Particle particle2 = particle;
+					Particle localParticle = particle;
 					// A group that occurs exactly once and has one simplified member is unwrapped
 					// to that member. xs:all groups are kept, because later code tests for xs:all
 					// by looking at the group type.
-					if (particle2 is ModelGroupParticle && particle2.getMinOccurs() == 1 && particle2.getMaxOccurs() == 1)
+					if (localParticle is ModelGroupParticle && localParticle.getMinOccurs() == 1 && localParticle.getMaxOccurs() == 1)
 					{
-						ModelGroup group = ((ModelGroupParticle)particle2).getGroup();
+						ModelGroup group = ((ModelGroupParticle)localParticle).getGroup();
 						if (group.getSimplifiedContentModel().size() == 1 && (!(group is AllModelGroup)))
 						{
-							particle2 = (Particle)group.getSimplifiedContentModel().get(0);
+							localParticle = (Particle)group.getSimplifiedContentModel().get(0);
 						}
 					}
-					if (particle2.isPointless(null) && particle2 is ModelGroupParticle)
+					if (localParticle.isPointless(null) && localParticle is ModelGroupParticle)
 					{
-						List simplifiedContentModel2 = ((ModelGroupParticle)particle2).getGroup().getSimplifiedContentModel();
+						List simplifiedContentModel = ((ModelGroupParticle)localParticle).getGroup().getSimplifiedContentModel();
 						// An empty non-choice group with element-only variety becomes empty
 						// content. This does not happen when open content applies to empty
 						// content, since the open content wildcard still needs a content model to
 						// attach to. An empty xs:choice is kept because it matches nothing, not
 						// the empty sequence.
-						if (variety == 2 && simplifiedContentModel2.isEmpty() && !(((ModelGroupParticle)particle2).getGroup() is ChoiceModelGroup) && (openContentWildcard == null || (!openContentAppliesToEmpty)))
+						if (variety == 2 && simplifiedContentModel.isEmpty() && !(((ModelGroupParticle)localParticle).getGroup() is ChoiceModelGroup) && (openContentWildcard == null || (!openContentAppliesToEmpty)))
 						{
 							extendedParticle = null;
 							this.variety = 0;
 						}
-						else if (simplifiedContentModel2.size() == 1)
+						else if (simplifiedContentModel.size() == 1)
 						{
-							extendedParticle = (Particle)simplifiedContentModel2.get(0);
+							extendedParticle = (Particle)simplifiedContentModel.get(0);
 						}
 						else
 						{
-							extendedParticle = particle2;
+							extendedParticle = localParticle;
 						}
 					}
 					else
 					{
-						extendedParticle = particle2;
+						extendedParticle = localParticle;
 					}
 					if (extendedParticle != null)
 					{
@@ -431,7 +430,7 @@ namespace com.weldelia.ee.schema
 		protected internal static string elementParticleMatches(ElementDecl @base, ElementDecl sub, SchemaCompiler compiler)
 		{
 			SchemaType type = @base.getType();
-			SchemaType type2 = sub.getType();
+			SchemaType subType = sub.getType();
 			string result;
 			if (sub.isNillable() && !@base.isNillable())
 			{
@@ -449,9 +448,9 @@ namespace com.weldelia.ee.schema
 			{
 				bool validlyDerived = true;
 				string text = null;
-				if (type2.isSimpleType())
+				if (subType.isSimpleType())
 				{
-					text = UserSimpleType.isTypeDerivationOK((SimpleType)type2, type, 0);
+					text = UserSimpleType.isTypeDerivationOK((SimpleType)subType, type, 0);
 					validlyDerived = (text == null);
 				}
 				else
@@ -459,18 +458,18 @@ namespace com.weldelia.ee.schema
 					// For a complex sub type, walk its base chain through restriction steps only.
 					// Any extension step breaks the chain and the check fails.
 					validlyDerived = false;
-					while (type2 != null)
+					while (subType != null)
 					{
-						if (type.isSameType(type2))
+						if (type.isSameType(subType))
 						{
 							validlyDerived = true;
 							break;
 						}
-						if (type2.getDerivationMethod() != SchemaType.DERIVATION_RESTRICTION)
+						if (subType.getDerivationMethod() != SchemaType.DERIVATION_RESTRICTION)
 						{
 							break;
 						}
-						type2 = type2.getBaseType();
+						subType = subType.getBaseType();
 					}
 				}
 				if (!validlyDerived)
@@ -731,16 +730,16 @@ namespace com.weldelia.ee.schema
 							machine.setInitialState(initialState);
 							if (debug)
 							{
-								Logger logger2 = compiler.getConfiguration().getLogger();
-								logger2.info(new StringBuilder().append("==== NFSA for complex type ").append(getDescription()).toString());
-								machine.display(logger2);
+								Logger logger = compiler.getConfiguration().getLogger();
+								logger.info(new StringBuilder().append("==== NFSA for complex type ").append(getDescription()).toString());
+								machine.display(logger);
 							}
 							machine = FiniteStateMachine.determinize(compiler, machine);
 							if (debug)
 							{
-								Logger logger3 = compiler.getConfiguration().getLogger();
-								logger3.info(new StringBuilder().append("==== DFSA for complex type ").append(getDescription()).toString());
-								machine.display(logger3);
+								Logger logger = compiler.getConfiguration().getLogger();
+								logger.info(new StringBuilder().append("==== DFSA for complex type ").append(getDescription()).toString());
+								machine.display(logger);
 							}
 							machine.setOpenContentWildcard(openContentWildcard, openContentMode == 2);
 						}
@@ -816,18 +815,18 @@ namespace com.weldelia.ee.schema
 			else
 			{
 				UserComplexType userComplexType = (UserComplexType)@base;
-				Wildcard openContentWildcard = userComplexType.getOpenContentWildcard();
-				Wildcard openContentWildcard2 = getOpenContentWildcard();
-				if (openContentWildcard == null)
+				Wildcard baseOpenContent = userComplexType.getOpenContentWildcard();
+				Wildcard openContent = getOpenContentWildcard();
+				if (baseOpenContent == null)
 				{
-					if (openContentWildcard2 != null)
+					if (openContent != null)
 					{
 						Particle particle = userComplexType.getParticle();
 						// Only open content on the derived type, with none on the base, is allowed
 						// when the base is a wildcard from 0 to unbounded (-1) that covers the
 						// derived type's open wildcard, and the derived type has no content model
 						// of its own.
-						if (particle is ElementWildcard && particle.getMinOccurs() == 0 && particle.getMaxOccurs() == -1 && (isEmptyContent() || ((ModelGroup)getParticle().getTarget()).getContentModelSize() == 0) && openContentWildcard2.isSubset(((ElementWildcard)particle).getWildcard(), getNamePool()))
+						if (particle is ElementWildcard && particle.getMinOccurs() == 0 && particle.getMaxOccurs() == -1 && (isEmptyContent() || ((ModelGroup)getParticle().getTarget()).getContentModelSize() == 0) && openContent.isSubset(((ElementWildcard)particle).getWildcard(), getNamePool()))
 						{
 							result = null;
 							return result;
@@ -836,16 +835,16 @@ namespace com.weldelia.ee.schema
 						return result;
 					}
 				}
-				else if (openContentWildcard2 != null)
+				else if (openContent != null)
 				{
-					if (!openContentWildcard2.isSubset(openContentWildcard, compiler.getNamePool()))
+					if (!openContent.isSubset(baseOpenContent, compiler.getNamePool()))
 					{
 						result = "Restricted type has an open content wildcard that matches names which are not matched by the open content of the base type";
 						return result;
 					}
 					// A positive result means the base wildcard's processContents is stronger,
 					// which a restriction may not weaken.
-					if (openContentWildcard.compareStrength(openContentWildcard2) > 0)
+					if (baseOpenContent.compareStrength(openContent) > 0)
 					{
 						result = "The processContents on the open content wildcard of the restricted type is weaker than that on the open content wildcard of the base type";
 						return result;
@@ -1037,30 +1036,30 @@ namespace com.weldelia.ee.schema
 					iterator = combinedAttributeGroup.getAttributeUses().iterator();
 					while (iterator.hasNext())
 					{
-						AttributeUse attributeUse2 = (AttributeUse)iterator.next();
-						extendedAttributes.addAttributeUse(attributeUse2);
+						AttributeUse attributeUse = (AttributeUse)iterator.next();
+						extendedAttributes.addAttributeUse(attributeUse);
 					}
-					AttributeWildcard attributeWildcard = combinedAttributeGroup.getAttributeWildcard(compiler);
-					AttributeWildcard attributeWildcard2 = attributes.getAttributeWildcard(compiler);
-					if (attributeWildcard != null)
+					AttributeWildcard baseWildcard = combinedAttributeGroup.getAttributeWildcard(compiler);
+					AttributeWildcard localWildcard = attributes.getAttributeWildcard(compiler);
+					if (baseWildcard != null)
 					{
-						if (attributeWildcard2 != null)
+						if (localWildcard != null)
 						{
 							// When both types have a wildcard, the combined wildcard is their
 							// union. If the union cannot be expressed, the local wildcard is used
 							// instead.
-							Wildcard wildcard = Wildcard.makeUnion(attributeWildcard2.getWildcard(), attributeWildcard.getWildcard(), getNamePool());
-							AttributeWildcard attributeWildcard3 = wildcard.isInexpressible() ? attributeWildcard2 : new AttributeWildcard(wildcard);
-							extendedAttributes.setAnyAttribute(attributeWildcard3);
+							Wildcard wildcard = Wildcard.makeUnion(localWildcard.getWildcard(), baseWildcard.getWildcard(), getNamePool());
+							AttributeWildcard combinedWildcard = wildcard.isInexpressible() ? localWildcard : new AttributeWildcard(wildcard);
+							extendedAttributes.setAnyAttribute(combinedWildcard);
 						}
 						else
 						{
-							extendedAttributes.setAnyAttribute(attributeWildcard);
+							extendedAttributes.setAnyAttribute(baseWildcard);
 						}
 					}
 					else
 					{
-						extendedAttributes.setAnyAttribute(attributeWildcard2);
+						extendedAttributes.setAnyAttribute(localWildcard);
 					}
 				}
 				else
@@ -1074,41 +1073,41 @@ namespace com.weldelia.ee.schema
 				{
 					return false;
 				}
-				SchemaType baseType2 = getBaseType();
+				SchemaType baseType = getBaseType();
 				extendedAttributes = new AttributeGroupDecl(getConfiguration());
 				extendedAttributes.setLocator(this);
 				// Restriction: inherited uses are keyed by attribute fingerprint. Each local use
 				// overrides the inherited entry with the same fingerprint. A local prohibited use
 				// removes the inherited entry.
 				IntHashMap intHashMap = new IntHashMap(20);
-				if (baseType2 is UserComplexType)
+				if (baseType is UserComplexType)
 				{
-					((UserComplexType)baseType2).makeCombinedAttributeGroup(compiler);
-					AttributeGroupDecl combinedAttributeGroup2 = ((UserComplexType)baseType2).getCombinedAttributeGroup();
-					Iterator iterator = combinedAttributeGroup2.getAttributeUses().iterator();
+					((UserComplexType)baseType).makeCombinedAttributeGroup(compiler);
+					AttributeGroupDecl combinedAttributeGroup = ((UserComplexType)baseType).getCombinedAttributeGroup();
+					Iterator iterator = combinedAttributeGroup.getAttributeUses().iterator();
 					while (iterator.hasNext())
 					{
-						AttributeUse attributeUse3 = (AttributeUse)iterator.next();
-						if (!attributeUse3.isProhibited())
+						AttributeUse attributeUse = (AttributeUse)iterator.next();
+						if (!attributeUse.isProhibited())
 						{
-							intHashMap.put(attributeUse3.getAttributeDeclaration().getFingerprint(), attributeUse3);
+							intHashMap.put(attributeUse.getAttributeDeclaration().getFingerprint(), attributeUse);
 						}
 					}
 					iterator = getAttributeGroup().getAttributeUses().iterator();
 					while (iterator.hasNext())
 					{
-						AttributeUse attributeUse4 = (AttributeUse)iterator.next();
-						int fingerprint = attributeUse4.getAttributeDeclaration().getFingerprint();
-						AttributeUse attributeUse5 = (AttributeUse)intHashMap.get(fingerprint);
+						AttributeUse localUse = (AttributeUse)iterator.next();
+						int fingerprint = localUse.getAttributeDeclaration().getFingerprint();
+						AttributeUse inheritedUse = (AttributeUse)intHashMap.get(fingerprint);
 						// A prohibited local use for a name the base type does not have is kept in
 						// the map, so the prohibition is recorded.
-						if (attributeUse5 != null && attributeUse4.isProhibited())
+						if (inheritedUse != null && localUse.isProhibited())
 						{
 							intHashMap.remove(fingerprint);
 						}
 						else
 						{
-							intHashMap.put(fingerprint, attributeUse4);
+							intHashMap.put(fingerprint, localUse);
 						}
 					}
 					iterator = intHashMap.valueIterator();
@@ -1118,10 +1117,10 @@ namespace com.weldelia.ee.schema
 					}
 					// In a restriction only the local wildcard applies; the base wildcard is not
 					// inherited.
-					AttributeWildcard attributeWildcard4 = getAttributeGroup().getAttributeWildcard(compiler);
-					if (attributeWildcard4 != null)
+					AttributeWildcard localWildcard = getAttributeGroup().getAttributeWildcard(compiler);
+					if (localWildcard != null)
 					{
-						extendedAttributes.setAnyAttribute(attributeWildcard4);
+						extendedAttributes.setAnyAttribute(localWildcard);
 					}
 				}
 				else
@@ -1499,10 +1498,10 @@ namespace com.weldelia.ee.schema
 						return false;
 					}
 				}
-				Iterator iterator2 = attributes.getAttributeUses().iterator();
-				while (iterator2.hasNext())
+				Iterator attributeUses = attributes.getAttributeUses().iterator();
+				while (attributeUses.hasNext())
 				{
-					AttributeUse attributeUse = (AttributeUse)iterator2.next();
+					AttributeUse attributeUse = (AttributeUse)attributeUses.next();
 					StructuredQName targetComponentName = attributeUse.getTargetComponentName();
 					// Walks up the base chain. Wherever a link is a restriction of a complex type,
 					// an attribute that this extension re-declares must have a type derived from
@@ -1516,16 +1515,16 @@ namespace com.weldelia.ee.schema
 							SchemaType baseType = schemaType.getBaseType();
 							if (baseType is UserComplexType && derivationMethod == SchemaType.DERIVATION_RESTRICTION)
 							{
-								AttributeUse attributeUse2 = ((UserComplexType)baseType).getCombinedAttributeGroup().getAttributeUse(targetComponentName);
-								if (attributeUse2 != null)
+								AttributeUse baseUse = ((UserComplexType)baseType).getCombinedAttributeGroup().getAttributeUse(targetComponentName);
+								if (baseUse != null)
 								{
-									SimpleType type = attributeUse2.getAttributeDeclaration().getType();
+									SimpleType type = baseUse.getAttributeDeclaration().getType();
 									if (type != null)
 									{
-										SimpleType type2 = attributeUse.getAttributeDeclaration().getType();
+										SimpleType localType = attributeUse.getAttributeDeclaration().getType();
 										try
 										{
-											type2.checkTypeDerivationIsOK(type, 0);
+											localType.checkTypeDerivationIsOK(type, 0);
 										}
 										catch (SchemaException ex)
 										{
@@ -1553,31 +1552,31 @@ namespace com.weldelia.ee.schema
 						int elementName = intIterator.next();
 						if (@base is UserComplexType)
 						{
-							SchemaType schemaType2 = @base;
-							while (schemaType2 is UserComplexType)
+							SchemaType schemaType = @base;
+							while (schemaType is UserComplexType)
 							{
-								int derivationMethod2 = schemaType2.getDerivationMethod();
-								SchemaType baseType2 = schemaType2.getBaseType();
-								if (baseType2 is UserComplexType && derivationMethod2 == SchemaType.DERIVATION_RESTRICTION)
+								int derivationMethod = schemaType.getDerivationMethod();
+								SchemaType baseType = schemaType.getBaseType();
+								if (baseType is UserComplexType && derivationMethod == SchemaType.DERIVATION_RESTRICTION)
 								{
-									SchemaType elementParticleType = ((UserComplexType)baseType2).getElementParticleType(elementName, false);
+									SchemaType elementParticleType = ((UserComplexType)baseType).getElementParticleType(elementName, false);
 									if (elementParticleType != null)
 									{
-										SchemaType elementParticleType2 = particle.getElementParticleType(elementName);
+										SchemaType localType = particle.getElementParticleType(elementName);
 										try
 										{
-											elementParticleType2.checkTypeDerivationIsOK(elementParticleType, 0);
+											localType.checkTypeDerivationIsOK(elementParticleType, 0);
 										}
 										catch (SchemaException ex)
 										{
-											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces element ").append(getNamePool().getClarkName(elementName)).append(" which was defined in the content model of the ancestor type ").append(baseType2.getDescription()).append(" with an incompatible type. ").append(ex.getMessage()).toString();
+											text = new StringBuilder().append("The type ").append(getDescription()).append(" is derived by extension, and reintroduces element ").append(getNamePool().getClarkName(elementName)).append(" which was defined in the content model of the ancestor type ").append(baseType.getDescription()).append(" with an incompatible type. ").append(ex.getMessage()).toString();
 											compiler.error(text, this);
 											setValidationStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 											return false;
 										}
 									}
 								}
-								schemaType2 = baseType2;
+								schemaType = baseType;
 							}
 						}
 					}
@@ -1585,22 +1584,22 @@ namespace com.weldelia.ee.schema
 			}
 			// Registers this type as an extension of every ancestor, following the base chain
 			// until it reaches a type that is neither user-defined nor built-in simple.
-			SchemaType schemaType3 = @base;
+			SchemaType ancestor = @base;
 			while (true)
 			{
-				if (schemaType3 is UserDefinedType)
+				if (ancestor is UserDefinedType)
 				{
-					if (schemaType3 is SimpleTypeDefinition)
+					if (ancestor is SimpleTypeDefinition)
 					{
-						schemaType3 = ((SimpleTypeDefinition)schemaType3).getSimpleType();
+						ancestor = ((SimpleTypeDefinition)ancestor).getSimpleType();
 					}
-					((UserDefinedType)schemaType3).registerExtensionType(this);
-					schemaType3 = schemaType3.getBaseType();
+					((UserDefinedType)ancestor).registerExtensionType(this);
+					ancestor = ancestor.getBaseType();
 				}
-				else if (schemaType3 is SimpleType && ((SimpleType)schemaType3).isBuiltInType())
+				else if (ancestor is SimpleType && ((SimpleType)ancestor).isBuiltInType())
 				{
-					compiler.getPreparedSchema().registerExtensionOfBuiltInType(schemaType3.getFingerprint(), this);
-					schemaType3 = schemaType3.getBaseType();
+					compiler.getPreparedSchema().registerExtensionOfBuiltInType(ancestor.getFingerprint(), this);
+					ancestor = ancestor.getBaseType();
 				}
 				else
 				{
@@ -2099,10 +2098,10 @@ namespace com.weldelia.ee.schema
 							}
 							default:
 							{
-								AttributeDecl attributeDecl2 = getConfiguration().getSuperSchema().getAttributeDecl(attributeName);
-								if (attributeDecl2 != null)
+								AttributeDecl attributeDecl = getConfiguration().getSuperSchema().getAttributeDecl(attributeName);
+								if (attributeDecl != null)
 								{
-									result = attributeDecl2.getType();
+									result = attributeDecl.getType();
 								}
 								else
 								{
@@ -2388,24 +2387,24 @@ namespace com.weldelia.ee.schema
 				while (intIterator.hasNext())
 				{
 					int child = intIterator.next();
-					SchemaType elementParticleType2 = getElementParticleType(child, true);
-					if (elementParticleType2 == null)
+					SchemaType childType = getElementParticleType(child, true);
+					if (childType == null)
 					{
 						string message = new StringBuilder().append("Child particle ").append(child).append(" not found").toString();
 						throw new java.lang.AssertionError(message);
 					}
-					if (!visited.contains(elementParticleType2))
+					if (!visited.contains(childType))
 					{
-						visited.add(elementParticleType2);
-						if (elementParticleType2 is ComplexType)
+						visited.add(childType);
+						if (childType is ComplexType)
 						{
-							if (!(elementParticleType2 is UserComplexType))
+							if (!(childType is UserComplexType))
 							{
-								found.add(elementParticleType2);
+								found.add(childType);
 							}
 							else
 							{
-								((UserComplexType)elementParticleType2).getDescendantElementTypes(elementName, visited, found);
+								((UserComplexType)childType).getDescendantElementTypes(elementName, visited, found);
 							}
 						}
 					}
@@ -2480,9 +2479,9 @@ namespace com.weldelia.ee.schema
 			}
 			else
 			{
-				Particle particle2 = makeExtendedParticle(compiler);
+				Particle baseParticle = makeExtendedParticle(compiler);
 				Configuration configuration = getConfiguration();
-				if (particle2 is ElementWildcard)
+				if (baseParticle is ElementWildcard)
 				{
 					// Against a base wildcard, every member must match it. The summed minOccurs
 					// must meet the wildcard's minimum, and the summed maxOccurs must not exceed
@@ -2494,21 +2493,21 @@ namespace com.weldelia.ee.schema
 					Iterator iterator = allModelGroup.getParticles().iterator();
 					while (iterator.hasNext())
 					{
-						Particle particle3 = (Particle)iterator.next();
-						minTotal += particle3.getMinOccurs();
-						maxTotal += particle3.getMaxOccurs();
-						if (!((ElementWildcard)particle2).getWildcard().matches(particle3.getTargetComponentName(), true, configuration, this))
+						Particle member = (Particle)iterator.next();
+						minTotal += member.getMinOccurs();
+						maxTotal += member.getMaxOccurs();
+						if (!((ElementWildcard)baseParticle).getWildcard().matches(member.getTargetComponentName(), true, configuration, this))
 						{
-							string uRI = particle3.getTargetComponentName().getURI();
+							string uRI = member.getTargetComponentName().getURI();
 							result = new StringBuilder().append("The base type does not allow elements in ").append(("".Equals(uRI)) ? "no namespace" : new StringBuilder().append("namespace ").append(uRI).toString()).toString();
 							return result;
 						}
 					}
-					if (minTotal < particle2.getMinOccurs())
+					if (minTotal < baseParticle.getMinOccurs())
 					{
 						result = "The derived type allows fewer elements to appear than the base type requires in its @minOccurs";
 					}
-					else if (particle2.getMaxOccurs() >= 0 && maxTotal > particle2.getMaxOccurs())
+					else if (baseParticle.getMaxOccurs() >= 0 && maxTotal > baseParticle.getMaxOccurs())
 					{
 						result = "The derived type allows more elements to appear than the base type permits in its @maxOccurs";
 					}
@@ -2717,15 +2716,15 @@ namespace com.weldelia.ee.schema
 				}
 				if (getBaseTypeReference() != null)
 				{
-					SchemaType schemaType2 = (SchemaType)PreparedSchema.validateReference(getBaseTypeReference(), compiler, true);
-					if (schemaType2 == null)
+					SchemaType baseType = (SchemaType)PreparedSchema.validateReference(getBaseTypeReference(), compiler, true);
+					if (baseType == null)
 					{
 						setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
 						return false;
 					}
-					if (schemaType2 is UserSchemaComponent)
+					if (baseType is UserSchemaComponent)
 					{
-						((UserSchemaComponent)schemaType2).fixup(compiler);
+						((UserSchemaComponent)baseType).fixup(compiler);
 					}
 				}
 				if (particle != null)
@@ -2787,19 +2786,19 @@ namespace com.weldelia.ee.schema
 		})]
 		public virtual SchemaType getDescendantElementType(int elementName)
 		{
-			HashSet hashSet = new HashSet();
-			HashSet hashSet2 = new HashSet();
+			HashSet visited = new HashSet();
+			HashSet found = new HashSet();
 			// Returns the single type found, xs:anyType when several differ, or null if the
 			// element cannot occur.
-			getDescendantElementTypes(elementName, hashSet, hashSet2);
+			getDescendantElementTypes(elementName, visited, found);
 			SchemaType result;
-			if (hashSet2.isEmpty())
+			if (found.isEmpty())
 			{
 				result = null;
 			}
-			else if (hashSet2.size() == 1)
+			else if (found.size() == 1)
 			{
-				Iterator iterator = hashSet2.iterator();
+				Iterator iterator = found.iterator();
 				if (iterator.hasNext())
 				{
 					result = (SchemaType)iterator.next();
@@ -2847,14 +2846,14 @@ namespace com.weldelia.ee.schema
 					SchemaType elementParticleType = getElementParticleType(child, true);
 					if (elementParticleType != null && elementParticleType.isComplexType())
 					{
-						IntHashSet intHashSet2 = new IntHashSet();
-						((ComplexType)elementParticleType).gatherAllPermittedDescendants(intHashSet2);
-						if (intHashSet2.contains(-1))
+						IntHashSet descendants = new IntHashSet();
+						((ComplexType)elementParticleType).gatherAllPermittedDescendants(descendants);
+						if (descendants.contains(-1))
 						{
 							result = StaticProperty.ALLOWS_ZERO_OR_MORE;
 							return result;
 						}
-						if (intHashSet2.contains(elementFingerprint))
+						if (descendants.contains(elementFingerprint))
 						{
 							cardinality = Cardinality.sum(cardinality, Cardinality.multiply(elementParticleCardinality, ((ComplexType)elementParticleType).getDescendantElementCardinality(elementFingerprint)));
 							if (cardinality == StaticProperty.ALLOWS_ZERO_OR_MORE)
@@ -2929,23 +2928,23 @@ namespace com.weldelia.ee.schema
 			}
 			if (expression is Block)
 			{
-				Operand[] operanda2 = ((Block)expression).getOperanda();
-				if (operanda2 == null)
+				Operand[] operanda = ((Block)expression).getOperanda();
+				if (operanda == null)
 				{
 					return;
 				}
-				for (int i = 0; i < operanda2.Length; i++)
+				for (int i = 0; i < operanda.Length; i++)
 				{
-					operanda2[i].getChildExpression().checkPermittedContents(this, false);
+					operanda[i].getChildExpression().checkPermittedContents(this, false);
 				}
 				// State machine checks are skipped for xs:all content, which has no compiled
 				// machine.
 				if (getFiniteStateMachine() != null && !isAllContent())
 				{
 					State state = getInitialState();
-					for (int j = 0; j < operanda2.Length; j++)
+					for (int j = 0; j < operanda.Length; j++)
 					{
-						Expression childExpression = operanda2[j].getChildExpression();
+						Expression childExpression = operanda[j].getChildExpression();
 						if (childExpression is FixedElement)
 						{
 							NodeName nodeName = ((FixedElement)childExpression).getElementName();
@@ -3021,7 +3020,7 @@ namespace com.weldelia.ee.schema
 					}
 					if (!state.isFinalState())
 					{
-						int count = operanda2.Length;
+						int count = operanda.Length;
 						if (count == 0)
 						{
 							XPathException emptyError = new XPathException("The generated content is empty: the schema requires at least one child element");
@@ -3031,7 +3030,7 @@ namespace com.weldelia.ee.schema
 						}
 						XPathException incompleteError = new XPathException("The generated content is incomplete: the schema requires further child elements");
 						incompleteError.setErrorCode("XPTY0004");
-						incompleteError.setLocation(operanda2[count - 1].getChildExpression().getLocation());
+						incompleteError.setLocation(operanda[count - 1].getChildExpression().getLocation());
 						throw incompleteError;
 					}
 				}
@@ -3163,24 +3162,24 @@ namespace com.weldelia.ee.schema
 			// for mode values outside 0 to 3.
 			if (this.openContentWildcard != null && this.openContentMode != 0 && this.openContentMode != 1)
 			{
-				string value2;
+				string mode;
 				if (this.openContentMode == 2)
 				{
-					value2 = "interleave";
+					mode = "interleave";
 				}
 				else if (this.openContentMode == 3)
 				{
-					value2 = "suffix";
+					mode = "suffix";
 				}
 				else
 				{
 					string message = "openContent mode must be suffix or interleave";
 					throw new java.lang.IllegalStateException(message);
 				}
-				string id2 = serializer.getId(this.openContentWildcard, false);
+				string wildcardId = serializer.getId(this.openContentWildcard, false);
 				serializer.startElement("openContent");
-				serializer.emitAttribute("mode", value2);
-				serializer.emitAttribute("wildcard", id2);
+				serializer.emitAttribute("mode", mode);
+				serializer.emitAttribute("wildcard", wildcardId);
 				serializer.endElement();
 			}
 			getCombinedAttributeGroup().serializeContents(serializer);
