@@ -634,12 +634,12 @@ namespace com.weldelia.ee.schema
             public virtual void processElementStart(String localName, AttributeCollection attributes)
             {
                 String id = attributes.getValue("", "id");
-                String localName2 = attributes.getValue("", "name");
+                String name = attributes.getValue("", "name");
                 String uri = attributes.getValue("", "targetNamespace");
                 StructuredQName qName = null;
-                if (localName2 != null)
+                if (name != null)
                 {
-                    qName = new StructuredQName("", uri, localName2);
+                    qName = new StructuredQName("", uri, name);
                 }
                 // The group is registered under its id before its children are read; an unnamed
                 // group gets a null name.
@@ -678,12 +678,12 @@ namespace com.weldelia.ee.schema
             public virtual void processElementStart(String localName, AttributeCollection attributes)
             {
                 String id = attributes.getValue("", "id");
-                String localName2 = attributes.getValue("", "name");
+                String name = attributes.getValue("", "name");
                 String uri = attributes.getValue("", "targetNamespace");
                 StructuredQName qName = null;
-                if (localName2 != null)
+                if (name != null)
                 {
-                    qName = new StructuredQName("", uri, localName2);
+                    qName = new StructuredQName("", uri, name);
                 }
                 bool global = toBoolean(attributes.getValue("", "global"));
                 bool inheritable = toBoolean(attributes.getValue("", "inheritable"));
@@ -691,7 +691,7 @@ namespace com.weldelia.ee.schema
                 String valueConstraint = attributes.getValue("", "default");
                 attributeDecl = new AttributeDecl(loader.config, global);
                 loader.components.put(id, attributeDecl);
-                attributeDecl.setAttributeName(qName, loader.config.getNamePool().allocateFingerprint(uri, localName2));
+                attributeDecl.setAttributeName(qName, loader.config.getNamePool().allocateFingerprint(uri, name));
                 attributeDecl.setInheritable(inheritable);
                 // The default attribute yields a DEFAULT constraint holding only the lexical form.
                 // A fixed or default child element finishes later and replaces it with a
@@ -871,20 +871,20 @@ namespace com.weldelia.ee.schema
             public virtual void processElementStart(String localName, AttributeCollection attributes)
             {
                 String id = attributes.getValue("", "id");
-                String localName2 = attributes.getValue("", "name");
+                String name = attributes.getValue("", "name");
                 String uri = attributes.getValue("", "targetNamespace");
                 int fp;
                 // An anonymous type is named in the anonymous namespace with its id as local part,
                 // so each one gets its own fingerprint.
-                if (localName2 == null)
+                if (name == null)
                 {
                     fp = loader.config.getNamePool().allocateFingerprint(NamespaceConstant.ANONYMOUS, id);
-                    localName2 = id;
+                    name = id;
                     uri = NamespaceConstant.ANONYMOUS;
                 }
                 else
                 {
-                    fp = loader.config.getNamePool().allocateFingerprint(uri, localName2);
+                    fp = loader.config.getNamePool().allocateFingerprint(uri, name);
                 }
                 String baseTypeName = attributes.getValue("", "base");
                 String wrapperType = attributes.getValue("", "variety");
@@ -896,7 +896,7 @@ namespace com.weldelia.ee.schema
                 // The type is registered before its children are read, so nested handlers and
                 // later references find it by id.
                 loader.components.put(id, complexType);
-                complexType.setTypeName(new StructuredQName("", uri, localName2), fp);
+                complexType.setTypeName(new StructuredQName("", uri, name), fp);
                 if (baseTypeName != null)
                 {
                     if (baseTypeName.StartsWith("#"))
@@ -1003,7 +1003,7 @@ namespace com.weldelia.ee.schema
             public virtual void processElementStart(String localName, AttributeCollection attributes)
             {
                 String id = attributes.getValue("", "id");
-                String localName2 = attributes.getValue("", "name");
+                String name = attributes.getValue("", "name");
                 String uri = attributes.getValue("", "targetNamespace");
                 bool global = toBoolean(attributes.getValue("", "global"));
                 bool nillable = toBoolean(attributes.getValue("", "nillable"));
@@ -1019,7 +1019,7 @@ namespace com.weldelia.ee.schema
                 elementDecl = new ElementDecl(loader.config, global, null);
                 elementDecl.setGeneratedId(id);
                 loader.components.put(id, elementDecl);
-                elementDecl.setElementName(new StructuredQName("", uri, localName2));
+                elementDecl.setElementName(new StructuredQName("", uri, name));
                 elementDecl.setAbstract(abstr);
                 elementDecl.setNillable(nillable);
                 elementDecl.setBlock(b);
@@ -1333,19 +1333,19 @@ namespace com.weldelia.ee.schema
                     case FIXUP_COMPLEX_TYPE_OPEN_CONTENT_SUFFIX:
                         Wildcard childWild = (Wildcard)loader.components.get(targetId);
                         ((UserComplexType)source).setOpenContentWildcard(childWild, "suffix", true);
-                        com.weldelia.ee.schema.fsa.FiniteStateMachine fsm1 = ((UserComplexType)source).getFiniteStateMachine();
-                        if (fsm1 != null)
+                        com.weldelia.ee.schema.fsa.FiniteStateMachine suffixFsm = ((UserComplexType)source).getFiniteStateMachine();
+                        if (suffixFsm != null)
                         {
-                            fsm1.setOpenContentWildcard(childWild, false);
+                            suffixFsm.setOpenContentWildcard(childWild, false);
                         }
                         break;
                     case FIXUP_COMPLEX_TYPE_OPEN_CONTENT_INTERLEAVE:
                         Wildcard interleaveWild = (Wildcard)loader.components.get(targetId);
                         ((UserComplexType)source).setOpenContentWildcard(interleaveWild, "interleave", true);
-                        com.weldelia.ee.schema.fsa.FiniteStateMachine fsm2 = ((UserComplexType)source).getFiniteStateMachine();
-                        if (fsm2 != null)
+                        com.weldelia.ee.schema.fsa.FiniteStateMachine interleaveFsm = ((UserComplexType)source).getFiniteStateMachine();
+                        if (interleaveFsm != null)
                         {
-                            fsm2.setOpenContentWildcard(interleaveWild, true);
+                            interleaveFsm.setOpenContentWildcard(interleaveWild, true);
                         }
                         break;
                     case FIXUP_SIMPLE_TYPE_ITEM_TYPE:
@@ -1368,31 +1368,31 @@ namespace com.weldelia.ee.schema
                         ((AttributeUse)source).setTargetComponentName(((AttributeDecl)attDecl).getComponentName());
                         break;
                     case FIXUP_ATTRIBUTE_WILDCARD_REF:
-                        SchemaComponent ref1 = (SchemaComponent)loader.components.get(targetId);
-                        ((AttributeWildcard)source).setWildcard((Wildcard)ref1);
+                        SchemaComponent attWild = (SchemaComponent)loader.components.get(targetId);
+                        ((AttributeWildcard)source).setWildcard((Wildcard)attWild);
                         break;
                     case FIXUP_ELEMENT_PARTICLE_REF:
-                        SchemaComponent ref2 = (SchemaComponent)loader.components.get(targetId);
-                        ((ElementParticle)source).setTarget(ref2);
-                        ((ElementParticle)source).setTargetComponentName(((ElementDecl)ref2).getComponentName());
+                        SchemaComponent elemDecl = (SchemaComponent)loader.components.get(targetId);
+                        ((ElementParticle)source).setTarget(elemDecl);
+                        ((ElementParticle)source).setTargetComponentName(((ElementDecl)elemDecl).getComponentName());
                         break;
                     case FIXUP_ELEMENT_WILDCARD_REF:
-                        SchemaComponent ref3 = (SchemaComponent)loader.components.get(targetId);
-                        ((ElementWildcard)source).setWildcard((Wildcard)ref3);
+                        SchemaComponent elemWild = (SchemaComponent)loader.components.get(targetId);
+                        ((ElementWildcard)source).setWildcard((Wildcard)elemWild);
                         break;
                     case FIXUP_MODEL_GROUP_PARTICLE_REF:
-                        SchemaComponent ref4 = (SchemaComponent)loader.components.get(targetId);
-                        ((ModelGroupParticle)source).setTarget(ref4);
-                        ((ModelGroupParticle)source).setTargetComponentName(((ModelGroupDefinition)ref4).getModelGroupName());
+                        SchemaComponent groupDef = (SchemaComponent)loader.components.get(targetId);
+                        ((ModelGroupParticle)source).setTarget(groupDef);
+                        ((ModelGroupParticle)source).setTargetComponentName(((ModelGroupDefinition)groupDef).getModelGroupName());
                         break;
                     case FIXUP_KEYREF_KEY:
-                        IdentityConstraint con1 = (IdentityConstraint)loader.components.get(targetId);
-                        ((KeyRef)source).setTargetKey(con1);
-                        ((KeyRef)source).setTargetComponentName(con1.getConstraintName());
+                        IdentityConstraint key = (IdentityConstraint)loader.components.get(targetId);
+                        ((KeyRef)source).setTargetKey(key);
+                        ((KeyRef)source).setTargetComponentName(key.getConstraintName());
                         break;
                     case FIXUP_IDENTITY_CONSTRAINT_REF:
-                        IdentityConstraint con2 = (IdentityConstraint)loader.components.get(targetId);
-                        ((IdentityConstraintReference)source).setTarget(con2);
+                        IdentityConstraint constraint = (IdentityConstraint)loader.components.get(targetId);
+                        ((IdentityConstraintReference)source).setTarget(constraint);
                         break;
                 }
             }
@@ -1595,9 +1595,9 @@ namespace com.weldelia.ee.schema
             public override void processElementStart(String localName, AttributeCollection attributes)
             {
                 String id = attributes.getValue("", "id");
-                String localName2 = attributes.getValue("", "name");
+                String name = attributes.getValue("", "name");
                 String uri = attributes.getValue("", "targetNamespace");
-                StructuredQName qName = new StructuredQName("", uri, localName2);
+                StructuredQName qName = new StructuredQName("", uri, name);
                 ModelGroupDefinition mgd = new ModelGroupDefinition(loader.config, null);
                 mgd.setModelGroupName(qName);
                 loader.components.put(id, mgd);
@@ -2112,18 +2112,18 @@ namespace com.weldelia.ee.schema
             public virtual void processElementStart(String localName, AttributeCollection attributes)
             {
                 String id = attributes.getValue("", "id");
-                String localName2 = attributes.getValue("", "name");
+                String name = attributes.getValue("", "name");
                 String uri = attributes.getValue("", "targetNamespace");
                 int fp;
-                if (localName2 == null)
+                if (name == null)
                 {
                     fp = loader.config.getNamePool().allocateFingerprint(NamespaceConstant.ANONYMOUS, id);
-                    localName2 = id;
+                    name = id;
                     uri = NamespaceConstant.ANONYMOUS;
                 }
                 else
                 {
-                    fp = loader.config.getNamePool().allocateFingerprint(uri, localName2);
+                    fp = loader.config.getNamePool().allocateFingerprint(uri, name);
                 }
                 String baseTypeName = attributes.getValue("", "base");
                 String wrapperType = attributes.getValue("", "variety");
@@ -2149,7 +2149,7 @@ namespace com.weldelia.ee.schema
                     throw new SchemaException(msg);
                 }
                 loader.components.put(id, simpleType);
-                simpleType.setTypeName(new StructuredQName("", uri, localName2), fp);
+                simpleType.setTypeName(new StructuredQName("", uri, name), fp);
                 if (baseTypeName != null)
                 {
                     if (baseTypeName.StartsWith("#"))
@@ -2368,12 +2368,12 @@ namespace com.weldelia.ee.schema
                     case "enumeration":
                         {
                             wild.setNoNamespacesAllowed();
-                            String namespaceList2 = attributes.getValue("", "namespaces");
-                            StringTokenizer tok2 = new StringTokenizer(namespaceList2, " \t\n\r");
-                            while (tok2.hasMoreTokens())
+                            String namespaceList = attributes.getValue("", "namespaces");
+                            StringTokenizer tok = new StringTokenizer(namespaceList, " \t\n\r");
+                            while (tok.hasMoreTokens())
                             {
-                                String uri2 = tok2.nextToken();
-                                wild.addAllowedNamespace(uri2.Equals("##local") ? "" : uri2);
+                                String uri = tok.nextToken();
+                                wild.addAllowedNamespace(uri.Equals("##local") ? "" : uri);
                             }
                             break;
                         }
@@ -2385,10 +2385,10 @@ namespace com.weldelia.ee.schema
                 if (constraint != null)
                 {
                     NamePool pool = loader.getNamePool();
-                    StringTokenizer tok3 = new StringTokenizer(constraint, " \r\t\n");
-                    while (tok3.hasMoreTokens())
+                    StringTokenizer tok = new StringTokenizer(constraint, " \r\t\n");
+                    while (tok.hasMoreTokens())
                     {
-                        String s = tok3.nextToken();
+                        String s = tok.nextToken();
                         // ##defined and ##definedSibling set flags instead of adding a name.
                         if ("##defined".Equals(s))
                         {
