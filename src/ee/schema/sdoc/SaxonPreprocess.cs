@@ -99,8 +99,8 @@ namespace com.weldelia.ee.schema.sdoc
 					}
 					catch (XPathException fallbackError)
 					{
-						string message2 = fallbackError.getMessage();
-						throw new java.lang.AssertionError((object)message2);
+						string message = fallbackError.getMessage();
+						throw new java.lang.AssertionError((object)message);
 					}
 				}
 				reverseAction = new Assertion(getSchema().getConfiguration(), expression, xPathVariable, null, expressionText);

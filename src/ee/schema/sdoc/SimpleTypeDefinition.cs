@@ -81,12 +81,12 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             val.setTarget(AnySimpleType.getInstance());
             this.setBaseTypeReference(val);
         }
-        TypeReference val2 = this.getBaseTypeReference();
-        if (val2 != null && !val2.isResolved())
+        TypeReference baseRef = this.getBaseTypeReference();
+        if (baseRef != null && !baseRef.isResolved())
         {
             // The base is resolved with the flag true, while item and member types pass false. A
             // null result means the reference could not be resolved and fixup stops as failed.
-            SchemaType type = (SchemaType)PreparedSchema.validateReference(val2, compiler, true);
+            SchemaType type = (SchemaType)PreparedSchema.validateReference(baseRef, compiler, true);
             if (type == null)
             {
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
@@ -110,7 +110,7 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                     UserSimpleType userSimpleType = ((SimpleTypeDefinition)type).getSimpleType();
                     if (userSimpleType != null)
                     {
-                        val2.setTarget(userSimpleType);
+                        baseRef.setTarget(userSimpleType);
                     }
                 }
                 else if (type.isComplexType())
@@ -124,20 +124,20 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                         {
                             if (type is UserComplexType)
                             {
-                                TypeReference val3 = ((UserComplexType)type).getSimpleContentTypeReference();
-                                if (val3 != null)
+                                TypeReference simpleContentRef = ((UserComplexType)type).getSimpleContentTypeReference();
+                                if (simpleContentRef != null)
                                 {
-                                    PreparedSchema.validateReference(val3, compiler, false);
-                                    if (!val3.isResolved())
+                                    PreparedSchema.validateReference(simpleContentRef, compiler, false);
+                                    if (!simpleContentRef.isResolved())
                                     {
                                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                                         return false;
                                     }
                                 }
-                                // This runs even when val3 is null, which leaves the base
+                                // This runs even when simpleContentRef is null, which leaves the base
                                 // reference null for a complex type with no simple content type
                                 // reference.
-                                this.setBaseTypeReference(val3);
+                                this.setBaseTypeReference(simpleContentRef);
                             }
                         }
                         else
@@ -158,31 +158,31 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
         }
         if (this.itemTypeReference != null)
         {
-            SchemaType type2 = (SchemaType)PreparedSchema.validateReference(this.itemTypeReference, compiler, false);
-            if (type2 == null)
+            SchemaType itemType = (SchemaType)PreparedSchema.validateReference(this.itemTypeReference, compiler, false);
+            if (itemType == null)
             {
                 this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                 return false;
             }
-            if (type2 is UserSchemaComponent)
+            if (itemType is UserSchemaComponent)
             {
-                int itemTypeFixedUp = ((UserSchemaComponent)type2).fixup(compiler) ? 1 : 0;
+                int itemTypeFixedUp = ((UserSchemaComponent)itemType).fixup(compiler) ? 1 : 0;
                 if (itemTypeFixedUp == 0)
                 {
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
-                if (type2 is SimpleTypeDefinition)
+                if (itemType is SimpleTypeDefinition)
                 {
-                    UserSimpleType userSimpleType2 = ((SimpleTypeDefinition)type2).getSimpleType();
-                    if (userSimpleType2 != null)
+                    UserSimpleType userSimpleType = ((SimpleTypeDefinition)itemType).getSimpleType();
+                    if (userSimpleType != null)
                     {
-                        this.itemTypeReference.setTarget(userSimpleType2);
+                        this.itemTypeReference.setTarget(userSimpleType);
                     }
                 }
-                else if (type2.isComplexType())
+                else if (itemType.isComplexType())
                 {
-                    compiler.error(new java.lang.StringBuilder().append("A list type cannot have a complex type ").append(Err.wrap(java.lang.CharSequence.Cast(type2.getDescription()))).append(" as its item type").toString(), this);
+                    compiler.error(new java.lang.StringBuilder().append("A list type cannot have a complex type ").append(Err.wrap(java.lang.CharSequence.Cast(itemType.getDescription()))).append(" as its item type").toString(), this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -193,33 +193,33 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
             java.util.Iterator iterator = this.members.iterator();
             while (iterator.hasNext())
             {
-                TypeReference val4 = (TypeReference)iterator.next();
+                TypeReference memberRef = (TypeReference)iterator.next();
                 // Each member must resolve and, when it is a SimpleTypeDefinition, be fixed up.
                 // The first failing member stops the loop, so later members are never fixed up in
                 // this pass.
-                SchemaType type3 = (SchemaType)PreparedSchema.validateReference(val4, compiler, false);
-                if (type3 == null)
+                SchemaType memberType = (SchemaType)PreparedSchema.validateReference(memberRef, compiler, false);
+                if (memberType == null)
                 {
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
-                if (type3 is SimpleTypeDefinition)
+                if (memberType is SimpleTypeDefinition)
                 {
-                    int memberFixedUp = ((SimpleTypeDefinition)type3).fixup(compiler) ? 1 : 0;
+                    int memberFixedUp = ((SimpleTypeDefinition)memberType).fixup(compiler) ? 1 : 0;
                     if (memberFixedUp == 0)
                     {
                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
-                    UserSimpleType userSimpleType3 = ((SimpleTypeDefinition)type3).getSimpleType();
-                    if (userSimpleType3 != null)
+                    UserSimpleType userSimpleType = ((SimpleTypeDefinition)memberType).getSimpleType();
+                    if (userSimpleType != null)
                     {
-                        val4.setTarget(userSimpleType3);
+                        memberRef.setTarget(userSimpleType);
                     }
                 }
-                else if (type3.isComplexType())
+                else if (memberType.isComplexType())
                 {
-                    string sc = new java.lang.StringBuilder().append("A member of a union type cannot be a complex type ").append(type3.getDescription()).toString();
+                    string sc = new java.lang.StringBuilder().append("A member of a union type cannot be a complex type ").append(memberType.getDescription()).toString();
                     compiler.error(sc, this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
@@ -362,10 +362,10 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 TypeReference val = (TypeReference)iterator.next();
                 // Every member target was set in fixup. Each member must permit derivation by
                 // union.
-                SimpleType simpleType2 = (SimpleType)val.getTarget();
-                if (!simpleType2.allowsDerivation(SchemaType.DERIVATION_UNION))
+                SimpleType memberType = (SimpleType)val.getTarget();
+                if (!memberType.allowsDerivation(SchemaType.DERIVATION_UNION))
                 {
-                    compiler.error(new java.lang.StringBuilder().append("The member type ").append(simpleType2.getDescription()).append(" of the type ").append(this.getDescription()).append(" disallows derivation by union").toString(), this);
+                    compiler.error(new java.lang.StringBuilder().append("The member type ").append(memberType.getDescription()).append(" of the type ").append(this.getDescription()).append(" disallows derivation by union").toString(), this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -451,9 +451,9 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                 {
                     this.checkFacetsForRestrictedType((SimpleType)schemaType, compiler);
                 }
-                catch (XPathException val2) when (val2 is SchemaException || val2 is ValidationException)
+                catch (XPathException ex) when (ex is SchemaException || ex is ValidationException)
                 {
-                    compiler.error(val2.getMessage(), this);
+                    compiler.error(ex.getMessage(), this);
                     this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -468,29 +468,29 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
-                    UserListType userListType2 = new UserListType(getConfiguration());
-                    userListType2.setBaseTypeReference(this.getBaseTypeReference());
+                    UserListType userListType = new UserListType(getConfiguration());
+                    userListType.setBaseTypeReference(this.getBaseTypeReference());
                     if (schemaType is UserListType)
                     {
-                        userListType2.setItemTypeReference(((UserListType)schemaType).getItemTypeReference());
+                        userListType.setItemTypeReference(((UserListType)schemaType).getItemTypeReference());
                     }
                     else
                     {
-                        userListType2.setItemTypeReference(new TypeReference(((ListType)schemaType).getItemType().getFingerprint(), compiler.getConfiguration(), this));
+                        userListType.setItemTypeReference(new TypeReference(((ListType)schemaType).getItemType().getFingerprint(), compiler.getConfiguration(), this));
                     }
-                    userListType2.setDerivationMethod(this.getDerivationMethod());
-                    userListType2.setTypeName(this.getStructuredQName(), this.getFingerprint());
-                    userListType2.setFacetList(this.getLocalFacetList());
-                    userListType2.convertFacetValues();
-                    userListType2.setFinalProhibitions(this.finalProhibitions);
-                    userListType2.setSystemId(this.getSystemId());
-                    userListType2.setLineNumber(this.getLineNumber());
-                    userListType2.setGeneratedId(this.getGeneratedId());
-                    userListType2.setContainingDeclaration(this.getContainingDeclarationName(), this.containingDeclarationIsElement());
-                    userListType2.setExtendedTypes(this.extendedTypes);
-                    userListType2.setRedefinitionLevel(this.getRedefinitionLevel());
-                    userListType2.setSchemaDocumentURI(this.getSchemaDocumentURI());
-                    this.simpleType = userListType2;
+                    userListType.setDerivationMethod(this.getDerivationMethod());
+                    userListType.setTypeName(this.getStructuredQName(), this.getFingerprint());
+                    userListType.setFacetList(this.getLocalFacetList());
+                    userListType.convertFacetValues();
+                    userListType.setFinalProhibitions(this.finalProhibitions);
+                    userListType.setSystemId(this.getSystemId());
+                    userListType.setLineNumber(this.getLineNumber());
+                    userListType.setGeneratedId(this.getGeneratedId());
+                    userListType.setContainingDeclaration(this.getContainingDeclarationName(), this.containingDeclarationIsElement());
+                    userListType.setExtendedTypes(this.extendedTypes);
+                    userListType.setRedefinitionLevel(this.getRedefinitionLevel());
+                    userListType.setSchemaDocumentURI(this.getSchemaDocumentURI());
+                    this.simpleType = userListType;
                 }
                 else if (schemaType is UserUnionType || ((SimpleType)schemaType).isUnionType())
                 {
@@ -500,31 +500,31 @@ public class SimpleTypeDefinition : UserSimpleType, UserSchemaComponent, net.sf.
                         this.setFixupStatus(net.sf.saxon.type.SchemaComponent.ValidationStatus.INVALID);
                         return false;
                     }
-                    UserUnionType userUnionType2 = new UserUnionType(getConfiguration());
-                    userUnionType2.setBaseTypeReference(this.getBaseTypeReference());
+                    UserUnionType userUnionType = new UserUnionType(getConfiguration());
+                    userUnionType.setBaseTypeReference(this.getBaseTypeReference());
                     // A restriction of a union keeps the base's member references. The first match
                     // wins, so a UserUnionType base is used before a SimpleTypeDefinition base.
                     if (schemaType is UserUnionType)
                     {
-                        userUnionType2.setMemberTypeReferences(((UserUnionType)schemaType).getMemberTypeReferences());
+                        userUnionType.setMemberTypeReferences(((UserUnionType)schemaType).getMemberTypeReferences());
                     }
                     else if (schemaType is SimpleTypeDefinition)
                     {
-                        userUnionType2.setMemberTypeReferences(((SimpleTypeDefinition)schemaType).members);
+                        userUnionType.setMemberTypeReferences(((SimpleTypeDefinition)schemaType).members);
                     }
-                    userUnionType2.setDerivationMethod(this.getDerivationMethod());
-                    userUnionType2.setTypeName(this.getStructuredQName(), this.getFingerprint());
-                    userUnionType2.setFacetList(this.getLocalFacetList());
-                    userUnionType2.convertFacetValues();
-                    userUnionType2.setFinalProhibitions(this.finalProhibitions);
-                    userUnionType2.setSystemId(this.getSystemId());
-                    userUnionType2.setLineNumber(this.getLineNumber());
-                    userUnionType2.setGeneratedId(this.getGeneratedId());
-                    userUnionType2.setContainingDeclaration(this.getContainingDeclarationName(), this.containingDeclarationIsElement());
-                    userUnionType2.setExtendedTypes(this.extendedTypes);
-                    userUnionType2.setRedefinitionLevel(this.getRedefinitionLevel());
-                    userUnionType2.setSchemaDocumentURI(this.getSchemaDocumentURI());
-                    this.simpleType = userUnionType2;
+                    userUnionType.setDerivationMethod(this.getDerivationMethod());
+                    userUnionType.setTypeName(this.getStructuredQName(), this.getFingerprint());
+                    userUnionType.setFacetList(this.getLocalFacetList());
+                    userUnionType.convertFacetValues();
+                    userUnionType.setFinalProhibitions(this.finalProhibitions);
+                    userUnionType.setSystemId(this.getSystemId());
+                    userUnionType.setLineNumber(this.getLineNumber());
+                    userUnionType.setGeneratedId(this.getGeneratedId());
+                    userUnionType.setContainingDeclaration(this.getContainingDeclarationName(), this.containingDeclarationIsElement());
+                    userUnionType.setExtendedTypes(this.extendedTypes);
+                    userUnionType.setRedefinitionLevel(this.getRedefinitionLevel());
+                    userUnionType.setSchemaDocumentURI(this.getSchemaDocumentURI());
+                    this.simpleType = userUnionType;
                 }
             }
             // Any restriction that did not produce a list or union, including one whose base is

@@ -117,18 +117,18 @@ namespace com.weldelia.ee.schema.sdoc
 			{
 				try
 				{
-					int type2 = getFingerprint(type, 0);
+					int typeFingerprint = getFingerprint(type, 0);
 					// Two fixed type fingerprints are rejected as element types; the error is
 					// reported, but the reference is still set.
-					if (type2 == 632 || type2 == 630)
+					if (typeFingerprint == 632 || typeFingerprint == 630)
 					{
 						error("Type " + type + " cannot be used as an element type");
 					}
-					alternative.setTypeReference(new TypeReference(type2, config, this));
+					alternative.setTypeReference(new TypeReference(typeFingerprint, config, this));
 				}
-				catch (SchemaException err2)
+				catch (SchemaException err)
 				{
-					error(err2.getMessage());
+					error(err.getMessage());
 				}
 			}
 			processId();
@@ -207,11 +207,11 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				else if (fingerprint == StandardNames.XS_SIMPLE_TYPE)
 				{
-					SimpleTypeDefinition type2 = ((XSDSimpleType)kid).getSimpleTypeDefinition();
-					TypeReference reference2 = new TypeReference(type2.getFingerprint(), config, kid);
-					reference2.setTarget(type2);
-					alternative.setTypeReference(reference2);
-					type2.setContainingDeclaration(((XSDElement)getParent()).getElementDeclaration().getComponentName(), true);
+					SimpleTypeDefinition type = ((XSDSimpleType)kid).getSimpleTypeDefinition();
+					TypeReference reference = new TypeReference(type.getFingerprint(), config, kid);
+					reference.setTarget(type);
+					alternative.setTypeReference(reference);
+					type.setContainingDeclaration(((XSDElement)getParent()).getElementDeclaration().getComponentName(), true);
 				}
 			}
 		}

@@ -121,10 +121,10 @@ namespace com.weldelia.ee.schema.sdoc
 					break;
 				}
 				GlobalParam globalParam = (GlobalParam)iterator.next();
-				XPathVariable xPathVariable2 = xPathStaticContext.declareVariable(globalParam.getVariableQName());
+				XPathVariable paramVariable = xPathStaticContext.declareVariable(globalParam.getVariableQName());
 				GroundedValue value = ((Literal)globalParam.getSelectExpression()).getValue();
-				xPathVariable2.setDefaultValue(value);
-				map.put((object)globalParam.getVariableQName(), (object)xPathVariable2);
+				paramVariable.setDefaultValue(value);
+				map.put((object)globalParam.getVariableQName(), (object)paramVariable);
 			}
 			// Only a local name of "assert" gets the rewriting evaluator, which turns the test
 			// into an expression yielding the failing items.
@@ -163,8 +163,7 @@ namespace com.weldelia.ee.schema.sdoc
 			this.assertion.setStaticContext((IndependentContext)xPathStaticContext);
 			// Optional custom message taken from an attribute in the Saxon namespace; null when
 			// absent.
-			string value2 = attributeCollection.getValue("http://saxon.sf.net/", "message");
-			this.assertion.setMessage(value2);
+			this.assertion.setMessage(attributeCollection.getValue("http://saxon.sf.net/", "message"));
 			this.processId();
 		}
 
@@ -255,25 +254,25 @@ namespace com.weldelia.ee.schema.sdoc
 				}
 				else if (expression.isCallOn(ClassLiteral<Empty>.Value))
 				{
-					Operand operand2 = ((SystemFunctionCall)expression).getOperanda().getOperand(0);
-					if (operand2.getChildExpression().getItemType() is NodeTest)
+					Operand argument = ((SystemFunctionCall)expression).getOperanda().getOperand(0);
+					if (argument.getChildExpression().getItemType() is NodeTest)
 					{
 						if (operand != null)
 						{
-							operand.setChildExpression(operand2.getChildExpression());
+							operand.setChildExpression(argument.getChildExpression());
 							return exp;
 						}
-						return operand2.getChildExpression();
+						return argument.getChildExpression();
 					}
 				}
 				// Fallback for every other shape: yields the context item when the original test
 				// is false, and empty when it is true.
-				Expression expression2 = SystemFunction.makeCall("not", exp.getRetainedStaticContext(), (new Expression[1]
+				Expression negated = SystemFunction.makeCall("not", exp.getRetainedStaticContext(), (new Expression[1]
 				{
 					exp
 				}));
 				FilterExpression.__clinit();
-				return new FilterExpression(new ContextItemExpression(), expression2);
+				return new FilterExpression(new ContextItemExpression(), negated);
 			}
 		}
 	}

@@ -259,14 +259,14 @@ namespace com.weldelia.ee.schema.sdoc
 				{
 					this.mutuallyExclusiveAttributes("fixed", "default");
 				}
-				ValueConstraint valueConstraint2 = new ValueConstraint(ValueConstraint.Variety.FIXED, attributeValue);
+				ValueConstraint valueConstraint = new ValueConstraint(ValueConstraint.Variety.FIXED, attributeValue);
 				if (this.attributeUse != null)
 				{
-					this.attributeUse.setValueConstraint(valueConstraint2);
+					this.attributeUse.setValueConstraint(valueConstraint);
 				}
 				else if (this.attributeDecl != null)
 				{
-					this.attributeDecl.setValueConstraint(valueConstraint2);
+					this.attributeDecl.setValueConstraint(valueConstraint);
 				}
 			}
 			attributeValue = attributeCollection.getValue("", "type");
@@ -442,11 +442,11 @@ namespace com.weldelia.ee.schema.sdoc
 					break;
 				}
 			}
-			AxisIterator axisIterator2 = this.iterateAxis((byte)3);
+			AxisIterator children = this.iterateAxis((byte)3);
 			while (true)
 			{
 				NodeImpl nodeImpl;
-				if ((object)(nodeImpl = (NodeImpl)(object)axisIterator2.next()) == null)
+				if ((object)(nodeImpl = (NodeImpl)(object)children.next()) == null)
 				{
 					break;
 				}

@@ -79,13 +79,13 @@ namespace com.weldelia.ee.schema.sdoc{
 				// A reference declares nothing, so neither name nor refer is processed.
 				return;
 			}
-			string value2 = attList.getValue("", "name");
-			if (value2 == null) {
+			string nameValue = attList.getValue("", "name");
+			if (nameValue == null) {
 				missingAttribute("name");
 				// A made-up name keeps processing going after the missing name has been reported.
-				value2 = new j.lang.StringBuilder().append("saxon-error-").append(getLocalPart()).append("-name").toString();
+				nameValue = new j.lang.StringBuilder().append("saxon-error-").append(getLocalPart()).append("-name").toString();
 			}
-			name = getComponentName(value2, 1);
+			name = getComponentName(nameValue, 1);
 			if (getFingerprint() == StandardNames.XS_KEYREF) {
 				value = attList.getValue("", "refer");
 				if (value == null) {
@@ -112,7 +112,7 @@ namespace com.weldelia.ee.schema.sdoc{
 			identityConstraint.setConstraintName(name);
 			// A duplicate is reported but the new constraint is still added.
 			if (schema.getIdentityConstraint(name) != null) {
-				duplicate("identity constraint", value2);
+				duplicate("identity constraint", nameValue);
 			}
 			schema.addIdentityConstraint(identityConstraint);
 			constraintName = name;
@@ -126,9 +126,9 @@ namespace com.weldelia.ee.schema.sdoc{
 		[Throws(new[]{"net.sf.saxon.type.SchemaException"})]
 		public override void validate(SchemaCompiler schemaCompiler)
 		{
-			int result = 0;
-			int result2 = 0;
-			int result3 = 0;
+			int seenAnnotation = 0;
+			int seenSelector = 0;
+			int seenField = 0;
 			AxisIterator axisIterator = iterateAxis(AxisInfo.CHILD);
 			NodeImpl nodeImpl;
 			while ((nodeImpl = (NodeImpl) axisIterator.next()) != null) {
@@ -137,40 +137,40 @@ namespace com.weldelia.ee.schema.sdoc{
 					illegalElement(nodeImpl);
 					break;
 				case StandardNames.XS_FIELD:
-					result3 = 1;
+					seenField = 1;
 					break;
 				case StandardNames.XS_SELECTOR:
-					if (result3 != 0) {
+					if (seenField != 0) {
 						mustPrecede("selector", "field");
 					}
-					if (result2 != 0) {
+					if (seenSelector != 0) {
 						duplicateElement("selector");
 					}
-					result2 = 1;
+					seenSelector = 1;
 					break;
 				case StandardNames.XS_ANNOTATION:
-					if (result != 0) {
+					if (seenAnnotation != 0) {
 						duplicateElement("annotation");
 					}
-					if (result2 != 0 || result3 != 0) {
+					if (seenSelector != 0 || seenField != 0) {
 						mustBeFirstElement("annotation");
 					}
-					result = 1;
+					seenAnnotation = 1;
 					break;
 				}
 			}
 			if (isRef) {
-				if (result2 != 0) {
+				if (seenSelector != 0) {
 					mutuallyExclusiveElementAndAttribute("selector", "ref");
 				}
-				if (result3 != 0) {
+				if (seenField != 0) {
 					mutuallyExclusiveElementAndAttribute("field", "ref");
 				}
 			} else {
-				if (result2 == 0) {
+				if (seenSelector == 0) {
 					missingChildElement("selector");
 				}
-				if (result3 == 0) {
+				if (seenField == 0) {
 					missingChildElement("field");
 				}
 			}

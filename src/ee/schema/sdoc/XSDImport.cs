@@ -128,10 +128,10 @@ namespace com.weldelia.ee.schema.sdoc {
 				try
 				{
 					string resolvedURI = ResolveURI.makeAbsolute(location, baseURI).toString();
-					XSDSchema existingImport2 = compiler.getExistingSchemaDocument(resolvedURI, ns);
-					if (existingImport2 != null)
+					XSDSchema existingImport = compiler.getExistingSchemaDocument(resolvedURI, ns);
+					if (existingImport != null)
 					{
-						this.importedSchema = existingImport2.getSchema();
+						this.importedSchema = existingImport.getSchema();
 						return;
 					}
 				}
@@ -268,9 +268,9 @@ namespace com.weldelia.ee.schema.sdoc {
 			int errorCount;
 			try
 			{
-				PipelineConfiguration pipe2 = this.getSchemaNodeFactory().getPipelineConfiguration();
+				PipelineConfiguration pipe = this.getSchemaNodeFactory().getPipelineConfiguration();
 				SchemaCompiler nodeCompiler = this.getSchemaNodeFactory().getSchemaCompiler();
-				sdoc = SchemaReader.read(source, nodeCompiler, pipe2, null);
+				sdoc = SchemaReader.read(source, nodeCompiler, pipe, null);
 				XSDSchema doc = sdoc.getXSDSchema();
 				errorCount = sdoc.getXSDSchema().getErrorCount();
 				this.importedSchema = doc.getSchema();

@@ -222,9 +222,9 @@ namespace com.weldelia.ee.schema.sdoc
 				redefinedSchema.addType(this.simpleTypeDef);
 				return;
 			}
-			int fingerprint2 = this.simpleTypeDef.getFingerprint();
+			int typeFingerprint = this.simpleTypeDef.getFingerprint();
 			// A fingerprint of -1 is excluded from the self-base check.
-			if (fingerprint2 != -1 && fingerprint2 == this.simpleTypeDef.getBaseTypeFingerprint())
+			if (typeFingerprint != -1 && typeFingerprint == this.simpleTypeDef.getBaseTypeFingerprint())
 			{
 				this.error("A simple type must not be based on itself");
 			}

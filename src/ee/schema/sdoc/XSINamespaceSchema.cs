@@ -20,22 +20,22 @@ namespace com.weldelia.ee.schema.sdoc
 		{
 			SingleNamespaceSchema singleNamespaceSchema = new SingleNamespaceSchema(config, "http://www.w3.org/2001/XMLSchema-instance");
 			// All four declarations are global, set by the second constructor argument.
-			AttributeDecl attributeDecl = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
-			attributeDecl.setAttributeName(StandardNames.getStructuredQName(641));
-			attributeDecl.setSimpleType(BuiltInAtomicType.QNAME);
-			singleNamespaceSchema.addAttributeDecl(attributeDecl);
-			AttributeDecl attributeDecl2 = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
-			attributeDecl2.setAttributeName(StandardNames.getStructuredQName(642));
-			attributeDecl2.setSimpleType(BuiltInAtomicType.BOOLEAN);
-			singleNamespaceSchema.addAttributeDecl(attributeDecl2);
-			AttributeDecl attributeDecl3 = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
-			attributeDecl3.setAttributeName(StandardNames.getStructuredQName(644));
-			attributeDecl3.setSimpleType(BuiltInAtomicType.ANY_URI);
-			singleNamespaceSchema.addAttributeDecl(attributeDecl3);
-			AttributeDecl attributeDecl4 = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
-			attributeDecl4.setAttributeName(StandardNames.getStructuredQName(643));
-			attributeDecl4.setSimpleType(BuiltInListType.ANY_URIS);
-			singleNamespaceSchema.addAttributeDecl(attributeDecl4);
+			AttributeDecl typeDecl = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
+			typeDecl.setAttributeName(StandardNames.getStructuredQName(641));
+			typeDecl.setSimpleType(BuiltInAtomicType.QNAME);
+			singleNamespaceSchema.addAttributeDecl(typeDecl);
+			AttributeDecl nilDecl = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
+			nilDecl.setAttributeName(StandardNames.getStructuredQName(642));
+			nilDecl.setSimpleType(BuiltInAtomicType.BOOLEAN);
+			singleNamespaceSchema.addAttributeDecl(nilDecl);
+			AttributeDecl noNamespaceSchemaLocationDecl = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
+			noNamespaceSchemaLocationDecl.setAttributeName(StandardNames.getStructuredQName(644));
+			noNamespaceSchemaLocationDecl.setSimpleType(BuiltInAtomicType.ANY_URI);
+			singleNamespaceSchema.addAttributeDecl(noNamespaceSchemaLocationDecl);
+			AttributeDecl schemaLocationDecl = new AttributeDecl(singleNamespaceSchema.getConfiguration(), true);
+			schemaLocationDecl.setAttributeName(StandardNames.getStructuredQName(643));
+			schemaLocationDecl.setSimpleType(BuiltInListType.ANY_URIS);
+			singleNamespaceSchema.addAttributeDecl(schemaLocationDecl);
 			return singleNamespaceSchema;
 		}
 	}
