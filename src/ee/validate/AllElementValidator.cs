@@ -176,9 +176,8 @@ namespace com.weldelia.ee.validate
 						// to explain it.
 						if (list.size() == 1)
 						{
-							Iterator iterator2 = list.iterator();
-							ElementWildcard elementWildcard2 = (ElementWildcard)iterator2.next();
-							text = new StringBuilder().append(". ").append(elementWildcard2.getWildcard().reasonForNonMatch(elemName, true, config, this.type)).toString();
+							ElementWildcard elementWildcard = (ElementWildcard)list.iterator().next();
+							text = new StringBuilder().append(". ").append(elementWildcard.getWildcard().reasonForNonMatch(elemName, true, config, this.type)).toString();
 						}
 						this.reportNotAllowed(elemName, location, text);
 					}
@@ -277,16 +276,16 @@ namespace com.weldelia.ee.validate
 						int minOccurs = elementWildcard.getMinOccurs();
 						if (j < minOccurs && j >= 0)
 						{
-							string text2 = new StringBuilder().append("In content of ").append(Err.wrap((CharSequence)getContainingElement().getDisplayName(), 1)).append(": ").append((j != 0) ? new StringBuilder().append("Only ").append(j).toString() : "No")
+							string text = new StringBuilder().append("In content of ").append(Err.wrap((CharSequence)getContainingElement().getDisplayName(), 1)).append(": ").append((j != 0) ? new StringBuilder().append("Only ").append(j).toString() : "No")
 								.append(" child element")
 								.append((j != 1) ? "s" : "")
 								.append(" found to match element wildcard with minOccurs=")
 								.append(minOccurs)
 								.toString();
-							ValidationFailure exception2 = new ValidationFailure(text2);
-							exception2.setConstraintReference(1, "cvc-model-group", "3");
-							exception2.setSchemaType(this.type);
-                            reportValidationError(exception2, true, getContainingElementLocationId());
+							ValidationFailure exception = new ValidationFailure(text);
+							exception.setConstraintReference(1, "cvc-model-group", "3");
+							exception.setSchemaType(this.type);
+                            reportValidationError(exception, true, getContainingElementLocationId());
 						}
 					}
 				}

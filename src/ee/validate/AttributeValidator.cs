@@ -83,7 +83,7 @@ namespace com.weldelia.ee.validate
 					nil = true;
 				}
 			}
-			SimpleType typeCode2 = typeCode;
+			SimpleType downstreamType = typeCode;
 			AttributeUse attributeUse = ((declaredAttributes != null) ? ((AttributeUse)declaredAttributes.get(fingerprint)) : null);
 			AttributeDecl attributeDecl = null;
 			if (attributeUse != null && !attributeUse.isProhibited())
@@ -115,10 +115,10 @@ namespace com.weldelia.ee.validate
 						{
 							text = attributeWildcard.getWildcard().reasonForNonMatch(attName, false, this.getConfiguration(), null);
 							string message = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + ". " + text;
-							ValidationFailure validationFailure2 = new ValidationFailure(message);
-							validationFailure2.setConstraintReference(1, "cvc-complex-type", "3.2.1");
-							validationFailure2.setSchemaType(getSchemaType());
-							reportValidationError(validationFailure2, false, makeAttributeLocation(attName, location));
+							ValidationFailure validationFailure = new ValidationFailure(message);
+							validationFailure.setConstraintReference(1, "cvc-complex-type", "3.2.1");
+							validationFailure.setSchemaType(getSchemaType());
+							reportValidationError(validationFailure, false, makeAttributeLocation(attName, location));
 						}
 						// A name rejected by the wildcard is still looked up unless
 						// processContents is "skip". The non-match report above passes false
@@ -132,10 +132,10 @@ namespace com.weldelia.ee.validate
 							if (attributeDecl == null && text == "strict")
 							{
 								string message = "The <xs:anyAttribute> that matches attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " requires strict validation, but no attribute declaration is available";
-								ValidationFailure validationFailure2 = new ValidationFailure(message);
-								validationFailure2.setConstraintReference(1, "cvc-wildcard", "2");
-								validationFailure2.setSchemaType(getSchemaType());
-								reportValidationError(validationFailure2, false, makeAttributeLocation(attName, location));
+								ValidationFailure validationFailure = new ValidationFailure(message);
+								validationFailure.setConstraintReference(1, "cvc-wildcard", "2");
+								validationFailure.setSchemaType(getSchemaType());
+								reportValidationError(validationFailure, false, makeAttributeLocation(attName, location));
 							}
 						}
 					}
@@ -150,25 +150,25 @@ namespace com.weldelia.ee.validate
 							java.util.Iterator iterator = declaredAttributes.valueIterator();
 							while (iterator.hasNext())
 							{
-								AttributeUse attributeUse2 = (AttributeUse)iterator.next();
-								if (attributeUse2.getTargetComponentName().getLocalPart() == attName.getLocalPart())
+								AttributeUse candidate = (AttributeUse)iterator.next();
+								if (candidate.getTargetComponentName().getLocalPart() == attName.getLocalPart())
 								{
-									string uRI2 = attributeUse2.getTargetComponentName().getURI();
-									if (uRI2.Length == 0)
+									string uri = candidate.getTargetComponentName().getURI();
+									if (uri.Length == 0)
 									{
 										text = " (it would be allowed in no namespace)";
 										break;
 									}
-									text = " (it would be allowed in namespace " + uRI2 + ")";
+									text = " (it would be allowed in namespace " + uri + ")";
 									break;
 								}
 							}
 						}
 						string message = "Attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " is not allowed on " + getContainingElementName() + text;
-						ValidationFailure validationFailure2 = new ValidationFailure(message);
-						validationFailure2.setConstraintReference(1, "cvc-complex-type", "3");
-						validationFailure2.setSchemaType(getSchemaType());
-						reportValidationError(validationFailure2, true, makeAttributeLocation(attName, location));
+						ValidationFailure validationFailure = new ValidationFailure(message);
+						validationFailure.setConstraintReference(1, "cvc-complex-type", "3");
+						validationFailure.setSchemaType(getSchemaType());
+						reportValidationError(validationFailure, true, makeAttributeLocation(attName, location));
 					}
 				}
 			}
@@ -201,12 +201,12 @@ namespace com.weldelia.ee.validate
 				}
 				NamespaceResolver namespaceResolver = getNamespaceResolver();
 				ConversionRules conversionRules = this.getConfiguration().getConversionRules();
-				ValidationFailure validationFailure3 = simpleType.validateContent(value, namespaceResolver, conversionRules);
-				if (validationFailure3 != null)
+				ValidationFailure contentFailure = simpleType.validateContent(value, namespaceResolver, conversionRules);
+				if (contentFailure != null)
 				{
-					validationFailure3.setConstraintReference(2, "cvc-complex-type", "3");
+					contentFailure.setConstraintReference(2, "cvc-complex-type", "3");
 					AttributeLocation attributeLocation = makeAttributeLocation(attName, location);
-					reportValidationError(validationFailure3, false, attributeLocation);
+					reportValidationError(contentFailure, false, attributeLocation);
 				}
 				else
 				{
@@ -219,7 +219,7 @@ namespace com.weldelia.ee.validate
 					}
 					// The downstream type annotation changes to the declared type only when
 					// validation succeeds. Otherwise the incoming typeCode is kept.
-					typeCode2 = simpleType;
+					downstreamType = simpleType;
 					bool fixedValueMatches = true;
 					// The fixed value on the attribute use is tested first. The declaration's
 					// fixed value is tested only if the first test passed or there was none, so at
@@ -243,29 +243,29 @@ namespace com.weldelia.ee.validate
 						// The message takes the expected value from the attribute use when one
 						// exists, even if the failing test was the declaration's. If the value is
 						// not a single atomic value, the expected value is left blank.
-						AtomicSequence value2;
+						AtomicSequence fixedValue;
 						if (attributeUse != null)
 						{
-							value2 = attributeUse.getUnderlyingFixedValue();
+							fixedValue = attributeUse.getUnderlyingFixedValue();
 						}
 						else
 						{
-							value2 = attributeDecl.getFixedValue();
+							fixedValue = attributeDecl.getFixedValue();
 						}
 						string requiredValue;
-						if (value2 is AtomicValue)
+						if (fixedValue is AtomicValue)
 						{
-							requiredValue = Err.wrap(java.lang.CharSequence.Cast(value2.getStringValue()), 4);
+							requiredValue = Err.wrap(java.lang.CharSequence.Cast(fixedValue.getStringValue()), 4);
 						}
 						else
 						{
 							requiredValue = "";
 						}
 						text = "The actual value " + Err.wrap(value, 4) + " of attribute " + Err.wrap(java.lang.CharSequence.Cast(attName.getDisplayName()), 2) + " does not match the required fixed value " + requiredValue;
-						ValidationFailure validationFailure4 = new ValidationFailure(text);
-						validationFailure4.setConstraintReference(1, "cvc-au", "0");
-						validationFailure4.setSchemaType(getSchemaType());
-						reportValidationError(validationFailure4, false, makeAttributeLocation(attName, location));
+						ValidationFailure validationFailure = new ValidationFailure(text);
+						validationFailure.setConstraintReference(1, "cvc-au", "0");
+						validationFailure.setSchemaType(getSchemaType());
+						reportValidationError(validationFailure, false, makeAttributeLocation(attName, location));
 					}
 				}
 			}
@@ -276,7 +276,7 @@ namespace com.weldelia.ee.validate
 				StartTagBufferEE startTagBuffer = getStartTagBuffer();
 				startTagBuffer.notifyInheritableAttribute(attName, value.toString(), location, properties);
 			}
-			nextReceiver.attribute(attName, typeCode2, value, location, properties);
+			nextReceiver.attribute(attName, downstreamType, value, location, properties);
 		}
 
 		public virtual SimpleType getMostRecentAttributeType()
@@ -340,13 +340,13 @@ namespace com.weldelia.ee.validate
 									SimpleType simpleType = attributeUse.getAttributeDeclaration().getSimpleType();
 									NamespaceResolver namespaceResolver = getNamespaceResolver();
 									ConversionRules conversionRules = this.getConfiguration().getConversionRules();
-									ValidationFailure validationFailure2 = simpleType.validateContent(java.lang.CharSequence.Cast(text), namespaceResolver, conversionRules);
-									if (validationFailure2 != null)
+									ValidationFailure validationFailure = simpleType.validateContent(java.lang.CharSequence.Cast(text), namespaceResolver, conversionRules);
+									if (validationFailure != null)
 									{
 										string message = "The namespace-sensitive default value is invalid in the namespace context where it is being used";
-										ValidationFailure validationFailure3 = new ValidationFailure(message);
-										validationFailure3.setSchemaType(getSchemaType());
-										reportValidationError(validationFailure3, true, getContainingElementLocationId());
+										ValidationFailure error = new ValidationFailure(message);
+										error.setSchemaType(getSchemaType());
+										reportValidationError(error, true, getContainingElementLocationId());
 									}
 								}
 								NamePool namePool = this.getNamePool();
@@ -408,10 +408,10 @@ namespace com.weldelia.ee.validate
 									}
 								}
 								CodedName nameCode = new CodedName(next, prefix, this.getNamePool());
-								SimpleType simpleType2 = attributeUse.getAttributeDeclaration().getSimpleType();
+								SimpleType attributeType = attributeUse.getAttributeDeclaration().getSimpleType();
 								// Defaulted attributes have no source position, so they get an
 								// unknown location.
-								nextReceiver.attribute(nameCode, simpleType2, java.lang.CharSequence.Cast(text), ExplicitLocation.UNKNOWN_LOCATION, 8);
+								nextReceiver.attribute(nameCode, attributeType, java.lang.CharSequence.Cast(text), ExplicitLocation.UNKNOWN_LOCATION, 8);
 							}
 						}
 					}
@@ -544,10 +544,10 @@ namespace com.weldelia.ee.validate
 								+ " element which matches against a wildcard is not substitutable for the context-determined type of the element particle named " + elementName.getDisplayName()
 								+ " within the content model of type " + userComplexType.getDescription()
 								+ ". " + ex.getMessage();
-							ValidationFailure validationFailure3 = new ValidationFailure(message);
-							validationFailure3.setConstraintReference(1, "cvc-complex-type", "5");
-							validationFailure3.setSchemaType(getSchemaType());
-							reportValidationError(validationFailure3, true, locationId);
+							ValidationFailure validationFailure = new ValidationFailure(message);
+							validationFailure.setConstraintReference(1, "cvc-complex-type", "5");
+							validationFailure.setSchemaType(getSchemaType());
+							reportValidationError(validationFailure, true, locationId);
 						}
 					}
 				}

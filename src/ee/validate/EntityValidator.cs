@@ -139,8 +139,8 @@ namespace com.weldelia.ee.validate
                 while (iterator.hasNext())
                 {
                     TypeReference typeReference = (TypeReference)iterator.next();
-                    net.sf.saxon.type.SimpleType type2 = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
-                    if (EntityValidator.isEntityType(type2, th))
+                    net.sf.saxon.type.SimpleType memberType = (net.sf.saxon.type.SimpleType)typeReference.getTarget();
+                    if (EntityValidator.isEntityType(memberType, th))
                     {
                         return true;
                     }
@@ -231,7 +231,7 @@ namespace com.weldelia.ee.validate
                         {
                             return SINGLETON_NON_ENTITY_CHECKER;
                         }
-                        net.sf.saxon.type.SimpleType type2 = (net.sf.saxon.type.SimpleType)type;
+                        net.sf.saxon.type.SimpleType simpleType = (net.sf.saxon.type.SimpleType)type;
                         if (type.isAtomicType())
                         {
                             if (typeHierarchy.isSubType((net.sf.saxon.type.AtomicType)type, net.sf.saxon.type.BuiltInAtomicType.ENTITY))
@@ -242,9 +242,9 @@ namespace com.weldelia.ee.validate
                         }
                         else
                         {
-                            if (type2.isListType())
+                            if (simpleType.isListType())
                             {
-                                if (EntityValidator.isEntityType(type2, typeHierarchy))
+                                if (EntityValidator.isEntityType(simpleType, typeHierarchy))
                                 {
                                     return new EntityListChecker(this, null);
                                 }
@@ -254,9 +254,9 @@ namespace com.weldelia.ee.validate
                             {
                                 // A simple type that is neither atomic nor a list is handled as a
                                 // union. Its values are checked per member in UnionChecker.
-                                if (EntityValidator.isEntityType(type2, typeHierarchy))
+                                if (EntityValidator.isEntityType(simpleType, typeHierarchy))
                                 {
-                                    return new UnionChecker(this, type2);
+                                    return new UnionChecker(this, simpleType);
                                 }
                                 return SINGLETON_NON_ENTITY_CHECKER;
                             }
@@ -640,8 +640,8 @@ namespace com.weldelia.ee.validate
 					{
 						break;
 					}
-					string value2 = st.nextToken();
-					EntityValidator.CheckEntityReference(this.Owner, value2, locationId);
+					string token = st.nextToken();
+					EntityValidator.CheckEntityReference(this.Owner, token, locationId);
 				}
 			}
 		}

@@ -162,19 +162,19 @@ namespace com.weldelia.ee.validate
 				// because endElement pops first.
 				if (this.getConfiguration().getXsdVersion() == 10 || !hashSet.contains(value))
 				{
-					ValidationFailure validationFailure2 = new ValidationFailure("ID value '" + value + "' is not unique");
-					int hostLanguage2 = this.getPipelineConfiguration().getHostLanguage();
-					if (hostLanguage2 == 50)
+					ValidationFailure validationFailure = new ValidationFailure("ID value '" + value + "' is not unique");
+					int hostLanguage = this.getPipelineConfiguration().getHostLanguage();
+					if (hostLanguage == 50)
 					{
-						validationFailure2.setErrorCode("XTTE1555");
+						validationFailure.setErrorCode("XTTE1555");
 					}
-					else if (hostLanguage2 == 51)
+					else if (hostLanguage == 51)
 					{
-						validationFailure2.setErrorCode("XQDY0027");
+						validationFailure.setErrorCode("XQDY0027");
 					}
-					validationFailure2.setConstraintReference(1, "cvc-id", "2");
-					this.reportValidationError(validationFailure2, locationId);
-					throw validationFailure2.makeException();
+					validationFailure.setConstraintReference(1, "cvc-id", "2");
+					this.reportValidationError(validationFailure, locationId);
+					throw validationFailure.makeException();
 				}
 			}
 			else
@@ -868,11 +868,10 @@ namespace com.weldelia.ee.validate
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public virtual void checkValue(CharSequence value, Location location)
 			{
-				CharSequence charSequence = value;
 				// Leading and trailing whitespace is removed, so " a1 " and "a1" count as the same
 				// ID value.
-				CharSequence charSequence2 = Whitespace.trimWhitespace(charSequence);
-				string id = charSequence2.toString();
+				CharSequence trimmed = Whitespace.trimWhitespace(value);
+				string id = trimmed.toString();
 				IdValidator.accessProcessId(this.outer, id, location);
 			}
 		}
@@ -910,9 +909,8 @@ namespace com.weldelia.ee.validate
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public virtual void checkValue(CharSequence value, Location location)
 			{
-				CharSequence charSequence = value;
-				CharSequence charSequence2 = Whitespace.trimWhitespace(charSequence);
-				string text = charSequence2.toString();
+				CharSequence trimmed = Whitespace.trimWhitespace(value);
+				string text = trimmed.toString();
 				// An empty or all-whitespace IDREF is skipped rather than being recorded as
 				// unresolved.
 				if (!string.IsNullOrEmpty(text) && !IdValidator.accessIdValues(this.outer).contains(text))

@@ -259,8 +259,7 @@ namespace com.weldelia.ee.validate
             } else {
                 // First sighting of this row: a target starts at one reference with no presence
                 // bit (65536), a selected element starts at present with no references (1).
-                java.lang.Integer val2 = isTarget ? REFERENCED_VALUE : PRESENT_VALUE;
-                table.put(entry, val2);
+                table.put(entry, isTarget ? REFERENCED_VALUE : PRESENT_VALUE);
             }
         }
 

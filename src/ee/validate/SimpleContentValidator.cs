@@ -127,11 +127,11 @@ namespace com.weldelia.ee.validate
                 }
                 if (fixedValue != null)
                 {
-                    string message2 = new StringBuilder().append("The ").append(getContainingElementName()).append(" has a fixed value so it must not be nil").toString();
-                    ValidationFailure validationFailure2 = new ValidationFailure(message2);
-                    validationFailure2.setConstraintReference(1, "cvc-elt", "3.2.2");
-                    validationFailure2.setSchemaType(schemaType);
-                    reportValidationError(validationFailure2, true, getContainingElementLocationId());
+                    string message = new StringBuilder().append("The ").append(getContainingElementName()).append(" has a fixed value so it must not be nil").toString();
+                    ValidationFailure validationFailure = new ValidationFailure(message);
+                    validationFailure.setConstraintReference(1, "cvc-elt", "3.2.2");
+                    validationFailure.setSchemaType(schemaType);
+                    reportValidationError(validationFailure, true, getContainingElementLocationId());
                     base.endElement();
                     return;
                 }
@@ -164,14 +164,14 @@ namespace com.weldelia.ee.validate
                     {
                         // The fixed value is checked against the type in use only when that type
                         // differs from the declared type, as for defaults.
-                        ValidationFailure validationFailure2 = simpleType.validateContent(fixedValueLexicalForm, getNamespaceResolver(), getConfiguration().getConversionRules());
-                        if (validationFailure2 != null)
+                        ValidationFailure validationFailure = simpleType.validateContent(fixedValueLexicalForm, getNamespaceResolver(), getConfiguration().getConversionRules());
+                        if (validationFailure != null)
                         {
-                            string message2 = new StringBuilder().append("The fixed value ").append(Err.wrap(fixedValueLexicalForm, 4)).append(" for ").append(getContainingElementName()).append(" does not match the type ").append(simpleType.getDescription()).append(": ").append(validationFailure2.getMessage()).toString();
-                            ValidationFailure validationFailure3 = new ValidationFailure(message2);
-                            validationFailure3.setSchemaType(simpleType);
-                            validationFailure3.setConstraintReference(2, "cvc-datatype-valid", "1");
-                            reportValidationError(validationFailure3, true, getContainingElementLocationId());
+                            string message = new StringBuilder().append("The fixed value ").append(Err.wrap(fixedValueLexicalForm, 4)).append(" for ").append(getContainingElementName()).append(" does not match the type ").append(simpleType.getDescription()).append(": ").append(validationFailure.getMessage()).toString();
+                            ValidationFailure error = new ValidationFailure(message);
+                            error.setSchemaType(simpleType);
+                            error.setConstraintReference(2, "cvc-datatype-valid", "1");
+                            reportValidationError(error, true, getContainingElementLocationId());
                             base.endElement();
                             return;
                         }
@@ -188,13 +188,13 @@ namespace com.weldelia.ee.validate
                     AtomicSequence atomicSequence = simpleType.getTypedValue(CharSequence.Cast(buffer), getNamespaceResolver(), getConfiguration().getConversionRules());
                     if (!java.lang.Object.instancehelper_equals(atomicSequence.getSchemaComparable(), fixedValueComparable))
                     {
-                        string message3 = new StringBuilder().append("The content ").append(Err.wrap(CharSequence.Cast(buffer), 4)).append(" of ").append(getContainingElementName()).append(" does not match the fixed value ").append(Err.wrap(fixedValueLexicalForm, 4)).toString();
-                        ValidationFailure validationFailure4 = new ValidationFailure(message3);
-                        validationFailure4.setSchemaType(simpleType);
-                        validationFailure4.setConstraintReference(1, "cvc-elt", "5.2.2.2");
+                        string message = new StringBuilder().append("The content ").append(Err.wrap(CharSequence.Cast(buffer), 4)).append(" of ").append(getContainingElementName()).append(" does not match the fixed value ").append(Err.wrap(fixedValueLexicalForm, 4)).toString();
+                        ValidationFailure validationFailure = new ValidationFailure(message);
+                        validationFailure.setSchemaType(simpleType);
+                        validationFailure.setConstraintReference(1, "cvc-elt", "5.2.2.2");
                         // This error does not return early; the shared endElement call below
                         // closes the element.
-                        reportValidationError(validationFailure4, true, getContainingElementLocationId());
+                        reportValidationError(validationFailure, true, getContainingElementLocationId());
                     }
                 }
             }
@@ -203,14 +203,14 @@ namespace com.weldelia.ee.validate
                 ValidationContext validationContext = getValidationContext();
                 // Ordinary content is checked using the full validation context, where default and
                 // fixed values use only conversion rules.
-                ValidationFailure validationFailure5 = simpleType.validateContent(CharSequence.Cast(buffer), getNamespaceResolver(), validationContext);
-                if (validationFailure5 != null)
+                ValidationFailure validationFailure = simpleType.validateContent(CharSequence.Cast(buffer), getNamespaceResolver(), validationContext);
+                if (validationFailure != null)
                 {
-                    string message4 = new StringBuilder().append("The content ").append(Err.wrap(CharSequence.Cast(buffer), 4)).append(" of ").append(getContainingElementName()).append(" does not match the required simple type. ").append(validationFailure5.getMessage()).toString();
-                    ValidationFailure validationFailure6 = new ValidationFailure(message4);
-                    validationFailure6.setSchemaType(simpleType);
-                    validationFailure6.setConstraintReference(2, "cvc-datatype-valid", "1");
-                    reportValidationError(validationFailure6, true, getContainingElementLocationId());
+                    string message = new StringBuilder().append("The content ").append(Err.wrap(CharSequence.Cast(buffer), 4)).append(" of ").append(getContainingElementName()).append(" does not match the required simple type. ").append(validationFailure.getMessage()).toString();
+                    ValidationFailure error = new ValidationFailure(message);
+                    error.setSchemaType(simpleType);
+                    error.setConstraintReference(2, "cvc-datatype-valid", "1");
+                    reportValidationError(error, true, getContainingElementLocationId());
                     base.endElement();
                     return;
                 }
