@@ -813,8 +813,8 @@ namespace com.weldelia.expr
 				// converted to the target class.
 				if (incomingType is JavaExternalObjectType)
 				{
-					RoleDiagnostic role5 = new RoleDiagnostic(RoleDiagnostic.FUNCTION, getFunctionName().getDisplayName(), 0);
-					setArg(0, tc.staticTypeCheck(getArg(0), type, role5, visitor));
+					RoleDiagnostic role = new RoleDiagnostic(RoleDiagnostic.FUNCTION, getFunctionName().getDisplayName(), 0);
+					setArg(0, tc.staticTypeCheck(getArg(0), type, role, visitor));
 					argumentConverters[0] = PJConverter.UnwrapExternalObject.instance;
 				}
 				else
@@ -823,10 +823,10 @@ namespace com.weldelia.expr
 					argumentConverters[0] = PJConverter.allocate(config, getArg(0).getItemType(), getArg(0).getCardinality(), theClass);
 					if (type != null)
 					{
-						RoleDiagnostic role5 = new RoleDiagnostic(RoleDiagnostic.FUNCTION, getFunctionName().getDisplayName(), 0);
+						RoleDiagnostic role = new RoleDiagnostic(RoleDiagnostic.FUNCTION, getFunctionName().getDisplayName(), 0);
 						try
 						{
-							setArg(0, tc.staticTypeCheck(getArg(0), type, role5, visitor));
+							setArg(0, tc.staticTypeCheck(getArg(0), type, role, visitor));
 						}
 						catch (XPathException e)
 						{
@@ -868,10 +868,10 @@ namespace com.weldelia.expr
 				// is skipped and only the runtime converter decides.
 				if (type != null)
 				{
-					RoleDiagnostic role6 = new RoleDiagnostic(RoleDiagnostic.FUNCTION, getFunctionName().getDisplayName(), i);
+					RoleDiagnostic role = new RoleDiagnostic(RoleDiagnostic.FUNCTION, getFunctionName().getDisplayName(), i);
 					try
 					{
-						setArg(i, tc.staticTypeCheck(getArg(i), type, role6, visitor));
+						setArg(i, tc.staticTypeCheck(getArg(i), type, role, visitor));
 					}
 					catch (XPathException e)
 					{
