@@ -164,11 +164,11 @@ namespace com.weldelia.ee.validate
 				{
 					ValidationFailure validationFailure = new ValidationFailure("ID value '" + value + "' is not unique");
 					int hostLanguage = this.getPipelineConfiguration().getHostLanguage();
-					if (hostLanguage == 50)
+					if (hostLanguage == Configuration.XSLT)
 					{
 						validationFailure.setErrorCode("XTTE1555");
 					}
-					else if (hostLanguage == 51)
+					else if (hostLanguage == Configuration.XQUERY)
 					{
 						validationFailure.setErrorCode("XQDY0027");
 					}
