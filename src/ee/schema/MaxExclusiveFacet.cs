@@ -78,8 +78,8 @@ namespace com.weldelia.ee.schema
 				// leaves no valid value.
 				if (java.lang.Comparable.__Helper.compareTo(requiredValue.getSchemaComparable(), valueRangeFacet.requiredValue.getSchemaComparable()) <= 0)
 				{
-					string message2 = "maxExclusive facet is less than or equal to minExclusive";
-					throw new net.sf.saxon.type.SchemaException(message2);
+					string message = "maxExclusive facet is less than or equal to minExclusive";
+					throw new net.sf.saxon.type.SchemaException(message);
 				}
 			}
 			valueRangeFacet = (ValueRangeFacet)type.getFacet(ikvm.@internal.ClassLiteral<MinInclusiveFacet>.Value);
@@ -88,8 +88,8 @@ namespace com.weldelia.ee.schema
 				valueRangeFacet.convertToTargetType(@base, type.getConfiguration());
 				if (java.lang.Comparable.__Helper.compareTo(requiredValue.getSchemaComparable(), valueRangeFacet.requiredValue.getSchemaComparable()) <= 0)
 				{
-					string message3 = "maxExclusive facet is less than or equal to minInclusive";
-					throw new net.sf.saxon.type.SchemaException(message3);
+					string message = "maxExclusive facet is less than or equal to minInclusive";
+					throw new net.sf.saxon.type.SchemaException(message);
 				}
 			}
 			// A derived base carries its own minInclusive, while a built-in base gets its lower
@@ -99,8 +99,8 @@ namespace com.weldelia.ee.schema
 				valueRangeFacet = (ValueRangeFacet)((UserSimpleType)@base).getFacet(ikvm.@internal.ClassLiteral<MinInclusiveFacet>.Value);
 				if (valueRangeFacet != null && java.lang.Comparable.__Helper.compareTo(requiredValue.getSchemaComparable(), valueRangeFacet.requiredValue.getSchemaComparable()) <= 0)
 				{
-					string message4 = "The value of the maxExclusive facet is less than or equal to the minInclusive facet of the base type";
-					throw new net.sf.saxon.type.SchemaException(message4);
+					string message = "The value of the maxExclusive facet is less than or equal to the minInclusive facet of the base type";
+					throw new net.sf.saxon.type.SchemaException(message);
 				}
 			}
 			else
@@ -132,8 +132,8 @@ namespace com.weldelia.ee.schema
 				}
 				if (inRange == 0)
 				{
-					string message5 = "The value of the maxExclusive facet is less than or equal to the minInclusive of the built-in base type";
-					throw new net.sf.saxon.type.SchemaException(message5);
+					string message = "The value of the maxExclusive facet is less than or equal to the minInclusive of the built-in base type";
+					throw new net.sf.saxon.type.SchemaException(message);
 				}
 			}
 		}

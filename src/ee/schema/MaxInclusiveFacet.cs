@@ -74,8 +74,8 @@ namespace com.weldelia.ee.schema
 				// inclusive minimum still allows exactly one value.
 				if (java.lang.Comparable.__Helper.compareTo(requiredValue.getSchemaComparable(), valueRangeFacet.requiredValue.getSchemaComparable()) < 0)
 				{
-					string message2 = "maxInclusive facet is less than or equal to minInclusive";
-					throw new net.sf.saxon.type.SchemaException(message2);
+					string message = "maxInclusive facet is less than or equal to minInclusive";
+					throw new net.sf.saxon.type.SchemaException(message);
 				}
 			}
 		}

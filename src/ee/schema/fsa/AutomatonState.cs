@@ -71,21 +71,21 @@ namespace com.weldelia.ee.schema.fsa
 				specificTransitions = edge;
 			} else {
 				if ((specificTransitions is Edge)) {
-					ArrayList list2 = new ArrayList(4);
-					list2.add((Edge)specificTransitions);
-					list2.add(edge);
-					specificTransitions = list2;
+					ArrayList list = new ArrayList(4);
+					list.add((Edge)specificTransitions);
+					list.add(edge);
+					specificTransitions = list;
 				} else {
 					if ((specificTransitions is List)) {
-						List list2 = (List)specificTransitions;
+						List list = (List)specificTransitions;
 						// The list grows to at most 8 edges. The 9th edge moves all of them into
 						// an IntHashMap keyed by fingerprint, so a state with 9 names does 1 hash
 						// lookup instead of scanning 9 entries.
-						if ((list2.size() < 8)) {
-							list2.add(edge);
+						if ((list.size() < 8)) {
+							list.add(edge);
 						} else {
 							IntHashMap map = new IntHashMap(8);
-							Iterator i = list2.iterator();
+							Iterator i = list.iterator();
 							while (i.hasNext()) {
 								Object o = i.next();
 								Edge e = (Edge)o;
