@@ -220,8 +220,7 @@ namespace com.weldelia.functions.extfn
                         return net.sf.saxon.value.EmptySequence.getInstance();
                     }
 
-                    string message2 = text;
-                    return new net.sf.saxon.value.StringValue(j.lang.CharSequence.Cast(message2));
+                    return new net.sf.saxon.value.StringValue(j.lang.CharSequence.Cast(text));
                 }
                 bool isLineNumber = j.lang.String.instancehelper_equals(stringValue, "line-number");
                 if (isLineNumber)

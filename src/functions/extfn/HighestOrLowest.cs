@@ -119,18 +119,18 @@ namespace com.weldelia.functions.extfn
 					{
 						comparison = comparer.compareAtomicValues(key, bestKey);
 					}
-					catch (System.Exception exception3)
+					catch (System.Exception exception)
 					{
 						// Only a class cast failure, meaning two keys of incomparable types,
 						// becomes FORG0006; any other exception is rethrown unchanged.
-						if (ByteCodeHelper.MapException<global::java.lang.ClassCastException>(exception3, ByteCodeHelper.MapFlags.Unused) == null)
+						if (ByteCodeHelper.MapException<global::java.lang.ClassCastException>(exception, ByteCodeHelper.MapFlags.Unused) == null)
 						{
 							throw;
 						}
-						string message2 = "Keys computed for " + getFunctionName().getDisplayName() + " are not comparable";
-						string errorCode2 = "FORG0006";
+						string message = "Keys computed for " + getFunctionName().getDisplayName() + " are not comparable";
+						string errorCode = "FORG0006";
 						java.lang.Throwable.suppressFillInStackTrace();
-						throw new XPathException(message2, errorCode2);
+						throw new XPathException(message, errorCode);
 					}
 					if (comparison > 0)
 					{

@@ -111,9 +111,9 @@ namespace com.weldelia.functions.sql
 				{
 					throw;
 				}
-				string message2 = "sql:query() failed: " + getMessage(sqlException);
-				string errorCode2 = "SXSQ0004";
-				throw new XPathException(message2, errorCode2, context);
+				string message = "sql:query() failed: " + getMessage(sqlException);
+				string errorCode = "SXSQ0004";
+				throw new XPathException(message, errorCode, context);
 			}
 			finally
 			{
