@@ -22,8 +22,8 @@ namespace com.weldelia.ee.bytecode
 			Generator generator = compiler.getCurrentGenerator();
 			ExpressionCompiler.visitAnnotation(compiler, "FLWORExpressionCompiler-Iter");
 			
-			FLWORExpression expression2 = (FLWORExpression)expression;
-			java.util.List list = expression2.getClauseList();
+			FLWORExpression flworExpression = (FLWORExpression)expression;
+			java.util.List list = flworExpression.getClauseList();
 			for (int i = 1; i < list.size(); i++)
 			{
 				if (list.get(i) is WindowClause)
@@ -65,7 +65,7 @@ namespace com.weldelia.ee.bytecode
 				});
 			}
 			
-			ExpressionCompiler.allocateStatic(compiler, expression2);
+			ExpressionCompiler.allocateStatic(compiler, flworExpression);
 			compiler.generateGetContext();
 			generator.invokeConstructor(ClassLiteral<net.sf.saxon.expr.flwor.ReturnClauseIterator>.Value, new java.lang.Class[]
 			{
@@ -83,11 +83,11 @@ namespace com.weldelia.ee.bytecode
 			compiler.getCurrentMethod();
 			ExpressionCompiler.visitAnnotation(compiler, "FLWORExpressionCompiler-Push");
 			
-			FLWORExpression expression2 = (FLWORExpression)expression;
-			java.util.List list = expression2.getClauseList();
+			FLWORExpression flworExpression = (FLWORExpression)expression;
+			java.util.List list = flworExpression.getClauseList();
 			generator.newInstance(ClassLiteral<ReturnClausePush>.Value);
 			generator.dup();
-			ExpressionCompiler.allocateStatic(compiler, expression2.getReturnClause());
+			ExpressionCompiler.allocateStatic(compiler, flworExpression.getReturnClause());
 			generator.invokeConstructor(ClassLiteral<ReturnClausePush>.Value, new java.lang.Class[] { ClassLiteral<Expression>.Value });
 			
 			for (int i = list.size() - 1; i >= 0; i--)

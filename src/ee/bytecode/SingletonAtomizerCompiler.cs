@@ -41,13 +41,13 @@ namespace com.weldelia.ee.bytecode
 			// Path for a base expression that yields at most one item: it is compiled to a single
 			// Item (null when empty), so only that item's atomized value needs checking.
 			SingletonAtomizer singletonAtomizer = (SingletonAtomizer)expression;
-			Expression expression2 = singletonAtomizer.getBaseExpression();
+			Expression baseExpression = singletonAtomizer.getBaseExpression();
 			Generator currentGenerator = compiler.getCurrentGenerator();
 			GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
 			visitAnnotation(compiler, "SingletonAtomizerCompilerS-fromSingleton");
 			RoleDiagnostic role = singletonAtomizer.getRole();
 			TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
-			ItemType itemType = expression2.getItemType();
+			ItemType itemType = baseExpression.getItemType();
 			bool allowEmpty = singletonAtomizer.isAllowEmpty();
 			// A node or a function item may atomize to something other than exactly one value, so
 			// the length check is emitted only when the static type overlaps those types.
@@ -58,7 +58,7 @@ namespace com.weldelia.ee.bytecode
 			bool mayBeFunction = typeHierarchy.relationship(itemType, AnyFunctionType.getInstance()) != TypeHierarchy.DISJOINT;
 			LabelInfo doneAtomizer = currentMethod.newLabel("doneAtomizer");
 			LabelInfo isEmpty = currentMethod.newLabel("isEmpty");
-			compiler.compileToItem(expression2);
+			compiler.compileToItem(baseExpression);
 			// The duplicate is consumed by the null test, so the item stays on the stack for
 			// atomize.
 			currentGenerator.dup();
@@ -133,8 +133,8 @@ namespace com.weldelia.ee.bytecode
 			// Compiles the atomizer. A base that cannot yield more than one item goes to the
 			// simpler path; otherwise an iterator loop counts atomic values as they are produced.
 			SingletonAtomizer singletonAtomizer = (SingletonAtomizer)expression;
-			Expression expression2 = singletonAtomizer.getBaseExpression();
-			int cardinality = expression2.getCardinality();
+			Expression baseExpression = singletonAtomizer.getBaseExpression();
+			int cardinality = baseExpression.getCardinality();
 			if (!Cardinality.allowsMany(cardinality))
 			{
 				this.compileSingletonInputToItem(compiler, expression);
@@ -146,7 +146,7 @@ namespace com.weldelia.ee.bytecode
 			RoleDiagnostic role = singletonAtomizer.getRole();
 			Configuration configuration = compiler.getConfiguration();
 			TypeHierarchy typeHierarchy = configuration.getTypeHierarchy();
-			ItemType itemType = expression2.getItemType();
+			ItemType itemType = baseExpression.getItemType();
 			bool allowEmpty = singletonAtomizer.isAllowEmpty();
 			bool mayBeNode = typeHierarchy.relationship(itemType, AnyNodeTest.getInstance()) != TypeHierarchy.DISJOINT;
 			bool mayBeAtomic = typeHierarchy.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) != TypeHierarchy.DISJOINT;
@@ -156,7 +156,7 @@ namespace com.weldelia.ee.bytecode
 			bool isAtomic = typeHierarchy.isSubType(itemType, BuiltInAtomicType.ANY_ATOMIC);
 			bool isFunction = typeHierarchy.isSubType(itemType, AnyFunctionType.getInstance());
 			bool isExternal = typeHierarchy.isSubType(itemType, configuration.getJavaExternalObjectType(ClassLiteral<java.lang.Object>.Value));
-			compiler.compileToIterator(expression2);
+			compiler.compileToIterator(baseExpression);
 			visitLineNumber(compiler, currentGenerator, expression);
 			int iteratorVar = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
 			currentGenerator.storeLocal(iteratorVar);
