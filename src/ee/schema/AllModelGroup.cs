@@ -649,27 +649,27 @@ namespace com.weldelia.ee.schema
             // Maps each substitution-group member to the head that claimed it first. A second head
             // claiming the same member is an error.
             IntHashMap substitutionPairs = new IntHashMap(20);
-            java.util.Iterator iter2 = map.valueIterator();
+            java.util.Iterator declarations = map.valueIterator();
             
             while (true) {
                 
-                if (!iter2.hasNext()) {
+                if (!declarations.hasNext()) {
                     break;
                 }
                 
-                ElementDecl member = (ElementDecl)iter2.next();
+                ElementDecl member = (ElementDecl)declarations.next();
                 // Only global declarations are expanded through their substitution-group members
                 // here.
                 if (member.isGlobal()) {
-                    java.util.Iterator iter3 = member.getSubstitutionGroupMembers().iterator();
+                    java.util.Iterator groupMembers = member.getSubstitutionGroupMembers().iterator();
                     
                     while (true) {
                         
-                        if (!iter3.hasNext()) {
+                        if (!groupMembers.hasNext()) {
                             break;
                         }
                         
-                        ElementDecl sub = (ElementDecl)iter3.next();
+                        ElementDecl sub = (ElementDecl)groupMembers.next();
                         ElementDecl found = (ElementDecl)substitutionPairs.put(sub.getFingerprint(), member);
                         if (found != null) {
                             compiler.error("An element " + net.sf.saxon.trans.Err.wrap(sub.getDisplayName(), net.sf.saxon.trans.Err.ELEMENT) + " appears implicitly in the expansion of more than one particle of the xs:all group, because it is a member of the substitution groups of both element " + net.sf.saxon.trans.Err.wrap(found.getDisplayName(), net.sf.saxon.trans.Err.ELEMENT) + " and element " + net.sf.saxon.trans.Err.wrap(member.getDisplayName(), net.sf.saxon.trans.Err.ELEMENT) + ". This violates the Unique Particle Attribution constraint.", this);

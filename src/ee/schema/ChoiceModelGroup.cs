@@ -108,10 +108,10 @@ public class ChoiceModelGroup : ModelGroup
 
 			// This pass runs even when the group does not repeat, so nested groups still mark
 			// their own sub-particles.
-			Iterator iterator2 = base.contentModel.iterator();
-			while (iterator2.hasNext())
+			Iterator particles = base.contentModel.iterator();
+			while (particles.hasNext())
 			{
-				Particle particle = (Particle)iterator2.next();
+				Particle particle = (Particle)particles.next();
 				if (particle is ModelGroupParticle)
 				{
 					particle.markVulnerableSubParticles();
