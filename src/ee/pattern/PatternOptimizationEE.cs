@@ -267,12 +267,12 @@ namespace com.weldelia.ee.pattern
 					{
 						indexMinUses = java.lang.Integer.parseInt(value);
 					}
-					catch (System.Exception exception2)
+					catch (System.Exception exception)
 					{
-						java.lang.NumberFormatException mapped2 = ByteCodeHelper.MapException<java.lang.NumberFormatException>(exception2, ByteCodeHelper.MapFlags.NoRemapping);
-						if (mapped2 != null)
+						java.lang.NumberFormatException mapped = ByteCodeHelper.MapException<java.lang.NumberFormatException>(exception, ByteCodeHelper.MapFlags.NoRemapping);
+						if (mapped != null)
 						{
-							throw new java.lang.IllegalArgumentException("Non-integer for minimum index uses", mapped2);
+							throw new java.lang.IllegalArgumentException("Non-integer for minimum index uses", mapped);
 						}
 						else
 						{
@@ -399,10 +399,10 @@ namespace com.weldelia.ee.pattern
 			{
 				// An XMLStreamException is printed and not rethrown, so a partial element may be
 				// left and the caller is not told. Other exceptions propagate.
-				javax.xml.stream.XMLStreamException exception2 = ByteCodeHelper.MapException<javax.xml.stream.XMLStreamException>(exception, ByteCodeHelper.MapFlags.NoRemapping);
-				if (exception2 != null)
+				javax.xml.stream.XMLStreamException streamException = ByteCodeHelper.MapException<javax.xml.stream.XMLStreamException>(exception, ByteCodeHelper.MapFlags.NoRemapping);
+				if (streamException != null)
 				{
-					java.lang.Throwable.instancehelper_printStackTrace(exception2);
+					java.lang.Throwable.instancehelper_printStackTrace(streamException);
 				}
 				else
 				{

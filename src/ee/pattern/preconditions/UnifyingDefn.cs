@@ -215,18 +215,18 @@ public class UnifyingDefn : Object
     // null means no rewrite.
     if (expression1 != null && this.checkWhen())
     {
-      global::net.sf.saxon.expr.Expression expression3 = this.toADJ.interpolateVariables(this.context);
+      global::net.sf.saxon.expr.Expression replacement = this.toADJ.interpolateVariables(this.context);
       try
       {
         // A type error in the replacement is printed and the unchecked expression is still
         // returned.
-        expression3.typeCheck(this.ev, global::com.weldelia.ee.expr.ExpressionADJ.ci);
+        replacement.typeCheck(this.ev, global::com.weldelia.ee.expr.ExpressionADJ.ci);
       }
       catch (global::net.sf.saxon.trans.XPathException ex)
       {
         ex.printStackTrace();
       }
-      return expression3;
+      return replacement;
     }
     return null;
   }

@@ -68,25 +68,25 @@ namespace com.weldelia.ee.stream.adjunct
         [LineNumberTable(new byte[]{159, 137, 130, 98, 127, 6, 114, 98, 130, 98, 99, 144, 104, 110, 146})]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override WatchMaker getWatchMaker(bool forGrouping){
-            Operand operand1 = null;
+            Operand consumingOperand = null;
             java.util.Iterator iterator = this.getExpression().operands().iterator();
-            Operand operand2;
+            Operand operand;
             // Picks the first operand that has the same focus and whose sweep is Sweep.CONSUMING.
             // Exactly one such operand is required.
             while (iterator.hasNext())
             {
-                operand2 = (Operand) iterator.next();
-                if (operand2.hasSameFocus() && Streamability.getSweep(operand2.getChildExpression()) == Sweep.CONSUMING)
+                operand = (Operand) iterator.next();
+                if (operand.hasSameFocus() && Streamability.getSweep(operand.getChildExpression()) == Sweep.CONSUMING)
                 {
-                    operand1 = operand2;
+                    consumingOperand = operand;
                     break;
                 }
             }
-            if (operand1 == null)
+            if (consumingOperand == null)
             {
                 throw new XPathException("No consuming operand found");
             }
-            Expression childExpression = operand1.getChildExpression();
+            Expression childExpression = consumingOperand.getChildExpression();
             // A non-incremental posture gets no watch at all; the null return leaves the caller to
             // handle that.
             if (!Streamability.getPosture(childExpression).isIncremental())
