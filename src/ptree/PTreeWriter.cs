@@ -92,17 +92,17 @@ namespace com.weldelia.ptree
 				data.writeUTF(name[2]);
 			}
 			data.writeInt(prefixMap.size());
-			Iterator iterator = prefixList.iterator();
-			while (iterator.hasNext())
+			Iterator prefixes = prefixList.iterator();
+			while (prefixes.hasNext())
 			{
-				string prefix = (string)iterator.next();
+				string prefix = (string)prefixes.next();
 				data.writeUTF(prefix);
 			}
 			data.writeInt(uriMap.size());
-			Iterator iterator2 = uriList.iterator();
-			while (iterator2.hasNext())
+			Iterator uris = uriList.iterator();
+			while (uris.hasNext())
 			{
-				string uri = (string)iterator2.next();
+				string uri = (string)uris.next();
 				data.writeUTF(uri);
 			}
 		}

@@ -303,18 +303,18 @@ namespace com.weldelia.ee.trans
 		[LineNumberTable(new byte[] { 159, 177, 127, 6, 103, 98, 113, 127, 6, 103, 98, 103 })]
 		public override void setFallbackToNonStreaming()
 		{
-			java.util.Iterator iter = getRuleManager().getAllNamedModes().iterator();
-			while (iter.hasNext())
+			java.util.Iterator modes = getRuleManager().getAllNamedModes().iterator();
+			while (modes.hasNext())
 			{
-				Mode m = (Mode) iter.next();
+				Mode m = (Mode) modes.next();
 				m.setStreamable(false);
 			}
 
 			getRuleManager().getUnnamedMode().setStreamable(false);
-			java.util.Iterator iter2 = getAccumulatorRegistry().getAllAccumulators().iterator();
-			while (iter2.hasNext())
+			java.util.Iterator accumulators = getAccumulatorRegistry().getAllAccumulators().iterator();
+			while (accumulators.hasNext())
 			{
-				Accumulator accumulator = (Accumulator) iter2.next();
+				Accumulator accumulator = (Accumulator) accumulators.next();
 				accumulator.setDeclaredStreamable(false);
 			}
 
