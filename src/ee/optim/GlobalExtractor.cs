@@ -166,34 +166,34 @@ namespace com.weldelia.ee.optim
 				return globalVariableReference;
 			}
 			RetainedStaticContext retainedStaticContext = exp.getRetainedStaticContext();
-			GlobalVariable globalVariable2 = new GlobalVariable();
-			globalVariable2.setPackageData(retainedStaticContext.getPackageData());
-			globalVariable2.setSystemId(exp.getLocation().getSystemId());
-			globalVariable2.setLineNumber(exp.getLocation().getLineNumber());
-			globalVariable2.setRequiredType(SequenceType.makeSequenceType(exp.getItemType(), exp.getCardinality()));
-			globalVariable2.setSelectExpression(exp);
+			GlobalVariable newVariable = new GlobalVariable();
+			newVariable.setPackageData(retainedStaticContext.getPackageData());
+			newVariable.setSystemId(exp.getLocation().getSystemId());
+			newVariable.setLineNumber(exp.getLocation().getLineNumber());
+			newVariable.setRequiredType(SequenceType.makeSequenceType(exp.getItemType(), exp.getCardinality()));
+			newVariable.setSelectExpression(exp);
 			// The generated name uses the identity hash of the new variable, so distinct
 			// extractions get distinct names within one run.
 			exp.setRetainedStaticContext(retainedStaticContext);
-			StructuredQName structuredQName = new StructuredQName("vv", "http://saxon.sf.net/generated-variable", new java.lang.StringBuilder().append("gg").append((object)java.lang.Integer.valueOf(java.lang.Object.instancehelper_hashCode(globalVariable2))).toString());
-			globalVariable2.setVariableQName(structuredQName);
-			globalVariableManager.addGlobalVariable(globalVariable2);
-			globalVariableReference = new GlobalVariableReference(globalVariable2);
+			StructuredQName structuredQName = new StructuredQName("vv", "http://saxon.sf.net/generated-variable", new java.lang.StringBuilder().append("gg").append((object)java.lang.Integer.valueOf(java.lang.Object.instancehelper_hashCode(newVariable))).toString());
+			newVariable.setVariableQName(structuredQName);
+			globalVariableManager.addGlobalVariable(newVariable);
+			globalVariableReference = new GlobalVariableReference(newVariable);
 			// A global value is computed once, so the reference is marked grounded and motionless
 			// for streaming analysis.
 			Streamability.setPostureAndSweep(globalVariableReference, com.weldelia.ee.stream.PostureAndSweep.GROUNDED_AND_MOTIONLESS);
 			globalVariableReference.setRetainedStaticContext(visitor.getStaticContext().makeRetainedStaticContext());
-			globalVariable2.registerReference(globalVariableReference);
-			globalVariable2.typeCheck(visitor);
+			newVariable.registerReference(globalVariableReference);
+			newVariable.typeCheck(visitor);
 			SlotManager slotManager = visitor.getConfiguration().makeSlotManager();
 			// Local variables inside the moved expression need slots in the variable's own frame,
 			// because they no longer belong to the enclosing function's frame.
 			int slotCount = ExpressionTool.allocateSlots(exp, 0, slotManager);
 			if (slotCount > 0)
 			{
-				globalVariable2.setContainsLocals(slotManager);
+				newVariable.setContainsLocals(slotManager);
 			}
-			globalVariable2.init(exp, structuredQName);
+			newVariable.init(exp, structuredQName);
 			if (tracing)
 			{
 				Logger logger = visitor.getConfiguration().getLogger();

@@ -174,10 +174,10 @@ namespace com.weldelia.ee.optim
 				
 				GeneralComparisonEE comparison2 = new GeneralComparisonEE(getUseExpression(), net.sf.saxon.expr.parser.Token.EQUALS, getSearchExpression());
 				net.sf.saxon.type.ItemType itemType = getBaseExpression().getItemType();
-				ContextItemStaticInfo info2 = visitor.getConfiguration().makeContextItemStaticInfo(itemType, false);
-				Expression expression2 = comparison2.typeCheck(visitor, info2);
+				ContextItemStaticInfo contextInfo = visitor.getConfiguration().makeContextItemStaticInfo(itemType, false);
+				Expression predicate = comparison2.typeCheck(visitor, contextInfo);
 				
-				FilterExpression filterExpression = new FilterExpression(getBaseExpression(), expression2);
+				FilterExpression filterExpression = new FilterExpression(getBaseExpression(), predicate);
 				return filterExpression.optimize(visitor, contextItemType);
 			}
 			return this;
@@ -213,10 +213,10 @@ namespace com.weldelia.ee.optim
 		[LineNumberTable(new byte[] { 160, 154, 110, 110, 110 }), MethodImpl(MethodImplOptions.NoInlining)]
 		public override PathMap.PathMapNodeSet addToPathMap(PathMap pathMap, PathMap.PathMapNodeSet pathMapNodeSet)
 		{
-			PathMap.PathMapNodeSet pathMapNodeSet2 = getBaseExpression().addToPathMap(pathMap, pathMapNodeSet);
-			getUseExpression().addToPathMap(pathMap, pathMapNodeSet2);
+			PathMap.PathMapNodeSet target = getBaseExpression().addToPathMap(pathMap, pathMapNodeSet);
+			getUseExpression().addToPathMap(pathMap, target);
 			getSearchExpression().addToPathMap(pathMap, pathMapNodeSet);
-			return pathMapNodeSet2;
+			return target;
 		}
 
 		[LineNumberTable(new byte[] { 160, 169, 107, 103, 116, 115, 126, 249, 61, 225, 70 }), MethodImpl(MethodImplOptions.NoInlining)]
