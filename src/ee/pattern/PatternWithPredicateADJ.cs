@@ -64,7 +64,6 @@ namespace com.weldelia.ee.pattern
 		public override Pattern optimizePattern()
 		{
 			Pattern pattern = basePatternADJ.optimizePattern();
-			Pattern pattern2 = this.pattern;
 			BooleanExpressionPattern booleanExpressionPattern = null;
 			if (pattern is UniversalPattern)
 			{
@@ -80,7 +79,7 @@ namespace com.weldelia.ee.pattern
 				{
 					return copyLocationInfo(booleanExpressionPattern);
 				}
-				return pattern2;
+				return this.pattern;
 			}
 			return copyLocationInfo(booleanExpressionPattern);
 		}
@@ -118,19 +117,19 @@ namespace com.weldelia.ee.pattern
 		{
 			// Both parts are rewritten before either is checked, so neither rewrite is skipped;
 			// null from both means nothing changed.
-			Adjunct adjunct = basePatternADJ.processRewrites(patternOptimization);
-			Adjunct adjunct2 = predicateADJ.processRewrites(patternOptimization);
-			if (adjunct == null && adjunct2 == null)
+			Adjunct rewrittenBase = basePatternADJ.processRewrites(patternOptimization);
+			Adjunct rewrittenPredicate = predicateADJ.processRewrites(patternOptimization);
+			if (rewrittenBase == null && rewrittenPredicate == null)
 			{
 				return null;
 			}
-			if (adjunct != null)
+			if (rewrittenBase != null)
 			{
-				basePatternADJ = (PatternADJ)adjunct;
+				basePatternADJ = (PatternADJ)rewrittenBase;
 			}
-			if (adjunct2 != null)
+			if (rewrittenPredicate != null)
 			{
-				predicateADJ = (ExpressionADJ)adjunct2;
+				predicateADJ = (ExpressionADJ)rewrittenPredicate;
 			}
 			return updated();
 		}
