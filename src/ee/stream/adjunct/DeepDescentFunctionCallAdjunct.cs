@@ -70,10 +70,10 @@ public partial class DeepDescentFunctionCallAdjunct : TransmissionAdjunct
 		}
 		for (int i = 1; i < expression.getArity(); i++)
 		{
-			Expression arg2 = expression.getArg(i);
+			Expression laterArg = expression.getArg(i);
 			// Each later argument must come out exactly as PostureAndSweep.GROUNDED_AND_MOTIONLESS. The first one that
 			// does not makes the whole call PostureAndSweep.ROAMING_AND_FREE_RANGING.
-			if (Streamability.getStreamability(arg2, contextInfo, reasons) != PostureAndSweep.GROUNDED_AND_MOTIONLESS)
+			if (Streamability.getStreamability(laterArg, contextInfo, reasons) != PostureAndSweep.GROUNDED_AND_MOTIONLESS)
 			{
 				reasons.add(("Posture of the second and subsequent arguments to a deep-descent function must (for now) be grounded and motionless"));
 				return PostureAndSweep.ROAMING_AND_FREE_RANGING;

@@ -61,9 +61,9 @@ namespace com.weldelia.ee.stream.adjunct
 
      // A fresh clean context per node keeps local variables from one call out of the next, and the
      // current component is set so calls inside the function resolve against it.
-     XPathContextMajor context2 = this.callerContext.newCleanContext();
-     context2.setCurrentComponent(this.component);
-     Sequence results = ((UserFunction) (this.component.getActor())).call(context2, this.arguments);
+     XPathContextMajor cleanContext = this.callerContext.newCleanContext();
+     cleanContext.setCurrentComponent(this.component);
+     Sequence results = ((UserFunction) (this.component.getActor())).call(cleanContext, this.arguments);
      SequenceIterator iter = results.iterate();
 
      // Results are dispatched one by one as they come out of the iterator; a failure from any item
@@ -95,9 +95,9 @@ public override  void processItem(net.sf.saxon.om.Item item)
 {
     // Unlike startSelectedParentNode, this calls the function object directly.
     this.arguments[0] = item;
-    XPathContextMajor context2 = this.callerContext.newCleanContext();
-    context2.setCurrentComponent(this.component);
-    Sequence result = this.function.call(context2, this.arguments);
+    XPathContextMajor cleanContext = this.callerContext.newCleanContext();
+    cleanContext.setCurrentComponent(this.component);
+    Sequence result = this.function.call(cleanContext, this.arguments);
     ItemFeed.processItems(result.iterate(), this.resultFeed);
 }
 

@@ -95,8 +95,8 @@ namespace com.weldelia.ee.stream.adjunct
 						OperandRole operandRole = userFunctionCall.getOperanda().getOperand(j + 1).getOperandRole();
 						OperandUsage usage = Operand.typeDeterminedUsage(function.getArgumentType(j + 1).getPrimaryType());
 						OperandRole.__clinit();
-						OperandRole operandRole2 = new OperandRole(operandRole.getProperties(), usage);
-						Operand operand = new Operand(argCopies[j], parent, operandRole2);
+						OperandRole typedRole = new OperandRole(operandRole.getProperties(), usage);
+						Operand operand = new Operand(argCopies[j], parent, typedRole);
 						operands.add(operand);
 					}
 					two = Streamability.generalStreamabilityRules(parent, operands, contextInfo, reasonList);

@@ -353,8 +353,8 @@ namespace com.weldelia.ee.stream.feed
 			net.sf.saxon.expr.XPathContextMinor c2 = this.localContext.newMinorContext();
 			// Tracking focus gives the predicate a context item, position and size over the
 			// buffered sequence.
-			net.sf.saxon.om.FocusIterator source2 = c2.trackFocus(groundedValue.iterate());
-			net.sf.saxon.expr.FilterIterator filteredItems = new net.sf.saxon.expr.FilterIterator(source2, this.filter, c2);
+			net.sf.saxon.om.FocusIterator bufferedItems = c2.trackFocus(groundedValue.iterate());
+			net.sf.saxon.expr.FilterIterator filteredItems = new net.sf.saxon.expr.FilterIterator(bufferedItems, this.filter, c2);
 			Feed result = getResult();
 			processItems(filteredItems, result);
 			result.close();

@@ -243,16 +243,16 @@ namespace com.weldelia.ee.stream.watch
 			{
 				throw new java.lang.AssertionError();
 			}
-			object node2 = node;
+			object contextNode = node;
 			if (action.isPostDescent() && action.isCapturing())
 			{
 				// A capturing post-descent rule evaluates against the snapshot copy built while
 				// the element was read, not the streamed node. This pop pairs with the push in
 				// startSelectedParentNode, so each capturing element must have been started here
 				// before it ends.
-				node2 = (NodeInfo)((net.sf.saxon.@event.SequenceOutputter)captureStack.pop()).getFirstItem();
+				contextNode = (NodeInfo)((net.sf.saxon.@event.SequenceOutputter)captureStack.pop()).getFirstItem();
 			}
-			Item item = (Item)node2;
+			Item item = (Item)contextNode;
 			ManualIterator iter = new ManualIterator(item);
 
 			c2.setCurrentIterator(iter);
@@ -355,11 +355,11 @@ namespace com.weldelia.ee.stream.watch
 			{
 				newValue = currentValue;
 			}
-			Rule rule2 = postDescentMode.getRule(node, context);
+			Rule postDescentRule = postDescentMode.getRule(node, context);
 			// When the post-descent rule captures, a snapshot of the element's content is built as
 			// it streams, with accumulator copying turned off. The resulting SequenceOutputter is
 			// pushed for applyRule to pop at the end of the element.
-			if (rule2 != null && ((AccumulatorRule) rule2.getAction()).isCapturing())
+			if (postDescentRule != null && ((AccumulatorRule) postDescentRule.getAction()).isCapturing())
 			{
 				SequenceOutputter seq = new SequenceOutputter(getPipelineConfiguration());
 				DecomposingFeed feed = new DecomposingFeed(seq);
