@@ -113,15 +113,15 @@ namespace com.weldelia.ee.trans
                     }
                 }
             }
-            catch (java.lang.InterruptedException e3)
+            catch (java.lang.InterruptedException e)
             {
-                java.lang.Throwable.instancehelper_printStackTrace(e3);
-                throw new XPathException(e3);
+                java.lang.Throwable.instancehelper_printStackTrace(e);
+                throw new XPathException(e);
             }
-            catch (java.util.concurrent.ExecutionException e2)
+            catch (java.util.concurrent.ExecutionException e)
             {
-                java.lang.Throwable.instancehelper_printStackTrace(e2);
-                throw new XPathException(e2);
+                java.lang.Throwable.instancehelper_printStackTrace(e);
+                throw new XPathException(e);
             }
             finally
             {
