@@ -281,7 +281,7 @@ namespace com.weldelia.functions.extfn
 		{
 			try
 			{
-				long length2 = file.length();
+				long fileLength = file.length();
 				if (offset < 0L)
 				{
 					EXPathFile.error("Negative offset in binary read:" + offset, "out-of-range");
@@ -292,7 +292,7 @@ namespace com.weldelia.functions.extfn
 				}
 				// The range must fit inside the file. For a 10-byte file, offset 4 with length 6
 				// is accepted, but length 7 is rejected.
-				if (offset + length > length2
+				if (offset + length > fileLength
 					)
 				{
 					EXPathFile.error("Length exceeds file length in binary read:" + (offset + length), "out-of-range");
@@ -1241,10 +1241,10 @@ namespace com.weldelia.functions.extfn
 				byte[] buffer;
 				if ((file.exists()) && (start > 0L))
 				{
-					long length2 = file.length();
+					long fileLength = file.length();
 					// An offset equal to the file length is allowed and appends. Anything beyond
 					// it is out-of-range.
-					if (start > length2)
+					if (start > fileLength)
 					{
 						EXPathFile.error("Offset exceeds file length in binary write:" + (offset), "out-of-range");
 					}
@@ -1252,10 +1252,10 @@ namespace com.weldelia.functions.extfn
 					// a 10-byte file, offset 8 and 5 new bytes, it holds 13 bytes. Bytes 0 to 7
 					// are kept and 8 to 12 are replaced. If offset plus length is below the file
 					// length, the tail is kept.
-					buffer = new byte[Math.max((int)length2, (int)start + length)];
+					buffer = new byte[Math.max((int)fileLength, (int)start + length)];
 					FileInputStream fileInputStream = new FileInputStream(file);
 					int bytesRead = fileInputStream.read(buffer);
-					if (bytesRead != length2)
+					if (bytesRead != fileLength)
 					{
 						fileInputStream.close();
 						EXPathFile.error("Number of bytes read does not match file length", "io-error");

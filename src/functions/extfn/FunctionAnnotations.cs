@@ -60,12 +60,11 @@ namespace com.weldelia.functions.extfn
 				// The annotation name is stored as a QName value, so callers compare it by
 				// namespace and local name rather than by prefix.
 				dictionaryMap.initialPut("name", new global::net.sf.saxon.value.QNameValue(annotation.getAnnotationQName(), net.sf.saxon.type.BuiltInAtomicType.QNAME));
-				global::net.sf.saxon.ma.map.DictionaryMap dictionaryMap2 = dictionaryMap;
 				string key = "params";
 				global::net.sf.saxon.om.AtomicArray.__clinit();
 				// The parameters are wrapped as an array rather than a sequence, so an annotation
 				// with no parameters still has a "params" entry.
-				dictionaryMap2.initialPut(key, new global::net.sf.saxon.om.AtomicArray(annotation.getAnnotationParameters()));
+				dictionaryMap.initialPut(key, new global::net.sf.saxon.om.AtomicArray(annotation.getAnnotationParameters()));
 				arrayList.add(dictionaryMap);
 			}
 			return global::net.sf.saxon.value.SequenceExtent.makeSequenceExtent(arrayList);

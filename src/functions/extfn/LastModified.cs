@@ -104,9 +104,9 @@ namespace com.weldelia.functions.extfn
 				// is reported as FODC0005 like a syntax error.
 				uRL = uRI.toURL();
 			}
-			catch (MalformedURLException e2)
+			catch (MalformedURLException e)
 			{
-				XPathException error = new XPathException("Invalid URL passed to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e2);
+				XPathException error = new XPathException("Invalid URL passed to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e);
 				error.setErrorCode("FODC0005");
 				throw error;
 			}
@@ -120,9 +120,9 @@ namespace com.weldelia.functions.extfn
 				uRLConnection.connect();
 				millis = uRLConnection.getLastModified();
 			}
-			catch (IOException e3)
+			catch (IOException e)
 			{
-				XPathException error = new XPathException("Cannot read from URI supplied to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e3);
+				XPathException error = new XPathException("Cannot read from URI supplied to saxon:last-modified(). Base='" + base.getStaticBaseUriString() + " Relative='" + stringValue, e);
 				error.setErrorCode("FODC0002");
 				throw error;
 			}
