@@ -62,28 +62,28 @@ namespace com.weldelia.ptree
 				string[] name = (string[])nameIter.next();
 				// Prefix and URI indices are assigned in first-seen order, matching the order of
 				// the tables written after the names.
-				short[] ptrVal = (short[])prefixMap.get(name[0]);
-				if (ptrVal == null)
+				short[] prefixIndex = (short[])prefixMap.get(name[0]);
+				if (prefixIndex == null)
 				{
-					ptrVal = new short[]
+					prefixIndex = new short[]
 					{
 						(short)prefixMap.size()
 					};
-					prefixMap.put(name[0], ptrVal);
+					prefixMap.put(name[0], prefixIndex);
 					prefixList.add(name[0]);
 				}
-				short[] ptrVal2 = (short[])uriMap.get(name[1]);
-				if (ptrVal2 == null)
+				short[] uriIndex = (short[])uriMap.get(name[1]);
+				if (uriIndex == null)
 				{
-					ptrVal2 = new short[]
+					uriIndex = new short[]
 					{
 						(short)uriMap.size()
 					};
-					uriMap.put(name[1], ptrVal2);
+					uriMap.put(name[1], uriIndex);
 					uriList.add(name[1]);
 				}
-				data.writeShort((int)ptrVal[0]);
-				data.writeShort((int)ptrVal2[0]);
+				data.writeShort((int)prefixIndex[0]);
+				data.writeShort((int)uriIndex[0]);
 				if (name[2] == null)
 				{
 					// writeUTF cannot take null, so a missing local name is written as empty.
@@ -332,26 +332,26 @@ namespace com.weldelia.ptree
 			}
 			catch (XPathException xpe)
 			{
-				XPathException xpe2 = xpe;
-				System.Exception cause = xpe2.getException();
+				XPathException reported = xpe;
+				System.Exception cause = reported.getException();
 				if (cause is SAXParseException)
 				{
 					Exception nested = ((SAXParseException)cause).getException();
 					if (nested is RuntimeException)
 					{
-						config.reportFatalError(xpe2);
+						config.reportFatalError(reported);
 					}
 				}
 				else
 				{
 					// Reports the innermost nested XPathException.
-					while (xpe2.getException() is XPathException)
+					while (reported.getException() is XPathException)
 					{
-						xpe2 = (XPathException)xpe2.getException();
+						reported = (XPathException)reported.getException();
 					}
-					config.reportFatalError(xpe2);
+					config.reportFatalError(reported);
 				}
-				throw xpe2;
+				throw reported;
 			}
 		}
 
