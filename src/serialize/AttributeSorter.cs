@@ -79,19 +79,19 @@ namespace com.weldelia.serialize {
     {
         net.sf.saxon.om.NodeName nodeName1 = attributes.getNodeName(a);
         net.sf.saxon.om.NodeName nodeName2 = attributes.getNodeName(b);
-        java.lang.Integer integer1 = (java.lang.Integer)knownAttributes.get(nodeName1);
-        java.lang.Integer integer2 = (java.lang.Integer)knownAttributes.get(nodeName2);
+        java.lang.Integer rank1 = (java.lang.Integer)knownAttributes.get(nodeName1);
+        java.lang.Integer rank2 = (java.lang.Integer)knownAttributes.get(nodeName2);
         // Unlisted attributes rank as MIDDLE_GROUND: after names before any "*", before names
         // after it.
-        if (integer1 != null)
+        if (rank1 != null)
         {
-            if (integer2 == null)
-                return integer1.compareTo(java.lang.Integer.valueOf(MIDDLE_GROUND));
+            if (rank2 == null)
+                return rank1.compareTo(java.lang.Integer.valueOf(MIDDLE_GROUND));
             else
-                return integer1.compareTo(integer2);
+                return rank1.compareTo(rank2);
         }
-        else if (integer2 != null)
-            return java.lang.Integer.compare(MIDDLE_GROUND, integer2.intValue());
+        else if (rank2 != null)
+            return java.lang.Integer.compare(MIDDLE_GROUND, rank2.intValue());
         // Ties, including two unlisted names, fall back to ordinal URI then local-name order.
         string uri1 = nodeName1.getURI();
         string uri2 = nodeName2.getURI();

@@ -111,16 +111,16 @@ namespace com.weldelia.serialize
             // A name missing from the map stands at rank 10000000, the first "*" position. Two
             // missing names fall back to ordinal comparison of their string values, so their order
             // doesn't depend on culture.
-            var integer1 = map.get((object)a.getStringValue()) as Integer;
-            var integer2 = map.get((object)b.getStringValue()) as Integer;
-            if (integer1 != null)
+            var rank1 = map.get((object)a.getStringValue()) as Integer;
+            var rank2 = map.get((object)b.getStringValue()) as Integer;
+            if (rank1 != null)
             {
-                if (integer2 == null)
-                    return integer1.compareTo(Integer.valueOf(10000000));
-                return integer1.compareTo(integer2);
+                if (rank2 == null)
+                    return rank1.compareTo(Integer.valueOf(10000000));
+                return rank1.compareTo(rank2);
             }
-            if (integer2 != null)
-                return Integer.compare(10000000, integer2.intValue());
+            if (rank2 != null)
+                return Integer.compare(10000000, rank2.intValue());
             return string.CompareOrdinal(a.getStringValue(), b.getStringValue());
         }
 

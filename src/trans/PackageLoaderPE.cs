@@ -188,12 +188,12 @@ namespace com.weldelia.trans
 			string[] namespaces = String.instancehelper_split(schNS, " ");
 			for (int i = 0; i < namespaces.Length; i++)
 			{
-				string ns2 = namespaces[i];
-				if (String.instancehelper_equals(ns2, "##"))
+				string schemaNamespace = namespaces[i];
+				if (String.instancehelper_equals(schemaNamespace, "##"))
 				{
-					ns2 = "";
+					schemaNamespace = "";
 				}
-				result.importSchemaNamespace(ns2);
+				result.importSchemaNamespace(schemaNamespace);
 			}
 		}
 		NameTest test = new NameTest(net.sf.saxon.type.Type.ELEMENT, "http://ns.weldelia.com/xslt/export", "withParam", pkgLoader.getConfiguration().getNamePool());
@@ -207,8 +207,8 @@ namespace com.weldelia.trans
 			StructuredQName qName = pkgLoader.getQNameAttribute(child, "name");
 			wp.setVariableQName(qName);
 			wp.setSlotNumber(count++);
-			net.sf.saxon.value.SequenceType resultType2 = pkgLoader.parseSequenceType(child, "as");
-			wp.setRequiredType(resultType2);
+			net.sf.saxon.value.SequenceType requiredType = pkgLoader.parseSequenceType(child, "as");
+			wp.setRequiredType(requiredType);
 			wp.setSelectExpression(result, pkgLoader.getFirstChildExpression(child));
 			((java.util.List)methods).add(wp);
 		}
