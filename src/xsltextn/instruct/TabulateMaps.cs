@@ -136,10 +136,10 @@ namespace com.weldelia.xsltextn.instruct
 									{
 										text = new StringBuilder().append(text).append(i).append("")
 											.toString();
-										StringValue key2 = new StringValue((CharSequence)text);
-										if (mapItem.get(key2) == null)
+										StringValue suffixedKey = new StringValue((CharSequence)text);
+										if (mapItem.get(suffixedKey) == null)
 										{
-											mapItem = mapItem.addEntry(key2, keyValuePair.value);
+											mapItem = mapItem.addEntry(suffixedKey, keyValuePair.value);
 											break;
 										}
 									}
@@ -213,15 +213,15 @@ namespace com.weldelia.xsltextn.instruct
 		{
 			SequenceIterator iterator = getRootExpression().iterate(context);
 			MappingFunction action = new RootMapper();
-			MappingIterator iterator2 = new MappingIterator(iterator, action);
-			XPathContextMinor context2 = context.newMinorContext();
+			MappingIterator wrappedRoots = new MappingIterator(iterator, action);
+			XPathContextMinor minorContext = context.newMinorContext();
 			// The minor context takes the pedigree-wrapped roots as its focus, so that the select
 			// expression sees them as the context item.
-			FocusIterator val = context2.trackFocus(iterator2);
+			FocusIterator val = minorContext.trackFocus(wrappedRoots);
 			Item item;
 			while ((item = val.next()) != null)
 			{
-				processRootItem(item, context2);
+				processRootItem(item, minorContext);
 			}
 			return null;
 		}

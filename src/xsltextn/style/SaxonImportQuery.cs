@@ -43,17 +43,15 @@ namespace com.weldelia.xsltextn.style
 					CharSequence charSequence;
 					if (String.instancehelper_equals(qName, "href"))
 					{
-						SaxonImportQuery saxonImportQuery = this;
 						value = attributeList.getValue(i);
 						charSequence = CharSequence.Cast(value);
-						saxonImportQuery.href = net.sf.saxon.value.Whitespace.trim(charSequence);
+						this.href = net.sf.saxon.value.Whitespace.trim(charSequence);
 					}
 					else if (String.instancehelper_equals(qName, "namespace"))
 					{
-						SaxonImportQuery saxonImportQuery2 = this;
 						value = attributeList.getValue(i);
 						charSequence = CharSequence.Cast(value);
-						saxonImportQuery2.moduleURI = net.sf.saxon.value.Whitespace.trim(charSequence);
+						this.moduleURI = net.sf.saxon.value.Whitespace.trim(charSequence);
 					}
 					else
 					{
