@@ -36,7 +36,7 @@ namespace com.weldelia.expr.sort
 		private bool collationContains(CollationElementIterator iter, CollationElementIterator matchIter, int[] offset, bool findLast)
 		{
 			// Non-zero means the match must reach the end of s1.
-			int matchElem2 = (findLast?1:0);
+			int mustReachEnd = (findLast?1:0);
 			
 			int matchElem;
 			do 
@@ -62,7 +62,7 @@ namespace com.weldelia.expr.sort
 					{
 						// For endsWith, a match counts only if s1 has nothing but ignorable
 						// elements left. Otherwise the next start position is tried.
-						if (matchElem2 != 0)
+						if (mustReachEnd != 0)
 						{
 							do 
 							{

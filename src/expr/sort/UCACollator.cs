@@ -272,8 +272,8 @@ namespace com.weldelia.expr.sort{
             {
                 java.util.ArrayList arrayList = new java.util.ArrayList();
                 string[] codeNames = java.lang.String.instancehelper_split(reorder, ",");
-                int num2 = codeNames.Length;
-                for (int i = 0; i < num2; i++)
+                int count = codeNames.Length;
+                for (int i = 0; i < count; i++)
                 {
                     string text = codeNames[i];
                     if (java.lang.String.instancehelper_equals(text, "space"))
@@ -300,8 +300,8 @@ namespace com.weldelia.expr.sort{
                 // The codes keep the order they had in the list. Entries skipped in lenient mode
                 // are simply absent, so the array can be empty.
                 int[] reorderCodes = new int[arrayList.size()];
-                num2 = 0;
-                for (java.util.Iterator iterator = arrayList.iterator(); iterator.hasNext(); reorderCodes[num2++] = ((java.lang.Integer)iterator.next()).intValue())
+                count = 0;
+                for (java.util.Iterator iterator = arrayList.iterator(); iterator.hasNext(); reorderCodes[count++] = ((java.lang.Integer)iterator.next()).intValue())
                 {
                 }
                 uca.setReorderCodes(reorderCodes);
