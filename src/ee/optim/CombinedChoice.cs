@@ -483,10 +483,10 @@ namespace com.weldelia.ee.optim
             nodeTest = net.sf.saxon.pattern.NodeKindTest.makeNodeKindTest(type);
 			if (fingerprint != -1 && chain != null)
 				nodeName = mode.configuration.getNamePool().getDisplayName(fingerprint);
-            List candidate = ModeEE.listRules(chain);
-            List candidate2 = ModeEE.listRules(unnamed);
-            List candidate3 = ModeEE.listRules(generic);
-            rules = ModeEE.orderRules(candidate, ModeEE.orderRules(candidate2, candidate3));
+            List chainRules = ModeEE.listRules(chain);
+            List unnamedRules = ModeEE.listRules(unnamed);
+            List genericRules = ModeEE.listRules(generic);
+            rules = ModeEE.orderRules(chainRules, ModeEE.orderRules(unnamedRules, genericRules));
 
             build();
         }

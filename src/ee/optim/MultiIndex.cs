@@ -302,10 +302,10 @@ namespace com.weldelia.ee.optim
 				}
 				else
 				{
-					net.sf.saxon.z.IntSet fs2 = (net.sf.saxon.z.IntSet) valueIndex.index.@get(key.getXPathComparable(false, collator, implicitTimezone));
-					if (fs2 != null)
+					net.sf.saxon.z.IntSet fs = (net.sf.saxon.z.IntSet) valueIndex.index.@get(key.getXPathComparable(false, collator, implicitTimezone));
+					if (fs != null)
 					{
-						result = ((result != null) ? result.union(fs2) : fs2.copy());
+						result = ((result != null) ? result.union(fs) : fs.copy());
 					}
 				}
 				// With firstOnly, the method returns as soon as any key has matched and reads no

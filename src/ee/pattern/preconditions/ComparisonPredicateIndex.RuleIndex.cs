@@ -57,11 +57,11 @@ namespace com.weldelia.ee.pattern.preconditions
 						(AtomicMatchKey)itr.next();
 					@out.startElement("ruleCases");
 					@out.emitAttribute("key", key.asAtomic().getStringValue());
-					java.util.Iterator itr2 = ((List)ruleCases.get(key)).iterator();
-					while (itr2.hasNext())
+					java.util.Iterator cases = ((List)ruleCases.get(key)).iterator();
+					while (cases.hasNext())
 					{
 						ComparisonPredicateIndex.RuleCase rc =
-							(ComparisonPredicateIndex.RuleCase)itr2.next();
+							(ComparisonPredicateIndex.RuleCase)cases.next();
 						rc.explain(@out);
 					}
 					@out.endElement();
