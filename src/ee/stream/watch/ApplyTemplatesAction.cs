@@ -178,8 +178,8 @@ namespace com.weldelia.ee.stream.watch
                         NoOpenOrCloseFeed inner = new NoOpenOrCloseFeed(getResult(), getContext());
                         // Deep copy is done by a watch anchored on this node, because the node's
                         // content has not yet arrived when its start event is seen.
-                        Trigger w2 = CopyOfFeed.getWatch(inner, AnchorPattern.getInstance(), watchManager, getContext());
-                        watchManager.addWatch(w2, true);
+                        Trigger trigger = CopyOfFeed.getWatch(inner, AnchorPattern.getInstance(), watchManager, getContext());
+                        watchManager.addWatch(trigger, true);
                         return null;
                     }
                     case BuiltInRuleSet.FAIL: {
@@ -235,13 +235,13 @@ namespace com.weldelia.ee.stream.watch
                             // Children are handled later by registering a watch for each child
                             // node, since they arrive after this start event.
                             NoOpenOrCloseFeed inner = new NoOpenOrCloseFeed(getResult(), localContext);
-                            ApplyTemplatesAction inner2 = new ApplyTemplatesAction(null, inner, getContext());
-                            inner2.setMode(mode);
-                            inner2.setWatchManager(watchManager);
-                            inner2.setActualParams(actualParams);
-                            inner2.setTunnelParams(tunnelParams);
-                            Trigger w2 = new Trigger(CHILD_NODE_SELECTION, inner2, localContext);
-                            watchManager.addWatch(w2, true);
+                            ApplyTemplatesAction innerAction = new ApplyTemplatesAction(null, inner, getContext());
+                            innerAction.setMode(mode);
+                            innerAction.setWatchManager(watchManager);
+                            innerAction.setActualParams(actualParams);
+                            innerAction.setTunnelParams(tunnelParams);
+                            Trigger trigger = new Trigger(CHILD_NODE_SELECTION, innerAction, localContext);
+                            watchManager.addWatch(trigger, true);
                         }
                         return null;
                     }
