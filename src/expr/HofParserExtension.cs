@@ -696,10 +696,10 @@ namespace com.weldelia.expr
 					param.setRequiredType(binding.getInferredType(true));
 					details.implicitParams.add(param);
 				}
-				net.sf.saxon.expr.LocalBinding b2 = HofParserExtension.bindParametersInNestedFunctions(name, inlineFunctionStack, 0);
-				if (b2 != null)
+				net.sf.saxon.expr.LocalBinding innerBinding = HofParserExtension.bindParametersInNestedFunctions(name, inlineFunctionStack, 0);
+				if (innerBinding != null)
 				{
-					return b2;
+					return innerBinding;
 				}
 			}
 			return null;

@@ -130,8 +130,8 @@ namespace com.weldelia.expr.ee
 				if (baseIterator.current() != null) {
 					Item item = baseIterator.next();
 					if (item != null) {
-						net.sf.saxon.om.SequenceIterator another2 = mapOneItem(context);
-						queue.add(another2);
+						net.sf.saxon.om.SequenceIterator another = mapOneItem(context);
+						queue.add(another);
 					}
 				}
 				nextItem = stepIterator.next();
