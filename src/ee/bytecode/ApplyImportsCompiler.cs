@@ -52,16 +52,16 @@ namespace com.weldelia.ee.bytecode
 
 		// Check that we're on a node in the context
 
-        LabelInfo test1  = info.newLabel("iteratorNotNull");
+        LabelInfo iteratorNotNull  = info.newLabel("iteratorNotNull");
         compiler.generateGetContext();
         generator.invokeInstanceMethod(typeof(XPathContext), "getCurrentIterator");
         generator.dup();
         // The iterator is duplicated so that one copy is tested for null and the other remains on
         // the stack for current().
-        generator.ifNonNull(test1.label());
+        generator.ifNonNull(iteratorNotNull.label());
         compiler.generateDynamicError("Cannot call xsl:apply-imports when there is no context item",
             "XTDE0565", applyImports.getLocation(), false);
-        info.placeLabel(test1);
+        info.placeLabel(iteratorNotNull);
 
 		// Get the current item
 
@@ -79,16 +79,16 @@ namespace com.weldelia.ee.bytecode
 
 		// Get the current template rule
 
-        LabelInfo test2  = info.newLabel("templateNotNull");
+        LabelInfo templateNotNull  = info.newLabel("templateNotNull");
         compiler.generateGetContext();
         generator.invokeInstanceMethod(typeof(XPathContext), "getCurrentTemplateRule");
         generator.dup();
         // The rule is duplicated so one copy can be tested here; the copy that remains is used
         // below to compute the precedence bounds.
-        generator.ifNonNull(test2.label());
+        generator.ifNonNull(templateNotNull.label());
         compiler.generateDynamicError("There is no current template rule",
             "XTDE0560", applyImports.getLocation(), false);
-        info.placeLabel(test2);
+        info.placeLabel(templateNotNull);
 
         // Get the current mode
 

@@ -77,11 +77,11 @@ namespace com.weldelia.ee.bytecode
                 // dereferencing null.
                 if (Cardinality.allowsZero(copyOf.getSelectExpression().getCardinality()))
                 {
-                    LabelInfo labelInfo3 = currentMethod.newLabel("copyOfDone");
+                    LabelInfo copyOfDone = currentMethod.newLabel("copyOfDone");
                     currentGenerator.loadLocal(itemVar);
-                    currentGenerator.ifNull(labelInfo3.label());
+                    currentGenerator.ifNull(copyOfDone.label());
                     generateSingleItemCode(compiler, copyOf, itemVar);
-                    currentMethod.placeLabel(labelInfo3);
+                    currentMethod.placeLabel(copyOfDone);
                 }
                 else
                 {

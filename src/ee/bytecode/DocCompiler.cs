@@ -29,7 +29,7 @@ namespace com.weldelia.ee.bytecode
         public override void compileToItem(CompilerService compiler, Expression expression)
         {
             Doc doc = (Doc)expression;
-            Expression expression2 = doc.getArguments()[0];
+            Expression argument = doc.getArguments()[0];
             string staticBaseURI = doc.getStaticBaseURI();
             Generator currentGenerator = compiler.getCurrentGenerator();
             GeneratedMethodInfo currentMethod = compiler.getCurrentMethod();
@@ -38,7 +38,7 @@ namespace com.weldelia.ee.bytecode
             LabelInfo endDoc = currentMethod.newLabel("endDoc");
             ExpressionCompiler.visitLineNumber(compiler, currentGenerator, expression);
             ExpressionCompiler.visitAnnotation(compiler, "Doc");
-            compiler.compileToItem(expression2);
+            compiler.compileToItem(argument);
             // An empty argument arrives as null and yields null (an empty result) without
             // attempting a load; the duplicated value is what ends on the stack.
             currentGenerator.checkClass(ClassLiteral<AtomicValue>.Value);

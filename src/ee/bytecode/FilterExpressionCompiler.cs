@@ -471,8 +471,8 @@ namespace com.weldelia.ee.bytecode
                     {
                         VariableReferenceCompiler.genEvaluateVariable(compiler, gen, (VariableReference)selectEx);
                         gen.dup();
-                        LabelInfo lab2 = methodref.newLabel("notMemoLab");
-                        gen.ifNotInstance(ClassLiteral<MemoClosure>.Value, lab2);
+                        LabelInfo notMemoLab = methodref.newLabel("notMemoLab");
+                        gen.ifNotInstance(ClassLiteral<MemoClosure>.Value, notMemoLab);
                         gen.checkClass(ClassLiteral<MemoClosure>.Value);
                         gen.loadLocal(posSlot);
                         gen.push(1);
@@ -492,7 +492,7 @@ namespace com.weldelia.ee.bytecode
                         // stack.
                         gen.pop();
                         gen.goTo(emptyIterLab);
-                        methodref.placeLabel(lab2);
+                        methodref.placeLabel(notMemoLab);
                         gen.invokeInstanceMethod(ClassLiteral<Sequence>.Value, "materialize", new java.lang.Class[0]);
                         gen.loadLocal(posSlot);
                         gen.push(1);

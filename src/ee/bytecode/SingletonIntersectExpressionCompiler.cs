@@ -97,16 +97,16 @@ namespace com.weldelia.ee.bytecode
 				currentGenerator.goTo(SIEend);
 				currentMethod.placeLabel(SIEnotNull);
 			}
-			int newLocal = currentMethod.allocateLocal(ClassLiteral<NodeInfo>.Value);
+			int nodeSlot = currentMethod.allocateLocal(ClassLiteral<NodeInfo>.Value);
 			// The cast is needed because the comparison below calls a NodeInfo method. An item
 			// that is not a node fails here at run time.
 			currentGenerator.checkClass(ClassLiteral<NodeInfo>.Value);
-			currentGenerator.storeLocal(newLocal);
+			currentGenerator.storeLocal(nodeSlot);
 			compiler.compileToIterator(singletonIntersectExpression.getRhsExpression());
-			int newLocal2 = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
-			currentGenerator.storeLocal(newLocal2);
+			int iteratorSlot = currentMethod.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+			currentGenerator.storeLocal(iteratorSlot);
 			LabelInfo SIEloop = currentMethod.placeNewLabel("SIEloop");
-			currentGenerator.loadLocal(newLocal2);
+			currentGenerator.loadLocal(iteratorSlot);
 			currentGenerator.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new java.lang.Class[0]);
 			currentGenerator.dup();
 			LabelInfo SIEnotNull2 = currentMethod.newLabel("SIEnotNull2");
@@ -116,17 +116,17 @@ namespace com.weldelia.ee.bytecode
 			currentGenerator.invokeStaticMethod(ClassLiteral<EmptyIterator>.Value, "getInstance", new java.lang.Class[0]);
 			currentGenerator.goTo(SIEend);
 			currentMethod.placeLabel(SIEnotNull2);
-			currentGenerator.loadLocal(newLocal);
+			currentGenerator.loadLocal(nodeSlot);
 			// Identity, not value equality: only the same node matches. The scan stops at the
 			// first match, so duplicates on the right still give one result.
 			currentGenerator.invokeInstanceMethod(ClassLiteral<NodeInfo>.Value, "isSameNodeInfo", ClassLiteral<NodeInfo>.Value);
 			currentGenerator.ifFalse(SIEloop);
-			currentGenerator.loadLocal(newLocal);
+			currentGenerator.loadLocal(nodeSlot);
 			currentGenerator.invokeStaticMethod(ClassLiteral<SingletonIterator>.Value, "makeIterator", ClassLiteral<Item>.Value);
 			// Every path reaches the end label with exactly one SequenceIterator on the stack.
 			currentMethod.placeLabel(SIEend);
-			currentMethod.releaseLocal(newLocal);
-			currentMethod.releaseLocal(newLocal2);
+			currentMethod.releaseLocal(nodeSlot);
+			currentMethod.releaseLocal(iteratorSlot);
 		}
 
 		[LineNumberTable(19)]

@@ -71,12 +71,12 @@ namespace com.weldelia.ee.bytecode
 			compiler.compileToIterator(arg0);
 			ExpressionCompiler.visitAnnotation(compiler, "StringJoin-iterate-first-arg-exit");
 
-			int iterSlot5 = method.allocateLocal(ClassLiteral<SequenceIterator>.Value);
-			gen.storeLocal(iterSlot5);
+			int iterSlot = method.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+			gen.storeLocal(iterSlot);
 
 			ExpressionCompiler.visitLineNumber(compiler, gen, expression);
 
-			gen.loadLocal(iterSlot5);
+			gen.loadLocal(iterSlot);
 			gen.showObject(compiler, "SequenceIterator (SJ arg 0) A: ");
 			gen.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 			int itemSlotA = method.allocateLocal(ClassLiteral<Item>.Value);
@@ -109,7 +109,7 @@ namespace com.weldelia.ee.bytecode
 			// Assume more than one item.
 
 
-			gen.loadLocal(iterSlot5);
+			gen.loadLocal(iterSlot);
 			gen.showObject(compiler, "SequenceIterator (SJ arg 0) B: ");
 			gen.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 			gen.storeLocal(itemSlotA);
@@ -153,7 +153,7 @@ namespace com.weldelia.ee.bytecode
 
 				LabelInfo loop = method.placeNewLabel("loop");
 
-				gen.loadLocal(iterSlot5);
+				gen.loadLocal(iterSlot);
 				gen.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 				gen.storeLocal(itemSlotA);
 
@@ -211,7 +211,7 @@ namespace com.weldelia.ee.bytecode
 
 				LabelInfo loop = method.placeNewLabel("loop");
 
-				gen.loadLocal(iterSlot5);
+				gen.loadLocal(iterSlot);
 				gen.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 				gen.storeLocal(itemSlotA);
 
@@ -253,7 +253,7 @@ namespace com.weldelia.ee.bytecode
 			method.placeLabel(endSJ);
 
 			// These slots are released only after endSJ, where every path has finished using them.
-			method.releaseLocal(iterSlot5);
+			method.releaseLocal(iterSlot);
 			method.releaseLocal(itemSlotA);
 			method.releaseLocal(charSeqSlotB);
 		}
@@ -288,10 +288,10 @@ namespace com.weldelia.ee.bytecode
 
 			ExpressionCompiler.visitAnnotation(compiler, "StringJoin-Item-1");
 
-			int iterSlot5 = method.allocateLocal(ClassLiteral<SequenceIterator>.Value);
-			gen.storeLocal(iterSlot5);
+			int iterSlot = method.allocateLocal(ClassLiteral<SequenceIterator>.Value);
+			gen.storeLocal(iterSlot);
 
-			gen.loadLocal(iterSlot5);
+			gen.loadLocal(iterSlot);
 			gen.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 			// The duplicate is consumed by ifNonNull; the original stays on the stack as the item,
 			// or is popped when null.
@@ -325,7 +325,7 @@ namespace com.weldelia.ee.bytecode
 
 			// now get the second item
 
-			gen.loadLocal(iterSlot5);
+			gen.loadLocal(iterSlot);
 			gen.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 			gen.dup(); // duplicate for later use by ifnull
 			gen.ifNonNull(strJnotNull2.label());
@@ -397,7 +397,7 @@ namespace com.weldelia.ee.bytecode
 
 			LabelInfo loop = method.placeNewLabel("loop");
 
-			gen.loadLocal(iterSlot5);
+			gen.loadLocal(iterSlot);
 			gen.invokeInstanceMethod(ClassLiteral<SequenceIterator>.Value, "next", new Class[0]);
 			gen.dup(); // duplicate for later use by ifnull
 			// When next() returns null, the duplicate is consumed by ifNull and the null itself
@@ -434,7 +434,7 @@ namespace com.weldelia.ee.bytecode
 
 			method.placeLabel(endSJ);
 
-			method.releaseLocal(iterSlot5);
+			method.releaseLocal(iterSlot);
 			method.releaseLocal(fsbSlot);
 			method.releaseLocal(charSeqElseSlot);
 

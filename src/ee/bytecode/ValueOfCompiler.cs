@@ -93,24 +93,24 @@ namespace com.weldelia.ee.bytecode
 		});
 			// The orphan is kept in a local because setNodeKind and setStringValue each consume a
 			// reference and one must stay as the result.
-			int newOrphanLocal2 = gmi.allocateLocal(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.tree.util.Orphan>.Value);
-			g.storeLocal(newOrphanLocal2);
-			g.loadLocal(newOrphanLocal2);
+			int orphanSlot = gmi.allocateLocal(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.tree.util.Orphan>.Value);
+			g.storeLocal(orphanSlot);
+			g.loadLocal(orphanSlot);
 			g.push(net.sf.saxon.type.Type.TEXT);
 			g.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.tree.util.Orphan>.Value, "setNodeKind", new global::java.lang.Class[]{
 			global::java.lang.Short.TYPE
 		});
-			g.loadLocal(newOrphanLocal2);
+			g.loadLocal(orphanSlot);
 			g.loadLocal(stringRoot);
 			g.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.tree.util.Orphan>.Value, "setStringValue", new global::java.lang.Class[]{
 			global::ikvm.@internal.ClassLiteral<global::java.lang.CharSequence>.Value
 		});
-			g.loadLocal(newOrphanLocal2);
+			g.loadLocal(orphanSlot);
 			// Both paths reach here with exactly one value on the stack: the new node or the
 			// pushed null.
 			gmi.placeLabel(endValOf);
 			gmi.releaseLocal(stringRoot);
-			gmi.releaseLocal(newOrphanLocal2);
+			gmi.releaseLocal(orphanSlot);
 		}
 		
 		/// <summary>

@@ -22,7 +22,7 @@ namespace com.weldelia.ee.bytecode.converter
 			com.weldelia.ee.bytecode.util.Generator generator = compiler.getCurrentGenerator();
 			com.weldelia.ee.bytecode.util.GeneratedMethodInfo generatedMethodInfo = compiler.getCurrentMethod();
 			net.sf.saxon.type.TypeHierarchy typeHierarchy = compiler.getConfiguration().getTypeHierarchy();
-			net.sf.saxon.type.AtomicType atomicType2 = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
+			net.sf.saxon.type.AtomicType baseType = (net.sf.saxon.type.AtomicType)baseExpression.getItemType();
 			bool allowsEmpty = net.sf.saxon.value.Cardinality.allowsZero(castExpression.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "DoubleToIntegerConverter-Item");
 			if (allowsEmpty)

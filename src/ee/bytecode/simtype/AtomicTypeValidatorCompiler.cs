@@ -162,73 +162,73 @@ namespace com.weldelia.ee.bytecode.simtype
 				// Every failing facet jumps to this one label with that facet on the stack, so
 				// there is a single place that builds the failure.
 				LabelInfo fail = currentMethod.newLabel("fail");
-				java.util.Iterator iterator2 = type.getExtendedFacetList().iterator();
-				while (iterator2.hasNext())
+				java.util.Iterator facets = type.getExtendedFacetList().iterator();
+				while (facets.hasNext())
 				{
-					Facet facet2 = (Facet)iterator2.next();
-					if (facet2 is LengthFacet)
+					Facet facet = (Facet)facets.next();
+					if (facet is LengthFacet)
 					{
 						// The narrowing cast keeps only the low 32 bits of the facet value, to
 						// match the int length held in the local.
-						int length = (int)((LengthFacet)facet2).toLong();
+						int length = (int)((LengthFacet)facet).toLong();
 						generator.loadLocal(lengthSlot);
 						generator.push(length);
 						LabelInfo lengthOK = currentMethod.newLabel("lengthOK");
 						generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.EQ, lengthOK.label());
-						ExpressionCompiler.allocateStatic(compiler, facet2);
+						ExpressionCompiler.allocateStatic(compiler, facet);
 						generator.goTo(fail);
 						currentMethod.placeLabel(lengthOK);
 						continue;
 					}
 					else
 					{
-						if (facet2 is MinLengthFacet)
+						if (facet is MinLengthFacet)
 						{
-							int minLength = (int)((MinLengthFacet)facet2).toLong();
+							int minLength = (int)((MinLengthFacet)facet).toLong();
 							generator.loadLocal(lengthSlot);
 							generator.push(minLength);
 							LabelInfo minLengthOK = currentMethod.newLabel("minLengthOK");
 							generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.GE, minLengthOK.label());
-							ExpressionCompiler.allocateStatic(compiler, facet2);
+							ExpressionCompiler.allocateStatic(compiler, facet);
 							generator.goTo(fail);
 							currentMethod.placeLabel(minLengthOK);
 							continue;
 						}
 						else
 						{
-							if (facet2 is MaxLengthFacet)
+							if (facet is MaxLengthFacet)
 							{
-								int maxLength = (int)((MaxLengthFacet)facet2).toLong();
+								int maxLength = (int)((MaxLengthFacet)facet).toLong();
 								generator.loadLocal(lengthSlot);
 								generator.push(maxLength);
 								LabelInfo maxLengthOK = currentMethod.newLabel("maxLengthOK");
 								generator.ifICmp(org.objectweb.asm.commons.GeneratorAdapter.LE, maxLengthOK.label());
-								ExpressionCompiler.allocateStatic(compiler, facet2);
+								ExpressionCompiler.allocateStatic(compiler, facet);
 								generator.goTo(fail);
 								currentMethod.placeLabel(maxLengthOK);
 								continue;
 							}
 							else
 							{
-								if (facet2 is PatternFacet)
+								if (facet is PatternFacet)
 								{
-									RegularExpression regex = ((PatternFacet)facet2).getRegularExpression();
+									RegularExpression regex = ((PatternFacet)facet).getRegularExpression();
 									ExpressionCompiler.allocateStatic(compiler, regex);
 									generator.loadLocal(unicodeStringSlot);
 									generator.invokeInstanceMethod(ClassLiteral<RegularExpression>.Value, "matches"
 										, new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
 									LabelInfo patternOK = currentMethod.newLabel("patternOK");
 									generator.ifTrue(patternOK);
-									ExpressionCompiler.allocateStatic(compiler, facet2);
+									ExpressionCompiler.allocateStatic(compiler, facet);
 									generator.goTo(fail);
 									currentMethod.placeLabel(patternOK);
 									continue;
 								}
 								else
 								{
-									if (facet2 is EnumerationFacetSet)
+									if (facet is EnumerationFacetSet)
 									{
-										java.util.List stringValues = ((EnumerationFacetSet)facet2).getStringValues();
+										java.util.List stringValues = ((EnumerationFacetSet)facet).getStringValues();
 										string[] sortedValues = (string[])stringValues.toArray(new string[0]);
 										// Arrays.binarySearch assumes a sorted array; without this
 										// sort the search could miss values that are present.
@@ -243,16 +243,16 @@ namespace com.weldelia.ee.bytecode.simtype
 										// binarySearch returns a non-negative index only when the
 										// text is exactly one of the enumeration strings.
 										generator.ifZCmp(org.objectweb.asm.commons.GeneratorAdapter.GE, enumOK.label());
-										ExpressionCompiler.allocateStatic(compiler, facet2);
+										ExpressionCompiler.allocateStatic(compiler, facet);
 										generator.goTo(fail);
 										currentMethod.placeLabel(enumOK);
 										continue;
 									}
 									else
 									{
-										if (facet2 is AssertionFacet)
+										if (facet is AssertionFacet)
 										{
-											ExpressionCompiler.allocateStatic(compiler, facet2);
+											ExpressionCompiler.allocateStatic(compiler, facet);
 											generator.loadArg(0);
 											generator.invokeStaticMethod(ClassLiteral<StringValue>.Value, "makeStringValue", 
 												new java.lang.Class[] { ClassLiteral<java.lang.CharSequence>.Value });
@@ -262,14 +262,14 @@ namespace com.weldelia.ee.bytecode.simtype
 												 });
 											LabelInfo assertOK = currentMethod.newLabel("assertOK");
 											generator.ifTrue(assertOK);
-											ExpressionCompiler.allocateStatic(compiler, facet2);
+											ExpressionCompiler.allocateStatic(compiler, facet);
 											generator.goTo(fail);
 											currentMethod.placeLabel(assertOK);
 											continue;
 										}
 										else
 										{
-											if (facet2 is WhitespaceFacet)
+											if (facet is WhitespaceFacet)
 											{
 												// Whitespace was already applied to argument 0
 												// before any facet check, so there is nothing left
@@ -278,7 +278,7 @@ namespace com.weldelia.ee.bytecode.simtype
 											}
 											// In this shape any facet kind not handled above
 											// cannot be compiled.
-											throw new CannotCompileException(facet2.getName(), false);
+											throw new CannotCompileException(facet.getName(), false);
 										}
 									}
 								}

@@ -44,8 +44,8 @@ namespace com.weldelia.ee.bytecode.util
 				{
 					// The implicit context argument is made explicit and the rewritten call is
 					// dispatched again, so it goes through the same rules.
-					Expression expr2 = ((ContextItemAccessorFunction)systemFunctionCall.getTargetFunction()).makeContextItemExplicit();
-					return getExpressionCompiler(expr2, compiler);
+					Expression explicitExpr = ((ContextItemAccessorFunction)systemFunctionCall.getTargetFunction()).makeContextItemExplicit();
+					return getExpressionCompiler(explicitExpr, compiler);
 				}
 			}
 			else
