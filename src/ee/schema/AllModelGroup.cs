@@ -366,15 +366,15 @@ namespace com.weldelia.ee.schema
                             // element's type is xs:anyType.
                             if (ewc.getWildcard().matches(bew.getTargetComponentName(), true, getConfiguration(), null)) {
                                 int found = 0;
-                                java.util.Iterator itr2 = theirList.iterator();
+                                java.util.Iterator theirParticles = theirList.iterator();
                                 
                                 while (true) {
                                     
-                                    if (!itr2.hasNext()) {
+                                    if (!theirParticles.hasNext()) {
                                         break;
                                     }
                                     
-                                    Particle j = (Particle)itr2.next();
+                                    Particle j = (Particle)theirParticles.next();
                                     // Any derived element particle with the same name counts, and
                                     // the scan does not stop at the first match.
                                     if (j is ElementParticle && j.getTargetComponentName().equals(bew.getTargetComponentName())) {
@@ -635,8 +635,8 @@ namespace com.weldelia.ee.schema
                 if (p is ElementParticle) {
                     ElementParticle cp = (ElementParticle)p;
                     int name = ((ElementDecl)cp.getTarget()).getFingerprint();
-                    ElementDecl d2 = (ElementDecl)map.get(name);
-                    if (d2 == null) {
+                    ElementDecl existing = (ElementDecl)map.get(name);
+                    if (existing == null) {
                         map.put(name, cp.getDeclaration());
                     }
                     else {

@@ -382,8 +382,8 @@ namespace com.weldelia.ee.schema {
                 if (npg.isProhibited()) {
                     continue;
                 }
-                StructuredQName attName2 = npg.getTargetComponentName();
-                AttributeUse baseUse = @base.getAttributeUse(attName2);
+                StructuredQName attName = npg.getTargetComponentName();
+                AttributeUse baseUse = @base.getAttributeUse(attName);
                 // An attribute that the base lacks or prohibits is allowed only if the base's
                 // combined wildcard matches its name. The same message is used whether the
                 // wildcard is absent or just does not match.

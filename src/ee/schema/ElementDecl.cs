@@ -294,25 +294,25 @@ namespace com.weldelia.ee.schema
 			}
 			int derivationMethod = 0;
 			int blockingConstraint = blockset;
-			net.sf.saxon.type.SchemaType st2 = getType();
-			net.sf.saxon.type.SchemaType t2 = head.getType();
-			if (t2 == null)
+			net.sf.saxon.type.SchemaType type = getType();
+			net.sf.saxon.type.SchemaType headType = head.getType();
+			if (headType == null)
 			{
-				t2 = net.sf.saxon.type.AnyType.getInstance();
+				headType = net.sf.saxon.type.AnyType.getInstance();
 			}
 			
 			// The types themselves should also be validly derived
-			while (st2 != null && st2 != net.sf.saxon.type.AnyType.getInstance())
+			while (type != null && type != net.sf.saxon.type.AnyType.getInstance())
 			{
-				if (st2.isSameType(t2))
+				if (type.isSameType(headType))
 				{
 					break;
 				}
 				else
 				{
-					derivationMethod |= st2.getDerivationMethod();
-					st2 = st2.getBaseType();
-					blockingConstraint |= st2.getBlock();
+					derivationMethod |= type.getDerivationMethod();
+					type = type.getBaseType();
+					blockingConstraint |= type.getBlock();
 				}
 			}
 			// Example: a type derived by extension contributes 2. If the head's block, or the
@@ -464,8 +464,7 @@ namespace com.weldelia.ee.schema
 			// looped back.
 			for (java.util.Iterator iter = references.iterator(); iter.hasNext(); )
 			{
-				object o2 = iter.next();
-				ElementDecl other = (ElementDecl) o2;
+				ElementDecl other = (ElementDecl) iter.next();
 				if (other == this)
 				{
 					compiler.error(new java.lang.StringBuilder().append("Element declaration ").append(getDisplayName()).append(" participates in a substitution group whose definition is circular").toString(), this);

@@ -69,8 +69,8 @@ namespace com.weldelia.ee.schema
 				// maxLength and no length facet of its own.
 				while (ancestor is UserSimpleType)
 				{
-					Facet facet2 = ((UserSimpleType)ancestor).getFacet(ClassLiteral<MaxLengthFacet>.Value);
-					if (facet2 != null && facet2.toLong() == requiredLength && ((UserSimpleType)ancestor).getFacet(ClassLiteral<LengthFacet>.Value) == null)
+					Facet ancestorFacet = ((UserSimpleType)ancestor).getFacet(ClassLiteral<MaxLengthFacet>.Value);
+					if (ancestorFacet != null && ancestorFacet.toLong() == requiredLength && ((UserSimpleType)ancestor).getFacet(ClassLiteral<LengthFacet>.Value) == null)
 					{
 						found = true;
 						break;

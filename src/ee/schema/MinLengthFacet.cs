@@ -54,11 +54,11 @@ namespace com.weldelia.ee.schema
 		if (@base is UserSimpleType)
 		{
 			UserSimpleType userSimpleType = (UserSimpleType)@base;
-			Facet facet2 = userSimpleType.getFacet(ClassLiteral<LengthFacet>.Value);
-			if (facet2 != null)
+			Facet baseFacet = userSimpleType.getFacet(ClassLiteral<LengthFacet>.Value);
+			if (baseFacet != null)
 			{
 				// A minLength greater than the base type's length is rejected before the walk.
-				if (requiredLength > facet2.toLong())
+				if (requiredLength > baseFacet.toLong())
 				{
 					throw new SchemaException("In a type derived by restriction, the minLength facet conflicts with the length of the base type");
 				}
@@ -68,8 +68,8 @@ namespace com.weldelia.ee.schema
 				// accepted only if an ancestor has this same minLength and no length facet.
 				while (ancestor is UserSimpleType)
 				{
-					Facet facet3 = ((UserSimpleType)ancestor).getFacet(ClassLiteral<MinLengthFacet>.Value);
-					if (facet3 != null && facet3.toLong() == requiredLength && ((UserSimpleType)ancestor).getFacet(ClassLiteral<LengthFacet>.Value) == null)
+					Facet ancestorFacet = ((UserSimpleType)ancestor).getFacet(ClassLiteral<MinLengthFacet>.Value);
+					if (ancestorFacet != null && ancestorFacet.toLong() == requiredLength && ((UserSimpleType)ancestor).getFacet(ClassLiteral<LengthFacet>.Value) == null)
 					{
 						found = true;
 						break;
@@ -81,16 +81,16 @@ namespace com.weldelia.ee.schema
 					throw new SchemaException("A type cannot have both a length and a minLength facet unless it is derived from a type having the same minLength and no length facet");
 				}
 			}
-			facet2 = userSimpleType.getFacet(ClassLiteral<MinLengthFacet>.Value);
+			baseFacet = userSimpleType.getFacet(ClassLiteral<MinLengthFacet>.Value);
 			// A restriction may only raise the lower bound: a base minLength of 3 allows 5 here,
 			// but not 2.
-			if (facet2 != null && requiredLength < facet2.toLong())
+			if (baseFacet != null && requiredLength < baseFacet.toLong())
 			{
 				throw new SchemaException("In a type derived by restriction, the minLength facet is shorter than the minLength of the base type");
 			}
-			facet2 = userSimpleType.getFacet(ClassLiteral<MaxLengthFacet>.Value);
+			baseFacet = userSimpleType.getFacet(ClassLiteral<MaxLengthFacet>.Value);
 			// A minLength above the base type's maxLength would leave no allowed length.
-			if (facet2 != null && requiredLength > facet2.toLong())
+			if (baseFacet != null && requiredLength > baseFacet.toLong())
 			{
 				throw new SchemaException("In a type derived by restriction, the minLength facet is longer than the maxLength of the base type");
 			}

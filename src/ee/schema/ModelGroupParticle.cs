@@ -122,8 +122,8 @@ namespace com.weldelia.ee.schema
                 // The group's cardinality for element n is combined with this particle's
                 // occurrence range. An element that occurs exactly once in a group referenced with
                 // minOccurs 0 ends up optional.
-                int n2 = this.getGroup().getElementParticleCardinality(n);
-                return Cardinality.multiply(n2, Particle.computeParticleCardinality(this.getMinOccurs(), this.getMaxOccurs()));
+                int groupCardinality = this.getGroup().getElementParticleCardinality(n);
+                return Cardinality.multiply(groupCardinality, Particle.computeParticleCardinality(this.getMinOccurs(), this.getMaxOccurs()));
             }
         }
 
@@ -168,10 +168,9 @@ namespace com.weldelia.ee.schema
                     if (!(list = modelGroup1.getParticles()).isEmpty())
                     {
                         Particle particle1 = (Particle)list.get(0);
-                        Particle particle2 = particle1;
                         // A repeated reference is rejected when the group's first particle refers
                         // to an xs:all group.
-                        if (particle1 is ModelGroupParticle && particle2.getTerm() is AllModelGroup)
+                        if (particle1 is ModelGroupParticle && particle1.getTerm() is AllModelGroup)
                         {
                             schemaCompiler1.error("A group defined using <xs:all> cannot occur more than once", this);
                             bl = false;

@@ -324,9 +324,9 @@ namespace com.weldelia.ee.schema
 			}
 			// Validation depends on preparedSchema being set to this document's schema. It is
 			// cleared before returning, so the compiler is left with no current schema afterwards.
-			XSDSchema doc2 = doc.getXSDSchema();
-			preparedSchema = doc2.getSchema();
-			int totalErrors = doc2.getErrorCount();
+			XSDSchema xsdSchema = doc.getXSDSchema();
+			preparedSchema = xsdSchema.getSchema();
+			int totalErrors = xsdSchema.getErrorCount();
 			// Errors already counted while the document was read stop compilation before any
 			// cross-component validation.
 			if (totalErrors > 0)
@@ -335,7 +335,7 @@ namespace com.weldelia.ee.schema
 					);
 				throw new SchemaException(plural + " found while processing the schema");
 			}
-			java.util.Iterator gp = doc2.getGlobalParams().iterator();
+			java.util.Iterator gp = xsdSchema.getGlobalParams().iterator();
 			while (gp.hasNext())
 			{
 				GlobalParam g = (GlobalParam)gp.next();

@@ -419,20 +419,20 @@ namespace com.weldelia.ee.schema.fsa
 		internal virtual Edge getEdge(Term term)
 		{
 			if (term is ElementDecl && specificTransitions != null) {
-				Edge edge1 = getSpecificTransition(((ElementDecl)term).getFingerprint());
+				Edge edge = getSpecificTransition(((ElementDecl)term).getFingerprint());
 				// Two different declarations can share a fingerprint. The declaration is compared
 				// by identity, so a name match from another declaration returns null.
-				if ((edge1 != null) && edge1.getTerm() == term) {
-					return edge1;
+				if ((edge != null) && edge.getTerm() == term) {
+					return edge;
 				} else {
 					return null;
 				}
 
 			} else {
 				if (term is Wildcard && wildcardEdges != null) {
-					foreach (Edge edge2 in wildcardEdges) {
-						if ((edge2.getTerm() == term)) {
-							return edge2;
+					foreach (Edge edge in wildcardEdges) {
+						if ((edge.getTerm() == term)) {
+							return edge;
 						}
 
 					}

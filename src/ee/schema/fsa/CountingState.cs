@@ -77,19 +77,19 @@ public class CountingState
     if (this.counter < this.automatonState.getMinOccurs())
     {
       int count = 0;
-      foreach (Edge edge1 in wildcardEdges)
+      foreach (Edge edge in wildcardEdges)
       {
-        if ((object) edge1.getTargetState() == (object) this.automatonState)
+        if ((object) edge.getTargetState() == (object) this.automatonState)
           ++count;
       }
       if (count == wildcardEdges.Length)
         return wildcardEdges;
       Edge[] edgeArray = new Edge[count];
       int next = 0;
-      foreach (Edge edge2 in wildcardEdges)
+      foreach (Edge edge in wildcardEdges)
       {
-        if ((object) edge2.getTargetState() == (object) this.automatonState)
-          edgeArray[next++] = edge2;
+        if ((object) edge.getTargetState() == (object) this.automatonState)
+          edgeArray[next++] = edge;
       }
       return edgeArray;
     }
@@ -97,19 +97,19 @@ public class CountingState
     if (this.automatonState.getMaxOccurs() != -1 && this.counter >= this.automatonState.getMaxOccurs())
     {
       int count = 0;
-      foreach (Edge edge1 in wildcardEdges)
+      foreach (Edge edge in wildcardEdges)
       {
-        if ((object) edge1.getTargetState() != (object) this.automatonState)
+        if ((object) edge.getTargetState() != (object) this.automatonState)
           ++count;
       }
       if (count == wildcardEdges.Length)
         return wildcardEdges;
       Edge[] edgeArray = new Edge[count];
       int next = 0;
-      foreach (Edge edge2 in wildcardEdges)
+      foreach (Edge edge in wildcardEdges)
       {
-        if ((object) edge2.getTargetState() != (object) this.automatonState)
-          edgeArray[next++] = edge2;
+        if ((object) edge.getTargetState() != (object) this.automatonState)
+          edgeArray[next++] = edge;
       }
       return edgeArray;
     }

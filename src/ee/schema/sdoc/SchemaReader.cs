@@ -293,20 +293,20 @@ namespace com.weldelia.ee.schema.sdoc
 					// do this properly?
 					if (cause is SAXParseException)
 					{
-						java.lang.Exception cause2 = ((SAXParseException)cause).getException();
-						if (cause2 != null)
+						java.lang.Exception nested = ((SAXParseException)cause).getException();
+						if (nested != null)
 						{
-							if (cause2 is SchemaException)
+							if (nested is SchemaException)
 							{
-								throw (SchemaException)cause2;
+								throw (SchemaException)nested;
 							}
 							else
 							{
-								if (cause2 is java.lang.RuntimeException)
+								if (nested is java.lang.RuntimeException)
 								{
-									cause2.printStackTrace();
+									nested.printStackTrace();
 								}
-								throw new SchemaException(cause2);
+								throw new SchemaException(nested);
 							}
 						}
 						else

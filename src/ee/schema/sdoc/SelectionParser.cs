@@ -168,8 +168,8 @@ namespace com.weldelia.ee.schema.sdoc {
                     }
                     short principalNodeKind = (short)AxisInfo.principalNodeType[axis];
                     nextToken();
-                    int nextToken2 = t.currentToken;
-                    if (nextToken2 == 201 || nextToken2 == 207 || nextToken2 == 208)
+                    int tokenAfterAxis = t.currentToken;
+                    if (tokenAfterAxis == 201 || tokenAfterAxis == 207 || tokenAfterAxis == 208)
                     {
                         AxisExpression axisStep = new AxisExpression((byte)axis, parseNodeTest(principalNodeKind));
                         setLocation(axisStep);

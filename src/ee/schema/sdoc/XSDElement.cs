@@ -217,9 +217,9 @@ namespace com.weldelia.ee.schema.sdoc
                 try {
                     refName = this.getComponentName(att, 0);
                 }
-                catch (net.sf.saxon.type.SchemaException sex2){
+                catch (net.sf.saxon.type.SchemaException sex){
                     refName = net.sf.saxon.om.StandardNames.exq;
-                    this.error(java.lang.Throwable.instancehelper_getMessage(sex2));
+                    this.error(java.lang.Throwable.instancehelper_getMessage(sex));
                 }
 
                 this.elementName = refName;
@@ -340,8 +340,8 @@ namespace com.weldelia.ee.schema.sdoc
                         typeRef = new TypeReference(bbfingerprint, this.element.getConfiguration(), this);
                         this.element.setTypeReference(typeRef);
                     }
-                    catch (net.sf.saxon.type.SchemaException sex3){
-                        this.error(java.lang.Throwable.instancehelper_getMessage(sex3));
+                    catch (net.sf.saxon.type.SchemaException sex){
+                        this.error(java.lang.Throwable.instancehelper_getMessage(sex));
                     }
                 }
                 att = atts.getValue(NamespaceConstant.NULL, "nillable");

@@ -254,13 +254,13 @@ namespace com.weldelia.ee.schema.sdoc
 
                             // An openContent element may have no element wildcard; null is passed
                             // on in that case rather than treated as an error.
-                            Wildcard wildcard2 = elementWildcard != null
+                            Wildcard openContentWildcard = elementWildcard != null
                                 ? elementWildcard.getWildcard()
                                 : null;
 
                             string mode = ((XSDOpenContent)child).getMode();
 
-                            complexType.setOpenContentWildcard(wildcard2,
+                            complexType.setOpenContentWildcard(openContentWildcard,
                                 mode, true);
                             break;
                         }

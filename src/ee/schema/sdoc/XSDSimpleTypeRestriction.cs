@@ -159,8 +159,8 @@ namespace com.weldelia.ee.schema.sdoc
 					}
 					Assertion action = ((SaxonPreprocess)nodeImpl).getAction();
 					Assertion reverseAction = ((SaxonPreprocess)nodeImpl).getReverseAction();
-					PreprocessFacet facet2 = new PreprocessFacet(action, reverseAction);
-					typeDefinition.addFacet(facet2);
+					PreprocessFacet facet = new PreprocessFacet(action, reverseAction);
+					typeDefinition.addFacet(facet);
 					break;
 				}
 				default:
