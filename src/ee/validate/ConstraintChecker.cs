@@ -56,8 +56,8 @@ namespace com.weldelia.ee.validate
 				constraint = reference.getTarget();
 				if (constraint is Unique || constraint is Key)
 				{
-					KeySelectorWatch watch2 = new KeySelectorWatch(this, constraint);
-					prearrangedWatches.add(watch2);
+					KeySelectorWatch watch = new KeySelectorWatch(this, constraint);
+					prearrangedWatches.add(watch);
 					// Candidates come from the active watchList and the not-yet-activated
 					// prearranged watches, so references from enclosing elements and from this
 					// element are both linked.
@@ -78,7 +78,7 @@ namespace com.weldelia.ee.validate
 							// be linked to several references, or to none.
 							if (name.equals(constraint.getConstraintName()))
 							{
-								watch2.addKeyRef((RefSelectorWatch)candidate);
+								watch.addKeyRef((RefSelectorWatch)candidate);
 							}
 						}
 					}

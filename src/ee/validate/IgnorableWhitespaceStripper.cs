@@ -70,10 +70,7 @@ namespace com.weldelia.ee.validate
 				if (!stripStack[top] || !Whitespace.isWhite(charSequence))
 				{
 					Receiver receiver = nextReceiver;
-					CharSequence chars2 = charSequence;
-					Location locationId2 = locationId;
-					int properties2 = properties;
-					receiver.characters(chars2, locationId2, properties2);
+					receiver.characters(charSequence, locationId, properties);
 				}
 			}
 		}
