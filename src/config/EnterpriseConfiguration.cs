@@ -1698,8 +1698,8 @@ namespace com.weldelia.config
 				global::com.weldelia.ee.validate.SkipValidator skipValidator = new global::com.weldelia.ee.validate.SkipValidator(receiver);
 				// Skip validation still gets its own context, built from the conversion rules
 				// alone, with no controller or error limit.
-				global::com.weldelia.ee.validate.ValidationContext context2 = new global::com.weldelia.ee.validate.ValidationContext(base.getConversionRules());
-				skipValidator.setValidationContext(context2);
+				global::com.weldelia.ee.validate.ValidationContext context = new global::com.weldelia.ee.validate.ValidationContext(base.getConversionRules());
+				skipValidator.setValidationContext(context);
 				skipValidator.setSystemId(systemId);
 				return skipValidator;
 			}
@@ -1792,11 +1792,11 @@ namespace com.weldelia.config
 				// goes to makeValidator with null.
 				if (elementDecl == null || !elementDecl.hasTypeAlternatives())
 				{
-					global::java.util.ArrayList arrayList2 = new global::java.util.ArrayList(1);
-					contentValidator = global::com.weldelia.ee.validate.ContentValidator.makeValidator(elementDecl, topLevelElement, location, context, topLevelType, schemaValidationMode, pipelineConfiguration, receiver2, arrayList2);
-					if (!arrayList2.isEmpty())
+					global::java.util.ArrayList arrayList = new global::java.util.ArrayList(1);
+					contentValidator = global::com.weldelia.ee.validate.ContentValidator.makeValidator(elementDecl, topLevelElement, location, context, topLevelType, schemaValidationMode, pipelineConfiguration, receiver2, arrayList);
+					if (!arrayList.isEmpty())
 					{
-						throw ((global::net.sf.saxon.type.ValidationFailure)arrayList2.get(0)).makeException();
+						throw ((global::net.sf.saxon.type.ValidationFailure)arrayList.get(0)).makeException();
 					}
 				}
 			}
