@@ -46,20 +46,20 @@ namespace com.weldelia.ee.schema
         /// The name is not set here; setModelGroupName must be called before the name, namespace or
         /// serialized form is used.
         /// </summary>
-        public ModelGroupDefinition(com.weldelia.config.EnterpriseConfiguration enterpriseConfiguration1, javax.xml.transform.SourceLocator sourceLocator1)
+        public ModelGroupDefinition(com.weldelia.config.EnterpriseConfiguration config, javax.xml.transform.SourceLocator locator)
         {
-            this.setLocator(sourceLocator1);
-            this.setConfiguration(enterpriseConfiguration1);
+            this.setLocator(locator);
+            this.setConfiguration(config);
         }
 
-        public virtual void setRedefinedModelGroupDefinition(ModelGroupDefinition modelGroupDefinition1)
+        public virtual void setRedefinedModelGroupDefinition(ModelGroupDefinition redefined)
         {
-            this.redefinedModelGroupDefinition = modelGroupDefinition1;
+            this.redefinedModelGroupDefinition = redefined;
         }
 
-        public virtual void setModelGroupName(net.sf.saxon.om.StructuredQName structuredQName1)
+        public virtual void setModelGroupName(net.sf.saxon.om.StructuredQName name)
         {
-            this.modelGroupName = structuredQName1;
+            this.modelGroupName = name;
         }
 
         /// <summary>
@@ -85,16 +85,16 @@ namespace com.weldelia.ee.schema
         /// True when the content model has no particle or exactly one; the argument is not
         /// consulted.
         /// </summary>
-        public override bool isPointless(ModelGroup modelGroup1)
+        public override bool isPointless(ModelGroup container)
         {
             return checked(this.contentModel.isEmpty() || this.contentModel.size() == 1);
         }
 
-        public override void lookForCycles(java.util.Stack stack1, SchemaCompiler schemaCompiler1)
+        public override void lookForCycles(java.util.Stack references, SchemaCompiler compiler)
         {
             // Reaching a group already on the stack means it contains itself through its own
             // references.
-            if (stack1.contains(this))
+            if (references.contains(this))
             {
                 string message = "The definition of group " + Err.wrap(this.getModelGroupName().getDisplayName()) + " is circular";
                 // The content model is replaced by an empty list before throwing, so a later walk
@@ -103,10 +103,10 @@ namespace com.weldelia.ee.schema
                 throw new SchemaException(message, this);
             }
 
-            base.lookForCycles(stack1, schemaCompiler1);
+            base.lookForCycles(references, compiler);
         }
 
-        public override bool validate(SchemaCompiler schemaCompiler1)
+        public override bool validate(SchemaCompiler compiler)
         {
             checked
             {
@@ -126,7 +126,7 @@ namespace com.weldelia.ee.schema
                 if (this.contentModel == null || this.contentModel.isEmpty())
                 {
                     string message = "The group should contain 'all' or 'sequence' or 'choice'";
-                    schemaCompiler1.error(message, this);
+                    compiler.error(message, this);
                     this.setValidationStatus(SchemaComponent.ValidationStatus.INVALID);
                     return false;
                 }
@@ -138,57 +138,57 @@ namespace com.weldelia.ee.schema
                 {
                     TypeReference anyTypeReference = new TypeReference(net.sf.saxon.om.StandardNames.XS_ANY_TYPE, this.getConfiguration(), this);
                     anyTypeReference.setTarget(net.sf.saxon.type.AnyType.getInstance());
-                    UserComplexType groupType = new UserComplexType(schemaCompiler1.getConfiguration(), this);
-                    ModelGroupParticle groupParticle = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
+                    UserComplexType groupType = new UserComplexType(compiler.getConfiguration(), this);
+                    ModelGroupParticle groupParticle = new ModelGroupParticle(compiler.getConfiguration(), null);
                     groupParticle.setTarget(this);
                     groupType.setParticle(groupParticle);
                     groupType.setVariety(2);
                     groupType.setBaseTypeReference(anyTypeReference);
-                    groupType.validate(schemaCompiler1);
-                    UserComplexType redefinedType = new UserComplexType(schemaCompiler1.getConfiguration(), this.redefinedModelGroupDefinition);
-                    ModelGroupParticle redefinedParticle = new ModelGroupParticle(schemaCompiler1.getConfiguration(), null);
+                    groupType.validate(compiler);
+                    UserComplexType redefinedType = new UserComplexType(compiler.getConfiguration(), this.redefinedModelGroupDefinition);
+                    ModelGroupParticle redefinedParticle = new ModelGroupParticle(compiler.getConfiguration(), null);
                     redefinedParticle.setTarget(this.redefinedModelGroupDefinition);
                     redefinedType.setParticle(redefinedParticle);
                     redefinedType.setVariety(2);
                     redefinedType.setBaseTypeReference(anyTypeReference);
-                    redefinedType.validate(schemaCompiler1);
+                    redefinedType.validate(compiler);
                     // A non-null result explains why subsumption fails and is appended to the
                     // error.
-                    string reason = groupType.isSubsumedBy(redefinedType, schemaCompiler1);
+                    string reason = groupType.isSubsumedBy(redefinedType, compiler);
                     if (reason != null)
                     {
-                        schemaCompiler1.error("Group " + this.getName() + " is not a valid restriction of the group that it redefines. " + reason, this);
+                        compiler.error("Group " + this.getName() + " is not a valid restriction of the group that it redefines. " + reason, this);
                         result = false;
                     }
                 }
 
                 // The non-short-circuit &= still runs the base checks after a failed redefinition
                 // check, so their errors are reported too.
-                result &= base.validate(schemaCompiler1);
+                result &= base.validate(compiler);
                 this.setValidationStatus(result ? SchemaComponent.ValidationStatus.VALIDATED : SchemaComponent.ValidationStatus.INVALID);
                 return result;
             }
         }
 
-        public virtual bool isSameGroup(ModelGroupDefinition modelGroupDefinition1)
+        public virtual bool isSameGroup(ModelGroupDefinition other)
         {
             // The argument must not be null unless it is this same object. Groups that are not the
             // same object match only when both name and location match.
-            return this == modelGroupDefinition1 || (this.getModelGroupName().equals(modelGroupDefinition1.getModelGroupName()) && this.hasSameLocation(modelGroupDefinition1));
+            return this == other || (this.getModelGroupName().equals(other.getModelGroupName()) && this.hasSameLocation(other));
         }
 
-        public override void serialize(SchemaModelSerializer schemaModelSerializer1)
+        public override void serialize(SchemaModelSerializer serializer)
         {
             checked
             {
-                string id = schemaModelSerializer1.getId(this, true);
-                schemaModelSerializer1.startElement("modelGroupDefinition");
-                schemaModelSerializer1.emitAttribute("id", id);
-                schemaModelSerializer1.emitAttribute("name", this.getName());
+                string id = serializer.getId(this, true);
+                serializer.startElement("modelGroupDefinition");
+                serializer.emitAttribute("id", id);
+                serializer.emitAttribute("name", this.getName());
                 // The targetNamespace attribute is omitted when the namespace is null or empty.
                 if (this.getTargetNamespace() != null && !string.IsNullOrEmpty(this.getTargetNamespace()))
                 {
-                    schemaModelSerializer1.emitAttribute("targetNamespace", this.getTargetNamespace());
+                    serializer.emitAttribute("targetNamespace", this.getTargetNamespace());
                 }
 
                 // Particles are written as children in content-model order.
@@ -196,10 +196,10 @@ namespace com.weldelia.ee.schema
                 while (iterator.hasNext())
                 {
                     Particle particle = (Particle)iterator.next();
-                    particle.serializeParticle(schemaModelSerializer1);
+                    particle.serializeParticle(serializer);
                 }
 
-                schemaModelSerializer1.endElement();
+                serializer.endElement();
             }
         }
 
@@ -221,16 +221,16 @@ namespace com.weldelia.ee.schema
         {
             internal ModelGroupDefinition _this;
 
-            internal ComponentPropertyAccessor(ModelGroupDefinition modelGroupDefinition1)
+            internal ComponentPropertyAccessor(ModelGroupDefinition definition)
             {
-                _this = modelGroupDefinition1;
+                _this = definition;
             }
 
-            public virtual net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext xPathContext1, net.sf.saxon.om.Sequence[] sequenceArray1)
+            public virtual net.sf.saxon.om.Sequence call(net.sf.saxon.expr.XPathContext context, net.sf.saxon.om.Sequence[] arguments)
             {
                 // The property name is the string value of the first item of the first argument; a
                 // name not listed yields an empty sequence.
-                string propertyName = sequenceArray1[0].head().getStringValue();
+                string propertyName = arguments[0].head().getStringValue();
                 switch (propertyName)
                 {
                     case "class":

@@ -15,19 +15,19 @@ namespace com.weldelia.ee.schema
             return (ModelGroup)getTarget();
         }
 
-        public override void tryToResolve(SchemaCompiler schemaCompiler1)
+        public override void tryToResolve(SchemaCompiler compiler)
         {
             // Looks in the schema being compiled first and falls back to the configuration's super
             // schema only when that lookup fails. The target stays null when neither has the
             // group.
             if (target == null)
             {
-                target = schemaCompiler1.getPreparedSchema().getGroup(this.getTargetComponentName());
+                target = compiler.getPreparedSchema().getGroup(this.getTargetComponentName());
             }
 
             if (this.target == null)
             {
-                this.target = schemaCompiler1.getConfiguration().getSuperSchema().getGroup(this.getTargetComponentName());
+                this.target = compiler.getConfiguration().getSuperSchema().getGroup(this.getTargetComponentName());
             }
         }
 
@@ -50,27 +50,27 @@ namespace com.weldelia.ee.schema
             return this.target;
         }
 
-        public ModelGroupParticle(com.weldelia.config.EnterpriseConfiguration enterpriseConfiguration1, javax.xml.transform.SourceLocator sourceLocator1)
+        public ModelGroupParticle(com.weldelia.config.EnterpriseConfiguration config, javax.xml.transform.SourceLocator locator)
         {
-            this.setLocator(sourceLocator1);
-            this.setConfiguration(enterpriseConfiguration1);
+            this.setLocator(locator);
+            this.setConfiguration(config);
         }
 
-        public override void lookForCycles(java.util.Stack stack1, SchemaCompiler schemaCompiler1)
+        public override void lookForCycles(java.util.Stack references, SchemaCompiler compiler)
         {
             checked
             {
-                if (stack1.contains(this))
+                if (references.contains(this))
                 {
                     throw new SchemaException("The definition of group " + Err.wrap(this.getTargetComponentName().getDisplayName()) + " is circular");
                 }
 
                 // Resolves before descending; an unresolved reference is skipped here and left for
                 // fixup and validate to handle.
-                this.tryToResolve(schemaCompiler1);
+                this.tryToResolve(compiler);
                 if (this.isResolved())
                 {
-                    this.getGroup().lookForCycles(stack1, schemaCompiler1);
+                    this.getGroup().lookForCycles(references, compiler);
                 }
             }
         }
@@ -87,10 +87,10 @@ namespace com.weldelia.ee.schema
             return checked(this.getMinOccurs() == 0 || this.getGroup().isEmptiable());
         }
 
-        public override bool fixup(SchemaCompiler schemaCompiler1)
+        public override bool fixup(SchemaCompiler compiler)
         {
-            SchemaComponent schemaComponent1 = PreparedSchema.validateReference(this, schemaCompiler1, false);
-            if (schemaComponent1 == null)
+            SchemaComponent referenced = PreparedSchema.validateReference(this, compiler, false);
+            if (referenced == null)
             {
                 this.setFixupStatus(SchemaComponent.ValidationStatus.INVALID);
                 return false;
@@ -98,16 +98,16 @@ namespace com.weldelia.ee.schema
 
             // A SchemaException from the cycle check propagates, and the fixup status is then left
             // unset.
-            this.lookForCycles(new java.util.Stack(), schemaCompiler1);
+            this.lookForCycles(new java.util.Stack(), compiler);
             this.setFixupStatus(SchemaComponent.ValidationStatus.VALIDATED);
             return true;
         }
 
-        public override bool isPointless(ModelGroup modelGroup1)
+        public override bool isPointless(ModelGroup container)
         {
             // The reference itself is pointless only when it occurs exactly once and the
             // referenced group is pointless.
-            return checked(this.getMinOccurs() == 1 && this.getMaxOccurs() == 1 && this.getGroup().isPointless(modelGroup1));
+            return checked(this.getMinOccurs() == 1 && this.getMaxOccurs() == 1 && this.getGroup().isPointless(container));
         }
 
         public override net.sf.saxon.type.SchemaType getElementParticleType(int n)
@@ -132,9 +132,9 @@ namespace com.weldelia.ee.schema
             return this.getGroup().containsElementWildcard();
         }
 
-        public override void gatherAllPermittedElements(IntHashSet intHashSet1, bool bl)
+        public override void gatherAllPermittedElements(IntHashSet result, bool bl)
         {
-            this.getGroup().gatherAllPermittedElements(intHashSet1, bl);
+            this.getGroup().gatherAllPermittedElements(result, bl);
         }
 
         public override void markVulnerableSubParticles()
@@ -143,36 +143,36 @@ namespace com.weldelia.ee.schema
             this.getGroup().markVulnerableSubParticles(this.getMaxOccurs() > 1 || this.getMaxOccurs() == -1);
         }
 
-        public override bool validate(SchemaCompiler schemaCompiler1)
+        public override bool validate(SchemaCompiler compiler)
         {
-            SchemaComponent.ValidationStatus validationStatus1 = this.getValidationStatus();
+            SchemaComponent.ValidationStatus status = this.getValidationStatus();
             // A finished result is reused; statuses INVALID and VALIDATING both return false without checking
             // again.
-            if (validationStatus1 == SchemaComponent.ValidationStatus.VALIDATED)
+            if (status == SchemaComponent.ValidationStatus.VALIDATED)
             {
                 return true;
             }
 
-            if (validationStatus1 == SchemaComponent.ValidationStatus.INVALID || validationStatus1 == SchemaComponent.ValidationStatus.VALIDATING)
+            if (status == SchemaComponent.ValidationStatus.INVALID || status == SchemaComponent.ValidationStatus.VALIDATING)
             {
                 return false;
             }
 
-            ModelGroup modelGroup1 = (ModelGroup)PreparedSchema.validateReference(this, schemaCompiler1, false);
+            ModelGroup group = (ModelGroup)PreparedSchema.validateReference(this, compiler, false);
             if (this.isResolved())
             {
-                bool bl = modelGroup1.validate(schemaCompiler1);
+                bool bl = group.validate(compiler);
                 if (bl && (this.getMaxOccurs() == -1 || this.getMaxOccurs() > 1))
                 {
                     java.util.List list;
-                    if (!(list = modelGroup1.getParticles()).isEmpty())
+                    if (!(list = group.getParticles()).isEmpty())
                     {
-                        Particle particle1 = (Particle)list.get(0);
+                        Particle firstParticle = (Particle)list.get(0);
                         // A repeated reference is rejected when the group's first particle refers
                         // to an xs:all group.
-                        if (particle1 is ModelGroupParticle && particle1.getTerm() is AllModelGroup)
+                        if (firstParticle is ModelGroupParticle && firstParticle.getTerm() is AllModelGroup)
                         {
-                            schemaCompiler1.error("A group defined using <xs:all> cannot occur more than once", this);
+                            compiler.error("A group defined using <xs:all> cannot occur more than once", this);
                             bl = false;
                         }
                     }
@@ -181,7 +181,7 @@ namespace com.weldelia.ee.schema
                 // failed.
                 if (this.getMaxOccurs() > 1 || this.getMaxOccurs() == -1)
                 {
-                    modelGroup1.markVulnerableSubParticles(true);
+                    group.markVulnerableSubParticles(true);
                 }
                 return bl;
             }
@@ -189,9 +189,9 @@ namespace com.weldelia.ee.schema
             return false;
         }
 
-        public override void compile(SchemaCompiler schemaCompiler1)
+        public override void compile(SchemaCompiler compiler)
         {
-            ((ModelGroup)this.getTarget()).compile(schemaCompiler1);
+            ((ModelGroup)this.getTarget()).compile(compiler);
         }
 
         public override Term getTerm()
@@ -199,28 +199,28 @@ namespace com.weldelia.ee.schema
             return this.getGroup();
         }
 
-        public override void elaborate(SchemaCompiler schemaCompiler1)
+        public override void elaborate(SchemaCompiler compiler)
         {
-            this.getGroup().elaborate(schemaCompiler1);
+            this.getGroup().elaborate(compiler);
         }
 
-        public override void serializeParticle(SchemaModelSerializer schemaModelSerializer1)
+        public override void serializeParticle(SchemaModelSerializer serializer)
         {
-            schemaModelSerializer1.startElement("modelGroupParticle");
-            schemaModelSerializer1.emitAttribute("minOccurs", string.Concat( this.getMinOccurs()));
+            serializer.startElement("modelGroupParticle");
+            serializer.emitAttribute("minOccurs", string.Concat( this.getMinOccurs()));
             // A negative maxOccurs is written as "unbounded".
-            schemaModelSerializer1.emitAttribute("maxOccurs", this.getMaxOccurs() >= 0 ? string.Concat(this.getMaxOccurs()) : "unbounded");
+            serializer.emitAttribute("maxOccurs", this.getMaxOccurs() >= 0 ? string.Concat(this.getMaxOccurs()) : "unbounded");
             // A named definition is written as a reference to its id; any other group is written
             // inline inside this element.
             if (this.getGroup() is ModelGroupDefinition)
             {
-                schemaModelSerializer1.emitAttribute("ref", schemaModelSerializer1.getId(this.getGroup(), false));
+                serializer.emitAttribute("ref", serializer.getId(this.getGroup(), false));
             }
             else
             {
-                this.getGroup().serialize(schemaModelSerializer1);
+                this.getGroup().serialize(serializer);
             }
-            schemaModelSerializer1.endElement();
+            serializer.endElement();
         }
     }
 }
