@@ -52,18 +52,18 @@ public class DeterminizedState : AutomatonState
     IntIterator intIterator = this.provenance.iterator();
     while (intIterator.hasNext())
     {
-      NonDeterminizedState state1 = (NonDeterminizedState) fsm.getState(intIterator.next());
+      NonDeterminizedState state = (NonDeterminizedState) fsm.getState(intIterator.next());
       // A MaxOccursTerm follows each original state's max transition rather than an edge keyed by
       // term.
       if (p.term is Edge.MaxOccursTerm)
       {
-        Edge maxTransition = state1.getMaxTransition();
+        Edge maxTransition = state.getMaxTransition();
         if ((object) maxTransition != null)
           hashSet.add(maxTransition.getTargetState());
       }
       else
       {
-        Edge edge = state1.getEdge(p.term);
+        Edge edge = state.getEdge(p.term);
         // The edge counts only if it carries the same particle object as the pair, not just the
         // same term.
         if ((object) edge != null && (object) edge.getParticle() == (object) p.particle)

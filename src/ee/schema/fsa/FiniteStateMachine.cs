@@ -300,14 +300,14 @@ namespace com.weldelia.ee.schema.fsa
                     // A pair is queued only if it is not already pending or processed. This bounds
                     // the loop by the number of distinct state pairs.
                     bool found = false;
-                    foreach (State[] k1 in unmarkedPairs) {
-                        if (Equals(k1[0], newPair[0]) && Equals(k1[1], newPair[1])) {
+                    foreach (State[] pair in unmarkedPairs) {
+                        if (Equals(pair[0], newPair[0]) && Equals(pair[1], newPair[1])) {
                             found = true;
                             break;
                         }
                     }
-                    foreach (State[] k1 in markedPairs) {
-                        if (Equals(k1[0], newPair[0]) && Equals(k1[1], newPair[1])) {
+                    foreach (State[] pair in markedPairs) {
+                        if (Equals(pair[0], newPair[0]) && Equals(pair[1], newPair[1])) {
                             found = true;
                             break;
                         }

@@ -140,10 +140,10 @@ namespace com.weldelia.ee.schema.sdoc {
                     grumble("The attribute axis cannot be used in a selector XPath");
                 }
                 nextToken();
-                int nextToken1 = t.currentToken;
+                int tokenAfterAxis = t.currentToken;
                 // After the axis only a name, a wildcard or a prefixed wildcard may follow; any
                 // other token is reported below.
-                if (nextToken1 == 201 || nextToken1 == 207 || nextToken1 == 208)
+                if (tokenAfterAxis == 201 || tokenAfterAxis == 207 || tokenAfterAxis == 208)
                 {
                     AxisExpression attributeStep = new AxisExpression(2, parseNodeTest(2));
                     setLocation(attributeStep);

@@ -89,11 +89,11 @@ namespace com.weldelia.ee.schema.sdoc
 					evaluator.setStaticContext(env);
 					expression = evaluator.createExpression(test);
 				}
-				catch (XPathException err1)
+				catch (XPathException err)
 				{
 					// After reporting the error, the test is replaced by false(), so the
 					// alternative never matches instead of leaving a null expression.
-					error(err1.getMessage());
+					error(err.getMessage());
 					try
 					{
 						expression = evaluator.createExpression("false()");

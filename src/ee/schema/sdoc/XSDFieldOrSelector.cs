@@ -90,7 +90,7 @@ namespace com.weldelia.ee.schema.sdoc
             env.setDefaultElementNamespace(xpathDefaultNamespace);
 
             Expression selectExpression;
-            Pattern pattern1;
+            Pattern selection;
             try
             {
                 XPathParser schemaParser =
@@ -113,7 +113,7 @@ namespace com.weldelia.ee.schema.sdoc
                 {
                     java.util.ArrayList failures = new java.util.ArrayList();
 
-                    pattern1 =
+                    selection =
                         StreamingPatternMaker.makeStreamingPattern(selectExpression,
                             getConfiguration(), failures);
                     if (!failures.isEmpty())
@@ -128,20 +128,20 @@ namespace com.weldelia.ee.schema.sdoc
                         new SelectionParser();
                     // Without the extension the restricted identity-constraint syntax is enforced,
                     // with separate rules for fields and selectors.
-                    pattern1 =
+                    selection =
                         parser.parseSelector(pathString, env,
                             isField);
                     selectExpression = parser.getOptimizedExpression();
                 }
 
-                pattern1.setLocation(env.getContainingLocation());
-                pattern1.setRetainedStaticContext(
+                selection.setLocation(env.getContainingLocation());
+                selection.setRetainedStaticContext(
                     env.makeRetainedStaticContext());
             }
             catch (XPathException err)
             {
                 error(java.lang.Throwable.instancehelper_getMessage(err));
-                pattern1 = new NodeTestPattern(ErrorType.getInstance());
+                selection = new NodeTestPattern(ErrorType.getInstance());
                 selectExpression = Literal.makeEmptySequence();
             }
 
@@ -151,7 +151,7 @@ namespace com.weldelia.ee.schema.sdoc
             {
                 fieldOrSelector = new IdentityField(pathString);
                 fieldOrSelector.setLocator(this);
-                fieldOrSelector.setSelection(pattern1);
+                fieldOrSelector.setSelection(selection);
                 fieldOrSelector.setSelectExpression(selectExpression);
                 fieldOrSelector.setNamespaceContext(
                     makeNamespaceContext());
@@ -162,7 +162,7 @@ namespace com.weldelia.ee.schema.sdoc
             {
                 fieldOrSelector = new IdentitySelector(pathString);
                 fieldOrSelector.setLocator(this);
-                fieldOrSelector.setSelection(pattern1);
+                fieldOrSelector.setSelection(selection);
                 fieldOrSelector.setSelectExpression(selectExpression);
                 fieldOrSelector.setNamespaceContext(
                     makeNamespaceContext());
