@@ -358,8 +358,8 @@ namespace com { namespace weldelia { namespace ee { namespace validate {
           net.sf.saxon.sxpath.XPathDynamicContext dynamicContext = test.createDynamicContext(controller, node);
           Assertion.setDocumentsAndCollections(controller.getConfiguration(), dynamicContext);
           ValidationParams validationParams = sis.getPipelineConfiguration().getParseOptions().getValidationParams();
-          java.util.Map defns1 = alt.getParameters();
-          net.sf.saxon.type.ValidationParams.setValidationParams(defns1, validationParams, dynamicContext);
+          java.util.Map parameters = alt.getParameters();
+          net.sf.saxon.type.ValidationParams.setValidationParams(parameters, validationParams, dynamicContext);
           try
           {
             if (ExpressionTool.effectiveBooleanValue(test.iterate(dynamicContext)))
