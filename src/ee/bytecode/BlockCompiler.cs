@@ -31,9 +31,8 @@ namespace com.weldelia.ee.bytecode
 		{
 			compiler.checkMaxClassesLimit();
 			ClassWriter cw = new ClassWriter(compiler.getFlags());
-			ClassVisitor cv0 = cw;
 			string className = "gen_CompiledBlockIterator_" + CompilerService.getUniqueNumber();
-			ClassVisitor cv = compiler.makeAnnotatedTraceClassVisitor(cv0, className);
+			ClassVisitor cv = compiler.makeAnnotatedTraceClassVisitor(cw, className);
 			cv.visitSource(s.getLocation().getSystemId(), null);
 			// The generated class extends CompiledBlockIterator and implements no extra
 			// interfaces.
@@ -55,8 +54,8 @@ namespace com.weldelia.ee.bytecode
 		{
 			Operand[] operands = ((Block)expression).getOperanda();
 			ExpressionCompiler.visitAnnotation(compiler, "BlockCompiler-Push");
-			foreach (Operand operand1 in operands) {
-				compiler.compileToPush(operand1.getChildExpression());
+			foreach (Operand operand in operands) {
+				compiler.compileToPush(operand.getChildExpression());
 			}
 		}
 

@@ -125,12 +125,12 @@ namespace com.weldelia.ee.bytecode
 			Expression et = ce.getBaseExpression();
 			Configuration config = compiler.getConfiguration();
 			TypeHierarchy th = config.getTypeHierarchy();
-			ItemType et1 = et.getItemType();
+			ItemType itemType = et.getItemType();
 			// The node and atomic branches are emitted only when the static item type can overlap
 			// those kinds. A mixed type emits both, and the node branch jumps past itself for
 			// non-nodes.
-			int isRequiredNode = (th.relationship(et1, AnyNodeTest.getInstance()) == TypeHierarchy.DISJOINT)?0:1;
-			int isRequiredAtomic = (th.relationship(et1, BuiltInAtomicType.ANY_ATOMIC) == TypeHierarchy.DISJOINT)?0:1;
+			int isRequiredNode = (th.relationship(itemType, AnyNodeTest.getInstance()) == TypeHierarchy.DISJOINT)?0:1;
+			int isRequiredAtomic = (th.relationship(itemType, BuiltInAtomicType.ANY_ATOMIC) == TypeHierarchy.DISJOINT)?0:1;
 			Generator gen = compiler.getCurrentGenerator();
 			GeneratedMethodInfo container = compiler.getCurrentMethod();
 			

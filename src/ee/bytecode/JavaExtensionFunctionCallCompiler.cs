@@ -141,14 +141,12 @@ namespace com.weldelia.ee.bytecode {
     			// parameter. offset maps argument index i to parameter index: for an instance
     			// method with context, i=0 is the receiver (offset -1), then the context is pushed
     			// at i=1 (offset 0), so argument 1 uses parameter 1.
-    			bool	first0 = first;
-			bool	prefix0 = prefix;
 			int	offset = 0;
 			int	i = 0;
 			while ((i < jef.getArity())) {
-				if (first0) {
+				if (first) {
 					//this is the XPathContext argument
-					if (i == (prefix0?0:1)) {
+					if (i == (prefix?0:1)) {
 						// For an instance method the context must follow the receiver, so it is
 						// pushed just before argument 1 rather than first.
 						compiler.generateGetContext();
@@ -157,7 +155,7 @@ namespace com.weldelia.ee.bytecode {
 				}
 				PJConverter convert = jef.getArgumentConverters()[i];
 				Class paramType;
-				if (i == 0 && prefix0 == false) {
+				if (i == 0 && prefix == false) {
 					paramType = jef.getTargetClass();
 					offset--;
 				}
@@ -193,7 +191,7 @@ namespace com.weldelia.ee.bytecode {
 					}
 					// The converted receiver is copied into the return local before the cast, so a
 					// void call can yield its target.
-					if (i == 0 && prefix0 == false && resultVar >= 0) {
+					if (i == 0 && prefix == false && resultVar >= 0) {
 						generator.dup();
 						generator.storeLocal(resultVar);
 					}
@@ -220,7 +218,7 @@ namespace com.weldelia.ee.bytecode {
 					});
 					generator.checkClass(paramType);
 				}
-				if (i == 0 && prefix0 == false && resultVar >= 0 && convert is net.sf.saxon.expr.PJConverter.Identity) {
+				if (i == 0 && prefix == false && resultVar >= 0 && convert is net.sf.saxon.expr.PJConverter.Identity) {
 					generator.dup();
 					generator.storeLocal(resultVar);
 				}
@@ -228,9 +226,9 @@ namespace com.weldelia.ee.bytecode {
 			}
 			// When there are no arguments after the receiver slot, the loop never reaches the
 			// index where the context goes, so it is pushed here.
-			if (first0) {
+			if (first) {
 				//this is the XPathContext argument, skipped
-				if (jef.getArity() == (prefix0?0:1)) {
+				if (jef.getArity() == (prefix?0:1)) {
 					compiler.generateGetContext();
 				}
 			}

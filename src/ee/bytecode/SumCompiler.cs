@@ -31,11 +31,11 @@ public class SumCompiler : ToItemCompiler {
     public override void compileToItem(CompilerService compiler, Expression expression) {
         SystemFunctionCall call = ((SystemFunctionCall) expression);
         Sum fn = ((Sum) call.getTargetFunction());
-        Expression arg1 = call.getArg(0);
+        Expression arg0 = call.getArg(0);
         Generator gen = compiler.getCurrentGenerator();
         GeneratedMethodInfo methodInfo = compiler.getCurrentMethod();
         LabelInfo fallback = methodInfo.newLabel("endSum");
-        compiler.compileToIterator(arg1);
+        compiler.compileToIterator(arg0);
         compiler.generateGetContext();
         ExpressionCompiler.allocateStatic(compiler, call.getLocation());
         gen.checkClass(ClassLiteral<net.sf.saxon.expr.parser.Location>.Value);
