@@ -194,12 +194,12 @@ namespace com.weldelia.ee.schema.sdoc{
 			int result = 0;
 			NodeImpl nodeImpl = null;
 			AxisIterator axisIterator = iterateAxis(AxisInfo.CHILD);
-			NodeImpl nodeImpl2;
-			while ((nodeImpl2 = (NodeImpl) axisIterator.next()) != null) {
-				int fingerprint = nodeImpl2.getFingerprint();
+			NodeImpl child;
+			while ((child = (NodeImpl) axisIterator.next()) != null) {
+				int fingerprint = child.getFingerprint();
 				switch (fingerprint) {
 				default:
-					illegalElement(nodeImpl2);
+					illegalElement(child);
 					break;
 				case StandardNames.XS_ALL:
 				case StandardNames.XS_CHOICE:
@@ -215,12 +215,12 @@ namespace com.weldelia.ee.schema.sdoc{
 						}
 					}
 					if (nodeImpl != null) {
-						mutuallyExclusive(nodeImpl2.getDisplayName(), nodeImpl.getDisplayName());
+						mutuallyExclusive(child.getDisplayName(), nodeImpl.getDisplayName());
 					}
 					if (modelGroupParticle != null) {
-						mutuallyExclusiveElementAndAttribute(nodeImpl2.getDisplayName(), "ref");
+						mutuallyExclusiveElementAndAttribute(child.getDisplayName(), "ref");
 					}
-					nodeImpl = nodeImpl2;
+					nodeImpl = child;
 					break;
 				case StandardNames.XS_ANNOTATION:
 					if (result != 0) {
