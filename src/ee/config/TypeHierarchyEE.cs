@@ -105,12 +105,12 @@ namespace com.weldelia.ee.config
 			{
 				if (t2 is SchemaElementTest && on1.isPresent() && ((IntSet) on1.get()).size() == 1)
 				{
-					IntIterator iterator2 = ((IntSet) on1.get()).iterator();
-					int fingerprint2 = iterator2.hasNext() ? iterator2.next() : -1;
-					SchemaDeclaration declaration2 = this.config.getElementDeclaration(fingerprint2);
-					if (declaration2 != null)
+					IntIterator iter = ((IntSet) on1.get()).iterator();
+					int fingerprint = iter.hasNext() ? iter.next() : -1;
+					SchemaDeclaration elementDeclaration = this.config.getElementDeclaration(fingerprint);
+					if (elementDeclaration != null)
 					{
-						type2 = declaration2.getType();
+						type2 = elementDeclaration.getType();
 					}
 				}
 			}
