@@ -138,6 +138,12 @@ namespace com.weldelia.bytecode
 				g.invokeInstanceMethod(global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.PreparedStylesheet>.Value, "getNamedTemplate", new global::java.lang.Class[]{
 					global::ikvm.@internal.ClassLiteral<global::net.sf.saxon.om.StructuredQName>.Value
 				});
+				// A null Template means the stylesheet declares no template of that name.
+				global::com.weldelia.bytecode.util.LabelInfo foundLabel = method.newLabel("templateFound_CallTemplate");
+				g.dup();
+				g.ifNonNull(foundLabel.label());
+				global::com.weldelia.bytecode.ExpressionCompiler.throwXPathException(compiler, new global::com.weldelia.bytecode.util.MessageTemplate(g, "Template '", operandStringValue, "' has not been defined"), "XTSE0650", ct, false);
+				method.placeLabel(foundLabel);
 				// The locals are released only after their last load. The found Template remains
 				// on the stack.
 				method.releaseLocal(operandStringValue);
