@@ -64,6 +64,17 @@ namespace com.weldelia.bytecode.converter
 			else
 			{
 				compiler.compileToItem(expressions);
+				// An empty operand is a null item, which leaves through onEmpty.
+				if (maybeEmpty != 0)
+				{
+					LabelInfo notEmpty = generatedMethodInfo.newLabel("notEmpty");
+					generator.dup();
+					generator.ifNonNull(notEmpty.label());
+					((OnEmpty.UnwindAndJump)onEmpty).getUnwindStack().push((java.lang.Class)typeof(IntegerValue));
+					onEmpty.generate(generator);
+					generatedMethodInfo.placeLabel(notEmpty);
+					((OnEmpty.UnwindAndJump)onEmpty).getUnwindStack().pop();
+				}
 				// Outside long range the operand arrives as an item, so it is cast to IntegerValue
 				// before its string methods are called.
 				generator.checkClass(typeof(IntegerValue));

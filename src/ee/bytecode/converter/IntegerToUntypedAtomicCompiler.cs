@@ -23,8 +23,8 @@ namespace com.weldelia.ee.bytecode.converter
 			Generator generator = compiler.getCurrentGenerator();
 			bool allowsEmpty = Cardinality.allowsZero(cast.getCardinality());
 			ExpressionCompiler.visitAnnotation(compiler, "IntegerToUntypedAtomicConverter-Primitive");
-			// When empty input is allowed, only UnwindAndJump is accepted, because this method
-			// emits no null test of its own after compileToItem.
+			// When empty input is allowed, only UnwindAndJump is accepted, because the empty case
+			// must leave the stack and branch away.
 			if (allowsEmpty && !(onEmpty is OnEmpty.UnwindAndJump))
 			{
 				throw new java.lang.IllegalArgumentException();
@@ -37,6 +37,17 @@ namespace com.weldelia.ee.bytecode.converter
 			else
 			{
 				compiler.compileToItem(operand);
+				if (allowsEmpty)
+				{
+					// An empty operand is a null item, which leaves through onEmpty
+					LabelInfo notEmpty = compiler.getCurrentMethod().newLabel("notEmpty");
+					generator.dup();
+					generator.ifNonNull(notEmpty.label());
+					((OnEmpty.UnwindAndJump)onEmpty).getUnwindStack().push(ClassLiteral<IntegerValue>.Value);
+					onEmpty.generate(generator);
+					compiler.getCurrentMethod().placeLabel(notEmpty);
+					((OnEmpty.UnwindAndJump)onEmpty).getUnwindStack().pop();
+				}
 				generator.checkClass(ClassLiteral<IntegerValue>.Value);
 				if (requiredClass == ClassLiteral<java.lang.String>.Value)
 				{
