@@ -63,6 +63,17 @@ namespace com.weldelia.bytecode.converter
                 // Here the value is produced as an item. The item cast to IntegerValue is needed
                 // before longValue can be invoked on it.
                 compiler.compileToItem(child);
+                // An empty operand is a null item, which leaves through onEmpty.
+                if (qAllowEmpty.HasValue ? (bool)qAllowEmpty : false)
+                {
+                    com.weldelia.bytecode.util.LabelInfo notEmpty = method.newLabel("notEmpty");
+                    gen.dup();
+                    gen.ifNonNull(notEmpty.label());
+                    ((com.weldelia.bytecode.util.OnEmpty.UnwindAndJump)onEmpty).getUnwindStack().push(ClassLiteral<net.sf.saxon.value.IntegerValue>.Value);
+                    onEmpty.generate(gen);
+                    method.placeLabel(notEmpty);
+                    ((com.weldelia.bytecode.util.OnEmpty.UnwindAndJump)onEmpty).getUnwindStack().pop();
+                }
                 gen.checkClass(ClassLiteral<net.sf.saxon.value.IntegerValue>.Value);
                 gen.invokeInstanceMethod(ClassLiteral<net.sf.saxon.value.IntegerValue>.Value, "longValue", new java.lang.Class[0]);
             }

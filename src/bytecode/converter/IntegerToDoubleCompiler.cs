@@ -68,6 +68,17 @@ namespace com.weldelia.bytecode.converter
 				// Otherwise the boxed item is evaluated and getDoubleValue converts it, which also
 				// covers values outside the long range.
 				compiler.compileToItem(baseExp);
+				// An empty operand is a null item, which leaves through onEmpty.
+				if (mayBeEmpty)
+				{
+					LabelInfo notEmpty = compiler.getCurrentMethod().newLabel("notEmpty");
+					generator.dup();
+					generator.ifNonNull(notEmpty.label());
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().push(ikvm.@internal.ClassLiteral<IntegerValue>.Value);
+					onEmpty.generate(generator);
+					compiler.getCurrentMethod().placeLabel(notEmpty);
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().pop();
+				}
 				// The item is checked as IntegerValue so that the instance call verifies against
 				// that class.
 				generator.checkClass(ikvm.@internal.ClassLiteral<IntegerValue>.Value);

@@ -56,6 +56,17 @@ namespace com.weldelia.ee.bytecode.converter
 			else
 			{
 				compiler.compileToItem(baseExpr);
+				if (allowsEmpty)
+				{
+					// An empty operand is a null item, which leaves through onEmpty
+					LabelInfo notEmpty = vInfo.newLabel("notEmpty");
+					mv.dup();
+					mv.ifNonNull(notEmpty.label());
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().push(ikvm.@internal.ClassLiteral<IntegerValue>.Value);
+					onEmpty.generate(mv);
+					vInfo.placeLabel(notEmpty);
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().pop();
+				}
 				mv.checkClass( ikvm.@internal.ClassLiteral<IntegerValue>.Value);
 				mv.invokeInstanceMethod(ikvm.@internal.ClassLiteral<IntegerValue>.Value, "longValue", new java.lang.Class[0]);
 			}

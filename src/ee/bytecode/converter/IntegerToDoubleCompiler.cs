@@ -54,6 +54,17 @@ namespace com.weldelia.ee.bytecode.converter
 			else
 			{
 				compiler.compileToItem(baseExpr);
+				if (allowsEmpty)
+				{
+					// An empty operand is a null item, which leaves through onEmpty
+					LabelInfo notEmpty = compiler.getCurrentMethod().newLabel("notEmpty");
+					mv.dup();
+					mv.ifNonNull(notEmpty.label());
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().push(ikvm.@internal.ClassLiteral<IntegerValue>.Value);
+					onEmpty.generate(mv);
+					compiler.getCurrentMethod().placeLabel(notEmpty);
+					((OnEmpty.UnwindAndJump) onEmpty).getUnwindStack().pop();
+				}
 				mv.checkClass(ikvm.@internal.ClassLiteral<IntegerValue>.Value);
 				mv.invokeInstanceMethod(ikvm.@internal.ClassLiteral<IntegerValue>.Value, "getDoubleValue", new java.lang.Class[0]);
 			}
