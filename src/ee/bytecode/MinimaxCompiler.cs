@@ -70,11 +70,10 @@ public class MinimaxCompiler : ToItemCompiler{
         new Class[] { Class.forName("java.lang.String"), Class.forName("java.net.URI") }
        );
       compiler.generateGetContext ();
-      // Moves the context below the collation URI so that getConfiguration runs first and
-      // getCollation then receives the URI.
-      gen.swap ();
       gen.invokeInstanceMethod(Class.forName("net.sf.saxon.expr.XPathContext"),
             "getConfiguration", new Class[] { });
+      // Moves the configuration below the collation URI so that getCollation receives the URI.
+      gen.swap ();
       gen.invokeInstanceMethod(Class.forName("net.sf.saxon.Configuration"),
             "getCollation", new Class[] {Class.forName("java.lang.String") });
 
