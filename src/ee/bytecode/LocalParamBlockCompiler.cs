@@ -2,8 +2,8 @@ using com.weldelia.ee.bytecode.util;
 
 namespace com.weldelia.ee.bytecode {
     /// <summary>
-    /// Assigns each parameter in the block, in operand order, by storing its select expression into
-    /// that parameter's slot of the context.
+    /// Assigns each parameter in the block, in operand order, by compiling it as a single parameter,
+    /// which takes the supplied value or else checks and stores its default.
     /// </summary>
     public class LocalParamBlockCompiler : ToPushCompiler {
         public override void compileToPush(CompilerService compiler, net.sf.saxon.expr.Expression expression) {
@@ -19,10 +19,7 @@ namespace com.weldelia.ee.bytecode {
             for (java.util.Iterator iter = (@params.operands()).iterator(); iter.hasNext(); ) {
                 net.sf.saxon.expr.Operand o = (net.sf.saxon.expr.Operand)iter.next();
                 net.sf.saxon.expr.instruct.LocalParam var = (net.sf.saxon.expr.instruct.LocalParam)o.getChildExpression();
-                compiler.generateGetContext();
-                generator.push(var.getSlotNumber());
-                compiler.compileToSequence(var.getSelectExpression());
-                generator.invokeInstanceMethod(ikvm.@internal.ClassLiteral<net.sf.saxon.expr.XPathContext>.Value, "setLocalVariable", java.lang.Integer.TYPE, ikvm.@internal.ClassLiteral<net.sf.saxon.om.Sequence>.Value);
+                compiler.compileToPush(var);
             }
         }
     }
