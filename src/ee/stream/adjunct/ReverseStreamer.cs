@@ -33,8 +33,8 @@ namespace com.weldelia.ee.stream.adjunct
 			SystemFunctionCall systemFunctionCall = (SystemFunctionCall) this.getExpression();
 			Expression argument = systemFunctionCall.getArg(0);
 			PostureAndSweep streamability = Streamability.getStreamability(argument, contextInfo, reasons);
-			// A grounded argument is returned as is. Every other posture defers to the base rule.
-			return Posture.GROUNDED.Equals(streamability.getPosture())
+			// A climbing argument is returned as is. Every other posture defers to the base rule.
+			return Posture.CLIMBING.Equals(streamability.getPosture())
 				? streamability
 				: base.computeStreamability(contextInfo, reasons);
 		}
