@@ -26,10 +26,11 @@ namespace com.weldelia.ee.stream.adjunct {
             PostureAndSweep streamability = Streamability.getStreamability(itemChecker.getBaseExpression(), contextInfo, reasons);
             // A document-node test needs look-ahead into the document's content, so unless the
             // base is already Posture.ROAMING with Sweep.FREE_RANGING, the result is downgraded to that pair.
-            if (streamability.getPosture() != Posture.ROAMING && streamability.getSweep() != Sweep.FREE_RANGING && itemChecker.getRequiredType() is DocumentNodeTest)
+            if ((streamability.getPosture() != Posture.ROAMING || streamability.getSweep() != Sweep.FREE_RANGING) && itemChecker.getRequiredType() is DocumentNodeTest)
             {
-                // Unlike IsLastExprAdjunct, reasons is used here without a null check.
-                reasons.add("The node-test " + itemChecker.getRequiredType() + " requires look-ahead");
+                // As in IsLastExprAdjunct, reasons may be null when the caller wants only the verdict.
+                if (reasons != null)
+                    reasons.add("The node-test " + itemChecker.getRequiredType() + " requires look-ahead");
                 PostureAndSweep.__clinit();
                 return new PostureAndSweep(Posture.ROAMING, Sweep.FREE_RANGING);
             }
