@@ -72,7 +72,7 @@ public class StreamingUpdateTests
 		Assert.IsType<ContextItemExpression>(delete.getTargetExp());
 	}
 
-	/// <summary>Keeps the element and attribute events it is sent, as text.</summary>
+	/// <summary>Keeps the document, entity, element and attribute events it is sent, as text.</summary>
 	private class Collector : net.sf.saxon.@event.SequenceReceiver
 	{
 		public readonly List<string> Events = new List<string>();
@@ -80,6 +80,10 @@ public class StreamingUpdateTests
 		public Collector(net.sf.saxon.@event.PipelineConfiguration pipe) : base(pipe)
 		{
 		}
+
+		public override void startDocument(int properties) => Events.Add("document");
+
+		public override void setUnparsedEntity(string name, string systemID, string publicID) => Events.Add(name + "=" + systemID);
 
 		public override void startElement(net.sf.saxon.om.NodeName name, net.sf.saxon.type.SchemaType type, Location location, int properties) => Events.Add("<" + name.getLocalPart());
 
@@ -110,6 +114,34 @@ public class StreamingUpdateTests
 
 		net.sf.saxon.@event.Sender.send(input, new com.weldelia.ee.stream.ContentDetector(startTagBuffer), new net.sf.saxon.lib.ParseOptions());
 		Assert.Equal(new[] { "<b", "n=1", ">", "<b", "n=2", ">" }, collector.Events);
+	}
+
+	/// <summary>A feed that hands its receiver to the watch manager for the node it is started on.</summary>
+	private class Handing(net.sf.saxon.@event.Receiver receiver) : com.weldelia.ee.stream.feed.DecomposingFeed(receiver)
+	{
+		public override net.sf.saxon.@event.Receiver startSelectedParentNode(com.weldelia.ee.stream.om.FleetingParentNode node, Location locationId) => getReceiver();
+	}
+
+	[Fact]
+	public void AReceiverOpenedForTheDocumentGetsItsStartBeforeTheUnparsedEntities()
+	{
+		var config = new com.weldelia.config.EnterpriseConfiguration();
+		var controller = new net.sf.saxon.Controller(config);
+		XPathContext context = controller.newXPathContext();
+		var pipe = controller.makePipelineConfiguration();
+		var watchManager = new com.weldelia.ee.stream.watch.WatchManager(pipe);
+		watchManager.setXPathContext(context);
+		var startTagBuffer = new net.sf.saxon.@event.StartTagBuffer(watchManager);
+		watchManager.setStartTagBuffer(startTagBuffer);
+		var collector = new Collector(pipe);
+		var pattern = new net.sf.saxon.pattern.NodeTestPattern(net.sf.saxon.pattern.NodeKindTest.DOCUMENT);
+		watchManager.addWatch(new com.weldelia.ee.stream.watch.Trigger(pattern, new Handing(collector), context), true);
+
+		watchManager.startDocument(0);
+		watchManager.setUnparsedEntity("pic", "pic.gif", null);
+		startTagBuffer.startElement(new net.sf.saxon.om.NoNamespaceName("a"), net.sf.saxon.type.Untyped.getInstance(), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 0);
+		startTagBuffer.startContent();
+		Assert.Equal(new[] { "document", "pic=pic.gif", "<a" }, collector.Events);
 	}
 
 	private static net.sf.saxon.om.NodeInfo Child(net.sf.saxon.om.NodeInfo parent, int index)

@@ -252,15 +252,15 @@ namespace com.weldelia.ee.stream.watch
 				}
 			}
 			{
-				// Unparsed entities are copied before startDocument, because the receivers were
+				// Unparsed entities are copied just after startDocument, because the receivers were
 				// opened after the entity events had already passed. Every active receiver is
 				// covered, and at this point those can only be the ones opened for the document.
 				java.util.Iterator i = activeReceiverStack.iterator();
 				for (; i.hasNext(); )
 				{
 					net.sf.saxon.@event.Receiver r = (net.sf.saxon.@event.Receiver)i.next();
-					this.copyUnparsedEntities(r);
 					r.startDocument(startDocumentProperties);
+					this.copyUnparsedEntities(r);
 				}
 			}
 			// Leading comments and processing instructions held while startDocumentPending was
