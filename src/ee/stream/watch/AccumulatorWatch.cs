@@ -118,13 +118,12 @@ namespace com.weldelia.ee.stream.watch
 					processItem(node);
 				}
 			}
-			// Any pending error is raised first, even if the stored entry for this depth is a
-			// normal value.
-			detectErrorValue(currentValue);
 			// Entries are indexed by depth. A started parent node stores at node-stack size minus
 			// 1, while a leaf stores at node-stack size. With two nodes on the stack, a starting
 			// element uses index 1 and a text child uses index 2.
 			net.sf.saxon.om.Sequence value = (net.sf.saxon.om.Sequence)preDescentStack.get(node.getDepth());
+			// Only the entry stored for this node can raise an error: a rule that failed at a later
+			// node leaves the values stored for earlier nodes valid.
 			detectErrorValue(value);
 			return value;
 		}
