@@ -63,15 +63,15 @@ namespace com.weldelia.ee.stream.om
                 {
                     break;
                 }
-                // The count is incremented before the match is tested, so the first namespace node
-                // gives 1, not 0. A prefix that is not found gives -1.
-                i++;
+                // The count is incremented after the match is tested, so the first namespace node
+                // gives 0, as the first attribute does. A prefix that is not found gives -1.
                 // The comparison is by local part, which for a namespace node is its prefix; the
                 // default namespace matches the empty string.
                 if (node.getLocalPart().Equals(prefix))
                 {
                     return i;
                 }
+                i++;
             }
             return -1;
         }
