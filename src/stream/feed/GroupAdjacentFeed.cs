@@ -39,9 +39,9 @@ namespace com.weldelia.stream.feed
         public override void open()
         {
             // The comparer is fetched at open time because it depends on the local context, so it
-            // must be set before base.open() begins feeding items.
-            this.comparer = getControllingExpression().getAtomicComparer(getLocalContext());
+            // is made after base.open() has created that context, and before any item is appended.
             base.open();
+            this.comparer = getControllingExpression().getAtomicComparer(getLocalContext());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
