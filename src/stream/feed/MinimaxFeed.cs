@@ -159,9 +159,7 @@ namespace com.weldelia.stream.feed
 		{
 			if (min == null)
 			{
-  			    // Empty input yields a double NaN.
-  			    min = net.sf.saxon.value.DoubleValue.NaN;
-				getResult().append(min);
+  			    // Empty input yields the empty sequence: no item, only the close.
 				getResult().close();
 			}
 			else
