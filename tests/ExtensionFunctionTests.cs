@@ -118,6 +118,14 @@ public class ExtensionFunctionTests
 		Assert.Equal("fig", Text(VendorFunction("lowest", 2).call(NewContext(), new Sequence[] { words, length })));
 	}
 
+	[Fact]
+	public void ScheduleActionWithNoDocumentGivesTheEmptySequenceInsteadOfFailing()
+	{
+		var action = new ObjectValue(Literal.makeLiteral(new StringValue("done")));
+		var result = SetFunction(com.weldelia.ee.extfn.js.IXSLFunctionSet.getInstance(), "schedule-action", 3).call(NewContext(), new Sequence[] { Int64Value.makeIntegerValue(0), EmptySequence.getInstance(), action });
+		Assert.Null(result.head());
+	}
+
 	private static object Invoke(object target, string member, params object[] args)
 	{
 		return target.GetType().GetMethod(member, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(target, args);

@@ -47,7 +47,7 @@ namespace com.weldelia.ee.extfn.js {
             register("apply", 2, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), OPT, 0, 8704)
             .arg(0, net.sf.saxon.type.AnyItemType.getInstance(), ONE, null)
             .arg(1, net.sf.saxon.type.AnyFunctionType.getInstance(), ONE, null);
-            register("schedule-action", 3, ikvm.@internal.ClassLiteral<Stub>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
+            register("schedule-action", 3, ikvm.@internal.ClassLiteral<ScheduleActionFn>.Value, net.sf.saxon.type.AnyItemType.getInstance(), STAR, 0, 8704)
             .arg(0, net.sf.saxon.type.BuiltInAtomicType.INTEGER, ONE, null)
             .arg(1, net.sf.saxon.type.BuiltInAtomicType.STRING, OPT, null)
             .arg(2, net.sf.saxon.type.AnyItemType.getInstance(), STAR, null);
