@@ -520,6 +520,22 @@ public class SchemaTests
 		Assert.Empty(listener.Messages);
 	}
 
+	[Fact]
+	public void SkipValidationLeavesAnElementWithAnXsiTypeUnchecked()
+	{
+		// <n xsi:type="xs:integer">abc</n> under skip validation
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		PipelineConfiguration pipe = config.makePipelineConfiguration();
+		var listener = new Listener();
+		var context = new com.weldelia.ee.validate.ValidationContext(config.getConversionRules());
+		context.setInvalidityHandler(new net.sf.saxon.lib.InvalidityHandlerWrappingErrorListener(listener));
+		var validator = com.weldelia.ee.validate.ContentValidator.makeValidator(null, new StructuredQName("", "", "n"), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION,
+			context, net.sf.saxon.type.BuiltInAtomicType.INTEGER, net.sf.saxon.lib.Validation.SKIP, pipe, new Sink(pipe), new java.util.ArrayList());
+		validator.characters(java.lang.CharSequence.Cast("abc"), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 0);
+		validator.endElement();
+		Assert.Empty(listener.Messages);
+	}
+
 	/// <summary>Keeps the unparsed entities declared to it.</summary>
 	private class Entities(PipelineConfiguration pipe) : Sink(pipe)
 	{

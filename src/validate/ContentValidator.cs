@@ -181,9 +181,8 @@ namespace com.weldelia.validate
 			net.sf.saxon.Configuration config = pipe.getConfiguration();
 			int nillable = 0;
 			ContentValidator cv;
-			// Skip applies only when no governing type is given; with one supplied, the type is
-			// still validated.
-			if (validation == SKIP_VALIDATION && governingType == null)
+			// Skip bypasses checking, even when a governing type (an xsi:type) is given.
+			if (validation == SKIP_VALIDATION)
 			{
 				cv = new SkipValidator(nextReceiver);
 			}
@@ -327,7 +326,7 @@ namespace com.weldelia.validate
 			cv.setNillability(nillable);
 			cv.setElementDeclaration(decl);
 			// annotation used for complex type elements to remember their actual type
-			cv.setAnnotation((SchemaType) (governingType != null?governingType:net.sf.saxon.type.Untyped.getInstance()));
+			cv.setAnnotation((SchemaType) (governingType != null && validation != SKIP_VALIDATION?governingType:net.sf.saxon.type.Untyped.getInstance()));
 			return cv;
 		}
 		

@@ -144,9 +144,8 @@ namespace com { namespace weldelia { namespace ee { namespace validate {
       Configuration config = pipe.getConfiguration();
       Nillability nillability = Nillability.IGNORED;
       ContentValidator validator;
-      // Skip mode only bypasses checking when there is no xsi:type; with one present, validation
-      // falls through to the declaration-based rules below.
-      if (validation==Validation.SKIP && governingType==null)
+      // Skip mode bypasses checking, even when an xsi:type is present.
+      if (validation==Validation.SKIP)
       {
         validator = new SkipValidator(nextReceiver);
       }
@@ -309,8 +308,8 @@ namespace com { namespace weldelia { namespace ee { namespace validate {
       validator.setValidationContext(validationContext);
       validator.setNillability(nillability);
       validator.setElementDeclaration(decl);
-      // Elements validated without any governing type are annotated as untyped.
-      validator.setAnnotation(governingType != null ? governingType : Untyped.getInstance());
+      // Elements skipped or validated without any governing type are annotated as untyped.
+      validator.setAnnotation(governingType != null && validation != Validation.SKIP ? governingType : Untyped.getInstance());
       return validator;
     }
 
