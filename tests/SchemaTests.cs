@@ -499,6 +499,15 @@ public class SchemaTests
 	}
 
 	[Fact]
+	public void TheXmlNamespaceSchemaNamesTheTypeOfXmlSpace()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		PreparedSchema schema = XMLNamespaceSchema.buildSchema(config);
+		string xml = net.sf.saxon.lib.NamespaceConstant.XML;
+		Assert.Same(schema.getAttributeDecl(new StructuredQName("xml", xml, "space")).getSimpleType(), schema.getSchemaType(new StructuredQName("xml", xml, "space-type")));
+	}
+
+	[Fact]
 	public void ANilElementWithADefaultValueIsValid()
 	{
 		// <xs:element name="note" nillable="true" default="none"/>, of xs:anyType, and an empty <note xsi:nil="true"/>

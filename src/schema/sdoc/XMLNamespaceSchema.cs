@@ -65,8 +65,7 @@ namespace com.weldelia.schema.sdoc
 			
 			UserAtomicType enumType = new UserAtomicType(config);
 			enumType.setBaseTypeReference(new TypeReference(559, config, null));
-			// Name code 6 is used as it stands for the two-value enumeration type.
-			enumType.setNameCode(6);
+			enumType.setNameCode(390);
 			facets = new java.util.ArrayList(1);
 			EnumerationFacet def = new EnumerationFacet();
 			def.setValue("default");

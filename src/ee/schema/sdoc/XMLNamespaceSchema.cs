@@ -52,7 +52,7 @@ namespace com.weldelia.ee.schema.sdoc
 			schema.addAttributeDecl(langAtt);
 			UserAtomicType spaceType = new UserAtomicType(config);
 			spaceType.setBaseTypeReference(new TypeReference(559, config, null));
-			spaceType.setTypeName(StandardNames.getStructuredQName(6), 6);
+			spaceType.setTypeName(StandardNames.getStructuredQName(390), 390);
 			facets = new ArrayList(1);
 			EnumerationFacet ef1 = new EnumerationFacet();
 			// Only "default" and "preserve" are allowed values for the space attribute.

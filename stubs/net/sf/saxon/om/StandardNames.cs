@@ -316,7 +316,7 @@ namespace net.sf.saxon.om
 		// subtypes (560 ID), 565 dateTimeStamp, 572 anyType, 573 anySimpleType, 574 the name given to
 		// a component whose name is invalid, 575 the type known only to XSD 1.1, the schema document
 		// elements from 576, 630-634 untyped, untypedAtomic, anyAtomicType and the two duration
-		// subtypes; 385-388 the xml: attributes; 641-644 the xsi: attributes. 389 and 6 name the types
+		// subtypes; 385-388 the xml: attributes; 641-644 the xsi: attributes. 389 and 390 name the types
 		// that the layer's schema for the xml namespace gives xml:lang and xml:space.
 		private static readonly global::System.Collections.Generic.Dictionary<int, StructuredQName> names = new global::System.Collections.Generic.Dictionary<int, StructuredQName>();
 
@@ -352,8 +352,7 @@ namespace net.sf.saxon.om
 				"totalDigits", "explicitTimezone", "union", "unique", "whiteSpace");
 			bind("xs", xs, 630, "untyped", "untypedAtomic", "anyAtomicType", "yearMonthDuration", "dayTimeDuration", "numeric");
 			string xml = net.sf.saxon.lib.NamespaceConstant.XML;
-			bind("xml", xml, 385, "base", "space", "lang", "id", "lang-type");
-			bind("xml", xml, 6, "space-type");
+			bind("xml", xml, 385, "base", "space", "lang", "id", "lang-type", "space-type");
 			bind("xsi", net.sf.saxon.lib.NamespaceConstant.SCHEMA_INSTANCE, 641, "type", "nil", "schemaLocation", "noNamespaceSchemaLocation");
 			SQ_XS_INVALID_NAME = names[574];
 			EMPTY_STRUCTURED_QNAME = new StructuredQName("", "", "");
