@@ -499,6 +499,15 @@ public class SchemaTests
 	}
 
 	[Fact]
+	public void TheXmlNamespaceSchemaNamesTheTypeOfXmlSpace()
+	{
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		PreparedSchema schema = XMLNamespaceSchema.buildSchema(config);
+		string xml = net.sf.saxon.lib.NamespaceConstant.XML;
+		Assert.Same(schema.getAttributeDecl(new StructuredQName("xml", xml, "space")).getSimpleType(), schema.getSchemaType(new StructuredQName("xml", xml, "space-type")));
+	}
+
+	[Fact]
 	public void ANilElementWithADefaultValueIsValid()
 	{
 		// <xs:element name="note" nillable="true" default="none"/>, of xs:anyType, and an empty <note xsi:nil="true"/>
@@ -516,6 +525,22 @@ public class SchemaTests
 		// what the validator's attribute() records for xsi:nil="true"
 		Set(validator, typeof(com.weldelia.ee.validate.ContentValidator), "nil", true);
 		validator.startContent();
+		validator.endElement();
+		Assert.Empty(listener.Messages);
+	}
+
+	[Fact]
+	public void SkipValidationLeavesAnElementWithAnXsiTypeUnchecked()
+	{
+		// <n xsi:type="xs:integer">abc</n> under skip validation
+		var config = (EnterpriseConfiguration)new net.sf.saxon.s9api.Processor(true).getUnderlyingConfiguration();
+		PipelineConfiguration pipe = config.makePipelineConfiguration();
+		var listener = new Listener();
+		var context = new com.weldelia.ee.validate.ValidationContext(config.getConversionRules());
+		context.setInvalidityHandler(new net.sf.saxon.lib.InvalidityHandlerWrappingErrorListener(listener));
+		var validator = com.weldelia.ee.validate.ContentValidator.makeValidator(null, new StructuredQName("", "", "n"), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION,
+			context, net.sf.saxon.type.BuiltInAtomicType.INTEGER, net.sf.saxon.lib.Validation.SKIP, pipe, new Sink(pipe), new java.util.ArrayList());
+		validator.characters(java.lang.CharSequence.Cast("abc"), net.sf.saxon.expr.parser.ExplicitLocation.UNKNOWN_LOCATION, 0);
 		validator.endElement();
 		Assert.Empty(listener.Messages);
 	}
