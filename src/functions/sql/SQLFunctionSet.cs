@@ -49,7 +49,7 @@ namespace com.weldelia.functions.sql
 		internal static java.lang.Class preparedStatementClassLiteral;
 		internal static MH<object, object> getParameterMetaDataHandle;
 		internal static MH<object> jdbcTypeNullHandle;
-		internal static MH<object, int> ordinalHandle;
+		internal static MH<object, java.lang.Integer> getVendorTypeNumberHandle;
 		internal static MHV<object, int, int> setNullHandle;
 		internal static MH<object, int, string> getParameterClassNameHandle;
 		internal static java.lang.Class sqlExceptionClassLiteral;
@@ -144,8 +144,8 @@ namespace com.weldelia.functions.sql
 				AtomicSequence atomicSequence = Atomizer.atomize(value);
 				object parameterMetaData = getParameterMetaData(ps);
 				if (atomicSequence.getLength() == 0) {
-					// The type code passed is the ordinal of JDBCType.NULL.
-					setNull(ps, index, ordinal(jdbcTypeNull()));
+					// The type code passed is the vendor type number of JDBCType.NULL.
+					setNull(ps, index, getVendorTypeNumber(jdbcTypeNull()).intValue());
 					return;
 				}
 				if (atomicSequence.getLength() != 1) {
@@ -362,13 +362,13 @@ namespace com.weldelia.functions.sql
 			return jdbcTypeNullHandle.Invoke();
 		}
 
-		internal static int ordinal(object jdbcType)
+		internal static java.lang.Integer getVendorTypeNumber(object jdbcType)
 		{
-			if (ordinalHandle == null)
+			if (getVendorTypeNumberHandle == null)
 			{
-				ordinalHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, int>>(INVOKE_VIRTUAL, "java.sql.JDBCType", "ordinal", "()I", getCallerId());
+				getVendorTypeNumberHandle = ByteCodeHelper.DynamicBinderMemberLookup<MH<object, java.lang.Integer>>(INVOKE_VIRTUAL, "java.sql.JDBCType", "getVendorTypeNumber", "()Ljava.lang.Integer;", getCallerId());
 			}
-			return ordinalHandle.Invoke(jdbcType);
+			return getVendorTypeNumberHandle.Invoke(jdbcType);
 		}
 
 		internal static void setNull(object statement, int index, int sqlType)

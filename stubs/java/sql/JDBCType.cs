@@ -12,9 +12,9 @@ namespace java.sql
 			this.code = code;
 		}
 
-		public int ordinal()
+		public global::java.lang.Integer getVendorTypeNumber()
 		{
-			return code;
+			return global::java.lang.Integer.valueOf(code);
 		}
 	}
 }
