@@ -64,8 +64,8 @@ namespace com.weldelia.ee.update
         }
 
         /// <summary>
-        /// Order matters: updates are collected into a fresh list and applied before the copy
-        /// bindings are read, so the check sees the trees the updates actually changed.
+        /// Order matters: updates are collected into a fresh list and checked against the copy
+        /// bindings before they are applied, so a failed check leaves every tree unchanged.
         /// </summary>
         [LineNumberTable(new byte[] { 160, 147, 108, 109, 141, 102, 124, 110, 139, 107, 108, 103, 135 })]
         [Throws(new string[] {
@@ -76,13 +76,12 @@ namespace com.weldelia.ee.update
 
             PendingUpdateList pul = context.getConfiguration().newPendingUpdateList();
             getUpdateExp().evaluatePendingUpdates(context, pul);
-            pul.apply(context, validationMode);
             java.util.HashSet set = new java.util.HashSet();
             // Each item is cast to NodeInfo, so the bindings must yield only nodes.
             getCopyBindings().iterate(context).forEachOrFail(new NodeCollector(set));
-            // Every tree touched by an update must be one of the copies; changing any other node
-            // raises XUDY0014 after the update has already been applied.
-            if (!set.containsAll(pul.getAffectedTrees()))
+            // Every tree targeted by an update must be one of the copies; targeting any other node
+            // raises XUDY0014 before any update is applied.
+            if (!set.containsAll(((PendingUpdateListImpl)pul).getTargetTrees()))
             {
                 XPathException exception = new XPathException("A node that was not created during the copy phase has been updated during the modify phase");
                 exception.setErrorCode("XUDY0014");
@@ -90,7 +89,7 @@ namespace com.weldelia.ee.update
                 exception.setXPathContext(context);
                 throw exception;
             }
-
+            pul.apply(context, validationMode);
         }
 
         [LineNumberTable((ushort)266)]

@@ -45,6 +45,9 @@ namespace com.weldelia.ee.update
 		[Signature("Ljava/util/Set<Lnet/sf/saxon/om/MutableNodeInfo;>;")]
 		private java.util.Set affectedTrees = new java.util.HashSet();    // each item is a root MutableNodeInfo
 
+		[Signature("Ljava/util/Set<Lnet/sf/saxon/om/NodeInfo;>;")]
+		private java.util.Set targetTrees = new java.util.HashSet();    // the root of each target but a put's
+
 		// Track nodes that are to be renamed, replaced
 		// Error if the same node is to be renamed or replaced twice
 		[Signature("Ljava/util/Set<Lnet/sf/saxon/om/NodeInfo;>;")]
@@ -256,6 +259,10 @@ namespace com.weldelia.ee.update
 			// Every action's package is recorded so that apply can clear that package's key
 			// indexes on each changed document.
 			packages.add(action.getOriginator().getPackageData());
+			if (!(action is PutAction))
+			{
+				targetTrees.add(action.getTargetNode().getRoot());
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -737,6 +744,16 @@ namespace com.weldelia.ee.update
 		public virtual java.util.Set getAffectedTrees()
 		{
 			return this.affectedTrees;
+		}
+
+		/// <summary>
+		/// Get the root nodes of the trees that the pending updates, other than puts, target; known
+		/// before the updates are applied
+		/// </summary>
+		[Signature("()Ljava/util/Set<Lnet/sf/saxon/om/NodeInfo;>;")]
+		public virtual java.util.Set getTargetTrees()
+		{
+			return this.targetTrees;
 		}
 
 		private sealed class ActionListFactory : java.util.function.Function
