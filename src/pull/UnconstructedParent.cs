@@ -247,11 +247,13 @@ namespace com.weldelia.pull
 		})]
 		public override int hashCode()
 		{
-			if (this.node != null)
+			// The hash is the built node's, as equals matches that node; the tree is built on
+			// first use so that the hash does not change when navigation builds it later.
+			if (this.node == null)
 			{
-				return this.node.hashCode();
+				this.tryToConstruct();
 			}
-			return base.hashCode();
+			return this.node.hashCode();
 		}
 
 		public virtual string getSystemId()
