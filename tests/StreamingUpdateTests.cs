@@ -92,12 +92,9 @@ public class StreamingUpdateTests
 		public override void endElement() => Events.Add(">");
 	}
 
-	[Fact]
-	public void WatchManagerStreamsTheElementsItsTriggerMatchesToTheFeed()
+	/// <summary>A watch manager behind a start tag buffer, with one trigger whose feed sends to a collector.</summary>
+	private static (com.weldelia.ee.stream.watch.WatchManager, net.sf.saxon.@event.StartTagBuffer, Collector) Watching(com.weldelia.config.EnterpriseConfiguration config, net.sf.saxon.pattern.Pattern pattern, Func<net.sf.saxon.@event.Receiver, com.weldelia.ee.stream.feed.DecomposingFeed> feed)
 	{
-		// The chain that makeStreamingTransformer builds after its licence check, with a trigger
-		// on element b whose feed decomposes each b into a collector.
-		var config = new com.weldelia.config.EnterpriseConfiguration();
 		var controller = new net.sf.saxon.Controller(config);
 		XPathContext context = controller.newXPathContext();
 		var pipe = controller.makePipelineConfiguration();
@@ -106,9 +103,18 @@ public class StreamingUpdateTests
 		var startTagBuffer = new net.sf.saxon.@event.StartTagBuffer(watchManager);
 		watchManager.setStartTagBuffer(startTagBuffer);
 		var collector = new Collector(pipe);
+		watchManager.addWatch(new com.weldelia.ee.stream.watch.Trigger(pattern, feed(collector), context), true);
+		return (watchManager, startTagBuffer, collector);
+	}
+
+	[Fact]
+	public void WatchManagerStreamsTheElementsItsTriggerMatchesToTheFeed()
+	{
+		// The chain that makeStreamingTransformer builds after its licence check, with a trigger
+		// on element b whose feed decomposes each b into a collector.
+		var config = new com.weldelia.config.EnterpriseConfiguration();
 		var pattern = new net.sf.saxon.pattern.NodeTestPattern(new net.sf.saxon.pattern.NameTest(net.sf.saxon.type.Type.ELEMENT, "", "b", config.getNamePool()));
-		var trigger = new com.weldelia.ee.stream.watch.Trigger(pattern, new com.weldelia.ee.stream.feed.DecomposingFeed(collector), context);
-		watchManager.addWatch(trigger, true);
+		var (watchManager, startTagBuffer, collector) = Watching(config, pattern, receiver => new com.weldelia.ee.stream.feed.DecomposingFeed(receiver));
 		startTagBuffer.setUnderlyingReceiver(watchManager);
 		var input = new javax.xml.transform.stream.StreamSource(new java.io.StringReader("<a><b n=\"1\">x</b><c/><b n=\"2\">y</b></a>"));
 
@@ -125,17 +131,8 @@ public class StreamingUpdateTests
 	[Fact]
 	public void AReceiverOpenedForTheDocumentGetsItsStartBeforeTheUnparsedEntities()
 	{
-		var config = new com.weldelia.config.EnterpriseConfiguration();
-		var controller = new net.sf.saxon.Controller(config);
-		XPathContext context = controller.newXPathContext();
-		var pipe = controller.makePipelineConfiguration();
-		var watchManager = new com.weldelia.ee.stream.watch.WatchManager(pipe);
-		watchManager.setXPathContext(context);
-		var startTagBuffer = new net.sf.saxon.@event.StartTagBuffer(watchManager);
-		watchManager.setStartTagBuffer(startTagBuffer);
-		var collector = new Collector(pipe);
 		var pattern = new net.sf.saxon.pattern.NodeTestPattern(net.sf.saxon.pattern.NodeKindTest.DOCUMENT);
-		watchManager.addWatch(new com.weldelia.ee.stream.watch.Trigger(pattern, new Handing(collector), context), true);
+		var (watchManager, startTagBuffer, collector) = Watching(new com.weldelia.config.EnterpriseConfiguration(), pattern, receiver => new Handing(receiver));
 
 		watchManager.startDocument(0);
 		watchManager.setUnparsedEntity("pic", "pic.gif", null);
