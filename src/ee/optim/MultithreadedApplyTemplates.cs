@@ -38,14 +38,6 @@ namespace com.weldelia.ee.optim
 	/// </summary>
 	public class MultithreadedApplyTemplates : ApplyTemplates
 	{
-		/// <summary>
-		/// FIFO of per-item result iterators, one per submitted item, drained from the head so
-		/// output keeps selection order.
-		/// </summary>
-		private BlockingQueue queue;
-
-		private ThreadPoolExecutor threadPool;
-
 		private int itemPos;
 
 		public MultithreadedApplyTemplates(net.sf.saxon.expr.Expression select, bool useCurrentMode, bool useTailRecursion, bool implicitSelect, Mode mode, net.sf.saxon.expr.Expression threads) : base(select, useCurrentMode, useTailRecursion, implicitSelect, mode, threads)
@@ -56,7 +48,7 @@ namespace com.weldelia.ee.optim
 		/// Waits up to ten seconds for running evaluations, then interrupts them and waits up to
 		/// ten seconds more.
 		/// </summary>
-		public virtual void shutdown()
+		public virtual void shutdown(ThreadPoolExecutor threadPool)
 		{
 			threadPool.shutdown();
 			try
@@ -174,13 +166,21 @@ namespace com.weldelia.ee.optim
 
 			internal MultithreadedApplyTemplates mat;
 
+			/// <summary>
+			/// FIFO of per-item result iterators, one per submitted item, drained from the head so
+			/// output keeps selection order.
+			/// </summary>
+			private BlockingQueue queue;
+
+			private ThreadPoolExecutor threadPool;
+
 			private SequenceIterator mapOneItem(Item item)
 			{
 				// Each item gets its own producer and consumer over the shared conduit; the
 				// consumer is returned at once while the producer runs on the pool.
-				EvaluationThread evaluationThread = new EvaluationThread(mat, @params, tunnelParams, evaluationContext, item, conduit, pipe);
+				EvaluationThread evaluationThread = new EvaluationThread(mat, mode, @params, tunnelParams, evaluationContext, item, conduit, pipe);
 				consumer = new Consumer(conduit, evaluationThread);
-				mat.threadPool.execute(evaluationThread);
+				threadPool.execute(evaluationThread);
 				return consumer;
 			}
 
@@ -213,11 +213,11 @@ namespace com.weldelia.ee.optim
 				// Core and maximum size are both the processor count, and the work queue holds at
 				// most that many tasks, so with eight processors at most sixteen tasks can be
 				// running or waiting.
-				mat.threadPool = new ThreadPoolExecutor(maxThreads, maxThreads, 50L, java.util.concurrent.TimeUnit.SECONDS, new ArrayBlockingQueue(maxThreads, System.Convert.ToBoolean(true)), rejectedExecutionHandeler);
-				mat.threadPool.allowCoreThreadTimeOut(System.Convert.ToBoolean(true));
+				threadPool = new ThreadPoolExecutor(maxThreads, maxThreads, 50L, java.util.concurrent.TimeUnit.SECONDS, new ArrayBlockingQueue(maxThreads, System.Convert.ToBoolean(true)), rejectedExecutionHandeler);
+				threadPool.allowCoreThreadTimeOut(System.Convert.ToBoolean(true));
 				// Bound on pending result iterators; it matches the thread count so output is
 				// flushed before more work is queued.
-				mat.queue = new ArrayBlockingQueue(maxThreads);
+				queue = new ArrayBlockingQueue(maxThreads);
 				pipe = context.getController().makePipelineConfiguration();
 			}
 
@@ -247,29 +247,29 @@ namespace com.weldelia.ee.optim
 					}
 					// When the window is full, the oldest item's results are written out first,
 					// which keeps at most maxThreads items in flight.
-					if (mat.queue.size() == maxThreads)
+					if (queue.size() == maxThreads)
 					{
-						mat.getResultsForOneItem(mat.queue, receiver);
+						mat.getResultsForOneItem(queue, receiver);
 					}
 					SequenceIterator si = mapOneItem(item);
-					mat.queue.add(si);
+					queue.add(si);
 					// Second check in case the queue is still over the bound after adding.
-					if (mat.queue.size() > maxThreads)
+					if (queue.size() > maxThreads)
 					{
-						mat.getResultsForOneItem(mat.queue, receiver);
+						mat.getResultsForOneItem(queue, receiver);
 					}
 				}
 				// After the last item, every remaining result is flushed in order before the pool
 				// is shut down.
 				while (true)
 				{
-					if (mat.queue.isEmpty())
+					if (queue.isEmpty())
 					{
 						break;
 					}
-					mat.getResultsForOneItem(mat.queue, receiver);
+					mat.getResultsForOneItem(queue, receiver);
 				}
-				mat.shutdown();
+				mat.shutdown(threadPool);
 				return null;
 			}
 
@@ -277,7 +277,7 @@ namespace com.weldelia.ee.optim
 			public virtual TailCall processLeavingTail()
 			{
 				// Each call restarts iteration over the whole selection and builds a new package,
-				// which also replaces the owner's pool and queue.
+				// with its own pool and queue.
 				evaluationContext.setCurrentIterator(new FocusTrackingIterator(selectedItems.iterate()));
 				evaluationContext.setCurrentMode(mode);
 				ApplyTemplatesPackage next = new ApplyTemplatesPackage(mat, selectedItems, mode, @params, tunnelParams, evaluationContext, locationId);
@@ -303,9 +303,12 @@ namespace com.weldelia.ee.optim
 
 			internal MultithreadedApplyTemplates mat;
 
-			public EvaluationThread(MultithreadedApplyTemplates mat, net.sf.saxon.expr.instruct.ParameterSet @params, net.sf.saxon.expr.instruct.ParameterSet tunnelParams, net.sf.saxon.expr.XPathContextMajor context, net.sf.saxon.om.Item item, Conduit conduit, net.sf.saxon.@event.PipelineConfiguration pipe)
+			internal Mode mode;
+
+			public EvaluationThread(MultithreadedApplyTemplates mat, Mode mode, net.sf.saxon.expr.instruct.ParameterSet @params, net.sf.saxon.expr.instruct.ParameterSet tunnelParams, net.sf.saxon.expr.XPathContextMajor context, net.sf.saxon.om.Item item, Conduit conduit, net.sf.saxon.@event.PipelineConfiguration pipe)
 			{
 				this.mat = mat;
+				this.mode = mode;
 				this.@params = null;
 				this.tunnelParams = null;
 				this.rule = null;
@@ -327,13 +330,13 @@ namespace com.weldelia.ee.optim
 				context.setReceiver(pusher);
 				try
 				{
-					Rule r = mat.mode.getRule(item, context);
+					Rule r = mode.getRule(item, context);
 					rule = r;
 					if (r == null)
 					{
 						// Only the built-in rule set is invoked here, and only when no rule
 						// matches the item.
-						mat.mode.getBuiltInRuleSet().process(item, @params, tunnelParams, context, mat.getLocation());
+						mode.getBuiltInRuleSet().process(item, @params, tunnelParams, context, mat.getLocation());
 					}
 					pusher.close();
 				}
