@@ -334,9 +334,19 @@ namespace com.weldelia.ee.optim
 					rule = r;
 					if (r == null)
 					{
-						// Only the built-in rule set is invoked here, and only when no rule
-						// matches the item.
+						// With no matching rule, the mode's built-in rule set handles the item.
 						mode.getBuiltInRuleSet().process(item, @params, tunnelParams, context, mat.getLocation());
+					}
+					else
+					{
+						net.sf.saxon.expr.instruct.TemplateRule template = (net.sf.saxon.expr.instruct.TemplateRule)r.getAction();
+						XPathContextMajor major = (XPathContextMajor)context;
+						template.initialize();
+						major.openStackFrame(template.getStackFrameMap());
+						major.setCurrentTemplateRule(r);
+						major.setLocalParameters(@params);
+						major.setTunnelParameters(tunnelParams);
+						template.apply(major);
 					}
 					pusher.close();
 				}
