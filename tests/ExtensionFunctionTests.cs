@@ -60,6 +60,15 @@ public class ExtensionFunctionTests
 		Assert.Equal(System.Text.Encoding.UTF8.GetByteCount("Grüße, 世界").ToString(), CallJava(file, "size", new StringValue(path)).head().getStringValue());
 	}
 
+	[Fact]
+	public void FileWriteBinaryAtOffsetZeroOverwritesTheStartAndKeepsTheTail()
+	{
+		string path = Run.Temp("binary.bin");
+		File.WriteAllBytes(path, new byte[] { 1, 2, 3, 4, 5 });
+		CallJava("http://expath.org/ns/file", "write-binary", new StringValue(path), new Base64BinaryValue(new byte[] { 9, 8 }), Int64Value.makeIntegerValue(0));
+		Assert.Equal(new byte[] { 9, 8, 3, 4, 5 }, File.ReadAllBytes(path));
+	}
+
 	// A function of a set as the engine makes it for a call: from the set's getFunctionItem.
 	private Function SetFunction(net.sf.saxon.functions.registry.BuiltInFunctionSet set, string local, int arity)
 	{

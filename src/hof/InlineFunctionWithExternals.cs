@@ -27,15 +27,16 @@ namespace com.weldelia.hof
 		public InlineFunctionWithExternals(UserFunctionCall target) : base(target)
 		{
 			
-			// Keys are slots in this function's frame; values are the bindings they are read from.
+			// Keys are slots in this function's frame; values are the values captured for them.
 			copiedVariables = new IntHashMap(4);
 		}
 		
 		[LineNumberTable(new byte[] { 159, 179, 110 }), MethodImpl(MethodImplOptions.NoInlining)]
-		public virtual void addExternalVariableMapping(Binding oldSlot, int newSlot)
+		public virtual void addExternalVariableMapping(Binding oldSlot, int newSlot, XPathContext context)
 		{
-			// A second mapping for the same newSlot replaces the first.
-			copiedVariables.put(newSlot, oldSlot);
+			// A second mapping for the same newSlot replaces the first. The value is read now, in
+			// the scope that creates the function item.
+			copiedVariables.put(newSlot, oldSlot.evaluateVariable(context));
 		}
 		
 		/// <exception cref="XPathException"/>
@@ -62,16 +63,14 @@ namespace com.weldelia.hof
 			while (keys.hasNext())
 			{
 				int newSlot = keys.next();
-				Binding oldSlot = (Binding) copiedVariables.get(newSlot);
-				// Captured values are evaluated in the calling context on each invocation, not
-				// when the function was created.
-				c2.setLocalVariable(newSlot, oldSlot.evaluateVariable(context));
+				// Captured values were read when the function item was created, not in the caller.
+				c2.setLocalVariable(newSlot, (ValueRepresentation) copiedVariables.get(newSlot));
 			}
 			// The result is read in full before returning, so it never depends on c2 afterwards.
 			return SequenceExtent.makeSequenceExtent(target.iterate(c2));
 		}
 		
-		[Signature("Lnet/sf/saxon/sort/IntHashMap<Lnet/sf/saxon/expr/Binding;>;")]
+		[Signature("Lnet/sf/saxon/sort/IntHashMap<Lnet/sf/saxon/om/ValueRepresentation;>;")]
 		private net.sf.saxon.sort.IntHashMap copiedVariables;
 		
 		[HideFromJava]

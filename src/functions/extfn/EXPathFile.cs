@@ -1239,7 +1239,7 @@ namespace com.weldelia.functions.extfn
 				}
 				int length = ((Base64BinaryValue)contents.head()).getLengthInOctets();
 				byte[] buffer;
-				if ((file.exists()) && (start > 0L))
+				if ((file.exists()) && (start > 0L || file.length() > 0L))
 				{
 					long fileLength = file.length();
 					// An offset equal to the file length is allowed and appends. Anything beyond
@@ -1264,9 +1264,8 @@ namespace com.weldelia.functions.extfn
 				}
 				else
 				{
-					// With offset 0 the buffer holds only the new bytes, so an existing file is
-					// replaced whole. For a missing file with a positive offset, the leading bytes
-					// stay zero.
+					// With offset 0 on a missing or empty file the buffer holds only the new bytes.
+					// For a missing file with a positive offset, the leading bytes stay zero.
 					buffer = new byte[(int)start + length];
 				}
 				// The new bytes are copied after the old content was read, so they overwrite it at
