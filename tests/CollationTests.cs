@@ -36,6 +36,13 @@ public class CollationTests
 	}
 
 	[Fact]
+	public void TheDefaultUCACollatorMakesASubstringMatcher()
+	{
+		var matcher = (com.weldelia.expr.sort.ICUSubstringMatcher)new com.weldelia.expr.sort.UCACollator().makeSubstringMatcher();
+		Assert.True(matcher.contains("Grüße", "üß"));
+	}
+
+	[Fact]
 	public void ICUNumbererSpellsOrdinalWordsWithTheOrdinalRulesetWhenNoParameterIsGiven()
 	{
 		// The numberer the localizer factory hands out behind its licensed-feature check.

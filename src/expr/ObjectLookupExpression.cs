@@ -93,8 +93,8 @@ namespace com.weldelia.expr
 		[Modifiers(Modifiers.Private | Modifiers.Static | Modifiers.Synthetic)]
 		private static Item lookupProperty(Configuration configuration, string propertyName, GroundedValue rhsValue, Item contextItem)
 		{
-			// Each context item must be an ObjectValue and the step value a single string; other
-			// values fail with a cast exception here.
+			// Each context item must be an ObjectValue and rhsValue one name of the step, a single
+			// string; other values fail with a cast exception here.
 			return (Item)configuration.externalObjectAsMap((ObjectValue)contextItem, propertyName).get((StringValue)rhsValue);
 		}
 
@@ -151,24 +151,33 @@ namespace com.weldelia.expr
 		}
 
 		[SpecialName]
-		private sealed class PropertyMapper : ItemMappingFunction
+		private sealed class PropertyMapper : MappingFunction
 		{
 			private readonly Configuration configuration;
 
-			private readonly string propertyName;
-
 			private readonly GroundedValue rhsValue;
 
-			internal PropertyMapper(Configuration configuration, string propertyName, GroundedValue rhsValue)
+			internal PropertyMapper(Configuration configuration, GroundedValue rhsValue)
 			{
 				this.configuration = configuration;
-				this.propertyName = propertyName;
 				this.rhsValue = rhsValue;
 			}
 
-			public Item mapItem(Item contextItem)
+			public SequenceIterator map(Item contextItem)
 			{
-				return ObjectLookupExpression.lookupProperty(this.configuration, this.propertyName, this.rhsValue, contextItem);
+				// The object is looked up under each name of the step in turn; a name it lacks
+				// gives nothing.
+				ArrayList values = new ArrayList();
+				SequenceIterator names = this.rhsValue.iterate();
+				for (Item name = names.next(); name != null; name = names.next())
+				{
+					Item value = ObjectLookupExpression.lookupProperty(this.configuration, name.getStringValue(), name, contextItem);
+					if (value != null)
+					{
+						values.add(value);
+					}
+				}
+				return new SequenceExtent(values).iterate();
 			}
 		}
 
@@ -298,8 +307,7 @@ namespace com.weldelia.expr
 			// The step is evaluated once per call and shared across all left-hand items, so it
 			// must not depend on each item.
 			GroundedValue groundedValue = this.getRhsExpression().iterate(context).materialize();
-			string stringValue = groundedValue.getStringValue();
-			return new ItemMappingIterator(iter, new ObjectLookupExpression.PropertyMapper(configuration, stringValue, groundedValue));
+			return new MappingIterator(iter, new ObjectLookupExpression.PropertyMapper(configuration, groundedValue));
 		}
 	}
 }

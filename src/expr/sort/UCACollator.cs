@@ -34,7 +34,7 @@ namespace com.weldelia.expr.sort{
             if (uca.getNumericCollation())
                 return null;
             com.weldelia.expr.sort.ICUSubstringMatcher icuSubstringMatcher = new com.weldelia.expr.sort.ICUSubstringMatcher(uri, getRuleBasedCollator());
-            if (java.lang.String.instancehelper_equals("blanked", collationProperties.getProperty("alternate")))
+            if (collationProperties != null && java.lang.String.instancehelper_equals("blanked", collationProperties.getProperty("alternate")))
             {
                 // With alternate=blanked, characters up to the variable top are ignorable at the
                 // first four levels, and none are at the fifth.
