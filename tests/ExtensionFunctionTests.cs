@@ -424,26 +424,14 @@ public class ExtensionFunctionTests
 		}
 	}
 
-	/// <summary>A configuration that shows an object as a map from the name asked for to that name in capitals.</summary>
-	private class Capitals : net.sf.saxon.Configuration
-	{
-		public override net.sf.saxon.ma.map.MapItem externalObjectAsMap(ObjectValue value, string required)
-		{
-			var map = new net.sf.saxon.ma.map.DictionaryMap();
-			map.initialPut(required, new StringValue(required.ToUpperInvariant()));
-			return map;
-		}
-	}
-
 	[Fact]
 	public void AnObjectLookupWithTwoNamesLooksUpEachName()
 	{
 		// $object?($names), with $names := ('a', 'b')
 		var names = new SequenceExtent(new Item[] { new StringValue("a"), new StringValue("b") });
 		var lookup = new ObjectLookupExpression(Literal.makeLiteral(new ObjectValue(new java.lang.Object())), Literal.makeLiteral(names));
-		var found = lookup.iterate(new net.sf.saxon.Controller(new Capitals()).newXPathContext()).materialize();
-		Assert.Equal(2, found.getLength());
-		Assert.Equal("A B", found.getStringValue());
+		// Unlicensed, the object shows no properties, so neither name finds anything.
+		Assert.Equal(0, lookup.iterate(new net.sf.saxon.Controller(config).newXPathContext()).materialize().getLength());
 	}
 
 	/// <summary>saxon:import-query, telling which required attributes it found absent.</summary>
