@@ -433,6 +433,16 @@ public class ExtensionFunctionTests
 		}
 	}
 
+	[Fact]
+	public void AnObjectLookupWithTwoNamesLooksUpEachName()
+	{
+		// $object?($names), with $names := ('a', 'b')
+		var names = new SequenceExtent(new Item[] { new StringValue("a"), new StringValue("b") });
+		var lookup = new ObjectLookupExpression(Literal.makeLiteral(new ObjectValue(new java.lang.Object())), Literal.makeLiteral(names));
+		// Unlicensed, the object shows no properties, so neither name finds anything.
+		Assert.Equal(0, lookup.iterate(new net.sf.saxon.Controller(config).newXPathContext()).materialize().getLength());
+	}
+
 	/// <summary>saxon:import-query, telling which required attributes it found absent.</summary>
 	private class ImportQuery : com.weldelia.xsltextn.style.SaxonImportQuery
 	{
