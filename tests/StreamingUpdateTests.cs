@@ -381,4 +381,25 @@ public class StreamingUpdateTests
 		Assert.True(again.Wait(5000), "the other consumer's producer never wrote");
 		Assert.Equal(new[] { "a", "b" }, again.Result);
 	}
+
+	/// <summary>A fork whose branches are the operands handed in, as the engine's compiler would build them.</summary>
+	private class Branches(java.util.List branches) : net.sf.saxon.expr.instruct.Fork
+	{
+		public override java.lang.Iterable operands() => branches;
+	}
+
+	[Fact]
+	public void AForkWithTwoStreamedBranchesIsNotStreamableWhenNoReasonsAreAsked()
+	{
+		var operands = new java.util.ArrayList();
+		for (int i = 0; i < 2; i++)
+		{
+			var branch = new ContextItemExpression();
+			com.weldelia.ee.stream.Streamability.setPostureAndSweep(branch, new com.weldelia.ee.stream.PostureAndSweep(com.weldelia.ee.stream.Posture.STRIDING, com.weldelia.ee.stream.Sweep.CONSUMING));
+			operands.add(new Operand(null, branch));
+		}
+		var adjunct = new com.weldelia.ee.stream.adjunct.ForkAdjunct();
+		adjunct.setExpression(new Branches(operands));
+		Assert.Same(com.weldelia.ee.stream.PostureAndSweep.ROAMING_AND_FREE_RANGING, adjunct.computeStreamability(null, null));
+	}
 }

@@ -80,7 +80,8 @@ namespace com.weldelia.ee.stream.adjunct
 					// positions in the stream, so the fork is rejected.
 					if (found != null)
 					{
-						reasons.add("At most one branch of the xsl:fork may return streamed nodes");
+						if (reasons != null)
+							reasons.add("At most one branch of the xsl:fork may return streamed nodes");
 						return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 					}
 					found = childPosture;

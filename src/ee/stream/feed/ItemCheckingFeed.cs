@@ -75,7 +75,7 @@ namespace com.weldelia.ee.stream.feed {
             // passed on and no receiver is returned.
             if (!this.hasFailed()) {
                 this.checkItemType(node);
-                return this.getResult().startSelectedParentNode(node, locationId);
+                return this.hasFailed() ? null : this.getResult().startSelectedParentNode(node, locationId);
             } else {
                 return null;
             }
@@ -95,7 +95,9 @@ namespace com.weldelia.ee.stream.feed {
         public override void processItem(Item item) {
             if (!this.hasFailed()) {
                 this.checkItemType(item);
-                this.getResult().processItem(item);
+                if (!this.hasFailed()) {
+                    this.getResult().processItem(item);
+                }
             }
         }
 
