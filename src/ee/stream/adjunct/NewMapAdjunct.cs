@@ -75,7 +75,8 @@ namespace com.weldelia.ee.stream.adjunct
 				{
 					if (sweepPostureAndSweep != null)
 					{
-						reasons.@add("At most one branch of the map constructor may return streamed nodes");
+						if (reasons != null)
+							reasons.@add("At most one branch of the map constructor may return streamed nodes");
 						bl.setPostureAndSweep(PostureAndSweep.ROAMING_AND_FREE_RANGING);
 						return PostureAndSweep.ROAMING_AND_FREE_RANGING;
 					}
